@@ -1,0 +1,11 @@
+using System;
+
+namespace Syrator.Data
+{
+	public class InvalidDatabaseException : Exception
+	{
+		public InvalidDatabaseException()
+		{
+		}
+	}
+}

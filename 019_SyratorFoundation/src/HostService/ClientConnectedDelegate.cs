@@ -1,0 +1,4 @@
+namespace Syrator.Foundation.HostService
+{
+	public delegate void ClientConnectedDelegate();
+}

@@ -1,0 +1,6 @@
+namespace Syrator.Foundation.Hosting
+{
+	public class RemoteHostConnectionSettings : ConnectionSettings
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace Syrator.Foundation.Hosting
+{
+	public class RemoteServiceSettings : ServiceSettings
+	{
+		#region Properties
+
+		public RemoteHostConnectionSettings RemoteHost { get; set; }
+
+		#endregion
+	}
+}

@@ -1,0 +1,17 @@
+using Syrator;
+using Syrator.Foundation.Reflection;
+using Syrator.Foundation.Serialization;
+
+namespace Syrator.Foundation.Messages
+{
+    public class ReplyData : MessageData, IReplyData
+    {
+
+        public ReplyData(ISerialize data)
+            : base(data)
+        {
+        }
+
+    }
+
+}

@@ -1,0 +1,6 @@
+namespace Syrator.Foundation.Services
+{
+	public class IServiceInfo
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace Syrator.Hardware.External.Models
+{
+    /// <summary>
+    /// None means no external kitchen integration is used.
+    /// </summary>
+    public enum ExternalKitchenType
+    {
+        None,
+        ZENMEREXAutomations,
+    }
+}

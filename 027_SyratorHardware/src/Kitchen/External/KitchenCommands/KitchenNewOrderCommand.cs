@@ -1,0 +1,46 @@
+namespace Syrator.Hardware.Kitchen.External.KitchenCommands
+{
+    /// <summary>
+    /// Holds the data for creating an order on the kitchen system. FutureOrderInfo is passed
+    /// through unparsed, and the ZENMEREX handler requires its Comment to be numeric.
+    /// </summary>
+    public class KitchenNewOrderCommand : ExternalKitchenCommand
+    {
+        public int OrderId { get; private set; }
+        public int DestinationId { get; private set; }
+        public string DestinationName { get; private set; }
+        public int EmployeeId { get; private set; }
+        public string EmployeeName { get; private set; }
+        public int TerminalId { get; private set; }
+        public string OrderName { get; private set; }
+        public int SendNumber { get; private set; }
+
+        public bool Training { get; private set; }
+        public string FutureOrderInfo { get; private set; }
+
+
+        public KitchenNewOrderCommand(
+            int orderId, 
+            int terminalId, 
+            int destinationId, 
+            string destinationName, 
+            int employeeId, 
+            string employeeName,
+            string orderName,
+            int sendNumber,
+            bool training,
+            string futureOrderInfo)
+        {
+            this.OrderId = orderId;
+            this.OrderName = orderName;
+            this.DestinationId = destinationId;
+            this.DestinationName = destinationName;
+            this.EmployeeId = employeeId;
+            this.EmployeeName = employeeName;
+            this.TerminalId = terminalId;
+            this.SendNumber = sendNumber;
+            this.Training = training;
+            this.FutureOrderInfo = futureOrderInfo;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+namespace Syrator.Hardware.Kitchen.External.KitchenCommands
+{
+    /// <summary>
+    /// Holds the data for adding a child item to a combo. OrderItemModifierId is the child's own
+    /// number, and ParentId is the number of the combo header.
+    /// </summary>
+    public class KitchenOrderChildComboItemCommand : ExternalKitchenCommand
+    {
+        public string Description { get; private set; }
+        public int ItemId { get; private set; }
+        public int OrderId { get; private set; }
+        public int OrderItemModifierId { get; private set; }
+        public int ParentId { get; private set; }
+        public decimal Price { get; private set; }
+        public int RevenueCenterId { get; private set; }
+        public int Seat { get; private set; }
+        public int SendNumber { get; private set; }
+        public int Sort { get; private set; }
+        public int VideoGroupId { get; private set; }
+
+        public KitchenOrderChildComboItemCommand(
+            int orderId,
+            int sendNumber,
+            int orderItemModifierId,
+            int parentId,
+            int itemId,
+            string description,
+            int videoGroupId,
+            int revenueCenterId,
+            int seat,
+            decimal price,
+            int sort)
+        {
+            this.Description = description;
+            this.ItemId = itemId;
+            this.OrderId = orderId;
+            this.OrderItemModifierId = orderItemModifierId;
+            this.ParentId = parentId;
+            this.Price = price;
+            this.RevenueCenterId = revenueCenterId;
+            this.Seat = seat;
+            this.SendNumber = sendNumber;
+            this.Sort = sort;
+            this.VideoGroupId = videoGroupId;
+        }
+    }
+}

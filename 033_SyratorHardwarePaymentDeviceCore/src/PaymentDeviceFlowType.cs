@@ -1,0 +1,11 @@
+namespace Syrator.Hardware.PaymentDevice.Core
+{
+    /// <summary>
+    /// Selects which of the two device flows a listener uses.
+    /// </summary>
+    public enum PaymentDeviceFlowType
+    {
+        Legacy,
+        New
+    }
+}

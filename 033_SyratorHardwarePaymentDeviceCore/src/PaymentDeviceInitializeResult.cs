@@ -1,0 +1,19 @@
+using Payment.Common;
+
+namespace Syrator.Hardware.PaymentDevice.Core
+{
+    /// <summary>
+    /// Result of initializing the device.
+    /// </summary>
+    public class PaymentDeviceInitializeResult : PaymentDeviceBaseResult
+    {
+        public PaymentDeviceInitializeResult(PaymentDeviceResultCode resultCode, string message) : base(resultCode, message) { }
+
+        /// <summary>
+        /// NOTE: Only to be used for resultCode = OK (AdditionalData carries sales data in these situations)
+        /// </summary>
+        /// <param name="resultCode"></param>
+        /// <param name="additionalData"></param>
+        public PaymentDeviceInitializeResult(PaymentDeviceResultCode resultCode, NameValuePairs additionalData = null) : base(resultCode, null, additionalData) { }
+    }
+}

@@ -1,0 +1,20 @@
+using Payment.Common;
+
+namespace Syrator.Hardware.PaymentDevice.Core
+{
+    /// <summary>
+    /// Result of a device management operation.
+    /// </summary>
+    public class PaymentDeviceManageResult : PaymentDeviceBaseResult
+    {
+
+        public PaymentDeviceManageResult(PaymentDeviceResultCode resultCode, string message) : base(resultCode, message) { }
+
+        /// <summary>
+        /// NOTE: Only to be used for resultCode = OK (AdditionalData carries sales data in these situations)
+        /// </summary>
+        /// <param name="resultCode"></param>
+        /// <param name="additionalData"></param>
+        public PaymentDeviceManageResult(PaymentDeviceResultCode resultCode, NameValuePairs additionalData = null) : base(resultCode, null, additionalData) { }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Syrator.Hardware.PaymentDevice.Core
+{
+    /// <summary>
+    /// None is the default value of this enum.
+    /// </summary>
+    public enum PaymentDevicePaymentType
+    {
+        None,
+        Credit,
+        Debit,
+        Gift,
+        ManualCreditCard,
+        Ebt,
+        PreAuth
+    }
+}

@@ -1,0 +1,542 @@
+using System;
+using System.Collections.Generic;
+using Syrator.Credit;
+using Syrator.Hardware.PaymentDevice.Core;
+using Syrator.Integration.Settings;
+using Syrator.Services;
+using Payment.Common;
+using Pos.Settings;
+using Pos.State.Ordering;
+using Pos.Utilities;
+using Pos.Windows;
+
+namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
+{
+    /// <summary>
+    /// This client speaks to a Datacap PDCX device through IPaymentDevice. Each operation packs the
+    /// request into a property bag, calls the device, and turns a successful answer into
+    /// NameValuePairs keyed by PaymentDeviceField names. Failed answers go through the base class's
+    /// ProcessUnsuccessfulResult.
+    /// </summary>
+    public class DatacapPdcxPaymentDeviceClient : PaymentDeviceClient
+    {
+        /// <summary>
+        /// This can be null if the settings factory finds none, and Initialize checks for that
+        /// case.
+        /// </summary>
+        private DatacapPdcxPaymentDeviceSettings _datacapPdcxSettings;
+
+        public DatacapPdcxPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService, IIntegrationSettingsFactory integrationSettingsFactory)
+            : base(clientInterface, locationSettings, orderingPrintService)
+        {
+            // Settings are looked up once, per location and current terminal, when the client is
+            // built.
+            this._datacapPdcxSettings = integrationSettingsFactory.GetPaymentDeviceSettings<DatacapPdcxPaymentDeviceSettings>(locationSettings, clientInterface.CurrentTerminalId);
+        }
+
+        /// <summary>
+        /// This constructor resolves the settings factory from the global ServiceProvider.
+        /// </summary>
+        public DatacapPdcxPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService)
+            : this(clientInterface, locationSettings, orderingPrintService, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
+        {
+        }
+
+        public override PaymentDeviceAdjustResult Adjust(PaymentDeviceAdjustRequest request)
+        {
+            PaymentType? nullable = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
+            // Gift cards are routed to AdjustGift, which voids and re-charges. Every other type,
+            // and a request with no payment type at all, goes through the device's own adjust
+            // call.
+            if (nullable.HasValue && nullable.Value == PaymentType.Gift)
+            {
+                return this.AdjustGift(request);
+            }
+            return this.AdjustInternal(request);
+        }
+
+        private PaymentDeviceAdjustResult AdjustGift(PaymentDeviceAdjustRequest request)
+        {
+            // The void is sized from the AmountAuthorized already stored with the payment, not
+            // from the new request amounts, so the whole earlier charge is reversed.
+            decimal value = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountAuthorized);
+            PaymentDeviceVoidRequest request2 = new PaymentDeviceVoidRequest(request.PaymentDevice, false, value, 0M, request.AdditionalData);
+            PaymentDeviceVoidResult paymentDeviceVoidResult = this.Void(request2);
+            // If the void fails, no new sale is tried, and the void's code, message and data go
+            // back as the adjust result.
+            if (paymentDeviceVoidResult.ResultCode != PaymentDeviceResultCode.Success)
+            {
+                return new PaymentDeviceAdjustResult(paymentDeviceVoidResult.ResultCode, paymentDeviceVoidResult.Message, paymentDeviceVoidResult.AdditionalData);
+            }
+            // The re-charge covers the base amount plus the new tip. For example, an Amount of
+            // 20.00 and a TipAmount of 5.00 send 25.00 to Sale.
+            decimal num = request.Amount + request.TipAmount;
+            PaymentDeviceSaleRequest request2_ = new PaymentDeviceSaleRequest(request.PaymentDevice, num, request.AdditionalData);
+            PaymentDeviceSaleResult paymentDeviceSaleResult = this.Sale(request2_);
+            // Once the void has succeeded, a failed sale returns its own code and message. The
+            // earlier charge stays voided.
+            if (paymentDeviceSaleResult.ResultCode == PaymentDeviceResultCode.Success)
+            {
+                decimal maxGiftAmount = default(decimal);
+                decimal olfGiftAmount = default(decimal);
+                // The sale's authorized amount is split into a part capped at the request's Amount
+                // and any excess. With Amount 20.00 and 25.00 authorized, the split is 20.00 and
+                // 5.00. With 18.00 authorized, it is 18.00 and 0.
+                if (paymentDeviceSaleResult.Amount <= request.Amount)
+                {
+                    maxGiftAmount = paymentDeviceSaleResult.Amount;
+                }
+                else
+                {
+                    maxGiftAmount = request.Amount;
+                    olfGiftAmount = paymentDeviceSaleResult.Amount - maxGiftAmount;
+                }
+                // The split parts go into the amount and tip positions of the result. The
+                // transaction id is empty, and the field set is the one from the new sale, not the
+                // voided one.
+                return new PaymentDeviceAdjustResult(paymentDeviceSaleResult.ResultCode, maxGiftAmount, string.Empty, olfGiftAmount, paymentDeviceSaleResult.AdditionalData);
+            }
+            return new PaymentDeviceAdjustResult(paymentDeviceSaleResult.ResultCode, paymentDeviceSaleResult.Message, paymentDeviceSaleResult.AdditionalData);
+        }
+
+        private PaymentDeviceAdjustResult AdjustInternal(PaymentDeviceAdjustRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.AdditionalData, "request.AdditionalData");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            string value = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
+            string value2 = this.GetValue(request.AdditionalData, PaymentDeviceField.AcqRefData);
+            string value3 = this.GetValue(request.AdditionalData, PaymentDeviceField.AuthorizationCode);
+            string value4 = this.GetValue(request.AdditionalData, PaymentDeviceField.ExpirationDate);
+            string value5 = this.GetValue(request.AdditionalData, PaymentDeviceField.InvoiceNumber);
+            string value6 = this.GetValue(request.AdditionalData, PaymentDeviceField.PaymentType);
+            string value7 = this.GetValue(request.AdditionalData, PaymentDeviceField.CustomerReceiptText);
+            string value8 = this.GetValue(request.AdditionalData, PaymentDeviceField.DatacapRecord);
+            string value9 = this.GetValue(request.AdditionalData, PaymentDeviceField.TransactionID);
+            PaymentDevicePaymentType result;
+            // If the stored PaymentType text does not parse, the result is ignored and result
+            // keeps the enum's default value. That default is then sent to the device and written
+            // back into the returned fields.
+            Enum.TryParse<PaymentDevicePaymentType>(value6, out result);
+            // AccountNumber and ExpirationDate are not sent to the device here. They are copied
+            // from the request into the returned fields further down.
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AcqRefData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.InvoiceNumber, value5).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.DatacapRecord, value8).Pack(PaymentDeviceField.TransactionID, value9)
+                .Pack(PaymentDeviceField.TipAmount, request.TipAmount)
+                .Pack(PaymentDeviceField.AmountOriginalDemanded, request.Amount)
+                .PropertyBag;
+            IPaymentDevice paymentDevice = request.PaymentDevice;
+            PaymentDeviceResult paymentDeviceResult = paymentDevice.Adjust(inputData);
+            if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
+            {
+                return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceAdjustResult(i, j, null), true);
+            }
+            PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
+            value2 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcqRefData);
+            decimal num = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountAuthorized);
+            value3 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
+            decimal num2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
+            CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            value5 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
+            value7 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.CustomerReceiptText);
+            value8 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.DatacapRecord);
+            value9 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.TransactionID);
+            decimal num3 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.TipAmount);
+            // The device reports the total authorized including tip, so the base is recovered by
+            // subtraction. For example, 30.00 authorized with a 5.00 tip gives 25.00.
+            decimal num4 = num - num3;
+            NameValuePairs nameValuePairs = new NameValuePairs();
+            // Amounts and card type are stored as text via ToString, so their format follows the
+            // current culture and enum names.
+            nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), value);
+            nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), value2);
+            nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), num.ToString());
+            nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), value3);
+            nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), num2.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), item.ToString());
+            nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), value4);
+            nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), value5);
+            nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), result.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CustomerReceiptText.ToString(), value7);
+            nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), value8);
+            nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), value9);
+            nameValuePairs.Add(PaymentDeviceField.TipAmount.ToString(), num3.ToString());
+            // The generic payment type is derived from the parsed device payment type, not read
+            // back from the device's answer.
+            PaymentType? paymentType = PaymentDeviceClient.GetPaymentType(result);
+            // The Set calls run after the plain Adds and fill the same pair set through
+            // PaymentDevicePacker, which the order and receipt logic read.
+            PaymentDevicePacker.SetAccountNumber(nameValuePairs, value);
+            PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, value3);
+            PaymentDevicePacker.SetAvailableBalance(nameValuePairs, num2);
+            PaymentDevicePacker.SetCardType(nameValuePairs, item);
+            PaymentDevicePacker.SetExpirationDate(nameValuePairs, value4);
+            PaymentDevicePacker.SetPaymentType(nameValuePairs, paymentType);
+            // The result carries the base amount (authorized minus tip), the device's transaction
+            // id and the tip as the device reported it.
+            return new PaymentDeviceAdjustResult(paymentDeviceResult.ResultCode, num4, value9, num3, nameValuePairs);
+        }
+
+        public override PaymentDeviceBeginSessionResult BeginSession(PaymentDeviceBeginSessionRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            IDictionary<string, object> inputData = new PaymentDevicePackager().PropertyBag;
+            IPaymentDevice paymentDevice = request.PaymentDevice;
+            // The session is opened with an empty property bag. A failure goes through the base
+            // class handler, and a success carries no message.
+            PaymentDeviceResult paymentDeviceResult = paymentDevice.BeginSession(inputData);
+            if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
+            {
+                return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceBeginSessionResult(i, j), true);
+            }
+            return new PaymentDeviceBeginSessionResult(paymentDeviceResult.ResultCode, null);
+        }
+
+        public override PaymentDeviceCancelResult Cancel(PaymentDeviceCancelRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            IDictionary<string, object> inputData = new PaymentDevicePackager().PropertyBag;
+            IPaymentDevice paymentDevice = request.PaymentDevice;
+            // Cancel also sends an empty bag and handles failure in the same way as BeginSession.
+            PaymentDeviceResult paymentDeviceResult = paymentDevice.Cancel(inputData);
+            if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
+            {
+                return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceCancelResult(i, j), true);
+            }
+            return new PaymentDeviceCancelResult(paymentDeviceResult.ResultCode, null);
+        }
+
+        public override PaymentDeviceCloseBatchResult CloseBatch(PaymentDeviceCloseBatchRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            // The batch fields are read from the request's additional data, normally the pairs
+            // produced by SummarizeBatch, and are sent back to the device unchanged.
+            uint value = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.BatchNumber);
+            decimal value2 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.DebitNetBatchTotal);
+            uint value3 = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.CreditSaleCount);
+            decimal value4 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.CreditSaleAmount);
+            uint value5 = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.CreditRefundCount);
+            decimal value6 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.CreditRefundAmount);
+            uint value7 = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.DebitSaleCount);
+            decimal value8 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.DebitSaleAmount);
+            uint value9 = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.DebitRefundCount);
+            decimal value10 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountOriginalDemanded);
+            ulong value11 = this.GetValue<ulong>(request.AdditionalData, PaymentDeviceField.NumberOfTransactionsInBatch);
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.BatchNumber, value).Pack(PaymentDeviceField.DebitNetBatchTotal, value2).Pack(PaymentDeviceField.CreditSaleCount, value3).Pack(PaymentDeviceField.CreditSaleAmount, value4).Pack(PaymentDeviceField.CreditRefundCount, value5).Pack(PaymentDeviceField.CreditRefundAmount, value6).Pack(PaymentDeviceField.DebitSaleCount, value7).Pack(PaymentDeviceField.DebitSaleAmount, value8).Pack(PaymentDeviceField.DebitRefundCount, value9).Pack(PaymentDeviceField.AmountOriginalDemanded, value10)
+                .Pack(PaymentDeviceField.NumberOfTransactionsInBatch, value11)
+                .PropertyBag;
+            // There is no separate failure branch here. The device's result code is returned as
+            // is, with no message.
+            PaymentDeviceResult result = request.PaymentDevice.CloseBatch(inputData);
+            return new PaymentDeviceCloseBatchResult(result.ResultCode, null);
+        }
+
+        public override PaymentDeviceGetCustomerEmailAddressResult GetCustomerEmailAddress(PaymentDeviceGetCustomerEmailAddressRequest request)
+        {
+            // This device offers no customer email capture, so any caller must be prepared for
+            // NotSupportedException.
+            throw new NotSupportedException();
+        }
+
+        public override PaymentDeviceGetCustomerPhoneNumberResult GetCustomerPhoneNumber(PaymentDeviceGetCustomerPhoneNumberRequest request)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override PaymentDeviceInitializeResult Initialize(PaymentDeviceInitializeRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            // Without settings the device is never contacted, and Initialize reports Failure with
+            // a fixed message.
+            if (this._datacapPdcxSettings == null)
+            {
+                return new PaymentDeviceInitializeResult(PaymentDeviceResultCode.Failure, "Error retrieving settings");
+            }
+            // Port, host list, merchant and terminal id are sent to the device at initialisation,
+            // and the other calls rely on that having happened.
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.ComPort, this._datacapPdcxSettings.ComPort).Pack(PaymentDeviceField.HostList, this._datacapPdcxSettings.HostList).Pack(PaymentDeviceField.MerchantId, this._datacapPdcxSettings.MerchantId).Pack(PaymentDeviceField.TerminalId, this._datacapPdcxSettings.TerminalId)
+                .PropertyBag;
+            IPaymentDevice paymentDevice = request.PaymentDevice;
+            PaymentDeviceResult paymentDeviceResult = paymentDevice.Initialize(inputData);
+            if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
+            {
+                return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceInitializeResult(i, j), true);
+            }
+            return new PaymentDeviceInitializeResult(paymentDeviceResult.ResultCode, null);
+        }
+
+        public override PaymentDeviceManageResult Manage(PaymentDeviceManageRequest request)
+        {
+            // Manage operations are not offered through this client.
+            throw new NotSupportedException();
+        }
+
+        public override PaymentDeviceRefundResult Refund(PaymentDeviceRefundRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            // The device payment type comes from the request's generic payment type through
+            // PaymentDeviceHelper.
+            PaymentType? paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
+            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(paymentType);
+            // Only the payment type and amount are sent. The card details come from the device's
+            // answer.
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.AmountOriginalDemanded, request.Amount).PropertyBag;
+            IPaymentDevice paymentDevice = request.PaymentDevice;
+            PaymentDeviceResult paymentDeviceResult = paymentDevice.Refund(inputData);
+            if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
+            {
+                return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceRefundResult(i, j, null, null), true);
+            }
+            PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
+            string accountNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AccountNumber);
+            string acqRefData = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcqRefData);
+            decimal amountAuthorized = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountAuthorized);
+            string authorizationCode = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
+            decimal availableBalance = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
+            CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            string expirationDate = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
+            string invoiceNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
+            string customerReceiptText = paymentDevicePackager.Unpack<string>(PaymentDeviceField.CustomerReceiptText);
+            string datacapRecord = paymentDevicePackager.Unpack<string>(PaymentDeviceField.DatacapRecord);
+            string transactionID = paymentDevicePackager.Unpack<string>(PaymentDeviceField.TransactionID);
+            NameValuePairs nameValuePairs = new NameValuePairs();
+            nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), accountNumber);
+            nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), acqRefData);
+            nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), amountAuthorized.ToString());
+            nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), authorizationCode);
+            nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), availableBalance.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), item.ToString());
+            nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), expirationDate);
+            nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), invoiceNumber);
+            nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), paymentDevicePaymentType.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CustomerReceiptText.ToString(), customerReceiptText);
+            nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), datacapRecord);
+            nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), transactionID);
+            // The generic type is recomputed from the device type so that it matches what was
+            // sent.
+            paymentType = PaymentDeviceClient.GetPaymentType(paymentDevicePaymentType);
+            PaymentDevicePacker.SetAccountNumber(nameValuePairs, accountNumber);
+            PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, authorizationCode);
+            PaymentDevicePacker.SetAvailableBalance(nameValuePairs, availableBalance);
+            PaymentDevicePacker.SetCardType(nameValuePairs, item);
+            PaymentDevicePacker.SetExpirationDate(nameValuePairs, expirationDate);
+            PaymentDevicePacker.SetPaymentType(nameValuePairs, paymentType);
+            // The refund result carries the authorized amount as reported by the device.
+            return new PaymentDeviceRefundResult(paymentDeviceResult.ResultCode, amountAuthorized, nameValuePairs, null);
+        }
+
+        public override PaymentDeviceRegisterResult Register(PaymentDeviceRegisterRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            // Register and VerifyRegistration send an empty property bag and only pass the
+            // device's result code through.
+            IDictionary<string, object> inputData = new PaymentDevicePackager().PropertyBag;
+            return new PaymentDeviceRegisterResult(request.PaymentDevice.Register(inputData).ResultCode, null);
+        }
+
+        public override PaymentDeviceSaleResult Sale(PaymentDeviceSaleRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            // AccountNumber is passed through from additional data. This matters when Sale is
+            // called from AdjustGift or VoidDebit with a stored payment's data.
+            string value = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
+            PaymentType? paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
+            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(paymentType);
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, value).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.AmountOriginalDemanded, request.Amount).PropertyBag;
+            IPaymentDevice paymentDevice = request.PaymentDevice;
+            PaymentDeviceResult paymentDeviceResult = paymentDevice.Sale(inputData);
+            if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
+            {
+                return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceSaleResult(i, j, null, null), true);
+            }
+            PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
+            string accountNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AccountNumber);
+            string acqRefData = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcqRefData);
+            decimal amountAuthorized = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountAuthorized);
+            string authorizationCode = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
+            decimal availableBalance = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
+            CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            string expirationDate = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
+            string invoiceNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
+            string customerReceiptText = paymentDevicePackager.Unpack<string>(PaymentDeviceField.CustomerReceiptText);
+            string datacapRecord = paymentDevicePackager.Unpack<string>(PaymentDeviceField.DatacapRecord);
+            string transactionID = paymentDevicePackager.Unpack<string>(PaymentDeviceField.TransactionID);
+            NameValuePairs nameValuePairs = new NameValuePairs();
+            nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), accountNumber);
+            nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), acqRefData);
+            nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), amountAuthorized.ToString());
+            nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), authorizationCode);
+            nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), availableBalance.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), item.ToString());
+            nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), expirationDate);
+            nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), invoiceNumber);
+            nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), paymentDevicePaymentType.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CustomerReceiptText.ToString(), customerReceiptText);
+            nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), datacapRecord);
+            nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), transactionID);
+            paymentType = PaymentDeviceClient.GetPaymentType(paymentDevicePaymentType);
+            PaymentDevicePacker.SetAccountNumber(nameValuePairs, accountNumber);
+            PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, authorizationCode);
+            PaymentDevicePacker.SetAvailableBalance(nameValuePairs, availableBalance);
+            PaymentDevicePacker.SetCardType(nameValuePairs, item);
+            PaymentDevicePacker.SetExpirationDate(nameValuePairs, expirationDate);
+            PaymentDevicePacker.SetPaymentType(nameValuePairs, paymentType);
+            // The sale result always carries a tip of 0. Tips are applied later through Adjust.
+            return new PaymentDeviceSaleResult(paymentDeviceResult.ResultCode, amountAuthorized, 0m, nameValuePairs, null);
+        }
+
+        public override PaymentDeviceSummarizeBatchResult SummarizeBatch(PaymentDeviceSummarizeBatchRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            IDictionary<string, object> inputData = new PaymentDevicePackager().PropertyBag;
+            IPaymentDevice paymentDevice = request.PaymentDevice;
+            PaymentDeviceResult paymentDeviceResult = paymentDevice.SummarizeBatch(inputData);
+            if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
+            {
+                return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceSummarizeBatchResult(i, j), true);
+            }
+            PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
+            // Every batch field is unpacked into the pair set so that CloseBatch can read the same
+            // names back later.
+            uint value = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.BatchNumber);
+            decimal value2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.DebitNetBatchTotal);
+            uint value3 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.CreditSaleCount);
+            decimal value4 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.CreditSaleAmount);
+            uint value5 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.CreditRefundCount);
+            decimal value6 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.CreditRefundAmount);
+            uint value7 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.DebitSaleCount);
+            decimal value8 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.DebitSaleAmount);
+            uint value9 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.DebitRefundCount);
+            decimal value10 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountOriginalDemanded);
+            ulong value11 = paymentDevicePackager.Unpack<ulong>(PaymentDeviceField.NumberOfTransactionsInBatch);
+            NameValuePairs nameValuePairs = new NameValuePairs();
+            nameValuePairs.Add(PaymentDeviceField.BatchNumber.ToString(), value.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DebitNetBatchTotal.ToString(), value2.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CreditSaleCount.ToString(), value3.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CreditSaleAmount.ToString(), value4.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CreditRefundCount.ToString(), value5.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CreditRefundAmount.ToString(), value6.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DebitSaleCount.ToString(), value7.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DebitSaleAmount.ToString(), value8.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DebitRefundCount.ToString(), value9.ToString());
+            nameValuePairs.Add(PaymentDeviceField.AmountOriginalDemanded.ToString(), value10.ToString());
+            nameValuePairs.Add(PaymentDeviceField.NumberOfTransactionsInBatch.ToString(), value11.ToString());
+            // The result carries the transaction count alongside the full field set.
+            return new PaymentDeviceSummarizeBatchResult(paymentDeviceResult.ResultCode, value11, nameValuePairs);
+        }
+
+        public override PaymentDeviceVerifyRegistrationResult VerifyRegistration(PaymentDeviceVerifyRegistrationRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            IDictionary<string, object> inputData = new PaymentDevicePackager().PropertyBag;
+            return new PaymentDeviceVerifyRegistrationResult(request.PaymentDevice.VerifyRegistration(inputData).ResultCode, null);
+        }
+
+        public override PaymentDeviceVoidResult Void(PaymentDeviceVoidRequest request)
+        {
+            PaymentType? paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
+            // Debit payments are not voided on the device. VoidDebit posts an opposite transaction
+            // instead, and every other type goes through the device's void call.
+            if (paymentType.HasValue && paymentType == PaymentType.Debit)
+            {
+                return this.VoidDebit(request);
+            }
+            return this.VoidInternal(request);
+        }
+
+        private PaymentDeviceVoidResult VoidDebit(PaymentDeviceVoidRequest request)
+        {
+            // The opposite transaction uses the AmountAuthorized stored with the payment, not
+            // request.Amount or TipAmount.
+            decimal value = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountAuthorized);
+            PaymentDeviceBaseResult paymentDeviceBaseResult;
+            // Voiding a refund runs a new sale for the same amount. Voiding a sale runs a refund.
+            if (request.IsRefund)
+            {
+                PaymentDeviceSaleRequest request2 = new PaymentDeviceSaleRequest(request.PaymentDevice, value, request.AdditionalData);
+                paymentDeviceBaseResult = this.Sale(request2);
+            }
+            else
+            {
+                PaymentDeviceRefundRequest request3 = new PaymentDeviceRefundRequest(request.PaymentDevice, value, request.AdditionalData);
+                paymentDeviceBaseResult = this.Refund(request3);
+            }
+            // Whichever call ran, its code, message and field set are passed through unchanged as
+            // the void result.
+            return new PaymentDeviceVoidResult(paymentDeviceBaseResult.ResultCode, paymentDeviceBaseResult.Message, paymentDeviceBaseResult.AdditionalData, null);
+        }
+
+        private PaymentDeviceVoidResult VoidInternal(PaymentDeviceVoidRequest request)
+        {
+            Guard.ArgumentNotNull(request, "request");
+            Guard.ArgumentNotNull(request.AdditionalData, "request.AdditionalData");
+            Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
+            string value = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
+            string value2 = this.GetValue(request.AdditionalData, PaymentDeviceField.AcqRefData);
+            string value3 = this.GetValue(request.AdditionalData, PaymentDeviceField.AuthorizationCode);
+            string value4 = this.GetValue(request.AdditionalData, PaymentDeviceField.ExpirationDate);
+            string value5 = this.GetValue(request.AdditionalData, PaymentDeviceField.InvoiceNumber);
+            string value6 = this.GetValue(request.AdditionalData, PaymentDeviceField.PaymentType);
+            string value7 = this.GetValue(request.AdditionalData, PaymentDeviceField.CustomerReceiptText);
+            string value8 = this.GetValue(request.AdditionalData, PaymentDeviceField.DatacapRecord);
+            string value9 = this.GetValue(request.AdditionalData, PaymentDeviceField.TransactionID);
+            PaymentDevicePaymentType result;
+            // An unparsable PaymentType leaves the enum's default value, as in AdjustInternal.
+            Enum.TryParse<PaymentDevicePaymentType>(value6, out result);
+            // The void is sized as base plus tip. For example, 25.00 plus 5.00 sends 30.00 as
+            // AmountOriginalDemanded.
+            decimal num = request.Amount + request.TipAmount;
+            // IsRefund tells the device whether the record being voided was a refund or a sale.
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, value).Pack(PaymentDeviceField.AcqRefData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.InvoiceNumber, value5).Pack(PaymentDeviceField.IsRefund, request.IsRefund).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.DatacapRecord, value8)
+                .Pack(PaymentDeviceField.TransactionID, value9)
+                .Pack(PaymentDeviceField.AmountOriginalDemanded, num)
+                .PropertyBag;
+            IPaymentDevice paymentDevice = request.PaymentDevice;
+            PaymentDeviceResult paymentDeviceResult = paymentDevice.Void(inputData);
+            if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
+            {
+                return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceVoidResult(i, j, null, null), true);
+            }
+            PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
+            value2 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcqRefData);
+            decimal num2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountAuthorized);
+            value3 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
+            decimal num3 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
+            CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            value5 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
+            value8 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.DatacapRecord);
+            value9 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.TransactionID);
+            // CustomerReceiptText is sent to the device but is not included in the returned
+            // fields.
+            NameValuePairs nameValuePairs = new NameValuePairs();
+            nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), value);
+            nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), value2);
+            nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), num2.ToString());
+            nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), value3);
+            nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), num3.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), item.ToString());
+            nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), value4);
+            nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), value5);
+            nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), result.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), value8);
+            nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), value9);
+            // As in the adjust path, the generic payment type comes from the parsed stored value.
+            PaymentType? paymentType = PaymentDeviceClient.GetPaymentType(result);
+            PaymentDevicePacker.SetAccountNumber(nameValuePairs, value);
+            PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, value3);
+            PaymentDevicePacker.SetAvailableBalance(nameValuePairs, num3);
+            PaymentDevicePacker.SetCardType(nameValuePairs, item);
+            PaymentDevicePacker.SetExpirationDate(nameValuePairs, value4);
+            PaymentDevicePacker.SetPaymentType(nameValuePairs, paymentType);
+            return new PaymentDeviceVoidResult(paymentDeviceResult.ResultCode, nameValuePairs, null);
+        }
+    }
+}

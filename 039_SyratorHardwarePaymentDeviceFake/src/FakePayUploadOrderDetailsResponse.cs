@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace Syrator.Hardware.PaymentDevice.FakePay
+{
+    /// <summary>
+    /// Reply to updateDisplayRequest.
+    /// </summary>
+    [XmlRoot("updateDisplayResponse")]
+    public class FakePayUploadOrderDetailsResponse : FakePayBaseResponse
+    {
+        public string TranCookie { get; set; }
+    }
+}

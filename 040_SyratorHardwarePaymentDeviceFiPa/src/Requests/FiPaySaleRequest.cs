@@ -1,0 +1,31 @@
+using Syrator.Hardware.PaymentDevice.FiPay.Constants;
+
+namespace Syrator.Hardware.PaymentDevice.FiPay.Requests
+{
+    /// <summary>
+    /// Card sale. It sets tender, amount, invoice and options over the base fields.
+    /// </summary>
+    public class FiPaySaleRequest : FiPayBaseRequest
+    {
+        public override string ToString()
+        {
+            string[] parts = base.ToString().Split(',');
+
+            parts[FiPayFieldNumber.DebitCredit] = DebitCredit;
+            // Amount is sent as a plain integer, with no decimal point.
+            parts[FiPayFieldNumber.Amount] = Amount.ToString();
+            parts[FiPayFieldNumber.Invoice] = Invoice;
+            parts[FiPayFieldNumber.Options] = Options;
+
+            return string.Join(",", parts);
+        }
+
+        public string DebitCredit { get; set; }
+
+        public int Amount { get; set; }
+
+        public string Invoice { get; set; }
+
+        public string Options { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Syrator.Hardware
+{
+    /// <summary>
+    /// None is the default value, meaning no orientation is chosen.
+    /// </summary>
+    public enum LabelOrientation
+    {
+        None,
+        Horizontal,
+        Vertical
+    }
+}

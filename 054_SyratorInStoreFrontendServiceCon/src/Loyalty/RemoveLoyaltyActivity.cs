@@ -1,0 +1,9 @@
+namespace Syrator.InStoreFrontendService.Contracts.Loyalty
+{
+    public class RemoveLoyaltyActivity
+    {
+        public long OrderId { get; set; }
+
+        public decimal OrderTotal { get; set; }
+    }
+}

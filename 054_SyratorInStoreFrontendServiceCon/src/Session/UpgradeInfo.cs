@@ -1,0 +1,17 @@
+namespace Syrator.InStoreFrontendService.Contracts.Session
+{
+    using System;
+
+    /// <summary>
+    /// Upgrade details sent to a client: the file to fetch, the host's upgrade status and the
+    /// target version.
+    /// </summary>
+    public class UpgradeInfo
+    {
+        public Guid FileId { get; set; }
+
+        public UpgradeStatus HostStatus { get; set; }
+
+        public Version Version { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Syrator.Messaging.Sqs
+{
+    public class MessagingSubscriptionDetail
+    {
+        public string EventTopicName { get; set; }
+
+        public string QueueName { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+/// <remarks/>
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(Namespace="com/dramemex/Merchant/gmfV2.08")]
+public class OrderGrp {
+    
+    private string orderDateField;
+    
+    /// <remarks/>
+    public string OrderDate {
+        get {
+            return this.orderDateField;
+        }
+        set {
+            this.orderDateField = value;
+        }
+    }
+}

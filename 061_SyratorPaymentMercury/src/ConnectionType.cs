@@ -1,0 +1,12 @@
+namespace Syrator.Payment.Mercury
+{
+    /// <summary>
+    /// DSIClientX is the locally installed dial client. WebService is the SOAP connection with
+    /// failover.
+    /// </summary>
+    public enum ConnectionType
+    {
+        DSIClientX,
+        WebService
+    }
+}

@@ -1,0 +1,12 @@
+namespace Syrator.Payment.WorldPay
+{
+    /// <summary>
+    /// Mapped from the integer in the TransactionStatus response pair.
+    /// </summary>
+    public enum TransactionStatus
+    {
+        Approved = 0,
+        NotApproved,
+        Exception,
+    }
+}

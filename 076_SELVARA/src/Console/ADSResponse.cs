@@ -1,0 +1,499 @@
+namespace SELVARA.Console
+{
+    using System;
+    using System.Security.Cryptography.X509Certificates;
+    using System.Xml.Schema;
+    using System.Xml.XPath;
+    using System.Xml.Serialization;
+    /// <summary>
+    /// Authorisation reply; numeric members default to 0, so a zero cannot be told apart from a
+    /// field the reply left out.
+    /// </summary>
+    public class ADSResponse
+    {
+
+        private string avsResponseField = "";
+
+        private long accountNumberField;
+
+        private long accountIdField;
+
+        private string divisionNumberField = "";
+
+        private string correlationDataField = "";
+
+        /// <summary>
+        /// Amounts here are float while the request sends decimal, so they can differ by rounding;
+        /// for example 19.99 held as a float is about 19.9899998.
+        /// </summary>
+        private float approvedAmountField;
+
+        /// <summary>
+        /// authCode starts null, unlike the other text fields, which start empty.
+        /// </summary>
+        private string authCodeField;
+
+        private float balanceAmountField;
+
+        private long matchNumberField;
+
+        private string originalStoreDivisionNumberField = "";
+
+        private string reasonCodeField = "";
+
+        private string returnCodeField = "";
+
+        private long stanField;
+
+        private long storeNumberField;
+
+        private float otbField;
+
+        /// <summary>
+        /// Null unless the reply carries reward data.
+        /// </summary>
+        private rewardsType rewardsField;
+
+        public long accountNumber
+        {
+            get
+            {
+                return this.accountNumberField;
+            }
+            set
+            {
+                this.accountNumberField = value;
+            }
+        }
+
+        public long accountId
+        {
+            get
+            {
+                return this.accountIdField;
+            }
+            set
+            {
+                this.accountIdField = value;
+            }
+        }
+
+        public rewardsType rewards
+        {
+            get
+            {
+                return this.rewardsField;
+            }
+            set
+            {
+                this.rewardsField = value;
+            }
+        }
+
+        public float approvedAmount
+        {
+            get
+            {
+                return this.approvedAmountField;
+            }
+            set
+            {
+                this.approvedAmountField = value;
+            }
+        }
+
+        public string authCode
+        {
+            get
+            {
+                return this.authCodeField;
+            }
+            set
+            {
+                this.authCodeField = value;
+            }
+        }
+
+        public string avsResponse
+        {
+            get
+            {
+                return this.avsResponseField;
+            }
+            set
+            {
+                this.avsResponseField = value;
+            }
+        }
+
+        public float balanceAmount
+        {
+            get
+            {
+                return this.balanceAmountField;
+            }
+            set
+            {
+                this.balanceAmountField = value;
+            }
+        }
+
+        public string divisionNumber
+        {
+            get
+            {
+                return this.divisionNumberField;
+            }
+            set
+            {
+                this.divisionNumberField = value;
+            }
+        }
+
+        public string correlationData
+        {
+            get
+            {
+                return this.correlationDataField;
+            }
+            set
+            {
+                this.correlationDataField = value;
+            }
+        }
+
+        public long matchNumber
+        {
+            get
+            {
+                return this.matchNumberField;
+            }
+            set
+            {
+                this.matchNumberField = value;
+            }
+        }
+
+        public string originalStoreDivisionNumber
+        {
+            get
+            {
+                return this.originalStoreDivisionNumberField;
+            }
+            set
+            {
+                this.originalStoreDivisionNumberField = value;
+            }
+        }
+
+        public string reasonCode
+        {
+            get
+            {
+                return this.reasonCodeField;
+            }
+            set
+            {
+                this.reasonCodeField = value;
+            }
+        }
+
+        public string returnCode
+        {
+            get
+            {
+                return this.returnCodeField;
+            }
+            set
+            {
+                this.returnCodeField = value;
+            }
+        }
+
+        public long stan
+        {
+            get
+            {
+                return this.stanField;
+            }
+            set
+            {
+                this.stanField = value;
+            }
+        }
+
+        public long storeNumber
+        {
+            get
+            {
+                return this.storeNumberField;
+            }
+            set
+            {
+                this.storeNumberField = value;
+            }
+        }
+
+        public float otb
+        {
+            get
+            {
+                return this.otbField;
+            }
+            set
+            {
+                this.otbField = value;
+            }
+        }
+
+        /// <summary>
+        /// Reward summary. Its properties have getters only, so ordinary code cannot set them;
+        /// their values stay null or 0 unless the private fields are filled by other means.
+        /// </summary>
+        public class rewardsType
+        {
+
+            /// <summary>
+            /// Held as a string, so the count must be parsed before it can be used as a number.
+            /// </summary>
+            private string certificateCountField;
+            public string certificateCount
+            {
+                get { return certificateCountField; }
+            }
+
+            private nextLoyaltyRewardsType nextLoyaltyRewardsField;
+
+            public nextLoyaltyRewardsType nextLoyaltyRewards
+            {
+                get { return nextLoyaltyRewardsField; }
+            }
+
+            private CurrentLoyaltyRewardsType currentLoyaltyRewardsField;
+
+            public CurrentLoyaltyRewardsType currentLoyaltyRewards
+            {
+                get { return currentLoyaltyRewardsField; }
+            }
+        }
+
+        /// <summary>
+        /// Loyalty level the account currently holds; getter-only, so values stay at their defaults
+        /// unless the fields are filled directly.
+        /// </summary>
+        public class CurrentLoyaltyRewardsType
+        {
+
+            private int levelNumberField;
+            public int levelNumber
+            {
+                get { return levelNumberField; }
+            }
+
+            private long totalPointsAvailableField;
+            public long totalPointsAvailable
+            {
+                get { return totalPointsAvailableField; }
+            }
+
+            /// <summary>
+            /// The date is a long with no format shown here, so converting it needs the format the
+            /// reply uses.
+            /// </summary>
+            private long postDateField;
+            public long postDate
+            {
+                get { return postDateField; }
+            }
+
+            private string descriptionField;
+            public string description
+            {
+                get { return descriptionField; }
+            }
+
+            private long pendingRewardAmountField;
+            public long pendingRewardAmount
+            {
+                get { return pendingRewardAmountField; }
+            }
+        }
+
+        /// <summary>
+        /// Next loyalty level with its thresholds; getter-only like the current level type.
+        /// </summary>
+        public class nextLoyaltyRewardsType
+        {
+
+            private int levelNumberField;
+            public int levelNumber
+            {
+                get { return levelNumberField; }
+            }
+
+            private long totalPointsAvailableField;
+            public long totalPointsAvailable
+            {
+                get { return totalPointsAvailableField; }
+            }
+
+            private string descriptionField;
+            public string description
+            {
+                get { return descriptionField; }
+            }
+
+            private long spendRequiredNextLevelField;
+            public long spendRequiredNextLevel
+            {
+                get { return spendRequiredNextLevelField; }
+            }
+
+            private long pointsRequiredNextRewardsField;
+            public long pointsRequiredNextRewards
+            {
+                get { return pointsRequiredNextRewardsField; }
+            }
+        }
+
+        /// <summary>
+        /// Reply to a certificate request. Only four members have properties; the level, count and
+        /// block fields have none, so property-based code can neither read nor set them.
+        /// </summary>
+        public class ADSResponseCertificate
+        {
+
+            private string reasonCodeField;
+
+            private string responseCodeField;
+
+            private string responseReasonField;
+
+            /// <summary>
+            /// Float, so amounts carry the same rounding limits as the other float amounts.
+            /// </summary>
+            private float certificateAmountField;
+
+            private string currentLevelNameField;
+
+            private string currentLevelNumberField;
+
+            private string transactionCountField;
+
+            private ADSResponseCertificateBlock[] certificateBlockField;
+
+            public string reasonCode
+            {
+                get
+                {
+                    return this.reasonCodeField;
+                }
+                set
+                {
+                    this.reasonCodeField = value;
+                }
+            }
+
+            public string responseCode
+            {
+                get
+                {
+                    return this.responseCodeField;
+                }
+                set
+                {
+                    this.responseCodeField = value;
+                }
+            }
+
+            public string responseReason
+            {
+                get
+                {
+                    return this.responseReasonField;
+                }
+                set
+                {
+                    this.responseReasonField = value;
+                }
+            }
+
+            public float certificateAmount
+            {
+                get
+                {
+                    return this.certificateAmountField;
+                }
+                set
+                {
+                    this.certificateAmountField = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// One reward certificate. Only certificateNumber, expireDate and fulfilDate have
+        /// properties; the other fields are held with no way to read them through properties.
+        /// </summary>
+        public class ADSResponseCertificateBlock
+        {
+
+            private string certificateNumberField;
+
+            /// <summary>
+            /// Dates here are strings with no format applied by this class.
+            /// </summary>
+            private string expireDateField;
+
+            private string fulfilDateField;
+
+            private float rewardAmountField;
+
+            private string redeemIndicatorField;
+
+            private string redeemDateField;
+
+            private string barcodeIndicatorField;
+
+            private string pinCodeField;
+
+            private string startDateField;
+
+            public string certificateNumber
+            {
+                get
+                {
+                    return this.certificateNumberField;
+                }
+                set
+                {
+                    this.certificateNumberField = value;
+                }
+            }
+
+            public string expireDate
+            {
+                get
+                {
+                    return this.expireDateField;
+                }
+                set
+                {
+                    this.expireDateField = value;
+                }
+            }
+
+            public string fulfilDate
+            {
+                get
+                {
+                    return this.fulfilDateField;
+                }
+                set
+                {
+                    this.fulfilDateField = value;
+                }
+            }
+        }
+    }
+}

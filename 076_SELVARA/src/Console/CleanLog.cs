@@ -1,0 +1,34 @@
+using System.Net;
+using System.Text.RegularExpressions;
+
+namespace SELVARA.Console
+{
+    public class CleanLog
+    {
+        public static string cleanString(string aString)
+        {
+            if (aString == null)
+                return null;
+
+            //We encode the HTML to avoid the XSS
+            aString = WebUtility.HtmlEncode(aString);
+
+            //Afterwards, we clear all the unusual characters. We white-list the allowed characters instead of black-listing the disallowed ones (see the regex),
+            //as black-listing would be much more difficult.
+
+            //The encoded tags stay allowed, therefore the characters & and ; are inside the list of white-listed characters. 
+
+            string patern = @"[^0-9A-Za-z\-_.~!*'();:@&=+$,/?%#[\] {}|\x1c\x1d\x1e\x1f]";
+            string value = Regex.Replace(aString, patern, "%");
+
+            if (value != aString)
+            {
+                BaseRout.node_sys_log(Error_Number_SELVARA_Enum.Warning_Messages, "CleanLog found invalid char");
+            }
+
+            value = WebUtility.HtmlDecode(value);
+
+            return value;
+        }
+    }
+}

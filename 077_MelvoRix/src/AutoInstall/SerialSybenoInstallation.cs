@@ -1,0 +1,16 @@
+using log4net.Config;
+using ServiceProvider.AppItfManager;
+using ServiceProvider.NetworkManager;
+using ServiceProvider.SettingsManager;
+using System.IO.Ports;
+using UtilityManager;
+
+namespace MelvoRix.AutoInstall
+{
+    /// <summary>
+    /// Has no members yet. The using directives point to serial port, network and settings helpers.
+    /// </summary>
+    public class SerialSybenoInstallation
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Syrator.Hardware
+{
+    /// <summary>
+    /// Settings handed to BiometricServer.Initialize.
+    /// </summary>
+    public class BiometricSettings
+    {
+        public string Location { get; set; }
+
+    }
+}

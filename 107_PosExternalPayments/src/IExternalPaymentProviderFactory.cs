@@ -1,0 +1,7 @@
+namespace Pos.ExternalPayments
+{
+    public interface IExternalPaymentProviderFactory
+    {
+        IExternalPaymentProvider CreateProvider();
+    }
+}

@@ -1,0 +1,10 @@
+namespace InStore.CommunicationHub.Logging
+{
+    internal interface ILogHelper
+    {
+        /// <summary>
+        /// Removes log files judged to be old.
+        /// </summary>
+        void PurgeOldLogs();
+    }
+}

@@ -1,0 +1,17 @@
+using InStore.CommunicationHub.Common.Serializers;
+
+namespace InStore.CommunicationHub.Common.InstoreAPI;
+
+
+/// <summary>
+/// Each class listed here can be picked by the "Type" value, which must be the first JSON property.
+/// </summary>
+[JsonConverterPoly(typeof(DataEnvelope))]
+[JsonConverterPoly(typeof(OrderResponse))]
+[JsonConverterPoly(typeof(SettingsResponse<>))]
+[CustomJsonConverter("Type")]
+public abstract class DataEnvelope
+{
+    public string Type { get; set; }
+    protected DataEnvelope() {}
+}

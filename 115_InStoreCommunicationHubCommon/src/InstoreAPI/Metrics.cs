@@ -1,0 +1,9 @@
+namespace InStore.CommunicationHub.Common.InstoreAPI;
+
+/// <summary>
+/// Has no members yet; ApiResponse still always creates one.
+/// </summary>
+public class Metrics
+{
+
+}

@@ -1,0 +1,8 @@
+namespace InStore.SignalR
+{
+    public enum SignalRPrimaryStatus
+    {
+        Offline,
+        Online
+    }
+}

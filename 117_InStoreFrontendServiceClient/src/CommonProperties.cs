@@ -1,0 +1,11 @@
+namespace InStoreFrontendService.Client
+{
+    internal static class CommonProperties
+    {
+        public static string CorrelationId { get; } = "correlationId";
+        public static string CustomerId { get; } = "customerId";
+        public static string GroupId { get; } = "groupId";
+        public static string LocationId { get; } = "locationId";
+        public static string Source { get; } = "source";
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace InStoreFrontendService.Client
+{
+    public interface IAuthorizationToken
+    {
+        DateTimeOffset ExpirationTime { get; }
+
+        bool IsExpired { get; }
+
+        string Value { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace InStoreFrontendService.Client.RequestHandlers
+{
+    public class AuthenticateRequest
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace InStoreFrontendService.Client.Services
+{
+    public interface IInStoreFrontendServiceAuthenticatorFactory
+    {
+        IInStoreFrontendServiceAuthenticator CreateAuthenticator();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace InStoreFrontendService.Client.Services
+{
+    public interface ISystemClock
+    {
+        DateTimeOffset UtcNow { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace InStoreFrontendService.Client.Services
+{
+    public class SystemClock : ISystemClock
+    {
+        public static SystemClock Default { get; } = new SystemClock();
+        public DateTimeOffset UtcNow => DateTimeOffset.UtcNow;
+    }
+}

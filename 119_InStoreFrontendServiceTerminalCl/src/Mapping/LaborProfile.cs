@@ -1,0 +1,31 @@
+using AutoMapper;
+using Syrator.InStoreFrontendService.Contracts.Labor;
+
+namespace InStoreFrontendService.TerminalClient.Mapping
+{
+    public class LaborProfile : Profile
+    {
+        public LaborProfile()
+        {
+            CreateMap<LaborScheduleDay, Pos.LaborScheduleDay>();
+
+            CreateMap<Pos.LaborScheduleDay, LaborScheduleDay>();
+
+            // Offsets are converted to UTC DateTime values, so a start of 09:00+02:00 becomes
+            // 07:00 UTC.
+            CreateMap<ScheduledShift, Pos.ScheduledShift>()
+                .ForMember(dst => dst.StartTime,
+                           cfg => cfg.ResolveUsing(src => src.StartTime.UtcDateTime))
+                .ForMember(dst => dst.EndTime,
+                           cfg => cfg.ResolveUsing(src => src.EndTime.UtcDateTime));
+
+            // Times of unspecified kind are treated as UTC rather than local when they go back
+            // into the contract.
+            CreateMap<Pos.ScheduledShift, ScheduledShift>()
+                .ForMember(dst => dst.StartTime,
+                           cfg => cfg.ResolveUsing(src => Extensions.SetUtcIfNotSpecified(src.StartTime)))
+                .ForMember(dst => dst.EndTime,
+                           cfg => cfg.ResolveUsing(src => Extensions.SetUtcIfNotSpecified(src.EndTime)));
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Pos.Kitchen.Interfaces.Enums;
+using Pos.State.DTO;
+
+namespace Pos.Kitchen.Extensions
+{
+    /// <summary>
+    /// Maps stored key ingredient display locations to their kitchen equivalents.
+    /// </summary>
+    public static class DisplayLocationExtensions
+    {
+        #region Conversions
+
+        public static KeyIngredientLocations ToKitchenKeyIngredientLocation(
+            this KeyIngredientSummaryDisplayLocation summaryDisplayLocation)
+        {
+            switch (summaryDisplayLocation)
+            {
+                case KeyIngredientSummaryDisplayLocation.Modifiers:
+                    return KeyIngredientLocations.Modifiers;
+                case KeyIngredientSummaryDisplayLocation.Exclusions:
+                    return KeyIngredientLocations.Exclusions;
+                case KeyIngredientSummaryDisplayLocation.Instructions:
+                    return KeyIngredientLocations.Instructions;
+                case KeyIngredientSummaryDisplayLocation.Brands:
+                    return KeyIngredientLocations.Brands;
+                // Any value not listed, including new ones, falls back to All.
+                default:
+                    return KeyIngredientLocations.All;
+            }
+        }
+
+        #endregion Conversions
+    }
+}

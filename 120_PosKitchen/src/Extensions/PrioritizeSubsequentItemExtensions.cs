@@ -1,0 +1,34 @@
+using System;
+using Pos.Kitchen.Interfaces.Enums;
+using Pos.State.DTO;
+
+namespace Pos.Kitchen.Extensions
+{
+    public static class PrioritizeSubsequentItemExtensions
+    {
+        #region Conversions
+
+        public static PrioritizeSubsequentItemType ToKitchenPrioritizeSubsequentItemType(
+            this PrioritizeSubsequentItems value)
+        {
+            // Every value must be mapped here. Unknown values throw instead of falling back to a
+            // default.
+            switch (value)
+            {
+                case PrioritizeSubsequentItems.Off:
+                    return PrioritizeSubsequentItemType.Off;
+
+                case PrioritizeSubsequentItems.On:
+                    return PrioritizeSubsequentItemType.On;
+
+                case PrioritizeSubsequentItems.OneItemOnly:
+                    return PrioritizeSubsequentItemType.OneItemOnly;
+
+                default:
+                    throw new InvalidOperationException("Unknown type");
+            }
+        }
+
+        #endregion Conversions
+    }
+}

@@ -1,0 +1,12 @@
+using System.Threading.Tasks;
+
+namespace Par.DalneTo.TerminalComponents
+{
+   interface IOutboxPublisher
+   {
+      /// <summary>
+      /// Returns whether publishing succeeded.
+      /// </summary>
+      Task<bool> PublishOutboxAsync();
+   }
+}

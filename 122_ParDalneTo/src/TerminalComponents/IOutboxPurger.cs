@@ -1,0 +1,10 @@
+namespace Par.DalneTo.TerminalComponents
+{
+   interface IOutboxPurger
+   {
+      /// <summary>
+      /// Removes outbox data that is past retention.
+      /// </summary>
+      void PurgeOutbox();
+   }
+}

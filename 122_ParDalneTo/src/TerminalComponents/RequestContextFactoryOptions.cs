@@ -1,0 +1,33 @@
+using System;
+
+namespace Par.DalneTo.TerminalComponents
+{
+    /// <summary>
+    /// Identity stamped on every envelope; Validate rejects an empty location ID, terminal ID 0 and
+    /// a blank version.
+    /// </summary>
+    internal class RequestContextFactoryOptions : OptionsBase
+    {
+        public Guid LocationId { get; set; }
+        public int TerminalId { get; set; }
+        public string? TerminalVersion { get; set; }
+
+        public override void Validate(string name)
+        {
+            if (LocationId == Guid.Empty)
+            {
+                throw CreateException(name, "A valid location ID must be specified.");
+            }
+
+            if (TerminalId == 0)
+            {
+                throw CreateException(name, "A valid terminal ID must be specified.");
+            }
+
+            if (string.IsNullOrWhiteSpace(TerminalVersion))
+            {
+                throw CreateException(name, "A valid terminal version must be specified.");
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Payment.Common.Services.NonCashAdjustment
+{
+    public interface INonCashAdjustmentSettings
+    {
+        bool IsNonCashAdjustmentEnabled { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Pos.Contactless.Providers.Enums
+{
+    /// <summary>
+    /// Success is the default value of this enum, as it is the first member.
+    /// </summary>
+    public enum Status
+    {
+        Success,
+        Failed,
+        Error
+    }
+}

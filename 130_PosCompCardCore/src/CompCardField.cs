@@ -1,0 +1,15 @@
+namespace Pos.CompCard.Core
+{
+    /// <summary>
+    /// Class defining the fields used for CompCard
+    /// </summary>
+    public enum CompCardField
+    {
+        /// <summary>
+        /// Names the fields used for comp card data.
+        /// </summary>
+        CardNumber,
+        CardBalances,
+        AmountToAdd
+    }
+}

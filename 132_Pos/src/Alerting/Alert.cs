@@ -1,0 +1,55 @@
+using System;
+
+namespace Pos.Alerting {
+	#region AlertIf
+
+	public enum AlertIf {
+		None = 0,
+		LessThan,
+		EqualTo,
+		GreaterThan
+	}
+
+	#endregion
+
+	#region AlertType
+
+	public enum AlertType : short {
+		None = 0,
+		CashInDrawer = 1,
+		DiscountAmount = 2,
+		/// <summary>
+		/// Kept so that value 3 is not reused.
+		/// </summary>
+		[Obsolete] TransactionCount = 3,
+		PromotionAmount = 4,
+		CustomerAssigned = 5,
+		VoidAmount = 6,
+		Overtime = 7,
+		AutoClockOut = 8,
+		ShiftExceedsScheduled = 9,
+		PaidInOut = 10
+	}
+
+	#endregion
+
+	#region NotificationDetailsType
+
+	public enum NotificationDetailsType {
+		/// <summary>
+		/// The order is alphabetical and does not line up with AlertType, so map between them by
+		/// name, not by number.
+		/// </summary>
+		AutoClockOut = 0,
+		CashInDrawer,
+		CustomerAssigned,
+		DiscountAmount,
+		Overtime,
+		PaidInOut,
+		PromotionAmount,
+		ShiftExceedsScheduled,
+		VoidAmount
+	}
+
+	#endregion
+}

@@ -1,0 +1,81 @@
+using Syrator.Foundation;
+using System;
+
+namespace Pos.Alerting
+{
+    [Serializable]
+    public class OvertimeNotificationDetails : NotificationDetails
+    {
+        //############################################################################
+        //#############################  Public Methods  #############################
+        //############################################################################
+        public OvertimeNotificationDetails()
+            : base(NotificationDetailsType.Overtime)
+        {
+        }
+
+        /// <summary>
+        /// This layout is identical to the shift-exceeds-scheduled details. Each class owns its
+        /// order, so a change to one does not carry over to the other.
+        /// </summary>
+        protected override void Read(IReader reader)
+        {
+            base.Read(reader);
+
+            EmployeeId = reader.ReadInt32();
+            EmployeeName = reader.ReadString();
+            ShiftId = reader.ReadGuid();
+        }
+
+        protected override void Write(IWriter writer)
+        {
+            base.Write(writer);
+
+            writer.WriteInt32(EmployeeId);
+            writer.WriteString(EmployeeName);
+            writer.WriteGuid(ShiftId);
+        }
+
+        /// <summary>
+        /// A missing element keeps the current property value.
+        /// </summary>
+        protected override void Read(IXmlReader reader)
+        {
+            base.Read(reader);
+
+            EmployeeId = reader.ReadInt32(nameof(EmployeeId), EmployeeId);
+            EmployeeName = reader.ReadString(nameof(EmployeeName), EmployeeName);
+            ShiftId = reader.ReadGuid(nameof(ShiftId), ShiftId);
+        }
+
+        protected override void Write(IXmlWriter writer)
+        {
+            base.Write(writer);
+
+            writer.WriteInt32(nameof(EmployeeId), EmployeeId);
+            writer.WriteString(nameof(EmployeeName), EmployeeName);
+            writer.WriteGuid(nameof(ShiftId), ShiftId);
+        }
+
+        //############################################################################
+        //#########################  Public Properties  ##############################
+        //############################################################################
+        public int EmployeeId
+        {
+            get;
+            set;
+        }
+
+        public string EmployeeName
+        {
+            get;
+            set;
+        }
+
+        public Guid ShiftId
+        {
+            get;
+            set;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+namespace Pos.Auditing {
+	#region CreditCardAuditEventType
+
+	public enum CreditCardAuditEventType : byte {
+		/// <summary>
+		/// None is zero so an unset event reads as none.
+		/// </summary>
+		None = 0,
+		Adjust,
+		PreAuth,
+		PreAuthCapture,
+		Refund,
+		Sale,
+		VoidRefund,
+		VoidSale,
+		AccessLog,
+		ClearLog,
+		CloseBatch,
+		CancelAuthorization,
+		ForceCapture
+	}
+
+	#endregion
+}

@@ -1,0 +1,51 @@
+using System;
+
+namespace Pos
+{
+    /// <summary>
+    /// Enumeration that serves as flags to determine which filters are being used for a specific bonus event.
+    /// </summary>
+    [Flags]
+    public enum BonusEventFilters
+    {
+        /// <summary>
+        /// No filters are being used.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// The date range is being used.
+        /// </summary>
+        DateRange = 0x1,
+
+        /// <summary>
+        /// Locations are being used.
+        /// </summary>
+        Locations = 0x2,
+
+        /// <summary>
+        /// Terminal types are being used.
+        /// </summary>
+        TerminalType = 0x4,
+
+        /// <summary>
+        /// A specific item within the order.
+        /// </summary>
+        ContainsItem = 0x8,
+
+        /// <summary>
+        /// An item group.
+        /// </summary>
+        ItemGroup = 0x10,
+
+        /// <summary>
+        /// Specific days of the week.
+        /// </summary>
+        Days = 0x20,
+
+        /// <summary>
+        /// A specific range of time.
+        /// </summary>
+        TimeRange = 0x40,
+    }
+}

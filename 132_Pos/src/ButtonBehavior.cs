@@ -1,0 +1,917 @@
+namespace Pos
+{
+    using System;
+
+    /// <summary>
+    /// Button Behavior Types
+    /// </summary>
+    public enum ButtonBehavior : short
+    {
+        /// <summary>
+        /// Unassigned
+        /// </summary>
+        Unassigned = 0,
+
+        /// <summary>
+        /// New Order
+        /// </summary>
+        NewOrder = 1,
+
+        /// <summary>
+        /// OrderItem
+        /// </summary>
+        OrderItem = 2,
+
+        /// <summary>
+        /// Quantity
+        /// </summary>
+        Quantity = 3,
+
+        /// <summary>
+        /// PrintOrder
+        /// </summary>
+        PrintOrder = 4,
+
+        /// <summary>
+        /// Clear
+        /// </summary>
+        Clear = 5,
+
+        /// <summary>
+        /// Done
+        /// </summary>
+        Done = 6,
+
+        /// <summary>
+        /// Show Message
+        /// </summary>
+        ShowMessage = 7,
+
+        /// <summary>
+        /// Send Order
+        /// </summary>
+        SendOrder = 8,
+
+        /// <summary>
+        /// Execute Script
+        /// </summary>
+        ExecuteScript = 9,
+
+        /// <summary>
+        /// Exit
+        /// </summary>
+        Exit = 10,
+
+        /// <summary>
+        /// Open Panels
+        /// </summary>
+        OpenPanels = 11,
+
+        /// <summary>
+        /// Calibrate
+        /// </summary>
+        Calibrate = 12,
+
+        /// <summary>
+        /// Shutdown
+        /// </summary>
+        Shutdown = 13,
+
+        /// <summary>
+        /// Login
+        /// </summary>
+        Login = 19,
+
+        /// <summary>
+        /// Logout
+        /// </summary>
+        Logout = 20,
+
+        /// <summary>
+        /// Settings
+        /// </summary>
+        Settings = 21,
+
+        /// <summary>
+        /// Repeat
+        /// </summary>
+        Repeat = 22,
+
+        /// <summary>
+        /// Clear Selected Items
+        /// </summary>
+        ClearSelectedItems = 23,
+
+        /// <summary>
+        /// Delete
+        /// </summary>
+        Delete = 24,
+
+        /// <summary>
+        /// DeleteAll
+        /// </summary>
+        DeleteAll = 25,
+
+        /// <summary>
+        /// NameOrder
+        /// </summary>
+        NameOrder = 26,
+
+        /// <summary>
+        /// Order Modifier
+        /// </summary>
+        OrderModifier = 27,
+
+        /// <summary>
+        /// ModifierCode
+        /// </summary>
+        ModifierCode = 28,
+
+        /// <summary>
+        /// Next Person
+        /// </summary>
+        NextPerson = 29,
+
+        /// <summary>
+        /// Note
+        /// </summary>
+        Note = 30,
+
+        /// <summary>
+        /// Smart Item
+        /// </summary>
+        SmartItem = 31,
+
+        /// <summary>
+        /// Smart Select
+        /// </summary>
+        SmartSelect = 32,
+
+        /// <summary>
+        /// Tender
+        /// </summary>
+        Tender = 33,
+
+        /// <summary>
+        /// Close an Order
+        /// </summary>
+        CloseOrder = 34,
+
+        /// <summary>
+        /// Hold
+        /// </summary>
+        Hold = 35,
+
+        /// <summary>
+        /// Release
+        /// </summary>
+        Release = 36,
+
+        /// <summary>
+        /// ManageDrawers
+        /// </summary>
+        ManageDrawers = 37,
+
+        /// <summary>
+        /// Report
+        /// </summary>
+        Report = 38,
+
+        /// <summary>
+        /// RecallNext
+        /// </summary>
+        RecallNext = 39,
+
+        /// <summary>
+        /// RecallNextOpen
+        /// </summary>
+        RecallNextOpen = 40,
+
+        /// <summary>
+        /// RecallPrevious
+        /// </summary>
+        RecallPrevious = 41,
+
+        /// <summary>
+        /// Check Gift Card Balance
+        /// </summary>
+        CheckGiftCardBalance = 42,
+
+        /// <summary>
+        /// Open Cash Drawer
+        /// </summary>
+        OpenCashDrawer = 43,
+
+        /// <summary>
+        /// Modify
+        /// </summary>
+        Modify = 44,
+
+        /// <summary>
+        /// Send Order With Destination
+        /// </summary>
+        SendWithDestination = 45,
+
+        /// <summary>
+        /// Select Order
+        /// </summary>
+        SelectOrder = 46,
+
+        /// <summary>
+        /// Assign Cash Drawer
+        /// </summary>
+        AssignCashDrawer = 47,
+
+        /// <summary>
+        /// Refund
+        /// </summary>
+        Refund = 48,
+
+        /// <summary>
+        /// Discount
+        /// </summary>
+        Discount = 49,
+
+        /// <summary>
+        /// End of Day
+        /// </summary>
+        EndOfDay = 50,
+
+        /// <summary>
+        /// Adjust Payment
+        /// </summary>
+        AdjustPayment = 51,
+
+        /// <summary>
+        /// Adjust Tips
+        /// </summary>
+        AdjustTips = 52,
+
+        /// <summary>
+        /// ExecuteMacro
+        /// </summary>
+        ExecuteMacro = 53,
+
+        /// <summary>
+        /// Checkout
+        /// </summary>
+        Checkout = 54,
+
+        /// <summary>
+        /// ClockIn
+        /// </summary>
+        [Obsolete]
+        ClockIn = 55,
+
+        /// <summary>
+        /// ClockOut
+        /// </summary>
+        ClockOut = 56,
+
+        /// <summary>
+        /// Start Break
+        /// </summary>
+        StartBreak = 57,
+
+        /// <summary>
+        /// End Break
+        /// </summary>
+        EndBreak = 58,
+
+        /// <summary>
+        /// Add Panels To Screen
+        /// </summary>
+        AddPanelsToScreen = 59,
+
+        /// <summary>
+        /// Reroute Printers
+        /// </summary>
+        ReroutePrinters = 60,
+
+        /// <summary>
+        /// Open Panel
+        /// </summary>
+        [Obsolete]
+        OpenPanel = 61,
+
+        /// <summary>
+        /// Cancel
+        /// </summary>
+        Cancel = 62,
+
+        /// <summary>
+        /// Lookup Customer
+        /// </summary>
+        LookupCustomer = 63,
+
+        /// <summary>
+        /// Add Customer
+        /// </summary>
+        NewCustomer = 64,
+
+        /// <summary>
+        /// Reprint Credit Draft
+        /// </summary>
+        ReprintCreditDraft = 65,
+
+        /// <summary>
+        /// Recall Order
+        /// </summary>
+        RecallOrder = 66,
+
+        /// <summary>
+        /// Reopen Order
+        /// </summary>
+        ReopenOrder = 67,
+
+        /// <summary>
+        /// Send Order Items
+        /// </summary>
+        SendOrderItems = 68,
+
+        /// <summary>
+        /// Ensure Items Selected
+        /// </summary>
+        EnsureItemsSelected = 69,
+
+        /// <summary>
+        /// Undo Checkout
+        /// </summary>
+        UndoCheckout = 70,
+
+        /// <summary>
+        /// Split Order
+        /// </summary>
+        SplitOrder = 71,
+
+        /// <summary>
+        /// Reprint Checkout
+        /// </summary>
+        ReprintCheckout = 72,
+
+        /// <summary>
+        /// Set Tax Exempt
+        /// </summary>
+        SetTaxExempt = 73,
+
+        /// <summary>
+        /// Order Type Select
+        /// </summary>
+        Destination = 74,
+    
+        /// <summary>
+        /// View Promotions
+        /// </summary>
+        Promotion = 75,
+
+        /// <summary>
+        /// Clear Note 
+        /// </summary>
+        ClearNote = 76,
+
+        /// <summary>
+        /// Clear Customer
+        /// </summary>
+        ClearCustomer = 77,
+
+        /// <summary>
+        /// Print Member Summary
+        /// </summary>
+        PrintMemberSummary = 78,
+
+        /// <summary>
+        /// Replace Customer Card
+        /// </summary>
+        ReplaceCustomerCard = 79,
+
+        /// <summary>
+        /// Employee Discount
+        /// </summary>
+        EmployeeDiscount = 80,
+
+        /// <summary>
+        /// Use FutureOrder(order mods, smart attrs, smart modifiers) instead
+        /// Create Future Order
+        /// </summary>
+        [Obsolete]
+        FutureOrder = 81,
+
+        /// <summary>
+        /// ManageFutureOrders
+        /// </summary>
+        ManageFutureOrders = 82,
+
+        /// <summary>
+        /// SetFutureOrder.  This replaces the FutureOrder buttons
+        /// </summary>
+        SetFutureOrder = 83,
+
+        /// <summary>
+        /// Apply Promo Code
+        /// </summary>
+        PromotionCode = 84,
+
+        /// <summary>
+        /// Assign Item Availability
+        /// </summary>
+        ItemAvailability = 85,
+
+        /// <summary>
+        /// Combo
+        /// </summary>
+        Combo = 86,
+
+        /// <summary>
+        /// AddOrder
+        /// </summary>
+        AddOrder = 87,
+
+        /// <summary>
+        /// NameParty
+        /// </summary>
+        NameParty = 88,
+
+        /// <summary>
+        /// CombineOrders
+        /// </summary>
+        CombineOrders = 89,
+
+        /// <summary>
+        /// Edit Shifts
+        /// </summary>
+        EditShifts = 90,
+
+        /// <summary>
+        /// ReprintAllCreditDrafts
+        /// </summary>
+        ReprintAllCreditDrafts = 91,
+
+        /// <summary>
+        /// Edit Customer
+        /// </summary>
+        EditCustomer = 92,
+
+        /// <summary>
+        /// Close Table
+        /// </summary>
+        CloseTable = 93,
+
+        /// <summary>
+        /// TablesScreen
+        /// </summary>
+        TablesScreen = 94,
+
+        /// <summary>
+        /// OrderMenuItem
+        /// </summary>
+        OrderMenuItem = 95,
+
+        /// <summary>
+        /// SetGuestCount
+        /// </summary>
+        SetGuestCount = 96,
+
+        /// <summary>
+        /// TransferParty
+        /// </summary>
+        TransferParty = 97,
+
+        /// <summary>
+        /// OpenPanelsWithSavedReturn
+        /// </summary>
+        OpenPanelsWithSavedReturn = 98,
+
+        /// <summary>
+        /// RestorePanels
+        /// </summary>
+        RestorePanels = 99,
+
+        /// <summary>
+        /// NewTable
+        /// </summary>
+        NewTable = 100,
+
+        /// <summary>
+        /// NewTab
+        /// </summary>
+        NewTab = 101,
+
+        /// <summary>
+        /// RewardHistory
+        /// </summary>
+        RewardHistory = 102,
+
+        /// <summary>
+        /// UpdateTableStatus
+        /// </summary>
+        UpdateTableStatus = 103,
+
+        /// <summary>
+        /// GreetParty
+        /// </summary>
+        GreetParty = 104,
+
+        /// <summary>
+        /// ElectronicReceipt
+        /// </summary>
+        ElectronicReceipt = 105,
+
+        /// <summary>
+        /// PrintLabel
+        /// </summary>
+        PrintLabel = 106,
+
+        /// <summary>
+        /// SeatParty
+        /// </summary>
+        SeatParty = 107,
+
+        /// <summary>
+        /// OpenStation
+        /// </summary>
+        OpenStation = 108,
+
+        /// <summary>
+        /// CloseStation
+        /// </summary>
+        CloseStation = 109,
+
+        /// <summary>
+        /// AssignServers
+        /// </summary>
+        AssignServers = 110,
+
+        /// <summary>
+        /// AssignTables
+        /// </summary>
+        AssignTables = 111,
+
+        /// <summary>
+        /// FastCash
+        /// </summary>
+        FastCash = 112,
+
+        /// <summary>
+        /// SaveTab
+        /// </summary>
+        SaveTab = 113,
+
+        /// <summary>
+        /// ShowOrderScreen
+        /// </summary>
+        ShowOrderScreen = 114,
+
+        /// <summary>
+        /// ChangeLane
+        /// </summary>
+        ChangeLane = 115,
+
+        /// <summary>
+        /// ToggleShowEmployeeNames
+        /// </summary>
+        ToggleShowEmployeeNames = 116,
+
+        /// <summary>
+        /// ShowScreen
+        /// </summary>
+        ShowScreen = 117,
+
+        /// <summary>
+        /// Enroll FingerPrint
+        /// </summary>
+        [Obsolete]
+        EnrollFingerPrint = 118,
+
+        /// <summary>
+        /// SetFutureOrderParameters
+        /// </summary>
+        SetFutureOrderParameters = 119,
+
+        /// <summary>
+        /// OrderWeightedItems
+        /// </summary>
+        OrderWeightedItems = 120,
+
+        /// <summary>
+        /// SetSection
+        /// </summary>
+        SetSection = 121,
+
+        /// <summary>
+        /// ShowDefaultScreen
+        /// </summary>
+        ShowDefaultScreen = 122,
+
+        /// <summary>
+        /// Charity
+        /// </summary>
+        Charity = 123,
+
+        /// <summary>
+        /// Ingredients
+        /// </summary>
+        Ingredients = 124,
+
+        /// <summary>
+        /// ChangeMenu
+        /// </summary>
+        ChangeMenu = 125,
+
+        /// <summary>
+        /// SendParty
+        /// </summary>
+        SendParty = 126,
+
+        /// <summary>
+        /// PrintLastOrder
+        /// </summary>
+        PrintLastOrder = 127,
+
+        /// <summary>
+        /// PrintLastOrderCreditDrafts
+        /// </summary>
+        PrintLastOrderCreditDrafts = 128,
+
+        /// <summary>
+        /// Surcharge
+        /// </summary>
+        Surcharge = 129,
+
+        /// <summary>
+        /// ChangeSeat
+        /// </summary>
+        ChangeSeat = 130,
+
+        /// <summary>
+        /// MoveParty
+        /// </summary>
+        MoveParty = 131,
+
+        /// <summary>
+        /// EqualPayments
+        /// </summary>
+        EqualPayments = 132,
+
+        /// <summary>
+        /// ClearCurrentParty
+        /// </summary>
+        ClearCurrentParty = 133,
+
+        /// <summary>
+        /// OrderItemBySKU
+        /// </summary>
+        OrderItemBySKU = 134,
+
+        /// <summary>
+        /// Deposit
+        /// </summary>
+        Deposit = 135,
+
+        /// <summary>
+        /// CreditCard
+        /// </summary>
+        CreditCard = 136,
+
+        /// <summary>
+        /// RerouteKitchenDisplay
+        /// </summary>
+        RerouteKitchenDisplay = 137,
+
+        /// <summary>
+        /// RerouteKitchenQueue
+        /// </summary>
+        RerouteKitchenQueue = 138,
+
+        /// <summary>
+        /// Substitute
+        /// </summary>
+        Substitute = 139,
+
+        /// <summary>
+        /// AssignDeliveryOrder
+        /// </summary>
+        AssignDeliveryOrder = 140,
+
+        /// <summary>
+        /// LookupItem
+        /// </summary>
+        LookupItem = 141,
+
+        /// <summary>
+        /// TransferOrderItems
+        /// </summary>
+        TransferItems = 142,
+
+        /// <summary>
+        /// RedeemRewards
+        /// </summary>
+        RedeemRewards = 143,
+
+        /// <summary>
+        /// ActivateLoyaltyCard
+        /// </summary>
+        ActivateLoyaltyCard = 144,
+
+        /// <summary>
+        /// EditCheckout
+        /// </summary>
+        EditCheckout = 145,
+
+        /// <summary>
+        /// SaveCardToParty
+        /// </summary>
+        SaveCardToParty = 146,
+
+        /// <summary>
+        /// StartBank
+        /// </summary>
+        StartBank = 147,
+
+        /// <summary>
+        /// PaymentDevice
+        /// </summary>
+        PaymentDevice = 148,
+
+        /// <summary>
+        /// SetLogin
+        /// </summary>
+        SetLogin = 149,
+
+        /// <summary>
+        /// SetPartyContactData
+        /// </summary>
+        SetPartyContactData = 150,
+
+        /// <summary>
+        /// ManagePaymentDevice
+        /// </summary>
+        ManagePaymentDevice = 151,
+
+        /// <summary>
+        /// Dynamic Included Modifiers
+        /// </summary>
+        DynamicIncludedModifier = 152,
+
+        /// <summary>
+        /// DailyDeposit
+        /// </summary>
+        [Obsolete]
+        DailyDeposit = 153,
+
+        /// <summary>
+        /// Break Combo
+        /// </summary>
+        BreakCombo = 154,
+
+        /// <summary>
+        /// Make Combo
+        /// </summary>
+        MakeCombo = 155,
+
+        /// <summary>
+        /// Change Item Size
+        /// </summary>
+        ChangeItemSize = 156,
+
+        /// <summary>
+        /// Executes the approve/void functionality of a PaymentDevice
+        /// </summary>
+        ExecutePaymentDeviceAction = 157,
+
+        /// <summary>
+        /// Dynamic Component Items
+        /// </summary>
+        DynamicComponentItem = 158,
+
+        /// <summary>
+        /// Validate Combos
+        /// </summary>
+        ValidateCombos = 159,
+
+        /// <summary>
+        /// SystemInformation
+        /// </summary>
+        SystemInformation = 160,
+
+        /// <summary>
+        /// EnterLoyaltyCode
+        /// </summary>
+        EnterLoyaltyCode = 161,
+
+        /// <summary>
+        /// Make a deposit at the end of the day
+        /// </summary>
+        BankDeposit = 162,
+
+        /// <summary>
+        /// Selects and deselects orders in the open orders screen
+        /// </summary>
+        ToggleOrderListSelection = 163,
+
+        /// <summary>
+        /// ReprioritizeKitchenOrder
+        /// </summary>
+        ReprioritizeKitchenOrder = 164,
+
+        /// <summary>
+        /// SplitItem
+        /// </summary>
+        SplitItem = 165,
+
+        /// <summary>
+        /// CombineItems
+        /// </summary>
+        CombineItems = 166,
+
+        /// <summary>
+        /// ChangeKitchenLoadBalancing
+        /// </summary>
+        ChangeKitchenLoadBalancing = 167,
+
+        /// <summary>
+        /// EditSentItems
+        /// </summary>
+        EditSentItems = 168,
+
+        /// <summary>
+        /// Edit sent Items
+        /// </summary>
+        [Obsolete]
+        EditSentItem = 169,
+
+        /// <summary>
+        /// OverrideOrderConfirmationDisplay
+        /// </summary>
+        OverrideOrderConfirmationDisplay = 170,
+
+        /// <summary>
+        /// Comp Card
+        /// </summary>
+        CompCard = 171,
+
+        /// <summary>
+        /// Show Order Confirmation Display Config Screen
+        /// </summary>
+        ShowOrderConfirmationDisplayConfigScreen = 172,
+
+        /// <summary>
+        /// Claim an Order Confirmation Display
+        /// </summary>
+        ClaimOrderConfirmationDisplay = 173,
+
+        /// <summary>
+        /// Use Paid Order Sequencing
+        /// </summary>
+        UsePaidOrderSequencing = 174,
+
+        /// <summary>
+        /// Vehicle ID Panel
+        /// </summary>
+        VehicleIDPanel = 175,
+
+        /// <summary>
+        /// FinishFutureOrder
+        /// </summary>
+        FinishFutureOrder = 176,
+
+        /// <summary>
+        /// SelectCombo
+        /// </summary>
+        SelectCombo = 177,
+
+        /// <summary>
+        /// ShowOpenOrdersScreen
+        /// </summary>
+        ShowOpenOrdersScreen = 178,
+
+        /// <summary>
+        /// Dynamic Clock In/Out
+        /// </summary>
+        DynamicClockInOut = 179,
+
+        /// <summary>
+        /// Dynamic Log In/Out
+        /// </summary>
+        DynamicLogInOut = 180,
+
+        /// <summary>
+        /// Dynamic Start/End Break
+        /// </summary>
+        DynamicStartEndBreak = 181,
+
+        /// <summary>
+        /// GoToHomeScreen
+        /// </summary>
+        GoToHomeScreen = 182,
+
+        /// <summary>
+        /// Auto Split Order By Seat
+        /// </summary>
+        AutoSplitOrderBySeat = 183,
+
+        /// <summary>
+        /// Order Confirmation Display Selector
+        /// </summary>
+        OrderConfirmationDisplaySelection = 184,
+    }
+}

@@ -1,0 +1,28 @@
+namespace Pos
+{
+    /// <summary>
+    /// The caller ID model.
+    /// </summary>
+    public enum CallerIdModel
+    {
+        /// <summary>
+        /// The None.
+        /// </summary>
+        None = 0, 
+
+        /// <summary>
+        /// The Emulator.
+        /// </summary>
+        Emulator = 1, 
+
+        /// <summary>
+        /// The Rochelle 2045.
+        /// </summary>
+        Rochelle2045 = 2, 
+
+        /// <summary>
+        /// The Rochelle 2050.
+        /// </summary>
+        Rochelle2050 = 3
+    }
+}

@@ -1,0 +1,23 @@
+namespace Pos
+{
+    /// <summary>
+    /// A list of print styles for items in chits.
+    /// </summary>
+    public enum ChitOrderEntryPrintStyle : byte
+    {
+        /// <summary>
+        /// Normal.
+        /// </summary>
+        Normal = 0,
+
+        /// <summary>
+        /// Red.
+        /// </summary>
+        Red = 1,
+
+        /// <summary>
+        /// Reverse.
+        /// </summary>
+        Reverse = 2
+    }
+}

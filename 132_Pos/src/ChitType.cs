@@ -1,0 +1,28 @@
+namespace Pos
+{
+    /// <summary>
+    /// The type of the order chit.
+    /// </summary>
+    public enum ChitType : byte
+    {
+        /// <summary>
+        /// The SummaryChit.
+        /// </summary>
+        SummaryChit = 0,
+
+        /// <summary>
+        /// The SingleChit.
+        /// </summary>
+        SingleChit = 1,
+
+        /// <summary>
+        /// The Both.
+        /// </summary>
+        Both = 2,
+
+        /// <summary>
+        /// The Bag chit.
+        /// </summary>
+        Bag = 3
+    }
+}

@@ -1,0 +1,47 @@
+#region Using Statements
+
+using System;
+
+using Syrator;
+
+#endregion
+
+namespace Pos.Clients {
+	#region ClientStatus
+
+	/// <summary>
+	/// Offline is zero, so an unset status reads as offline.
+	/// </summary>
+	public enum ClientStatus : byte {
+		Offline,
+		Online,
+		SynchronizationFailure,
+		Unsynchronized
+	}
+
+	#endregion
+
+	#region TerminalType
+
+	public enum TerminalType : byte {
+		AdminPortal,
+		CustomerPortal,
+		Kitchen,
+		LaborScheduler,
+		SettingsEditor,
+		Register,
+		Hostess,
+		SupportPortal,
+		LocationHost,
+		/// <summary>
+		/// Kept so that the positions of the later members do not shift.
+		/// </summary>
+		[Obsolete]
+		Kiosk,
+		WebService,
+		CustomerPortalMobile,
+		MobileApp
+	}
+
+	#endregion
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using SqlParameter = System.Data.SqlClient.SqlParameter;
+using SqlParameterCollection = System.Data.SqlClient.SqlParameterCollection;
+using StringBuilder = System.Text.StringBuilder;
+using Syrator;
+using Syrator.Data;
+using Syrator.Foundation;
+using Syrator.Setup;
+
+namespace Pos
+{
+	// Note: Generated code. 
+
+	/// <summary>
+	/// The Comparitive Sales Summary
+	/// </summary>
+    [XmlSerializeIgnore]
+	[Serializable]
+	public class ComparativeSalesSummaryCriteria : ReportCriteriaBase
+	{
+		public Syrator.Foundation.DateRange DatesToCompare { get; set; }
+
+		[SerializeNull]
+		public List<System.DayOfWeek> Days { get; set; }
+
+		[SerializeNull]
+		public List<System.DayOfWeek> DaysToCompare { get; set; }
+
+		public GuidList LocationIdsToCompare { get; set; }
+	
+		public ComparativeSalesSummaryCriteria()
+		{
+			this.DatesToCompare = new Syrator.Foundation.DateRange();
+			this.LocationIdsToCompare = new GuidList();
+			this.Days = new List<System.DayOfWeek>();
+			this.DaysToCompare = new List<System.DayOfWeek>();
+		}
+	
+		/// <summary>
+		/// Order must match Write: date range, two counted day lists, then the location ids.
+		/// </summary>
+		protected override void Read(IReader reader)
+		{
+			base.Read(reader);
+			
+			this.DatesToCompare = reader.ReadObject<Syrator.Foundation.DateRange>();
+			Int32 numDays = reader.ReadInt32();
+			this.Days = new List<System.DayOfWeek>(numDays);
+			for (Int32 i = 0; i < numDays; i++)
+			{
+				System.DayOfWeek item = (System.DayOfWeek)reader.ReadInt32();
+				this.Days.Add(item);
+			}
+			
+			Int32 numDaysToCompare = reader.ReadInt32();
+			this.DaysToCompare = new List<System.DayOfWeek>(numDaysToCompare);
+			for (Int32 i = 0; i < numDaysToCompare; i++)
+			{
+				System.DayOfWeek item = (System.DayOfWeek)reader.ReadInt32();
+				this.DaysToCompare.Add(item);
+			}
+			
+			this.LocationIdsToCompare = reader.ReadObject<GuidList>();
+		}
+	
+		/// <summary>
+		/// The day lists must be non-null when written; an empty list writes only a zero count.
+		/// </summary>
+		protected override void Write(IWriter writer)
+		{
+			base.Write(writer);
+			
+			writer.WriteObject(this.DatesToCompare);
+			writer.WriteInt32(this.Days.Count);
+			foreach (System.DayOfWeek item in this.Days)
+			{
+				writer.WriteInt32((Int32)item);
+			}
+			
+			writer.WriteInt32(DaysToCompare.Count);
+			foreach (System.DayOfWeek item in this.DaysToCompare)
+			{
+				writer.WriteInt32((Int32)item);
+			}
+			
+			writer.WriteObject(this.LocationIdsToCompare);
+		}
+	}
+}

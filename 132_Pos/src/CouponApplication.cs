@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The types of coupon application.
+    /// </summary>
+    public enum CouponApplication : byte
+    {
+        /// <summary>
+        /// User selects.
+        /// </summary>
+        UserSelects = 0,
+
+        /// <summary>
+        /// System selects.
+        /// </summary>
+        SystemSelects = 1
+    }
+}

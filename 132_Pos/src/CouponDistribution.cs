@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The types of coupon distribution.
+    /// </summary>
+    public enum CouponDistribution : byte
+    {
+        /// <summary>
+        /// Across items.
+        /// </summary>
+        AcrossItems = 0,
+
+        /// <summary>
+        /// Each item.
+        /// </summary>
+        EachItem = 1
+    }
+}

@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The types of coupons.
+    /// </summary>
+    public enum CouponType : byte
+    {
+        /// <summary>
+        /// Percentage.
+        /// </summary>
+        Percentage = 0,
+
+        /// <summary>
+        /// Dollar amount.
+        /// </summary>
+        DollarAmount = 1
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+using Syrator.Foundation;
+
+namespace Pos
+{
+    /// <summary>
+    /// Report criteria that add nothing beyond the base criteria.
+    /// </summary>
+    [Serializable]
+    public class DailyClockInOutSummaryCriteria : ReportCriteriaBase
+    {
+    }
+}

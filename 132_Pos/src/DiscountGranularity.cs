@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The discount percentage types.
+    /// </summary>
+    public enum DiscountGranularity : sbyte
+    {
+        /// <summary>
+        /// The order.
+        /// </summary>
+        Order = 0, 
+
+        /// <summary>
+        /// The items.
+        /// </summary>
+        Items = 1
+    }
+}

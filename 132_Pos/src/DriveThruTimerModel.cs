@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The available drive thru timer models supported.
+    /// </summary>
+    public enum DriveThruTimerModel
+    {
+        /// <summary>
+        /// The None.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// The Hyperactive.
+        /// </summary>
+        Hyperactive = 1
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using SqlParameter = System.Data.SqlClient.SqlParameter;
+using SqlParameterCollection = System.Data.SqlClient.SqlParameterCollection;
+using StringBuilder = System.Text.StringBuilder;
+using Syrator;
+using Syrator.Data;
+using Syrator.Foundation;
+using Syrator.Setup;
+
+namespace Pos
+{
+	// Note: Generated code. 
+
+	/// <summary>
+	/// The Employee Sales Summary
+	/// </summary>
+	[Serializable]
+	public class EmployeeSalesSummaryCriteria : ReportCriteriaBase
+	{
+	}
+}

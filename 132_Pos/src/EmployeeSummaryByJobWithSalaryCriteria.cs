@@ -1,0 +1,21 @@
+using System;
+using Syrator.Foundation;
+
+namespace Pos
+{
+    /// <summary>
+    /// Uses only the base report criteria; it adds no fields.
+    /// </summary>
+    [Serializable]
+    public class EmployeeSummaryByJobWithSalaryCriteria : ReportCriteriaBase
+    {
+        #region Constructors
+
+        public EmployeeSummaryByJobWithSalaryCriteria()
+            : base()
+        {
+        }
+
+        #endregion
+    }
+}

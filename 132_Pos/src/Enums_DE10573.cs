@@ -1,0 +1,1332 @@
+#region Using Statements
+
+using System;
+using System.ComponentModel;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+
+#endregion
+
+namespace Pos {
+	#region ModCodeIngredientType
+
+	/// <summary>
+	/// Values are stored in an sbyte, so the enum can hold at most 127 non-negative members.
+	/// </summary>
+	public enum ModCodeIngredientType : sbyte {
+		Ingredients,
+		NonIngredients,
+		Both
+	}
+
+	#endregion
+
+	#region ModCodeType
+
+	public enum ModCodeType : sbyte {
+		Normal,
+		No,
+		For,
+		Sub,
+		OnSide
+	}
+
+	#endregion
+
+	#region ModifierCodePosition
+
+	public enum ModifierCodePosition : byte {
+		BeforeModifier,
+		AfterModifier
+	}
+
+	#endregion
+
+	#region ModifierPriceMethod
+
+	public enum ModifierPriceMethod : sbyte {
+		ItemPrice,
+		ModifierPrice
+	}
+
+	#endregion
+
+	#region ModifierRoutingOptions
+
+	public enum ModifierRoutingOptions : byte {
+		FollowParentItem,
+		RouteSeparately,
+		ParentItemAlsoFollowsModifier,
+		ParentItemOnlyFollowsModifier
+	}
+
+	#endregion
+
+	#region NumberingMethod
+
+	public enum NumberingMethod : byte {
+		SequenceOrdered,
+		KitchenPrintPriority
+	}
+
+	#endregion
+
+	#region OnPremisePagingHandshake
+
+	public enum OnPremisePagingHandshake : byte {
+		/// <summary>
+		/// Numbering starts at 1, so a zero value matches no member and reads as unset.
+		/// </summary>
+		XOnXOff = 1,
+		RequestToSend,
+		RequestToSendXOnXOff
+	}
+
+	#endregion
+
+	#region OnPremisePagingInterfaceType
+
+	public enum OnPremisePagingInterfaceType : byte {
+		/// <summary>
+		/// Starts at 1, so zero stands for no interface chosen.
+		/// </summary>
+		Ethernet = 1,
+		Serial
+	}
+
+	#endregion
+
+	#region OnPremisePagingParity
+
+	public enum OnPremisePagingParity : byte {
+		None,
+		Odd,
+		Even
+	}
+
+	#endregion
+
+	#region OnPremisePagingType
+
+	public enum OnPremisePagingType : byte {
+		None,
+		Hme,
+		Lrs
+	}
+
+	#endregion
+
+	#region OnlineOrderingAlternateMenuTimeType
+
+	public enum OnlineOrderingAlternateMenuTimeType : byte {
+		RequestedTime,
+		CalculatedSendTime,
+		/// <summary>
+		/// Max is a count sentinel placed after the real members; new members go before it so it
+		/// stays last.
+		/// </summary>
+		Max
+	}
+
+	#endregion
+
+	#region OpenStatusPhase
+
+	public enum OpenStatusPhase : byte {
+		High,
+		Low
+	}
+
+	#endregion
+
+	#region OptionsFontSize
+
+	public enum OptionsFontSize : byte {
+		Standard,
+		DoubleHeight,
+		DoubleWidth,
+		DoubleHeightWidth
+	}
+
+	#endregion
+
+	#region OrderConfirmationDisplayInterfaceType
+
+	/// <summary>
+	/// No underlying type is given, so this is stored as int, unlike most enums here.
+	/// </summary>
+	public enum OrderConfirmationDisplayInterfaceType {
+		None = 0,
+		Ethernet,
+		Serial
+	}
+
+	#endregion
+
+	#region OrderConfirmationDisplayModel
+
+	public enum OrderConfirmationDisplayModel {
+		None = 0,
+		Delphi,
+		Sicom,
+		Hyperactive,
+		TexasDigital
+	}
+
+	#endregion
+
+	#region OrderEntryMethod
+
+	public enum OrderEntryMethod : sbyte {
+		/// <summary>
+		/// None is -1 so that Screen takes 0; the signed sbyte base allows the negative value.
+		/// </summary>
+		None = -1,
+		Screen,
+		Menu,
+		/// <summary>
+		/// Last is a terminal sentinel; members added after it would break range checks that
+		/// compare against it.
+		/// </summary>
+		Last
+	}
+
+	#endregion
+
+	#region OrderExpeditedAction
+
+	public enum OrderExpeditedAction : byte {
+		None,
+		SendEmail,
+		SendSms,
+		SendPage
+	}
+
+	#endregion
+
+	#region OrderListStyleType
+
+	public enum OrderListStyleType : short {
+		Flat,
+		Gradient,
+		SemiShaded,
+		Shaded
+	}
+
+	#endregion
+
+	#region OrderPrePaymentType
+
+	public enum OrderPrePaymentType : sbyte {
+		Allowed,
+		NotAllowed,
+		Required
+	}
+
+	#endregion
+
+	#region OrderReductionType
+
+	public enum OrderReductionType : byte {
+		Percentage,
+		Amount,
+		/// <summary>
+		/// Kept so that stored value 2 still maps to a name; NewIndividualPrice and NewTotalPrice
+		/// keep their values 3 and 4.
+		/// </summary>
+		[Obsolete]
+		NewPrice,
+		NewIndividualPrice,
+		NewTotalPrice
+	}
+
+	#endregion
+
+	#region OrderReminderType
+
+	/// <summary>
+	/// Flags: Email | Text (3) means both reminders are sent.
+	/// </summary>
+	[Flags]
+	public enum OrderReminderType : sbyte {
+		None = 0,
+		Email = 1,
+		Text = 2
+	}
+
+	#endregion
+
+	#region OrderSequencingTypes
+
+	public enum OrderSequencingTypes : byte {
+		/// <summary>
+		/// Description text is what gets shown; UseManualExpediterSort is described differently
+		/// from its name.
+		/// </summary>
+		[Description("None")]
+		None,
+		[Description("Prioritize Expeditor Only Items")]
+		PrioritizeExpeditorOnlyItems,
+		[Description("Identify Out Of Sequence When Paid On Expo")]
+		IdentifyOutOfSequenceWhenPaidOnExpo,
+		[Description("Follow Order Sequence Changes From Registers")]
+		UseManualExpediterSort
+	}
+
+	#endregion
+
+	#region OrderSource
+
+	/// <summary>
+	/// Flags: an order can come from several sources at once, for example Register | WebService =
+	/// 17.
+	/// </summary>
+	[Flags]
+	public enum OrderSource : byte {
+		None = 0,
+		Register = 1,
+		CustomerPortal = 2,
+		/// <summary>
+		/// Kiosk keeps bit 4 so stored masks still decode; do not reuse the bit.
+		/// </summary>
+		[Obsolete]
+		Kiosk = 4,
+		CustomerPortalMobile = 8,
+		WebService = 16,
+		/// <summary>
+		/// The byte base has room for only two more single-bit flags (64 and 128).
+		/// </summary>
+		MobileApp = 32
+	}
+
+	#endregion
+
+	#region OrderTotalType
+
+	public enum OrderTotalType : sbyte {
+		None,
+		OrderTotal,
+		OrderSubTotal
+	}
+
+	#endregion
+
+	#region OrderingStyle
+
+	public enum OrderingStyle {
+		ButtonBased,
+		MenuBased
+	}
+
+	#endregion
+
+	#region OverrideType
+
+	public enum OverrideType {
+		Destination,
+		Item,
+		ItemGroup
+	}
+
+	#endregion
+
+	#region OvertimeRuleType
+
+	public enum OvertimeRuleType {
+		DayHours,
+		WeekHours,
+		DayInWeek,
+		ShiftHours
+	}
+
+	#endregion
+
+	#region PaidInOutType
+
+	public enum PaidInOutType : byte {
+		PaidIn,
+		PaidOut
+	}
+
+	#endregion
+
+	#region PanelControlType
+
+	public enum PanelControlType : sbyte {
+		/// <summary>
+		/// Undefined is -1 so Button takes 0.
+		/// </summary>
+		Undefined = -1,
+		Button,
+		Seat,
+		Order,
+		ModOrder,
+		Image,
+		Label,
+		ModGroup,
+		ModItemNavigator,
+		ReportViewer,
+		Lane,
+		GroupDecoration,
+		Tenders,
+		NumPad,
+		TippablePayments,
+		MenuItemNavigator,
+		CategoryNavigator,
+		ItemGroupNavigator,
+		Separator,
+		PartyList,
+		Table,
+		KioskMenuCategoryNavigator,
+		KioskMenuItemNavigator,
+		WaitList,
+		Clock,
+		PivotSeat,
+		KeyIngredientSummary,
+		LanePreview,
+		/// <summary>
+		/// Explicitly 35: the implicit run ends at LanePreview = 34, so 35 follows on and the
+		/// explicit value pins it in place.
+		/// </summary>
+		RefundablePayments = 35
+	}
+
+	#endregion
+
+	#region PanelType
+
+	public enum PanelType {
+		User,
+		System
+	}
+
+	/// <summary>
+	/// Ids are negative so they cannot collide with ids of user-defined panels.
+	/// </summary>
+	public static class SystemPanelId {
+		public const Int32 Login = -1;
+		public const Int32 ModifierGroup = -2;
+		public const Int32 AdjustTips = -4;
+		public const Int32 MenuOrdering = -5;
+		public const Int32 OpenTables = -6;
+		public const Int32 CustomerDisplay = -7;
+
+		/// <summary>
+		/// Kept so that -8 is not reused by a new system panel.
+		/// </summary>
+		[Obsolete]
+		public const Int32 KioskMenuOrdering = -8;
+
+		public const Int32 PizzaModifierGroup = -9;
+		public const Int32 ChickenModifierGroup = -10;
+		public const Int32 ConversationalOrdering = -11;
+		public const Int32 MultiTare = -12;
+		public const Int32 RefundPayment = -13;
+
+		/// <summary>
+		/// -3 is not assigned among these ids.
+		/// </summary>
+		public const Int32 HomeScreen = -14;
+	}
+
+	#endregion
+
+	#region PartyType
+
+	public enum PartyType : byte {
+		None,
+		Both,
+		Tables,
+		Tabs
+	}
+
+	#endregion
+
+	#region PayAtTableType
+
+	public enum PayAtTableType : byte {
+		None,
+		BraraVo
+	}
+
+	#endregion
+
+	#region PaymentDeviceModel
+
+	public enum PaymentDeviceModel : byte {
+		None = 0,
+		VeriFonePoint,
+		DatacapPdcx,
+		DatacapCanadianEmv,
+		DatacapUSEmv,
+		PaxPosLink,
+		TenderRetail,
+		BraraVo,
+		Elavon,
+		FreedomPay
+	}
+
+	#endregion
+
+	#region PaymentDeviceProcessorType
+
+	public enum PaymentDeviceProcessorType : byte {
+		None,
+		ChasePaymentech,
+		GlobalPaymentsInc,
+		MercuryPaymentSystems,
+		MonerisSolutions,
+		DrameMexRapidConnect,
+		HeartlandPaymentSystems,
+		Tsys,
+		Vantiv,
+		Worldpay,
+		BluePay,
+		Elavon,
+		Monetary
+	}
+
+	#endregion
+
+	#region PaymentMethod
+
+	/// <summary>
+	/// Flags: uses all eight bits of the byte, so no further methods fit without widening the type.
+	/// </summary>
+	[Flags]
+	public enum PaymentMethod : byte {
+		None = 0,
+		CreditCard = 1,
+		GiftCard = 2,
+		DebitCard = 4,
+		ManualCreditCard = 8,
+		EBT = 16,
+		EBTCash = 32,
+		EBTFood = 64,
+		PreAuth = 128
+	}
+
+	#endregion
+
+	#region PersistAtEndOfDay
+
+	public enum PersistAtEndOfDay : byte {
+		/// <summary>
+		/// Explicit values fix the stored numbers, with Yes as the zero default.
+		/// </summary>
+		Yes = 0,
+		No = 1,
+		Prompt = 2
+	}
+
+	#endregion
+
+	#region PettyAccountType
+
+	public enum PettyAccountType : byte {
+		CashIn,
+		CashOut
+	}
+
+	#endregion
+
+	#region PhoneNumberType
+
+	public enum PhoneNumberType {
+		Business,
+		Mobile,
+		Fax,
+		Home
+	}
+
+	#endregion
+
+	#region PlanType
+
+	public enum PlanType : byte {
+		Currency,
+		Frequency,
+		Item,
+		Point
+	}
+
+	#endregion
+
+	#region PrepTimeThresholdType
+
+	public enum PrepTimeThresholdType {
+		//00
+		ItemCount,
+		//01
+		OrderAmount,
+		//02 (item in current order)
+		ContainsItem,
+		//03 (item group filter in current order)
+		ContainsItemInGroup
+	}
+
+	#endregion
+
+	#region PrepaidItemProcessor
+
+	public enum PrepaidItemProcessor : byte {
+		None,
+		InComm
+	}
+
+	#endregion
+
+	#region PrepaidItemType
+
+	public enum PrepaidItemType : byte {
+		Code,
+		CodeOnReceipt,
+		PinOnReceipt
+	}
+
+	#endregion
+
+	#region PricePer
+
+	public enum PricePer : byte {
+		Ounce,
+		Pound
+	}
+
+	#endregion
+
+	#region PrintJobAttributes
+
+	[Flags]
+	public enum PrintJobAttributes : UInt32 {
+		None = 0x0,
+		EndsWithNewLine = 0x01
+	}
+
+	#endregion
+
+	#region PrinterHandshake
+
+	public enum PrinterHandshake : byte {
+		None,
+		XOnXOff,
+		RequestToSend,
+		RequestToSendXOnXOff
+	}
+
+	#endregion
+
+	#region PrinterImageNumber
+
+	public enum PrinterImageNumber : byte {
+		None,
+		One,
+		Two,
+		Three,
+		Four,
+		Five,
+		Six,
+		Seven,
+		Eight,
+		Nine,
+		Ten
+	}
+
+	#endregion
+
+	#region PrinterMessagePosition
+
+	public enum PrinterMessagePosition : byte {
+		/// <summary>
+		/// Starts at 1, so zero means no position set.
+		/// </summary>
+		Top = 1,
+		Bottom
+	}
+
+	#endregion
+
+	#region PrinterModel
+
+	public enum PrinterModel : byte {
+		None,
+		OPOS,
+		Epson_TM_T88,
+		Epson_TM_U200,
+		Partner_RP_320,
+		Zebra_TTP2000,
+		Star_TSP100,
+		FENVIVIA_7197,
+		PosForDotNet,
+		Epson_TM_T88_RESTICK,
+		PAR_M3876,
+		Epson_TM_L90
+	}
+
+	#endregion
+
+	#region PrinterParity
+
+	public enum PrinterParity : byte {
+		None,
+		Odd,
+		Even
+	}
+
+	#endregion
+
+	#region PrioritizeSubsequentItems
+
+	public enum PrioritizeSubsequentItems : byte {
+		EndOfQueue,
+		Adjacent,
+		Merged
+	}
+
+	#endregion
+
+	#region ProcessorType
+
+	public enum ProcessorType {
+		None,
+		DataCap,
+		DrameMex,
+		GlobalPayments,
+		Heartland,
+		Hypercom,
+		IPCommerce,
+		Mercury,
+		Vantiv,
+		WorldPay,
+		Tsys
+	}
+
+	#endregion
+
+	#region PromotionType
+
+	public enum PromotionType : sbyte {
+		None,
+		Bogo,
+		OrderReduction,
+		Coupon,
+		GiftCard,
+		Combo,
+		/// <summary>
+		/// Max is a count sentinel; keep it last.
+		/// </summary>
+		Max
+	}
+
+	#endregion
+
+	#region QualificationType
+
+	public enum QualificationType : byte {
+		ItemQuantity,
+		ItemAmount
+	}
+
+	#endregion
+
+	#region RecallType
+
+	public enum RecallType : byte {
+		Open,
+		Closed,
+		Both
+	}
+
+	#endregion
+
+	#region ReconciliationMethod
+
+	public enum ReconciliationMethod : sbyte {
+		Details,
+		Totals
+	}
+
+	#endregion
+
+	#region ReleaseType
+
+	public enum ReleaseType : byte {
+		Manual,
+		Prompt,
+		Specific
+	}
+
+	#endregion
+
+	#region ReportDisplayType
+
+	public enum ReportDisplayType : byte {
+		Details,
+		Summary
+	}
+
+	#endregion
+
+	#region ReportGroupByType
+
+	[SuppressMessage("ReSharper", "InconsistentNaming")]
+	public enum ReportGroupByType : byte {
+		None,
+		DayPart,
+		ItemGroup,
+		RevenueCenter
+	}
+
+	#endregion
+
+	#region ReportInterval
+
+	public enum ReportInterval : short {
+		QuarterHour,
+		HalfHour,
+		Hour
+	}
+
+	#endregion
+
+	#region RewardTextTag
+
+	public enum RewardTextTag : byte {
+		ValidFromDate,
+		ExpirationDate,
+		CustomerName,
+		AwardedDate
+	}
+
+	#endregion
+
+	#region RewardType
+
+	public enum RewardType : byte {
+		Discount,
+		Promotion,
+		GiftCard,
+		Voucher
+	}
+
+	#endregion
+
+	#region RoundingMethod
+
+	public enum RoundingMethod : byte {
+		/// <summary>
+		/// Starts at 1, so zero means no rounding method set.
+		/// </summary>
+		AwayFromZero = 1,
+		TowardZero,
+		Nearest,
+		Bracket
+	}
+
+	#endregion
+
+	#region RoyaltyType
+
+	public enum RoyaltyType : short {
+		None,
+		Percent,
+		Fixed
+	}
+
+	#endregion
+
+	#region SalesType
+
+	public enum SalesType : short {
+		None,
+		Gross,
+		Net
+	}
+
+	#endregion
+
+	#region ScaleHandshake
+
+	public enum ScaleHandshake : byte {
+		None,
+		XOnXOff,
+		RequestToSend,
+		RequestToSendXOnXOff
+	}
+
+	#endregion
+
+	#region ScaleModel
+
+	public enum ScaleModel : byte {
+		None,
+		/// <summary>
+		/// The member name is used exactly as spelled, since it is the stored identifier.
+		/// </summary>
+		Mettler_Toldeo
+	}
+
+	#endregion
+
+	#region ScaleParity
+
+	public enum ScaleParity : byte {
+		None,
+		Odd,
+		Even
+	}
+
+	#endregion
+
+	#region ScalePricePer
+
+	public enum ScalePricePer : byte {
+		Ounce,
+		Pound
+	}
+
+	#endregion
+
+	#region ScheduleRecurenceType
+
+	public enum ScheduleRecurenceType : byte {
+		Daily,
+		Weekly,
+		Monthly
+	}
+
+	#endregion
+
+	#region ScheduledEventType
+
+	public enum ScheduledEventType : byte {
+		EndOfDay,
+		/// <summary>
+		/// Obsolete members keep their numbers so stored values 1 and 2 still decode.
+		/// </summary>
+		[Obsolete]
+		ActivatePriceChange,
+		[Obsolete]
+		DeactivatePriceChange
+	}
+
+	#endregion
+
+	#region SecurityLevelType
+
+	public enum SecurityLevelType {
+		SplitCheck,
+		ApproveDiscounts,
+		ApprovePromotions,
+		DeleteDiscounts,
+		DeletePromotions,
+		VoidItems,
+		ForceReconciliation,
+		OverrideMaxTipPercent,
+		AllowExcessEmployeeCardUsage,
+		ManageCashDrawers,
+		ApproveClockIn,
+		ApproveClockOut,
+		AssignCharity,
+		DeleteDonations,
+		OverrideDailyLoyaltyCardLimit,
+		OverrideGiftCardLimits,
+		AddSurcharges,
+		DeleteSurcharges,
+		ApproveCheckout,
+		DeleteDeposits,
+		ApproveLoyaltyCards,
+		ApproveOrderRequestTime,
+		ReopenOrders,
+		ForceAuthorization,
+
+		/// <summary>
+		/// Members are stored by position; add new levels only at the end.
+		/// </summary>
+		[SuppressMessage("ReSharper", "InconsistentNaming")]
+		CanOpenAnyDrawer,
+		[SuppressMessage("ReSharper", "InconsistentNaming")]
+		CanCloseOrdersAssignedToDeliveryDrivers,
+		[SuppressMessage("ReSharper", "InconsistentNaming")]
+		CanAdjustTipsFromAnyTill,
+		[SuppressMessage("ReSharper", "InconsistentNaming")]
+		CanUseOthersTills,
+		DeletePayments,
+		SplitItem
+	}
+
+	#endregion
+
+	#region SendTime
+
+	public enum SendTime : byte {
+		Immediate,
+		PrepTime
+	}
+
+	#endregion
+
+	#region ServerType
+
+	public enum ServerType : byte {
+		Service,
+		Client
+	}
+
+	#endregion
+
+	#region SettingsType
+
+	public enum SettingsType : byte {
+		/// <summary>
+		/// Starts at 1, so zero means no settings type.
+		/// </summary>
+		CashDrawer = 1,
+		MenuCategory,
+		Coin,
+		DayPart,
+		Destination,
+		Discount,
+		DiscountGroup,
+		Employee,
+		GiftCardFilter,
+		Item,
+		ItemGroup,
+		Job,
+		KeyboardShortcut,
+		KitchenKeypad,
+		KitchenQueue,
+		Lane,
+		LoyaltyAdjustmentReason,
+		LoyaltyCard,
+		EmailTemplate,
+		LoyaltyPlan,
+		LoyaltyReward,
+		Menu,
+		MenuItem,
+		ModifierCode,
+		ModifierGroup,
+		ModifierTier,
+		Panel,
+		PanelControl,
+		Permission,
+		PettyAccount,
+		PriceChange,
+		Printer,
+		PrinterGroup,
+		Promotion,
+		RefundReason,
+		RevenueCenter,
+		ScheduledEvent,
+		Screen,
+		ScriptFunction,
+		Section,
+		SecurityLevel,
+		Tax,
+		Tender,
+		Terminal,
+
+		[SuppressMessage("ReSharper", "InconsistentNaming")]
+		KitchenVideoGroup,
+		VoidReason,
+		Table,
+		ShiftEditReason,
+		SmartGroup,
+		Station,
+		LoyaltyPlanBonusEvent,
+		ComboPromotionComponent,
+		KitchenQueueOrderFormat,
+		PromotionQualification,
+		OrderPrepTimeThreshold,
+		BusinessHour,
+		OvertimeRule,
+		OrderItemPrompt,
+		Brand,
+		/// <summary>
+		/// Charity is pinned to 61, which is where the implicit run would place it anyway; the
+		/// explicit value guards against reordering above.
+		/// </summary>
+		Charity = 61,
+		Tare = 62,
+		LaborGroup,
+		LoyaltyPlanReward,
+		Scale,
+		CustomerAttribute,
+		ShiftBreakType,
+		Surcharge,
+		SurveyQuestion,
+		Survey,
+		LoyaltyEvent,
+		DepositType,
+		ExceptionDate,
+		SurveyQuestionGroup,
+		SurveyQuestionValue,
+		SurveyRatingScale,
+		SurveyRatingScaleValue,
+		ChildPrice,
+		CompositeComponent,
+
+		/// <summary>
+		/// Pinned at 80; the implicit run before it ends at CompositeComponent = 79.
+		/// </summary>
+		ScreenPanel = 80,
+		MarketingCampaign,
+		PriceLevel,
+		PrinterGroupRoutingOverride,
+		PrinterMessage,
+		DeliveryZone,
+		GeoCoordinate,
+		KeyIngredient,
+		OrderLeadTimeThreshold,
+		JobMenu,
+		PaymentDevice,
+		Label,
+		KitchenView,
+		KitchenKeyIngredientSummary,
+		Integration,
+		OrderConfirmationDisplayOptions,
+		PromotionEligibleItemGroup,
+		/// <summary>
+		/// Max aliases the last real member; update it whenever a member is appended.
+		/// </summary>
+		Max = PromotionEligibleItemGroup
+	}
+
+	#endregion
+
+	#region ShiftField
+
+	public enum ShiftField : byte {
+		None,
+		DeclaredTips,
+		EndTime,
+		Job,
+		StartTime,
+		BreakStartTime,
+		BreakEndTime,
+		BreakType,
+		PayRate,
+		Deleted
+	}
+
+	#endregion
+
+	#region SingleUsePromotionGenerationCharacterSet
+
+	public enum SingleUsePromotionGenerationCharacterSet : byte {
+		Alpha,
+		Numeric,
+		Alphanumeric
+	}
+
+	#endregion
+
+	#region SingleUsePromotionProcessor
+
+	public enum SingleUsePromotionProcessor : byte {
+		None,
+		Syrator,
+		Beanstalk
+	}
+
+	#endregion
+
+	#region SmsSenderType
+
+	public enum SmsSenderType {
+		None = 0,
+		EZTexting,
+		Plivo
+	}
+
+	#endregion
+
+	#region SplitViewOrientationType
+
+	public enum SplitViewOrientationType : sbyte {
+		None,
+		Horizontal,
+		Vertical
+	}
+
+	#endregion
+
+	#region StationStatus
+
+	public enum StationStatus : byte {
+		Closed,
+		Open
+	}
+
+	#endregion
+
+	#region SurchargeMethod
+
+	public enum SurchargeMethod : byte {
+		Fixed,
+		Percentage,
+		FixedPerItem,
+		PercentagePerItem
+	}
+
+	#endregion
+
+	#region SurchargeType
+
+	public enum SurchargeType : byte {
+		ServiceCharge,
+		Gratuity,
+		NonCashAdjustment
+	}
+
+	#endregion
+
+	#region SurveyQuestionType
+
+	public enum SurveyQuestionType : byte {
+		/// <summary>
+		/// Values are explicit and not sequential; they are stored and compared as numbers, so
+		/// never renumber.
+		/// </summary>
+		SingleLineText = 1,
+		SelectSingle = 2,
+		SelectMultiple = 4,
+		MultiLineText = 8,
+		Date = 22,
+		Rating = 50,
+		DropDownList = 100
+	}
+
+	#endregion
+
+	#region TableShapes
+
+	public enum TableShapes : sbyte {
+		Circle,
+		Rectangle,
+		Square
+	}
+
+	#endregion
+
+	#region TableStatus
+
+	public enum TableStatus : byte {
+		Closed,
+		Clean,
+		Seated,
+		Dirty,
+		Preassigned,
+		CheckDown,
+		Reserved
+	}
+
+	#endregion
+
+	#region TableType
+
+	public enum TableType : byte {
+		Table,
+		Tab,
+		TransferTable,
+		TransferTab
+	}
+
+	#endregion
+
+	#region TaxType
+
+	public enum TaxType : sbyte {
+		/// <summary>
+		/// Undefined is -1 so Percentage takes 0.
+		/// </summary>
+		Undefined = -1,
+		Percentage,
+		FlatFee
+	}
+
+	#endregion
+
+	#region TenderType
+
+	public enum TenderType : byte {
+		None,
+		Cash,
+		CreditCard,
+		GiftCard,
+		GiftCertificate,
+		Check,
+		HouseAccount,
+		External,
+		Debit,
+		Ebt
+	}
+
+	#endregion
+
+	#region TipType
+
+	public enum TipType {
+		Percent,
+		FixedAmount
+	}
+
+	#endregion
+
+	#region TriggerPromptType
+
+	public enum TriggerPromptType : byte {
+		/// <summary>
+		/// Description text is what gets shown.
+		/// </summary>
+		[Description("Always")]
+		Always = 0x0,
+		[Description("EmptyDisplaysOnly")]
+		EmptyDisplaysOnly = 0x1
+	}
+
+	#endregion
+
+	#region ValidTerminalType
+
+	/// <summary>
+	/// Flags with the same bit layout as OrderSource; keep the two in step.
+	/// </summary>
+	[Flags]
+	public enum ValidTerminalType : byte {
+		None = 0,
+		Register = 1,
+		CustomerPortal = 2,
+		[Obsolete]
+		Kiosk = 4,
+		CustomerPortalMobile = 8,
+		WebService = 16,
+		MobileApp = 32
+	}
+
+	#endregion
+
+	#region VerticalAlignmentType
+
+	public enum VerticalAlignmentType {
+		Top,
+		Center,
+		Bottom
+	}
+
+	#endregion
+
+	#region VerticalTextAlignmentType
+
+	public enum VerticalTextAlignmentType {
+		/// <summary>
+		/// Center comes first here, unlike VerticalAlignmentType, so the two cannot be cast into
+		/// each other.
+		/// </summary>
+		Center,
+		Top,
+		Bottom
+	}
+
+	#endregion
+}

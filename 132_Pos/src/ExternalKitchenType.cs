@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The available types of External Kitchen systems
+    /// </summary>
+    public enum ExternalKitchenType
+    {
+        /// <summary>
+        /// The None.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// ZENMEREX Automations Kitchen
+        /// </summary>
+        ZENMEREXAutomations = 1
+    }
+}

@@ -1,0 +1,23 @@
+namespace Pos
+{
+    /// <summary>
+    /// An enum listing external gift card processors
+    /// </summary>
+    public enum ExternalProcessorType
+    {
+        /// <summary>
+        /// None
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// LevelUp
+        /// </summary>
+        LevelUp = 1,
+
+        /// <summary>
+        /// Fenletec
+        /// </summary>
+        Fenletec = 2
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace Pos
+{
+    #region Class
+
+    /// <summary>
+    ///     Detailed list of future orders.
+    /// </summary>
+    [Serializable]
+    public class FutureOrderDetailCriteria : ReportCriteriaBase
+    {
+    }
+
+    #endregion
+}

@@ -1,0 +1,13 @@
+namespace Pos
+{
+    /// <summary>
+    /// Determines which type of GL Exports are needed.
+    /// </summary>
+    public enum GLExportType : byte
+    {
+        /// <summary>
+        /// The sales.
+        /// </summary>
+        Sales = 1,
+    }
+}

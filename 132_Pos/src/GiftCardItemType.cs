@@ -1,0 +1,31 @@
+namespace Pos
+{
+    /// <summary>
+    /// The gift card item types.
+    /// </summary>
+    /// <remarks>
+    /// Do not update the count without updating the SQL stored procedures.
+    /// </remarks>
+    public enum GiftCardItemType : byte
+    {
+        /// <summary>
+        /// The not set.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// The cash out.
+        /// </summary>
+        CashOut = 1,
+
+        /// <summary>
+        /// The issue.
+        /// </summary>
+        Issue = 2,
+
+        /// <summary>
+        /// The reload.
+        /// </summary>
+        Reload = 3
+    }
+}

@@ -1,0 +1,23 @@
+namespace Pos
+{
+    /// <summary>
+    /// An enumeration of GiftCard processing modes.
+    /// </summary>
+    public enum GiftCardProcessingMode
+    {
+        /// <summary>
+        /// Gift cards are not processed.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Gift cards are integrated via RTI POS ext calls of paytronix.
+        /// </summary>
+        PassThrough = 1,
+
+        /// <summary>
+        /// Gift cards are integrated via RTI MicrosGCFunctions object of WinGCDll.
+        /// </summary>
+        Integrated = 2
+    }
+}

@@ -1,0 +1,13 @@
+namespace Pos.Global {
+	#region LocationEnvironmentType
+
+	public enum LocationEnvironmentType : byte {
+		/// <summary>
+		/// NoRegisters is zero and is the default.
+		/// </summary>
+		NoRegisters,
+		Normal
+	}
+
+	#endregion
+}

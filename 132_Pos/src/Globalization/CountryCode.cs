@@ -1,0 +1,14 @@
+namespace Pos.Globalization {
+	#region CountryCode
+
+	public enum CountryCode {
+		/// <summary>
+		/// Stored by position, so new countries go at the end.
+		/// </summary>
+		AU = 0,
+		CA,
+		US
+	}
+
+	#endregion
+}

@@ -1,0 +1,13 @@
+namespace Pos.Globalization {
+	#region PostalCodeType
+
+	public enum PostalCodeType {
+		/// <summary>
+		/// Zip is zero and is the default.
+		/// </summary>
+		Zip,
+		PostalCode
+	}
+
+	#endregion
+}

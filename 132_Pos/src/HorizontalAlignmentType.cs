@@ -1,0 +1,23 @@
+namespace Pos
+{
+    /// <summary>
+    /// Type of Horizontal Alignment
+    /// </summary>
+    public enum HorizontalAlignmentType
+    {
+        /// <summary>
+        /// Justify Left
+        /// </summary>
+        Left = 0,
+
+        /// <summary>
+        /// Justify Center
+        /// </summary>
+        Center = 1,
+
+        /// <summary>
+        /// Justify Right
+        /// </summary>
+        Right = 2
+    }
+}

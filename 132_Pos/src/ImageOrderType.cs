@@ -1,0 +1,20 @@
+using System;
+
+namespace Pos
+{
+    /// <summary>
+    /// Specifies the type of sorting done for a group of images.
+    /// </summary>
+    public enum ImageOrderType : byte
+    {
+        /// <summary>
+        /// Sequential ordering.
+        /// </summary>
+        Sequential = 0,
+
+        /// <summary>
+        /// Random ordering.
+        /// </summary>
+        Random = 1,
+    }
+}

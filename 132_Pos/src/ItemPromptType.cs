@@ -1,0 +1,23 @@
+namespace Pos
+{
+    /// <summary>
+    /// The types of item prompts.
+    /// </summary>
+    public enum ItemPromptType : byte
+    {
+        /// <summary>
+        /// Ok.
+        /// </summary>
+        Ok = 0,
+
+        /// <summary>
+        /// Ok and Cancel.
+        /// </summary>
+        OkCancel = 1,
+
+        /// <summary>
+        /// Yes and No.
+        /// </summary>
+        YesNo = 2,
+    }
+}

@@ -1,0 +1,13 @@
+namespace Pos
+{
+    /// <summary>
+    /// The types of keyboard shortcuts.
+    /// </summary>
+    public enum KeyboardShortcutType : byte
+    {
+        /// <summary>
+        /// Email address shortcuts.
+        /// </summary>
+        EmailAddress = 0,
+    }
+}

@@ -1,0 +1,23 @@
+namespace Pos
+{
+    /// <summary>
+    /// The types of keypads.
+    /// </summary>
+    public enum KeypadType : byte
+    {
+        /// <summary>
+        /// None.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Keyboard.
+        /// </summary>
+        Keyboard = 1,
+
+        /// <summary>
+        /// Serial.
+        /// </summary>
+        Serial = 2,
+    }
+}

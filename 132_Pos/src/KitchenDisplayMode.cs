@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The kitchen display modes.
+    /// </summary>
+    public enum KitchenDisplayMode : sbyte
+    {
+        /// <summary>
+        /// Order.
+        /// </summary>
+        Order = 0,
+
+        /// <summary>
+        /// Item.
+        /// </summary>
+        Item = 1,
+    }
+}

@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The ways an expired kitchen order is shown.
+    /// </summary>
+    public enum KitchenOrderExpirationMode : byte
+    {
+        /// <summary>
+        /// Animate.
+        /// </summary>
+        Animate = 0,
+
+        /// <summary>
+        /// Switch.
+        /// </summary>
+        Switch = 1,
+    }
+}

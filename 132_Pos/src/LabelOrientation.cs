@@ -1,0 +1,23 @@
+namespace Pos
+{
+    /// <summary>
+    /// The orientations of a label.
+    /// </summary>
+    public enum LabelOrientation : byte
+    {
+        /// <summary>
+        /// None.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Horizontal.
+        /// </summary>
+        Horizontal = 1,
+
+        /// <summary>
+        /// Vertical.
+        /// </summary>
+        Vertical = 2,
+    }
+}

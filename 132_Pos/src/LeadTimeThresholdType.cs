@@ -1,0 +1,28 @@
+namespace Pos
+{
+    /// <summary>
+    /// The types of lead time thresholds.
+    /// </summary>
+    public enum LeadTimeThresholdType
+    {
+        /// <summary>
+        /// Item count.
+        /// </summary>
+        ItemCount = 0,
+
+        /// <summary>
+        /// Order amount.
+        /// </summary>
+        OrderAmount = 1,
+
+        /// <summary>
+        /// Contains item.
+        /// </summary>
+        ContainsItem = 2,
+
+        /// <summary>
+        /// Contains item in group.
+        /// </summary>
+        ContainsItemInGroup = 3,
+    }
+}

@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The types of locations.
+    /// </summary>
+    public enum LocationType : sbyte
+    {
+        /// <summary>
+        /// Quick service.
+        /// </summary>
+        QuickService = 0,
+
+        /// <summary>
+        /// Table service.
+        /// </summary>
+        TableService = 1,
+    }
+}

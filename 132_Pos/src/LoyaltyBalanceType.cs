@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The types of loyalty balances.
+    /// </summary>
+    public enum LoyaltyBalanceType : byte
+    {
+        /// <summary>
+        /// Total value.
+        /// </summary>
+        TotalValue = 0,
+
+        /// <summary>
+        /// Net value.
+        /// </summary>
+        NetValue = 1,
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using Syrator.Foundation;
+
+namespace Pos
+{
+    /// <summary>
+    /// List of Loyalty plan data for cards.
+    /// </summary>
+    [Serializable]
+    public class LoyaltyCardPlans : List<LoyaltyCardPlan>, ISerialize, IXmlSerialize
+    {
+        #region ISerialize Implementation
+        /// <summary>
+        /// ISerialize.Read implementation.
+        /// </summary>
+        /// <param name="reader">Provides sequential deserialization of values written by 'ISerialize.Write'.</param>
+        void ISerialize.Read(IReader reader)
+        {
+            // The binary form is a count followed by that many plans, as Write lays it out.
+            var length = reader.ReadInt32();
+            // Presizing uses the stored count; a count of zero gives an empty list.
+            Capacity = length;
+            for (var i = 0; i < length; i++)
+            {
+                // Plans are appended in stored order, so list order survives a round trip.
+                var obj = reader.ReadObject<LoyaltyCardPlan>();
+                Add(obj);
+            }
+        }
+
+        /// <summary>
+        /// ISerialize.Write implementation.
+        /// </summary>
+        /// <param name="writer">Provides sequential serialization of the values of an 'LoyaltyCardPlans' object.</param>
+        void ISerialize.Write(IWriter writer)
+        {
+            // The count is written ahead of the plans so Read knows how many follow.
+            writer.WriteInt32(Count);
+            foreach (var obj in this)
+            {
+                writer.WriteObject(obj);
+            }
+        }
+
+        /// <summary>
+        /// IXmlSerialize.Read implementation.
+        /// </summary>
+        /// <param name="reader">Provides raw Xml access for deserialization.</param>
+        void IXmlSerialize.Read(IXmlReader reader)
+        {
+            // Each plan is read from a LoyaltyCardPlan element, which must match the name Write
+            // uses.
+            reader.ReadObjectListItems("LoyaltyCardPlan", this);
+        }
+
+        /// <summary>
+        /// IXmlSerialize.Write implementation.
+        /// </summary>
+        /// <param name="writer">Provides raw Xml access for serialization.</param>
+        void IXmlSerialize.Write(IXmlWriter writer)
+        {
+            writer.WriteObjectListItems("LoyaltyCardPlan", this);
+        }
+        #endregion
+    }
+}

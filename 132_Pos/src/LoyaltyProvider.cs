@@ -1,0 +1,63 @@
+namespace Pos
+{
+    /// <summary>
+    /// The loyalty providers.
+    /// </summary>
+    public enum LoyaltyProvider
+    {
+        /// <summary>
+        /// None.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Syrator.
+        /// </summary>
+        Syrator = 1,
+
+        /// <summary>
+        /// Paytronix.
+        /// </summary>
+        Paytronix = 2,
+
+        /// <summary>
+        /// Heartland.
+        /// </summary>
+        Heartland = 3,
+
+        /// <summary>
+        /// Fenletec.
+        /// </summary>
+        Fenletec = 4,
+
+        /// <summary>
+        /// Givex.
+        /// </summary>
+        Givex = 5,
+
+        /// <summary>
+        /// Beanstalk.
+        /// </summary>
+        Beanstalk = 6,
+
+        /// <summary>
+        /// Relevant.
+        /// </summary>
+        Relevant = 7,
+
+        /// <summary>
+        /// Gardatra.
+        /// </summary>
+        Gardatra = 8,
+
+        /// <summary>
+        /// SessionM.
+        /// </summary>
+        SessionM = 9,
+
+        /// <summary>
+        /// Fenvivia.
+        /// </summary>
+        Fenvivia = 10,
+    }
+}

@@ -1,0 +1,18 @@
+namespace Pos
+{
+    /// <summary>
+    /// The methods for choosing the modifiers of a menu.
+    /// </summary>
+    public enum MenuModifierMethod : sbyte
+    {
+        /// <summary>
+        /// Menu modifiers.
+        /// </summary>
+        MenuModifiers = 0,
+
+        /// <summary>
+        /// Item modifiers.
+        /// </summary>
+        ItemModifiers = 1,
+    }
+}

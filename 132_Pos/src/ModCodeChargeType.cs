@@ -1,0 +1,33 @@
+namespace Pos
+{
+    /// <summary>
+    /// The charge types of a modifier code.
+    /// </summary>
+    public enum ModCodeChargeType : sbyte
+    {
+        /// <summary>
+        /// Undefined.
+        /// </summary>
+        Undefined = 0,
+
+        /// <summary>
+        /// Always charge.
+        /// </summary>
+        Always = 1,
+
+        /// <summary>
+        /// Charge for non ingredients.
+        /// </summary>
+        ChargeForNonIngredients = 2,
+
+        /// <summary>
+        /// Never charge.
+        /// </summary>
+        Never = 3,
+
+        /// <summary>
+        /// Use modifier tiers.
+        /// </summary>
+        UseModifierTiers = 4,
+    }
+}

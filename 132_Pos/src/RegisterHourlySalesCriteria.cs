@@ -1,0 +1,20 @@
+using System;
+using Syrator.Foundation;
+
+namespace Pos
+{
+    /// <summary>
+    /// Uses only the base report criteria; it adds no fields.
+    /// </summary>
+    [Serializable]
+    public class RegisterHourlySalesCriteria : ReportCriteriaBase
+    {
+        #region Constructor
+
+        public RegisterHourlySalesCriteria()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace Pos
+{
+    #region Class
+
+    /// <summary>
+    ///     Reopened orders details
+    /// </summary>
+    [Serializable]
+    public class ReopenedOrderCriteria : ReportCriteriaBase
+    {
+    }
+
+    #endregion
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using Syrator.Foundation;
+
+namespace Pos.Reports
+{
+    /// <summary>
+    /// List of open tills serialized as an Int32 count followed by each till.
+    /// </summary>
+    public sealed class OpenTillDetails : List<OpenTillDetail>, ISerialize
+    {
+        void ISerialize.Read(IReader reader)
+        {
+            var count = reader.ReadInt32();
+            // A negative stored count makes this assignment throw.
+            Capacity = count;
+            for (var index = 0; index < count; index++)
+            {
+                var detail = reader.ReadObject<OpenTillDetail>();
+                Add(detail);
+            }
+        }
+
+        void ISerialize.Write(IWriter writer)
+        {
+            // Read relies on this count to know how many tills follow.
+            writer.WriteInt32(Count);
+            foreach(var detail in this)
+            {
+                writer.WriteObject(detail);
+            }
+        }
+    }
+}

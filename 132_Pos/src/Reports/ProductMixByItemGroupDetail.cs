@@ -1,0 +1,46 @@
+using Syrator.Foundation;
+
+namespace Pos.Reports
+{
+    /// <summary>
+    /// Excluded from XML output; one item's totals within an item group, laid out like the interval
+    /// detail.
+    /// </summary>
+    [XmlSerializeIgnore]
+    public class ProductMixByItemGroupDetail : ISerialize
+    {
+        public string ItemName { get; set; }
+        public int TotalQuantity { get; set; }
+        public decimal TotalValue { get; set; }
+        public decimal AveragePrice { get; set; }
+        public decimal Percent { get; set; }
+
+        public ProductMixByItemGroupDetail()
+        {
+        }
+
+        /// <summary>
+        /// Order must match Write: string, Int32 quantity, then three decimals.
+        /// </summary>
+        void ISerialize.Read(IReader reader)
+        {
+            ItemName = reader.ReadString();
+            TotalQuantity = reader.ReadInt32();
+            TotalValue = reader.ReadDecimal();
+            AveragePrice = reader.ReadDecimal();
+            Percent = reader.ReadDecimal();
+        }
+
+        /// <summary>
+        /// This order defines the layout that Read follows.
+        /// </summary>
+        void ISerialize.Write(IWriter writer)
+        {
+            writer.WriteString(ItemName);
+            writer.WriteInt32(TotalQuantity);
+            writer.WriteDecimal(TotalValue);
+            writer.WriteDecimal(AveragePrice);
+            writer.WriteDecimal(Percent);
+        }
+    }
+}

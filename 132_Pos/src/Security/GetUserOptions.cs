@@ -1,0 +1,11 @@
+using System;
+
+namespace Pos.Security
+{
+    [Flags]
+    public enum GetUserOptions : byte
+    {
+        None = 0,
+        IncludeRights = 1,
+    }
+}

@@ -1,0 +1,15 @@
+namespace Pos.Settings.Changes
+{
+  public enum ChangesetLocationErrorCode
+  {
+    /// <summary>
+    /// Unknown is 0, so an unset code reads as Unknown.
+    /// </summary>
+    Unknown = 0,
+    AlreadyPublished = 1,
+    ChangesetAlreadyActive = 2,
+    Apply = 3,
+    Validate = 4,
+    DestinationUnreachable = 5,
+  }
+}

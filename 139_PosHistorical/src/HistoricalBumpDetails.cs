@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using Syrator.Foundation;
+
+namespace Pos.Historical
+{
+    /// <summary>
+    /// Saved as an Int32 count followed by each detail in list order.
+    /// </summary>
+    public sealed class HistoricalBumpDetails : List<HistoricalBumpDetail>, ISerialize
+    {
+        void ISerialize.Read(IReader reader)
+        {
+            int count = reader.ReadInt32();
+            // Presizing to the stored count avoids regrowth during the loop.
+            this.Capacity = count;
+            for (int i = 0; i < count; i++)
+            {
+                var x = reader.ReadObject<HistoricalBumpDetail>();
+                this.Add(x);
+            }
+        }
+        void ISerialize.Write(IWriter writer)
+        {
+            writer.WriteInt32(this.Count);
+            foreach (var x in this)
+            {
+                writer.WriteObject(x);
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using Syrator.Foundation;
+
+namespace Pos.Historical
+{
+    /// <summary>
+    /// Wire format is an Int32 count followed by that many paid-in/out records.
+    /// </summary>
+    public sealed class HistoricalPaidInOuts : List<HistoricalPaidInOut>, ISerialize
+    {
+        void ISerialize.Read(IReader reader)
+        {
+            var count = reader.ReadInt32();
+            // Sizes the list once from the stored count before the records are added.
+            Capacity = count;
+            for (int i = 0; i < count; i++)
+            {
+                var value = reader.ReadObject<HistoricalPaidInOut>();
+                Add(value);
+            }
+        }
+
+        void ISerialize.Write(IWriter writer)
+        {
+            writer.WriteInt32(Count);
+            for (int i = 0; i < Count; ++i)
+            {
+                writer.WriteObject(this[i]);
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Syrator.Maintenance.WindowsService.Interfaces
+{
+    internal interface IFileValidator
+    {
+        bool IsFileCodeSigned(string path);
+    }
+}

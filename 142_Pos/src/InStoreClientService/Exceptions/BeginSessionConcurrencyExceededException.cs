@@ -1,0 +1,14 @@
+using Pos.Exceptions;
+
+namespace Pos.InStoreClientService.Exceptions
+{
+    public class BeginSessionConcurrencyExceededException: PosException
+    {
+        /// <summary>
+        /// Thrown when too many sessions begin at the same time.
+        /// </summary>
+        public BeginSessionConcurrencyExceededException()
+        {
+        }
+    }
+}

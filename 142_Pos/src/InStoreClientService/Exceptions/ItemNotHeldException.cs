@@ -1,0 +1,14 @@
+using Pos.Exceptions;
+
+namespace Pos.InStoreClientService.Exceptions
+{
+    public class ItemNotHeldException : PosException
+    {
+        /// <summary>
+        /// Thrown when releasing an item that is not held.
+        /// </summary>
+        public ItemNotHeldException()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Pos.InStoreClientService.Exceptions
+{
+    public class MissingLibraryException : Exception
+    {
+        /// <summary>
+        /// Thrown when a required library is not present.
+        /// </summary>
+        public MissingLibraryException()
+        {
+        }
+    }
+}

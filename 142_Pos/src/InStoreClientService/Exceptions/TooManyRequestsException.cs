@@ -1,0 +1,10 @@
+namespace Pos.InStoreClientService.Exceptions
+{
+    public class TooManyRequestsException : Pos.Exceptions.PosException
+    {
+        /// <summary>
+        /// Thrown when too many requests arrive.
+        /// </summary>
+        public TooManyRequestsException() { }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Syrator.Foundation;
+using Newtonsoft.Json;
+using Pos.State.I9;
+using Pos.State.Data;
+using Pos.Security;
+using Pos.Security.Logging;
+using Pos.InStoreClientService.Data;
+using ServiceModelEx;
+using PlatformEnums = Syrator.Foundation.Enums;
+
+namespace Pos.InStoreClientService.Message
+{
+    [XmlSerializeIgnore]
+    public class AssumedAwsCredentialsRequest : RequestBase
+    {
+        /// <summary>
+        /// Carries only the location id from the base request.
+        /// </summary>
+        [JsonConstructor]
+        public AssumedAwsCredentialsRequest(Guid locationId)
+        {
+            LocationId = locationId;
+        }
+    }
+}

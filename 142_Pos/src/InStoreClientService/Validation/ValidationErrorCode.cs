@@ -1,0 +1,12 @@
+namespace Pos.InStoreClientService.Validation
+{
+    /// <summary>
+    /// Byte-based with implicit values, so new codes go at the end.
+    /// </summary>
+    public enum ValidationErrorCode : byte
+    {
+        HouseAccountNotActive,
+        HouseAccountNotFound,
+        HouseAccountOverLimit
+    }
+}

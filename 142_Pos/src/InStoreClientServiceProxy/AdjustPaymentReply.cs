@@ -1,0 +1,31 @@
+using Syrator.Foundation;
+using Pos.InStoreClientService.Messages;
+
+namespace Pos.InStoreClientServiceProxy
+{
+    /// <summary>
+    /// Reply carrying a single Int32 result; Read and Write must keep the same field order to stay
+    /// wire compatible.
+    /// </summary>
+    public class AdjustPaymentReply : ISerialize
+    {
+        public int _requestResult;
+
+        public AdjustPaymentReply () {}
+
+        public AdjustPaymentReply (int requestResult)
+        {
+            _requestResult = requestResult;
+        }
+
+        void ISerialize.Read (IReader reader)
+        {
+            _requestResult = reader.ReadInt32();
+        }
+
+        void ISerialize.Write (IWriter writer)
+        {
+            writer.WriteInt32(_requestResult);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using Syrator.Foundation;
+using Pos.InStoreClientService.Messages;
+
+namespace Pos.InStoreClientServiceProxy
+{
+    /// <summary>
+    /// Request carrying only the group id, written as one Guid.
+    /// </summary>
+    public class GetGroupLocationsRequest : ISerialize
+    {
+        public Guid _groupId;
+
+        public GetGroupLocationsRequest () {}
+
+        public GetGroupLocationsRequest (Guid groupId)
+        {
+            _groupId = groupId;
+        }
+
+        void ISerialize.Read (IReader reader)
+        {
+            _groupId = reader.ReadGuid();
+        }
+
+        void ISerialize.Write (IWriter writer)
+        {
+            writer.WriteGuid(_groupId);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Syrator.Foundation.HostService;
+using Pos.Global.Settings;
+using Pos.Settings;
+using Pos.State;
+
+namespace Pos.InStoreClientService.Hosting
+{
+    /// <summary>
+    /// Provides callback from the POS Host back to this class to request certain data and operations
+    /// </summary>
+    public interface IPosHostCallback
+    {
+        void DisconnectClient(Guid clientId, ClientDisconnectReason reason);
+        /// <summary>
+        /// loadStateIfNotInCache lets a caller skip loading state that is not already cached.
+        /// </summary>
+        DataSet GetCurrentState(Guid locationId, bool loadStateIfNotInCache = true);
+        /// <summary>
+        /// Settings are requested by version, so callers need the version they want.
+        /// </summary>
+        GlobalSettings GetGlobalSettings(int version);
+        bool IsConnectedToDataCenter();
+        ILocationSettings GetSettings(Guid locationId);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Pos.Loyalty.Paytronix
+{
+    public interface IPaytronixLoyaltyMessageBox
+    {
+        /// <summary>
+        /// Displays a message to the user.
+        /// </summary>
+        void Show(string message);
+    }
+}

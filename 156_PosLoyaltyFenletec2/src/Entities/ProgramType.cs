@@ -1,0 +1,13 @@
+namespace Pos.Loyalty.Fenletec2.Entities
+{
+    /// <summary>
+    /// Lower-case names so they match the values used by the service.
+    /// </summary>
+    public enum ProgramType
+    {
+        points_unlock_redeemables,
+        points,
+        visit,
+        none
+    }
+}

@@ -1,0 +1,13 @@
+using Pos.Loyalty.VELDALIX.Entities;
+
+namespace Pos.Loyalty.VELDALIX.Requests
+{
+    using Newtonsoft.Json;
+
+    /// <summary>
+    /// Shares every field of the base request; the type alone tells the calls apart.
+    /// </summary>
+    public class VeldalixCommitClaimedTransactionRequest : VeldalixTransactionRequest
+    {
+    }
+}

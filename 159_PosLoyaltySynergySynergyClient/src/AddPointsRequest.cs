@@ -1,0 +1,58 @@
+namespace Pos.Loyalty.Synergy.SynergyClient
+{
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AddPoints", WrapperNamespace="http://tempuri.org/", IsWrapped=true)]
+    public class AddPointsRequest
+    {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://tempuri.org/")]
+        public UserCredentials UserCredentials;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=0)]
+        public string MerchantLorsaVexID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=1)]
+        public string CustomerCardNumber;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=2)]
+        public decimal NumPoints;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=3)]
+        public Pos.Loyalty.Synergy.SynergyClient.CardAction CardAction;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=4)]
+        public string ClerkID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=5)]
+        public string CheckNumber;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=6)]
+        public Pos.Loyalty.Synergy.SynergyClient.AccountType AccountType;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=7)]
+        public bool SurveyFlag;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=8)]
+        public Pos.Loyalty.Synergy.SynergyClient.ResponseFormat ResponseFormat;
+        
+        public AddPointsRequest()
+        {
+        }
+        
+        public AddPointsRequest(UserCredentials UserCredentials, string MerchantLorsaVexID, string CustomerCardNumber, decimal NumPoints, Pos.Loyalty.Synergy.SynergyClient.CardAction CardAction, string ClerkID, string CheckNumber, Pos.Loyalty.Synergy.SynergyClient.AccountType AccountType, bool SurveyFlag, Pos.Loyalty.Synergy.SynergyClient.ResponseFormat ResponseFormat)
+        {
+            this.UserCredentials = UserCredentials;
+            this.MerchantLorsaVexID = MerchantLorsaVexID;
+            this.CustomerCardNumber = CustomerCardNumber;
+            this.NumPoints = NumPoints;
+            this.CardAction = CardAction;
+            this.ClerkID = ClerkID;
+            this.CheckNumber = CheckNumber;
+            this.AccountType = AccountType;
+            this.SurveyFlag = SurveyFlag;
+            this.ResponseFormat = ResponseFormat;
+        }
+    }
+}

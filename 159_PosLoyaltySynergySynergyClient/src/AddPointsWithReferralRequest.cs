@@ -1,0 +1,62 @@
+namespace Pos.Loyalty.Synergy.SynergyClient
+{
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="AddPointsWithReferral", WrapperNamespace="http://tempuri.org/", IsWrapped=true)]
+    public class AddPointsWithReferralRequest
+    {
+        
+        [System.ServiceModel.MessageHeaderAttribute(Namespace="http://tempuri.org/")]
+        public UserCredentials UserCredentials;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=0)]
+        public string MerchantLorsaVexID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=1)]
+        public string CustomerCardNumber;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=2)]
+        public decimal NumPoints;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=3)]
+        public Pos.Loyalty.Synergy.SynergyClient.CardAction CardAction;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=4)]
+        public string ClerkID;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=5)]
+        public string CheckNumber;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=6)]
+        public string ReferralNumber;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=7)]
+        public Pos.Loyalty.Synergy.SynergyClient.AccountType AccountType;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=8)]
+        public bool SurveyFlag;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=9)]
+        public Pos.Loyalty.Synergy.SynergyClient.ResponseFormat ResponseFormat;
+        
+        public AddPointsWithReferralRequest()
+        {
+        }
+        
+        public AddPointsWithReferralRequest(UserCredentials UserCredentials, string MerchantLorsaVexID, string CustomerCardNumber, decimal NumPoints, Pos.Loyalty.Synergy.SynergyClient.CardAction CardAction, string ClerkID, string CheckNumber, string ReferralNumber, Pos.Loyalty.Synergy.SynergyClient.AccountType AccountType, bool SurveyFlag, Pos.Loyalty.Synergy.SynergyClient.ResponseFormat ResponseFormat)
+        {
+            this.UserCredentials = UserCredentials;
+            this.MerchantLorsaVexID = MerchantLorsaVexID;
+            this.CustomerCardNumber = CustomerCardNumber;
+            this.NumPoints = NumPoints;
+            this.CardAction = CardAction;
+            this.ClerkID = ClerkID;
+            this.CheckNumber = CheckNumber;
+            this.ReferralNumber = ReferralNumber;
+            this.AccountType = AccountType;
+            this.SurveyFlag = SurveyFlag;
+            this.ResponseFormat = ResponseFormat;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Pos.Settings
+{
+   /// <summary>
+   /// Specifies the caller id serial interface type.
+   /// </summary>
+   public enum CallerIdInterfaceType : byte
+   {
+      /// <summary>
+      /// There is no caller id serial interface.
+      /// </summary>
+      None = 0,
+
+      /// <summary>
+      /// There is a caller id serial interface.
+      /// </summary>
+      Serial = 1,
+   }
+}

@@ -1,0 +1,28 @@
+namespace Pos.Settings
+{
+   /// <summary>
+   /// Chit Text Sizes
+   /// </summary>
+   public enum ChitTextSize : byte
+   {
+      /// <summary>
+      /// Normal text size
+      /// </summary>
+      Normal = 0,
+
+      /// <summary>
+      /// Text will be printed twice as high as normal size, but have the same width.
+      /// </summary>
+      DoubleHeight = 1,
+
+      /// <summary>
+      /// Text will be printed twice as wide as normal size, but have the same height.
+      /// </summary>
+      DoubleWidth = 2,
+
+      /// <summary>
+      /// Text will be printed twice as wide and twice as high as normal size.
+      /// </summary>
+      DoubleWidthAndHeight = 3,
+   }
+}

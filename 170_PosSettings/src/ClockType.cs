@@ -1,0 +1,18 @@
+namespace Pos.Settings
+{
+   /// <summary>
+   /// Specifies the type of clock to display.
+   /// </summary>
+   public enum ClockType : byte
+   {
+      /// <summary>
+      /// Displays a digital clock.
+      /// </summary>
+      Digital = 0,
+
+      /// <summary>
+      /// Displays an analog clock.
+      /// </summary>
+      Analog = 1,
+   }
+}

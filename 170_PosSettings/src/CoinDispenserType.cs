@@ -1,0 +1,18 @@
+namespace Pos.Settings
+{
+   /// <summary>
+   /// Possible coin dispenser types.
+   /// </summary>
+   public enum CoinDispenserType : int
+   {
+      /// <summary>
+      /// No coin dispenser is installed.
+      /// </summary>
+      None = 0,
+
+      /// <summary>
+      /// An opos coin dispenser is installed.
+      /// </summary>
+      OPOS = 1,
+   }
+}

@@ -1,0 +1,24 @@
+using Syrator.Foundation;
+using System.Runtime.Serialization;
+
+namespace Pos.Settings
+{
+	/// <summary>
+	/// Panel control with no settings of its own; only the options choose the base fields used.
+	/// </summary>
+	[DataContract]
+	public class ModifierGroupList : PanelControl
+	{
+		public ModifierGroupList()
+			: base
+			(
+				type: PanelControlType.ModifierGroupList,
+				options: PanelControlOptions.HasBackgroundColor | 
+				PanelControlOptions.HasBorderColor |
+				PanelControlOptions.HasButtonTemplate
+			)
+		{
+
+		}
+	}
+}

@@ -1,0 +1,58 @@
+namespace Pos.Settings
+{
+    /// <summary>
+    /// Identifies the tender type of a payment made to a POS system.
+    /// </summary>
+    public enum TenderType : byte
+    {
+        /// <summary>
+        /// Invalid setting - should not be used.
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Cash payment.
+        /// </summary>
+        Cash = 1,
+
+        /// <summary>
+        /// Credit or Debit card payment.
+        /// </summary>
+        CreditCard = 2,
+
+        /// <summary>
+        /// Gift card payment.
+        /// </summary>
+        GiftCard = 3,
+
+        /// <summary>
+        /// Gift certificate payment.
+        /// </summary>
+        GiftCertificate = 4,
+
+        /// <summary>
+        /// Personal or business check.
+        /// </summary>
+        Check = 5,
+
+        /// <summary>
+        /// Charge to a house account payment.
+        /// </summary>
+        HouseAccount = 6,
+
+        /// <summary>
+        /// External payment method.
+        /// </summary>
+        External = 7,
+
+        /// <summary>
+        /// Debit payment.
+        /// </summary>
+        Debit = 8,
+
+        /// <summary>
+        /// Electronic Benefits Transfer (EBT) payment.
+        /// </summary>
+        Ebt = 9
+    }
+}

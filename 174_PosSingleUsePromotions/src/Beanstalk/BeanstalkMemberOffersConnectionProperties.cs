@@ -1,0 +1,61 @@
+namespace Pos.SingleUsePromotions.Beanstalk
+{
+    /// <summary>
+    /// Member-offer endpoint paths are relative to Url. Password and Username feed HTTP basic
+    /// authentication in the provider.
+    /// </summary>
+    public class BeanstalkMemberOffersConnectionProperties : Pos.SingleUsePromotions.SingleUsePromotionConnectionProperties
+    {
+        #region Properties
+
+        /// <summary>
+        ///     Gets the finalize check url.
+        /// </summary>
+        /// <value>
+        ///     The uri.
+        /// </value>
+        public string FinalizeCheckEndpoint => "/checkfinalization";
+
+        /// <summary>
+        ///     Gets the inquiry url.
+        /// </summary>
+        /// <value>
+        ///     The inquiry url.
+        /// </value>
+        public override string InquiryEndpoint => "/memberoffers/liveoffers";
+
+        /// <summary>
+        /// Gets or sets the password.
+        /// </summary>
+        /// <value>
+        /// The password.
+        /// </value>
+        public string Password { get; set; }
+
+        /// <summary>
+        ///     Gets the redeem url.
+        /// </summary>
+        /// <value>
+        ///     The redeem url.
+        /// </value>
+        public override string RedeemEndpoint => "/memberoffers/redeemed";
+
+        /// <summary>
+        /// Gets or sets the username.
+        /// </summary>
+        /// <value>
+        /// The username.
+        /// </value>
+        public string Username { get; set; }
+
+        /// <summary>
+        ///     Gets the void url.
+        /// </summary>
+        /// <value>
+        ///     The void url.
+        /// </value>
+        public override string VoidEndpoint => "/memberoffers/unredeem";
+
+        #endregion Properties
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pos.SingleUsePromotions.Beanstalk.Models
+{
+    /// <summary>
+    /// Only the shared message fields are read.
+    /// </summary>
+    class RedeemResponse : RequestResponse
+    {
+    }
+}

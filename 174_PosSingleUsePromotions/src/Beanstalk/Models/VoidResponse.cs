@@ -1,0 +1,9 @@
+namespace Pos.SingleUsePromotions.Beanstalk.Models
+{
+    /// <summary>
+    /// Only Success, Warning and Error are read.
+    /// </summary>
+    class VoidResponse : RequestResponse
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Pos.State.Ordering
+{
+    /// <summary>
+    /// How the customer was identified, either by a query or by a scanned or swiped card.
+    /// </summary>
+    public enum CustomerIdentificationMethod
+    {
+        Query = 0,
+        MagneticCard = 1,
+        BarCode = 2,
+        QRCode = 3,
+    }
+}

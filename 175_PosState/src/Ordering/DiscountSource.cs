@@ -1,0 +1,13 @@
+namespace Pos.State.Ordering
+{
+    /// <summary>
+    /// Stored as a byte. Other at 0 is the default.
+    /// </summary>
+    public enum DiscountSource : byte
+    {
+        Other = 0,
+        LoyaltyCard = 1,
+        LoyaltyAward = 2,
+        CompCard = 3,
+    }
+}

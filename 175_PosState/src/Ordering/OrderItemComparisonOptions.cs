@@ -1,0 +1,20 @@
+using System;
+
+namespace Pos.State.Ordering
+{
+    /// <summary>
+    /// Combinable flags that turn individual comparison checks on or off. None compares with the
+    /// default checks.
+    /// </summary>
+    [Flags]
+    public enum OrderItemComparisonOptions
+    {
+        None = 0,
+        ComparePromotions = 0x0001,
+        IgnoreCompositeOrderItemIdMismatch = 0x0002,
+        IgnoreAutoNumber = 0x0004,
+        ComparePromotionRequiredOrderItem = 0x0008,
+        IgnoreCompositeComponentIdMismatch = 0x0010,
+        IgnoreOrderItemNotes = 0x0020
+    }
+}

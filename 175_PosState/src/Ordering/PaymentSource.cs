@@ -1,0 +1,12 @@
+namespace Pos.State.Ordering
+{
+    /// <summary>
+    /// Where the payment was taken, stored as a byte.
+    /// </summary>
+    public enum PaymentSource : byte
+    {
+        Default = 0,
+        PaymentDevice = 1,
+        PayAtTable = 2,
+    }
+}

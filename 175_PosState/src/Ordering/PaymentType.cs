@@ -1,0 +1,18 @@
+namespace Pos.State.Ordering
+{
+    /// <summary>
+    /// The tender category, stored as a byte.
+    /// </summary>
+    public enum PaymentType : byte
+    {
+        Cash = 0,
+        Check = 1,
+        CreditCard = 2,
+        External = 3,
+        GiftCard = 4, 
+        GiftCertificate = 5,
+        HouseAccount = 6,
+        Debit = 7,
+        Ebt = 8
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace Pos.State.Processing
+{
+    /// <summary>
+    /// Values are single bits so several sources can be combined, for example FromSync |
+    /// Reprocessing.
+    /// </summary>
+    [Flags]
+    public enum EventProcessOptions
+    {
+        None = 0,
+        FromLoad = 1 << 0,
+        FromSync = 1 << 1,
+        StatusChanged = 1 << 2,
+        Reprocessing = 1 << 3
+    }
+}

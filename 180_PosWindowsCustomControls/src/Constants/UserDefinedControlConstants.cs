@@ -1,0 +1,23 @@
+namespace Pos.Windows.CustomControls.Constants
+{
+    /// <summary>
+    /// User Configuration Control Constants
+    /// </summary>
+    public static class UserDefinedControlConstants
+    {
+        /// <summary>
+        /// The check mark
+        /// </summary>
+        public const string CheckMarkImageSource = "/Pos.Windows.CustomControls;component/Assets/CheckMark_128.png";
+
+        /// <summary>
+        /// The not convo
+        /// </summary>
+        public const string NotConvoImageSource = "/Pos.Windows.CustomControls;component/Assets/NotConvo_128.png";
+
+        /// <summary>
+        /// The not sign
+        /// </summary>
+        public const string NotSignImageSource = "/Pos.Windows.CustomControls;component/Assets/NotSign_128.png";
+    }
+}

@@ -1,0 +1,201 @@
+using Syrator.Hardware.PaymentDevice.Core;
+using Syrator.Hardware.PaymentDevice.Core.Service;
+using Syrator.Services;
+using Syrator.Utilities.Common.TerminalEmulation;
+using Microsoft.Extensions.Logging;
+using Payment;
+using Payment.Common;
+using Payment.Common.Interfaces;
+using Payment.Common.Services.ContactlessPayment;
+using Payment.ExternalProcessor;
+using Pos.CompCard.Core;
+using Pos.Loyalty.Core;
+using Pos.Windows.Config;
+using Pos.Windows.Connectivity;
+using Pos.Windows.Eventing;
+using Pos.Windows.Interfaces;
+using Pos.Windows.Interfaces.Models;
+using Pos.Windows.Ordering.Helper;
+using Pos.Windows.Ordering.Printing;
+using Pos.Windows.Ordering.Service;
+using Pos.Windows.Service;
+using Pos.Windows.Service.Invoker;
+using System;
+using Syrator.Hardware.OrderConfirmationDisplay.Core;
+using Syrator.Integration.OrderEvents;
+using Syrator.Integration.Queue;
+using Pos.InStoreClientService.Hosting;
+using Pos.State.Processing;
+using Pos.Windows.Interfaces.SurveyCode;
+
+namespace Pos.Windows.Ordering.Config
+{
+    /// <summary>
+    /// Class OrderingServiceProviderRegistrar.
+    /// </summary>
+    /// <seealso cref="Pos.Windows.Config.WindowsServiceProviderRegistrar" />
+    public class OrderingServiceProviderRegistrar : WindowsServiceProviderRegistrar
+    {
+        #region Private fields
+
+        /// <summary>
+        /// The payment helper
+        /// </summary>
+        private readonly IPaymentHelper _paymentHelper;
+        /// <summary>
+        /// Never assigned in the shown code; the services below resolve the settings factory from
+        /// ServiceProvider instead.
+        /// </summary>
+        private readonly Syrator.Integration.Settings.IIntegrationSettingsFactory _integrationSettingsFactory;
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="OrderingServiceProviderRegistrar"/> class.
+        /// </summary>
+        /// <param name="client">The client.</param>
+        /// <param name="clientInterface">The client interface.</param>
+        /// <param name="applicationUtility">The application utility.</param>
+        /// <param name="primaryEventProcessor">The queued event processor.</param>
+        /// <param name="connectivityModel">The connectivity model.</param>
+        /// <param name="paymentHelper">The payment helper.</param>
+        /// <param name="stateProcessor">The state processor.</param>
+        /// <param name="loggerFactory">The logger factory.</param>
+        /// <param name="configurationRepository">The configuration repository.</param>
+        /// <param name="upgradeService">Upgrade service</param>
+        public OrderingServiceProviderRegistrar(
+            PosWindowsClient client, 
+            ClientInterface clientInterface, 
+            IApplicationUtility applicationUtility,
+            IBoundEventProcessor primaryEventProcessor,
+            IBaseConnectivityModel connectivityModel,
+            IPaymentHelper paymentHelper,
+            StateProcessor stateProcessor, 
+            ILoggerFactory loggerFactory,
+            IWindowsServiceConfigurationRepository configurationRepository,
+            IUpgradeService upgradeService) : base(client, clientInterface,  primaryEventProcessor, connectivityModel, stateProcessor, loggerFactory, configurationRepository, upgradeService, applicationUtility)
+        {
+            _paymentHelper = paymentHelper;
+        }
+
+        #endregion
+        #region Override methods
+
+        /// <summary>
+        /// Registers the application dependencies.
+        /// </summary>
+        protected override void RegisterApplicationDependencies()
+        {
+            // With Skip, an IPaymentHelper registered earlier is kept and this one is ignored.
+            ServiceProvider.Instance.RegisterInstance<IPaymentHelper>(_paymentHelper, AlreadyRegisteredBehaviors.Skip);
+        }
+
+        /// <summary>
+        /// Registers the application services.
+        /// </summary>
+        protected override void RegisterApplicationServices()
+        {
+            // Base registrations run first, so the Skip registrations below keep any instance the
+            // base already registered.
+            base.RegisterApplicationServices();
+
+            // Replace, unlike the Skip calls, overrides any inactivity service the base may have
+            // registered.
+            ServiceProvider.Instance.RegisterService<IInactivityService>(new InactivityService(), AlreadyRegisteredBehaviors.Replace);
+
+            ILoggerFactory loggerFactory = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>();
+
+            // ISurveyCodeService comes from PosApp's provider, not ServiceProvider.Instance, so it
+            // must be registered there before this point.
+            ISurveyCodeService surveyCodeService = (ISurveyCodeService)PosApp.ServiceProvider.GetService(typeof(ISurveyCodeService));
+            var printing = new OrderingPrintService(ClientInterface, loggerFactory.CreateLogger<OrderingPrintService>(), surveyCodeService);
+            ServiceProvider.Instance.RegisterInstance<IOrderingPrintService>(printing, AlreadyRegisteredBehaviors.Skip);
+
+            var externalPaymentService = new ExternalPaymentService(loggerFactory);
+            ServiceProvider.Instance.RegisterInstance<IExternalPaymentService>(externalPaymentService, AlreadyRegisteredBehaviors.Skip);
+
+            // The gift card service is created before the loyalty, redirector and payment
+            // services, which all take this same instance.
+            var giftCardService = new GiftCardService(
+                loggerFactory,
+                PaymentPrintHelper.Instance,
+                ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>());
+            ServiceProvider.Instance.RegisterInstance<IGiftCardService>(giftCardService, AlreadyRegisteredBehaviors.Skip);
+
+            // Not registered; it is used only inside the credit card service.
+            var tokenizationService = new TokenizationService(loggerFactory.CreateLogger<TokenizationService>());
+
+            var creditCardService = new CreditCardService(
+                loggerFactory,
+                OrderingFunctionHelperProxy.Instance,
+                OrderingValidationHelper.Instance,
+                PrinterHelper.Instance,
+                PaymentPrintHelper.Instance,
+                tokenizationService,
+                ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>());
+            ServiceProvider.Instance.RegisterInstance<ICreditCardService>(creditCardService, AlreadyRegisteredBehaviors.Skip);
+
+            var paymentDeviceService = new PaymentDeviceService(loggerFactory);
+            ServiceProvider.Instance.RegisterInstance<IPaymentDeviceService>(paymentDeviceService, AlreadyRegisteredBehaviors.Skip);
+            var paymentDeviceListenerService = new PaymentDeviceListenerService(loggerFactory);
+            ServiceProvider.Instance.RegisterInstance<IPaymentDeviceListenerService>(paymentDeviceListenerService, AlreadyRegisteredBehaviors.Skip);
+            // Loyalty uses this gift card instance and device service directly, not whatever is
+            // registered under their interfaces.
+            var loyaltyService = new LoyaltyService(loggerFactory, giftCardService, OrderingFunctionHelperProxy.Instance, OrderingValidationHelper.Instance, paymentDeviceService);
+            ServiceProvider.Instance.RegisterInstance<ILoyaltyService>(loyaltyService, AlreadyRegisteredBehaviors.Skip);
+            ServiceProvider.Instance.RegisterInstance<IIntegrationsUIHelper>(new IntegrationsUIHelper(loyaltyService), AlreadyRegisteredBehaviors.Skip);
+            // The redirector receives the concrete instances built above, so if Skip kept other
+            // registered instances, it does not use those.
+            IPaymentServiceRedirector redirectorService =
+                new PaymentServiceRedirector(
+                    OrderingFunctionHelperProxy.Instance,
+                    OrderingValidationHelper.Instance,
+                    PaymentPrintHelper.Instance,
+                    giftCardService,
+                    creditCardService,
+                    paymentDeviceService,
+                    paymentDeviceListenerService,
+                    loggerFactory
+                );
+            ServiceProvider.Instance.RegisterInstance<IPaymentServiceRedirector>(
+                redirectorService,
+                AlreadyRegisteredBehaviors.Skip
+            );
+            IContactlessPaymentService contactlessPaymentService = new ContactlessPaymentService(loggerFactory);
+            ServiceProvider.Instance.RegisterInstance<IContactlessPaymentService>(
+                contactlessPaymentService,
+                AlreadyRegisteredBehaviors.Skip
+            );
+
+            // PaymentService must come after the redirector and the card services because it is
+            // built from them.
+            IPaymentService paymentService =
+                new PaymentService(
+                    ClientInterface,
+                    redirectorService,
+                    giftCardService,
+                    creditCardService,
+                    externalPaymentService,
+                    loggerFactory);
+            ServiceProvider.Instance.RegisterInstance<IPaymentService>(paymentService, AlreadyRegisteredBehaviors.Skip);
+
+            ICompCardService compCardService = new CompCardService(loggerFactory);
+            ServiceProvider.Instance.RegisterInstance<ICompCardService>(compCardService, AlreadyRegisteredBehaviors.Skip);
+
+            IPaymentDeviceEventListener paymentDeviceEventListener = new PaymentDeviceEventListener();
+            ServiceProvider.Instance.RegisterInstance<IPaymentDeviceEventListener>(
+                paymentDeviceEventListener,
+                AlreadyRegisteredBehaviors.Skip
+            );
+            // The shared helper singletons are registered last, although the services above
+            // already hold direct references to them.
+            ServiceProvider.Instance.RegisterInstance<IOrderingFunctionHelper>(OrderingFunctionHelperProxy.Instance, AlreadyRegisteredBehaviors.Skip);
+            ServiceProvider.Instance.RegisterInstance<IOrderingValidationHelper>(OrderingValidationHelper.Instance, AlreadyRegisteredBehaviors.Skip);
+
+            ServiceProvider.Instance.RegisterInstance<IOrderingFlowValidator>(new OrderingFlowValidator(), AlreadyRegisteredBehaviors.Skip);
+        }
+        #endregion
+    }
+}

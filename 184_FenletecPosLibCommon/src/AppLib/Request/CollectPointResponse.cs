@@ -1,0 +1,3 @@
+using Newtonsoft.Json;
+namespace Fenletec.PosLib.Common.AppLib.Request
+{}

@@ -1,0 +1,4 @@
+using Newtonsoft.Json;
+using Fenletec.PosLib.Common.AppLib.Request;
+namespace Fenletec.PosLib.Common.AppLib.Response
+{}

@@ -1,0 +1,17 @@
+namespace Fenletec.PosLib.Common.Enums
+{
+    /// <summary>
+    /// The order matters: each log level from 1 to 5 lets through the types up to that number, and
+    /// level 6 lets through all of them.
+    /// </summary>
+    public enum LogType
+    {
+        NONE = 0,
+        SYSTEM = 1,
+        ERROR = 2,
+        WARNING = 3,
+        INFO = 4,
+        REQUEST = 5,
+        RESPONSE = 6
+    }
+}

@@ -1,0 +1,21 @@
+using Newtonsoft.Json;
+namespace Fenletec.PosLib.Common.Models
+{
+    /// <summary>
+    /// Declares its own PaymentType, which hides the base property with the same JSON key. Which
+    /// value gets written depends on the reference type used.
+    /// </summary>
+    public class PaymentUpdateRequest : PaymentRequest
+    {
+        [JsonProperty(PropertyName = "email")]
+        public string Email { get; set; }
+        [JsonProperty(PropertyName = "status")]
+        public string Status { get; set; }
+        [JsonProperty(PropertyName = "payment_type")]
+        public string PaymentType { get; set; }
+        [JsonProperty(PropertyName = "user_as_qrcode")]
+        public string UserAsQRCode { get; set; }
+        [JsonProperty(PropertyName = "single_scan_code")]
+        public string SingleScanCode { get; set; }
+    }
+}

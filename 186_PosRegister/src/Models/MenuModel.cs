@@ -1,0 +1,20 @@
+using Pos.Common.Mvvm.Base;
+using Pos.Windows.Interfaces.Models;
+
+namespace Pos.Register.Models
+{
+    public class MenuModel : ComputedBindableBase, IMenuModel
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Holds no state or behaviour of its own; anything exposed comes from the base class.
+        /// </summary>
+        public MenuModel()
+        {
+
+        }
+
+        #endregion
+    }
+}

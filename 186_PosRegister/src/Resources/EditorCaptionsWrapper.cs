@@ -1,0 +1,12 @@
+namespace Pos.Register.Resources
+{
+    public class EditorCaptionsWrapper : EditorCaptions
+    {
+        /// <summary>
+        /// XAML can create this only through a public parameterless constructor.
+        /// </summary>
+        public EditorCaptionsWrapper()
+        {
+        }
+    }
+}

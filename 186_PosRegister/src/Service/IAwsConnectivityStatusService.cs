@@ -1,0 +1,21 @@
+using System;
+using Pos.Tools;
+using Pos.Windows.Interfaces;
+using Pos.Logging;
+
+namespace Pos.Register.Service
+{
+    /// <summary>
+    /// Follows AWS connectivity and raises StatusChanged whenever it changes.
+    /// </summary>
+    public interface IAwsConnectivityStatusService
+    {
+        AwsConnectivityStatus Status { get; }
+
+        event EventHandler<AwsConnectivityStatusChangedEventArgs> StatusChanged;
+
+        void Start();
+
+        void Stop();
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using Pos.Core.Logging.Splunk;
+using Pos.Events.Eftpos;
+using Pos.Messages;
+using Pos.Register.Hosting;
+using Pos.State;
+using Pos.State.Eftpos;
+using Pos.State.Events;
+using Pos.Windows;
+
+namespace Pos.Register.Service
+{
+    /// <summary>
+    /// Endpoint connectivity reporting; Initialize starts it and Terminate stops it.
+    /// </summary>
+    public interface IEndpointConnectivityStatusService : IDisposable
+    {
+        void Initialize();
+        void Terminate();
+    }
+}

@@ -1,0 +1,8 @@
+using UtilityManager;
+
+namespace ServiceProvider.SnfManager
+{
+    public class SqlLiteHelper
+    {        
+    }
+}

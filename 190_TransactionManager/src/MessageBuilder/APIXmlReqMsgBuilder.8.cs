@@ -1,0 +1,576 @@
+using APIUtilityDetails;
+using Newtonsoft.Json;
+using ServiceManager.UtilityManager;
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+
+namespace TransactionManager.MessageBuilder
+{
+    public partial class APIXmlReqMsgBuilder
+    {
+        private string BuildWICCardRequest(WICCardRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo, string strRequest)
+        {
+            string empty = string.Empty;
+            // The stamp uses "hh", a 12-hour clock with no AM/PM mark. So 1 AM and 1 PM on the
+            // same day give the same value.
+            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            try
+            {
+                object value2 = RULE_SET.Clone(RULE_SET.WICCardRequest);
+                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                if (objValidationResult.IsValidRequest)
+                {
+                    string langIndicator = LanguageIndicator(objRequest.LangIndicator);
+                    // The normalized indicator is written back onto the caller's request object,
+                    // not only used in the message.
+                    objRequest.LangIndicator = langIndicator;
+                    string text = string.Empty;
+                    Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                    dictionary.Add("302.63", objRequest.ADSDKSpecVer);
+                    dictionary.Add("302.1", objRequest.HotCardListDate);
+                    dictionary.Add("302.2", objRequest.HotCardListTime);
+                    dictionary.Add("12.63", objRequest.SessionId);
+                    text = BuildJSONParamString(dictionary);
+                    dictionary = null;
+                    string text2 = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.PrescriptionData);
+                    string text3 = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.BlockWICTrans);
+                    try
+                    {
+                        bool valid = string.IsNullOrEmpty(objRequest.ScreenTimeOut);                   
+                        if (!valid)
+                        {
+                            int result = 0;
+                            bool valid2 = int.TryParse(objRequest.ScreenTimeOut, out result);
+                            if (valid2)
+                            {
+                                // The screen timeout is cut by 5 before sending. Example: "30"
+                                // goes out as "25", and "3" as "-2". A value that doesn't parse is
+                                // left as given.
+                                objRequest.ScreenTimeOut = Convert.ToString(result - 5);
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        log.Error(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildWICCardRequest[ScreenTimeOut]: " + ex.Message);
+                    }
+                    // Field values are joined into the message as they stand, with no escaping.
+                    // The JParam block joins three JSON fragments with commas. If a fragment comes
+                    // back empty, the block holds an empty slot.
+                    empty = "<WICCardRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&Header=" + objRequest.Header + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&WICTransType=" + objRequest.WICTransType + "&TransactionDate=" + objRequest.TransactionDate + "&TransactionTime=" + objRequest.TransactionTime + "&LangIndicator=" + objRequest.LangIndicator + "&DisplayOnly=" + objRequest.DisplayOnly + "&ClerkID=" + objRequest.ClerkID + "&ScreenTimeOut=" + objRequest.ScreenTimeOut + "&ThreadID=</WICCardRequest>&AdditionalInfo=&JParam={" + text + "," + text2 + "," + text3 + "}";
+                    string cCTID = objRequest.CCTID;
+                    string text4 = belteTraHelper.CanEncryptRequest(cCTID);
+                    // Only encrypt codes "8" or "08" select mode "07". Every other result,
+                    // including null or empty, falls to "00".
+                    if (text4 == "8" || text4 == "08")
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                    }
+                    else
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                    }
+                }
+            }
+            catch (Exception ex2)
+            {
+                log.Error(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildWICCardRequest: " + ex2.Message);
+                // If the failure happens before GET_VALIDATION_RESULT runs, this flag is set on
+                // the result object the caller passed in. Any failure returns an empty string.
+                objValidationResult.IsValidRequest = false;
+            }
+            return empty;
+        }
+
+        private string BuildOtherAmountRequest(OtherAmountRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
+        {
+            string empty = string.Empty;
+            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            try
+            {
+                object value2 = RULE_SET.Clone(RULE_SET.OtherAmountRequest);
+                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                if (objValidationResult.IsValidRequest)
+                {
+                    string langIndicator = LanguageIndicator(objRequest.LanguageIndicator);
+                    objRequest.LanguageIndicator = langIndicator;
+                    string text = string.Empty;
+                    string cCTID = objRequest.CCTID;
+                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
+                    Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                    dictionary.Add("302.63", objRequest.ADSDKSpecVer);
+                    dictionary.Add("302.75", objRequest.PromptType);
+                    dictionary.Add("302.76", objRequest.LabelSymbol);
+                    dictionary.Add("302.77", objRequest.AmountForCalculation);
+                    dictionary.Add("12.63", objRequest.SessionId);
+                    dictionary.Add("3.4", objRequest.LanguageIndicator);
+                    text = BuildJSONParamString(dictionary);
+                    dictionary = null;
+                    string text3 = null;
+                    // Buttons are read only when both the wrapper and its list are present.
+                    // Otherwise no count check is made.
+                    bool flag = objRequest.ButtonsData != null && objRequest.ButtonsData.ButtonData != null;
+                    if (flag)
+                    {
+                        int count = objRequest.ButtonsData.ButtonData.Count;
+                        // Convert.ToInt32 turns a null NumberofButtons into 0. A non-numeric value
+                        // throws, and the outer catch then marks the request invalid. On a count
+                        // mismatch the flag is set to false, but the loop below still builds the
+                        // message.
+                        bool flag2 = count != Convert.ToInt32(objRequest.NumberofButtons);
+                        if (flag2)
+                        {
+                            objValidationResult.IsValidRequest = false;
+                            objValidationResult.ErrorsInRequest = "BUTTON DATA MISMATCH";
+                        }
+                        foreach (ButtonData current in objRequest.ButtonsData.ButtonData)
+                        {
+                            text3 = text3 + current.DisplayItem + "~" + current.ReturnAmount + "\u001e";
+                        }
+                        bool flag3 = !string.IsNullOrEmpty(text3);
+                        if (flag3)
+                        {
+                            text3 = text3.Substring(0, text3.Length - 1);
+                        }
+                    }
+                    bool flag4 = !string.IsNullOrEmpty(objRequest.TimeOut);
+                    if (flag4)
+                    {
+                        int result = 0;
+                        bool flag5 = int.TryParse(objRequest.TimeOut, out result);
+                        if (flag5)
+                        {
+                            // The timeout sent is one less than the one given. Example: "30" goes
+                            // out as "29". Text that isn't a number is sent unchanged.
+                            objRequest.TimeOut = Convert.ToString(result - 1);
+                        }
+                    }
+                    empty = "<OtherAmountRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&HeaderText=" + objRequest.HeaderText + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&NumberofButtons=" + objRequest.NumberofButtons + "&ButtonsData=" + text3 + "&LabelText=" + objRequest.LabelText + "&MaxInputLength=" + objRequest.MaxInputLength + "&Button1Text=" + objRequest.Button1Text + "&Button2Text=" + objRequest.Button2Text + "&Timeout=" + objRequest.TimeOut + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</OtherAmountRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    // This message takes the "07" mode for encrypt codes "5"/"05" as well as
+                    // "8"/"08". The other builders here use "07" only for "8"/"08".
+                    bool flag6 = text2 == "5" || text2 == "05" || text2 == "8" || text2 == "08";
+                    if (flag6)
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                    }
+                    else
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Failures in this builder are logged at Info level, not Error. Any exception
+                // clears the flag and returns an empty string.
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildOtherAmountRequest: " + ex.Message);
+                objValidationResult.IsValidRequest = false;
+            }
+            return empty;
+        }
+
+        private string BuildGetStoredBatchRequest(GetStoredBatchRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
+        {
+            string empty = string.Empty;
+            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            try
+            {
+                object value2 = RULE_SET.Clone(RULE_SET.GetStoredBatchRequest);
+                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                if (objValidationResult.IsValidRequest)
+                {
+                    string text = string.Empty;
+                    Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                    dictionary.Add("302.63", objRequest.ADSDKSpecVer);
+                    dictionary.Add("12.63", objRequest.SessionId);
+                    text = BuildJSONParamString(dictionary);
+                    dictionary = null;
+                    empty = "<GetStoredBatchRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</GetStoredBatchRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    string cCTID = objRequest.CCTID;
+                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
+                    if (text2 == "8" || text2 == "08")
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                    }
+                    else
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildGetStoredBatchRequest: " + ex.Message);
+                objValidationResult.IsValidRequest = false;
+            }
+            return empty;
+        }
+
+        private string BuildUploadStoredBatchRequest(UploadStoredBatchRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
+        {
+            string empty = string.Empty;
+            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            try
+            {
+                object value2 = RULE_SET.Clone(RULE_SET.UploadStoredBatchRequest);
+                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                if (objValidationResult.IsValidRequest)
+                {
+                    bool flag = !string.IsNullOrEmpty(objRequest.TimeOut);
+                    if (flag)
+                    {
+                        int result = 0;
+                        bool flag2 = int.TryParse(objRequest.TimeOut, out result);
+                        if (flag2)
+                        {
+                            // This has the same one-less rule as the other amount prompt. Example:
+                            // "60" goes out as "59". It is written back onto the request before
+                            // the message is built.
+                            objRequest.TimeOut = Convert.ToString(result - 1);
+                        }
+                    }
+                    string text = string.Empty;
+                    Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                    dictionary.Add("301.15", objRequest.BatchActionCode);
+                    dictionary.Add("302.63", objRequest.ADSDKSpecVer);
+                    dictionary.Add("12.63", objRequest.SessionId);
+                    text = BuildJSONParamString(dictionary);
+                    dictionary = null;
+                    empty = "<UploadStoredBatchRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=" + objRequest.ClerkID + "&TimeOut=" + objRequest.TimeOut + "&ThreadID=</UploadStoredBatchRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    string cCTID = objRequest.CCTID;
+                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
+                    if (text2 == "8" || text2 == "08")
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                    }
+                    else
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildUploadStoredBatchRequest: " + ex.Message);
+                objValidationResult.IsValidRequest = false;
+            }
+            return empty;
+        }
+
+        public string BuildPosFeaturedListRequest(PosFeaturedListRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
+        {
+            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            try
+            {
+                object value2 = RULE_SET.Clone(RULE_SET.PosFeaturedListRequest);
+                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                // Whatever validation found, the flag is set to true here, so the message below is
+                // always built unless an exception is thrown.
+                objValidationResult.IsValidRequest = true;
+                if (objValidationResult.IsValidRequest)
+                {
+                    string text = string.Empty;
+                    Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                    dictionary.Add("302.63", objRequest.ADSDKSpecVer);
+                    dictionary.Add("12.63", objRequest.SessionId);
+                    text = BuildJSONParamString(dictionary);
+                    dictionary = null;
+                    // ClerkID is always sent as 111, whatever the request carries.
+                    string text2 = "<PosFeaturedListRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=111" + "&ThreadID=</PosFeaturedListRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    // This message is always wrapped with mode "00", whatever the terminal's
+                    // encrypt code.
+                    text2 = belteTraHelper.BuildBELTETRARequest(text2, "00", value, intClientNo, null);
+                    return text2;
+                }
+                objValidationResult.IsValidRequest = false;
+                return string.Empty;
+            }
+            catch (Exception ex)
+            {
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Exception : " + ex.Message);
+                objValidationResult.IsValidRequest = false;
+                return string.Empty;
+            }
+        }
+
+        private string BuildSetStaticIPAddrRequest(SetStaticIPAddrRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
+        {
+            string empty = string.Empty;
+            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            try
+            {
+                object value2 = RULE_SET.Clone(RULE_SET.SetStaticIPAddrRequest);
+                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                if (objValidationResult.IsValidRequest)
+                {
+                    string text = string.Empty;
+                    Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                    dictionary.Add("302.63", objRequest.ADSDKSpecVer);
+                    text = BuildJSONParamString(dictionary);
+                    dictionary = null;
+                    empty = "<SetStaticIPAddrRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&IPAddress=" + objRequest.IPAddress + "&DNS1Address=" + objRequest.DNS1Address + "&DNS2Address=" + objRequest.DNS2Address + "&GatewayAddress=" + objRequest.GatewayAddress + "&SubnetMaskAddress=" + objRequest.SubnetMaskAddress + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</SetStaticIPAddrRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    // Network settings are always wrapped with mode "00", with no encrypt check.
+                    // Only the spec version goes into JParam.
+                    empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildSetStaticIPAddrRequest : " + ex.Message);
+                objValidationResult.IsValidRequest = false;
+            }
+            return empty;
+        }
+
+        private string BuildLaneRequest(LaneRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
+        {
+            string empty = string.Empty;
+            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            try
+            {
+                object value2 = RULE_SET.Clone(RULE_SET.LaneRequest);
+                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                if (objValidationResult.IsValidRequest)
+                {
+                    string langIndicator = LanguageIndicator(objRequest.LanguageIndicator);
+                    objRequest.LanguageIndicator = langIndicator;
+                    string text = string.Empty;
+                    Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                    dictionary.Add("12.63", objRequest.SessionId);
+                    dictionary.Add("3.4", objRequest.LanguageIndicator);
+                    dictionary.Add("301.27", objRequest.MessageLine3);
+                    text = BuildJSONParamString(dictionary);
+                    dictionary = null;
+                    // ADSDKSpecVer goes as a plain field here, not in JParam. MessageLine3 travels
+                    // only inside JParam.
+                    empty = "<LaneRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ADSDKSpecVer=" + objRequest.ADSDKSpecVer + "&LaneType=" + objRequest.LaneType + "&DisplayType=" + objRequest.DisplayType + "&HeaderText=" + objRequest.HeaderText + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</LaneRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    string cCTID = objRequest.CCTID;
+                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
+                    if (text2 == "8" || text2 == "08")
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                    }
+                    else
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildLaneRequest : " + ex.Message);
+                objValidationResult.IsValidRequest = false;
+            }
+            return empty;
+        }
+
+        private string BuildDeviceOperationRequest(DeviceOperationRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
+        {
+            string empty = string.Empty;
+            try
+            {
+                object value = RULE_SET.Clone(RULE_SET.DeviceOperationRequest);
+                value = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value, true);
+                if (objValidationResult.IsValidRequest)
+                {
+                    // Device commands are sent as JSON of the whole request object between literal
+                    // <<STX>> and <<ETX>> markers. They never pass through BuildBELTETRARequest, so no
+                    // encryption mode applies.
+                    empty = "<<STX>>{\"DeviceOperationRequest\":" + JsonConvert.SerializeObject(objRequest) + "}<<ETX>>";
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildDeviceOperationRequest : " + ex.Message);
+                objValidationResult.IsValidRequest = false;
+            }
+            return empty;
+        }
+
+        private string BuildDeviceDataRequest(DeviceDataRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
+        {
+            string empty = string.Empty;
+            try
+            {
+                object value = RULE_SET.Clone(RULE_SET.DeviceDataRequest);
+                value = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value, true);
+                if (objValidationResult.IsValidRequest)
+                {
+                    // This has the same framing as the device operation message: the whole request
+                    // serialized as JSON, not wrapped or encrypted.
+                    empty = "<<STX>>{\"DeviceDataRequest\":" + JsonConvert.SerializeObject(objRequest) + "}<<ETX>>";
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildDeviceDataRequest : " + ex.Message);
+                objValidationResult.IsValidRequest = false;
+            }
+            return empty;
+        }
+
+        private string BuildGetConfigParamRequest(GetConfigParamRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
+        {
+            string empty = string.Empty;
+            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            try
+            {
+                object value2 = RULE_SET.Clone(RULE_SET.GetConfigParamRequest);
+                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                if (objValidationResult.IsValidRequest)
+                {
+                    string text = string.Empty;
+                    int num = 0;
+                    try
+                    {
+                        // With no details or no ParamInfo list, the local lookup is skipped and
+                        // num stays 0.
+                        bool flag = objRequest.GetConfigParamDetails == null || objRequest.GetConfigParamDetails.ParamInfo == null;
+                        if (!flag)
+                        {
+                            // This is a static field shared by every call. It is cleared before
+                            // filling, and the last request's answers stay there until the next
+                            // call.
+                            APIXmlReqMsgBuilder.getJSONConfigParamFromRequest = string.Empty;
+                            int count = objRequest.GetConfigParamDetails.ParamInfo.Count;
+                            int num2 = 0;
+                            // The loop runs once per original entry, counted by num2. It does not
+                            // depend on num, because removals shrink the list while num only moves
+                            // past kept entries. Example: three entries with indicators
+                            // "2","0","1" end with num = 2 and two entries left.
+                            while (num2 < count)
+                            {
+                                try
+                                {
+                                    // Only entries whose FFIndicator is "2" or "0" are answered
+                                    // here from local configuration. Any other indicator skips the
+                                    // lookup and moves the index on, so the entry stays in the
+                                    // list as it was.
+                                    bool flag2 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].FFIndicator) == "2" || Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].FFIndicator) == "0";
+                                    if (flag2)
+                                    {
+                                        Tuple<string, string> tuple;
+                                        // The ParameterID is looked up in the configuration map.
+                                        // Item1 of the result names a property on type, and that
+                                        // property's value becomes the answer.
+                                        bool flag3 = AESDK_CONFIG.keyValuePairs_ConfigParams.TryGetValue(Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].ParameterID), out tuple);
+                                        if (flag3)
+                                        {
+                                            PropertyInfo[] properties = type.GetProperties();
+                                            foreach (PropertyInfo propertyInfo in properties)
+                                            {
+                                                bool flag4 = Convert.ToString(propertyInfo.Name) == Convert.ToString(tuple.Item1);
+                                                if (flag4)
+                                                {
+                                                    // GetValue(null, null) reads the property without an
+                                                    // instance, so only static properties give a value.
+                                                    // Each answer ends with ';', so several answers pile
+                                                    // up in one static string.
+                                                    APIXmlReqMsgBuilder.getJSONConfigParamFromRequest = string.Concat(new string[]
+                                                    {
+                                                        APIXmlReqMsgBuilder.getJSONConfigParamFromRequest,
+                                                        "{\"302.90\":\"2\",\"302.83\":\"",
+                                                        objRequest.GetConfigParamDetails.ParamInfo[num].ParameterID,
+                                                        "\",\"302.84\":\"",
+                                                        Convert.ToString(propertyInfo.GetValue(null, null)),
+                                                        "\"};"
+                                                    });
+                                                    // An entry with indicator "2" is answered locally
+                                                    // and removed from the list. An entry with "0" is
+                                                    // answered but kept, and the index steps past it.
+                                                    bool flag5 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].FFIndicator) != "0";
+                                                    if (flag5)
+                                                    {
+                                                        // After RemoveAt, the next entry slides into the
+                                                        // same index, so num must not be increased here.
+                                                        objRequest.GetConfigParamDetails.ParamInfo.RemoveAt(num);
+                                                        break;
+                                                    }
+                                                    num++;
+                                                    break;
+                                                }
+                                            }
+                                        }
+                                        else
+                                        {
+                                            // An unknown ParameterID still gets a reply, with
+                                            // "Invalid Request Field" as the value. The "2"
+                                            // entries are removed just as matched ones are, and
+                                            // others are kept.
+                                            APIXmlReqMsgBuilder.getJSONConfigParamFromRequest = APIXmlReqMsgBuilder.getJSONConfigParamFromRequest + "{\"302.90\":\"2\",\"302.83\":\"" + objRequest.GetConfigParamDetails.ParamInfo[num].ParameterID + "\",\"302.84\":\"Invalid Request Field\"};";
+                                            bool flag6 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].FFIndicator) == "2";
+                                            if (flag6)
+                                            {
+                                                objRequest.GetConfigParamDetails.ParamInfo.RemoveAt(num);
+                                            }
+                                            else
+                                            {
+                                                num++;
+                                            }
+                                        }
+                                    }
+                                    else
+                                    {
+                                        num++;
+                                    }
+                                }
+                                catch (Exception ex)
+                                {
+                                    APIXmlReqMsgBuilder.log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "[Exception In Getting matching Values] : " + ex.Message);
+                                }
+                                num2++;
+                            }
+                        }
+                    }
+                    catch (Exception ex2)
+                    {
+                        APIXmlReqMsgBuilder.log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "[GetADSDKParams] Error in BuildGetConfigParamRequest: " + ex2.Message);
+                    }
+                    // num is the index the loop reached, which is the number of entries it stepped
+                    // past and left in the list. It is stored before the remaining list is turned
+                    // into JSON.
+                    APIXmlReqMsgBuilder.GET_PARAMS_COUNT_LIMIT = num;
+                    num = 0;
+                    // What gets serialized is the list after the local answers were removed, so
+                    // only entries not answered here go to the terminal.
+                    text = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.GetConfigParamDetails);
+                    Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                    dictionary.Add("12.63", objRequest.SessionId);
+                    text = text + "," + BuildJSONParamString(dictionary);
+                    dictionary = null;
+                    // ClerkID is not part of this message, and ADSDKSpecVer travels as a plain
+                    // field.
+                    empty = "<GetConfigParamRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ADSDKSpecVer=" + objRequest.ADSDKSpecVer + "&ThreadID=</GetConfigParamRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    string cCTID = objRequest.CCTID;
+                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
+                    if (text2 == "8" || text2 == "08")
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                    }
+                    else
+                    {
+                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                    }
+                }
+            }
+            catch (Exception ex3)
+            {
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuilGetConfigRequest : " + ex3.Message);
+                objValidationResult.IsValidRequest = false;
+            }
+            return empty;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Newtonsoft.Json;
+using System.Windows.Forms;
+
+namespace TransactionManager.SDKRegistration
+{
+    /// <summary>
+    /// The payload is a string, so any inner record arrives as JSON text nested inside JSON.
+    /// </summary>
+    public class ClGetAutoInstallationResponse
+    {
+        [JsonProperty("formFactorInstallation")]
+        public string FormFactorInstallation { get; set; }
+    }
+}
