@@ -5,6 +5,8 @@ using Attribute = Syrator.Credit.Core.Attributes;
 
 namespace Syrator.Credit.WorldPay.API
 {
+    using NameValuePairs = Syrator.Payment.WorldPay.NameValuePairs;
+
     [Attribute.Mask(false)]
     class SaleRequest : ServiceRequestBase
     {

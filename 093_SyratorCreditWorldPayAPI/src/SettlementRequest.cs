@@ -2,6 +2,8 @@ using Syrator.Payment.WorldPay;
 
 namespace Syrator.Credit.WorldPay.API
 {
+    using NameValuePairs = Syrator.Payment.WorldPay.NameValuePairs;
+
     class SettlementRequest : ServiceRequestBase
     {
         public decimal Amount { get; set; }
