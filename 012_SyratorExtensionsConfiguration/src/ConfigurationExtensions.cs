@@ -4,7 +4,7 @@ using System;
 
 namespace Syrator.Extensions.Configuration
 {
-    public static class ConfigurationExtensions
+    public static partial class ConfigurationExtensions
     {
         /// <summary>
         /// Falls back to binding the whole configuration root when the named section does not

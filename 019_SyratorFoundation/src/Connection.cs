@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using Syrator.Core.Streaming;
 using Syrator.Foundation.Connections;
 using Syrator.Foundation.Constants;
 using Syrator.Foundation.Messages;

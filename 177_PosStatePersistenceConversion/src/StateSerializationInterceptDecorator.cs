@@ -25,7 +25,7 @@ namespace Pos.State.Persistence.Conversion
             _underlyingIntercept = underlyingIntercept;
         }
 
-        protected override void OnAfterRead(object readObject, IXmlReader reader)
+        protected internal override void OnAfterRead(object readObject, IXmlReader reader)
         {
             if (VerifyStateVersion())
             {
@@ -33,7 +33,7 @@ namespace Pos.State.Persistence.Conversion
             }
         }
 
-        protected override bool OnBeforeRead(Syrator.Foundation.IXmlReader reader, out object readObject)
+        protected internal override bool OnBeforeRead(Syrator.Foundation.IXmlReader reader, out object readObject)
         {
             if (VerifyStateVersion())
             {
@@ -43,7 +43,7 @@ namespace Pos.State.Persistence.Conversion
             return false;
         }
 
-        protected override void OnPropertyRead(string name, ref string value)
+        protected internal override void OnPropertyRead(string name, ref string value)
         {
             if (VerifyStateVersion())
             {

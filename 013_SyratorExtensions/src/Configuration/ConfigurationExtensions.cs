@@ -3,7 +3,7 @@ using Microsoft.Extensions.Configuration;
 
 namespace Syrator.Extensions.Configuration
 {
-    public static class ConfigurationExtensions
+    public static partial class ConfigurationExtensions
     {
         public static BootstrapConfiguration GetBootstrapConfiguration(this Microsoft.Extensions.Configuration.IConfiguration configuration, bool validate = true, string sectionName = "Bootstrap")
         {

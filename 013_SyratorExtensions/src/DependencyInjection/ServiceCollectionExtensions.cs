@@ -7,7 +7,7 @@ using Microsoft.Extensions.DependencyInjection.Extensions;
 
 namespace Syrator.Extensions.DependencyInjection
 {
-    public static class ServiceCollectionExtensions
+    public static partial class ServiceCollectionExtensions
     {
         public static Microsoft.Extensions.DependencyInjection.IServiceCollection AddBootstrapConfiguration(this Microsoft.Extensions.DependencyInjection.IServiceCollection serviceCollection, BootstrapConfiguration bootstrapConfiguration)
         {

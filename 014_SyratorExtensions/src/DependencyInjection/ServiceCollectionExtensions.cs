@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace Syrator.Extensions.DependencyInjection
 {
-    public static class ServiceCollectionExtensions
+    public static partial class ServiceCollectionExtensions
     {
         public static IServiceCollection AddValidatorFactory(this IServiceCollection serviceCollection)
         {

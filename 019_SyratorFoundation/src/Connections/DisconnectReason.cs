@@ -13,5 +13,6 @@ namespace Syrator.Foundation.Connections
 		Shutdown,
 		SwitchServer,
 		TooManyRequests,
+		DecodeFailure,
 	}
 }

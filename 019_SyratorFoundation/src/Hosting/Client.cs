@@ -5,7 +5,6 @@ using Syrator.Foundation.Connections;
 using Syrator.Foundation.HostService;
 using Syrator.Foundation.Messages;
 using System.Threading;
-using Syrator.Foundation.Configuration;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Syrator.Foundation.Hosting

@@ -83,7 +83,7 @@ namespace Syrator.Foundation.Hosting
                 client.EndSession();
                 client.Terminate();
                 SubscriptionManager.Remove(client);
-                HostService.HostService.Instance.ReportClientDisconnected(client);
+                HostService.Instance.ReportClientDisconnected(client);
                 lock (_clientsLock)
                 {
                     if (_clients.Remove(client.Id))

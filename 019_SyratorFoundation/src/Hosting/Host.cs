@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Extensions.Logging;
-using Syrator.Foundation.Configuration;
 using System.Threading;
 
 namespace Syrator.Foundation.Hosting

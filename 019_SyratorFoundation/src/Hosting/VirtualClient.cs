@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Syrator.Foundation.Connections;
 using Syrator.Foundation.HostService;
 using Syrator.Foundation.Messages;
+using Event = Syrator.Foundation.Messages.Event;
+using Request = Syrator.Foundation.Messages.Request;
 
 namespace Syrator.Foundation.Hosting
 {

@@ -1,4 +1,3 @@
-using Syrator.Foundation.Reflection;
 using Syrator.Foundation.Serialization;
 using System;
 

@@ -1,5 +1,4 @@
 using Syrator;
-using Syrator.Foundation.Reflection;
 using Syrator.Foundation.Serialization;
 
 namespace Syrator.Foundation.Messages

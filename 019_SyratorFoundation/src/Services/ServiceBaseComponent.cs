@@ -102,6 +102,11 @@ namespace Syrator.Foundation.Services
             base.Terminate();
         }
 
+        /// <summary>
+        /// Reads the request's arguments from requestData and returns its reply data (null for none).
+        /// </summary>
+        protected abstract object ProcessRequest(ushort requestId, IReader requestData);
+
         void IService.Initialize(IInitializeArgs args)
         {
             // The channel must be set before Initialize, because CreateProxy copies it into each

@@ -10,7 +10,7 @@ namespace Syrator.Extensions.DependencyInjection
     /// <summary>
     /// Provides static extension methods for the <see cref="IServiceCollection"/> interface.
     /// </summary>
-    public static class ServiceCollectionExtensions
+    public static partial class ServiceCollectionExtensions
     {
         /// <summary>
         /// Adds <see cref="AuthorizationServiceClient"/> to the service collection.

@@ -42,6 +42,27 @@ namespace Syrator.Foundation.Serialization.Xml
             _interceptTypes = interceptTypes;
         }
 
+        /// <summary> Runs before an object of ObjectType is read (BeforeRead). Returning true hands back readObject in
+        /// place of what the reader would read. </summary>
+
+        protected internal virtual bool OnBeforeRead( IXmlReader reader, out object readObject )
+        {
+            readObject = null;
+            return false;
+        }
+
+        /// <summary> Runs after an object of ObjectType is read (AfterRead). </summary>
+
+        protected internal virtual void OnAfterRead( object readObject, IXmlReader reader )
+        {
+        }
+
+        /// <summary> Runs for each property of ObjectType read (Property); it may change or supply the raw text. </summary>
+
+        protected internal virtual void OnPropertyRead( string name, ref string value )
+        {
+        }
+
     }
 
 }
