@@ -1,0 +1,88 @@
+using System.Linq;
+
+namespace Syrator.Credit
+{
+    /// <summary>
+    /// Card number helpers shared by the processors: masking for logs and receipts, the Luhn
+    /// check and the issuer from the number's prefix.
+    /// </summary>
+    public static class CardHelper
+    {
+        /// <summary>
+        /// Masks all but the last four characters, e.g. "4111111111111111" gives
+        /// "************1111". Null or empty stays as it is.
+        /// </summary>
+        public static string MaskNumber(string number)
+        {
+            if (string.IsNullOrEmpty(number) || number.Length <= 4)
+                return number;
+
+            return new string('*', number.Length - 4) + number.Substring(number.Length - 4);
+        }
+
+        /// <summary>
+        /// Gift card numbers are masked like credit card numbers.
+        /// </summary>
+        public static string MaskGiftCardNumber(string number)
+        {
+            return MaskNumber(number);
+        }
+
+        /// <summary>
+        /// True when the value is all digits and its Luhn check digit is right.
+        /// </summary>
+        public static bool PassesLUHN(string number)
+        {
+            if (string.IsNullOrEmpty(number) || !number.All(char.IsDigit))
+                return false;
+
+            var sum = 0;
+            var doubleDigit = false;
+            for (var i = number.Length - 1; i >= 0; i--)
+            {
+                var digit = number[i] - '0';
+                if (doubleDigit)
+                {
+                    digit *= 2;
+                    if (digit > 9)
+                        digit -= 9;
+                }
+
+                sum += digit;
+                doubleDigit = !doubleDigit;
+            }
+
+            return sum % 10 == 0;
+        }
+
+        /// <summary>
+        /// The issuer from the number's prefix; Unknown when none matches.
+        /// </summary>
+        public static CardType GetTypeFromNumber(string number)
+        {
+            if (string.IsNullOrEmpty(number))
+                return CardType.Unknown;
+
+            int Prefix(int length) => number.Length >= length && int.TryParse(number.Substring(0, length), out var value) ? value : -1;
+
+            var two = Prefix(2);
+            var three = Prefix(3);
+            var four = Prefix(4);
+            if (number[0] == '4')
+                return CardType.Visa;
+            if (two >= 51 && two <= 55 || four >= 2221 && four <= 2720)
+                return CardType.MasterCard;
+            if (two == 34 || two == 37)
+                return CardType.AmericanExpress;
+            if (four == 2014 || four == 2149)
+                return CardType.EnRoute;
+            if (two == 36 || two == 38 || three >= 300 && three <= 305)
+                return CardType.Diners;
+            if (four == 6011 || two == 65 || three >= 644 && three <= 649)
+                return CardType.Discover;
+            if (two == 35)
+                return CardType.JCB;
+            return CardType.Unknown;
+        }
+    }
+}

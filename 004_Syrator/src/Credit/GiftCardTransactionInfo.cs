@@ -1,0 +1,10 @@
+namespace Syrator.Credit
+{
+    public class GiftCardTransactionInfo : CardTransactionInfo
+    {
+        public string Cvv { get; set; }
+        public string SecurityCode { get; set; }
+        public string SecurityCodeResult { get; set; }
+        public bool IsBalanceValid { get; set; }
+    }
+}
