@@ -9,7 +9,6 @@ using TransactionManager.StateManager;
 using TransactionManager.DbManager;
 using SelnoRo;
 using ServiceManager.LoggerManager;
-using ServiceManager.ConfigManager;
 using System.Diagnostics;
 using System.IO;
 using System.Collections.Generic;
@@ -18,7 +17,6 @@ using System.Net.Sockets;
 using System.Net;
 using System.Text;
 using System.Threading;
-using ServiceManager.TelbedorSocketManager;
 using ServiceManager.ResponseHandler;
 using UtilityManager;
 

@@ -1,11 +1,9 @@
 using System;
 using System.Data;
 using System.Reflection;
-using SelnoRo.UtilitySetup;
 using log4net;
 using System.Collections;
 using System.Collections.Generic;
-using ServiceManager.DAL;
 using System.Net.NetworkInformation;
 using TransactionManager.DbManager;
 using ServiceManager.UtilityManager;

@@ -19,7 +19,6 @@ using ServiceManager;
 using ServiceManager.UtilityManager;
 using ServiceManager.LoggerManager;
 using TransactionManager.DbManager;
-using ServiceManager.ExceptionManager;
 using ServiceManager.RegistrationManager;
 using ServiceManager.ResponseHandler;
 using ServiceManager.SecurityManager;

@@ -16,7 +16,6 @@ using System.Management;
 using TransactionManager.BinManagement;
 using ServiceManager.ResponseHandler;
 using ServiceManager.RegistrationManager;
-using FormFactorManager.PropertyHandler;
 using static ServiceManager.UtilityManager.GlobalVar;
 using SelnoRo;
 using ServiceManager.LoggerManager;

@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 using ServiceManager.UtilityManager;
-using AESDK.AES;
 
 namespace ServiceManager
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Xml;
 using ServiceManager.UtilityManager;
-using AESDK.AES;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using System.Security.Cryptography.X509Certificates;

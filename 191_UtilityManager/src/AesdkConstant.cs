@@ -650,7 +650,9 @@ namespace UtilityManager
             VirtualTerminal=13,
             WEB=14,
             PosMX=15,
-            Tablet=16
+            Tablet=16,
+            AESDK=17,
+            InstallAPKToBELTETRA=18
         }
 
         /// <summary>
@@ -1898,7 +1900,11 @@ namespace UtilityManager
             /// <summary>
             /// Used in State Management URL 
             /// </summary>
-            STATE_MANAGEMENT_URL = 3
+            STATE_MANAGEMENT_URL = 3,
+
+            Transaction = TRANSACTION_URL,
+
+            FormFactor = FORM_FACTOR_MANAGER_URL
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 
-using SELVARA.Config;
 using SELVARA.Console;
 
 namespace SELVARA.Collection {

@@ -7,7 +7,6 @@ using System.Runtime.ConstrainedExecution;
 using Microsoft.CSharp;
 using System.CodeDom;
 using System.CodeDom.Compiler;
-using SELVARA.Config;
 using SELVARA.Console;
 
 namespace SELVARA.Collection {

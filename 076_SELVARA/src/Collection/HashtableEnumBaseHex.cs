@@ -10,7 +10,6 @@ using System.Runtime.InteropServices;
 using Microsoft.CSharp;
 using System.CodeDom;
 using System.CodeDom.Compiler;
-using SELVARA.Config;
 using SELVARA.Console;
 
 namespace SELVARA.Collection {

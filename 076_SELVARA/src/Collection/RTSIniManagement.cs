@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Xml;
 
 using SELVARA.Collection;
-using SELVARA.Collection.Data.API;
 using SELVARA.Console;
 
 namespace SELVARA.Collection

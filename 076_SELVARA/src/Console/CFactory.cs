@@ -1,5 +1,4 @@
 using SELVARA.Collection;
-using SELVARA.Common;
 using System;
 using System.IO;
 using System.Reflection;

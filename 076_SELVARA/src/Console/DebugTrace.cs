@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using SELVARA.Network;
 using SELVARA.Collection;
 
 namespace SELVARA.Console

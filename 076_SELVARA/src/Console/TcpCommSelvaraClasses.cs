@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using SELVARA.Collection;
-using SELVARA.CommData;
 
 // FIPayPin / EPS DIRECT Console Application Source Code
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using SELVARA.Collection;
-using SELVARA.Network;
 
 
 namespace SELVARA.Console

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using SELVARA.Collection;
-using SELVARA.DataLayer;
 using System.Threading;
 using System.Xml.Xsl;
 using System.IO;

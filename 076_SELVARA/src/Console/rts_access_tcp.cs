@@ -7,11 +7,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using SELVARA.Comm;
-using SELVARA.Field;
-using SELVARA.RapidBase;
-using SELVARA.Security.FieldEncr;
-using SELVARA.Security.Authentication;
 
 namespace SELVARA.Console
 {

@@ -10,7 +10,7 @@ using log4net;
 using WinSCP;
 using Ionic.Zip;
 using ServiceProvider.HostApiManager;
-using UtilityManager.AesdkConstant;
+using static UtilityManager.AesdkConstant;
 using System.Reflection;
 
 namespace MelvoRix.AutoInstall

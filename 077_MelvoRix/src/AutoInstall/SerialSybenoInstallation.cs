@@ -1,7 +1,4 @@
 using log4net.Config;
-using ServiceProvider.AppItfManager;
-using ServiceProvider.NetworkManager;
-using ServiceProvider.SettingsManager;
 using System.IO.Ports;
 using UtilityManager;
 

@@ -1,5 +1,4 @@
 using ServiceProvider.HostApiManager;
-using ServiceProvider.HostApiManager.HostApiDataConversion;
 using UtilityManager;
 using ServiceProvider;
 using Newtonsoft.Json.Linq;

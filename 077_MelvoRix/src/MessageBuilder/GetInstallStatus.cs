@@ -9,8 +9,6 @@ using UtilityManager;
 using UtilityManager.SecurityManager;
 using System.Reflection;
 using log4net;
-using UtilityManager.SqliteDb;
-using UtilityManager.DatabaseManager;
 using System.Runtime.Remoting.Contexts;
 using ServiceProvider;
 

@@ -3,7 +3,7 @@ using log4net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ServiceProvider.HostApiManager;
-using ServiceProvider.HostApiManager.HostApiBase;
+using static ServiceProvider.HostApiManager.HostApiBase;
 using ServiceProvider.SnfManager;
 using ServiceProvider.StateManager;
 using System;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UtilityManager;
 using ServiceProvider.SnfManager;
-using ServiceProvider.RouteManager;
 using ServiceProvider.HostApiManager;
 using log4net;
 using static ServiceProvider.HostApiManager.HostApiBase;

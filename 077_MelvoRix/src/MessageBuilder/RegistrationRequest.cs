@@ -1,6 +1,6 @@
 using SelnoRo;
 using Newtonsoft.Json;
-using ServiceProvider.HostApiManager.HostApiBase;
+using static ServiceProvider.HostApiManager.HostApiBase;
 using UtilityManager;
 
 namespace MelvoRix.MessageBuilder

@@ -7,7 +7,7 @@ using System.Runtime.Serialization.Json;
 using System.Threading;
 using UtilityManager;
 using UtilityManager.SecurityManager;
-using ServiceProvider.HostApiManager.HostApiBase;
+using static ServiceProvider.HostApiManager.HostApiBase;
 namespace MelvoRix.MessageBuilder
 {
     public class StoreAndForwardJsonRequest:MessageBase

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using ServiceManager.LogManager;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Management;

@@ -3,13 +3,8 @@ using log4net;
 using Newtonsoft.Json;
 using Renci.SshNet;
 using Renci.SshNet.Common;
-using ServiceManager.DevicePlugin.E080;
-using ServiceManager.LogManager;
-using ServiceManager.LogManager.LoggerManager;
 using ServiceManager.RegistrationManager;
-using ServiceManager.SAFManager;
 using ServiceManager.UtilityManager;
-using ServiceManager.VelocityManager;
 using System;
 using System.Threading;
 using TransactionManager;
@@ -20,9 +15,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using TransactionManager.IMPL;
 using TransactionManager.SDKRegistration;
-using ServiceManager.RKIManager;
 using UtilityManager = ServiceManager.UtilityManager;
 
 namespace FormFactorManager.BTHandler

@@ -5,21 +5,15 @@ using System.Linq;
 using System.Threading;
 using log4net;
 using ServiceManager;
-using ServiceManager.ErrorManager;
 using ServiceManager.UtilityManager;
 using ServiceManager.ResponseHandler;
-using ServiceManager.ErrorManager.ErrorContract;
-using ServiceManager.TransactionLogger;
-using ServiceManager.AESDKLogs;
 
 using TransactionManager.MessageBuilder;
 using TransactionManager.TransactionHandler;
-using TransactionManager.MessageBuilder.APIPLCCDetails;
-using FormFactorManager.BT;
+using static TransactionManager.MessageBuilder.APIPLCCDetails;
 using TelbedorSDK.MSR;
 using System.Runtime.InteropServices;
 using ServiceManager.SecurityManager;
-using FormFactorManager.DataStorageManager;
 using System.Security;
 
 namespace FormFactorManager.BTHandler

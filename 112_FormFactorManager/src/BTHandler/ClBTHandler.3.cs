@@ -19,8 +19,8 @@ using System.Timers;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using TransactionManager.SDKRegistration;
-using TransactionManager.MessageBuilder.APIUtilityDetails;
-using TransactionManager.MessageBuilder.APIGetDetails;
+using static TransactionManager.MessageBuilder.APIUtilityDetails;
+using static TransactionManager.MessageBuilder.APIGetDetails;
 using SecurityManager = ServiceManager.SecurityManager;
 
 namespace FormFactorManager.BTHandler

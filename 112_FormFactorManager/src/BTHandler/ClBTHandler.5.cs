@@ -5,13 +5,10 @@ using System.IO;
 using System.Xml.Serialization;
 using TransactionManager.TransactionHandler;
 using TransactionManager.MessageBuilder;
-using TransactionManager.MessageBuilder.APIGetDetails;
-using TransactionManager.MessageBuilder.ResponseParser;
+using static TransactionManager.MessageBuilder.APIGetDetails;
 using TransactionManager.BinManagement;
 using log4net;
 using ServiceManager.UtilityManager;
-using ServiceManager.AdminManager;
-using ServiceManager.ConfigManager;
 using System.Web;
 using System.Web.UI;
 using System.Text.RegularExpressions;
@@ -20,11 +17,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using ServiceManager.ResponseHandler;
 using System.Diagnostics;
-using ServiceManager.EmailManager;
 using System.Drawing.Printing;
-using ServiceManager.CertificateManager;
 using System.Security.Cryptography;
-using ServiceManager.Utilities;
 using ServiceManager.SecurityManager;
 
 

@@ -4,15 +4,10 @@ using TransactionManager.MessageBuilder;
 using TransactionManager.TransactionHandler;
 using ServiceManager.ResponseHandler;
 using ServiceManager.UtilityManager;
-using TransactionManager.TransactionRequestServer;
-using TransactionManager.MessageBuilder.APIGetDetails;
-using ServiceManager.Communication;
-using ServiceManager.SSLManager;
+using static TransactionManager.MessageBuilder.APIGetDetails;
 using Newtonsoft.Json;
 using log4net;
 using System.Web;
-using TransactionManager.Encryption;
-using TransactionManager.OmahaRequestResponse;
 namespace FormFactorManager.BTHandler
 {
     public partial class ClBTHandler

@@ -17,7 +17,6 @@ using TransactionManager.BinManagement;
 using ServiceManager.RegistrationManager;
 using System.Diagnostics;
 using ServiceManager.ResponseHandler;
-using ServiceManager.StateManager;
 using TransactionManager.StateManager;
 using SelnoRo;
 using System.Security.Cryptography;

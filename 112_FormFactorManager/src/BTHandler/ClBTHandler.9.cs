@@ -12,7 +12,7 @@ namespace FormFactorManager.BTHandler
     using ServiceManager.ResponseHandler;
     using ServiceManager.UtilityManager;
     using TransactionManager.MessageBuilder;
-    using TransactionManager.MessageBuilder.APITransDetails;
+    using static TransactionManager.MessageBuilder.APITransDetails;
     using TransactionManager.TransactionHandler;
     
     /// <summary>

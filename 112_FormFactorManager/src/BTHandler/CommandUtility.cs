@@ -1,14 +1,9 @@
 using System;
 using System.Linq;
 using System.Text;
-using SelnoRo.AppManager.Resources.Handler.ClientHandler;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using System.IO.Ports;
-using SelnoRo.Common.DataHandler;
-using ServiceManager.AppManager.Resources.DataModel;
-using ServiceManager.AppManager.Resources.Constants.Definitions;
 using FormFactorManager.BTHandler;
-using ServiceManager.AppManager.Logger;
 
 namespace FormFactorManager.BTHandler
 {

@@ -13,7 +13,6 @@ using log4net;
 
 using ServiceManager.UtilityManager;
 using ServiceManager.ResponseHandler;
-using ServiceManager.XMLResponses;
 using TransactionManager.MessageBuilder;
 using TransactionManager.TransactionHandler;
 using ServiceManager.SecurityManager;

@@ -6,7 +6,6 @@ using System.Threading;
 using log4net;
 using log4net.Repository.Hierarchy;
 using ServiceManager.UtilityManager;
-using ServiceManager.ClSettingsEntities;
 using ServiceManager.LoggerManager;
 using TransactionManager.BinManagement;
 using Newtonsoft.Json;
@@ -15,7 +14,6 @@ using ServiceManager.RegistrationManager;
 using System.Diagnostics;
 using Microsoft.Win32;
 using SelnoRo;
-using ServiceManager.TransactionManager;
 
 
 namespace FormFactorManager.SerialCOMOrP

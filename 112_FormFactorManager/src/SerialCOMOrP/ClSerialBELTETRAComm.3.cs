@@ -5,7 +5,6 @@ using log4net.Util;
 using Newtonsoft.Json;
 using ServiceManager.LoggerManager;
 using ServiceManager.RegistrationManager;
-using ServiceManager.Security;
 using ServiceManager.UtilityManager;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using log4net;
 using ServiceManager.ExceptionHandler;
-using ServiceManager.MDBOperations;
 using ServiceManager.RegistrationManager;
 using ServiceManager.UtilityManager;
 using System;

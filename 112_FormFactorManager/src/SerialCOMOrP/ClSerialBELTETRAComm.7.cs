@@ -4,7 +4,6 @@ using ServiceManager;
 using System.Security.Cryptography.X509Certificates;
 using ServiceManager.UtilityManager;
 using ServiceManager.RegistrationManager;
-using ServiceManager.networkmanager;
 
 namespace FormFactorManager.SerialCOMOrP
 {

@@ -12,7 +12,6 @@ using Renci.SshNet;
 
 using ServiceManager;
 using ServiceManager.LoggerManager;
-using ServiceManager.ConfigurationManager;
 using ServiceManager.UtilityManager;
 using ServiceManager.RegistrationManager;
 

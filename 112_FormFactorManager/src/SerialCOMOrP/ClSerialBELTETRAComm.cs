@@ -12,7 +12,6 @@ using System.Net.NetworkInformation;
 using System.Threading;
 using System.Timers;
 using TransactionManager.DbManager;
-using TransactionManager.ExceptionManager;
 
 namespace FormFactorManager.SerialCOMOrP
 {

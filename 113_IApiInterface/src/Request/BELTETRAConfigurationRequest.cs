@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
 using UtilityManager;
+using StaticBELTETRAConfiguration = ServiceManager.UtilityManager.ClStaticBELTETRAConfiguration;
 
 #endregion "using"
 

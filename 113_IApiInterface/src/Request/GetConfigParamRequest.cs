@@ -5,6 +5,7 @@ using System.Web;
 using System.Xml.Serialization;
 using ServiceProvider;
 using UtilityManager;
+using ParamInfo = IApiInterface.Response.ParamInfo;
 
 namespace IApiInterface.Request
 {

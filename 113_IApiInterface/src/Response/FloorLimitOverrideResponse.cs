@@ -1,7 +1,7 @@
 using IApiInterface.Request;
 using Newtonsoft.Json;
 using UtilityManager;
-using UtilityManager.JsonHelper;
+using static UtilityManager.JsonHelper;
 using System;
 
 namespace IApiInterface.Response

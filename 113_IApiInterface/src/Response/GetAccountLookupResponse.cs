@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UtilityManager;
-using UtilityManager.JsonHelper;
+using static UtilityManager.JsonHelper;
 
 namespace IApiInterface.Response
 {

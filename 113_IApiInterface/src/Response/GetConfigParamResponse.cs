@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 using UtilityManager;
-using UtilityManager.JsonHelper;
+using static UtilityManager.JsonHelper;
 
 namespace IApiInterface.Response
 {

@@ -3,7 +3,7 @@ using Newtonsoft.Json.Serialization;
 using System;
 using System.Xml.Serialization;
 using UtilityManager;
-using UtilityManager.JsonHelper;
+using static UtilityManager.JsonHelper;
 
 namespace IApiInterface.Response
 {

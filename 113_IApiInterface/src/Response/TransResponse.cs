@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using UtilityManager;
-using UtilityManager.JsonHelper;
+using static UtilityManager.JsonHelper;
 using System.Linq;
 
 namespace IApiInterface.Response

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO.Ports;
-using ServiceManager.DataManager;
 using ServiceManager.RegistrationManager;
 using ServiceManager.UtilityManager;
 using log4net;

@@ -1,6 +1,5 @@
 using log4net;
 using Newtonsoft.Json;
-using ServiceManager.StatusMonitorManager;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -12,9 +11,7 @@ using WinSCP;
 using YamlDotNet.Serialization;
 using System.Xml;
 using ServiceManager.SecurityManager;
-using AESDK.AES;
 using System.Security.Cryptography.X509Certificates;
-using ServiceManager.RBARequestManager;
 using System.IO.Compression;
 
 namespace ServiceManager.UtilityManager

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using System.Runtime.InteropServices;
-using FDMS_Logger;
 using log4net;
 namespace ServiceManager.UtilityManager
 {

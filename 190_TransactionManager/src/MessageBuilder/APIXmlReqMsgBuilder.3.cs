@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using AESDK.ValidationEngine;
 using APIUtilityDetails;
 using APITransDetails;
 using APIGetDetails;
@@ -9,7 +8,6 @@ using TransactionManager.DbManager;
 using log4net;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using TransactionManager.MessageProcessor;
 using System.Data;
 using System.IO;
 

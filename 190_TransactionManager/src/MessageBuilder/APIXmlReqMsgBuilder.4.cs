@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using log4net;
 using ServiceManager.UtilityManager;
 using TransactionManager.MessageBuilder;
-using TransactionManager.ApplicationVersions;
 using System.Web;
 namespace TransactionManager.MessageBuilder
 {

@@ -1,4 +1,3 @@
-using ServiceManager.ADGlobalMap;
 using ServiceManager.UtilityManager;
 using System;
 using System.Collections.Generic;

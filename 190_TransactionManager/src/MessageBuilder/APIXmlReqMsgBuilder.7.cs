@@ -7,11 +7,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using System.Web;
-using TransactionManager.DataService.APIPLCCDataService;
-using TransactionManager.DataService.APIShowDataService;
-using TransactionManager.DataService.APIUtilityDataService;
-using TransactionManager.DataService.TransactionDataService;
-using TransactionManager.Transaction;
 using static TransactionManager.DataService.APIPLCCDataService.APIPLCCDetails;
 
 namespace TransactionManager.MessageBuilder

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
 
-using AESDK.Request.Action;
 using ServiceManager.LoggerManager;
 using ServiceManager.UtilityManager;
 using TransactionManager.DbManager;

@@ -1,10 +1,8 @@
-using AESDK.AES;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Data;
 using System.Data.SQLite;
 using System.Web;
-using TransactionManager.Utility;
 
 namespace TransactionManager.MessageBuilder
 {

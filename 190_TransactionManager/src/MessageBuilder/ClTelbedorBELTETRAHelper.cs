@@ -8,14 +8,12 @@ using Newtonsoft.Json;
 using System.Reflection;
 using System.Net.Sockets;
 using ServiceManager.UtilityManager;
-using TransactionManager.HelperAssembly;
 using System.Data;
 using System.Threading;
 using ServiceManager.LoggerManager;
 using System.Diagnostics;
 using TransactionManager.TransactionHandler;
 using TransactionManager.DbManager;
-using AESDK.AES;
 using UtilityManager = ServiceManager.UtilityManager;
 
 namespace TransactionManager.MessageBuilder

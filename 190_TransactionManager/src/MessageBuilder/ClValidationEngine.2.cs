@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using TransactionManager.Util;
 using APITransDetails;
 using PACEmvCheckerMod;
 #endregion

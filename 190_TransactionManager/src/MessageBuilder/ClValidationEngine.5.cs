@@ -1,7 +1,6 @@
 namespace TransactionManager.MessageBuilder
 {
     using System.Xml.Serialization;
-    using TransactionManager.SQLite;
     using static ServiceManager.UtilityManager.GlobalVar;
     using log4net;
     using System.Reflection;

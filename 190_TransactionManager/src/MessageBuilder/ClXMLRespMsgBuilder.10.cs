@@ -2,11 +2,8 @@ using System;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization; // For Serializing and De-serializing XML into Objects.
-using TransactionManager.Database;
-using TransactionManager.MessageParser;
 using ServiceManager.UtilityManager;
 using UtilityManager = ServiceManager.UtilityManager;
-using TransactionManager.HelperAssembly;
 
 using log4net; // A 3rd part .dll for logging purpose
 

@@ -2,9 +2,7 @@
 using System;
 using System.Xml.Serialization;
 using log4net;
-using TransactionManager.SDKData;
 using ServiceManager.LoggerManager;
-using AESDK.AESDKMessageBuilder.EMV;
 using ServiceManager.UtilityManager;
 #endregion
 

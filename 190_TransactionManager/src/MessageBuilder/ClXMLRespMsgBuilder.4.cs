@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ServiceManager.TransactionManager;
 using log4net;
-using AESDK.AES;
-using AESDK.AES.Models;
-using AESDK.AES.Validations;
 using ServiceManager.ResponseHandler;
 using Newtonsoft.Json;
 

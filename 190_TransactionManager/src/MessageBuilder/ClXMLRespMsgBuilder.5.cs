@@ -9,7 +9,6 @@ using ServiceManager.UtilityManager;
 using System.Net.Sockets;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using AESDK.AES;
 using System.Configuration;
 
 // [PT-563] TranasctionManger Integration with Universal POSDriver

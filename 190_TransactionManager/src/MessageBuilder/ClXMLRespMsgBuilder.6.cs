@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
-using AESDK.AES;
 using log4net;
 using ServiceManager;
 using ServiceManager.UtilityManager;

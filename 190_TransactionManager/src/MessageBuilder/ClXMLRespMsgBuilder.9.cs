@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Linq;
 using ServiceManager.APIGetDetails;
-using ServiceManager.DataBaseManager;
 using ServiceManager.UtilityManager;
 
 namespace TransactionManager.MessageBuilder

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using TransactionManager.Helper;
-using TransactionManager.Interfaces;
 namespace TransactionManager.MessageBuilder
 {
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using TransactionManager.Helper;
 
 namespace TransactionManager.MessageBuilder
 {

@@ -4,10 +4,7 @@ using System.Linq;
 using System.Text;
 
 using System.Reflection;
-using ServiceManager.TelbedorManager;
 using ServiceManager.UtilityManager;
-using TransactionManager.mobiletracnetwork;
-using TransactionManager.TransactionMessageSender;
 using System.Text.RegularExpressions;
 using System.Web;
 

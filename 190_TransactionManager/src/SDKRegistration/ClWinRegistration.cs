@@ -6,10 +6,8 @@ using System.Reflection;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using ServiceManager.StateManager;
 using ServiceManager.LoggerManager;
 using ServiceManager.UtilityManager;
-using ServiceManager.UpdateManager;
 using TransactionManager.DbManager;
 using ServiceManager.SecurityManager;
 using ServiceManager.ResponseHandler;
@@ -18,7 +16,7 @@ using TransactionManager.StateManager;
 using TransactionManager.MessageBuilder;
 using System.Text.RegularExpressions;
 using TransactionManager.TransactionHandler;
-using TransactionManager.MessageBuilder.APIUtilityDetails;
+using static TransactionManager.MessageBuilder.APIUtilityDetails;
 using LoggerManager = ServiceManager.LoggerManager;
 
 

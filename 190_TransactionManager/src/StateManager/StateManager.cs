@@ -1,6 +1,3 @@
-using ServiceManager.FFModels;
-using ServiceManager.ProxyServer;
-using ServiceManager.Socket_Manager;
 using ServiceManager.UtilityManager;
 using System;
 using System.Threading;

@@ -4,11 +4,10 @@ using Newtonsoft.Json;
 using log4net;
 using log4net.Config;
 using ServiceManager.UtilityManager;
-using TransactionManager.MessageBuilder.APIGetDetails;
-using TransactionManager.MessageBuilder.APITransDetails;
+using static TransactionManager.MessageBuilder.APIGetDetails;
+using static TransactionManager.MessageBuilder.APITransDetails;
 using System.Web;
 using System.Xml.Serialization;
-using TransactionManager.MessageBuilder.PropertyType;
 using System.Linq;
 
 namespace TransactionManager.TransactionHandler

@@ -5,15 +5,12 @@ using System.IO;
 using System.Diagnostics;
 using TransactionManager.SDKRegistration;
 using TransactionManager.MessageBuilder;
-using TransactionManager.MessageBuilder.APIUtilityDetails;
-using TransactionManager.MessageBuilder.APITransDetails;
+using static TransactionManager.MessageBuilder.APIUtilityDetails;
+using static TransactionManager.MessageBuilder.APITransDetails;
 using ServiceManager.UtilityManager;
-using ServiceManager.DBManager;
 using ServiceManager.ResponseHandler;
-using ServiceManager.SetupManager;
 using ServiceManager.LoggerManager;
 using System.Threading;
-using ServiceManager.BillerRecordHandler;
 using UtilityManager = ServiceManager.UtilityManager;
 using LoggerManager = ServiceManager.LoggerManager;
 

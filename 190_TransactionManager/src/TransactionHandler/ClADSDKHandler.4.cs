@@ -10,13 +10,9 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using ServiceManager;
 using TransactionManager.MessageBuilder;
-using TransactionManager.Logger;
 using ServiceManager.ResponseHandler;
-using ServiceManager.DataManager;
 using ServiceManager.LoggerManager;
 using ServiceManager.SecurityManager;
-using ServiceManager.StreamManager;
-using ServiceManager.TaskManager;
 using ServiceManager.UtilityManager;
 
 namespace TransactionManager.TransactionHandler

@@ -9,19 +9,13 @@ using System.Text;
 
 using ServiceManager;
 using ServiceManager.APIMessageManager;
-using ServiceManager.CompressionManager;
 using ServiceManager.LoggerManager;
-using ServiceManager.LogManagement;
-using ServiceManager.NetworkManager;
 using ServiceManager.SecurityManager;
 using ServiceManager.UtilityManager;
-using ServiceManager.XMLManagement;
 
 using TransactionManager;
 using TransactionManager.BinManagement;
-using TransactionManager.CTLSHandler;
 using TransactionManager.MessageBuilder;
-using TransactionManager.RandomKeyExchangeManager;
 using TransactionManager.TransactionHandler;
 
 using System.Net.Security;

@@ -8,11 +8,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
 using TransactionManager.BinManagement;
-using TransactionManager.ClientRequestHandler;
 using TransactionManager.MessageBuilder;
 using TransactionManager.MessageBuilder.APIHostTransDetails;
-using TransactionManager.MessageBuilder.APITransDetails;
-using TransactionManager.MessageBuilder.PTLHostTransDetails;
+using static TransactionManager.MessageBuilder.APITransDetails;
 using UtilityManager = ServiceManager.UtilityManager;
 
 namespace TransactionManager.TransactionHandler

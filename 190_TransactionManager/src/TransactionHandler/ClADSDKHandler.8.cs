@@ -8,14 +8,10 @@ using System.Net.Sockets;
 using System.Threading;
 using Newtonsoft.Json;
 using log4net;
-using ServiceManager.DbLogger;
-using ServiceManager.HashManager;
 using TransactionManager.DbManager;
-using TransactionManager.Dec_TransactionTask;
 using System.Xml.Linq;
 using System.Security;
 using TransactionManager.MessageBuilder;
-using TransactionManager.MessageParser;
 
 
 namespace TransactionManager.TransactionHandler

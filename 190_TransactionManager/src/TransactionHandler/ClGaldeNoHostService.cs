@@ -11,13 +11,9 @@ using TransactionManager.DbManager;
 using ServiceManager.LoggerManager;
 using ServiceManager.SecurityManager;
 using ServiceManager.UtilityManager;
-using ServiceManager.UtilsManager;
-using TransactionManager.TerminalManager;
 using System.Xml;
 using System.Net.NetworkInformation;
 using System.Threading;
-using AESDK.AES;
-using AESDK.TerminalManager;
 using System.Reflection;
 using log4net;
 using ServiceManager.ResponseHandler;
@@ -25,7 +21,6 @@ using System.Text.RegularExpressions;
 using TransactionManager.StateManager;
 using Newtonsoft.Json;
 using TransactionManager.MessageBuilder;
-using ServiceManager.SecureChannel;
 using System.Security.Cryptography;
 
 namespace TransactionManager.TransactionHandler

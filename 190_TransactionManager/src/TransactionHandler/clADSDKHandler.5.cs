@@ -3,8 +3,8 @@ using epsADSDK;
 using log4net;
 
 using TransactionManager.MessageBuilder;
-using TransactionManager.MessageBuilder.APIGetDetails;
-using TransactionManager.MessageBuilder.APITransDetails;
+using static TransactionManager.MessageBuilder.APIGetDetails;
+using static TransactionManager.MessageBuilder.APITransDetails;
 using ServiceManager.UtilityManager;
 using ServiceManager.LoggerManager;
 
@@ -12,15 +12,11 @@ using Newtonsoft.Json;
 
 using System.Linq;
 
-using TransactionManager.Validation;
 using ParameterManagement;
 
 
-using ServiceManager.ADSDK;
-using ServiceManager.Encryption;
 using System.Security.Cryptography;
 using TransactionManager.BinManagement;
-using ServiceManager.UpdationLibrary;
 
 namespace TransactionManager.TransactionHandler
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using AESDK.AES;
 
 /// <summary>
 /// Provides encryption and decryption services for the project

@@ -14,7 +14,6 @@ using Microsoft.Win32;
 using System.Data;
 
 
-using AESDK.AES;
 
 /// <summary>
 /// Summary description for Hardware Info.
