@@ -94,7 +94,7 @@ namespace InStore.CommunicationHub.Controllers
 
                 var serverResponse = JsonSerializer.Deserialize<ApiResponse>(responseJson, deserializeOptions);
 
-                if (serverResponse.StatusCode == StatusCode.Succeeded)
+                if (serverResponse.StatusCode == Common.InstoreAPI.StatusCode.Succeeded)
                 {
                     // A success without an order in Data is reported as a 500 problem.
                     if (serverResponse.Data is OrderResponse orderResponse)
@@ -103,7 +103,7 @@ namespace InStore.CommunicationHub.Controllers
                     }
                     else
                     {
-                        return Problem("Server returned invalid response", statusCode: 500, title: "InvalidServerResponse", type: StatusCode.UnknownError.ToString());
+                        return Problem("Server returned invalid response", statusCode: 500, title: "InvalidServerResponse", type: Common.InstoreAPI.StatusCode.UnknownError.ToString());
                     }
                 }
 

@@ -1,9 +1,10 @@
 using Microsoft.Extensions.Options;
+using System.Buffers;
 using System.Collections.Concurrent;
 using System.Text.Json;
 using InStore.CommunicationHub.Common.InstoreAPI;
 using InStore.CommunicationHub.Models;
-using MQTTnet.Client;
+using MQTTnet;
 using MqttBridgeRequest = InStore.CommunicationHub.Models.MqttBridgeRequest;
 
 namespace InStore.CommunicationHub.MQTT;
@@ -44,7 +45,7 @@ public class MqttBridge : IMqttBridge
                 var requestId = GetRequestIdFromTopic(arg.ApplicationMessage.Topic);
                 if (ClientResponses.TryGetValue(requestId, out var tcs) && !tcs.Task.IsCompleted)
                 {
-                    tcs.TrySetResult(arg.ApplicationMessage.PayloadSegment);
+                    tcs.TrySetResult(arg.ApplicationMessage.Payload.ToArray());
                 }
                 else
                 {

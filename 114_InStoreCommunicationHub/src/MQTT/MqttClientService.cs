@@ -1,15 +1,18 @@
 using InStore.CommunicationHub.Logging.Report;
 using InStore.CommunicationHub.Services;
+using InStore.CommunicationHub.Models;
 using MQTTnet;
-using MQTTnet.Client;
-using MQTTnet.Extensions.ManagedClient;
 using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Options;
 
 namespace InStore.CommunicationHub.MQTT;
 
 public class MqttClientService : IMqttClientService, IHostedService
 {
-    private readonly IManagedMqttClient _client;
+    private readonly IMqttClient _client;
+    private readonly int _brokerPort;
+    private MqttClientOptions _clientOptions;
+    private bool _stopping;
     private readonly INotificationService _notificationService;
     private readonly IRemoteReportingService _remoteReportingService;
     private readonly ILogger<MqttClientService> _logger;
@@ -17,13 +20,15 @@ public class MqttClientService : IMqttClientService, IHostedService
 
     public MqttClientService(INotificationService notificationService,
         IRemoteReportingService remoteReportingService,
-        ILogger<MqttClientService> logger)
+        ILogger<MqttClientService> logger, IOptions<MqttOptions> mqttOptions)
     {
         _notificationService = notificationService;
         _remoteReportingService = remoteReportingService;
         _logger = logger;
-        
-        _client = new MqttFactory().CreateManagedMqttClient();
+        // The broker listens on MqttOptions:Port (Program), so the client connects there too.
+        _brokerPort = mqttOptions.Value.Port is > 0 and <= Constants.MaxPortValue ? mqttOptions.Value.Port : Constants.DefaultMqttBrokerPortNumber;
+
+        _client = new MqttClientFactory().CreateMqttClient();
         ConfigureMqttClient();
     }
 
@@ -45,7 +50,22 @@ public class MqttClientService : IMqttClientService, IHostedService
             _logger.LogInformation("MqttClientService was disconnected");
         else
             _logger.LogInformation("MqttClientService failed to connect");
+        // MQTTnet 5 has no managed client: connect again after the delay it had, until stopped.
+        if (!_stopping)
+            _ = Task.Delay(TimeSpan.FromSeconds(5)).ContinueWith(_ => ConnectAsync());
         return Task.CompletedTask;
+    }
+
+    private async Task ConnectAsync()
+    {
+        try
+        {
+            await _client.ConnectAsync(_clientOptions);
+        }
+        catch (Exception ex)
+        {
+            _logger.LogDebug(ex, "MqttClientService connect failed");
+        }
     }
 
     public async Task PublishMessage(string topic, string message, CancellationToken token)
@@ -55,7 +75,7 @@ public class MqttClientService : IMqttClientService, IHostedService
             .WithPayload(message)
             .Build();
         token.ThrowIfCancellationRequested();
-        await _client.EnqueueAsync(applicationMessage);
+        await _client.PublishAsync(applicationMessage, token);
     }
 
     public async Task StartAsync(CancellationToken cancellationToken)
@@ -63,27 +83,27 @@ public class MqttClientService : IMqttClientService, IHostedService
         _logger.LogInformation("MqttClientService starting");
         
         _remoteReportingService.Start();
-        var options = new ManagedMqttClientOptionsBuilder().WithAutoReconnectDelay(TimeSpan.FromSeconds(5))
-            .WithClientOptions(new MqttClientOptionsBuilder()
+        _clientOptions = new MqttClientOptionsBuilder()
                 .WithClientId("InternalMqttClient")
-                .WithTcpServer("localhost", 1883)
-                .Build()).Build();
+                .WithTcpServer("localhost", _brokerPort)
+                .Build();
 
         _client.ApplicationMessageReceivedAsync += ApplicationMessageReceivedAsync;
-        await SubscribeToTopic("Api/Service/Notifications/#");
-        await _client.StartAsync(options);
+        // Subscribed on every connect, as the managed client kept it.
+        _client.ConnectedAsync += _ => SubscribeToTopic("Api/Service/Notifications/#");
+        await ConnectAsync();
     }
 
     private async Task ApplicationMessageReceivedAsync(MqttApplicationMessageReceivedEventArgs args)
     {
         _logger.LogDebug(
-            "Message received from ClientId: {args.ClientId}, {args.ApplicationMessage.PayloadSegment}",
+            "Message received from ClientId: {args.ClientId}, {args.ApplicationMessage.Payload}",
             args.ClientId,
-            args.ApplicationMessage.PayloadSegment);
+            args.ApplicationMessage.ConvertPayloadToString());
 
         if (args.ApplicationMessage.Topic.Contains("Api/Service/Notifications"))
         {
-            var payload = System.Text.Encoding.UTF8.GetString(args.ApplicationMessage.PayloadSegment);
+            var payload = args.ApplicationMessage.ConvertPayloadToString();
 
 
             await _notificationService.SendNotification(args.ApplicationMessage.Topic, payload);
@@ -97,7 +117,8 @@ public class MqttClientService : IMqttClientService, IHostedService
     public async Task StopAsync(CancellationToken cancellationToken)
     {
         _logger.LogInformation("MqttClientService stopping");
-        await _client.StopAsync(true);
+        _stopping = true;
+        await _client.DisconnectAsync();
     }
 
     public async Task SubscribeToTopic(string topic)

@@ -9,4 +9,5 @@ namespace InStore.CommunicationHub.Services;
 public enum ServerEventType
 {
     LastModifiedTime,
+    StartCustomerSession,
 }

@@ -12,7 +12,7 @@ public class ApiResponse
     /// <summary>
     /// Errors, Metrics and DebugAnalysis are never null after construction; Data may stay null.
     /// </summary>
-    public ApiResponse(string requestId, StatusCode statusCode, List<Error> errors = null, DataEnvelope data = null, Metrics metrics = null, DebugAnalysis debugAnalysis = null)
+    public ApiResponse(string requestId, StatusCode statusCode = default, List<Error> errors = null, DataEnvelope data = null, Metrics metrics = null, DebugAnalysis debugAnalysis = null)
     {
         RequestId = requestId;
         StatusCode = statusCode;

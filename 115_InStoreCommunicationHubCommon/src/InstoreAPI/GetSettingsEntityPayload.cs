@@ -2,7 +2,8 @@ namespace InStore.CommunicationHub.Common.InstoreAPI;
 
 public enum SettingsEntity
 {
-    Items
+    Items,
+    Item = Items // the register's (167) name for it
 }   
 
 /// <summary>

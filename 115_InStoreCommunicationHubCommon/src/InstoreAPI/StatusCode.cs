@@ -10,5 +10,18 @@ public enum StatusCode
     InternalError = 500,
     TimeOut = 504,
     Disconnected = 502,
-    ConnectedButNotSubscribed = 503
+    ConnectedButNotSubscribed = 503,
+
+    // The names the hub (114) and the register (167) use for the same numbers.
+    Ok = Success,
+    Succeeded = Success,
+    NoContent = 204,
+    BadRequest = ValidationError,
+    InternalServerError = InternalError,
+    ServiceError = InternalError,
+    UnknownError = InternalError,
+    BadGateway = Disconnected,
+    Unavailable = ConnectedButNotSubscribed,
+    Timeout = TimeOut,
+    GatewayTimeout = TimeOut
 }

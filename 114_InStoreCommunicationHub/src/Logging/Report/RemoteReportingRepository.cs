@@ -1,4 +1,5 @@
 using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 
 namespace InStore.CommunicationHub.Logging.Report;
@@ -11,10 +12,12 @@ public class RemoteReportingRepository : IRemoteReportingRepository
 {
     private const string ErrorReportingDbFile = @"C:\Syrator\Pos\PosError.db";
     private readonly ILogger<RemoteReportingRepository> _logger;
+    private readonly string _errorReportingDbFile;
 
-    public RemoteReportingRepository(ILogger<RemoteReportingRepository> logger)
+    public RemoteReportingRepository(ILogger<RemoteReportingRepository> logger, IConfiguration configuration)
     {
         _logger = logger;
+        _errorReportingDbFile = configuration["Report:ErrorReportingDbFile"] ?? ErrorReportingDbFile;
     }
 
     public async Task WriteReportAsync(string report)
@@ -54,9 +57,9 @@ public class RemoteReportingRepository : IRemoteReportingRepository
 
     private string GetConnectionString()
     {
-        if (File.Exists(ErrorReportingDbFile))
+        if (File.Exists(_errorReportingDbFile))
         {
-            return $"Data Source={ErrorReportingDbFile}";
+            return $"Data Source={_errorReportingDbFile}";
         }
 
         return string.Empty;
