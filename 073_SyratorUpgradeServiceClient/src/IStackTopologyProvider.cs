@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Syrator.UpgradeService.Common.Models.StackTopology;
+using Syrator.UpgradeService.Common.Models.StackTopologyUI;
 
 namespace Syrator.UpgradeService.Client
 {

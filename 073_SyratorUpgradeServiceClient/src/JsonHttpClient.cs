@@ -35,7 +35,7 @@ namespace Syrator.UpgradeService.Client
 
         public async Task<TResponse> GetAsync<TResponse>(Guid correlationId,
                                                          string requestUri,
-                                                         CancellationToken cancellationToken,
+                                                         CancellationToken cancellationToken = default,
                                                          string systemId = null)
             where TResponse : class
         {
@@ -59,7 +59,7 @@ namespace Syrator.UpgradeService.Client
         public Task<TResponse> PostAsync<TContent, TResponse>(Guid correlationId,
                                                               string requestUri,
                                                               TContent payload,
-                                                              CancellationToken cancellationToken,
+                                                              CancellationToken cancellationToken = default,
                                                               string systemId = null)
             where TResponse : class
         {

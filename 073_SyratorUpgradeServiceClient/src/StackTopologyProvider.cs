@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Syrator.Extensions.Configuration;
-using Syrator.UpgradeService.Common.Models.StackTopology;
+using Syrator.UpgradeService.Common.Models.StackTopologyUI;
 using Syrator.WebServices.Client;
 
 namespace Syrator.UpgradeService.Client

@@ -8,7 +8,7 @@ namespace Syrator.Extensions.DependencyInjection
     /// <summary>
     /// Registers the upgrade service client providers with the dependency injection container.
     /// </summary>
-    public static class ServiceCollectionExtensions
+    public static partial class ServiceCollectionExtensions
     {
         private static void RegisterProviderFactories(IServiceCollection serviceCollection)
         {

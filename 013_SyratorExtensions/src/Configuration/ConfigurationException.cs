@@ -1,0 +1,13 @@
+using System;
+
+namespace Syrator.Extensions.Configuration
+{
+    /// <summary>
+    /// Thrown when an options object fails its validation.
+    /// </summary>
+    public class ConfigurationException : Exception
+    {
+        public ConfigurationException(string message) : base(message) { }
+        public ConfigurationException(string message, Exception innerException) : base(message, innerException) { }
+    }
+}
