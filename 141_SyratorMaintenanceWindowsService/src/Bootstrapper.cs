@@ -34,14 +34,14 @@ using Pos.InStore.Maintenance.WindowsService.Configurations;
 using Pos.InStore.Maintenance.WindowsService.Persistence;
 using Pos.InStore.Maintenance.WindowsService.Utilities;
 using Pos.InterprocessCommunication.Services;
-using ServiceCollectionExtensions = Pos.InStore.Maintenance.WindowsService.ServiceCollectionExtensions;
+using ServiceCollectionExtensions = Syrator.Maintenance.WindowsService.ServiceCollectionExtensions;
 
 namespace Syrator.Maintenance.WindowsService
 {
     public class Bootstrapper : IDisposable
     {
         private LogLevel _logLevel;
-        private ServiceProvider _serviceProvider;
+        private Microsoft.Extensions.DependencyInjection.ServiceProvider _serviceProvider;
         private MaintenanceService _maintenanceService;
         private readonly ILoggerFactory _loggerFactory;
         private readonly ILogger<Bootstrapper> _logger;

@@ -4,15 +4,12 @@ using Syrator.Maintenance.WindowsService.Models;
 
 namespace Syrator.Maintenance.WindowsService.CustomEvents
 {
-    internal sealed class DownloadFailedEventArgs : EventArgs
+    public sealed class DownloadFailedEventArgs : DownloadEventArgs
     {
-        public UpgradeDetails UpgradeDetails { get; }
-
         public string FailureMessage { get; }
 
-        public DownloadFailedEventArgs(UpgradeDetails upgradeDetails, string failureMessage)
+        public DownloadFailedEventArgs(UpgradeDetails upgradeDetails, string failureMessage) : base(upgradeDetails, failureMessage)
         {
-            UpgradeDetails = upgradeDetails;
             FailureMessage = failureMessage;
         }
     }

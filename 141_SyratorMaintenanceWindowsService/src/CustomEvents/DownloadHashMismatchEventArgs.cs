@@ -4,15 +4,12 @@ using Syrator.Maintenance.WindowsService.Models;
 
 namespace Syrator.Maintenance.WindowsService.CustomEvents
 {
-    internal sealed class DownloadHashMismatchEventArgs : EventArgs
+    public sealed class DownloadHashMismatchEventArgs : DownloadEventArgs
     {
-        public UpgradeDetails UpgradeDetails { get; }
-
         public string FailureMessage { get; }
 
-        public DownloadHashMismatchEventArgs(UpgradeDetails upgradeDetails, string failureMessage)
+        public DownloadHashMismatchEventArgs(UpgradeDetails upgradeDetails, string failureMessage) : base(upgradeDetails, failureMessage)
         {
-            UpgradeDetails = upgradeDetails;
             FailureMessage = failureMessage;
         }
     }

@@ -4,15 +4,12 @@ using Syrator.Maintenance.WindowsService.Models;
 
 namespace Syrator.Maintenance.WindowsService.CustomEvents
 {
-    internal sealed class DownloadInterruptedEventArgs : EventArgs
+    public sealed class DownloadInterruptedEventArgs : DownloadEventArgs
     {
-        public UpgradeDetails UpgradeDetails { get; }
-
         public string FailureMessage { get; }
 
-        public DownloadInterruptedEventArgs(UpgradeDetails upgradeDetails, string failureMessage)
+        public DownloadInterruptedEventArgs(UpgradeDetails upgradeDetails, string failureMessage) : base(upgradeDetails, failureMessage)
         {
-            UpgradeDetails = upgradeDetails;
             FailureMessage = failureMessage;
         }
     }

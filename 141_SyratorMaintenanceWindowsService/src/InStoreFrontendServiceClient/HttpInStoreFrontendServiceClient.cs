@@ -1,5 +1,6 @@
 using Syrator.Maintenance.WindowsService.Configurations;
 using InStoreFrontendService.Client;
+using InStoreFrontendService.TerminalClient.RequestHandlers;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
 

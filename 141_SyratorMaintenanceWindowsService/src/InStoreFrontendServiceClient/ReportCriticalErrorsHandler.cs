@@ -1,6 +1,7 @@
 using System.Net;
 using InStoreFrontendService.Client;
 using InStoreFrontendService.Client.RequestHandlers;
+using InStoreFrontendService.TerminalClient.RequestHandlers;
 using RestSharp;
 
 namespace Syrator.Maintenance.WindowsService.InStoreFrontendServiceClient

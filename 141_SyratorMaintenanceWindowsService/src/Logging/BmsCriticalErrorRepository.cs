@@ -2,6 +2,7 @@ namespace Syrator.Maintenance.WindowsService.Logging
 {
     using Syrator.InStore.Logging.ErrorReporting.Persistence;
     using Syrator.Maintenance.WindowsService.Persistence;
+    using ISqliteConnectionFactory = Syrator.Maintenance.WindowsService.Persistence.ISqliteConnectionFactory;
     using Dapper;
     using System;
     using System.Collections.Generic;
@@ -84,6 +85,25 @@ namespace Syrator.Maintenance.WindowsService.Logging
                     var id = (int)row.Id;
                     var error = (string)row.Error;
                     errors.Add(new CriticalError(id, error));
+                }
+
+                return errors;
+            }
+        }
+
+        /// <summary>
+        /// The oldest stored errors, at most limit of them.
+        /// </summary>
+        public async Task<List<CriticalError>> GetLimitedAsync(int limit)
+        {
+            using (var connection = _sqliteConnectionFactory.Create())
+            {
+                var command = new CommandDefinition($"SELECT * FROM [" + TableName + "] ORDER BY Id LIMIT @Limit", new { Limit = limit });
+
+                var errors = new List<CriticalError>();
+                foreach (var row in await connection.QueryAsync(command).ConfigureAwait(false))
+                {
+                    errors.Add(new CriticalError((int)row.Id, (string)row.Error));
                 }
 
                 return errors;

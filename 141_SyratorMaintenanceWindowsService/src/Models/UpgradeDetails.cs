@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Syrator.Maintenance.WindowsService.Constants;
 using Syrator.UpgradeService.Common.Models;
+using DownloadStatus = Syrator.Maintenance.WindowsService.Constants.DownloadStatus;
 
 namespace Syrator.Maintenance.WindowsService.Models
 {

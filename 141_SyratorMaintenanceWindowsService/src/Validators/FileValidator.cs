@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Syrator.Maintenance.WindowsService.Constants;
 using Syrator.Maintenance.WindowsService.Interfaces;
-using Syrator.Maintenance.WindowsService.Utilities.CodeSigningValidator;
+using static Syrator.Maintenance.WindowsService.Utilities.CodeSigningValidator;
 using Microsoft.Extensions.Logging;
 
 namespace Syrator.Maintenance.WindowsService.Validators

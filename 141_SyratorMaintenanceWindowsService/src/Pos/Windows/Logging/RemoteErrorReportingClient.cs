@@ -20,12 +20,12 @@ namespace Pos.Windows.Logging
         }
 
         /// <summary>
-        /// Sends the critical error to the in-store frontend service.
+        /// Sends the critical errors to the in-store frontend service.
         /// </summary>
-        /// <param name="error">The error.</param>
+        /// <param name="errors">The errors.</param>
         /// <returns>Whether the service reported success.</returns>
         /// <exception cref="ArgumentException">No client is available.</exception>
-        public bool ReportCriticalError(string error)
+        public bool ReportCriticalErrors(List<string> errors)
         {
             // A missing client is reported as an ArgumentException naming the provider field, not
             // as a false return.
@@ -35,9 +35,7 @@ namespace Pos.Windows.Logging
             {
                 throw new ArgumentException(nameof(_inStoreFrontendServiceClientProvider));
             }
-            // Each report sends a one-element list, so the error string is passed through
-            // unchanged, including null.
-            return client.ReportCriticalErrors(new List<string> { error }).Success;
+            return client.ReportCriticalErrors(errors).Success;
         }
     }
 }

@@ -1,0 +1,6 @@
+namespace Syrator.Maintenance.WindowsService.Extensions
+{
+    public static class UpgradeDetailsExtensions
+    {
+    }
+}
