@@ -1,0 +1,134 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
+using Syrator.Foundation;
+using Syrator.Foundation.Clients;
+using Syrator.Foundation.Hosting;
+using Syrator.Foundation.Messages;
+using Syrator.Foundation.Services;
+using Xunit;
+using Service = Syrator.Foundation.Services.Service;
+using ServiceSettings = Syrator.Foundation.Hosting.ServiceSettings;
+
+[assembly: ServiceFactory(typeof(Enterprise.Tests.Foundation.EchoServiceFactory))]
+
+namespace Enterprise.Tests.Foundation
+{
+    public class EchoData : ISerialize
+    {
+        public string Text { get; set; }
+
+        public void Read(IReader reader) => Text = reader.ReadString();
+
+        public void Write(IWriter writer) => writer.WriteString(Text);
+    }
+
+    /// <summary> The hosted service: request 1 answers with the text in upper case. </summary>
+    public class EchoService : Service
+    {
+        public static readonly Guid ServiceGuid = new Guid("{5B0F4A43-0D4B-4C52-9C0B-7E1A8D1F2A11}");
+
+        private readonly ILoggerFactory _loggerFactory;
+
+        public EchoService(ILoggerFactory loggerFactory) : base(ServiceGuid, "Echo")
+        {
+            _loggerFactory = loggerFactory;
+        }
+
+        protected override ILoggerFactory GetLoggerFactory() => _loggerFactory;
+
+        protected override Settings LoadSettings() => null;
+
+        protected override object ProcessRequest(ushort requestId, IReader requestData)
+        {
+            var data = requestData.ReadObject<EchoData>();
+            return new ReplyData(new EchoData { Text = data.Text.ToUpperInvariant() });
+        }
+    }
+
+    public class EchoServiceFactory : ServiceFactory
+    {
+        protected override Service CreateService(ILoggerFactory loggerFactory) => new EchoService(loggerFactory);
+    }
+
+    public class EchoProxy : Proxy
+    {
+        public EchoProxy() : base(EchoService.ServiceGuid)
+        {
+        }
+
+        public string Echo(string text) => InvokeRequest<EchoData>(1, new RequestData(new EchoData { Text = text }), 5000).Text;
+    }
+
+    public class EchoClientConnection : ClientConnection
+    {
+        public EchoClientConnection(ILoggerFactory loggerFactory, ConnectionSettings settings)
+            : base(loggerFactory, settings, false, Guid.Empty, Guid.NewGuid())
+        {
+        }
+
+        public EchoProxy Echo { get; private set; }
+
+        protected override void CreateProxies()
+        {
+            base.CreateProxies();
+            Echo = CreateProxy<EchoProxy>();
+        }
+    }
+
+    public class MessagingTests
+    {
+        private class HostCallback : IHostCallback
+        {
+            public void OnSettingsChanged()
+            {
+            }
+        }
+
+        private static int GetFreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void RequestToHostedServiceIsAnsweredOverTcpLoopback()
+        {
+            var loggerFactory = NullLoggerFactory.Instance;
+            var port = GetFreePort();
+
+            var hostSettings = new HostSettings();
+            hostSettings.Services.Add(new LocalServiceSettings { Id = 1, FilePath = typeof(EchoService).Assembly.Location });
+            hostSettings.SetHostEndpoint("127.0.0.1", port, services: new System.Collections.Generic.List<byte> { 0, 1 });
+
+            Host.Initialize(loggerFactory, hostSettings, new HostCallback());
+            Host.AllowConnections(true);
+            try
+            {
+                var settings = new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = port } };
+                var connection = new EchoClientConnection(loggerFactory, settings);
+                try
+                {
+                    // Initialize connects (InitialConnect) and begins the session.
+                    connection.Initialize();
+                    Assert.True(connection.IsConnected);
+
+                    Assert.Equal("HELLO", connection.Echo.Echo("hello"));
+                }
+                finally
+                {
+                    connection.Terminate();
+                }
+            }
+            finally
+            {
+                Host.Terminate();
+            }
+        }
+    }
+}
