@@ -347,11 +347,11 @@ namespace Pos.Historical
                 {
                     historicalOrder.OrderCount = 1;
 
-                    // Surcharges not found in the settings, or not QuickServe, add nothing to the
+                    // Surcharges not found in the settings, or not service charges, add nothing to the
                     // totals.
                     var pullSurcharge = surcharges.FirstOrDefault(i => i.Id == surcharge.SurchargeId);
 
-                    if (pullSurcharge != null && pullSurcharge.Type == SurchargeType.QuickServe)
+                    if (pullSurcharge != null && pullSurcharge.Type == SurchargeType.ServiceCharge)
                     {
                         if (historicalOrder.IsRefund == true)
                         {

@@ -1,7 +1,6 @@
 using System;
 using Syrator.Credit;
 using Syrator.Foundation;
-using Pos.Financial;
 
 namespace Pos.Historical
 {

@@ -223,7 +223,7 @@ namespace Pos.Historical
             {
                 // Each per-type total is rounded to two places with the standard method, for
                 // example 1.005 becomes 1.01 or 1.00 depending on how MoneyHelper breaks ties.
-                x[kvp.Key] = MoneyHelper.Round(kvp.Value, RoundingMethod.Standard, 2);
+                x[kvp.Key] = MoneyHelper.Round(kvp.Value, RoundingMethod.Nearest, 2);
             }
 
             return x;
@@ -241,7 +241,7 @@ namespace Pos.Historical
                     itemsTotal += item.Price;
                 }
             }
-            return MoneyHelper.Round(itemsTotal, RoundingMethod.Standard, 2);
+            return MoneyHelper.Round(itemsTotal, RoundingMethod.Nearest, 2);
         }
 
         /// <summary>

@@ -29,11 +29,11 @@ namespace Pos.SingleUsePromotions
         /// <exception cref="NotSupportedException"></exception>
         public ISingleUsePromotionProvider Create(SingleUsePromotionProcessor processor, IPromotionOptions options)
         {
-            // Only Beanstalk can produce a provider. NotConfigured throws the not-configured
+            // Only Beanstalk can produce a provider. None throws the not-configured
             // exception, and any other value throws NotSupportedException.
             switch (processor)
             {
-                case SingleUsePromotionProcessor.NotConfigured:
+                case SingleUsePromotionProcessor.None:
                     throw new Pos.Groups.SingleUsePromotionNotConfiguredException();
                 case SingleUsePromotionProcessor.Beanstalk:
                     // A Beanstalk processor that is disabled in options is treated as not

@@ -619,7 +619,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
                     else
                     {
                         potentialDiscountValue =
-                            MoneyHelper.Round(discountableValue * discount.Rate, RoundingMethod.Standard, 2);
+                            MoneyHelper.Round(discountableValue * discount.Rate, RoundingMethod.Nearest, 2);
                     }
 
                     break;
@@ -649,7 +649,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
             }
 
             // Rounded to two places with standard rounding, after the cap.
-            return MoneyHelper.Round(potentialDiscountValue, RoundingMethod.Standard, 2);
+            return MoneyHelper.Round(potentialDiscountValue, RoundingMethod.Nearest, 2);
         }
     }
 

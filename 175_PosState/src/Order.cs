@@ -10,6 +10,7 @@ using Syrator.Foundation.Serialization;
 using Pos.Groups;
 using Pos.Interfaces;
 using Pos.Ordering;
+using Pos.Reporting;
 using Pos.Settings;
 using Pos.State.Interfaces;
 using Pos.State.Ordering;
@@ -61,11 +62,13 @@ namespace Pos.State
         public bool Closed { get; set; }
         public int ClosedByEmployeeId { get; set; }
         public DateTime CloseTime { get; set; }
+        public int ChitPrintCount { get; set; }
         public int CoverCount { get; set; }
         public string CustomerAccountNumber { get; set; }
         public bool CustomerAssigned { get; set; }
         public DateTime CustomerAssignedTime { get; set; }
         public Guid CustomerId { get; set; }
+        public CustomerIdentificationMethod CustomerIdentificationMethod { get; set; }
         public string CustomerMaskedAccountNumber { get; set; }
         public DeliveryData Delivery { get; set; }
         public OrderDeposits Deposits { get; set; }
@@ -107,6 +110,7 @@ namespace Pos.State
         public string OwnerDisplayName { get; set; }
         public int OwnerId { get; set; }
         public long PartyId { get; set; }
+        public int PreviousLaneId { get; set; }
         public Collection<IPayment> Payments { get; set; }
         public int PrintCount { get; set; }
         public IdList PrintedMessageIds { get; set; }
@@ -211,6 +215,12 @@ namespace Pos.State
         public IEnumerable<OrderDiscount> GetActiveDiscounts()
         {
             return Discounts.Where(d => !d.Deleted);
+        }
+
+        /// <summary>Loyalty awards redeemed through the order's active discounts.</summary>
+        public IEnumerable<int> GetDiscountLoyaltyAwardIds()
+        {
+            return GetActiveDiscounts().Where(d => d.LoyaltyAwardId != 0).Select(d => d.LoyaltyAwardId);
         }
 
         public IEnumerable<OrderItem> GetActiveItems()
@@ -353,6 +363,40 @@ namespace Pos.State
         public decimal GetTippableTotal(decimal stateVersion)
         {
             return Total - DonationTotal - GiftCardTotal;
+        }
+
+        /// <summary>
+        /// The order's taxes (active items, their modifiers and surcharges) summed per display
+        /// name; a blank display name falls back to the tax name, and names group case-insensitively.
+        /// Taxes not in <paramref name="taxes"/> are left out.
+        /// </summary>
+        public IEnumerable<AmountGroup> GetTaxTotalsByDisplayName(Taxes taxes)
+        {
+            var taxTotalsByType = GetActiveItems().Select(i => i.GetTaxTotalsByType())
+                .Concat(Surcharges.Where(s => !s.Deleted).Select(s => s.GetTaxTotalsByType()))
+                .SelectMany(t => t);
+            var groups = new Dictionary<string, AmountGroup>();
+            foreach (var taxTotal in taxTotalsByType)
+            {
+                Tax tax;
+                if (!taxes.TryGetValue(taxTotal.Key, out tax))
+                {
+                    continue;
+                }
+
+                var name = string.IsNullOrWhiteSpace(tax.DisplayName) ? tax.Name : tax.DisplayName;
+                var groupId = name.ToLower();
+                AmountGroup group;
+                if (!groups.TryGetValue(groupId, out group))
+                {
+                    group = new AmountGroup { Id = groupId, Name = name };
+                    groups.Add(groupId, group);
+                }
+
+                group.Amount += taxTotal.Value;
+            }
+
+            return groups.Values;
         }
 
         public int GetUnVoidedItemCount()
@@ -518,13 +562,19 @@ namespace Pos.State
 
         #region Payments and deposits
 
+        /// <summary>A deposit counts toward the balance only once it is applied as a payment.</summary>
         public void AddDeposit(OrderDeposit deposit, IState state, ILocationSettings settings)
         {
             Deposits.Add(deposit);
-            if (deposit.Payment != null && GetPaymentById(deposit.Payment.Id) == null)
-            {
-                AddPayment(deposit.Payment, state, settings);
-            }
+            UpdateBalance(settings);
+        }
+
+        /// <summary>Marks the deposit deleted; the caller records the offsetting deposit.</summary>
+        public void RemoveDeposit(OrderDeposit deposit, int employeeId, int tillNumber, DateTime time, IState state,
+                                  ILocationSettings settings)
+        {
+            deposit.Deleted = true;
+            UpdateBalance(settings);
         }
 
         public void AddPayment(IPayment payment, IState state, ILocationSettings settings)
@@ -651,6 +701,9 @@ namespace Pos.State
             Total = reader.ReadDecimal();
             Training = reader.ReadBoolean();
             Version = reader.ReadDecimal();
+            ChitPrintCount = reader.ReadInt32();
+            CustomerIdentificationMethod = (CustomerIdentificationMethod)reader.ReadByte();
+            PreviousLaneId = reader.ReadInt32();
         }
 
         void ISerialize.Write(IWriter writer)
@@ -723,6 +776,9 @@ namespace Pos.State
             writer.WriteDecimal(Total);
             writer.WriteBoolean(Training);
             writer.WriteDecimal(Version);
+            writer.WriteInt32(ChitPrintCount);
+            writer.WriteByte((byte)CustomerIdentificationMethod);
+            writer.WriteInt32(PreviousLaneId);
         }
 
         void IXmlSerialize.Read(IXmlReader reader)
@@ -796,6 +852,9 @@ namespace Pos.State
             Total = reader.ReadDecimal("Total", Total);
             Training = reader.ReadBoolean("Training", Training);
             Version = reader.ReadDecimal("Version", Version);
+            ChitPrintCount = reader.ReadInt32("ChitPrintCount", ChitPrintCount);
+            CustomerIdentificationMethod = reader.ReadEnum("CustomerIdentificationMethod", CustomerIdentificationMethod);
+            PreviousLaneId = reader.ReadInt32("PreviousLaneId", PreviousLaneId);
         }
 
         void IXmlSerialize.Write(IXmlWriter writer)
@@ -876,6 +935,9 @@ namespace Pos.State
             writer.WriteDecimal("Total", Total);
             writer.WriteBoolean("Training", Training);
             writer.WriteDecimal("Version", Version);
+            writer.WriteInt32("ChitPrintCount", ChitPrintCount);
+            writer.WriteEnum("CustomerIdentificationMethod", CustomerIdentificationMethod);
+            writer.WriteInt32("PreviousLaneId", PreviousLaneId);
         }
 
         #endregion

@@ -28,6 +28,17 @@ namespace Pos.State
             return new OrderList(Values.OrderBy(o => o.OpenTime));
         }
 
+        public OrderList GetOrdersByClosedTime()
+        {
+            return new OrderList(Values.OrderBy(o => o.CloseTime));
+        }
+
+        /// <summary>How many orders the customer is assigned to.</summary>
+        public int GetOrderCountByCustomer(System.Guid customerId)
+        {
+            return Values.Count(o => o.CustomerAssigned && o.CustomerId == customerId);
+        }
+
         public bool HasCreditCardPayment()
         {
             return Values.Any(o => o.GetActivePayments().Any(p => p.Type == PaymentType.CreditCard));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Syrator.Foundation;
 
 namespace Pos.State
@@ -19,6 +20,50 @@ namespace Pos.State
             Party party;
             TryGetValue(partyId, out party);
             return party;
+        }
+
+        /// <summary>
+        /// Adds a party read back with a persisted order, unless a party with its id is already in
+        /// state: then that one is returned and the order joins it.
+        /// </summary>
+        public Party AddOrRetrievePersistedParty(Party party, long orderId)
+        {
+            var existingParty = GetById(party.Id);
+            if (existingParty != null)
+            {
+                return existingParty;
+            }
+
+            Add(party.Id, party);
+            return party;
+        }
+
+        /// <summary>Parties being transferred to the employee, not yet accepted.</summary>
+        public List<long> GetIncomingTransferPartyIds(int employeeId)
+        {
+            return Values.Where(p => p.ToEmployeeId == employeeId && !p.Closed).Select(p => p.Id).ToList();
+        }
+
+        /// <summary>Open parties the employee with this job may reach.</summary>
+        public IEnumerable<Party> GetOpenAccessibleParties(int employeeId, Job job)
+        {
+            return Values.Where(p => p.IsPartyAccessibleAndOpen(job, employeeId));
+        }
+
+        public IEnumerable<Party> GetOpenPartiesOwnedByEmployee(int employeeId)
+        {
+            return Values.Where(p => !p.Closed && p.OwnerEmployeeId == employeeId);
+        }
+
+        public PartyList GetPartiesByCreatedTime()
+        {
+            return new PartyList(Values.OrderBy(p => p.CreatedTime));
+        }
+
+        /// <summary>Open parties of another employee that the job may take over.</summary>
+        public IEnumerable<Party> GetTransferableParties(int employeeId, Job job)
+        {
+            return GetOpenPartiesOwnedByEmployee(employeeId).Where(p => p.IsPartyAccessibleAndOpen(job, employeeId));
         }
 
         void ISerialize.Read(IReader reader)

@@ -41,8 +41,8 @@ namespace Pos.PrepaidItems.InComm
         }
 
         /// <summary>
-        /// Maps item type to InComm activation: Digital to ActivateCode, Upc to GetActiveCode,
-        /// Physical to GetPin; other types give null.
+        /// Maps item type to InComm activation: Code to ActivateCode, CodeOnReceipt to GetActiveCode,
+        /// PinOnReceipt to GetPin; other types give null.
         /// </summary>
         internal InCommActivationType? GetActivationType(PrepaidItemType? prepaidItemType)
         {
@@ -50,13 +50,13 @@ namespace Pos.PrepaidItems.InComm
             {
                 switch (prepaidItemType.GetValueOrDefault())
                 {
-                    case (PrepaidItemType.Digital):
+                    case (PrepaidItemType.Code):
                         return InCommActivationType.ActivateCode;
 
-                    case (PrepaidItemType.Upc):
+                    case (PrepaidItemType.CodeOnReceipt):
                         return InCommActivationType.GetActiveCode;
 
-                    case (PrepaidItemType.Physical):
+                    case (PrepaidItemType.PinOnReceipt):
                         return InCommActivationType.GetPin;
                 }
             }

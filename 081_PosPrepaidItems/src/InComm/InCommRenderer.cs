@@ -1,3 +1,4 @@
+using Syrator;
 using System.Collections.Generic;
 using Pos.PrepaidItems.Renderers;
 using Pos.State.Ordering;

@@ -4,7 +4,6 @@ using System.Dynamic;
 using System.IO;
 using System.Net;
 using Newtonsoft.Json;
-using Pos.PrepaidItems.Properties;
 
 namespace Pos.PrepaidItems.InComm
 {

@@ -1,4 +1,3 @@
-using Pos.PrepaidItems.Properties;
 
 namespace Pos.PrepaidItems.InComm
 {

@@ -1,0 +1,15 @@
+namespace Pos.Reporting
+{
+    /// <summary>
+    /// An amount summed under one display name (for example the taxes that print under one name).
+    /// </summary>
+    public class AmountGroup
+    {
+        /// <summary>Key of the group: the name in lower case.</summary>
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public decimal Amount { get; set; }
+    }
+}
