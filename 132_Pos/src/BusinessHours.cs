@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrator.Foundation;
-using Syrator.Foundation.Argument;
 using Syrator.Settings.Common;
-using Syrator.Foundation.Primitives;
 
 namespace Pos
 {

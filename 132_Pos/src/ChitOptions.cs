@@ -1,7 +1,6 @@
 using System;
 using Syrator;
 using Syrator.Foundation;
-using Syrator.Foundation.Http;
 
 namespace Pos
 {

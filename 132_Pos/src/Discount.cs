@@ -4,7 +4,6 @@ namespace Pos
     using System.Collections.Generic;
     using System.Linq;
     using System.Runtime.Serialization;
-    using Syrator.SettingsImplementation;
     using Syrator.Foundation;
     using Syrator;
 

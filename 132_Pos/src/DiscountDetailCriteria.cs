@@ -5,7 +5,6 @@ using StringBuilder = System.Text.StringBuilder;
 using Syrator;
 using Syrator.Data;
 using Syrator.Foundation;
-using Syrator.Setup;
 
 namespace Pos
 {

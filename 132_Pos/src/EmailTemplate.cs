@@ -4,7 +4,6 @@ namespace Pos
     using System.Xml.Serialization;
     using Syrator;
     using Syrator.Foundation;
-    using Syrator.IO;
     using Syrator.Settings;
 
     /// <summary>

@@ -3,10 +3,7 @@ using System.Linq;
 using Syrator;
 using Syrator.Foundation;
 using Syrator.Settings;
-using Pos.Audit;
-using Pos.Persistence;
 using Pos.Resources;
-using Pos.Settings.Attributes;
 using Pos.Settings.Conversion;
 
 namespace Pos

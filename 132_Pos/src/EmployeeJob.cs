@@ -2,8 +2,6 @@ using System;
 using Syrator;
 using Syrator.Foundation;
 using Syrator.Settings.Common;
-using Syrator.Settings.CompressedTypes;
-using Pos.Settings.Attributes;
 
 namespace Pos
 {

@@ -1,7 +1,6 @@
 namespace Pos
 {
     using Syrator.Foundation;
-    using Syrator.Foundation.Http;
 
     /// <summary>
     /// Advance-order settings, saved in the same binary and XML forms as ChitOptions. The binary

@@ -1,7 +1,6 @@
 namespace Pos
 {
     using System;
-    using Syrator.SettingsImplementation;
     using Syrator.Foundation;
     using Syrator;
 

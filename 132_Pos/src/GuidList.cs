@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Syrator.Settings.Common;
 using Syrator.Credit.Core;
 using Syrator.Foundation;
-using Syrator.Foundation.Argument;
-using Syrator.Foundation.Primitives;
 using Syrator.SecurityAuditing.Persistence;
 using Syrator.Tokenization.Core;
 

@@ -1,5 +1,4 @@
 using Syrator.Foundation;
-using Syrator.Foundation.Linq;
 using System;
 using System.Linq;
 

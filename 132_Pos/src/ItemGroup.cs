@@ -5,7 +5,6 @@ namespace Pos
     using System.Linq;
     using System.Collections;
     using System.Runtime.Serialization;
-    using Syrator.SettingsImplementation;
     using Syrator.Foundation;
     using Syrator;
 

@@ -5,7 +5,6 @@ namespace Pos
     using Syrator;
     using Syrator.Data;
     using Syrator.Foundation;
-    using Syrator.Properties;
     using Syrator.Settings;
     using Syrator.Settings.Common;
 

@@ -1,7 +1,6 @@
 using System;
 using Syrator.Core;
 using Syrator.Foundation;
-using Syrator.Settings.Serializers;
 using Pos.UIControls;
 
 namespace Pos

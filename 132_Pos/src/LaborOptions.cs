@@ -1,7 +1,5 @@
 using System;
 using Syrator.Foundation;
-using Syrator.Foundation.Argument;
-using Syrator.Foundation.Primitives;
 using Pos.Labor;
 
 namespace Pos

@@ -6,6 +6,7 @@ namespace Pos
     using Syrator.Foundation;
     using Pos.Loyalty;
     using Pos.Settings;
+    using PrintOnMemberSummaryOption = Pos.Loyalty.PrintOnMemberSummaryOption;
 
     /// <summary>
     /// LoyaltyReward details.

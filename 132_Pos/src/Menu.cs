@@ -4,7 +4,6 @@ using Syrator.Core;
 using Syrator.Foundation;
 using Syrator.Settings;
 using Syrator.Settings.Common;
-using Syrator.Settings.Serializers;
 
 namespace Pos
 {

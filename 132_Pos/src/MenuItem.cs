@@ -2,7 +2,6 @@ using System;
 using Syrator;
 using Syrator.Core;
 using Syrator.Foundation;
-using Syrator.Settings.Serializers;
 
 namespace Pos
 {

@@ -5,7 +5,6 @@ using Syrator.Settings;
 
 using System;
 using Syrator.Settings.Common;
-using Syrator.Settings.Serializers;
 
 namespace Pos
 {

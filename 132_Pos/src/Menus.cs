@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Syrator.Core;
 using Syrator.Foundation;
-using Syrator.Settings.Serializers;
 
 namespace Pos
 {

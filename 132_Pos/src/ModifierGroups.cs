@@ -1,7 +1,6 @@
 using Syrator;
 using Syrator.Core;
 using Syrator.Foundation;
-using Syrator.Settings.Serializers;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

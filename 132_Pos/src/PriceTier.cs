@@ -3,7 +3,6 @@ using Syrator;
 using Syrator.Foundation;
 using Syrator.Settings;
 using Syrator.Settings.Common;
-using Syrator.Settings.Serializers;
 
 namespace Pos
 {

@@ -2,7 +2,6 @@ using Syrator;
 using Syrator.Core;
 using Syrator.Foundation;
 using Syrator.Settings;
-using Syrator.Settings.Serializers;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using System;
 using Syrator.Foundation;
-using Syrator.Foundation.Argument;
 
 namespace Pos
 {

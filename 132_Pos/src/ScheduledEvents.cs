@@ -1,9 +1,6 @@
 using System;
 using Syrator.Credit.Core;
 using Syrator.Foundation;
-using Syrator.Foundation.Argument;
-using Syrator.Foundation.Primitives;
-using Syrator.Foundation.Scheduling;
 using Syrator.SecurityAuditing.Persistence;
 using Syrator.Tokenization.Core;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Syrator;
-using Syrator.CustomerTracking;
 using Syrator.Foundation;
 using Syrator.Foundation.Serialization;
 using Syrator.Settings.Common;

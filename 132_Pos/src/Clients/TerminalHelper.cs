@@ -4,7 +4,6 @@ using System;
 using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.Clients;
-using Pos.Common;
 using Pos.Resources;
 
 #endregion

@@ -1,5 +1,6 @@
 using Pos.Clients;
 using Pos.Settings;
+using TerminalType = Pos.Clients.TerminalType;
 using System.Collections.Generic;
 using System;
 

@@ -3,16 +3,10 @@ namespace Pos.Settings
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Syrator.Common;
     using Syrator.Credit.Core;
     using Syrator.Foundation;
     using Syrator.Settings.Common;
     using Clients;
-    using Pos.Api.Job;
-    using Pos.Api.Money;
-    using Pos.Api.Shifts;
-    using Pos.Api.Tables;
-    using Pos.Api.Tax;
     
     [Serializable]
     public class LocationSettings : ILocationSettings, IXmlSerialize, ISerialize

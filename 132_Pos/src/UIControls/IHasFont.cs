@@ -1,5 +1,4 @@
 using Syrator.Foundation;
-using Pos.Settings;
 
 namespace Pos.UIControls
 {

@@ -163,6 +163,8 @@ namespace Pos.Validation
 
     using Pos;
     using Pos.Settings;
+    using Employee = Pos.Employee;
+    using Job = Pos.Job;
 
     /// <summary>
     /// Defines a set of standard validation methods for objects.

@@ -8,7 +8,7 @@ using Pos.Settings.Reading.Settings;
 
  namespace Pos.Settings.Translation.Settings
 {
-    public static class NodeToLocationSettingsMapper
+    public static partial class NodeToLocationSettingsMapper
     {
         /// <summary>
         /// Builds the runtime condition for a kitchen display from its stored form. Only the two

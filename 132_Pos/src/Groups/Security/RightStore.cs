@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Resources;
-using Syrator.Core.Security;
 
 namespace Pos.Groups.Security
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pos.Settings.Changes.Persistence;
 
 namespace Pos.Settings.Changes
 {

@@ -5,7 +5,6 @@ namespace Pos.Settings.Conversion
 
     using Syrator.Foundation;
 
-    using Utility; 
 
     /// <summary>
     /// <para>The <see cref="From12To13Converter" />

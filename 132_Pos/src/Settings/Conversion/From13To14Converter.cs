@@ -3,14 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrator.Foundation;
 using Syrator.Settings.Common;
-using Pos.Items;
-using Pos.LoyaltyPlans;
-using Pos.MenuCategories;
-using Pos.Menus;
-using Pos.MenuItems;
-using Pos.ModifierGroups;
-using Pos.Promotions;
-using Pos.Surveys;
 using Pos.Settings;
 using Pos.Settings.Changes.Conversion;
 

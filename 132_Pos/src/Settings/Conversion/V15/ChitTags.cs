@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Syrator.Foundation;
 using System;
-using Pos.Settings.Printing;
 
 namespace Pos.Settings.Conversion.V15
 {

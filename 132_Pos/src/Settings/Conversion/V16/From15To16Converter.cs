@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrator.Foundation;
 using Pos.Settings.Layout.Buttons;
-using Pos.Settings.Printing;
 
 namespace Pos.Settings.Conversion.V16
 {

@@ -1,7 +1,6 @@
 using Syrator.Foundation;
 using Pos.Globalization;
 using Pos.Settings.Layout.Buttons;
-using Pos.Settings.Printing;
 
 namespace Pos.Settings.Conversion.V18
 {

@@ -4,10 +4,8 @@ using System.Linq;
 using Syrator;
 using Syrator.Foundation;
 using Pos.Globalization;
-using Pos.Settings.Layout.ActionMacros;
 using Pos.Settings.Layout.Buttons;
 using Pos.Security;
-using Pos.Settings.Printing;
 using Syrator.Settings.Common;
 
 namespace Pos.Settings.Conversion.V22

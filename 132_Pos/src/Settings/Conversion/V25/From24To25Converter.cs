@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Syrator.Collections.Generic;
-using Syrator.Math;
 using Pos.Clients;
 
 namespace Pos.Settings.Conversion.V25

@@ -7,12 +7,8 @@ namespace Pos.Settings.Conversion.V30
 	using System.Linq;
 	using System.Xml.Linq;
 	using Syrator.Collections.Generic;
-	using Syrator.Configuration;
 	using Syrator.Foundation;
-	using Syrator.Settings.Xsl;
 	using Pos.Clients;
-	using Pos.Clients.Utility;
-	using Pos.Domain;
 
 	#endregion
 

@@ -5,7 +5,8 @@ namespace Pos.Settings.Changes.Conversion.V23
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using static Pos.Clients.KitchenView;
+    using KitchenQueue = Pos.KitchenQueue;
+    using KitchenView = Pos.KitchenView;
 
     /// <summary>
     /// Copies kitchen-wide options from the matched item onto every configured kitchen queue and

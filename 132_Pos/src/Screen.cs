@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using Syrator.Foundation;
+
+namespace Pos
+{
+    /// <summary>
+    /// A register screen: its size, colours and the panels laid out on it.
+    /// </summary>
+    [Serializable]
+    public class Screen : SettingsObjectBase
+    {
+        public ColorInfo BackgroundColor { get; set; }
+
+        public ColorInfo DefaultPanelColor { get; set; }
+
+        [XmlSerializeDefault("0")]
+        public int Height { get; set; }
+
+        [XmlSerializeDefault("0")]
+        public int Width { get; set; }
+
+        public IdList PanelIds { get; set; }
+
+        public Screen()
+        {
+            BackgroundColor = new ColorInfo();
+            DefaultPanelColor = new ColorInfo();
+            PanelIds = new IdList();
+        }
+
+        protected override void Read(IReader reader)
+        {
+            base.Read(reader);
+            BackgroundColor = reader.ReadObjectNull<ColorInfo>();
+            DefaultPanelColor = reader.ReadObjectNull<ColorInfo>();
+            Height = reader.ReadInt32();
+            Width = reader.ReadInt32();
+            PanelIds = reader.ReadObject<IdList>();
+        }
+
+        protected override void Write(IWriter writer)
+        {
+            base.Write(writer);
+            writer.WriteObjectNull(BackgroundColor);
+            writer.WriteObjectNull(DefaultPanelColor);
+            writer.WriteInt32(Height);
+            writer.WriteInt32(Width);
+            writer.WriteObject(PanelIds);
+        }
+
+        protected override void Read(IXmlReader reader)
+        {
+            base.Read(reader);
+            BackgroundColor = reader.ReadObject("BackgroundColor", BackgroundColor);
+            DefaultPanelColor = reader.ReadObject("DefaultPanelColor", DefaultPanelColor);
+            Height = reader.ReadInt32("Height", Height);
+            Width = reader.ReadInt32("Width", Width);
+            PanelIds = reader.ReadInt32List<IdList>("PanelIds", "Id", PanelIds);
+        }
+
+        protected override void Write(IXmlWriter writer)
+        {
+            base.Write(writer);
+            writer.WriteObject("BackgroundColor", BackgroundColor);
+            writer.WriteObject("DefaultPanelColor", DefaultPanelColor);
+            writer.WriteInt32("Height", Height);
+            writer.WriteInt32("Width", Width);
+            writer.WriteInt32List("PanelIds", "Id", PanelIds);
+        }
+    }
+}

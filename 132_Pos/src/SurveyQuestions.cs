@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Syrator.Foundation;
+
+namespace Pos
+{
+    /// <summary>
+    /// The <see cref="SurveyQuestion"/> settings of a location, keyed by id.
+    /// </summary>
+    [Serializable]
+    [XmlSerializeKey("Id")]
+    public class SurveyQuestions : Dictionary<int, SurveyQuestion>, ISerialize, IXmlSerialize
+    {
+        public SurveyQuestions() { }
+
+        public SurveyQuestions(SerializationInfo info, StreamingContext context)
+            : base(info, context) { }
+
+        void ISerialize.Read(IReader reader)
+        {
+            int count = reader.ReadInt32();
+            for (int i = 0; i < count; i++)
+            {
+                int id = reader.ReadInt32();
+                Add(id, reader.ReadObject<SurveyQuestion>());
+            }
+        }
+
+        void ISerialize.Write(IWriter writer)
+        {
+            writer.WriteInt32(Count);
+            foreach (KeyValuePair<int, SurveyQuestion> kvp in this)
+            {
+                writer.WriteInt32(kvp.Key);
+                writer.WriteObject(kvp.Value);
+            }
+        }
+
+        void IXmlSerialize.Read(IXmlReader reader)
+        {
+            reader.ReadObjectDictionaryItems("SurveyQuestion", i => i.Id, this);
+        }
+
+        void IXmlSerialize.Write(IXmlWriter writer)
+        {
+            writer.WriteObjectDictionaryItems("SurveyQuestion", this);
+        }
+    }
+}

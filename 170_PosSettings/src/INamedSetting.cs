@@ -1,0 +1,9 @@
+namespace Pos.Settings
+{
+	/// <summary>
+	/// A setting that has a name: its IIdName.Name.
+	/// </summary>
+	public interface INamedSetting : IIdName
+	{
+	}
+}
