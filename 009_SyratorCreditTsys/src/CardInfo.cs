@@ -124,13 +124,13 @@ namespace Syrator.Credit.Tsys
         {
             switch (cvvAvailability)
             {
-                case Tsys.CvvAvailability.Illegible:
+                case CvvAvailability.Illegible:
                     return "ILLEGIBLE";
-                case Tsys.CvvAvailability.NotPresent:
+                case CvvAvailability.NotPresent:
                     return "NOT_PRESENT";
-                case Tsys.CvvAvailability.NotProvided:
+                case CvvAvailability.NotProvided:
                     return "NOT_PROVIDED";
-                case Tsys.CvvAvailability.Present:
+                case CvvAvailability.Present:
                     return "PRESENT";
                 default:
                     throw new NotSupportedException();
@@ -142,13 +142,13 @@ namespace Syrator.Credit.Tsys
             switch (cvvAvailability)
             {
                 case "ILLEGIBLE":
-                    return Tsys.CvvAvailability.Illegible;
+                    return CvvAvailability.Illegible;
                 case "NOT_PRESENT":
-                    return Tsys.CvvAvailability.NotPresent;
+                    return CvvAvailability.NotPresent;
                 case "NOT_PROVIDED":
-                    return Tsys.CvvAvailability.NotProvided;
+                    return CvvAvailability.NotProvided;
                 case "PRESENT":
-                    return Tsys.CvvAvailability.Present;
+                    return CvvAvailability.Present;
                 default:
                     throw new NotSupportedException();
             }
@@ -158,9 +158,9 @@ namespace Syrator.Credit.Tsys
         {
             switch (entryMode)
             {
-                case Tsys.EntryMode.Manual:
+                case EntryMode.Manual:
                     return "MANUAL";
-                case Tsys.EntryMode.Swipe:
+                case EntryMode.Swipe:
                     return "SWIPE";
                 default:
                     throw new NotSupportedException();
@@ -172,9 +172,9 @@ namespace Syrator.Credit.Tsys
             switch (entryMode)
             {
                 case "MANUAL":
-                    return Tsys.EntryMode.Manual;
+                    return EntryMode.Manual;
                 case "SWIPE":
-                    return Tsys.EntryMode.Swipe;
+                    return EntryMode.Swipe;
                 default:
                     throw new NotSupportedException();
             }

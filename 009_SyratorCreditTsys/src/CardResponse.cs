@@ -49,8 +49,8 @@ namespace Syrator.Credit.Tsys
                 throw new ArgumentException();
             }
             _status.FromXml(element.Element(Status.XmlName));
-            _deviceInfo.FromXml(element.Element(Tsys.DeviceInfo.XmlName));
-            _transactionInfo.FromXml(element.Element(Tsys.TransactionInfo.XmlName));
+            _deviceInfo.FromXml(element.Element(DeviceInfo.XmlName));
+            _transactionInfo.FromXml(element.Element(TransactionInfo.XmlName));
             XElement response = element.Element(TransactionResponseInfo.XmlName);
             if (response != null)
             {

@@ -19,7 +19,7 @@ namespace Syrator.Credit.Vantiv
         public bool IsTrack2Required => false;
 
         public Vantiv(ILoggerFactory loggerFactory)
-        : base(supportsCredit: true)
+        : base(isCredit: true)
         {
             // With no factory a NullLogger is used, so the logging calls below still have a
             // target.

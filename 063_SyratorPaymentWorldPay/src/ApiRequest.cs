@@ -79,5 +79,11 @@ namespace Syrator.Payment.WorldPay
         ///     The Settle API is used to settle a batch of transactions.
         /// </summary>
         Settle,
+
+        // The names the credit and gift processors use.
+        Refund = Credit,
+        Activation = GiftActivation,
+        AddValue = GiftAddValue,
+        BalanceInquiry = GiftBalance,
     }
 }

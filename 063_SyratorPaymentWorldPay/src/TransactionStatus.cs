@@ -8,5 +8,11 @@ namespace Syrator.Payment.WorldPay
         Approved = 0,
         NotApproved,
         Exception,
+        TimedOut,
+
+        // The names the credit and gift processors use.
+        Success = Approved,
+        Decline = NotApproved,
+        Error = Exception,
     }
 }

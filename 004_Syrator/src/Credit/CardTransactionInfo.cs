@@ -15,6 +15,7 @@ namespace Syrator.Credit
         public string RecordNumber { get; set; }
         public string MaskedCardNumber { get; set; }
         public decimal Balance { get; set; }
+        public bool IsBalanceValid { get; set; }
         public int TerminalId { get; set; }
         public short TerminalTransactionNumber { get; set; }
         public int EmployeeId { get; set; }

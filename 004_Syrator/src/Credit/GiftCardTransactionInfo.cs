@@ -5,6 +5,5 @@ namespace Syrator.Credit
         public string Cvv { get; set; }
         public string SecurityCode { get; set; }
         public string SecurityCodeResult { get; set; }
-        public bool IsBalanceValid { get; set; }
     }
 }

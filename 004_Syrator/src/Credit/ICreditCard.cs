@@ -1,11 +1,7 @@
 namespace Syrator.Credit
 {
-    public interface ICreditCard
+    public interface ICreditCard : ICardBase
     {
         string Name { get; }
-        string Expiration { get; }
-        string Number { get; }
-        string Track1 { get; }
-        string Track2 { get; }
     }
 }

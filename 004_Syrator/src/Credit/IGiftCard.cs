@@ -1,10 +1,6 @@
 namespace Syrator.Credit
 {
-    public interface IGiftCard
+    public interface IGiftCard : ICardBase
     {
-        string Expiration { get; }
-        string Number { get; }
-        string Track1 { get; }
-        string Track2 { get; }
     }
 }

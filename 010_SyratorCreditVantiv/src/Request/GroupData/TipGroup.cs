@@ -1,4 +1,3 @@
-using Syrator.Payment.Vantiv.Request.Base;
 using System.Text;
 using static Syrator.Payment.Vantiv.FormatHelper;
 using static Syrator.Payment.Vantiv.Define;

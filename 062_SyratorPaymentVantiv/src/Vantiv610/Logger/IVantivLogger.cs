@@ -8,9 +8,9 @@ namespace Syrator.Payment.Vantiv.Vantiv610.Logger
     /// </summary>
     public interface IVantivLogger
     {
-        void LogRequest(RequestBase requestBase, long? orderId);
+        void LogRequest(RequestBase requestBase, long? orderId = null);
         void LogResponse(ResponseBase responseBase, long? orderId);
-        void LogRawResponse(string response, string responseName, long? orderId);
+        void LogRawResponse(string response, string responseName, long? orderId = null);
         void LogDebug(string message, long? orderId);
         void LogInformation(string message, long? orderId);
         void LogWarning(string message, long? orderId, Exception ex = null);

@@ -22,7 +22,7 @@ namespace Syrator.Gift.WorldPay
             // A null factory falls back to a no-op logger, so Logger and _worldPayLogger are never
             // null after construction.
             this.Logger = loggerFactory?.CreateLogger<WorldPay>() ?? new NullLogger<WorldPay>();
-            this._worldPayLogger = new WorldPayLogger(this.Logger);
+            this._worldPayLogger = new WorldPayLogger(this.Logger, false);
         }
 
         public bool Balance(MerchantAccountType merchantAccountType, ConnectionProperties connectionProperties, string invoiceNumber, IGiftCard card, GiftCardTransactionInfo transactionInfo)

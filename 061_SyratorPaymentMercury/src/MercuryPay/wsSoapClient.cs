@@ -1,4 +1,4 @@
-namespace Syrator.Credit.Mercury.MercuryPay
+namespace Syrator.Payment.Mercury.MercuryPay
 {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
