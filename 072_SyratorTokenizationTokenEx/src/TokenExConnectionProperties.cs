@@ -1,3 +1,5 @@
+using Syrator.Credit;
+
 namespace Syrator.Tokenization.TokenEx
 {
     /// <summary>

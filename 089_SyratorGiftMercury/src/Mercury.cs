@@ -23,7 +23,7 @@ namespace Syrator.Gift.Mercury
             // A null factory falls back to a no-op logger, so Logger is always set and
             // _mercuryLogger is always created by this constructor.
             this.Logger = loggerFactory?.CreateLogger<Mercury>() ?? new Microsoft.Extensions.Logging.Abstractions.NullLogger<Mercury>();
-            this._mercuryLogger = new MercuryLogger(this.Logger);
+            this._mercuryLogger = new MercuryLogger(this.Logger, false);
         }
 
         #region IProcessGiftCards Methods

@@ -107,6 +107,13 @@ namespace Syrator.Gift.Svs.Data
             return BitConverter.ToUInt16(buffer, 0);
         }
 
+        internal string ReadFixed(int length) => ReadFixed(length, false);
+
+        /// <summary>
+        /// Text fields are left-justified and padded with spaces, numbers right-justified with zeros.
+        /// </summary>
+        internal string ReadFixed(int length, bool leftJustify) => ReadFixed(length, leftJustify, leftJustify ? ' ' : '0');
+
         internal string ReadFixed(int length, bool leftJustify, char paddingCharacter)
         {
             var value = ReadString(length);
@@ -215,6 +222,10 @@ namespace Syrator.Gift.Svs.Data
             Array.Copy(bytes, 0, _buffer, _length, bytes.Length);
             _length += bytes.Length;
         }
+
+        internal void WriteFixed(string value, int length) => WriteFixed(value, length, false);
+
+        internal void WriteFixed(string value, int length, bool leftJustify) => WriteFixed(value, length, leftJustify, leftJustify ? ' ' : '0');
 
         internal void WriteFixed(string value, int length, bool leftJustify, char paddingCharacter)
         {

@@ -53,7 +53,9 @@ namespace Syrator.Gift.Svs.Data
     internal enum CurrencyCode
     {
         Canada = 124,
-        UnitedStates = 840
+        UnitedStates = 840,
+        Cad = Canada,
+        Usd = UnitedStates
     }
 
     /// <summary>
