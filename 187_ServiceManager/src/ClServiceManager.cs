@@ -1,3 +1,4 @@
+using AESDK.AES;
 using System;
 using System.Text.RegularExpressions;
 using ServiceManager.UtilityManager;

@@ -43,6 +43,17 @@ namespace UtilityManager
         public static int POS_MODE { get; set; }
 
         /// <summary>
+        /// POS modes: the terminal on the network (TCP), or one terminal on a serial port (RS232, or
+        /// the serial terminal with the POS on the IP port).
+        /// </summary>
+        public enum POS_MODE_TYPE
+        {
+            TCPIP = 1,
+            RS232 = 2,
+            IPPORT = 3
+        }
+
+        /// <summary>
         /// POS mode ID
         /// </summary>
         public static string POSID { get; set; }

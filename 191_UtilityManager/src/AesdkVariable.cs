@@ -8,6 +8,11 @@ namespace UtilityManager
     /// </summary>
     public static class AesdkVariable
     {
+        /// <summary>
+        /// Separator (FS, 0x1C) between the fields of the store-and-forward records and host replies.
+        /// </summary>
+        public static readonly string FieldSeparator = ((char)28).ToString();
+
         // Flag to restrict multiple S&F thread to process
         public static bool IsSnFProcessRunning;
         /// <summary>

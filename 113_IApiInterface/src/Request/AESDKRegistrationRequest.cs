@@ -153,7 +153,7 @@ namespace IApiInterface.Request
 
                 isSendResponseToPos = true;
 
-                if (strResponseCode == ReturnCode.POSITIVE_RESPONSE)
+                if (strResponseCode == AesdkResponseCode.APPROVAL)
                 {
                     isRestartServiceRequired = true;
                 }
@@ -165,8 +165,8 @@ namespace IApiInterface.Request
                 {
                     Log.Info(AesdkMethod.GetThreadID(intThreadID) + "AESDK already registered, sending Approval response");
                     isSendResponseToPos = true;
-                    strResponseCode = ReturnCode.POSITIVE_RESPONSE;
-                    strResponseText = ReturnText.APPROVAL;
+                    strResponseCode = AesdkResponseCode.APPROVAL;
+                    strResponseText = AesdkResponseText.APPROVAL;
                     return null;
                 }
                 Log.Info(AesdkMethod.GetThreadID(intThreadID) + "Loading custom Urls for registration");
@@ -180,7 +180,7 @@ namespace IApiInterface.Request
                 ServiceProvider.HostCommunicator.LoadUrls();//To load url from config in HostCommunicator.cs
                 Log.Info(AesdkMethod.GetThreadID(intThreadID) + "Loading Urls from config");
 
-                if (strResponseCode == ReturnCode.POSITIVE_RESPONSE)
+                if (strResponseCode == AesdkResponseCode.APPROVAL)
                     isRestartServiceRequired = true;
 
                 isSendResponseToPos = true;
@@ -197,8 +197,8 @@ namespace IApiInterface.Request
                 Log.Info(AesdkMethod.GetThreadID(intThreadID) + "Loading Urls from config");
 
                 isSendResponseToPos = true;
-                strResponseCode = ReturnCode.INVALID_REQUEST;
-                strResponseText = PosResponseConst.INVALID_REQUEST;
+                strResponseCode = AesdkResponseCode.INVALID_REQUEST;
+                strResponseText = AesdkResponseText.INVALID_REQUEST;
                 Log.Error(AesdkMethod.GetThreadID() + "Error in BuildRequest for AESDKRegistrationRequest: " + exp.Message.ToString());
 
                 return null;

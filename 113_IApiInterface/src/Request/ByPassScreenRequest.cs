@@ -67,8 +67,8 @@ namespace IApiInterface.Request
             catch (Exception exp)
             {
                 isSendResponseToPos = true;
-                strResponseCode = ReturnCode.INVALID_REQUEST;
-                strResponseText = PosResponseConst.INVALID_REQUEST;
+                strResponseCode = AesdkResponseCode.INVALID_REQUEST;
+                strResponseText = AesdkResponseText.INVALID_REQUEST;
                 LogErrorMessage(AesdkMethod.GetThreadID() + "Error in BuildRequest for ByPassScreenRequest: " + exp.Message.ToString());
                 return null;
             }

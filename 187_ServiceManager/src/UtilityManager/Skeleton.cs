@@ -1,3 +1,4 @@
+using AESDK.AES;
 using log4net;
 using Newtonsoft.Json;
 using System;

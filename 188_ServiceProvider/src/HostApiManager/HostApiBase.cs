@@ -55,6 +55,12 @@ namespace ServiceProvider.HostApiManager
             public string TerminalId { get; set; }
             public string ZipCode { get; set; }
             public string OsVersion { get; set; }
+            public string GaldenoPrimaryUrl { get; set; }
+            public string GaldenoSecondaryUrl { get; set; }
+            public string SmPrimaryUrl { get; set; }
+            public string SmAllow { get; set; }
+            public string CurrencyCode { get; set; }
+            public string AuthTimeout { get; set; }
         }
 
         public static string BuildHostRequest(string strJson)

@@ -351,7 +351,7 @@ namespace ServiceProvider.HostApiManager
 
                     // iStatus is filled by the communicator but is not checked afterwards. Success
                     // is judged only by the shape of the response.
-                    string strResponse = HostCommunicator.PerformFailoverHandling(request, AesdkConstant.URL_TYPE.PRIMARY, ref iStatus);   // Send and receive data
+                    string strResponse = HostCommunicator.PerformFailoverHandling(request, AesdkConstant.URL_TYPE.Transaction, ref iStatus);   // Send and receive data
 
                     Log.Info(AesdkMethod.GetThreadID() + "Received KeyExchange response from host");
 

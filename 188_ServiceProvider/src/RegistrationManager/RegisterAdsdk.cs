@@ -90,7 +90,7 @@ namespace ServiceProvider.RegistrationManager
                                     strMacAddress, string.Empty, string.Empty, strCorpID, strPosID, isAESDKRegistration, isAESDKSelfRegistration);
                 Log.Info(AesdkMethod.GetThreadID(intThreadID) + "PerformGetAutoInstallationDetails: Host request to send=> " + PreFiltered);
                 int remainingCount = 0;
-                string strSendData = HostCommunicator.PerformFailoverHandling(PreFiltered, AesdkConstant.URL_TYPE.Service, ref remainingCount, "getAutoInstallationDetails");
+                string strSendData = HostCommunicator.PerformFailoverHandling(PreFiltered, AesdkConstant.URL_TYPE.FormFactor, ref remainingCount, "getAutoInstallationDetails");
                 
                 string[] myResp = strSendData.Split((Char)28);
                 if (!string.IsNullOrEmpty(myResp[1]))
@@ -151,7 +151,7 @@ namespace ServiceProvider.RegistrationManager
                 string PreFiltered = HostApiManager.RegisterFormFactor.BuildRegisterFormFactorRequest(posID, merchantId, storeId, terminalId, zipCode, "2", Convert.ToString((int)AesdkConstant.Installation_FormFactorCode.AESDK), strMacAddress.Substring(0, 9), strMacAddress, "AESDK", string.Empty);
                 Log.Info(AesdkMethod.GetThreadID(threadID) + "PerformRegisterFormfactor: Host request to send=> " + PreFiltered);
                 int remainingCount = 0;
-                string strSendData = HostCommunicator.PerformFailoverHandling(PreFiltered, AesdkConstant.URL_TYPE.Service, ref remainingCount, "registerFormfactor");
+                string strSendData = HostCommunicator.PerformFailoverHandling(PreFiltered, AesdkConstant.URL_TYPE.FormFactor, ref remainingCount, "registerFormfactor");
 
                 string[] myResp = strSendData.Split((Char)28);
                 if (!string.IsNullOrEmpty(myResp[1]))
@@ -213,7 +213,7 @@ namespace ServiceProvider.RegistrationManager
                     SecurityManager.HardwareInfo.GetOSInformation(), strMacAddress, "Windows", AesdkConstant.Installation_FormFactorCode.AESDK, string.Empty, attempts);
                 Log.Info(AesdkMethod.GetThreadID() + "PostConfirmEventUpgradeStatus: Host request to send => " + PreFiltered);
                 int remainingCount = 0;
-                string strSendData = HostCommunicator.PerformFailoverHandling(PreFiltered, AesdkConstant.URL_TYPE.Service, ref remainingCount, "confirmUpgradeEventStatus");
+                string strSendData = HostCommunicator.PerformFailoverHandling(PreFiltered, AesdkConstant.URL_TYPE.FormFactor, ref remainingCount, "confirmUpgradeEventStatus");
 
                 string[] myResp = strSendData.Split((Char)28);
                 if (!string.IsNullOrEmpty(myResp[1]))

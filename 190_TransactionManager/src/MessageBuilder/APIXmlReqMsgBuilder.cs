@@ -1,3 +1,4 @@
+using AESDK.AES;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Data;

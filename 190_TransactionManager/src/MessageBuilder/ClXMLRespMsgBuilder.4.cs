@@ -1,3 +1,4 @@
+using AESDK.AES;
 using System;
 using System.Collections.Generic;
 using System.Linq;
