@@ -668,7 +668,7 @@ namespace UtilityManager
         /// <summary>
         /// Reads the configurations.
         /// </summary>
-        public static void ReadValuesFromConfig(string strConfigFilePath)
+        public static void ReadValuesFromConfig(string strConfigFilePath = null)
         {
             // The static string field of the same name is hidden by this parameter, so this method
             // never changes that field.

@@ -1,3 +1,4 @@
+using SecurityManager = UtilityManager.SecurityManager;
 using log4net;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -72,16 +72,16 @@ namespace MelvoRix.MessageBuilder
                     // Registration state is written to slot 0 before the file is read, so the
                     // value read back reflects the current state.
                     if (AesdkConfig.IS_REGISTERED)
-                        serialMx.UpdateGetAutoInstallStatusfile(installValueStatus: 0, installValue: 1, serialNo: AesdkConfig.BELTETRA_SERIAL_NUMBER, stepOSname: AesdkConfig.STEP3_OS_NAME);
+                        serialMx.UpdateGetAutoInstallStatusfile(0, 1, AesdkConfig.BELTETRA_SERIAL_NUMBER, AesdkConfig.STEP3_OS_NAME);
                     else
-                        serialMx.UpdateGetAutoInstallStatusfile(installValueStatus: 0, installValue: 0, serialNo: AesdkConfig.BELTETRA_SERIAL_NUMBER, stepOSname: AesdkConfig.STEP3_OS_NAME);
+                        serialMx.UpdateGetAutoInstallStatusfile(0, 0, AesdkConfig.BELTETRA_SERIAL_NUMBER, AesdkConfig.STEP3_OS_NAME);
 
                     // Slot 4 is written as 1 only when both the terminal id and the serial number
                     // match the configured values.
                     if (AesdkConfig.BELTETRA_TERMINAL_ID == strTerminalID && strSerialNo == AesdkConfig.BELTETRA_SERIAL_NUMBER)
-                        serialMx.UpdateGetAutoInstallStatusfile(installValueStatus: 4, installValue: 1, serialNo: AesdkConfig.BELTETRA_SERIAL_NUMBER, stepOSname: AesdkConfig.STEP3_OS_NAME);
+                        serialMx.UpdateGetAutoInstallStatusfile(4, 1, AesdkConfig.BELTETRA_SERIAL_NUMBER, AesdkConfig.STEP3_OS_NAME);
                     else if (AesdkConfig.BELTETRA_TERMINAL_ID != strTerminalID || strSerialNo != AesdkConfig.BELTETRA_SERIAL_NUMBER)
-                        serialMx.UpdateGetAutoInstallStatusfile(installValueStatus: 4, installValue: 0, serialNo: AesdkConfig.BELTETRA_SERIAL_NUMBER, stepOSname: AesdkConfig.STEP3_OS_NAME);
+                        serialMx.UpdateGetAutoInstallStatusfile(4, 0, AesdkConfig.BELTETRA_SERIAL_NUMBER, AesdkConfig.STEP3_OS_NAME);
 
                     string[] lines = File.ReadAllLines(path);
 
@@ -104,12 +104,12 @@ namespace MelvoRix.MessageBuilder
                 {
                     // When the file is missing, slot 8 is written first; the read that follows
                     // assumes this update creates the file.
-                    serialMx.UpdateGetAutoInstallStatusfile(installValueStatus: 8, installValue: 0, serialNo: AesdkConfig.BELTETRA_SERIAL_NUMBER, stepOSname: AesdkConfig.STEP3_OS_NAME);
+                    serialMx.UpdateGetAutoInstallStatusfile(8, 0, AesdkConfig.BELTETRA_SERIAL_NUMBER, AesdkConfig.STEP3_OS_NAME);
 
                     if (AesdkConfig.BELTETRA_TERMINAL_ID == strTerminalID && strSerialNo == AesdkConfig.BELTETRA_SERIAL_NUMBER)
-                        serialMx.UpdateGetAutoInstallStatusfile(installValueStatus: 4, installValue: 1, serialNo: AesdkConfig.BELTETRA_SERIAL_NUMBER, stepOSname: AesdkConfig.STEP3_OS_NAME);
+                        serialMx.UpdateGetAutoInstallStatusfile(4, 1, AesdkConfig.BELTETRA_SERIAL_NUMBER, AesdkConfig.STEP3_OS_NAME);
                     else if (AesdkConfig.BELTETRA_TERMINAL_ID != strTerminalID || strSerialNo != AesdkConfig.BELTETRA_SERIAL_NUMBER)
-                        serialMx.UpdateGetAutoInstallStatusfile(installValueStatus: 4, installValue: 0, serialNo: AesdkConfig.BELTETRA_SERIAL_NUMBER, stepOSname: AesdkConfig.STEP3_OS_NAME);
+                        serialMx.UpdateGetAutoInstallStatusfile(4, 0, AesdkConfig.BELTETRA_SERIAL_NUMBER, AesdkConfig.STEP3_OS_NAME);
 
                     string[] lines = File.ReadAllLines(path);
                     if (lines.Length >= 3 && !string.IsNullOrEmpty(lines[2]))

@@ -1,4 +1,6 @@
 #region NameSpaceReferences
+using static IApiInterface.Request.BeltetraJsonRequestBase;
+using SecurityManager = UtilityManager.SecurityManager;
 using log4net;
 using Newtonsoft.Json;
 using System;
@@ -136,10 +138,10 @@ namespace IApiInterface.Request
                     objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID = SecurityManager.HardwareInfo.GetMachineName();
                 }
 
-                UtilityManager.AesdkModel.IdentityData.POSID = objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID;
+                AesdkConfig.POSID = objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID;
 
                 //To assign current register name as POSID while reporting PosID fails in request.
-                UtilityManager.AesdkModel.IdentityData.POSID = string.IsNullOrEmpty(UtilityManager.AesdkModel.IdentityData.POSID) ? objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID : UtilityManager.AesdkModel.IdentityData.POSID;
+                AesdkConfig.POSID = string.IsNullOrEmpty(AesdkConfig.POSID) ? objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID : AesdkConfig.POSID;
 
                 ServiceProvider.RegistrationManager.RegisterAdsdk objRegister = new ServiceProvider.RegistrationManager.RegisterAdsdk();
 

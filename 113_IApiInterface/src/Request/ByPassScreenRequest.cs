@@ -1,4 +1,5 @@
 #region NameSpaceReferences
+using static IApiInterface.Request.BeltetraJsonRequestBase;
 using Newtonsoft.Json;
 using System;
 using System.Xml.Serialization;

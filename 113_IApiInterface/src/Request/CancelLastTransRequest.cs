@@ -1,3 +1,4 @@
+using static IApiInterface.Request.BeltetraJsonRequestBase;
 using Newtonsoft.Json;
 using System;
 using System.Xml.Serialization;

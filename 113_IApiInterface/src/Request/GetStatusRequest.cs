@@ -52,7 +52,7 @@ namespace IApiInterface.Request
                     string strErrorMsg = null;
                     // The secondary URL is tried only when the primary check does not report
                     // "YES".
-                    if (HostCommunicator.CheckDnsServer(AesdkConfig.SERVICE_URL, ref strErrorMsg, intThreadID) == "YES")
+                    if (HostCommunicator.CheckDnsServer(AesdkConfig.SERVICE_URL, out strErrorMsg, intThreadID) == "YES")
                     {
                         strResponseCode = "00000";
                         strResponseText = "Primary Connected Successfully";
@@ -60,7 +60,7 @@ namespace IApiInterface.Request
                     else
                     {
                         string strErrorMsgSec = null;
-                        if (HostCommunicator.CheckDnsServer(AesdkConfig.SEC_SERVICE_URL, ref strErrorMsgSec, intThreadID) == "YES")
+                        if (HostCommunicator.CheckDnsServer(AesdkConfig.SEC_SERVICE_URL, out strErrorMsgSec, intThreadID) == "YES")
                         {
                             strResponseCode = "00000";
                             strResponseText = "Secondary connected Successfully";

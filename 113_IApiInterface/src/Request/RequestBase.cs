@@ -24,6 +24,9 @@ namespace IApiInterface.Request
         [JsonProperty(Order = -2)]
         public string ADSDKSpecVer { get; set; }
 
+        [JsonProperty(Order = -2)]
+        public string ClerkID { get; set; }
+
         public abstract object BuildRequest(object objRequest, int intThreadID, ref IdentityData objIdentityData, ref string strResponseCode, ref string strResponseText, ref bool sendResponseToPos);
 
         public void LogInfoMessage(string strMsg)

@@ -1,4 +1,5 @@
 #region NameSpaceReferences
+using WICCardRequest = IApiInterface.Request.WICCardRequest;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

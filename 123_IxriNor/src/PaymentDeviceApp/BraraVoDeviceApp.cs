@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using IxriNor.Constant;
 using IxriNor.PaymentDeviceApp.Constant;
-using IxriNor.Request;
+using Syrator.Hardware.PaymentDevice.BraraVo;
 
 namespace IxriNor.PaymentDeviceApp
 {

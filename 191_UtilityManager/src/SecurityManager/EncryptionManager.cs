@@ -106,7 +106,7 @@ namespace UtilityManager.SecurityManager
             return strEncrytedData;
         }
 
-        public static string GetDecryptedData(int intThreadId, string strEncFlag, string strDateTime, string strEncyptedText, string strSeedKey, string strSerialNumber)
+        public static string GetDecryptedData(int intThreadId, string strEncFlag, string strDateTime, string strEncyptedText, string strSeedKey = null, string strSerialNumber = null)
         {
             string strKey = null;
             string strDecryptedData = string.Empty;
