@@ -2,6 +2,7 @@ namespace ServiceManager.UtilityManager
 {
     #region namespaces
     using System;
+    using isTemplateAvailableForDownload = global::ServiceProvider.HostApiManager.IsTemplateAvailableForDownload;
     using System.Diagnostics;
     using System.IO;
     using System.Linq;

@@ -38,6 +38,7 @@ namespace ServiceProvider.HostApiManager
 
         [JsonProperty("91.1.3")]
         public string Formfactor_Available_Memory { get; set; }
+        public string JobId { get; set; }
 
         private static readonly log4net.ILog Log = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
