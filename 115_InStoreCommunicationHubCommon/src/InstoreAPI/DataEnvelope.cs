@@ -1,3 +1,4 @@
+using System.Text.Json.Serialization;
 using InStore.CommunicationHub.Common.Serializers;
 
 namespace InStore.CommunicationHub.Common.InstoreAPI;
@@ -12,6 +13,7 @@ namespace InStore.CommunicationHub.Common.InstoreAPI;
 [CustomJsonConverter("Type")]
 public abstract class DataEnvelope
 {
+    [JsonPropertyOrder(-1)] // written before the derived class's properties, where Read looks for it
     public string Type { get; set; }
     protected DataEnvelope() {}
 }
