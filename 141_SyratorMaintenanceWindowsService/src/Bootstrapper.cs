@@ -1,3 +1,7 @@
+using WebUtility = Syrator.Maintenance.WindowsService.Utilities.WebUtility;
+using ServiceType = Pos.InterprocessCommunication.Services.ServiceType;
+using ConfigurationBuilder = Microsoft.Extensions.Configuration.ConfigurationBuilder;
+using ConfigurationManager = System.Configuration.ConfigurationManager;
 using System;
 using System.Configuration;
 using System.Diagnostics;
@@ -115,7 +119,7 @@ namespace Syrator.Maintenance.WindowsService
                 services.AddSingleton<IPatchRepository, PatchRepository>();
                 services.AddTransient<ITimeSynchronizationService, TimeSynchronizationService>();
                 services.AddSingleton(typeof(ILoggerWrapper<>), typeof(LoggerWrapper<>));
-                services.AddSingleton(typeof(InterprocessServiceHost<InterprocessTransmitterAndReceiver>), s => new InterprocessServiceHost<InterprocessTransmitterAndReceiver>(ServiceType.IPCTransmitterReceiver));
+                services.AddSingleton(typeof(InterprocessServiceHost<InterprocessTransmitterAndReceiver>), s => new InterprocessServiceHost<InterprocessTransmitterAndReceiver>(ServiceType.InStoreWindowsService));
                 services.AddSingleton<IUnresponsiveProcessManager, UnresponsiveProcessManager>();
                 services.AddSingleton<IServiceStatusMonitor, ServiceStatusMonitor>();
                 services.AddSingleton<IDownloadOrchestrator, DownloadOrchestrator>();
@@ -191,12 +195,12 @@ namespace Syrator.Maintenance.WindowsService
             var loggerFactory = new LoggerFactory();
 
             // Configure for Windows event log
-            loggerFactory.AddEventLog(new EventLogSettings
+            loggerFactory.AddProvider(new EventLogLoggerProvider(new EventLogSettings
             {
                 LogName = "Syrator",
                 SourceName = "Syrator Maintenance Service",
                 Filter = WindowsEventLogFilter
-            });
+            }));
             return loggerFactory;
         }
 

@@ -8,6 +8,8 @@ namespace Syrator.Maintenance.WindowsService.Constants
     {
         PatchingNeeded,
         PatchingNeededImmediately,
-        PatchRequest_ACK
+        PatchRequest_ACK,
+        Immediate,
+        FutureReversion
     }
 }

@@ -9,6 +9,7 @@ namespace Syrator.Maintenance.WindowsService.Constants
         Installed,
         NotRunning,
         RunningHeadless,
-        Running
+        Running,
+        LostConnect
     }
 }

@@ -1,14 +1,20 @@
+using System;
+using System.Collections.Generic;
+
 namespace Syrator.Maintenance.WindowsService.CustomEvents
 {
     using Models;
 
     /// <summary>
-    /// Raised by the download check when an upgrade or patch is to be downloaded.
+    /// Raised by the download check with the upgrades and patches that are to be downloaded.
     /// </summary>
-    public class DownloadRequestedEventArgs : DownloadEventArgs
+    public class DownloadRequestedEventArgs : EventArgs
     {
-        public DownloadRequestedEventArgs(UpgradeDetails upgradeDetails) : base(upgradeDetails, null)
+        public List<UpgradeDetails> UpgradeDetails { get; }
+
+        public DownloadRequestedEventArgs(List<UpgradeDetails> upgradeDetails)
         {
+            UpgradeDetails = upgradeDetails;
         }
     }
 }

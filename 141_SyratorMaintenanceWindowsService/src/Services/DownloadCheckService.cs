@@ -331,7 +331,7 @@ namespace Syrator.Maintenance.WindowsService.Services
             var verSourceMsi = $"{version.Major}.{version.Minor}.{version.Build}";
             var clientType = AppConfig.TerminalInformation.TerminalType == TerminalSoftwareType.Register
                 ? ClientType.Register
-                : ClientType.KitchenDisplay;
+                : ClientType.Kitchen;
             var packageUrl = "https://install.pos-installers.example/" + verSourceMsi + "/" + clientType.ToString("G") + ".msi";
             var upgradeRecord = new UpgradeRecord
             {

@@ -18,6 +18,7 @@ using Pos.InStore.Maintenance.WindowsService.CustomEvents;
 using Pos.InStore.Maintenance.WindowsService.Persistence;
 using Pos.InStore.Maintenance.WindowsService.Utilities;
 using Pos.InterprocessCommunication.Messages;
+using DownloadStatus = Syrator.Maintenance.WindowsService.Constants.DownloadStatus;
 #endregion
 
 namespace Syrator.Maintenance.WindowsService.Services

@@ -95,7 +95,7 @@ namespace Syrator.Maintenance.WindowsService.Services
             else
             {
                 tempLogger.LogInformation("MaintenanceService constructor: Terminal and Service information not detected in App.config, skipping initializing services.");
-                _logger.LogInformation($"Timer set to initialize {Constants.DOWNLOAD_CHECK_SERVICE} after {UpgradeWebClientInitCheckInterval} ms.");
+                _logger.LogInformation($"Timer set to initialize {Helpers.Constants.DOWNLOAD_CHECK_SERVICE} after {UpgradeWebClientInitCheckInterval} ms.");
                 _upgradeWebClientInitTimer.Change(UpgradeWebClientInitCheckInterval, -1);
             }
 
@@ -116,12 +116,12 @@ namespace Syrator.Maintenance.WindowsService.Services
         {
             _logLevel = _appConfig.GetLogLevel();
 
-            return new LoggerFactory().AddEventLog(new EventLogSettings
+            return new LoggerFactory(new[] { new EventLogLoggerProvider(new EventLogSettings
             {
-                LogName = Constants.EVENT_LOG_NAME,
-                SourceName = Constants.EVENT_LOG_SOURCE,
+                LogName = Helpers.Constants.EVENT_LOG_NAME,
+                SourceName = Helpers.Constants.EVENT_LOG_SOURCE,
                 Filter = (source, logLevel) => logLevel >= _logLevel
-            }).CreateLogger<MaintenanceService>();
+            }) }).CreateLogger<MaintenanceService>();
         }
 
         public void InitializeUpgradeWebClientTransientDependencies(Guid correlationId)
@@ -143,7 +143,7 @@ namespace Syrator.Maintenance.WindowsService.Services
                 // = 1 minute) instead of propagating, so a failed setup never stops construction
                 // or an event handler.
                 _upgradeWebClientInitTimer.Change(UpgradeWebClientInitCheckInterval, -1);
-                _logger.LogInformation($"Timer set to initialize {Constants.DOWNLOAD_CHECK_SERVICE} after {UpgradeWebClientInitCheckInterval} ms.");
+                _logger.LogInformation($"Timer set to initialize {Helpers.Constants.DOWNLOAD_CHECK_SERVICE} after {UpgradeWebClientInitCheckInterval} ms.");
             }
         }
 

@@ -1,3 +1,4 @@
+using ConfigurationManager = System.Configuration.ConfigurationManager;
 using System;
 using System.Configuration;
 using System.IO;

@@ -1,4 +1,5 @@
 using System;
+using Syrator.Maintenance.WindowsService.Extensions;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Syrator.Extensions.DependencyInjection;
@@ -93,7 +94,7 @@ namespace Syrator.Maintenance.WindowsService.Utilities
                     currentVersion, _appConfig.TerminalInformation.LocationGuid, correlationId);
 
                 return await _updateProvider.GetLatestUpdateSinceVersionAsync(correlationId, _appConfig.TerminalInformation.LocationGuid,
-                    ProductType.BMS, currentVersion, _appConfig.SystemId).ConfigureAwait(false);
+                    ProductType.Maintenance, currentVersion, _appConfig.SystemId).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
@@ -118,7 +119,7 @@ namespace Syrator.Maintenance.WindowsService.Utilities
             _logger.LogInformation("Checking for POS upgrade from Version:{version}. CorrelationId:{correlationId}", _appConfig.TerminalInformation.Version,
                 correlationId);
 
-            return await _updateProvider.GetLatestUpdateSinceVersionAsync(correlationId, _appConfig.TerminalInformation.LocationGuid, ProductType.POS,
+            return await _updateProvider.GetLatestUpdateSinceVersionAsync(correlationId, _appConfig.TerminalInformation.LocationGuid, ProductType.Pos,
                 _appConfig.TerminalInformation.Version, _appConfig.SystemId).ConfigureAwait(false);
         }
         
@@ -143,7 +144,7 @@ namespace Syrator.Maintenance.WindowsService.Utilities
                     $"GroupId provided:{_appConfig.GroupId}.");
 
             return await _updateProvider.GetLatestAllUpdatesSinceVersionAsync(correlationId, _appConfig.TerminalInformation.LocationGuid,
-                    ProductType.BMS, _appConfig.TerminalInformation.Version, currentVersion, _appConfig.SystemId, _appConfig.GroupId)
+                    ProductType.Maintenance, _appConfig.TerminalInformation.Version, currentVersion, _appConfig.SystemId, _appConfig.GroupId)
                 .ConfigureAwait(false);
         }
 
@@ -170,7 +171,7 @@ namespace Syrator.Maintenance.WindowsService.Utilities
                 // Declared before the chain so the AddBmsLogging lambda can capture it. The lambda
                 // is only called after BuildServiceProvider has assigned the variable; before
                 // that, the ?. yields null rather than throwing.
-                ServiceProvider serviceProvider = null;
+                Microsoft.Extensions.DependencyInjection.ServiceProvider serviceProvider = null;
 
                 var upgradeServiceClientOptions = new UpgradeServiceClientOptions
                 {
@@ -244,10 +245,10 @@ namespace Syrator.Maintenance.WindowsService.Utilities
                     return;
                 }
 
-                HealthCheckResult result = await _maintenanceServiceStatusProvider.PingAsync(correlationId, _appConfig.TerminalInformation.LocationGuid,
+                HealthCheckStatus result = await _maintenanceServiceStatusProvider.PingAsync(correlationId, _appConfig.TerminalInformation.LocationGuid,
                     _appConfig.TerminalInformation.TerminalNumber, _appConfig.SystemId).ConfigureAwait(false);
 
-                if (result.ResultCode == HealthCheckResultCode.NotFound)
+                if (result.ResultCode == HealthCheckResultCode.SystemIdNotFound)
                 {
                     _logger.LogWarning("Unable to retrieve systemId for terminal {LocationId}/{TerminalNumber}. Terminal health status hasn't been persisted. CorrelationId: {CorrelationId}",
                         _appConfig.TerminalInformation.LocationGuid, _appConfig.TerminalInformation.TerminalNumber, correlationId);
