@@ -1,4 +1,8 @@
 using ConfigurationManager = System.Configuration.ConfigurationManager;
+using ISqliteConnectionFactory = Syrator.Maintenance.WindowsService.Persistence.ISqliteConnectionFactory;
+using SqliteConnectionFactory = Syrator.Maintenance.WindowsService.Persistence.SqliteConnectionFactory;
+using ISchemaMigrator = Syrator.Maintenance.WindowsService.Persistence.ISchemaMigrator;
+using SchemaMigrator = Syrator.Maintenance.WindowsService.Persistence.SchemaMigrator;
 using System;
 using System.Configuration;
 using System.IO;
@@ -27,7 +31,7 @@ namespace Syrator.Maintenance.WindowsService
 		{
 			// The uploader flavour of the AWS options is resolved on every request, blocking on
 			// the async provider call because registration factories are synchronous.
-			serviceCollection.AddTransient(s => s.GetRequiredService<IServiceConfigurationProvider>().GetAwsOptionsAsync(isUploader: true).GetAwaiter().GetResult());
+			serviceCollection.AddTransient(s => s.GetRequiredService<IServiceConfigurationProvider>().GetAwsOptionsAsync(configureProxyInfo: true).GetAwaiter().GetResult());
 			serviceCollection.AddTransient(s => Options.Create(s.GetRequiredService<IServiceConfigurationProvider>().GetFileUploaderOptionsAsync().GetAwaiter().GetResult()));
 			// The non-uploader AWS options feed the configurer, so it and the uploader can resolve
 			// different settings from the same provider.

@@ -237,7 +237,7 @@ namespace Syrator.Maintenance.WindowsService.Configurations
                 _isfsRetries = 0;
                 return serviceConfigurationFromISFS;
             }
-            catch (InStoreFrontendService.Client.InStoreFrontendServiceException e)
+            catch (global::InStoreFrontendService.Client.InStoreFrontendServiceException e)
             {
                 _logger.LogError(e, "Error retrieving service configuration from ISFS of type InStoreFrontEndServiceException.");
 

@@ -11,7 +11,7 @@ namespace Syrator.Maintenance.WindowsService.Persistence
         {
             if (string.IsNullOrWhiteSpace(SqliteConnectionString))
             {
-                throw new Extensions.Configuration.ConfigurationException(nameof(SqliteConnectionString) + " is required.");
+                throw new Syrator.Extensions.Configuration.ConfigurationException(nameof(SqliteConnectionString) + " is required.");
             }
         }
     }
