@@ -1,6 +1,7 @@
 using System;
 using Pos.Kitchen.Interfaces.EventArguments;
 using Pos.Windows.Interfaces.Models;
+using Pos.Windows;
 
 namespace Pos.Kitchen.Interfaces;
 

@@ -1,0 +1,118 @@
+using System;
+using Microsoft.Extensions.Logging;
+using Pos.Clients;
+using Pos.DegradedMode;
+using Pos.State;
+using Pos.State.Events;
+using Pos.State.Processing;
+using Pos.Windows.Interfaces;
+using Pos.Windows.Interfaces.Models;
+using Syrator.Foundation.Clients;
+
+namespace Pos.Windows
+{
+    /// <summary>
+    /// The terminal's client process: the one instance the screens reach through Instance, and
+    /// the ClientInterface that holds the terminal's state.
+    /// </summary>
+    public abstract class PosWindowsClient : Client, IPosWindowsClient
+    {
+        private static PosWindowsClient _instance;
+
+        protected PosWindowsClient(Guid id,
+                                   string name,
+                                   TerminalType terminalType,
+                                   IApplicationUtility applicationUtility,
+                                   IBaseConnectivityModel connectivityViewModel,
+                                   ILoggerFactory loggerFactory,
+                                   IClientInterface clientInterface)
+            : base(id, name)
+        {
+            TerminalType = terminalType;
+            ApplicationUtility = applicationUtility;
+            ConnectivityViewModel = connectivityViewModel;
+            LoggerFactory = loggerFactory;
+            ClientInterface = (ClientInterface)clientInterface;
+            _instance = this;
+        }
+
+        /// <summary>
+        /// The client of this process: the last one created.
+        /// </summary>
+        public static new PosWindowsClient Instance => _instance;
+
+        public static ClientInterface ClientInterface { get; private set; }
+
+        ClientInterface IPosWindowsClient.ClientInterface => ClientInterface;
+
+        public event EventHandler<PosEventArgs> EventProcessed;
+
+        public event EventHandler OnGroupSettingsChanged;
+
+        public IBaseConnectivityModel ConnectivityViewModel { get; }
+
+        public object ConnectionLock { get; } = new object();
+
+        public DegradedModeStatus DegradedModeStatus { get; set; }
+
+        public bool EndOfDayRunning { get; set; }
+
+        public bool IsBackupPrimary { get; private set; }
+
+        public bool IsMaster { get; set; }
+
+        public Guid LocationId => Settings.LocationId;
+
+        public new PosClientSettings Settings => (PosClientSettings)base.Settings;
+
+        public SystemInformation SystemInformation { get; set; }
+
+        public short TerminalNumber => Settings.TerminalNumber;
+
+        public TerminalType TerminalType { get; }
+
+        public byte[] Token { get; set; }
+
+        protected IApplicationUtility ApplicationUtility { get; }
+
+        public void DemoteToSecondary()
+        {
+            IsMaster = false;
+            IsBackupPrimary = false;
+        }
+
+        public void PromoteToBackupPrimary()
+        {
+            IsBackupPrimary = true;
+        }
+
+        /// <summary>
+        /// Tells the screens about a state event the state processor has applied.
+        /// </summary>
+        public void PublishStateEvent(EventBase evt, EventProcessOptions options, IState preModifiedState)
+        {
+            EventProcessed?.Invoke(this, new PosEventArgs(evt, options));
+        }
+
+        public void RaiseGroupSettingsChanged()
+        {
+            OnGroupSettingsChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Logs why, ends the client and shuts the application down (the launcher or the
+        /// maintenance service starts it again).
+        /// </summary>
+        public void Restart(string message)
+        {
+            Logger?.LogWarning(message);
+            Terminate();
+            ApplicationUtility?.ShutdownApplication();
+        }
+
+        protected override ILoggerFactory GetLoggerFactory()
+        {
+            return LoggerFactory;
+        }
+    }
+}
