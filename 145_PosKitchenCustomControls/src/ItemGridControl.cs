@@ -2,7 +2,6 @@ using Pos.Common.Mvvm.Enums;
 using Pos.Common.Mvvm.Extensions;
 using Pos.Common.Mvvm.Helpers;
 using Pos.Kitchen.CustomControls.Converters;
-using Pos.Kitchen.CustomControls.ViewModels;
 using Pos.Kitchen.Interfaces.EventArguments;
 using Pos.Kitchen.Interfaces.Factories;
 using Pos.Kitchen.Interfaces.ViewModels;

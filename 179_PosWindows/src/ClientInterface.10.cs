@@ -10,8 +10,6 @@ using Microsoft.Win32;
 using Pos.Clients;
 using Pos.Extensions;
 using Pos.InStoreClientServiceProxy;
-using Pos.Licensing;
-using Pos.Printing;
 using Pos.Reductions;
 using Pos.Reporting.Data;
 using Pos.Security;

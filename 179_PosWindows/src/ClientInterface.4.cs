@@ -9,7 +9,6 @@ namespace Pos.Windows
     using Pos.Global.Settings;
     using Pos.Groups;
     using Pos.Historical;
-    using Pos.InStoreClientService.Contracts;
     using Pos.InStoreClientService.Data;
     using Pos.InStoreClientService.Message;
     using Pos.InStoreClientServiceProxy;
@@ -30,7 +29,6 @@ namespace Pos.Windows
     using ChangesetService.Contracts.ChangesetNotification;
     using Pos.State.Processing.Cards;
     using Pos.State.Ordering;
-    using Pos.Log;
 
     /// <summary>
     /// This class is used to retrieve data from the InStoreServices application in the cloud. This data is merged into the local state.

@@ -22,16 +22,12 @@ using Pos.Windows.Exceptions;
 using Pos.Windows.Interfaces;
 using Pos;
 using Pos.Clients;
-using Pos.Common.State;
 using InStoreClientService = Pos.InStoreClientService;
 using InStoreClientServiceProxy = Pos.InStoreClientServiceProxy;
 using ChangesetService.Contracts.ChangesetPackage;
-using Syrator.Hardware.Kitchen.Interfaces.External;
 using Syrator.Services;
-using Hardware.Kitchen.Interfaces.External;
 using Microsoft.Extensions.Logging;
 using Message = Pos.InStoreClientService.Message;
-using Hardware.Kitchen.Interfaces.External.Data;
 
 namespace Pos.Windows
 {

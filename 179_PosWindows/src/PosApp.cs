@@ -5,7 +5,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Pos.Windows.Interfaces;
-using Pos.Windows.Settings;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

@@ -21,8 +21,6 @@ using PanelOrder = Pos.PanelOrder;
 using PrepaidItemHelper = Pos.PrepaidItems.PrepaidItemHelper;
 using PanelOrderVerticalAlignmentType = Pos.PanelOrderVerticalAlignmentType;
 using LoyaltyProvider = Pos.LoyaltyProvider;
-using Syrator.Windows.Extensions;
-using Pos.Windows.CommandParameters;
 using Syrator.Integration.Settings;
 using Microsoft.Extensions.DependencyInjection;
 using Syrator.Services;

@@ -8,13 +8,11 @@ using System.Windows.Documents;
 using System.Windows.Media;
 using Syrator.Core;
 using Pos.Common.Mvvm;
-using Pos.InStore.Messages.Logging;
 using Pos.Settings;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.State.Processing;
 using Pos.Windows.Controls.OrderList;
-using Pos.Windows.CustomControls.Models;
 using Pos.Windows.Service;
 using Pos.Windows.ViewModels;
 

@@ -12,7 +12,6 @@ namespace Pos.Windows
     using Syrator.Foundation;
     using Syrator.Services;
     using Syrator.Windows;
-    using Pos.Common.ExtensionMethods;
     using Pos.Windows.Controls.Automation;
     using Pos.Windows.CustomControls;
     using Pos.Windows.Extensions;

@@ -17,7 +17,6 @@ using Pos.Windows.Extensions;
 using System.ComponentModel;
 using Pos.Groups;
 using Pos.Settings;
-using Pos.Windows.Helper;
 
 
 namespace Pos.Windows

@@ -14,8 +14,6 @@ using Syrator.Services;
 using Pos.Hardware.Devices;
 using Pos.Loyalty.Core;
 using Pos.Windows.Exceptions;
-using Pos.Windows.Ordering.CommonDialogs;
-using Pos.Windows.Ordering.OrderControls;
 using Pos.Windows.Service;
 using Syrator.Windows;
 using Pos.Windows.Interfaces;
@@ -24,7 +22,6 @@ using Pos.Historical;
 using Pos.Security;
 using Pos.Settings;
 using Microsoft.Extensions.Logging;
-using Pos.Common.Logging;
 
 namespace Pos.Windows.Ordering
 {

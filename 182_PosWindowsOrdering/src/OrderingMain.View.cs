@@ -10,10 +10,7 @@ using Syrator.Windows;
 using Microsoft.Extensions.Logging;
 using Pos.Client;
 using Pos.DataStructures;
-using Pos.HardwareIntegration;
 using Pos.InStoreClientService.Data;
-using Pos.Loyalty.Data;
-using Pos.Loyalty.Interfaces;
 using Pos.StateRecall;
 using Pos.State;
 using Pos.State.Ordering;
@@ -22,16 +19,12 @@ using Payment;
 using Pos.Windows.CustomControls;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Interfaces.ViewModels;
-using Pos.Windows.Ordering.Giftcard;
 using Pos.Windows.Ordering.Helper;
-using Pos.Windows.Ordering.OrderProcessing;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Resources;
-using Pos.Windows.Scripting;
 using Pos.Windows.Common;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Extensions;
-using Pos.Windows.Options;
 using Pos.Windows.Ordering.OperationHandlers;
 using Pos.Windows.Ordering.Scripting;
 using Pos.Historical;
@@ -39,11 +32,9 @@ using Pos.Ordering;
 
 using Timer = System.Timers.Timer;
 using Pos.Hardware;
-using Hardware.Kitchen.Interfaces;
 using Pos.StateRecall.Services;
 using Syrator.Foundation;
 using Pos.StateRecall.Services.Contracts;
-using Syrator.Windows.Adapters;
 
 namespace Pos.Windows.Ordering
 {

@@ -1,4 +1,3 @@
-using Syrator.Hardware.Kitchen.Interfaces.External;
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Hardware.PaymentDevice.Core.Interfaces;
 using Syrator.Integration.OrderEvents.Interfaces;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Pos.Logging.Extensions;
 using Pos.Settings.Layout.Buttons.Parameters;
 using Pos.State;
 using Pos.State.Events;
@@ -14,7 +13,6 @@ using Pos.Windows.Common;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Utilities;
-using Pos.Windows.ViewModels.Ordering;
 using Order = Pos.State.Order;
 
 #endregion

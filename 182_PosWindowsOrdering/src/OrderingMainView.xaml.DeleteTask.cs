@@ -4,7 +4,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
-using Pos.Logging.Extensions;
 using Pos.Windows.Common;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Ordering.Resources;

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Syrator.Credit;
-using Syrator.Specifications;
 using Pos.Historical;
 using Pos.Windows.Ordering.Resources;
 using System.Windows.Data;

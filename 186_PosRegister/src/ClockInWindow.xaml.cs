@@ -1,6 +1,5 @@
 using Syrator.Windows;
 
-using Pos.Common.Settings.Interfaces;
 using Pos.InStoreClientService.Utilities;
 using Pos.Register.Resources;
 using Pos.Reporting;

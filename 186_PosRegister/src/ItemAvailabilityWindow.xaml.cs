@@ -1,6 +1,5 @@
 using Pos.Register.Resources;
 using Pos.Windows;
-using Pos.Windows.ControlsHelper;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Ordering;
 using System;

@@ -7,10 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Syrator.Windows;
-using Pos.Register.Data.Entity;
 using Pos.Windows;
 using Pos.Windows.Ordering;
-using Pos.Windows.Register.Interface;
 
 namespace Pos.Register
 {

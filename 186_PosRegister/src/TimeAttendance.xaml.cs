@@ -1,7 +1,6 @@
 namespace Pos.Register
 {
     using Pos.Common.Mvvm.Dispatcher;
-    using Pos.InterprocessCommunication.Common;
     using Pos.Register.Printing;
     using Pos.Register.Resources;
     using Pos.Register.StateSynchronization;
@@ -10,7 +9,6 @@ namespace Pos.Register
     using Pos.State.Events;
     using Pos.State.Labor;
     using Pos.Windows;
-    using Pos.Windows.ControlsHelper;
     using Pos.Windows.Enums;
     using Pos.Windows.Exceptions;
     using Pos.Windows.Ordering;

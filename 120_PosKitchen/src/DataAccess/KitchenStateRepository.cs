@@ -14,7 +14,6 @@ using Pos.State.Kitchen;
 using Pos.State.Ordering;
 using Pos.Windows.DataAccess.Kitchen;
 using Pos.Windows.Extensions;
-using Pos.Windows.Helper;
 using Pos.Windows.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -22,7 +21,6 @@ using System.Linq;
 using System.Windows.Media;
 using Order = Pos.State.Order;
 using Pos.Kitchen.Extensions;
-using Pos.Kitchen.Constants;
 using Pos.Windows;
 using Pos.Windows.Resources;
 

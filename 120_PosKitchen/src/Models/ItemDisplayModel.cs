@@ -1,6 +1,5 @@
 using Pos.Common.Mvvm.Base;
 using Microsoft.Extensions.Logging;
-using Pos.Common.Enums;
 using Pos.Kitchen.Interfaces.DataAccess;
 using Pos.Kitchen.Interfaces.Enums;
 using Pos.Kitchen.Interfaces.Factories;

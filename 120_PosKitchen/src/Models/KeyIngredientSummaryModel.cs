@@ -1,7 +1,6 @@
 using Syrator.Collections.Generic;
 using Pos.Common.Mvvm.Base;
 using Microsoft.Extensions.Logging;
-using Pos.Common.Enums;
 using Pos.Kitchen.Interfaces.DataAccess;
 using Pos.Kitchen.Interfaces.Enums;
 using Pos.Kitchen.Interfaces.Models;

@@ -1,6 +1,5 @@
  using System;
 using System.Collections.Generic;
- using Pos.Windows.CustomerOrder;
  using Pos.Windows.Interfaces;
  using System.Collections.ObjectModel;
 

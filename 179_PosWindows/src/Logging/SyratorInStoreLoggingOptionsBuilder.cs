@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Syrator.Extensions.Logging.Legacy;
 using Syrator.InStore.Logging.ErrorReporting.ReportingTask;
-using Pos.AssemblyWrapper;
 
 namespace Pos.Windows.Logging
 {

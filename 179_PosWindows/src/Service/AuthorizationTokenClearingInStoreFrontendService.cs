@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Logging;
-using Pos.InStore.Messages.Responses;
 using Pos.InStoreClientService.Data;
 using Pos.InStoreClientService.Message;
 using Pos.InStoreClientService.Message.Generic;
@@ -13,7 +12,6 @@ using Syrator.InStoreFrontendService.ClientService.Messages;
 using InStoreFrontendService.TerminalClient;
 using InStoreFrontendService.TerminalClient.RequestHandlers;
 using Syrator.InStoreFrontendService.Contracts.Journal;
-using Syrator.InStoreFrontendService.ClientService.Messages.Requests;
 using Syrator.InStoreFrontendService.Contracts.Settings;
 using Syrator.InStoreFrontendService.Contracts.Orders;
 using InStoreFrontendService.TerminalClient.Services;

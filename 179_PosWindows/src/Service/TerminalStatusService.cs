@@ -12,7 +12,6 @@ using Pos.Windows.EventArguments;
 using Pos.Windows.Interfaces;
 using Syrator.FeatureFlags.Abstractions;
 using Syrator.Net;
-using Pos.InStore.Messages;
 using Microsoft.Extensions.Logging;
 using Timer = System.Timers.Timer;
 

@@ -1,5 +1,4 @@
 using Syrator.InStore.Logging.ErrorReporting;
-using Syrator.WebServices.Client;
 using Pos.Clients;
 using Pos.State.ErrorReporting.Persistence;
 using TerminalHeartbeatService = Pos.State.TerminalHeartbeat.Persistence.ITerminalHeartbeatService;

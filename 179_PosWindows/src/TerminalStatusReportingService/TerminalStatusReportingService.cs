@@ -1,4 +1,3 @@
-using Syrator.WebServices.Client;
 using Microsoft.Extensions.Logging;
 using Pos.Windows.Connectivity;
 using Pos.Windows.Service;

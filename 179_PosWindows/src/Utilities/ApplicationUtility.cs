@@ -1,7 +1,5 @@
 using Syrator;
 using Syrator.Net;
-using Pos.Logging.Legacy;
-using Pos.Security.Authorization;
 using Pos.Settings;
 using Pos.State;
 using Pos.State.Persistence;

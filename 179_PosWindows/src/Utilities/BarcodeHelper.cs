@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Syrator.ErrorHandling;
 
 namespace Pos.Windows.Utilities
 {

@@ -1,6 +1,5 @@
 using Microsoft.Extensions.Logging;
 using Pos.InterprocessCommunication;
-using Pos.InterprocessCommunication.Logging;
 using Pos.InterprocessCommunication.Messages;
 using Pos.InterprocessCommunication.Services;
 using System;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Pos.Clients;
-using Pos.Common.Extensions;
 using Pos.Common.Mvvm.Base;
 using Pos.Common.Mvvm.Commands;
 using Pos.Windows.Interfaces.Models;

@@ -1,7 +1,6 @@
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Hardware.PaymentDevice.Core.Service;
 using Syrator.Services;
-using Syrator.Utilities.Common.TerminalEmulation;
 using Microsoft.Extensions.Logging;
 using Payment;
 using Payment.Common;
@@ -19,9 +18,7 @@ using Pos.Windows.Ordering.Helper;
 using Pos.Windows.Ordering.Printing;
 using Pos.Windows.Ordering.Service;
 using Pos.Windows.Service;
-using Pos.Windows.Service.Invoker;
 using System;
-using Syrator.Hardware.OrderConfirmationDisplay.Core;
 using Syrator.Integration.OrderEvents;
 using Syrator.Integration.Queue;
 using Pos.InStoreClientService.Hosting;

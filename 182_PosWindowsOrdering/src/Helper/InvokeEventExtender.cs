@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Pos.State.Events;
 using Pos.Utilities;
-using Pos.Windows.Ordering.Events;
 
 namespace Pos.Windows.Ordering.Helper
 {

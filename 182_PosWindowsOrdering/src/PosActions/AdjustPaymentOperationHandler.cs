@@ -1,22 +1,17 @@
 using System;
 using System.Windows;
 using Pos.Ordering;
-using Pos.Windows.Data;
 using Pos.Windows.Exceptions;
-using Pos.Windows.Ordering.Controls;
-using Pos.Windows.Ordering.Data;
 using Pos.Windows.Ordering.Helper;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Ordering;
 using Pos.Windows.Ordering.Printing;
 using Pos.Windows.Ordering.ViewModels;
-using Pos.Windows.Events.Ordering;
 using Payment;
 using Pos.Hardware;
 using Payment.Common;
 using Syrator.Credit;
-using Pos.Windows.Events;
 using Pos.Windows.Common;
 
 namespace Pos.Windows.Ordering.PosActions

@@ -1,7 +1,6 @@
 using Syrator.Foundation;
 using Syrator.Hardware;
 using Pos.Interfaces;
-using Pos.Windows.Hardware;
 using Pos.Windows.Interfaces;
 using System;
 using System.Drawing.Imaging;

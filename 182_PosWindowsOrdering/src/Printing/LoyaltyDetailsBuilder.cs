@@ -8,7 +8,6 @@ using Pos.Loyalty.Core;
 using Pos.Ordering;
 using Pos.Settings;
 using Pos.State;
-using Pos.Windows.Common.Resources;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Utilities;
 using System;

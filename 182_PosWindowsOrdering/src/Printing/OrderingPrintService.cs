@@ -5,14 +5,11 @@ using System.Text.RegularExpressions;
 using Microsoft.Extensions.Logging;
 using Pos;
 using Pos.Clients;
-using Pos.InStoreClientService.Core;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.State.Processing;
 using Pos.Windows;
-using Pos.Windows.Common.Printing;
 using Pos.Windows.Interfaces.SurveyCode;
-using Pos.Windows.Printing;
 using ILocationState = Pos.State.ILocationState;
 
 namespace Pos.Windows.Ordering.Printing

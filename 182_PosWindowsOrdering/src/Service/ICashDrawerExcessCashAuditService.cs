@@ -1,4 +1,3 @@
-using Syrator.InStoreDataMesh.Contracts.ExcessCashAudit;
 using System.Collections.Generic;
 
 namespace Pos.Windows.Ordering.Service

@@ -1,6 +1,4 @@
 using Syrator.Core.Extensions;
-using Pos.Windows.CommonInterfaces;
-using Pos.Windows.Ordering.Mvvm.Interfaces;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Ordering.Service;
 using Pos.Windows.Service;
@@ -8,7 +6,6 @@ using Pos.Windows.ViewModels;
 using Microsoft.Extensions.Logging;
 using Pos.Common.Mvvm.Commands;
 using Pos.Windows.Ordering.Model;
-using Pos.Windows.Ordering.Views;
 using System;
 using System.Windows;
 

@@ -5,7 +5,6 @@ using Syrator.Foundation;
 using InStoreFrontendService.TerminalClient;
 using Microsoft.Extensions.Logging;
 using Pos.InterprocessCommunication.Services;
-using Pos.InStoreClientService.Core;
 using Pos.Windows;
 using Pos.Windows.Connectivity;
 using Pos.Windows.Service;

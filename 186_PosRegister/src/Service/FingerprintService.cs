@@ -6,7 +6,6 @@ using Syrator.Hardware;
 using Microsoft.Extensions.Logging;
 using Pos.InStoreClientService.Exceptions;
 using Pos.Register.Data;
-using Pos.Register.Interfaces.Service;
 using Pos.Settings;
 using Pos.Synchronization.Fingerprint;
 

@@ -3,7 +3,6 @@ using Syrator.FeatureFlags.Abstractions;
 using Microsoft.Extensions.Logging;
 using Pos.InStoreClientService.Exceptions;
 using Pos.Register.Data;
-using Pos.Register.Interfaces.Service;
 using Pos.Settings;
 
 namespace Pos.Register.Service

@@ -1,7 +1,5 @@
 using System;
-using Pos.Tools;
 using Pos.Windows.Interfaces;
-using Pos.Logging;
 
 namespace Pos.Register.Service
 {

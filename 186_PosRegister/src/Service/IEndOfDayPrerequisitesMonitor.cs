@@ -1,6 +1,4 @@
-using Pos.InStoreClientService.Core;
 using Pos.InStoreClientService.Message;
-using Pos.Register.Functions.BusinessDate;
 using Pos.Register.Service.Interfaces;
 using Pos.State;
 

@@ -1,6 +1,5 @@
 using System;
 using Pos.Core.Logging.Splunk;
-using Pos.Events.Eftpos;
 using Pos.Messages;
 using Pos.Register.Hosting;
 using Pos.State;

@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using Pos.Register.Interfaces.Service;
 
 namespace Pos.Register.Service
 {

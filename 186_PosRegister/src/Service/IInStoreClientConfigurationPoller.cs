@@ -1,4 +1,3 @@
-using Pos.Logging;
 using Pos.Register.Settings;
 
 namespace Pos.Register.Service

@@ -1,17 +1,11 @@
 using System;
 using System.Linq;
 using Pos.Core.Logging.Splunk;
-using Pos.InStoreClientService.Core;
 using Pos.Historical;
-using Pos.Historical.Contracts;
-using Pos.InStoreClientService.Client;
-using Pos.InStoreClientService.Client.Exceptions;
-using Pos.InStoreClientService.Core.Infrastructure;
 using Pos.InStoreClientService.Message;
 using Pos.Register.Data;
 using Pos.Register.Eventing;
 using Pos.Register.Hosting;
-using Pos.Register.Interfaces.Settings;
 using Pos.Register.Tasks;
 using Pos.State;
 using Pos.State.Data;

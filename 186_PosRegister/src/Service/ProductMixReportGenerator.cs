@@ -3,7 +3,6 @@ using System.Linq;
 using Pos.Windows;
 using Syrator;
 using Syrator.Services;
-using Pos.Application;
 using Pos.Reporting;
 using Pos.Reports;
 using Pos.Settings;

@@ -12,7 +12,6 @@ using Syrator.Services;
 using Syrator.Foundation;
 using Pos.State;
 using Pos.Settings;
-using Pos.Windows.Settings;
 using Pos.Core;
 namespace Pos.Register.Service;
 

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pos.Configuration;
 using Pos.Reporting;
 using Pos.Settings;
 using Pos.Windows;
 using Pos.Historical;
 using Pos.Ordering;
 using Pos.Reports;
-using Pos.Service;
 
 namespace Pos.Register.Service
 {

@@ -1,13 +1,10 @@
 using Pos.Core.Logging.Splunk;
-using Pos.InStoreClientService.Core;
-using Pos.Register.Functions.BusinessDate;
 using Pos.Register.Hosting;
 using Pos.Register.Service;
 using Pos.Register.Synchronization.Interfaces;
 using Pos.State;
 using Pos.Synchronization;
 using Pos.Windows;
-using Pos.Windows.Dialogs;
 using Pos.Windows.Interfaces;
 
 namespace Pos.Register.Synchronization

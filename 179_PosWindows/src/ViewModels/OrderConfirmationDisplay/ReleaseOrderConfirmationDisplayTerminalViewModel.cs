@@ -4,7 +4,6 @@ using Microsoft.Extensions.Logging;
 using Pos.Common.Mvvm.Base;
 using Pos.Common.Mvvm.Commands;
 using Pos.Windows.Interfaces.OrderConfirmationDisplay;
-using Pos.Windows.Models.OrderConfirmationDisplay;
 
 namespace Pos.Windows.ViewModels.OrderConfirmationDisplay
 {

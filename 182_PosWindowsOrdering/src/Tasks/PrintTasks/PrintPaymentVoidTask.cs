@@ -8,7 +8,6 @@ using Pos.Settings;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.State.Ordering.Payments.PaymentDetails;
-using Pos.Windows.Common.Resources;
 using Pos.Windows.Ordering.Printing;
 
 namespace Pos.Windows.Ordering.Tasks.PrintTasks

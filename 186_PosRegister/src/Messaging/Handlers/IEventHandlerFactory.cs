@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Pos.InStore.Messages;
 
 namespace Pos.Register.Messaging.Handlers
 {

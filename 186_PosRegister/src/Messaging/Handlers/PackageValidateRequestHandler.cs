@@ -2,7 +2,6 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pos.Exceptions;
-using Pos.InStore.Messages.Responses;
 using Pos.InStoreClientService.Message;
 using Pos.Register.ChangesetPackages;
 using Pos.Register.Resources;

@@ -1,9 +1,6 @@
 using Syrator.Messaging.Sqs;
 using Syrator.Messaging.Sqs.Client;
 using Pos.Exceptions;
-using Pos.InStore.Messages;
-using Pos.InStore.Messages.Requests;
-using Pos.InStore.Messages.Responses;
 using Pos.Register.Service;
 using Pos.State;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ namespace Pos.Register.Messaging.Handlers
     using Syrator.Messaging.Sqs;
     using Microsoft.Extensions.Logging;
     using Pos.Changesets.State.Validation;
-    using Pos.InStore.Messages;
     using Pos.Register.Interfaces;
     using Pos.Settings;
     using Pos.Settings.Changes;

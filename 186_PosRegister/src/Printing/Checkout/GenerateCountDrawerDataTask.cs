@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrator.Collections.Generic;
 using Syrator.Services;
-using Pos.Common.Data;
 using Pos.Ordering;
 using Pos.Settings;
 using Pos.State;

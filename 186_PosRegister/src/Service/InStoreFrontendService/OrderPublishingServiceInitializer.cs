@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Pos.Register.DataPublisher.Interfaces;
 using Pos.Register.DataPublisher.Interfaces.Order;
-using Pos.Register.DataPublisher.Services.Order;
 using Pos.Windows;
 using InStoreFrontendService.TerminalClient.Services;
 

@@ -1,7 +1,5 @@
-using Pos.Tools;
 using System;
 using System.Collections.Generic;
-using Pos.Events.Orders;
 using Pos.Register.Data;
 using Pos.Register.Eventing;
 using Pos.Register.Hosting;

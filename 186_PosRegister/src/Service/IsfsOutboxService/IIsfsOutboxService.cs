@@ -3,14 +3,10 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pos.InStoreClientService.Data;
 using Pos.InStoreClientService.Message;
-using Pos.InStoreClientService.Message.Keepalive;
-using Pos.Profile;
 using Pos.Register.Data.Models;
-using Pos.Register.DataConsumptionService.Models.Fingerprint;
 using Pos.Register.Eventing;
 using Pos.Register.Hosting;
 using Pos.State;
-using Pos.Tools;
 using Pos.Windows;
 
 namespace Pos.Register.Service.IsfsOutboxService

@@ -1,15 +1,7 @@
 using System.Windows;
 using Pos;
 using Pos.Windows;
-using Pos.Windows.Dialogs;
-using Pos.Windows.Dialogs.Interfaces;
-using Pos.Common.Data.Enums;
-using Pos.Features.Dialogs;
-using Pos.Historical.Alerting;
 using Pos.Windows.Enums;
-using Pos.Register.ViewModels.Service.CashDrawer;
-using Pos.Register.ViewModels.Service.LoyaltyCard;
-using Pos.Windows.Prompts.BasePostalCodePrompt;
 
 namespace Pos.Register.ViewModels.Service
 {

@@ -1,15 +1,7 @@
 using System.Collections.Generic;
 using System.Windows;
 using Pos.State;
-using Pos.Common.Service;
-using Pos.Features.Dialogs.SelectView;
-using Pos.Features.Dialogs.SelectView.Models;
-using Pos.Features.Dialogs;
-using Pos.Historical.Alerting;
 using Pos.Windows;
-using Pos.Windows.Dialogs;
-using Pos.Windows.Dialogs.SelectView;
-using Pos.Windows.Dialogs.SelectView.Interfaces;
 
 namespace Pos.Register.ViewModels.Service
 {

@@ -11,7 +11,6 @@ using Pos.Settings;
 using Pos.Windows;
 using Pos.Windows.ViewModels;
 using Pos.Utilities;
-using Pos.Register.Helper;
 
 namespace Pos.Register.Windows.ViewModels {
     /// <summary>
