@@ -10,7 +10,7 @@ namespace Syrator.Extensions.DependencyInjection
     /// Registers the error-reporting pipeline. Callers must also register IConfiguration,
     /// IRemoteErrorReportingClient and logging, because these constructors need them.
     /// </summary>
-    public static class ServiceCollectionExtensions
+    public static partial class ServiceCollectionExtensions
     {
         public static IServiceCollection AddInStoreErrorReporting(
             this IServiceCollection serviceCollection)

@@ -11,7 +11,7 @@ namespace Syrator.Extensions.DependencyInjection
     /// <summary>
     /// ServiceCollection extensions
     /// </summary>
-    public static class ServiceCollectionExtensions
+    public static partial class ServiceCollectionExtensions
     {
         /// <summary>
         /// Add S3 Logging Persistence Service
