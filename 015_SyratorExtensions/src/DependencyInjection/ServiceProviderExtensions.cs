@@ -4,6 +4,8 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace Syrator.Extensions.DependencyInjection
 {
+    using ServiceProvider = Microsoft.Extensions.DependencyInjection.ServiceProvider;
+
     public static class ServiceProviderExtensions
     {
         /// <summary>
