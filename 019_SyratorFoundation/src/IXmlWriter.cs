@@ -124,5 +124,9 @@ namespace Syrator.Foundation
 		SuppressNullCollections  = 0x00000008,
 		SuppressEmptyCollections = 0x00000010,
 		SuppressNullObjects      = 0x00000020,
+		/// <summary>
+		/// The text is the root element's markup alone, with no XML declaration, as Save gives it.
+		/// </summary>
+		OuterXml                 = 0x00000040,
 	}
 }

@@ -44,7 +44,16 @@ namespace Enterprise.Tests.Foundation
         protected override object ProcessRequest(ushort requestId, IReader requestData)
         {
             var data = requestData.ReadObject<EchoData>();
-            return new ReplyData(new EchoData { Text = data.Text.ToUpperInvariant() });
+            switch (requestId)
+            {
+                case 1:
+                    return new ReplyData(new EchoData { Text = data.Text.ToUpperInvariant() });
+                case 2:
+                    // A failure the service reports to the caller.
+                    return new ExceptionContainer(new ArgumentException(data.Text));
+                default:
+                    throw new InvalidOperationException(data.Text);
+            }
         }
     }
 
@@ -59,7 +68,9 @@ namespace Enterprise.Tests.Foundation
         {
         }
 
-        public string Echo(string text) => InvokeRequest<EchoData>(1, new RequestData(new EchoData { Text = text }), 5000).Text;
+        public string Echo(string text) => Invoke(1, text);
+
+        public string Invoke(ushort requestId, string text) => InvokeRequest<EchoData>(requestId, new RequestData(new EchoData { Text = text }), 5000).Text;
     }
 
     public class EchoClientConnection : ClientConnection
@@ -119,6 +130,12 @@ namespace Enterprise.Tests.Foundation
                     Assert.True(connection.IsConnected);
 
                     Assert.Equal("HELLO", connection.Echo.Echo("hello"));
+
+                    // A reported failure reaches the caller as it was thrown; any other one as an
+                    // UnexpectedException, and the connection stays usable.
+                    Assert.Equal("bad", Assert.Throws<ArgumentException>(() => connection.Echo.Invoke(2, "bad")).Message);
+                    Assert.Throws<UnexpectedException>(() => connection.Echo.Invoke(3, "boom"));
+                    Assert.Equal("AGAIN", connection.Echo.Echo("again"));
                 }
                 finally
                 {
