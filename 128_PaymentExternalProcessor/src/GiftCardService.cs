@@ -467,7 +467,7 @@ namespace Payment.ExternalProcessor
             {
                 if (!ShouldDisplayCustomReceiptFooter()) { return printJob; }
 
-                foreach (OrderEntry entry in order.Entries. Where(i => i.Type == OrderEntryType.GiftCard && !i.Deleted))
+                foreach (OrderEntry entry in order.Entries. Where(i => i.Type == OrderEntryType.GiftCardItem && !i.Deleted))
                 {
                     var giftCardOrderEntry = entry as OrderGiftCard;
                     PrintJob customDisplayPrintJob = GetCustomDisplay(giftCardOrderEntry?.AdditionalData?.GetValue("CustomReceiptDisplay"));

@@ -468,7 +468,7 @@ namespace Pos.State.Processing
                         RemovePromotionsForOrderItem(theOrder, orderItem);
                         RemoveItemFromKitchenQueues(theOrder, orderItem);
                         break;
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         var orderGiftCard = (OrderGiftCard)item;
                         orderGiftCard.Deleted = true;
                         break;

@@ -110,7 +110,7 @@ namespace Pos.Windows.Ordering
                             }
                             break;
 
-                        case OrderEntryType.GiftCard:
+                        case OrderEntryType.GiftCardItem:
                             var giftCardPayment = (OrderGiftCard)orderEntry;
                             // Electronic gift card
                             var result = _paymentServiceRedirector?.GiftCardVoid(_order, giftCardPayment);
@@ -636,7 +636,7 @@ namespace Pos.Windows.Ordering
                             }
                             break;
 
-                        case OrderEntryType.GiftCard:
+                        case OrderEntryType.GiftCardItem:
                             var orderGiftCard = (OrderGiftCard)entry;
                             entriesToRemove.Add(orderGiftCard.Id);
                             break;

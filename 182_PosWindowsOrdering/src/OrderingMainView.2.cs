@@ -463,7 +463,7 @@ namespace Pos.Windows.Ordering
                         }
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         OrderGiftCard orderGiftCard = (OrderGiftCard)entry;
                         if (!orderGiftCard.Deleted)
                         {
@@ -680,7 +680,7 @@ namespace Pos.Windows.Ordering
 
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         OrderGiftCard orderGiftCard = (OrderGiftCard)entry;
                         itemIds.Add(orderGiftCard.Id);
 

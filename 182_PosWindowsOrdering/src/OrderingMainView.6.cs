@@ -610,7 +610,7 @@ namespace Pos.Windows.Ordering
                         }
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         OrderGiftCard orderGiftCard = (OrderGiftCard)entry;
 
                         if (!orderGiftCard.Deleted)
@@ -672,7 +672,7 @@ namespace Pos.Windows.Ordering
             {
                 OrderEntry entry = order.Entries.GetById(orderItemId);
 
-                if (entry.Type == OrderEntryType.GiftCard)
+                if (entry.Type == OrderEntryType.GiftCardItem)
                 {
                     OrderGiftCard giftCard = (OrderGiftCard)entry;
                     if (this.GiftCardService != null)

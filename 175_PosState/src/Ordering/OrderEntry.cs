@@ -12,7 +12,7 @@ namespace Pos.State.Ordering
     // we need to manually specify all derived types for serialization
 
     // json
-    [JsonConverterPoly(typeof(OrderItem), (byte)OrderEntryType.Sale)]
+    [JsonConverterPoly(typeof(OrderItem), (byte)OrderEntryType.Item)]
     [JsonConverterPoly(typeof(OrderItemModifier), (byte)OrderEntryType.ModifierItem)]
     [JsonConverterPoly(typeof(OrderGiftCard), (byte)OrderEntryType.GiftCardItem)]
     [CustomJsonConverter("Type")]
@@ -108,7 +108,7 @@ namespace Pos.State.Ordering
 
             switch(Type)
             {
-                case OrderEntryType.Sale:
+                case OrderEntryType.Item:
                     // The cast relies on Type matching the runtime class, which holds only while
                     // each derived class passes its own OrderEntryType to the base constructor.
                     modifiers = ((OrderItem)this).Modifiers;

@@ -13,7 +13,7 @@ namespace Pos.State.Persistence.Conversion.V15
     /// </summary>
     internal class OrderGiftCard : OrderEntry
     {
-        public OrderGiftCard() : base(OrderEntryType.GiftCard)
+        public OrderGiftCard() : base(OrderEntryType.GiftCardItem)
         {
             // The parameterless path creates an empty promotions list so the reader has a non-null
             // default.
@@ -25,7 +25,7 @@ namespace Pos.State.Persistence.Conversion.V15
         /// way.
         /// </summary>
         public OrderGiftCard(int entryId, long orderId, int itemId, decimal price, string description, sbyte person, DateTime orderTime, int dayPartId, int revenueCenterId, GiftCard card, string cvv, string securityCode, string authCode, string refNo, OrderItemPromotions promotions, OrderGiftCardNameValuePairs additionalData)
-            : base(OrderEntryType.GiftCard, entryId, orderId, description, price)
+            : base(OrderEntryType.GiftCardItem, entryId, orderId, description, price)
         {
             ItemId = itemId;
             DayPartId = dayPartId;

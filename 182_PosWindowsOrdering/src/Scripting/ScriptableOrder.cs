@@ -98,7 +98,7 @@ namespace Pos.Windows.Ordering.Scripting
 								}
 								break;
 
-							case OrderEntryType.GiftCard:
+							case OrderEntryType.GiftCardItem:
 								var orderGiftCard = (OrderGiftCard)entry;
 
 								if (orderGiftCard.Deleted == false)

@@ -295,7 +295,7 @@ namespace Pos.Register.Printing.Checkout
                         ProcessOrderItem(isRefundOrder, surcharges, entry, orderItems);
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         ProcessGiftCardItem(entry);
                         break;
                 }
