@@ -10,7 +10,6 @@ using Syrator.Foundation.Serialization;
 using Syrator.Hardware;
 using Microsoft.Extensions.Logging;
 using Pos.Clients;
-using Pos.Core;
 using Pos.Exceptions;
 using Pos.Extensions;
 using Pos.Security;

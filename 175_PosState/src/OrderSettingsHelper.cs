@@ -1396,7 +1396,7 @@ namespace Pos.State
 
             var localEntryToCheckAgainstPromotion = DateTime.MinValue;
 
-            if (entry.Type == OrderEntryType.OrderItem)
+            if (entry.Type == OrderEntryType.Item)
             {
                 var orderItem = (OrderItem)entry;
                 if (orderItem.Cleared || orderItem.Voided)
@@ -1749,7 +1749,7 @@ namespace Pos.State
             {
                 if (orderItem.Deleted == false)
                 {
-                    if (orderItem.Type == OrderEntryType.OrderItem)
+                    if (orderItem.Type == OrderEntryType.Item)
                     {
                         var item = orderItem as OrderItem;
                         if (item.Cleared || item.Voided)

@@ -1,14 +1,12 @@
 using System;
 using System.Linq;
 using Microsoft.Extensions.Logging;
-using Pos.Core;
 using Pos.Exceptions;
 using Pos.State.Events;
 using Pos.State.Exceptions;
 using Pos.State.Interfaces;
 using Pos.State.Kitchen;
 using Pos.State.Ordering;
-using Pos.State.Processing.Extensions;
 using Pos.State.Processing.Helpers;
 using Pos.State.Processing.Tasks;
 

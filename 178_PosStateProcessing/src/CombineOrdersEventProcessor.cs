@@ -68,7 +68,7 @@ namespace Pos.State.Processing
 			{
 				OrderEntry originalOrderEntry = sourceOrder.Entries.GetById(entryDetail.OriginalId, _stateVersion);
 				OrderEntry newOrderEntry;
-				if (originalOrderEntry.Type == OrderEntryType.OrderItem)
+				if (originalOrderEntry.Type == OrderEntryType.Item)
 				{
 					OrderItem originalOrderItem = (OrderItem)originalOrderEntry;
 

@@ -1,4 +1,3 @@
-using Pos.Diagnostics;
 using Pos.State.Events;
 
 namespace Pos.State.Processing

@@ -1,7 +1,6 @@
 using Pos.Ordering;
 using Pos.Settings;
 using Pos.State.Ordering;
-using Pos.State.Ordering.Persistence;
 using Pos.State.Validation.Operations;
 using Pos.Utilities;
 using System;

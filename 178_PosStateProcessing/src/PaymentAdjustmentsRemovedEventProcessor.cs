@@ -1,6 +1,5 @@
 using Pos.Settings;
 using Pos.State.Ordering;
-using Pos.State.Ordering.Persistence;
 using Pos.State.Validation.Operations;
 using Pos.Utilities;
 using System;

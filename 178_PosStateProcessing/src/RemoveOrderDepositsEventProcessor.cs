@@ -1,6 +1,5 @@
 using Pos.State.Data;
 using Pos.State.Ordering;
-using Pos.State.Ordering.Persistence;
 using Pos.State.Validation.Operations;
 using System;
 using System.Linq;

@@ -1,7 +1,6 @@
 using Pos.Settings;
 using Pos.State.Data;
 using Pos.State.Ordering;
-using Pos.State.Ordering.Persistence;
 using Pos.State.Validation.Operations;
 using System;
 using System.Collections.Generic;

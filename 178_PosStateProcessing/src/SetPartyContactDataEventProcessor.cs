@@ -1,6 +1,5 @@
 using Pos.Ordering;
 using Pos.Settings;
-using Pos.State.Ordering.Persistence;
 using Pos.State.Validation.Operations;
 using Pos.Utilities;
 

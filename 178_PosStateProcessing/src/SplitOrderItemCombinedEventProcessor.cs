@@ -2,7 +2,6 @@ using Syrator.Collections.Generic;
 using Pos.Ordering;
 using Pos.Settings;
 using Pos.State.Ordering;
-using Pos.State.Ordering.Persistence;
 using Pos.State.Validation.Operations;
 using Pos.Utilities;
 using System.Linq;

@@ -7,37 +7,20 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using Pos.BBSales;
-using Pos.BBSales.Constants;
-using Pos.Core;
-using Pos.CoreServices.Processing.Tasks;
-using Pos.Core.Ordering;
-using Pos.Docking;
 using Pos.Exceptions;
 using Pos.Hardware;
-using Pos.Hardware.Constants;
 using Pos.Interfaces;
 using Pos.Ordering;
-using Pos.Payments;
-using Pos.ProductVersion;
-using Pos.SDO.Objects.BBSales;
 using Pos.Settings;
 using Pos.State.Data;
 using Pos.State.Events;
 using Pos.State.Exceptions;
-using Pos.State.Extracting;
-using Pos.State.Extracting.Journal;
 using Pos.State.Ordering;
 using Pos.State.Ordering.Calculation;
 using Pos.State.Ordering.Payments;
-using Pos.State.Ordering.Tab;
 using Pos.State.Persistence;
 using Pos.State.Processing.Tasks;
-using Pos.State.Processing.Tasks.StateProcessor;
-using Pos.State.Processing.Tasks.StateProcessor.EventProcessor;
-using Pos.State.Processing.Tasks.Validators;
 using Pos.State.Validation;
-using Pos.State.Validation.Results;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -53,18 +36,7 @@ using PrintOptions = Pos.Printing.PrintOptions;
 using PrintWorkPartition = Pos.Printing.PrintWorkPartition;
 using TipTransactionData = Pos.Ordering.TransactionData;
 using OrderItem = Pos.State.Ordering.OrderItem;
-using Pos.State.Ordering.Calculation.Promotions;
 using System.ServiceModel;
-using Pos.Core.Processing.Tasks.EmployeeTime;
-using Pos.Tips;
-using Pos.Core.Processing.Tasks.StateProcessor.EventProcessor;
-using Pos.Core.Processing.Tasks.StateProcessor.EventProcessor.Commands;
-using Pos.Core.Processing.Tasks.StateProcessor.EventProcessor.Commands.Parameters;
-using Pos.Core.Processing.Tasks.StateProcessor.EventProcessor.Interfaces;
-using Pos.Core.Processing.Tasks.StateProcessor.EventProcessor.Models;
-using Pos.Core.Processing.Tasks.StateProcessor.EventProcessor.Models.Parameters;
-using Pos.Core.Processing.Tasks.StateProcessor.EventProcessor.SubEvents;
-using Pos.Core.Processing.Tasks.StateProcessor.EventProcessor.SubEvents.VoidItems;
 
 #endregion
 
@@ -411,7 +383,7 @@ namespace Pos.State.Processing
 
                 // GetById is assumed to return an entry for every collected id; a missing id would
                 // fail here on the Type access before the null check below is reached.
-                if (orderEntry.Type == OrderEntryType.OrderItem)
+                if (orderEntry.Type == OrderEntryType.Item)
                 {
                     var orderItem = (OrderItem) orderEntry;
 
@@ -473,7 +445,7 @@ namespace Pos.State.Processing
             {
                 var orderEntry = order.Entries.GetById(orderItemId, _currentEvent.Version);
 
-                if (orderEntry.Type == OrderEntryType.OrderItem)
+                if (orderEntry.Type == OrderEntryType.Item)
                 {
                     var orderItem = (OrderItem) orderEntry;
 

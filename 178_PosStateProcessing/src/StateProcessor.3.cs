@@ -3,51 +3,22 @@ using Syrator.Collections.Generic;
 using Syrator.Data;
 using Syrator.Foundation;
 using Syrator.Hardware;
-using Syrator.IO;
-using Syrator.Threading;
-using Syrator.Windows.Printing;
 using Newtonsoft.Json;
 using Pos.Clients;
-using Pos.CloudClient;
-using Pos.CloudClient.Clients;
-using Pos.CloudClient.Integrations.UberEats;
-using Pos.CloudClient.Response.Receipt;
-using Pos.Core;
-using Pos.Core.Extensions;
-using Pos.Core.Interfaces;
 using Pos.DataStructures;
 using Pos.Exceptions;
 using Pos.Messages;
-using Pos.Printing;
-using Pos.State.Commands;
-using Pos.State.Cost;
 using Pos.State.Data;
 using Pos.State.Events;
 using Pos.State.Events.Data;
 using Pos.State.Exceptions;
-using Pos.State.Extensions;
-using Pos.State.Inventory;
-using Pos.State.Jobs;
 using Pos.State.Kitchen;
-using Pos.State.LaneManagement;
-using Pos.State.LoyaltyPoints;
 using Pos.State.Ordering;
 using Pos.State.Ordering.Calculation;
-using Pos.State.Ordering.DataStructures;
 using Pos.State.Partying;
-using Pos.State.PaymentProcessing;
-using Pos.State.PhoneManager;
-using Pos.State.Processing.Extensions;
-using Pos.State.Reporting;
-using Pos.State.ServerHttpClient;
-using Pos.State.Tabs;
 using Pos.State.TillManagement;
-using Pos.State.Timeclock;
-using Pos.State.Timing;
 using Pos.State.Validation;
 using Pos.Utilities;
-using Pos.Utilities.Http;
-using Pos.Utility.Loyalty;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -312,7 +283,7 @@ namespace Pos.State.Processing
                 }
 
                 // If we're ordering a cleared item, don't count it as ordered
-                if ((orderEntry.Type == OrderEntryType.OrderItem) &&
+                if ((orderEntry.Type == OrderEntryType.Item) &&
                     ((orderEntry as OrderItem).Cleared == true))
                 {
                     continue;
@@ -380,7 +351,7 @@ namespace Pos.State.Processing
                 }
 
                 // If we're ordering a cleared item, don't count it as ordered
-                if ((orderEntry.Type == OrderEntryType.OrderItem) &&
+                if ((orderEntry.Type == OrderEntryType.Item) &&
                     ((orderEntry as OrderItem).Cleared == true))
                 {
                     continue;

@@ -3,70 +3,29 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrator.Collections.Generic;
 using Syrator.Core;
-using Syrator.Credit.Providers.CreditProcessing.Models;
-using Syrator.Credit.Providers.Models;
-using Syrator.Credit.Utilities.Encryption;
-using Syrator.ErrorHandling;
-using Syrator.Foundation.Logging.Extensions;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Pos.Clients;
-using Pos.Core.Utilities;
 using Pos.Exceptions;
-using Pos.KitchenPrinting.State.Labels;
 using Pos.Messages;
 using Pos.State.Data;
-using Pos.State.Discounts;
 using Pos.State.Events;
 using Pos.State.Events.Data;
 using Pos.State.Exceptions;
-using Pos.State.Hosts;
 using Pos.State.Labor;
 using Pos.State.Ordering.Calculation;
-using Pos.State.Ordering.Courses;
-using Pos.State.OverDuePayment;
-using Pos.State.Payouts;
-using Pos.State.Printing;
-using Pos.State.PriceSchedule;
 using Pos.State.Processing.CustomExceptions;
-using Pos.State.Processing.Lookup;
 using Pos.State.Processing.EventProcessors;
-using Pos.State.Processing.Lookup.ChildState;
 using Pos.State.Processing.Resources;
-using Pos.State.Processing.ServiceCharges;
 using Pos.Utilities;
-using Pos.Utilities.OrderReference;
-using Pos.State.Processing.OrderActions;
-using Pos.State.Processing.OrderActions.Employees;
-using Pos.State.Processing.OrderActions.Payments;
-using Pos.State.ServiceCharges;
-using Pos.State.SpendingRules;
-using Pos.State.Tables;
-using Pos.State.Taxation;
 using Pos.State.Ordering;
-using Pos.State.Locking;
-using Pos.State.OrderNotification;
-using Pos.State.Ordering.KitchenEvents;
-using Pos.State.Promotions;
-using Pos.State.Taxation.Exemption;
-using Pos.State.Processing.ActionProcessors;
 using Credit.Core.Utilities;
-using Pos.State.Ordering.Delivery;
 using Checkout = Pos.State.Checkout;
-using Pos.State.SalesGoal;
-using Pos.DeliveryService.Ordering.Models;
-using Pos.DeliveryService.Ordering.Communication;
-using Pos.State.GiftCards;
-using Pos.State.Events.Abstract;
 using Pos.Settings;
 using Pos.Settings.Changes;
 using Pos.Settings.Changes.Apply;
 using Pos.Settings.Changes.Conversion;
-using Pos.Settings.Groups;
-using Pos.Settings.Printing;
-using Pos.Core;
-using Pos.State.Ordering.OpenOrderPrint;
 
 namespace Pos.State.Processing
 {
@@ -316,7 +275,7 @@ namespace Pos.State.Processing
 
                 switch (orderItemEntry.Type)
                 {
-                    case OrderEntryType.OrderItem:
+                    case OrderEntryType.Item:
                         var orderItem = (OrderItem)orderItemEntry;
                         orderItem.Cleared = true;
                         var itemState = State.GetItemState(orderItem.ItemId);

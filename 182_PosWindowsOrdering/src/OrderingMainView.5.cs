@@ -347,7 +347,7 @@ namespace Pos.Windows.Ordering
 
             foreach (OrderEntry orderEntry in selectedEntries)
             {
-                if (orderEntry.Type == OrderEntryType.OrderItem)
+                if (orderEntry.Type == OrderEntryType.Item)
                 {
                     // Every selected item's id goes to the server, but only items that pass
                     // CanSend are passed to the external kitchen total.

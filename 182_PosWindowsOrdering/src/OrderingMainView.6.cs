@@ -580,7 +580,7 @@ namespace Pos.Windows.Ordering
             {
                 switch (entry.Type)
                 {
-                    case OrderEntryType.OrderItem:
+                    case OrderEntryType.Item:
                         OrderItem orderItem = (OrderItem)entry;
 
                         if (!orderItem.Deleted && !orderItem.Cleared && !orderItem.Voided)
@@ -691,7 +691,7 @@ namespace Pos.Windows.Ordering
             {
                 OrderEntry entry = order.Entries.GetById(orderItemId);
 
-                if (entry.Type == OrderEntryType.OrderItem)
+                if (entry.Type == OrderEntryType.Item)
                 {
                     OrderingFunctionHelper.VoidLoyaltyActivation((OrderItem)entry);
                 }

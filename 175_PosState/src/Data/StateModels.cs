@@ -2,10 +2,8 @@ namespace Pos.State.Data
 {
     using System.Collections.Generic;
     using Serialization = Syrator.Foundation.Serialization;
-    using Syrator.Credit.TransactionInformation;
     using Syrator;
     using Syrator.Foundation;
-    using Syrator.Historical;
     using System.Linq;
     using Exceptions;
     using Utility;

@@ -1,4 +1,3 @@
-using Pos.Core;
 using System;
 using Pos.State.EventArguments;
 

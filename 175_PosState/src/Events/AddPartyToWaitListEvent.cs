@@ -1,4 +1,3 @@
-using Pos.Core;
 using System;
 
 namespace Pos.State.Events

@@ -1,4 +1,3 @@
-using Pos.Core;
 using Pos.State.Ordering;
 using System;
 

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Pos.Core;
 using Pos.State.Data;
 using Pos.State.Ordering;
 

@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using Pos.Core;
 
 namespace Pos.State.Events
 {

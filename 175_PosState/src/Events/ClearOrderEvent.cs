@@ -1,6 +1,5 @@
 using Syrator;
 using Syrator.Foundation;
-using Pos.State.TableManagement;
 
 namespace Pos.State.Events
 {

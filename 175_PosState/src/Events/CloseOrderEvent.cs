@@ -3,7 +3,6 @@ using System.Linq;
 using Syrator;
 using Syrator.Foundation;
 using Pos.State.Data;
-using Pos.State.TableManagement;
 using Newtonsoft.Json;
 
 namespace Pos.State.Events

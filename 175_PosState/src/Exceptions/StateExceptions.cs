@@ -1,6 +1,5 @@
 namespace Pos.State.Exceptions
 {
-    using Syrator.State;
     using Pos.Exceptions;
     using Syrator;
     using System;

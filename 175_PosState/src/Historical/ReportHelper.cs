@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pos.Historical;
-using Pos.State.Commands;
 using Pos.State.Exceptions;
 using Pos.State.Labor;
 using Pos.State.Ordering;

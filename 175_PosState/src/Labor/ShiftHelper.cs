@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pos.State.Core;
 
 namespace Pos.State.Labor
 {

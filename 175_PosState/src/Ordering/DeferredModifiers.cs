@@ -5,7 +5,6 @@ using Syrator.Collections.Generic;
 using Syrator.Foundation;
 using Syrator.Foundation.Serialization;
 using Newtonsoft.Json;
-using Pos.State.Ordering.Json;
 
 namespace Pos.State.Ordering
 {

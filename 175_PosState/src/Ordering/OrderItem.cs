@@ -5,7 +5,6 @@ using System.Linq;
 using Syrator;
 using Syrator.Collections.Generic;
 using Syrator.Foundation;
-using Syrator.Foundation.Security;
 using Syrator.Foundation.Serialization;
 using Pos.Interfaces;
 

@@ -5,11 +5,9 @@ namespace Pos.State.Ordering
     using System.Diagnostics;
     using System.Linq;
     using Syrator;
-    using Syrator.Calculations;
     using Syrator.Collections.Generic;
     using Syrator.Foundation.Serialization;
     using Syrator.Foundation;
-    using Pos.Historical.Entities;
 
     /// <summary>
     /// A modifier is itself an order item, so it carries its own taxes, child modifiers and
@@ -20,7 +18,7 @@ namespace Pos.State.Ordering
     {
         public OrderItemModifier()
             :
-                base(OrderEntryType.OrderItemModifier)
+                base(OrderEntryType.ModifierItem)
         {
             Promotions = new OrderItemPromotions();
         }
@@ -28,7 +26,7 @@ namespace Pos.State.Ordering
         [Newtonsoft.Json.JsonConstructor]
         public OrderItemModifier(long orderId, int itemId, int entryId, int parentEntryId, int modifierGroupid, sbyte index, int modifierCodeId, sbyte level, byte sortPriority, string description, decimal price, bool isExceptionModifier, bool isRefunded, bool nonRevenueItem)
             :
-                base(OrderEntryType.OrderItemModifier, entryId, orderId, itemId, description, price, nonRevenueItem, new OrderItemModifiers(), new DeferredModifiers(), new OrderItemTaxes())
+                base(OrderEntryType.ModifierItem, entryId, orderId, itemId, description, price, nonRevenueItem, new OrderItemModifiers(), new DeferredModifiers(), new OrderItemTaxes())
         {
             Index = index;
             IsExceptionModifier = isExceptionModifier;

@@ -1,5 +1,4 @@
 using Pos.Settings;
-using Pos.Settings.ExtensionMethods;
 using Pos.Utilities;
 using System.Collections.Generic;
 using System.Linq;

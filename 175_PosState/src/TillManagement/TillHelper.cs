@@ -5,7 +5,6 @@ using Syrator.Collections.Generic;
 using Pos.Historical;
 using Pos.Settings;
 using Pos.State.Ordering;
-using Pos.State.TillManagement.Interface;
 
 namespace Pos.State.TillManagement
 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using Pos.Settings;
 using Pos.State.Ordering;
-using Syrator.Common.Extensions;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Pos.Domain;
 using System;
 
 namespace Pos.State.Validation

@@ -1,8 +1,6 @@
 using Syrator;
 using Syrator.Foundation;
 using Pos.State.Ordering;
-using Pos.State.Printing;
-using Pos.State.Vouchers;
 using System;
 
 namespace Pos.State.Persistence.Conversion.V15

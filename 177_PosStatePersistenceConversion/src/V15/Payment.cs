@@ -1,7 +1,6 @@
 using Syrator;
 using Syrator.Foundation;
 using Pos.State.Ordering;
-using Pos.State.Vouchers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,11 +1,8 @@
 using Syrator;
 using Syrator.Credit;
 using Syrator.Foundation;
-using Pos.Data;
 using Pos.Security;
-using Pos.State.Devices;
 using Pos.State.Ordering;
-using Pos.State.VoidReasons;
 
 namespace Pos.State.Persistence.Conversion.V22
 {

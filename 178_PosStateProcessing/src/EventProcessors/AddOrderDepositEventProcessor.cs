@@ -2,7 +2,6 @@ using System.Linq;
 using Pos.Settings;
 using Pos.State.Events;
 using Pos.State.Ordering;
-using Pos.State.Providers;
 
 namespace Pos.State.Processing.EventProcessors
 {

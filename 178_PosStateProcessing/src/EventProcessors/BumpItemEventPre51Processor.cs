@@ -1,6 +1,5 @@
 using System.Linq;
 using Pos.Exceptions;
-using Pos.KitchenDisplaySystem.Helpers;
 using Pos.Settings;
 using Pos.State.Events;
 using Pos.State.Exceptions;

@@ -7,7 +7,6 @@ using Pos.Ordering;
 using Pos.Settings;
 using Pos.State.Exceptions;
 using Pos.State.Events;
-using Pos.State.Execution;
 using Pos.State.Interfaces;
 using Pos.State.Kitchen;
 using Pos.State.Ordering;

@@ -125,7 +125,7 @@ namespace Pos.State.Processing.Tasks
 
             // Top-level items take these fields from themselves. Modifiers take them from their
             // parent in the version block below.
-            if (orderItemBase.Type == Ordering.OrderEntryType.OrderItem)
+            if (orderItemBase.Type == Ordering.OrderEntryType.Item)
             {
                 var orderItem = (OrderItem)orderItemBase;
                 kitchenOrderItem.AutoNumber = orderItem.AutoNumber;
@@ -159,7 +159,7 @@ namespace Pos.State.Processing.Tasks
             if ((_stateVersion >= (decimal)38.114 && _stateVersion <= (decimal)39.0) ||
                 (_stateVersion >= (decimal)39.06))
             {
-                if (orderItemBase.Type == Ordering.OrderEntryType.OrderItemModifier)
+                if (orderItemBase.Type == Ordering.OrderEntryType.ModifierItem)
                 {
                     var orderItemModifier = (OrderItemModifier)orderItemBase;
 
@@ -199,7 +199,7 @@ namespace Pos.State.Processing.Tasks
                     (_stateVersion >= (decimal)39.03 && _stateVersion < (decimal)39.051))
                 {
                     // PST-339: OrderItemModifiers need the IsEdited flag from their parents
-                    if (orderItemBase.Type == Ordering.OrderEntryType.OrderItemModifier)
+                    if (orderItemBase.Type == Ordering.OrderEntryType.ModifierItem)
                     {
                         var orderItemModifier = (OrderItemModifier)orderItemBase;
                         // In this range the parent lookup result is dereferenced with no null
@@ -212,7 +212,7 @@ namespace Pos.State.Processing.Tasks
                 {
                     // PST-339: OrderItemModifiers need the IsEdited flag from their parents
                     // Bug 265107: and the SentTime as well...
-                    if (orderItemBase.Type == Ordering.OrderEntryType.OrderItemModifier)
+                    if (orderItemBase.Type == Ordering.OrderEntryType.ModifierItem)
                     {
                         var orderItemModifier = (OrderItemModifier)orderItemBase;
 
@@ -635,7 +635,7 @@ namespace Pos.State.Processing.Tasks
                 return;
             }
 
-            if (orderItemBase.Type == Ordering.OrderEntryType.OrderItem)
+            if (orderItemBase.Type == Ordering.OrderEntryType.Item)
             {
                 var orderItem = (OrderItem)orderItemBase;
                 // Held, cleared, deleted and refunded items are not routed.
@@ -742,7 +742,7 @@ namespace Pos.State.Processing.Tasks
                     ModifierRoutingOptions parentRouting;
 
                     // ignore order item modifiers that have already been routed to the queue
-                    if (orderItemBase.Type == Ordering.OrderEntryType.OrderItemModifier)
+                    if (orderItemBase.Type == Ordering.OrderEntryType.ModifierItem)
                     {
                         var absoluteOrderItemModifier = orderItemBase as OrderItemModifier;
                         // A modifier that already reached this queue through the parent's modifier

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrator;
-using Pos.Credit.Interfaces;
 using Pos.State.Exceptions;
 using Pos.State.Interfaces;
 using Pos.State.Kitchen;
 using Pos.State.Ordering;
-using Pos.State.Persistence.Interfaces;
-using Pos.State.Processing.Exceptions;
 using Pos.Settings;
 
 namespace Pos.State.Processing.Tasks

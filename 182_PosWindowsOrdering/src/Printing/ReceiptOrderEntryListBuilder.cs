@@ -66,7 +66,7 @@ namespace Pos.Windows.Ordering.Printing
             CountOrderPromotionId(entries);
             foreach (var orderEntry in entries)
             {
-                if (orderEntry.Entry.Type == OrderEntryType.OrderItem)
+                if (orderEntry.Entry.Type == OrderEntryType.Item)
                 {
                     ProcessOrderItem(orderEntry, entries);
                 }
@@ -468,7 +468,7 @@ namespace Pos.Windows.Ordering.Printing
             {
                 switch (orderEntry.Type)
                 {
-                    case OrderEntryType.OrderItem:
+                    case OrderEntryType.Item:
                         var item = (OrderItem)orderEntry;
                         // Only top-level items start an entry here. Their composite children are
                         // gathered right after them, so each child follows its parent in print
@@ -482,7 +482,7 @@ namespace Pos.Windows.Ordering.Printing
                             }
                             // This scans every item in the order for each parent, so the cost is
                             // quadratic in the number of items.
-                            foreach (var childItem in _order.Entries.Where(i => i.Type == OrderEntryType.OrderItem))
+                            foreach (var childItem in _order.Entries.Where(i => i.Type == OrderEntryType.Item))
                             {
                                 var childOrderItem = (OrderItem)childItem;
                                 if (childOrderItem.CompositeOrderItemId == item.Id && !childOrderItem.Cleared && !childOrderItem.Deleted)
@@ -571,7 +571,7 @@ namespace Pos.Windows.Ordering.Printing
                 return new OrderEntryWithQuantity(orderItem, _settings.Options.Printing.Receipt);
             }
 
-            foreach (OrderEntryWithQuantity entryWithQuantity in entries.Where(i => (i.Entry.Type == OrderEntryType.OrderItem)))
+            foreach (OrderEntryWithQuantity entryWithQuantity in entries.Where(i => (i.Entry.Type == OrderEntryType.Item)))
             {
                 var entryOrderItem = (OrderItem)entryWithQuantity.Entry;
                 // A combo component is only merged with another combo component, and a standalone
@@ -640,7 +640,7 @@ namespace Pos.Windows.Ordering.Printing
             var client = PosWindowsClient.ClientInterface;
             switch (entry.Type)
             {
-                case OrderEntryType.OrderItem:
+                case OrderEntryType.Item:
                     var item = (OrderItem)entry;
                     if (!item.Cleared && !item.Deleted)
                     {

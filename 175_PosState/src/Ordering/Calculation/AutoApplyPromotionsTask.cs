@@ -6,7 +6,6 @@ using Pos.Reductions;
 using Pos.Resources;
 using Pos.Settings;
 using Pos.State.Ordering.Reductions;
-using Pos.TableLayout;
 using Pos.Utilities;
 
 namespace Pos.State.Ordering.Calculation

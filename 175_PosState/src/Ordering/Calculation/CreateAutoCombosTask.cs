@@ -4,7 +4,6 @@ using System.Linq;
 using Syrator.Collections.Generic;
 using Pos.Settings;
 using Pos.Utilities;
-using Pos.State.Utilities;
 
 namespace Pos.State.Ordering.Calculation
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrator;
 using Syrator.Collections.Generic;
-using Pos.Manifest.SourceTracking;
 using Pos.State.Exceptions;
 using Pos.Settings;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pos.Settings;
-using Pos.Settings.ApplicationConstants;
 using Pos.State.Exceptions;
 using Syrator.Collections.Generic;
 

@@ -5,11 +5,9 @@ using System.Text;
 
 using Syrator;
 using Syrator.Collections.Generic;
-using Syrator.Json;
 
 using Pos.Clients;
 using Pos.Exceptions;
-using Pos.Helpers;
 using Pos.Resources;
 using Pos.Settings;
 using Pos.State.Exceptions;
@@ -707,7 +705,7 @@ namespace Pos.Reductions
                                 // entries.
                                 if (stateVersion >= 48.0060M && order.Source == OrderSource.MobileWeb)
                                 {
-                                    if (item.Type == OrderEntryType.OrderItem && !promotion.AllowPriorItemPromotions)
+                                    if (item.Type == OrderEntryType.Item && !promotion.AllowPriorItemPromotions)
                                     {
                                         // Before 49.0005 every applied promotion counts. From
                                         // 49.0005 on, only those with equal or higher priority
@@ -718,7 +716,7 @@ namespace Pos.Reductions
                                         }
                                     }
                                 }
-                                else if (item.Type == OrderEntryType.OrderItem && !promotion.AllowPriorItemPromotions)
+                                else if (item.Type == OrderEntryType.Item && !promotion.AllowPriorItemPromotions)
                                 {
                                     if (order.Promotions.Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Any(i => i.OrderItemIds.Contains(orderEntryId)))
                                     {
@@ -1222,7 +1220,7 @@ namespace Pos.Reductions
                             if (stateVersion >= 34.01M)
                             {
 
-                                if (item.Type == OrderEntryType.OrderItem && !promotion.AllowPriorItemPromotions)
+                                if (item.Type == OrderEntryType.Item && !promotion.AllowPriorItemPromotions)
                                 {
                                     if (order.Promotions.Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Any(i => i.OrderItemIds.Contains(orderEntryId)))
                                     {

@@ -4,7 +4,6 @@ using System.Linq;
 using Pos.Settings;
 using Pos.State.Data;
 using Pos.State.Ordering;
-using Pos.State.Versioning;
 using Pos.Utilities;
 
 namespace Pos.State.Validation.Operations

@@ -2,7 +2,6 @@ using System;
 using Pos.Settings;
 using Pos.State.Data;
 using Pos.State.Ordering;
-using Pos.State.Versioning;
 
 namespace Pos.State.Validation.Operations
 {

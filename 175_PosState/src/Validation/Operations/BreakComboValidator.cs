@@ -1,6 +1,5 @@
 using Pos.Settings;
 using Pos.State.Ordering;
-using Pos.State.Versioning;
 using Pos.Utilities;
 
 namespace Pos.State.Validation.Operations

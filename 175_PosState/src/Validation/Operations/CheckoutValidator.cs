@@ -1,5 +1,4 @@
 using Pos.Extensions;
-using Pos.State.Operations;
 using Pos.State.Ordering;
 using Pos.State.TillManagement;
 

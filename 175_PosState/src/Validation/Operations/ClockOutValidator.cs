@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pos.Exceptions;
 using Pos.State.Exceptions;
-using Pos.State.Versioning;
 
 namespace Pos.State.Validation.Operations
 {

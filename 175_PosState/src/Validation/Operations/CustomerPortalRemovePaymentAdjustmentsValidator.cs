@@ -1,5 +1,4 @@
 using Pos.State.Ordering;
-using Pos.State.Validation.Exceptions;
 using System.Linq;
 
 namespace Pos.State.Validation.Operations

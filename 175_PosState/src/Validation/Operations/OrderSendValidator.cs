@@ -1,4 +1,3 @@
-using Pos.State.Versioning;
 
 namespace Pos.State.Validation.Operations
 {

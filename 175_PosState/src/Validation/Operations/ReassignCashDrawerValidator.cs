@@ -2,7 +2,6 @@ using System.Linq;
 using Pos.Settings;
 using Pos.State.Exceptions;
 using Pos.State.TillManagement;
-using Pos.State.Versioning;
 using Pos.Utilities;
 
 namespace Pos.State.Validation.Operations

@@ -291,7 +291,7 @@ namespace Pos.Register.Printing.Checkout
             {
                 switch (entry.Type)
                 {
-                    case OrderEntryType.OrderItem:
+                    case OrderEntryType.Item:
                         ProcessOrderItem(isRefundOrder, surcharges, entry, orderItems);
                         break;
 

@@ -1,8 +1,6 @@
 using System;
 using Syrator;
 using Syrator.Foundation;
-using Pos.Security.Cryptography;
-using Pos.Security.EncryptionKeys;
 using Newtonsoft.Json;
 
 namespace Pos.State.Ordering.Payments.PaymentDetails
