@@ -65,6 +65,11 @@ namespace Syrator
         /// <summary>
         /// True when SQL Server's datetime type can hold the value.
         /// </summary>
+        public static DateTime TrimMilliseconds(this DateTime value)
+        {
+            return new DateTime(value.Ticks - value.Ticks % TimeSpan.TicksPerSecond, value.Kind);
+        }
+
         public static bool IsValidSqlDateTime(DateTime value)
         {
             return value >= SqlDateTimeMin && value <= SqlDateTimeMax;

@@ -19,6 +19,7 @@ namespace Syrator.Foundation
 		bool?              ReadBooleanNull( string name, bool?     defaultValue );
 		byte               ReadByte( string name, byte             defaultValue );
 		byte?              ReadByteNull( string name, byte?        defaultValue );
+		byte[]             ReadByteArray( string name );
 		byte[]             ReadByteArray( string name, byte[]      defaultValue );
 		char               ReadChar( string name, char             defaultValue );
 		/// <summary>
@@ -92,11 +93,13 @@ namespace Syrator.Foundation
 		void ReadObjectTypedDictionaryItems< TKey, TValue >( string itemName, Func< TValue, TKey > keyFunc, Dictionary< string, Type > nameTypeMap, IDictionary< TKey, TValue > value, XmlReadListOptions options = XmlReadListOptions.None ) where TValue : IXmlSerialize;
 		TList   ReadObjectList< TList, TItem >( string listName, string itemName, TList defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where TList : IList< TItem >, new() where TItem : IXmlSerialize, new();
 		TList   ReadObjectList< TList, TItem >( string listName, string itemName, TList defaultValue, Func< TItem > readFunc ) where TList : IList< TItem >, new();
+		List< T > ReadObjectList< T >( string listName, string itemName, List< T > defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where T : IXmlSerialize, new();
 		void    ReadObjectListItems< T >( string itemName, IList< T > value, XmlReadListOptions options = XmlReadListOptions.None ) where T : IXmlSerialize, new();
 		TList   ReadObjectTypedList< TList, TItem >( string listName, string itemName, Dictionary< string, Type > nameTypeMap, TList defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where TList : IList< TItem >, new() where TItem : IXmlSerialize;
 		void    ReadObjectTypedListItems< T >( string itemName, Dictionary< string, Type > nameTypeMap, IList< T > value, XmlReadListOptions options = XmlReadListOptions.None ) where T : IXmlSerialize;
 		sbyte              ReadSByte( string name, sbyte     defaultValue );
 		float              ReadSingle( string name, float    defaultValue );
+		string             ReadString( string name );
 		string             ReadString( string name, string   defaultValue );
 		TList              ReadStringList< TList >( string listName, string itemName, TList defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where TList : IList< string >, new();
 		DateTime           ReadTime( string name, DateTime   defaultValue );

@@ -146,6 +146,11 @@ namespace Syrator.Foundation
         /// An empty attribute gives null, not an empty array. A missing attribute gives
         /// defaultValue.
         /// </summary>
+        public byte[] ReadByteArray(string name)
+        {
+            return ReadByteArray(name, null);
+        }
+
         public byte[] ReadByteArray(string name, byte[] defaultValue)
         {
             return ReadPrimitive(name, defaultValue,
@@ -646,6 +651,15 @@ namespace Syrator.Foundation
             Func<TItem> readFunc) where TList : IList<TItem>, new()
         {
             return ReadList(listName, itemName, defaultValue, () => ReadObjectWithIntercept(readFunc), XmlReadListOptions.None);
+        }
+
+        /// <summary>
+        /// The same read for a plain List, whose item type the caller need not name.
+        /// </summary>
+        public List<T> ReadObjectList<T>(string listName, string itemName, List<T> defaultValue,
+            XmlReadListOptions options = XmlReadListOptions.None) where T : IXmlSerialize, new()
+        {
+            return ReadObjectList<List<T>, T>(listName, itemName, defaultValue, options);
         }
 
         public void ReadObjectListItems<T>(string itemName, IList<T> value,

@@ -291,7 +291,7 @@ namespace Pos.State.Processing
                         RemovePromotionsForOrderItem(order, orderItem);
                         break;
 
-                    case OrderEntryType.OrderGiftCard:
+                    case OrderEntryType.GiftCardItem:
                         var orderGiftCard = (OrderGiftCard)orderItemEntry;
                         orderGiftCard.Deleted = true;
                         break;

@@ -571,7 +571,7 @@ namespace Pos.Windows
             {
                 // The same entry object is polled, so it has to show the register's later state
                 // when this runs.
-                if (lastEntry.Type == OrderEntryType.OrderGiftCard)
+                if (lastEntry.Type == OrderEntryType.GiftCardItem)
                 {
                     return lastEntry.Deleted;
                 }

@@ -693,7 +693,7 @@ namespace Pos.Register.DataPublisher.Mapping
             {
                 case OrderEntryType.Modifier:
                     return OrderItemType.Modifier;
-                case OrderEntryType.OrderItem:
+                case OrderEntryType.Item:
                     return OrderItemType.OrderItem;
                 case OrderEntryType.RoundEntry:
                     return OrderItemType.RoundEntry;

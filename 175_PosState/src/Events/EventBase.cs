@@ -22,12 +22,15 @@ namespace Pos.State.Events
 
         /// <summary>
         /// Initializes the event with its type; <paramref name="mustSerialize"/> tells whether it is
-        /// written to the journal.
+        /// written to the journal, <paramref name="stackable"/> whether repeats of it may pile up
+        /// and <paramref name="isLocal"/> whether it stays on the terminal that raised it.
         /// </summary>
-        protected EventBase(Event type, bool mustSerialize)
+        protected EventBase(Event type, bool mustSerialize = true, bool stackable = false, bool isLocal = false)
         {
             Type = type;
             IsJournaled = mustSerialize;
+            IsStackable = stackable;
+            IsLocal = isLocal;
             Created = DateTime.Now;
             FormatVersion = CurrentFormatVersion;
         }
@@ -56,6 +59,12 @@ namespace Pos.State.Events
 
         /// <summary>Gets whether the event is journaled (and so takes a sequence number).</summary>
         public bool IsJournaled { get; private set; }
+
+        /// <summary>Gets whether the event stays on the terminal that raised it.</summary>
+        public bool IsLocal { get; private set; }
+
+        /// <summary>Gets whether repeats of the event may pile up.</summary>
+        public bool IsStackable { get; private set; }
 
         /// <summary>Gets the location the event belongs to.</summary>
         public Guid LocationId { get; set; }

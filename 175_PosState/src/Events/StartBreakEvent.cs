@@ -113,9 +113,9 @@ namespace Pos.State.Events
             if (_typeId == 0)
             {
                 // A type id of zero is taken as unknown, as in older XML, so the older BreakType
-                // element is read instead, falling back to Manual, and its enum value is used as
+                // element is read instead, falling back to Normal, and its enum value is used as
                 // the type id.
-                _typeId = (int)reader.ReadEnum<BreakType>("BreakType", BreakType.Manual);
+                _typeId = (int)reader.ReadEnum<BreakType>("BreakType", BreakType.Normal);
             }
         }
 

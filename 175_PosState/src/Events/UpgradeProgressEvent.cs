@@ -1,4 +1,5 @@
 using System;
+using Syrator.Foundation;
 using Foundation = Syrator.Foundation;
 using Pos.State.Data;
 

@@ -32,7 +32,7 @@ namespace Pos.State.Ordering
         /// <summary>
         /// Starts with an empty promotion list so Equals and Write do not meet a null Promotions.
         /// </summary>
-        public OrderGiftCard() : base(OrderEntryType.OrderGiftCard)
+        public OrderGiftCard() : base(OrderEntryType.GiftCardItem)
         {
             Promotions = new OrderItemPromotions();
         }
@@ -57,7 +57,7 @@ namespace Pos.State.Ordering
             string refNo,
             GiftCardPromotions promotions,
             NameValuePairs additionalData)
-            : base(OrderEntryType.OrderGiftCard, entryId, orderId, description, price)
+            : base(OrderEntryType.GiftCardItem, entryId, orderId, description, price)
         {
             ItemId = itemId;
             DayPartId = dayPartId;
@@ -94,7 +94,7 @@ namespace Pos.State.Ordering
             string refNo,
             decimal discountedPrice,
             OrderItemPromotions promotions)
-            : base(OrderEntryType.OrderGiftCard, entryId, orderId, description, price)
+            : base(OrderEntryType.GiftCardItem, entryId, orderId, description, price)
         {
             _additionalData = additionalData;
             _cvv = cvv;

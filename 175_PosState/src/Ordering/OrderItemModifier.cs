@@ -86,7 +86,7 @@ namespace Pos.State.Ordering
 
         public OrderItemModifier Clone()
         {
-            var newModifier = this.Clone<OrderItemModifier>();
+            var newModifier = BinarySerializer.Clone<OrderItemModifier>(this);
             return newModifier;
         }
 

@@ -90,7 +90,7 @@ namespace Pos.State.Ordering
         /// </summary>
         public ObjectBaseInt32 CloneCore()
         {
-            OrderItemPromotion newItemPromotion = this.Clone<OrderItemPromotion>();
+            OrderItemPromotion newItemPromotion = BinarySerializer.Clone<OrderItemPromotion>(this);
             return newItemPromotion;
         }
 

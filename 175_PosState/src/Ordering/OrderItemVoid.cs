@@ -59,7 +59,7 @@ namespace Pos.State.Ordering
 
         public OrderItemVoid Clone()
         {
-            return this.Clone<OrderItemVoid>();
+            return BinarySerializer.Clone<OrderItemVoid>(this);
         }
 
         void ISerialize.Read(IReader reader)

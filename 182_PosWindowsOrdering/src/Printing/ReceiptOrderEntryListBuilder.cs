@@ -70,7 +70,7 @@ namespace Pos.Windows.Ordering.Printing
                 {
                     ProcessOrderItem(orderEntry, entries);
                 }
-                else if (orderEntry.Entry.Type == OrderEntryType.OrderGiftCard)
+                else if (orderEntry.Entry.Type == OrderEntryType.GiftCardItem)
                 {
                     ProcessOrderGiftCard(orderEntry);
                 }
@@ -496,14 +496,14 @@ namespace Pos.Windows.Ordering.Printing
                             }
                         }
                         break;
-                    case OrderEntryType.OrderGiftCard:
+                    case OrderEntryType.GiftCardItem:
                         var orderGiftCard = (OrderGiftCard)orderEntry;
                         if (!orderGiftCard.Deleted)
                         {
                             bool matchFound = false;
                             foreach (OrderEntryWithQuantity entryWithQuantity in entriesWithQuantity)
                             {
-                                if (entryWithQuantity.Entry.Type == OrderEntryType.OrderGiftCard)
+                                if (entryWithQuantity.Entry.Type == OrderEntryType.GiftCardItem)
                                 {
                                     var otherOrderGiftCard = (OrderGiftCard)entryWithQuantity.Entry;
                                     // Equal gift cards are merged into one entry, and its quantity
@@ -652,7 +652,7 @@ namespace Pos.Windows.Ordering.Printing
                         }
                     }
                     break;
-                case OrderEntryType.OrderGiftCard:
+                case OrderEntryType.GiftCardItem:
                     var orderGiftCard = (OrderGiftCard)entry;
                     if (!orderGiftCard.Deleted)
                     {

@@ -126,9 +126,9 @@ namespace Pos.Register.Printing.Checkout
             {
                 // the UC has already decremented its remaining balance if this is a self banking cashdrawer,
                 // so don't try to compute that on our own here
-                if (skim.TillNumber == _till.Number && skim.SkimTime >= _till.AssignedTime)
+                if (skim.TillNumber == _till.Number && skim.TransactionTime >= _till.AssignedTime)
                 {
-                    _data.CashSkim += skim.SkimAmount;
+                    _data.CashSkim += skim.Amount;
                 }
             }
 
