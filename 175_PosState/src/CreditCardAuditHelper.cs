@@ -15,7 +15,7 @@ namespace Pos.State
     public class CreditCardAuditHelper
     {
         private const string _tokenKeyName = "token";
-        public static CreditCardAudit CreateAudit(Terminal terminal, Employee employee, Order order, CardType cardType, string cardNumber, string cardHolderName, MerchantAccountType accountType, CreditCardAuditEventType eventType, decimal amount, CreditCardTransactionInfo transactionInfo, string voiceAuthCode, bool cardPresent)
+        public static CreditCardAudit CreateAudit(Clients.Terminal terminal, Employee employee, Order order, CardType cardType, string cardNumber, string cardHolderName, MerchantAccountType accountType, CreditCardAuditEventType eventType, decimal amount, CreditCardTransactionInfo transactionInfo, string voiceAuthCode, bool cardPresent)
         {
             return CreateAudit(terminal.Name, employee.GetAuditName(), order, cardType, cardNumber, cardHolderName, accountType, eventType, amount, transactionInfo, voiceAuthCode, cardPresent);
         }

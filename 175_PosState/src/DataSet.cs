@@ -3825,7 +3825,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
     /// </summary>
     /// <param name="terminal">Terminal.</param>
     /// <returns>TerminalState.</returns>
-    private TerminalState CreateTerminalState(Terminal terminal)
+    private TerminalState CreateTerminalState(Clients.Terminal terminal)
     {
         switch (terminal.TerminalType)
         {

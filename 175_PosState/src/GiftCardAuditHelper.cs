@@ -14,7 +14,7 @@ namespace Pos.State
     /// </summary>
     public class GiftCardAuditHelper
     {
-        public static GiftCardAudit CreateAudit(Terminal terminal, Employee employee, Order order, string cardNumber, MerchantAccountType accountType, GiftCardAuditEventType eventType, decimal amount, GiftCardTransactionInfo transactionInfo, bool cardPresent)
+        public static GiftCardAudit CreateAudit(Clients.Terminal terminal, Employee employee, Order order, string cardNumber, MerchantAccountType accountType, GiftCardAuditEventType eventType, decimal amount, GiftCardTransactionInfo transactionInfo, bool cardPresent)
         {
             return CreateAudit(terminal.Name, employee.GetAuditName(), order, cardNumber, accountType, eventType, amount, transactionInfo, cardPresent);
         }

@@ -9,7 +9,7 @@ namespace Pos.State
 	{
 		private Dictionary<int, short> _terminalTransactionNumbers = new Dictionary<int, short>();
 
-		public void EnsureTransactionNumber(int terminalId, short transactionNumber, Dictionary<int, Terminal> terminals)
+		public void EnsureTransactionNumber(int terminalId, short transactionNumber, Dictionary<int, Clients.Terminal> terminals)
 		{
 			// Counters are kept per terminal Number, not per id; unknown terminals all share key
 			// 0.
@@ -31,7 +31,7 @@ namespace Pos.State
 			}
 		}
 
-		internal short GetCurrentTransactionNumber(int terminalId, Dictionary<int, Terminal> terminals)
+		internal short GetCurrentTransactionNumber(int terminalId, Dictionary<int, Clients.Terminal> terminals)
 		{
 			terminalId = GetMerchantTerminalId(terminalId, terminals);
 
@@ -45,9 +45,9 @@ namespace Pos.State
 			return transactionNumber;
 		}
 
-		private static int GetMerchantTerminalId(int actualTerminalId, Dictionary<int, Terminal> terminals)
+		private static int GetMerchantTerminalId(int actualTerminalId, Dictionary<int, Clients.Terminal> terminals)
 		{
-			Terminal miniClientTerminal = terminals.GetById(actualTerminalId);
+			Clients.Terminal miniClientTerminal = terminals.GetById(actualTerminalId);
 
 			if (miniClientTerminal == null)
 				return 0;
@@ -55,7 +55,7 @@ namespace Pos.State
 			return miniClientTerminal.Number;
 		}
 
-		internal short GetNextTransactionNumber(int terminalId, Dictionary<int, Terminal> terminals)
+		internal short GetNextTransactionNumber(int terminalId, Dictionary<int, Clients.Terminal> terminals)
 		{
 			terminalId = GetMerchantTerminalId(terminalId, terminals);
 

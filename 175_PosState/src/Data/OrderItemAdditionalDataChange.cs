@@ -31,7 +31,7 @@ namespace Pos.State.Data
 
         public OrderItemAdditionalDataChange Clone()
         {
-            return Serialization.BinarySerializer.Clone(this);
+            return Syrator.Foundation.Serialization.BinarySerializer.Clone(this);
         }
 
         void ISerialize.Read(IReader reader)

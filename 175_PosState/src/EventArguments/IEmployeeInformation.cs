@@ -1,17 +1,15 @@
-using Syrator.Foundation;
+using Pos.State.Labor;
 
 namespace Pos.State.EventArguments
 {
-    /// <summary />
+    /// <summary>
+    /// The employee, job and shift an employee event was raised under.
+    /// </summary>
     public interface IEmployeeInformation
     {
-        /// <summary />
         Employee Employee { get; set; }
-        /// <summary />
         EmployeeJob EmployeeJob { get; set; }
-        /// <summary />
         Job Job { get; set; }
-        /// <summary />
-        Labor.Shift Shift { get; set; }
+        Shift Shift { get; set; }
     }
 }

@@ -107,10 +107,10 @@ namespace Pos.State.Labor
 			TypeId = reader.ReadInt32(nameof(TypeId), TypeId);
 
 			// A TypeId of 0 falls back to the older BreakType enum element, which defaults to
-			// Unknown. Write never emits BreakType.
+			// Normal. Write never emits BreakType.
 			if(TypeId == 0)
 			{
-				TypeId = (int) reader.ReadEnum(nameof(BreakType), BreakType.Unknown);
+				TypeId = (int) reader.ReadEnum(nameof(BreakType), BreakType.Normal);
 			}
 		}
 
