@@ -424,7 +424,7 @@ namespace Pos.Windows.Ordering
                         }
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         OrderGiftCard orderGiftCard = (OrderGiftCard)entry;
                         if (!orderGiftCard.Deleted)
                         {
@@ -641,7 +641,7 @@ namespace Pos.Windows.Ordering
 
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         OrderGiftCard orderGiftCard = (OrderGiftCard)entry;
                         itemIds.Add(orderGiftCard.Id);
 
