@@ -4,6 +4,7 @@ namespace Pos.Settings.Conversion
     using System.Diagnostics.CodeAnalysis;
 
     using Syrator.Foundation;
+    using GuestCheckMessage = Pos.GuestCheckMessage;
 
 
     /// <summary>

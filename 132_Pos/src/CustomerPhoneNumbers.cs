@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using Syrator.Foundation;
+
+namespace Pos
+{
+    /// <summary>
+    /// A list of <see cref="CustomerPhoneNumber"/>, stored as an Int32 count followed by each item.
+    /// </summary>
+    [Serializable]
+    public class CustomerPhoneNumbers : List<CustomerPhoneNumber>, ISerialize, IXmlSerialize
+    {
+        void ISerialize.Read(IReader reader)
+        {
+            int count = reader.ReadInt32();
+            Capacity = count;
+            for (int i = 0; i < count; i++)
+                Add(reader.ReadObject<CustomerPhoneNumber>());
+        }
+
+        void ISerialize.Write(IWriter writer)
+        {
+            writer.WriteInt32(Count);
+            foreach (CustomerPhoneNumber item in this)
+                writer.WriteObject(item);
+        }
+
+        void IXmlSerialize.Read(IXmlReader reader)
+        {
+            reader.ReadObjectListItems<CustomerPhoneNumber>("CustomerPhoneNumber", this);
+        }
+
+        void IXmlSerialize.Write(IXmlWriter writer)
+        {
+            writer.WriteObjectListItems<CustomerPhoneNumber>("CustomerPhoneNumber", this);
+        }
+    }
+}
