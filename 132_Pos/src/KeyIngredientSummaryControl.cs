@@ -47,7 +47,7 @@ namespace Pos
         #region Constructors
 
         public KeyIngredientSummaryControl()
-            : base(PanelControlType.KeyIngredientSummaryControl)
+            : base(PanelControlType.KeyIngredientSummary)
         {
         }
 

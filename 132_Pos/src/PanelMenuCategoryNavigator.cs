@@ -21,7 +21,7 @@ namespace Pos
         [SerializeIgnore]
         public PanelButtons PanelButtons { get; set; }
 
-        public PanelMenuCategoryNavigator() : base(PanelControlType.MenuCategoryNavigator)
+        public PanelMenuCategoryNavigator() : base(PanelControlType.CategoryNavigator)
         {
             ButtonTemplate              = new PanelButtonTemplate { Font = new FontInfo() };
             PanelButtons                = new PanelButtons();

@@ -41,7 +41,7 @@ namespace Pos
       /// <summary>
       /// Initializes a new instance of the PanelModGroup class.
       /// </summary>
-      public PanelModGroup() : base(PanelControlType.PanelModGroup)
+      public PanelModGroup() : base(PanelControlType.ModGroup)
       {
          // PanelButtons is excluded from all three serializers, so only this constructor sets it.
          // After a load it is still the empty collection created here.

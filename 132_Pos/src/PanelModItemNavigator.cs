@@ -19,7 +19,7 @@ namespace Pos
       /// <summary>
       /// Constructor
       /// </summary>
-      public PanelModItemNavigator() : this(PanelControlType.PanelModItemNavigator)
+      public PanelModItemNavigator() : this(PanelControlType.ModItemNavigator)
       {
       }
 

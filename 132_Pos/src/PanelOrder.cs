@@ -190,7 +190,7 @@ namespace Pos
 		/// Initializes a new instance of the <see cref="PanelOrder"/> class.
 		/// </summary>
 		public PanelOrder()
-			: this(PanelControlType.PanelOrder)
+			: this(PanelControlType.Order)
 		{
 		}
 

@@ -32,7 +32,7 @@ namespace Pos
         public ReportViewerType ReportType { get; set; }
 
         public PanelReportViewer()
-            : base(PanelControlType.PanelReportViewer)
+            : base(PanelControlType.ReportViewer)
         {
             // New panels default to the DeveloperExpress viewer at 250 by 250. Stored panels
             // replace the viewer type on Read.

@@ -21,7 +21,7 @@ namespace Pos
         public ControlOrientation Orientation { get; set; }
 
         public PivotSeatControl()
-            : base(PanelControlType.PivotSeatControl)
+            : base(PanelControlType.PivotSeat)
         {
             // Assigned here so the legacy XML handling can set members on ButtonTemplate without a
             // null check.

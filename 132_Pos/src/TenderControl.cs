@@ -24,7 +24,7 @@ namespace Pos
         [SerializeIgnore]
         public PanelButtons PanelButtons { get; set; }
 
-        public TenderControl() : base(PanelControlType.TenderControl)
+        public TenderControl() : base(PanelControlType.Tenders)
         {
             PanelButtons = new PanelButtons();
             // Defaults are a 500 by 65 panel and 100 by 50 Tahoma 11 glass buttons, with red

@@ -1,7 +1,6 @@
 using System.Linq;
 using Pos.Settings.Typing;
 using Pos.Settings.Validation.Messages;
-using Pos.Settings.Validation.Validators.Base;
 
 namespace Pos.Settings.Validation.Validators
 {

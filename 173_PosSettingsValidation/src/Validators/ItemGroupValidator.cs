@@ -4,8 +4,6 @@ using Pos.Settings.Translation;
 using Pos.Settings.Validation.Messages;
 using Pos.ResourceAccess.FileSerialization;
 using Pos.Settings.Typing;
-using Pos.Settings.Definitions;
-using Pos.Settings.Definitions.Attributes;
 
 namespace Pos.Settings.Validation.Validators
 {

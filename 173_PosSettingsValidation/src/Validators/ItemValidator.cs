@@ -5,7 +5,6 @@ using Pos.Settings.Translation;
 using Pos.Settings.Typing;
 using Pos.Settings.Validation.Messages;
 using Syrator;
-using Pos.Settings.Validation.Messages.GenericReplacements;
 
 namespace Pos.Settings.Validation.Validators
 {

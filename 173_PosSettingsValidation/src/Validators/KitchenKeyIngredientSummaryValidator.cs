@@ -2,7 +2,6 @@ using System.Linq;
 using Pos.Settings.Translation;
 using Pos.Settings.Typing;
 using Pos.Settings.Validation.Messages;
-using Pos.Settings.Validation.Messages.Builders;
 
 namespace Pos.Settings.Validation.Validators
 {

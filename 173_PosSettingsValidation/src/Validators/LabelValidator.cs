@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Pos.Settings.Translation.Validation;
 using Pos.Settings.Validation.Messages;
-using Pos.Settings.Validation.Rules;
 
 namespace Pos.Settings.Validation.Validators
 {

@@ -1,6 +1,5 @@
 using Pos.Settings.Typing;
 using Pos.Settings.Validation.Messages;
-using Pos.Settings.Validation.Rules;
 
 namespace Pos.Settings.Validation.Validators
 {

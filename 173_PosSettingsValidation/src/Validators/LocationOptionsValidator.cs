@@ -1,6 +1,5 @@
 using System.Linq;
 using Pos.Settings.Validation.Messages;
-using Pos.Settings.Validation.Validators.Base;
 
 namespace Pos.Settings.Validation.Validators
 {

@@ -1,5 +1,4 @@
 using Pos.Settings.Validation.Messages;
-using Pos.Settings.Validation.Validators.Base;
 
 namespace Pos.Settings.Validation.Validators
 {
