@@ -124,5 +124,9 @@ namespace Syrator.Foundation
 		SuppressNullCollections  = 0x00000008,
 		SuppressEmptyCollections = 0x00000010,
 		SuppressNullObjects      = 0x00000020,
+		/// <summary>
+		/// Writes a value even where it equals the default that reading falls back to.
+		/// </summary>
+		WriteDefaultValues       = 0x00000040,
 	}
 }

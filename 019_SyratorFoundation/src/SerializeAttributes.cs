@@ -66,5 +66,11 @@ namespace Syrator.Foundation
     /// Specifies that null is allowed in places where normally the value would not allow it. Applies  to Property/Method, the return value and the parameters, and Fields.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field)]
-    public class SerializeNullAttribute : Attribute {}
+    public class SerializeNullAttribute : Attribute
+    {
+        /// <summary>
+        /// Marks a string whose empty value stands for null.
+        /// </summary>
+        public bool ResetEmpty { get; set; }
+    }
 }

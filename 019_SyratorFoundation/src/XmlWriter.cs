@@ -59,7 +59,7 @@ namespace Syrator.Foundation
 
         private void WritePrimitive<T>(string name, T value, T defaultValue, Func<T, string> convertFunc)
         {
-            if (EqualityComparer<T>.Default.Equals(value, defaultValue))
+            if (!HasOption(XmlWriteOptions.WriteDefaultValues) && EqualityComparer<T>.Default.Equals(value, defaultValue))
                 return;
 
             WriteAttribute(name, convertFunc(value));
@@ -72,7 +72,7 @@ namespace Syrator.Foundation
 
         private void WritePrimitiveNull<T>(string name, T? value, T? defaultValue, Func<T, string> convertFunc) where T : struct
         {
-            if (EqualityComparer<T?>.Default.Equals(value, defaultValue))
+            if (!HasOption(XmlWriteOptions.WriteDefaultValues) && EqualityComparer<T?>.Default.Equals(value, defaultValue))
                 return;
 
             WritePrimitiveNull(name, value, convertFunc);

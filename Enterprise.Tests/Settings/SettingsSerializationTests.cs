@@ -1,0 +1,66 @@
+using System;
+using Pos;
+using Syrator.Foundation;
+using Syrator.Foundation.Serialization;
+using Xunit;
+
+namespace Enterprise.Tests.Settings
+{
+    /// <summary>Binary and XML round trips of a location settings object (ISerialize, IXmlSerialize).</summary>
+    public class SettingsSerializationTests
+    {
+        private static Survey CreateSurvey()
+        {
+            var survey = new Survey
+            {
+                Id = 7,
+                Name = "Lunch",
+                EntityId = Guid.NewGuid(),
+                Active = false,
+                Title = "How was lunch?",
+                PublicKey = "lunch-2024",
+                StartDate = new DateTime(2024, 5, 1),
+                EndDate = new DateTime(2024, 5, 31),
+                EnforceDateRange = true,
+                DaysAfterOrderToComplete = 3,
+            };
+            survey.Questions.Add(new SurveySurveyQuestion { Id = 1, Position = 2, SurveyQuestionId = 40 });
+            return survey;
+        }
+
+        private static void AssertSameSurvey(Survey expected, Survey actual)
+        {
+            Assert.Equal(expected.Id, actual.Id);
+            Assert.Equal(expected.Name, actual.Name);
+            Assert.Equal(expected.EntityId, actual.EntityId);
+            Assert.Equal(expected.Active, actual.Active);
+            Assert.Equal(expected.Title, actual.Title);
+            Assert.Equal(expected.PublicKey, actual.PublicKey);
+            Assert.Equal(expected.StartDate, actual.StartDate);
+            Assert.Equal(expected.EndDate, actual.EndDate);
+            Assert.Equal(expected.EnforceDateRange, actual.EnforceDateRange);
+            Assert.Equal(expected.DaysAfterOrderToComplete, actual.DaysAfterOrderToComplete);
+            var question = Assert.Single(actual.Questions);
+            Assert.Equal(40, question.SurveyQuestionId);
+            Assert.Equal(2, question.Position);
+        }
+
+        [Fact]
+        public void ASurveyComesBackFromItsBinaryForm()
+        {
+            var survey = CreateSurvey();
+
+            AssertSameSurvey(survey, BinarySerializer.ReadObject<Survey>(BinarySerializer.WriteObject(survey)));
+        }
+
+        [Fact]
+        public void ASurveyComesBackFromItsXmlForm()
+        {
+            var survey = CreateSurvey();
+
+            var xml = XmlSerializer.WriteObject("Survey", survey);
+
+            AssertSameSurvey(survey, XmlSerializer.ReadObject<Survey>("Survey", xml));
+        }
+    }
+}
