@@ -128,5 +128,9 @@ namespace Syrator.Foundation
 		/// The text is the root element's markup alone, with no XML declaration, as Save gives it.
 		/// </summary>
 		OuterXml                 = 0x00000040,
+		/// <summary>
+		/// Writes a value even where it equals the default that reading falls back to.
+		/// </summary>
+		WriteDefaultValues       = 0x00000080,
 	}
 }
