@@ -353,9 +353,12 @@ namespace Syrator.Credit.Tsys
 			return list;
 		}
 
+		/// <summary>
+		/// The device's software version (3 to 20 characters): this assembly's version.
+		/// </summary>
 		private static string GetVersion()
 		{
-			return "APP_VERSION_ID_PLACEHOLDER";
+			return typeof(Tsys).Assembly.GetName().Version.ToString();
 		}
 
 		public bool HasOption(CreditProcessorOptions option)
