@@ -8,11 +8,12 @@ namespace Syrator.Payment.WorldPay
         Approved = 0,
         NotApproved,
         Exception,
-        TimedOut,
 
-        // The names the credit and gift processors use.
+        // The names the credit and gift processors use; the gift processor's TimedOut is its
+        // name for a status that is not approved.
         Success = Approved,
         Decline = NotApproved,
+        TimedOut = NotApproved,
         Error = Exception,
     }
 }

@@ -31,6 +31,18 @@ namespace Stubs.CardHosts
 
         public IReadOnlyCollection<Authorization> Authorizations => _authorizations.Values;
 
+        /// <summary>
+        /// A card's MMYY expiry as the first day of that month, in this century; null when it is
+        /// not in that form.
+        /// </summary>
+        public static DateTime? ExpiryFromMonthYear(string mmyy)
+        {
+            mmyy = mmyy?.Replace("/", "");
+            if (mmyy == null || mmyy.Length != 4 || !int.TryParse(mmyy.Substring(0, 2), out var month) || !int.TryParse(mmyy.Substring(2), out var year) || month < 1 || month > 12)
+                return null;
+            return new DateTime(DateTime.Today.Year / 100 * 100 + year, month, 1);
+        }
+
         public static bool PassesLuhn(string number)
         {
             if (string.IsNullOrEmpty(number) || !number.All(char.IsDigit))
