@@ -36,6 +36,14 @@ namespace Stubs.CardHosts
         /// </summary>
         protected abstract string Handle(string path, string body, out string contentType);
 
+        /// <summary>
+        /// A host that checks the request's headers reads them here before Handle.
+        /// </summary>
+        protected virtual string HandleRequest(HttpListenerRequest request, string body, out string contentType)
+        {
+            return Handle(request.Url.AbsolutePath, body, out contentType);
+        }
+
         private void Serve()
         {
             while (_listener.IsListening)
@@ -57,7 +65,7 @@ namespace Stubs.CardHosts
                 string contentType;
                 try
                 {
-                    reply = Handle(context.Request.Url.AbsolutePath, body, out contentType);
+                    reply = HandleRequest(context.Request, body, out contentType);
                     context.Response.StatusCode = 200;
                 }
                 catch (Exception e)
