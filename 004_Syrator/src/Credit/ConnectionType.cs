@@ -1,4 +1,4 @@
-namespace Syrator.Payment.Mercury
+namespace Syrator.Credit
 {
     /// <summary>
     /// DSIClientX is the locally installed dial client. WebService is the SOAP connection with

@@ -1,0 +1,17 @@
+namespace Syrator.Credit.Hypercom.HypercomWebService
+{
+    /// <summary>
+    /// The gateway's SOAP contract, the two operations the processor calls.
+    /// </summary>
+    [System.ServiceModel.ServiceContractAttribute(Namespace = "urn:syrator:hypercom:smartpayments")]
+    public interface SmartPaymentsSoap
+    {
+        [System.ServiceModel.OperationContractAttribute(Action = "urn:syrator:hypercom:smartpayments/ProcessCreditCard", ReplyAction = "*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute()]
+        Response ProcessCreditCard(string UserName, string Password, string TransType, string CardNum, string ExpDate, string MagData, string NameOnCard, string Amount, string InvNum, string PNRef, string Zip, string Street, string CVNum, string ExtData);
+
+        [System.ServiceModel.OperationContractAttribute(Action = "urn:syrator:hypercom:smartpayments/GetInfo", ReplyAction = "*")]
+        [System.ServiceModel.XmlSerializerFormatAttribute()]
+        Response GetInfo(string UserName, string Password, string TransType, string ExtData);
+    }
+}

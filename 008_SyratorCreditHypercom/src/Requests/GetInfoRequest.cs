@@ -1,0 +1,6 @@
+namespace Syrator.Credit.Hypercom.Requests
+{
+    public class GetInfoRequest : BaseRequest
+    {
+    }
+}
