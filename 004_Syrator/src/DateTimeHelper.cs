@@ -37,11 +37,18 @@ namespace Syrator
         }
 
         /// <summary>
-        /// Turns a two-digit year into a four-digit one by the current calendar's two-digit-year rule.
+        /// A two-digit year (card expiry dates) as the four-digit year within 50 years of today;
+        /// e.g. 30 gives 2030.
         /// </summary>
         public static int GetYearWithCentury(int year)
         {
-            return CultureInfo.CurrentCulture.Calendar.ToFourDigitYear(year);
+            var today = DateTime.Today.Year;
+            var result = today / 100 * 100 + year % 100;
+            if (result < today - 50)
+                result += 100;
+            else if (result > today + 50)
+                result -= 100;
+            return result;
         }
 
         public static DateTime Max(DateTime value1, DateTime value2)
