@@ -47,37 +47,37 @@ namespace SelnoRo
                     case "CreateDelayedTransResponseTimeAlert":
                         // transTimeSpan is forwarded as given; its empty default is passed through
                         // if the caller omits it.
-                        objSMAlertRequest.CreateDelayedTransResponseTimeAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID, transTimeSpan);
+                        objSMAlertRequest.CreateDelayedTransResponseTimeAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, transTimeSpan);
                         break;
                     case "ResolveDelayedTransResponseTimeAlert":
-                        objSMAlertRequest.ResolveDelayedTransResponseTimeAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolveDelayedTransResponseTimeAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "ResolveHostCommunicationFailureAlert":
-                        objSMAlertRequest.ResolveHostCommunicationFailureAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolveHostCommunicationFailureAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "ResolveOfflineModeAlert":
-                        objSMAlertRequest.ResolveOfflineModeAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolveOfflineModeAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "CreateOfflineModeAlert":
                         // The offline reason is fixed here; intTransactionCount is passed through
                         // as a string, and its empty default is sent unchanged when the caller
                         // omits it.
-                        objSMAlertRequest.CreateOfflineModeAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID, intTransactionCount, "COMMUNICATION ERROR");
+                        objSMAlertRequest.CreateOfflineModeAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, intTransactionCount, "COMMUNICATION ERROR");
                         break;
                     case "CreateHostCommunicationFailureAlert":
-                        objSMAlertRequest.CreateHostCommunicationFailureAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.CreateHostCommunicationFailureAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "ResolveInvalidServerResponseAlert":
-                        objSMAlertRequest.ResolveInvalidServerResponseAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolveInvalidServerResponseAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "ResolveHostResponseTimeoutAlert":
-                        objSMAlertRequest.ResolveHostResponseTimeoutAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolveHostResponseTimeoutAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "CreateHostResponseTimeoutAlert":
-                        objSMAlertRequest.CreateHostResponseTimeoutAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.CreateHostResponseTimeoutAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "CreateInvalidServerResponseAlert":
-                        objSMAlertRequest.CreateInvalidServerResponseAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.CreateInvalidServerResponseAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     // The case label is spelled "Communnication"; callers must pass this exact
                     // spelling or the POS alert is silently skipped.
@@ -90,30 +90,30 @@ namespace SelnoRo
                         objSMAlertRequest.CreateSMAlertRequest(objSMRequestParameter, ref blnSMAlertStatus);
                         break;
                     case "CreateKeyExchangeFailureAlert":
-                        objSMAlertRequest.CreateKeyExchangeFailureAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID, ResponseText);
+                        objSMAlertRequest.CreateKeyExchangeFailureAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, ResponseText);
                         break;
                     case "ResolveKeyExchangeFailureAlert":
-                        objSMAlertRequest.ResolveKeyExchangeFailureAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolveKeyExchangeFailureAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "CreateProcessorNotReachableAlert":
-                        objSMAlertRequest.CreateProcessorNotReachableAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID, ResponseText);
+                        objSMAlertRequest.CreateProcessorNotReachableAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, ResponseText);
                         break;
                     case "ResolveProcessorNotReachableAlert":
-                        objSMAlertRequest.ResolveProcessorNotReachableAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolveProcessorNotReachableAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "CreateChipErrorAlert":
-                        objSMAlertRequest.CreateChipErrorAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID, TransactionType, Amount);
+                        objSMAlertRequest.CreateChipErrorAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, TransactionType, Amount);
                         break;
                     case "ResolveChipErrorAlert":
-                        objSMAlertRequest.ResolveChipErrorAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolveChipErrorAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                     case "CreateDebitTransactionFailedAlert":
                         // The debit failure alert carries the most detail; all six values are
                         // strings, and any omitted one is sent as its empty default.
-                        objSMAlertRequest.CreateDebitTransactionFailedAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID, TransactionType, Amount, lastFourDigit, transTimeSpan, ResponseText);
+                        objSMAlertRequest.CreateDebitTransactionFailedAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, TransactionType, Amount, lastFourDigit, transTimeSpan, ResponseText);
                         break;
                     case "ResolveDebitTransactionFailedAlert":
-                        objSMAlertRequest.ResolveDebitTransactionFailedAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolveDebitTransactionFailedAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         break;
                 }
             }
@@ -121,7 +121,7 @@ namespace SelnoRo
             {
                 // The thread tag from gThreadNo(1) prefixes the entry so it can be matched with
                 // other log lines from the same thread.
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Error in CreateSmAlert : " + ex.Message);    
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Error in CreateSmAlert : " + ex.Message);    
             }
             
         }

@@ -61,12 +61,12 @@ namespace FormFactorManager
             ObjBELTETRAHelper = new ClTelbedorBELTETRAHelper();
             // A configured TIME_OUT in seconds is turned into milliseconds; zero or negative falls
             // back to 180000 ms, which is 3 minutes.
-            if (UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
-                intAESDKTimeOut = UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;    //Length in milliseconds
+            if (ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
+                intAESDKTimeOut = ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;    //Length in milliseconds
             else
                 intAESDKTimeOut = 180000;    //Length in milliseconds
 
-            gstrPORT = Convert.ToString(UtilityManager.AESDK_CONFIG.BELTETRA_PORT);
+            gstrPORT = Convert.ToString(ServiceManager.UtilityManager.AESDK_CONFIG.BELTETRA_PORT);
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace FormFactorManager
                 LoggerManager.Logger.Write_Info_Log("InitSWCommunicator, Start listening SWCommunicator", 0, log);
                 ObjSWCommunicator = new ClSWCommunicator();
                 returnvalue = ObjSWCommunicator.StartListening();
-                if (UtilityManager.AESDK_CONFIG.IS_REGISTERED)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED)
                 {
                     log.Info(GlobalVar.gThreadNo(1) + "ADSDK already registered.");
                 }
@@ -88,7 +88,7 @@ namespace FormFactorManager
                 {
                     log.Info(GlobalVar.gThreadNo(1) + "ISREGISTERED: N");
                 }
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 1)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 1)
                 {
                     objAutoInstall = new ClTCPMXAutoInstall();
                     log.Info(GlobalVar.gThreadNo(1) + "Auto Installation Process has Started");
@@ -106,7 +106,7 @@ namespace FormFactorManager
                 Thread threadAutoRestartTimer = new Thread(StartAutoRestart);
                 threadAutoRestartTimer.Start();
                 log.Info(GlobalVar.gThreadNo(1) + "Service auto restart time: " +
-                    UtilityManager.AESDK_CONFIG.AUTO_RES_TIME.Substring(0, 3) + ObjBELTETRAHelper.inKeyExchangeMins);
+                    ServiceManager.UtilityManager.AESDK_CONFIG.AUTO_RES_TIME.Substring(0, 3) + ObjBELTETRAHelper.inKeyExchangeMins);
             }
             catch (Exception ex)
             {
@@ -177,9 +177,9 @@ namespace FormFactorManager
                 string dllpath = string.Empty;
                 // A configured DLL path gets a trailing backslash so the rule set file name can be
                 // appended to it.
-                if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                 {
-                    dllpath = UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH + "\\";
+                    dllpath = ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH + "\\";
                 }
                 else
                 {
@@ -187,22 +187,22 @@ namespace FormFactorManager
                 }
                 ClValidationEngine validator = new ClValidationEngine();
                 validator.LOAD_RULE_SET(dllpath);
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 1)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 1)
                 {
                     //if AESDK REGISTRATION STATUS IS N THEN BYPASS CHECKING.
-                    if (UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
                     {
-                        if (UtilityManager.AESDK_CONFIG.IS_REGISTERED)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED)
                         {
                             log.Info(GlobalVar.gThreadNo(1) + "AESDK is already registered.");
                         }
-                        else if (!UtilityManager.AESDK_CONFIG.IS_REGISTERED)
+                        else if (!ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED)
                         {
                             log.Info(GlobalVar.gThreadNo(1) + "ISREGISTERED: N");
                         }
                     }
                     //Dual back office
-                    if (UtilityManager.AESDK_CONFIG.ISDUALBACKOFFICE && UtilityManager.AESDK_CONFIG.MASTERORSLAVE == 2)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.ISDUALBACKOFFICE && ServiceManager.UtilityManager.AESDK_CONFIG.MASTERORSLAVE == 2)
                     {
                         ClDualBOManager objDualBO = new ClDualBOManager();
                         ThreadStart ObjStrtForSyncDataBase = new ThreadStart(objDualBO.SyncDataBase);
@@ -216,9 +216,9 @@ namespace FormFactorManager
                         ObjETUploadSlaveLogs.Start();
                     }
                 }
-                else if (UtilityManager.AESDK_CONFIG.POS_MODE == 26 ||
-                    UtilityManager.AESDK_CONFIG.POS_MODE == 27 ||
-                    UtilityManager.AESDK_CONFIG.POS_MODE == 21)
+                else if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 26 ||
+                    ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 27 ||
+                    ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21)
                 {
                     // For modes 26, 27 and 21, startup runs before the key exchange; registration
                     // happens only in modes 26 and 21.
@@ -279,7 +279,7 @@ namespace FormFactorManager
                     !strRequest.Contains("<CalibrateBELTETRARequest>") &&
                     !strRequest.Contains("<ShowScreenRequest>") &&
                     !strRequest.Contains("<GetStatusRequest>") &&
-                    strRequest.Contains("<GetCardBINRequest>") && UtilityManager.AESDK_CONFIG.CLIENT_MODE != 3))
+                    strRequest.Contains("<GetCardBINRequest>") && ServiceManager.UtilityManager.AESDK_CONFIG.CLIENT_MODE != 3))
                 {
                     ClXMLRespMsgBuilder objRespMsgBuilder = new ClXMLRespMsgBuilder();
                     strResponse = objRespMsgBuilder.GetResponse(false, false, strRequest, "",
@@ -299,7 +299,7 @@ namespace FormFactorManager
                 #region FORMFACTOR PATH
 
                 // check BELTETRA id and set for outdoor
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 21)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21)
                 {
                     // Mode 21 decides indoor or outdoor for each request from a POSID that starts
                     // with D. Outdoor requests skip the SDK branch below and go to the handler
@@ -328,8 +328,8 @@ namespace FormFactorManager
                         }
                         else
                         {
-                            if (UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
-                                intAESDKTimeOut = UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;    //Length in milliseconds
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
+                                intAESDKTimeOut = ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;    //Length in milliseconds
                             else
                                 intAESDKTimeOut = 180000;    //Length in milliseconds
                         }
@@ -346,8 +346,8 @@ namespace FormFactorManager
                         }
                         else
                         {
-                            if (UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
-                                intAESDKTimeOut = UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;    //Length in milliseconds
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
+                                intAESDKTimeOut = ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;    //Length in milliseconds
                             else
                                 intAESDKTimeOut = 180000;    //Length in milliseconds
                         }
@@ -362,8 +362,8 @@ namespace FormFactorManager
                         }
                         else
                         {
-                            if (UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
-                                intAESDKTimeOut = UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;    //Length in milliseconds
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
+                                intAESDKTimeOut = ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;    //Length in milliseconds
                             else
                                 intAESDKTimeOut = 180000;    //Length in milliseconds
                         }
@@ -371,14 +371,14 @@ namespace FormFactorManager
                     ClXMLRespMsgBuilder objRespMsgBuilder = new ClXMLRespMsgBuilder();
 
                     //AESDK and FF PATH
-                    if (UtilityManager.AESDK_CONFIG.POS_MODE == 26 ||
-                        UtilityManager.AESDK_CONFIG.POS_MODE == 27 ||
-                        (UtilityManager.AESDK_CONFIG.POS_MODE == 21 && !IsOutdoorTransaction) || //21 => SCO MODE (INDOOR OUTDOOR)
-                        UtilityManager.AESDK_CONFIG.POS_MODE == 5)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 26 ||
+                        ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 27 ||
+                        (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21 && !IsOutdoorTransaction) || //21 => SCO MODE (INDOOR OUTDOOR)
+                        ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 5)
                     {
                         // Mode 5 serves only transaction and close-transaction requests;
                         // everything else is refused before training mode or the SDK are reached.
-                        if (UtilityManager.AESDK_CONFIG.POS_MODE == 5 && !strRequest.ToUpper().Contains("<TRANSREQUEST>") && !strRequest.ToUpper().Contains("<CLOSETRANSACTIONREQUEST>"))
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 5 && !strRequest.ToUpper().Contains("<TRANSREQUEST>") && !strRequest.ToUpper().Contains("<CLOSETRANSACTIONREQUEST>"))
                         {
                             strResponse = objRespMsgBuilder.GetResponse(false, false, strRequest, "",
                                     "40006", "REQUEST NOT SUPPORTED", null);
@@ -387,7 +387,7 @@ namespace FormFactorManager
                         }
                         // Training mode answers from the original request and never reaches the
                         // SDK handler.
-                        if (UtilityManager.AESDK_CONFIG.TRAINING_MODE)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.TRAINING_MODE)
                         {
                             strResponse = objRespMsgBuilder.GetResponse(true, false, orgReq, "",
                                "", "", null);
@@ -400,9 +400,9 @@ namespace FormFactorManager
                         LoggerManager.Logger.Write_Info_Log("Sending response : " + trnsResp, intclientNumber, log);
                         return strResponse;
                     }
-                    else if (UtilityManager.AESDK_CONFIG.POS_MODE == 4)
+                    else if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 4)
                     {
-                        if (UtilityManager.AESDK_CONFIG.TRAINING_MODE)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.TRAINING_MODE)
                         {
                             strResponse = objRespMsgBuilder.GetResponse(true, false, orgReq, "", "", "", null);
                             LoggerManager.Logger.Write_Info_Log("Sending training mode response : " + strResponse, intclientNumber, log);
@@ -517,7 +517,7 @@ namespace FormFactorManager
                         }//TAG IF SETCONFIGPARAM OR GETCONFIGPARAM AND ITS NOT TRAINING MODE
                         else if ((strRequest.ToUpper().Contains("<SETCONFIGPARAMREQUEST>") ||
                             strRequest.ToUpper().Contains("<GETCONFIGPARAMREQUEST>"))
-                            && !UtilityManager.AESDK_CONFIG.TRAINING_MODE)
+                            && !ServiceManager.UtilityManager.AESDK_CONFIG.TRAINING_MODE)
                         {
                             // An empty PARAMINFO list is answered with approval here and never
                             // goes to the handler.
@@ -593,8 +593,8 @@ namespace FormFactorManager
 
                 }
                 //check for regflag if not registered, but pos mode is 1 (POSDRIVEN) at AESDK TIER
-                if (UtilityManager.AESDK_CONFIG.IS_REGISTERED == false
-                    && UtilityManager.AESDK_CONFIG.SDKREGMODE == UtilityManager.SDKRegistrationMode.POSDriven)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED == false
+                    && ServiceManager.UtilityManager.AESDK_CONFIG.SDKREGMODE == UtilityManager.SDKRegistrationMode.POSDriven)
                 {
                     strResponse = objResponseBuilder.GetResponse(false, false, strRequest, String.Empty, "40019", "AESDK NOT REGISTERED", null);
                     log.Info(GlobalVar.gThreadNo(intclientNumber) + "Response built : " + strResponse);
@@ -787,7 +787,7 @@ namespace FormFactorManager
             try
             {
                 //No need to restart it only for windows.
-                if (string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                if (string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                 {
                     ThreadStart restartService = new ThreadStart(() => { RestartTelbedorEnterpriseService(); });
                     Thread restartADSDKservice = new Thread(restartService);
@@ -829,13 +829,13 @@ namespace FormFactorManager
         {
             try
             {
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 26 || UtilityManager.AESDK_CONFIG.POS_MODE == 21)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 26 || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21)
                 {
-                    if (UtilityManager.AESDK_CONFIG.IS_REGISTERED)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED)
                     {
                         LoggerManager.Logger.Write_Info_Log("AESDK already registered.", 1, log);
                     }
-                    else if (!UtilityManager.AESDK_CONFIG.IS_REGISTERED)
+                    else if (!ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED)
                     {
                         LoggerManager.Logger.Write_Info_Log("AESDK not registered.", 1, log);
                         ClADSDKRegistration objClADSDKRegistration = new ClADSDKRegistration();
@@ -854,7 +854,7 @@ namespace FormFactorManager
                 Thread threadStartBatchUpload = new Thread(StartBatchUpload) { IsBackground = true };
                 threadStartBatchUpload.Start();
 
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 21)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21)
                 {
                     CLBinUpgrade objCLBinUpgrade = new CLBinUpgrade();
                     ThreadStart StartBinCheck = new ThreadStart(() => { objCLBinUpgrade.CheckBinUpgrade(); });
@@ -888,7 +888,7 @@ namespace FormFactorManager
                 byte[] ba = asen.GetBytes(str);
                 // The read timeout covers only the Read that follows; Connect uses the default TCP
                 // timeout.
-                stream.ReadTimeout = UtilityManager.AESDK_CONFIG.CHECKPORTSTATUSTIMEOUT;
+                stream.ReadTimeout = ServiceManager.UtilityManager.AESDK_CONFIG.CHECKPORTSTATUSTIMEOUT;
                 stream.Write(ba, 0, ba.Length);
                 byte[] by = new byte[100];
                 int k = stream.Read(by, 0, 100);
@@ -921,7 +921,7 @@ namespace FormFactorManager
         {
             try
             {
-                String strBatchUploadTime = UtilityManager.AESDK_CONFIG.BATCH_UPLOADING_TIME;
+                String strBatchUploadTime = ServiceManager.UtilityManager.AESDK_CONFIG.BATCH_UPLOADING_TIME;
                 string[] strArr = strBatchUploadTime.Split(':');
                 try
                 {

@@ -152,7 +152,7 @@ namespace FormFactorManager.BTHandler
                         System.Threading.ThreadStart threadStart = new System.Threading.ThreadStart(ClE355Communicator.Instance.PerformCardRemove); Thread movecart = new Thread(threadStart); movecart.IsBackground = true; movecart.Start();
                     }
 
-                    if (UtilityManager.AESDK_CONFIG.SMALLOW)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.SMALLOW)
                     {
                         bool bFlag = false;
 
@@ -160,16 +160,16 @@ namespace FormFactorManager.BTHandler
                         // not. Otherwise the request layout is the same in both branches, and one
                         // alert is raised for each parsed parameter.
                         String strSMRequest =
-                           "&TID=" + UtilityManager.AESDK_CONFIG.TERMINAL_ID +
+                           "&TID=" + ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID +
 
                            "|&Flag=" + "0" +
                            "|&AlertType=" + "e01" +
                            "|&p01_1=" + "~" +
                            "&p01_2=" + "~" +
                            "&p01_3=" + "~" +
-                           "&p01_4=" + UtilityManager.AESDK_CONFIG.COMPORT +
-                           "~&p01_5=" + UtilityManager.AESDK_CONFIG.BAUD_RATE +
-                           "~&p01_6=" + UtilityManager.AESDK_CONFIG.DATA_SIZE +
+                           "&p01_4=" + ServiceManager.UtilityManager.AESDK_CONFIG.COMPORT +
+                           "~&p01_5=" + ServiceManager.UtilityManager.AESDK_CONFIG.BAUD_RATE +
+                           "~&p01_6=" + ServiceManager.UtilityManager.AESDK_CONFIG.DATA_SIZE +
                            "~&p01_7=" + System.IO.Ports.Parity.None.ToString() + "";
 
                         ClCommonFunctions objCommonFunctions = new ClCommonFunctions();
@@ -181,7 +181,7 @@ namespace FormFactorManager.BTHandler
                         {
                             for (int iCtr = 0; iCtr < retParams.Length; iCtr++)
                             {
-                                objHostComunicator.GenericThreadAlertCall("CreatePOSCommunnicationFailure", UtilityManager.AESDK_CONFIG.TERMINAL_ID, string.Empty, string.Empty, retParams[iCtr], "", "", "", "");
+                                objHostComunicator.GenericThreadAlertCall("CreatePOSCommunnicationFailure", ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, string.Empty, string.Empty, retParams[iCtr], "", "", "", "");
                             }
                         }
                     }
@@ -191,20 +191,20 @@ namespace FormFactorManager.BTHandler
                 {
                     log.Info(THREAD_ID + "In GetCardDetailsFromE355 NOTCONNECTED");
                     cardMode = 7;
-                    if (UtilityManager.AESDK_CONFIG.SMALLOW)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.SMALLOW)
                     {
                         bool bFlag = false;
 
                         string strSMRequest =
-                           "&TID=" + UtilityManager.AESDK_CONFIG.TERMINAL_ID +
+                           "&TID=" + ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID +
                            "|&Flag=" + "1" +
                            "|&AlertType=" + "e01" +
                            "|&p01_1=" + "~" +
                            "&p01_2=" + "~" +
                            "&p01_3=" + "~" +
-                           "&p01_4=" + UtilityManager.AESDK_CONFIG.COMPORT +
-                           "~&p01_5=" + UtilityManager.AESDK_CONFIG.BAUD_RATE +
-                           "~&p01_6=" + UtilityManager.AESDK_CONFIG.DATA_SIZE +
+                           "&p01_4=" + ServiceManager.UtilityManager.AESDK_CONFIG.COMPORT +
+                           "~&p01_5=" + ServiceManager.UtilityManager.AESDK_CONFIG.BAUD_RATE +
+                           "~&p01_6=" + ServiceManager.UtilityManager.AESDK_CONFIG.DATA_SIZE +
                            "~&p01_7=" + System.IO.Ports.Parity.None.ToString() + "";
 
                         ClCommonFunctions objCommonFunctions = new ClCommonFunctions();
@@ -213,7 +213,7 @@ namespace FormFactorManager.BTHandler
                         {
                             for (int iCtr = 0; iCtr < retParams.Length; iCtr++)
                             {
-                                objHostComunicator.GenericThreadAlertCall("CreatePOSCommunnicationFailure", UtilityManager.AESDK_CONFIG.TERMINAL_ID, string.Empty, string.Empty, retParams[iCtr], "", "", "", "");
+                                objHostComunicator.GenericThreadAlertCall("CreatePOSCommunnicationFailure", ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, string.Empty, string.Empty, retParams[iCtr], "", "", "", "");
                             }
                         }
                     }
@@ -397,7 +397,7 @@ namespace FormFactorManager.BTHandler
                 // A transaction type of "06", or a type "02" in KB-only mode that carries an
                 // original ticket number, sends no card data. "%1D" is the percent-encoded 0x1D,
                 // so this sends three empty fields in the same layout as keyed entry.
-                if (int.Parse(objRequest.TransactionType) == int.Parse("06") || (!string.IsNullOrEmpty(objRequest.OrigGaldeNoTicketNum) && UtilityManager.AESDK_CONFIG.POS_MODE == (int)UtilityManager.PosMode.KBOnly && (int.Parse(objRequest.TransactionType) == int.Parse("02"))))
+                if (int.Parse(objRequest.TransactionType) == int.Parse("06") || (!string.IsNullOrEmpty(objRequest.OrigGaldeNoTicketNum) && ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)UtilityManager.PosMode.KBOnly && (int.Parse(objRequest.TransactionType) == int.Parse("02"))))
                 {
                     strEntryMode = "3";
                     strtrackdata = "%1D%1D%1D";
@@ -412,7 +412,7 @@ namespace FormFactorManager.BTHandler
                         strEntryMode = "3";
                         strTrackCardNumber = objRequest.GiftCardList.GiftCard.GiftCardNumber;
 
-                        if (UtilityManager.AESDK_CONFIG.LOG_DEBUG_MODE)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.LOG_DEBUG_MODE)
                         {
                             strPrintLog = "#" + objRequest.GiftCardList.GiftCard.GiftCardNumber + ";";
                         }
@@ -461,7 +461,7 @@ namespace FormFactorManager.BTHandler
                                 {
                                     objRequest.TrackDataDetails.Track1Data = "%" + objRequest.TrackDataDetails.Track1Data;
                                 }
-                                objRequest.TrackDataDetails.Track1Data = UtilityManager.GlobalVar.Between(objRequest.TrackDataDetails.Track1Data, "%", "?");
+                                objRequest.TrackDataDetails.Track1Data = ServiceManager.UtilityManager.GlobalVar.Between(objRequest.TrackDataDetails.Track1Data, "%", "?");
 
                                 if (objRequest.TrackDataDetails.Track1Data.Contains("?"))
                                 {
@@ -524,7 +524,7 @@ namespace FormFactorManager.BTHandler
                                 {
                                     objRequest.TrackDataDetails.Track2Data = ";" + objRequest.TrackDataDetails.Track2Data;
                                 }
-                                objRequest.TrackDataDetails.Track2Data = UtilityManager.GlobalVar.Between(objRequest.TrackDataDetails.Track2Data, ";", "?");
+                                objRequest.TrackDataDetails.Track2Data = ServiceManager.UtilityManager.GlobalVar.Between(objRequest.TrackDataDetails.Track2Data, ";", "?");
 
                                 if (objRequest.TrackDataDetails.Track2Data.Contains("?"))
                                 {
@@ -608,7 +608,7 @@ namespace FormFactorManager.BTHandler
                             strEntryMode = "4";
                         }
 
-                        if (UtilityManager.AESDK_CONFIG.LOG_DEBUG_MODE)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.LOG_DEBUG_MODE)
                         {
                             strPrintLog = "#" + strTrackCardNumber + ";";
                         }
@@ -626,7 +626,7 @@ namespace FormFactorManager.BTHandler
                         // encoded 0x1D, so a missing value still leaves its separator. For
                         // example, "4111...%1D1225%1D123%1D".
                         strtrackdata = objRequest.CardNumber + "%1D" + objRequest.ExpiryDate + "%1D" + objRequest.CVVData + "%1D";
-                        if (UtilityManager.AESDK_CONFIG.LOG_DEBUG_MODE)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.LOG_DEBUG_MODE)
                         {
                             strPrintLog = "#" + objRequest.CardNumber + ";";
                         }
@@ -766,12 +766,12 @@ namespace FormFactorManager.BTHandler
             strReversal_Identifier = "T";
             strReversal_Reason = "21";
 
-            strBatchNum = GetBatch(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+            strBatchNum = GetBatch(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
             // The sequence is keyed by TID + POSID, and GetSequence advances the stored number.
             // Subtracting one gives back the number the timed-out request used, while the file
             // stays advanced. For example, with the file at 000041, GetSequence returns 000042 and
             // the reversal uses 000041.
-            string strSeqNum = GetSequence(UtilityManager.AESDK_CONFIG.TERMINAL_ID + objRequest.POSID);
+            string strSeqNum = GetSequence(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID + objRequest.POSID);
             log.Info(THREAD_ID + "Original Sequence No  " + strSeqNum);
             long num = long.Parse(strSeqNum);
             // If GetSequence fell back to "000001", the reversal number becomes "000000".
@@ -864,7 +864,7 @@ namespace FormFactorManager.BTHandler
                 {
                     // A removal in KB-only mode uses the recurring code 4. In other modes it uses
                     // 1.
-                    if (UtilityManager.AESDK_CONFIG.POS_MODE == (int)UtilityManager.PosMode.KBOnly)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)UtilityManager.PosMode.KBOnly)
                     {
                         CardHolderInfo = "4";
                     }
@@ -987,7 +987,7 @@ namespace FormFactorManager.BTHandler
                 string RESPONSE = string.Empty;
                 // The payload sits between the literal "STX" and "ETX" markers as hex text. It is
                 // decoded to characters before parsing.
-                RESPONSE = UtilityManager.GlobalVar.Between(strResponse, "STX", "ETX");
+                RESPONSE = ServiceManager.UtilityManager.GlobalVar.Between(strResponse, "STX", "ETX");
                 string strResp = UtilityManager.UtilsMethods.HexToString(RESPONSE);
                 // Braces are dropped and the text is split on every comma, so a value containing a
                 // comma is cut into separate items.

@@ -89,7 +89,7 @@ namespace FormFactorManager.BTHandler
                             string strSignatureReceiptFlag = string.Empty;
 
                             //check if the card is credit type.
-                            if (amount >= UtilityManager.AESDK_CONFIG.SIGTXNAMOUNTLIMIT & isCredit
+                            if (amount >= ServiceManager.UtilityManager.AESDK_CONFIG.SIGTXNAMOUNTLIMIT & isCredit
                                 & (TransactionTypeCode == "1" || TransactionTypeCode == "01"))
                             {
                                 //Only if Sale transaction
@@ -159,7 +159,7 @@ namespace FormFactorManager.BTHandler
             {
                 // Any failure, including a null TransDetailsData, ends here and hands back the
                 // unmodified response.
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintCurrentThread) +
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintCurrentThread) +
                     "Error in TransRespForSignReceiptFlag : " + ex.Message);
                 return strResponse;
             }
@@ -178,7 +178,7 @@ namespace FormFactorManager.BTHandler
                 int resultFlag = 0;
 
                 //build GetAutoDownloadDetails request 
-                string strGetAutoDownloadDetailsRequest = objWinRegistration.Build_GetAutoDownloadDetails_Request(UtilityManager.GlobalVar.gintClientNo);
+                string strGetAutoDownloadDetailsRequest = objWinRegistration.Build_GetAutoDownloadDetails_Request(ServiceManager.UtilityManager.GlobalVar.gintClientNo);
                 ClAutoInstallManager autoInstallManager = new ClAutoInstallManager();
 
                 // An empty request from Build_GetAutoDownloadDetails_Request means nothing is sent
@@ -204,11 +204,11 @@ namespace FormFactorManager.BTHandler
                     {
                         if (objParams.DownloadType == "3" || objParams.DownloadType == "03")
                         {
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Trigger for Firmware Upgrade has found");
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Going for SCP Download.");
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Trigger for Firmware Upgrade has found");
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Going for SCP Download.");
                             string fileName = autoInstallManager.DownloadFileFromWinSCPHost(objParams);
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Downloaded file name received in GetDummyTemplate function : " + fileName);
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "File Downloaded Successfully");
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Downloaded file name received in GetDummyTemplate function : " + fileName);
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "File Downloaded Successfully");
 
                             String oldFilePath = AppDomain.CurrentDomain.BaseDirectory.ToString() + "Data\\" + fileName;
                             String newFilePath = AppDomain.CurrentDomain.BaseDirectory.ToString() + "LocalBackup\\" + fileName;
@@ -231,7 +231,7 @@ namespace FormFactorManager.BTHandler
                                 // built. Status "000" means success and "03" is the download type.
                                 autoInstallManager.PerformConfirmEventUpgradeStatus("000",
                                     objParams.RESPONSE_TEXT, "03",
-                                    objParams.OSVERSION, UtilityManager.GlobalVar.GetMACAddress(), "E355",
+                                    objParams.OSVERSION, ServiceManager.UtilityManager.GlobalVar.GetMACAddress(), "E355",
                                     Installation_FormFactorCode.BT, string.Empty, resultFlag);
                                 return strResponse;
                             }
@@ -243,35 +243,35 @@ namespace FormFactorManager.BTHandler
                                     "40053", "Firmware Push Failure", null);
                                 autoInstallManager.PerformConfirmEventUpgradeStatus("012",
                                     objParams.RESPONSE_TEXT, "03",
-                                    objParams.OSVERSION, UtilityManager.GlobalVar.GetMACAddress(), "E355",
+                                    objParams.OSVERSION, ServiceManager.UtilityManager.GlobalVar.GetMACAddress(), "E355",
                                     Installation_FormFactorCode.BT, string.Empty, 1);
                                 return strResponse;
                             }
                         }
                         else
                         {
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Trigger has found. But Trigger is NOT for Firmware Upgrade. Skip Firmware Upgrade.");
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Trigger has found. But Trigger is NOT for Firmware Upgrade. Skip Firmware Upgrade.");
                             strResponse = objRespMsgBuilder.GetResponse(false, false, input, string.Empty, "40054", "Trigger Not Found", null);
                             return strResponse;
                         }
                     }
                     else
                     {
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Trigger Does NOT Found. Skip Firmware Upgrade.");
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Trigger Does NOT Found. Skip Firmware Upgrade.");
                         strResponse = objRespMsgBuilder.GetResponse(false, false, input, string.Empty, "40054", "Trigger Not Found", null);
                         return strResponse;
                     }
                 }
                 else
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Received Empty GetAutoDownloadDetails Request.");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Received Empty GetAutoDownloadDetails Request.");
                     strResponse = objRespMsgBuilder.GetResponse(false, false, input, string.Empty, "40001", "REQUEST VALIDATION FAILED", null);
                     return strResponse;
                 }
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Error in UpgradeE355Firmware : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Error in UpgradeE355Firmware : " + ex.Message);
                 strResponse = objRespMsgBuilder.GetResponse(false, false, input, string.Empty, "40001", "REQUEST VALIDATION FAILED", null);
                 return strResponse;
             }
@@ -298,10 +298,10 @@ namespace FormFactorManager.BTHandler
                 // the lists already assigned stay as they are.
                 objInstallParams = JsonConvert.DeserializeObject<ClAIDProcessing>(input, sst);
 
-                int processorMode = UtilityManager.AESDK_CONFIG.PROCESSORMODE;
+                int processorMode = ServiceManager.UtilityManager.AESDK_CONFIG.PROCESSORMODE;
                 if (processorMode == (int)ServiceManager.UtilityManager.ProcessorType.Quarevo)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Loading FDMS AID Processsing Data");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Loading FDMS AID Processsing Data");
                     lstVisa = objInstallParams.FDMS.Visa.Data;
                     lstMasterCard = objInstallParams.FDMS.MasterCard.Data;
                     lstAmex = objInstallParams.FDMS.Amex.Data;
@@ -312,7 +312,7 @@ namespace FormFactorManager.BTHandler
                 }
                 else if (processorMode == (int)ServiceManager.UtilityManager.ProcessorType.TSYS)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Loading TSYS AID Processsing Data");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Loading TSYS AID Processsing Data");
                     lstVisa = objInstallParams.TSYS.Visa.Data;
                     lstMasterCard = objInstallParams.TSYS.MasterCard.Data;
                     lstAmex = objInstallParams.TSYS.Amex.Data;
@@ -323,7 +323,7 @@ namespace FormFactorManager.BTHandler
                 }
                 else if (processorMode == (int)ServiceManager.UtilityManager.ProcessorType.Chase)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Loading CHASE AID Processsing Data");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Loading CHASE AID Processsing Data");
                     lstVisa = objInstallParams.CHASE.Visa.Data;
                     lstMasterCard = objInstallParams.CHASE.MasterCard.Data;
                     lstAmex = objInstallParams.CHASE.Amex.Data;
@@ -334,7 +334,7 @@ namespace FormFactorManager.BTHandler
                 }
                 else if (processorMode == (int)ServiceManager.UtilityManager.ProcessorType.Elavon)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Loading Elavon AID Processsing Data");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Loading Elavon AID Processsing Data");
                     lstVisa = objInstallParams.Elavon.Visa.Data;
                     lstMasterCard = objInstallParams.Elavon.MasterCard.Data;
                     lstAmex = objInstallParams.Elavon.Amex.Data;
@@ -345,7 +345,7 @@ namespace FormFactorManager.BTHandler
                 }
                 else if (processorMode == (int)ServiceManager.UtilityManager.ProcessorType.Cardnet)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Loading Cardnet AID Processsing Data");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Loading Cardnet AID Processsing Data");
                     lstVisa = objInstallParams.Cardnet.Visa.Data;
                     lstMasterCard = objInstallParams.Cardnet.MasterCard.Data;
                     lstAmex = objInstallParams.Cardnet.Amex.Data;
@@ -356,7 +356,7 @@ namespace FormFactorManager.BTHandler
                 }
                 else if (processorMode == (int)ServiceManager.UtilityManager.ProcessorType.Moneris)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Loading Moneris AID Processsing Data");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Loading Moneris AID Processsing Data");
                     lstVisa = objInstallParams.Moneris.Visa.Data;
                     lstMasterCard = objInstallParams.Moneris.MasterCard.Data;
                     lstAmex = objInstallParams.Moneris.Amex.Data;
@@ -366,11 +366,11 @@ namespace FormFactorManager.BTHandler
                     lstJCB = objInstallParams.Moneris.JCB.Data;
                     lstInterac = objInstallParams.Moneris.Interac.Data;
                 }
-                log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "AID Data loaded successfully");
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "AID Data loaded successfully");
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Error in LoadAIDProcessingData : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Error in LoadAIDProcessingData : " + ex.Message);
             }
         }
 

@@ -82,7 +82,7 @@ namespace FormFactorManager.BTHandler
                 ClBTHandler.objwaitStartDownload = new System.Threading.AutoResetEvent(false);
                 ClBTHandler.objwaitStartDownload.WaitOne(TimeSpan.FromSeconds(900d));
             }
-            serialPort.PortName = UtilityManager.AESDK_CONFIG.COMPORT.ToString();
+            serialPort.PortName = ServiceManager.UtilityManager.AESDK_CONFIG.COMPORT.ToString();
             if (!serialPort.IsOpen)
             {
                 log.Info(ClBTHandler.THREAD_ID + "Port Status : " + serialPort.IsOpen);
@@ -100,7 +100,7 @@ namespace FormFactorManager.BTHandler
                 // WMI found nothing, so the configured port is tried by itself.
                 if (lstPort.Count < 1)
                 {
-                    lstPort.Add(UtilityManager.AESDK_CONFIG.COMPORT.ToString());
+                    lstPort.Add(ServiceManager.UtilityManager.AESDK_CONFIG.COMPORT.ToString());
                 }
 
                 foreach (string port in lstPort)
@@ -129,10 +129,10 @@ namespace FormFactorManager.BTHandler
 
                             if (IsdataReceived)
                             {
-                                UtilityManager.AESDK_CONFIG.AddUpdateAppSettings("COMPORT", port);
-                                UtilityManager.AESDK_CONFIG.COMPORT = port;
+                                ServiceManager.UtilityManager.AESDK_CONFIG.AddUpdateAppSettings("COMPORT", port);
+                                ServiceManager.UtilityManager.AESDK_CONFIG.COMPORT = port;
                                 log.Info(ClBTHandler.THREAD_ID + "COM Port Updated");
-                                UtilityManager.GlobalVar.dictAESDKExtendedConfigINI["E355SERIALPORT"] = port;
+                                ServiceManager.UtilityManager.GlobalVar.dictAESDKExtendedConfigINI["E355SERIALPORT"] = port;
                                 UtilityManager.ClINIHandler objINIHandler = new UtilityManager.ClINIHandler(AppDomain.CurrentDomain.BaseDirectory + "\\TelbedorEnterpriseSDK_Extended_Config.ini");
                                 objINIHandler.Write("appSettings", "E355SERIALPORT", port);
                             }
@@ -232,7 +232,7 @@ namespace FormFactorManager.BTHandler
         private void SerialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             string data = ReadData();
-            log.Debug(ClBTHandler.THREAD_ID + "Received Data  " + UtilsMethods.AESEncryptedText(data, UtilityManager.AESDK_CONFIG.strE355CommandKey));
+            log.Debug(ClBTHandler.THREAD_ID + "Received Data  " + UtilsMethods.AESEncryptedText(data, ServiceManager.UtilityManager.AESDK_CONFIG.strE355CommandKey));
             // This frame is handled before any other check. If it carries the second marker, it is
             // published without the fragment check. If not, the device is sent the acknowledgement
             // frame and the data goes on to the general matching below.
@@ -258,7 +258,7 @@ namespace FormFactorManager.BTHandler
                     if (data.Substring(32, 8) == "80000000")
                     {
                         string strtimestamp = DateTime.Now.ToString("MMddyyyy") + DateTime.Now.ToString("hhmmss");
-                        log.Info(ClBTHandler.THREAD_ID + "Barcode Data : " + UtilsMethods.AESEncryptedText(data,UtilityManager.AESDK_CONFIG.strE355CommandKey) + ", DateTime : " + strtimestamp);
+                        log.Info(ClBTHandler.THREAD_ID + "Barcode Data : " + UtilsMethods.AESEncryptedText(data,ServiceManager.UtilityManager.AESDK_CONFIG.strE355CommandKey) + ", DateTime : " + strtimestamp);
                         string original = string.Empty;
                         original = GetParsedBarcodeData(data);
                         string BarcodeType= GetParsedBarcodeType(data);
@@ -293,7 +293,7 @@ namespace FormFactorManager.BTHandler
             }
             else if (data.Contains("FF5A6435303030") || data.Contains("FF5A6432303030"))
             {
-                log.Debug(ClBTHandler.THREAD_ID + "Received Data  " + UtilsMethods.AESEncryptedText(data, UtilityManager.AESDK_CONFIG.strE355CommandKey));
+                log.Debug(ClBTHandler.THREAD_ID + "Received Data  " + UtilsMethods.AESEncryptedText(data, ServiceManager.UtilityManager.AESDK_CONFIG.strE355CommandKey));
                 dataReceived = data;
                 return;
             }
@@ -329,7 +329,7 @@ namespace FormFactorManager.BTHandler
                     ClE355Communicator.listdata.RemoveAll(item => item.IsSent);
                     #endregion
                     string strtimestamp = DateTime.Now.ToString("MMddyyyy") + DateTime.Now.ToString("hhmmss");
-                    log.Info(ClBTHandler.THREAD_ID + "Data send to App : " + UtilsMethods.AESEncryptedText(barcodedataRequest, UtilityManager.GlobalVar.strAESKEY + strtimestamp) + ", DateTime : " + strtimestamp);
+                    log.Info(ClBTHandler.THREAD_ID + "Data send to App : " + UtilsMethods.AESEncryptedText(barcodedataRequest, ServiceManager.UtilityManager.GlobalVar.strAESKEY + strtimestamp) + ", DateTime : " + strtimestamp);
                     BarcodeData data = new BarcodeData();                    
                     data.Data = barcodedataRequest;
                     data.IsSent = false;
@@ -1175,7 +1175,7 @@ namespace FormFactorManager.BTHandler
             string strtimestamp = DateTime.Now.ToString("MMddyyyy") + DateTime.Now.ToString("hhmmss");
             if (status)
             {
-                log.Info(ClBTHandler.THREAD_ID + "E355 Command Write " + UtilsMethods.AESEncryptedText(hexcmd, UtilityManager.AESDK_CONFIG.strE355CommandKey) + ", DateTime : " + strtimestamp);
+                log.Info(ClBTHandler.THREAD_ID + "E355 Command Write " + UtilsMethods.AESEncryptedText(hexcmd, ServiceManager.UtilityManager.AESDK_CONFIG.strE355CommandKey) + ", DateTime : " + strtimestamp);
                 // The wait is long because card, PIN and keyed-entry commands wait on the
                 // cardholder. A command that never gets a matching reply holds the calling thread
                 // for the full 270 seconds.
@@ -1184,7 +1184,7 @@ namespace FormFactorManager.BTHandler
 
                     if (!string.IsNullOrEmpty(dataReceived))
                     {
-                        log.Info(ClBTHandler.THREAD_ID + "E355 Data Received " + UtilsMethods.AESEncryptedText(dataReceived, UtilityManager.AESDK_CONFIG.strE355CommandKey) + ", DateTime : " + strtimestamp);
+                        log.Info(ClBTHandler.THREAD_ID + "E355 Data Received " + UtilsMethods.AESEncryptedText(dataReceived, ServiceManager.UtilityManager.AESDK_CONFIG.strE355CommandKey) + ", DateTime : " + strtimestamp);
                         break;
                     }
                     else
@@ -1359,7 +1359,7 @@ namespace FormFactorManager.BTHandler
                             }
                         }
                         TransactionManager.TransactionHandler.ClGaldeNoHostService AP = new TransactionManager.TransactionHandler.ClGaldeNoHostService();
-                        AP.GenericThreadAlertCall("ResolveChipErrorAlert", UtilityManager.AESDK_CONFIG.TERMINAL_ID, "", "", null, "", "", "", "");
+                        AP.GenericThreadAlertCall("ResolveChipErrorAlert", ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, "", "", null, "", "", "", "");
                     }
                     else if (cardtype.Equals("3038")) //CTLS
                     {
@@ -1374,7 +1374,7 @@ namespace FormFactorManager.BTHandler
                         cardType = (int)CardTypes.CHIPERROR;
 
                         TransactionManager.TransactionHandler.ClGaldeNoHostService AP = new TransactionManager.TransactionHandler.ClGaldeNoHostService();
-                        AP.GenericThreadAlertCall("CreateChipErrorAlert", UtilityManager.AESDK_CONFIG.TERMINAL_ID, "", "", null, "", ClBTHandler.G_strTransactionType, ClBTHandler.G_strTransAmount, "");
+                        AP.GenericThreadAlertCall("CreateChipErrorAlert", ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, "", "", null, "", ClBTHandler.G_strTransactionType, ClBTHandler.G_strTransAmount, "");
                     }
                     else if (cardtype.Equals("3932"))//Bad Swipe
                     {

@@ -27,8 +27,8 @@ namespace FormFactorManager.MelvoRix
         public ClPosCommunicator()
         {
             //Default Value 
-            if (UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
-                intAESDKTimeOut = UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;
+            if (ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT > 0)
+                intAESDKTimeOut = ServiceManager.UtilityManager.AESDK_CONFIG.TIME_OUT * 1000;
             else
                 intAESDKTimeOut = 180000;
         }
@@ -144,7 +144,7 @@ namespace FormFactorManager.MelvoRix
                         objSoc = new Socket(AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, ProtocolType.Tcp);
                         string ip_address = "127.0.0.1";
                         IPAddress ip = IPAddress.Parse(ip_address);
-                        IPEndPoint endPoint = new IPEndPoint(ip, UtilityManager.AESDK_CONFIG.CLIENT_PORT_NO);
+                        IPEndPoint endPoint = new IPEndPoint(ip, ServiceManager.UtilityManager.AESDK_CONFIG.CLIENT_PORT_NO);
                         objSoc.Connect(endPoint);
                         LoggerManager.Logger.Write_Info_Log("Connected to POS", ClientNo, log);
                     }

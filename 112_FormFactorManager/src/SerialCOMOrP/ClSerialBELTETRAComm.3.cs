@@ -81,7 +81,7 @@ namespace FormFactorManager.SerialCOMOrP
                 // only ACK frames, so a NAK is written for that input too.
                 if (string.IsNullOrEmpty(strPOSResponse))
                 {
-                    LoggerManager.Logger.Write_Encrypted_Info_Log("ProcessPOSResponse - Invalid request received", strResponse, UtilityManager.GlobalVar.gintClientNo, LogWriter);
+                    LoggerManager.Logger.Write_Encrypted_Info_Log("ProcessPOSResponse - Invalid request received", strResponse, ServiceManager.UtilityManager.GlobalVar.gintClientNo, LogWriter);
                     WriteSerialData("<<NAK>>",'N');
                     return;
                 }
@@ -89,7 +89,7 @@ namespace FormFactorManager.SerialCOMOrP
                 // The raw frame is logged before decryption. strCustResponse is then replaced with
                 // the decrypted text.
                 strCustResponse = strPOSResponse;
-                LoggerManager.Logger.Write_Encrypted_Info_Log("Receive POS Response From PED ==> ", strCustResponse, UtilityManager.GlobalVar.gintClientNo, LogWriter);
+                LoggerManager.Logger.Write_Encrypted_Info_Log("Receive POS Response From PED ==> ", strCustResponse, ServiceManager.UtilityManager.GlobalVar.gintClientNo, LogWriter);
 
                 strCustResponse = objTelbedorBELTETRAHelper.DecryptBELTETRAResponse(strPOSResponse);
                 objRespBuilder = new ClXMLRespMsgBuilder();
@@ -97,7 +97,7 @@ namespace FormFactorManager.SerialCOMOrP
                 // Check for call back - GetSignature
                 // If msg for  Signature response
 
-                if (UtilityManager.GlobalVar.gstrIsResponseSend == "NO" && strCustResponse.ToUpper().Contains("<GETSIGNATURESTATUSRESPONSE>")
+                if (ServiceManager.UtilityManager.GlobalVar.gstrIsResponseSend == "NO" && strCustResponse.ToUpper().Contains("<GETSIGNATURESTATUSRESPONSE>")
                    && (strPOSExpectedResponse.ToUpper().Contains("PLCCAPPLICATIONRESPONSE") || strPOSExpectedResponse.ToUpper().Contains("SIGNATURERESPONSE")))
                 {
                     // Each handled branch waits 100 ms before it writes ACK or NAK back to the
@@ -107,20 +107,20 @@ namespace FormFactorManager.SerialCOMOrP
 
                     // The signature-status reply is accepted only when both ResponseText and
                     // ResponseCode are non-empty in the built response. Otherwise it gets a NAK.
-                    if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<RESPONSETEXT>", "</RESPONSETEXT>"))
-                              && !string.IsNullOrEmpty(UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<RESPONSECODE>", "</RESPONSECODE>")))
+                    if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<RESPONSETEXT>", "</RESPONSETEXT>"))
+                              && !string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<RESPONSECODE>", "</RESPONSECODE>")))
                     {
                         WriteSerialData("<<ACK>>",'C');
-                        UtilityManager.GlobalVar.gstrTCPResponseData = strResponse;
+                        ServiceManager.UtilityManager.GlobalVar.gstrTCPResponseData = strResponse;
                         // gstrIsResponseSend stays "NO" on this path even though
                         // gstrTCPResponseData is filled. The normal-response path below sets it to
                         // "YES" instead.
-                        UtilityManager.GlobalVar.gstrIsResponseSend = "NO";
+                        ServiceManager.UtilityManager.GlobalVar.gstrIsResponseSend = "NO";
                     }
                     else
                     {
                         WriteSerialData("<<NAK>>", 'N');
-                        LoggerManager.Logger.Write_Encrypted_Info_Log("Sending NAK for Parsing Error at AESDK End", strResponse, UtilityManager.GlobalVar.gintClientNo, LogWriter);
+                        LoggerManager.Logger.Write_Encrypted_Info_Log("Sending NAK for Parsing Error at AESDK End", strResponse, ServiceManager.UtilityManager.GlobalVar.gintClientNo, LogWriter);
                     }
                 }
                 // By pass screen response
@@ -130,20 +130,20 @@ namespace FormFactorManager.SerialCOMOrP
                     // is consumed here and never forwarded. The stored response and last request
                     // are cleared, and the one-shot flag gstrIsProcessBELTETRACommands is reset.
                     Thread.Sleep(100);
-                    UtilityManager.GlobalVar.gstrTCPResponseData = string.Empty;
-                    UtilityManager.GlobalVar.gstrLastRequest = string.Empty;
+                    ServiceManager.UtilityManager.GlobalVar.gstrTCPResponseData = string.Empty;
+                    ServiceManager.UtilityManager.GlobalVar.gstrLastRequest = string.Empty;
 
-                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Found gstrIsProcessBELTETRACommands=YES,So skip POS response.");
+                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Found gstrIsProcessBELTETRACommands=YES,So skip POS response.");
                     gstrIsProcessBELTETRACommands = string.Empty;
 
                     WriteSerialData("<<ACK>>",'C');
-                    UtilityManager.GlobalVar.gstrIsResponseSend = "YES";
+                    ServiceManager.UtilityManager.GlobalVar.gstrIsResponseSend = "YES";
                 }
 
                 // Check for normal responses from POS 
                 // If msg for POS response
                 else if (!string.IsNullOrEmpty(strPOSExpectedResponse) && strCustResponse.Contains(strPOSExpectedResponse)
-                    && strCustResponse.ToUpper().Contains("&THREADID=" + (UtilityManager.GlobalVar.gintClientNo - 1)))
+                    && strCustResponse.ToUpper().Contains("&THREADID=" + (ServiceManager.UtilityManager.GlobalVar.gintClientNo - 1)))
                 {
                     // This branch matches only when a response is expected, the decrypted text
                     // contains that expected name, and its ThreadID equals gintClientNo - 1. For
@@ -152,9 +152,9 @@ namespace FormFactorManager.SerialCOMOrP
                     strResponse = objRespBuilder.GetResponse(false, true, string.Empty, strCustResponse, string.Empty, string.Empty, null);
                     // Either ResponseText or TransactionResponseText is accepted, but ResponseCode
                     // must always be present.
-                    if ((!string.IsNullOrEmpty(UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<RESPONSETEXT>", "</RESPONSETEXT>"))
-                        || !string.IsNullOrEmpty(UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<TRANSACTIONRESPONSETEXT>", "</TRANSACTIONRESPONSETEXT>")))
-                              && !string.IsNullOrEmpty(UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<RESPONSECODE>", "</RESPONSECODE>")))
+                    if ((!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<RESPONSETEXT>", "</RESPONSETEXT>"))
+                        || !string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<TRANSACTIONRESPONSETEXT>", "</TRANSACTIONRESPONSETEXT>")))
+                              && !string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.Between(strResponse.ToUpper(), "<RESPONSECODE>", "</RESPONSECODE>")))
                     {
                         // A signature can come in several chunks. "&NextPacket=Y..." means more
                         // chunks follow. Chunks are joined in htSignatureData, keyed by
@@ -165,33 +165,33 @@ namespace FormFactorManager.SerialCOMOrP
                             string strSignatureData = string.Empty;
                             bool nextFlag = false;
                             /// New code to collect signature data chunk
-                            strNextPacket = UtilityManager.GlobalVar.Between(strCustResponse, "&NextPacket=", "&ThreadID=");
-                            strSignatureData = UtilityManager.GlobalVar.Between(strCustResponse, "&SignatureData=", "&ResponseCode=");
+                            strNextPacket = ServiceManager.UtilityManager.GlobalVar.Between(strCustResponse, "&NextPacket=", "&ThreadID=");
+                            strSignatureData = ServiceManager.UtilityManager.GlobalVar.Between(strCustResponse, "&SignatureData=", "&ResponseCode=");
                             nextFlag = strNextPacket.StartsWith("Y");
-                            LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Print nextFlag:" + nextFlag);
-                            if (htSignatureData.ContainsKey(UtilityManager.GlobalVar.gintClientNo))
+                            LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Print nextFlag:" + nextFlag);
+                            if (htSignatureData.ContainsKey(ServiceManager.UtilityManager.GlobalVar.gintClientNo))
                             {
                                 // This is a middle chunk. It is added after the data already
                                 // stored, acknowledged, and the method returns without passing
                                 // anything on. The host gets data only after the last chunk.
                                 if (nextFlag)
                                 {
-                                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Signature data collection already contain data for Thread ID : " + UtilityManager.GlobalVar.gintClientNo);
-                                    strSignatureData = htSignatureData[UtilityManager.GlobalVar.gintClientNo].ToString() + strSignatureData;
-                                    htSignatureData[UtilityManager.GlobalVar.gintClientNo] = strSignatureData;
-                                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Sending <<ACK>> TO BELTETRA after receiving chunk data");
+                                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Signature data collection already contain data for Thread ID : " + ServiceManager.UtilityManager.GlobalVar.gintClientNo);
+                                    strSignatureData = htSignatureData[ServiceManager.UtilityManager.GlobalVar.gintClientNo].ToString() + strSignatureData;
+                                    htSignatureData[ServiceManager.UtilityManager.GlobalVar.gintClientNo] = strSignatureData;
+                                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Sending <<ACK>> TO BELTETRA after receiving chunk data");
                                     //Ticket #4965
                                     WriteSerialData("<<ACK>>",'C');
                                     return;
                                 }
                                 else
                                 {
-                                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Last chunk of signature data for Thread ID : " + UtilityManager.GlobalVar.gintClientNo);
+                                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Last chunk of signature data for Thread ID : " + ServiceManager.UtilityManager.GlobalVar.gintClientNo);
                                     // This is the last chunk. Its data in the built response is
                                     // replaced with the full stored prefix followed by this chunk.
                                     // For example, a stored "AB" plus a last chunk "CD" puts
                                     // "ABCD" in the response.
-                                    strResponse = strResponse.Replace(strSignatureData, (htSignatureData[UtilityManager.GlobalVar.gintClientNo].ToString()) + strSignatureData);
+                                    strResponse = strResponse.Replace(strSignatureData, (htSignatureData[ServiceManager.UtilityManager.GlobalVar.gintClientNo].ToString()) + strSignatureData);
                                     if (strResponse.Contains("ThreadID"))
                                     {
                                         // The ThreadID field is taken out before the response is
@@ -199,20 +199,20 @@ namespace FormFactorManager.SerialCOMOrP
                                         strResponse = objTelbedorBELTETRAHelper.RemoveThreadIDFromResponse(strResponse);
                                     }
 
-                                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Final signature data for Thread ID : " + UtilityManager.GlobalVar.gintClientNo + ", Sign Data : " + strResponse);
+                                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Final signature data for Thread ID : " + ServiceManager.UtilityManager.GlobalVar.gintClientNo + ", Sign Data : " + strResponse);
                                     // The entry is removed so the next signature for this client
                                     // starts fresh. If it is still present afterwards, it is
                                     // blanked as a fallback.
-                                    htSignatureData.Remove(UtilityManager.GlobalVar.gintClientNo);
-                                    if (htSignatureData.ContainsKey(UtilityManager.GlobalVar.gintClientNo))
+                                    htSignatureData.Remove(ServiceManager.UtilityManager.GlobalVar.gintClientNo);
+                                    if (htSignatureData.ContainsKey(ServiceManager.UtilityManager.GlobalVar.gintClientNo))
                                     {
-                                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Clearing signature data from collection NOT successful for Thread ID : " + UtilityManager.GlobalVar.gintClientNo);
-                                        htSignatureData[UtilityManager.GlobalVar.gintClientNo] = string.Empty;
-                                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Set signature data in collection to blank for Thread ID : " + UtilityManager.GlobalVar.gintClientNo);
+                                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Clearing signature data from collection NOT successful for Thread ID : " + ServiceManager.UtilityManager.GlobalVar.gintClientNo);
+                                        htSignatureData[ServiceManager.UtilityManager.GlobalVar.gintClientNo] = string.Empty;
+                                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Set signature data in collection to blank for Thread ID : " + ServiceManager.UtilityManager.GlobalVar.gintClientNo);
                                     }
                                     else
                                     {
-                                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Clearing signature data from collection successful for Thread ID : " + UtilityManager.GlobalVar.gintClientNo);
+                                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Clearing signature data from collection successful for Thread ID : " + ServiceManager.UtilityManager.GlobalVar.gintClientNo);
                                     }
                                 }
                             }
@@ -221,11 +221,11 @@ namespace FormFactorManager.SerialCOMOrP
                                 // This is the first chunk of a multi-part signature. It is stored
                                 // and acknowledged, and nothing is passed on until the last chunk
                                 // arrives.
-                                if (nextFlag && !htSignatureData.ContainsKey(UtilityManager.GlobalVar.gintClientNo))
+                                if (nextFlag && !htSignatureData.ContainsKey(ServiceManager.UtilityManager.GlobalVar.gintClientNo))
                                 {
-                                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Signature next packet value is : " + nextFlag.ToString());
-                                    htSignatureData[UtilityManager.GlobalVar.gintClientNo] = strSignatureData;
-                                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Sending <<ACK>> TO BELTETRA after receiving first chunk data");
+                                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Signature next packet value is : " + nextFlag.ToString());
+                                    htSignatureData[ServiceManager.UtilityManager.GlobalVar.gintClientNo] = strSignatureData;
+                                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Sending <<ACK>> TO BELTETRA after receiving first chunk data");
                                     //Ticket #4965
                                     WriteSerialData("<<ACK>>",'C');
                                     return;
@@ -234,7 +234,7 @@ namespace FormFactorManager.SerialCOMOrP
                                 {
                                     // A single-packet signature falls through and is passed on
                                     // unchanged, like any other response.
-                                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Signature response received with no chunks for ThreadID: " + UtilityManager.GlobalVar.gintClientNo);
+                                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Signature response received with no chunks for ThreadID: " + ServiceManager.UtilityManager.GlobalVar.gintClientNo);
                                 }
                             }
                         }
@@ -243,32 +243,32 @@ namespace FormFactorManager.SerialCOMOrP
                         // gLastResponseThreadID always ends up as gintClientNo on this path.
                         if (strResponse.ToUpper().Contains("CLOSETRANSACTIONRESPONSE"))
                         {
-                            UtilityManager.GlobalVar.gLastResponseThreadID = 0;
+                            ServiceManager.UtilityManager.GlobalVar.gLastResponseThreadID = 0;
                         }
 
                         // Set The Thread id of the Last Response.
-                        UtilityManager.GlobalVar.gLastResponseThreadID = UtilityManager.GlobalVar.gintClientNo;
+                        ServiceManager.UtilityManager.GlobalVar.gLastResponseThreadID = ServiceManager.UtilityManager.GlobalVar.gintClientNo;
 
                         // This is the order the host side relies on. ACK goes to the terminal
                         // first, then the response is stored and flagged "YES". The expected name
                         // is then cleared, so a repeat of the same response is no longer matched.
                         WriteSerialData("<<ACK>>",'C');
-                        UtilityManager.GlobalVar.gstrTCPResponseData = strResponse;
-                        UtilityManager.GlobalVar.gstrIsResponseSend = "YES";
+                        ServiceManager.UtilityManager.GlobalVar.gstrTCPResponseData = strResponse;
+                        ServiceManager.UtilityManager.GlobalVar.gstrIsResponseSend = "YES";
                         strPOSExpectedResponse = string.Empty;
                     }
                     else if (string.IsNullOrEmpty(strPOSExpectedResponse) && !strCustResponse.Contains(strPOSExpectedResponse)
-                        && UtilityManager.GlobalVar.gLastResponseThreadID == UtilityManager.GlobalVar.gintClientNo)
+                        && ServiceManager.UtilityManager.GlobalVar.gLastResponseThreadID == ServiceManager.UtilityManager.GlobalVar.gintClientNo)
                     {
                         // Send Ack only for the Thread id from which last Response was sent.
                         WriteSerialData("<<ACK>>",'C');
-                        UtilityManager.GlobalVar.gLastResponseThreadID = 0;
+                        ServiceManager.UtilityManager.GlobalVar.gLastResponseThreadID = 0;
                     }
                     else
                     {
                         // Capture Invalid Response Record in log
                         WriteSerialData("<<NAK>>", 'N');
-                        LoggerManager.Logger.Write_Encrypted_Info_Log("Sending NAK for Parsing Error at AESDK End", strResponse, UtilityManager.GlobalVar.gintClientNo, LogWriter);
+                        LoggerManager.Logger.Write_Encrypted_Info_Log("Sending NAK for Parsing Error at AESDK End", strResponse, ServiceManager.UtilityManager.GlobalVar.gintClientNo, LogWriter);
                     }
                 }
                 else
@@ -276,8 +276,8 @@ namespace FormFactorManager.SerialCOMOrP
                     // This covers anything else: an unexpected response name, a ThreadID mismatch,
                     // or no response expected. The reply is logged and answered with a NAK.
                     Thread.Sleep(100);
-                    LoggerManager.Logger.Write_Encrypted_Info_Log("Sending NAK for invalid POS Response", strResponse, UtilityManager.GlobalVar.gintClientNo, LogWriter);
-                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Expected Local Response => " + strPOSExpectedResponse);
+                    LoggerManager.Logger.Write_Encrypted_Info_Log("Sending NAK for invalid POS Response", strResponse, ServiceManager.UtilityManager.GlobalVar.gintClientNo, LogWriter);
+                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Expected Local Response => " + strPOSExpectedResponse);
                     WriteSerialData("<<NAK>>",'N');
                 }
             }
@@ -304,7 +304,7 @@ namespace FormFactorManager.SerialCOMOrP
             string strFileType = string.Empty;
             try
             {
-                LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "STEP1 TO STEP4 COMPLETED... NEED TO GO FOR DOWNLOAD DUMMY TEMPLATE");
+                LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "STEP1 TO STEP4 COMPLETED... NEED TO GO FOR DOWNLOAD DUMMY TEMPLATE");
 
                 //Display alert on BELTETRA
                 DisplayMessage("FIRMWARE UPGRADE SUCCESSFUL, INITIATING AURUSSHIELD DOWNLOAD", ColorCode.Green, strDeviceCode);
@@ -313,7 +313,7 @@ namespace FormFactorManager.SerialCOMOrP
 
                 // In POS_MODE 3 no host download is done. The APSP file must already be in
                 // LocalBackup, and if it is missing the step stops.
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 3)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 3)
                 {
                     string strAPSPFileName = objCF.GetAPSPFileName(string.Empty);
                     string strAPSPFilePath = AppDomain.CurrentDomain.BaseDirectory + @"LocalBackup\" + strAPSPFileName;
@@ -321,13 +321,13 @@ namespace FormFactorManager.SerialCOMOrP
 
                     if (!File.Exists(strAPSPFilePath))
                     {
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "File not found, TelbedorShield download failed.");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "File not found, TelbedorShield download failed.");
                         DisplayMessage("FILE NOT FOUND, AURUSSHIELD DOWNLOAD FAILED", ColorCode.Red, strDeviceCode);
                         Thread.Sleep(25000);
                         return;
                     }
 
-                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "File already downloaded");
+                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "File already downloaded");
                     objJSONParams.FILE_NAME = strAPSPFileName;
                 }
                 else
@@ -341,17 +341,17 @@ namespace FormFactorManager.SerialCOMOrP
                     // and the step stops.
                     if (String.IsNullOrEmpty(objJSONParams.FILE_NAME))
                     {
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "DOWNLOAD DUMMY TEMPLATE FAILED");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "DOWNLOAD DUMMY TEMPLATE FAILED");
                         objAutoInstallManager.PerformConfirmEventUpgradeStatus("016", strFileType, "08", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
                         DisplayMessage("AURUSSHIELD DOWNLOAD FAILED", ColorCode.Red, strDeviceCode);
                         return;
                     }
 
-                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "GetDummyTemplateDownloadDetails success, send confirm upgrade to telbedor host.");
+                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "GetDummyTemplateDownloadDetails success, send confirm upgrade to telbedor host.");
                     objAutoInstallManager.PerformConfirmEventUpgradeStatus("011", strFileType, "08", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
 
                     //Call IsTemplateAvailableRequest
-                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "CALL IsTemplateAvailableRequest");
+                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "CALL IsTemplateAvailableRequest");
                     string strStatus = objAutoInstallManager.PerformIsTemplateAvailableRequest(string.Empty, strDeviceCode, strOS, Installation_FormFactorCode.BELTETRA);
                     // The template check is retried once after 30 seconds. Anything other than
                     // "APPROVAL" after the second try stops the step.
@@ -363,13 +363,13 @@ namespace FormFactorManager.SerialCOMOrP
 
                     if (strStatus != "APPROVAL")
                     {
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "DUMMY TEMPLATE NOT FOUND ON SCP SERVER.");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "DUMMY TEMPLATE NOT FOUND ON SCP SERVER.");
                         objAutoInstallManager.PerformConfirmEventUpgradeStatus("016", "AURUSSHIELD NOT FOUND ON SCP", "09", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
                         DisplayMessage("AURUSSHIELD DOWNLOAD FAILED", ColorCode.Red, strDeviceCode);
                         return;
                     }
 
-                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "SEND ALERT TO HOST");
+                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "SEND ALERT TO HOST");
                     objAutoInstallManager.PerformConfirmEventUpgradeStatus("011", "ADSDK GOING FOR DOWNLOAD", "00", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
 
                     string strDwnFileName = string.Empty;
@@ -379,21 +379,21 @@ namespace FormFactorManager.SerialCOMOrP
                     // A copy already in LocalBackup is reused, and the SCP download is skipped.
                     if(File.Exists(strFilePath))
                     {
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "File already downloaded");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "File already downloaded");
                         strDwnFileName = objJSONParams.FILE_NAME;
                     }
                     else
                     {
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Going for SCP Download.");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Going for SCP Download.");
                         strDwnFileName = objAutoInstallManager.DownloadFileFromWinSCPHost(objJSONParams);
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Downloaded file name received in GetDummyTemplate function : " + strDwnFileName);
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Downloaded file name received in GetDummyTemplate function : " + strDwnFileName);
                     }
 
                     // The downloader reports failure either as an empty name or as a name
                     // containing "FAILED".
                     if (string.IsNullOrEmpty(strDwnFileName) || strDwnFileName.ToUpper().Contains("FAILED"))
                     {
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "SCP DOWNLOAD FAILED.");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "SCP DOWNLOAD FAILED.");
                         objAutoInstallManager.PerformConfirmEventUpgradeStatus("016", "AURUSSHIELD DOWNLOAD FAILED FROM SCP", "00", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
 
                         DisplayMessage("AURUSSHIELD DOWNLOAD FAILED", ColorCode.Red, strDeviceCode);
@@ -401,14 +401,14 @@ namespace FormFactorManager.SerialCOMOrP
                     }
                 }
 
-                LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "DUMMY DOWNLOAD COMPLETED, PUSHING DUMMY TEMPLATE TO BELTETRA");
+                LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "DUMMY DOWNLOAD COMPLETED, PUSHING DUMMY TEMPLATE TO BELTETRA");
                 objAutoInstallManager.PerformConfirmEventUpgradeStatus("010", "AURUSSHIELD DOWNLOADED SUCCESSFULLY FROM SCP", "00", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
 
                 // The port is closed before the push, so this class does not hold the serial port
                 // while the package is installed. The finally block reopens it.
                 DoCallback(UtilityManager.ServiceMessage.BELTETRAClose);
 
-                LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Starting installation into PED");                    
+                LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Starting installation into PED");                    
                 objAutoInstallManager.PerformConfirmEventUpgradeStatus("013", "ADSDK INITIATED PUSHING AURUSSHIELD INTO PED", "00", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
 
                 // A return value of 1 means success, and any other value is treated as failure.
@@ -418,14 +418,14 @@ namespace FormFactorManager.SerialCOMOrP
                 if (iRes == 1)
                 {
                     flgStep5Done = true;
-                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "*********************STEP 5 COMPLETED************************");
+                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "*********************STEP 5 COMPLETED************************");
                     objAutoInstallManager.PerformConfirmEventUpgradeStatus("012", "AURUSSHIELD DOWNLOADED SUCCESSFULLY INTO PED", "00", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
 
                     objAutoInstallManager.UpdateGetAutoInstallStatusfile(3, 1, strSerialNumber, strOS);
                 }
                 else
                 {
-                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "*********************STEP 5 Failed************************");
+                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "*********************STEP 5 Failed************************");
                     objAutoInstallManager.PerformConfirmEventUpgradeStatus("017", "PED AURUSSHIELD DOWNLOAD FAILED", "00", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
 
                     objAutoInstallManager.UpdateGetAutoInstallStatusfile(3, 0, strSerialNumber, strOS);
@@ -447,19 +447,19 @@ namespace FormFactorManager.SerialCOMOrP
                     // it succeeded or failed.
                     if (File.Exists(strCTLSStatusFilePath))
                     {
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file exists : " + strCTLSStatusFilePath);
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file exists : " + strCTLSStatusFilePath);
                         File.Delete(strCTLSStatusFilePath);
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file deleted : " + strCTLSStatusFilePath);
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file deleted : " + strCTLSStatusFilePath);
                     }
                     else
                     {
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file not exists");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file not exists");
                     }
 
                     //remove downloaded dummy template
                     string strDummyFile = AppDomain.CurrentDomain.BaseDirectory + @"LocalBackup\" + objJSONParams.FILE_NAME;
 
-                    LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Dummy template path : " + strDummyFile);
+                    LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Dummy template path : " + strDummyFile);
 
                     // Files whose names contain "APSP_" are kept. These are the POS_MODE 3 local
                     // packages, which are not downloaded again. Other downloaded templates are
@@ -467,7 +467,7 @@ namespace FormFactorManager.SerialCOMOrP
                     if (File.Exists(strDummyFile) && !(objJSONParams.FILE_NAME.ToUpper().Contains("APSP_") ))
                     {
                         File.Delete(strDummyFile);
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Dummy template file deleted : " + strDummyFile);
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Dummy template file deleted : " + strDummyFile);
                     }
                 }
                 catch (Exception ex)
@@ -478,8 +478,8 @@ namespace FormFactorManager.SerialCOMOrP
             }
             catch (Exception ex)
             {
-                LogWriter.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessStep5] Exception : " + ex.Message);
-                LogWriter.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessStep5] StackTrace : " + ex.StackTrace);
+                LogWriter.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessStep5] Exception : " + ex.Message);
+                LogWriter.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessStep5] StackTrace : " + ex.StackTrace);
             }
             finally
             {
@@ -503,13 +503,13 @@ namespace FormFactorManager.SerialCOMOrP
                     // Used to Send XVER
                     case UtilityManager.ServiceMessage.TimerXVERStart:
                         tmrStartSendXVERTimer.Start();
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "GETDEVICEDETAILS timer Started.");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "GETDEVICEDETAILS timer Started.");
                         break;
 
                     // Used to stop XVER Timer
                     case UtilityManager.ServiceMessage.TimerXVERStop:
                         tmrStartSendXVERTimer.Stop();
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "GETDEVICEDETAILS timer stopped.");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "GETDEVICEDETAILS timer stopped.");
                         break;
 
                     // Used to Close BELTETRA PORT
@@ -519,10 +519,10 @@ namespace FormFactorManager.SerialCOMOrP
                             // The port is closed before the DataReceived handler is detached.
                             sp.Close();
                             sp.DataReceived -= new SerialDataReceivedEventHandler(SerialPortDataReceived);
-                            LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "COM port closed successfully.");
+                            LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "COM port closed successfully.");
                         }
                         else
-                            LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "COM port already stopped or not initialized.");
+                            LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "COM port already stopped or not initialized.");
                         break;
 
                     // Used to open BELTETRA PORT
@@ -534,32 +534,32 @@ namespace FormFactorManager.SerialCOMOrP
                         {
                             sp.DataReceived += new SerialDataReceivedEventHandler(SerialPortDataReceived);
                             sp.Open();
-                            LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "COM port opened successfully.");
+                            LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "COM port opened successfully.");
                         }
                         else
-                            LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "COM port already opened or not initialized.");
+                            LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "COM port already opened or not initialized.");
                         break;
 
                     case UtilityManager.ServiceMessage.BELTETRARegistrationWithLocalDevice:
                         // The reply tells the terminal that it is not registered. The ' ' type
                         // char differs from the 'C' used for ACK and the 'N' used for NAK.
                         WriteSerialData("<<ALIVE>>&PEDRegistered=N", ' ');
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Response sent to BELTETRA =><<STX>><<ALIVE>>&PEDRegistered=N<<ETX>>");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Response sent to BELTETRA =><<STX>><<ALIVE>>&PEDRegistered=N<<ETX>>");
                         break;
 
                     case UtilityManager.ServiceMessage.CRTAlive:
                         // write BELTETRA Registration
                         string strtime = DateTime.Now.ToString("yyyyMMddHHmmss");
                         WriteSerialData("<<ALIVE>>&PEDRegistered=Y&BELTETRA_REG_TIME_STAMP=" + strtime, ' ');
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Response sent to BELTETRA =><<STX>><<ALIVE>>&PEDRegistered=Y&BELTETRA_REG_TIME_STAMP=" + strtime + "<<ETX>>");
-                        clSnFDBHandler.UpdateBELTETRARegTimeStamp(strtime, UtilityManager.AESDK_CONFIG.BELTETRA_SERIAL_NUMBER, 1);
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Response sent to BELTETRA =><<STX>><<ALIVE>>&PEDRegistered=Y&BELTETRA_REG_TIME_STAMP=" + strtime + "<<ETX>>");
+                        clSnFDBHandler.UpdateBELTETRARegTimeStamp(strtime, ServiceManager.UtilityManager.AESDK_CONFIG.BELTETRA_SERIAL_NUMBER, 1);
                         break;
                 }
             }
             catch (Exception ex)
             {
-                LogWriter.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[doCallback] Exception - " + ex.Message);
-                LogWriter.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[doCallback] StackTrace - " + ex.StackTrace);
+                LogWriter.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[doCallback] Exception - " + ex.Message);
+                LogWriter.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[doCallback] StackTrace - " + ex.StackTrace);
             }
         }
         //Ticket #6804
@@ -579,8 +579,8 @@ namespace FormFactorManager.SerialCOMOrP
                         swloadser.WriteLine("40021");
                         swloadser.Close();
                         swloadser.Dispose();
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "GetStatusInfo file created - 40021");
-                        if (UtilityManager.AESDK_CONFIG.BELTETRA_DEVICE_CODE == "16")
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "GetStatusInfo file created - 40021");
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.BELTETRA_DEVICE_CODE == "16")
                         {
                             DisplayMessage("ENCRYPTION KEY NOT PRESENT, PLEASE CONTACT TELBEDOR HELPDESK", ColorCode.Red, param);
                         }
@@ -594,7 +594,7 @@ namespace FormFactorManager.SerialCOMOrP
                         if (File.Exists(strStatusFilePath))
                         {
                             File.Delete(strStatusFilePath);
-                            LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "GetStatusInfo file deleted (40021).");
+                            LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "GetStatusInfo file deleted (40021).");
                         }
                         break;
                     //start 1.1 change , if file doesnt exist and couldnt get dummy file details 
@@ -604,8 +604,8 @@ namespace FormFactorManager.SerialCOMOrP
                         loadser.WriteLine("40021");
                         loadser.Close();
                         loadser.Dispose();
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "GetStatusInfo file created - 40021");
-                        if (UtilityManager.AESDK_CONFIG.BELTETRA_DEVICE_CODE == "16")
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "GetStatusInfo file created - 40021");
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.BELTETRA_DEVICE_CODE == "16")
                         {
                             DisplayMessage("FAILED TO CONNECT TELBEDOR HOST, PLEASE CHECK NETWORK CONNECTION.", ColorCode.Red,param);
                         }
@@ -614,14 +614,14 @@ namespace FormFactorManager.SerialCOMOrP
                     // Send diagnostic alert 40042 to host if in XVER file expansion failed
                     case UtilityManager.ServiceMessage.FileExpansionFailure:
 
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Received FILE EXPANSION FAILURE in XVER Response.");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Received FILE EXPANSION FAILURE in XVER Response.");
                         objAutoInstallManager.PerformConfirmEventUpgradeStatus("006", "FILE EXPANSION FAILURE", "06", string.Empty, string.Empty, string.Empty, Installation_FormFactorCode.PED, string.Empty, 1);
 
                         StreamWriter swLog = new StreamWriter(strStatusFilePath, false);
                         swLog.WriteLine("40024");
                         swLog.Close();
                         swLog.Dispose();
-                        LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "GetStatusInfo file created - 40024");
+                        LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "GetStatusInfo file created - 40024");
                         break;
 
                     // Ticket #4882
@@ -633,17 +633,17 @@ namespace FormFactorManager.SerialCOMOrP
 
                         if (File.Exists(strCTLSStatusFilePath))
                         {
-                            LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file exists : " + strCTLSStatusFilePath);
+                            LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file exists : " + strCTLSStatusFilePath);
                             File.Delete(strCTLSStatusFilePath);
-                            LogWriter.Info(UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file deleted : " + strCTLSStatusFilePath);
+                            LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "CTLS Status file deleted : " + strCTLSStatusFilePath);
                         }
                         break;
                 }
             }
             catch (Exception ex)
             {
-                LogWriter.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[doCallback] Exception - " + ex.Message);
-                LogWriter.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[doCallback] StackTrace - " + ex.StackTrace);
+                LogWriter.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[doCallback] Exception - " + ex.Message);
+                LogWriter.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[doCallback] StackTrace - " + ex.StackTrace);
             }
         }
     }

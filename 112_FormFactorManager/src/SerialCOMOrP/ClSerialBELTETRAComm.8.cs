@@ -83,7 +83,7 @@ namespace FormFactorManager.SerialCOMOrP
         {
             RegistrationManager.ClBELTETRARegistration clauinst = new RegistrationManager.ClBELTETRARegistration();
             RegistrationManager.InMemoryFileProcess im = new RegistrationManager.InMemoryFileProcess();
-            UtilityManager.JSONPARAMS dnld_file_details = new UtilityManager.JSONPARAMS();
+            ServiceManager.UtilityManager.JSONPARAMS dnld_file_details = new ServiceManager.UtilityManager.JSONPARAMS();
             string fullPath = string.Empty;
             string dummyFilePath = string.Empty;
             int nStatus = 0;

@@ -41,7 +41,7 @@ namespace TransactionManager.DbManager
                 // BATCH_UPLOADING_TIME_OUT is read in seconds and turned into milliseconds, so a
                 // setting of 30 gives a 30000 ms interval. A zero or negative value makes the
                 // Interval setter throw, and the catch only logs it, so no timer is started.
-                int intTimer = Convert.ToInt32(UtilityManager.AESDK_CONFIG.BATCH_UPLOADING_TIME_OUT) * 1000;
+                int intTimer = Convert.ToInt32(ServiceManager.UtilityManager.AESDK_CONFIG.BATCH_UPLOADING_TIME_OUT) * 1000;
                 // The timer is held only in a local variable and is never stopped or disposed
                 // here. It repeats, because AutoReset is true by default.
                 System.Timers.Timer aTimer = new System.Timers.Timer();
@@ -110,7 +110,7 @@ namespace TransactionManager.DbManager
                 objTransSnF.TID = strData.TERMINAL_ID;
                 // In POS_MODE 26 and 27 the caller's key is stored as the seed key. Other modes
                 // look up the seed key currently set for the terminal ID.
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 27 || UtilityManager.AESDK_CONFIG.POS_MODE == 26)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 27 || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 26)
                     objTransSnF.SeedKey = strKey;
                 else
                 {
@@ -142,7 +142,7 @@ namespace TransactionManager.DbManager
             ClSMAlertRequest objSMAlertRequest = new ClSMAlertRequest();
             try
             {
-               if (UtilityManager.AESDK_CONFIG.SMALLOW)
+               if (ServiceManager.UtilityManager.AESDK_CONFIG.SMALLOW)
                  {                
                      // Only signature rows (OS) that are still pending count toward the alert, and
                      // totalLength sums their stored Request_Text lengths. For example, three rows
@@ -162,7 +162,7 @@ namespace TransactionManager.DbManager
                          {
                              totalLength += aDatTable.Rows[i]["Request_Text"].ToString().Length;
                          }
-                         objSMAlertRequest.CreatePendingSignatureUploadAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID, totalCount, highestCount,totalLength);
+                         objSMAlertRequest.CreatePendingSignatureUploadAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, totalCount, highestCount,totalLength);
                      }
                  }
 
@@ -176,36 +176,36 @@ namespace TransactionManager.DbManager
                 int intPendingSnFcount = Convert.ToInt32(adatTable.Rows[0][0]);
                 if (intPendingSnFcount > 0)
                 {
-                    Mainlog.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "TOTAL OFFLINE RECORD FOUND : " + intPendingSnFcount + ", Refer SNF Logs");
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "TOTAL OFFLINE RECORD FOUND : " + intPendingSnFcount);
+                    Mainlog.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "TOTAL OFFLINE RECORD FOUND : " + intPendingSnFcount + ", Refer SNF Logs");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "TOTAL OFFLINE RECORD FOUND : " + intPendingSnFcount);
                     // The elapsed handler runs on a thread-pool thread, so ticks can overlap. Only
                     // the global running flag keeps two StartSnFUploading loops apart, and a tick
                     // that finds it set just counts itself in gintSnFProcessRunningCount.
-                    if (!UtilityManager.GlobalVar.gstrSnFProcessRunning)
+                    if (!ServiceManager.UtilityManager.GlobalVar.gstrSnFProcessRunning)
                     {
                         // The skipped-tick counter is reset whenever a new upload run starts from
                         // this tick.
-                        UtilityManager.GlobalVar.gintSnFProcessRunningCount = 0;
-                        Mainlog.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Offline Request Process Started");
+                        ServiceManager.UtilityManager.GlobalVar.gintSnFProcessRunningCount = 0;
+                        Mainlog.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Offline Request Process Started");
                         StartSnFUploading();
                     }
                     else
                     {
-                        UtilityManager.GlobalVar.gintSnFProcessRunningCount = UtilityManager.GlobalVar.gintSnFProcessRunningCount + 1;
-                        Mainlog.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Offline Uploading already in Progress");
+                        ServiceManager.UtilityManager.GlobalVar.gintSnFProcessRunningCount = ServiceManager.UtilityManager.GlobalVar.gintSnFProcessRunningCount + 1;
+                        Mainlog.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Offline Uploading already in Progress");
                     }
                 }
                 else
                 {
-                    if (UtilityManager.AESDK_CONFIG.SMALLOW)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.SMALLOW)
                     {
-                        objSMAlertRequest.ResolvePendingSignatureUploadAlert(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                        objSMAlertRequest.ResolvePendingSignatureUploadAlert(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                     }
                 }
             }
             catch (Exception ex)
             {
-                Mainlog.Error(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "[CheckForOfflineModeOther] Exception : " + ex.Message.ToString());
+                Mainlog.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "[CheckForOfflineModeOther] Exception : " + ex.Message.ToString());
             }
         }
 
@@ -225,12 +225,12 @@ namespace TransactionManager.DbManager
                 string strJsonString = string.Empty;
                 if (EncFlag != "00")
                 {                    
-                    string strMiddle = UtilityManager.GlobalVar.Between(strRequest, "STX", "ETX");
+                    string strMiddle = ServiceManager.UtilityManager.GlobalVar.Between(strRequest, "STX", "ETX");
                     strJsonString = UtilsMethods.AESDecryptedText(strMiddle, strAESKey, null);
                 }
                 else
                 {
-                    string strMiddle = UtilityManager.GlobalVar.Between(strRequest, "STX", "ETX");
+                    string strMiddle = ServiceManager.UtilityManager.GlobalVar.Between(strRequest, "STX", "ETX");
                     strJsonString = UtilityManager.UtilsMethods.HexToString(strMiddle);
                 }
                 
@@ -261,7 +261,7 @@ namespace TransactionManager.DbManager
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[BuildFailedReversalRequest] Exception : " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[BuildFailedReversalRequest] Exception : " + ex.Message);
             }
             return strRequestForHost;
         }
@@ -294,7 +294,7 @@ namespace TransactionManager.DbManager
                 string strPayload = drSnFRecord["Request_Text"].ToString().Trim();
                 string strRequestId = drSnFRecord["ID"].ToString();
                 string strRequestType = drSnFRecord["Request_Type"].ToString();
-                log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Processing Offline Trans. with Request type : " + strRequestType);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Processing Offline Trans. with Request type : " + strRequestType);
                 string strOlTicketNumber = drSnFRecord["OL_GaldeNoTicketNo"].ToString();
                 // Request_Text may end with "_ReqType:" followed by the original transaction code.
                 // That suffix is cut off before the text is parsed as a HostRequest. The code is
@@ -323,7 +323,7 @@ namespace TransactionManager.DbManager
                 }
                 catch (Exception ex)
                 {
-                    log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessSnFRecord] Exception :" + ex.Message.ToString());
+                    log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessSnFRecord] Exception :" + ex.Message.ToString());
                     DeleteInvaildRequest(strRequestId, strPayload, strRequestType);
                     return;
                 }
@@ -334,7 +334,7 @@ namespace TransactionManager.DbManager
 
                 // POS_MODE cannot equal both 27 and 26, so this condition is never true and the
                 // else branch always runs.
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 27 && UtilityManager.AESDK_CONFIG.POS_MODE == 26)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 27 && ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 26)
                 {
                     strPayload = RebuildPayloadData(strPayload, strStoreSeedKey, strStoreSeedKey, objTID_Setup.SerialID, strReqDateTime, objHostRequest, ref strRequestForHost, objHostRequest.encryptionFlag);
                     strStoreSeedKey = objTID_Setup.SeedKey;
@@ -392,9 +392,9 @@ namespace TransactionManager.DbManager
                             // "hhmmss" is the 12-hour clock, so 09:05:00 and 21:05:00 give the
                             // same time part of the logging key.
                             string strDateTimeNowKey = DateTime.Now.ToString("MMddyyyy") + DateTime.Now.ToString("hhmmss");
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Unable to decrypt the request to send in hex format");
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Unable to decrypt the request to send in hex format");
                             string Whole = "EF - " + objHostRequest.encryptionFlag + ", Payload - " + objHostRequest.payload;
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Details: " + UtilsMethods.AESEncryptedText(Whole, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", " + strDateTimeNowKey);
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Details: " + UtilsMethods.AESEncryptedText(Whole, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", " + strDateTimeNowKey);
 
                             //Delete Unable to parse request from DB
                             DeleteInvaildRequest(strRequestId, strPayload, strRequestType);
@@ -433,7 +433,7 @@ namespace TransactionManager.DbManager
 
 								//Get Curr transType - CI or CT 
 								string strOfflineBaseSalesTransType = drSnFRecord["Request_Text"].ToString().Trim().Split(new string[] { "_ReqType:" }, StringSplitOptions.None)[1];
-								log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Received Orig Trans. type from Payload for Offline CI base transaction : " + strOfflineBaseSalesTransType);
+								log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Received Orig Trans. type from Payload for Offline CI base transaction : " + strOfflineBaseSalesTransType);
 								objOfflineBaseSalesRequest.Transaction_Type = strOfflineBaseSalesTransType;
                                 // Type 2 that carries an original ticket number gets the token as
                                 // a one-order token (TOKEN_TYPE 2), and the identifier and
@@ -478,9 +478,9 @@ namespace TransactionManager.DbManager
                                         if (string.IsNullOrEmpty(strOfflineBaseSalesRequestString))
                                         {
                                             string strDateTimeNowKey = DateTime.Now.ToString("MMddyyyy") + DateTime.Now.ToString("hhmmss");
-                                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Unable to decrypt the request to send in hex format for Offline CI based Transaction.");
+                                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Unable to decrypt the request to send in hex format for Offline CI based Transaction.");
                                             string Whole = "EF - " + objOfflineBaseSalesHostRequest.encryptionFlag + ", Payload - " + objOfflineBaseSalesHostRequest.payload;
-                                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Details: " + UtilsMethods.AESEncryptedText(Whole, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", " + strDateTimeNowKey);
+                                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Details: " + UtilsMethods.AESEncryptedText(Whole, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", " + strDateTimeNowKey);
 
                                             //Delete Unable to parse request from DB
                                             DeleteInvaildRequest(strRequestId, strPayload, strRequestType);
@@ -506,7 +506,7 @@ namespace TransactionManager.DbManager
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessSnFRecord] Exception:" + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessSnFRecord] Exception:" + ex.Message.ToString());
             }
         }
 
@@ -518,16 +518,16 @@ namespace TransactionManager.DbManager
                 int iResult = SQLiteHelper.ExecuteNonQuery(strResult);
                 if (iResult > 0)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "#WARNING : For Request Type : " + strTransType + ", Record Deleted Invalid Request in Database Request : " + strRequest);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "#WARNING : For Request Type : " + strTransType + ", Record Deleted Invalid Request in Database Request : " + strRequest);
                 }
                 else
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "#WARNING : For Request Type : " + strTransType + "Error in deletion For : " + strRequest);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "#WARNING : For Request Type : " + strTransType + "Error in deletion For : " + strRequest);
                 }
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[DeleteInvaildRequest] Exception : " + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[DeleteInvaildRequest] Exception : " + ex.Message.ToString());
             }
         }
 
@@ -542,7 +542,7 @@ namespace TransactionManager.DbManager
             string strNewRequest = string.Empty;
             try
             {
-                string strMiddle = UtilityManager.GlobalVar.Between(strOldRequest, "STX", "ETX");
+                string strMiddle = ServiceManager.UtilityManager.GlobalVar.Between(strOldRequest, "STX", "ETX");
                 string strStoreOldAesKey = string.Empty;
 
                 strStoreOldAesKey = GenerateAESKey(strOldSeed_Key, strSerialNo, strReqDateTime, encryptionFlag);
@@ -564,7 +564,7 @@ namespace TransactionManager.DbManager
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[RebuildPayloadData] Exception : " + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[RebuildPayloadData] Exception : " + ex.Message.ToString());
             }
             return strNewRequest;
         }
@@ -599,7 +599,7 @@ namespace TransactionManager.DbManager
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[GenerateAESKey] Exception :" + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[GenerateAESKey] Exception :" + ex.Message);
             }
             return strAESKey;
         }
@@ -616,7 +616,7 @@ namespace TransactionManager.DbManager
             {
                 if (strEnqFlag == "02" || strEnqFlag == "01" || strEnqFlag == "99" || strEnqFlag == "05" || strEnqFlag == "06")
                 {
-                    string strMiddle = UtilityManager.GlobalVar.Between(strEnqRequest, "STX", "ETX");
+                    string strMiddle = ServiceManager.UtilityManager.GlobalVar.Between(strEnqRequest, "STX", "ETX");
                     if (strEnqFlag == "05" || strEnqFlag == "06")
                         strJsonString = UtilsMethods.AESDecryptedText(strMiddle, strKey, "Base64Enode");
                     else
@@ -624,13 +624,13 @@ namespace TransactionManager.DbManager
                 }
                 else if (strEnqFlag == "00")
                 {
-                    string strMiddle = UtilityManager.GlobalVar.Between(strEnqRequest, "STX", "ETX");
+                    string strMiddle = ServiceManager.UtilityManager.GlobalVar.Between(strEnqRequest, "STX", "ETX");
                     strJsonString = UtilityManager.UtilsMethods.HexToString(strMiddle);
                 }
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[GetDecryptedRequest] Exception : " + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[GetDecryptedRequest] Exception : " + ex.Message.ToString());
             }
             return strJsonString;
         }
@@ -655,36 +655,36 @@ namespace TransactionManager.DbManager
                 int i = 0;
                 while (i < 3)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Primary Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Request send to URL : " + strHostPrimaryUrl);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Primary Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Request send to URL : " + strHostPrimaryUrl);
                     strResponse = objGaldeNoHostService.ProcessHostRequest(strRequest, strHostPrimaryUrl, intTimeoutInMS, 1, 11);
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Primary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Primary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
                     // A response is a status and a JSON body separated by character 28 (FS).
                     // Status "00" means the transport succeeded. On any other status
                     // objHostResponse keeps its value from an earlier round, which may be null.
                     var result = strResponse.Split((char)28);
                     if (result[0] == "00")
                     {
-                        UtilityManager.GlobalVar.boolNoConnectivity = false;
+                        ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = false;
                         objHostResponse = ParseHostResponse(result[1]);
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Primary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Primary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
                     }
 
                     //Retry in Secondary URL
                     if (result[0] != "00" || objHostResponse.responseCode == "512" || objHostResponse.responseCode=="561" || objHostResponse.responseCode == "351" || objHostResponse.responseCode == "478" || objHostResponse.responseCode == "597" || objHostResponse.responseCode == "228" || objHostResponse.responseCode == "346" || objHostResponse.responseCode == "345")
                     {
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Secondary Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Secondary Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
 
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Retrying On Secondary ,Request send to URL : " + strHostSecondaryUrl);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Retrying On Secondary ,Request send to URL : " + strHostSecondaryUrl);
                         strResponse = objGaldeNoHostService.ProcessHostRequest(strRequest, strHostSecondaryUrl, intTimeoutInMS, 1, 11);
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Secondary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Secondary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
 
                         result = strResponse.Split((char)28);
                         if (result[0] == "00")
                         {
-                            UtilityManager.GlobalVar.boolNoConnectivity = false;
+                            ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = false;
                             objHostResponse = ParseHostResponse(result[1]);
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Secondary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Secondary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
                         }
 
                         if (result[0] != "00" || objHostResponse.responseCode == "512" || objHostResponse.responseCode == "561" || objHostResponse.responseCode == "351" || objHostResponse.responseCode == "478" || objHostResponse.responseCode == "597" || objHostResponse.responseCode == "228" || objHostResponse.responseCode == "346" || objHostResponse.responseCode == "345")
@@ -692,8 +692,8 @@ namespace TransactionManager.DbManager
                             if (i == 2)
                             {
                                 //Server Not Reachable.
-                                UtilityManager.GlobalVar.boolNoConnectivity = true;
-                                log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Primary and Secondary server not reachable tried for 3 times");
+                                ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = true;
+                                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Primary and Secondary server not reachable tried for 3 times");
 
                                 string strFailedReversalToHost = string.Empty;
 
@@ -713,7 +713,7 @@ namespace TransactionManager.DbManager
                                     String deleteDataTransSnFOrUpdate = String.Empty;
                                     // These modes delete the pending row. Other modes mark it
                                     // UPLOADED, so the pending queries no longer select it.
-                                    if (UtilityManager.AESDK_CONFIG.POS_MODE == 26 || UtilityManager.AESDK_CONFIG.POS_MODE == 27 || UtilityManager.AESDK_CONFIG.POS_MODE == 21 || UtilityManager.AESDK_CONFIG.POS_MODE == 4)//26 SSR, 27 EPORT and EMV, 21-Android 3600
+                                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 26 || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 27 || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21 || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 4)//26 SSR, 27 EPORT and EMV, 21-Android 3600
                                     {                                       
                                         deleteDataTransSnFOrUpdate = "DELETE from tblTransSnF WHERE ID=" + strRequestId;
                                     }
@@ -726,12 +726,12 @@ namespace TransactionManager.DbManager
 
                                     if (intDeleteReversalFromTransSnF > 0)
                                     {
-                                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Moving from TransSnF Table To Failed Reversal Table (Done).Retried for 3 times");
+                                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Moving from TransSnF Table To Failed Reversal Table (Done).Retried for 3 times");
                                     }
                                 }
                                 else
                                 {
-                                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Moving from TransSnF Table To Failed Reversal Table (Failed)");
+                                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Moving from TransSnF Table To Failed Reversal Table (Failed)");
                                 }
                             }
                         }
@@ -749,7 +749,7 @@ namespace TransactionManager.DbManager
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessReversalRequest] Exception : " + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessReversalRequest] Exception : " + ex.Message.ToString());
             }
             return objHostResponse;
         }
@@ -765,35 +765,35 @@ namespace TransactionManager.DbManager
                 int i = 0;
                 while (i < 3)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Primary Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Request send to URL : " + strHostPrimaryUrl);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Primary Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Request send to URL : " + strHostPrimaryUrl);
                     strResponse = objGaldeNoHostService.ProcessHostRequest(strRequest, strHostPrimaryUrl, intTimeoutInMS, 1, 11);
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Primary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Primary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
                     var result = strResponse.Split((char)28);
                     if (result[0] == "00")
                     {
-                        UtilityManager.GlobalVar.boolNoConnectivity = false;
+                        ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = false;
                         objHostResponse = ParseHostResponse(result[1]);
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintCurrentThread) + "Primary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintCurrentThread) + "Primary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
 
                     }
 
                     //Retry in Secondary URL
                     if (result[0] != "00" || objHostResponse.responseCode == "512" || objHostResponse.responseCode == "561" || objHostResponse.responseCode == "351" || objHostResponse.responseCode == "478" || objHostResponse.responseCode == "597" || objHostResponse.responseCode == "228" || objHostResponse.responseCode == "346" || objHostResponse.responseCode == "345")
                     {
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Secondary Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Secondary Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
 
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Retrying On Secondary ,Request send to URL : " + strHostSecondaryUrl);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Retrying On Secondary ,Request send to URL : " + strHostSecondaryUrl);
 
                         strResponse = objGaldeNoHostService.ProcessHostRequest(strRequest, strHostSecondaryUrl, intTimeoutInMS, 1, 11);
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Secondary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Secondary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
 
                         result = strResponse.Split((char)28);
                         if (result[0] == "00")
                         {
-                            UtilityManager.GlobalVar.boolNoConnectivity = false;
+                            ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = false;
                             objHostResponse = ParseHostResponse(result[1]);
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Secondary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Secondary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
                         }
 
                         // The check after the secondary host leaves out codes 512 and 597, which
@@ -803,10 +803,10 @@ namespace TransactionManager.DbManager
                         {
                             if (i == 2)
                             {
-                                log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Primary and Secondary server not reachable tried for 3 times .Trying upload in next batch");
+                                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Primary and Secondary server not reachable tried for 3 times .Trying upload in next batch");
 
                                 //Server Not Reachable.
-                                UtilityManager.GlobalVar.boolNoConnectivity = true;
+                                ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = true;
 
                                 // After three failed rounds responseStatus is forced to false, so
                                 // the caller leaves the row pending for the next batch.
@@ -828,7 +828,7 @@ namespace TransactionManager.DbManager
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessOfflineRequest] Exception : " + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessOfflineRequest] Exception : " + ex.Message.ToString());
             }
             return objHostResponse;
         }
@@ -848,17 +848,17 @@ namespace TransactionManager.DbManager
                 int i = 0;
                 while (i < 3)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "SetConfig Request Send to Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Request send to URL : " + strFormFactorUrlForSetRequest);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "SetConfig Request Send to Host :" + UtilsMethods.AESEncryptedText(strRequest, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Request send to URL : " + strFormFactorUrlForSetRequest);
                     strResponse = objGaldeNoHostService.ProcessHostRequest(strRequest, strFormFactorUrlForSetRequest, intTimeoutInMS, 1, 11);
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "SetConfigResponse Received From Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "SetConfigResponse Received From Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
 
                     var result = strResponse.Split((char)28);
                     if (result[0] == "00")
                     {
-                        UtilityManager.GlobalVar.boolNoConnectivity = false;
+                        ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = false;
                         objHostResponse = ParseHostResponse(result[1]);
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintCurrentThread) + "Primary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintCurrentThread) + "Primary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
 
                         break; //stop sending Config param Request after success
                     }
@@ -866,16 +866,16 @@ namespace TransactionManager.DbManager
                     {
                         if (i == 2)
                         {
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Trying upload in next batch... (SetConfigParamRequest)");
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Trying upload in next batch... (SetConfigParamRequest)");
                             //Server Not Reachable.
-                            UtilityManager.GlobalVar.boolNoConnectivity = true;
+                            ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = true;
 
                             if (objHostResponse != null)
                                 objHostResponse.responseStatus = false;
                         }
                         else
                         {
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "*********** Going for another attempt ************ ");
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "*********** Going for another attempt ************ ");
                         }
                     }
                     i++;
@@ -883,7 +883,7 @@ namespace TransactionManager.DbManager
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessOfflineSetConfigParamHostRequest] Exception : " + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessOfflineSetConfigParamHostRequest] Exception : " + ex.Message.ToString());
             }
             return objHostResponse;
         }
@@ -903,43 +903,43 @@ namespace TransactionManager.DbManager
 
                 string strReqSent = Newtonsoft.Json.JsonConvert.SerializeObject(objHostRequest, Newtonsoft.Json.Formatting.None);
 
-                log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Primary Host :" + UtilsMethods.AESEncryptedText(strReqSent, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
-                log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Request send to Primary URL : " + strHostPrimaryUrl);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Primary Host :" + UtilsMethods.AESEncryptedText(strReqSent, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Request send to Primary URL : " + strHostPrimaryUrl);
 
                 strResponse = objGaldeNoHostService.ProcessHostRequest(strReqSent, strHostPrimaryUrl, intTimeoutInMS, 1, 11);
-                log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Primary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Primary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
               
                 var result = strResponse.Split((char)28);
                 if (result[0] == "00")
                 {
-                    UtilityManager.GlobalVar.boolNoConnectivity = false;
+                    ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = false;
                     objHostResponse = ParseHostResponse(result[1]);
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Primary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Primary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
 
                 }
 
                 //Retry in Secondary URL
                 if (result[0] != "00")
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Retrying On Secondary");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Retrying On Secondary");
 
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Secondary Host :" + UtilsMethods.AESEncryptedText(strReqSent, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Request send to Secondary URL : " + strHostSecondaryUrl);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Request Send To Secondary Host :" + UtilsMethods.AESEncryptedText(strReqSent, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Request send to Secondary URL : " + strHostSecondaryUrl);
 
                     strResponse = objGaldeNoHostService.ProcessHostRequest(strReqSent, strHostSecondaryUrl, intTimeoutInMS, 1, 11);
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Secondary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Off-line Response Received From Secondary Host  : " + UtilsMethods.AESEncryptedText(strResponse, "<AES_KEY_PREFIX>" + strDateTimeNowKey, null) + ", DateTime : " + strDateTimeNowKey);
                     result = strResponse.Split((char)28);
                     if (result[0] == "00")
                     {
-                        UtilityManager.GlobalVar.boolNoConnectivity = false;
+                        ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity = false;
                         objHostResponse = ParseHostResponse(result[1]);
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Secondary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Secondary Response : Ticket Number : " + strOlTicketNumber + " ,Response Code : " + objHostResponse.responseCode);
                     }
                 }
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessSnFRequestInHex] Exception : " + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[ProcessSnFRequestInHex] Exception : " + ex.Message.ToString());
             }
             return objHostResponse;
         }
@@ -951,7 +951,7 @@ namespace TransactionManager.DbManager
             {
 
                 // OST and STR rows are always deleted after upload, whatever the POS mode.
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 26 || UtilityManager.AESDK_CONFIG.POS_MODE == 27 || UtilityManager.AESDK_CONFIG.POS_MODE == 21 || UtilityManager.AESDK_CONFIG.POS_MODE == 4 || strRequestType == "OST" || strRequestType == "STR")//26 SSR, 27 EPORT and EMV
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 26 || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 27 || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21 || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 4 || strRequestType == "OST" || strRequestType == "STR")//26 SSR, 27 EPORT and EMV
                 {
                     strUpdatQuery = "DELETE from tblTransSnF WHERE ID=" + strRequestId;
                 }
@@ -963,16 +963,16 @@ namespace TransactionManager.DbManager
                 int iResult = SQLiteHelper.ExecuteNonQuery(strUpdatQuery);
                 if (iResult > 0)
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Record Updated Successfully For : " + strRequestId);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Record Updated Successfully For : " + strRequestId);
                 }
                 else
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Error in Updation For : " + strRequestId);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Error in Updation For : " + strRequestId);
                 }
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[UpdateRecordAsUploaded] Exception : " + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[UpdateRecordAsUploaded] Exception : " + ex.Message.ToString());
             }
         }
 
@@ -985,7 +985,7 @@ namespace TransactionManager.DbManager
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[ParseHostResponse] Exception : " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[ParseHostResponse] Exception : " + ex.Message);
             }
             return objHostResponse;
         }
@@ -1010,7 +1010,7 @@ namespace TransactionManager.DbManager
                 while (i <= 15)
                 {
 				
-                    if (UtilityManager.AESDK_CONFIG.POS_MODE == 4) {
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 4) {
 					// Rows still pending are picked one at a time by type rank, so reversals (RV,
 					// then OWR) always go before sales, signatures and config requests. "limit 1"
 					// re-reads the queue after every record, so a row that has just been uploaded,
@@ -1043,9 +1043,9 @@ namespace TransactionManager.DbManager
                     // boolNoConnectivity is set by the send helpers after three failed primary and
                     // secondary rounds. Stopping here avoids spending the full timeout on every
                     // remaining record while the hosts are down.
-                    if (UtilityManager.GlobalVar.boolNoConnectivity)
+                    if (ServiceManager.UtilityManager.GlobalVar.boolNoConnectivity)
                     {
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "No connectivity will try in next batch..");
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "No connectivity will try in next batch..");
                         break;
                     }
                     i++;
@@ -1055,7 +1055,7 @@ namespace TransactionManager.DbManager
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "[StartSnFUploading] Exception : " + ex.Message.ToString());
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "[StartSnFUploading] Exception : " + ex.Message.ToString());
                 GlobalVar.gstrSnFProcessRunning = false;
             }
         }

@@ -46,7 +46,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Exception in BuildJSONParamString : " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Exception in BuildJSONParamString : " + ex.Message);
             }
             return strJSONParamToBuild;
         }
@@ -159,7 +159,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildGetUserInputRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildGetUserInputRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -221,7 +221,7 @@ namespace TransactionManager.MessageBuilder
                         }
                     }
 
-                    if (UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
+                    if (ServiceManager.UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
                     {
                         bool msgLine1Email = false;
                         bool msgLine2Email = false;
@@ -333,7 +333,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildShowScreenRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildShowScreenRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -463,7 +463,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildShowListRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildShowListRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -538,7 +538,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildCancelLastTransRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildCancelLastTransRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -603,7 +603,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildByPassScreenRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildByPassScreenRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -660,7 +660,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildGetSignatureStatusRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildGetSignatureStatusRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -687,7 +687,7 @@ namespace TransactionManager.MessageBuilder
                     if (objRequest.SignatureType != null)
                         if (objRequest.SignatureType == "05")
                         {
-                            UtilityManager.GlobalVar.Do4ByteArrayConversion = true;
+                            ServiceManager.UtilityManager.GlobalVar.Do4ByteArrayConversion = true;
                             objRequest.SignatureType = "03";
                         }
                     string strJSONParam = string.Empty, strSignListData = string.Empty;
@@ -723,7 +723,7 @@ namespace TransactionManager.MessageBuilder
 
                     dtJSONParamsToBuild = null;
 
-                    strSignListData = UtilityManager.GlobalVar.BuildGenericResponse(objRequest.ListData);
+                    strSignListData = ServiceManager.UtilityManager.GlobalVar.BuildGenericResponse(objRequest.ListData);
 
                     strRequestMsg = "<SignatureRequest>" +
                                 "&POSID=" + objRequest.POSID +
@@ -752,7 +752,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildSignatureRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildSignatureRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 

@@ -32,13 +32,13 @@ namespace TransactionManager.MessageBuilder
 
         public ClTelbedorBELTETRAHelper()
         {
-            inLockDuration = UtilityManager.AESDK_CONFIG.CCTLOCKDURATION;
+            inLockDuration = ServiceManager.UtilityManager.AESDK_CONFIG.CCTLOCKDURATION;
 
-            if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.STORE_ID))
+            if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID))
             {
                 try
                 {
-                    string str = UtilityManager.AESDK_CONFIG.STORE_ID.Substring(UtilityManager.AESDK_CONFIG.STORE_ID.Length - 2);
+                    string str = ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID.Substring(ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID.Length - 2);
                     inKeyExchangeMins = int.Parse(str) % 60;
                 }
                 catch (Exception ex)
@@ -131,7 +131,7 @@ namespace TransactionManager.MessageBuilder
             {
                 string strDate = requestForEncryption.Between("&DateTime=", "&EncFlag=");
                 string txnDetails = requestForEncryption.Between("&TxnDetails=", "&ISOParam=");
-                encryptkey = UtilityManager.GlobalVar.CONSTENCRYPTKEY + strDate;
+                encryptkey = ServiceManager.UtilityManager.GlobalVar.CONSTENCRYPTKEY + strDate;
                 string strFirstPart = txnDetails.Substring(0, txnDetails.IndexOf('>') + 1);
                 string strToBeEncrypted = txnDetails.Substring(txnDetails.IndexOf('>') + 1);
 
@@ -379,9 +379,9 @@ namespace TransactionManager.MessageBuilder
             try
             {
                 string strFilePAth = string.Empty;
-                if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                 {
-                    strFilePAth = UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH + "\\Locks\\";
+                    strFilePAth = ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH + "\\Locks\\";
                 }
                 else
                 {
@@ -412,7 +412,7 @@ namespace TransactionManager.MessageBuilder
                     response = response.Replace("<<ETX>>", string.Empty);
                     string strDate = response.Between("&DateTime=", "&EncFlag=");
                     string txnDetails = response.Between("&TxnDetails=", "&ISOParam=");
-                    decryptkey = UtilityManager.GlobalVar.CONSTENCRYPTKEY + strDate;
+                    decryptkey = ServiceManager.UtilityManager.GlobalVar.CONSTENCRYPTKEY + strDate;
                     string strFirstPart = txnDetails.Substring(0, txnDetails.IndexOf('>') + 1);
                     string strToBeDecrypt = txnDetails.Substring(txnDetails.IndexOf('>') + 1);
 
@@ -550,9 +550,9 @@ namespace TransactionManager.MessageBuilder
             try
             {
                 string LockFilePath = string.Empty;
-                if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                 {
-                    LockFilePath = UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH + "\\Locks\\";
+                    LockFilePath = ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH + "\\Locks\\";
                 }
                 else
                 {
@@ -603,9 +603,9 @@ namespace TransactionManager.MessageBuilder
             try
             {
                 string LockFilePath = string.Empty;
-                if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                 {
-                    LockFilePath = UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH + "\\Locks\\";
+                    LockFilePath = ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH + "\\Locks\\";
                 }
                 else
                 {
@@ -660,7 +660,7 @@ namespace TransactionManager.MessageBuilder
                                             sks = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                                             string ip = "127.0.0.1";
 
-                                            int port = Convert.ToInt16(UtilityManager.AESDK_CONFIG.PORT_NO.ToString(), 10);
+                                            int port = Convert.ToInt16(ServiceManager.UtilityManager.AESDK_CONFIG.PORT_NO.ToString(), 10);
                                             IPAddress ipAdd = IPAddress.Parse(ip);
                                             IPEndPoint remoteEP = new IPEndPoint(ipAdd, port);
 
@@ -821,33 +821,33 @@ namespace TransactionManager.MessageBuilder
                 int restartMins;
 
                 #region LOG UPLOAD
-                if (Convert.ToBoolean(UtilityManager.AESDK_CONFIG.UPLOAD_LOG))
+                if (Convert.ToBoolean(ServiceManager.UtilityManager.AESDK_CONFIG.UPLOAD_LOG))
                 {
-                    if (!Convert.ToBoolean(UtilityManager.AESDK_CONFIG.ISDUALBACKOFFICE) || (Convert.ToBoolean(UtilityManager.AESDK_CONFIG.ISDUALBACKOFFICE) && UtilityManager.AESDK_CONFIG.MASTERORSLAVE == 1))
+                    if (!Convert.ToBoolean(ServiceManager.UtilityManager.AESDK_CONFIG.ISDUALBACKOFFICE) || (Convert.ToBoolean(ServiceManager.UtilityManager.AESDK_CONFIG.ISDUALBACKOFFICE) && ServiceManager.UtilityManager.AESDK_CONFIG.MASTERORSLAVE == 1))
                         {
                         int logHour;
                         int logMin;
                         try
                         {
-                            string[] logTime = UtilityManager.AESDK_CONFIG.LOG_UPLOAD_TIME.Split(':');
+                            string[] logTime = ServiceManager.UtilityManager.AESDK_CONFIG.LOG_UPLOAD_TIME.Split(':');
                             logHour = Convert.ToInt32(logTime[0]);
                             logMin = Convert.ToInt32(logTime[1]);
-                            string str = UtilityManager.AESDK_CONFIG.STORE_ID.Substring(UtilityManager.AESDK_CONFIG.STORE_ID.Length - 2);
+                            string str = ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID.Substring(ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID.Length - 2);
                             logMin = int.Parse(str) + logMin;
                             logMin %= 60;
 
                             if (logHour > 24 || logMin > 60)
                             {
-                                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Invalid log upload time set in AESDK config, setting default time for log upload");
-                                UtilityManager.AESDK_CONFIG.AddUpdateAppSettings("LOGUPLOADTIME", "01:00");
+                                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Invalid log upload time set in AESDK config, setting default time for log upload");
+                                ServiceManager.UtilityManager.AESDK_CONFIG.AddUpdateAppSettings("LOGUPLOADTIME", "01:00");
                                 logHour = Convert.ToInt32(logTime[0]);
                                 logMin = Convert.ToInt32(logTime[1]);
                             }
                         }
                         catch (Exception) 
                         {
-                            log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Invalid log upload time set in AESDK config, setting default time for log upload");
-                            UtilityManager.AESDK_CONFIG.AddUpdateAppSettings("LOGUPLOADTIME", "01:00");
+                            log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Invalid log upload time set in AESDK config, setting default time for log upload");
+                            ServiceManager.UtilityManager.AESDK_CONFIG.AddUpdateAppSettings("LOGUPLOADTIME", "01:00");
                             logHour = 1;
                             logMin = 0;
                         }
@@ -855,18 +855,18 @@ namespace TransactionManager.MessageBuilder
                         if (hour == logHour && minute == logMin)
                         {
                             // Start : Log Upload the same way as Restart
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Initiating daily ADSDK log Upload / Upgrade.");
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Initiating daily ADSDK log Upload / Upgrade.");
                             WriteLog(1, "Log Upload / Upgrade, Time : " + strDateTime);
 
-                            if (UtilityManager.AESDK_CONFIG.POS_MODE == 1 && UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 1 && ServiceManager.UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
                             {
-                                if (!UtilityManager.AESDK_CONFIG.IS_REGISTERED)
+                                if (!ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED)
                                 {
                                     WriteLog(1, "AESDK not registered - LOG UPLOAD PROCESS SKIPPED");
                                     return;
                                 }
 
-                                if (!Convert.ToBoolean(UtilityManager.AESDK_CONFIG.UPLOAD_LOG))
+                                if (!Convert.ToBoolean(ServiceManager.UtilityManager.AESDK_CONFIG.UPLOAD_LOG))
                                 {
                                     WriteLog(1, "AESDK Log functionality is Off");
                                     return;
@@ -884,9 +884,9 @@ namespace TransactionManager.MessageBuilder
                                     foreach (DictionaryEntry deTemp in htTemp)
                                     {                                       
                                         string LockFilePath = string.Empty;
-                                        if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                                        if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                                         {
-                                            LockFilePath = UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
+                                            LockFilePath = ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
                                         }
                                         else
                                         {
@@ -916,7 +916,7 @@ namespace TransactionManager.MessageBuilder
                                         }
 
                                         WriteLog(1, "Call DoGetScpDetails");
-                                        strTemp = DoGetScpDetails("127.0.0.1", UtilityManager.AESDK_CONFIG.BELTETRA_PORT, deTemp.Key.ToString());
+                                        strTemp = DoGetScpDetails("127.0.0.1", ServiceManager.UtilityManager.AESDK_CONFIG.BELTETRA_PORT, deTemp.Key.ToString());
 
                                         responseGetScpDetails = new GetSCPDetailsResponse();
                                         System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(GetSCPDetailsResponse));
@@ -947,9 +947,9 @@ namespace TransactionManager.MessageBuilder
                                     }
 
                                     string LockFilePath = string.Empty;
-                                    if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                                    if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                                     {
-                                        LockFilePath = UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
+                                        LockFilePath = ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
                                     }
                                     else
                                     {
@@ -978,7 +978,7 @@ namespace TransactionManager.MessageBuilder
                                     }
 
                                     // BELTETRA IP not configured. Getting from previous transaction hash table
-                                    strTemp = DoGetScpDetails("127.0.0.1", UtilityManager.AESDK_CONFIG.BELTETRA_PORT, "");
+                                    strTemp = DoGetScpDetails("127.0.0.1", ServiceManager.UtilityManager.AESDK_CONFIG.BELTETRA_PORT, "");
 
                                     responseGetScpDetails = new GetSCPDetailsResponse();
                                     System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(GetSCPDetailsResponse));
@@ -1019,7 +1019,7 @@ namespace TransactionManager.MessageBuilder
 
                                     if (!string.IsNullOrEmpty(strServerIP) && !string.IsNullOrEmpty(strUserName) && !string.IsNullOrEmpty(strPassword) && !string.IsNullOrEmpty(strUploadPath))
                                     {
-                                        if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                                        if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                                         {
                                             log.Info(GlobalVar.gThreadNo(GlobalVar.gintCurrentThread) + "Call HelperAssembly for uploading logs");
                                             ClTransactionMgrHelper TxnHelper = new ClTransactionMgrHelper();
@@ -1035,9 +1035,9 @@ namespace TransactionManager.MessageBuilder
                                         {
                                             log.Info(GlobalVar.gThreadNo(GlobalVar.gintCurrentThread) + "Run BuildManager.exe via BELTETRA");
                                             string manager = string.Empty;
-                                            if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                                            if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                                             {
-                                                manager = UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
+                                                manager = ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
                                             }
                                             else
                                             {
@@ -1055,14 +1055,14 @@ namespace TransactionManager.MessageBuilder
                                     System.Threading.Thread.Sleep(5000);
                                 }
                             }
-                            else if (UtilityManager.AESDK_CONFIG.POS_MODE == 1 && !UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
+                            else if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 1 && !ServiceManager.UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
                             {
                                 //call buildmanager via ADSDK
-                                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintCurrentThread) + "Run BuildManager.exe with Log parameter via ADSDK");
+                                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintCurrentThread) + "Run BuildManager.exe with Log parameter via ADSDK");
                                 string manager = string.Empty;
-                                if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                                if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                                 {
-                                    manager = UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
+                                    manager = ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
                                 }
                                 else
                                 {
@@ -1074,11 +1074,11 @@ namespace TransactionManager.MessageBuilder
                             }
                             else
                             {
-                                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintCurrentThread) + "Run BuildManager.exe for all");
+                                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintCurrentThread) + "Run BuildManager.exe for all");
                                 string manager = string.Empty;
-                                if (!string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                                if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                                 {
-                                    manager = UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
+                                    manager = ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH;
                                 }
                                 else
                                 {
@@ -1097,8 +1097,8 @@ namespace TransactionManager.MessageBuilder
 
                 string strAutoRestartTime = "07:00";
 
-                if (UtilityManager.AESDK_CONFIG.AUTO_RES_TIME != null)
-                    strAutoRestartTime = UtilityManager.AESDK_CONFIG.AUTO_RES_TIME;
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.AUTO_RES_TIME != null)
+                    strAutoRestartTime = ServiceManager.UtilityManager.AESDK_CONFIG.AUTO_RES_TIME;
 
                 string[] strRestartTimeArr = strAutoRestartTime.Split(':');
                 try
@@ -1118,10 +1118,10 @@ namespace TransactionManager.MessageBuilder
                 {
                     WriteLog(1, "Restarting service for Daily Reboot, Time : " + strDateTime);
 
-                    if (string.IsNullOrEmpty(UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
+                    if (string.IsNullOrEmpty(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH))
                     {
                         System.Threading.Thread.Sleep(2000);
-                        UtilityManager.GlobalVar.RestartTelbedorEnterpriseService();
+                        ServiceManager.UtilityManager.GlobalVar.RestartTelbedorEnterpriseService();
                     }
                 }
                 #endregion
@@ -1151,7 +1151,7 @@ namespace TransactionManager.MessageBuilder
                 objTemp.CCTID = "01";
                 objTemp.ResponseCode = "40001";
                 objTemp.POSID = "01";
-                objTemp.SID = UtilityManager.AESDK_CONFIG.STORE_ID;
+                objTemp.SID = ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID;
                 objTemp.UploadPath = "";
                 objTemp.MasterLogUploadStatus = "Y";
 
@@ -1180,9 +1180,9 @@ namespace TransactionManager.MessageBuilder
 
                 string strPort = "22";
 
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 1 && UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 1 && ServiceManager.UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
                 {
-                    if (!UtilityManager.AESDK_CONFIG.IS_REGISTERED)
+                    if (!ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED)
                     {
                         WriteLog(1, "AESDK not registered - LOG UPLOAD PROCESS SKIPPED");
                         return "";
@@ -1223,7 +1223,7 @@ namespace TransactionManager.MessageBuilder
                                 }
                             }
 
-                            strTemp = DoGetScpDetails("127.0.0.1", UtilityManager.AESDK_CONFIG.BELTETRA_PORT, deTemp.Key.ToString());
+                            strTemp = DoGetScpDetails("127.0.0.1", ServiceManager.UtilityManager.AESDK_CONFIG.BELTETRA_PORT, deTemp.Key.ToString());
 
                             responseGetScpDetails = new GetSCPDetailsResponse();
                             System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(GetSCPDetailsResponse));
@@ -1278,7 +1278,7 @@ namespace TransactionManager.MessageBuilder
                         }
 
                         // BELTETRA IP not configured. Getting from previous transaction hash table
-                        strTemp = DoGetScpDetails("127.0.0.1", UtilityManager.AESDK_CONFIG.BELTETRA_PORT, "");
+                        strTemp = DoGetScpDetails("127.0.0.1", ServiceManager.UtilityManager.AESDK_CONFIG.BELTETRA_PORT, "");
 
                         responseGetScpDetails = new GetSCPDetailsResponse();
                         System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(GetSCPDetailsResponse));
@@ -1323,7 +1323,7 @@ namespace TransactionManager.MessageBuilder
                         objSlaveTemp.CCTID = "01";
                         objSlaveTemp.ResponseCode = "000";
                         objSlaveTemp.POSID = "01";
-                        objSlaveTemp.SID = UtilityManager.AESDK_CONFIG.STORE_ID;
+                        objSlaveTemp.SID = ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID;
                         objSlaveTemp.UploadPath = strUploadPath;
                         objSlaveTemp.MasterLogUploadStatus = "Y";
                         string strResponseTemp = GlobalVar.SerializeJson(objSlaveTemp, true, false);
@@ -1333,7 +1333,7 @@ namespace TransactionManager.MessageBuilder
                     }
                 }
 
-                else if (UtilityManager.AESDK_CONFIG.POS_MODE == 1 && !UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
+                else if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 1 && !ServiceManager.UtilityManager.AESDK_CONFIG.SENDREGREQUESTVIACCT)
                 {
                     string strResponse = string.Empty;
                     #region Build getSCPDetails request
@@ -1341,8 +1341,8 @@ namespace TransactionManager.MessageBuilder
                     log.Info(GlobalVar.gThreadNo(1) + "# BUILDING  GETSCPDOWNLOADDETAILSREQUEST.");
 
                     getSCPDownloadDetailsRequest objGetSCPDetailsHost = new getSCPDownloadDetailsRequest();
-                    objGetSCPDetailsHost.Corporate_ID = UtilityManager.AESDK_CONFIG.CORPORATE_ID.ToString();
-                    objGetSCPDetailsHost.Terminal_ID = UtilityManager.AESDK_CONFIG.TERMINAL_ID;
+                    objGetSCPDetailsHost.Corporate_ID = ServiceManager.UtilityManager.AESDK_CONFIG.CORPORATE_ID.ToString();
+                    objGetSCPDetailsHost.Terminal_ID = ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID;
 
                     JsonSerializerSettings settings = new JsonSerializerSettings();
                     settings.NullValueHandling = NullValueHandling.Ignore;
@@ -1426,7 +1426,7 @@ namespace TransactionManager.MessageBuilder
                     objSlaveTemp.CCTID = "01";
                     objSlaveTemp.ResponseCode = objGetSCPDetailsHostResponse.Response_Code;
                     objSlaveTemp.POSID = "01";
-                    objSlaveTemp.SID = UtilityManager.AESDK_CONFIG.STORE_ID;
+                    objSlaveTemp.SID = ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID;
                     objSlaveTemp.UploadPath = strUploadPath;
                     objSlaveTemp.MasterLogUploadStatus = "Y";
                     string strResponseTemp = GlobalVar.SerializeJson(objSlaveTemp, true, false);
@@ -1639,7 +1639,7 @@ namespace TransactionManager.MessageBuilder
             try
             {
 
-                string str = "<<STX>><GetSCPDetailsRequest>&POSID=&APPID=&CCTID=" + strCCTID + "&ClerkID=&CorporateID=" + UtilityManager.AESDK_CONFIG.CORPORATE_ID + "&ThreadID=</GetSCPDetailsRequest>&AdditionalInfo=&JParam={}<<ETX>>";
+                string str = "<<STX>><GetSCPDetailsRequest>&POSID=&APPID=&CCTID=" + strCCTID + "&ClerkID=&CorporateID=" + ServiceManager.UtilityManager.AESDK_CONFIG.CORPORATE_ID + "&ThreadID=</GetSCPDetailsRequest>&AdditionalInfo=&JParam={}<<ETX>>";
 
                 WriteLog(1, "In DoGetScpDetails: " + str);
 

@@ -587,7 +587,7 @@ namespace TransactionManager.MessageBuilder
                 }
                 else
                 {
-                    strAESDKSpecVersion = ServiceManager.UtilityManager.GlobalVar.SpecVersionChanges(UtilityManager.AESDK_CONFIG.ADSDKSPECVERSION);
+                    strAESDKSpecVersion = ServiceManager.UtilityManager.GlobalVar.SpecVersionChanges(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDKSPECVERSION);
                 }
 
 

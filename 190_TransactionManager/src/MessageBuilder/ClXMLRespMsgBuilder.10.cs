@@ -75,9 +75,9 @@ namespace TransactionManager.MessageBuilder
                     {
                         // When no spec version is configured, no field is dropped and the reply
                         // carries every field.
-                        if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+                        if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
                         {
-                            string strVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                            string strVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                             // Spec versions are compared by the integer rank stored in
                             // htSpecVersion, not as strings. A plain string comparison would put
@@ -93,7 +93,7 @@ namespace TransactionManager.MessageBuilder
                     }
                     catch (Exception ex)
                     {
-                        log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildGetUserInputResponse => " + ex.Message);
+                        log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildGetUserInputResponse => " + ex.Message);
                     }
 
                     ObjAppResponse = null;
@@ -105,7 +105,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildGetUserInputResponse =>> " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildGetUserInputResponse =>> " + ex.Message);
             }
 
             return returnStr;
@@ -161,9 +161,9 @@ namespace TransactionManager.MessageBuilder
 
                     try
                     {
-                        if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+                        if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
                         {
-                            string strVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                            string strVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                             // SessionId is dropped for any spec version ranked below 6.128, the
                             // same rule used in the other builders.
@@ -175,7 +175,7 @@ namespace TransactionManager.MessageBuilder
                     }
                     catch (Exception ex)
                     {
-                        log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildShowListResponse => " + ex.Message);
+                        log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildShowListResponse => " + ex.Message);
                     }
 
                     ObjAppResponse = null;
@@ -185,7 +185,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildShowListResponse =>> " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildShowListResponse =>> " + ex.Message);
             }
 
             return returnStr;
@@ -238,7 +238,7 @@ namespace TransactionManager.MessageBuilder
                     //ShowScreen response then contains Buttonreturn as "EMAIL", but it should be YES or NO. 
                     //Basically we are trying to achieve the behavior that, if, YES was selected , it still means Email and Print both. Print alone did not exist then
                     //if user pressed no, then only Approval will go to both email and print
-                    if (UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
+                    if (ServiceManager.UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
                     {
                         // This block runs only when an older device application has been detected.
                         // Identity is taken from the request last sent to the device,
@@ -249,7 +249,7 @@ namespace TransactionManager.MessageBuilder
                         APIShowDetails.ShowScreenRequest BELTETRARequestObj = new APIShowDetails.ShowScreenRequest();
 
                         Serializer = new XmlSerializer(typeof(APIShowDetails.ShowScreenRequest));
-                        Object obj = Serializer.Deserialize(new StringReader(UtilityManager.GlobalVar.strBELTETRARequest));
+                        Object obj = Serializer.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
                         BELTETRARequestObj = (APIShowDetails.ShowScreenRequest)obj;
                         ShowScreenResponse.APPID = BELTETRARequestObj.APPID;
                         ShowScreenResponse.POSID = BELTETRARequestObj.POSID;
@@ -270,7 +270,7 @@ namespace TransactionManager.MessageBuilder
                             // Any other confirmation value, including an empty one, overrides the
                             // device's own code with the fixed code 40099 and the text "BELTETRA NOT
                             // READY".
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "Received Response as : " + ObjAppResponse.ConfirmEmailData + ". So sending BELTETRA NOT READY Response.");                            
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Received Response as : " + ObjAppResponse.ConfirmEmailData + ". So sending BELTETRA NOT READY Response.");                            
                             ShowScreenResponse.ResponseCode = "40099";
                             ShowScreenResponse.ResponseText = "BELTETRA NOT READY";
                         }
@@ -280,9 +280,9 @@ namespace TransactionManager.MessageBuilder
                     // to whichever reply the override left in place.
                     try
                     {
-                        if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+                        if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
                         {
-                            string strVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                            string strVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                             if (int.Parse(htSpecVersion[strVersion].ToString()) < int.Parse(htSpecVersion["6.128"].ToString()))
                             {
@@ -292,7 +292,7 @@ namespace TransactionManager.MessageBuilder
                     }
                     catch (Exception ex)
                     {
-                        log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildShowScreenResponse => " + ex.Message);
+                        log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildShowScreenResponse => " + ex.Message);
                     }
 
                     ObjAppResponse = null;
@@ -302,7 +302,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildShowScreenResponse =>> " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildShowScreenResponse =>> " + ex.Message);
             }
 
             return returnStr;
@@ -342,7 +342,7 @@ namespace TransactionManager.MessageBuilder
 
                     // The flag for 4-byte conversion is reset even when no device reply arrived.
                     // This keeps a pending conversion from applying to a later signature.
-                    UtilityManager.GlobalVar.Do4ByteArrayConversion = false;
+                    ServiceManager.UtilityManager.GlobalVar.Do4ByteArrayConversion = false;
                 }
                 else
                 {
@@ -365,9 +365,9 @@ namespace TransactionManager.MessageBuilder
                     // The conversion is done only when the flag is set and the device returned
                     // signature type "03". The flag is cleared before the data is converted, so
                     // even if conversion throws, the flag is not carried into later requests.
-                    if (UtilityManager.GlobalVar.Do4ByteArrayConversion && SignatureResponse.SignatureType == "03")
+                    if (ServiceManager.UtilityManager.GlobalVar.Do4ByteArrayConversion && SignatureResponse.SignatureType == "03")
                     {
-                        UtilityManager.GlobalVar.Do4ByteArrayConversion = false;
+                        ServiceManager.UtilityManager.GlobalVar.Do4ByteArrayConversion = false;
                         // The type is changed to "05" before the data is converted. If
                         // SignatureData is empty, the reply says "05" but carries no data.
                         SignatureResponse.SignatureType = "05";
@@ -381,9 +381,9 @@ namespace TransactionManager.MessageBuilder
                 // training replies.
                 try
                 {
-                    if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion) && SignatureResponse != null)
+                    if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion) && SignatureResponse != null)
                     {
-                        string strVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                        string strVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                         // Two thresholds apply. Below 6.113 both ButtonReturn and SessionId are
                         // dropped. From 6.113 up to, but not including, 6.128 only SessionId is
@@ -410,7 +410,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildSignatureResponse =>> " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildSignatureResponse =>> " + ex.Message);
             }
 
             return returnStr;
@@ -450,7 +450,7 @@ namespace TransactionManager.MessageBuilder
                 else
                 {
                     // The whole raw device reply is logged at Info level before it is parsed.
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(1) + "POS Feature list :- " + strBELTETRAResponse);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "POS Feature list :- " + strBELTETRAResponse);
                     ClGaldeNoResponse ObjAppResponse = new ClGaldeNoResponse();
 
                     ObjAppResponse = ParseResponse(strBELTETRAResponse);
@@ -464,9 +464,9 @@ namespace TransactionManager.MessageBuilder
 
                     try
                     {
-                        if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+                        if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
                         {
-                            string strVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                            string strVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                             if (int.Parse(htSpecVersion[strVersion].ToString()) < int.Parse(htSpecVersion["6.128"].ToString()))
                             {
@@ -476,7 +476,7 @@ namespace TransactionManager.MessageBuilder
                     }
                     catch (Exception ex)
                     {
-                        log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildPOSFeaturedListResponse => " + ex.Message);
+                        log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildPOSFeaturedListResponse => " + ex.Message);
                     }
 
                     ObjAppResponse = null;
@@ -486,7 +486,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildPOSFeaturedListResponse => " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildPOSFeaturedListResponse => " + ex.Message);
             }
 
             return returnStr;
@@ -597,13 +597,13 @@ namespace TransactionManager.MessageBuilder
                 // but not including, 6.129, only ThirdPartyURL is dropped.
                 try
                 {
-                    if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+                    if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
                     {
-                        string strVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                        string strVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                         if (int.Parse(htSpecVersion[strVersion].ToString()) < int.Parse(htSpecVersion["6.126"].ToString()))
                         {
-                            if (UtilityManager.AESDK_CONFIG.POS_MODE != 27)
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != 27)
                             {
                                 GetSessionTokenResponse.CardType = null;
                                 GetSessionTokenResponse.CardToken = null;
@@ -622,14 +622,14 @@ namespace TransactionManager.MessageBuilder
                 {
                     // The message names BuildGetBillerTokenResponse even though this is the
                     // session-token builder. Keep that in mind when searching logs.
-                    log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildGetBillerTokenResponse => " + ex.Message);
+                    log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildGetBillerTokenResponse => " + ex.Message);
                 }
 
                 returnStr = BuildGenericResponse(GetSessionTokenResponse, strRequest, 1);
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildGetSessionTokenResponse => " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildGetSessionTokenResponse => " + ex.Message);
             }
             return returnStr;
         }
@@ -697,15 +697,15 @@ namespace TransactionManager.MessageBuilder
 
                 try
                 {
-                    if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+                    if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
                     {
-                        string strVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                        string strVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                         // Below spec version 6.126, WalletIdentifier is dropped unless POS_MODE is
                         // 27. No higher threshold applies to this reply.
                         if (int.Parse(htSpecVersion[strVersion].ToString()) < int.Parse(htSpecVersion["6.126"].ToString()))
                         {
-                            if (UtilityManager.AESDK_CONFIG.POS_MODE != 27)
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != 27)
                             {
                                 GetBillerTokenResponse.WalletIdentifier = null;
                             }
@@ -715,14 +715,14 @@ namespace TransactionManager.MessageBuilder
                 }
                 catch (Exception ex)
                 {
-                    log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildGetBillerTokenResponse => " + ex.Message);
+                    log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildGetBillerTokenResponse => " + ex.Message);
                 }
 
                 returnStr = BuildGenericResponse(GetBillerTokenResponse, strRequest, 1);
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildGetBILLERTokenResponse => " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildGetBILLERTokenResponse => " + ex.Message);
             }
             return returnStr;
         }
@@ -768,9 +768,9 @@ namespace TransactionManager.MessageBuilder
 
                     try
                     {
-                        if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion) && SetLimitResponse != null)
+                        if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion) && SetLimitResponse != null)
                         {
-                            string strVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                            string strVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                             // SessionId is dropped for any spec version ranked below 6.128.
                             if (int.Parse(htSpecVersion[strVersion].ToString()) < int.Parse(htSpecVersion["6.128"].ToString()))
@@ -791,7 +791,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildSetLimitResponse => " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildSetLimitResponse => " + ex.Message);
             }
             return returnStr;
         }
@@ -850,13 +850,13 @@ namespace TransactionManager.MessageBuilder
                     // When an older device application is detected, the identity from the request
                     // last sent to the device replaces both sources above. GlobalVar.strBELTETRARequest
                     // must hold a SetStaticIPAddrRequest at this point.
-                    if (UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
+                    if (ServiceManager.UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
                     {
                         XmlSerializer Serializer = null;
                         APIUtilityDetails.SetStaticIPAddrRequest BELTETRARequestObj = new APIUtilityDetails.SetStaticIPAddrRequest();
 
                         Serializer = new XmlSerializer(typeof(APIUtilityDetails.SetStaticIPAddrRequest));
-                        Object obj = Serializer.Deserialize(new StringReader(UtilityManager.GlobalVar.strBELTETRARequest));
+                        Object obj = Serializer.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
                         BELTETRARequestObj = (APIUtilityDetails.SetStaticIPAddrRequest)obj;
                         SetStaticIPAddrResponse.APPID = BELTETRARequestObj.APPID;
                         SetStaticIPAddrResponse.POSID = BELTETRARequestObj.POSID;
@@ -870,7 +870,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in SetStaticIPAddrResponse =>> " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in SetStaticIPAddrResponse =>> " + ex.Message);
             }
 
             return returnStr;
@@ -918,13 +918,13 @@ namespace TransactionManager.MessageBuilder
 
                     // GlobalVar.strBELTETRARequest must deserialize as a LaneRequest. If it does not,
                     // the outer catch returns an empty string.
-                    if (UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
+                    if (ServiceManager.UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
                     {
                         XmlSerializer Serializer = null;
                         APIUtilityDetails.LaneRequest BELTETRARequestObj = new APIUtilityDetails.LaneRequest();
 
                         Serializer = new XmlSerializer(typeof(APIUtilityDetails.LaneRequest));
-                        Object obj = Serializer.Deserialize(new StringReader(UtilityManager.GlobalVar.strBELTETRARequest));
+                        Object obj = Serializer.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
                         BELTETRARequestObj = (APIUtilityDetails.LaneRequest)obj;
                         LaneResponse.APPID = BELTETRARequestObj.APPID;
                         LaneResponse.POSID = BELTETRARequestObj.POSID;
@@ -933,9 +933,9 @@ namespace TransactionManager.MessageBuilder
 
                     try
                     {
-                        if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion) && LaneResponse != null)
+                        if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion) && LaneResponse != null)
                         {
-                            string strVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                            string strVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                             if (int.Parse(htSpecVersion[strVersion].ToString()) < int.Parse(htSpecVersion["6.128"].ToString()))
                             {
@@ -955,7 +955,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in LaneResponse =>> " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in LaneResponse =>> " + ex.Message);
             }
 
             return returnStr;
@@ -1010,7 +1010,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in DeviceOperationResponse =>> " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in DeviceOperationResponse =>> " + ex.Message);
             }
 
             return returnStr;

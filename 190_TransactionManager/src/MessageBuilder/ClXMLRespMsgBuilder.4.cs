@@ -54,7 +54,7 @@ namespace TransactionManager.MessageBuilder
                         objResponse.CardType = string.Empty;
                     }
                     //Finding message from File
-                    driverMessage = UtilityManager.GlobalVar.objResponseMessageCollection.FindResponseMessage(objResponse.CardType.ToUpper(), "AESDK", objResponse.ResponseText, ref driverMessageFound);
+                    driverMessage = ServiceManager.UtilityManager.GlobalVar.objResponseMessageCollection.FindResponseMessage(objResponse.CardType.ToUpper(), "AESDK", objResponse.ResponseText, ref driverMessageFound);
                     // A match keyed on the specific card type takes priority over the "ALL" match
                     // tried in the else branch.
                     if (driverMessageFound)
@@ -62,8 +62,8 @@ namespace TransactionManager.MessageBuilder
                         objTransDetail.ResponseCode = driverMessage.ResponseCode;
                         objTransDetail.TransactionResponseText = driverMessage.CustomPOSResponseText;
 
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "CustomResponse ResponseCode: " + objTransDetail.ResponseCode);
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "CustomResponse ResponseText: " + objTransDetail.TransactionResponseText);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "CustomResponse ResponseCode: " + objTransDetail.ResponseCode);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "CustomResponse ResponseText: " + objTransDetail.TransactionResponseText);
                     }
                     //finding blank card type from file
                     else
@@ -71,7 +71,7 @@ namespace TransactionManager.MessageBuilder
                         driverMessage = new ClResponseParam();
                         // This is the fallback lookup under the card type "ALL". It is tried only
                         // when no entry exists for the response's own card type.
-                        driverMessage = UtilityManager.GlobalVar.objResponseMessageCollection.FindResponseMessage("ALL", "AESDK", objResponse.ResponseText, ref driverMessageFound);
+                        driverMessage = ServiceManager.UtilityManager.GlobalVar.objResponseMessageCollection.FindResponseMessage("ALL", "AESDK", objResponse.ResponseText, ref driverMessageFound);
 
                         // If neither lookup finds a match, the gateway code and text from above
                         // are left untouched.
@@ -80,15 +80,15 @@ namespace TransactionManager.MessageBuilder
                             objTransDetail.ResponseCode = driverMessage.ResponseCode;
                             objTransDetail.TransactionResponseText = driverMessage.CustomPOSResponseText;
 
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "CustomResponse ResponseCode : " + objTransDetail.ResponseCode);
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "CustomResponse ResponseText : " + objTransDetail.TransactionResponseText);
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "CustomResponse ResponseCode : " + objTransDetail.ResponseCode);
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "CustomResponse ResponseText : " + objTransDetail.TransactionResponseText);
                         }
                     }
                 }
 
                 else
                 {
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Response code : " + objResponse.ResponseCode + ", Skip custom response change");
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Response code : " + objResponse.ResponseCode + ", Skip custom response change");
                 }
 
 
@@ -141,7 +141,7 @@ namespace TransactionManager.MessageBuilder
                         // Receipt lines are forwarded only when the JSON mentions
                         // AdditionalReceiptInfo and SENDRECEIPTDATA is enabled. In every other
                         // case the client gets a single empty line.
-                        if ((jParamData.Trim().Contains("AdditionalReceiptInfo")) && (UtilityManager.AESDK_CONFIG.SENDRECEIPTDATA == true))
+                        if ((jParamData.Trim().Contains("AdditionalReceiptInfo")) && (ServiceManager.UtilityManager.AESDK_CONFIG.SENDRECEIPTDATA == true))
                         {
                             objTransDetail.AdditionalReceiptInfo = objResponse.AdditionalReceiptInfo;
                         }
@@ -451,7 +451,7 @@ namespace TransactionManager.MessageBuilder
 
                     // In POS mode 5 the masked number is passed through exactly as the gateway
                     // sent it.
-                    if (UtilityManager.AESDK_CONFIG.POS_MODE != 5)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != 5)
                     {
                         // Numbers of 4 characters or fewer are left as received, so Substring
                         // below always has at least 4 characters to take.
@@ -460,7 +460,7 @@ namespace TransactionManager.MessageBuilder
                             // With HIDECARDBINRANGE set, only the last 4 digits survive, padded
                             // with X to the original length. For example, "411111******1111" (16
                             // characters) becomes "XXXXXXXXXXXX1111".
-                            if (UtilityManager.AESDK_CONFIG.HIDECARDBINRANGE)
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.HIDECARDBINRANGE)
                             {
                                 string maskedCardNumber = objResponse.MaskedCardNumber.Substring(objResponse.MaskedCardNumber.Length - 4);
                                 objTransDetail.CardNumber = maskedCardNumber.PadLeft(objResponse.MaskedCardNumber.Length, 'X');
@@ -468,7 +468,7 @@ namespace TransactionManager.MessageBuilder
                             }
                             else
                             {
-                                objTransDetail.CardNumber = UtilityManager.GlobalVar.Masking(objResponse.MaskedCardNumber);
+                                objTransDetail.CardNumber = ServiceManager.UtilityManager.GlobalVar.Masking(objResponse.MaskedCardNumber);
                             }
                         }
                     }
@@ -481,9 +481,9 @@ namespace TransactionManager.MessageBuilder
 
                 // POS mode 27 gets the entry mode translated through getcardEntryMode. Every other
                 // mode gets the raw gateway value.
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 27)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 27)
                 {
-                    objTransDetail.CardEntryMode = UtilityManager.GlobalVar.getcardEntryMode(objResponse.CardEntryMode);
+                    objTransDetail.CardEntryMode = ServiceManager.UtilityManager.GlobalVar.getcardEntryMode(objResponse.CardEntryMode);
                 }
                 else
                 {
@@ -659,7 +659,7 @@ namespace TransactionManager.MessageBuilder
 
                 // The tender list, parsed EMV receipt details and rebuilt receipt lines are
                 // produced only in POS mode 27. Every other mode sends EMVDetailsData as null.
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 27)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 27)
                 {
 
                     if (!string.IsNullOrEmpty(Convert.ToString(objResponse.EMVDataInTLVFormat)))
@@ -860,9 +860,9 @@ namespace TransactionManager.MessageBuilder
                 {
                     // When no spec version is configured, nothing is blanked, and
                     // TransactionResponseText is not moved into ResponseText.
-                    if (!(string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion)))
+                    if (!(string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion)))
                     {
-                        string m_strSpec = UtilityManager.GlobalVar.AESDKSpecVersion;
+                        string m_strSpec = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
                         // Versions are compared through the ordinal numbers stored in
                         // htSpecVersion, not as strings, because "6.10" would sort before "6.9" as
                         // text. An unknown version string gives a null entry, and ToString then
@@ -2243,8 +2243,8 @@ namespace TransactionManager.MessageBuilder
                 // An unexpected failure returns the partly filled record. A default response error
                 // tag is recorded, but only if no error has already been set for this request.
                 log.Error("Exception in TransResponseValuesCustomization => " + ex.Message);
-                if (string.IsNullOrEmpty(UtilityManager.GlobalVar.gstrRequestForResponseError))
-                    UtilityManager.GlobalVar.gstrRequestForResponseError = "<TransResponse>"; //Response
+                if (string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.gstrRequestForResponseError))
+                    ServiceManager.UtilityManager.GlobalVar.gstrRequestForResponseError = "<TransResponse>"; //Response
 
             }
             return objTransDetail;

@@ -61,9 +61,9 @@ namespace TransactionManager.MessageBuilder
 						// the check is skipped and SessionId is kept. If the version is not in
 						// htSpecVersion, the lookup fails, the error is logged, and SessionId is
 						// also kept.
-						if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+						if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
 						{
-							string key = UtilityManager.GlobalVar.AESDKSpecVersion;
+							string key = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 							if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[key].ToString()) < int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.128"].ToString()))
 							{
 								emailOptionResponse.SessionId = null;
@@ -72,7 +72,7 @@ namespace TransactionManager.MessageBuilder
 					}
 					catch (Exception ex)
 					{
-						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildEmilOptionResponse => " + ex.Message);
+						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildEmilOptionResponse => " + ex.Message);
 					}
 					clGaldeNoResponse = null;
 				}
@@ -80,7 +80,7 @@ namespace TransactionManager.MessageBuilder
 			}
 			catch (Exception ex)
 			{
-				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildEmailOptionResponse => " + ex.Message);
+				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildEmailOptionResponse => " + ex.Message);
 			}
 			return result;
 		}
@@ -120,9 +120,9 @@ namespace TransactionManager.MessageBuilder
 					floorLimitOverrideResponse.SessionId = clGaldeNoResponse.SessionID;
 					try
 					{
-						if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+						if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
 						{
-							string key = UtilityManager.GlobalVar.AESDKSpecVersion;
+							string key = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 							if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[key].ToString()) < int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.128"].ToString()))
 							{
 								floorLimitOverrideResponse.SessionId = null;
@@ -131,7 +131,7 @@ namespace TransactionManager.MessageBuilder
 					}
 					catch (Exception ex)
 					{
-						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildFloorLimitOverrideResponse => " + ex.Message);
+						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildFloorLimitOverrideResponse => " + ex.Message);
 					}
 					clGaldeNoResponse = null;
 				}
@@ -139,7 +139,7 @@ namespace TransactionManager.MessageBuilder
 			}
 			catch (Exception ex)
 			{
-				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildFloorLimitOverrideResponse => " + ex.Message);
+				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildFloorLimitOverrideResponse => " + ex.Message);
 			}
 			return result;
 		}
@@ -180,9 +180,9 @@ namespace TransactionManager.MessageBuilder
 					getSignatureStatusResponse.SessionId = clGaldeNoResponse.SessionID;
 					try
 					{
-						if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+						if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
 						{
-							string key = UtilityManager.GlobalVar.AESDKSpecVersion;
+							string key = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 							if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[key].ToString()) < int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.128"].ToString()))
 							{
 								getSignatureStatusResponse.SessionId = null;
@@ -191,7 +191,7 @@ namespace TransactionManager.MessageBuilder
 					}
 					catch (Exception ex)
 					{
-						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildGetSignatureStatusResponse => " + ex.Message);
+						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildGetSignatureStatusResponse => " + ex.Message);
 					}
 					clGaldeNoResponse = null;
 				}
@@ -199,7 +199,7 @@ namespace TransactionManager.MessageBuilder
 			}
 			catch (Exception ex)
 			{
-				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildGetSignatureStatusResponse => " + ex.Message);
+				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildGetSignatureStatusResponse => " + ex.Message);
 			}
 			return result;
 		}
@@ -239,9 +239,9 @@ namespace TransactionManager.MessageBuilder
 					cancelLastTransResponse.SessionId = clGaldeNoResponse.SessionID;
 					try
 					{
-						if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+						if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
 						{
-							string key = UtilityManager.GlobalVar.AESDKSpecVersion;
+							string key = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 							if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[key].ToString()) < int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.128"].ToString()))
 							{
 								cancelLastTransResponse.SessionId = null;
@@ -250,7 +250,7 @@ namespace TransactionManager.MessageBuilder
 					}
 					catch (Exception ex)
 					{
-						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildCancelLastTransResponse => " + ex.Message);
+						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildCancelLastTransResponse => " + ex.Message);
 					}
 					clGaldeNoResponse = null;
 				}
@@ -258,7 +258,7 @@ namespace TransactionManager.MessageBuilder
 			}
 			catch (Exception ex)
 			{
-				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildCancelLastTransResponse => " + ex.Message);
+				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildCancelLastTransResponse => " + ex.Message);
 			}
 			return result;
 		}
@@ -402,9 +402,9 @@ namespace TransactionManager.MessageBuilder
 					plccapplicationResponse.CardIdentifier = clGaldeNoResponse.CardIdentifier;
 					try
 					{
-						if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+						if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
 						{
-							string key = UtilityManager.GlobalVar.AESDKSpecVersion;
+							string key = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 							// Drops fields in steps based on the caller's spec version. Below 6.9,
 							// the expiry date, token reply fields and pre-screen fields are
 							// removed. Below 6.129, the pre-screen, image, sub-type and identifier
@@ -445,7 +445,7 @@ namespace TransactionManager.MessageBuilder
 			}
 			catch (Exception ex)
 			{
-				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildPLCCApplicationResponse=>> " + ex.Message);
+				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildPLCCApplicationResponse=>> " + ex.Message);
 			}
 			return result;
 		}
@@ -485,9 +485,9 @@ namespace TransactionManager.MessageBuilder
 					byPassScreenResponse.SessionId = clGaldeNoResponse.SessionID;
 					try
 					{
-						if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+						if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
 						{
-							string key = UtilityManager.GlobalVar.AESDKSpecVersion;
+							string key = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 							if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[key].ToString()) < int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.128"].ToString()))
 							{
 								byPassScreenResponse.SessionId = null;
@@ -496,7 +496,7 @@ namespace TransactionManager.MessageBuilder
 					}
 					catch (Exception ex)
 					{
-						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildByPassScreenResponse => " + ex.Message);
+						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildByPassScreenResponse => " + ex.Message);
 					}
 					clGaldeNoResponse = null;
 				}
@@ -504,7 +504,7 @@ namespace TransactionManager.MessageBuilder
 			}
 			catch (Exception ex)
 			{
-				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildByPassScreenResponse => " + ex.Message);
+				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildByPassScreenResponse => " + ex.Message);
 			}
 			return result;
 		}
@@ -547,7 +547,7 @@ namespace TransactionManager.MessageBuilder
 			}
 			catch (Exception ex)
 			{
-				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildGetStatusResponse => " + ex.Message);
+				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildGetStatusResponse => " + ex.Message);
 			}
 			return result;
 		}
@@ -570,19 +570,19 @@ namespace TransactionManager.MessageBuilder
 					try
 					{
 						string str = string.Empty;
-						if (UtilityManager.AESDK_CONFIG.ISJSON)
+						if (ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON)
 						{
-							str = UtilityManager.GlobalVar.getJSONTagValue(strRequest, "ADSDKSPECVER");
+							str = ServiceManager.UtilityManager.GlobalVar.getJSONTagValue(strRequest, "ADSDKSPECVER");
 						}
 						else
 						{
-							str = UtilityManager.GlobalVar.Between(strRequest, "<ADSDKSpecVer>", "</ADSDKSpecVer>");
+							str = ServiceManager.UtilityManager.GlobalVar.Between(strRequest, "<ADSDKSpecVer>", "</ADSDKSpecVer>");
 						}
 						// Uses the ADSDKSpecVer from the request (a JSON tag or an XML element,
 						// depending on the configured format). If the request has none, the
 						// configured ADSDKSPECVERSION is used instead. SpecVersionChanges turns
 						// either value into the key looked up in htSpecVersion.
-						str = ((!string.IsNullOrEmpty(str)) ? UtilityManager.GlobalVar.SpecVersionChanges(str) : UtilityManager.GlobalVar.SpecVersionChanges(UtilityManager.AESDK_CONFIG.ADSDKSPECVERSION));
+						str = ((!string.IsNullOrEmpty(str)) ? ServiceManager.UtilityManager.GlobalVar.SpecVersionChanges(str) : ServiceManager.UtilityManager.GlobalVar.SpecVersionChanges(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDKSPECVERSION));
 						string[] array = new string[]
 						{
 							"OSVersion",
@@ -646,7 +646,7 @@ namespace TransactionManager.MessageBuilder
 					}
 					catch (Exception ex)
 					{
-						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in TrainingMode BuildGetStatusResponse [Parameters] => " + ex.Message);
+						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in TrainingMode BuildGetStatusResponse [Parameters] => " + ex.Message);
 					}
 				}
 				else if (!flgIsBELTETRAResponse)
@@ -660,7 +660,7 @@ namespace TransactionManager.MessageBuilder
 					getStatusResponse.BELTETRAVersion = string.Empty;
 					getStatusResponse.ResponseCode = strResponseCode;
 					getStatusResponse.ResponseText = strResponseText;
-					getStatusResponse.AESDKVersion = UtilityManager.GlobalVar.GetAESDKVersion();
+					getStatusResponse.AESDKVersion = ServiceManager.UtilityManager.GlobalVar.GetAESDKVersion();
 					getStatusResponse.SystemParamters = new SystemParamters();
 					getStatusResponse.DiagnosticsStatus = new DiagnosticsStatus();
 					try
@@ -669,7 +669,7 @@ namespace TransactionManager.MessageBuilder
 						// SystemParamters object is set to null, so only one of the two blocks is
 						// built. An AESDKSpecVersion missing from htSpecVersion makes the lookup
 						// fail, and both steps are skipped after logging.
-						if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion) && int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[UtilityManager.GlobalVar.AESDKSpecVersion].ToString()) >= int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.124"].ToString()))
+						if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion) && int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion].ToString()) >= int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.124"].ToString()))
 						{
 							getStatusResponse.SystemParameters = new SystemParameters();
 							getStatusResponse.SystemParamters = null;
@@ -693,19 +693,19 @@ namespace TransactionManager.MessageBuilder
 					}
 					catch (Exception ex2)
 					{
-						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in ADSDK Driven BuildGetStatusResponse [Parameters] => " + ex2.Message);
+						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in ADSDK Driven BuildGetStatusResponse [Parameters] => " + ex2.Message);
 					}
 					// When an older register application is detected, APPID, POSID and CCTID are
 					// taken from the stored register request instead of the identity parsed from
 					// strRequest, and replace the values set above. If that stored text does not
 					// deserialize as GetStatusRequest, the exception ends the method through the
 					// outer catch, and the method returns an empty string.
-					if (UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED && !string.IsNullOrEmpty(UtilityManager.GlobalVar.strBELTETRARequest))
+					if (ServiceManager.UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED && !string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest))
 					{
 						XmlSerializer xmlSerializer = null;
 						GetStatusRequest getStatusRequest = new GetStatusRequest();
 						xmlSerializer = new XmlSerializer(typeof(GetStatusRequest));
-						StringReader textReader = new StringReader(UtilityManager.GlobalVar.strBELTETRARequest);
+						StringReader textReader = new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest);
 						object obj = xmlSerializer.Deserialize(textReader);
 						getStatusRequest = (GetStatusRequest)obj;
 						getStatusResponse.APPID = getStatusRequest.APPID;
@@ -726,7 +726,7 @@ namespace TransactionManager.MessageBuilder
 					getStatusResponse.StatusType = clGaldeNoResponse.StatusType;
 					getStatusResponse.BELTETRAScreenName = clGaldeNoResponse.BELTETRAScreenName;
 					getStatusResponse.BELTETRAVersion = clGaldeNoResponse.BELTETRAVersion;
-					getStatusResponse.AESDKVersion = UtilityManager.GlobalVar.GetAESDKVersion();
+					getStatusResponse.AESDKVersion = ServiceManager.UtilityManager.GlobalVar.GetAESDKVersion();
 					getStatusResponse.SessionId = clGaldeNoResponse.SessionID;
 					// Parameter and diagnostics blocks are copied only when the raw parameter data
 					// names one of them. The checks look for the names SystemParamters and
@@ -739,7 +739,7 @@ namespace TransactionManager.MessageBuilder
 							getStatusResponse.DiagnosticsStatus = clGaldeNoResponse.DiagnosticsStatus;
 							getStatusResponse.SystemParamters = new SystemParamters();
 							getStatusResponse.SystemParamters = clGaldeNoResponse.SystemParamters;
-							if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+							if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
 							{
 								// A SystemParamters block is moved to SystemParameters only from
 								// spec 6.124 on. Serializing it to JSON and reading it back
@@ -747,7 +747,7 @@ namespace TransactionManager.MessageBuilder
 								// JSON shapes match. Below 6.124 it stays as SystemParamters.
 								if (clGaldeNoResponse.JParamData.Contains("SystemParamters"))
 								{
-									string key = UtilityManager.GlobalVar.AESDKSpecVersion;
+									string key = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 									if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[key].ToString()) >= int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.124"].ToString()))
 									{
 										getStatusResponse.SystemParameters = new SystemParameters();
@@ -757,7 +757,7 @@ namespace TransactionManager.MessageBuilder
 								}
 								else if (clGaldeNoResponse.JParamData.Contains("SystemParameters"))
 								{
-									string key2 = UtilityManager.GlobalVar.AESDKSpecVersion;
+									string key2 = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 									if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[key2].ToString()) >= int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.124"].ToString()))
 									{
 										getStatusResponse.SystemParameters = new SystemParameters();
@@ -781,14 +781,14 @@ namespace TransactionManager.MessageBuilder
 							{
 								getStatusResponse.SystemParamters = JsonConvert.DeserializeObject<SystemParamters>(JsonConvert.SerializeObject(clGaldeNoResponse.SystemParameters));
 							}
-							TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildGetStatusResponse as Invalid ADSDKSpecVer received  [Parameters] => " + ex3.Message);
+							TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildGetStatusResponse as Invalid ADSDKSpecVer received  [Parameters] => " + ex3.Message);
 						}
 					}
 					try
 					{
-						if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+						if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
 						{
-							string key3 = UtilityManager.GlobalVar.AESDKSpecVersion;
+							string key3 = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 							if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[key3].ToString()) < int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.128"].ToString()))
 							{
 								getStatusResponse.SessionId = null;
@@ -797,7 +797,7 @@ namespace TransactionManager.MessageBuilder
 					}
 					catch (Exception ex4)
 					{
-						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildStatusResponse => " + ex4.Message);
+						TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in Spec Validations BuildStatusResponse => " + ex4.Message);
 					}
 					clGaldeNoResponse = null;
 				}
@@ -805,7 +805,7 @@ namespace TransactionManager.MessageBuilder
 			}
 			catch (Exception ex5)
 			{
-				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildGetStatusResponse => " + ex5.Message);
+				TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(LOGFLAG.DEBUG) + "Exception in BuildGetStatusResponse => " + ex5.Message);
 			}
 			return result;
 		}

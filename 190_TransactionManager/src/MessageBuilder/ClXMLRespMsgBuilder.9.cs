@@ -92,7 +92,7 @@ namespace TransactionManager.MessageBuilder
                         // the three ids and the card token. None of the other fields are copied,
                         // the identity fallback further down is not applied, and spec-version
                         // filtering never runs on this branch.
-                        if (UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
+                        if (ServiceManager.UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
                         {
                             // One empty id is enough to take all three ids from the stored
                             // request. The fallback on the other branch replaces them only when
@@ -110,7 +110,7 @@ namespace TransactionManager.MessageBuilder
                                 // its XML does not deserialize as GetCardBINRequest, Deserialize
                                 // throws InvalidOperationException. Either way the outer catch
                                 // logs it and the method returns an empty string.
-                                object obj = serializer.Deserialize(new System.IO.StringReader(UtilityManager.GlobalVar.strBELTETRARequest));
+                                object obj = serializer.Deserialize(new System.IO.StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
                                 objGetCardBINRequest = (GetCardBINRequest)obj;
 
                                 objGetCardBINResponse.APPID = objGetCardBINRequest.APPID;
@@ -132,7 +132,7 @@ namespace TransactionManager.MessageBuilder
 
                             double result = 0;
 
-                            if (UtilityManager.AESDK_CONFIG.CLIENT_MODE == EnumCLIENT_MODE.BELTETRA)
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.CLIENT_MODE == EnumCLIENT_MODE.BELTETRA)
                             {
                                 // double.TryParse uses the current culture and its default number
                                 // styles. Signs, a decimal point, an exponent and thousands
@@ -200,7 +200,7 @@ namespace TransactionManager.MessageBuilder
 
                             if (objGetCardBINResponse.ResponseCode == "00000")
                             {
-                                log.Info(UtilityManager.GlobalVar.THREAD_ID + "Setting Response text for GCB");
+                                log.Info(ServiceManager.UtilityManager.GlobalVar.THREAD_ID + "Setting Response text for GCB");
                                 // The approval text is written onto the parsed response, not onto
                                 // the reply, because the step below copies ResponseText from the
                                 // parsed response. If this moved below that copy, approvals would
@@ -439,7 +439,7 @@ namespace TransactionManager.MessageBuilder
                             try
                             {
                                 //Modify the response contents as per the spec version
-                                if (!string.IsNullOrEmpty(UtilityManager.GlobalVar.AESDKSpecVersion))
+                                if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
                                 {
                                     // No branch touches these fields, so every version receives
                                     // them: KI, KIType, CardType, CardToken, CardEntryMode,
@@ -447,7 +447,7 @@ namespace TransactionManager.MessageBuilder
                                     // CustomerInfoValidationResult, CustomerIdentifier,
                                     // Level3Capable, ProcessorToken, EmvData, WICResult,
                                     // DCCOffered from 6.8 on, and ECOMMInfo.
-                                    string strSpecVersion = UtilityManager.GlobalVar.AESDKSpecVersion;
+                                    string strSpecVersion = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
 
                                     // Versions are compared by the integer rank stored in
                                     // htSpecVersion, not by the version text. Read as decimals,
@@ -1275,7 +1275,7 @@ namespace TransactionManager.MessageBuilder
             {
                 // Only the message is logged. The exception is not rethrown, so strValue is still
                 // empty when returned, even if BuildGenericResponse itself threw.
-                log.Error(UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildGetCardBINResponse => " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Exception in BuildGetCardBINResponse => " + ex.Message);
             }
 
             return strValue;

@@ -31,14 +31,14 @@ namespace TransactionManager.TransactionHandler
 
             try
             {
-                if (!UtilityManager.AESDK_CONFIG.IS_REGISTERED && !strRequest.Contains("AESDKREGISTRATIONREQUEST") && !strRequest.Contains("INITADSDKREQUEST") && !strPOSRequest.ToUpper().Contains("EXITADSDKREQUEST"))
+                if (!ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED && !strRequest.Contains("AESDKREGISTRATIONREQUEST") && !strRequest.Contains("INITADSDKREQUEST") && !strPOSRequest.ToUpper().Contains("EXITADSDKREQUEST"))
                 {
                     log.Info(THREAD_ID + "AESDK not registered, request not allowed to process.");
                     strADSDKresponse = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, String.Empty, "40019", "AESDK NOT REGISTERED");
                     return strADSDKresponse;
                 }
 
-                if (strRequest.Contains("GETTOKENREQUEST") && !UtilityManager.AESDK_CONFIG.SERVICE_URL.ToUpper().Contains("UAT") && !UtilityManager.AESDK_CONFIG.SERVICE_URL.ToUpper().Contains("STG"))
+                if (strRequest.Contains("GETTOKENREQUEST") && !ServiceManager.UtilityManager.AESDK_CONFIG.SERVICE_URL.ToUpper().Contains("UAT") && !ServiceManager.UtilityManager.AESDK_CONFIG.SERVICE_URL.ToUpper().Contains("STG"))
                 {
                     log.Info(THREAD_ID + "AESDK running in PROD mode, GetTokenRequest not allowed to process.");
                     strADSDKresponse = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, String.Empty, "40006", "REQUEST NOT SUPPORTED");
@@ -51,7 +51,7 @@ namespace TransactionManager.TransactionHandler
                     log.Info(THREAD_ID + "Processing INIT ADSDK Request");
                     InitAdsdkRequest objInitRequest = new InitAdsdkRequest();
 
-                    if (UtilityManager.AESDK_CONFIG.ISJSON)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON)
                     {
                         try
                         {
@@ -84,7 +84,7 @@ namespace TransactionManager.TransactionHandler
                     if (fiOldDllConfig.Exists)
                     {
                         configFileName = fiOldDllConfig.FullName;
-                        UtilityManager.AESDK_CONFIG.ReadValuesFromConfig(fiOldDllConfig.FullName);
+                        ServiceManager.UtilityManager.AESDK_CONFIG.ReadValuesFromConfig(fiOldDllConfig.FullName);
 
                         for (int Retry = 0; Retry < 3; Retry++)
                         {
@@ -130,9 +130,9 @@ namespace TransactionManager.TransactionHandler
                             return strValidationErrores;
                         }
 
-                        UtilityManager.AESDK_CONFIG.ReadValuesFromConfig(fiioNewDllConfig.FullName);
-                        UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH = strConfigFolderPath;
-                        UtilityManager.GlobalVar.LoadJsonISOAndStringKeyMappingFromFile(strConfigFolderPath);
+                        ServiceManager.UtilityManager.AESDK_CONFIG.ReadValuesFromConfig(fiioNewDllConfig.FullName);
+                        ServiceManager.UtilityManager.AESDK_CONFIG.ADSDK_DLL_PATH = strConfigFolderPath;
+                        ServiceManager.UtilityManager.GlobalVar.LoadJsonISOAndStringKeyMappingFromFile(strConfigFolderPath);
 
                         gstrPrimaryURL = objHostComunicator.GetHostURL(UrlType.netReg, UrlMode.Primary);
                         gstrSecondaryURL = objHostComunicator.GetHostURL(UrlType.netReg, UrlMode.Secondary);
@@ -140,7 +140,7 @@ namespace TransactionManager.TransactionHandler
                         ResponseMessageCollection objResponseMessageCollection = new ResponseMessageCollection();
                         objResponseMessageCollection.LoadCustomMessages(strConfigFolderPath);
 
-                        if (UtilityManager.AESDK_CONFIG.POS_MODE != 1 && UtilityManager.AESDK_CONFIG.POS_MODE != 2)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != 1 && ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != 2)
                         {
                             for (int Retry = 0; Retry < 3; Retry++)
                             {
@@ -160,7 +160,7 @@ namespace TransactionManager.TransactionHandler
                         strADSDKresponse = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, String.Empty, "40005", "CONFIG FILE NOT FOUND");
                     }
 
-                    if (UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.CORE && !GlobalVar.G_FLG_INIT_DONE_FOR_BATCH_AND_LOG_UPLOAD)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.CORE && !GlobalVar.G_FLG_INIT_DONE_FOR_BATCH_AND_LOG_UPLOAD)
                     {
                         log.Info(THREAD_ID + "Initiating Batch upload start");
                         CheckBatchUpload();
@@ -179,7 +179,7 @@ namespace TransactionManager.TransactionHandler
                         objMerchantEntry.TRANSACTIONTYPE = "133";
                         objMerchantEntry.TRANSACTIONDATE = DateTime.Now.ToString("MMddyyyy");
                         objMerchantEntry.TRANSACTIONTIME = DateTime.Now.ToString("hhmmss");
-                        objMerchantEntry.APIVERSION = UtilityManager.AESDK_CONFIG.API_VERSION;
+                        objMerchantEntry.APIVERSION = ServiceManager.UtilityManager.AESDK_CONFIG.API_VERSION;
                         objMerchantEntry.POSID = objInitRequest.POSID;
                         var strMechantDetailValidationJSonRequest = GetJsonRequestFromObject(objMerchantEntry, inThreadID);
                         string strFieldDelemeterReplacedTime = DateTime.Now.ToString("MMddyyyyhhmmss");
@@ -198,7 +198,7 @@ namespace TransactionManager.TransactionHandler
                         var objHostResponse = GetHostResponseObjectFromResponse(strResponseToSend, GlobalVar.strAESKEY, inThreadID);
                         if (objHostResponse.responseCode == "000" && !String.IsNullOrEmpty(strResponseToSend))
                         {
-                            if (UtilityManager.AESDK_CONFIG.MERCHANT_ID != objInitRequest.MerchantIdentifier || UtilityManager.AESDK_CONFIG.STORE_ID != objInitRequest.StoreId || UtilityManager.AESDK_CONFIG.TERMINAL_ID != objInitRequest.TerminalId)
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.MERCHANT_ID != objInitRequest.MerchantIdentifier || ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID != objInitRequest.StoreId || ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID != objInitRequest.TerminalId)
                             {
                                 //change merchant, store , terminal id in config.
                                 ClWinRegistration objClWinRegistration = new ClWinRegistration();
@@ -206,8 +206,8 @@ namespace TransactionManager.TransactionHandler
                                 regResponse.Merchant_Id = objInitRequest.MerchantIdentifier;
                                 regResponse.Store_Id = objInitRequest.StoreId;
                                 regResponse.Terminal_Id = objInitRequest.TerminalId;
-                                objClWinRegistration.SaveConfigs(configFileName, regResponse, UtilityManager.AESDK_CONFIG.ZIP_CODE, UtilityManager.AESDK_CONFIG.CORPORATE_ID.ToString(), 1);
-                                UtilityManager.AESDK_CONFIG.ReadValuesFromConfig(strConfigFolderPath);
+                                objClWinRegistration.SaveConfigs(configFileName, regResponse, ServiceManager.UtilityManager.AESDK_CONFIG.ZIP_CODE, ServiceManager.UtilityManager.AESDK_CONFIG.CORPORATE_ID.ToString(), 1);
+                                ServiceManager.UtilityManager.AESDK_CONFIG.ReadValuesFromConfig(strConfigFolderPath);
                             }
                         }
                         else
@@ -221,12 +221,12 @@ namespace TransactionManager.TransactionHandler
                 else if (strRequest.Contains("AESDKREGISTRATIONREQUEST"))
                 {
                     GlobalVar.SetSerialNo();
-                    if (UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.CORE)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.CORE)
                     {
                         LoggerManager.Logger.Write_Debug_Log("In Process Request ", inThreadID, log);
                         AESDKRegistrationRequest objInitRequest = new AESDKRegistrationRequest();
 
-                        if (UtilityManager.AESDK_CONFIG.ISJSON)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON)
                         {
                             try
                             {
@@ -287,9 +287,9 @@ namespace TransactionManager.TransactionHandler
                     return strExitResponse;
                 }
 
-                if (!GlobalVar.gFlgKeySetForECom && UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP)
+                if (!GlobalVar.gFlgKeySetForECom && ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP)
                 {
-                    if (!(UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK && strRequest.Contains("CLOSETRANSACTIONREQUEST")))
+                    if (!(ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK && strRequest.Contains("CLOSETRANSACTIONREQUEST")))
                     {
                         log.Info(THREAD_ID + "AES key not set, Retrying...");
                         DoKeyExchangeForADSDK(1, "BEFORE TRANSACTION");
@@ -306,7 +306,7 @@ namespace TransactionManager.TransactionHandler
 
                 if (strRequest.Contains("SESSIONREQUEST") || strRequest.Contains("GETCARDBINREQUEST") || strRequest.Contains("TRANSREQUEST") || strRequest.Contains("CLOSETRANSACTIONREQUEST") || strRequest.Contains("UPDATECARDREQUEST") || strRequest.Contains("GETTOKENREQUEST") || strRequest.Contains("INITAESDKREQUEST") || strRequest.Contains("CIVALIDATIONREQUEST") || strRequest.Contains("GETSESSIONTOKENREQUEST") || strRequest.Contains("GETBILLERTOKENREQUEST") || strRequest.Contains("ORDERREQUEST"))
                 {
-                    if (UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK && strRequest.Contains("CLOSETRANSACTIONREQUEST"))
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK && strRequest.Contains("CLOSETRANSACTIONREQUEST"))
                     {
                         CloseTransactionRequest objCloseTranReq = new CloseTransactionRequest();
 
@@ -317,7 +317,7 @@ namespace TransactionManager.TransactionHandler
 
                         try
                         {
-                            if (UtilityManager.AESDK_CONFIG.ISJSON)
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON)
                             {
                                 strPOSRequest = GlobalVar.GetJsonInDeserializableFormat(strPOSRequest, "CloseTransactionRequest");
                                 objRequest = GlobalVar.DeSerializeJson(strPOSRequest, typeof(CloseTransactionRequest), true);
@@ -384,14 +384,14 @@ namespace TransactionManager.TransactionHandler
                     }
 
                     //Synthetic response without calling host - for processing mode : 6 as per UGP-27162
-                    if (UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.CORE && (returnResponseFromFunction.strProcessingMode == "6" || returnResponseFromFunction.strProcessingMode == "06"))
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.CORE && (returnResponseFromFunction.strProcessingMode == "6" || returnResponseFromFunction.strProcessingMode == "06"))
                     {
                         log.Info(THREAD_ID + "Processing Mode = " + returnResponseFromFunction.strProcessingMode + ". Sending Synthetic Mode Response");
                         return objRespMsgBuilder.GetResponse(true, false, strPOSRequest, String.Empty, String.Empty, String.Empty);
                     }
 
                     //Sending synthetic response in traiing mode.
-                    if (UtilityManager.AESDK_CONFIG.TRAINING_MODE && (UtilityManager.AESDK_CONFIG.SERVICE_URL.ToUpper().Contains("UAT") || UtilityManager.AESDK_CONFIG.SERVICE_URL.ToUpper().Contains("SGND")))
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.TRAINING_MODE && (ServiceManager.UtilityManager.AESDK_CONFIG.SERVICE_URL.ToUpper().Contains("UAT") || ServiceManager.UtilityManager.AESDK_CONFIG.SERVICE_URL.ToUpper().Contains("SGND")))
                     {
                         return objRespMsgBuilder.GetResponse(true, false, strPOSRequest, String.Empty, String.Empty, String.Empty);
                     }
@@ -426,7 +426,7 @@ namespace TransactionManager.TransactionHandler
                         HostRequest objHostReq = new HostRequest();
                         var strFieldDelimeterReplacedTime = DateTime.Now.ToString("MMddyyyyhhmmss");
 
-                        if (!(UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP && UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.EMVKEYED) || UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
+                        if (!(ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP && ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.EMVKEYED) || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
                         {
                             objHostReq = GetHostRequestWithPayload(strISOPrimaryReq, strHostKey, strFieldDelimeterReplacedTime, returnResponseFromFunction.TerminalID, inThreadID, Encryption_Flag);
                         }
@@ -447,7 +447,7 @@ namespace TransactionManager.TransactionHandler
                             log.Debug(THREAD_ID + "SecondaryTrasRequest : " + strIsoReversalReqSecCopy);
 
 
-                            if (!(UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP && UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.EMVKEYED) || UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
+                            if (!(ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP && ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.EMVKEYED) || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
                             {
                                 objHostReq = GetHostRequestWithPayload(strISOSecondaryReq, strHostKey, strFieldDelimeterReplacedTime, returnResponseFromFunction.TerminalID, inThreadID, Encryption_Flag);
                             }
@@ -470,7 +470,7 @@ namespace TransactionManager.TransactionHandler
                             strReversalReqPrimaryCopy = GlobalVar.MaskingAllChar(strReversalReqPrimaryCopy, "8.1\":\"", '"');
                             log.Debug(THREAD_ID + "strReversalRequest : " + strReversalReqPrimaryCopy);
 
-                            if (!(UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP && UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.EMVKEYED) || UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
+                            if (!(ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP && ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.EMVKEYED) || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
                             {
                                 objHostReq = GetHostRequestWithPayload(strReversalReqPrimary, strHostKey, strFieldDelimeterReplacedTime, returnResponseFromFunction.TerminalID, inThreadID, Encryption_Flag);
                             }
@@ -486,7 +486,7 @@ namespace TransactionManager.TransactionHandler
 
                         if (strADSDKresponse.Contains("01\u001C"))
                         {
-                            if (UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
                             {
                                 var reqObj = GlobalVar.DeSerializeJson(strISOPrimaryReq, typeof(TransactionRequestToHost), true);
                                 var requestObj = (TransactionRequestToHost)reqObj;
@@ -500,7 +500,7 @@ namespace TransactionManager.TransactionHandler
                         }
                         if (strADSDKresponse.Contains("02\u001C") || strADSDKresponse.Contains("03\u001C"))
                         {
-                            if (UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
+                            if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
                             {
                                 var reqObj = GlobalVar.DeSerializeJson(strISOPrimaryReq, typeof(TransactionRequestToHost), true);
                                 var requestObj = (TransactionRequestToHost)reqObj;
@@ -517,7 +517,7 @@ namespace TransactionManager.TransactionHandler
 
                         if (objHostResponse.responseCode == "10394" || objHostResponse.responseCode == "394")
                         {
-                            if (!(UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP && UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.EMVKEYED) || UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
+                            if (!(ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.QUICKCHIP && ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE != (int)POS_MODES.EMVKEYED) || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
                             {
                                 INT_HOST_DEC_FAILED_COUNTER++;
                                 log.Info(THREAD_ID + "HOSTDECFAILED received from host, counter : " + INT_HOST_DEC_FAILED_COUNTER);
@@ -583,7 +583,7 @@ namespace TransactionManager.TransactionHandler
                             }
                         }
 
-                        if (UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.QUICKCHIP || UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.EMVKEYED || UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.QUICKCHIP || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.EMVKEYED || ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == (int)POS_MODES.TELBEDOR_LINK)
                         {
                             break;
                         }

@@ -63,7 +63,7 @@ namespace TransactionManager.TransactionHandler
 				// the POS input.
 				objCIValidationRequestToHost.CURRENCY_CODE = "840";
                 objCIValidationRequestToHost.CARDHOLDERID_CODE = "1";
-                objCIValidationRequestToHost.API_VERSION = UtilityManager.AESDK_CONFIG.API_VERSION;
+                objCIValidationRequestToHost.API_VERSION = ServiceManager.UtilityManager.AESDK_CONFIG.API_VERSION;
                 objCIValidationRequestToHost.SERIAL_NUMBER = "";
                 objCIValidationRequestToHost.FORM_FACTOR_CODE = "13";
                 objCIValidationRequestToHost.LANGUAGE_INDICATOR = "00";
@@ -109,7 +109,7 @@ namespace TransactionManager.TransactionHandler
 
             try
             {
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 21)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21)
                 {
                     if (objTransrequestFromPOS.POSID != null)
                     {
@@ -135,9 +135,9 @@ namespace TransactionManager.TransactionHandler
                     {
                         objTransactionRequestToHost.INDOOR_OUTDOOR = "1";
                     }
-                    objTransactionRequestToHost.P2PE_flag = UtilityManager.AESDK_CONFIG.P2PE_FLAG;
-                    objTransactionRequestToHost.P2PE_Failure_Code = UtilityManager.AESDK_CONFIG.P2PE_FAILURECODE;
-                    objTransactionRequestToHost.P2PE_Failure_Reason = UtilityManager.AESDK_CONFIG.P2PE_FAILUREREASON;
+                    objTransactionRequestToHost.P2PE_flag = ServiceManager.UtilityManager.AESDK_CONFIG.P2PE_FLAG;
+                    objTransactionRequestToHost.P2PE_Failure_Code = ServiceManager.UtilityManager.AESDK_CONFIG.P2PE_FAILURECODE;
+                    objTransactionRequestToHost.P2PE_Failure_Reason = ServiceManager.UtilityManager.AESDK_CONFIG.P2PE_FAILUREREASON;
 
                     if (objTransrequestFromPOS.TrackDataDetails != null)
                     {
@@ -175,7 +175,7 @@ namespace TransactionManager.TransactionHandler
                             {
                                 if (string.IsNullOrEmpty(objTransrequestFromPOS.PINBlock) && string.IsNullOrEmpty(objTransrequestFromPOS.KSNBlock))
                                 {
-                                    log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + " KSN & PIN Block Missing Will Process As Credit ");
+                                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + " KSN & PIN Block Missing Will Process As Credit ");
                                     strstrCardType = strstrCardType.Remove(strstrCardType.Length - 1, 1) + "C";
                                 }
                                 if (!string.IsNullOrEmpty(objTransrequestFromPOS.PINBlock))
@@ -198,7 +198,7 @@ namespace TransactionManager.TransactionHandler
                         }
                         catch (Exception ex)
                         {
-                            log.Error(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + " Exception Check KSN & PIN Block ");
+                            log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + " Exception Check KSN & PIN Block ");
                         }
 
                         try
@@ -211,14 +211,14 @@ namespace TransactionManager.TransactionHandler
                         }
                         catch (Exception ex)
                         {
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error Occured while Transaction Type conversion to Integer : " + ex.Message);
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error Occured while Transaction Type conversion to Integer : " + ex.Message);
                             Transaction_Type = 0;
                         }
 
-                        if (UtilityManager.AESDK_CONFIG.POS_MODE == 5)
+                        if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 5)
                         {
                             strstrCardType = strstrCardType + "_" + Transaction_Type;
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Card Type Set for TransactionType file : " + strstrCardType);
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Card Type Set for TransactionType file : " + strstrCardType);
                         }
                         else
                         {
@@ -242,18 +242,18 @@ namespace TransactionManager.TransactionHandler
                             // The in-memory table is tried first. A missing key throws, and the
                             // catch then reads the same key from the [TransactionType] section of
                             // TransactionType.ini in strPathName.
-                            strHostTransactionType = UtilityManager.GlobalVar.TransactionType[strstrCardType];
+                            strHostTransactionType = ServiceManager.UtilityManager.GlobalVar.TransactionType[strstrCardType];
                         }
                         catch (Exception ex)
                         {
                             string TransTypeFilePath = strPathName + "\\TransactionType.ini";
-                            log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "INI File path : " + TransTypeFilePath);
+                            log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "INI File path : " + TransTypeFilePath);
 
                             ClINIHandler clINIHandler = new ClINIHandler(TransTypeFilePath);
                             strHostTransactionType = clINIHandler.Read("TransactionType", strstrCardType);
 
                         }
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "TransactionType : " + strHostTransactionType);
+                        log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "TransactionType : " + strHostTransactionType);
 
                         if (!string.IsNullOrEmpty(strHostTransactionType))
                         {
@@ -267,18 +267,18 @@ namespace TransactionManager.TransactionHandler
                                 objTransactionRequestToHost.Transaction_Sequence_Number = RevrsalSequenceNumber(objTransrequestFromPOS, ref strReversalIdentifier, ref strReversalReason);
                                 objTransactionRequestToHost.REVERSAL_IDENTIFIER = strReversalIdentifier;
                                 objTransactionRequestToHost.REVERSAL_REASON = strReversalReason;
-                                objTransactionRequestToHost.Batch_Number = GetBatch(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                                objTransactionRequestToHost.Batch_Number = GetBatch(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                             }
                             else
                             {
                                 objTransactionRequestToHost.REVERSAL_IDENTIFIER = string.Empty;
                                 objTransactionRequestToHost.REVERSAL_REASON = string.Empty;
-                                objTransactionRequestToHost.Batch_Number = GetBatch(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
-                                objTransactionRequestToHost.Transaction_Sequence_Number = GetSequence(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                                objTransactionRequestToHost.Batch_Number = GetBatch(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                                objTransactionRequestToHost.Transaction_Sequence_Number = GetSequence(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                                 // Advancing the per-POS counter (keyed by terminal ID plus POSID)
                                 // here keeps it in step with the terminal-wide sequence drawn on
                                 // the line above.
-                                GetSequenceForPos(UtilityManager.AESDK_CONFIG.TERMINAL_ID, UtilityManager.AESDK_CONFIG.TERMINAL_ID + objTransrequestFromPOS.POSID);
+                                GetSequenceForPos(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID + objTransrequestFromPOS.POSID);
                             }
                         }
                         // When neither the table nor the INI file gives a host type, the
@@ -310,29 +310,29 @@ namespace TransactionManager.TransactionHandler
                             // POS type 9 becomes a reversal, so its sequence comes from
                             // RevrsalSequenceNumber.
                             objTransactionRequestToHost.Transaction_Sequence_Number = RevrsalSequenceNumber(objTransrequestFromPOS, ref strReversalIdentifier, ref strReversalReason);
-                            objTransactionRequestToHost.Batch_Number = GetBatch(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                            objTransactionRequestToHost.Batch_Number = GetBatch(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                         }
                         // Types 6 and 9 are excluded here so that the reversal sequence set above
                         // is not overwritten by a new one.
                         if (objTransactionRequestToHost.Transaction_Type.TrimStart(new char[] { '0' }) != "9" && objTransactionRequestToHost.Transaction_Type.TrimStart(new char[] { '0' }) != "6")
                         {
-                            objTransactionRequestToHost.Batch_Number = GetBatch(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
-                            objTransactionRequestToHost.Transaction_Sequence_Number = GetSequence(UtilityManager.AESDK_CONFIG.TERMINAL_ID);
-                            GetSequenceForPos(UtilityManager.AESDK_CONFIG.TERMINAL_ID, UtilityManager.AESDK_CONFIG.TERMINAL_ID + objTransrequestFromPOS.POSID);
+                            objTransactionRequestToHost.Batch_Number = GetBatch(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                            objTransactionRequestToHost.Transaction_Sequence_Number = GetSequence(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
+                            GetSequenceForPos(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID, ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID + objTransrequestFromPOS.POSID);
                         }
                     }
-                    objTransactionRequestToHost.MerchantIdentifier = UtilityManager.AESDK_CONFIG.MERCHANT_ID;
-                    objTransactionRequestToHost.StoreID = UtilityManager.AESDK_CONFIG.STORE_ID;
-                    objTransactionRequestToHost.Form_Factor_ID = UtilityManager.AESDK_CONFIG.TERMINAL_ID;
+                    objTransactionRequestToHost.MerchantIdentifier = ServiceManager.UtilityManager.AESDK_CONFIG.MERCHANT_ID;
+                    objTransactionRequestToHost.StoreID = ServiceManager.UtilityManager.AESDK_CONFIG.STORE_ID;
+                    objTransactionRequestToHost.Form_Factor_ID = ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID;
                     // From here on, identity and version fields come from configuration and the
                     // local machine, not from the POS request.
-                    string strMACAddress = UtilityManager.GlobalVar.GetMACAddress();
-                    objTransactionRequestToHost.Form_Factor_Serial_Number = UtilityManager.GlobalVar.SERIAL_NO;
+                    string strMACAddress = ServiceManager.UtilityManager.GlobalVar.GetMACAddress();
+                    objTransactionRequestToHost.Form_Factor_Serial_Number = ServiceManager.UtilityManager.GlobalVar.SERIAL_NO;
                     objTransactionRequestToHost.Form_Factor_MAC_Address = strMACAddress;
-                    objTransactionRequestToHost.Form_Factor_Source_IP_Address = UtilityManager.GlobalVar.GetIP();
+                    objTransactionRequestToHost.Form_Factor_Source_IP_Address = ServiceManager.UtilityManager.GlobalVar.GetIP();
                     objTransactionRequestToHost.Form_Factor_Code = "17";
                     objTransactionRequestToHost.Form_Factor_Model = "AESDK";
-                    objTransactionRequestToHost.Software_Version = UtilityManager.GlobalVar.GstrSoftVer;
+                    objTransactionRequestToHost.Software_Version = ServiceManager.UtilityManager.GlobalVar.GstrSoftVer;
                     objTransactionRequestToHost.Specs_Version = "1.8";
                     objTransactionRequestToHost.OS_Version = "RFS00190";
                     objTransactionRequestToHost.Time_Zone = "1";
@@ -342,7 +342,7 @@ namespace TransactionManager.TransactionHandler
                     objTransactionRequestToHost.Currency_Code = "840";
                     objTransactionRequestToHost.Country_Code = "840";
                     objTransactionRequestToHost.Sub_Trans_Type = "17";
-                    objTransactionRequestToHost.BASE_SOFTWARE_VERSION = UtilityManager.GlobalVar.GstrSoftVer;
+                    objTransactionRequestToHost.BASE_SOFTWARE_VERSION = ServiceManager.UtilityManager.GlobalVar.GstrSoftVer;
                     objTransactionRequestToHost.TRANS_EXTRA_FLAG = "1";
                     objTransactionRequestToHost.RECEIPTNUMBER = objTransrequestFromPOS.ReceiptNumber;
                     objTransactionRequestToHost.REFERENCENUMBER = objTransrequestFromPOS.ReferenceNumber;
@@ -350,7 +350,7 @@ namespace TransactionManager.TransactionHandler
                     objTransactionRequestToHost.POSCLIENTNAME = objTransrequestFromPOS.POSClientName;
                     objTransactionRequestToHost.POSIP = objTransrequestFromPOS.POSIP;
                     objTransactionRequestToHost.POSVERSION = objTransrequestFromPOS.POSVersion;
-                    objTransactionRequestToHost.ENTERPRISE_SDK_VERSION = UtilityManager.GlobalVar.GstrSoftVer;
+                    objTransactionRequestToHost.ENTERPRISE_SDK_VERSION = ServiceManager.UtilityManager.GlobalVar.GstrSoftVer;
                     objTransactionRequestToHost.TERMINAL_ENTRY_CAPABILITY = "4";
                 }
 
@@ -397,7 +397,7 @@ namespace TransactionManager.TransactionHandler
                 try
                 {
                     // Service, product and discount totals are sent only in POS_MODE 21.
-                    if (UtilityManager.AESDK_CONFIG.POS_MODE == 21)
+                    if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21)
                     {
                         objTransactionRequestToHost.Services_Total = GetAmountInHostFormat(objTransrequestFromPOS.TransAmountDetails.ServicesTotalAmount, inThreadID);
                         objTransactionRequestToHost.Product_Total = GetAmountInHostFormat(objTransrequestFromPOS.TransAmountDetails.ProductTotalAmount, inThreadID);
@@ -413,7 +413,7 @@ namespace TransactionManager.TransactionHandler
                 {
                     objTransactionRequestToHost.POS_ID = objTransrequestFromPOS.POSID;
                     objTransactionRequestToHost.Language_Indicator = "00";
-                    objTransactionRequestToHost.API_Version = UtilityManager.AESDK_CONFIG.API_VERSION;
+                    objTransactionRequestToHost.API_Version = ServiceManager.UtilityManager.AESDK_CONFIG.API_VERSION;
                     // This depends on Transaction_Type, so it must run after the type mapping
                     // above.
                     objTransactionRequestToHost.Card_Holder_ID_Code = GetCardHolderID(objTransactionRequestToHost.Transaction_Type, inThreadID);
@@ -540,7 +540,7 @@ namespace TransactionManager.TransactionHandler
                         strProductlist = strProductlist + (char)31 + "" + (char)29;
                     }
 
-                    log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "FleetProductList : " + strProductlist);
+                    log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "FleetProductList : " + strProductlist);
 
                     // The trailer is used only when the list is empty. Otherwise the list is
                     // encoded the same way as ticket data.
@@ -616,13 +616,13 @@ namespace TransactionManager.TransactionHandler
 
                 // This runs last, so in POS_MODE 24 these fixed device values override anything
                 // set earlier.
-                if (UtilityManager.AESDK_CONFIG.POS_MODE == 24)
+                if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 24)
                 {
                     objTransactionRequestToHost.Device_Card_Swiper_Type = "12";
                     objTransactionRequestToHost.DeviceID = "Reg2";
                     objTransactionRequestToHost.REGISTRATION_NUMBER = "2";
                 }
-                else if (UtilityManager.AESDK_CONFIG.POS_MODE == 21)
+                else if (ServiceManager.UtilityManager.AESDK_CONFIG.POS_MODE == 21)
                 {
                     objTransactionRequestToHost.Device_Card_Swiper_Type = "17";
                 }
