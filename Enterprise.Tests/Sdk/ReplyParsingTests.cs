@@ -1,0 +1,51 @@
+using System.Text;
+using ServiceManager;
+using Xunit;
+
+namespace Enterprise.Tests.Sdk
+{
+    /// <summary>187's parsing of host and terminal replies.</summary>
+    public class ReplyParsingTests
+    {
+        private static string Hex(string text)
+        {
+            var sb = new StringBuilder();
+            foreach (byte b in Encoding.UTF8.GetBytes(text))
+                sb.Append(b.ToString("X2"));
+            return sb.ToString();
+        }
+
+        [Fact]
+        public void HostReplyBetweenStxAndEtxIsReadByItsNumberedTags()
+        {
+            string payload = "{\"72.2\":\"00\",\"72.6\":\"APPROVED\",\"1.3\":\"00012345\",\"92.1.2\":\"host.example\"}";
+            var reply = new ClServiceManager().ParseJsonResponse("{\"encryptionFlag\":\"00\",\"response\":\"STX" + Hex(payload) + "ETX\"}");
+
+            Assert.Equal("00", reply.RESPONSE_CODE);
+            Assert.Equal("APPROVED", reply.RESPONSE_TEXT);
+            Assert.Equal("00012345", reply.TERMINAL_ID);
+            Assert.Equal("host.example", reply.GALDENO_PRIMARY_URL);
+        }
+
+        [Fact]
+        public void TerminalVersionReplyGivesOsAndUnitId()
+        {
+            var reply = new ClServiceManager().ParseXVERResponse("<STX>XVER<FS>OS=x/RFS30410/y\u001CUNITID=123-456-789/A\u001CMODEL=MX915<ETX>X");
+
+            Assert.Equal("30410", reply.OS);
+            Assert.Equal("123456789", reply.UNITID);
+            Assert.Equal("MX915", reply.MODEL);
+        }
+
+        [Fact]
+        public void TerminalRequestFieldsAreSplitByName()
+        {
+            var request = new ClServiceManager().ParseBELTETRARequest("TXNTYPE=BELTETRAPush&DATETIME=20160725210846&ENCFLAG=03&SMDATA=T1,S1", 1);
+
+            Assert.Equal("BELTETRAPush", request.TXNTYPE);
+            Assert.Equal("20160725210846", request.DATETIME);
+            Assert.Equal("03", request.ENCFLAG);
+            Assert.Equal("T1,S1", request.SMDATA);
+        }
+    }
+}
