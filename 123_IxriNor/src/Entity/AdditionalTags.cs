@@ -156,6 +156,10 @@ namespace IxriNor.Entity
             get { return _cVV; }
             set { _cVV = value ?? string.Empty; }
         }
+
+        public string CVVResult { get; set; }
+
+        public string OneOrderToken { get; set; }
     }
 
 

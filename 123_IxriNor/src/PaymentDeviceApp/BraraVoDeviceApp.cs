@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using IxriNor.Constant;
 using IxriNor.PaymentDeviceApp.Constant;
-using Syrator.Hardware.PaymentDevice.BraraVo;
+using IxriNor.Request;
 
 namespace IxriNor.PaymentDeviceApp
 {
