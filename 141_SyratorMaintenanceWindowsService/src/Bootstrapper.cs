@@ -1,3 +1,7 @@
+using WebUtility = Syrator.Maintenance.WindowsService.Utilities.WebUtility;
+using ServiceType = Pos.InterprocessCommunication.Services.ServiceType;
+using ConfigurationBuilder = Microsoft.Extensions.Configuration.ConfigurationBuilder;
+using ConfigurationManager = System.Configuration.ConfigurationManager;
 using System;
 using System.Configuration;
 using System.Diagnostics;
@@ -34,14 +38,14 @@ using Pos.InStore.Maintenance.WindowsService.Configurations;
 using Pos.InStore.Maintenance.WindowsService.Persistence;
 using Pos.InStore.Maintenance.WindowsService.Utilities;
 using Pos.InterprocessCommunication.Services;
-using ServiceCollectionExtensions = Pos.InStore.Maintenance.WindowsService.ServiceCollectionExtensions;
+using ServiceCollectionExtensions = Syrator.Maintenance.WindowsService.ServiceCollectionExtensions;
 
 namespace Syrator.Maintenance.WindowsService
 {
     public class Bootstrapper : IDisposable
     {
         private LogLevel _logLevel;
-        private ServiceProvider _serviceProvider;
+        private Microsoft.Extensions.DependencyInjection.ServiceProvider _serviceProvider;
         private MaintenanceService _maintenanceService;
         private readonly ILoggerFactory _loggerFactory;
         private readonly ILogger<Bootstrapper> _logger;
@@ -115,7 +119,7 @@ namespace Syrator.Maintenance.WindowsService
                 services.AddSingleton<IPatchRepository, PatchRepository>();
                 services.AddTransient<ITimeSynchronizationService, TimeSynchronizationService>();
                 services.AddSingleton(typeof(ILoggerWrapper<>), typeof(LoggerWrapper<>));
-                services.AddSingleton(typeof(InterprocessServiceHost<InterprocessTransmitterAndReceiver>), s => new InterprocessServiceHost<InterprocessTransmitterAndReceiver>(ServiceType.IPCTransmitterReceiver));
+                services.AddSingleton(typeof(InterprocessServiceHost<InterprocessTransmitterAndReceiver>), s => new InterprocessServiceHost<InterprocessTransmitterAndReceiver>(ServiceType.InStoreWindowsService));
                 services.AddSingleton<IUnresponsiveProcessManager, UnresponsiveProcessManager>();
                 services.AddSingleton<IServiceStatusMonitor, ServiceStatusMonitor>();
                 services.AddSingleton<IDownloadOrchestrator, DownloadOrchestrator>();
@@ -191,12 +195,12 @@ namespace Syrator.Maintenance.WindowsService
             var loggerFactory = new LoggerFactory();
 
             // Configure for Windows event log
-            loggerFactory.AddEventLog(new EventLogSettings
+            loggerFactory.AddProvider(new EventLogLoggerProvider(new EventLogSettings
             {
                 LogName = "Syrator",
                 SourceName = "Syrator Maintenance Service",
                 Filter = WindowsEventLogFilter
-            });
+            }));
             return loggerFactory;
         }
 

@@ -1,0 +1,7 @@
+namespace Syrator.Credit
+{
+    public interface ICreditCard : ICardBase
+    {
+        string Name { get; }
+    }
+}

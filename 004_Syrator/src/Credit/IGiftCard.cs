@@ -1,0 +1,6 @@
+namespace Syrator.Credit
+{
+    public interface IGiftCard : ICardBase
+    {
+    }
+}
