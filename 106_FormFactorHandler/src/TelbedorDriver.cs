@@ -168,7 +168,7 @@ namespace FormFactorHandler
                             if (!string.IsNullOrEmpty(sendData))
                             {
                                 Send(handler, sendData);
-                                Log.Info(AesdkMethod.GetThreadID(ThreadId) + "<< Sent response to POS: " + UtilityManager.LogMasker.Mask_Log(sendData));
+                                Log.Info(AesdkMethod.GetThreadID(ThreadId) + "<< Sent response to POS: " + ServiceManager.LoggerManager.Logger.Mask_Log(sendData));
                             }
                         }
                     }
@@ -269,7 +269,7 @@ namespace FormFactorHandler
                     {
                         if (strRequest.StartsWith("{") && strRequest.EndsWith("}"))
                         {
-                            Log.Info(AesdkMethod.GetThreadID() + ">>Received request from POS: " + ApiHelper.PrintApiLog(LogMasker.Mask_Log(strRequest)));
+                            Log.Info(AesdkMethod.GetThreadID() + ">>Received request from POS: " + ApiHelper.PrintApiLog(ServiceManager.LoggerManager.Logger.Mask_Log(strRequest)));
                             return true;
                         }
                         else
@@ -277,7 +277,7 @@ namespace FormFactorHandler
                     }
                     else
                     {
-                        Log.Info(AesdkMethod.GetThreadID() + ">> Received request from POS: " + ApiHelper.PrintApiLog(LogMasker.Mask_Log(strRequest)));
+                        Log.Info(AesdkMethod.GetThreadID() + ">> Received request from POS: " + ApiHelper.PrintApiLog(ServiceManager.LoggerManager.Logger.Mask_Log(strRequest)));
                         return true;
                     }
                 }

@@ -1904,7 +1904,9 @@ namespace UtilityManager
 
             Transaction = TRANSACTION_URL,
 
-            FormFactor = FORM_FACTOR_MANAGER_URL
+            FormFactor = FORM_FACTOR_MANAGER_URL,
+
+            ECRREADY = FORM_FACTOR_MANAGER_URL
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using SecurityManager = UtilityManager.SecurityManager;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -61,6 +61,8 @@ namespace ServiceProvider.HostApiManager
             public string SmAllow { get; set; }
             public string CurrencyCode { get; set; }
             public string AuthTimeout { get; set; }
+            public string SerialNumber { get; set; }
+            public string CurrentApplicationVersion { get; set; }
         }
 
         public static string BuildHostRequest(string strJson)

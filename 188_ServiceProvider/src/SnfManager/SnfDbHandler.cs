@@ -1,3 +1,4 @@
+using SecurityManager = UtilityManager.SecurityManager;
 using System;
 using System.Data;
 using System.Reflection;

@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
-using APIUtilityDetails;
-using APITransDetails;
-using APIGetDetails;
+using static TransactionManager.MessageBuilder.APIUtilityDetails;
+using static TransactionManager.MessageBuilder.APITransDetails;
+using static TransactionManager.MessageBuilder.APIGetDetails;
 using ServiceManager.UtilityManager;
 using TransactionManager.DbManager;
 using log4net;

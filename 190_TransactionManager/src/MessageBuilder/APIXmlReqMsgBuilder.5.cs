@@ -10,7 +10,6 @@ using System.Net.Mail;
 using ServiceManager;
 using ServiceManager.LoggerManager;
 using ServiceManager.UtilityManager;
-using SQLAccessManager;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security.Cryptography;

@@ -6,7 +6,6 @@ using System.Web.Script.Serialization;
 using utils;
 
 using System.Linq;
-using ADGlobalMap;
 using SACRA.BL;
 using APIGetDetails = ADGlobalMap.APIGetDetails;
 using APIShowDetails = ADGlobalMap.APIShowDetails;

@@ -1,4 +1,4 @@
-using APIUtilityDetails;
+using static TransactionManager.MessageBuilder.APIUtilityDetails;
 using Newtonsoft.Json;
 using ServiceManager.UtilityManager;
 using System;

@@ -2,8 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using APITransDetails;
-using PACEmvCheckerMod;
+using static TransactionManager.MessageBuilder.APITransDetails;
 #endregion
 
 namespace TransactionManager.MessageBuilder

@@ -1,6 +1,6 @@
-using APIGetDetails;
-using APIShowDetails;
-using APITransDetails;
+using static TransactionManager.MessageBuilder.APIGetDetails;
+using static TransactionManager.MessageBuilder.APIShowDetails;
+using static TransactionManager.MessageBuilder.APITransDetails;
 using log4net;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using System;
-using APIConstants;
-using APIShowDetails;
-using APITransDetails;
-using APIUtilityDetails;
-using Constants;
+using static TransactionManager.MessageBuilder.APIShowDetails;
+using static TransactionManager.MessageBuilder.APITransDetails;
+using static TransactionManager.MessageBuilder.APIUtilityDetails;
 using log4net;
 
 namespace TransactionManager.MessageBuilder

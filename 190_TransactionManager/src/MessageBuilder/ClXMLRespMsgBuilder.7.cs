@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using APIGetDetails;
+using static TransactionManager.MessageBuilder.APIGetDetails;
 using log4net;
 using Newtonsoft.Json;
 using ServiceManager.UtilityManager;

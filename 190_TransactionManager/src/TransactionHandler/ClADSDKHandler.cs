@@ -11,7 +11,6 @@ using TransactionManager.MessageBuilder;
 using System.Xml.Serialization;
 using System.Net.Security;
 using Telbedor.Logger;
-using AES;
 using Newtonsoft.Json;
 using Ionic.Zip;
 using WinSCP;

@@ -12,7 +12,6 @@ using Newtonsoft.Json;
 
 using System.Linq;
 
-using ParameterManagement;
 
 
 using System.Security.Cryptography;

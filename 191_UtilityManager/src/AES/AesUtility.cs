@@ -16,7 +16,7 @@ namespace AESDK.AES
 
         public string Response { get; private set; }
 
-        public int doAESEncrypt(string strText, string strKey, string strEncodeType)
+        public int doAESEncrypt(string strText, string strKey, string strEncodeType = null)
         {
             try
             {
@@ -36,7 +36,7 @@ namespace AESDK.AES
             }
         }
 
-        public int doAESDecrypt(string strCipherText, string strKey, string strEncodeType)
+        public int doAESDecrypt(string strCipherText, string strKey, string strEncodeType = null)
         {
             try
             {
