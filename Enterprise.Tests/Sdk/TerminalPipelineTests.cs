@@ -1,0 +1,161 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+using FormFactorHandler;
+using IApiInterface;
+using IApiInterface.Request;
+using IApiInterface.Response;
+using MelvoRix;
+using MelvoRix.MessageBuilder;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using UtilityManager;
+using Xunit;
+
+namespace Enterprise.Tests.Sdk
+{
+    /// <summary>
+    /// The SDK's request pipeline (AesdkFactory) from a POS request to the terminal and back, with
+    /// a terminal stand-in on the SDK's terminal port; and the same through the SDK's TCP listener.
+    /// </summary>
+    public sealed class TerminalPipelineTests : IDisposable
+    {
+        private static readonly object Sdk = new object();
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "sdk-" + Guid.NewGuid().ToString("N"));
+        private readonly TerminalStandIn terminal;
+        private readonly TelbedorDriver driver = new TelbedorDriver();
+
+        private static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public TerminalPipelineTests()
+        {
+            Monitor.Enter(Sdk);
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "RuleSet.ini"), "{\"TransRequest\":{\"TransactionType\":\"^[0-9]{2}$#M#2\",\"TransAmountDetails\":{\"TransactionTotal\":\"^[0-9]+\\\\.[0-9]{2}$#M#1~12\"}}}");
+            AesdkConfig.Initialize();
+            AesdkConfig.ADSDK_DLL_PATH = folder;
+            AesdkConfig.POS_MODE = 1;
+            AesdkConfig.IS_JSON = false;
+            AesdkConfig.TIME_OUT = 15;
+            AesdkConfig.BELTETRA_PORT = FreePort();
+            AesdkConfig.PORT_NO = FreePort();
+            ValidationEngine.LoadRuleSet(folder);
+
+            BeltetraFactory.StartBeltetraCommunicator();
+            new Thread(driver.StartListeningAesdkPort) { IsBackground = true }.Start();
+            terminal = Connect(AesdkConfig.BELTETRA_PORT);
+        }
+
+        /// <summary>
+        /// The terminal approves a sale for its total and answers other requests with approval.
+        /// </summary>
+        private static TerminalStandIn Connect(int port)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    return new TerminalStandIn(port, Answer, payload => new PayloadJsonRequest().ProcessRequest(1, payload, ref Unused));
+                }
+                catch (SocketException) when (attempt < 50)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        private static PayloadJsonRequest Unused;
+
+        private static JObject Answer(string name, JObject request)
+        {
+            if (name != "TransRequest")
+                return new JObject { ["ResponseCode"] = "00000", ["ResponseText"] = "APPROVED" };
+            var sale = request.ToObject<TransRequest>();
+            var response = new TransResponse
+            {
+                BatchNumber = "00001",
+                TransDetailsData = new TransDetailsData()
+            };
+            response.TransDetailsData.TransDetailData.Add(new TransDetailData
+            {
+                ResponseCode = "00000",
+                ResponseText = "APPROVED",
+                TotalApprovedAmount = sale.TransAmountDetails.TransactionTotal
+            });
+            return JObject.Parse(JsonHelper.SerializeJson(response, false, true));
+        }
+
+        public void Dispose()
+        {
+            terminal.Dispose();
+            driver.StopListeningAesdkPort();
+            BeltetraFactory.StopBeltetraCommunicator();
+            Monitor.Exit(Sdk);
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
+
+        private static string Sale(string transactionType, string total) =>
+            "<TransRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID><ADSDKSpecVer>6.8</ADSDKSpecVer><TransactionType>" + transactionType +
+            "</TransactionType><TransAmountDetails><TransactionTotal>" + total + "</TransactionTotal></TransAmountDetails></TransRequest>";
+
+        private static string Detail(string response, string name) =>
+            XDocument.Parse(response).Descendants(name).FirstOrDefault()?.Value;
+
+        [Fact]
+        public void SaleGoesToTheTerminalAndItsApprovalComesBack()
+        {
+            string response = AesdkFactory.ProcessAesdkApi(Sale("01", "12.50"), 101);
+
+            Assert.Equal("TransRequest", terminal.LastRequestName);
+            Assert.Equal("00000", Detail(response, "ResponseCode"));
+            Assert.Equal("12.50", Detail(response, "TotalApprovedAmount"));
+        }
+
+        [Fact]
+        public void SaleOverTheTcpListenerIsAnsweredOnTheSameConnection()
+        {
+            string response;
+            using (var pos = new TcpClient("127.0.0.1", AesdkConfig.PORT_NO))
+            {
+                var stream = pos.GetStream();
+                byte[] request = Encoding.UTF8.GetBytes(Sale("01", "7.25"));
+                stream.Write(request, 0, request.Length);
+                stream.ReadTimeout = 20000;
+                var reply = new StringBuilder();
+                var buffer = new byte[65536];
+                while (!reply.ToString().Contains("</TransResponse>"))
+                {
+                    int read = stream.Read(buffer, 0, buffer.Length);
+                    Assert.NotEqual(0, read);
+                    reply.Append(Encoding.UTF8.GetString(buffer, 0, read));
+                }
+                response = reply.ToString();
+            }
+
+            Assert.Equal("00000", Detail(response, "ResponseCode"));
+            Assert.Equal("7.25", Detail(response, "TotalApprovedAmount"));
+        }
+
+        [Fact]
+        public void RequestBreakingTheRulesIsRefusedWithoutReachingTheTerminal()
+        {
+            string response = AesdkFactory.ProcessAesdkApi(Sale("1A", "12.50"), 102);
+
+            Assert.Null(terminal.LastRequestName);
+            Assert.Equal("40001", Detail(response, "ResponseCode"));
+            Assert.Contains("Invalid Data Input for TransactionType", response);
+        }
+    }
+}
