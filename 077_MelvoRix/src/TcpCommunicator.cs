@@ -663,6 +663,10 @@ namespace MelvoRix
                             BeltetraLogUpload objBeltetraLogUpload = new BeltetraLogUpload();
                             strResponse = objBeltetraLogUpload.ProcessRequest(UtilityManager.AesdkVariable.ThreadId, strRequest);
                         }
+                        else if (strRequest.Contains("StoreAndForwardRequest"))
+                        {
+                            strResponse = new StoreAndForwardJsonRequest().ProcessRequest(UtilityManager.AesdkVariable.ThreadId, strRequest);
+                        }
                     }
                 }
             }

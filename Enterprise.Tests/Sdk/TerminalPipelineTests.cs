@@ -149,6 +149,24 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void OfflineSaleOfTheTerminalIsStoredForTheHost()
+        {
+            AesdkMethod.UpdateDatabase(1);
+            var db = new SqliteHelper();
+            Assert.True(db.Insert("tblTIDSetup", new System.Collections.Generic.Dictionary<string, string> { { "TID", "1001" }, { "RSA_Status", "0" }, { "OfflineAllowed", "Y" } }));
+            string payload = "{\"1.3\":\"1001\",\"4.11\":\"12.50\",\"4.2\":\"77\"}";
+            string message = "{\"StoreAndForwardRequest\":{\"MessageType\":\"OT\",\"HostRequest\":{\"encryptionFlag\":\"00\",\"formFactorId\":\"1001\",\"txnDateTime\":\"12132026101500\",\"payload\":\"STX" +
+                AesdkMethod.ConvertStringToHex(payload) + "ETX\"}},\"AdditionalInfo\":{\"ThreadID\":\"5\"}}";
+
+            string reply = terminal.Send(message);
+
+            Assert.Equal("00", (string)JObject.Parse(reply)["StoreAndForwardResponse"]["HostResponse"]["responseCode"]);
+            var stored = db.GetDataTable("SELECT * FROM tblTransSnF");
+            Assert.Equal(1, stored.Rows.Count);
+            Assert.Equal("OT", stored.Rows[0]["Request_Type"].ToString());
+        }
+
+        [Fact]
         public void RequestBreakingTheRulesIsRefusedWithoutReachingTheTerminal()
         {
             string response = AesdkFactory.ProcessAesdkApi(Sale("1A", "12.50"), 102);

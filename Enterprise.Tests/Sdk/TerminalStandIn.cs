@@ -19,6 +19,7 @@ namespace Enterprise.Tests.Sdk
         private readonly Func<string, string> openPayload;
         private readonly Thread loop;
         private volatile bool stopped;
+        private readonly object line = new object();
 
         /// <param name="answer">Request name and request body to the response body.</param>
         /// <param name="openPayload">Encrypted payload message to the request inside it (the terminal holds the key).</param>
@@ -33,7 +34,21 @@ namespace Enterprise.Tests.Sdk
 
         public string LastRequestName { get; private set; }
 
+        /// <summary>
+        /// Sends one message of the terminal's own (not an answer) and returns the SDK's reply.
+        /// </summary>
+        public string Send(string message)
+        {
+            return Exchange(message);
+        }
+
         private string Exchange(string message)
+        {
+            lock (line)
+                return ExchangeOnLine(message);
+        }
+
+        private string ExchangeOnLine(string message)
         {
             var stream = client.GetStream();
             byte[] data = Encoding.UTF8.GetBytes(Stx + message + Etx);
