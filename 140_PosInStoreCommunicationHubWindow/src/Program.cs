@@ -9,7 +9,7 @@ namespace Pos.InStore.CommunicationHub.WindowsService
     static class Program
     {
         private static ServiceCollection _serviceCollection = new ServiceCollection();
-        private static ServiceProvider _serviceProvider;
+        private static Microsoft.Extensions.DependencyInjection.ServiceProvider _serviceProvider; // qualified: Enterprise has a namespace ServiceProvider (188)
 
         static void Main(string[] args)
         {

@@ -33,4 +33,20 @@ namespace InStore.SignalR.Exceptions
         {
         }
     }
+
+    public class HubProxyInvokeException : Exception
+    {
+        public HubProxyInvokeException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+    }
+
+    public class HubReplyErrorDeserializeException : Exception
+    {
+        public HubReplyErrorDeserializeException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+    }
 }
