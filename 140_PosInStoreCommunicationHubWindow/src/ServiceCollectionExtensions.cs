@@ -13,7 +13,7 @@ namespace Pos.InStore.CommunicationHub.WindowsService
         {
             // A relative base is resolved beside the executable by AddCommunicationHubLogging on
             // the logging builder.
-            var loggingOptions = new SyratorLegacyLoggingOptionsBuilder().Build(pathAndFileNameBase: "pos.logging");
+            var loggingOptions = new SyratorLegacyLoggingOptionsBuilder().Build(options => options.PathAndFileNameBase = "pos.logging");
             serviceCollection.AddLogging(cfg => cfg.AddCommunicationHubLogging(loggingOptions));
             return serviceCollection;
         }
