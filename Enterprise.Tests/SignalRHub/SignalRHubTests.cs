@@ -60,6 +60,29 @@ namespace Enterprise.Tests.SignalRHub
             secondary.DisconnectFromHub();
         }
 
+        [Fact]
+        public async Task CallsWithATokenOfAnotherLocationAreRefused()
+        {
+            var (other, _) = Client("another-location");
+            await other.ConnectToHubWithRetry();
+
+            var refusal = await Assert.ThrowsAsync<InvalidOperationException>(() => other.JoinPrimaryGroup());
+            Assert.Contains("not authorized", refusal.Message);
+            await Assert.ThrowsAsync<InvalidOperationException>(() => other.Broadcast(new HubReplyData("menu changed")));
+            other.DisconnectFromHub();
+        }
+
+        [Fact]
+        public async Task RequestWithNoPrimaryConnectedGetsAnError()
+        {
+            var (secondary, _) = Client(LocationId);
+            await secondary.ConnectToHubWithRetry();
+            Assert.True(await secondary.JoinSecondaryGroup());
+
+            await Assert.ThrowsAsync<Syrator.Foundation.UnexpectedException>(() => secondary.SendRequest(new HubRequestData("price")));
+            secondary.DisconnectFromHub();
+        }
+
         private sealed class NoService : ICommunicationHubWindowsServiceController
         {
             public bool IsServiceLoaded => false;

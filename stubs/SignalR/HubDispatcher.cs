@@ -188,12 +188,27 @@ namespace Microsoft.AspNet.SignalR.Hubs
             }
         }
 
-        private static IEnumerable<Type> HubTypes() =>
+        /// <summary>The hub classes of the loaded assemblies, found once; types that can't be loaded are skipped.</summary>
+        private static IEnumerable<Type> HubTypes() => Hubs.Value;
+
+        private static readonly Lazy<Type[]> Hubs = new Lazy<Type[]>(() =>
             AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a =>
             {
                 try { return a.GetTypes(); }
                 catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
-            }).Where(t => typeof(Hub).IsAssignableFrom(t) && !t.IsAbstract);
+            }).Where(IsHub).ToArray());
+
+        private static bool IsHub(Type type)
+        {
+            try
+            {
+                return !type.IsAbstract && typeof(Hub).IsAssignableFrom(type);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
 
         private Hub CreateHub(Type hubType, ClientConnection connection)
         {
