@@ -83,6 +83,21 @@ public class HubTests : IClassFixture<HubTests.Hub>
     }
 
     [Fact]
+    public async Task LargeSettingsAnswerIsStreamedWhole()
+    {
+        // Over StreamHelper.ThresholdToStream bytes, so the items are sent one by one.
+        var items = Enumerable.Range(0, 5000).Select(i => new Dictionary<string, object> { ["ItemId"] = i, ["Name"] = $"Item {i}" }).ToList();
+        using var register = await _hub.Register((resource, payload) =>
+            new ApiResponse(payload.GetProperty("RequestId").GetString(), StatusCode.Ok, data: new SettingsResponse<List<Dictionary<string, object>>> { Entity = items }));
+
+        var response = await _hub.Send(HttpMethod.Get, "/register/v1/settings?entity=Items");
+
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        var answer = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+        Assert.Equal(Enumerable.Range(0, 5000), answer.GetProperty("Data").GetProperty("Entity").EnumerateArray().Select(e => e.GetProperty("ItemId").GetInt32()));
+    }
+
+    [Fact]
     public async Task NotificationsArePushedToListeningClients()
     {
         using var stream = new StreamReader(await _hub.Http.GetStreamAsync("/api/notifications/StartCustomerSession"));

@@ -301,6 +301,9 @@ namespace InStore.CommunicationHub.Helpers
                     {
                         return translator.Translate(statusCode);
                     }
+                    // The bridge's own answers (timeout, errors) carry the code as a number.
+                    if (reader.TokenType == JsonTokenType.Number && reader.TryGetInt32(out var number))
+                        return translator.Translate((StatusCode)number);
                     _logger.LogWarning("Failed to fetch statusCode from payload at current JSON position: {position}", reader.Position.GetInteger());
                     return 0;
                 }

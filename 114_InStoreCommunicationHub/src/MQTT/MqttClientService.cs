@@ -129,6 +129,8 @@ public class MqttClientService : IMqttClientService, IHostedService
 
     public async Task UnsubscribeToTopic(string topic)
     {
-        await _client.UnsubscribeAsync(topic);
+        // A lost connection has already dropped the subscription (the managed client did not throw here).
+        if (_client.IsConnected)
+            await _client.UnsubscribeAsync(topic);
     }
 }
