@@ -77,14 +77,16 @@ public sealed class HubProcess : IDisposable
     /// A register as 167 joins the broker: its client id, the request topic, and the answer
     /// (System.Text.Json with enum names) on Api/Service/Response/{resource}/{requestId}.
     /// </summary>
-    public async Task<IMqttClient> Register(Func<string, JsonElement, ApiResponse> answer, bool subscribe = true)
+    public async Task<IMqttClient> Register(Func<string, JsonElement, ApiResponse?> answer, bool subscribe = true)
     {
         var client = new MqttClientFactory().CreateMqttClient();
         client.ApplicationMessageReceivedAsync += e =>
         {
             var resource = e.ApplicationMessage.Topic.Split('/')[3];
             var payload = JsonDocument.Parse(e.ApplicationMessage.ConvertPayloadToString()).RootElement;
-            var json = JsonSerializer.Serialize(answer(resource, payload), new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } });
+            var response = answer(resource, payload);
+            if (response == null) return Task.CompletedTask; // a register that does not answer
+            var json = JsonSerializer.Serialize(response, new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } });
             _ = Task.Run(() => client.PublishStringAsync($"Api/Service/Response/{resource}/{payload.GetProperty("RequestId").GetString()}", json));
             return Task.CompletedTask;
         };

@@ -12,7 +12,7 @@ public class HubTests : IClassFixture<HubTests.Hub>
 {
     public sealed class Hub : IDisposable
     {
-        public HubProcess Process { get; } = new HubProcess();
+        public HubProcess Process { get; } = new HubProcess("--MqttOptions:BridgeTimeout=3000");
         public void Dispose() => Process.Dispose();
     }
 
@@ -62,6 +62,15 @@ public class HubTests : IClassFixture<HubTests.Hub>
 
         Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
         Assert.Contains("No items", await response.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
+    public async Task RegisterThatDoesNotAnswerInTimeGivesGatewayTimeout()
+    {
+        using var register = await _hub.Register((_, _) => null);
+
+        Assert.Equal(HttpStatusCode.GatewayTimeout, (await _hub.Send(HttpMethod.Post, "/register/v1/order", "{}")).StatusCode);
+        Assert.Equal(HttpStatusCode.GatewayTimeout, (await _hub.Send(HttpMethod.Get, "/register/v1/settings?entity=Items")).StatusCode);
     }
 
     [Fact]
