@@ -61,6 +61,24 @@ namespace Enterprise.Tests.SignalRHub
         }
 
         [Fact]
+        public async Task OrbClientsGetTheOrbBroadcasts()
+        {
+            var (orb, orbProxy) = Client(LocationId);
+            var received = new TaskCompletionSource<HubReplyData>();
+            orbProxy.On<HubReplyData>("OnOrbBroadcastReceived", r => received.TrySetResult(r));
+            await orb.ConnectToHubWithRetry();
+            Assert.True(await orb.JoinOrbGroup());
+
+            var (register, _) = Client(LocationId);
+            await register.ConnectToHubWithRetry();
+            Assert.True(await register.BroadcastToOrb(new HubReplyData("order 12 ready")));
+
+            Assert.Equal("order 12 ready", (await received.Task).Reply);
+            orb.DisconnectFromHub();
+            register.DisconnectFromHub();
+        }
+
+        [Fact]
         public async Task CallsWithATokenOfAnotherLocationAreRefused()
         {
             var (other, _) = Client("another-location");
