@@ -101,7 +101,7 @@ namespace Enterprise.Tests.SignalRHub
             secondary.DisconnectFromHub();
         }
 
-        private sealed class NoService : ICommunicationHubWindowsServiceController
+        internal sealed class NoService : ICommunicationHubWindowsServiceController
         {
             public bool IsServiceLoaded => false;
             public bool IsServiceRunning => false;
