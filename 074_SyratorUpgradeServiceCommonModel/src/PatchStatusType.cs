@@ -16,8 +16,15 @@ namespace Syrator.UpgradeService.Common.Models
         Pending = 2,
         Unzipped = 3,
         Applying = 4,
+        PendingToDownload = 5,
+        ContinueToDownload = 6,
+        Abort = 7,
         Completed = 100,
         Reverted = 101,
-        Error = 200
+        PatchApplied = 102,
+        PatchReverted = 103,
+        Error = 200,
+        DownloadFailed = 201,
+        PatchInstallFailed = 202
     };
 }

@@ -66,7 +66,7 @@ namespace Syrator.Maintenance.WindowsService.Utilities
             // this key.
             SqliteConnectionString = ConfigurationManager.AppSettings[ConfigSettings.SqliteConnectionString] ?? $"Data Source=|AppFolder|{PosPaths.SqliteDatabaseName};Version=3;Pooling=True;Max Pool Size=100;";
 
-            var loggingConfig = (LoggingConfiguration)ConfigurationManager.GetSection(LoggingConfiguration.SectionName);
+            var loggingConfig = (LoggingConfiguration)ConfigurationManager.GetSection(Syrator.Extensions.Logging.Legacy.Constants.DefaultConfigurationSectionName);
             // Without a logging section, the relative base "logs\BMS" resolves to the "logs"
             // folder under the application directory.
             BMSLogPath = GetLogFileFolderPath(loggingConfig?.PathAndFileNameBase ?? "logs\\BMS");

@@ -1,4 +1,5 @@
 using Syrator.AuthorizationService.Client;
+using Syrator.Extensions.Configuration;
 using Syrator.UpgradeService.Client;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
@@ -10,6 +11,18 @@ namespace Syrator.Extensions.DependencyInjection
     /// </summary>
     public static partial class ServiceCollectionExtensions
     {
+        /// <summary>
+        /// Registers the upgrade service providers with the given options; the host registers the
+        /// HttpClient and the ISecurityTokenProvider that JsonHttpClient takes.
+        /// </summary>
+        public static IServiceCollection AddUpgradeServiceClient(this IServiceCollection serviceCollection, UpgradeServiceClientOptions options)
+        {
+            serviceCollection.AddConfigurationProvider(options);
+            serviceCollection.TryAddTransient<JsonHttpClient>();
+            RegisterProviderFactories(serviceCollection);
+            return serviceCollection;
+        }
+
         private static void RegisterProviderFactories(IServiceCollection serviceCollection)
         {
             // TryAddTransient leaves any earlier registration of the same interface in place, so a
