@@ -307,7 +307,9 @@ namespace Syrator.Maintenance.WindowsService
 
                 // If run from Visual Studio, run as console-mode service
                 // otherwise, run as native Windows service
-                if (Environment.UserInteractive)
+                // Mono reports every process as non-interactive, so under Mono the console mode is
+                // taken as well.
+                if (Environment.UserInteractive || Type.GetType("Mono.Runtime") != null)
                 {
                     _maintenanceService.RunAsConsole(args);
                 }
