@@ -1,4 +1,5 @@
 #region NameSpaceReferences
+using static IApiInterface.Request.BeltetraJsonRequestBase;
 using Newtonsoft.Json;
 using System;
 using System.Xml.Serialization;
@@ -67,8 +68,8 @@ namespace IApiInterface.Request
             catch (Exception exp)
             {
                 isSendResponseToPos = true;
-                strResponseCode = ReturnCode.INVALID_REQUEST;
-                strResponseText = PosResponseConst.INVALID_REQUEST;
+                strResponseCode = AesdkResponseCode.INVALID_REQUEST;
+                strResponseText = AesdkResponseText.INVALID_REQUEST;
                 LogErrorMessage(AesdkMethod.GetThreadID() + "Error in BuildRequest for ByPassScreenRequest: " + exp.Message.ToString());
                 return null;
             }

@@ -3,7 +3,7 @@ using System;
 namespace Syrator.Extensions.Configuration
 {
     /// <summary>
-    /// Thrown when an options object fails its validation.
+    /// Thrown when configuration can't be bound or fails its validation.
     /// </summary>
     public class ConfigurationException : Exception
     {
