@@ -3,7 +3,7 @@ namespace Syrator.Maintenance.WindowsService.Services
     #region Using Statements
 
     using System;
-    using System.Activities;
+    using System.ComponentModel.DataAnnotations;
     using System.Diagnostics;
     using System.IO;
     using System.Linq;
@@ -199,10 +199,12 @@ namespace Syrator.Maintenance.WindowsService.Services
             {
                 if (IsRegisterInstalled && IsTerminalHeartbeatAlive(_registerLastHearbeatReceived) && !IsRegisterRunning)
                 {
+                    StartProcess(TerminalSoftwareType.Register);
                 }
 
                 if (IsKitchenInstalled && IsTerminalHeartbeatAlive(_kitchenLastHearbeatReceived) && !IsKitchenRunning)
                 {
+                    StartProcess(TerminalSoftwareType.Kitchen);
                 }
             }
             catch (Exception e)

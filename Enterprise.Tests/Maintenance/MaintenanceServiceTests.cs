@@ -1,0 +1,255 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Extensions.Caching.Memory;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.DependencyInjection;
+using Pos.InterprocessCommunication.Messages;
+using Pos.InterprocessCommunication.Services;
+using Pos.InStore.Maintenance.WindowsService.Utilities;
+using Stubs.UpgradeService;
+using Syrator.Extensions.Configuration;
+using Syrator.Maintenance.WindowsService.Constants;
+using Syrator.Maintenance.WindowsService.Interfaces;
+using Syrator.Maintenance.WindowsService.InterprocessCommunication;
+using Syrator.Maintenance.WindowsService.Models;
+using Syrator.Maintenance.WindowsService.Services;
+using Syrator.Maintenance.WindowsService.Utilities;
+using Syrator.Maintenance.WindowsService.Validators;
+using Syrator.UpgradeService.Client;
+using Xunit;
+
+namespace Enterprise.Tests.Maintenance
+{
+    /// <summary>The maintenance service's jobs: the program under mono, and each job through the classes the program wires.</summary>
+    public class MaintenanceServiceTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "maint-" + Guid.NewGuid().ToString("N"));
+        private readonly CapturingLoggerProvider log = new CapturingLoggerProvider();
+        private readonly LoggerFactory loggerFactory;
+        private readonly TestAppConfig appConfig;
+
+        public MaintenanceServiceTests()
+        {
+            Directory.CreateDirectory(folder);
+            loggerFactory = new LoggerFactory(new[] { log });
+            appConfig = new TestAppConfig
+            {
+                DefaultInstallDirectory = Directory.CreateDirectory(Path.Combine(folder, "Pos")).FullName,
+                TerminalInformation = new TerminalInformation(7, 3, "Register", Guid.NewGuid(), "1.0.0", folder, "Front", false),
+            };
+        }
+
+        public void Dispose() => Directory.Delete(folder, true);
+
+        // The service as built, copied so that the files it writes beside itself stay in this test's folder.
+        private Process StartService()
+        {
+            var config = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')).Parent.Name;
+            var built = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..",
+                "141_SyratorMaintenanceWindowsService", "bin", config, "net48"));
+            var service = Path.Combine(folder, "svc");
+            foreach (var file in Directory.GetFiles(built, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(service, file.Substring(built.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+
+            var info = new ProcessStartInfo("mono", "Syrator.Maintenance.WindowsService.exe")
+            {
+                UseShellExecute = false,
+                WorkingDirectory = service,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+            };
+            info.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(folder, "eventlog");
+            var process = Process.Start(info);
+            var line = process.StandardOutput.ReadLine();
+            while (line != null && !line.Contains("Press Enter to stop"))
+            {
+                line = process.StandardOutput.ReadLine();
+            }
+
+            Assert.NotNull(line);
+            return process;
+        }
+
+        private string EventLogText() => string.Concat(Directory.GetFiles(Path.Combine(folder, "eventlog"), "*", SearchOption.AllDirectories).Select(File.ReadAllText));
+
+        private static void StopService(Process service)
+        {
+            service.StandardInput.WriteLine();
+            Assert.True(service.WaitForExit(60000));
+            Assert.Equal(0, service.ExitCode);
+        }
+
+        [Fact]
+        public void ConsoleMode_StartsTheServicesAndStopsOnEnter()
+        {
+            using (var service = StartService())
+            {
+                StopService(service);
+            }
+
+            var logged = EventLogText();
+            Assert.Contains("OnStart: Finished MaintenanceService.OnStart", logged);
+            Assert.Contains("BMS stopped", logged);
+        }
+
+        [Fact]
+        public void RegisterStatusMessage_ReceivedByTheHostedService_MarksTheRegisterConnected()
+        {
+            // The registrations the program makes for the pipe's service object and what handles its messages.
+            var services = new ServiceCollection()
+                .AddSingleton<ILoggerFactory>(loggerFactory)
+                .AddSingleton(typeof(ILogger<>), typeof(Logger<>))
+                .AddSingleton(typeof(ILoggerWrapper<>), typeof(LoggerWrapper<>))
+                .AddSingleton<IAppConfig>(appConfig)
+                .AddSingleton<IInterprocessMessageQueue, InterprocessMessageQueue>()
+                .AddSingleton<IInterprocessMessageRouter, InterprocessMessageRouter>()
+                .AddSingleton<IInterprocessService, InterprocessTransmitterAndReceiver>()
+                .AddSingleton<InterprocessServiceInstanceProvider>()
+                .AddSingleton<IServiceStatusMonitor, ServiceStatusMonitor>()
+                .AddScoped<IMessageValidator, MessageValidator>()
+                .AddScoped<IFileSystem, FileSystemWrapper>()
+                .AddSingleton<INativeMethods, RecordingNativeMethods>()
+                .AddTransient<ILaunchAsCurrentUser>(x => ActivatorUtilities.CreateInstance<TerminalLauncher>(x, folder))
+                .AddSingleton<IFileUtility, FileUtility>()
+                .AddTransient<IVersionUtility, VersionUtility>()
+                .AddSingleton<ITerminalMonitoringService, TerminalMonitoringService>()
+                .BuildServiceProvider();
+            services.GetRequiredService<ITerminalMonitoringService>();
+            services.GetRequiredService<IInterprocessMessageRouter>().StartMessageRouting();
+            var statusMonitor = (ServiceStatusMonitor)services.GetRequiredService<IServiceStatusMonitor>();
+            statusMonitor.ServiceDisconnected(this, EventArgs.Empty);
+
+            // The object the WCF host hands the register's call to (Mono's WCF has no named-pipe
+            // client channel, so the call is made on that object here).
+            var hosted = (IInterprocessService)services.GetRequiredService<InterprocessServiceInstanceProvider>().GetInstance(null);
+            hosted.Notify(new TerminalStatusMessage
+            {
+                LocationId = Guid.NewGuid(), TerminalDescription = "Register", TerminalNumber = 3, Version = "1.0.0", TerminalLogFileFolder = folder, FullyOperational = true,
+            });
+
+            Assert.Equal(ServiceConnectivityStatus.RegisterConnected, statusMonitor.ServiceConnectivityStatus);
+        }
+
+        [Fact]
+        public void Heartbeat_PingsTheUpgradeServiceForThisTerminal()
+        {
+            using (var upgradeService = new UpgradeServiceStandIn())
+            {
+                var options = new ImplicitValidatingConfigurationProvider<UpgradeServiceClientOptions>(new UpgradeServiceClientOptions { UpgradeServiceUrl = upgradeService.BaseUrl }, loggerFactory);
+                var client = new MaintenanceServiceStatusProvider(new JsonHttpClient(new HttpClient(), loggerFactory.CreateLogger<JsonHttpClient>(), new FixedTokenProvider()), options);
+                var heartbeat = new HeartbeatService(appConfig, client, loggerFactory.CreateLogger<HeartbeatService>());
+
+                heartbeat.OnTimerTick(null);
+
+                Assert.Contains($"/v1/locations/{appConfig.TerminalInformation.LocationGuid}/terminals/3/ping", upgradeService.Pings);
+                Assert.True(heartbeat.IsOnline);
+                heartbeat.Dispose();
+            }
+        }
+
+        private (DownloadFileWithResumeTask task, UpgradeDetails details) DownloadTask(UpgradeServiceStandIn upgradeService, byte[] installer)
+        {
+            var url = upgradeService.Publish("installers/Register_2.0.0.msi", installer);
+            var details = new UpgradeDetails(url, Path.Combine(folder, "Register_2.0.0.msi"), TerminalSoftwareType.Register, "2.0.0", true, null);
+            var fileUtility = new FileUtility(loggerFactory.CreateLogger<FileUtility>(), appConfig);
+            var webUtility = new WebUtility(new LoggerWrapper<WebUtility>(loggerFactory), new HttpClient(), appConfig,
+                new ProxyHttpClientFactory(new ServiceCollection().BuildServiceProvider(), loggerFactory.CreateLogger<ProxyHttpClientFactory>(), new MemoryCache(new MemoryCacheOptions())));
+            var factory = new DownloadFileWithResumeTaskFactory(loggerFactory.CreateLogger<DownloadFileWithResumeTask>(), fileUtility, webUtility, null,
+                new FileValidator(loggerFactory.CreateLogger<FileValidator>()), appConfig);
+            return ((DownloadFileWithResumeTask)factory.Create(details), details);
+        }
+
+        [Fact]
+        public async Task Download_ResumesThePartAlreadyOnDiskAndKeepsTheFileWhenItsHashMatches()
+        {
+            var installer = Enumerable.Range(0, 5 * 1024 * 1024).Select(i => (byte)(i % 251)).ToArray();
+            using (var upgradeService = new UpgradeServiceStandIn())
+            {
+                var (task, details) = DownloadTask(upgradeService, installer);
+                File.WriteAllBytes(details.TempDestinationPath, installer.Take(1000000).ToArray());
+                var completed = false;
+                task.DownloadFileCompleted += (s, e) => completed = true;
+
+                await task.DownloadFileAsync(new CancellationTokenSource());
+
+                Assert.True(completed);
+                Assert.Equal(installer, File.ReadAllBytes(details.DestinationPath));
+                Assert.StartsWith("GET /installers/Register_2.0.0.msi bytes=1000000-", upgradeService.Requests.First());
+            }
+        }
+
+        [Fact]
+        public async Task Download_WhoseHashDoesNotMatch_IsRejectedAndNotKeptForInstallation()
+        {
+            var installer = Enumerable.Range(0, 300000).Select(i => (byte)(i % 251)).ToArray();
+            using (var upgradeService = new UpgradeServiceStandIn())
+            {
+                var (task, details) = DownloadTask(upgradeService, installer);
+                // A part already on disk that is not the start of the published file.
+                File.WriteAllBytes(details.TempDestinationPath, new byte[1000]);
+                string mismatch = null;
+                var completed = false;
+                task.DownloadFileHashMismatch += (s, e) => mismatch = e.FailureMessage;
+                task.DownloadFileCompleted += (s, e) => completed = true;
+
+                await task.DownloadFileAsync(new CancellationTokenSource());
+
+                Assert.NotNull(mismatch);
+                Assert.False(completed);
+                Assert.False(File.Exists(details.DestinationPath));
+            }
+        }
+
+        [Fact]
+        public void TimeSynchronizationMessage_FromTheRegister_IsHandledBySettingTheClock()
+        {
+            var queue = new InterprocessMessageQueue(loggerFactory.CreateLogger<InterprocessMessageQueue>());
+            var router = new InterprocessMessageRouter(queue, loggerFactory.CreateLogger<InterprocessMessageRouter>());
+            var timeSynchronization = new TimeSynchronizationService(new LoggerWrapper<TimeSynchronizationService>(loggerFactory), router);
+            router.StartMessageRouting();
+            timeSynchronization.StartListening();
+
+            new InterprocessTransmitterAndReceiver(queue).Notify(new TimeSynchronizationMessage { ServerTime = DateTime.UtcNow });
+
+            Assert.Contains("Maintenance service is updating the local clock.", log.Messages);
+            // Setting the clock is a Windows call: here it fails and the failure is logged, not thrown.
+            Assert.Contains(log.Messages, m => m.StartsWith("FAILED to SET LOCAL TIME"));
+        }
+
+        [Fact]
+        public void TerminalMonitoring_StartsTheRegisterThroughTheLauncherWhenItIsNotRunning()
+        {
+            File.WriteAllText(Path.Combine(appConfig.DefaultInstallDirectory, "Register.exe"), string.Empty);
+            var native = new RecordingNativeMethods();
+            var queue = new InterprocessMessageQueue(loggerFactory.CreateLogger<InterprocessMessageQueue>());
+            var router = new InterprocessMessageRouter(queue, loggerFactory.CreateLogger<InterprocessMessageRouter>());
+            var monitoring = new TerminalMonitoringService(new LoggerWrapper<TerminalMonitoringService>(loggerFactory), appConfig, new ServiceStatusMonitor(),
+                new MessageValidator(loggerFactory.CreateLogger<MessageValidator>(), new FileSystemWrapper()), router,
+                new TerminalLauncher(native, folder, loggerFactory.CreateLogger<TerminalLauncher>()),
+                new FileUtility(loggerFactory.CreateLogger<FileUtility>(), appConfig), new VersionUtility(loggerFactory.CreateLogger<VersionUtility>()));
+            router.StartMessageRouting();
+            monitoring.StartTerminalMonitoring();
+
+            // The register's heartbeat, then no register process on the machine.
+            queue.EnqueueInterprocessMessage(new TerminalStatusMessage
+            {
+                LocationId = Guid.NewGuid(), TerminalDescription = "Register", TerminalNumber = 3, Version = "1.0.0", TerminalLogFileFolder = folder, FullyOperational = true,
+            });
+            for (var i = 0; i < 100 && native.StartedCommandLines.IsEmpty; i++) Thread.Sleep(100);
+            monitoring.StopTerminalMonitoring();
+
+            var started = Assert.Single(native.StartedCommandLines);
+            Assert.Contains("Pos.Launcher.exe", started);
+            Assert.Contains(Path.Combine(appConfig.DefaultInstallDirectory, "Register.exe"), started);
+        }
+    }
+}
