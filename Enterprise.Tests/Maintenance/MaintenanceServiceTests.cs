@@ -10,6 +10,7 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.DependencyInjection;
 using Pos.InterprocessCommunication.Messages;
 using Pos.InterprocessCommunication.Services;
+using Pos.InStore.Maintenance.WindowsService.Persistence;
 using Pos.InStore.Maintenance.WindowsService.Utilities;
 using Stubs.UpgradeService;
 using Syrator.Extensions.Configuration;
@@ -250,6 +251,28 @@ namespace Enterprise.Tests.Maintenance
             var started = Assert.Single(native.StartedCommandLines);
             Assert.Contains("Pos.Launcher.exe", started);
             Assert.Contains(Path.Combine(appConfig.DefaultInstallDirectory, "Register.exe"), started);
+        }
+
+        [Fact]
+        public void PatchInstallation_OfAPatchWithoutAValidSignature_LeavesTheTerminalFolderUntouched()
+        {
+            appConfig.DefaultPatchDirectory = Directory.CreateDirectory(Path.Combine(folder, "Patches")).FullName;
+            appConfig.DefaultPatchNetFinalDirectory = Path.Combine(appConfig.DefaultPatchDirectory, "Patches_NetFinal");
+            // A downloaded patch for POS 1.0.0 (a zip named version_hash_id.exe) with a file for the terminal folder.
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                zip.AddEntry("Patched.dll", "patched");
+                zip.Save(Path.Combine(folder, "patch.zip"));
+            }
+
+            File.Move(Path.Combine(folder, "patch.zip"), Path.Combine(appConfig.DefaultPatchDirectory, "1.0.0_ABCDEF_42.exe"));
+
+            var repository = new PatchRepository(loggerFactory.CreateLogger<PatchRepository>(), appConfig,
+                new FileUtility(loggerFactory.CreateLogger<FileUtility>(), appConfig), new FileValidator(loggerFactory.CreateLogger<FileValidator>()));
+            repository.TryApplyPatches("1.0.0", out var applied, out _, out _);
+
+            Assert.Empty(applied);
+            Assert.False(File.Exists(Path.Combine(appConfig.DefaultInstallDirectory, "Patched.dll")));
         }
     }
 }
