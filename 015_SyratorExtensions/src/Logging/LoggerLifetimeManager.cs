@@ -1,18 +1,22 @@
 using System;
 
+using Serilog.Core;
+
 namespace Syrator.Extensions.Logging
 {
     /// <summary>
-    /// A singleton that holds the Serilog logger, so the service provider that creates it keeps the logger
-    /// alive and disposes (flushes) it when the provider is disposed.
+    /// Holds the Serilog logger registered with the service provider and disposes it, flushing its
+    /// sinks, when the provider is disposed.
     /// </summary>
-    public class LoggerLifetimeManager
+    public class LoggerLifetimeManager : IDisposable
     {
-        private readonly Serilog.Core.Logger _logger;
+        private readonly Logger _logger;
 
-        public LoggerLifetimeManager(Serilog.Core.Logger logger)
+        public LoggerLifetimeManager(Logger logger)
         {
             _logger = logger ?? throw new ArgumentNullException(nameof(logger));
         }
+
+        public void Dispose() => _logger.Dispose();
     }
 }
