@@ -1,5 +1,3 @@
-using Pos.Common.Mvvm.Enums;
-using Pos.Common.Mvvm.Extensions;
 using Pos.Common.Mvvm.Helpers;
 using Pos.Kitchen.CustomControls.Converters;
 using Pos.Kitchen.Interfaces.EventArguments;

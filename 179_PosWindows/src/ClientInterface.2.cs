@@ -10,7 +10,6 @@ using Syrator.Foundation;
 using Syrator.Windows;
 using Microsoft.Extensions.Logging;
 using Pos.Clients;
-using Pos.Common.Mvvm.MessageProcessors;
 using Pos.Credit;
 using Pos.Extensions;
 using Pos.Historical;

@@ -13,7 +13,6 @@ using Syrator.UpgradeService.Client;
 using InStoreFrontendService.Client;
 using Newtonsoft.Json;
 using Pos.Clients;
-using Pos.Common.Mvvm.Wpf;
 using Pos.Extensions;
 using Pos.InStoreClientService.Message;
 using Pos.Security;

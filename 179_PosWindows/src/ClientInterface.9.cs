@@ -25,7 +25,6 @@ using Pabp.Sap.Core;
 using Pos.Auditing;
 using Pos.Client;
 using Pos.Common;
-using Pos.Common.Mvvm.Dispatching;
 using Pos.Exceptions;
 using Pos.Historical;
 using Pos.InterprocessCommunication;

@@ -1,5 +1,4 @@
 using Pos.Windows.Exceptions;
-using Pos.Windows.Extensions;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Media.Imaging;

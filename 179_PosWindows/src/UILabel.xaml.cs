@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Syrator.Windows;
-using Pos.Windows.Extensions;
 
 namespace Pos.Windows
 {

@@ -1,6 +1,5 @@
 using Syrator.Windows;
 using Pos.State;
-using Pos.Windows.Extensions;
 using Pos.Windows.Interfaces;
 using System;
 using System.Collections.Generic;

@@ -13,7 +13,6 @@ using Pos.State.Ordering;
 using Syrator.Windows;
 using Pos;
 using Pos.Settings;
-using Pos.Windows.Extensions;
 using Pos.Windows.Models;
 using Syrator.Integration.Notifications;
 using PanelControl = Pos.PanelControl;

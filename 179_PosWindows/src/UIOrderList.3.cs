@@ -3,7 +3,6 @@ using Syrator.Windows;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.Windows.Controls.OrderList;
-using Pos.Windows.Extensions;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Models;
 using Pos.Windows.Service;

@@ -14,7 +14,6 @@ namespace Pos.Windows
     using Syrator.Windows;
     using Pos.Windows.Controls.Automation;
     using Pos.Windows.CustomControls;
-    using Pos.Windows.Extensions;
     using Pos.Windows.Factories;
     using Pos.Windows.Interfaces;
     using Pos.Windows.Interfaces.Factories;

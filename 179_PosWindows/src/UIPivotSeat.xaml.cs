@@ -6,7 +6,6 @@ namespace Pos.Windows
     using Pos;
     using Pos.State;
     using Pos.Windows.Controls.Classes;
-    using Pos.Windows.Extensions;
     using Pos.Windows.Interfaces;
     using Settings;
     using System;

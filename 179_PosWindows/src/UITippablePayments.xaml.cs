@@ -13,7 +13,6 @@ using Pos;
 using Syrator.Credit;
 using Syrator.Windows;
 using Pos.Windows.Controls.Panels.AdjustTips;
-using Pos.Windows.Extensions;
 using System.ComponentModel;
 using Pos.Groups;
 using Pos.Settings;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Documents;
-using Pos.Windows.Extensions;
 using Syrator.Windows;
 using System.Windows.Threading;
 using Syrator.Core;

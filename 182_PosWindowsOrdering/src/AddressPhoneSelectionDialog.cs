@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Pos.Client;
 using Pos.CompCard.Core;
 using Pos.Globalization;
-using Pos.Windows.Extensions;
 using Pos.Windows.Ordering.Helper;
 using Syrator.Windows;
 using Pos.Windows.Ordering.Resources;

@@ -1,6 +1,5 @@
 using Pos.Hardware;
 using Pos.State;
-using Pos.Windows.Extensions;
 using Pos.Windows.Interfaces;
 using System.Collections.Generic;
 using System.Windows;

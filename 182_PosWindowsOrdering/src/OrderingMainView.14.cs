@@ -26,7 +26,6 @@ using Pos.Windows.Constants;
 using Pos.Windows.Controls;
 using Pos.Windows.CustomControls;
 using Pos.Windows.Exceptions;
-using Pos.Windows.Extensions;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Ordering.Service;

@@ -10,7 +10,6 @@ namespace Pos.Windows.Ordering
     using Pos.Windows.Common;
     using Pos.Windows.Enums;
     using Pos.Windows.Exceptions;
-    using Pos.Windows.Extensions;
     using Pos.Windows.Interfaces;
     using Pos.Windows.Ordering.OrderConfirmationDisplay;
     using Pos.Windows.Ordering.Resources;
@@ -45,8 +44,6 @@ namespace Pos.Windows.Ordering
     using Scale;
     using System.Windows.Interop;
     using Utilities.Common.Monads;
-    using Pos.Windows.Extensions.Commands;
-    using Pos.Windows.Extensions.ImageCommands;
     using Payment.ExternalProcessor.External;
 
     /// <summary>

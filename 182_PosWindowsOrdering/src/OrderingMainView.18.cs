@@ -23,7 +23,6 @@ namespace Pos.Windows.Ordering
     using Payment.Common;
     using Payment.ExternalProcessor;
     using Pos.Common.Mvvm;
-    using Pos.Common.Mvvm.Events;
     using Pos.CompCard.Core;
     using Pos.Geocoding;
     using Pos.Hardware;

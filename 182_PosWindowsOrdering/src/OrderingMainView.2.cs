@@ -11,7 +11,6 @@ namespace Pos.Windows.Ordering
 
     using Pos.Client;
     using Pos.Common.Mvvm;
-    using Pos.Common.Mvvm.Logging;
     using Pos.CompCard.Core;
     using Pos.Core;
     using Pos.Core.Extensions;
@@ -30,7 +29,6 @@ namespace Pos.Windows.Ordering
     using Pos.Windows.Common;
     using Pos.Windows.Enums;
     using Pos.Windows.Exceptions;
-    using Pos.Windows.Extensions;
     using Pos.Windows.Ordering.Helper;
     using Pos.Windows.Ordering.Resources;
     using Pos.Windows.Ordering.Scripting;

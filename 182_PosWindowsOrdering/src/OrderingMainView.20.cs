@@ -27,7 +27,6 @@ using Pos.Windows.Common;
 using Pos.Windows.Controls;
 using Pos.Windows.Enums;
 using Pos.Windows.Exceptions;
-using Pos.Windows.Extensions;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Interfaces.Models;
 using Pos.Windows.Ordering.ViewModels;
@@ -47,7 +46,6 @@ using System.Windows;
 using System.Windows.Interop;
 using WinForms = System.Windows.Forms;
 using Microsoft.Extensions.DependencyInjection;
-using Pos.Windows.Extensions.OrderEvents;
 using Pos.PrepaidItems;
 using Pos.Security;
 

@@ -1,7 +1,6 @@
 using Syrator.FeatureFlags.Abstractions;
 using Microsoft.Extensions.Logging;
 using Pos.Windows.Common;
-using Pos.Windows.Extensions;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Interfaces.ViewModels;
 using System;

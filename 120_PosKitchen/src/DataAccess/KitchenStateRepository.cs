@@ -13,7 +13,6 @@ using Pos.State.Interfaces;
 using Pos.State.Kitchen;
 using Pos.State.Ordering;
 using Pos.Windows.DataAccess.Kitchen;
-using Pos.Windows.Extensions;
 using Pos.Windows.Interfaces;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Pos.Windows.Extensions;
 using Pos.Windows.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

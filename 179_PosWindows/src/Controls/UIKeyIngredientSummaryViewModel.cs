@@ -13,7 +13,6 @@ using Pos.Common.Mvvm.Dispatcher;
 using Pos.State;
 using Pos.State.Events;
 using Pos.State.Ordering;
-using Pos.Windows.Extensions;
 using Pos.Windows.Tasks;
 using Pos.Windows.ViewModels;
 

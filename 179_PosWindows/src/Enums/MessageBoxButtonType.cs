@@ -35,6 +35,11 @@ namespace Pos.Windows.Enums
         /// The message box displays Yes, No, and Cancel buttons.
         /// </summary>
 
-        YesNoCancel
+        YesNoCancel,
+
+        /// <summary>
+        /// The name some callers use for OK.
+        /// </summary>
+        Ok = OK
     }
 }

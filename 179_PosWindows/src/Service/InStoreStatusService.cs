@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Pos.Clients;
-using Pos.Common.Mvvm.Threading;
 using Pos.Windows.Connectivity;
 using Pos.Windows.EventArguments;
 using Pos.Windows.Interfaces;

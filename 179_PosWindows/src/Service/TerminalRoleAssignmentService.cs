@@ -4,7 +4,6 @@ using Syrator.FeatureFlags.Abstractions;
 using Syrator.Net;
 using Microsoft.Extensions.Logging;
 using Pos.Clients;
-using Pos.Windows.Extensions;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Models;
 

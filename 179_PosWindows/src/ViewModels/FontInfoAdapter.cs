@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Media;
 using Syrator.Foundation;
 using Pos.Utilities;
-using Pos.Windows.Extensions;
 
 namespace Pos.Windows.ViewModels
 {

@@ -6,7 +6,6 @@ using Microsoft.Extensions.Logging;
 using Pos.Common;
 using Pos.Common.Mvvm.Base;
 using Pos.Windows;
-using Pos.Windows.Extensions;
 using Pos.Windows.Interfaces.Enums;
 using Pos.Windows.Interfaces.Models;
 

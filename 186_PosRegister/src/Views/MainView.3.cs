@@ -31,6 +31,8 @@ using Pos.Windows.Interfaces;
 using Pos.Windows.Ordering;
 using Pos.Windows.Ordering.Printing;
 using Pos.Windows.Resources;
+using UserMessages = Pos.Register.Resources.UserMessages;
+using EditorCaptions = Pos.Register.Resources.EditorCaptions;
 using Pos.Windows.ViewModels;
 using InStoreFrontendService.TerminalClient;
 using Newtonsoft.Json;

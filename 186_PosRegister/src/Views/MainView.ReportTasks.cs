@@ -8,6 +8,7 @@ using Pos.Windows;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Ordering;
 using Pos.Windows.Resources;
+using UserMessages = Pos.Register.Resources.UserMessages;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

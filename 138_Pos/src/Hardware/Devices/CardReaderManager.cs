@@ -6,7 +6,6 @@ using Microsoft.Extensions.Logging;
 using Pos.Clients;
 using Pos.Settings;
 using Pos.Windows;
-using Pos.Windows.Extensions;
 
 namespace Pos.Hardware.Devices
 {

@@ -3,7 +3,6 @@ using System.Windows.Media;
 using Syrator.Foundation;
 
 using Pos.State.Ordering;
-using Pos.Windows.Extensions;
 
 namespace Pos.Windows.Controls.OrderList
 {
