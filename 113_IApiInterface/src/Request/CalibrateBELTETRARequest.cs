@@ -1,3 +1,4 @@
+using static IApiInterface.Request.BeltetraJsonRequestBase;
 using Newtonsoft.Json;
 using System;
 using System.Xml.Serialization;
@@ -51,8 +52,8 @@ namespace IApiInterface.Request
             catch (Exception exp)
             {
                 isSendResponseToPos = true;
-                strResponseCode = ReturnCode.INVALID_REQUEST;
-                strResponseText = PosResponseConst.INVALID_REQUEST;
+                strResponseCode = AesdkResponseCode.INVALID_REQUEST;
+                strResponseText = AesdkResponseText.INVALID_REQUEST;
                 LogErrorMessage(AesdkMethod.GetThreadID() + "Error in BuildRequest for CalibrateBELTETRARequest: " + exp.Message.ToString());
                 return null;
             }

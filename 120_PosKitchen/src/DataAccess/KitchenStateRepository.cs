@@ -19,6 +19,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using Order = Pos.State.Order;
+using Color = System.Windows.Media.Color;
+using IKitchenViewState = Pos.Kitchen.Interfaces.DataAccess.IKitchenViewState;
 using Pos.Kitchen.Extensions;
 using Pos.Windows;
 using Pos.Windows.Resources;
