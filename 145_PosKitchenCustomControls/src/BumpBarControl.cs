@@ -31,7 +31,7 @@ namespace Pos.Kitchen.CustomControls
         public static readonly DependencyProperty IsBumpExpanderActivatedProperty = DependencyProperty.Register("IsBumpExpanderActivated", typeof(bool), typeof(BumpBarControl), new PropertyMetadata(false));
         public static readonly DependencyProperty IsFireEnabledProperty = DependencyProperty.Register("IsFireEnabled", typeof(bool), typeof(BumpBarControl), new PropertyMetadata(false));
         public static readonly DependencyProperty MainContentProperty = DependencyProperty.Register("MainContent", typeof(DataTemplate), typeof(BumpBarControl), new PropertyMetadata());
-        public static readonly DependencyProperty MainContentSelectorProperty = DependencyProperty.Register("MainContentSelector", typeof(DataTemplateSelector), typeof(BumpBarControl), new PropertyMetadata());
+        public static readonly DependencyProperty MainContentSelectorProperty = DependencyProperty.Register("MainContentSelector", typeof(System.Windows.Controls.DataTemplateSelector), typeof(BumpBarControl), new PropertyMetadata());
         public static readonly DependencyProperty MoveDownCommandProperty = DependencyProperty.Register("MoveDownCommand", typeof(DelegateCommand), typeof(BumpBarControl), new PropertyMetadata());
         public static readonly DependencyProperty MoveUpCommandProperty = DependencyProperty.Register("MoveUpCommand", typeof(DelegateCommand), typeof(BumpBarControl), new PropertyMetadata());
         public static readonly DependencyProperty PageDownCommandProperty = DependencyProperty.Register("PageDownCommand", typeof(DelegateCommand), typeof(BumpBarControl), new PropertyMetadata());
@@ -147,9 +147,9 @@ namespace Pos.Kitchen.CustomControls
         /// Gets or sets the main content selector.
         /// </summary>
         /// <value>The main content selector.</value>
-        public DataTemplateSelector MainContentSelector
+        public System.Windows.Controls.DataTemplateSelector MainContentSelector
         {
-            get { return (DataTemplateSelector)GetValue(MainContentSelectorProperty); }
+            get { return (System.Windows.Controls.DataTemplateSelector)GetValue(MainContentSelectorProperty); }
             set { SetValue(MainContentSelectorProperty, value); }
         }
 

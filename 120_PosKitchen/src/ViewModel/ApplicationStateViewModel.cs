@@ -10,7 +10,6 @@ namespace Pos.Kitchen.ViewModel
     using System.Windows.Forms;
     using System.Windows.Input;
     using System.Windows.Threading;
-    using Constants;
     using Interfaces.EventArguments;
     using Interfaces.Enums;
     using Interfaces.Models;
