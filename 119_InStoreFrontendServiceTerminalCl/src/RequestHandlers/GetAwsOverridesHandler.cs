@@ -2,7 +2,6 @@ using Syrator.InStoreFrontendService.Contracts;
 using InStoreFrontendService.Client.RequestHandlers;
 using Newtonsoft.Json;
 using Method = RestSharp.Method;
-using Void = InStoreFrontendService.Client.RequestHandlers.Void;
 
 namespace InStoreFrontendService.TerminalClient.RequestHandlers;
 
