@@ -1,6 +1,6 @@
 using Chef.Common.Mapping;
-using Chef.Common.Persistence.Historical;
-using Chef.Common.Persistence.Settings;
+using global::Chef.Common.Persistence.Historical;
+using global::Chef.Common.Persistence.Settings;
 using Chef.Transformer.Services.Mapper.SaleProduct;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
@@ -62,7 +62,7 @@ namespace Chef.Transformer.Services.Mapper.Common
         /// Item discounts refer to the order-level discount through OrderDiscountId. The DiscountId
         /// found there is what gets matched against configuration, not the item discount's own Id.
         /// </summary>
-        public string UpdateOrderItemThirdPartyId(Chef.Common.Persistence.Historical.Order order, Chef.Common.Persistence.Historical.OrderItemDiscount orderItemDiscount, Chef.Common.Persistence.Historical.OrderItem orderItem)
+        public string UpdateOrderItemThirdPartyId(global::Chef.Common.Persistence.Historical.Order order, global::Chef.Common.Persistence.Historical.OrderItemDiscount orderItemDiscount, global::Chef.Common.Persistence.Historical.OrderItem orderItem)
         {
             var orderDiscount = order.Discounts.FirstOrDefault(i => i.OrderDiscountId == orderItemDiscount.OrderDiscountId);
 
@@ -85,7 +85,7 @@ namespace Chef.Transformer.Services.Mapper.Common
             return discount.BKId;
         }
 
-        public string UpdateOrderItemDiscountName(Chef.Common.Persistence.Historical.Order order, Chef.Common.Persistence.Historical.OrderItemDiscount orderItemDiscount, Chef.Common.Persistence.Historical.OrderItem orderItem, Dictionary<int, Discount> dctDiscounts)
+        public string UpdateOrderItemDiscountName(global::Chef.Common.Persistence.Historical.Order order, global::Chef.Common.Persistence.Historical.OrderItemDiscount orderItemDiscount, global::Chef.Common.Persistence.Historical.OrderItem orderItem, Dictionary<int, Discount> dctDiscounts)
         {
             var orderDiscount = order.Discounts.FirstOrDefault(i => i.OrderDiscountId == orderItemDiscount.OrderDiscountId);
 
@@ -109,7 +109,7 @@ namespace Chef.Transformer.Services.Mapper.Common
         /// If no order-level match exists, a warning is logged and 0 is returned. Callers cannot
         /// tell this case apart from a real id of 0.
         /// </summary>
-        public int UpdateOrderItemDiscountId(Chef.Common.Persistence.Historical.Order order, Chef.Common.Persistence.Historical.OrderItemDiscount orderItemDiscount, Chef.Common.Persistence.Historical.OrderItem orderItem)
+        public int UpdateOrderItemDiscountId(global::Chef.Common.Persistence.Historical.Order order, global::Chef.Common.Persistence.Historical.OrderItemDiscount orderItemDiscount, global::Chef.Common.Persistence.Historical.OrderItem orderItem)
         {
             var orderDiscount = order.Discounts.FirstOrDefault(i => i.OrderDiscountId == orderItemDiscount.OrderDiscountId);
 

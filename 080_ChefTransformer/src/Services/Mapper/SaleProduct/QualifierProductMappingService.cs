@@ -12,7 +12,7 @@ namespace Chef.Transformer.Services.Mapper.SaleProduct
     public class DiscountOptions
     {
         public string Default { get; set; }
-        public List<Chef.Common.Mapping.GenericMap> Discounts { get; set; }
+        public List<global::Chef.Common.Mapping.GenericMap> Discounts { get; set; }
     }
 
     public class QualifierProductMappingService : IQualifierProductMappingService
@@ -29,7 +29,7 @@ namespace Chef.Transformer.Services.Mapper.SaleProduct
         /// int. Unlike the value meal version, there is no "PROMO" requirement, and every failure
         /// falls back to the modifier's own item id.
         /// </summary>
-        public string UpdateThirdPartyId(OrderItemModifier orderItemModifier, Dictionary<int, Common.Persistence.Settings.Item> items)
+        public string UpdateThirdPartyId(OrderItemModifier orderItemModifier, Dictionary<int, global::Chef.Common.Persistence.Settings.Item> items)
         {
             var item = items.FirstOrDefault(i => i.Key == orderItemModifier.ItemId).Value;
             if (item == null)
@@ -54,7 +54,7 @@ namespace Chef.Transformer.Services.Mapper.SaleProduct
             return stringThirdParty;
         }
 
-        public string UpdateQualifierId(OrderItemModifier orderItemModifier, Dictionary<int, Common.Persistence.Settings.Item> items)
+        public string UpdateQualifierId(OrderItemModifier orderItemModifier, Dictionary<int, global::Chef.Common.Persistence.Settings.Item> items)
         {
             var item = items.FirstOrDefault(i => i.Key == orderItemModifier.ItemId).Value;
             if (item == null)

@@ -28,7 +28,7 @@ namespace Chef.Transformer.Services.Mapper.ValueMeal
 		/// <param name="items"></param>
 		/// <param name="currentValueMeal"></param>
 		/// <returns></returns>
-		public string UpdateThirdPartyId(OrderItem orderItem, System.Collections.Generic.Dictionary<int, Common.Persistence.Settings.Item> items, TLogValueMeal currentValueMeal)
+		public string UpdateThirdPartyId(OrderItem orderItem, System.Collections.Generic.Dictionary<int, global::Chef.Common.Persistence.Settings.Item> items, TLogValueMeal currentValueMeal)
 		{
 			// Any description containing "KM " returns 7600 before the item lookup, even when the
 			// item is missing. The match is case-sensitive and includes the trailing space.
@@ -79,7 +79,7 @@ namespace Chef.Transformer.Services.Mapper.ValueMeal
 		/// <param name="items"></param>
 		/// <param name="currentValueMeal"></param>
 		/// <returns></returns>
-		public decimal UpdateSavings(OrderItem orderItem, System.Collections.Generic.List<OrderItem> childComponents, System.Collections.Generic.Dictionary<int, Common.Persistence.Settings.Item> items, TLogValueMeal currentValueMeal)
+		public decimal UpdateSavings(OrderItem orderItem, System.Collections.Generic.List<OrderItem> childComponents, System.Collections.Generic.Dictionary<int, global::Chef.Common.Persistence.Settings.Item> items, TLogValueMeal currentValueMeal)
 		{
 			// Savings = item price − sum of the à la carte prices + sum of the child prices. For
 			// example, 8.00 − 10.50 + 1.00 = −1.50, so the result can be negative. Empty lists add
@@ -131,7 +131,7 @@ namespace Chef.Transformer.Services.Mapper.ValueMeal
 		/// <param name="orderItem"></param>
 		/// <param name="items"></param>
 		/// <returns></returns>
-		public string UpdateValueMealId(OrderItem orderItem, System.Collections.Generic.Dictionary<int, Common.Persistence.Settings.Item> items)
+		public string UpdateValueMealId(OrderItem orderItem, System.Collections.Generic.Dictionary<int, global::Chef.Common.Persistence.Settings.Item> items)
 		{
 			var item = items.FirstOrDefault(i => i.Key == orderItem.ItemId).Value;
 			if (item == null)
