@@ -1,4 +1,6 @@
 #region NameSpaceReferences
+using static IApiInterface.Request.BeltetraJsonRequestBase;
+using SecurityManager = UtilityManager.SecurityManager;
 using log4net;
 using Newtonsoft.Json;
 using System;
@@ -136,10 +138,10 @@ namespace IApiInterface.Request
                     objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID = SecurityManager.HardwareInfo.GetMachineName();
                 }
 
-                UtilityManager.AesdkModel.IdentityData.POSID = objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID;
+                AesdkConfig.POSID = objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID;
 
                 //To assign current register name as POSID while reporting PosID fails in request.
-                UtilityManager.AesdkModel.IdentityData.POSID = string.IsNullOrEmpty(UtilityManager.AesdkModel.IdentityData.POSID) ? objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID : UtilityManager.AesdkModel.IdentityData.POSID;
+                AesdkConfig.POSID = string.IsNullOrEmpty(AesdkConfig.POSID) ? objAESDKRegistrationRequest.AESDKRegistrationRequest.POSID : AesdkConfig.POSID;
 
                 ServiceProvider.RegistrationManager.RegisterAdsdk objRegister = new ServiceProvider.RegistrationManager.RegisterAdsdk();
 
@@ -153,7 +155,7 @@ namespace IApiInterface.Request
 
                 isSendResponseToPos = true;
 
-                if (strResponseCode == ReturnCode.POSITIVE_RESPONSE)
+                if (strResponseCode == AesdkResponseCode.APPROVAL)
                 {
                     isRestartServiceRequired = true;
                 }
@@ -165,8 +167,8 @@ namespace IApiInterface.Request
                 {
                     Log.Info(AesdkMethod.GetThreadID(intThreadID) + "AESDK already registered, sending Approval response");
                     isSendResponseToPos = true;
-                    strResponseCode = ReturnCode.POSITIVE_RESPONSE;
-                    strResponseText = ReturnText.APPROVAL;
+                    strResponseCode = AesdkResponseCode.APPROVAL;
+                    strResponseText = AesdkResponseText.APPROVAL;
                     return null;
                 }
                 Log.Info(AesdkMethod.GetThreadID(intThreadID) + "Loading custom Urls for registration");
@@ -180,7 +182,7 @@ namespace IApiInterface.Request
                 ServiceProvider.HostCommunicator.LoadUrls();//To load url from config in HostCommunicator.cs
                 Log.Info(AesdkMethod.GetThreadID(intThreadID) + "Loading Urls from config");
 
-                if (strResponseCode == ReturnCode.POSITIVE_RESPONSE)
+                if (strResponseCode == AesdkResponseCode.APPROVAL)
                     isRestartServiceRequired = true;
 
                 isSendResponseToPos = true;
@@ -197,8 +199,8 @@ namespace IApiInterface.Request
                 Log.Info(AesdkMethod.GetThreadID(intThreadID) + "Loading Urls from config");
 
                 isSendResponseToPos = true;
-                strResponseCode = ReturnCode.INVALID_REQUEST;
-                strResponseText = PosResponseConst.INVALID_REQUEST;
+                strResponseCode = AesdkResponseCode.INVALID_REQUEST;
+                strResponseText = AesdkResponseText.INVALID_REQUEST;
                 Log.Error(AesdkMethod.GetThreadID() + "Error in BuildRequest for AESDKRegistrationRequest: " + exp.Message.ToString());
 
                 return null;
