@@ -7,6 +7,10 @@ namespace Syrator.Messaging.Sqs
     {
         FireAndForget,
         RequestReply,
-        PublishSubscribe
+        PublishSubscribe,
+        /// <summary>
+        /// Inbound only: the receiver (a queue monitor) decides how many messages it takes and when.
+        /// </summary>
+        DynamicMessageRetrieval
     }
 }

@@ -154,7 +154,7 @@ namespace Syrator.Messaging.Sqs.Client
             // Listen runs on a separate task; this await only waits for that task to finish.
             await Task.Factory.StartNew(() =>
             {
-                _responseQueue.Listen(OnMessageReceived, _cancellationTokenSource.Token);
+                _responseQueue.Listen(receipt => { OnMessageReceived(receipt); return Task.CompletedTask; }, _cancellationTokenSource.Token);
             }).ConfigureAwait(false);
 
             LogMessage("Response queue monitor initialized.", LogLevel.Information);          
