@@ -23,7 +23,6 @@ namespace Pos.Windows.Ordering
     using Payment.Common;
     using Payment.ExternalProcessor;
     using Pos.Common.Mvvm;
-    using Pos.Common.Mvvm.Events;
     using Pos.CompCard.Core;
     using Pos.Geocoding;
     using Pos.Hardware;
@@ -93,7 +92,7 @@ namespace Pos.Windows.Ordering
                             }
                             break;
 
-                        case OrderEntryType.GiftCard:
+                        case OrderEntryType.GiftCardItem:
                             var giftCardPayment = (OrderGiftCard)orderEntry;
                             // Electronic gift card
                             var result = _paymentServiceRedirector?.GiftCardVoid(_order, giftCardPayment);
@@ -619,7 +618,7 @@ namespace Pos.Windows.Ordering
                             }
                             break;
 
-                        case OrderEntryType.GiftCard:
+                        case OrderEntryType.GiftCardItem:
                             var orderGiftCard = (OrderGiftCard)entry;
                             entriesToRemove.Add(orderGiftCard.Id);
                             break;
