@@ -3,13 +3,6 @@ using System;
 namespace Syrator.Foundation
 {
     /// <summary>
-    /// Specifies that a Class has an XML form (IXmlSerialize) written from its members and the XmlSerialize*
-    /// attributes on them.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
-    public class XmlSerializeAttribute : Attribute {}
-
-    /// <summary>
     /// Specifies the value a Property/Field holds when it is not present in the XML form; a value equal to it
     /// need not be written. Applies only to Properties and Fields.
     /// </summary>

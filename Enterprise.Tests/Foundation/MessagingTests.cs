@@ -39,7 +39,7 @@ namespace Enterprise.Tests.Foundation
 
         protected override ILoggerFactory GetLoggerFactory() => _loggerFactory;
 
-        protected override Settings LoadSettings() => null;
+        protected override Syrator.Foundation.Settings LoadSettings() => null;
 
         protected override object ProcessRequest(ushort requestId, IReader requestData)
         {

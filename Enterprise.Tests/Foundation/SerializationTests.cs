@@ -30,22 +30,22 @@ namespace Enterprise.Tests.Foundation
             try
             {
                 // .NET XML form: a missing file is created with the defaults.
-                var clientFile = Settings.GetFileName(directory, "Client");
-                var client = Settings.Load<ClientSettings>(clientFile);
+                var clientFile = Syrator.Foundation.Settings.GetFileName(directory, "Client");
+                var client = Syrator.Foundation.Settings.Load<ClientSettings>(clientFile);
                 Assert.True(File.Exists(clientFile));
                 client.NotificationQueueName = "queue";
                 client.SetEndpoint(EndpointType.EndPoint, "127.0.0.1", 10052);
                 client.Save();
-                var loadedClient = Settings.Load<ClientSettings>(clientFile);
+                var loadedClient = Syrator.Foundation.Settings.Load<ClientSettings>(clientFile);
                 Assert.Equal("queue", loadedClient.NotificationQueueName);
                 Assert.Equal(10052, ((IPEndPointSettings)loadedClient.Connection.EndPoint).Port);
 
                 // Foundation XML form under a named root.
-                var serviceFile = Settings.GetFileName(directory, "Service");
-                var service = Settings.Load<ServiceSettings>(serviceFile, "Service");
+                var serviceFile = Syrator.Foundation.Settings.GetFileName(directory, "Service");
+                var service = Syrator.Foundation.Settings.Load<ServiceSettings>(serviceFile, "Service");
                 service.Version = 3;
                 service.Save();
-                Assert.Equal(3, Settings.Load<ServiceSettings>(serviceFile, "Service").Version);
+                Assert.Equal(3, Syrator.Foundation.Settings.Load<ServiceSettings>(serviceFile, "Service").Version);
                 Assert.StartsWith("<Service", File.ReadAllText(serviceFile));
             }
             finally
