@@ -193,6 +193,15 @@ namespace Pos.State
             return AdditionalData?.GetValue(name);
         }
 
+        /// <summary>The value converted to the type of <paramref name="defaultValue"/>, which a missing or empty value gives.</summary>
+        public T GetAdditionalDataValue<T>(string name, T defaultValue) where T : IConvertible
+        {
+            var value = GetAdditionalDataValue(name);
+            return string.IsNullOrEmpty(value)
+                ? defaultValue
+                : (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public void SetAdditionalDataValue(string name, string value)
         {
             if (AdditionalData == null)

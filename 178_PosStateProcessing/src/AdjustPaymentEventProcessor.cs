@@ -107,7 +107,7 @@ namespace Pos.State.Processing
             {
                 case PaymentType.Ngcc:
                     {
-                        paymentDetail = new CreditCardPaymentDetail(PaymentDetailAdjustmentType.Adjusted, _paymentDetailId,
+                        paymentDetail = new CreditCardPaymentDetail(PaymentDetailAdjustmentType.Adjust, _paymentDetailId,
                             _paymentDifference,
                             _employeeId,
                             _paymentAdjustedTime,
@@ -117,9 +117,9 @@ namespace Pos.State.Processing
                             null, 0, null, _newReferenceNumber, null);
                         break;
                     }
-                case PaymentType.EBT:
+                case PaymentType.Ebt:
                     {
-                        paymentDetail = new EbtCardPaymentDetail(PaymentDetailAdjustmentType.Adjusted, _paymentDetailId,
+                        paymentDetail = new EbtCardPaymentDetail(PaymentDetailAdjustmentType.Adjust, _paymentDetailId,
                             _paymentDifference,
                             _employeeId,
                             _paymentAdjustedTime,
@@ -130,7 +130,7 @@ namespace Pos.State.Processing
                     }
                 case PaymentType.Debit:
                     {
-                        paymentDetail = new DebitPaymentDetail(PaymentDetailAdjustmentType.Adjusted, _paymentDetailId,
+                        paymentDetail = new DebitPaymentDetail(PaymentDetailAdjustmentType.Adjust, _paymentDetailId,
                             _paymentDifference,
                             _employeeId,
                             _paymentAdjustedTime,
@@ -145,7 +145,7 @@ namespace Pos.State.Processing
                 case PaymentType.StoreValue:
                 case PaymentType.MoneyTransfer:
                     {
-                        paymentDetail = new PaymentDetail(PaymentDetailAdjustmentType.Adjusted, _paymentDetailId, _paymentDifference,
+                        paymentDetail = new PaymentDetail(PaymentDetailAdjustmentType.Adjust, _paymentDetailId, _paymentDifference,
                             _employeeId, _paymentAdjustedTime, _tillNumber, _tipDifference);
                         break;
                     }
@@ -155,7 +155,7 @@ namespace Pos.State.Processing
                 // number falls back to the new reference number.
                 case PaymentType.GiftCard:
                     var info = this._additionalInfo as AdjustGiftCardPaymentInfo;
-                    paymentDetail = new GiftCardPaymentDetail(PaymentDetailAdjustmentType.Adjusted, _paymentDetailId,
+                    paymentDetail = new GiftCardPaymentDetail(PaymentDetailAdjustmentType.Adjust, _paymentDetailId,
                         _paymentDifference,
                         _employeeId,
                         _paymentAdjustedTime,

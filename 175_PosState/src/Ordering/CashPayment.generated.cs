@@ -28,7 +28,7 @@ namespace Pos.State.Ordering
         public CashPayment(System.Int32 id, System.Int32 tenderId, System.Int32 tillNumber, System.Decimal amount, System.Decimal tipAmount,
             System.DateTime businessDate, System.DateTime paymentTime, System.Int32 employeeId, NameValuePairs additionalData) : base(PaymentType.Cash, id, tenderId, businessDate, additionalData, PaymentSource.Default)
         {
-            this.AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Payment, this.GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, true));
+            this.AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Initial, this.GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, true));
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Pos.State.Ordering
             System.String checkNumber, System.DateTime businessDate, System.DateTime paymentTime, System.Int32 employeeId, NameValuePairs additionalData) : base(PaymentType.Check, id, tenderId, businessDate, additionalData, PaymentSource.Default)
         {
             this._checkNumber = checkNumber;
-            this.AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Payment, this.GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, true));
+            this.AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Initial, this.GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, true));
         }
 
         [JsonConstructor]

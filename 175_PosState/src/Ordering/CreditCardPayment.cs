@@ -81,7 +81,7 @@ namespace Pos.State.Ordering
             this.CardType = cardType;
             IsSettled = isSettled;
             IsPreAuthTransaction = isPreAuthTransaction;
-            var paymentDetail = new CreditCardPaymentDetail(PaymentDetailAdjustmentType.Payment, this.GetNextDetailId(), amount, employeeId,
+            var paymentDetail = new CreditCardPaymentDetail(PaymentDetailAdjustmentType.Initial, this.GetNextDetailId(), amount, employeeId,
                 paymentTime, tillNumber, tipAmount, acquirerReferenceData, authorizationCode, processData, processTime, recordNumber,
                 referenceNumber, signature, signatureMimeType, cardToken);
             // Calls Contains on the authorization code, so a preauthorization payment needs a

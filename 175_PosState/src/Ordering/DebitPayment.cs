@@ -24,7 +24,7 @@ namespace Pos.State.Ordering
             : base(PaymentType.Debit, id, tenderId, tillNumber, amount, tipAmount, authorizationCode, businessDate, paymentTime,
                 employeeId, cardPresent, cardHolderName, expirationDate, additionalData, maskedCardNumber, source)
         {
-            var paymentDetail = new DebitPaymentDetail(PaymentDetailAdjustmentType.Payment, this.GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, authorizationCode, cardToken);
+            var paymentDetail = new DebitPaymentDetail(PaymentDetailAdjustmentType.Initial, this.GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, authorizationCode, cardToken);
             this.AddDetail(paymentDetail);
         }
 

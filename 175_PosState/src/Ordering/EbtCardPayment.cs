@@ -61,11 +61,11 @@ namespace Pos.State.Ordering
 		[XmlSerializeDefault("true")]
 		public bool IsSettled { get; set; }
 
-		public EbtCardPayment() : base(PaymentType.EBT)
+		public EbtCardPayment() : base(PaymentType.Ebt)
 		{
 		}
 
-		public EbtCardPayment(int id, int tenderId, int tillNumber, decimal amount, decimal tipAmount, string authorizationCode, string referenceNumber, string recordNumber, DateTime businessDate, DateTime paymentTime, int employeeId, MerchantAccountType accountType, bool cardPresent, CardType cardType, string cardHolderName, int processTime, string processData, bool isSettled, decimal? balance, string cardToken, string expirationDate, NameValuePairs additionalData, string maskedCardNumber, byte[] signature, string signatureMimeType, PaymentSource source = PaymentSource.Default) : base(PaymentType.EBT, id, tenderId, tillNumber, amount, tipAmount, authorizationCode, businessDate, paymentTime, employeeId, cardPresent, cardHolderName, expirationDate, additionalData, maskedCardNumber, source)
+		public EbtCardPayment(int id, int tenderId, int tillNumber, decimal amount, decimal tipAmount, string authorizationCode, string referenceNumber, string recordNumber, DateTime businessDate, DateTime paymentTime, int employeeId, MerchantAccountType accountType, bool cardPresent, CardType cardType, string cardHolderName, int processTime, string processData, bool isSettled, decimal? balance, string cardToken, string expirationDate, NameValuePairs additionalData, string maskedCardNumber, byte[] signature, string signatureMimeType, PaymentSource source = PaymentSource.Default) : base(PaymentType.Ebt, id, tenderId, tillNumber, amount, tipAmount, authorizationCode, businessDate, paymentTime, employeeId, cardPresent, cardHolderName, expirationDate, additionalData, maskedCardNumber, source)
 		{
 			AccountType = accountType;
 			Balance = balance;
@@ -74,13 +74,13 @@ namespace Pos.State.Ordering
 
 			// Only this constructor creates a detail; the JSON constructor leaves the detail list
 			// for the deserializer to fill.
-			var detail = new EbtCardPaymentDetail(PaymentDetailAdjustmentType.Tendering, GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, authorizationCode, processData, processTime, recordNumber, referenceNumber);
+			var detail = new EbtCardPaymentDetail(PaymentDetailAdjustmentType.Initial, GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, authorizationCode, processData, processTime, recordNumber, referenceNumber);
 
 			AddDetail(detail);
 		}
 
 		[JsonConstructor]
-		public EbtCardPayment(int id, int tenderId, int tillNumber, decimal amount, decimal tipAmount, string authorizationCode, DateTime businessDate, DateTime paymentTime, int employeeId, MerchantAccountType accountType, bool cardPresent, CardType cardType, string cardHolderName, bool isSettled, decimal? balance, string expirationDate, NameValuePairs additionalData, string maskedCardNumber, PaymentSource source = PaymentSource.Default) : base(PaymentType.EBT, id, tenderId, tillNumber, amount, tipAmount, authorizationCode, businessDate, paymentTime, employeeId, cardPresent, cardHolderName, expirationDate, additionalData, maskedCardNumber, source)
+		public EbtCardPayment(int id, int tenderId, int tillNumber, decimal amount, decimal tipAmount, string authorizationCode, DateTime businessDate, DateTime paymentTime, int employeeId, MerchantAccountType accountType, bool cardPresent, CardType cardType, string cardHolderName, bool isSettled, decimal? balance, string expirationDate, NameValuePairs additionalData, string maskedCardNumber, PaymentSource source = PaymentSource.Default) : base(PaymentType.Ebt, id, tenderId, tillNumber, amount, tipAmount, authorizationCode, businessDate, paymentTime, employeeId, cardPresent, cardHolderName, expirationDate, additionalData, maskedCardNumber, source)
 		{
 			AccountType = accountType;
 			Balance = balance;

@@ -56,7 +56,7 @@ namespace Pos.State.Ordering
             this.Cvv = cvv;
             this.ExpirationDate = expirationDate;
             this.SecurityCode = securityCode;
-            var paymentDetail = new GiftCardPaymentDetail(PaymentDetailAdjustmentType.Payment, this.GetNextDetailId(), amount, employeeId,
+            var paymentDetail = new GiftCardPaymentDetail(PaymentDetailAdjustmentType.Initial, this.GetNextDetailId(), amount, employeeId,
                 paymentTime, tillNumber, tipAmount, authorizationCode, processTime, referenceNumber, additionalData, null, true);
             this.AddDetail(paymentDetail);
         }

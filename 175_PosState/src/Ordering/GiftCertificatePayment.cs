@@ -22,7 +22,7 @@ namespace Pos.State.Ordering
         {
             // The first detail always carries the opening amount and tip. An empty list gives it
             // id 1.
-            AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Amount, GetNextDetailId(), amount, employeeId, paymentTime,
+            AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Initial, GetNextDetailId(), amount, employeeId, paymentTime,
                                         tillNumber, tipAmount));
         }
 

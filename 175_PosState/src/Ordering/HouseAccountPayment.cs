@@ -27,7 +27,7 @@ namespace Pos.State.Ordering
             AccountNumber = accountNumber;
             // The detail is added after the account fields are set. GetNextDetailId gives 1 here
             // because the list starts empty.
-            AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Amount, GetNextDetailId(), amount, employeeId, paymentTime,
+            AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Initial, GetNextDetailId(), amount, employeeId, paymentTime,
                                         tillNumber, tipAmount));
         }
 

@@ -25,8 +25,15 @@ namespace Pos.State.Ordering
         /// tries every top-level entry before any modifier. The scan tests each entry and then its
         /// modifiers, so an id shared by both can resolve differently.
         /// </summary>
-        public OrderEntry GetById(int id, decimal stateVersion = 50.0160m, bool checkModifiers = false)
+        public OrderEntry GetById(int id, decimal stateVersion = 50.0160m, bool checkModifiers = false, bool includeDeleted = true)
         {
+            if (!includeDeleted)
+            {
+                var entry = GetById(id, stateVersion, checkModifiers);
+                return entry != null && entry.Deleted ? null : entry;
+            }
+
+
             if (stateVersion >= 44.0090m && stateVersion < 45.0000m || stateVersion >= 45.0040m)
             {
                 var oe = GetByKey(id);

@@ -74,7 +74,7 @@ namespace Pos.State.Persistence.Conversion.V22
             ExpirationDate = expirationDate;
             SecurityCode = securityCode;
 
-            GiftCardPaymentDetail detail = new GiftCardPaymentDetail(PaymentDetailAdjustmentType.Regular, GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, authorizationCode, processTime, referenceNumber);
+            GiftCardPaymentDetail detail = new GiftCardPaymentDetail(PaymentDetailAdjustmentType.Initial, GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, authorizationCode, processTime, referenceNumber);
             AddDetail(detail);
         }
 

@@ -95,8 +95,8 @@ namespace Pos.State.Processing.Tasks
         /// </summary>
         private void AddPaymentDetailAdjustments(IPayment payment, decimal amount, int transferFromEmployeeId, int transferFromTillNumber, decimal tipAmount)
         {
-            AddPaymentDetailAdjustment(payment, PaymentDetailAdjustmentType.AssignToEmployee, -amount, transferFromEmployeeId, transferFromTillNumber, -tipAmount);
-            AddPaymentDetailAdjustment(payment, PaymentDetailAdjustmentType.ReceiveFromEmployee, amount, _transferToEmployeeId, _transferToEmployeeTillNumber, tipAmount);
+            AddPaymentDetailAdjustment(payment, PaymentDetailAdjustmentType.TransferFrom, -amount, transferFromEmployeeId, transferFromTillNumber, -tipAmount);
+            AddPaymentDetailAdjustment(payment, PaymentDetailAdjustmentType.TransferTo, amount, _transferToEmployeeId, _transferToEmployeeTillNumber, tipAmount);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace Pos.State.Processing.Tasks
             var amountByTillNumber = new Dictionary<int, decimal>();
             var tillNumberInformation = new TillNumberInformation();
             var tipAmountByTillNumber = new Dictionary<int, decimal>();
-            foreach (var detail in details.Where(i => i.AdjustmentType != PaymentDetailAdjustmentType.ChangeAmount))
+            foreach (var detail in details.Where(i => i.AdjustmentType != PaymentDetailAdjustmentType.Change))
             {
                 CalculateTillNumberInformation(amountByTillNumber, tillNumberInformation.EmployeeIdByTillNumber, detail.Amount, detail.EmployeeId, detail.TillNumber);
                 // A tip paid out at another till is counted against that till, not the till that
@@ -137,7 +137,7 @@ namespace Pos.State.Processing.Tasks
                 if (!IsAssignment)
                 {
                     // If payment is being unassigned, determine which employee & till the payment is being transferred to.
-                    var transferDetail = payment.Details.OrderBy(i => i.Id).LastOrDefault(i => i.AdjustmentType == PaymentDetailAdjustmentType.AssignToEmployee);
+                    var transferDetail = payment.Details.OrderBy(i => i.Id).LastOrDefault(i => i.AdjustmentType == PaymentDetailAdjustmentType.TransferFrom);
                     // A payment never assigned has nothing to return and is left as it is.
                     if (transferDetail == null)
                     {

@@ -98,7 +98,7 @@ namespace Pos.State.Persistence
                         {
                             if (detail.AdjustmentType == PaymentDetailAdjustmentType.None)
                             {
-                                editableDetail.SetAdjustmentType(PaymentDetailAdjustmentType.Regular);
+                                editableDetail.SetAdjustmentType(PaymentDetailAdjustmentType.Initial);
                             }
 
                             if (detail.PaymentTime == DateTime.MinValue)
