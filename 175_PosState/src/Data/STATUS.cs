@@ -22,7 +22,11 @@ namespace Pos.State.Data
         /// <summary>
         /// The journal process status is failed.
         /// </summary>
-        Failed
+        Failed,
+        /// <summary>
+        /// The journal entry wraps an event that is not yet stored (no id or sequence).
+        /// </summary>
+        Staged
     }
 
     /// <summary />

@@ -11,7 +11,7 @@ namespace Pos.State.Persistence.Conversion.V15
     /// </summary>
     internal class OrderGiftCardIntercept : StateSerializationIntercept
     {
-        internal OrderGiftCardIntercept() : base(typeof(Pos.State.Ordering.OrderGiftCard), 14.0m, XmlSerializationInterceptTypes.Read)
+        internal OrderGiftCardIntercept() : base(typeof(Pos.State.Ordering.OrderGiftCard), 14.0m, XmlSerializationInterceptTypes.BeforeRead)
         {
         }
 

@@ -12,7 +12,7 @@ namespace Pos.State.Persistence.Conversion.V15
     /// </summary>
     internal class OrderPaymentIntercept : StateSerializationIntercept
     {
-        internal OrderPaymentIntercept() : base(typeof(Pos.State.Ordering.IPayment), 14.0m, XmlSerializationInterceptTypes.Read)
+        internal OrderPaymentIntercept() : base(typeof(Pos.State.Ordering.IPayment), 14.0m, XmlSerializationInterceptTypes.BeforeRead)
         {
         }
 
@@ -110,7 +110,7 @@ namespace Pos.State.Persistence.Conversion.V15
                          oldPaymentType.MaskedCardNumber,
                          null,
                          null,
-                         PaymentSource.Unknown,
+                         PaymentSource.Default,
                          false);
             }
             else if (oldPayment is ExternalPayment)
@@ -165,7 +165,7 @@ namespace Pos.State.Persistence.Conversion.V15
                          card.CVVData,
                          card.Expiration,
                          card.SecurityCode,
-                         PaymentSource.Unknown);
+                         PaymentSource.Default);
             }
             else if (oldPayment is GiftCertificatePayment)
             {

@@ -52,7 +52,7 @@ namespace Pos.State.Persistence.Conversion.V15
                 amount,
                 oldPayment.TipAmount,
                 applyPaymentInfo,
-                PaymentSource.Unknown,
+                PaymentSource.Default,
                 false);
 
             // Copies shared event properties so the converted event keeps its identity and

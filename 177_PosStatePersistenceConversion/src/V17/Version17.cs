@@ -71,7 +71,7 @@ namespace Pos.State.Persistence.Conversion.V17
         /// Initializes a new instance of the <see cref="RemovePaymentsEvent" /> class.
         ///</summary>
         public RemovePaymentsEvent()
-            : base((Event)PosStateEvent.PaymentRemoved, true)
+            : base(Event.PaymentsRemoved, true)
         {
         }
 

@@ -19,7 +19,7 @@ namespace Pos.State.Persistence.Conversion.V21
     {
 
         internal CustomerAddressIntercept()
-            : base(typeof(CustomerAddress), 20.0m, XmlSerializationInterceptTypes.Read)
+            : base(typeof(CustomerAddress), 20.0m, XmlSerializationInterceptTypes.BeforeRead)
         {
         }
 
@@ -43,7 +43,7 @@ namespace Pos.State.Persistence.Conversion.V21
             // country code.
             if (!string.IsNullOrEmpty(state))
             {
-                Country usa = CountryStore.GetCountry(CountryCode.Us);
+                Country usa = CountryStore.GetCountry(CountryCode.US);
 
                 // The state is upper-cased before lookup, so "tx" and "TX" both count as a US
                 // state; any state not known to the US country falls back to Other.

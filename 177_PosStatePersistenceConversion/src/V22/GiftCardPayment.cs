@@ -63,7 +63,7 @@ namespace Pos.State.Persistence.Conversion.V22
             decimal amount, decimal tipAmount, string authorizationCode, string referenceNumber,
             DateTime businessDate, DateTime paymentTime, string cardNumber,
             decimal balanceRemaining, int employeeId, MerchantAccountType accountType,
-            bool cardPresent, int processTime, NameValuePairs additionalData, string cvv, string expirationDate, string securityCode, PaymentSource source = PaymentSource.Local)
+            bool cardPresent, int processTime, NameValuePairs additionalData, string cvv, string expirationDate, string securityCode, PaymentSource source = PaymentSource.Default)
             : base(PaymentType.GiftCard, id, tenderId, businessDate, additionalData, source)
         {
             AccountType = accountType;

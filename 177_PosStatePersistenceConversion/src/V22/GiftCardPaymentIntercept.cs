@@ -11,7 +11,7 @@ namespace Pos.State.Persistence.Conversion.V22
     internal class GiftCardPaymentIntercept : StateSerializationIntercept
     {
         internal GiftCardPaymentIntercept()
-            : base(typeof(Pos.State.Ordering.GiftCardPayment), (decimal)31.2, XmlSerializationInterceptTypes.OnBeforeRead)
+            : base(typeof(Pos.State.Ordering.GiftCardPayment), (decimal)31.2, XmlSerializationInterceptTypes.BeforeRead)
         {
         }
 

@@ -64,7 +64,7 @@ namespace Pos.State.Persistence.Conversion.V22
         /// Initializes a new instance of the <see cref="PaymentAdjustmentsRemovedEvent"/> class.
         /// </summary>
         public PaymentAdjustmentsRemovedEvent()
-            : base((Event)PosStateEvent.PaymentAdjustmentsRemoved, true)
+            : base(Event.PaymentAdjustmentsRemoved, true)
         {
         }
 
