@@ -124,5 +124,13 @@ namespace Syrator.Foundation
 		SuppressNullCollections  = 0x00000008,
 		SuppressEmptyCollections = 0x00000010,
 		SuppressNullObjects      = 0x00000020,
+		/// <summary>
+		/// The text is the root element's markup alone, with no XML declaration, as Save gives it.
+		/// </summary>
+		OuterXml                 = 0x00000040,
+		/// <summary>
+		/// Writes a value even where it equals the default that reading falls back to.
+		/// </summary>
+		WriteDefaultValues       = 0x00000080,
 	}
 }

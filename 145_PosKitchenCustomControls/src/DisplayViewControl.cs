@@ -33,7 +33,7 @@ namespace Pos.Kitchen.CustomControls
 		
 		public static readonly DependencyProperty MainContentSelectorProperty =
 			DependencyProperty.Register("MainContentSelector",
-										typeof(DataTemplateSelector),
+										typeof(System.Windows.Controls.DataTemplateSelector),
 										typeof(DisplayViewControl),
 										new PropertyMetadata(null));
 
@@ -305,9 +305,9 @@ namespace Pos.Kitchen.CustomControls
 			set { SetValue(MainContentProperty, value); }
 		}
 
-		public DataTemplateSelector MainContentSelector
+		public System.Windows.Controls.DataTemplateSelector MainContentSelector
 		{
-			get { return (DataTemplateSelector)GetValue(MainContentSelectorProperty); }
+			get { return (System.Windows.Controls.DataTemplateSelector)GetValue(MainContentSelectorProperty); }
 			set { SetValue(MainContentSelectorProperty, value); }
 		}
 

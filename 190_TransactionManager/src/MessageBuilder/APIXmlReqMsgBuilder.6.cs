@@ -6,7 +6,6 @@ using System.Web.Script.Serialization;
 using utils;
 
 using System.Linq;
-using ADGlobalMap;
 using SACRA.BL;
 using APIGetDetails = ADGlobalMap.APIGetDetails;
 using APIShowDetails = ADGlobalMap.APIShowDetails;
@@ -46,7 +45,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Error(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Exception in BuildJSONParamString : " + ex.Message);
+                log.Error(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Exception in BuildJSONParamString : " + ex.Message);
             }
             return strJSONParamToBuild;
         }
@@ -159,7 +158,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildGetUserInputRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildGetUserInputRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -221,7 +220,7 @@ namespace TransactionManager.MessageBuilder
                         }
                     }
 
-                    if (UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
+                    if (ServiceManager.UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
                     {
                         bool msgLine1Email = false;
                         bool msgLine2Email = false;
@@ -333,7 +332,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildShowScreenRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildShowScreenRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -463,7 +462,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildShowListRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildShowListRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -538,7 +537,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildCancelLastTransRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildCancelLastTransRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -603,7 +602,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildByPassScreenRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildByPassScreenRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -660,7 +659,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildGetSignatureStatusRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildGetSignatureStatusRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 
@@ -687,7 +686,7 @@ namespace TransactionManager.MessageBuilder
                     if (objRequest.SignatureType != null)
                         if (objRequest.SignatureType == "05")
                         {
-                            UtilityManager.GlobalVar.Do4ByteArrayConversion = true;
+                            ServiceManager.UtilityManager.GlobalVar.Do4ByteArrayConversion = true;
                             objRequest.SignatureType = "03";
                         }
                     string strJSONParam = string.Empty, strSignListData = string.Empty;
@@ -723,7 +722,7 @@ namespace TransactionManager.MessageBuilder
 
                     dtJSONParamsToBuild = null;
 
-                    strSignListData = UtilityManager.GlobalVar.BuildGenericResponse(objRequest.ListData);
+                    strSignListData = ServiceManager.UtilityManager.GlobalVar.BuildGenericResponse(objRequest.ListData);
 
                     strRequestMsg = "<SignatureRequest>" +
                                 "&POSID=" + objRequest.POSID +
@@ -752,7 +751,7 @@ namespace TransactionManager.MessageBuilder
             }
             catch (Exception ex)
             {
-                log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintClientNo) + "Error in BuildSignatureRequest : " + ex.Message);
+                log.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(ServiceManager.UtilityManager.GlobalVar.gintClientNo) + "Error in BuildSignatureRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
 

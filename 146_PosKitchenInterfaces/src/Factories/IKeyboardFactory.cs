@@ -1,0 +1,15 @@
+using Pos.Kitchen.Interfaces.Enums;
+using Pos.Kitchen.Interfaces.Models;
+using Pos.State.DTO;
+
+namespace Pos.Kitchen.Interfaces.Factories;
+
+/// <summary>
+/// Builds the key and keypad models of the kitchen's bump bars and keypads.
+/// </summary>
+public interface IKeyboardFactory
+{
+    IKeyModel CreateKeyModel(KitchenActionType actionType, char key);
+
+    IKeypadModel CreateKeypadModel(KitchenKeypad kitchenKeypad);
+}
