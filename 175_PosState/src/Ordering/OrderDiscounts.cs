@@ -65,7 +65,8 @@ namespace Pos.State.Ordering
 
         void IXmlSerialize.Read(IXmlReader reader)
         {
-            reader.ReadObjectListItems("OrderDiscount", this, XmlReadListOptions.ClearExisingBeforeReading);
+            Clear();
+            reader.ReadObjectListItems("OrderDiscount", this);
         }
 
         void IXmlSerialize.Write(IXmlWriter writer)

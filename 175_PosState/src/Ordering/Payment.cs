@@ -163,7 +163,7 @@ namespace Pos.State.Ordering
             get { return DepositId.GetValueOrDefault() != 0; }
         }
 
-        protected Payment(PaymentType type, NameValuePairs additionalData, PaymentSource source = PaymentSource.Default)
+        protected Payment(PaymentType type, NameValuePairs additionalData = null, PaymentSource source = PaymentSource.Default)
         {
             _source = source;
             _type = type;
@@ -365,7 +365,7 @@ namespace Pos.State.Ordering
 
             AdditionalData = reader.ReadNameValuePairs("AdditionalData", AdditionalData);
             _businessDate = reader.ReadDateTime("BusinessDate", BusinessDate);
-            DepositId = reader.ReadInt32Null("DepositId");
+            DepositId = reader.ReadInt32Null("DepositId", DepositId);
             _source = reader.ReadEnum("Source", Source);
             _tenderId = reader.ReadInt32("TenderId", TenderId);
             _details = reader.ReadObjectList<List<TDetail>, TDetail>("Details", "Detail", _details);
