@@ -49,6 +49,14 @@ namespace Pos.Settings
 		}
 
 		/// <summary>
+		/// An opaque colour (alpha 255).
+		/// </summary>
+		public Color(byte r, byte g, byte b)
+			: this(255, r, g, b)
+		{
+		}
+
+		/// <summary>
 		/// Fields are set directly, so building a colour this way raises no change notifications.
 		/// </summary>
 		public Color(byte a, byte r, byte g, byte b)

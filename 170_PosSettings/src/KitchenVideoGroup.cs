@@ -47,7 +47,26 @@ namespace Pos.Settings
 			base.Read(reader);
 			_kitchenBackgroundColor = reader.ReadObjectNull<Color>();
 			_kitchenQueues = reader.ReadObjectList<KitchenVideoGroupQueue>();
-			_routingOverrides = reader.ReadObjectList<KitchenVideoGroupRoutingOverride>();
+			// Each override is preceded by its type, which picks the derived class to read.
+			int count = reader.ReadInt32();
+			_routingOverrides = new List<KitchenVideoGroupRoutingOverride>(count);
+			for (int i = 0; i < count; i++)
+			{
+				switch ((KitchenVideoGroupRoutingOverrideType)reader.ReadByte())
+				{
+					case KitchenVideoGroupRoutingOverrideType.Destination:
+						_routingOverrides.Add(reader.ReadObject<KitchenVideoGroupDestinationRoutingOverride>());
+						break;
+					case KitchenVideoGroupRoutingOverrideType.Item:
+						_routingOverrides.Add(reader.ReadObject<KitchenVideoGroupItemRoutingOverride>());
+						break;
+					case KitchenVideoGroupRoutingOverrideType.ItemGroup:
+						_routingOverrides.Add(reader.ReadObject<KitchenVideoGroupItemGroupRoutingOverride>());
+						break;
+					default:
+						throw new InvalidDerivedTypeException();
+				}
+			}
 		}
 
 		protected override void Write(IWriter writer)
@@ -55,7 +74,12 @@ namespace Pos.Settings
 			base.Write(writer);
 			writer.WriteObjectNull(_kitchenBackgroundColor);
 			writer.WriteObjectList(_kitchenQueues);
-			writer.WriteObjectList(_routingOverrides);
+			writer.WriteInt32(_routingOverrides.Count);
+			foreach (var routingOverride in _routingOverrides)
+			{
+				writer.WriteByte((byte)routingOverride.Type);
+				writer.WriteObject(routingOverride);
+			}
 		}
 	}
 }

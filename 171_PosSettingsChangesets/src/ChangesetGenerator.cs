@@ -12,6 +12,8 @@ using Pos.Utilities;
 
 namespace Pos.Settings.Changesets
 {
+    using Item = Pos.Settings.Changes.Item;
+
     /// <summary>
     ///     Utility class that manages the process of generating a <see cref="Changeset"/>
     ///     based on the modified graph of a <see cref="NodeSettings"/> object.

@@ -137,7 +137,7 @@ namespace Pos.Settings
 
         public ModifierTiers ModifierTiers { get; set; }
 
-        public Options Options { get; set; }
+        public Pos.Options Options { get; set; }
 
         public Panels Panels { get; set; }
 
@@ -268,7 +268,7 @@ namespace Pos.Settings
             ModifierCodes = new ModifierCodes();
             ModifierGroups = new ModifierGroups();
             ModifierTiers = new ModifierTiers();
-            Options = new Options();
+            Options = new Pos.Options();
             Panels = new Panels();
             PaymentDevices = new PaymentDevices();
             Permissions = new Permissions();
@@ -567,7 +567,7 @@ namespace Pos.Settings
         /// a real group Id. With useRecursion, the search also goes depth-first into the modifier
         /// groups of each listed item.
         /// </summary>
-        public int GetContainingModifierGroupForItem(Item modifier, Item parent, bool useRecursion = false)
+        public int GetContainingModifierGroupForItem(Pos.Item modifier, Pos.Item parent, bool useRecursion = false)
         {
             // One shared set for the whole search. It stops cycles between items and groups, and
             // it means a group reached by a second path is not scanned again.
@@ -576,7 +576,7 @@ namespace Pos.Settings
         }
 
         // Interal recursive method for GetContainingModifierGroupForItem
-        private int GetContainingModifierGroupForItemInternal(Item modifier, Item item, HashSet<ModifierGroup> groupsChecked, bool useRecursion = false)
+        private int GetContainingModifierGroupForItemInternal(Pos.Item modifier, Pos.Item item, HashSet<ModifierGroup> groupsChecked, bool useRecursion = false)
         {
             // Items with no modifier groups end the search along this branch.
             if (item.ModifierGroups.Count > 0)
@@ -618,7 +618,7 @@ namespace Pos.Settings
         /// never match. SingleOrDefault throws if two active employees decrypt to the same card,
         /// and returns null when none match.
         /// </summary>
-        public Employee GetEmployeeByCard(string card)
+        public Pos.Employee GetEmployeeByCard(string card)
         {
             return Employees.Values.SingleOrDefault(e => !e.IsDeleted && e.CardNumber != null && Encryptor.Decrypt(e.CardNumber) == card);
         }
@@ -628,7 +628,7 @@ namespace Pos.Settings
         /// outer sequence, so the sort survives. References to group Ids that are not in
         /// ModifierGroups are dropped silently.
         /// </summary>
-        public List<ModifierGroup> GetItemModifierGroups(Item item)
+        public List<ModifierGroup> GetItemModifierGroups(Pos.Item item)
         {
             return item.ModifierGroups.OrderBy(i => i.Position).Join(ModifierGroups.Values, 
                 o => o.ModifierGroupId, i => i.Id, (o, i) => i).ToList();
@@ -638,13 +638,13 @@ namespace Pos.Settings
         /// Returns the group's items in their Position order. References to item Ids that are not
         /// in Items are dropped silently.
         /// </summary>
-        public List<Item> GetModifierGroupItems(ModifierGroup group)
+        public List<Pos.Item> GetModifierGroupItems(ModifierGroup group)
         {
             return group.Items.OrderBy(i => i.Position).Join(Items.Values,
                 o => o.ItemId, i => i.Id, (o, i) => i).ToList();
         }
 
-        public Panel GetPanel(int id)
+        public Pos.Panel GetPanel(int id)
         {
             return Panels.GetById(id);
         }
@@ -653,7 +653,7 @@ namespace Pos.Settings
         /// True when the modifier appears in some modifier group reachable from the parent. It uses
         /// the same search as GetContainingModifierGroupForItem.
         /// </summary>
-        public bool IsModifierValidForItem(Item modifier, Item parent, bool useRecursion = false)
+        public bool IsModifierValidForItem(Pos.Item modifier, Pos.Item parent, bool useRecursion = false)
         {
             var groupsChecked = new HashSet<ModifierGroup>();
             return GetContainingModifierGroupForItemInternal(modifier, parent, groupsChecked, useRecursion) != 0;
@@ -664,7 +664,7 @@ namespace Pos.Settings
         /// has a minimum of at least 1. Groups after that one are not looked at. Returns false when
         /// no group meets either condition, and when the item has no groups.
         /// </summary>
-        public bool ItemHasModifierFlow(Item item)
+        public bool ItemHasModifierFlow(Pos.Item item)
         {
             foreach (var itemModifierGroup in item.ModifierGroups)
             {
@@ -699,7 +699,7 @@ namespace Pos.Settings
         /// </summary>
         public virtual void ProcessAssociations()
         {
-            #region Screens - Process Panel IDs (5.0)
+            #region Screens - Process Pos.Panel IDs (5.0)
 
             // Handle Panel Ids
             foreach (var screen in Screens.Values)
@@ -858,7 +858,7 @@ namespace Pos.Settings
             ModifierCodes = reader.ReadObject<ModifierCodes>();
             ModifierGroups = reader.ReadObject<ModifierGroups>();
             ModifierTiers = reader.ReadObject<ModifierTiers>();
-            Options = reader.ReadObject<Options>();
+            Options = reader.ReadObject<Pos.Options>();
             Panels = reader.ReadObject<Panels>();
             PaymentDevices = reader.ReadObject<PaymentDevices>();
             Permissions = reader.ReadObject<Permissions>();
@@ -1025,60 +1025,60 @@ namespace Pos.Settings
             DayParts = reader.ReadObjectDictionary<DayParts, int, DayPart>("DayParts", "DayPart", k => k.Id, DayParts);
             DepositTypes = reader.ReadObjectDictionary<DepositTypes, int, DepositType>(
                 "DepositTypes", "DepositType", k => k.Id, DepositTypes);
-            Destinations = reader.ReadObjectDictionary<Destinations, int, Destination>(
+            Destinations = reader.ReadObjectDictionary<Destinations, int, Pos.Destination>(
                 "Destinations", "Destination", k => k.Id, Destinations);
-            DiscountGroups = reader.ReadObjectDictionary<DiscountGroups, int, DiscountGroup>(
+            DiscountGroups = reader.ReadObjectDictionary<DiscountGroups, int, Pos.DiscountGroup>(
                 "DiscountGroups", "DiscountGroup", k => k.Id, DiscountGroups);
-            Discounts = reader.ReadObjectDictionary<Discounts, int, Discount>(
+            Discounts = reader.ReadObjectDictionary<Discounts, int, Pos.Discount>(
                 "Discounts", "Discount", k => k.Id, Discounts);
-            Employees = reader.ReadObjectDictionary<Employees, int, Employee>(
+            Employees = reader.ReadObjectDictionary<Employees, int, Pos.Employee>(
                 "Employees", "Employee", k => k.Id, Employees);
             FloorPlans = reader.ReadObjectDictionary<FloorPlans, int, FloorPlan>(
                 "FloorPlans", "FloorPlan", k => k.Id, FloorPlans);
             // A missing FormatVersion element reads as 0, the same value the writer leaves out as
             // a default. That value tells old settings apart from the current format.
             FormatVersion = reader.ReadInt32("FormatVersion", 0);
-            GiftCardFilters = reader.ReadObjectDictionary<GiftCardFilters, int, GiftCardFilter>(
+            GiftCardFilters = reader.ReadObjectDictionary<GiftCardFilters, int, Pos.GiftCardFilter>(
                 "GiftCardFilters", "GiftCardFilter", k => k.Id, GiftCardFilters);
-            Integrations = reader.ReadObjectDictionary<Integrations, int, Integration>(
+            Integrations = reader.ReadObjectDictionary<Integrations, int, Pos.Integration>(
                 "Integrations", "Integration", k => k.Id, Integrations);
-            ItemGroups = reader.ReadObjectDictionary<ItemGroups, int, ItemGroup>(
+            ItemGroups = reader.ReadObjectDictionary<ItemGroups, int, Pos.ItemGroup>(
                 "ItemGroups", "ItemGroup", k => k.Id, ItemGroups);
-            Items = reader.ReadObjectDictionary<Items, int, Item>(
+            Items = reader.ReadObjectDictionary<Items, int, Pos.Item>(
                 "Items", "Item", k => k.Id, Items);
-            ItemSizeGroups = reader.ReadObjectDictionary<ItemSizeGroups, int, ItemSizeGroup>(
+            ItemSizeGroups = reader.ReadObjectDictionary<ItemSizeGroups, int, Pos.ItemSizeGroup>(
                 "ItemSizeGroups", "ItemSizeGroup", k => k.Id, ItemSizeGroups);
-            Jobs = reader.ReadObjectDictionary<Jobs, int, Job>("Jobs", "Job", k => k.Id, Jobs);
-            KeyboardShortcuts = reader.ReadObjectDictionary<KeyboardShortcuts, int, KeyboardShortcut>(
+            Jobs = reader.ReadObjectDictionary<Jobs, int, Pos.Job>("Jobs", "Job", k => k.Id, Jobs);
+            KeyboardShortcuts = reader.ReadObjectDictionary<KeyboardShortcuts, int, Pos.KeyboardShortcut>(
                 "KeyboardShortcuts", "KeyboardShortcut", k => k.Id, KeyboardShortcuts);
             KeyIngredients = reader.ReadObjectDictionary<KeyIngredients, int, KeyIngredient>(
                 "KeyIngredients", "KeyIngredient", k => k.Id, KeyIngredients);
-            KitchenKeyIngredientSummaries = reader.ReadObjectDictionary<KitchenKeyIngredientSummaries, int, KitchenKeyIngredientSummary>(
+            KitchenKeyIngredientSummaries = reader.ReadObjectDictionary<KitchenKeyIngredientSummaries, int, Pos.KitchenKeyIngredientSummary>(
                 "KitchenKeyIngredientSummaries", "KitchenKeyIngredientSummary", k => k.Id, KitchenKeyIngredientSummaries);
-            KitchenKeypads = reader.ReadObjectDictionary<KitchenKeypads, int, KitchenKeypad>(
+            KitchenKeypads = reader.ReadObjectDictionary<KitchenKeypads, int, Pos.KitchenKeypad>(
                 "KitchenKeypads", "KitchenKeypad", k => k.Id, KitchenKeypads);
-            KitchenQueues = reader.ReadObjectDictionary<KitchenQueues, int, KitchenQueue>(
+            KitchenQueues = reader.ReadObjectDictionary<KitchenQueues, int, Pos.KitchenQueue>(
                 "KitchenQueues", "KitchenQueue", k => k.Id, KitchenQueues);
-            KitchenViews = reader.ReadObjectDictionary<KitchenViews, int, KitchenView>(
+            KitchenViews = reader.ReadObjectDictionary<KitchenViews, int, Pos.KitchenView>(
                 "KitchenViews", "KitchenView", k => k.Id, KitchenViews);
-            Labels = reader.ReadObjectDictionary<Labels, int, Label>("Labels", "Label", k => k.Id, Labels);
-            LaborGroups = reader.ReadObjectDictionary<LaborGroups, int, LaborGroup>(
+            Labels = reader.ReadObjectDictionary<Labels, int, Pos.Label>("Labels", "Label", k => k.Id, Labels);
+            LaborGroups = reader.ReadObjectDictionary<LaborGroups, int, Pos.LaborGroup>(
                 "LaborGroups", "LaborGroup", k => k.Id, LaborGroups);
-            Lanes = reader.ReadObjectDictionary<Lanes, int, Lane>("Lanes", "Lane", k => k.Id, Lanes);
-            LoyaltyAdjustmentReasons = reader.ReadObjectDictionary<LoyaltyAdjustmentReasons, int, LoyaltyAdjustmentReason>(
+            Lanes = reader.ReadObjectDictionary<Lanes, int, Pos.Lane>("Lanes", "Lane", k => k.Id, Lanes);
+            LoyaltyAdjustmentReasons = reader.ReadObjectDictionary<LoyaltyAdjustmentReasons, int, Pos.LoyaltyAdjustmentReason>(
                 "LoyaltyAdjustmentReasons", "LoyaltyAdjustmentReason", k => k.Id, LoyaltyAdjustmentReasons);
-            LoyaltyEvents = reader.ReadObjectDictionary<LoyaltyEvents, int, LoyaltyEvent>(
+            LoyaltyEvents = reader.ReadObjectDictionary<LoyaltyEvents, int, Pos.LoyaltyEvent>(
                 "LoyaltyEvents", "LoyaltyEvent", k => k.Id, LoyaltyEvents);
-            LoyaltyCards = reader.ReadObjectDictionary<LoyaltyCards, int, LoyaltyCard>(
+            LoyaltyCards = reader.ReadObjectDictionary<LoyaltyCards, int, Pos.LoyaltyCard>(
                 "LoyaltyCards", "LoyaltyCard", k => k.Id, LoyaltyCards);
-            EmailTemplates = reader.ReadObjectDictionary<EmailTemplates, int, EmailTemplate>(
+            EmailTemplates = reader.ReadObjectDictionary<EmailTemplates, int, Pos.EmailTemplate>(
                 "EmailTemplates", "EmailTemplate", k => k.Id, EmailTemplates);
             // Typed dictionaries use the name-to-type map so that each element is created as its
             // stored subtype. A name missing from the map cannot be read back as its subtype.
-            LoyaltyPlans = reader.ReadObjectTypedDictionary<LoyaltyPlans, int, LoyaltyPlan>(
-                "LoyaltyPlans", "LoyaltyPlan",k => k.Id, LoyaltyPlan.XmlNameTypeMap, LoyaltyPlans);
-            LoyaltyRewards = reader.ReadObjectTypedDictionary<LoyaltyRewards, int, LoyaltyReward>(
-                "LoyaltyRewards", "LoyaltyReward", k => k.Id, LoyaltyReward.XmlNameTypeMap, LoyaltyRewards);
+            LoyaltyPlans = reader.ReadObjectTypedDictionary<LoyaltyPlans, int, Pos.LoyaltyPlan>(
+                "LoyaltyPlans", "LoyaltyPlan",k => k.Id, Pos.LoyaltyPlan.XmlNameTypeMap, LoyaltyPlans);
+            LoyaltyRewards = reader.ReadObjectTypedDictionary<LoyaltyRewards, int, Pos.LoyaltyReward>(
+                "LoyaltyRewards", "LoyaltyReward", k => k.Id, Pos.LoyaltyReward.XmlNameTypeMap, LoyaltyRewards);
             MarketingCampaigns = reader.ReadObjectDictionary<MarketingCampaigns, int, MarketingCampaign>(
                 "MarketingCampaigns", "MarketingCampaign", k => k.Id, MarketingCampaigns);
             MenuCategories = reader.ReadObjectDictionary<MenuCategories, int, MenuCategory>(
@@ -1090,12 +1090,12 @@ namespace Pos.Settings
                 "ModifierCodes", "ModifierCode", k => k.Id, ModifierCodes);
             ModifierGroups = reader.ReadObjectDictionary<ModifierGroups, int, ModifierGroup>(
                 "ModifierGroups", "ModifierGroup", k => k.Id, ModifierGroups);
-            ModifierTiers = reader.ReadObjectDictionary<ModifierTiers, int, ModifierTier>(
+            ModifierTiers = reader.ReadObjectDictionary<ModifierTiers, int, Pos.ModifierTier>(
                 "ModifierTiers", "ModifierTier", k => k.Id, ModifierTiers);
-            Options = reader.ReadObject<Options>("Options", Options);
-            Panels = reader.ReadObjectDictionary<Panels, int, Panel>(
+            Options = reader.ReadObject<Pos.Options>("Options", Options);
+            Panels = reader.ReadObjectDictionary<Panels, int, Pos.Panel>(
                 "Panels", "Panel", k => k.Id, Panels);
-            PaymentDevices = reader.ReadObjectDictionary<PaymentDevices, int, PaymentDevice>(
+            PaymentDevices = reader.ReadObjectDictionary<PaymentDevices, int, Pos.PaymentDevice>(
                 "PaymentDevices", "PaymentDevice", k => k.Id, PaymentDevices);
             Permissions = reader.ReadObjectDictionary<Permissions, int, Permission>(
                 "Permissions", "Permission", k => k.Id, Permissions);
@@ -1119,8 +1119,8 @@ namespace Pos.Settings
                 "RevenueCenters", "RevenueCenter", k => k.Id, RevenueCenters);
             Scales = reader.ReadObjectDictionary<Scales, int, Scale>(
                 "Scales", "Scale", k => k.Id, Scales); 
-            ScheduledEvents = reader.ReadObjectTypedDictionary<ScheduledEvents, int, ScheduledEvent>(
-                "ScheduledEvents", "ScheduledEvent", k => k.Id, ScheduledEvent.XmlNameTypeMap, ScheduledEvents);
+            ScheduledEvents = reader.ReadObjectTypedDictionary<ScheduledEvents, int, Pos.ScheduledEvent>(
+                "ScheduledEvents", "ScheduledEvent", k => k.Id, Pos.ScheduledEvent.XmlNameTypeMap, ScheduledEvents);
             Screens = reader.ReadObjectDictionary<Screens, int, Screen>(
                 "Screens", "Screen", k => k.Id, Screens);
             ScriptFunctions = reader.ReadObjectDictionary<ScriptFunctions, int, ScriptFunction>(
@@ -1149,7 +1149,7 @@ namespace Pos.Settings
                 "Tables", "Table", k => k.Id, Tables);
             Tares = reader.ReadObjectDictionary<Tares, int, Tare>("Tares", "Tare", k => k.Id, Tares);
             Taxes = reader.ReadObjectDictionary<Taxes, int, Tax>("Taxes", "Tax", k => k.Id, Taxes);
-            Tenders = reader.ReadObjectDictionary<Tenders, int, Tender>(
+            Tenders = reader.ReadObjectDictionary<Tenders, int, Pos.Tender>(
                 "Tenders", "Tender", k => k.Id, Tenders);
             Terminals = reader.ReadObjectTypedDictionary<Terminals, int, Terminal>(
                 "Terminals", "Terminal", k => k.Id, Terminal.XmlNameTypeMap, Terminals);
@@ -1202,8 +1202,8 @@ namespace Pos.Settings
             writer.WriteObjectDictionary("EmailTemplates", "EmailTemplate", EmailTemplates);
             // The type-to-name map must be the inverse of the XmlNameTypeMap used when reading, or
             // the subtypes will not round-trip.
-            writer.WriteObjectTypedDictionary("LoyaltyPlans", "LoyaltyPlan", LoyaltyPlan.XmlTypeNameMap, LoyaltyPlans);
-            writer.WriteObjectTypedDictionary("LoyaltyRewards", "LoyaltyReward", LoyaltyReward.XmlTypeNameMap, LoyaltyRewards);
+            writer.WriteObjectTypedDictionary("LoyaltyPlans", "LoyaltyPlan", Pos.LoyaltyPlan.XmlTypeNameMap, LoyaltyPlans);
+            writer.WriteObjectTypedDictionary("LoyaltyRewards", "LoyaltyReward", Pos.LoyaltyReward.XmlTypeNameMap, LoyaltyRewards);
             writer.WriteObjectDictionary("MarketingCampaigns", "MarketingCampaign", MarketingCampaigns);
             writer.WriteObjectDictionary("MenuCategories", "MenuCategory", MenuCategories);
             writer.WriteObjectDictionary("MenuItems", "MenuItem", MenuItems);
@@ -1225,7 +1225,7 @@ namespace Pos.Settings
             writer.WriteObjectDictionary("RefundReasons", "RefundReason", RefundReasons);
             writer.WriteObjectDictionary("RevenueCenters", "RevenueCenter", RevenueCenters);
             writer.WriteObjectDictionary("Scales", "Scale", Scales); 
-            writer.WriteObjectTypedDictionary("ScheduledEvents", "ScheduledEvent", ScheduledEvent.XmlTypeNameMap, ScheduledEvents);
+            writer.WriteObjectTypedDictionary("ScheduledEvents", "ScheduledEvent", Pos.ScheduledEvent.XmlTypeNameMap, ScheduledEvents);
             writer.WriteObjectDictionary("Screens", "Screen", Screens);
             writer.WriteObjectDictionary("ScriptFunctions", "ScriptFunction", ScriptFunctions);
             writer.WriteObjectDictionary("Sections", "Section", Sections);

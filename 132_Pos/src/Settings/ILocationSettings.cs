@@ -79,7 +79,7 @@ namespace Pos.Settings
     ModifierCodes ModifierCodes { get; set; }
     ModifierGroups ModifierGroups { get; set; }
     ModifierTiers ModifierTiers { get; set; }
-    Options Options { get; set; }
+    Pos.Options Options { get; set; }
     Panels Panels { get; set; }
     PaymentDevices PaymentDevices { get; set; }
     Permissions Permissions { get; set; }
@@ -124,20 +124,20 @@ namespace Pos.Settings
     /// <summary>
     /// card is a string; what happens on null or an unknown card is up to the implementer.
     /// </summary>
-    Employee GetEmployeeByCard(string card);
-    List<ModifierGroup> GetItemModifierGroups(Item item);
-    List<Item> GetModifierGroupItems(ModifierGroup group);
+    Pos.Employee GetEmployeeByCard(string card);
+    List<ModifierGroup> GetItemModifierGroups(Pos.Item item);
+    List<Pos.Item> GetModifierGroupItems(ModifierGroup group);
     /// <summary>
     /// useRecursion defaults to false here and in GetContainingModifierGroupForItem. The default is
     /// taken from the caller's declared type, so a class that declares its own default only sees it
     /// when called through the class type.
     /// </summary>
-    bool IsModifierValidForItem(Item modifier, Item parent, bool useRecursion = false);
-    bool ItemHasModifierFlow(Item item);
+    bool IsModifierValidForItem(Pos.Item modifier, Pos.Item parent, bool useRecursion = false);
+    bool ItemHasModifierFlow(Pos.Item item);
     /// <summary>
     /// Returns an int, not a ModifierGroup as GetItemModifierGroups does.
     /// </summary>
-    int GetContainingModifierGroupForItem(Item modifier, Item parent, bool useRecursion = false);
+    int GetContainingModifierGroupForItem(Pos.Item modifier, Pos.Item parent, bool useRecursion = false);
     void ProcessAssociations();
   }
 }

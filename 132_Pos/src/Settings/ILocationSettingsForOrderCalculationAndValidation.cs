@@ -24,7 +24,7 @@ namespace Pos.Settings
     MenuItems MenuItems { get; set; }
     ModifierCodes ModifierCodes { get; set; }
     ModifierGroups ModifierGroups { get; set; }
-    Options Options { get; set; }
+    Pos.Options Options { get; set; }
     PriceChanges PriceChanges { get; set; }
     PriceLevels PriceLevels { get; set; }
     PrinterGroups PrinterGroups { get; set; }

@@ -78,7 +78,7 @@ namespace Pos.Settings
         public ModifierCodes ModifierCodes { get; set; }
         public ModifierGroups ModifierGroups { get; set; }
         public ModifierTiers ModifierTiers { get; set; }
-        public Options Options { get; set; }
+        public Pos.Options Options { get; set; }
         public Panels Panels { get; set; }
         [TypingIgnore]
         public Guid ParentId { get; set; }
@@ -166,7 +166,7 @@ namespace Pos.Settings
             ModifierCodes = new ModifierCodes();
             ModifierGroups = new ModifierGroups();
             ModifierTiers = new ModifierTiers();
-            Options = new Options();
+            Options = new Pos.Options();
             Panels = new Panels();
             PaymentDevices = new PaymentDevices();
             Permissions = new Permissions();
@@ -349,7 +349,7 @@ namespace Pos.Settings
         /// <summary>
         /// A fresh visited set is made per call, so results never depend on an earlier search.
         /// </summary>
-        public int GetContainingModifierGroupForItem(Item modifier, Item parent, bool useRecursion = false)
+        public int GetContainingModifierGroupForItem(Pos.Item modifier, Pos.Item parent, bool useRecursion = false)
         {
             return GetContainingModifierGroupForItemInternal(modifier, parent, new HashSet<ModifierGroup>(), useRecursion);
         }
@@ -359,7 +359,7 @@ namespace Pos.Settings
         /// returns the Id of the first group that holds it, or 0 when none does. Because 0 means
         /// "not found", a group whose Id is 0 can never be reported.
         /// </summary>
-        private int GetContainingModifierGroupForItemInternal(Item modifier, Item item, HashSet<ModifierGroup> groupsChecked, bool useRecursion = false)
+        private int GetContainingModifierGroupForItemInternal(Pos.Item modifier, Pos.Item item, HashSet<ModifierGroup> groupsChecked, bool useRecursion = false)
         {
             if (item.ModifierGroups.Count > 0)
             {
@@ -396,7 +396,7 @@ namespace Pos.Settings
             return 0;
         }
 
-        public Employee GetEmployeeByCard(string card)
+        public Pos.Employee GetEmployeeByCard(string card)
         {
             // Every non-deleted employee's card is decrypted on each call, so the cost grows with
             // the employee count. SingleOrDefault returns null when no card matches, but throws if
@@ -405,7 +405,7 @@ namespace Pos.Settings
             return Employees.Values.SingleOrDefault(e => !e.IsDeleted && (e.CardNumber != null && Encryptor.Decrypt(e.CardNumber) == card));
         }
 
-        public List<ModifierGroup> GetItemModifierGroups(Item item)
+        public List<ModifierGroup> GetItemModifierGroups(Pos.Item item)
         {
             // The join drops links whose ModifierGroupId is not in ModifierGroups, so missing
             // groups vanish rather than failing. The join keeps the outer sequence's order, so the
@@ -413,14 +413,14 @@ namespace Pos.Settings
             return item.ModifierGroups.OrderBy(i => i.Position).Join(ModifierGroups.Values, o => o.ModifierGroupId, i => i.Id, (o, i) => i).ToList();
         }
 
-        public List<Item> GetModifierGroupItems(ModifierGroup group)
+        public List<Pos.Item> GetModifierGroupItems(ModifierGroup group)
         {
             // As with GetItemModifierGroups, links to items absent from Items are dropped, and the
             // result keeps Position order.
             return group.Items.OrderBy(i => i.Position).Join(Items.Values, o => o.ItemId, i => i.Id, (o, i) => i).ToList();
         }
 
-        public Panel GetPanel(int id)
+        public Pos.Panel GetPanel(int id)
         {
             return Panels.GetById(id);
         }
@@ -430,7 +430,7 @@ namespace Pos.Settings
         /// GetContainingModifierGroupForItem. It also returns false when the only matching group
         /// has Id 0.
         /// </summary>
-        public bool IsModifierValidForItem(Item modifier, Item parent, bool useRecursion = false)
+        public bool IsModifierValidForItem(Pos.Item modifier, Pos.Item parent, bool useRecursion = false)
         {
             return GetContainingModifierGroupForItemInternal(modifier, parent, new HashSet<ModifierGroup>(), useRecursion) != 0;
         }
@@ -440,7 +440,7 @@ namespace Pos.Settings
         /// Groups with Minimum 0 and no FlowRequired are skipped. Links are taken in their stored
         /// order, not by Position.
         /// </summary>
-        public bool ItemHasModifierFlow(Item item)
+        public bool ItemHasModifierFlow(Pos.Item item)
         {
             foreach (var itemModifierGroup in item.ModifierGroups)
             {
@@ -617,7 +617,7 @@ namespace Pos.Settings
             ModifierCodes = reader.ReadObject<ModifierCodes>();
             ModifierGroups = reader.ReadObject<ModifierGroups>();
             ModifierTiers = reader.ReadObject<ModifierTiers>();
-            Options = reader.ReadObject<Options>();
+            Options = reader.ReadObject<Pos.Options>();
             Panels = reader.ReadObject<Panels>();
             PaymentDevices = reader.ReadObject<PaymentDevices>();
             Permissions = reader.ReadObject<Permissions>();
@@ -809,8 +809,8 @@ namespace Pos.Settings
             // Typed dictionaries record each entry's concrete subtype by element name. This map
             // must be the inverse of the XmlTypeNameMap used in Write, or entries come back as the
             // wrong type or fail to load.
-            LoyaltyPlans = reader.ReadObjectTypedDictionary("LoyaltyPlans", "LoyaltyPlan", k => k.Id, LoyaltyPlan.XmlNameTypeMap, LoyaltyPlans);
-            LoyaltyRewards = reader.ReadObjectTypedDictionary("LoyaltyRewards", "LoyaltyReward", k => k.Id, LoyaltyReward.XmlNameTypeMap, LoyaltyRewards);
+            LoyaltyPlans = reader.ReadObjectTypedDictionary("LoyaltyPlans", "LoyaltyPlan", k => k.Id, Pos.LoyaltyPlan.XmlNameTypeMap, LoyaltyPlans);
+            LoyaltyRewards = reader.ReadObjectTypedDictionary("LoyaltyRewards", "LoyaltyReward", k => k.Id, Pos.LoyaltyReward.XmlNameTypeMap, LoyaltyRewards);
             MarketingCampaigns = reader.ReadObjectDictionary("MarketingCampaigns", "MarketingCampaign", k => k.Id, MarketingCampaigns);
             MenuCategories = reader.ReadObjectDictionary("MenuCategories", "MenuCategory", k => k.Id, MenuCategories);
             MenuItems = reader.ReadObjectDictionary("MenuItems", "MenuItem", k => k.Id, MenuItems);
@@ -832,7 +832,7 @@ namespace Pos.Settings
             RefundReasons = reader.ReadObjectDictionary("RefundReasons", "RefundReason", k => k.Id, RefundReasons);
             RevenueCenters = reader.ReadObjectDictionary("RevenueCenters", "RevenueCenter", k => k.Id, RevenueCenters);
             Scales = reader.ReadObjectDictionary("Scales", "Scale", k => k.Id, Scales);
-            ScheduledEvents = reader.ReadObjectTypedDictionary("ScheduledEvents", "ScheduledEvent", k => k.Id, ScheduledEvent.XmlNameTypeMap, ScheduledEvents);
+            ScheduledEvents = reader.ReadObjectTypedDictionary("ScheduledEvents", "ScheduledEvent", k => k.Id, Pos.ScheduledEvent.XmlNameTypeMap, ScheduledEvents);
             Screens = reader.ReadObjectDictionary("Screens", "Screen", k => k.Id, Screens);
             ScriptFunctions = reader.ReadObjectDictionary("ScriptFunctions", "ScriptFunction", k => k.Id, ScriptFunctions);
             Sections = reader.ReadObjectDictionary("Sections", "Section", k => k.Id, Sections);
@@ -895,8 +895,8 @@ namespace Pos.Settings
             writer.WriteObjectDictionary("LoyaltyEvents", "LoyaltyEvent", LoyaltyEvents);
             writer.WriteObjectDictionary("LoyaltyCards", "LoyaltyCard", LoyaltyCards);
             writer.WriteObjectDictionary("EmailTemplates", "EmailTemplate", EmailTemplates);
-            writer.WriteObjectTypedDictionary("LoyaltyPlans", "LoyaltyPlan", LoyaltyPlan.XmlTypeNameMap, LoyaltyPlans);
-            writer.WriteObjectTypedDictionary("LoyaltyRewards", "LoyaltyReward", LoyaltyReward.XmlTypeNameMap, LoyaltyRewards);
+            writer.WriteObjectTypedDictionary("LoyaltyPlans", "LoyaltyPlan", Pos.LoyaltyPlan.XmlTypeNameMap, LoyaltyPlans);
+            writer.WriteObjectTypedDictionary("LoyaltyRewards", "LoyaltyReward", Pos.LoyaltyReward.XmlTypeNameMap, LoyaltyRewards);
             writer.WriteObjectDictionary("MarketingCampaigns", "MarketingCampaign", MarketingCampaigns);
             writer.WriteObjectDictionary("MenuCategories", "MenuCategory", MenuCategories);
             writer.WriteObjectDictionary("MenuItems", "MenuItem", MenuItems);
@@ -918,7 +918,7 @@ namespace Pos.Settings
             writer.WriteObjectDictionary("RefundReasons", "RefundReason", RefundReasons);
             writer.WriteObjectDictionary("RevenueCenters", "RevenueCenter", RevenueCenters);
             writer.WriteObjectDictionary("Scales", "Scale", Scales);
-            writer.WriteObjectTypedDictionary("ScheduledEvents", "ScheduledEvent", ScheduledEvent.XmlTypeNameMap, ScheduledEvents);
+            writer.WriteObjectTypedDictionary("ScheduledEvents", "ScheduledEvent", Pos.ScheduledEvent.XmlTypeNameMap, ScheduledEvents);
             writer.WriteObjectDictionary("Screens", "Screen", Screens);
             writer.WriteObjectDictionary("ScriptFunctions", "ScriptFunction", ScriptFunctions);
             writer.WriteObjectDictionary("Sections", "Section", Sections);

@@ -16,7 +16,7 @@ namespace Pos.Settings
 		public MenuItems MenuItems { get; set; }
 		public ModifierCodes ModifierCodes { get; set; }
 		public ModifierGroups ModifierGroups { get; set; }
-		public Options Options { get; set; }
+		public Pos.Options Options { get; set; }
 		public PriceChanges PriceChanges { get; set; }
 		public PriceLevels PriceLevels { get; set; }
 		public PrinterGroups PrinterGroups { get; set; }

@@ -27,7 +27,7 @@ namespace Pos.Settings
             // Only panels have child objects scrubbed, namely their controls.
             if (collection is Panels panels)
             {
-                foreach (Panel panel in panels.Values)
+                foreach (Pos.Panel panel in panels.Values)
                 {
                     ClearDeletedObjects(panel.Controls);
                 }

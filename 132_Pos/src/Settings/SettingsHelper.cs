@@ -81,7 +81,7 @@ namespace Pos.Settings
         /// </summary>
         public static void CreateAdjustTipsSystemPanel(ILocationSettings settings)
         {
-            var newPanel = new Panel()
+            var newPanel = new Pos.Panel()
             {
                 InheritBackgroundFromScreen = true,
                 BackgroundColor = new ColorInfo(255, 30, 144, 255),
@@ -93,7 +93,7 @@ namespace Pos.Settings
             };
             settings.Panels.Add(newPanel);
 
-            var adjPB1 = new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 1, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 856, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 137,  };
+            var adjPB1 = new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 1, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 856, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 137,  };
             newPanel.Controls.Add(adjPB1);
 
             // Top 67 plus Height 538 ends at 605, and the tender row starts at 623. Done at 856
@@ -114,7 +114,7 @@ namespace Pos.Settings
         /// </summary>
         public static void CreateChickenModifierSystemPanel(ILocationSettings settings)
         {
-            var newPanel = new Panel()
+            var newPanel = new Pos.Panel()
             {
                 BackgroundColor = new ColorInfo(0, 255, 140, 0),
                 Font = new FontInfo("Tahoma", 15.75f),
@@ -128,18 +128,18 @@ namespace Pos.Settings
             // Done and Cancel carry a ModCode parameter even though their behavior is not
             // ModifierCode. Done spans 775–894 and Cancel 900–1019, both at Top 680 with Height
             // 81, ending at 761.
-            var cmPB1 = new PanelButton() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = ButtonBehavior.Done, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 1, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 775, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 119,  };
+            var cmPB1 = new PanelButton() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Done, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 1, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 775, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 119,  };
             newPanel.Controls.Add(cmPB1);
 
-            var cmPB2 = new PanelButton() { BackgroundColor = new ColorInfo(), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = ButtonBehavior.Cancel, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 2, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 900, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Cancel", TextColor = new ColorInfo(255, 255, 255), Width = 119,  };
+            var cmPB2 = new PanelButton() { BackgroundColor = new ColorInfo(), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Cancel, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 2, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 900, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Cancel", TextColor = new ColorInfo(255, 255, 255), Width = 119,  };
             newPanel.Controls.Add(cmPB2);
 
             // The instruction label (Top 76, Height 48) ends at 124. The navigator starts at 129
             // and ends at 671 (129+542), just above the buttons at 680.
-            var cmLabel1 = new LabelControl() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundType = BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Verdana", 19f, true), Height = 48, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 3, Left = 16, Top = 76, Text = "Instruction Text", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 995,  };
+            var cmLabel1 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Verdana", 19f, true), Height = 48, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 3, Left = 16, Top = 76, Text = "Instruction Text", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 995,  };
             newPanel.Controls.Add(cmLabel1);
 
-            var cmLabel2 = new LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = 2.0, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = 8, Font = new FontInfo("Verdana", 28f, true), Height = 40, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 4, Left = 21, Top = 20, Text = "Item Name", TextColor = new ColorInfo(255, 255, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 990,  };
+            var cmLabel2 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = 2.0, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = 8, Font = new FontInfo("Verdana", 28f, true), Height = 40, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 4, Left = 21, Top = 20, Text = "Item Name", TextColor = new ColorInfo(255, 255, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 990,  };
             newPanel.Controls.Add(cmLabel2);
 
             var cmPMIN = new PanelModItemNavigator() { BackgroundColor = new ColorInfo(135, 184, 222), BackgroundOpacity = 0.75, BorderColor = new ColorInfo(), ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(), Font = new FontInfo("Tahoma", 18f, true), Height = 60, StyleType = ButtonStyleType.Glass, SelectedColor = new ColorInfo(), TextColor = new ColorInfo(255, 255, 255), Width = 200,  }, ControlStyle = (byte)PanelControlStyle.Style_1, HasStickyButtons = false, Height = 542, Id = 5, Left = 8, Top = 129, Width = 1010,  };
@@ -152,7 +152,7 @@ namespace Pos.Settings
         /// </summary>
         public static void CreateCustomerDisplaySystemPanel(ILocationSettings settings)
         {
-            var newPanel = new Panel()
+            var newPanel = new Pos.Panel()
             {
                 BackgroundColor = new ColorInfo(0, 255, 140, 0),
                 Font = new FontInfo("Tahoma", 15.75f),
@@ -168,7 +168,7 @@ namespace Pos.Settings
 
             // Label at 338–773 and image at 336–782 (Top 100 to 546) both stay inside the 800x600
             // panel. The order list sets no Left or Top.
-            var cdLabel1 = new LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = BackgroundType.ImageFile, BorderColor = new ColorInfo(0, 0, 0, 0), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Verdana", 40f, true, true), Height = 75, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 2, Left = 338, Top = 11, Text = "Welcome to ...", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 435,  };
+            var cdLabel1 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(0, 0, 0, 0), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Verdana", 40f, true, true), Height = 75, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 2, Left = 338, Top = 11, Text = "Welcome to ...", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 435,  };
             newPanel.Controls.Add(cdLabel1);
 
             var cdImage = new PanelImage() { Id = 3, Height = 446, Left = 336, Top = 100, Width = 446,  };
@@ -178,7 +178,7 @@ namespace Pos.Settings
 
         public static void CreateMenuOrderingSystemPanel(ILocationSettings settings)
         {
-            var newPanel = new Panel()
+            var newPanel = new Pos.Panel()
             {
                 InheritBackgroundFromScreen = true,
                 BackgroundColor = new ColorInfo(255, 30, 144, 255),
@@ -211,7 +211,7 @@ namespace Pos.Settings
             // shares its colours, font and style. Only the fields set below differ from button to
             // button. The template itself is never added to the panel.
             var moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.TablesScreen;
+            moPB.Behavior = Pos.ButtonBehavior.TablesScreen;
             moPB.Id = 1;
             moPB.Left = 10;  
             moPB.Top = 8;
@@ -221,7 +221,7 @@ namespace Pos.Settings
             // Reassigning moPB creates a new instance, so the changes below do not touch the
             // button already added. Top row steps by 84 (width 80 plus a 4 gap): 10, 94, 178.
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.Clear;
+            moPB.Behavior = Pos.ButtonBehavior.Clear;
             moPB.Id = 2;
             moPB.Left = 94;
             moPB.Top = 8;
@@ -229,7 +229,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(moPB);
 
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.SplitOrder;
+            moPB.Behavior = Pos.ButtonBehavior.SplitOrder;
             moPB.Id = 3;
             moPB.Left = 178;
             moPB.Top = 8;
@@ -240,7 +240,7 @@ namespace Pos.Settings
             // instead of 8. At that height and Top they end at 65, the same bottom edge as the
             // 62-high buttons at Top 8 (8+62=70 is close but not equal).
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.Logout;
+            moPB.Behavior = Pos.ButtonBehavior.Logout;
             moPB.Id = 4;
             moPB.Left = 432;
             moPB.Top = 15;
@@ -250,7 +250,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(moPB);
 
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.Destination;
+            moPB.Behavior = Pos.ButtonBehavior.Destination;
             moPB.Id = 5;
             moPB.Left = 791;
             moPB.Top = 15;
@@ -260,7 +260,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(moPB);
 
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.Destination;
+            moPB.Behavior = Pos.ButtonBehavior.Destination;
             moPB.Id = 6;
             moPB.Left = 902;
             moPB.Top = 15;
@@ -271,7 +271,7 @@ namespace Pos.Settings
 
             // Bottom buttons
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.OpenPanels;
+            moPB.Behavior = Pos.ButtonBehavior.OpenPanels;
             moPB.Id = 7;
             moPB.Left = 13;
             moPB.Top = 709;
@@ -281,7 +281,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(moPB);
 
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.AddOrder;
+            moPB.Behavior = Pos.ButtonBehavior.AddOrder;
             moPB.Id = 8;
             moPB.Left = 96;
             moPB.Top = 709;
@@ -291,7 +291,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(moPB);
 
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.Quantity;
+            moPB.Behavior = Pos.ButtonBehavior.Quantity;
             moPB.Id = 9;
             moPB.Left = 607;
             moPB.Top = 709;
@@ -301,7 +301,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(moPB);
 
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.Repeat;
+            moPB.Behavior = Pos.ButtonBehavior.Repeat;
             moPB.Id = 10;
             moPB.Left = 687;
             moPB.Top = 709;
@@ -311,7 +311,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(moPB);
 
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.Modify;
+            moPB.Behavior = Pos.ButtonBehavior.Modify;
             moPB.Id = 11;
             moPB.Left = 767;
             moPB.Top = 709;
@@ -321,7 +321,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(moPB);
 
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.Delete;
+            moPB.Behavior = Pos.ButtonBehavior.Delete;
             moPB.Id = 12;
             moPB.Left = 847;
             moPB.Top = 709;
@@ -333,7 +333,7 @@ namespace Pos.Settings
             // Hold sits at 932, 5 past Delete's right edge (847+80=927), not flush like the
             // buttons before it.
             moPB = new PanelButton(moLhsPB);
-            moPB.Behavior = ButtonBehavior.Hold;
+            moPB.Behavior = Pos.ButtonBehavior.Hold;
             moPB.Id = 13;
             moPB.Left = 932;
             moPB.Top = 709;
@@ -429,7 +429,7 @@ namespace Pos.Settings
         /// </summary>
         public static void CreateModifierSystemPanel(ILocationSettings settings)
 		{
-			var panel = new Panel()
+			var panel = new Pos.Panel()
 			{
 				BackgroundColor       = new ColorInfo( 255, 191, 191, 191 ),
 				Font                  = new FontInfo( "Tahoma", 11f ),
@@ -482,7 +482,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo(),
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
-				Behavior              = ButtonBehavior.ModifierCode,
+				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
@@ -507,7 +507,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo(),
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
-				Behavior              = ButtonBehavior.ModifierCode,
+				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
@@ -532,7 +532,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo(),
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
-				Behavior              = ButtonBehavior.ModifierCode,
+				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
@@ -557,7 +557,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo(),
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
-				Behavior              = ButtonBehavior.ModifierCode,
+				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
@@ -602,10 +602,10 @@ namespace Pos.Settings
 
 
 			// Modifier print text
-			var printText = new LabelControl()
+			var printText = new Pos.LabelControl()
 			{
 				BackgroundColor      = new ColorInfo( 255, 0, 0, 0 ),
-				BackgroundType       = BackgroundType.ImageFile,
+				BackgroundType       = Pos.BackgroundType.ImageFile,
 				BorderColor          = new ColorInfo( 0, 0, 0, 0 ),
 				BorderThickness      = PanelConstants.BORDER_THICKNESS_NONE, 
                 ControlStyle         = (byte)PanelControlStyle.Style_1,
@@ -656,7 +656,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo( 255, 107, 142, 35 ),
 				BackgroundColor2      = new ColorInfo( 0, 128, 128, 128 ),
-				Behavior              = ButtonBehavior.Done,
+				Behavior              = Pos.ButtonBehavior.Done,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15f, false ),
 				Height                = 50,
@@ -679,7 +679,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo( 255, 192, 192, 192 ),
 				BackgroundColor2      = new ColorInfo( 255, 128, 128, 128 ),
-				Behavior              = ButtonBehavior.Cancel,
+				Behavior              = Pos.ButtonBehavior.Cancel,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15f, false ),
 				Height                = 50,
@@ -702,7 +702,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo( 255, 0, 0 ),
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
-				Behavior              = ButtonBehavior.Delete,
+				Behavior              = Pos.ButtonBehavior.Delete,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15f, false ),
 				Height                = 50,
@@ -725,7 +725,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo(),
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
-				Behavior              = ButtonBehavior.ModifierCode,
+				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15f, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
@@ -750,7 +750,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo(),
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
-				Behavior              = ButtonBehavior.ModifierCode,
+				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15f, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
@@ -774,7 +774,7 @@ namespace Pos.Settings
 			{
 				BackgroundColor       = new ColorInfo(),
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
-				Behavior              = ButtonBehavior.ModifierCode,
+				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
 				Font                  = new FontInfo( "Tahoma", 15f, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
@@ -800,7 +800,7 @@ namespace Pos.Settings
         /// </summary>
         public static void CreateMultiTareSystemPanel(ILocationSettings settings)
         {
-            var newPanel = new Panel()
+            var newPanel = new Pos.Panel()
             {
                 BackgroundColor = new ColorInfo(0, 255, 140, 0),
                 Font = new FontInfo("Tahoma", 15.75f),
@@ -811,16 +811,16 @@ namespace Pos.Settings
             };
             settings.Panels.Add(newPanel);
 
-            var tpPB1 = new PanelButton() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = ButtonBehavior.Done, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 1, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 775, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 119, };
+            var tpPB1 = new PanelButton() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Done, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 1, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 775, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 119, };
             newPanel.Controls.Add(tpPB1);
 
-            var tpPB2 = new PanelButton() { BackgroundColor = new ColorInfo(), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = ButtonBehavior.Cancel, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 2, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 900, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Cancel", TextColor = new ColorInfo(255, 255, 255), Width = 119, };
+            var tpPB2 = new PanelButton() { BackgroundColor = new ColorInfo(), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Cancel, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 2, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 900, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Cancel", TextColor = new ColorInfo(255, 255, 255), Width = 119, };
             newPanel.Controls.Add(tpPB2);
 
-            var tpLabel1 = new LabelControl() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundType = BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Verdana", 19f, true), Height = 48, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 3, Left = 16, Top = 76, Text = "Please select items from the list", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 995, };
+            var tpLabel1 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Verdana", 19f, true), Height = 48, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 3, Left = 16, Top = 76, Text = "Please select items from the list", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 995, };
             newPanel.Controls.Add(tpLabel1);
 
-            var tpLabel2 = new LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = 2.0, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = 8, Font = new FontInfo("Verdana", 28f, true), Height = 40, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 4, Left = 21, Top = 20, Text = "Multi Tare Window", TextColor = new ColorInfo(255, 255, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 990, };
+            var tpLabel2 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = 2.0, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = 8, Font = new FontInfo("Verdana", 28f, true), Height = 40, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 4, Left = 21, Top = 20, Text = "Multi Tare Window", TextColor = new ColorInfo(255, 255, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 990, };
             newPanel.Controls.Add(tpLabel2);
 
             var tpPMIN = new PanelModItemNavigator() {  BackgroundColor = new ColorInfo(135, 184, 222), BackgroundOpacity = 0.75 , BorderColor = new ColorInfo(), ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(), Font = new FontInfo("Tahoma", 18f, true), Height = 60, SelectedColor = new ColorInfo(), StyleType = ButtonStyleType.Glass, TextColor = new ColorInfo(255, 255, 255), Width = 200, }, ControlStyle = (byte)PanelControlStyle.Style_1, HasStickyButtons = false, Height = 542, Id = 5, Left = 8, Top = 129, Width = 1010, };
@@ -830,7 +830,7 @@ namespace Pos.Settings
 
         public static void CreateOpenTablesSystemPanel(ILocationSettings settings)
         {
-            var newPanel = new Panel()
+            var newPanel = new Pos.Panel()
             {
                 InheritBackgroundFromScreen = true,
                 BackgroundColor = new ColorInfo(255, 30, 144, 255),
@@ -862,7 +862,7 @@ namespace Pos.Settings
             // right-hand group steps by 108 (width 100 plus 8): 587, 695, 803. Logout at 913 is
             // 110 past New Tab.
             var otPB = new PanelButton(otPB1);
-            otPB.Behavior = ButtonBehavior.AdjustTips;
+            otPB.Behavior = Pos.ButtonBehavior.AdjustTips;
             otPB.Id = 1;
             otPB.Left = 12;
             otPB.Top = 697;
@@ -870,7 +870,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(otPB);
 
             otPB = new PanelButton(otPB1);
-            otPB.Behavior = ButtonBehavior.TransferParty;
+            otPB.Behavior = Pos.ButtonBehavior.TransferParty;
             otPB.Id = 2;
             otPB.Left = 587;
             otPB.Top = 697;
@@ -878,7 +878,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(otPB);
 
             otPB = new PanelButton(otPB1);
-            otPB.Behavior = ButtonBehavior.NewTable;
+            otPB.Behavior = Pos.ButtonBehavior.NewTable;
             otPB.Id = 3;
             otPB.Left = 695;
             otPB.Top = 697;
@@ -886,7 +886,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(otPB);
 
             otPB = new PanelButton(otPB1);
-            otPB.Behavior = ButtonBehavior.NewTab;
+            otPB.Behavior = Pos.ButtonBehavior.NewTab;
             otPB.Id = 4;
             otPB.Left = 803;
             otPB.Top = 697;
@@ -894,7 +894,7 @@ namespace Pos.Settings
             newPanel.Controls.Add(otPB);
 
             otPB = new PanelButton(otPB1);
-            otPB.Behavior = ButtonBehavior.Logout;
+            otPB.Behavior = Pos.ButtonBehavior.Logout;
             otPB.Id = 5;
             otPB.Left = 913;
             otPB.Top = 697;
@@ -911,7 +911,7 @@ namespace Pos.Settings
                 Width = 580,
                 Height = 579,
                 CornerRadius = 15,
-                Behavior = ButtonBehavior.ExecuteScript,
+                Behavior = Pos.ButtonBehavior.ExecuteScript,
             };
             newPanel.Controls.Add(otPLC);
 
@@ -924,7 +924,7 @@ namespace Pos.Settings
         /// </summary>
         public static void CreateRefundPaymentSystemPanel(ILocationSettings settings)
         {
-            var newPanel = new Panel()
+            var newPanel = new Pos.Panel()
             {
                 InheritBackgroundFromScreen = true,
                 BackgroundColor = new ColorInfo(255, 30, 144, 255),
@@ -942,11 +942,11 @@ namespace Pos.Settings
             // Added through AddControl, while the list and number pad below use Controls.Add. All
             // three buttons share the RestorePanels behavior and differ only in id, position and
             // text.
-            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 5, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 528, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Back", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
+            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 5, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 528, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Back", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
 
-            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 6, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 698, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Reset", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
+            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 6, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 698, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Reset", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
 
-            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 7, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 856, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Refund", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
+            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 7, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 856, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Refund", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
 
             var rfpPayments = new RefundablePayments() { Id = 2, BackgroundColor = new ColorInfo(255, 30, 144, 255), BorderColor = new ColorInfo(255, 0, 0, 0), CornerRadius = 0, Left = 11, Top = 67, Width = 683, Height = 538,  };
             newPanel.Controls.Add(rfpPayments);
@@ -962,7 +962,7 @@ namespace Pos.Settings
         /// </summary>
         private static void CreateHomeScreenPanel(ILocationSettings settings)
         {
-            var panel = new Panel()
+            var panel = new Pos.Panel()
             {
                 InheritBackgroundFromScreen = false,
                 BackgroundColor = new ColorInfo(255, 0, 0, 0),
@@ -988,7 +988,7 @@ namespace Pos.Settings
                 BackgroundColor = new ColorInfo(255, 211, 211, 211),
                 BackgroundColor2 = new ColorInfo(0, 211, 211, 211),
                 SelectedColor = new ColorInfo(255, 211, 211, 211),
-                Behavior = ButtonBehavior.DynamicClockInOut,
+                Behavior = Pos.ButtonBehavior.DynamicClockInOut,
                 Font = new FontInfo("Verdana", 12, false),
                 Text = "Dynamic Clock In and Out",
                 TextColor = new ColorInfo(255, 255, 255, 255),
@@ -1008,7 +1008,7 @@ namespace Pos.Settings
                 BackgroundColor = new ColorInfo(255, 211, 211, 211),
                 BackgroundColor2 = new ColorInfo(0, 211, 211, 211),
                 SelectedColor = new ColorInfo(255, 211, 211, 211),
-                Behavior = ButtonBehavior.DynamicLogInOut,
+                Behavior = Pos.ButtonBehavior.DynamicLogInOut,
                 Font = new FontInfo("Verdana", 12, false),
                 Text = "Dynamic Log In and Out",
                 TextColor = new ColorInfo(255, 255, 255, 255),
@@ -1028,7 +1028,7 @@ namespace Pos.Settings
                 BackgroundColor = new ColorInfo(255, 211, 211, 211),
                 BackgroundColor2 = new ColorInfo(0, 211, 211, 211),
                 SelectedColor = new ColorInfo(255, 211, 211, 211),
-                Behavior = ButtonBehavior.ShowDefaultScreen,
+                Behavior = Pos.ButtonBehavior.ShowDefaultScreen,
                 Font = new FontInfo("Verdana", 12, false),
                 Text = "Show Default Screen",
                 TextColor = new ColorInfo(255, 255, 255, 255),
@@ -1048,7 +1048,7 @@ namespace Pos.Settings
                 BackgroundColor = new ColorInfo(255, 211, 211, 211),
                 BackgroundColor2 = new ColorInfo(0, 211, 211, 211),
                 SelectedColor = new ColorInfo(255, 211, 211, 211),
-                Behavior = ButtonBehavior.DynamicStartEndBreak,
+                Behavior = Pos.ButtonBehavior.DynamicStartEndBreak,
                 Font = new FontInfo("Verdana", 12, false),
                 Text = "Start and End Break",
                 TextColor = new ColorInfo(255, 255, 255, 255),
@@ -1071,7 +1071,7 @@ namespace Pos.Settings
             panel.Controls.Add(clockPanelControl);
 
             // Version label
-            var versionLabelControl = new LabelControl
+            var versionLabelControl = new Pos.LabelControl
             {
                 Id = 6,
                 BorderThickness = 2.0,
@@ -1090,7 +1090,7 @@ namespace Pos.Settings
             panel.Controls.Add(versionLabelControl);
 
             // Connect mode label
-            var connectModeLabelControl = new LabelControl
+            var connectModeLabelControl = new Pos.LabelControl
             {
                 Id = 7,
                 BorderThickness = 2.0,
@@ -1109,7 +1109,7 @@ namespace Pos.Settings
             panel.Controls.Add(connectModeLabelControl);
 
             // Current User label
-            var currentUserLabelControl = new LabelControl
+            var currentUserLabelControl = new Pos.LabelControl
             {
                 Id = 8,
                 BorderThickness = 2.0,
@@ -1128,7 +1128,7 @@ namespace Pos.Settings
             panel.Controls.Add(currentUserLabelControl);
 
             // Current Register label
-            var currentRegisterLabelControl = new LabelControl
+            var currentRegisterLabelControl = new Pos.LabelControl
             {
                 Id = 10,
                 BorderThickness = 2.0,

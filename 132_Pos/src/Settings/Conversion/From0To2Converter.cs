@@ -4,6 +4,11 @@ using Pos.Compatibility;
 
 namespace Pos.Settings.Conversion
 {
+    using Destination = Pos.Destination;
+    using Discount = Pos.Discount;
+    using Employee = Pos.Employee;
+    using Job = Pos.Job;
+
     /// <summary>
     /// Applies the format 0 to 1 and 1 to 2 steps in one pass; returns true when any setting was
     /// altered so the caller knows to persist.

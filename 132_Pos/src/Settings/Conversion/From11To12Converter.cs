@@ -2,6 +2,23 @@ using Syrator.Foundation;
 
 namespace Pos.Settings.Conversion
 {
+    using CustomerAttributeOption = Pos.CustomerAttributeOption;
+    using CustomerDisplayOptions = Pos.CustomerDisplayOptions;
+    using CustomerFieldOptions = Pos.CustomerFieldOptions;
+    using CustomerOptions = Pos.CustomerOptions;
+    using CustomerPortalOptions = Pos.CustomerPortalOptions;
+    using FutureOrderingOptions = Pos.FutureOrderingOptions;
+    using GuestCheckMessage = Pos.GuestCheckMessage;
+    using LoyaltyProvider = Pos.LoyaltyProvider;
+    using LoyaltyProviderOptions = Pos.LoyaltyProviderOptions;
+    using OnlineOrderingOptions = Pos.OnlineOrderingOptions;
+    using Options = Pos.Options;
+    using OrderingOptions = Pos.OrderingOptions;
+    using PaymentOptions = Pos.PaymentOptions;
+    using PrintingOptions = Pos.PrintingOptions;
+    using SmsOptions = Pos.SmsOptions;
+    using SystemOptions = Pos.SystemOptions;
+
     /// <summary>
     /// Moves the older flat loyalty options into the newer provider-based layout.
     /// </summary>

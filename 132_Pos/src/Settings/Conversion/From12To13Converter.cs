@@ -1,5 +1,9 @@
 namespace Pos.Settings.Conversion
 {
+    using Item = Pos.Item;
+    using Options = Pos.Options;
+    using PrinterMessagePosition = Pos.PrinterMessagePosition;
+
     using System;
     using System.Diagnostics.CodeAnalysis;
 

@@ -8,6 +8,10 @@ using Pos.Settings.Changes.Conversion;
 
 namespace Pos.Settings.Conversion
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+    using KitchenOrderFormat = Pos.KitchenOrderFormat;
+    using LoyaltyProvider = Pos.LoyaltyProvider;
+
     internal class From13To14Converter : ISettingsConverter
     {
         private bool _changed;

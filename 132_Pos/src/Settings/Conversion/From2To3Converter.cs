@@ -8,6 +8,33 @@ using Pos.Settings;
 
 namespace Pos.Settings.Conversion
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+    using ChitOptions = Pos.ChitOptions;
+    using CreditCardOptions = Pos.CreditCardOptions;
+    using CreditVoucherOptions = Pos.CreditVoucherOptions;
+    using CustomerDisplayOptions = Pos.CustomerDisplayOptions;
+    using CustomerFieldOptions = Pos.CustomerFieldOptions;
+    using CustomerPortalOptions = Pos.CustomerPortalOptions;
+    using ElectronicReceiptOptions = Pos.ElectronicReceiptOptions;
+    using FutureOrderingOptions = Pos.FutureOrderingOptions;
+    using GiftCardOptions = Pos.GiftCardOptions;
+    using GraphicalDisplayImageItem = Pos.GraphicalDisplayImageItem;
+    using GraphicalDisplayImageSet = Pos.GraphicalDisplayImageSet;
+    using GraphicalDisplayOptions = Pos.GraphicalDisplayOptions;
+    using ImageOrderType = Pos.ImageOrderType;
+    using ItemPrompt = Pos.ItemPrompt;
+    using KitchenOrderFormat = Pos.KitchenOrderFormat;
+    using KitchenQueue = Pos.KitchenQueue;
+    using LocationType = Pos.LocationType;
+    using LoyaltyPlan = Pos.LoyaltyPlan;
+    using MercuryGiftOptions = Pos.MercuryGiftOptions;
+    using OnlineOrderingOptions = Pos.OnlineOrderingOptions;
+    using Options = Pos.Options;
+    using OrderingOptions = Pos.OrderingOptions;
+    using PaymentOptions = Pos.PaymentOptions;
+    using PrintingOptions = Pos.PrintingOptions;
+    using ReportingOptions = Pos.ReportingOptions;
+
     /// <summary>
     /// Reads old option locations from the raw settings XML and moves them into the version 3
     /// structure, then renumbers child identifiers from 1.

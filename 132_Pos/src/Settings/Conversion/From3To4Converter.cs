@@ -2,6 +2,8 @@ using System;
 
 namespace Pos.Settings.Conversion
 {
+    using Options = Pos.Options;
+
     internal class From3To4Converter : ISettingsConverter
     {
         public bool Execute(ILocationSettings settings, string xml)

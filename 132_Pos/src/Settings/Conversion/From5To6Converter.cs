@@ -7,6 +7,10 @@ using XmlReader = Syrator.Foundation.XmlReader;
 
 namespace Pos.Settings.Conversion
 {
+    using Item = Pos.Item;
+    using OnlineOrderingModifierCode = Pos.OnlineOrderingModifierCode;
+    using Options = Pos.Options;
+
     /// <summary>
     /// Upgrades format 5 settings to 6 by rebuilding ordered link collections (ingredients,
     /// modifier groups, menu categories, modifier codes) from the id lists in the old XML.

@@ -3,6 +3,12 @@ using XmlReader = Syrator.Foundation.XmlReader;
 
 namespace Pos.Settings.Conversion
 {
+    using CreditCardOptions = Pos.CreditCardOptions;
+    using Destination = Pos.Destination;
+    using GLExportOtherAccountType = Pos.GLExportOtherAccountType;
+    using OnlineOrderingDestination = Pos.OnlineOrderingDestination;
+    using Options = Pos.Options;
+
     /// <summary>
     /// Upgrades format 6 settings to 7: adds future-ordering destinations, moves the tips export
     /// account and turns the card-entry flags into terminal-type masks.

@@ -6,6 +6,12 @@ using Syrator.Foundation;
 
 namespace Pos.Settings.Conversion
 {
+    using CustomerFieldOptions = Pos.CustomerFieldOptions;
+    using EmailTemplate = Pos.EmailTemplate;
+    using LoyaltyCard = Pos.LoyaltyCard;
+    using LoyaltyEvent = Pos.LoyaltyEvent;
+    using LoyaltyEventOffsetType = Pos.LoyaltyEventOffsetType;
+
     /// <summary>
     /// Upgrades version 7 settings to version 8. Legacy loyalty e-mails become templates and
     /// events, card-login flags are fixed, and customer field and loyalty card options are copied

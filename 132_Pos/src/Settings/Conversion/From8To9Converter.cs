@@ -1,5 +1,7 @@
 namespace Pos.Settings.Conversion
 {
+    using CustomerDefaultType = Pos.CustomerDefaultType;
+
     /// <summary>
     /// Upgrades version 8 to version 9. The customer area code defaults to the location's when the
     /// location phone number parses.

@@ -6,6 +6,8 @@ using Pos.Clients;
 
 namespace Pos.Settings.Conversion
 {
+    using Job = Pos.Job;
+
     /// <summary>
     /// Upgrades version 9 settings to version 10. The XML is parsed again to recover printer and
     /// video group overrides the current model no longer reads. Returns true if any step changed

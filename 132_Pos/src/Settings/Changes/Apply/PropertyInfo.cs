@@ -2,6 +2,8 @@ using System.Reflection;
 
 namespace Pos.Settings.Changes.Apply
 {
+    using Options = Pos.Options;
+
 	/// <summary>
 	/// Wraps a reflected property with options; indexers are not supported since the index argument
 	/// is always null.

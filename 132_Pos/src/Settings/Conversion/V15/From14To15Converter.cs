@@ -6,6 +6,14 @@ using Syrator.Foundation;
 
 namespace Pos.Settings.Conversion.V15
 {
+    using ChitOrderEntryPrintStyle = Pos.ChitOrderEntryPrintStyle;
+    using ChitTextSize = Pos.ChitTextSize;
+    using ChitType = Pos.ChitType;
+    using KeyIngredientSummaryPlacement = Pos.KeyIngredientSummaryPlacement;
+    using LaneControl = Pos.LaneControl;
+    using Options = Pos.Options;
+    using PanelControlType = Pos.PanelControlType;
+
     /// <summary>
     /// Updates settings from version 14 to version 15.
     /// </summary>

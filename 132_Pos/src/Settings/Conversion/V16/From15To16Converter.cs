@@ -6,6 +6,11 @@ using Pos.Settings.Layout.Buttons;
 
 namespace Pos.Settings.Conversion.V16
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+    using ItemGroupAllocation = Pos.ItemGroupAllocation;
+    using Options = Pos.Options;
+    using PanelControlType = Pos.PanelControlType;
+
 	/// <summary>
 	/// Upgrades settings from schema 15 to 16.
 	/// </summary>

@@ -7,6 +7,11 @@ using Pos.Settings.Layout.Buttons;
 
 namespace Pos.Settings.Conversion.V17
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+    using Options = Pos.Options;
+    using PanelControlType = Pos.PanelControlType;
+    using PointPlan = Pos.PointPlan;
+
     /// <summary>
     /// Upgrades settings from schema 16 to 17, reading the raw xml for values that the new model
     /// drops.

@@ -7,6 +7,15 @@ using Pos.Resources;
 
 namespace Pos.Settings.Conversion.V20
 {
+    using GetCustomerInformationType = Pos.GetCustomerInformationType;
+    using Item = Pos.Item;
+    using ItemGroup = Pos.ItemGroup;
+    using ItemType = Pos.ItemType;
+    using KitchenDisplayMode = Pos.KitchenDisplayMode;
+    using KitchenInputType = Pos.KitchenInputType;
+    using KitchenItemNameDisplayMode = Pos.KitchenItemNameDisplayMode;
+    using PaymentDeviceModel = Pos.PaymentDeviceModel;
+
     /// <summary>
     /// Updates settings from version 19 to version 20.
     /// </summary>

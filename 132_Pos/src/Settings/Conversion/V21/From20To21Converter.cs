@@ -2,6 +2,9 @@ using Pos.Clients;
 
 namespace Pos.Settings.Conversion.V21
 {
+    using PaymentDevice = Pos.PaymentDevice;
+    using PaymentDeviceModel = Pos.PaymentDeviceModel;
+
     /// <summary>
     /// Upgrades settings from version 20 to 21.
     /// </summary>

@@ -10,6 +10,16 @@ using Syrator.Settings.Common;
 
 namespace Pos.Settings.Conversion.V22
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+    using FreeItemType = Pos.FreeItemType;
+    using Item = Pos.Item;
+    using OrderReductionType = Pos.OrderReductionType;
+    using PanelControlType = Pos.PanelControlType;
+    using PaymentDeviceModel = Pos.PaymentDeviceModel;
+    using PromotionType = Pos.PromotionType;
+    using SingleUsePromotionProcessor = Pos.SingleUsePromotionProcessor;
+    using TaxType = Pos.TaxType;
+
 	/// <summary>
 	/// Upgrades settings from schema 21 to 22. Each step flips _changed only when it actually
 	/// alters the model, so Execute reports false for a document that is already in the target

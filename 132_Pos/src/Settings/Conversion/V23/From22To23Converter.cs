@@ -6,6 +6,10 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Conversion.V23
 {
+    using Item = Pos.Item;
+    using ModifierRoutingOptions = Pos.ModifierRoutingOptions;
+    using PrepaidItemProcessor = Pos.PrepaidItemProcessor;
+
     /// <summary>
     /// Upgrades settings from version 22 to 23.
     /// </summary>

@@ -7,6 +7,14 @@ using Pos.Clients;
 
 namespace Pos.Settings.Conversion.V24
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+    using KeyIngredientSummary = Pos.KeyIngredientSummary;
+    using KitchenQueue = Pos.KitchenQueue;
+    using LoyaltyPlan = Pos.LoyaltyPlan;
+    using LoyaltyReward = Pos.LoyaltyReward;
+    using Panel = Pos.Panel;
+    using PanelControlType = Pos.PanelControlType;
+
     /// <summary>
     /// Upgrades settings from version 23 to 24. Each step mutates the settings in place and sets
     /// _changed when it alters something, so Execute reports whether anything moved.

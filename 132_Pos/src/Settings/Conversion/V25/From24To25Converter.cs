@@ -5,6 +5,13 @@ using Pos.Clients;
 
 namespace Pos.Settings.Conversion.V25
 {
+    using Item = Pos.Item;
+    using ItemGroup = Pos.ItemGroup;
+    using ItemType = Pos.ItemType;
+    using PromotionType = Pos.PromotionType;
+    using ScheduledEvent = Pos.ScheduledEvent;
+    using ScheduledEventType = Pos.ScheduledEventType;
+
     /// <summary>
     /// Upgrades settings from version 24 to 25. Only the coin dispenser and scheduled event steps
     /// run; the promotion method is not called.

@@ -1,5 +1,8 @@
 namespace Pos.Settings.Conversion.V26
 {
+    using LoyaltyProvider = Pos.LoyaltyProvider;
+    using Options = Pos.Options;
+
     using Syrator.Foundation;
     using Pos.Clients;
 

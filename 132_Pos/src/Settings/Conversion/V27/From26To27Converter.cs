@@ -1,5 +1,10 @@
 namespace Pos.Settings.Conversion.V27
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+    using OrderReductionType = Pos.OrderReductionType;
+    using PanelControlType = Pos.PanelControlType;
+    using PaymentMethod = Pos.PaymentMethod;
+
     using Syrator.Foundation;
     using Pos.Clients;
     using System;

@@ -1,5 +1,10 @@
 namespace Pos.Settings.Conversion.V28
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+    using DiscountReward = Pos.DiscountReward;
+    using PanelControlType = Pos.PanelControlType;
+    using TenderType = Pos.TenderType;
+
     using Syrator.Foundation;
     using Pos.Clients;
     using System;

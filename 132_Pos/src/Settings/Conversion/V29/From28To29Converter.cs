@@ -1,5 +1,8 @@
 namespace Pos.Settings.Conversion.V29
 {
+    using PaymentDeviceModel = Pos.PaymentDeviceModel;
+    using PaymentDeviceProcessorType = Pos.PaymentDeviceProcessorType;
+
     using Syrator.Foundation;
     using Pos.Clients;
     using System.Linq;

@@ -1,5 +1,19 @@
 namespace Pos.Settings.Conversion.V30
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+    using Destination = Pos.Destination;
+    using KeyIngredientSummaryDisplayLocation = Pos.KeyIngredientSummaryDisplayLocation;
+    using KitchenKeyIngredientSummary = Pos.KitchenKeyIngredientSummary;
+    using KitchenQueueKitchenView = Pos.KitchenQueueKitchenView;
+    using KitchenView = Pos.KitchenView;
+    using Options = Pos.Options;
+    using PanelControlType = Pos.PanelControlType;
+    using PaymentDevice = Pos.PaymentDevice;
+    using PaymentDeviceModel = Pos.PaymentDeviceModel;
+    using PaymentDeviceProcessorType = Pos.PaymentDeviceProcessorType;
+    using PrioritizeSubsequentItems = Pos.PrioritizeSubsequentItems;
+    using TriggerPromptType = Pos.TriggerPromptType;
+
 	#region Using Directives
 
 	using System;

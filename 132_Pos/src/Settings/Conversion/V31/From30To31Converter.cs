@@ -1,5 +1,9 @@
 namespace Pos.Settings.Conversion.V31
 {
+    using DialogPlacementType = Pos.DialogPlacementType;
+    using Options = Pos.Options;
+    using TenderType = Pos.TenderType;
+
     using Syrator.Foundation;
     using Pos.Clients;
     using System;

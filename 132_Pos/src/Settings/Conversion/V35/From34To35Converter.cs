@@ -7,6 +7,10 @@ using Pos.Exceptions;
 
 namespace Pos.Settings.Conversion.V35
 {
+    using ChitTextSize = Pos.ChitTextSize;
+    using Options = Pos.Options;
+    using OptionsFontSize = Pos.OptionsFontSize;
+
     /// <summary>
     /// Moves location settings from format 34 to 35, reading old attributes from the raw XML and
     /// writing the results into the settings object, and reports whether anything changed.

@@ -2,6 +2,8 @@ using System.Linq;
 
 namespace Pos.Settings.Conversion.V37
 {
+    using PromotionType = Pos.PromotionType;
+
     /// <summary>
     /// Updates settings from version 36 to version 37.
     /// </summary>

@@ -4,6 +4,9 @@ using System.Xml.Linq;
 
 namespace Pos.Settings.Conversion.V38
 {
+    using Options = Pos.Options;
+    using PrinterModel = Pos.PrinterModel;
+
     /// <summary>
     /// Updates settings from version 37 to version 38.
     /// </summary>

@@ -3,6 +3,8 @@ using System.Linq;
 
 namespace Pos.Settings.Changes.Conversion.V10
 {
+    using SingleUsePromotionProcessor = Pos.SingleUsePromotionProcessor;
+
     public class PromotionCodeButtonBehaviorConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;

@@ -1,5 +1,7 @@
 namespace Pos.Settings.Changes.Conversion.V13
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+
     internal class ClockInConversion : ButtonBehaviorConversion
     {
         internal ClockInConversion() : base(ButtonBehavior.ClockIn)

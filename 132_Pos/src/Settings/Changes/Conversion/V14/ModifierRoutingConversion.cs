@@ -5,6 +5,8 @@ using Pos.Settings.Changes.Conversion.V14;
 
 namespace Pos.Settings.Changes.Conversion.V14
 {
+    using ModifierRoutingOptions = Pos.ModifierRoutingOptions;
+
     internal class ModifierRoutingConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;

@@ -3,6 +3,8 @@ using System.Linq;
 
 namespace Pos.Settings.Changes.Conversion.V17
 {
+    using PromotionType = Pos.PromotionType;
+
     /// <summary>
     /// Renames the promotion reduction type NewPrice to NewIndividualPrice on order reduction
     /// promotions.

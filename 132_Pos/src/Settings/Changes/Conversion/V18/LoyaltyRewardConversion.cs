@@ -4,6 +4,9 @@ using Pos.Loyalty;
 
 namespace Pos.Settings.Changes.Conversion.V18
 {
+    using Discount = Pos.Discount;
+    using DiscountReward = Pos.DiscountReward;
+
     /// <summary>
     /// Replaces the boolean PrintOnMemberSummary with PrintOnMemberSummaryOption, taking the linked
     /// discount into account.

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Changes.Conversion.V20
 {
+    using Options = Pos.Options;
+
     /// <summary>
     /// Upgrades a version 19 changeset to version 20 by running the listed conversions against it,
     /// handing them the location settings and changeset through static fields.

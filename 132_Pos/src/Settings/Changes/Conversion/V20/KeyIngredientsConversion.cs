@@ -4,6 +4,9 @@ using System.Linq;
 
 namespace Pos.Settings.Changes.Conversion.V20
 {
+    using KeyIngredientSummary = Pos.KeyIngredientSummary;
+    using KeyIngredientSummaryDisplayLocation = Pos.KeyIngredientSummaryDisplayLocation;
+
     /// <summary>
     /// Builds KitchenKeyIngredientSummaries entries from the key ingredient data on kitchen queue
     /// items and points kitchen terminals at new summaries.

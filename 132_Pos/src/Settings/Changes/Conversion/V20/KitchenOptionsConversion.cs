@@ -3,6 +3,8 @@ using System.Linq;
 
 namespace Pos.Settings.Changes.Conversion.V20
 {
+    using PrioritizeSubsequentItems = Pos.PrioritizeSubsequentItems;
+
     /// <summary>
     /// Moves the kitchen options PrioritizeSubsequentSends and SubsequentSendTextIndication onto
     /// every kitchen queue and kitchen view as new top-level edits in the changeset.

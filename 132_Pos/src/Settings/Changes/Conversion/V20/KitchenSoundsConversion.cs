@@ -3,6 +3,8 @@ using System.Linq;
 
 namespace Pos.Settings.Changes.Conversion.V20
 {
+    using TriggerPromptType = Pos.TriggerPromptType;
+
     /// <summary>
     /// Gives each kitchen sound a name and a version 20 trigger, and turns its single DestinationId
     /// into a ValidDestinations child.

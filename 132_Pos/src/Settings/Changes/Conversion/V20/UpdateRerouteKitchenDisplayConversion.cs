@@ -5,6 +5,8 @@ using Pos.Clients;
 
 namespace Pos.Settings.Changes.Conversion.V20
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+
     /// <summary>
     /// Rewrites reroute button parameters that name only a kitchen terminal so they also name that
     /// terminal's primary kitchen view.

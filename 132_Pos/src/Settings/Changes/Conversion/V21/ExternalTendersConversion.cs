@@ -1,5 +1,8 @@
 namespace Pos.Settings.Changes.Conversion.v21
 {
+    using Tender = Pos.Tender;
+    using TenderType = Pos.TenderType;
+
     using System;
     using System.Collections.Generic;
     using System.Linq;

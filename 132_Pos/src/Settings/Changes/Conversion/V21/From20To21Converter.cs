@@ -1,5 +1,7 @@
 namespace Pos.Settings.Changes.Conversion.v21
 {
+    using Options = Pos.Options;
+
     using System.Collections.Generic;
 
     using Pos.Settings.Changes.Conversion.V21;

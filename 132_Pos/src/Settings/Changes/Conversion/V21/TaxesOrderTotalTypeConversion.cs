@@ -1,5 +1,7 @@
 namespace Pos.Settings.Changes.Conversion.V21
 {
+    using OrderTotalType = Pos.OrderTotalType;
+
     using System;
     using Syrator.Foundation;
     using System.Linq;

@@ -1,5 +1,7 @@
 namespace Pos.Settings.Changes.Conversion.V21
 {
+    using DialogPlacementType = Pos.DialogPlacementType;
+
     using System;
     using Syrator.Foundation;
     using System.Linq;

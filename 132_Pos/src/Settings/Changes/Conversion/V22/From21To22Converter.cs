@@ -1,5 +1,7 @@
 namespace Pos.Settings.Changes.Conversion.V22
 {
+    using Options = Pos.Options;
+
     using Pos.Settings.Changes.Conversion.V21;
     using System.Collections.Generic;
 

@@ -5,6 +5,8 @@ using Pos.Settings.Changes.Conversion.V23;
 
 namespace Pos.Settings.Changes.Conversion.V23
 {
+    using Options = Pos.Options;
+
     /// <summary>
     /// Represents a converter for <see cref="Changeset"/> from <see cref="OrderingOptions.VersionNumber"/> 22 to 23. This is performed
     /// by analyzing the xml elements and making the appropriate changes.

@@ -1,5 +1,7 @@
 namespace Pos.Settings.Changes.Conversion.V23
 {
+    using OrderSequencingTypes = Pos.OrderSequencingTypes;
+
     using Syrator.Foundation;
     using Pos.Settings.Changes.Conversion.V21;
     using System;

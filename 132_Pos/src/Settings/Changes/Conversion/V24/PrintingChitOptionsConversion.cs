@@ -6,6 +6,8 @@ using Pos.Settings.Changes.Conversion.V24;
 
 namespace Pos.Settings.Changes.Conversion.V24
 {
+    using ChitOrderEntryPrintStyle = Pos.ChitOrderEntryPrintStyle;
+
     /// <summary>
     /// Represents the conversions the boiler plate conversions need to be worked into to handle
     /// <see cref="PrintingChitOptionsConversion"/>.

@@ -1,5 +1,7 @@
 namespace Pos.Settings.Changes.Conversion.V4
 {
+    using ButtonBehavior = Pos.ButtonBehavior;
+
     /// <summary>
     /// Turns EnrollFingerPrint buttons into SetLogin buttons whose parameters select fingerprint
     /// login.

@@ -5,6 +5,9 @@ using Pos.Settings.Changes.Conversion;
 
 namespace Pos.Settings.Changes.Conversion.V5
 {
+    using Options = Pos.Options;
+    using PointPlan = Pos.PointPlan;
+
     /// <summary>
     /// Upgrades changesets from schema 4 to 5. The list order matters: the name change from
     /// PagingType to Type must run before the value conversions that look for Type.

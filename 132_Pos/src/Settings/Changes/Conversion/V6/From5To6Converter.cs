@@ -4,6 +4,8 @@ using Pos.Settings.Changes.Conversion;
 
 namespace Pos.Settings.Changes.Conversion.V6
 {
+    using Options = Pos.Options;
+
     /// <summary>
     /// Upgrades changesets from schema 5 to 6.
     /// </summary>

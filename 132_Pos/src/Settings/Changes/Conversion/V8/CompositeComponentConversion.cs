@@ -5,6 +5,8 @@ using Syrator.Collections.Generic;
 
 namespace Pos.Settings.Changes.Conversion.V8
 {
+    using ItemGroup = Pos.ItemGroup;
+
 	/// <summary>
 	/// Rewrites composite-item component edits in a changeset so that child prices become explicit
 	/// per-item price overrides on the component's items. State fields are reset per component, so

@@ -3,6 +3,8 @@ using System.Linq;
 
 namespace Pos.Settings.Changes.Conversion.V9
 {
+    using GetCustomerInformationType = Pos.GetCustomerInformationType;
+
 	internal class PaymentDeviceConversion : ChangesetConversion
 	{
 		public PaymentDeviceConversion(string path) : base(path)
