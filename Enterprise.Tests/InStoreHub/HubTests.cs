@@ -12,7 +12,7 @@ public class HubTests : IClassFixture<HubTests.Hub>
 {
     public sealed class Hub : IDisposable
     {
-        public HubProcess Process { get; } = new HubProcess();
+        public HubProcess Process { get; } = new HubProcess("--MqttOptions:BridgeTimeout=3000");
         public void Dispose() => Process.Dispose();
     }
 
@@ -65,6 +65,15 @@ public class HubTests : IClassFixture<HubTests.Hub>
     }
 
     [Fact]
+    public async Task RegisterThatDoesNotAnswerInTimeGivesGatewayTimeout()
+    {
+        using var register = await _hub.Register((_, _) => null);
+
+        Assert.Equal(HttpStatusCode.GatewayTimeout, (await _hub.Send(HttpMethod.Post, "/register/v1/order", "{}")).StatusCode);
+        Assert.Equal(HttpStatusCode.GatewayTimeout, (await _hub.Send(HttpMethod.Get, "/register/v1/settings?entity=Items")).StatusCode);
+    }
+
+    [Fact]
     public async Task SettingsRequestIsAnsweredByTheRegister()
     {
         int? entity = null;
@@ -80,6 +89,21 @@ public class HubTests : IClassFixture<HubTests.Hub>
         Assert.Contains("Burger", await response.Content.ReadAsStringAsync());
         Assert.Equal((int)SettingsEntity.Items, entity);
         Assert.Equal(HttpStatusCode.BadRequest, (await _hub.Send(HttpMethod.Get, "/register/v1/settings?entity=Tables")).StatusCode);
+    }
+
+    [Fact]
+    public async Task LargeSettingsAnswerIsStreamedWhole()
+    {
+        // Over StreamHelper.ThresholdToStream bytes, so the items are sent one by one.
+        var items = Enumerable.Range(0, 5000).Select(i => new Dictionary<string, object> { ["ItemId"] = i, ["Name"] = $"Item {i}" }).ToList();
+        using var register = await _hub.Register((resource, payload) =>
+            new ApiResponse(payload.GetProperty("RequestId").GetString(), StatusCode.Ok, data: new SettingsResponse<List<Dictionary<string, object>>> { Entity = items }));
+
+        var response = await _hub.Send(HttpMethod.Get, "/register/v1/settings?entity=Items");
+
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        var answer = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+        Assert.Equal(Enumerable.Range(0, 5000), answer.GetProperty("Data").GetProperty("Entity").EnumerateArray().Select(e => e.GetProperty("ItemId").GetInt32()));
     }
 
     [Fact]
