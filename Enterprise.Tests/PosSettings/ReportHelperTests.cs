@@ -4,7 +4,7 @@ using Pos.Reports;
 using Syrator.Foundation;
 using Xunit;
 
-namespace Enterprise.Tests.Settings
+namespace Enterprise.Tests.PosSettings
 {
     /// <summary>The report data helpers of 132 (ReportHelper).</summary>
     public class ReportHelperTests

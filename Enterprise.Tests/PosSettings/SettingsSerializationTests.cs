@@ -4,7 +4,7 @@ using Syrator.Foundation;
 using Syrator.Foundation.Serialization;
 using Xunit;
 
-namespace Enterprise.Tests.Settings
+namespace Enterprise.Tests.PosSettings
 {
     /// <summary>Binary and XML round trips of a location settings object (ISerialize, IXmlSerialize).</summary>
     public class SettingsSerializationTests
