@@ -9,6 +9,7 @@ using static Enterprise.Tests.Credit.ProcessorTestSupport;
 
 namespace Enterprise.Tests.Credit
 {
+    [Collection("Loopback TLS")] // the certificate check is process-wide
     public class MercuryTests : IDisposable
     {
         private readonly MercuryHost host = new MercuryHost("595901", "xyz");

@@ -11,6 +11,7 @@ using static Enterprise.Tests.Credit.ProcessorTestSupport;
 namespace Enterprise.Tests.Credit
 {
     /// <summary>Global Payments and Hypercom, which call the same kind of transaction web service.</summary>
+    [Collection("Loopback TLS")] // the certificate check is process-wide
     public class SmartPaymentsTests : IDisposable
     {
         private readonly SmartPaymentsHost host = new SmartPaymentsHost("store", "pass");
