@@ -20,6 +20,7 @@ namespace Syrator.Credit
         SupportsPartialAuth,
         SupportsRefundOnExpiredCards,
         Track,
+        Track2LuhnReversed,
         TranslateGiftCard,
         Void,
     }
