@@ -4,7 +4,6 @@ namespace Pos.Kitchen.ViewModel
     using System.ComponentModel;
     using System.Security.Policy;
     using System.Windows.Media;
-    using Constants;
     using Interfaces.Enums;
     using Common.Mvvm.Base;
     using Interfaces.Factories;
