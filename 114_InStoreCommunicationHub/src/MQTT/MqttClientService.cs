@@ -97,7 +97,7 @@ public class MqttClientService : IMqttClientService, IHostedService
     private async Task ApplicationMessageReceivedAsync(MqttApplicationMessageReceivedEventArgs args)
     {
         _logger.LogDebug(
-            "Message received from ClientId: {args.ClientId}, {args.ApplicationMessage.Payload}",
+            "Message received from ClientId: {args.ClientId}, {args.ApplicationMessage.PayloadSegment}",
             args.ClientId,
             args.ApplicationMessage.ConvertPayloadToString());
 
