@@ -2,15 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrator.Collections.Generic;
-using Syrator.Credit.Core.Model;
-using Syrator.Foundation.Core.EventPublishing;
 using Microsoft.Extensions.DependencyInjection;
-using Syrator.Foundation.Core.Api;
 using Microsoft.Extensions.Logging;
-using Pos.Api;
-using Pos.Core;
-using Pos.Properties;
-using Pos.Payment;
 using Pos.State.Events;
 using Pos.State.Exceptions;
 using Pos.State.Ordering.Calculation;
@@ -18,7 +11,6 @@ using Pos.State.Persistence;
 using Pos.Exceptions;
 using Pos.State.Ordering;
 using Pos.Settings;
-using Pos.Reservations.Core;
 using Pos.State.Validation;
 using Pos.State.Processing.EventProcessors;
 
@@ -468,7 +460,7 @@ namespace Pos.State.Processing
                         RemovePromotionsForOrderItem(theOrder, orderItem);
                         RemoveItemFromKitchenQueues(theOrder, orderItem);
                         break;
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         var orderGiftCard = (OrderGiftCard)item;
                         orderGiftCard.Deleted = true;
                         break;
