@@ -83,6 +83,8 @@ namespace Enterprise.Tests.Maintenance
             }
 
             Assert.NotNull(line);
+            // The rest of what it prints is read off, so it never waits on a full pipe.
+            Task.Run(() => process.StandardOutput.ReadToEnd());
             return process;
         }
 
@@ -300,14 +302,15 @@ namespace Enterprise.Tests.Maintenance
                     .AddS3LoggingFileUploader()
                     .AddScoped<ILogShippingService, LogShippingService>()
                     .BuildServiceProvider();
-                File.WriteAllText(Path.Combine(logs, "Register-20261213-00001.log"), "a register log line");
+                // New content each run: the uploader remembers what it sent by name and hash (in the working folder).
+                File.WriteAllText(Path.Combine(logs, "Register-20261213-00001.log"), "a register log line " + Guid.NewGuid());
                 var shipping = services.GetRequiredService<ILogShippingService>();
 
                 shipping.Start();
                 for (var i = 0; i < 150 && s3.Objects.IsEmpty; i++) Thread.Sleep(100);
                 shipping.Stop();
 
-                Assert.Contains(s3.Objects.Keys, k => k.StartsWith("/logs/"));
+                Assert.True(s3.Objects.Keys.Any(k => k.StartsWith("/logs/")), string.Join("\n", log.Messages));
             }
         }
     }
