@@ -10,7 +10,6 @@ using Syrator.Foundation.Serialization;
 using Syrator.Hardware;
 using Microsoft.Extensions.Logging;
 using Pos.Clients;
-using Pos.Core;
 using Pos.Exceptions;
 using Pos.Extensions;
 using Pos.Security;
@@ -3826,7 +3825,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
     /// </summary>
     /// <param name="terminal">Terminal.</param>
     /// <returns>TerminalState.</returns>
-    private TerminalState CreateTerminalState(Terminal terminal)
+    private TerminalState CreateTerminalState(Clients.Terminal terminal)
     {
         switch (terminal.TerminalType)
         {

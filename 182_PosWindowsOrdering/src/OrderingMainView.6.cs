@@ -560,7 +560,7 @@ namespace Pos.Windows.Ordering
             {
                 switch (entry.Type)
                 {
-                    case OrderEntryType.OrderItem:
+                    case OrderEntryType.Item:
                         OrderItem orderItem = (OrderItem)entry;
 
                         if (!orderItem.Deleted && !orderItem.Cleared && !orderItem.Voided)
@@ -590,7 +590,7 @@ namespace Pos.Windows.Ordering
                         }
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         OrderGiftCard orderGiftCard = (OrderGiftCard)entry;
 
                         if (!orderGiftCard.Deleted)
@@ -652,7 +652,7 @@ namespace Pos.Windows.Ordering
             {
                 OrderEntry entry = order.Entries.GetById(orderItemId);
 
-                if (entry.Type == OrderEntryType.GiftCard)
+                if (entry.Type == OrderEntryType.GiftCardItem)
                 {
                     OrderGiftCard giftCard = (OrderGiftCard)entry;
                     if (this.GiftCardService != null)
@@ -671,7 +671,7 @@ namespace Pos.Windows.Ordering
             {
                 OrderEntry entry = order.Entries.GetById(orderItemId);
 
-                if (entry.Type == OrderEntryType.OrderItem)
+                if (entry.Type == OrderEntryType.Item)
                 {
                     OrderingFunctionHelper.VoidLoyaltyActivation((OrderItem)entry);
                 }

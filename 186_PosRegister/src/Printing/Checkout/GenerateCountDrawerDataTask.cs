@@ -126,9 +126,9 @@ namespace Pos.Register.Printing.Checkout
             {
                 // the UC has already decremented its remaining balance if this is a self banking cashdrawer,
                 // so don't try to compute that on our own here
-                if (skim.TillNumber == _till.Number && skim.SkimTime >= _till.AssignedTime)
+                if (skim.TillNumber == _till.Number && skim.TransactionTime >= _till.AssignedTime)
                 {
-                    _data.CashSkim += skim.SkimAmount;
+                    _data.CashSkim += skim.Amount;
                 }
             }
 
@@ -290,11 +290,11 @@ namespace Pos.Register.Printing.Checkout
             {
                 switch (entry.Type)
                 {
-                    case OrderEntryType.OrderItem:
+                    case OrderEntryType.Item:
                         ProcessOrderItem(isRefundOrder, surcharges, entry, orderItems);
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         ProcessGiftCardItem(entry);
                         break;
                 }
