@@ -15,7 +15,7 @@ namespace Pos.Windows
     /// The terminal's client process: the one instance the screens reach through Instance, and
     /// the ClientInterface that holds the terminal's state.
     /// </summary>
-    public abstract class PosWindowsClient : Client, IPosWindowsClient
+    public abstract class PosWindowsClient : Syrator.Foundation.Clients.Client, IPosWindowsClient
     {
         private static PosWindowsClient _instance;
 

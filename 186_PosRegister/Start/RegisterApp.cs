@@ -1,0 +1,103 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Windows;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Pos.Register.Alerting;
+using Pos.Register.DataPublisher;
+using Pos.Register.InStoreApi;
+using Pos.Register.StateSynchronization;
+using Pos.Register.Views;
+using Pos.Windows;
+using Pos.Windows.Interfaces;
+using Pos.Windows.Utilities;
+using Syrator.Extensions.DependencyInjection;
+using Syrator.Extensions.Logging.Legacy;
+
+namespace Pos.Register
+{
+    /// <summary>
+    /// The register program: PosApp with the register's services, started single-instance, showing
+    /// the main register window (MainView).
+    /// </summary>
+    public class RegisterApp : PosApp
+    {
+        public RegisterApp(string[] args)
+            : base(CreateServices())
+        {
+            CommandLineArgs = args;
+        }
+
+        public override string ApplicationName { get; set; } = "Register";
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            return new RegisterApp(args).Run();
+        }
+
+        /// <summary>
+        /// The services the register's parts register, with the settings of app.config
+        /// ("pos.logging") and appsettings.json beside the program.
+        /// </summary>
+        internal static IServiceCollection CreateServices()
+        {
+            var configuration = new ConfigurationBuilder()
+                .SetBasePath(AppDomain.CurrentDomain.BaseDirectory)
+                .AddJsonFile("appsettings.json", optional: true)
+                .Build();
+            var logging = (LoggingConfiguration)ConfigurationManager.GetSection("pos.logging");
+
+            var services = new ServiceCollection();
+            services.AddSingleton<IConfiguration>(configuration);
+            services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
+            services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
+            services.AddSingleton<IApplicationValidator, ApplicationValidator>();
+            services.AddSingleton<IApplicationUtility, ApplicationUtility>();
+            services.AddInStoreErrorReporting();
+            services.AddDataAccessServices();
+            services.AddRegisterAlertingServices();
+            services.AddRegisterPublisherServices();
+            services.AddRegisterStateSynchronizationServices();
+            services.AddInStoreApiServices();
+            return services;
+        }
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+
+            ApplicationUtility = ServiceProvider.GetRequiredService<IApplicationUtility>();
+            ApplicationUtility.HandleDelayStartupCommandLineArgument(e.Args);
+            ApplicationUtility.HandleSingleInstanceCommandLineArgument(e.Args);
+            ApplicationUtility.SetHardwareAccelerationSettings();
+
+            MainWindow = new MainView();
+            MainWindow.Show();
+            SuccessfulLaunch = true;
+        }
+
+        /// <summary>
+        /// The logger factory the register's parts resolve as ITerminalLoggerFactory.
+        /// </summary>
+        private sealed class TerminalLoggerFactory : ITerminalLoggerFactory
+        {
+            private readonly ILoggerFactory _loggerFactory;
+
+            public TerminalLoggerFactory(ILoggerFactory loggerFactory)
+            {
+                _loggerFactory = loggerFactory;
+            }
+
+            public void AddProvider(ILoggerProvider provider) => _loggerFactory.AddProvider(provider);
+
+            public ILogger CreateLogger(string categoryName) => _loggerFactory.CreateLogger(categoryName);
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}
