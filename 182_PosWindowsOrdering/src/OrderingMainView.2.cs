@@ -422,7 +422,7 @@ namespace Pos.Windows.Ordering
                         }
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         OrderGiftCard orderGiftCard = (OrderGiftCard)entry;
                         if (!orderGiftCard.Deleted)
                         {
@@ -639,7 +639,7 @@ namespace Pos.Windows.Ordering
 
                         break;
 
-                    case OrderEntryType.GiftCard:
+                    case OrderEntryType.GiftCardItem:
                         OrderGiftCard orderGiftCard = (OrderGiftCard)entry;
                         itemIds.Add(orderGiftCard.Id);
 
