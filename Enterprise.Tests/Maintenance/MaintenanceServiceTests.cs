@@ -51,7 +51,12 @@ namespace Enterprise.Tests.Maintenance
             };
         }
 
-        public void Dispose() => Directory.Delete(folder, true);
+        public void Dispose()
+        {
+            // A stopped service may still be closing its log files; a folder left behind in the temp
+            // folder is harmless.
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
 
         // The service as built, copied so that the files it writes beside itself stay in this test's folder.
         private Process StartService()
