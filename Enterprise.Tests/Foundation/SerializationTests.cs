@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using Pos;
 using Syrator.Foundation;
 using Syrator.Foundation.Clients;
 using Syrator.Foundation.Serialization;
@@ -20,6 +22,23 @@ namespace Enterprise.Tests.Foundation
             Assert.Null(XmlSerializer.ReadObject<FontInfo>("Other", xml));
 
             Assert.Equal(font, BinarySerializer.ReadObject<FontInfo>(BinarySerializer.WriteObject(font)));
+        }
+
+        [Fact]
+        public void JobMenusKeepTheirScheduleThroughTheXmlForm()
+        {
+            var breakfast = new JobMenu { Id = 1, MenuId = 10, StartTime = new DateTime(1, 1, 1, 6, 0, 0), Monday = true };
+            var lunch = new JobMenu { Id = 2, MenuId = 20, StartTime = new DateTime(1, 1, 1, 11, 0, 0), Monday = true, Tuesday = true };
+            var menus = new JobMenus { breakfast, lunch };
+            var options = XmlWriteOptions.Format | XmlWriteOptions.SuppressNullStrings | XmlWriteOptions.SuppressNullObjects;
+
+            var read = XmlSerializer.ReadObject<JobMenus>("JobMenus", XmlSerializer.WriteObject("JobMenus", menus, options));
+
+            var monday = new DateTime(2026, 12, 14);
+            Assert.Equal(2, read.Count);
+            Assert.Equal(10, read.GetMenuForTime(monday.AddHours(8)));
+            Assert.Equal(20, read.GetMenuForTime(monday.AddHours(12)));
+            Assert.Equal(0, read.GetMenuForTime(monday.AddDays(2).AddHours(12)));
         }
 
         [Fact]
