@@ -63,7 +63,7 @@ namespace Pos.State.Persistence.Conversion.V22
             decimal amount, decimal tipAmount, string authorizationCode, string referenceNumber,
             DateTime businessDate, DateTime paymentTime, string cardNumber,
             decimal balanceRemaining, int employeeId, MerchantAccountType accountType,
-            bool cardPresent, int processTime, NameValuePairs additionalData, string cvv, string expirationDate, string securityCode, PaymentSource source = PaymentSource.Local)
+            bool cardPresent, int processTime, NameValuePairs additionalData, string cvv, string expirationDate, string securityCode, PaymentSource source = PaymentSource.Default)
             : base(PaymentType.GiftCard, id, tenderId, businessDate, additionalData, source)
         {
             AccountType = accountType;
@@ -74,7 +74,7 @@ namespace Pos.State.Persistence.Conversion.V22
             ExpirationDate = expirationDate;
             SecurityCode = securityCode;
 
-            GiftCardPaymentDetail detail = new GiftCardPaymentDetail(PaymentDetailAdjustmentType.Regular, GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, authorizationCode, processTime, referenceNumber);
+            GiftCardPaymentDetail detail = new GiftCardPaymentDetail(PaymentDetailAdjustmentType.Initial, GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, authorizationCode, processTime, referenceNumber);
             AddDetail(detail);
         }
 
