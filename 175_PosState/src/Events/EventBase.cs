@@ -120,7 +120,18 @@ namespace Pos.State.Events
 
             var typeNameMap = new Dictionary<Type, string>();
             var nameTypeMap = new Dictionary<string, Type>();
-            var eventTypes = typeof(EventBase).Assembly.GetTypes()
+            Type[] types;
+            try
+            {
+                types = typeof(EventBase).Assembly.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException ex)
+            {
+                // Types of the assembly that cannot load (their own references missing) are not events.
+                types = ex.Types.Where(t => t != null).ToArray();
+            }
+
+            var eventTypes = types
                 .Where(t => t.Namespace == typeof(EventBase).Namespace && !t.IsAbstract && typeof(EventBase).IsAssignableFrom(t)
                             && t.GetConstructor(System.Type.EmptyTypes) != null)
                 .OrderBy(t => t.Name, StringComparer.Ordinal);
