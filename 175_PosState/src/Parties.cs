@@ -44,6 +44,11 @@ namespace Pos.State
             return Values.Where(p => p.ToEmployeeId == employeeId && !p.Closed).Select(p => p.Id).ToList();
         }
 
+        public bool HasIncomingTransfers(int employeeId)
+        {
+            return GetIncomingTransferPartyIds(employeeId).Count > 0;
+        }
+
         /// <summary>Open parties the employee with this job may reach.</summary>
         public IEnumerable<Party> GetOpenAccessibleParties(int employeeId, Job job)
         {

@@ -43,7 +43,7 @@ namespace Pos.Utilities
         /// <summary>
         /// Checks a value to see if it is not the type default.
         /// </summary>
-        public static T ArgumentNotNull<T>(T argument, String name)
+        public static T ArgumentNotNull<T>(this T argument, String name)
         {
             ArgumentNotNullInternal(argument, name);
             return argument;

@@ -44,6 +44,11 @@ namespace Pos.State.TillManagement
 
         public abstract PettyAccountType AccountType { get; }
 
+        public PaidInOut Clone()
+        {
+            return (PaidInOut)MemberwiseClone();
+        }
+
         public HistoricalPaidInOut ToHistoricalPaidInOut()
         {
             return new HistoricalPaidInOut
