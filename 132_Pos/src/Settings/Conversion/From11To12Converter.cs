@@ -12,7 +12,6 @@ namespace Pos.Settings.Conversion
     using LoyaltyProvider = Pos.LoyaltyProvider;
     using LoyaltyProviderOptions = Pos.LoyaltyProviderOptions;
     using OnlineOrderingOptions = Pos.OnlineOrderingOptions;
-    using Options = Pos.Options;
     using OrderingOptions = Pos.OrderingOptions;
     using PaymentOptions = Pos.PaymentOptions;
     using PrintingOptions = Pos.PrintingOptions;

@@ -1,7 +1,5 @@
 namespace Pos.Settings.Conversion
 {
-    using Item = Pos.Item;
-    using Options = Pos.Options;
     using PrinterMessagePosition = Pos.PrinterMessagePosition;
 
     using System;

@@ -9,7 +9,6 @@ namespace Pos.Settings.Conversion
 {
     using Item = Pos.Item;
     using OnlineOrderingModifierCode = Pos.OnlineOrderingModifierCode;
-    using Options = Pos.Options;
 
     /// <summary>
     /// Upgrades format 5 settings to 6 by rebuilding ordered link collections (ingredients,

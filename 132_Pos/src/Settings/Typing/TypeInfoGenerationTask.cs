@@ -7,19 +7,6 @@ using Syrator.Settings.Common;
 namespace Pos.Settings.Typing
 {
     using ComponentPriceChange = Pos.ComponentPriceChange;
-    using Destination = Pos.Destination;
-    using Discount = Pos.Discount;
-    using Employee = Pos.Employee;
-    using Integration = Pos.Integration;
-    using Item = Pos.Item;
-    using Job = Pos.Job;
-    using KitchenKeyIngredientSummary = Pos.KitchenKeyIngredientSummary;
-    using KitchenView = Pos.KitchenView;
-    using Label = Pos.Label;
-    using Lane = Pos.Lane;
-    using OrderConfirmationDisplayOptions = Pos.OrderConfirmationDisplayOptions;
-    using Panel = Pos.Panel;
-    using Tender = Pos.Tender;
 
 	internal class TypeInfoGenerationTask
 	{

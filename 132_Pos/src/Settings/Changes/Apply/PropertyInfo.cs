@@ -2,7 +2,6 @@ using System.Reflection;
 
 namespace Pos.Settings.Changes.Apply
 {
-    using Options = Pos.Options;
 
 	/// <summary>
 	/// Wraps a reflected property with options; indexers are not supported since the index argument

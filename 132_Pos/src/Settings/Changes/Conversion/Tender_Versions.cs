@@ -1,11 +1,7 @@
 namespace Pos.Settings.Changes.Conversion
 {
     using ButtonBehavior = Pos.ButtonBehavior;
-    using ChitType = Pos.ChitType;
-    using Days = Pos.Days;
     using GLExportOtherAccountType = Pos.GLExportOtherAccountType;
-    using KeyIngredientSummaryPlacement = Pos.KeyIngredientSummaryPlacement;
-    using Options = Pos.Options;
 
     using Syrator.Collections.Generic;
     using Syrator.Settings.Common;

@@ -11,7 +11,6 @@ namespace Pos.Settings.Conversion.V15
     using ChitType = Pos.ChitType;
     using KeyIngredientSummaryPlacement = Pos.KeyIngredientSummaryPlacement;
     using LaneControl = Pos.LaneControl;
-    using Options = Pos.Options;
     using PanelControlType = Pos.PanelControlType;
 
     /// <summary>

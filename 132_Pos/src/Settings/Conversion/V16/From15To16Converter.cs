@@ -8,7 +8,6 @@ namespace Pos.Settings.Conversion.V16
 {
     using ButtonBehavior = Pos.ButtonBehavior;
     using ItemGroupAllocation = Pos.ItemGroupAllocation;
-    using Options = Pos.Options;
     using PanelControlType = Pos.PanelControlType;
 
 	/// <summary>

@@ -9,7 +9,6 @@ namespace Pos.Settings.Conversion.V24
 {
     using ButtonBehavior = Pos.ButtonBehavior;
     using KeyIngredientSummary = Pos.KeyIngredientSummary;
-    using KitchenQueue = Pos.KitchenQueue;
     using LoyaltyPlan = Pos.LoyaltyPlan;
     using LoyaltyReward = Pos.LoyaltyReward;
     using Panel = Pos.Panel;

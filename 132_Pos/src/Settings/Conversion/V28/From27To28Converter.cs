@@ -1,7 +1,6 @@
 namespace Pos.Settings.Conversion.V28
 {
     using ButtonBehavior = Pos.ButtonBehavior;
-    using DiscountReward = Pos.DiscountReward;
     using PanelControlType = Pos.PanelControlType;
     using TenderType = Pos.TenderType;
 

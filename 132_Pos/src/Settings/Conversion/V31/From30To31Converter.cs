@@ -1,7 +1,6 @@
 namespace Pos.Settings.Conversion.V31
 {
     using DialogPlacementType = Pos.DialogPlacementType;
-    using Options = Pos.Options;
     using TenderType = Pos.TenderType;
 
     using Syrator.Foundation;

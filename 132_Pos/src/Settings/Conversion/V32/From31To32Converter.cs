@@ -2,7 +2,6 @@ namespace Pos.Settings.Conversion.V32
 {
     using ButtonBehavior = Pos.ButtonBehavior;
     using EligibleTerminal = Pos.EligibleTerminal;
-    using Options = Pos.Options;
     using OrderConfirmationDisplayInterfaceType = Pos.OrderConfirmationDisplayInterfaceType;
     using OrderConfirmationDisplayModel = Pos.OrderConfirmationDisplayModel;
     using OrderConfirmationDisplayOptions = Pos.OrderConfirmationDisplayOptions;

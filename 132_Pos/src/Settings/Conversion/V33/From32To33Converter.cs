@@ -9,7 +9,6 @@ namespace Pos.Settings.Conversion.V33
     using FontColor = Pos.FontColor;
     using KitchenQueue = Pos.KitchenQueue;
     using KitchenView = Pos.KitchenView;
-    using Options = Pos.Options;
 
     /// <summary>
     /// Converts a POS 5.0 settings file from version 32 to version 33.

@@ -8,9 +8,7 @@ namespace Pos.Settings.Conversion.V34
 {
     using ChitOrderEntryPrintStyle = Pos.ChitOrderEntryPrintStyle;
     using FontColor = Pos.FontColor;
-    using Item = Pos.Item;
     using ItemGroupAutoNumbering = Pos.ItemGroupAutoNumbering;
-    using Options = Pos.Options;
 
     /// <summary>
     /// Converts a POS 5.0 settings file from version 33 to version 34.

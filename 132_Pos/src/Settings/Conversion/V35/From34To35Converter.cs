@@ -8,7 +8,6 @@ using Pos.Exceptions;
 namespace Pos.Settings.Conversion.V35
 {
     using ChitTextSize = Pos.ChitTextSize;
-    using Options = Pos.Options;
     using OptionsFontSize = Pos.OptionsFontSize;
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Xml.Linq;
 
 namespace Pos.Settings.Conversion.V38
 {
-    using Options = Pos.Options;
     using PrinterModel = Pos.PrinterModel;
 
     /// <summary>

@@ -5,7 +5,6 @@ using Pos.Settings.Changes.Conversion.V10;
 
 namespace Pos.Settings.Changes.Conversion.V10
 {
-    using Options = Pos.Options;
 
     /// <summary>
     /// Represents a converter for <see cref="Changeset"/> from <see cref="OrderingOptions.VersionNumber"/> 9 to 10.

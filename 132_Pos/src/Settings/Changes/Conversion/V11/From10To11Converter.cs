@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Changes.Conversion.V11
 {
-    using Options = Pos.Options;
 
 	internal class From10To11Converter : IChangesetConverter
 	{

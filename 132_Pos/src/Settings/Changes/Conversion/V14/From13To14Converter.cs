@@ -5,8 +5,6 @@ using Pos.Settings.Changes.Conversion.V14;
 
 namespace Pos.Settings.Changes.Conversion.V14
 {
-    using GiftCardProcessingMode = Pos.GiftCardProcessingMode;
-    using Options = Pos.Options;
 
     /// <summary>
     /// Represents a converter for <see cref="Changeset"/> from <see cref="OrderingOptions.VersionNumber"/> 13 to 14.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Changes.Conversion.V16
 {
-    using Options = Pos.Options;
 
     internal class From15To16Converter : IChangesetConverter
     {

@@ -4,7 +4,6 @@ using Pos.Settings.Changes.Conversion.V16;
 
 namespace Pos.Settings.Changes.Conversion.V17
 {
-    using Options = Pos.Options;
 
     /// <summary>
     /// Upgrades changesets from version 16 to 17; the rest of the list drops properties that no

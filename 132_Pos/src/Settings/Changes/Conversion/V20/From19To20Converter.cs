@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Changes.Conversion.V20
 {
-    using Options = Pos.Options;
 
     /// <summary>
     /// Upgrades a version 19 changeset to version 20 by running the listed conversions against it,

@@ -4,8 +4,6 @@ using System.Linq;
 
 namespace Pos.Settings.Changes.Conversion.V20
 {
-    using KeyIngredientSummary = Pos.KeyIngredientSummary;
-    using KeyIngredientSummaryDisplayLocation = Pos.KeyIngredientSummaryDisplayLocation;
 
     /// <summary>
     /// Builds KitchenKeyIngredientSummaries entries from the key ingredient data on kitchen queue

@@ -1,4 +1,4 @@
-namespace Pos.Settings.Changes.Conversion.v21
+namespace Pos.Settings.Changes.Conversion.V21
 {
     using Tender = Pos.Tender;
     using TenderType = Pos.TenderType;

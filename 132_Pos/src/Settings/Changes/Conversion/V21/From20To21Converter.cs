@@ -1,6 +1,5 @@
-namespace Pos.Settings.Changes.Conversion.v21
+namespace Pos.Settings.Changes.Conversion.V21
 {
-    using Options = Pos.Options;
 
     using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 namespace Pos.Settings.Changes.Conversion.V21
 {
-    using DialogPlacementType = Pos.DialogPlacementType;
 
     using System;
     using Syrator.Foundation;

@@ -1,6 +1,5 @@
 namespace Pos.Settings.Changes.Conversion.V22
 {
-    using Options = Pos.Options;
 
     using Pos.Settings.Changes.Conversion.V21;
     using System.Collections.Generic;

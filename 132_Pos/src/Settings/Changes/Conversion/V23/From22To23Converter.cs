@@ -5,7 +5,6 @@ using Pos.Settings.Changes.Conversion.V23;
 
 namespace Pos.Settings.Changes.Conversion.V23
 {
-    using Options = Pos.Options;
 
     /// <summary>
     /// Represents a converter for <see cref="Changeset"/> from <see cref="OrderingOptions.VersionNumber"/> 22 to 23. This is performed

@@ -5,7 +5,6 @@ using Pos.Settings.Changes.Conversion.V24;
 
 namespace Pos.Settings.Changes.Conversion.V24
 {
-    using Options = Pos.Options;
 
     /// <summary>
     /// Represents a converter for <see cref="Changeset"/> from <see cref="OrderingOptions.VersionNumber"/> 23 to 24. This is performed

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Changes.Conversion.V25
 {
-    using Options = Pos.Options;
 
     /// <summary>
     /// Upgrades settings from version 24 to 25 by running each listed conversion on the changeset.

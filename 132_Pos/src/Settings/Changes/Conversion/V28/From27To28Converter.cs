@@ -5,7 +5,6 @@ using Pos.Settings.Changes.Conversion.V28;
 
 namespace Pos.Settings.Changes.Conversion.V28
 {
-    using Options = Pos.Options;
 
     /// <summary>
     /// Represents a converter for <see cref="Changeset"/> from <see cref="OrderingOptions.VersionNumber"/> 27 to 28. This is performed

@@ -5,7 +5,6 @@ using Pos.Settings.Changes.Conversion;
 
 namespace Pos.Settings.Changes.Conversion.V4
 {
-    using Options = Pos.Options;
 
     /// <summary>
     /// Upgrades changesets from schema 3 to 4.

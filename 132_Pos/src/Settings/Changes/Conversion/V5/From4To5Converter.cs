@@ -5,7 +5,6 @@ using Pos.Settings.Changes.Conversion;
 
 namespace Pos.Settings.Changes.Conversion.V5
 {
-    using Options = Pos.Options;
     using PointPlan = Pos.PointPlan;
 
     /// <summary>

@@ -4,7 +4,6 @@ using Pos.Settings.Changes.Conversion;
 
 namespace Pos.Settings.Changes.Conversion.V6
 {
-    using Options = Pos.Options;
 
     /// <summary>
     /// Upgrades changesets from schema 5 to 6.

@@ -3,7 +3,6 @@ using System.Linq;
 
 namespace Pos.Settings.Changes.Conversion.V9
 {
-    using GetCustomerInformationType = Pos.GetCustomerInformationType;
 
 	internal class PaymentDeviceConversion : ChangesetConversion
 	{
