@@ -346,7 +346,7 @@ namespace Pos.Windows.CustomControls
 
             // Raises the dragged item above siblings so it draws over them; TeardownDragging
             // restores 1.
-            Panel.SetZIndex(this, 99);
+            System.Windows.Controls.Panel.SetZIndex(this, 99);
             IsBeingDragged = true;
             ParentListBox.ElementBeingDragged = this;
         }
@@ -355,7 +355,7 @@ namespace Pos.Windows.CustomControls
         {
             _dragGesture.TeardownGesture();
             ReleaseAllTouchCaptures();
-            Panel.SetZIndex(this, 1);
+            System.Windows.Controls.Panel.SetZIndex(this, 1);
 
             ParentListBox.ElementBeingDragged = null;
             IsBeingDragged = false;
