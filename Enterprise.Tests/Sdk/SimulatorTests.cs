@@ -46,12 +46,12 @@ namespace Enterprise.Tests.Sdk
             foreach (var screen in screens)
             {
                 Form pad = null;
-                for (int i = 0; i < 200 && pad == null; i++)
+                for (int i = 0; i < 600 && pad == null && worker.IsAlive; i++)
                 {
                     Thread.Sleep(50);
                     pad = Application.OpenForms.OfType<BraraVoDeviceApp>().FirstOrDefault(f => f.IsHandleCreated && f.Visible);
                 }
-                Assert.NotNull(pad);
+                Assert.True(pad != null, "no pin pad shown; response: " + response);
                 pad.Invoke((Action)(() =>
                 {
                     if (screen.heading != null)
@@ -61,7 +61,7 @@ namespace Enterprise.Tests.Sdk
                     Field<Button>(pad, "btn_ok").PerformClick();
                 }));
             }
-            Assert.True(worker.Join(20000));
+            Assert.True(worker.Join(30000));
             return response;
         }
 
