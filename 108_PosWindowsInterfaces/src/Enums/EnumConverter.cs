@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
-using ButtonStyleTypeOld = Pos.Windows.Enums.ButtonStyleType;
-using ImageStretchTypeOld = Pos.Windows.Enums.ImageStretch;
+using ButtonStyleTypeOld = Pos.ButtonStyleType;
+using ImageStretchTypeOld = Pos.ImageStretch;
 
 namespace Pos.Windows.Interfaces.Enums
 {
