@@ -222,11 +222,15 @@ namespace Pos.Windows.CustomControls
     }
 
     /// <summary>
-    /// The interface only writes IsEnabled, which is separate from the bound IsButtonEnabled that
-    /// the click handlers check.
+    /// IsEnabled is separate from the bound IsButtonEnabled that the click handlers check.
     /// </summary>
     bool IUserDefinedButtonControl.IsEnabled
     {
+      get
+      {
+        return IsEnabled;
+      }
+
       set
       {
         IsEnabled = value;
