@@ -8,4 +8,7 @@ public enum RowType
     Default     = 0,
     Modifier    = 1,
     Note        = 2,
+
+    // The name the order-card grid uses for an item's own row.
+    Item        = Default,
 }

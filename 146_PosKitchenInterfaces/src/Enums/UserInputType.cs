@@ -9,4 +9,9 @@ public enum UserInputType
     SingleKeypad,
     DualKeypad,
     TouchScreen,
+
+    // The names the kitchen state and the display view use for the same inputs.
+    None = Unknown,
+    Touch = TouchScreen,
+    Pointer = TouchScreen,
 }

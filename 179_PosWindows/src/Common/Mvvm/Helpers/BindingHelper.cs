@@ -13,9 +13,9 @@ namespace Pos.Common.Mvvm.Helpers
             return BindingOperations.SetBinding(target, property, new Binding(path) { Source = source, Mode = mode });
         }
 
-        public static BindingExpressionBase SetBindingWithConverter(string path, DependencyProperty property, object source, DependencyObject target, IValueConverter converter, BindingMode mode = BindingMode.Default)
+        public static BindingExpressionBase SetBindingWithConverter(string path, DependencyProperty property, object source, DependencyObject target, IValueConverter converter, BindingMode mode = BindingMode.Default, object converterParameter = null)
         {
-            return BindingOperations.SetBinding(target, property, new Binding(path) { Source = source, Mode = mode, Converter = converter });
+            return BindingOperations.SetBinding(target, property, new Binding(path) { Source = source, Mode = mode, Converter = converter, ConverterParameter = converterParameter });
         }
     }
 }
