@@ -2,7 +2,6 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 {
     using System;
     using Syrator.InStoreFrontendService.Contracts.HouseAccounts;
-    using Syrator.Pos.ClientService.Core.RequestHandlers;
     using global::InStoreFrontendService.Client;
     using Pos.InStoreClientService.Message;
     using Pos.InStoreClientService.Validation;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using Syrator.InStoreFrontendService.Contracts.Deposits;
-using Syrator.Pos.ClientService.Core.RequestHandlers;
 using InStoreFrontendService.Client.RequestHandlers;
 using Newtonsoft.Json;
 using Pos.Exceptions;

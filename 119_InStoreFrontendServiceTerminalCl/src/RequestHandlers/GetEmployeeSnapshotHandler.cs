@@ -1,5 +1,4 @@
 using System.Linq;
-using Syrator.Pos.ClientService.Core.RequestHandlers;
 using InStoreFrontendService.Client.RequestHandlers;
 using Pos.InStoreClientService.Message;
 using Pos.InStoreClientService.Message.Generic;

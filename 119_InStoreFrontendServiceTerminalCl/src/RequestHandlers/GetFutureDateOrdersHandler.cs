@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Syrator.InStoreFrontendService.Contracts.Synchronization;
-using Syrator.Pos.ClientService.Core.RequestHandlers;
 using InStoreFrontendService.Client.RequestHandlers;
 using Pos.Exceptions;
 using Pos.InStoreClientService.Message;

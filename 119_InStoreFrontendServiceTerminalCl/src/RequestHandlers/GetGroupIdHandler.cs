@@ -1,5 +1,4 @@
 using System;
-using Syrator.Pos.ClientService.Core.RequestHandlers;
 using InStoreFrontendService.Client.RequestHandlers;
 using Pos.InStoreClientService.Message;
 using RestSharp;

@@ -2,7 +2,6 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 {
     using System.Collections.Generic;
     using Syrator.InStoreFrontendService.Contracts.Groups;
-    using Syrator.Pos.ClientService.Core.RequestHandlers;
     using global::InStoreFrontendService.Client;
     using Pos.Groups;
     using Pos.InStoreClientService.Message;

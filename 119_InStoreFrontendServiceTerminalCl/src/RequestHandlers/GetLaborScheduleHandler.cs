@@ -1,5 +1,4 @@
 using Syrator.InStoreFrontendService.Contracts.Labor;
-using Syrator.Pos.ClientService.Core.RequestHandlers;
 using InStoreFrontendService.Client.RequestHandlers;
 using Pos.InStoreClientService.Message;
 using RestSharp;

@@ -3,7 +3,6 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
     using System;
     using Syrator.Foundation;
     using Syrator.InStoreFrontendService.Contracts.Settings;
-    using Syrator.Pos.ClientService.Core.RequestHandlers;
     using global::InStoreFrontendService.Client;
     using Pos.InStoreClientService.Message;
     using Pos.Settings;

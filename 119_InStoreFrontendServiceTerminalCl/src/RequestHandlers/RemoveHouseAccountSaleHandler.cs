@@ -3,7 +3,6 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
     using System;
     using System.Net;
     using Syrator.InStoreFrontendService.Contracts.HouseAccounts;
-    using Syrator.Pos.ClientService.Core.RequestHandlers;
     using global::InStoreFrontendService.Client;
     using Microsoft.Extensions.Logging;
     using Pos.InStoreClientService.Message;

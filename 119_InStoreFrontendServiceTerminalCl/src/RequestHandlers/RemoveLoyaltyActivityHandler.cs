@@ -2,7 +2,6 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 {
     using System;
     using Syrator.InStoreFrontendService.Contracts.Loyalty;
-    using Syrator.Pos.ClientService.Core.RequestHandlers;
     using global::InStoreFrontendService.Client;
     using Pos.Exceptions;
     using Pos.InStoreClientService.Message;

@@ -1,6 +1,6 @@
 using System;
 using Syrator.Foundation;
-using Pos.InStoreClientService.Messages;
+using Pos.InStoreClientService.Message;
 
 namespace Pos.InStoreClientServiceProxy
 {

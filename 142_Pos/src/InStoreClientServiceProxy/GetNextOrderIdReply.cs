@@ -1,5 +1,5 @@
 using Syrator.Foundation;
-using Pos.InStoreClientService.Messages;
+using Pos.InStoreClientService.Message;
 
 namespace Pos.InStoreClientServiceProxy
 {

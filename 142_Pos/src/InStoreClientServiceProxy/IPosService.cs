@@ -19,14 +19,11 @@ using Pos.Connectivity;
 using Pos.DegradedMode;
 using Pos.State;
 using Pos.State.Persistence;
-using Pos.State.PublicData;
 using Pos.Security;
 using Pos.State.Processing;
 using Pos.State.Terminal;
 using Syrator.Credit;
-using Pos.Package.Data;
 using Pos.Historical;
-using Pos.State.Data.Media;
 using Pos.State.Exceptions;
 using Pos.State.Validation;
 

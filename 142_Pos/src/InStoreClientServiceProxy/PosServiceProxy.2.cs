@@ -1,9 +1,5 @@
 using System;
 using Syrator.Foundation;
-using Pos.Domain;
-using Pos.Domain.ClientService;
-using Pos.Domain.Cursors;
-using Pos.Historical.Persistence;
 
 namespace Pos.InStoreClientServiceProxy {
 	public partial class PosServiceProxy : Proxy, IPosService, IDisposable {

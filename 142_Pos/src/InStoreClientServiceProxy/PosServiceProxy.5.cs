@@ -1,15 +1,11 @@
 using System;
 using System.Linq;
-using Syrator.Common.Messaging;
-using Syrator.Foundation.Logging;
 using Syrator.Foundation;
-using Syrator.Common.Messaging.MessageBases;
 using Pos.InStoreClientService.Data;
 using Pos.State.Processing;
 using Pos.State;
 using Pos.Settings;
 using Pos.Global.Settings;
-using Pos.State.Security;
 using Pos.InStoreClientService.Message;
 using Pos.Groups;
 using Pos.State.Persistence;

@@ -3,12 +3,10 @@ namespace Pos.InStoreClientServiceProxy
 	using System;
 	using System.Diagnostics.CodeAnalysis;
 	using Syrator.Foundation;
-	using Syrator.Foundation.Events;
-	using Syrator.Foundation.Logging;
 	using Syrator.Foundation.Messages;
 	using Pos.InStoreClientService;
 	using Pos.InStoreClientService.Message;
-	using Pos.InStoreClientService.Messages;
+	using Pos.InStoreClientService.Message;
 	using Pos.Synchronization;
 
 

@@ -1,11 +1,7 @@
 using System;
-using Syrator.ClientService.Core;
-using Syrator.ClientService.Core.Entities;
 using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.Core;
-using static Pos.InStoreClientService.Core.CoreEntity;
-using Syrator.InStoreClientService.Core.Entities;
 
 namespace Pos.InStoreClientServiceProxy
 {

@@ -1,5 +1,4 @@
 using Syrator.Foundation;
-using Syrator.Pos.ClientService;
 using Pos.InStoreClientService;
 using System;
 using System.Collections.Generic;
@@ -21,6 +20,11 @@ namespace Pos.InStoreClientServiceProxy
         /// breaks the enumeration.
         /// </summary>
         public Dictionary<Event, Delegate> SubscribedEvents => _subscribedEvents;
+
+        /// <summary>
+        /// The default request timeout of every operation, in msecs.
+        /// </summary>
+        private const int ONE_MINUTE = 60000;
 
         private bool _isDisposed;
 

@@ -4,7 +4,6 @@ using Pos.State;
 using Pos.State.Kitchen;
 using Pos.State.Ordering;
 using Pos.State.Persistence;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

@@ -1,6 +1,5 @@
 using Syrator.Foundation;
 using Newtonsoft.Json;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

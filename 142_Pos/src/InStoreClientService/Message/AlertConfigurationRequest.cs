@@ -2,10 +2,7 @@ using System;
 using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.Security;
-using Pos.Security.Logging;
 using Pos.State.Data;
-using Pos.State.I9;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.InStoreClientService.Data;
-using ServiceModelEx;
 using System;
 
 namespace Pos.InStoreClientService.Message

@@ -1,12 +1,9 @@
 using System;
 using Syrator.Foundation;
 using Newtonsoft.Json;
-using Pos.State.I9;
 using Pos.State.Data;
 using Pos.Security;
-using Pos.Security.Logging;
 using Pos.InStoreClientService.Data;
-using ServiceModelEx;
 using PlatformEnums = Syrator.Foundation.Enums;
 
 namespace Pos.InStoreClientService.Message

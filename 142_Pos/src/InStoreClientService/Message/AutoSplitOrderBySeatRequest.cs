@@ -4,7 +4,6 @@ using System.Linq;
 using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.State;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

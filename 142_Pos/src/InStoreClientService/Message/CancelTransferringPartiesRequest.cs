@@ -3,7 +3,6 @@ using System.Linq;
 using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.InStoreClientService.Data;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Pos.State;
 using Pos.State.Data;
 using Pos.InStoreClientService.Data;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

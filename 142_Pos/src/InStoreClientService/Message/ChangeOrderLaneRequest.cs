@@ -4,7 +4,6 @@ using Pos.State.Data;
 using Pos.State.Ordering;
 using Newtonsoft.Json;
 using Pos.InStoreClientService.Utilities;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

@@ -1,8 +1,6 @@
 using System;
 using Syrator.Foundation;
-using Syrator.Pos.Requests;
 using Newtonsoft.Json;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

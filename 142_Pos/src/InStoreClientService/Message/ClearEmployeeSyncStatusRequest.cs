@@ -1,11 +1,7 @@
-using Syrator.Pos.Data.Extensions;
-using Itenso.TimePeriod;
 using Newtonsoft.Json;
 using Pos.InStoreClientService.Data;
-using Pos.InStoreClientService.DataAccess.Repositories;
 using Pos.State;
 using Pos.State.Data;
-using Pos.State.DependencyInjection;
 
 namespace Pos.InStoreClientService.Message
 {

@@ -1,7 +1,6 @@
 using Syrator.Foundation;
 using Pos.DegradedMode;
 using Newtonsoft.Json;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

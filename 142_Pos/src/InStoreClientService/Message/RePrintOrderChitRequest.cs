@@ -2,9 +2,6 @@ using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.State.Data;
 using Pos.InStoreClientService.Data;
-using Pos.InStoreClientService.Properties;
-using ServiceModelEx;
-using Pos.InStoreClientService.Authentication;
 
 namespace Pos.InStoreClientService.Message
 {

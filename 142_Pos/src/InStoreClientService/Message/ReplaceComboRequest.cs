@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.State.Ordering;
-using Pos.InStoreClientService.Properties;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

@@ -17,6 +17,16 @@ namespace Pos.InStoreClientService.Message
         public int TerminalId { get; set; }
 
         /// <summary>
+        /// The business date the terminal works in when it makes the request.
+        /// </summary>
+        public DateTime BusinessDate { get; set; }
+
+        /// <summary>
+        /// The table lock the terminal holds for the request, if any; not sent on the wire.
+        /// </summary>
+        public TableLock? TableLock { get; set; }
+
+        /// <summary>
         /// Derived requests read their own fields after these; the order must match Write.
         /// </summary>
         protected virtual void Read(IReader reader)
@@ -24,6 +34,7 @@ namespace Pos.InStoreClientService.Message
             EmployeeId = reader.ReadInt32();
             LocationId = reader.ReadGuid();
             TerminalId = reader.ReadInt32();
+            BusinessDate = reader.ReadDateTime();
         }
 
         protected virtual void Write(IWriter writer)
@@ -31,6 +42,7 @@ namespace Pos.InStoreClientService.Message
             writer.WriteInt32(EmployeeId);
             writer.WriteGuid(LocationId);
             writer.WriteInt32(TerminalId);
+            writer.WriteDateTime(BusinessDate);
         }
 
         void ISerialize.Read(IReader reader)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrator.Foundation;
 using Newtonsoft.Json;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

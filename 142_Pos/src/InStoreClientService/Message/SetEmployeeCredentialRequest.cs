@@ -1,11 +1,7 @@
 using Syrator.Foundation;
 using Newtonsoft.Json;
-using Pos.InStoreClientService.Authentication.Credential;
 using Pos.State.Data;
-using Pos.Authentication.Cryptography;
 using Pos.InStoreClientService.Data;
-using ServiceModelEx;
-using Syrator.Pos;
 using PlatformEnums = Syrator.Foundation.Enums;
 
 namespace Pos.InStoreClientService.Message

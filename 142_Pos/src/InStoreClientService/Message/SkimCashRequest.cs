@@ -1,11 +1,9 @@
 using System;
 using Syrator.Foundation;
-using Syrator.Pos.Security;
 using Pos.InStoreClientService.Utilities;
 using Pos.State.Data;
 using Newtonsoft.Json;
 using Pos.InStoreClientService.Data;
-using ServiceModelEx;
 
 namespace Pos.InStoreClientService.Message
 {

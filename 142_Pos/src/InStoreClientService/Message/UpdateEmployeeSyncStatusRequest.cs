@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Syrator.Pos.Data.Extensions;
 using Newtonsoft.Json;
 using Pos.InStoreClientService.Data;
-using Pos.InStoreClientService.DataAccess.Repositories;
 using Pos.State;
 using Pos.State.Data;
-using Pos.State.DependencyInjection;
-using ServiceModelEx;
+using Syrator.Foundation;
 
 namespace Pos.InStoreClientService.Message
 {
