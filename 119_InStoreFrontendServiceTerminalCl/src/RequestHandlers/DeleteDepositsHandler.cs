@@ -2,7 +2,6 @@ using System.Net;
 using InStoreFrontendService.Client.RequestHandlers;
 using Pos.InStoreClientService.Message;
 using RestSharp;
-using Void = InStoreFrontendService.Client.RequestHandlers.Void;
 
 namespace InStoreFrontendService.TerminalClient.RequestHandlers
 {

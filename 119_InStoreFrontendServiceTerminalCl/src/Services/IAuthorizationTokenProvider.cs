@@ -1,10 +1,4 @@
-using Pos.Core;
-using Pos.Core.Logging;
-using Pos.Core.Shared;
-using Pos.Core.Utils;
 using InStoreFrontendService.Client;
-using InStoreFrontendService.Client.Infrastructure;
-using InStoreFrontendService.Client.Infrastructure.Interfaces;
 
 namespace InStoreFrontendService.TerminalClient.Services
 {
