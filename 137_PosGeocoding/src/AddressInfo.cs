@@ -1,3 +1,5 @@
+using Pos.GeoCoding;
+
 namespace Pos.Geocoding
 {
     public class AddressInfo

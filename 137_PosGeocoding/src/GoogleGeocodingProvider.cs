@@ -1,3 +1,4 @@
+using Pos.GeoCoding;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;

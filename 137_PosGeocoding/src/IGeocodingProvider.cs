@@ -1,3 +1,4 @@
+using Pos.GeoCoding;
 using System.Linq;
 
 namespace Pos.Geocoding
