@@ -1,0 +1,52 @@
+using System;
+using Stubs.CardHosts;
+using Syrator.Credit;
+using Syrator.Gift.Svs;
+using Xunit;
+using static Enterprise.Tests.Credit.ProcessorTestSupport;
+
+namespace Enterprise.Tests.Credit
+{
+    [Collection("Loopback TLS")] // the certificate check is process-wide
+    public class SvsTests : IDisposable
+    {
+        private readonly SvsHost host = new SvsHost(600123);
+
+        // The processor checks the host's certificate against the trusted roots, as on the
+        // register; for the test the stand-in's certificate is trusted while it runs.
+        private readonly IDisposable trust = LoopbackTls.TrustForCurrentUser();
+
+        public void Dispose()
+        {
+            trust.Dispose();
+            host.Dispose();
+        }
+
+        private SvsConnectionProperties Properties(string merchant = "600123") => new SvsConnectionProperties("127.0.0.1", host.Port, merchant, "0001", "000");
+
+        private static GiftCardTransactionInfo Info() => new GiftCardTransactionInfo { TerminalId = 3, TransactionLocalTime = DateTime.Now, Country = "US" };
+
+        [Fact]
+        public void Gift_balance_and_redemption_through_the_factory()
+        {
+            host.Ledger.SetAvailable(VisaNumber, 30m);
+            var processor = LoadGift("Svs");
+
+            var balance = Info();
+            processor.Balance(MerchantAccountType.Primary, Properties(), "100001", new Card(), balance);
+            Assert.Equal(30m, balance.Balance);
+
+            var sale = Info();
+            processor.Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "100002", 12.34m, new Card(), sale, out var authorized);
+            Assert.Equal(12.34m, authorized);
+            Assert.Equal(17.66m, sale.Balance);
+        }
+
+        [Fact]
+        public void An_inactive_card_is_refused_with_the_user_message()
+        {
+            var error = Assert.Throws<GiftCardException>(() => LoadGift("Svs").Balance(MerchantAccountType.Primary, Properties(), "100003", new Card(), Info()));
+            Assert.Equal("Card is inactive (2)", error.Message);
+        }
+    }
+}
