@@ -4,7 +4,6 @@ using Syrator.Settings.Common;
 using Syrator.Credit.Core;
 using Syrator.Foundation;
 using Syrator.SecurityAuditing.Persistence;
-using Syrator.Tokenization.Core;
 
 namespace Pos
 {

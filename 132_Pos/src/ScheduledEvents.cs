@@ -2,7 +2,6 @@ using System;
 using Syrator.Credit.Core;
 using Syrator.Foundation;
 using Syrator.SecurityAuditing.Persistence;
-using Syrator.Tokenization.Core;
 
 namespace Pos
 {

@@ -16,7 +16,6 @@ using Pos.Windows.Interfaces;
 using Payment;
 using Pos;
 using Pos.Windows.Ordering.Tasks;
-using Syrator.Tokenization.Core;
 using Pos.Historical;
 using Syrator.FeatureFlags.Abstractions;
 using Pos.Utilities;

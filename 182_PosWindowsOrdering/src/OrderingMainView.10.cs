@@ -14,7 +14,6 @@ using Syrator.Hardware.Interfaces;
 using Syrator.Integration.OrderEvents;
 using Syrator.Integration.Settings;
 using Syrator.Sms.Core;
-using Syrator.Tokenization.Core;
 using Syrator.Utilities.Common;
 using Syrator.Windows;
 using Microsoft.Extensions.DependencyInjection;

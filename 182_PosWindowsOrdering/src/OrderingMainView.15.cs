@@ -13,7 +13,6 @@ using Syrator.Hardware.Pager;
 using Syrator.Integration.OrderEvents;
 using Syrator.Integration.Queue;
 using Syrator.Sms.Core;
-using Syrator.Tokenization.Core;
 using Syrator.Utilities.Common;
 using Microsoft.Extensions.DependencyInjection;
 using Payment;

@@ -17,7 +17,6 @@ namespace Pos.Windows.Ordering
     using Syrator.Hardware.PaymentDevice.Core;
     using Syrator.Integration.OrderEvents;
     using Syrator.Sms.Core;
-    using Syrator.Tokenization.Core;
     using Microsoft.Extensions.Logging;
     using Payment;
     using Payment.Common;

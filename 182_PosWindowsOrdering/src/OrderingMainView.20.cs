@@ -8,7 +8,6 @@ using Syrator.Hardware.Msr;
 using Syrator.Hardware.Pager;
 using Syrator.Integration.OrderEvents;
 using Syrator.Sms;
-using Syrator.Tokenization.Core;
 using Syrator.Utilities.Common;
 using Syrator.Windows;
 using Payment;

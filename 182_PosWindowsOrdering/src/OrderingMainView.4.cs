@@ -1,4 +1,3 @@
-using Syrator.Tokenization.Abstractions;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pos.State;

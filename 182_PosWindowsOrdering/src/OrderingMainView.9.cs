@@ -10,7 +10,6 @@ using Syrator.Hardware.Msr;
 using Syrator.Integration.Settings;
 using Syrator.Services;
 using Syrator.Sms.Core;
-using Syrator.Tokenization.Core;
 using Microsoft.Extensions.Logging;
 using Pos.Client.Builders.Training;
 using Pos.Client.ViewModelData;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Syrator.Foundation;
-using Syrator.Tokenization.Core;
 using Newtonsoft.Json.Linq;
 
 namespace Pos.Reports
