@@ -1,9 +1,14 @@
 namespace Pos.Settings.Conversion
 {
+    using Item = Pos.Item;
+    using Options = Pos.Options;
+    using PrinterMessagePosition = Pos.PrinterMessagePosition;
+
     using System;
     using System.Diagnostics.CodeAnalysis;
 
     using Syrator.Foundation;
+    using GuestCheckMessage = Pos.GuestCheckMessage;
 
 
     /// <summary>
