@@ -21,6 +21,8 @@ using Pos.State.Management;
 using Pos.State.Ordering;
 using Pos.State.Scheduling;
 using Pos.Windows;
+using CardType = Syrator.Credit.CardType;
+using CreditProcessorOptions = Syrator.Credit.CreditProcessorOptions;
 
 namespace Payment.ExternalProcessor
 {

@@ -30,6 +30,8 @@ using Pos.Windows.Service;
 using Client = Pos.Client;
 using ICreditCard = Syrator.Credit.ICreditCard;
 using ITokenizedCreditCard = Syrator.Credit.ITokenizedCreditCard;
+using CardType = Syrator.Credit.CardType;
+using CreditProcessorOptions = Syrator.Credit.CreditProcessorOptions;
 
 namespace Payment.ExternalProcessor
 {

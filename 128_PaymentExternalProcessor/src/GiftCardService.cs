@@ -17,6 +17,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using GiftProcessorOptions = Syrator.Credit.GiftProcessorOptions;
 
 namespace Payment.ExternalProcessor
 {
