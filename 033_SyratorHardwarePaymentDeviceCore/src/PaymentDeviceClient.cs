@@ -150,7 +150,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         /// </summary>
         virtual public Payment.Common.PaymentDeviceCaptureCardDataResult CaptureCardData(PaymentDeviceCaptureCardDataRequest request)
         {
-            return new Payment.Common.PaymentDeviceCaptureCardDataResult(Payment.Common.PaymentDeviceResultCode.Success, null);
+            return new Payment.Common.PaymentDeviceCaptureCardDataResult(Payment.Common.PaymentDeviceResultCode.Success, additionalData: null);
         }
 
         abstract public PaymentDeviceCancelResult Cancel(PaymentDeviceCancelRequest request);

@@ -97,7 +97,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             {
                 // Any result code other than Success is reported as a plain Error, and the
                 // device's own code and data are dropped.
-                return new PaymentDeviceCaptureCardDataResult(PaymentDeviceResultCode.Error, null);
+                return new PaymentDeviceCaptureCardDataResult(PaymentDeviceResultCode.Error, additionalData: null);
             }
         }
 
