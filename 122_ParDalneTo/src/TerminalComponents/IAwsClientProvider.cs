@@ -8,6 +8,6 @@ namespace Par.DalneTo.TerminalComponents
    /// </summary>
    public interface IAwsClientProvider
    {
-      (IAmazonS3 amazonS3, IAmazonKinesis amazonKinesis) GetAwsClients();
+      (IAmazonS3 amazonS3Client, IAmazonKinesis kinesisClient) GetAwsClients();
    }
 }

@@ -26,7 +26,7 @@ namespace Par.DalneTo.TerminalComponents
       /// </summary>
       DateTimeOffset? GetOrdersLastEffectiveModifiedTime(DateTime businessDate);
 
-      (List<OrderRecord> orders, List<OrderEventRecord> events) GetOrdersAndEvents();
+      (List<OrderRecord> orders, List<OrderEventRecord> orderEvents) GetOrdersAndEvents();
 
       /// <summary>
       /// Removes data whose business date is at or before the given date.

@@ -7,6 +7,6 @@ namespace Par.DalneTo.TerminalComponents
       /// </summary>
       T Deserialize<T>(byte[] compressedBuffer);
 
-      (byte[] uncompressedBuffer, byte[] compressedBuffer) Serialize(object instance);
+      (byte[] compressedBuffer, byte[] bufferHash) Serialize(object instance);
    }
 }
