@@ -3,7 +3,7 @@ using Par.Banzai.DalneTo.Publisher;
 
 namespace Par.Extensions.DependencyInjection
 {
-    public static class ServiceCollectionExtensions
+    public static partial class ServiceCollectionExtensions
     {
         /// <summary>
         /// Both are singletons so that the cached clients are reused; options must be registered

@@ -6,7 +6,7 @@ using Microsoft.Extensions.Options;
 
 namespace Par.Extensions.DependencyInjection;
 [ExcludeFromCodeCoverage]
-public static class ServiceCollectionExtensions
+public static partial class ServiceCollectionExtensions
 {
     /// <summary>
     /// Registers every data-feed service as a singleton except IAwsClientFacade, which is transient
