@@ -34,7 +34,7 @@ namespace ChangesetService.Contracts.Mappers
         public ChangesetLocationPublishErrorProfile()
         {
             CreateMap<Messages.PublishChangesetResponse, Pos.Settings.Changes.Publish.ChangesetLocationPublishError>()
-                .ConvertUsing(GetError);
+                .ConvertUsing((source, _) => GetError(source));
         }
 
         private Pos.Settings.Changes.Publish.ChangesetApplyError GetApplyError(Messages.ChangesetApplyError error)

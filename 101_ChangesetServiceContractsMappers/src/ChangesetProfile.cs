@@ -61,17 +61,17 @@ namespace ChangesetService.Contracts.Mappers
                 .Include<Core.NewItem, Contract.ChangesetItem>()
                 .Include<Core.TargetItem, Contract.ChangesetItem>();
 
-            CreateMap<Core.DeleteItem, Contract.ChangesetItem>().ConvertUsing(FromCoreToContract);
-            CreateMap<Core.EditItem, Contract.ChangesetItem>().ConvertUsing(FromCoreToContract);
-            CreateMap<Core.NewItem, Contract.ChangesetItem>().ConvertUsing(FromCoreToContract);
-            CreateMap<Core.TargetItem, Contract.ChangesetItem>().ConvertUsing(FromCoreToContract);
+            CreateMap<Core.DeleteItem, Contract.ChangesetItem>().ConvertUsing((source, _) => FromCoreToContract(source));
+            CreateMap<Core.EditItem, Contract.ChangesetItem>().ConvertUsing((source, _) => FromCoreToContract(source));
+            CreateMap<Core.NewItem, Contract.ChangesetItem>().ConvertUsing((source, _) => FromCoreToContract(source));
+            CreateMap<Core.TargetItem, Contract.ChangesetItem>().ConvertUsing((source, _) => FromCoreToContract(source));
 
             // A zero contract version leaves the destination Version as it was instead of
             // overwriting it with zero.
             CreateMap<Contract.Changeset, Core.Changeset>()
                 .ForMember(i => i.Version, opt => opt.Condition(source => source.Version != 0));
 
-            CreateMap<Contract.ChangesetItem, Core.Item>().ConvertUsing(FromContractToCore);
+            CreateMap<Contract.ChangesetItem, Core.Item>().ConvertUsing((source, _) => FromContractToCore(source));
         }
 
         private Core.Item FromContractToCore(Contract.ChangesetItem source)

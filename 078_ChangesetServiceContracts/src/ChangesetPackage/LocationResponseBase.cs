@@ -13,7 +13,7 @@ namespace ChangesetService.Contracts.ChangesetPackage
 	/// </summary>
 	[Serializable]
 	[DataContract]
-	public class LocationResponseBase : ILocationResponseCommon
+	public class LocationResponseBase : ILocationResponseCommon, ISerialize
 	{
 		[DataMember]
 		public ICommonContext Context { get; set; }

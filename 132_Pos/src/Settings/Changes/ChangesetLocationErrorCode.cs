@@ -11,5 +11,9 @@ namespace Pos.Settings.Changes
     Apply = 3,
     Validate = 4,
     DestinationUnreachable = 5,
+    ChangesetNotFound = 6,
+    InvalidApplyVersion = 7,
+    InvalidCurrentVersion = 8,
+    MissingPackageContainer = 9,
   }
 }

@@ -17,6 +17,8 @@ namespace Pos.Settings.Changes.Publish
 
         public ChangesetLocationErrorCode ErrorCode { get; set; }
 
+        public string Message { get; set; }
+
         public List<ChangesetApplyError> ApplyErrors { get; private set; }
 
         public List<string> ValidationErrors { get; private set; }

@@ -1,0 +1,6 @@
+namespace ChangesetService.Contracts.ChangesetPackage
+{
+	public interface ILocationPublishPackageResponse : ILocationResponseCommon
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace ChangesetService.Contracts.ChangesetPackage
+{
+	public interface ILocationValidatePackageResponse : ILocationResponseCommon
+	{
+	}
+}
