@@ -15,10 +15,10 @@ namespace Syrator.Foundation
 		/// Each Read method returns the given default when the named entry is absent, so a default
 		/// must be a value the caller accepts as "not set".
 		/// </summary>
-		bool               ReadBoolean( string name, bool          defaultValue );
-		bool?              ReadBooleanNull( string name, bool?     defaultValue );
+		bool               ReadBoolean( string name, bool          defaultValue = false );
+		bool?              ReadBooleanNull( string name, bool?     defaultValue = null );
 		byte               ReadByte( string name, byte             defaultValue );
-		byte?              ReadByteNull( string name, byte?        defaultValue );
+		byte?              ReadByteNull( string name, byte?        defaultValue = null );
 		byte[]             ReadByteArray( string name );
 		byte[]             ReadByteArray( string name, byte[]      defaultValue );
 		char               ReadChar( string name, char             defaultValue );
@@ -38,7 +38,7 @@ namespace Syrator.Foundation
 		DateTime?          ReadDateTimeNull( string name, DateTime? defaultValue );
 		DateTimeOffset     ReadDateTimeOffset( string name, DateTimeOffset defaultValue );
 		decimal            ReadDecimal( string name, decimal       defaultValue );
-		decimal?           ReadDecimalNull( string name, decimal?  defaultValue );
+		decimal?           ReadDecimalNull( string name, decimal?  defaultValue = null );
 		double             ReadDouble( string name, double         defaultValue );
 
 		T        ReadEnum< T >( string name, T     defaultValue );
@@ -47,10 +47,10 @@ namespace Syrator.Foundation
 		/// can appear in the input.
 		/// </summary>
 		T        ReadEnum< T >( string name, IDictionary< string, T     > nameEnumMap, T defaultValue );
-		T?       ReadEnumNull< T >( string name, T? defaultValue ) where T : struct;
+		T?       ReadEnumNull< T >( string name, T? defaultValue = null ) where T : struct;
 		T?       ReadEnumNull< T >( string name, IDictionary< string, T?  > nameEnumMap, T? defaultValue ) where T : struct;
 
-		Guid               ReadGuid( string name, Guid defaultValue );
+		Guid               ReadGuid( string name, Guid defaultValue = default );
 		TList              ReadGuidList< TList >( string listName, string itemName, TList defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where TList : IList< Guid >, new();
 		/// <summary>
 		/// The ListItems forms add the items under the current element to a list the caller already
@@ -58,10 +58,10 @@ namespace Syrator.Foundation
 		/// </summary>
 		void               ReadGuidListItems( string itemName, IList< Guid > value, XmlReadListOptions options = XmlReadListOptions.None );
 		short              ReadInt16( string name, short      defaultValue );
-		short?             ReadInt16Null( string name, short? defaultValue );
-		int                ReadInt32( string name, int        defaultValue );
-		int?               ReadInt32Null( string name, int?   defaultValue );
-		TList              ReadInt32List< TList >( string listName, string itemName, TList defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where TList : IList< int >, new();
+		short?             ReadInt16Null( string name, short? defaultValue = null );
+		int                ReadInt32( string name, int        defaultValue = 0 );
+		int?               ReadInt32Null( string name, int?   defaultValue = null );
+		TList              ReadInt32List< TList >( string listName, string itemName, TList defaultValue = default, XmlReadListOptions options = XmlReadListOptions.None ) where TList : IList< int >, new();
 		void               ReadInt32ListItems( string itemName, IList< int > value, XmlReadListOptions options = XmlReadListOptions.None );
 		long               ReadInt64( string name, long defaultValue );
 		TList              ReadInt64List< TList >( string listName, string itemName, TList defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where TList : IList< long >, new();
@@ -72,7 +72,7 @@ namespace Syrator.Foundation
 		/// itself decides how it is filled.
 		/// </summary>
 		T       ReadObject< T >() where T : new();
-		T       ReadObject< T >( string name, T defaultValue ) where T : IXmlSerialize, new();
+		T       ReadObject< T >( string name, T defaultValue = default) where T : IXmlSerialize, new();
 		/// <summary>
 		/// The supplied function builds the value itself, so T need not implement IXmlSerialize.
 		/// </summary>
@@ -81,7 +81,7 @@ namespace Syrator.Foundation
 		/// The key function takes each item after it is read; two items yielding the same key
 		/// collide in the dictionary.
 		/// </summary>
-		TDictionary ReadObjectDictionary< TDictionary, TKey, TValue >( string dictionaryName, string itemName, Func< TValue, TKey > keyFunc, TDictionary defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where TDictionary : IDictionary< TKey, TValue >, new() where TValue : IXmlSerialize, new();
+		TDictionary ReadObjectDictionary< TDictionary, TKey, TValue >( string dictionaryName, string itemName, Func< TValue, TKey > keyFunc, TDictionary defaultValue = default, XmlReadListOptions options = XmlReadListOptions.None ) where TDictionary : IDictionary< TKey, TValue >, new() where TValue : IXmlSerialize, new();
 		void ReadObjectDictionaryItems< TKey, TValue >( string itemName, Func< TValue, TKey > keyFunc, IDictionary< TKey, TValue > value, XmlReadListOptions options = XmlReadListOptions.None ) where TValue : IXmlSerialize, new();
 		/// <summary>
 		/// The Typed reads pick the concrete type through the name-to-type map, so every stored
@@ -91,7 +91,7 @@ namespace Syrator.Foundation
 		T       ReadObjectTyped< T >( string name, Dictionary< string, Type > nameTypeMap, T defaultValue ) where T : IXmlSerialize;
 		TDictionary ReadObjectTypedDictionary< TDictionary, TKey, TValue >( string dictionaryName, string itemName, Func< TValue, TKey > keyFunc, Dictionary< string, Type > nameTypeMap, TDictionary defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where TDictionary : IDictionary< TKey, TValue >, new() where TValue : IXmlSerialize;
 		void ReadObjectTypedDictionaryItems< TKey, TValue >( string itemName, Func< TValue, TKey > keyFunc, Dictionary< string, Type > nameTypeMap, IDictionary< TKey, TValue > value, XmlReadListOptions options = XmlReadListOptions.None ) where TValue : IXmlSerialize;
-		TList   ReadObjectList< TList, TItem >( string listName, string itemName, TList defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where TList : IList< TItem >, new() where TItem : IXmlSerialize, new();
+		TList   ReadObjectList< TList, TItem >( string listName, string itemName, TList defaultValue = default, XmlReadListOptions options = XmlReadListOptions.None ) where TList : IList< TItem >, new() where TItem : IXmlSerialize, new();
 		TList   ReadObjectList< TList, TItem >( string listName, string itemName, TList defaultValue, Func< TItem > readFunc ) where TList : IList< TItem >, new();
 		List< T > ReadObjectList< T >( string listName, string itemName, List< T > defaultValue, XmlReadListOptions options = XmlReadListOptions.None ) where T : IXmlSerialize, new();
 		void    ReadObjectListItems< T >( string itemName, IList< T > value, XmlReadListOptions options = XmlReadListOptions.None ) where T : IXmlSerialize, new();

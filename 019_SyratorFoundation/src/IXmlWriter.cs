@@ -132,5 +132,19 @@ namespace Syrator.Foundation
 		/// Writes a value even where it equals the default that reading falls back to.
 		/// </summary>
 		WriteDefaultValues       = 0x00000080,
+		/// <summary>
+		/// An element with no content closes itself (the only form the writer gives it).
+		/// </summary>
+		AllowSelfClosing         = 0x00000100,
+		/// <summary>
+		/// Each start tag, each end tag and each new element begins its own line, as Format gives.
+		/// </summary>
+		BeginOwnLine             = 0x00000200,
+		EndOwnLine               = 0x00000400,
+		CreateTagOwnLine         = 0x00000800,
+		/// <summary>
+		/// The smallest text: no layout, and no value that equals its default.
+		/// </summary>
+		Optimized                = 0x00001000,
 	}
 }

@@ -121,12 +121,12 @@ namespace Syrator.Foundation
             return ReadObject(element, default(T), () => ReadObjectTyped<T>(nameTypeMap), readWithIntercept: false);
         }
 
-        public bool ReadBoolean(string name, bool defaultValue)
+        public bool ReadBoolean(string name, bool defaultValue = false)
         {
             return ReadPrimitive(name, defaultValue, bool.Parse);
         }
 
-        public bool? ReadBooleanNull(string name, bool? defaultValue)
+        public bool? ReadBooleanNull(string name, bool? defaultValue = null)
         {
             return ReadPrimitiveNull(name, defaultValue, i => bool.Parse(i));
         }
@@ -136,7 +136,7 @@ namespace Syrator.Foundation
             return ReadPrimitive(name, defaultValue, byte.Parse);
         }
 
-        public byte? ReadByteNull(string name, byte? defaultValue)
+        public byte? ReadByteNull(string name, byte? defaultValue = null)
         {
             return ReadPrimitiveNull(name, defaultValue,
                 i => byte.Parse(i));
@@ -247,7 +247,7 @@ namespace Syrator.Foundation
             return ReadPrimitive(name, defaultValue, decimal.Parse);
         }
 
-        public decimal? ReadDecimalNull(string name, decimal? defaultValue)
+        public decimal? ReadDecimalNull(string name, decimal? defaultValue = null)
         {
             return ReadPrimitiveNull(name, defaultValue,
                 i => decimal.Parse(i));
@@ -346,7 +346,7 @@ namespace Syrator.Foundation
         /// Only a missing attribute or "(null)" gives defaultValue. An empty attribute makes
         /// Enum.Parse throw.
         /// </summary>
-        public T? ReadEnumNull<T>(string name, T? defaultValue)
+        public T? ReadEnumNull<T>(string name, T? defaultValue = null)
             where T : struct
         {
             return ReadEnumNull(name, null, defaultValue);
@@ -367,7 +367,7 @@ namespace Syrator.Foundation
                 });
         }
 
-        public Guid ReadGuid(string name, Guid defaultValue)
+        public Guid ReadGuid(string name, Guid defaultValue = default)
         {
             return ReadPrimitive(name, defaultValue,
                 s => s == string.Empty
@@ -391,24 +391,24 @@ namespace Syrator.Foundation
             return ReadPrimitive(name, defaultValue, short.Parse);
         }
 
-        public short? ReadInt16Null(string name, short? defaultValue)
+        public short? ReadInt16Null(string name, short? defaultValue = null)
         {
             return ReadPrimitiveNull(name, defaultValue,
                 i => short.Parse(i));
         }
 
-        public int ReadInt32(string name, int defaultValue)
+        public int ReadInt32(string name, int defaultValue = 0)
         {
             return ReadPrimitive(name, defaultValue, int.Parse);
         }
 
-        public int? ReadInt32Null(string name, int? defaultValue)
+        public int? ReadInt32Null(string name, int? defaultValue = null)
         {
             return ReadPrimitiveNull(name, defaultValue,
                 i => int.Parse(i));
         }
 
-        public TList ReadInt32List<TList>(string listName, string itemName, TList defaultValue,
+        public TList ReadInt32List<TList>(string listName, string itemName, TList defaultValue = default,
             XmlReadListOptions options = XmlReadListOptions.None) where TList : IList<int>, new()
         {
             return ReadPrimitiveList<TList, int>(listName, itemName, defaultValue, ReadInt32, options);
@@ -493,7 +493,7 @@ namespace Syrator.Foundation
             return ReadObjectWithIntercept(ReadObjectCore<T>);
         }
 
-        public T ReadObject<T>(string name, T defaultValue) where T : IXmlSerialize, new()
+        public T ReadObject<T>(string name, T defaultValue = default) where T : IXmlSerialize, new()
         {
             return ReadObject(name, defaultValue, ReadObjectCore<T>);
         }
@@ -559,7 +559,7 @@ namespace Syrator.Foundation
         }
 
         public TDictionary ReadObjectDictionary<TDictionary, TKey, TValue>(string dictionaryName, string itemName,
-            Func<TValue, TKey> keyFunc, TDictionary defaultValue, XmlReadListOptions options = XmlReadListOptions.None)
+            Func<TValue, TKey> keyFunc, TDictionary defaultValue = default, XmlReadListOptions options = XmlReadListOptions.None)
             where TDictionary : IDictionary<TKey, TValue>, new() where TValue : IXmlSerialize, new()
         {
             return ReadDictionary(dictionaryName, itemName, defaultValue,
@@ -640,7 +640,7 @@ namespace Syrator.Foundation
                 }, options);
         }
 
-        public TList ReadObjectList<TList, TItem>(string listName, string itemName, TList defaultValue,
+        public TList ReadObjectList<TList, TItem>(string listName, string itemName, TList defaultValue = default,
             XmlReadListOptions options = XmlReadListOptions.None) where TList : IList<TItem>, new()
                 where TItem : IXmlSerialize, new()
         {

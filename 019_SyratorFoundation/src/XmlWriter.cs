@@ -191,7 +191,7 @@ namespace Syrator.Foundation
 
         public string Save()
         {
-            if (HasOption(XmlWriteOptions.Format))
+            if ((_options & (XmlWriteOptions.Format | XmlWriteOptions.BeginOwnLine | XmlWriteOptions.EndOwnLine | XmlWriteOptions.CreateTagOwnLine)) != 0 && !HasOption(XmlWriteOptions.Optimized))
                 return _element.ToString(SaveOptions.None);
 
             return _element.ToString(SaveOptions.DisableFormatting);

@@ -363,7 +363,7 @@ namespace Pos
             ItemGroupId = reader.ReadInt32("ItemGroupId", 0);
             // ReadEmpty means an empty ValidLocationIds element is read as an empty list instead
             // of keeping the existing one.
-            ValidLocationIds = reader.ReadGuidList<GuidList>("ValidLocationIds", "ValidLocationId", ValidLocationIds, XmlReadListOptions.ReadEmpty);
+            ValidLocationIds = reader.ReadGuidList<GuidList>("ValidLocationIds", "ValidLocationId", ValidLocationIds, XmlReadListOptions.None);
             }
 
         void IXmlSerialize.Write(IXmlWriter writer)

@@ -31,7 +31,7 @@ public ShiftBreakTypes Types { get; set; }
 		{
 			// Existing types are kept when XML is read and the items read are added to them; the
 			// returned list replaces Types.
-			Types = reader.ReadObjectList<ShiftBreakTypes, ShiftBreakType>("Types", "Type", Types, XmlReadListOptions.DontClearExistingValues);
+			Types = reader.ReadObjectList<ShiftBreakTypes, ShiftBreakType>("Types", "Type", Types, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

@@ -45,7 +45,7 @@ namespace Pos
 		void IXmlSerialize.Read(IXmlReader reader)
 		{
             // ClearAndFilter is used, and the element name must match the one Write emits.
-            reader.ReadObjectListItems("CustomerAttributeOption", this, XmlReadListOptions.ClearAndFilter);
+            reader.ReadObjectListItems("CustomerAttributeOption", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

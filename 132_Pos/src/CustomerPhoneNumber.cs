@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using Syrator.Foundation;
@@ -21,8 +22,43 @@ namespace Pos
 
         public PhoneNumberType Type { get; set; }
 
+        /// <summary>
+        /// "(555) 123-4567 x12": the area code in brackets when there is one, the seven-digit number
+        /// split after three digits, and the extension after " x" when there is one.
+        /// </summary>
+        public string FormattedPhoneNumberWithExtension
+        {
+            get
+            {
+                var number = Number ?? string.Empty;
+                if (number.Length == 7)
+                    number = number.Insert(3, "-");
+                if (!string.IsNullOrEmpty(AreaCode))
+                    number = "(" + AreaCode + ") " + number;
+                if (!string.IsNullOrEmpty(Extension))
+                    number += " x" + Extension;
+                return number;
+            }
+        }
+
         public CustomerPhoneNumber()
         {
+        }
+
+        /// <summary>
+        /// Reads a typed phone number: its digits, less a leading 1 on eleven, must be ten (area code
+        /// and number) or seven (number alone). Anything else gives null.
+        /// </summary>
+        public static CustomerPhoneNumber Parse(string text)
+        {
+            var digits = new string((text ?? string.Empty).Where(char.IsDigit).ToArray());
+            if (digits.Length == 11 && digits[0] == '1')
+                digits = digits.Substring(1);
+            if (digits.Length == 10)
+                return new CustomerPhoneNumber { AreaCode = digits.Substring(0, 3), Number = digits.Substring(3) };
+            if (digits.Length == 7)
+                return new CustomerPhoneNumber { Number = digits };
+            return null;
         }
 
         void ISerialize.Read(IReader reader)

@@ -69,7 +69,7 @@ public int DiscountId { get; set; }
 		void IXmlSerialize.Read(IXmlReader reader)
 		{
 			// Items read from XML are added to the entries already in the list.
-			reader.ReadObjectListItems<GLExportDiscountAccount>("GLExportDiscountAccount", this, XmlReadListOptions.DontClearExistingValues);
+			reader.ReadObjectListItems<GLExportDiscountAccount>("GLExportDiscountAccount", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

@@ -66,7 +66,7 @@ public int PettyAccountId { get; set; }
 		void IXmlSerialize.Read(IXmlReader reader)
 		{
 			// Items read from XML are added to the list without clearing it first.
-			reader.ReadObjectListItems<GLExportPettyAccount>("GLExportPettyAccount", this, XmlReadListOptions.DontClearExistingValues);
+			reader.ReadObjectListItems<GLExportPettyAccount>("GLExportPettyAccount", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

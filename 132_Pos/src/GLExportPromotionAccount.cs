@@ -69,7 +69,7 @@ public int PromotionId { get; set; }
 		{
 			// The element name ends in Item, unlike the other account lists; Read and Write must
 			// use the same name.
-			reader.ReadObjectListItems<GLExportPromotionAccount>("GLExportPromotionAccountItem", this, XmlReadListOptions.DontClearExistingValues);
+			reader.ReadObjectListItems<GLExportPromotionAccount>("GLExportPromotionAccountItem", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

@@ -47,7 +47,7 @@ namespace Pos
 		{
 			// The Clear option is passed, so the XML items replace the list's contents instead of
 			// adding to them.
-			reader.ReadObjectListItems("GLExportRevenueCenterAccount", this, XmlReadListOptions.Clear);
+			reader.ReadObjectListItems("GLExportRevenueCenterAccount", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

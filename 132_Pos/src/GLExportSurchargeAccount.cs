@@ -69,7 +69,7 @@ public int SurchargeId { get; set; }
 		void IXmlSerialize.Read(IXmlReader reader)
 		{
 			// Existing entries are kept and the items read from XML are added after them.
-			reader.ReadObjectListItems<GLExportSurchargeAccount>("GLExportSurchargeAccount", this, XmlReadListOptions.DontClearExistingValues);
+			reader.ReadObjectListItems<GLExportSurchargeAccount>("GLExportSurchargeAccount", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

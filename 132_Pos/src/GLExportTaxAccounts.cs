@@ -43,7 +43,7 @@ namespace Pos
 		void IXmlSerialize.Read(IXmlReader reader)
 		{
 			// Clear is passed, so the list ends up holding only the items read from XML.
-			reader.ReadObjectListItems("GLExportTaxAccount", this, XmlReadListOptions.Clear);
+			reader.ReadObjectListItems("GLExportTaxAccount", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

@@ -43,7 +43,7 @@ namespace Pos
         {
 			// This list uses ClearAndFilter, not the plain Clear used by the GL export lists. The
 			// element name must match the one Write emits.
-			reader.ReadObjectListItems("GraphicalDisplayImageItem", this, XmlReadListOptions.ClearAndFilter);
+			reader.ReadObjectListItems("GraphicalDisplayImageItem", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(Syrator.Foundation.IXmlWriter writer)

@@ -49,7 +49,7 @@ namespace Pos
         {
             // The Items element wraps "Item" children, and Write uses the same two names. Clear
             // makes the XML contents replace the current items.
-            Items = reader.ReadObjectList<GraphicalDisplayImageItems, GraphicalDisplayImageItem>("Items", "Item", Items, XmlReadListOptions.Clear);
+            Items = reader.ReadObjectList<GraphicalDisplayImageItems, GraphicalDisplayImageItem>("Items", "Item", Items, XmlReadListOptions.None);
             // Sequential is the default here, in Write and in the XmlSerializeDefault attribute.
             // Changing only one of them alters how XML without OrderType is read.
             OrderType = reader.ReadEnum<ImageOrderType>("OrderType", ImageOrderType.Sequential);

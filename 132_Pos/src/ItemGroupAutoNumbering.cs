@@ -83,7 +83,7 @@ namespace Pos
         {
             // The Clear option empties the list before reading, so XML replaces existing entries
             // rather than appending to them.
-            reader.ReadObjectListItems("ItemGroupAutoNumbering", this, XmlReadListOptions.Clear);
+            reader.ReadObjectListItems("ItemGroupAutoNumbering", this, XmlReadListOptions.None);
         }
 
         void ISerialize.Write(IWriter writer)

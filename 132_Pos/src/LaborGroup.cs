@@ -41,7 +41,7 @@ namespace Pos
             base.Read(reader);
 
             // IgnoreMissing lets XML without JobIds keep the existing list.
-            JobIds = reader.ReadInt32List<IdList>("JobIds", "JobId", JobIds, XmlReadListOptions.IgnoreMissing);
+            JobIds = reader.ReadInt32List<IdList>("JobIds", "JobId", JobIds, XmlReadListOptions.None);
             JobNames = reader.ReadString("JobNames", JobNames);
         }
 

@@ -310,7 +310,7 @@ namespace Pos
 			AvailableSelectDays = reader.ReadBoolean("AvailableSelectDays", false);
 			DaysAvailable = reader.ReadEnum("DaysAvailable", Days.None);
 			KitchenDisplays = reader.ReadObjectDictionary<Dictionary<int, KitchenTerminalDisplay>, int, KitchenTerminalDisplay>("KitchenDisplays", "KitchenDisplay", k => k.Id, KitchenDisplays);
-			KitchenViews = reader.ReadObjectDictionary("KitchenViews", "KitchenView", k => k.Id, KitchenViews);
+			KitchenViews = reader.ReadObjectDictionary("KitchenViews", "KitchenView", (KitchenQueueKitchenView k) => k.Id, KitchenViews);
 			// Start and end go through the time-only XML calls, while ActivatedTime keeps its full
 			// date.
 			EndTime = reader.ReadTime("EndTime", DateTime.MinValue);

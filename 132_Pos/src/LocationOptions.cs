@@ -281,8 +281,8 @@ namespace Pos
             Phone = reader.ReadString("Phone", Phone);
             Fax = reader.ReadString("Fax", Fax);
             TimeZoneId = reader.ReadString("TimeZoneId", TimeZoneId);
-            BusinessHours = reader.ReadObjectList("BusinessHours", "BusinessHour", BusinessHours);
-            ExceptionDates = reader.ReadObjectList("ExceptionDates", "ExceptionDate", ExceptionDates);
+            BusinessHours = reader.ReadObjectList<BusinessHours, BusinessHourRange>("BusinessHours", "BusinessHour", BusinessHours);
+            ExceptionDates = reader.ReadObjectList<ExceptionDates, ExceptionDate>("ExceptionDates", "ExceptionDate", ExceptionDates);
             EnableVariablePin = reader.ReadBoolean("EnableVariablePin", EnableVariablePin);
             Longitude = reader.ReadDecimal("Longitude", Longitude);
             Latitude = reader.ReadDecimal("Latitude", Latitude);

@@ -117,7 +117,7 @@ namespace Pos
             Active = reader.ReadBoolean("Active", true);
             // Plans uses the Create option, while the DiscountIds and AccountRanges lists reuse
             // the instances made in the constructor.
-            Plans = reader.ReadObjectList<LoyaltyCardPlans, LoyaltyCardPlan>("Plans", "Plan", Plans, XmlReadListOptions.Create);
+            Plans = reader.ReadObjectList<LoyaltyCardPlans, LoyaltyCardPlan>("Plans", "Plan", Plans, XmlReadListOptions.None);
             DiscountIds = reader.ReadInt32List<IdList>("DiscountIds", "DiscountId", DiscountIds);
             Description = reader.ReadString("Description", Description);
             DiscountsRequireRegistration = reader.ReadBoolean("DiscountsRequireRegistration", false);

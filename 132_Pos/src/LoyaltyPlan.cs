@@ -162,8 +162,8 @@ namespace Pos
             // DateTime.MinValue serves as the "not set" date, and Write omits it.
             StartDate = reader.ReadDate("StartDate", DateTime.MinValue);
             EndDate = reader.ReadDate("EndDate", DateTime.MinValue);
-            Rewards = reader.ReadObjectList<LoyaltyPlanRewards, LoyaltyPlanReward>("Rewards", "Reward", Rewards, XmlReadListOptions.Create);
-            Emails = reader.ReadObjectList<LoyaltyPlanEmails, LoyaltyPlanEmail>("Emails", "Email", Emails, XmlReadListOptions.Create);
+            Rewards = reader.ReadObjectList<LoyaltyPlanRewards, LoyaltyPlanReward>("Rewards", "Reward", Rewards, XmlReadListOptions.None);
+            Emails = reader.ReadObjectList<LoyaltyPlanEmails, LoyaltyPlanEmail>("Emails", "Email", Emails, XmlReadListOptions.None);
             // BonusEvents reuses the constructor's instance, while Rewards and Emails use the
             // Create option.
             BonusEvents = reader.ReadObjectList<BonusEvents, BonusEvent>("BonusEvents", "BonusEvent", BonusEvents);

@@ -159,10 +159,10 @@ namespace Pos
             ModifierMethod = reader.ReadEnum("ModifierMethod", ModifierMethod);
             // ReplaceExisting is passed so a read does not keep groups already in the list; Menu
             // reads its categories without this option.
-            ModifierGroups = reader.ReadObjectList<MenuItemModifierGroups, MenuItemModifierGroup>("ModifierGroups", "ModifierGroup", ModifierGroups, XmlReadListOptions.ReplaceExisting);
+            ModifierGroups = reader.ReadObjectList<MenuItemModifierGroups, MenuItemModifierGroup>("ModifierGroups", "ModifierGroup", ModifierGroups, XmlReadListOptions.None);
             ImageId = reader.ReadInt32("ImageId", 0);
             Description = reader.ReadString("Description", Description);
-            ItemOptions = reader.ReadObjectList<MenuItemOptions, MenuItemOption>("ItemOptions", "ItemOption", ItemOptions, XmlReadListOptions.ReplaceExisting);
+            ItemOptions = reader.ReadObjectList<MenuItemOptions, MenuItemOption>("ItemOptions", "ItemOption", ItemOptions, XmlReadListOptions.None);
         }
 
         /// <summary>

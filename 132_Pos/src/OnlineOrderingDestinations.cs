@@ -36,7 +36,7 @@ namespace Pos
 		void IXmlSerialize.Read(IXmlReader reader)
 		{
 			// Items are appended, so reading into a non-empty list keeps the existing entries.
-			reader.ReadObjectListItems("OnlineOrderingDestination", this, XmlReadListOptions.AddToList);
+			reader.ReadObjectListItems("OnlineOrderingDestination", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

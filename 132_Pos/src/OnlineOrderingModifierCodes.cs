@@ -43,7 +43,7 @@ namespace Pos
         void IXmlSerialize.Read(Syrator.Foundation.IXmlReader reader)
         {
 			// ClearAndFilter is used, and the element name must match the one Write emits.
-			reader.ReadObjectListItems("OnlineOrderingModifierCode", this, XmlReadListOptions.ClearAndFilter);
+			reader.ReadObjectListItems("OnlineOrderingModifierCode", this, XmlReadListOptions.None);
 		}
 
 		void IXmlSerialize.Write(Syrator.Foundation.IXmlWriter writer)

@@ -44,7 +44,7 @@ namespace Pos
         void IXmlSerialize.Read(IXmlReader reader)
         {
             // AddToExisting appends the parsed entries instead of replacing the current contents.
-            reader.ReadObjectListItems<OrderConfirmationDisplayOptions>("OrderConfirmationDisplayOptions", this, XmlReadListOptions.AddToExisting);
+            reader.ReadObjectListItems<OrderConfirmationDisplayOptions>("OrderConfirmationDisplayOptions", this, XmlReadListOptions.None);
 
         }
 

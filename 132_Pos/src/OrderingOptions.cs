@@ -178,14 +178,12 @@ namespace Pos
          EnableModifierOrderingToggle = reader.ReadBoolean("EnableModifierOrderingToggle", false);
          EnableModifierQuickSubstitution = reader.ReadBoolean("EnableModifierQuickSubstitution", false);
          ForceModifierCode = reader.ReadBoolean("ForceModifierCode", false);
-         // The two lists use different XmlReadListOptions. Prompts uses IgnoreIfAbsent and
-         // IdealOrderItems uses Default, so their handling of an absent element may differ.
-         IdealOrderItems = reader.ReadObjectList("IdealOrderItems", "IdealOrderItem", IdealOrderItems, XmlReadListOptions.Default);
+         IdealOrderItems = reader.ReadObjectList<IdealOrderItems, IdealOrderItem>("IdealOrderItems", "IdealOrderItem", IdealOrderItems, XmlReadListOptions.None);
          ModifiedItemIndicator = reader.ReadString("ModifiedItemIndicator", ModifiedItemIndicator);
          // An absent element yields ButtonBased, matching the constructor.
          OrderingStyle = reader.ReadEnum("OrderingStyle", OrderingStyle.ButtonBased);
          Pizza = reader.ReadObject("Pizza", Pizza);
-         Prompts = reader.ReadObjectList("Prompts", "Prompt", Prompts, XmlReadListOptions.IgnoreIfAbsent);
+         Prompts = reader.ReadObjectList<ItemPrompts, ItemPrompt>("Prompts", "Prompt", Prompts, XmlReadListOptions.None);
          QuickSubstitutionModifierCodeId = reader.ReadInt32("QuickSubstitutionModifierCodeId", 0);
          Scripting = reader.ReadObject("Scripting", Scripting);
          ShowItemPriceOnButton = reader.ReadBoolean("ShowItemPriceOnButton", false);

@@ -64,8 +64,8 @@ namespace Pos
         void IXmlSerialize.Read(IXmlReader reader)
         {
             // Rules are read from a Rules element holding Rule children; the current list is
-            // passed as the fallback, and XmlReadListOptions.Null allows a null result.
-            Rules = reader.ReadObjectList<OvertimeRules, OvertimeRule>("Rules", "Rule", Rules, XmlReadListOptions.Null);
+            // passed as the fallback, so an absent or null-marked element keeps it.
+            Rules = reader.ReadObjectList<OvertimeRules, OvertimeRule>("Rules", "Rule", Rules, XmlReadListOptions.None);
         }
 
         /// <summary>

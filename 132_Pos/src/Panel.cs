@@ -198,7 +198,7 @@ namespace Pos
                 k => k.Id,
                 PanelControl.XmlNameTypeMap,
                 Controls,
-                XmlReadListOptions.Ignore);
+                XmlReadListOptions.IgnoreItemNameMismatches);
         }
 
         protected override void Write(IXmlWriter writer)

@@ -86,11 +86,11 @@ namespace Pos
             }
 
             // Reading as a string first detects whether the key is present. Only then is it parsed
-            // as an enum; Syrator is the fallback when parsing fails.
+            // as an enum; the template keeps its style when parsing fails.
             var oldDefaultStyleType     = reader.ReadString("ButtonStyleType", null);
             if (oldDefaultStyleType != null)
             {
-                ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonStyleType.Syrator);
+                ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonTemplate.StyleType);
             }
 
             // A stored width or height of 0 cannot be told apart from a missing key, so it is

@@ -153,7 +153,7 @@ namespace Pos
          // element therefore leaves the template's style untouched instead of forcing Normal.
          if (reader.ReadString("ButtonStyleType", null) != null)
          {
-            ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonStyleType.Normal);
+            ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonTemplate.StyleType);
          }
 
          // The same presence test applies, so an absent element keeps the current ShadowEnabled

@@ -110,7 +110,7 @@ namespace Pos
             var oldDefaultButtonStyleType     = reader.ReadString("ButtonStyleType", null);
             if (oldDefaultButtonStyleType != null)
             {
-                ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonStyleType.Syrator);
+                ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonTemplate.StyleType);
             }
 #pragma warning restore 612
         }

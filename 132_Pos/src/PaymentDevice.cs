@@ -215,9 +215,9 @@ namespace Pos
             // read
             this.UriAddress = reader.ReadString("UriAddress", this.UriAddress);
             this.AutoTenderEnabled = reader.ReadBoolean("AutoTenderEnabled", false);
-            // A missing element resets this field to NotSet, which matches the default that Write
+            // A missing element resets this field to None, which matches the default that Write
             // omits.
-            this.CardInputMethod = reader.ReadEnum<CardInputMethod>("CardInputMethod", CardInputMethod.NotSet);
+            this.CardInputMethod = reader.ReadEnum<CardInputMethod>("CardInputMethod", CardInputMethod.None);
             this.Chain = reader.ReadString("Chain", this.Chain);
             this.ComPort = reader.ReadByteNull("ComPort", this.ComPort);
             this.ForceOffline = reader.ReadBoolean("ForceOffline", this.ForceOffline);
@@ -288,7 +288,7 @@ namespace Pos
             // the writer does this. Read must then use the same default so that an omitted value
             // comes back unchanged.
             writer.WriteBoolean("AutoTenderEnabled", this.AutoTenderEnabled, false);
-            writer.WriteEnum<CardInputMethod>("CardInputMethod", this.CardInputMethod, CardInputMethod.NotSet);
+            writer.WriteEnum<CardInputMethod>("CardInputMethod", this.CardInputMethod, CardInputMethod.None);
             writer.WriteString("Chain", this.Chain);
             writer.WriteByteNull("ComPort", this.ComPort);
             writer.WriteBoolean("ForceOffline", this.ForceOffline);

@@ -93,7 +93,7 @@ namespace Pos
             string legacyButtonStyleType = reader.ReadString("ButtonStyleType", null);
             if (legacyButtonStyleType != null)
             {
-                ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonStyleType.None);
+                ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonTemplate.StyleType);
             }
             // A zero legacy width or height cannot be told from a missing one, so it never
             // overrides the template.

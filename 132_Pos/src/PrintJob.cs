@@ -562,7 +562,7 @@ namespace Pos
         {
             public LabelOrientation Orientation { get; private set; }
 
-            public SetOrientation() : this(LabelOrientation.Landscape) { }
+            public SetOrientation() : this(LabelOrientation.Horizontal) { }
 
             public SetOrientation(LabelOrientation orientation) : base(PrintJobItemType.Orientation)
             {

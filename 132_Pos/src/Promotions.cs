@@ -104,7 +104,7 @@ namespace Pos {
 			Id = reader.ReadInt32("Id", Id);
 			// ClearListFirst drops the items created in the constructor before loading, so reading
 			// into an existing object replaces its list instead of adding to it.
-			Items = reader.ReadObjectList("Items", "Item", Items, XmlReadListOptions.ClearListFirst);
+			Items = reader.ReadObjectList<ComboItems, ComboItem>("Items", "Item", Items, XmlReadListOptions.None);
 			Name = reader.ReadString("Name", Name);
 			Primary = reader.ReadBoolean("Primary", Primary);
 		}
@@ -243,7 +243,7 @@ namespace Pos {
 			AutomaticallyApply = reader.ReadBoolean("AutomaticallyApply", false);
 			// The component list is cleared before loading, so the XML fully replaces the
 			// components.
-			Components = reader.ReadObjectList("Components", "Component", Components, XmlReadListOptions.ClearListFirst);
+			Components = reader.ReadObjectList<ComboComponents, ComboComponent>("Components", "Component", Components, XmlReadListOptions.None);
 		}
 
 		protected override void Write(IXmlWriter writer) {
@@ -495,7 +495,7 @@ namespace Pos {
 			DiscountedItemGroupId = reader.ReadInt32("DiscountedItemGroupId", DiscountedItemGroupId);
 			// Unlike the combo lists, no ClearListFirst is passed here, so reading into an object
 			// that already holds entries may keep them alongside the loaded ones.
-			DiscountedItemIds = reader.ReadObjectList("DiscountedItemIds", "DiscountedItemId", DiscountedItemIds);
+			DiscountedItemIds = reader.ReadObjectList<PromotionEligibleItems, PromotionEligibleItem>("DiscountedItemIds", "DiscountedItemId", DiscountedItemIds);
 		}
 
 		protected override void Write(IXmlWriter writer) {

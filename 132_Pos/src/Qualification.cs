@@ -72,7 +72,7 @@ namespace Pos
         {
             Id = reader.ReadInt32("Id", Id);
             // AllowEmpty lets an empty Items element load as an empty list.
-            Items = reader.ReadObjectList<QualificationItems, QualificationItem>("Items", "Item", Items, XmlReadListOptions.AllowEmpty);
+            Items = reader.ReadObjectList<QualificationItems, QualificationItem>("Items", "Item", Items, XmlReadListOptions.None);
             Type = reader.ReadEnum<QualificationType>("Type", Type);
             ItemGroupId = reader.ReadInt32("ItemGroupId", 0);
             Amount = reader.ReadDecimal("Amount", 0m);

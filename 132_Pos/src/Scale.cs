@@ -106,7 +106,7 @@ namespace Pos
             this.Parity = reader.ReadEnum("Parity", ScaleParity.Even);
             // If no InterfaceType value was found, a value under the element name "Interface" is
             // tried as well.
-            if (this.InterfaceType == InterfaceType.NA)
+            if (this.InterfaceType == InterfaceType.None)
             {
                 this.InterfaceType = reader.ReadEnum<InterfaceType>("Interface", this.InterfaceType);
             }

@@ -22,11 +22,22 @@ namespace Pos
 
         public IdList PanelIds { get; set; }
 
+        /// <summary>
+        /// The panels PanelIds name, linked by LocationSettings.ProcessAssociations; not stored.
+        /// </summary>
+        [XmlSerializeIgnore]
+        public Panels Panels { get; } = new Panels();
+
         public Screen()
         {
             BackgroundColor = new ColorInfo();
             DefaultPanelColor = new ColorInfo();
             PanelIds = new IdList();
+        }
+
+        public void AddPanel(Panel panel)
+        {
+            Panels.Add(panel.Id, panel);
         }
 
         protected override void Read(IReader reader)

@@ -173,11 +173,11 @@ namespace Pos
             this.InStoreRegistrationRequiredFields = reader.ReadObject<CustomerFieldOptions>("InStoreRegistrationRequiredFields", this.InStoreRegistrationRequiredFields);
             // The attribute lists are read as a list of items with KeepReadOrder, so the order on
             // file is kept.
-            this.InStoreRegistrationCustomerAttributes = reader.ReadObjectList<CustomerAttributeOptions, CustomerAttributeOption>("InStoreRegistrationCustomerAttributes", "InStoreRegistrationCustomerAttribute", this.InStoreRegistrationCustomerAttributes, XmlReadListOptions.KeepReadOrder);
+            this.InStoreRegistrationCustomerAttributes = reader.ReadObjectList<CustomerAttributeOptions, CustomerAttributeOption>("InStoreRegistrationCustomerAttributes", "InStoreRegistrationCustomerAttribute", this.InStoreRegistrationCustomerAttributes, XmlReadListOptions.None);
             this.NewCardSwipesNeeded = reader.ReadByte("NewCardSwipesNeeded", (byte)1);
             this.NonMemberReceiptMessage = reader.ReadObject<GuestCheckMessage>("NonMemberReceiptMessage", this.NonMemberReceiptMessage);
             this.OnlineRegistrationRequiredFields = reader.ReadObject<CustomerFieldOptions>("OnlineRegistrationRequiredFields", this.OnlineRegistrationRequiredFields);
-            this.OnlineRegistrationCustomerAttributes = reader.ReadObjectList<CustomerAttributeOptions, CustomerAttributeOption>("OnlineRegistrationCustomerAttributes", "OnlineRegistrationCustomerAttribute", this.OnlineRegistrationCustomerAttributes, XmlReadListOptions.KeepReadOrder);
+            this.OnlineRegistrationCustomerAttributes = reader.ReadObjectList<CustomerAttributeOptions, CustomerAttributeOption>("OnlineRegistrationCustomerAttributes", "OnlineRegistrationCustomerAttribute", this.OnlineRegistrationCustomerAttributes, XmlReadListOptions.None);
             this.PrintMemberSummaryOnReceipt = reader.ReadBoolean("PrintMemberSummaryOnReceipt", true);
             this.PrintRewardsSeparate = reader.ReadBoolean("PrintRewardsSeparate", false);
             this.PromptToRedeemRewards = reader.ReadBoolean("PromptToRedeemRewards", false);

@@ -141,7 +141,7 @@ namespace Pos
             var oldDefaultButtonStyleType     = reader.ReadString("ButtonStyleType", null);
             if (oldDefaultButtonStyleType != null)
             {
-                ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonStyleType.Syrator);
+                ButtonTemplate.StyleType = reader.ReadEnum("ButtonStyleType", ButtonTemplate.StyleType);
             }
 #pragma warning restore 612
         }

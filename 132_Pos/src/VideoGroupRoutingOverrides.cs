@@ -30,15 +30,15 @@ namespace Pos
                 // The type byte must be read before the object so the matching derived reader
                 // consumes the fields that follow.
                 byte type = reader.ReadByte();
-                if (type == (byte)VideoGroupOverrideType.Item)
+                if (type == (byte)OverrideType.Item)
                 {
                     item = reader.ReadObject<VideoGroupItemOverride>();
                 }
-                else if (type == (byte)VideoGroupOverrideType.ItemGroup)
+                else if (type == (byte)OverrideType.ItemGroup)
                 {
                     item = reader.ReadObject<VideoGroupItemGroupOverride>();
                 }
-                else if (type == (byte)VideoGroupOverrideType.Destination)
+                else if (type == (byte)OverrideType.Destination)
                 {
                     item = reader.ReadObject<VideoGroupDestinationOverride>();
                 }
@@ -65,15 +65,15 @@ namespace Pos
                 // load again.
                 if (item is VideoGroupItemOverride)
                 {
-                    writer.WriteByte((byte)VideoGroupOverrideType.Item);
+                    writer.WriteByte((byte)OverrideType.Item);
                 }
                 else if (item is VideoGroupItemGroupOverride)
                 {
-                    writer.WriteByte((byte)VideoGroupOverrideType.ItemGroup);
+                    writer.WriteByte((byte)OverrideType.ItemGroup);
                 }
                 else if (item is VideoGroupDestinationOverride)
                 {
-                    writer.WriteByte((byte)VideoGroupOverrideType.Destination);
+                    writer.WriteByte((byte)OverrideType.Destination);
                 }
                 else
                 {

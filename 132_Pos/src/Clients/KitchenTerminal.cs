@@ -307,11 +307,10 @@ namespace Pos.Clients
             BumpNumberOpacity = reader.ReadDouble("BumpNumberOpacity", BumpNumberOpacity);
             ColumnCount = reader.ReadByteNull("ColumnCount", ColumnCount);
             DestinationFont = reader.ReadObject<FontInfo>("DestinationFont", DestinationFont);
-            // A missing element produces KitchenDisplayMode.None, not null. As a result, a null
-            // value loaded from XML does not round-trip.
-            DisplayMode = reader.ReadEnumNull<KitchenDisplayMode>("DisplayMode", KitchenDisplayMode.None);
+            // A missing element (what Write gives for null) reads back as null.
+            DisplayMode = reader.ReadEnumNull<KitchenDisplayMode>("DisplayMode", null);
             InputType = reader.ReadEnum("InputType", InputType);
-            ItemNameDisplayMode = reader.ReadEnumNull<KitchenItemNameDisplayMode>("ItemNameDisplayMode", KitchenItemNameDisplayMode.None);
+            ItemNameDisplayMode = reader.ReadEnumNull<KitchenItemNameDisplayMode>("ItemNameDisplayMode", null);
             KeypadId = reader.ReadInt32Null("KeypadId", KeypadId);
             KitchenKeyIngredientSummaryId = reader.ReadInt32("KitchenKeyIngredientSummaryId", 0);
             MustFireItems = reader.ReadBooleanNull("MustFireItems", MustFireItems);

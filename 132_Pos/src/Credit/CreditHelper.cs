@@ -70,7 +70,7 @@ namespace Pos.Credit
                 // The exception is thrown only when there is neither an integration nor a
                 // configured type. When an integration exists, the processor type argument is
                 // ignored.
-                if (processorType == ProcessorType.NotConfigured)
+                if (processorType == ProcessorType.None)
                 {
                     throw new CreditProcessorNotConfiguredException();
                 }
@@ -93,7 +93,7 @@ namespace Pos.Credit
             var ip_integration = integrations?.Values?.FirstOrDefault(x => x.IntegrationType == creditProcessorIntegrationType && !x.IsDeleted);
             // This applies the same rule as GetProcessor for when to throw, but it does not check
             // that the processor can actually be loaded.
-            if (ip_integration is null && processorType == ProcessorType.NotConfigured)
+            if (ip_integration is null && processorType == ProcessorType.None)
             {
                 return false;
             }
@@ -319,8 +319,8 @@ namespace Pos.Credit
                         worldPayOptions.Url
                     });
                 }
-                // NotConfigured and any unlisted type return null.
-                case ProcessorType.NotConfigured:
+                // None and any unlisted type return null.
+                case ProcessorType.None:
                 default:
                 {
                     return null;

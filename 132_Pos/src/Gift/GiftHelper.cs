@@ -73,7 +73,7 @@ namespace Pos.Gift
                 // The exception is thrown only when there is neither an integration nor a
                 // configured processor type. When an integration exists, the processor type
                 // argument is ignored entirely.
-                if (processorType == GiftProcessorType.NotConfigured)
+                if (processorType == GiftProcessorType.None)
                 {
                     throw new GiftProcessorNotConfiguredException();
                 }
@@ -356,9 +356,9 @@ namespace Pos.Gift
                         worldPayOptions.Url
                     });
                 }
-                // NotConfigured and any unlisted type return null, just like a missing connection
+                // None and any unlisted type return null, just like a missing connection
                 // properties type.
-                case GiftProcessorType.NotConfigured:
+                case GiftProcessorType.None:
                 default:
                 {
                     return null;

@@ -110,7 +110,7 @@ namespace Pos.Groups
 			PasswordPolicy = reader.ReadObject(nameof(PasswordPolicy), PasswordPolicy);
 			// Entries are keyed by each set's Id; the current dictionary is passed as the
 			// fallback.
-			ScheduledReportSets = reader.ReadObjectDictionary(nameof(ScheduledReportSets), "ScheduledReportSet", k => k.Id, ScheduledReportSets);
+			ScheduledReportSets = reader.ReadObjectDictionary(nameof(ScheduledReportSets), "ScheduledReportSet", (ScheduledReportSet k) => k.Id, ScheduledReportSets);
 			Upgrade = reader.ReadObject(nameof(Upgrade), Upgrade);
 			DataCentralURL = reader.ReadObject(nameof(DataCentralURL), DataCentralURL);
 		}

@@ -141,11 +141,10 @@ namespace Pos.Loyalty
 
             foreach (var planSummary in Plans)
             {
-                // Plans unknown to the given plan set, and plans with no reward or one-time
-                // rewards, produce no details.
+                // Plans unknown to the given plan set, and plans with one-time rewards, produce
+                // no details.
                 LoyaltyPlan plan = loyaltyPlans.GetById(planSummary.Id);
-                if (plan != null && plan.RewardType != LoyaltyPlanRewardType.None &&
-                    plan.RewardType != LoyaltyPlanRewardType.OneTime)
+                if (plan != null && plan.RewardType != LoyaltyPlanRewardType.OneTime)
                 {
                     var unitName = LoyaltyHelper.GetPlanUnitsName(plan.Type);
                     var unitFormat = LoyaltyHelper.GetPlanUnitsFormatString(plan.Type);

@@ -139,7 +139,7 @@ namespace Pos.Loyalty
         {
             var orderSourceType = TerminalHelper.GetValidTypeByOrderSource(source);
 
-            if (orderSourceType == ValidTerminalType.NoTerminalType)
+            if (orderSourceType == ValidTerminalType.None)
                 return false;
 
             // This is a bitmask test, so every bit of the source type must be allowed by the

@@ -775,7 +775,7 @@ namespace Pos.Settings
             CashDrawers = reader.ReadObjectDictionary("CashDrawers", "CashDrawer", (CashDrawer k) => k.Id, CashDrawers);
             Charities = reader.ReadObjectDictionary("Charities", "Charity", (Charity k) => k.Id, Charities);
             ChildPrices = reader.ReadObjectDictionary("ChildPrices", "ChildPrice", (ChildPrice k) => k.Id, ChildPrices);
-            Coins = reader.ReadObjectDictionary("Coins", "Coin", k => k.Id, Coins);
+            Coins = reader.ReadObjectDictionary("Coins", "Coin", (Coin k) => k.Id, Coins);
             CustomerAttributes = reader.ReadObjectDictionary("CustomerAttributes", "CustomerAttribute", (CustomerAttribute k) => k.Id, CustomerAttributes);
             DayParts = reader.ReadObjectDictionary("DayParts", "DayPart", (DayPart k) => k.Id, DayParts);
             DepositTypes = reader.ReadObjectDictionary("DepositTypes", "DepositType", (DepositType k) => k.Id, DepositTypes);
@@ -800,7 +800,7 @@ namespace Pos.Settings
             KitchenQueues = reader.ReadObjectDictionary("KitchenQueues", "KitchenQueue", (Pos.KitchenQueue k) => k.Id, KitchenQueues);
             KitchenViews = reader.ReadObjectDictionary("KitchenViews", "KitchenView", (Pos.KitchenView k) => k.Id, KitchenViews);
             Labels = reader.ReadObjectDictionary("Labels", "Label", (Pos.Label k) => k.Id, Labels);
-            LaborGroups =  reader.ReadObjectDictionary("LaborGroups", "LaborGroup", k => k.Id, LaborGroups);
+            LaborGroups =  reader.ReadObjectDictionary("LaborGroups", "LaborGroup", (LaborGroup k) => k.Id, LaborGroups);
             Lanes = reader.ReadObjectDictionary("Lanes", "Lane", (Pos.Lane k) => k.Id, Lanes);
             LoyaltyAdjustmentReasons = reader.ReadObjectDictionary("LoyaltyAdjustmentReasons", "LoyaltyAdjustmentReason", (Pos.LoyaltyAdjustmentReason k) => k.Id, LoyaltyAdjustmentReasons);
             LoyaltyEvents = reader.ReadObjectDictionary("LoyaltyEvents", "LoyaltyEvent", (Pos.LoyaltyEvent k) => k.Id, LoyaltyEvents);
@@ -836,7 +836,7 @@ namespace Pos.Settings
             Screens = reader.ReadObjectDictionary("Screens", "Screen", (Screen k) => k.Id, Screens);
             ScriptFunctions = reader.ReadObjectDictionary("ScriptFunctions", "ScriptFunction", (ScriptFunction k) => k.Id, ScriptFunctions);
             Sections = reader.ReadObjectDictionary("Sections", "Section", (Section k) => k.Id, Sections);
-            SecurityLevels =  reader.ReadObjectDictionary("SecurityLevels", "SecurityLevel", k => k.Id, SecurityLevels);
+            SecurityLevels =  reader.ReadObjectDictionary("SecurityLevels", "SecurityLevel", (SecurityLevel k) => k.Id, SecurityLevels);
             ShiftEditReasons = reader.ReadObjectDictionary("ShiftEditReasons", "ShiftEditReason", (ShiftEditReason k) => k.Id, ShiftEditReasons);
             SmartGroups = reader.ReadObjectDictionary("SmartGroups", "SmartGroup", (SmartGroup k) => k.Id, SmartGroups);
             Stations = reader.ReadObjectDictionary("Stations", "Station", (Station k) => k.Id, Stations);

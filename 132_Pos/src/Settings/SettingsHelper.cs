@@ -24,47 +24,47 @@ namespace Pos.Settings
 			// missing only some panels gets just those, and existing panels are never replaced or
 			// edited.
 			Panels panels = settings.Panels;
-            if(!panels.ContainsKey(PanelConstants.SystemPanelId_ModifierScreen) ) //Modifier Screen
+            if(!panels.ContainsKey(SystemPanelId.ModifierGroup) ) //Modifier Screen
 			{
                 CreateModifierSystemPanel(settings);
 				added = true;
 			}
-            if (!panels.ContainsKey(PanelConstants.SystemPanelId_CustomerDisplay)) //Customer Display
+            if (!panels.ContainsKey(SystemPanelId.CustomerDisplay)) //Customer Display
             {
                 CreateCustomerDisplaySystemPanel(settings);
                 added = true;
             }
-            if (!panels.ContainsKey(PanelConstants.SystemPanelId_ChickenModScreen)) //Chicken Modifier
+            if (!panels.ContainsKey(SystemPanelId.ChickenModifierGroup)) //Chicken Modifier
             {
                 CreateChickenModifierSystemPanel(settings);
                 added = true;
             }
-            if (!panels.ContainsKey(PanelConstants.SystemPanelId_MultiTare)) //Multi Tare Panel
+            if (!panels.ContainsKey(SystemPanelId.MultiTare)) //Multi Tare Panel
             {
                 CreateMultiTareSystemPanel(settings);
                 added = true;
             }
-            if (!panels.ContainsKey(PanelConstants.SystemPanelId_TipScreen)) //Adjust Tip
+            if (!panels.ContainsKey(SystemPanelId.AdjustTips)) //Adjust Tip
             {
                 CreateAdjustTipsSystemPanel(settings);
                 added = true;
             }
-            if (!panels.ContainsKey(PanelConstants.SystemPanelId_MenuOrdering)) //Menu Ordering
+            if (!panels.ContainsKey(SystemPanelId.MenuOrdering)) //Menu Ordering
             {
                 CreateMenuOrderingSystemPanel(settings);
                 added = true;
             }
-            if (!panels.ContainsKey(PanelConstants.SystemPanelId_OpenTables)) //Open Tables
+            if (!panels.ContainsKey(SystemPanelId.OpenTables)) //Open Tables
             {
                 CreateOpenTablesSystemPanel(settings);
                 added = true;
             }
-			if(!panels.ContainsKey(PanelConstants.SystemPanelId_Refunds)) //Refund Payments
+			if(!panels.ContainsKey(SystemPanelId.RefundPayment)) //Refund Payments
 			{
 				CreateRefundPaymentSystemPanel(settings);
                 added = true;
             }
-			if (!panels.ContainsKey(PanelConstants.SystemPanelId_HomeScreen)) //Home Screen
+			if (!panels.ContainsKey(SystemPanelId.HomeScreen)) //Home Screen
 			{
 				CreateHomeScreenPanel(settings);
 				added = true;
@@ -85,15 +85,15 @@ namespace Pos.Settings
             {
                 InheritBackgroundFromScreen = true,
                 BackgroundColor = new ColorInfo(255, 30, 144, 255),
-                Font = new FontInfo("Tahoma", 15.75f),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 15.75f),
                 Height = DisplayConstants.HEIGHT,
-                Id = PanelConstants.SystemPanelId_TipScreen,
+                Id = SystemPanelId.AdjustTips,
                 Name = "Adjust Tips",
                 Width = DisplayConstants.WIDTH,
             };
             settings.Panels.Add(newPanel);
 
-            var adjPB1 = new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 1, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 856, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 137,  };
+            var adjPB1 = new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 1, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (sbyte)PanelControlStyle.Style_1, Font = new Syrator.Foundation.FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 856, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 137,  };
             newPanel.Controls.Add(adjPB1);
 
             // Top 67 plus Height 538 ends at 605, and the tender row starts at 623. Done at 856
@@ -101,10 +101,10 @@ namespace Pos.Settings
             var adjPTP = new TippablePayments() { Id = 2, BackgroundColor = new ColorInfo(255, 30, 144, 255), BorderColor = new ColorInfo(255, 0, 0, 0), CornerRadius = 0, Left = 11, Top = 67, Width = 683, Height = 538, };
             newPanel.Controls.Add(adjPTP);
 
-            var adjTenderControl = new TenderControl() {  Id = 3, BackgroundColor = new ColorInfo(255, 30, 144, 255), BorderColor = new ColorInfo(255, 0, 0, 0), CornerRadius = 0, Left = 11, Top = 623, Width = 683, Height = 108, ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(128, 128, 128), Font = new FontInfo("Tahoma", 11f), Height = 50, SelectedColor = new ColorInfo(255, 0, 0), StyleType = ButtonStyleType.Glass, TextColor = new ColorInfo(255, 255, 255), Width = 100, }, };
+            var adjTenderControl = new TenderControl() {  Id = 3, BackgroundColor = new ColorInfo(255, 30, 144, 255), BorderColor = new ColorInfo(255, 0, 0, 0), CornerRadius = 0, Left = 11, Top = 623, Width = 683, Height = 108, ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(128, 128, 128), Font = new Syrator.Foundation.FontInfo("Tahoma", 11f), Height = 50, SelectedColor = new ColorInfo(255, 0, 0), StyleType = ButtonStyleType.Glass, TextColor = new ColorInfo(255, 255, 255), Width = 100, }, };
             newPanel.Controls.Add(adjTenderControl);
 
-            var adjNumPad = new PanelNumPad() { Id = 4, BackgroundColor = new ColorInfo(255, 30, 144, 255), BorderColor = new ColorInfo(255, 0, 0, 0), CornerRadius = 0, Left = 713, Top = 67, Width = 300, Height = 538, ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(128, 128, 128), Font = new FontInfo("Tahoma", 11f), Height = 10, SelectedColor = new ColorInfo(255, 0, 0), StyleType = ButtonStyleType.Glass, TextColor = new ColorInfo(0, 0, 0), Width = 10, }, };
+            var adjNumPad = new PanelNumPad() { Id = 4, BackgroundColor = new ColorInfo(255, 30, 144, 255), BorderColor = new ColorInfo(255, 0, 0, 0), CornerRadius = 0, Left = 713, Top = 67, Width = 300, Height = 538, ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(128, 128, 128), Font = new Syrator.Foundation.FontInfo("Tahoma", 11f), Height = 10, SelectedColor = new ColorInfo(255, 0, 0), StyleType = ButtonStyleType.Glass, TextColor = new ColorInfo(0, 0, 0), Width = 10, }, };
             newPanel.Controls.Add(adjNumPad);
         }
 
@@ -117,9 +117,9 @@ namespace Pos.Settings
             var newPanel = new Pos.Panel()
             {
                 BackgroundColor = new ColorInfo(0, 255, 140, 0),
-                Font = new FontInfo("Tahoma", 15.75f),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 15.75f),
                 Height = DisplayConstants.HEIGHT,
-                Id = PanelConstants.SystemPanelId_ChickenModScreen,
+                Id = SystemPanelId.ChickenModifierGroup,
                 Name = "Chicken Modifiers",
                 Width = DisplayConstants.WIDTH,
             };
@@ -128,21 +128,21 @@ namespace Pos.Settings
             // Done and Cancel carry a ModCode parameter even though their behavior is not
             // ModifierCode. Done spans 775–894 and Cancel 900–1019, both at Top 680 with Height
             // 81, ending at 761.
-            var cmPB1 = new PanelButton() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Done, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 1, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 775, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 119,  };
+            var cmPB1 = new PanelButton() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Done, ControlStyle = (sbyte)PanelControlStyle.Style_1, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new Syrator.Foundation.FontInfo("Tahoma", 14f, true), Height = 81, Id = 1, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 775, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 119,  };
             newPanel.Controls.Add(cmPB1);
 
-            var cmPB2 = new PanelButton() { BackgroundColor = new ColorInfo(), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Cancel, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 2, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 900, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Cancel", TextColor = new ColorInfo(255, 255, 255), Width = 119,  };
+            var cmPB2 = new PanelButton() { BackgroundColor = new ColorInfo(), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Cancel, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new Syrator.Foundation.FontInfo("Tahoma", 14f, true), Height = 81, Id = 2, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 900, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle= ButtonStyleType.Glass, Text = "Cancel", TextColor = new ColorInfo(255, 255, 255), Width = 119,  };
             newPanel.Controls.Add(cmPB2);
 
             // The instruction label (Top 76, Height 48) ends at 124. The navigator starts at 129
             // and ends at 671 (129+542), just above the buttons at 680.
-            var cmLabel1 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Verdana", 19f, true), Height = 48, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 3, Left = 16, Top = 76, Text = "Instruction Text", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 995,  };
+            var cmLabel1 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (sbyte)PanelControlStyle.Style_1, Font = new Syrator.Foundation.FontInfo("Verdana", 19f, true), Height = 48, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 3, Left = 16, Top = 76, Text = "Instruction Text", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 995,  };
             newPanel.Controls.Add(cmLabel1);
 
-            var cmLabel2 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = 2.0, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = 8, Font = new FontInfo("Verdana", 28f, true), Height = 40, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 4, Left = 21, Top = 20, Text = "Item Name", TextColor = new ColorInfo(255, 255, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 990,  };
+            var cmLabel2 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = 2.0, ControlStyle = (sbyte)PanelControlStyle.Style_1, CornerRadius = 8, Font = new Syrator.Foundation.FontInfo("Verdana", 28f, true), Height = 40, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 4, Left = 21, Top = 20, Text = "Item Name", TextColor = new ColorInfo(255, 255, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 990,  };
             newPanel.Controls.Add(cmLabel2);
 
-            var cmPMIN = new PanelModItemNavigator() { BackgroundColor = new ColorInfo(135, 184, 222), BackgroundOpacity = 0.75, BorderColor = new ColorInfo(), ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(), Font = new FontInfo("Tahoma", 18f, true), Height = 60, StyleType = ButtonStyleType.Glass, SelectedColor = new ColorInfo(), TextColor = new ColorInfo(255, 255, 255), Width = 200,  }, ControlStyle = (byte)PanelControlStyle.Style_1, HasStickyButtons = false, Height = 542, Id = 5, Left = 8, Top = 129, Width = 1010,  };
+            var cmPMIN = new PanelModItemNavigator() { BackgroundColor = new ColorInfo(135, 184, 222), BackgroundOpacity = 0.75, BorderColor = new ColorInfo(), ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(), Font = new Syrator.Foundation.FontInfo("Tahoma", 18f, true), Height = 60, StyleType = ButtonStyleType.Glass, SelectedColor = new ColorInfo(), TextColor = new ColorInfo(255, 255, 255), Width = 200,  }, ControlStyle = (sbyte)PanelControlStyle.Style_1, HasStickyButtons = false, Height = 542, Id = 5, Left = 8, Top = 129, Width = 1010,  };
             newPanel.Controls.Add(cmPMIN);
         }
 
@@ -155,20 +155,20 @@ namespace Pos.Settings
             var newPanel = new Pos.Panel()
             {
                 BackgroundColor = new ColorInfo(0, 255, 140, 0),
-                Font = new FontInfo("Tahoma", 15.75f),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 15.75f),
                 Height = 600,
-                Id = PanelConstants.SystemPanelId_CustomerDisplay,
+                Id = SystemPanelId.CustomerDisplay,
                 Name = "Customer Display",
                 Width = 800,
             };
             settings.Panels.Add(newPanel);
 
-            var cdPO = new PanelOrder() { AutoSelectComboItemIndexChoice = AutoSelectComboItemIndexChoiceType.First, Height = 400, TextColor = new ColorInfo(255, 255, 255), SentItemColor = new ColorInfo(0, 128, 0), HeldItemColor = new ColorInfo(255, 165, 0), VoidedItemColor = new ColorInfo(0, 0, 0), UnsentItemColor = new ColorInfo(169, 169, 169), ItemDiscountColor = new ColorInfo(255, 0, 0), BackgroundColor = new ColorInfo(192, 0, 0, 0), SelectedItemColor = new ColorInfo(0, 0, 255), SelectedComboColor = new ColorInfo(192, 0, 0, 0), Font = new FontInfo("Verdana", 12f), TrainingColor = new ColorInfo(0, 0, 0, 0), NewOrderColor = new ColorInfo(0, 0, 0, 0), OpenOrderColor = new ColorInfo(0, 0, 0, 0), ClosedOrderColor = new ColorInfo(0, 0, 0, 0), TotalItemColor = new ColorInfo(255, 255, 0), OfflineColor = new ColorInfo(128, 0, 128), Id = 1, ShowOfflineIndicator = true, ShowScrollBars = true, AllowMultiSelectionMode = true, StyleType = OrderListStyleType.Flat, Width = 200, };
+            var cdPO = new PanelOrder() { AutoSelectComboItemIndexChoice = AutoSelectComboItemIndexChoiceType.First, Height = 400, TextColor = new ColorInfo(255, 255, 255), SentItemColor = new ColorInfo(0, 128, 0), HeldItemColor = new ColorInfo(255, 165, 0), VoidedItemColor = new ColorInfo(0, 0, 0), UnsentItemColor = new ColorInfo(169, 169, 169), ItemDiscountColor = new ColorInfo(255, 0, 0), BackgroundColor = new ColorInfo(192, 0, 0, 0), SelectedItemColor = new ColorInfo(0, 0, 255), SelectedComboColor = new ColorInfo(192, 0, 0, 0), Font = new Syrator.Foundation.FontInfo("Verdana", 12f), TrainingColor = new ColorInfo(0, 0, 0, 0), NewOrderColor = new ColorInfo(0, 0, 0, 0), OpenOrderColor = new ColorInfo(0, 0, 0, 0), ClosedOrderColor = new ColorInfo(0, 0, 0, 0), TotalItemColor = new ColorInfo(255, 255, 0), OfflineColor = new ColorInfo(128, 0, 128), Id = 1, ShowOfflineIndicator = true, ShowScrollBars = true, AllowMultiSelectionMode = true, StyleType = OrderListStyleType.Flat, Width = 200, };
             newPanel.Controls.Add(cdPO);
 
             // Label at 338–773 and image at 336–782 (Top 100 to 546) both stay inside the 800x600
             // panel. The order list sets no Left or Top.
-            var cdLabel1 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(0, 0, 0, 0), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Verdana", 40f, true, true), Height = 75, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 2, Left = 338, Top = 11, Text = "Welcome to ...", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 435,  };
+            var cdLabel1 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(0, 0, 0, 0), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (sbyte)PanelControlStyle.Style_1, Font = new Syrator.Foundation.FontInfo("Verdana", 40f, true, true), Height = 75, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 2, Left = 338, Top = 11, Text = "Welcome to ...", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 435,  };
             newPanel.Controls.Add(cdLabel1);
 
             var cdImage = new PanelImage() { Id = 3, Height = 446, Left = 336, Top = 100, Width = 446,  };
@@ -182,9 +182,9 @@ namespace Pos.Settings
             {
                 InheritBackgroundFromScreen = true,
                 BackgroundColor = new ColorInfo(255, 30, 144, 255),
-                Font = new FontInfo("Tahoma", 15.75f),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 15.75f),
                 Height = DisplayConstants.HEIGHT,
-                Id = PanelConstants.SystemPanelId_MenuOrdering,
+                Id = SystemPanelId.MenuOrdering,
                 Name = "Menu Ordering",
                 Width = DisplayConstants.WIDTH,
             };
@@ -195,9 +195,9 @@ namespace Pos.Settings
             {
                 BackgroundColor = new ColorInfo(211, 211, 211),
                 BackgroundColor2 = new ColorInfo(0, 128, 128, 128),
-                ControlStyle = (byte)PanelControlStyle.Style_1,
+                ControlStyle = (sbyte)PanelControlStyle.Style_1,
                 CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT,
-                Font = new FontInfo("Tahoma", 12f, true),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 12f, true),
                 Height = 62,
                 BehaviorParameters = "",
                 ButtonStyle = ButtonStyleType.Glass,
@@ -364,7 +364,7 @@ namespace Pos.Settings
                 AllowMultiSelectionMode = true,
                 ShowOfflineIndicator = false,
                 StyleType = OrderListStyleType.Flat,
-                Font = new FontInfo("Tahoma", 16f),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 16f),
                 Id = 14,
                 Left = 10,
                 Top = 78,
@@ -387,7 +387,7 @@ namespace Pos.Settings
                 ButtonTemplate = new PanelButtonTemplate()
                 {
                     BackgroundColor = new ColorInfo(0, 255, 255),
-                    Font = new FontInfo("Tahoma", 14f),
+                    Font = new Syrator.Foundation.FontInfo("Tahoma", 14f),
                     Height = 50,
                     SelectedColor = new ColorInfo(128, 0, 0),
                     StyleType = ButtonStyleType.Gradient,
@@ -411,7 +411,7 @@ namespace Pos.Settings
                 ButtonTemplate = new PanelButtonTemplate()
                 {
                     BackgroundColor = new ColorInfo(139, 0, 139),
-                    Font = new FontInfo("Tahoma", 14f),
+                    Font = new Syrator.Foundation.FontInfo("Tahoma", 14f),
                     Height = 50,
                     SelectedColor = new ColorInfo(128, 255, 128),
                     StyleType = ButtonStyleType.Gradient,
@@ -432,9 +432,9 @@ namespace Pos.Settings
 			var panel = new Pos.Panel()
 			{
 				BackgroundColor       = new ColorInfo( 255, 191, 191, 191 ),
-				Font                  = new FontInfo( "Tahoma", 11f ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 11f ),
 				Height                = DisplayConstants.HEIGHT, 
-				Id                    = PanelConstants.SystemPanelId_ModifierScreen,
+				Id                    = SystemPanelId.ModifierGroup,
 				InheritBackgroundFromScreen = true,
 				Name                  = "Modifiers",
                 Width                 = DisplayConstants.WIDTH
@@ -445,7 +445,7 @@ namespace Pos.Settings
             // Create the modifier order
 			var modOrder = new PanelModOrder()
 			{
-                ControlStyle = (byte)PanelControlStyle.Style_1,
+                ControlStyle = (sbyte)PanelControlStyle.Style_1,
 				Left = 8,
                 Top = 174,
 				Width = 300,
@@ -464,7 +464,7 @@ namespace Pos.Settings
 				BackgroundColor = new ColorInfo( 192, 0, 0, 0 ),
 				SelectedItemColor = new ColorInfo( 153, 51, 0 ),
 				SelectedComboColor = new ColorInfo( 192, 0, 0, 0 ),
-				Font = new FontInfo( "Tahoma", 11f ),
+				Font = new Syrator.Foundation.FontInfo( "Tahoma", 11f ),
 				TrainingColor = new ColorInfo( 255, 0, 0 ),
 				NewOrderColor = new ColorInfo( 0, 115, 0 ),
 				OpenOrderColor = new ColorInfo( 178, 178, 0 ),
@@ -484,7 +484,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
 				Height                = 50,
 				Id                    = 2,
@@ -509,7 +509,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
 				Height                = 50,
 				Id                    = 3,
@@ -534,7 +534,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
 				Height                = 50,
 				Id                    = 4,
@@ -559,7 +559,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
 				Height                = 50,
 				Id                    = 5,
@@ -587,7 +587,7 @@ namespace Pos.Settings
 				{
 					BackgroundColor = new ColorInfo( 128, 128, 0 ),
 					StyleType       = ButtonStyleType.Classic,
-					Font            = new FontInfo( "Tahoma", 13f ),					
+					Font            = new Syrator.Foundation.FontInfo( "Tahoma", 13f ),					
 					SelectedColor   = new ColorInfo( 128, 255, 128 ),					
 					TextColor       = new ColorInfo( 255, 255, 255 )
 				},
@@ -608,9 +608,9 @@ namespace Pos.Settings
 				BackgroundType       = Pos.BackgroundType.ImageFile,
 				BorderColor          = new ColorInfo( 0, 0, 0, 0 ),
 				BorderThickness      = PanelConstants.BORDER_THICKNESS_NONE, 
-                ControlStyle         = (byte)PanelControlStyle.Style_1,
+                ControlStyle         = (sbyte)PanelControlStyle.Style_1,
 				CornerRadius         = 10,
-                Font                 = new FontInfo("Tahoma", 14f, true),
+                Font                 = new Syrator.Foundation.FontInfo("Tahoma", 14f, true),
                 Height               = 50,
 				HorizontalTextAlignment = HorizontalAlignmentType.Center,
 				Id                   = 7,
@@ -633,7 +633,7 @@ namespace Pos.Settings
 				ButtonTemplate   = new PanelButtonTemplate()
 				{
 					BackgroundColor = new ColorInfo(),
-					Font            = new FontInfo( "Tahoma", 11f ),
+					Font            = new Syrator.Foundation.FontInfo( "Tahoma", 11f ),
 					Height          = 50,					
 					SelectedColor   = new ColorInfo( 128, 255, 128 ),
 					StyleType       = ButtonStyleType.Classic,
@@ -658,7 +658,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 0, 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.Done,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15f, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15f, false ),
 				Height                = 50,
 				Id                    = 9,
 				IsSticky              = true,
@@ -681,7 +681,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 255, 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.Cancel,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15f, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15f, false ),
 				Height                = 50,
 				Id                    = 10,
 				IsSticky              = true,
@@ -704,7 +704,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.Delete,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15f, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15f, false ),
 				Height                = 50,
 				Id                    = 11,
 				IsSticky              = true,
@@ -727,7 +727,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15f, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15f, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
 				Height                = 50,
 				Id                    = 12,
@@ -752,7 +752,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15f, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15f, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
 				Height                = 50,
 				Id                    = 13,
@@ -776,7 +776,7 @@ namespace Pos.Settings
 				BackgroundColor2      = new ColorInfo( 128, 128, 128 ),
 				Behavior              = Pos.ButtonBehavior.ModifierCode,
 				CornerRadius          = NumberConstants.CORNER_RADIUS_DEFAULT,
-				Font                  = new FontInfo( "Tahoma", 15f, false ),
+				Font                  = new Syrator.Foundation.FontInfo( "Tahoma", 15f, false ),
 				GroupID               = PanelConstants.DEFAULT_GROUP_ID,
 				Height                = 50,
 				Id                    = 14,
@@ -803,27 +803,27 @@ namespace Pos.Settings
             var newPanel = new Pos.Panel()
             {
                 BackgroundColor = new ColorInfo(0, 255, 140, 0),
-                Font = new FontInfo("Tahoma", 15.75f),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 15.75f),
                 Height = DisplayConstants.HEIGHT,
-                Id = PanelConstants.SystemPanelId_MultiTare,
+                Id = SystemPanelId.MultiTare,
                 Name = "Multi Tare",
                 Width = DisplayConstants.WIDTH,
             };
             settings.Panels.Add(newPanel);
 
-            var tpPB1 = new PanelButton() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Done, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 1, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 775, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 119, };
+            var tpPB1 = new PanelButton() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Done, ControlStyle = (sbyte)PanelControlStyle.Style_1, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new Syrator.Foundation.FontInfo("Tahoma", 14f, true), Height = 81, Id = 1, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 775, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Done", TextColor = new ColorInfo(255, 255, 255), Width = 119, };
             newPanel.Controls.Add(tpPB1);
 
-            var tpPB2 = new PanelButton() { BackgroundColor = new ColorInfo(), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Cancel, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new FontInfo("Tahoma", 14f, true), Height = 81, Id = 2, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 900, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Cancel", TextColor = new ColorInfo(255, 255, 255), Width = 119, };
+            var tpPB2 = new PanelButton() { BackgroundColor = new ColorInfo(), BackgroundColor2 = new ColorInfo(128, 128, 128), Behavior = Pos.ButtonBehavior.Cancel, CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Font = new Syrator.Foundation.FontInfo("Tahoma", 14f, true), Height = 81, Id = 2, BehaviorParameters = "<ModifierCode ModCode=\"2\" />", Left = 900, Top = 680, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Cancel", TextColor = new ColorInfo(255, 255, 255), Width = 119, };
             newPanel.Controls.Add(tpPB2);
 
-            var tpLabel1 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Verdana", 19f, true), Height = 48, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 3, Left = 16, Top = 76, Text = "Please select items from the list", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 995, };
+            var tpLabel1 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 100, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = PanelConstants.BORDER_THICKNESS_NONE, ControlStyle = (sbyte)PanelControlStyle.Style_1, Font = new Syrator.Foundation.FontInfo("Verdana", 19f, true), Height = 48, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 3, Left = 16, Top = 76, Text = "Please select items from the list", TextColor = new ColorInfo(220, 248, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 995, };
             newPanel.Controls.Add(tpLabel1);
 
-            var tpLabel2 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = 2.0, ControlStyle = (byte)PanelControlStyle.Style_1, CornerRadius = 8, Font = new FontInfo("Verdana", 28f, true), Height = 40, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 4, Left = 21, Top = 20, Text = "Multi Tare Window", TextColor = new ColorInfo(255, 255, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 990, };
+            var tpLabel2 = new Pos.LabelControl() { BackgroundColor = new ColorInfo(0, 0, 0, 0), BackgroundType = Pos.BackgroundType.ImageFile, BorderColor = new ColorInfo(255, 255, 255), BorderThickness = 2.0, ControlStyle = (sbyte)PanelControlStyle.Style_1, CornerRadius = 8, Font = new Syrator.Foundation.FontInfo("Verdana", 28f, true), Height = 40, HorizontalTextAlignment = HorizontalAlignmentType.Center, Id = 4, Left = 21, Top = 20, Text = "Multi Tare Window", TextColor = new ColorInfo(255, 255, 255), VerticalTextAlignment = VerticalAlignmentType.Center, Width = 990, };
             newPanel.Controls.Add(tpLabel2);
 
-            var tpPMIN = new PanelModItemNavigator() {  BackgroundColor = new ColorInfo(135, 184, 222), BackgroundOpacity = 0.75 , BorderColor = new ColorInfo(), ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(), Font = new FontInfo("Tahoma", 18f, true), Height = 60, SelectedColor = new ColorInfo(), StyleType = ButtonStyleType.Glass, TextColor = new ColorInfo(255, 255, 255), Width = 200, }, ControlStyle = (byte)PanelControlStyle.Style_1, HasStickyButtons = false, Height = 542, Id = 5, Left = 8, Top = 129, Width = 1010, };
+            var tpPMIN = new PanelModItemNavigator() {  BackgroundColor = new ColorInfo(135, 184, 222), BackgroundOpacity = 0.75 , BorderColor = new ColorInfo(), ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(), Font = new Syrator.Foundation.FontInfo("Tahoma", 18f, true), Height = 60, SelectedColor = new ColorInfo(), StyleType = ButtonStyleType.Glass, TextColor = new ColorInfo(255, 255, 255), Width = 200, }, ControlStyle = (sbyte)PanelControlStyle.Style_1, HasStickyButtons = false, Height = 542, Id = 5, Left = 8, Top = 129, Width = 1010, };
             newPanel.Controls.Add(tpPMIN);
 
         }
@@ -834,9 +834,9 @@ namespace Pos.Settings
             {
                 InheritBackgroundFromScreen = true,
                 BackgroundColor = new ColorInfo(255, 30, 144, 255),
-                Font = new FontInfo("Tahoma", 15.75f),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 15.75f),
                 Height = DisplayConstants.HEIGHT,
-                Id = PanelConstants.SystemPanelId_OpenTables,
+                Id = SystemPanelId.OpenTables,
                 Name = "Open Tables",
                 Width = DisplayConstants.WIDTH,
             };
@@ -846,9 +846,9 @@ namespace Pos.Settings
             {
                 BackgroundColor = new ColorInfo(211, 211, 211),
                 BackgroundColor2 = new ColorInfo(0, 128, 128, 128),
-                ControlStyle = (byte)PanelControlStyle.Style_1,
+                ControlStyle = (sbyte)PanelControlStyle.Style_1,
                 CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT,
-                Font = new FontInfo("Tahoma", 12f, true),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 12f, true),
                 Height = 60,
                 BehaviorParameters = "",
                 ButtonStyle = ButtonStyleType.Glass,
@@ -928,9 +928,9 @@ namespace Pos.Settings
             {
                 InheritBackgroundFromScreen = true,
                 BackgroundColor = new ColorInfo(255, 30, 144, 255),
-                Font = new FontInfo("Tahoma", 15.75f),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 15.75f),
                 Height = DisplayConstants.HEIGHT,
-                Id = PanelConstants.SystemPanelId_Refunds,
+                Id = SystemPanelId.RefundPayment,
                 Name = "Refund Payments",
                 Width = DisplayConstants.WIDTH,
                 IsDeleted = true,
@@ -942,16 +942,16 @@ namespace Pos.Settings
             // Added through AddControl, while the list and number pad below use Controls.Add. All
             // three buttons share the RestorePanels behavior and differ only in id, position and
             // text.
-            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 5, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 528, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Back", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
+            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 5, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (sbyte)PanelControlStyle.Style_1, Font = new Syrator.Foundation.FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 528, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Back", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
 
-            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 6, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 698, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Reset", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
+            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 6, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (sbyte)PanelControlStyle.Style_1, Font = new Syrator.Foundation.FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 698, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Reset", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
 
-            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 7, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (byte)PanelControlStyle.Style_1, Font = new FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 856, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Refund", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
+            newPanel.AddControl(new PanelButton() { CornerRadius = NumberConstants.CORNER_RADIUS_DEFAULT, Id = 7, BackgroundColor = new ColorInfo(255, 0, 0), BackgroundColor2 = new ColorInfo(0, 128, 128, 128), Behavior = Pos.ButtonBehavior.RestorePanels, ControlStyle = (sbyte)PanelControlStyle.Style_1, Font = new Syrator.Foundation.FontInfo("Tahoma", 15f, true), Height = 60, BehaviorParameters = "", Left = 856, Top = 665, SelectedColor = new ColorInfo(128, 255, 128), ButtonStyle = ButtonStyleType.Glass, Text = "Refund", TextColor = new ColorInfo(255, 255, 255), Width = 140 });
 
             var rfpPayments = new RefundablePayments() { Id = 2, BackgroundColor = new ColorInfo(255, 30, 144, 255), BorderColor = new ColorInfo(255, 0, 0, 0), CornerRadius = 0, Left = 11, Top = 67, Width = 683, Height = 538,  };
             newPanel.Controls.Add(rfpPayments);
 
-            var rfpNumPad = new PanelNumPad() { Id = 4, BackgroundColor = new ColorInfo(255, 30, 144, 255), BorderColor = new ColorInfo(255, 0, 0, 0), CornerRadius = 0, Left = 713, Top = 67, Width = 300, Height = 538, ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(128, 128, 128), Font = new FontInfo("Tahoma", 11f), Height = 10, SelectedColor = new ColorInfo(255, 0, 0), StyleType = ButtonStyleType.Glass, TextColor = new ColorInfo(0, 0, 0), Width = 10, }, };
+            var rfpNumPad = new PanelNumPad() { Id = 4, BackgroundColor = new ColorInfo(255, 30, 144, 255), BorderColor = new ColorInfo(255, 0, 0, 0), CornerRadius = 0, Left = 713, Top = 67, Width = 300, Height = 538, ButtonTemplate = new PanelButtonTemplate() { BackgroundColor = new ColorInfo(128, 128, 128), Font = new Syrator.Foundation.FontInfo("Tahoma", 11f), Height = 10, SelectedColor = new ColorInfo(255, 0, 0), StyleType = ButtonStyleType.Glass, TextColor = new ColorInfo(0, 0, 0), Width = 10, }, };
             newPanel.Controls.Add(rfpNumPad);
         }
 
@@ -966,11 +966,11 @@ namespace Pos.Settings
             {
                 InheritBackgroundFromScreen = false,
                 BackgroundColor = new ColorInfo(255, 0, 0, 0),
-                Font = new FontInfo("Tahoma", 15.75f),
+                Font = new Syrator.Foundation.FontInfo("Tahoma", 15.75f),
                 Height = DisplayConstants.HEIGHT,
                 Width = DisplayConstants.WIDTH,
                 Name = "Home Screen",
-                Id = PanelConstants.SystemPanelId_HomeScreen,
+                Id = SystemPanelId.HomeScreen,
             };
 
             settings.Panels.Add(panel);
@@ -989,7 +989,7 @@ namespace Pos.Settings
                 BackgroundColor2 = new ColorInfo(0, 211, 211, 211),
                 SelectedColor = new ColorInfo(255, 211, 211, 211),
                 Behavior = Pos.ButtonBehavior.DynamicClockInOut,
-                Font = new FontInfo("Verdana", 12, false),
+                Font = new Syrator.Foundation.FontInfo("Verdana", 12, false),
                 Text = "Dynamic Clock In and Out",
                 TextColor = new ColorInfo(255, 255, 255, 255),
             };
@@ -1009,7 +1009,7 @@ namespace Pos.Settings
                 BackgroundColor2 = new ColorInfo(0, 211, 211, 211),
                 SelectedColor = new ColorInfo(255, 211, 211, 211),
                 Behavior = Pos.ButtonBehavior.DynamicLogInOut,
-                Font = new FontInfo("Verdana", 12, false),
+                Font = new Syrator.Foundation.FontInfo("Verdana", 12, false),
                 Text = "Dynamic Log In and Out",
                 TextColor = new ColorInfo(255, 255, 255, 255),
             };
@@ -1029,7 +1029,7 @@ namespace Pos.Settings
                 BackgroundColor2 = new ColorInfo(0, 211, 211, 211),
                 SelectedColor = new ColorInfo(255, 211, 211, 211),
                 Behavior = Pos.ButtonBehavior.ShowDefaultScreen,
-                Font = new FontInfo("Verdana", 12, false),
+                Font = new Syrator.Foundation.FontInfo("Verdana", 12, false),
                 Text = "Show Default Screen",
                 TextColor = new ColorInfo(255, 255, 255, 255),
             };
@@ -1049,7 +1049,7 @@ namespace Pos.Settings
                 BackgroundColor2 = new ColorInfo(0, 211, 211, 211),
                 SelectedColor = new ColorInfo(255, 211, 211, 211),
                 Behavior = Pos.ButtonBehavior.DynamicStartEndBreak,
-                Font = new FontInfo("Verdana", 12, false),
+                Font = new Syrator.Foundation.FontInfo("Verdana", 12, false),
                 Text = "Start and End Break",
                 TextColor = new ColorInfo(255, 255, 255, 255),
             };
@@ -1065,7 +1065,7 @@ namespace Pos.Settings
                 Width = 100,
                 BackgroundColor = new ColorInfo(0, 255, 255, 255),
                 BorderColor = new ColorInfo(0, 0, 0, 0),
-                Font = new FontInfo("Verdana", 12, false),
+                Font = new Syrator.Foundation.FontInfo("Verdana", 12, false),
                 TextColor = new ColorInfo(255, 255, 255, 255),
             };
             panel.Controls.Add(clockPanelControl);
@@ -1084,7 +1084,7 @@ namespace Pos.Settings
                 Width = 100,
                 BackgroundColor = new ColorInfo(0, 255, 255, 255),
                 BorderColor = new ColorInfo(0, 255, 255, 255),
-                Font = new FontInfo("Verdana", 12, false),
+                Font = new Syrator.Foundation.FontInfo("Verdana", 12, false),
                 TextColor = new ColorInfo(255, 255, 255, 255),
             };
             panel.Controls.Add(versionLabelControl);
@@ -1103,7 +1103,7 @@ namespace Pos.Settings
                 Width = 100,
                 BackgroundColor = new ColorInfo(0, 255, 255, 255),
                 BorderColor = new ColorInfo(0, 255, 255, 255),
-                Font = new FontInfo("Verdana", 12, false),
+                Font = new Syrator.Foundation.FontInfo("Verdana", 12, false),
                 TextColor = new ColorInfo(255, 255, 255, 255),
             };
             panel.Controls.Add(connectModeLabelControl);
@@ -1122,7 +1122,7 @@ namespace Pos.Settings
                 Width = 100,
                 BackgroundColor = new ColorInfo(0, 255, 255, 255),
                 BorderColor = new ColorInfo(0, 255, 255, 255),
-                Font = new FontInfo("Verdana", 12, false),
+                Font = new Syrator.Foundation.FontInfo("Verdana", 12, false),
                 TextColor = new ColorInfo(255, 255, 255, 255),
             };
             panel.Controls.Add(currentUserLabelControl);
@@ -1141,7 +1141,7 @@ namespace Pos.Settings
                 Width = 100,
                 BackgroundColor = new ColorInfo(0, 255, 255, 255),
                 BorderColor = new ColorInfo(0, 255, 255, 255),
-                Font = new FontInfo("Verdana", 12, false),
+                Font = new Syrator.Foundation.FontInfo("Verdana", 12, false),
                 TextColor = new ColorInfo(255, 255, 255, 255),
             };
             panel.Controls.Add(currentRegisterLabelControl);
@@ -1170,7 +1170,7 @@ namespace Pos.Settings
                     .Values
                     .Where(i => i.Active && !i.IsDeleted)
                     .OfType<RegisterTerminal>()
-                    .Any(i => i.FingerprintReaderType != FingerprintReaderTypes.None);
+                    .Any(i => i.FingerprintReaderType != Syrator.Hardware.FingerprintReaderType.None);
         }
     }
 }

@@ -412,7 +412,7 @@ namespace Pos.Settings.Conversion
                 InStoreRegistrationRequiredFields = reader.ReadObject<CustomerFieldOptions>("InStoreRegistrationRequiredFields", InStoreRegistrationRequiredFields);
                 // Unpopulate is passed with the existing list as the starting value, so the list
                 // read from the file takes the place of the constructor's empty list.
-                InStoreRegistrationCustomerAttributes = reader.ReadObjectList<CustomerAttributeOptions, CustomerAttributeOption>("InStoreRegistrationCustomerAttributes", "InStoreRegistrationCustomerAttribute", InStoreRegistrationCustomerAttributes, Syrator.Foundation.XmlReadListOptions.Unpopulate);
+                InStoreRegistrationCustomerAttributes = reader.ReadObjectList<CustomerAttributeOptions, CustomerAttributeOption>("InStoreRegistrationCustomerAttributes", "InStoreRegistrationCustomerAttribute", InStoreRegistrationCustomerAttributes, Syrator.Foundation.XmlReadListOptions.None);
                 LoyaltyProvider = reader.ReadEnum<LoyaltyProvider>("LoyaltyProvider", LoyaltyProvider.Syrator);
                 // The element's type name is resolved through XmlNameTypeMap. Write uses
                 // XmlTypeNameMap, so the two maps must stay inverse for a round trip.
@@ -420,7 +420,7 @@ namespace Pos.Settings.Conversion
                 NewCardSwipesNeeded = reader.ReadByte("NewCardSwipesNeeded", 1);
                 NonMemberReceiptMessage = reader.ReadObject<GuestCheckMessage>("NonMemberReceiptMessage", NonMemberReceiptMessage);
                 OnlineRegistrationRequiredFields = reader.ReadObject<CustomerFieldOptions>("OnlineRegistrationRequiredFields", OnlineRegistrationRequiredFields);
-                OnlineRegistrationCustomerAttributes = reader.ReadObjectList<CustomerAttributeOptions, CustomerAttributeOption>("OnlineRegistrationCustomerAttributes", "OnlineRegistrationCustomerAttribute", OnlineRegistrationCustomerAttributes, Syrator.Foundation.XmlReadListOptions.Unpopulate);
+                OnlineRegistrationCustomerAttributes = reader.ReadObjectList<CustomerAttributeOptions, CustomerAttributeOption>("OnlineRegistrationCustomerAttributes", "OnlineRegistrationCustomerAttribute", OnlineRegistrationCustomerAttributes, Syrator.Foundation.XmlReadListOptions.None);
                 PrintMemberSummaryOnReceipt = reader.ReadBoolean("PrintMemberSummaryOnReceipt", true);
                 PrintRewardsSeparate = reader.ReadBoolean("PrintRewardsSeparate", false);
                 PromptToRedeemRewards = reader.ReadBoolean("PromptToRedeemRewards", false);

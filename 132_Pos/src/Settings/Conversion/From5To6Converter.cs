@@ -330,7 +330,7 @@ namespace Pos.Settings.Conversion
 
                 // UpdateItems is passed so the list reader fills the entries in place instead of
                 // replacing them.
-                _items = reader.ReadObjectList<MenuCategoryMenuItems, MenuCategoryMenuItem>("Entries", "Entry", null, XmlReadListOptions.UpdateItems);
+                _items = reader.ReadObjectList<MenuCategoryMenuItems, MenuCategoryMenuItem>("Entries", "Entry", null, XmlReadListOptions.None);
             }
 
             void IXmlSerialize.Write(IXmlWriter writer)

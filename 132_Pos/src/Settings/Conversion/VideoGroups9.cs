@@ -124,7 +124,7 @@ namespace Pos.Settings.Conversion
             base.Read(reader);
             // ClearExisting replaces the overrides set in the constructor instead of adding to
             // them.
-            DestinationOverrides = reader.ReadObjectList<VideoGroupDestinationOverrides9, VideoGroupDestinationOverride9>("DestinationOverrides", "DestinationOverride", DestinationOverrides, XmlReadListOptions.ClearExisting);
+            DestinationOverrides = reader.ReadObjectList<VideoGroupDestinationOverrides9, VideoGroupDestinationOverride9>("DestinationOverrides", "DestinationOverride", DestinationOverrides, XmlReadListOptions.None);
             KitchenQueueIds = reader.ReadInt32List("KitchenQueueIds", "KitchenQueueId", KitchenQueueIds);
         }
 

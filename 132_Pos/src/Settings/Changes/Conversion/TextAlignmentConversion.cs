@@ -45,48 +45,48 @@ namespace Pos.Settings.Changes.Conversion
             switch (textAlignmentValue)
             {
                 case "LeftTop":
-                    horizontalValue = Pos.Settings.HorizontalAlignmentType.Left.ToString();
-                    verticalValue = Pos.Settings.VerticalAlignmentType.Top.ToString();
+                    horizontalValue = Pos.HorizontalAlignmentType.Left.ToString();
+                    verticalValue = Pos.VerticalAlignmentType.Top.ToString();
                     break;
 
                 case "LeftCenter":
-                    horizontalValue = Pos.Settings.HorizontalAlignmentType.Left.ToString();
-                    verticalValue = Pos.Settings.VerticalAlignmentType.Center.ToString();
+                    horizontalValue = Pos.HorizontalAlignmentType.Left.ToString();
+                    verticalValue = Pos.VerticalAlignmentType.Center.ToString();
                     break;
 
                 case "LeftBottom":
-                    horizontalValue = Pos.Settings.HorizontalAlignmentType.Left.ToString();
-                    verticalValue = Pos.Settings.VerticalAlignmentType.Bottom.ToString();
+                    horizontalValue = Pos.HorizontalAlignmentType.Left.ToString();
+                    verticalValue = Pos.VerticalAlignmentType.Bottom.ToString();
                     break;
 
                 case "MiddleTop":
-                    horizontalValue = Pos.Settings.HorizontalAlignmentType.Center.ToString();
-                    verticalValue = Pos.Settings.VerticalAlignmentType.Top.ToString();
+                    horizontalValue = Pos.HorizontalAlignmentType.Center.ToString();
+                    verticalValue = Pos.VerticalAlignmentType.Top.ToString();
                     break;
 
                 case "MiddleCenter":
-                    horizontalValue = Pos.Settings.HorizontalAlignmentType.Center.ToString();
-                    verticalValue = Pos.Settings.VerticalAlignmentType.Center.ToString();
+                    horizontalValue = Pos.HorizontalAlignmentType.Center.ToString();
+                    verticalValue = Pos.VerticalAlignmentType.Center.ToString();
                     break;
 
                 case "MiddleBottom":
-                    horizontalValue = Pos.Settings.HorizontalAlignmentType.Center.ToString();
-                    verticalValue = Pos.Settings.VerticalAlignmentType.Bottom.ToString();
+                    horizontalValue = Pos.HorizontalAlignmentType.Center.ToString();
+                    verticalValue = Pos.VerticalAlignmentType.Bottom.ToString();
                     break;
 
                 case "RightTop":
-                    horizontalValue = Pos.Settings.HorizontalAlignmentType.Right.ToString();
-                    verticalValue = Pos.Settings.VerticalAlignmentType.Top.ToString();
+                    horizontalValue = Pos.HorizontalAlignmentType.Right.ToString();
+                    verticalValue = Pos.VerticalAlignmentType.Top.ToString();
                     break;
 
                 case "RightCenter":
-                    horizontalValue = Pos.Settings.HorizontalAlignmentType.Right.ToString();
-                    verticalValue = Pos.Settings.VerticalAlignmentType.Center.ToString();
+                    horizontalValue = Pos.HorizontalAlignmentType.Right.ToString();
+                    verticalValue = Pos.VerticalAlignmentType.Center.ToString();
                     break;
 
                 case "RightBottom":
-                    horizontalValue = Pos.Settings.HorizontalAlignmentType.Right.ToString();
-                    verticalValue = Pos.Settings.VerticalAlignmentType.Bottom.ToString();
+                    horizontalValue = Pos.HorizontalAlignmentType.Right.ToString();
+                    verticalValue = Pos.VerticalAlignmentType.Bottom.ToString();
                     break;
 
                 // Any unlisted value, including null or empty, aborts the conversion.

@@ -176,7 +176,7 @@ namespace Pos.Settings.Conversion.V20
 
         private void UpdateKitchenInputType(ILocationSettings settings)
         {
-            foreach (var terminal in settings.Terminals.Values.Where(t => t.TerminalType == TerminalType.Kitchen))
+            foreach (var terminal in settings.Terminals.Values.Where(t => t.TerminalType == Pos.Clients.TerminalType.Kitchen))
             {
                 // Relies on every kitchen-type terminal being a KitchenTerminal; otherwise this
                 // throws a NullReferenceException.
@@ -203,7 +203,7 @@ namespace Pos.Settings.Conversion.V20
             {
                 // The type is compared as an enum name string because the terminal element is read
                 // raw.
-                if (terminalsReader.ReadString("Type") != TerminalType.Kitchen.ToString())
+                if (terminalsReader.ReadString("Type") != Pos.Clients.TerminalType.Kitchen.ToString())
                     return;
 
                 var terminalId = terminalsReader.ReadInt32("Id", 0);

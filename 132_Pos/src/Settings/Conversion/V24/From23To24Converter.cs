@@ -225,7 +225,7 @@ namespace Pos.Settings.Conversion.V24
         {
             foreach (Panel panel in settings.Panels.Values)
             {
-                foreach (PanelControl control in panel.Controls.Values)
+                foreach (Pos.PanelControl control in panel.Controls.Values)
                 {
                     if (control.ControlType != PanelControlType.Button)
                     {
@@ -274,7 +274,7 @@ namespace Pos.Settings.Conversion.V24
 
             foreach (Panel panel in panels.Values)
             {
-                foreach (PanelControl control in panel.Controls.Values)
+                foreach (Pos.PanelControl control in panel.Controls.Values)
                 {
                     if (control.ControlType == PanelControlType.KioskMenuItemNavigator || control.ControlType == PanelControlType.KioskMenuCategoryNavigator)
                     {
@@ -303,7 +303,7 @@ namespace Pos.Settings.Conversion.V24
             IdList terminalIds = new IdList();
             Terminals terminals = settings.Terminals;
 
-            foreach (Terminal terminal in terminals.Values.Where(i => i.TerminalType == TerminalType.Kiosk))
+            foreach (Terminal terminal in terminals.Values.Where(i => i.TerminalType == Pos.Clients.TerminalType.Kiosk))
             {
                 if (!terminalIds.Contains(terminal.Id))
                 {

@@ -98,7 +98,7 @@ namespace Pos.Settings.Conversion.V25
         /// </summary>
         private void UpdateCoinDispenserMinBillAmount(ILocationSettings settings)
         {
-            foreach (RegisterTerminal terminal in settings.Terminals.Values.Where(t => t.TerminalType == TerminalType.Register && !t.IsDeleted))
+            foreach (RegisterTerminal terminal in settings.Terminals.Values.Where(t => t.TerminalType == Pos.Clients.TerminalType.Register && !t.IsDeleted))
             {
                 //if the min bill amount is zero, then set it to one, otherwise leave it as is
                 if (terminal.MinBillAmount == decimal.Zero)

@@ -52,7 +52,7 @@ namespace Pos.Settings.Changes.Conversion.V16
             
                 foreach (var value in targetItem.Children.ToArray())
                 {
-                    if (value.Type != ItemType.Add)
+                    if (value.Type != ItemType.New)
                     {
                         return;
                     }

@@ -32,7 +32,7 @@ namespace Pos.Settings.Changes.Conversion.V16
         /// </summary>
         private static void RemoveActiveProperty(Item item)
         {
-            if (item.Type != ItemType.Edit && item.Type != ItemType.Add)
+            if (item.Type != ItemType.Edit && item.Type != ItemType.New)
             {
                 return;
             }

@@ -18,7 +18,7 @@ namespace Pos.Settings.Changes.Conversion.V17
 
         private void ConvertReductionTypeForAdd(Item item)
         {
-            if (item.Type != ItemType.Add)
+            if (item.Type != ItemType.New)
             {
                 return;
             }
@@ -69,7 +69,7 @@ namespace Pos.Settings.Changes.Conversion.V17
                 return;
             }
 
-            if (item.Type == ItemType.Add)
+            if (item.Type == ItemType.New)
             {
                 ConvertReductionTypeForAdd(item);
             }

@@ -30,9 +30,9 @@ namespace Pos.Settings.Changes.Conversion.V17
 
         private void AddAllowMasterPropertyIfMissing(Item item)
         {
-            if (item.Type == ItemType.Add)
+            if (item.Type == ItemType.New)
             {
-                if (!(((PropertiedItem)item) is PropertiedItem propertiedItem) || ((NewItem)propertiedItem)?.NewItemType != TerminalType.Register.ToString())
+                if (!(((PropertiedItem)item) is PropertiedItem propertiedItem) || ((NewItem)propertiedItem)?.NewItemType != Pos.Clients.TerminalType.Register.ToString())
                 {
                     return;
                 }
@@ -60,7 +60,7 @@ namespace Pos.Settings.Changes.Conversion.V17
             }
             // Deleted, inactive and tablet-named registers are not counted; for example, with
             // numbers 3, 1 and 5, only 1 and 3 qualify.
-            var masterNumbers = _settings.Terminals.Values.Where(i => i.Active && !i.IsDeleted && !TerminalNameRegex.IsMatch(i.Name) && i.TerminalType == TerminalType.Register).OrderBy(i => i.Number).Select(i => i.Number).Take(2).ToArray();
+            var masterNumbers = _settings.Terminals.Values.Where(i => i.Active && !i.IsDeleted && !TerminalNameRegex.IsMatch(i.Name) && i.TerminalType == Pos.Clients.TerminalType.Register).OrderBy(i => i.Number).Select(i => i.Number).Take(2).ToArray();
             if (!masterNumbers.Contains(number))
             {
                 return;

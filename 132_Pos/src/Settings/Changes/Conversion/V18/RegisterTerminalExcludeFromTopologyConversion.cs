@@ -28,7 +28,7 @@ namespace Pos.Settings.Changes.Conversion.V18
 
         private void AddExcludeFromTopologyPropertyIfMissing(Item item)
         {
-            if (item.Type == ItemType.Add)
+            if (item.Type == ItemType.New)
             {
                 // Only adds of register terminals are handled; edits are skipped.
                 if (!(((PropertiedItem) item) is PropertiedItem propertiedItem) || ((NewItem) propertiedItem)?.NewItemType != Pos.Clients.TerminalType.Register.ToString())

@@ -27,7 +27,7 @@ namespace Pos.Settings.Changes.Conversion.V18
 
         private void SetDefaultPanelName(Item item)
         {
-            if (item.Type != ItemType.Edit && item.Type != ItemType.Add)
+            if (item.Type != ItemType.Edit && item.Type != ItemType.New)
             {
                 return;
             }
@@ -53,7 +53,7 @@ namespace Pos.Settings.Changes.Conversion.V18
             }
 
             // If the name field wasn't included on add, then set it to "Undefined" 
-            if (item.Type == ItemType.Add && nameProp == null)
+            if (item.Type == ItemType.New && nameProp == null)
             {
                 if (int.TryParse(idProp.Value, out var idNumber))
                 { 

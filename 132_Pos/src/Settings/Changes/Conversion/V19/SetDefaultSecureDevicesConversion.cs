@@ -22,7 +22,7 @@ namespace Pos.Settings.Changes.Conversion.V19
 
         private void SetDefaultSecureDevices(Item item)
         {
-            if (item.Type != ItemType.Edit && item.Type != ItemType.Add)
+            if (item.Type != ItemType.Edit && item.Type != ItemType.New)
             {
                 return;
             }

@@ -41,7 +41,7 @@ namespace Pos.Settings.Changes.Conversion.V20
         private void UpdatePrioritizeSubsequentSendsProperty(Item item)
         {
             // Only edits and updates carry the option values; new and delete items are ignored.
-            if (item.Type != ItemType.Edit && item.Type != ItemType.Update)
+            if (item.Type != ItemType.Edit && item.Type != ItemType.Edit)
             {
                 return;
             }
@@ -75,7 +75,7 @@ namespace Pos.Settings.Changes.Conversion.V20
 
         private void UpdateSubsequentSendTextIndicationProperty(Item item)
         {
-            if (item.Type != ItemType.Edit && item.Type != ItemType.Update)
+            if (item.Type != ItemType.Edit && item.Type != ItemType.Edit)
             {
                 return;
             }

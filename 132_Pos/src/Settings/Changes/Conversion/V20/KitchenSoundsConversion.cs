@@ -32,7 +32,7 @@ namespace Pos.Settings.Changes.Conversion.V20
 
         private void UpdateKitchenSounds(Item item)
         {
-            if (item.Type != ItemType.Edit && item.Type != ItemType.Update)
+            if (item.Type != ItemType.Edit && item.Type != ItemType.Edit)
             {
                 return;
             }

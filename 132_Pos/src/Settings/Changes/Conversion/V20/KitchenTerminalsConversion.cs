@@ -54,10 +54,10 @@ namespace Pos.Settings.Changes.Conversion.V20
 
             // Register terminals are excluded whether they are being added now, already exist in
             // settings, or are added elsewhere in this changeset.
-            if (item.Type != ItemType.Add || !((NewItem)item).NewItemType.Equals(TerminalType.Register.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (item.Type != ItemType.New || !((NewItem)item).NewItemType.Equals(TerminalType.Register.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 var existingTerminal = _settings.Terminals.Values?.FirstOrDefault(i => i.Id == terminalId);
-                if (existingTerminal?.TerminalType == TerminalType.Register)
+                if (existingTerminal?.TerminalType == Pos.Clients.TerminalType.Register)
                 {
                     return;
                 }
@@ -65,7 +65,7 @@ namespace Pos.Settings.Changes.Conversion.V20
                 // Looks for an add of the same Id in the "Terminals" section, so a terminal both
                 // added as a register and referenced here is still excluded.
                 var terminalSection = _changeset.Items.Where(i => (i as TargetItem)?.Name == "Terminals")?.SelectMany(i => (i as TargetItem)?.Children);
-                if (terminalSection?.FirstOrDefault(x => x.Type == ItemType.Add && ((NewItem)x).Properties?.FirstOrDefault(j => j.Name == "Id" && j.Value == terminalId.ToString()) != null &&
+                if (terminalSection?.FirstOrDefault(x => x.Type == ItemType.New && ((NewItem)x).Properties?.FirstOrDefault(j => j.Name == "Id" && j.Value == terminalId.ToString()) != null &&
                         ((NewItem)x).NewItemType.Equals(TerminalType.Register.ToString(), StringComparison.InvariantCultureIgnoreCase)) != null)
                 {
                     return;
@@ -85,7 +85,7 @@ namespace Pos.Settings.Changes.Conversion.V20
                 // Deleted terminals are ignored, so their primary kitchen view is not reused.
                 var terminal = _settings.Terminals?.FirstOrDefault(t => t.Value.Id == terminalId && !t.Value.IsDeleted).Value;
 
-                if (terminal?.TerminalType == TerminalType.Register) return;
+                if (terminal?.TerminalType == Pos.Clients.TerminalType.Register) return;
 
                 if (terminal != null)
                 {

@@ -26,7 +26,7 @@ namespace Pos.Settings.Changes.Conversion.V20
 
         private void SetDefaultSecureDevices(Item item)
         {
-            if (item.Type != ItemType.Edit && item.Type != ItemType.Update)
+            if (item.Type != ItemType.Edit && item.Type != ItemType.Edit)
             {
                 return;
             }

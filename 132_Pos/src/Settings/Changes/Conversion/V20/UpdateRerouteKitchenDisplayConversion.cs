@@ -94,7 +94,7 @@ namespace Pos.Settings.Changes.Conversion.V20
                 newxml.Add(new XAttribute("KitchenTerminalId", terminalId));
 
                 // An unparsed id stays 0 and matches no terminal, which gives KitchenViewId 0.
-                var kTerminal = _settings.Terminals?.FirstOrDefault(t => t.Value.TerminalType == TerminalType.Kitchen && !t.Value.IsDeleted && t.Value.Id == tempId).Value;
+                var kTerminal = _settings.Terminals?.FirstOrDefault(t => t.Value.TerminalType == Pos.Clients.TerminalType.Kitchen && !t.Value.IsDeleted && t.Value.Id == tempId).Value;
 
                 if (kTerminal != null)
                 {

@@ -38,7 +38,7 @@ namespace Pos.Settings.Changes.Conversion.V21
         private void UpdateExternalTenders(Item item)
         {
             //if External processor is None, then determine if there are external tenders setting that will need remediating
-            if (_settings.Options.Payment.ExternalPayment.Processor != Syrator.Tokenization.Core.ExternalProcessorType.None)
+            if (_settings.Options.Payment.ExternalPayment.Processor != Pos.ExternalProcessorType.None)
             {
                 return;
             }

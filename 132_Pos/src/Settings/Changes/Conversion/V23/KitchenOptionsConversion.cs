@@ -182,7 +182,7 @@ namespace Pos.Settings.Changes.Conversion.V23
         {
             // Returns false on the first edit child holding the option, scanning every target with
             // this name.
-            Items kitchenOptionsTargets = _changeset.Items.FindAll(x => x.Type == ItemType.Target && ((TargetItem)x).Name.Equals(entityName));
+            List<Item> kitchenOptionsTargets = _changeset.Items.FindAll(x => x.Type == ItemType.Target && ((TargetItem)x).Name.Equals(entityName));
 
             foreach (TargetItem kitchenQueue in kitchenOptionsTargets)
             {

@@ -1,0 +1,10 @@
+namespace Pos
+{
+    /// <summary>
+    /// Values of PanelControl.ControlStyle.
+    /// </summary>
+    public enum PanelControlStyle : sbyte
+    {
+        Style_1 = 1,
+    }
+}
