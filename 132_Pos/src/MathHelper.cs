@@ -8,7 +8,7 @@ namespace Pos
         /// Cuts value to the given number of decimal places, towards zero: 3.339 to two places is
         /// 3.33, and -3.339 is -3.33.
         /// </summary>
-        public static decimal Truncate(decimal value, int places)
+        public static decimal Truncate(this decimal value, int places)
         {
             var factor = (decimal)Math.Pow(10, places);
             return Math.Truncate(value * factor) / factor;

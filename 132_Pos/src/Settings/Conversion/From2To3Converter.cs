@@ -469,8 +469,8 @@ namespace Pos.Settings.Conversion
             // Location (should be after accounting)
             if (locationReader.ReadString("Type") != null)
             {
-                // Missing or unreadable types fall back to Takeout.
-                options.System.LocationType = locationReader.ReadEnum<LocationType>("Type", LocationType.Takeout);
+                // Missing or unreadable types fall back to QuickService.
+                options.System.LocationType = locationReader.ReadEnum<LocationType>("Type", LocationType.QuickService);
                 _changed = true;
             }
         }

@@ -172,10 +172,10 @@ namespace Pos.Settings.Conversion.V15
             if (chitReader == null)
                 return;
 
-            // Default is both the fallback and the "no change" value, so an explicit Default in
+            // Normal is both the fallback and the "no change" value, so an explicit Normal in
             // XML is also skipped.
-            var modifierPrintStyle = chitReader.ReadEnum("PrintStyle", ChitOrderEntryPrintStyle.Default);
-            if (modifierPrintStyle != ChitOrderEntryPrintStyle.Default)
+            var modifierPrintStyle = chitReader.ReadEnum("PrintStyle", ChitOrderEntryPrintStyle.Normal);
+            if (modifierPrintStyle != ChitOrderEntryPrintStyle.Normal)
             {
                 settings.Options.Printing.Chit.ModifierPrintStyle = modifierPrintStyle;
                 _changed = true;

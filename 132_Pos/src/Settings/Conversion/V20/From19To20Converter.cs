@@ -159,7 +159,7 @@ namespace Pos.Settings.Conversion.V20
                 // Values are read from the current child element in the ReadChildren callback, not
                 // from the Items root.
                 var itemId = itemsReader.ReadInt32("Id", 0);
-                var itemType = itemsReader.ReadEnum("ItemType", ItemType.Standard);
+                var itemType = itemsReader.ReadEnum("ItemType", ItemType.Normal);
                 if (!settings.Items.TryGetValue(itemId, out item) || itemType != ItemType.Composite || item.Components.Count == 0)
                     return;
 
@@ -212,10 +212,10 @@ namespace Pos.Settings.Conversion.V20
                 if (kitchenTerminal == null)
                     return;
                                 
-                // An attribute that is missing, not an empty one, is what gets the Default mode.
+                // An attribute that is missing, not an empty one, is what gets AlternateKitchenName.
                 if (terminalsReader.ReadString("ItemNameDisplayMode") == null)
                 {
-                    kitchenTerminal.ItemNameDisplayMode = KitchenItemNameDisplayMode.Default;
+                    kitchenTerminal.ItemNameDisplayMode = KitchenItemNameDisplayMode.AlternateKitchenName;
                 }
 
                 // Reports a change for every kitchen terminal even if nothing was written.

@@ -85,7 +85,7 @@ namespace Pos.Settings.Conversion.V22
 			// Inclusive taxes keep their full precision; only other taxes with more than two
 			// decimal places are cut. For example, 1.2345 becomes 1.23 and is truncated, not
 			// rounded.
-			var taxes = settings.Taxes.Where(i => i.Value.Type != TaxType.Inclusive && (i.Value.Amount.GetPlaceCount() > 2 || i.Value.MinimumAmount.GetPlaceCount() > 2)).ToList();
+			var taxes = settings.Taxes.Where(i => !i.Value.Inclusive && (i.Value.Amount.GetPlaceCount() > 2 || i.Value.MinimumAmount.GetPlaceCount() > 2)).ToList();
 			if (!taxes.Any()) {
 				return;
 			}
@@ -144,11 +144,11 @@ namespace Pos.Settings.Conversion.V22
 			}
 
 		    // Amount reductions keep any existing item count and type, falling back to 1 and
-		    // LessExpensive when none is set. Every other reduction type clears those fields.
+		    // LowestPrice when none is set. Every other reduction type clears those fields.
 		    foreach (var promotion in promotions) {
 		        if (promotion.ReductionType == OrderReductionType.Amount) {
 		            promotion.DiscountedItemCount = promotion.DiscountedItemCount ?? 1;
-		            promotion.DiscountedItemType = promotion.DiscountedItemType ?? FreeItemType.LessExpensive;
+		            promotion.DiscountedItemType = promotion.DiscountedItemType ?? FreeItemType.LowestPrice;
 		            promotion.LimitDiscountedItems = true;
 		        } else {
 		            promotion.DiscountedItemCount = null;

@@ -110,7 +110,7 @@ namespace Pos.Settings.Conversion.V25
         }
 
         /// <summary>
-        /// Removes every non-deleted scheduled event whose type is not GenericAction. Deleted
+        /// Removes every non-deleted scheduled event whose type is not EndOfDay. Deleted
         /// events are kept whatever their type.
         /// </summary>
         private void UpdateScheduledEventType(ILocationSettings settings)
@@ -119,7 +119,7 @@ namespace Pos.Settings.Conversion.V25
             List<int> removedEvents = new List<int>();
             foreach (ScheduledEvent scheduledEvent in scheduledEvents)
             {
-                if (!scheduledEvent.Type.Equals(ScheduledEventType.GenericAction))
+                if (!scheduledEvent.Type.Equals(ScheduledEventType.EndOfDay))
                 {
                     removedEvents.Add(scheduledEvent.Id);
                 }

@@ -87,7 +87,7 @@ namespace Pos.Settings.Conversion.V28
 
             foreach (var loyaltyReward in loyaltyRewards)
             {
-                if (loyaltyReward.Type == LoyaltyRewardType.Discount && loyaltyReward is DiscountReward r)
+                if (loyaltyReward.Type == Pos.RewardType.Discount && loyaltyReward is DiscountReward r)
                 {
                     var discount = discounts.FirstOrDefault(d => d.Id == r.DiscountId);
 

@@ -157,7 +157,7 @@ namespace Pos.Settings.Conversion.V30
 							.Value;
 						// Queues that show no key ingredient summary get no kitchen summary entry.
 						if( queue.KeyIngredientSummaryDisplayLocation
-							!= KitchenKeyIngredientSummaryDisplayLocation.None )
+							!= KeyIngredientSummaryDisplayLocation.None )
 						{
 							var kitchenKeyIngredientSummary = new KitchenKeyIngredientSummary
 								{
@@ -227,10 +227,10 @@ namespace Pos.Settings.Conversion.V30
 							kitchenView.BumpNumberOpacity = kitchenDisplayEntity.BumpNumberOpacity;
 							kitchenView.ColumnCount = kitchenDisplayEntity.ColumnCount ?? default( int );
 							kitchenView.DestinationFont = kitchenDisplayEntity.DestinationFont ?? new FontInfo();
-							kitchenView.DisplayMode = kitchenDisplayEntity.DisplayMode ?? default( TerminalDisplayMode );
+							kitchenView.DisplayMode = kitchenDisplayEntity.DisplayMode ?? default( Pos.KitchenDisplayMode );
 							kitchenView.EditedItemsColor = kitchenDisplayEntity?.EditedItemsColor;
 							kitchenView.EditingItemsColor = kitchenDisplayEntity?.EditingItemsColor;
-							kitchenView.ItemNameDisplayMode = kitchenDisplayEntity.ItemNameDisplayMode ?? default( ItemNameDisplayMode );
+							kitchenView.ItemNameDisplayMode = kitchenDisplayEntity.ItemNameDisplayMode ?? default( Pos.KitchenItemNameDisplayMode );
 							kitchenView.MustFireItems = kitchenDisplayEntity.MustFireItems ?? default( bool );
 							kitchenView.OrderItemFont = kitchenDisplayEntity.OrderItemFont ?? new FontInfo();
 							kitchenView.QueueId = kitchenDisplayEntity.QueueId ?? default( int );

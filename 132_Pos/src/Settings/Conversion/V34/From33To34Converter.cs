@@ -191,7 +191,7 @@ namespace Pos.Settings.Conversion.V34
             var itemGroupAutoNumbering = new ItemGroupAutoNumbering
             {
                 AutoNumberPrefix = autoNumberPrefix,
-                ItemGroupId = int.TryParse(itemGroupIdOptionValue, out itemGroupId) ? itemGroupId : (int?)null,
+                ItemGroupId = int.TryParse(itemGroupIdOptionValue, out itemGroupId) ? itemGroupId : 0,
                 Id = newId
             };
             // The ItemGroupId parse above succeeded and was non-zero, so this entry always carries
