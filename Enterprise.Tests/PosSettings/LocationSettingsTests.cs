@@ -64,5 +64,15 @@ namespace Enterprise.Tests.PosSettings
             var settings = CreateSettings();
             AssertSameSettings(settings, BinarySerializer.ReadObject<LocationSettings>(BinarySerializer.WriteObject(settings)));
         }
+
+        [Fact]
+        public void UserMessagesComeFromTheEmbeddedResources()
+        {
+            Assert.Equal("Unexpected host error", UserMessage.GetForException(new UnexpectedException()));
+            Assert.True(Pos.Security.SecurityHelper.ValidatePassword("abc1234x", out var none));
+            Assert.Null(none);
+            Assert.False(Pos.Security.SecurityHelper.ValidatePassword("abcdefgh", out var message));
+            Assert.Equal("The password must contain both letters and numbers.", message);
+        }
     }
 }
