@@ -23,7 +23,9 @@ namespace Pos.Settings.Changes.Conversion.V16
             new IgnoredPropertyConversion("$/LoyaltyPlans", "ItemPlanRequirement"),
             new IgnoredPropertyConversion("$/Destinations", "ReminderMessage"),
             new IgnoredPropertyConversion("$/Options/OnlineOrdering", "DesktopSkin"),
+            new OrderingOptionsConversion("$/Options/Ordering", () => _settings),
             new IgnoredPropertyConversion("$/Options/Ordering", "UseConversationalOrdering"),
+            new PromotionItemGroupConverter("$/ItemGroups", () => _settings),
             new IgnoredPropertyConversion("$/KitchenQueues", "BumpFromAllQueues"),
             new IgnoredPropertyConversion("$/Options/Labor/Overtime", "RateSource"),
         };
