@@ -159,7 +159,7 @@ namespace Pos.Settings.Conversion.V20
                 // Values are read from the current child element in the ReadChildren callback, not
                 // from the Items root.
                 var itemId = itemsReader.ReadInt32("Id", 0);
-                var itemType = itemsReader.ReadEnum("ItemType", ItemType.Standard);
+                var itemType = itemsReader.ReadEnum("ItemType", ItemType.Normal);
                 if (!settings.Items.TryGetValue(itemId, out item) || itemType != ItemType.Composite || item.Components.Count == 0)
                     return;
 
@@ -176,7 +176,7 @@ namespace Pos.Settings.Conversion.V20
 
         private void UpdateKitchenInputType(ILocationSettings settings)
         {
-            foreach (var terminal in settings.Terminals.Values.Where(t => t.TerminalType == TerminalType.Kitchen))
+            foreach (var terminal in settings.Terminals.Values.Where(t => t.TerminalType == Pos.Clients.TerminalType.Kitchen))
             {
                 // Relies on every kitchen-type terminal being a KitchenTerminal; otherwise this
                 // throws a NullReferenceException.
@@ -203,7 +203,7 @@ namespace Pos.Settings.Conversion.V20
             {
                 // The type is compared as an enum name string because the terminal element is read
                 // raw.
-                if (terminalsReader.ReadString("Type") != TerminalType.Kitchen.ToString())
+                if (terminalsReader.ReadString("Type") != Pos.Clients.TerminalType.Kitchen.ToString())
                     return;
 
                 var terminalId = terminalsReader.ReadInt32("Id", 0);
@@ -212,10 +212,10 @@ namespace Pos.Settings.Conversion.V20
                 if (kitchenTerminal == null)
                     return;
                                 
-                // An attribute that is missing, not an empty one, is what gets the Default mode.
+                // An attribute that is missing, not an empty one, is what gets AlternateKitchenName.
                 if (terminalsReader.ReadString("ItemNameDisplayMode") == null)
                 {
-                    kitchenTerminal.ItemNameDisplayMode = KitchenItemNameDisplayMode.Default;
+                    kitchenTerminal.ItemNameDisplayMode = KitchenItemNameDisplayMode.AlternateKitchenName;
                 }
 
                 // Reports a change for every kitchen terminal even if nothing was written.
