@@ -229,7 +229,7 @@ namespace Syrator.Hardware
 			switch (symbology)
 			{
 				case BarcodeSymbology.Code39: return EpsonBarcodeEncoding2.CODE39;
-				case BarcodeSymbology.EAN13: return EpsonBarcodeEncoding2.EAN13;
+				case BarcodeSymbology.Ean13: return EpsonBarcodeEncoding2.EAN13;
 				case BarcodeSymbology.UPCA: return EpsonBarcodeEncoding2.UPCA;
 				default: throw new NotSupportedException("BarcodeSymbology." + symbology.ToString() + " is not supported.");
 			}
