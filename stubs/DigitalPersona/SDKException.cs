@@ -1,0 +1,16 @@
+// Stand-in for the DigitalPersona One Touch SDK (DPFP), the fingerprint reader runtime of a
+// Windows register. It is not installed here: its engines fail to start with the SDK's
+// "Failed to initialize" error, which the drivers treat as no reader.
+using System;
+
+namespace DPFP.Error
+{
+    public class SDKException : Exception
+    {
+        public SDKException(string message) : base(message)
+        {
+        }
+
+        internal static SDKException NotInstalled() => new SDKException("Failed to initialize");
+    }
+}
