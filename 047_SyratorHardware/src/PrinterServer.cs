@@ -50,5 +50,10 @@ namespace Syrator.Hardware
         {
             Logger?.LogDebug("{0}: {1}", DiagnosticName ?? GetType().Name, message);
         }
+
+        protected void LogWarning(string message)
+        {
+            Logger?.LogWarning("{0}: {1}", DiagnosticName ?? GetType().Name, message);
+        }
     }
 }

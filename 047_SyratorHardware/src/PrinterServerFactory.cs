@@ -26,6 +26,13 @@ namespace Syrator.Hardware
                             return new EpsonWindowsPrinter(loggerFactory?.CreateLogger<EpsonWindowsPrinter>(), type);
                     }
                     break;
+
+                case PrinterServerType.Epson_TM_L90:
+                    if (interfaceType == PrinterServerInterfaceType.Serial)
+                    {
+                        return new EpsonTmL90Printer(loggerFactory?.CreateLogger<EpsonTmL90Printer>());
+                    }
+                    break;
             }
 
             throw new NotSupportedException(string.Format("Printer {0} on {1} is not supported.", type, interfaceType));
