@@ -6,10 +6,6 @@ namespace DPFP.Capture
     public enum CaptureFeedback
     {
         None,
-        Good,
-        TooLight,
-        TooDark,
-        TooNoisy,
-        LowContrast
+        Good
     }
 }

@@ -5,7 +5,6 @@ namespace DPFP.Processing
 {
     public enum DataPurpose
     {
-        Unknown,
         Verification,
         Enrollment
     }

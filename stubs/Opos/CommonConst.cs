@@ -6,18 +6,7 @@ namespace POS.Devices
     {
         OposSuccess = 0,
         OposEClosed = 101,
-        OposEClaimed = 102,
-        OposENotClaimed = 103,
         OposENoService = 104,
-        OposEDisabled = 105,
-        OposEIllegal = 106,
-        OposENoHardware = 107,
-        OposEOffline = 108,
-        OposENoexist = 109,
-        OposEExists = 110,
-        OposEFailure = 111,
-        OposETimeout = 112,
-        OposEBusy = 113,
-        OposEExtended = 114
+        OposENoexist = 109
     }
 }

@@ -13,7 +13,6 @@ namespace POS.Devices
         }
 
         public int ResultCode { get; protected set; }
-        public bool Claimed { get; protected set; }
         public bool DeviceEnabled { get; set; }
         public bool DataEventEnabled { get; set; }
 

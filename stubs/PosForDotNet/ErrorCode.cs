@@ -3,8 +3,6 @@ namespace Microsoft.PointOfService
 {
     public enum ErrorCode
     {
-        Success = 0,
-        Closed = 101,
         NoService = 104
     }
 }
