@@ -43,6 +43,10 @@ namespace Enterprise.Tests.Hardware
         [Fact]
         public void PrintsAReceiptAndKicksTheDrawer()
         {
+            // The printer's connect waits 500 ms for a thread-pool callback; keep the pool from
+            // being starved by the tests running beside this one.
+            ThreadPool.GetMinThreads(out var workers, out var io);
+            ThreadPool.SetMinThreads(System.Math.Max(workers, 64), System.Math.Max(io, 64));
             var listener = new TcpListener(IPAddress.Loopback, 9100);
             listener.Start();
             List<byte> received = null;
