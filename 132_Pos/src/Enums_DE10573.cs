@@ -970,7 +970,9 @@ namespace Pos {
 
 	public enum ServerType : byte {
 		Service,
-		Client
+		Client,
+		InStoreApi,
+		InStoreMasterServer
 	}
 
 	#endregion

@@ -1,6 +1,7 @@
 namespace Syrator.InStoreFrontendService.Contracts.Session
 {
     using System;
+    using TerminalType = Pos.Clients.TerminalType;
 
     /// <summary>
     /// Identity and machine details a terminal sends when it opens a session.

@@ -1,6 +1,7 @@
 namespace Syrator.InStoreFrontendService.Contracts.Session
 {
     using System;
+    using UpgradeStatus = Pos.State.Data.UpgradeStatus;
 
     /// <summary>
     /// Upgrade details sent to a client: the file to fetch, the host's upgrade status and the

@@ -1,4 +1,5 @@
 using Syrator.InStoreFrontendService.Contracts.Session;
+using TerminalType = Pos.Clients.TerminalType;
 
 namespace Syrator.InStoreFrontendService.Contracts.Terminals
 {

@@ -1,6 +1,8 @@
 using AutoMapper;
 using Syrator.InStoreFrontendService.Contracts.Session;
 using System;
+using TerminalType = Pos.Clients.TerminalType;
+using UpgradeStatus = Pos.State.Data.UpgradeStatus;
 
 namespace InStoreFrontendService.TerminalClient.Mapping
 {

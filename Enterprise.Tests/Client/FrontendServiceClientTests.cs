@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using System.Text;
+using AutoMapper;
+using InStoreFrontendService.Client;
+using InStoreFrontendService.Client.RequestHandlers;
+using InStoreFrontendService.Client.Services;
+using InStoreFrontendService.TerminalClient.RequestHandlers;
+using Microsoft.Extensions.Logging.Abstractions;
+using Pos.InStoreClientService.Message;
+using Stubs.InStoreFrontendService;
+using Xunit;
+
+namespace Enterprise.Tests.Client
+{
+    /// <summary>
+    /// A terminal authenticates with an HMAC-signed request (117) and then posts a heartbeat and
+    /// reads its group id through 119's handlers, against the loopback frontend service.
+    /// </summary>
+    public class FrontendServiceClientTests : IDisposable
+    {
+        private static readonly byte[] AccessKey = Encoding.UTF8.GetBytes("terminal-3-access-key");
+        private readonly Guid _locationId = Guid.NewGuid();
+        private readonly Guid _groupId = Guid.NewGuid();
+        private readonly InStoreFrontendServiceStandIn _service;
+        private readonly HttpInStoreFrontendServiceOptions _options;
+
+        public FrontendServiceClientTests()
+        {
+            _service = new InStoreFrontendServiceStandIn(_locationId, _groupId, "terminal-3", AccessKey);
+            var settings = new InStoreFrontendServiceSettings { Url = _service.Url };
+            _options = new HttpInStoreFrontendServiceOptions
+            {
+                BaseUrl = settings.Url,
+                LocationId = _locationId,
+                TerminalId = 3,
+                Timeout = TimeSpan.FromMilliseconds(settings.TimeoutMilliseconds),
+                Version = "1.0"
+            };
+        }
+
+        public void Dispose() => _service.Dispose();
+
+        private string Authenticate(byte[] key) =>
+            new InStoreFrontendServiceAuthenticator(_options, key, new HmacRequestSigner("terminal-3", NullLogger<HmacRequestSigner>.Instance)).Authenticate();
+
+        private TerminalRequestHandlerArgs<T> Args<T>(T request)
+        {
+            var args = new RequestHandlerArgsBuilder().BuildArgs<TerminalRequestHandlerArgs<T>, T>(request, _options);
+            args.Mapper = new NoMaps();
+            return args;
+        }
+
+        [Fact]
+        public void SignedTerminalPostsHeartbeatAndReadsGroupId()
+        {
+            _options.AuthorizationToken = Authenticate(AccessKey);
+            Assert.False(new AuthorizationToken(new SystemClock(), _options.AuthorizationToken).IsExpired);
+
+            new PostHeartbeartHandler(Args(new PostHeartbeatRequest(TimeSpan.FromSeconds(90)))).Execute();
+            var reply = new GetGroupIdHandler(Args(new GetGroupIdRequest { LocationId = _locationId })).Execute();
+
+            Assert.Equal(new[] { (3, "00:01:30") }, _service.Heartbeats.Select(h => (h.Key, h.Value)));
+            Assert.Equal(_groupId, reply.GroupId);
+        }
+
+        [Fact]
+        public void WrongKeyOrNoTokenIsRefused()
+        {
+            Assert.Throws<InStoreFrontendServiceException>(() => Authenticate(Encoding.UTF8.GetBytes("another key")));
+            var e = Assert.Throws<InStoreFrontendServiceException>(() =>
+                new PostHeartbeartHandler(Args(new PostHeartbeatRequest(TimeSpan.FromSeconds(90)))).Execute());
+            Assert.Contains("Unauthorized", e.Message);
+            Assert.Empty(_service.Heartbeats);
+        }
+
+        /// <summary>The handlers here map nothing; the terminal's full mapper waits on 119's profiles.</summary>
+        private class NoMaps : InStoreFrontendService.TerminalClient.Services.IMapper
+        {
+            public MapperConfiguration MapperConfiguration { get; } = new MapperConfiguration(c => { });
+            public T Map<T>(object source) => throw new NotSupportedException();
+        }
+    }
+}

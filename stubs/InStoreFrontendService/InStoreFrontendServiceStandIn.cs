@@ -1,0 +1,182 @@
+// Stand-in for the In-Store Frontend Service (ISFS), the outside REST server the terminals sync
+// with (117/119), on 127.0.0.1 for the tests. It checks the HMAC signature of
+// POST v1/locations/{location}/authenticate with the terminal's access key and hands out a JWT;
+// every other request must carry that token as "Bearer". It keeps the heartbeats posted to
+// terminals/{id}/heartbeat and answers Configuration/GroupId with the location's group id.
+// Replies are the service's envelope {Data, Message, ResultCode}.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Newtonsoft.Json;
+
+namespace Stubs.InStoreFrontendService
+{
+    public class InStoreFrontendServiceStandIn : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly Guid _locationId;
+        private readonly Guid _groupId;
+        private readonly string _clientId;
+        private readonly byte[] _accessKey;
+        private readonly byte[] _tokenKey = Guid.NewGuid().ToByteArray();
+        private readonly ConcurrentDictionary<string, bool> _tokens = new ConcurrentDictionary<string, bool>();
+
+        public InStoreFrontendServiceStandIn(Guid locationId, Guid groupId, string clientId, byte[] accessKey)
+        {
+            _locationId = locationId;
+            _groupId = groupId;
+            _clientId = clientId;
+            _accessKey = accessKey;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Url = $"http://127.0.0.1:{port}/";
+            _listener.Prefixes.Add(Url);
+            _listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public string Url { get; }
+
+        /// <summary>Terminal id and heartbeat interval of each heartbeat taken, in order.</summary>
+        public ConcurrentQueue<KeyValuePair<int, string>> Heartbeats { get; } = new ConcurrentQueue<KeyValuePair<int, string>>();
+
+        private void Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = _listener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+
+                string body;
+                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                    body = reader.ReadToEnd();
+                int status;
+                object data = null;
+                string message = null;
+                try
+                {
+                    status = Handle(context.Request, body, ref data, ref message);
+                }
+                catch (Exception e)
+                {
+                    status = 500;
+                    message = e.Message;
+                }
+
+                var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Data = data, Message = message, ResultCode = (int?)null }));
+                context.Response.StatusCode = status;
+                context.Response.ContentType = "application/json";
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+        }
+
+        private int Handle(HttpListenerRequest request, string body, ref object data, ref string message)
+        {
+            var prefix = $"/v1/locations/{_locationId}/";
+            var path = request.Url.AbsolutePath;
+            if (!path.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+            {
+                message = "Location not found.";
+                return 404;
+            }
+
+            var resource = path.Substring(prefix.Length);
+            if (resource == "authenticate" && request.HttpMethod == "POST")
+            {
+                if (!SignatureIsValid(request, body))
+                {
+                    message = "Unauthorized";
+                    return 401;
+                }
+
+                var token = IssueToken();
+                _tokens[token] = true;
+                data = token;
+                return 200;
+            }
+
+            var authorization = request.Headers["Authorization"] ?? string.Empty;
+            if (!authorization.StartsWith("Bearer ") || !_tokens.ContainsKey(authorization.Substring(7)))
+            {
+                message = "Unauthorized";
+                return 401;
+            }
+
+            var heartbeat = Regex.Match(resource, @"^terminals/(\d+)/heartbeat$");
+            if (heartbeat.Success && request.HttpMethod == "POST")
+            {
+                Heartbeats.Enqueue(new KeyValuePair<int, string>(int.Parse(heartbeat.Groups[1].Value), JsonConvert.DeserializeObject<string>(body)));
+                return 200;
+            }
+
+            if (resource == "Configuration/GroupId" && request.HttpMethod == "GET")
+            {
+                data = _groupId.ToString();
+                return 200;
+            }
+
+            message = $"No resource {resource}.";
+            return 404;
+        }
+
+        /// <summary>
+        /// The signature the terminal sends: HMAC-SHA256, keyed by HMAC-SHA256(access key,
+        /// timestamp), of "METHOD\npath+query\nbase64(SHA-256 of the body)\ntimestamp".
+        /// </summary>
+        private bool SignatureIsValid(HttpListenerRequest request, string body)
+        {
+            var authorization = request.Headers["Authorization"] ?? string.Empty;
+            var timestamp = request.Headers["Syrator-Timestamp"];
+            var scheme = "HMAC " + _clientId + ":";
+            if (timestamp == null || !authorization.StartsWith(scheme))
+                return false;
+
+            string bodyHash;
+            using (var sha256 = SHA256.Create())
+                bodyHash = Convert.ToBase64String(sha256.ComputeHash(Encoding.UTF8.GetBytes(body)));
+            var stringToSign = string.Join("\n", request.HttpMethod, request.Url.AbsolutePath + request.Url.Query, bodyHash, timestamp);
+            byte[] signingKey;
+            using (var hmac = new HMACSHA256(_accessKey))
+                signingKey = hmac.ComputeHash(Encoding.UTF8.GetBytes(timestamp));
+            using (var hmac = new HMACSHA256(signingKey))
+                return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(stringToSign))) == authorization.Substring(scheme.Length);
+        }
+
+        private string IssueToken()
+        {
+            var expires = DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds();
+            var header = Base64Url(Encoding.UTF8.GetBytes("{\"alg\":\"HS256\",\"typ\":\"JWT\"}"));
+            var payload = Base64Url(Encoding.UTF8.GetBytes($"{{\"sub\":\"{_clientId}\",\"jti\":\"{Guid.NewGuid():N}\",\"exp\":{expires}}}"));
+            using (var hmac = new HMACSHA256(_tokenKey))
+                return header + "." + payload + "." + Base64Url(hmac.ComputeHash(Encoding.UTF8.GetBytes(header + "." + payload)));
+        }
+
+        private static string Base64Url(byte[] bytes)
+        {
+            return Convert.ToBase64String(bytes).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+        }
+
+        public void Dispose()
+        {
+            _listener.Close();
+        }
+    }
+}
