@@ -4,6 +4,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
     using Client;
     using Pos.InStoreClientService.Message;
     using Pos.Settings.Changes;
+    using Changeset = Pos.Settings.Changes.Changeset;
     using RestSharp;
 
     public class GetChangesetHandler : TerminalRequestHandler<GetChangesetRequest, GetChangesetReply>
