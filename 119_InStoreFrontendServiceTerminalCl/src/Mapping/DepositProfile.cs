@@ -26,13 +26,13 @@ namespace InStoreFrontendService.TerminalClient.Mapping
             .ForMember(dst => dst.EmployeeId, cfg => { cfg.MapFrom(src => src.EmployeeId); })
             .ForMember(dst => dst.Deleted, cfg => { cfg.Ignore(); })
             .ForMember(dst => dst.IsTakenToBank, cfg => { cfg.MapFrom(src => src.Deposit.IsTakenToBank); })
-            .ForMember(dst => dst.TransactionsXml, cfg => { cfg.ResolveUsing<DepositTransactionsXmlValueResolver>(); });
+            .ForMember(dst => dst.TransactionsXml, cfg => { cfg.MapFrom<DepositTransactionsXmlValueResolver>(); });
 
             // An empty TransactionsXml ends with null DepositTransactions. The resolver first
             // yields an empty collection, and the AfterMap below then replaces it with null.
             CreateMap<MapperDeposit, Pos.Deposit>()
             .ForMember(dst => dst.Time, opt => opt.MapFrom(src => src.Time.UtcDateTime))
-            .ForMember(dst => dst.DepositTransactions, opt => opt.ResolveUsing<DepositTransactionsValueResolver>())
+            .ForMember(dst => dst.DepositTransactions, opt => opt.MapFrom<DepositTransactionsValueResolver>())
             .AfterMap((src, dst) =>
             {
                 // This runs after the resolver, so for null or empty XML it overrides the empty
