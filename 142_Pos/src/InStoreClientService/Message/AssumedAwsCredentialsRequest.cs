@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Pos.State.Data;
 using Pos.Security;
 using Pos.InStoreClientService.Data;
-using PlatformEnums = Syrator.Foundation.Enums;
 
 namespace Pos.InStoreClientService.Message
 {

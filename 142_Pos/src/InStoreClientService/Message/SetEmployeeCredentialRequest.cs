@@ -2,7 +2,6 @@ using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.State.Data;
 using Pos.InStoreClientService.Data;
-using PlatformEnums = Syrator.Foundation.Enums;
 
 namespace Pos.InStoreClientService.Message
 {
