@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using InStoreFrontendService.Client.Services;
+using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using RestSharp;
 
@@ -20,6 +21,8 @@ namespace InStoreFrontendService.Client.RequestHandlers
         protected string CorrelationId { get; } = Guid.NewGuid().ToString("N");
 
         protected Guid LocationId { get; }
+
+        protected ILogger Logger { get; }
 
         protected Method Method { get; }
 
@@ -47,6 +50,7 @@ namespace InStoreFrontendService.Client.RequestHandlers
             _version = args.Version;
 
             LocationId = args.LocationId;
+            Logger = args.Logger;
 
             Method = method;
 

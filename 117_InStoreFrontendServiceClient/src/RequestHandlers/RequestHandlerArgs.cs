@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using RestSharp;
 
 namespace InStoreFrontendService.Client.RequestHandlers
@@ -8,6 +9,8 @@ namespace InStoreFrontendService.Client.RequestHandlers
         public string AuthorizationToken { get; set; }
 
         public Guid LocationId { get; set; }
+
+        public ILogger Logger { get; set; }
 
         public IRestClient RestClient { get; set; }
 

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using RestSharp;
 
 namespace InStoreFrontendService.Client.RequestHandlers
@@ -9,7 +10,7 @@ namespace InStoreFrontendService.Client.RequestHandlers
         /// Generic method for building RequestHandlerArgs from the passed in request.
         /// Build the RequestHandlerArgs from TRequest and Options.
         /// </summary>
-        public TArgs BuildArgs<TArgs, TRequest>(TRequest request, HttpInStoreFrontendServiceOptions options)
+        public TArgs BuildArgs<TArgs, TRequest>(TRequest request, HttpInStoreFrontendServiceOptions options, ILogger logger = null)
             where TArgs : RequestHandlerArgs<TRequest>, new()
         {
             if (request is null)
@@ -25,6 +26,7 @@ namespace InStoreFrontendService.Client.RequestHandlers
             {
                 AuthorizationToken = options.AuthorizationToken,
                 LocationId = options.LocationId,
+                Logger = logger,
                 Request = request,
                 RestClient = new RestClient
                 {

@@ -38,9 +38,9 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
                 ResponseEnvelope = ParseResponseContent(restResponse.Content);
                 switch(ResponseEnvelope.ResultCode)
                 {
-                    case SingleUsePromotionGetResponseCodes.SingleUseCodeAlreadyRedeemed:
+                    case GetSingleUsePromotionByCodeResultCode.SingleUsePromotionCodeAlreadyRedeemed:
                         throw SetExceptionData(new SingleUsePromotionCodeAlreadyRedeemedException());
-                    case SingleUsePromotionGetResponseCodes.NoSingleUsePromotionConfigured:
+                    case GetSingleUsePromotionByCodeResultCode.SingleUsePromotionNotConfigured:
                         throw SetExceptionData(new SingleUsePromotionNotConfiguredException());
                 }
                 throw new NotSupportedException("Internal error.");

@@ -32,7 +32,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 
             ResponseEnvelope = ParseResponseContent(restResponse.Content);
 
-            if (ResponseEnvelope.ResultCode == LoyaltyAwardRedemptionResponseCodes.AwardAlreadyRedeemed)
+            if (ResponseEnvelope.ResultCode == RedeemLoyaltyAwardResultCode.LoyaltyAwardAlreadyRedeemed)
             {
                 throw SetExceptionData(new LoyaltyAwardAlreadyRedeemedException(Request.AwardId));
             }

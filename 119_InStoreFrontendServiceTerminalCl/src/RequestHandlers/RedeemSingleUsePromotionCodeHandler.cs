@@ -36,9 +36,9 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 
             switch(ResponseEnvelope.ResultCode)
             {
-                case SingleUsePromotionCodeRedemptionResponseCodes.CodeAlreadyRedeemed:
+                case RedeemSingleUsePromotionCodeResultCode.SingleUsePromotionCodeAlreadyRedeemed:
                     throw SetExceptionData(CreateAlreadyRedeemedException(ResponseEnvelope.Message));
-                case SingleUsePromotionCodeRedemptionResponseCodes.CodeNotFound:
+                case RedeemSingleUsePromotionCodeResultCode.SingleUsePromotionCodeNotFound:
                     throw SetExceptionData(new SingleUsePromotionCodeNotFoundException());
             }
 
