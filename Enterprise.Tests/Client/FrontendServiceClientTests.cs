@@ -5,8 +5,11 @@ using AutoMapper;
 using InStoreFrontendService.Client;
 using InStoreFrontendService.Client.RequestHandlers;
 using InStoreFrontendService.Client.Services;
+using InStoreFrontendService.TerminalClient.Mapping;
 using InStoreFrontendService.TerminalClient.RequestHandlers;
 using Microsoft.Extensions.Logging.Abstractions;
+using Pos;
+using Pos.Groups;
 using Pos.InStoreClientService.Message;
 using Stubs.InStoreFrontendService;
 using Xunit;
@@ -44,10 +47,10 @@ namespace Enterprise.Tests.Client
         private string Authenticate(byte[] key) =>
             new InStoreFrontendServiceAuthenticator(_options, key, new HmacRequestSigner("terminal-3", NullLogger<HmacRequestSigner>.Instance)).Authenticate();
 
-        private TerminalRequestHandlerArgs<T> Args<T>(T request)
+        private TerminalRequestHandlerArgs<T> Args<T>(T request, params Profile[] profiles)
         {
-            var args = new RequestHandlerArgsBuilder().BuildArgs<TerminalRequestHandlerArgs<T>, T>(request, _options);
-            args.Mapper = new NoMaps();
+            var args = new RequestHandlerArgsBuilder().BuildArgs<TerminalRequestHandlerArgs<T>, T>(request, _options, NullLogger.Instance);
+            args.Mapper = new ProfileMapper(profiles);
             return args;
         }
 
@@ -74,11 +77,30 @@ namespace Enterprise.Tests.Client
             Assert.Empty(_service.Heartbeats);
         }
 
-        /// <summary>The handlers here map nothing; the terminal's full mapper waits on 119's profiles.</summary>
-        private class NoMaps : InStoreFrontendService.TerminalClient.Services.IMapper
+        [Fact]
+        public void PromotionCodeIsRedeemedOnceThenReportsWhereAndWhen()
         {
-            public MapperConfiguration MapperConfiguration { get; } = new MapperConfiguration(c => { });
-            public T Map<T>(object source) => throw new NotSupportedException();
+            _service.AddPromotionCode("SAVE10");
+            _options.AuthorizationToken = Authenticate(AccessKey);
+            void Redeem(string code) => new RedeemSingleUsePromotionCodeHandler(Args(
+                new RedeemSingleUsePromotionCodeRequest(code, 42, SingleUsePromotionProcessor.Syrator, 7, null), new SingleUsePromotionProfile())).Execute();
+
+            Redeem("SAVE10");
+            var again = Assert.Throws<SingleUsePromotionCodeAlreadyRedeemedException>(() => Redeem("SAVE10"));
+            Assert.Equal("Main Street", again.LocationName);
+            Assert.Equal(DateTime.Today, again.Time);
+            Assert.Throws<SingleUsePromotionCodeNotFoundException>(() => Redeem("NOPE"));
+        }
+
+        /// <summary>The terminal's mapper with only the profiles a test's handlers use; its full
+        /// mapper (SyratorMapper) waits on 119's other profiles.</summary>
+        private class ProfileMapper : InStoreFrontendService.TerminalClient.Services.IMapper
+        {
+            public ProfileMapper(Profile[] profiles) =>
+                MapperConfiguration = new MapperConfiguration(c => { foreach (var p in profiles) c.AddProfile(p); });
+
+            public MapperConfiguration MapperConfiguration { get; }
+            public T Map<T>(object source) => MapperConfiguration.CreateMapper().Map<T>(source);
         }
     }
 }

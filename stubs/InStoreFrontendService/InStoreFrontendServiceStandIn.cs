@@ -2,11 +2,14 @@
 // with (117/119), on 127.0.0.1 for the tests. It checks the HMAC signature of
 // POST v1/locations/{location}/authenticate with the terminal's access key and hands out a JWT;
 // every other request must carry that token as "Bearer". It keeps the heartbeats posted to
-// terminals/{id}/heartbeat and answers Configuration/GroupId with the location's group id.
+// terminals/{id}/heartbeat, answers Configuration/GroupId with the location's group id and
+// redeems the single-use promotion codes it was given once each (singleUsePromotions/redeem:
+// result code 1001 with where and when for a code already redeemed, 1002 for an unknown code).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -15,6 +18,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Stubs.InStoreFrontendService
 {
@@ -27,6 +31,7 @@ namespace Stubs.InStoreFrontendService
         private readonly byte[] _accessKey;
         private readonly byte[] _tokenKey = Guid.NewGuid().ToByteArray();
         private readonly ConcurrentDictionary<string, bool> _tokens = new ConcurrentDictionary<string, bool>();
+        private readonly ConcurrentDictionary<string, DateTime?> _promotionCodes = new ConcurrentDictionary<string, DateTime?>();
 
         public InStoreFrontendServiceStandIn(Guid locationId, Guid groupId, string clientId, byte[] accessKey)
         {
@@ -45,6 +50,12 @@ namespace Stubs.InStoreFrontendService
         }
 
         public string Url { get; }
+
+        /// <summary>The location's name, given where a code was already redeemed.</summary>
+        public string LocationName { get; set; } = "Main Street";
+
+        /// <summary>A single-use promotion code that can be redeemed once.</summary>
+        public void AddPromotionCode(string code) => _promotionCodes[code] = null;
 
         /// <summary>Terminal id and heartbeat interval of each heartbeat taken, in order.</summary>
         public ConcurrentQueue<KeyValuePair<int, string>> Heartbeats { get; } = new ConcurrentQueue<KeyValuePair<int, string>>();
@@ -69,9 +80,10 @@ namespace Stubs.InStoreFrontendService
                 int status;
                 object data = null;
                 string message = null;
+                int? resultCode = null;
                 try
                 {
-                    status = Handle(context.Request, body, ref data, ref message);
+                    status = Handle(context.Request, body, ref data, ref message, ref resultCode);
                 }
                 catch (Exception e)
                 {
@@ -79,7 +91,7 @@ namespace Stubs.InStoreFrontendService
                     message = e.Message;
                 }
 
-                var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Data = data, Message = message, ResultCode = (int?)null }));
+                var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { Data = data, Message = message, ResultCode = resultCode }));
                 context.Response.StatusCode = status;
                 context.Response.ContentType = "application/json";
                 context.Response.ContentLength64 = bytes.Length;
@@ -88,7 +100,7 @@ namespace Stubs.InStoreFrontendService
             }
         }
 
-        private int Handle(HttpListenerRequest request, string body, ref object data, ref string message)
+        private int Handle(HttpListenerRequest request, string body, ref object data, ref string message, ref int? resultCode)
         {
             var prefix = $"/v1/locations/{_locationId}/";
             var path = request.Url.AbsolutePath;
@@ -130,6 +142,30 @@ namespace Stubs.InStoreFrontendService
             if (resource == "Configuration/GroupId" && request.HttpMethod == "GET")
             {
                 data = _groupId.ToString();
+                return 200;
+            }
+
+            if (resource == "singleUsePromotions/redeem" && request.HttpMethod == "POST")
+            {
+                var code = (string)JObject.Parse(body)["Code"];
+                lock (_promotionCodes)
+                {
+                    if (code == null || !_promotionCodes.TryGetValue(code, out var redeemed))
+                    {
+                        resultCode = 1002;
+                        message = "Promotion code not found.";
+                        return 400;
+                    }
+
+                    if (redeemed.HasValue)
+                    {
+                        resultCode = 1001;
+                        message = $"Promotion code already redeemed at {LocationName} on {redeemed.Value.ToString("M/d/yyyy", CultureInfo.InvariantCulture)}";
+                        return 400;
+                    }
+
+                    _promotionCodes[code] = DateTime.Today;
+                }
                 return 200;
             }
 
