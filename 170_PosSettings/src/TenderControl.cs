@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Syrator.Foundation;
+
+namespace Pos.Settings
+{
+	/// <summary>
+	/// The tender buttons of a payment panel.
+	/// </summary>
+	[DataContract]
+	public class TenderControl : PanelControl
+	{
+		private double _backgroundOpacity;
+
+		public TenderControl()
+			: base(PanelControlType.TenderControl, PanelControlOptions.HasBackgroundColor | PanelControlOptions.HasBorderColor | PanelControlOptions.HasButtonTemplate | PanelControlOptions.HasFont)
+		{
+		}
+
+		[DataMember]
+		public double BackgroundOpacity
+		{
+			get { return _backgroundOpacity; }
+			set { SetProperty(ref _backgroundOpacity, value); }
+		}
+
+		/// <summary>
+		/// The fields follow the base fields, in the same order in Read and Write.
+		/// </summary>
+		protected override void Read(IReader reader)
+		{
+			base.Read(reader);
+			_backgroundOpacity = reader.ReadDouble();
+		}
+
+		protected override void Write(IWriter writer)
+		{
+			base.Write(writer);
+			writer.WriteDouble(_backgroundOpacity);
+		}
+	}
+}
