@@ -41,7 +41,7 @@ namespace Pos.Settings.Validation
                 case DataType.ChildPrice:
                     retVal = "Child Price";
                     break;
-                case DataType.ComboPromoComponent:
+                case DataType.ComboPromotionComponent:
                     retVal = "Combo Promotion Component";
                     break;
                 case DataType.Content:
@@ -270,7 +270,7 @@ namespace Pos.Settings.Validation
             }
             else if (type == typeof(ComboComponent))
             {
-                retVal = DataType.ComboPromoComponent;
+                retVal = DataType.ComboPromotionComponent;
             }
             else if (type == typeof(CustomerAttribute))
             {

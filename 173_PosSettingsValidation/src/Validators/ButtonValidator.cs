@@ -10,7 +10,6 @@ using Pos.Settings.Typing;
 using Pos.Settings.Translation.Settings;
 using Pos.Settings.Layout.Buttons.Parameters;
 using Pos.Reporting;
-using Pos.Settings.Validation.Validators.Settings.Panels.Controls;
 namespace Pos.Settings.Validation.Validators
 {
     /// <summary>
@@ -807,7 +806,7 @@ namespace Pos.Settings.Validation.Validators
         /// at all. The action runs for every element, including repeats, so a duplicated id that is
         /// missing is reported once per occurrence.
         /// </summary>
-        private void ValidateList<T>(List<T> items, Action<int, T> validateAction, string requiredMessage, string propertyName = null, DataType propertyDataType = DataType.Unknown)
+        private void ValidateList<T>(List<T> items, Action<int, T> validateAction, string requiredMessage, string propertyName = null, DataType propertyDataType = DataType.None)
         {
             // A null list throws here, so the parameter classes must produce an empty list when
             // the XML lists nothing.

@@ -18,9 +18,9 @@ namespace Pos.Settings.Validation.Validators
         protected override void ValidateCore()
         {
             // Verify that terminal exists
-            if (!ValidationContext.ValidateInt32Id(DataType.HandheldDevice, CashDrawer.TerminalId))
+            if (!ValidationContext.ValidateInt32Id(DataType.Terminal, CashDrawer.TerminalId))
             {
-                AddIdNotFoundError(CashDrawer.TerminalId, "TerminalId", DataType.HandheldDevice);
+                AddIdNotFoundError(CashDrawer.TerminalId, "TerminalId", DataType.Terminal);
             }
 
             if (CashDrawer.Type == CashDrawerType.Printer)

@@ -57,7 +57,7 @@ namespace Pos.Settings.Validation.Validators
                     idTracker.Evaluate(image.Id, image);
 
                     // Validate Image Id:
-                    if (ValidationContext.ValidateInt32Id(DataType.GraphicalImage, image.ImageId))
+                    if (ValidationContext.ValidateInt32Id(DataType.Image, image.ImageId))
                     {
                         // Only resolvable image ids are tracked for duplicates, so a bad id yields
                         // one not-found error and no duplicate error.
@@ -65,7 +65,7 @@ namespace Pos.Settings.Validation.Validators
                     }
                     else
                     {
-                        AddIdNotFoundError(image, image.ImageId, nameof(image.ImageId), DataType.GraphicalImage);
+                        AddIdNotFoundError(image, image.ImageId, nameof(image.ImageId), DataType.Image);
                     }
                 }
 

@@ -35,7 +35,7 @@ namespace Pos.Settings.Validation.Validators
             }
 
             // A body id that does not resolve to web content is also a warning, not an error.
-            if (!ValidationContext.ValidateGuid(Pos.Settings.Typing.DataType.WebContent, bodyContentId.Value))
+            if (!ValidationContext.ValidateGuid(Pos.Settings.Typing.DataType.Content, bodyContentId.Value))
             {
                 var messageText = string.Format(ValidationMessages.ContentIdNotValid, bodyContentId.Value);
                 AddSimpleValidationMessage(EmailTemplate, messageText, ValidationMessageSeverity.Warning);

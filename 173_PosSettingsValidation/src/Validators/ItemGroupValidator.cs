@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pos.Settings.Translation;
 using Pos.Settings.Validation.Messages;
-using Pos.ResourceAccess.FileSerialization;
 using Pos.Settings.Typing;
 
 namespace Pos.Settings.Validation.Validators

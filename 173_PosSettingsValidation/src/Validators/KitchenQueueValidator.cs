@@ -77,7 +77,7 @@ namespace Pos.Settings.Validation.Validators
                 // A deleted printer is treated the same as a missing one.
                 if (printer == null || printer.IsDeleted)
                 {
-                    AddIdNotFoundError(KitchenQueue.OnBumpPrintToPrinterId.Value, "OnBumpPrintToPrinterId", DataType.PrinterData);
+                    AddIdNotFoundError(KitchenQueue.OnBumpPrintToPrinterId.Value, "OnBumpPrintToPrinterId", DataType.Printer);
                 }
             }
         }

@@ -34,9 +34,9 @@ namespace Pos.Settings.Validation.Validators
             }
 
             // A null or non-positive ImageId means no image and is not looked up.
-            if (MenuItem.ImageId > 0 && !ValidationContext.ValidateInt32Id(DataType.GraphicalImage, MenuItem.ImageId.Value))
+            if (MenuItem.ImageId > 0 && !ValidationContext.ValidateInt32Id(DataType.Image, MenuItem.ImageId.Value))
             {
-                AddIdNotFoundError(MenuItem.ImageId.Value, nameof(MenuItem.ImageId), DataType.GraphicalImage);
+                AddIdNotFoundError(MenuItem.ImageId.Value, nameof(MenuItem.ImageId), DataType.Image);
             }
 
             ValidateChildCollection(MenuItem.ModifierGroups, i => i.ModifierGroupId, i => i.ModifierGroups, nameof(MenuItemModifierGroup.ModifierGroupId), DataType.ModifierGroup);

@@ -58,7 +58,7 @@ namespace Pos.Settings.Validation.Validators
         /// <summary>
         /// Adds a validation message to the message collection.
         /// </summary>
-        protected void AddIdNotFoundError(object id, string propertyName, DataType dataType = DataType.Unknown, string context = null)
+        protected void AddIdNotFoundError(object id, string propertyName, DataType dataType = DataType.None, string context = null)
         {
             // Attaches the error to the current target with code 0.
             AddIdNotFoundError(_target, 0, id, propertyName, dataType, context);
@@ -67,7 +67,7 @@ namespace Pos.Settings.Validation.Validators
         /// <summary>
         /// Adds a validation message to the message collection.
         /// </summary>
-        protected void AddIdNotFoundError(object source, int code, object id, string propertyName, DataType dataType = DataType.Unknown, string context = null)
+        protected void AddIdNotFoundError(object source, int code, object id, string propertyName, DataType dataType = DataType.None, string context = null)
         {
             AddMessage(new IdNotFoundError(source, code, id, propertyName, dataType, context));
         }
@@ -75,7 +75,7 @@ namespace Pos.Settings.Validation.Validators
         /// <summary>
         /// Adds a validation message to the message collection.
         /// </summary>
-        protected void AddIdNotFoundError(object source, object id, string propertyName, DataType dataType = DataType.Unknown, string context = null)
+        protected void AddIdNotFoundError(object source, object id, string propertyName, DataType dataType = DataType.None, string context = null)
         {
             AddIdNotFoundError(source, 0, id, propertyName, dataType, context);
         }

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Syrator.Foundation;
+
+namespace Pos.Settings
+{
+	/// <summary>
+	/// One component of a combo and the items that fill it.
+	/// </summary>
+	[DataContract]
+	public class ComboComponent : KeyedSettingsObject
+	{
+		private bool _isPrimary;
+		private List<ComboItem> _items = new List<ComboItem>();
+		private string _name;
+
+		[DataMember]
+		public bool IsPrimary
+		{
+			get { return _isPrimary; }
+			set { SetProperty(ref _isPrimary, value); }
+		}
+
+		[DataMember]
+		public List<ComboItem> Items
+		{
+			get { return _items; }
+			set { SetProperty(ref _items, value); }
+		}
+
+		[DataMember]
+		public string Name
+		{
+			get { return _name; }
+			set { SetProperty(ref _name, value); }
+		}
+
+		/// <summary>
+		/// The fields follow the base fields, in the same order in Read and Write.
+		/// </summary>
+		protected override void Read(IReader reader)
+		{
+			base.Read(reader);
+			_isPrimary = reader.ReadBoolean();
+			_items = reader.ReadObjectList<ComboItem>();
+			_name = reader.ReadStringNull();
+		}
+
+		protected override void Write(IWriter writer)
+		{
+			base.Write(writer);
+			writer.WriteBoolean(_isPrimary);
+			writer.WriteObjectList(_items);
+			writer.WriteStringNull(_name);
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Syrator.Foundation;
+
+namespace Pos.Settings
+{
+	/// <summary>
+	/// A promotion that discounts chosen items or one item group.
+	/// </summary>
+	[DataContract]
+	public abstract class ItemRestrictedPromotion : Promotion
+	{
+		private int _discountedItemGroupId;
+		private List<PromotionEligibleItem> _discountedItemIds = new List<PromotionEligibleItem>();
+
+		[DataMember]
+		public int DiscountedItemGroupId
+		{
+			get { return _discountedItemGroupId; }
+			set { SetProperty(ref _discountedItemGroupId, value); }
+		}
+
+		[DataMember]
+		public List<PromotionEligibleItem> DiscountedItemIds
+		{
+			get { return _discountedItemIds; }
+			set { SetProperty(ref _discountedItemIds, value); }
+		}
+
+		/// <summary>
+		/// The fields follow the base fields, in the same order in Read and Write.
+		/// </summary>
+		protected override void Read(IReader reader)
+		{
+			base.Read(reader);
+			_discountedItemGroupId = reader.ReadInt32();
+			_discountedItemIds = reader.ReadObjectList<PromotionEligibleItem>();
+		}
+
+		protected override void Write(IWriter writer)
+		{
+			base.Write(writer);
+			writer.WriteInt32(_discountedItemGroupId);
+			writer.WriteObjectList(_discountedItemIds);
+		}
+	}
+}
