@@ -11,16 +11,16 @@ namespace Pos.Settings
 	[DataContract]
 	public class ModifierGroupItem : KeyedSettingsObject
 	{
-		private Color? _backgroundColor;
+		private Color _backgroundColor;
 		private ButtonStyle _buttonStyle;
 		private int _itemId;
 		private short _position;
 		private decimal _price;
 		private ModifierPriceMethod _priceMethod;
-		private Color? _textColor;
+		private Color _textColor;
 
 		[DataMember]
-		public Color? BackgroundColor
+		public Color BackgroundColor
 		{
 			get { return _backgroundColor; }
 			set { SetProperty(ref _backgroundColor, value); }
@@ -62,7 +62,7 @@ namespace Pos.Settings
 		}
 
 		[DataMember]
-		public Color? TextColor
+		public Color TextColor
 		{
 			get { return _textColor; }
 			set { SetProperty(ref _textColor, value); }

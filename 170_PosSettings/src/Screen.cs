@@ -11,8 +11,8 @@ namespace Pos.Settings
 	[DataContract]
 	public class Screen : NamedSettingsObject
 	{
-		private Color _backgroundColor;
-		private Color _defaultPanelColor;
+		private Color _backgroundColor = new Color();
+		private Color _defaultPanelColor = new Color();
 		private int _height;
 		private List<ScreenPanel> _panels = new List<ScreenPanel>();
 		private int _width;

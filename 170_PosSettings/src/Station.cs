@@ -11,7 +11,7 @@ namespace Pos.Settings
 	[DataContract]
 	public class Station : NamedSettingsObject
 	{
-		private Color _displayColor;
+		private Color _displayColor = new Color();
 
 		[DataMember]
 		public Color DisplayColor

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Syrator.Foundation;
+
+namespace Pos.Settings
+{
+	/// <summary>
+	/// One ingredient item of an item and its position.
+	/// </summary>
+	[DataContract]
+	public class ItemIngredient : KeyedSettingsObject
+	{
+		private int _itemId;
+		private short _position;
+
+		[DataMember]
+		public int ItemId
+		{
+			get { return _itemId; }
+			set { SetProperty(ref _itemId, value); }
+		}
+
+		[DataMember]
+		public short Position
+		{
+			get { return _position; }
+			set { SetProperty(ref _position, value); }
+		}
+
+		/// <summary>
+		/// The fields follow the base fields, in the same order in Read and Write.
+		/// </summary>
+		protected override void Read(IReader reader)
+		{
+			base.Read(reader);
+			_itemId = reader.ReadInt32();
+			_position = reader.ReadInt16();
+		}
+
+		protected override void Write(IWriter writer)
+		{
+			base.Write(writer);
+			writer.WriteInt32(_itemId);
+			writer.WriteInt16(_position);
+		}
+	}
+}
