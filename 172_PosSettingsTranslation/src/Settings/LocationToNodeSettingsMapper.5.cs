@@ -309,7 +309,7 @@ namespace Pos.Settings.Translation.Settings
 
             if (setting.Type == Pos.ScheduledEventType.EndOfDay)
             {
-                result = CreateNamedSettingsObject<Pos.Settings.Translation.Settings.EndOfDayEvent>(setting);
+                result = CreateNamedSettingsObject<Pos.Settings.EndOfDayEvent>(setting);
             }
             else
             {

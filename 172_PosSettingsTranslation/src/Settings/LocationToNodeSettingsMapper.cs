@@ -4,6 +4,7 @@ using Syrator.Foundation;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Settings = Pos.Settings;
     using GeoCoding;
 
     public partial class LocationToNodeSettingsMapper

@@ -4,6 +4,7 @@ using Pos.Core;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Settings = Pos.Settings;
 	/// <summary>
 	/// A class that maps between the business tier and the data layer.
 	/// </summary>
@@ -67,7 +68,7 @@ namespace Pos.Settings.Translation.Settings
 		/// Copies only the promotion id. Any other reward fields on the target are left as they
 		/// were.
 		/// </summary>
-		private static void SetPromotionRewardProperties(Pos.PromotionReward reward, Pos.Settings.Translation.Settings.PromotionReward setting)
+		private static void SetPromotionRewardProperties(Pos.PromotionReward reward, Pos.Settings.PromotionReward setting)
 		{
 			reward.PromotionId = setting.PromotionId;
 		}
@@ -80,7 +81,7 @@ namespace Pos.Settings.Translation.Settings
 		/// Updates the terminal in place. The screen schedule list is rebuilt from the setting on
 		/// each call rather than merged with the existing list.
 		/// </summary>
-		private static void SetRegisterTerminalProperties(Pos.Clients.RegisterTerminal terminal, Pos.Settings.Translation.Settings.RegisterTerminal setting)
+		private static void SetRegisterTerminalProperties(Pos.Clients.RegisterTerminal terminal, Pos.Settings.RegisterTerminal setting)
 		{
 			// Runs first so that the shared ordering-terminal fields are filled before the
 			// register-only fields. Any field assigned in both places ends up with the register
@@ -116,7 +117,7 @@ namespace Pos.Settings.Translation.Settings
 		/// Updates an existing scheduled event in place. Absent month and week days collapse to 0,
 		/// as noted below.
 		/// </summary>
-		private static void SetScheduledEventProperties(Pos.ScheduledEvent scheduledEvent, Pos.Settings.Translation.Settings.ScheduledEvent setting)
+		private static void SetScheduledEventProperties(Pos.ScheduledEvent scheduledEvent, Pos.Settings.ScheduledEvent setting)
 		{
 			scheduledEvent.Active = setting.IsActive;
 			// An unset month day becomes 0. Callers should read 0 as "not day-of-month based"
@@ -136,7 +137,7 @@ namespace Pos.Settings.Translation.Settings
 		/// Updates the tender control in place. The colours and the button template are replaced
 		/// with newly created objects from the setting.
 		/// </summary>
-		private static void SetTenderControlProperties(Pos.TenderControl tenderControl, Pos.Settings.Translation.Settings.TenderControl setting)
+		private static void SetTenderControlProperties(Pos.TenderControl tenderControl, Pos.Settings.TenderControl setting)
 		{
 			tenderControl.BackgroundColor = CreateColorInfo(setting.BackgroundColor);
 			// Value throws InvalidOperationException when BackgroundOpacity has no value, so every
@@ -151,7 +152,7 @@ namespace Pos.Settings.Translation.Settings
 
 		#region TippablePayments Methods
 
-		private static void SetTippablePaymentsProperties(Pos.TippablePayments tippablePayments, Pos.Settings.Translation.Settings.TippablePaymentsControl setting)
+		private static void SetTippablePaymentsProperties(Pos.TippablePayments tippablePayments, Pos.Settings.TippablePaymentsControl setting)
 		{
 			tippablePayments.BackgroundColor = CreateColorInfo(setting.BackgroundColor);
 			tippablePayments.BorderColor = CreateColorInfo(setting.BorderColor);
@@ -162,7 +163,7 @@ namespace Pos.Settings.Translation.Settings
 
 		#region RefundablePayments Methods
 
-		private static void SetRefundablePaymentsProperties(Pos.RefundablePayments refundablePayments, Pos.Settings.Translation.Settings.RefundablePaymentsControl setting)
+		private static void SetRefundablePaymentsProperties(Pos.RefundablePayments refundablePayments, Pos.Settings.RefundablePaymentsControl setting)
 		{
 			refundablePayments.BackgroundColor = CreateColorInfo(setting.BackgroundColor);
 			refundablePayments.BorderColor = CreateColorInfo(setting.BorderColor);
@@ -178,7 +179,7 @@ namespace Pos.Settings.Translation.Settings
 		/// through setting without a null check, so a null setting or a null child such as
 		/// CreditCard throws NullReferenceException.
 		/// </summary>
-		internal static Pos.PaymentOptions CreatePaymentOptions(Pos.Settings.Translation.Settings.PaymentOptions setting)
+		internal static Pos.PaymentOptions CreatePaymentOptions(Pos.Settings.PaymentOptions setting)
 		{
 			// Each child factory dereferences its argument, so every section of the stored payment
 			// options must be present even when its processor is None.
@@ -195,7 +196,7 @@ namespace Pos.Settings.Translation.Settings
 
 		#region GiftCardOptions
 
-		private static Pos.GiftCardOptions CreateGiftCardOptions(Pos.Settings.Translation.Settings.GiftCardOptions setting)
+		private static Pos.GiftCardOptions CreateGiftCardOptions(Pos.Settings.GiftCardOptions setting)
 		{
 			return new Pos.GiftCardOptions
 			{
@@ -225,7 +226,7 @@ namespace Pos.Settings.Translation.Settings
 		/// stored options object does not match the selected processor, so the processor and its
 		/// options must always be saved together.
 		/// </summary>
-		private static Pos.GiftProcessorOptions CreateGiftProcessorOptions(Pos.Settings.Translation.Settings.GiftProcessorOptions setting, GiftProcessor processor)
+		private static Pos.GiftProcessorOptions CreateGiftProcessorOptions(Pos.Settings.GiftProcessorOptions setting, GiftProcessor processor)
 		{
 			switch (processor)
 			{
@@ -262,7 +263,7 @@ namespace Pos.Settings.Translation.Settings
 			}
 		}
 
-		private static Pos.DrameMexGiftOptions CreateDrameMexGiftOptions(Pos.Settings.Translation.Settings.DrameMexGiftOptions setting)
+		private static Pos.DrameMexGiftOptions CreateDrameMexGiftOptions(Pos.Settings.DrameMexGiftOptions setting)
 		{
 			return new Pos.DrameMexGiftOptions
 			{
@@ -301,7 +302,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.HeartlandGiftOptions CreateHeartlandGiftOptions(Pos.Settings.Translation.Settings.HeartlandGiftOptions setting)
+		private static Pos.HeartlandGiftOptions CreateHeartlandGiftOptions(Pos.Settings.HeartlandGiftOptions setting)
 		{
 			return new Pos.HeartlandGiftOptions
 			{
@@ -320,7 +321,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.MercuryGiftOptions CreateMercuryGiftOptions(Pos.Settings.Translation.Settings.MercuryGiftOptions setting)
+		private static Pos.MercuryGiftOptions CreateMercuryGiftOptions(Pos.Settings.MercuryGiftOptions setting)
 		{
 			return new Pos.MercuryGiftOptions
 			{
@@ -348,7 +349,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.SvsGiftOptions CreateSvsGiftOptions(Pos.Settings.Translation.Settings.SvsGiftOptions setting)
+		private static Pos.SvsGiftOptions CreateSvsGiftOptions(Pos.Settings.SvsGiftOptions setting)
 		{
 			return new Pos.SvsGiftOptions
 			{
@@ -359,7 +360,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.TccGiftOptions CreateTccGiftOptions(Pos.Settings.Translation.Settings.TccGiftOptions setting)
+		private static Pos.TccGiftOptions CreateTccGiftOptions(Pos.Settings.TccGiftOptions setting)
 		{
 			return new Pos.TccGiftOptions
 			{
@@ -380,7 +381,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.VantivGiftOptions CreateVantivGiftOptions(Pos.Settings.Translation.Settings.VantivGiftOptions setting)
+		private static Pos.VantivGiftOptions CreateVantivGiftOptions(Pos.Settings.VantivGiftOptions setting)
 		{
 			return new Pos.VantivGiftOptions
 			{
@@ -396,7 +397,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.WorldPayGiftOptions CreateWorldPayGiftOptions(Pos.Settings.Translation.Settings.WorldPayGiftOptions setting)
+		private static Pos.WorldPayGiftOptions CreateWorldPayGiftOptions(Pos.Settings.WorldPayGiftOptions setting)
 		{
 			return new Pos.WorldPayGiftOptions
 			{
@@ -414,7 +415,7 @@ namespace Pos.Settings.Translation.Settings
 		/// Maps one-to-one by name. Any value outside None, Orders and TotalDue, including an
 		/// undefined integer cast into the enum, throws instead of falling back to None.
 		/// </summary>
-		private static Pos.GiftCardPromotionReductionType GetGiftCardPromotionReductionType(Pos.Settings.Translation.Settings.GiftCardPromotionReductionType value)
+		private static Pos.GiftCardPromotionReductionType GetGiftCardPromotionReductionType(Pos.Settings.GiftCardPromotionReductionType value)
 		{
 			switch (value)
 			{
@@ -434,7 +435,7 @@ namespace Pos.Settings.Translation.Settings
 		/// only one of the two switches makes the other throw the invalid-enum exception for that
 		/// value.
 		/// </summary>
-		private static Pos.GiftProcessorType GetGiftProcessorType(Pos.Settings.Translation.Settings.GiftProcessor value)
+		private static Pos.GiftProcessorType GetGiftProcessorType(Pos.Settings.GiftProcessor value)
 		{
 			switch (value)
 			{
@@ -469,7 +470,7 @@ namespace Pos.Settings.Translation.Settings
 
 		#region CreditCardOptions
 
-		private static Pos.CreditCardOptions CreateCreditCardOptions(Pos.Settings.Translation.Settings.CreditCardOptions setting)
+		private static Pos.CreditCardOptions CreateCreditCardOptions(Pos.Settings.CreditCardOptions setting)
 		{
 			return new Pos.CreditCardOptions
 			{
@@ -496,7 +497,7 @@ namespace Pos.Settings.Translation.Settings
 		/// processor of None returns null without reading the options, so null options are accepted
 		/// only in that case.
 		/// </summary>
-		private static Pos.ProcessorOptions CreateCreditProcessorOptions(Pos.Settings.Translation.Settings.CreditProcessorOptions setting, CreditProcessor processor)
+		private static Pos.ProcessorOptions CreateCreditProcessorOptions(Pos.Settings.CreditProcessorOptions setting, CreditProcessor processor)
 		{
 			switch (processor)
 			{
@@ -611,7 +612,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.PayAtTableOptions CreatePayAtTableOptions(Pos.Settings.Translation.Settings.PayAtTableOptions setting)
+		private static Pos.PayAtTableOptions CreatePayAtTableOptions(Pos.Settings.PayAtTableOptions setting)
 		{
 			return new Pos.PayAtTableOptions
 			{
@@ -621,7 +622,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.TipAndSignatureOptions CreateTipAndSignatureOptions(Pos.Settings.Translation.Settings.TipAndSignatureOptions setting)
+		private static Pos.TipAndSignatureOptions CreateTipAndSignatureOptions(Pos.Settings.TipAndSignatureOptions setting)
 		{
 			return new Pos.TipAndSignatureOptions
 			{
@@ -634,7 +635,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.TsysOptions CreateTsysOptions(Pos.Settings.Translation.Settings.TsysCreditOptions setting)
+		private static Pos.TsysOptions CreateTsysOptions(Pos.Settings.TsysCreditOptions setting)
 		{
 			return new Pos.TsysOptions
 			{
@@ -644,7 +645,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.VantivOptions CreateVantivOptions(Pos.Settings.Translation.Settings.VantivCreditOptions setting)
+		private static Pos.VantivOptions CreateVantivOptions(Pos.Settings.VantivCreditOptions setting)
 		{
 			return new Pos.VantivOptions
 			{
@@ -660,7 +661,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.WorldPayOptions CreateWorldPayOptions(Pos.Settings.Translation.Settings.WorldPayCreditOptions setting)
+		private static Pos.WorldPayOptions CreateWorldPayOptions(Pos.Settings.WorldPayCreditOptions setting)
 		{
 			return new Pos.WorldPayOptions
 			{
@@ -679,7 +680,7 @@ namespace Pos.Settings.Translation.Settings
 		/// Each case must stay in step with CreateCreditProcessorOptions, or one switch accepts a
 		/// processor the other rejects.
 		/// </summary>
-		private static Pos.ProcessorType GetProcessorType(Pos.Settings.Translation.Settings.CreditProcessor value)
+		private static Pos.ProcessorType GetProcessorType(Pos.Settings.CreditProcessor value)
 		{
 			switch (value)
 			{
@@ -712,7 +713,7 @@ namespace Pos.Settings.Translation.Settings
 		/// The sender type and its options both come from setting.SenderType, which keeps them
 		/// consistent. A null setting throws NullReferenceException.
 		/// </summary>
-		internal static Pos.SmsOptions CreateSmsOptions(Pos.Settings.Translation.Settings.SmsOptions setting)
+		internal static Pos.SmsOptions CreateSmsOptions(Pos.Settings.SmsOptions setting)
 		{
 			return new Pos.SmsOptions
 			{
@@ -726,7 +727,7 @@ namespace Pos.Settings.Translation.Settings
 		/// mismatched options object throws InvalidCastException. None yields null options and
 		/// never touches the argument, so a null setting is fine only there.
 		/// </summary>
-		private static Pos.SmsSenderOptions CreateSmsSenderOptions(Pos.Settings.Translation.Settings.SmsSenderOptions setting, SmsSenderType sender)
+		private static Pos.SmsSenderOptions CreateSmsSenderOptions(Pos.Settings.SmsSenderOptions setting, SmsSenderType sender)
 		{
 			switch (sender)
 			{
@@ -741,7 +742,7 @@ namespace Pos.Settings.Translation.Settings
 			}
 		}
 
-		private static Pos.EZTextingOptions CreateEZTextingOptions(Pos.Settings.Translation.Settings.EZTextingSenderOptions setting)
+		private static Pos.EZTextingOptions CreateEZTextingOptions(Pos.Settings.EZTextingSenderOptions setting)
 		{
 			// The stored Username maps onto the runtime User property.
 			return new Pos.EZTextingOptions
@@ -751,7 +752,7 @@ namespace Pos.Settings.Translation.Settings
 			};
 		}
 
-		private static Pos.PlivoOptions CreatePlivoOptions(Pos.Settings.Translation.Settings.PlivoSenderOptions setting)
+		private static Pos.PlivoOptions CreatePlivoOptions(Pos.Settings.PlivoSenderOptions setting)
 		{
 			// The stored authorization id and token are renamed to AuthId and AuthToken.
 			return new Pos.PlivoOptions
@@ -766,7 +767,7 @@ namespace Pos.Settings.Translation.Settings
 		/// Must list the same senders as CreateSmsSenderOptions. A value that is present in only
 		/// one of the two switches fails in the other with the invalid-enum exception.
 		/// </summary>
-		private static Pos.SmsSenderType GetSmsSenderType(Pos.Settings.Translation.Settings.SmsSenderType value)
+		private static Pos.SmsSenderType GetSmsSenderType(Pos.Settings.SmsSenderType value)
 		{
 			switch (value)
 			{
@@ -789,7 +790,7 @@ namespace Pos.Settings.Translation.Settings
 		/// Every printing section is built unconditionally, so each child of the stored printing
 		/// options must be non-null.
 		/// </summary>
-		internal static Pos.PrintingOptions CreatePrintingOptions(Pos.Settings.Translation.Settings.PrintingOptions setting)
+		internal static Pos.PrintingOptions CreatePrintingOptions(Pos.Settings.PrintingOptions setting)
 		{
 			return new Pos.PrintingOptions
 			{

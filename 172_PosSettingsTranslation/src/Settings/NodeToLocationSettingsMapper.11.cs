@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Settings = Pos.Settings;
     public static partial class NodeToLocationSettingsMapper
     {
         /// <summary>

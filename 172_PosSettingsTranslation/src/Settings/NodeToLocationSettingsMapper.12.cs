@@ -1,5 +1,6 @@
 namespace Pos.Settings.Translation.Settings
 {
+    using Settings = Pos.Settings;
 	/// <summary>
 	/// Provides methods to map the node level settings to the location level settings.
 	/// </summary>

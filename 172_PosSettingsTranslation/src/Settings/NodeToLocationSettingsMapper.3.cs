@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Settings = Pos.Settings;
 	public static partial class NodeToLocationSettingsMapper
 	{
 		/// <summary>

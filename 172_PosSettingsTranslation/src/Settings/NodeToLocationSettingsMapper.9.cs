@@ -4,6 +4,8 @@ using Syrator.Foundation;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Node = Pos.Settings;
+
     public static partial class NodeToLocationSettingsMapper
     {
         /// <summary>

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Syrator.Credit.Core;
 using Syrator.Foundation;
-using Pos.Settings.Reading;
-using Pos.Settings.Reading.Settings;
+using Reading = Pos;
 
  namespace Pos.Settings.Translation.Settings
 {

@@ -2,6 +2,7 @@ using System;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Settings = Pos.Settings;
 	/// <summary>
 	/// Provides enum value mapping between the node level settings and the location level settings.
 	/// </summary>
