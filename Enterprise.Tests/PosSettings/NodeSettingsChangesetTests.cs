@@ -69,6 +69,9 @@ namespace Enterprise.Tests.PosSettings
             var coupon = new CouponPromotion { Id = 3, Name = "Two off", Amount = 2m, IsActive = true };
             coupon.DiscountedItemIds.Add(new PromotionEligibleItem { Id = 40, ItemId = 40 });
             settings.Promotions.Add(coupon);
+            var group = new PrinterGroup { Id = 4, Name = "Bar" };
+            group.RoutingOverrides.Add(new PrinterGroupDestinationRoutingOverride { Id = 1, DestinationId = 9 });
+            settings.PrinterGroups.Add(group);
 
             var copy = BinarySerializer.ReadObject<NodeSettings>(BinarySerializer.WriteObject(settings));
 
@@ -78,6 +81,8 @@ namespace Enterprise.Tests.PosSettings
             var promotion = Assert.IsType<CouponPromotion>(Assert.Single(copy.Promotions));
             Assert.Equal(2m, promotion.Amount);
             Assert.Equal(40, Assert.Single(promotion.DiscountedItemIds).ItemId);
+            var routing = Assert.IsType<PrinterGroupDestinationRoutingOverride>(Assert.Single(copy.PrinterGroups[0].RoutingOverrides));
+            Assert.Equal(9, routing.DestinationId);
         }
     }
 }
