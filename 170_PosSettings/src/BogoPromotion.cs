@@ -17,6 +17,11 @@ namespace Pos.Settings
 		private FreeItemType _freeItemType;
 		private BogoPricingMethod _pricingMethod;
 
+		public BogoPromotion()
+			: base(PromotionType.Bogo)
+		{
+		}
+
 		[DataMember]
 		public decimal? Amount
 		{

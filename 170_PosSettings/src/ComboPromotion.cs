@@ -16,6 +16,11 @@ namespace Pos.Settings
 		private List<ComboComponent> _components = new List<ComboComponent>();
 		private decimal _price;
 
+		public ComboPromotion()
+			: base(PromotionType.Combo)
+		{
+		}
+
 		[DataMember]
 		public bool AutomaticallyApply
 		{

@@ -18,6 +18,11 @@ namespace Pos.Settings
 		private int _discountedItemLimit;
 		private CouponDistribution _distribution;
 
+		public CouponPromotion()
+			: base(PromotionType.Coupon)
+		{
+		}
+
 		[DataMember]
 		public decimal Amount
 		{

@@ -16,6 +16,11 @@ namespace Pos.Settings
 		private bool _canSpanMultipleSeats;
 		private GiftCardPromotionReductionType _reductionType;
 
+		public GiftCardPromotion()
+			: base(PromotionType.GiftCard)
+		{
+		}
+
 		[DataMember]
 		public decimal Amount
 		{

@@ -15,6 +15,11 @@ namespace Pos.Settings
 		private List<PromotionEligibleItemGroup> _discountedItemGroups = new List<PromotionEligibleItemGroup>();
 		private List<PromotionEligibleItem> _discountedItemIds = new List<PromotionEligibleItem>();
 
+		protected ItemGroupRestrictedPromotion(PromotionType type)
+			: base(type)
+		{
+		}
+
 		[DataMember]
 		public int DiscountedItemGroupId
 		{

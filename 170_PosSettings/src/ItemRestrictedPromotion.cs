@@ -14,6 +14,11 @@ namespace Pos.Settings
 		private int _discountedItemGroupId;
 		private List<PromotionEligibleItem> _discountedItemIds = new List<PromotionEligibleItem>();
 
+		protected ItemRestrictedPromotion(PromotionType type)
+			: base(type)
+		{
+		}
+
 		[DataMember]
 		public int DiscountedItemGroupId
 		{

@@ -6,14 +6,22 @@ using Syrator.Foundation;
 namespace Pos.Settings
 {
 	/// <summary>
-	/// A key ingredient counted on kitchen summaries.
+	/// A key ingredient counted on kitchen summaries, and the items that hold it.
 	/// </summary>
 	[DataContract]
 	public class KeyIngredient : NamedSettingsObject
 	{
-		private bool _isActive;
 		private string _displayText;
+		private bool _isActive;
+		private List<KeyIngredientItem> _items = new List<KeyIngredientItem>();
 		private int _quantity;
+
+		[DataMember]
+		public string DisplayText
+		{
+			get { return _displayText; }
+			set { SetProperty(ref _displayText, value); }
+		}
 
 		[DataMember]
 		public bool IsActive
@@ -23,10 +31,10 @@ namespace Pos.Settings
 		}
 
 		[DataMember]
-		public string DisplayText
+		public List<KeyIngredientItem> Items
 		{
-			get { return _displayText; }
-			set { SetProperty(ref _displayText, value); }
+			get { return _items; }
+			set { SetProperty(ref _items, value); }
 		}
 
 		[DataMember]
@@ -42,16 +50,18 @@ namespace Pos.Settings
 		protected override void Read(IReader reader)
 		{
 			base.Read(reader);
-			_isActive = reader.ReadBoolean();
 			_displayText = reader.ReadStringNull();
+			_isActive = reader.ReadBoolean();
+			_items = reader.ReadObjectList<KeyIngredientItem>();
 			_quantity = reader.ReadInt32();
 		}
 
 		protected override void Write(IWriter writer)
 		{
 			base.Write(writer);
-			writer.WriteBoolean(_isActive);
 			writer.WriteStringNull(_displayText);
+			writer.WriteBoolean(_isActive);
+			writer.WriteObjectList(_items);
 			writer.WriteInt32(_quantity);
 		}
 	}

@@ -23,6 +23,11 @@ namespace Pos.Settings
 		private bool _orderPromotionsRequiredItems;
 		private OrderReductionType _reductionType;
 
+		public OrderReductionPromotion()
+			: base(PromotionType.OrderReduction)
+		{
+		}
+
 		[DataMember]
 		public decimal Amount
 		{

@@ -47,6 +47,23 @@ namespace Pos.Settings
 		private List<PromotionSection> _validSections = new List<PromotionSection>();
 		private ValidTerminalType _validTerminalTypes;
 
+		private readonly PromotionType _type;
+
+		/// <summary>
+		/// Each promotion kind fixes its type here; it is not written to the stream, since the
+		/// type byte NodeSettings writes before each promotion already picks the class.
+		/// </summary>
+		protected Promotion(PromotionType type)
+		{
+			_type = type;
+		}
+
+		[DataMember]
+		public PromotionType Type
+		{
+			get { return _type; }
+		}
+
 		[DataMember]
 		public bool AllowLaterOrderReductions
 		{
