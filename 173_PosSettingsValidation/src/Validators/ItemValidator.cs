@@ -83,7 +83,7 @@ namespace Pos.Settings.Validation.Validators
 			{
 				if (this.ValidationContext.GetKeyedSettingsObject((s) => s.ModifierTiers, this.Item.ModifierTierId.Value) == null)
 				{
-					AddIdNotFoundError(this.Item.ModifierTierId.Value, "ModifierTierId", DataTypes.ModifierTier);
+					AddIdNotFoundError(this.Item.ModifierTierId.Value, "ModifierTierId", DataType.ModifierTier);
 				}
 			}
 
@@ -92,7 +92,7 @@ namespace Pos.Settings.Validation.Validators
 			{
 				if (this.ValidationContext.GetKeyedSettingsObject((s) => s.PriceLevels, this.Item.PriceLevelId.Value) == null)
 				{
-					AddIdNotFoundError(this.Item.PriceLevelId.Value, "PriceLevelId", DataTypes.PriceLevel);
+					AddIdNotFoundError(this.Item.PriceLevelId.Value, "PriceLevelId", DataType.PriceLevel);
 				}
 			}
 
@@ -101,7 +101,7 @@ namespace Pos.Settings.Validation.Validators
 			{
 				if (this.ValidationContext.GetKeyedSettingsObject((s) => s.PrinterGroups, this.Item.PrinterGroupId.Value) == null)
 				{
-					AddIdNotFoundError(this.Item.PrinterGroupId.Value, "PrinterGroupId", DataTypes.PrinterGroup);
+					AddIdNotFoundError(this.Item.PrinterGroupId.Value, "PrinterGroupId", DataType.PrinterGroup);
 				}
 			}
 
@@ -109,7 +109,7 @@ namespace Pos.Settings.Validation.Validators
 			var revCenter = this.ValidationContext.GetKeyedSettingsObject((s) => s.RevenueCenters, this.Item.RevenueCenterId);
 			if (revCenter == null)
 			{
-				AddIdNotFoundError(this.Item.RevenueCenterId, "RevenueCenterId", DataTypes.RevenueCenter);
+				AddIdNotFoundError(this.Item.RevenueCenterId, "RevenueCenterId", DataType.RevenueCenter);
 			}
 
 			// Tare is valid if included
@@ -117,7 +117,7 @@ namespace Pos.Settings.Validation.Validators
 			{
 				if (this.ValidationContext.GetKeyedSettingsObject((s) => s.Tares, this.Item.TareId.Value) == null)
 				{
-					AddIdNotFoundError(this.Item.TareId.Value, "TareId", DataTypes.Tare);
+					AddIdNotFoundError(this.Item.TareId.Value, "TareId", DataType.Tare);
 				}
 			}
 
@@ -126,17 +126,17 @@ namespace Pos.Settings.Validation.Validators
 			{
 				if (this.ValidationContext.GetKeyedSettingsObject((s) => s.KitchenVideoGroups, this.Item.VideoGroupId.Value) == null)
 				{
-					AddIdNotFoundError(this.Item.VideoGroupId.Value, "VideoGroupId", DataTypes.KitchenVideoGroup);
+					AddIdNotFoundError(this.Item.VideoGroupId.Value, "VideoGroupId", DataType.KitchenVideoGroup);
 				}
 			}
 
 			// Ensure that child objects reference valid members
-			this.ValidateChildCollection(this.Item.Ingredients, (i) => i.ItemId, (s) => s.Items, "ItemId", DataTypes.Item);
+			this.ValidateChildCollection(this.Item.Ingredients, (i) => i.ItemId, (s) => s.Items, "ItemId", DataType.Item);
 			this.ValidateSortPositions(this.Item.Ingredients, (i) => i.Position);
-			this.ValidateChildCollection(this.Item.ModifierGroups, (i) => i.ModifierGroupId, (s) => s.ModifierGroups, "ModifierGroupId", DataTypes.ModifierGroup);
+			this.ValidateChildCollection(this.Item.ModifierGroups, (i) => i.ModifierGroupId, (s) => s.ModifierGroups, "ModifierGroupId", DataType.ModifierGroup);
 			this.ValidateSortPositions(this.Item.ModifierGroups, (i) => i.Position);
 
-			this.ValidateChildCollection(this.Item.Taxes, (i) => i.TaxId, (s) => s.Taxes, "TaxId", DataTypes.Tax);
+			this.ValidateChildCollection(this.Item.Taxes, (i) => i.TaxId, (s) => s.Taxes, "TaxId", DataType.Tax);
 
 
 
@@ -267,7 +267,7 @@ namespace Pos.Settings.Validation.Validators
 
 				if (itemGroup == null)
 				{
-					AddIdNotFoundError(component, component.ItemGroupId.Value, "ItemGroupId", DataTypes.ItemGroup);
+					AddIdNotFoundError(component, component.ItemGroupId.Value, "ItemGroupId", DataType.ItemGroup);
 				}
 				else if (itemGroup.ContainsPrepaidItem(this.ValidationContext))
 				{
@@ -297,7 +297,7 @@ namespace Pos.Settings.Validation.Validators
 
 				if (item == null)
 				{
-					AddIdNotFoundError(compositeComponentItem, compositeComponentItem.ItemId, "ItemId", DataTypes.Item);
+					AddIdNotFoundError(compositeComponentItem, compositeComponentItem.ItemId, "ItemId", DataType.Item);
 				}
 				else
 				{
@@ -333,14 +333,14 @@ namespace Pos.Settings.Validation.Validators
 			{
 				if (ValidationContext.GetKeyedSettingsObject(s => s.Panels, panelComponent.PanelId) == null)
 				{
-					AddIdNotFoundError(panelComponent, panelComponent.PanelId, "PanelId", DataTypes.Panel);
+					AddIdNotFoundError(panelComponent, panelComponent.PanelId, "PanelId", DataType.Panel);
 				}
 
 				if (panelComponent.ScreenId != null)
 				{
 					if (this.ValidationContext.GetKeyedSettingsObject((s) => s.Screens, panelComponent.ScreenId.Value) == null)
 					{
-						AddIdNotFoundError(panelComponent, panelComponent.ScreenId.Value, "ScreenId", DataTypes.Screen);
+						AddIdNotFoundError(panelComponent, panelComponent.ScreenId.Value, "ScreenId", DataType.Screen);
 					}
 				}
 			}
@@ -400,10 +400,10 @@ namespace Pos.Settings.Validation.Validators
 				var itemPanels = panelsByScreenId.ToArray();
 				if (itemPanels.Length > 1)
 				{
-					var error = new DuplicateIdInCollectionError(panels, 0, itemPanels[0].ScreenId, "ScreenId", DataTypes.Screen);
+					var error = new DuplicateIdInCollectionError(panels, 0, itemPanels[0].ScreenId, "ScreenId", DataType.Screen);
 					if (itemPanels[0].ScreenId == null)
 					{
-						error.GetUserMessageOverride = () => string.Format(ValidationMessages.ObjectUsedMoreThanOnce, Messages.MessageUtilities.FormatSubjectObject(ValidationMessages.Any, DataTypes.Screen));
+						error.GetUserMessageOverride = () => string.Format(ValidationMessages.ObjectUsedMoreThanOnce, Messages.MessageUtilities.FormatSubjectObject(ValidationMessages.Any, DataType.Screen));
 					}
 
 					AddMessage(error);
@@ -419,7 +419,7 @@ namespace Pos.Settings.Validation.Validators
 				{
 					if (HasDuplicatePanels(itemPanels))
 					{
-						AddMessage(new DuplicateIdInCollectionError(panels, 0, panelsByScreenId.Key, "PanelId", DataTypes.Panel));
+						AddMessage(new DuplicateIdInCollectionError(panels, 0, panelsByScreenId.Key, "PanelId", DataType.Panel));
 					}
 				}
 			}

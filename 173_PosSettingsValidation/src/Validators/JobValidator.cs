@@ -39,14 +39,14 @@ namespace Pos.Settings.Validation.Validators
 				(this.Job.DefaultScreenId != 0) &&
 				(this.ValidationContext.GetKeyedSettingsObject((s) => s.Screens, this.Job.DefaultScreenId.Value) == null))
 			{
-				AddIdNotFoundError(this.Job.DefaultScreenId, "DefaultScreenId", DataTypes.Screen);
+				AddIdNotFoundError(this.Job.DefaultScreenId, "DefaultScreenId", DataType.Screen);
 			}
 
 			// Validate default security level exists
 			if ((this.Job.DefaultSecurityLevelId != null) &&
 				(this.ValidationContext.GetKeyedSettingsObject((s) => s.SecurityLevels, this.Job.DefaultSecurityLevelId.Value) == null))
 			{
-				AddIdNotFoundError(this.Job.DefaultSecurityLevelId, "DefaultSecurityLevelId", DataTypes.SecurityLevel);
+				AddIdNotFoundError(this.Job.DefaultSecurityLevelId, "DefaultSecurityLevelId", DataType.SecurityLevel);
 			}
 
 			// Validate lane exists
@@ -54,7 +54,7 @@ namespace Pos.Settings.Validation.Validators
 				(this.Job.LaneId != 0) &&
 				(this.ValidationContext.GetKeyedSettingsObject((s) => s.Lanes, this.Job.LaneId.Value) == null))
 			{
-				AddIdNotFoundError(this.Job.LaneId, "LaneId", DataTypes.Lane);
+				AddIdNotFoundError(this.Job.LaneId, "LaneId", DataType.Lane);
 			}
 		}
 	}
