@@ -14,6 +14,7 @@ using Pos.Exceptions;
 using Pos.Extensions;
 using Pos.Security;
 using Pos.Settings;
+using TerminalType = Pos.Clients.TerminalType;
 using Pos.State.Data;
 using Pos.State.Events;
 using Pos.State.Exceptions;

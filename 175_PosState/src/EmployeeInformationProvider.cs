@@ -6,6 +6,7 @@ namespace Pos.State
     using Pos.State.Exceptions;
     using Pos.State.Labor;
     using Pos.Settings;
+    using EmployeeJob = Pos.EmployeeJob;
     using System.Linq;
 
     /// <summary>

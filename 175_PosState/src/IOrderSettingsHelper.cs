@@ -4,6 +4,7 @@ using Syrator;
 using Pos.State.Ordering;
 using Pos.Clients;
 using Pos.Settings;
+using TerminalType = Pos.Clients.TerminalType;
 
 namespace Pos.State
 {
@@ -265,6 +266,6 @@ namespace Pos.State
         /// <param name="options"></param>
         /// <param name="itemGroups"></param>
         /// <param name="itemIds"></param>
-        Dictionary<int, (int, string)> GetAutoNumberingGroupsAndPrefixes(Options options, ItemGroups itemGroups, HashSet<int> itemIds);
+        Dictionary<int, (int groupId, string prefix)> GetAutoNumberingGroupsAndPrefixes(Options options, ItemGroups itemGroups, HashSet<int> itemIds);
     }
 }

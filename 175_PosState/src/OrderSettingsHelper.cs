@@ -15,8 +15,10 @@ namespace Pos.State
     using Ordering.Calculation;
     using Reductions;
     using Settings;
+    using TerminalType = Pos.Clients.TerminalType;
+    using SingleUsePromotionProcessor = Pos.SingleUsePromotionProcessor;
     using Validation;
-    using static CollectionHelper;
+    using static Syrator.Collections.Generic.CollectionHelper;
 
     #endregion
 

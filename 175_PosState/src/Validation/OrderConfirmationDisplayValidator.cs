@@ -6,6 +6,27 @@ namespace Pos.State.Validation
 {
     public class OrderConfirmationDisplayValidator : IOrderConfirmationDisplayValidator
     {
+        public bool HasOrderConfirmationDisplayStateChanged(IState state,
+                                                            IOrderConfirmationDisplaysClaimableTerminalModels orderConfirmationDisplaysClaimableTerminalModels,
+                                                            IOrderConfirmationDisplaysClaimedTerminalModels orderConfirmationDisplaysClaimedTerminalModels)
+        {
+            // The state has changed once every display holds what the override event sets on it.
+            foreach (var display in state.GetOrderConfirmationDisplayState().OrderConfirmationDisplays)
+            {
+                var claimable = orderConfirmationDisplaysClaimableTerminalModels.FirstOrDefault(x => x.OcdId == display.Id);
+                var claimed = orderConfirmationDisplaysClaimedTerminalModels.FirstOrDefault(x => x.OcdId == display.Id);
+
+                if (!display.ClaimableTerminalIds.SequenceEqual(claimable?.TerminalIds ?? Enumerable.Empty<int>())
+                    || display.ClaimedTerminalId != claimed?.TerminalId
+                    || display.AutoClaimableRegisterId != claimable?.AutoClaimableRegisterId)
+                {
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
         public void ValidateUpdateOrderConfirmationDisplayEvent(IState state,
                                                                 IOrderConfirmationDisplaysClaimableTerminalModels orderConfirmationDisplaysClaimableTerminalModels,
                                                                 IOrderConfirmationDisplaysClaimedTerminalModels orderConfirmationDisplaysClaimedTerminalModels)

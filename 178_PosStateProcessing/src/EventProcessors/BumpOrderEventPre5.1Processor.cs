@@ -13,7 +13,7 @@ using Pos.State.Ordering;
 using Pos.State.Processing.Helpers;
 using Pos.State.Processing.Tasks;
 using Syrator.Collections.Generic;
-using Order = Pos.State.Ordering.Order;
+using Order = Pos.State.Order;
 
 namespace Pos.State.Processing.EventProcessors
 {

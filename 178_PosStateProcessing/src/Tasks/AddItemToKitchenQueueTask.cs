@@ -16,6 +16,8 @@ namespace Pos.State.Processing.Tasks
     using Utility;
     using KitchenOrder = Kitchen.KitchenOrder;
     using OrderItem = Ordering.OrderItem;
+    using Item = Pos.Item;
+    using ModifierRoutingOptions = Pos.ModifierRoutingOptions;
 
     public class AddItemToKitchenQueueTask
     {

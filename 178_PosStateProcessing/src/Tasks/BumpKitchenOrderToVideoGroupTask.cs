@@ -14,6 +14,7 @@ namespace Pos.State.Processing.Tasks
     using Pos;
     using Pos.Settings;
     using Pos.Utilities;
+    using IOrder = Pos.State.Interfaces.IOrder;
 
     /// <summary>
     /// The bump kitchen order to video group task.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Syrator.Collections.Generic;
 using Pos.Settings;
 using Pos.State.Exceptions;
-using static Pos.State.SettingsObjectBaseExtensions;
+using static Pos.SettingsObjectBaseExtensions;
 
 namespace Pos.State.Ordering.Calculation {
     /// <summary>

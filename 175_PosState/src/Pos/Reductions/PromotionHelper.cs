@@ -10,6 +10,7 @@ using Pos.Clients;
 using Pos.Exceptions;
 using Pos.Resources;
 using Pos.Settings;
+using TerminalType = Pos.Clients.TerminalType;
 using Pos.State.Exceptions;
 using Pos.State.Ordering;
 using Pos.State.Utility;

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Pos.State
+{
+    public sealed class TableList : List<Table>
+    {
+    }
+}
