@@ -14,5 +14,10 @@ namespace Pos
         /// Table service.
         /// </summary>
         TableService = 1,
+
+        /// <summary>
+        /// No location type (such jobs never flag duplicate order names).
+        /// </summary>
+        None = -1,
     }
 }

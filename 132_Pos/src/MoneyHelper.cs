@@ -16,7 +16,7 @@ namespace Pos
 		/// <param name="getItemAmountFunc">Function to get the amount of the item.</param>
 		/// <param name="setItemAmountAction">Action to set the amount to the item.</param>
 		/// <param name="applyTaxRoundingFix">Option to prioritize items with zero amounts that still have remainders.</param>
-		public static void Allocate<T>(IEnumerable<T> items, Decimal totalAmount,
+		public static void Allocate<T>(this IEnumerable<T> items, Decimal totalAmount,
 			Func<T, Decimal> getItemAmountFunc, Action<T, Decimal> setItemAmountAction,
 			Boolean applyTaxRoundingFix = false, Func<T, Decimal> getItemSortValueFunc = null)
 		{

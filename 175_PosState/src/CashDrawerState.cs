@@ -64,10 +64,10 @@ namespace Pos.State
                         // 20, loan 30, skim 50 gives 290.
                         switch ( item.PettyAccountType )
                         {
-                            case PettyAccountType.PaidOut:
+                            case PettyAccountType.CashOut:
                                 cashInDrawer += item.Total;
                                 break;
-                            case PettyAccountType.Loan:
+                            case PettyAccountType.CashIn:
                                 cashInDrawer -= item.Total;
                                 break;
                             default:

@@ -169,7 +169,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
             var phoneLine = new PhoneLine
             {
                 LineNumber = counter,
-                Status = PhoneLineStatusCode.OnHook
+                Status = PhoneLineStatusCode.Idle
             };
             PhoneLines.Add(counter, phoneLine);
         }
@@ -572,7 +572,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
 
             switch (discount.Granularity)
             {
-                case DiscountGranularity.Check:
+                case DiscountGranularity.Order:
                 {
                     // Check-level discounts sum every live entry, item-level discounts only the
                     // given ids. Cleared, deleted and voided entries never count.
@@ -581,14 +581,14 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
                     {
                         // The flag passed is true for every discount type except Price.
                         var value = entry.GetDiscountableValue(
-                            discount.Type != DiscountType.Price, CurrentStateVersion);
+                            discount.Type != DiscountType.NewPrice, CurrentStateVersion);
                         discountableValue += value;
                     }
 
                     break;
                 }
 
-                case DiscountGranularity.OrderItem:
+                case DiscountGranularity.Items:
                 {
                     foreach (var orderItemId in orderItemIds)
                     {
@@ -599,7 +599,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
                         }
 
                         var value = entry.GetDiscountableValue(
-                            discount.Type != DiscountType.Price, CurrentStateVersion);
+                            discount.Type != DiscountType.NewPrice, CurrentStateVersion);
                         discountableValue += value;
                     }
 
@@ -609,7 +609,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
 
             switch (discount.Type)
             {
-                case DiscountType.Percent:
+                case DiscountType.Comp:
                 {
                     // A percent discount that requires entering an amount has no potential value.
                     if (discount.MustEnterAmount)
@@ -625,7 +625,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
                     break;
                 }
 
-                case DiscountType.Price:
+                case DiscountType.NewPrice:
                 {
                     var percentPriceApplied = discount.Rate;
                     // For a price discount the value is the gap down to the set price: 12.00
@@ -3235,7 +3235,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
     {
         switch (Options.Accounting.GuestCount.GuestCountMethod)
         {
-            case GuestCountMethod.ItemGroupAllocation:
+            case GuestCountMethod.ByItemGroup:
             {
                 // Each allocation adds factor times matching live items: a factor of 0.5 with 3
                 // matching items adds 1.5 covers. The party size is the sum over its orders.
@@ -3263,7 +3263,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
                 return;
             }
 
-            case GuestCountMethod.SeatNumber:
+            case GuestCountMethod.BySeatCount:
             {
                 var persons = new List<int>();
                 foreach (var order in party.Orders.Values)
@@ -3288,8 +3288,8 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
 
             // For these methods the stored party size is kept, and only the open orders' cover
             // counts change.
-            case GuestCountMethod.PartySize:
-            case GuestCountMethod.PromptPartySize:
+            case GuestCountMethod.PromptOnCreateParty:
+            case GuestCountMethod.PromptOnCloseParty:
                 break;
 
             // Any other method leaves the counts untouched.
@@ -3360,7 +3360,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
             // event.
             var keepEmployee = CurrentStateVersion >= 41.0030m
                                && eventData is ApplyPaymentEvent applyPaymentEvent
-                               && Tenders.GetById(applyPaymentEvent.TenderId).Type == TenderType.Online;
+                               && Tenders.GetById(applyPaymentEvent.TenderId).Type == TenderType.External;
             if (!keepEmployee)
             {
                 eventData.EmployeeId = CurrentEmployeeId;
@@ -4108,7 +4108,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
             || (CurrentStateVersion >= 34.11m && CurrentStateVersion < 35.0010m))
         {
             allKitchenOrders = allKitchenOrders.OrderBy(i => i.SentTime);
-            if (queue.PrioritizeSubsequentItems == PrioritizeSubsequentItems.On)
+            if (queue.PrioritizeSubsequentItems == PrioritizeSubsequentItems.Adjacent)
             {
                 var added = new HashSet<long>();
                 var sortedKitchenOrders = new List<KitchenOrder>();

@@ -16,9 +16,9 @@ namespace Pos.State
             decimal discountAmount = 0.0M;
             switch (discount.Type)
             {
-                case DiscountType.Percent:
+                case DiscountType.Comp:
                 {
-                        if (discount.Granularity == DiscountGranularity.Item)
+                        if (discount.Granularity == DiscountGranularity.Items)
                         {
                             if (amount == 0.0M)
                             {
@@ -31,7 +31,7 @@ namespace Pos.State
                                     if (item is object)
                                         discountAmount += discount.Rate * item.Price;
                                 }
-                                discountAmount = MoneyHelper.Round(discountAmount, RoundingMethod.UpAmount, 2);
+                                discountAmount = MoneyHelper.Round(discountAmount, RoundingMethod.AwayFromZero, 2);
                             }
                             else
                                 discountAmount = amount;
@@ -40,7 +40,7 @@ namespace Pos.State
                         {
                             discountAmount = amount;
                             if (amount == 0.0M)
-                                discountAmount = MoneyHelper.Round(discount.Rate * order.Balance, RoundingMethod.UpAmount, 2);
+                                discountAmount = MoneyHelper.Round(discount.Rate * order.Balance, RoundingMethod.AwayFromZero, 2);
                         }
 
                         // Caps run in order: first the order subtotal, then the discount's
@@ -53,7 +53,7 @@ namespace Pos.State
 
                         break;
                     }
-                case DiscountType.Price:
+                case DiscountType.NewPrice:
                 {
                         // Only the first id is used, and First throws if orderItemIds is empty.
                         OrderItem item = order.GetOrderItemById(orderItemIds.First(), stateVersion);

@@ -548,7 +548,7 @@ namespace Pos.State
         /// <param name="entry">Order item</param>
         /// <param name="order">Order</param>
         /// <param name="checkCount">Whether to check for items' counts</param>
-        bool IsPromotionValidForItem(Promotion promotion, OrderEntry entry, Order order, bool checkCount);
+        bool IsPromotionValidForItem(Promotion promotion, OrderEntry entry, Order order, bool checkCount = false);
 
         /// <summary>
         /// Checks the order has deferred order items that are not complete yet.

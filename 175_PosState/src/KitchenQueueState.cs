@@ -446,7 +446,7 @@ namespace Pos.State
 
             // Combine mode, and editing, attach items to the last open kitchen order even if it is
             // sent. Otherwise only an order that can still accept items is used.
-            if (prioritizeSubsequentItems == PrioritizeSubsequentItems.CombineSubsequentItems || isOrderBeingEdited)
+            if (prioritizeSubsequentItems == PrioritizeSubsequentItems.Merged || isOrderBeingEdited)
             {
                 // While editing an order whose kitchen orders are all bumped or recalled, the last
                 // one of them is reused instead of creating a new one.
@@ -475,7 +475,7 @@ namespace Pos.State
                 return;
             }
 
-            if (priorityType == PrioritizeSubsequentItems.AdjacentSubsequentItems && kitchenQueueIndex == 0)
+            if (priorityType == PrioritizeSubsequentItems.Adjacent && kitchenQueueIndex == 0)
             {
                 IKitchenOrder associatedRegisterOrder = this.GetRelatedOrderWhenPrioritizeSubsequentSentItemsOptionIsAdjacent(this.KitchenOrders, kitchenOrder.OrderId, kitchenOrder.Id);
                 if (associatedRegisterOrder != null)

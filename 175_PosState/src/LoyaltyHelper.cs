@@ -5,6 +5,7 @@ using Pos.Clients;
 using Pos.Historical;
 using Pos.Loyalty;
 using Pos.Settings;
+using TerminalType = Pos.Clients.TerminalType;
 using Pos.State.Ordering;
 using Pos.Interfaces;
 
@@ -43,12 +44,12 @@ namespace Pos.State
 
 				switch (loyaltyPlan.Type)
 				{
-					case PlanType.Dollars:
-					case PlanType.Manual:
+					case PlanType.Currency:
+					case PlanType.Point:
 						bonusCredit = baseAmount * bonusEvent.Multiplier;
 						break;
-					case PlanType.Items:
-					case PlanType.QualifyingItems:
+					case PlanType.Item:
+					case PlanType.Frequency:
 						// Item plans credit whole units only, e.g. 1 item at multiplier 2.5 gives
 						// 2.
 						bonusCredit = Math.Truncate(baseAmount * bonusEvent.Multiplier);
@@ -97,7 +98,7 @@ namespace Pos.State
 
 				switch (loyaltyPlan.Type)
 				{
-					case PlanType.Dollars:
+					case PlanType.Currency:
 						{
 							decimal baseAmount = CalculateBaseAmount(loyaltyPlan, order);
 
@@ -109,7 +110,7 @@ namespace Pos.State
 							}
 							break;
 						}
-					case PlanType.Items:
+					case PlanType.Item:
 						{
 							if (order.HasAtLeastOneItemOrGiftCard())
 							{
@@ -123,7 +124,7 @@ namespace Pos.State
 							}
 							break;
 						}
-					case PlanType.QualifyingItems:
+					case PlanType.Frequency:
 						{
 							ItemPlan itemPlan = (ItemPlan)loyaltyPlan;
 							ItemGroup itemGroup = locationSettings.ItemGroups.GetById(itemPlan.ItemGroupId);
@@ -150,7 +151,7 @@ namespace Pos.State
 							}
 							break;
 						}
-					case PlanType.Manual:
+					case PlanType.Point:
 						{
 							PointPlan pointPlan = (PointPlan)loyaltyPlan;
 							LoyaltyActivitySummary summary = getLoyaltyActivitySummary();
@@ -306,7 +307,7 @@ namespace Pos.State
 
 			if (bonusEvent.UseTerminalTypeFilter)
 			{
-				TerminalType terminalType = TerminalHelper.GetTypeById(order.TerminalId, locationSettings.Terminals);
+				TerminalType terminalType = Clients.TerminalHelper.GetTypeById(order.TerminalId, locationSettings.Terminals);
 				if (!Pos.Loyalty.LoyaltyHelper.IsValidTerminalType(bonusEvent, terminalType))
 				{
 					return false;

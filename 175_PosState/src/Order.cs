@@ -63,7 +63,7 @@ namespace Pos.State
         public int ClosedByEmployeeId { get; set; }
         public DateTime CloseTime { get; set; }
         public int ChitPrintCount { get; set; }
-        public int CoverCount { get; set; }
+        public decimal CoverCount { get; set; }
         public string CustomerAccountNumber { get; set; }
         public bool CustomerAssigned { get; set; }
         public DateTime CustomerAssignedTime { get; set; }
@@ -647,7 +647,7 @@ namespace Pos.State
             Closed = reader.ReadBoolean();
             ClosedByEmployeeId = reader.ReadInt32();
             CloseTime = reader.ReadDateTime();
-            CoverCount = reader.ReadInt32();
+            CoverCount = reader.ReadDecimal();
             CustomerAccountNumber = reader.ReadStringNull();
             CustomerAssigned = reader.ReadBoolean();
             CustomerAssignedTime = reader.ReadDateTime();
@@ -722,7 +722,7 @@ namespace Pos.State
             writer.WriteBoolean(Closed);
             writer.WriteInt32(ClosedByEmployeeId);
             writer.WriteDateTime(CloseTime);
-            writer.WriteInt32(CoverCount);
+            writer.WriteDecimal(CoverCount);
             writer.WriteStringNull(CustomerAccountNumber);
             writer.WriteBoolean(CustomerAssigned);
             writer.WriteDateTime(CustomerAssignedTime);
@@ -798,7 +798,7 @@ namespace Pos.State
             Closed = reader.ReadBoolean("Closed", Closed);
             ClosedByEmployeeId = reader.ReadInt32("ClosedByEmployeeId", ClosedByEmployeeId);
             CloseTime = reader.ReadDateTime("CloseTime", CloseTime);
-            CoverCount = reader.ReadInt32("CoverCount", CoverCount);
+            CoverCount = reader.ReadDecimal("CoverCount", CoverCount);
             CustomerAccountNumber = reader.ReadString("CustomerAccountNumber", CustomerAccountNumber);
             CustomerAssigned = reader.ReadBoolean("CustomerAssigned", CustomerAssigned);
             CustomerAssignedTime = reader.ReadDateTime("CustomerAssignedTime", CustomerAssignedTime);
@@ -873,7 +873,7 @@ namespace Pos.State
             writer.WriteBoolean("Closed", Closed);
             writer.WriteInt32("ClosedByEmployeeId", ClosedByEmployeeId);
             writer.WriteDateTime("CloseTime", CloseTime);
-            writer.WriteInt32("CoverCount", CoverCount);
+            writer.WriteDecimal("CoverCount", CoverCount);
             writer.WriteString("CustomerAccountNumber", CustomerAccountNumber);
             writer.WriteBoolean("CustomerAssigned", CustomerAssigned);
             writer.WriteDateTime("CustomerAssignedTime", CustomerAssignedTime);

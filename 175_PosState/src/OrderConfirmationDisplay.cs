@@ -9,6 +9,7 @@ namespace Pos.State
     using Syrator.Foundation;
     using Clients;
     using Settings;
+    using TerminalType = Pos.Clients.TerminalType;
     using State.Interfaces;
 
     /// <summary>

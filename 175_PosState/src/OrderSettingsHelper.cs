@@ -17,6 +17,14 @@ namespace Pos.State
     using Settings;
     using TerminalType = Pos.Clients.TerminalType;
     using SingleUsePromotionProcessor = Pos.SingleUsePromotionProcessor;
+    using PromotionType = Pos.PromotionType;
+    using RoundingMethod = Pos.RoundingMethod;
+    using OrderReductionType = Pos.OrderReductionType;
+    using BogoPricingMethod = Pos.BogoPricingMethod;
+    using QualificationType = Pos.QualificationType;
+    using NumberingMethod = Pos.NumberingMethod;
+    using SurchargeMethod = Pos.SurchargeMethod;
+    using ScheduledEventType = Pos.ScheduledEventType;
     using Validation;
     using static Syrator.Collections.Generic.CollectionHelper;
 
@@ -128,7 +136,7 @@ namespace Pos.State
                             orderLeadMinutes = threshold.LeadMinutes;
                         }
                         break;
-                    case LeadTimeThresholdType.Item:
+                    case LeadTimeThresholdType.ContainsItem:
                         foreach (var orderItem in order.Entries.Items)
                         {
                             if (orderItem.Cleared == false && orderItem.Deleted == false
@@ -140,7 +148,7 @@ namespace Pos.State
 
                         }
                         break;
-                    case LeadTimeThresholdType.ItemGroup:
+                    case LeadTimeThresholdType.ContainsItemInGroup:
                         // A group id that no longer resolves is skipped rather than failing.
                         var group = locationSettings.ItemGroups.GetById(threshold.ItemGroupId);
                         if (group != null)
@@ -197,8 +205,8 @@ namespace Pos.State
                 case PromotionType.Combo:
                     promotionValue = CalculateComboPromotionValue(order, orderPromotion, currentStateVersion, locationSettings, promotion);
                     break;
-                case PromotionType.TakeMoney:
-                    promotionValue = new PromotionCalculator.CouponCalculator(locationSettings, null, order, orderPromotion, currentStateVersion, this).Execute();
+                case PromotionType.Coupon:
+                    promotionValue = new Ordering.Calculation.PromotionCalculator.CouponCalculator(locationSettings, null, order, orderPromotion, currentStateVersion, this).Execute();
                     break;
                 case PromotionType.GiftCard:
                     promotionValue = CalculateGiftCardValue(order, orderPromotion, currentStateVersion, locationSettings, promotion, promotionValue);
@@ -215,7 +223,7 @@ namespace Pos.State
                 promotionValue = promotion.MaximumAmount;
             }
 
-            return MoneyHelper.Round(promotionValue, RoundingMethod.Round, 2);
+            return MoneyHelper.Round(promotionValue, RoundingMethod.Nearest, 2);
         }
 
         private decimal CalculateOrderReductionValue(Order order, OrderPromotion orderPromotion, decimal currentStateVersion, ILocationSettings locationSettings, Promotion promotion, decimal promotionValue)
@@ -270,11 +278,11 @@ namespace Pos.State
                     modifiers.AddRange(localModifiers);
                 }
             }
-            else if ((currentStateVersion >= 31.8m && orderReductionPromotion.ReductionType == OrderReductionType.Percent)
+            else if ((currentStateVersion >= 31.8m && orderReductionPromotion.ReductionType == OrderReductionType.Percentage)
                      || (currentStateVersion >= 31.5m &&
-                         (orderReductionPromotion.ReductionType == OrderReductionType.Order
-                          || orderReductionPromotion.ReductionType == OrderReductionType.Item) ||
-                         (currentStateVersion >= 24.0m && orderReductionPromotion.ReductionType == OrderReductionType.BuyXGetXAmount)))
+                         (orderReductionPromotion.ReductionType == OrderReductionType.NewTotalPrice
+                          || orderReductionPromotion.ReductionType == OrderReductionType.NewIndividualPrice) ||
+                         (currentStateVersion >= 24.0m && orderReductionPromotion.ReductionType == OrderReductionType.Amount)))
             {
                 items = order.Entries.Items.Where(i =>
                 {
@@ -295,7 +303,7 @@ namespace Pos.State
                     return true;
                 });
             }
-            else if (currentStateVersion >= 22.0m && orderReductionPromotion.ReductionType == OrderReductionType.BuyXGetXAmount)
+            else if (currentStateVersion >= 22.0m && orderReductionPromotion.ReductionType == OrderReductionType.Amount)
             {
                 items = order.Entries.Items.Where(i => orderPromotion.RequiredOrderItemIds.Contains(i.Id));
             }
@@ -306,7 +314,7 @@ namespace Pos.State
 
             switch (orderReductionPromotion.ReductionType)
             {
-                case OrderReductionType.BuyXGetXAmount:
+                case OrderReductionType.Amount:
                     // In 44.0110 to 44.0130 the value is the full amount when eligible prices
                     // reach the minimum, and zero otherwise. Outside that range it is summed per
                     // item, each capped at the amount.
@@ -352,8 +360,8 @@ namespace Pos.State
                     }
 
                     break;
-                case OrderReductionType.Item:
-                case OrderReductionType.Order:
+                case OrderReductionType.NewIndividualPrice:
+                case OrderReductionType.NewTotalPrice:
                     if (orderReductionPromotion.AppliesToComboComponents)
                     {
                         // Using a dictionary here, as we'll need to group the calculated discountable base per combo
@@ -419,7 +427,7 @@ namespace Pos.State
                     }
 
                     break;
-                case OrderReductionType.Coupon:
+                case OrderReductionType.NewPrice:
                     // Union drops duplicate references, so an entry in both sequences counts once.
                     // Before 49.0160 the result can be negative when bases are below the amount.
                     promotionValue = items.Select(i => i as IPromotionRelatedItem).Union(modifiers.Select(i => i as IPromotionRelatedItem)).Sum(x =>
@@ -433,7 +441,7 @@ namespace Pos.State
                     }
 
                     break;
-                case OrderReductionType.Percent:
+                case OrderReductionType.Percentage:
                     decimal total = 0;
                     // Amount is a whole percentage. Example: 15 on a $40 base gives $6.00.
                     var percentage = orderReductionPromotion.Amount / 100;
@@ -481,7 +489,7 @@ namespace Pos.State
                     }
                     else
                     {
-                        promotionValue = MoneyHelper.Round(percentage * total, RoundingMethod.Round, 2);
+                        promotionValue = MoneyHelper.Round(percentage * total, RoundingMethod.Nearest, 2);
                     }
                     break;
             }
@@ -495,7 +503,7 @@ namespace Pos.State
             var discountedItemIds = giftCardPromotion.GetIncludedItemIds(locationSettings.ItemGroups).ToList();
             switch (giftCardPromotion.ReductionType)
             {
-                case GiftCardPromotionReductionType.Percent:
+                case GiftCardPromotionReductionType.Percentage:
                     decimal total = 0;
                     foreach (var orderItem in order.Entries.GiftCardItems)
                     {
@@ -515,7 +523,7 @@ namespace Pos.State
                     // Amount is a whole percentage of the eligible gift card prices. The per-item
                     // promotion objects built above are never attached, so they do not change the
                     // result.
-                    promotionValue = MoneyHelper.Round(giftCardPromotion.Amount / 100.0M * total, RoundingMethod.Round, 2);
+                    promotionValue = MoneyHelper.Round(giftCardPromotion.Amount / 100.0M * total, RoundingMethod.Nearest, 2);
                     break;
                 case GiftCardPromotionReductionType.Amount:
                     // For a fixed-amount gift card promotion the value does not depend on the
@@ -566,16 +574,16 @@ namespace Pos.State
 
             switch (bogoPromotion.PricingMethod)
             {
-                case BogoPricingMethod.Price:
+                case BogoPricingMethod.DiscountedPrice:
                     promotionValue = bogoItemPrice;
                     break;
-                case BogoPricingMethod.Discount:
+                case BogoPricingMethod.Free:
                     promotionValue = FindPromotionValueForDiscountedPriceBogo(bogoPromotion, bogoItemPrice);
                     break;
-                case BogoPricingMethod.FixedDiscount:
+                case BogoPricingMethod.DollarDiscount:
                     promotionValue = FindPromotionValueForDollarDiscountBogo(currentStateVersion, bogoPromotion, bogoItemPrice);
                     break;
-                case BogoPricingMethod.PercentOff:
+                case BogoPricingMethod.PercentDiscount:
                     // Amount is a whole percentage. Example: 50 on an $8 item gives $4.
                     promotionValue = bogoItemPrice * (bogoPromotion.Amount / 100.0M);
                     break;
@@ -688,7 +696,7 @@ namespace Pos.State
             PromotionItem collection;
             // The High free-item type gives away the most expensive eligible item and any other
             // type gives away the cheapest. No eligible item gives zero.
-            if (bogo.FreeItemType == FreeItemType.High)
+            if (bogo.FreeItemType == FreeItemType.GreatestPrice)
             {
                 collection = bogoItems.Where(a => a.IsEligible).OrderByDescending(i => i.Price).FirstOrDefault();
             }
@@ -703,7 +711,7 @@ namespace Pos.State
         {
             // Prep time uses the same maximum-of-thresholds rule as lead time, starting from the
             // location minimum prep minutes.
-            var orderPrepMinutes = locationSettings.Options.FutureOrdering.MinimumPrepMinutes;
+            int orderPrepMinutes = locationSettings.Options.FutureOrdering.MinimumPrepMinutes;
 
             foreach (var threshold in locationSettings.Options.FutureOrdering.PrepTimeThresholds)
             {
@@ -723,7 +731,7 @@ namespace Pos.State
                             orderPrepMinutes = threshold.PrepMinutes;
                         }
                         break;
-                    case PrepTimeThresholdType.Item:
+                    case PrepTimeThresholdType.ContainsItem:
                         foreach (var orderItem in order.Entries.Items)
                         {
                             if (orderItem.Cleared == false && orderItem.Deleted == false
@@ -735,7 +743,7 @@ namespace Pos.State
 
                         }
                         break;
-                    case PrepTimeThresholdType.ItemGroup:
+                    case PrepTimeThresholdType.ContainsItemInGroup:
                         var group = locationSettings.ItemGroups.GetById(threshold.ItemGroupId);
                         if (group != null)
                         {
@@ -788,7 +796,7 @@ namespace Pos.State
                 PromotionItem bestEligibleItem = null;
                 if (promotion.Type == PromotionType.Bogo)
                 {
-                    if (((BogoPromotion)promotion).FreeItemType == FreeItemType.Low)
+                    if (((BogoPromotion)promotion).FreeItemType == FreeItemType.LowestPrice)
                     {
                         bestEligibleItem = items.Where(i => i.IsEligible).OrderBy(j => j.Price).FirstOrDefault();
                     }
@@ -812,7 +820,7 @@ namespace Pos.State
 
                 // From 32.22 on, coupon-type promotions let one item both qualify and be
                 // discounted.
-                if (currentStateVersion >= 32.22m && promotion.Type == PromotionType.TakeMoney)
+                if (currentStateVersion >= 32.22m && promotion.Type == PromotionType.Coupon)
                 {
                     bestEligibleItem = null;
                 }
@@ -827,7 +835,7 @@ namespace Pos.State
                         {
                             switch (requirement.Type)
                             {
-                                case QualificationType.Count:
+                                case QualificationType.ItemQuantity:
                                     // Before 31.9 count requirements keep accepting items past the
                                     // required amount, which consumes extra qualifiers.
                                     if (currentStateVersion < 31.9m ||
@@ -837,7 +845,7 @@ namespace Pos.State
                                         isAdded = true;
                                     }
                                     break;
-                                case QualificationType.Money:
+                                case QualificationType.ItemAmount:
                                     if (requirement.QualifiedAmount < requirement.RequiredAmount)
                                     {
                                         // Money requirements add the item price and stop once
@@ -870,7 +878,7 @@ namespace Pos.State
                             continue;
                         }
                     }
-                    else if (item.UsedAsQualifier || item.WasDiscounted || (usedQualifierItems.Contains(item) && promotion.Type != PromotionType.TakeMoney))
+                    else if (item.UsedAsQualifier || item.WasDiscounted || (usedQualifierItems.Contains(item) && promotion.Type != PromotionType.Coupon))
                     {
                         continue;
                     }
@@ -891,7 +899,7 @@ namespace Pos.State
             else if (eligibleOrderItemIds.Count == 0 && qualifiedOrderItemIds.Count == 0)
             {
                 if (isQualify == false ||
-                    promotion.Qualifications.Any(i => i.Type == QualificationType.Count && i.Amount == decimal.Zero))
+                    promotion.Qualifications.Any(i => i.Type == QualificationType.ItemQuantity && i.Amount == decimal.Zero))
                 {
                     throw new InvalidPromotionException(promotion.Id);
                 }
@@ -1005,7 +1013,7 @@ namespace Pos.State
                 return orderCount;
             }
 
-            if (surcharge.Method == SurchargeMethod.ByOrderCount || surcharge.Method == SurchargeMethod.ByOrderItemCount)
+            if (surcharge.Method == SurchargeMethod.Fixed || surcharge.Method == SurchargeMethod.FixedPerItem)
             {
                 orderCount = 0;
 
@@ -1175,7 +1183,7 @@ namespace Pos.State
                                                         Options options,
                                                         Destinations destinations)
         {
-            TerminalType orderTerminalType = TerminalHelper.GetTypeByOrderSource(order.Source);
+            TerminalType orderTerminalType = Clients.TerminalHelper.GetTypeByOrderSource(order.Source);
             if (SurchargeHelper.IsValidTerminalType(surcharge, orderTerminalType) == false)
             {
                 return false;
@@ -1286,7 +1294,7 @@ namespace Pos.State
                 }
             }
 
-            if (LoyaltyHelper.IsValidSource(award, order.Source) == false)
+            if (Pos.Loyalty.LoyaltyHelper.IsValidSource(award, order.Source) == false)
             {
                 return false;
             }
@@ -1590,7 +1598,7 @@ namespace Pos.State
             var autoNumberedGroupAndPrefixes = GetAutoNumberingGroupsAndPrefixes(
                 options,
                 itemGroups,
-                orderItems.Select(x => x.ItemId).ToHashSet()
+                Enumerable.ToHashSet(orderItems.Select(x => x.ItemId))
             );
             var itemsToAutoNumber = orderItems
                 .Where(x => autoNumberedGroupAndPrefixes.ContainsKey(x.ItemId));
@@ -1601,10 +1609,10 @@ namespace Pos.State
             {
                 switch (options.Ordering.AutoNumbering.NumberingMethod)
                 {
-                    case NumberingMethod.Timestamp:
+                    case NumberingMethod.SequenceOrdered:
                         itemsToAutoNumber = itemsToAutoNumber.OrderBy(i => i.OrderTime);
                         break;
-                    case NumberingMethod.Priority:
+                    case NumberingMethod.KitchenPrintPriority:
                         itemsToAutoNumber = itemsToAutoNumber.OrderBy(i => i.SortPriority).ThenBy(i => i.OrderTime);
                         break;
                     default:

@@ -216,7 +216,7 @@ namespace Pos.State
 			}
 
 			// calculate factor rule for shifts with more paid minutes than the rule allows
-			foreach (OvertimeRule rule in options.OvertimeRules.Where(i => (i.Type == OvertimeRuleType.Concurrent)).OrderByDescending((i) => i.Factor))
+			foreach (OvertimeRule rule in options.OvertimeRules.Where(i => (i.Type == OvertimeRuleType.ShiftHours)).OrderByDescending((i) => i.Factor))
 			{
 				foreach (var shift in shifts.Where((i) => (i.Value.Deleted == false)))
 				{
@@ -242,7 +242,7 @@ namespace Pos.State
 			}
 
 			// calculate factor rule for days worked longer than the rule's hours
-			foreach (OvertimeRule rule in options.OvertimeRules.Where(r => (r.Type == OvertimeRuleType.Weekly)).OrderByDescending((r) => r.Factor))
+			foreach (OvertimeRule rule in options.OvertimeRules.Where(r => (r.Type == OvertimeRuleType.WeekHours)).OrderByDescending((r) => r.Factor))
 			{
 				foreach (var week in weeksWorked.Values.OrderBy((w) => w.WeekStartDate))
 				{
@@ -276,7 +276,7 @@ namespace Pos.State
 					i++;
 
 					// calculate factor rule for worked more than X day in a row
-					foreach (OvertimeRule rule in options.OvertimeRules.Where(r => r.Type == OvertimeRuleType.Consecutive).OrderByDescending((r) => r.Factor))
+					foreach (OvertimeRule rule in options.OvertimeRules.Where(r => r.Type == OvertimeRuleType.DayInWeek).OrderByDescending((r) => r.Factor))
 					{
 						// Each consecutive rule applies only on the day whose position equals
 						// rule.Day.
@@ -297,7 +297,7 @@ namespace Pos.State
 			}
 
 			// calculate factor rule for worked more than X hours in a week, taking the excess from the last days first
-			foreach (OvertimeRule rule in options.OvertimeRules.Where(r => (r.Type == OvertimeRuleType.Daily)).OrderByDescending((r) => r.Factor))
+			foreach (OvertimeRule rule in options.OvertimeRules.Where(r => (r.Type == OvertimeRuleType.DayHours)).OrderByDescending((r) => r.Factor))
 			{
 				foreach (var week in weeksWorked.Values.OrderBy((w) => w.WeekStartDate))
 				{
@@ -482,7 +482,7 @@ namespace Pos.State
 			}
 
 			// calculate factor rule for shifts with more paid minutes than the rule allows
-			foreach (var rule in options.Labor.Overtime.Rules.Where((i) => i.Type == OvertimeRuleType.Concurrent).OrderByDescending((i) => i.Factor))
+			foreach (var rule in options.Labor.Overtime.Rules.Where((i) => i.Type == OvertimeRuleType.ShiftHours).OrderByDescending((i) => i.Factor))
 			{
 				foreach (var shift in shifts.Where((i) => (i.Value.Deleted == false)))
 				{
@@ -503,7 +503,7 @@ namespace Pos.State
 			}
 
 			// calculate factor rule for days worked longer than the rule's hours
-			foreach (var rule in options.Labor.Overtime.Rules.Where(r => (r.Type == OvertimeRuleType.Weekly)).OrderByDescending((r) => r.Factor))
+			foreach (var rule in options.Labor.Overtime.Rules.Where(r => (r.Type == OvertimeRuleType.WeekHours)).OrderByDescending((r) => r.Factor))
 			{
 				foreach (var day in minutesWorkedByDate.OrderBy((s) => s.Key))
 				{
@@ -527,7 +527,7 @@ namespace Pos.State
 				i++;
 
 				// calculate factor rule for worked more than the rule's hours on the rule's consecutive day
-				foreach (var rule in options.Labor.Overtime.Rules.Where(r => r.Type == OvertimeRuleType.Consecutive).OrderByDescending((r) => r.Factor))
+				foreach (var rule in options.Labor.Overtime.Rules.Where(r => r.Type == OvertimeRuleType.DayInWeek).OrderByDescending((r) => r.Factor))
 				{
 					if (rule.Day == i)
 					{
@@ -545,7 +545,7 @@ namespace Pos.State
 			}
 
 			// calculate factor rule for worked more than the rule's hours in total, taking the excess from the last days first
-			foreach (var rule in options.Labor.Overtime.Rules.Where(r => (r.Type == OvertimeRuleType.Daily)).OrderByDescending((r) => r.Factor))
+			foreach (var rule in options.Labor.Overtime.Rules.Where(r => (r.Type == OvertimeRuleType.DayHours)).OrderByDescending((r) => r.Factor))
 			{
 				var totalWeekMinutes = 0;
 				foreach (var day in minutesWorkedByDate.OrderBy((s) => s.Key))

@@ -106,6 +106,6 @@ namespace Pos.State
 
 		PhoneLineStatusCode
 
-			_status = PhoneLineStatusCode.Unknown;
+			_status = PhoneLineStatusCode.None;
 	}
 }

@@ -42,7 +42,7 @@ namespace Pos.State.Processing
                 // version, take the configured future-ordering lane.
                 if (_state.CurrentStateVersion >= 42.0030m)
                 {
-                    if (order.Source != OrderSource.FutureOrderKiosk || LaneId == 0)
+                    if (order.Source != OrderSource.Kiosk || LaneId == 0)
                         LaneId = _settings.Options.FutureOrdering.LaneId;
                 }
                 else

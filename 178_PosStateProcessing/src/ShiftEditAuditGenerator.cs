@@ -78,12 +78,12 @@ namespace Pos.State.Processing
             // compared with milliseconds trimmed.
             if (updated.StartTime != original.StartTime)
             {
-                createShiftEditAudit(ShiftField.ClockInTime, convertToAuditValue(original.StartTime), convertToAuditValue(updated.StartTime));
+                createShiftEditAudit(ShiftField.StartTime, convertToAuditValue(original.StartTime), convertToAuditValue(updated.StartTime));
             }
 
             if (updated.EndTime != original.EndTime)
             {
-                createShiftEditAudit(ShiftField.ClockOutTime, convertToAuditValue(original.EndTime), convertToAuditValue(updated.EndTime));
+                createShiftEditAudit(ShiftField.EndTime, convertToAuditValue(original.EndTime), convertToAuditValue(updated.EndTime));
             }
 
             if (updated.PayRate != original.PayRate)
@@ -99,7 +99,7 @@ namespace Pos.State.Processing
                 var originalValue = _locationSettings.Jobs.GetById(original.JobId)?.Name ?? "N/A";
                 var updatedValue = _locationSettings.Jobs.GetById(updated.JobId)?.Name ?? "N/A";
 
-                createShiftEditAudit(ShiftField.JobId, originalValue, updatedValue);
+                createShiftEditAudit(ShiftField.Job, originalValue, updatedValue);
             }
 
             if (updated.DeclaredTips != original.DeclaredTips)
@@ -122,12 +122,12 @@ namespace Pos.State.Processing
                 // second from producing an audit row.
                 if (originalBreak == null || updatedBreak.StartTime.TrimMilliseconds() != originalBreak.StartTime.TrimMilliseconds())
                 {
-                    createShiftEditAudit(ShiftField.BreakStart, convertToAuditValue(originalBreak?.StartTime), convertToAuditValue(updatedBreak.StartTime));
+                    createShiftEditAudit(ShiftField.BreakStartTime, convertToAuditValue(originalBreak?.StartTime), convertToAuditValue(updatedBreak.StartTime));
                 }
 
                 if (originalBreak == null || updatedBreak.EndTime.TrimMilliseconds() != originalBreak.EndTime.TrimMilliseconds())
                 {
-                    createShiftEditAudit(ShiftField.BreakEnd, convertToAuditValue(originalBreak?.EndTime), convertToAuditValue(updatedBreak.EndTime));
+                    createShiftEditAudit(ShiftField.BreakEndTime, convertToAuditValue(originalBreak?.EndTime), convertToAuditValue(updatedBreak.EndTime));
                 }
 
                 if (originalBreak == null || updatedBreak.TypeId != originalBreak.TypeId)
@@ -152,8 +152,8 @@ namespace Pos.State.Processing
                 {
                     // A removed break records its old values with null as the new value, unlike
                     // added breaks, which use "New Value".
-                    createShiftEditAudit(ShiftField.BreakStart, convertToAuditValue(originalBreak.StartTime), null);
-                    createShiftEditAudit(ShiftField.BreakEnd, convertToAuditValue(originalBreak.EndTime), null);
+                    createShiftEditAudit(ShiftField.BreakStartTime, convertToAuditValue(originalBreak.StartTime), null);
+                    createShiftEditAudit(ShiftField.BreakEndTime, convertToAuditValue(originalBreak.EndTime), null);
 
                     var type = _locationSettings.Options.Labor.Breaks.Types.SingleOrDefault(i => i.Id == originalBreak?.TypeId)?.Name ?? "N/A";
                     createShiftEditAudit(ShiftField.BreakType, type, null);

@@ -48,7 +48,7 @@ namespace Pos.State.Processing
 
         protected override void Process()
         {
-            var itemHash = _selectedOrderItemIds.ToHashSet();
+            var itemHash = Enumerable.ToHashSet(_selectedOrderItemIds);
             var order = _state.Orders[_orderId];
             var splitItemGroup = new OrderItems();
             // Sorting by id makes the first part, the one that is kept, always the one with the

@@ -10,6 +10,7 @@ namespace Syrator.Credit
         public string ExpirationDate { get; set; }
         public bool IsCardPresent { get; set; }
         public bool IsSettled { get; set; }
+        public decimal TipAmount { get; set; }
         public string Token { get; set; }
         public string ProcessData { get; set; }
         public string AcquirerReferenceData { get; set; }

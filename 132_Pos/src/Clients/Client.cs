@@ -40,7 +40,8 @@ namespace Pos.Clients {
 		Kiosk,
 		WebService,
 		CustomerPortalMobile,
-		MobileApp
+		MobileApp,
+		OrderConfirmation
 	}
 
 	#endregion

@@ -35,7 +35,7 @@ namespace Pos.State.Historical
         {
             return new HistoricalPaidInOut
             {
-                AccountType = paidInOut.TransactionType,
+                AccountType = (PettyAccountType)paidInOut.TransactionType,
                 Amount = paidInOut.Amount,
                 Description = paidInOut.Description,
                 EmployeeId = paidInOut.EmployeeId,

@@ -33,7 +33,7 @@ namespace Pos.State.Historical
         /// </summary>
         internal static OrderDepositState GetOrderDepositState(Ordering.OrderDepositState state)
         {
-            OrderDepositState result = OrderDepositState.None;
+            OrderDepositState result = OrderDepositState.Default;
 
             if (state.HasFlag(Ordering.OrderDepositState.Applied))
             {

@@ -71,8 +71,8 @@ namespace Pos.State.Ordering
             String referenceNumber, String acquirerReferenceData, String recordNumber,
             DateTime businessDate, DateTime paymentTime, Int32 employeeId, MerchantAccountType accountType, Boolean cardPresent, CardType cardType,
             String cardHolderName, Int32 processTime, String processData, Boolean isSettled, Decimal? balance, String cardToken,
-            String expirationDate, NameValuePairs additionalData, String maskedCardNumber, Byte[] signature,
-            String signatureMimeType, PaymentSource source = PaymentSource.Default, bool isPreAuthTransaction = false)
+            String expirationDate, NameValuePairs additionalData, String maskedCardNumber, Byte[] signature = null,
+            String signatureMimeType = null, PaymentSource source = PaymentSource.Default, bool isPreAuthTransaction = false)
             : base(PaymentType.CreditCard, id, tenderId, tillNumber, amount, tipAmount, authorizationCode, businessDate, paymentTime,
                 employeeId, cardPresent, cardHolderName, expirationDate, additionalData, maskedCardNumber, source)
         {

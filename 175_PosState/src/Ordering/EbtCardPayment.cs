@@ -65,7 +65,7 @@ namespace Pos.State.Ordering
 		{
 		}
 
-		public EbtCardPayment(int id, int tenderId, int tillNumber, decimal amount, decimal tipAmount, string authorizationCode, string referenceNumber, string recordNumber, DateTime businessDate, DateTime paymentTime, int employeeId, MerchantAccountType accountType, bool cardPresent, CardType cardType, string cardHolderName, int processTime, string processData, bool isSettled, decimal? balance, string cardToken, string expirationDate, NameValuePairs additionalData, string maskedCardNumber, byte[] signature, string signatureMimeType, PaymentSource source = PaymentSource.Default) : base(PaymentType.Ebt, id, tenderId, tillNumber, amount, tipAmount, authorizationCode, businessDate, paymentTime, employeeId, cardPresent, cardHolderName, expirationDate, additionalData, maskedCardNumber, source)
+		public EbtCardPayment(int id, int tenderId, int tillNumber, decimal amount, decimal tipAmount, string authorizationCode, string referenceNumber, string recordNumber, DateTime businessDate, DateTime paymentTime, int employeeId, MerchantAccountType accountType, bool cardPresent, CardType cardType, string cardHolderName, int processTime, string processData, bool isSettled, decimal? balance, string cardToken, string expirationDate, NameValuePairs additionalData, string maskedCardNumber, byte[] signature = null, string signatureMimeType = null, PaymentSource source = PaymentSource.Default) : base(PaymentType.Ebt, id, tenderId, tillNumber, amount, tipAmount, authorizationCode, businessDate, paymentTime, employeeId, cardPresent, cardHolderName, expirationDate, additionalData, maskedCardNumber, source)
 		{
 			AccountType = accountType;
 			Balance = balance;

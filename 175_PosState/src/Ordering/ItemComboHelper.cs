@@ -47,7 +47,7 @@ namespace Pos.State.Ordering
 				order.GetActiveItems().Select(i => new { OrderItem = i, Item = settings.Items.GetById(i.ItemId) }).ToList();
 
 			// for each combo and its child order items:
-			foreach (var composite in orderItems.Where(i => i.Item.ItemType == ItemType.Combo).ToList())
+			foreach (var composite in orderItems.Where(i => i.Item.ItemType == ItemType.Composite).ToList())
 			{
 				var parentComboItem = composite;
 				// Only the Item ids of child lines are kept, so several children with the same

@@ -107,14 +107,14 @@ namespace Pos.State.Ordering
 
                 // Checks the previous modifier's code, not the current one; the Add must come
                 // directly before the Substitute.
-                if (previousModifierCode.Type != ModCodeType.AddModifier)
+                if (previousModifierCode.Type != ModCodeType.Normal)
                 {
                     // Nothing to do for mod codes other than Add
                     setPreviousModifier(orderItemModifier, modifierCode);
                     continue;
                 }
 
-                if (previousModifierCode.ChargeType != ModCodeChargeType.StandardCharge) // Not "Priced"
+                if (previousModifierCode.ChargeType != ModCodeChargeType.Always) // Not "Priced"
                 {
                     // Nothing to do if the mod code for this modifier is priced
                     setPreviousModifier(orderItemModifier, modifierCode);
@@ -125,7 +125,7 @@ namespace Pos.State.Ordering
                 // callback must receive the Add modifier, not the Substitute.
                 var availableFreeSubstitution = previousModifier;
 
-                if (modifierCode.Type != ModCodeType.SubstituteModifier)
+                if (modifierCode.Type != ModCodeType.Sub)
                 {
                     setPreviousModifier(orderItemModifier, modifierCode);
                     continue;
@@ -179,12 +179,12 @@ namespace Pos.State.Ordering
             // terminal. When the terminal has no scale, the reading is returned unchanged.
             var scaleForTerminal = locationSettings.Scales.Values.SingleOrDefault(i => !i.IsDeleted && i.TerminalId == terminalId);
 
-            if (itemPricePer == PricePer.Unit && scaleForTerminal != null && scaleForTerminal.PricePer == ScalePricePer.Weight)
+            if (itemPricePer == PricePer.Ounce && scaleForTerminal != null && scaleForTerminal.PricePer == ScalePricePer.Pound)
             {
                 return unitsFromScale * 16m;
             }
 
-            if (itemPricePer == PricePer.Weight && scaleForTerminal != null && scaleForTerminal.PricePer == ScalePricePer.Unit)
+            if (itemPricePer == PricePer.Pound && scaleForTerminal != null && scaleForTerminal.PricePer == ScalePricePer.Ounce)
             {
                 return unitsFromScale / 16m;
             }
@@ -287,7 +287,7 @@ namespace Pos.State.Ordering
 
             if (menuItem.ItemOptions.Count == 0)
             {
-                var itemPrice = menuItem.PriceMethod == MenuPriceMethod.Price
+                var itemPrice = menuItem.PriceMethod == MenuPriceMethod.MenuPrice
                               ? menuItem.Price
                               : GetItemDisplayPrice(order, menuItem.ItemId, date, currentStateVersion);
                 if (itemPrice > 0)
@@ -398,7 +398,7 @@ namespace Pos.State.Ordering
                 if (modifierGroup != null) // Found modifier group
                 {
                     var modifierGroupItem = modifierGroup.Items.FirstOrDefault(i => i.ItemId == item.Id); // Get the group item
-                    if (modifierGroupItem != null && modifierGroupItem.PriceMethod == ModifierPriceMethod.SpecifiedPrice) // Modifier has set price
+                    if (modifierGroupItem != null && modifierGroupItem.PriceMethod == ModifierPriceMethod.ModifierPrice) // Modifier has set price
                     {
                         return modifierGroupItem.Price;
                     }
@@ -492,7 +492,7 @@ namespace Pos.State.Ordering
             decimal itemPrice = default(decimal);
             if (menuItem != null)
             {
-                if (menuItem.PriceMethod == MenuPriceMethod.Price && menuItem.ItemId == itemId) // Menu item specified price
+                if (menuItem.PriceMethod == MenuPriceMethod.MenuPrice && menuItem.ItemId == itemId) // Menu item specified price
                 {
                     itemPrice = menuItem.Price;
                 }
@@ -628,7 +628,7 @@ namespace Pos.State.Ordering
 
             if (menuItem != null)
             {
-                if (menuItem.ModifierMethod == MenuModifierMethod.Item)
+                if (menuItem.ModifierMethod == MenuModifierMethod.ItemModifiers)
                 {
                     modifierGroups = GetItemModifierGroups(menuItem.ItemId);
                 }
@@ -739,7 +739,7 @@ namespace Pos.State.Ordering
                              : _settings.ModifierCodes.GetById(modifierCodeId);
 
             decimal? modifierPrice = null;
-            if (modGroupItem != null && modGroupItem.PriceMethod == ModifierPriceMethod.SpecifiedPrice)
+            if (modGroupItem != null && modGroupItem.PriceMethod == ModifierPriceMethod.ModifierPrice)
             {
                 if (currentStateVersion >= 45.014m)
                 {
@@ -753,32 +753,32 @@ namespace Pos.State.Ordering
 
             if (modifierCode != null)
             {
-                if (modifierCode.Type == ModCodeType.RemoveModifier || modifierCode.Type == ModCodeType.SubstituteModifier)
+                if (modifierCode.Type == ModCodeType.No || modifierCode.Type == ModCodeType.Sub)
                 {
                     modifierPrice = 0.00m;
                 }
-                else if (modifierCode.Type == ModCodeType.SideModifier && rootItem.HasIngredient(modifierItem.Id))
+                else if (modifierCode.Type == ModCodeType.OnSide && rootItem.HasIngredient(modifierItem.Id))
                 {
                     modifierPrice = default(decimal);
                 }
-                else if (modifierCode.Type == ModCodeType.AddModifier)
+                else if (modifierCode.Type == ModCodeType.Normal)
                 {
                     bool itemHasIngredient = rootItem.HasIngredient(modifierItem.Id);
 
                     // ChargeIfNotAdded is always zero here. FreeIfAdded is zero only when the root
                     // item has the ingredient. && binds tighter than ||.
-                    if (modifierCode.ChargeType == ModCodeChargeType.ChargeIfNotAdded ||
-                        modifierCode.ChargeType == ModCodeChargeType.FreeIfAdded && itemHasIngredient)
+                    if (modifierCode.ChargeType == ModCodeChargeType.ChargeForNonIngredients ||
+                        modifierCode.ChargeType == ModCodeChargeType.ChargeForNonIngredients && itemHasIngredient)
                     {
                         modifierPrice = 0.00m;
                     }
                 }
-                else if (currentStateVersion >= 45.013m && modifierCode.Type == ModCodeType.NoCode)
+                else if (currentStateVersion >= 45.013m && modifierCode.Type == ModCodeType.No)
                 {
                     bool itemHasIngredient = rootItem.HasIngredient(modifierItem.Id);
 
-                    if (modifierCode.ChargeType == ModCodeChargeType.ChargeIfNotAdded ||
-                        modifierCode.ChargeType == ModCodeChargeType.FreeIfAdded && itemHasIngredient)
+                    if (modifierCode.ChargeType == ModCodeChargeType.ChargeForNonIngredients ||
+                        modifierCode.ChargeType == ModCodeChargeType.ChargeForNonIngredients && itemHasIngredient)
                     {
                         modifierPrice = 0.00m;
                     }
@@ -931,7 +931,7 @@ namespace Pos.State.Ordering
                                  : _settings.ModifierCodes.GetById(modifier.ModifierCodeId);
                 // Default resolves to the shared instance; unknown codes return null and skip
                 // group collection.
-                if (modifierCode != null && modifierCode.Type == ModCodeType.NoCode)
+                if (modifierCode != null && modifierCode.Type == ModCodeType.No)
                 {
                     // Add this order modifier to the list to filter upon (i.e., order modifiers without a mod code)
                     orderItemModifierIds.Add(modifier.Id);
@@ -992,7 +992,7 @@ namespace Pos.State.Ordering
                             return false;
                         }
 
-                        return modCode.Type == ModCodeType.RemoveModifier;
+                        return modCode.Type == ModCodeType.No;
                     }).Select(modifier => modifier.ItemId).ToList();
 
 
@@ -1045,7 +1045,7 @@ namespace Pos.State.Ordering
             foreach (var orderItem in order.Entries.Items)
             {
                 // If the menu item has a specified price then we cannot adjust that
-                if (!_settings.MenuItems.TryGetValue(orderItem.MenuItemId, out var menuItem) || menuItem.PriceMethod != MenuPriceMethod.Price || menuItem.ItemId != orderItem.ItemId)
+                if (!_settings.MenuItems.TryGetValue(orderItem.MenuItemId, out var menuItem) || menuItem.PriceMethod != MenuPriceMethod.MenuPrice || menuItem.ItemId != orderItem.ItemId)
                 {
                     var item = _settings.Items.GetById(orderItem.ItemId);
 
@@ -1055,7 +1055,7 @@ namespace Pos.State.Ordering
                         // other items are priced by the calculator.
                         if (orderItem.CompositeOrderItemId != 0)
                         {
-                            ItemComboHelper.SetOrderItemPrices(order.Entries.GetById(orderItem.CompositeOrderItemId, currentStateVersion, false), orderItem, date, _settings, currentStateVersion);
+                            ItemComboHelper.SetOrderItemPrices((OrderItem)order.Entries.GetById(orderItem.CompositeOrderItemId, currentStateVersion, false), orderItem, date, _settings, currentStateVersion);
                         }
                         else
                         {

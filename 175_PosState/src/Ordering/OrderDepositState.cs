@@ -11,6 +11,7 @@ namespace Pos.State.Ordering
         Default = 0,
         Applied = 0x01,
         Deleted = 0x02,
-        Surrendered = 0x04
+        Surrendered = 0x04,
+        All = Applied | Deleted | Surrendered
     }
 }

@@ -311,7 +311,7 @@ namespace Pos.State.Ordering
             // Combos are compared component by component, so two combo lines with the same item
             // but different choices are not equal.
             var itemDefinition = _locationItems[firstOrderItem.ItemId];
-            if (itemDefinition.ItemType == ItemType.OrderedCombo && !AreComboOrderItemsEqualStateless(firstOrderItem, secondOrderItem, order, itemDefinition))
+            if (itemDefinition.ItemType == ItemType.Composite && !AreComboOrderItemsEqualStateless(firstOrderItem, secondOrderItem, order, itemDefinition))
             {
                 return false;
             }
@@ -477,7 +477,7 @@ namespace Pos.State.Ordering
             }
             
             var itemDefinition = _settings.Items[firstOrderItem.ItemId];
-            if (itemDefinition.ItemType ==  ItemType.OrderedCombo && !AreComboOrderItemsEqual(firstOrderItem, secondOrderItem, order, itemDefinition))
+            if (itemDefinition.ItemType ==  ItemType.Composite && !AreComboOrderItemsEqual(firstOrderItem, secondOrderItem, order, itemDefinition))
             {
                 return false;
             }

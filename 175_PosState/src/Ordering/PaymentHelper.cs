@@ -28,7 +28,7 @@ namespace Pos.State.Ordering
 
 			switch (options.RoundingMethod)
 			{
-				case RoundingMethod.RoundUp:
+				case RoundingMethod.AwayFromZero:
 					// Gives the smallest non-negative addition that reaches a multiple of roundTo.
 					// With roundTo 0.05 and delta 0.02, the rounding is 0.03, giving (0.05 - 0.03)
 					// % 0.05 = 0.02? No: the result is the amount to add so the payment lands on a
@@ -36,11 +36,11 @@ namespace Pos.State.Ordering
 					roundingAmount = (roundTo - CalculateRoundingAmount(paymentDelta, options)) % roundTo;
 					break;
 
-				case RoundingMethod.RoundHalfUp:
+				case RoundingMethod.Nearest:
 					roundingAmount = -CalculateRoundingAmount(paymentDelta, options);
 					break;
 
-				case RoundingMethod.RoundDown:
+				case RoundingMethod.TowardZero:
 					// Mirror of RoundUp: a non-positive amount that takes the delta down to a
 					// multiple of roundTo, with % keeping it within one step.
 					roundingAmount = (-roundTo - CalculateRoundingAmount(paymentDelta, options)) % roundTo;
@@ -255,18 +255,18 @@ namespace Pos.State.Ordering
 
 			switch (options.RoundingMethod)
 			{
-				case RoundingMethod.RoundUp:
+				case RoundingMethod.AwayFromZero:
 					// Rounds away from zero for negatives, so -1.02 with step 0.05 becomes -1.05
 					// rather than -1.00.
 					roundedValue = roundToModulus >= 0 ? Math.Ceiling(roundToModulus) * options.RoundToValue!.Value : Math.Floor(roundToModulus) * options.RoundToValue!.Value;
 					break;
 
-				case RoundingMethod.RoundHalfUp:
+				case RoundingMethod.Nearest:
 					// Fiscal round up (MidpointRounding.AwayFromZero); round midpoint away from zero.
 					roundedValue = Math.Round(roundToModulus, 0, MidpointRounding.AwayFromZero) * options.RoundToValue!.Value;
 					break;
 
-				case RoundingMethod.RoundDown:
+				case RoundingMethod.TowardZero:
 					// Rounds toward zero on both sides: 1.07 with step 0.05 becomes 1.05, and
 					// -1.07 becomes -1.05.
 					roundedValue = roundToModulus >= 0 ? Math.Floor(roundToModulus) * options.RoundToValue!.Value : Math.Ceiling(roundToModulus) * options.RoundToValue!.Value;

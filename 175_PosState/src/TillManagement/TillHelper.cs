@@ -420,7 +420,7 @@ namespace Pos.State.TillManagement
             var results = new List<Till>();
 
             // No easy way to check if the terminal has open tills.
-            var publicTillsTerminalIds = GetOpenPublicTills(state).Select(i => locationSettings.CashDrawers.GetById(i.CashDrawerId).TerminalId).ToHashSet();
+            var publicTillsTerminalIds = Enumerable.ToHashSet(GetOpenPublicTills(state).Select(i => locationSettings.CashDrawers.GetById(i.CashDrawerId).TerminalId));
 
             foreach (var checkedOutTill in GetCheckedOutCore(state, locationSettings))
             {
@@ -529,7 +529,7 @@ namespace Pos.State.TillManagement
             else
             {
                 // Non-zero till numbers are the employee's own; zeros are dropped.
-                return state.Tills.Values.Where(i => i.IsPublic && !i.CheckedOut).Select(i => i.Number).ToHashSet();
+                return Enumerable.ToHashSet(state.Tills.Values.Where(i => i.IsPublic && !i.CheckedOut).Select(i => i.Number));
             }
         }
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Pos.Clients;
 using Pos.Settings;
+using TerminalType = Pos.Clients.TerminalType;
 
 namespace Pos.State.Utility
 {

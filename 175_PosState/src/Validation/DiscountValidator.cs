@@ -36,10 +36,10 @@ namespace Pos.State.Validation
                 throw new OrderClosedException();
             // Item-level discounts need both a non-empty order and at least one selected item;
             // order-level discounts skip these checks.
-            if (_discount.Granularity == DiscountGranularity.ItemLevel && _order.Entries.Count == 0)
+            if (_discount.Granularity == DiscountGranularity.Items && _order.Entries.Count == 0)
                 throw new OrderEmptyException();
 
-            if (_discount.Granularity == DiscountGranularity.ItemLevel && orderItemIds.Count == 0)
+            if (_discount.Granularity == DiscountGranularity.Items && orderItemIds.Count == 0)
                 throw new ItemNotSelectedException();
 
             // The date check uses only the date part, while the time check gets the full

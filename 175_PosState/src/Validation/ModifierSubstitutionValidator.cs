@@ -46,7 +46,7 @@ namespace Pos.State.Validation
 
 			// Only an active, non-deleted Substitute code triggers the check. Any other code lets
 			// the modifier through.
-			var modifierCode = locationSettings.ModifierCodes.Values.FirstOrDefault(x => !x.IsDeleted && x.Active && x.Type == ModCodeType.Substitute && x.Id == modifierBeingAdded.ModifierCodeId);
+			var modifierCode = locationSettings.ModifierCodes.Values.FirstOrDefault(x => !x.IsDeleted && x.Active && x.Type == ModCodeType.Sub && x.Id == modifierBeingAdded.ModifierCodeId);
 			if (modifierCode == null)
 			{
 				return returnStatus;
@@ -63,7 +63,7 @@ namespace Pos.State.Validation
 			// to be the sub marker that the incoming substitute pairs with. This relies on Ids
 			// rising in the order modifiers are added.
 			var previousMod = modifiers.OrderBy(x => x.Id).Last();
-			var previousModCode = locationSettings.ModifierCodes.Values.FirstOrDefault(x => !x.IsDeleted && x.Active && x.Type == ModCodeType.SubSub && previousMod.ModifierCodeId == x.Id);
+			var previousModCode = locationSettings.ModifierCodes.Values.FirstOrDefault(x => !x.IsDeleted && x.Active && x.Type == ModCodeType.For && previousMod.ModifierCodeId == x.Id);
 			if (previousModCode == null)
 			{
 				return returnStatus;
@@ -138,7 +138,7 @@ namespace Pos.State.Validation
 					continue;
 				}
 
-				var modifierCode = locationSettings.ModifierCodes.Values.FirstOrDefault(x => !x.IsDeleted && x.Active && x.Type == ModCodeType.Substitute && x.Id == modifier.ModifierCodeId);
+				var modifierCode = locationSettings.ModifierCodes.Values.FirstOrDefault(x => !x.IsDeleted && x.Active && x.Type == ModCodeType.Sub && x.Id == modifier.ModifierCodeId);
 				if (modifierCode == null)
 				{
 					lastModifier = modifier;
@@ -161,7 +161,7 @@ namespace Pos.State.Validation
 					continue;
 				}
 
-				var previousModCode = locationSettings.ModifierCodes.Values.FirstOrDefault(x => !x.IsDeleted && x.Active && x.Type == ModCodeType.SubSub && lastModifier.ModifierCodeId == x.Id);
+				var previousModCode = locationSettings.ModifierCodes.Values.FirstOrDefault(x => !x.IsDeleted && x.Active && x.Type == ModCodeType.For && lastModifier.ModifierCodeId == x.Id);
 				if (previousModCode == null)
 				{
 					lastModifier = modifier;
@@ -309,7 +309,7 @@ namespace Pos.State.Validation
 					continue;
 				}
 
-				if (modifierCode.Type != ModCodeType.Substitute && modifierCode.Type != ModCodeType.SubSub)
+				if (modifierCode.Type != ModCodeType.Sub && modifierCode.Type != ModCodeType.For)
 				{
 					onContinue();
 					continue;
@@ -317,7 +317,7 @@ namespace Pos.State.Validation
 				
 				// Two SubSub markers in a row are reported as SubSub, with the second marker and
 				// the first one it follows.
-				if (modifierCode.Type == ModCodeType.SubSub && previousModCodeType == ModCodeType.SubSub)
+				if (modifierCode.Type == ModCodeType.For && previousModCodeType == ModCodeType.For)
 				{
 					return new ModifierSubstitutionFlowStatus(ModifierSubstitutionFlow.SubSub, modifier, lastModifier);
 				}
@@ -325,7 +325,7 @@ namespace Pos.State.Validation
 				// A Substitute is accepted only when the modifier just before it in the tracked
 				// chain is SubSub, so "sub, substitute" passes and a substitute with nothing or
 				// anything else before it fails as NoSub.
-				if (modifierCode.Type == ModCodeType.Substitute && previousModCodeType != ModCodeType.SubSub)
+				if (modifierCode.Type == ModCodeType.Sub && previousModCodeType != ModCodeType.For)
 				{
 					return new ModifierSubstitutionFlowStatus(ModifierSubstitutionFlow.NoSub, modifier, lastModifier);
 				}
@@ -401,7 +401,7 @@ namespace Pos.State.Validation
 			var modifierAddingCode = locationSettings.ModifierCodes.GetById(modifierBeingAdded.ModifierCodeId);
 			// An unknown code, or a code that is neither Substitute nor SubSub, is let through
 			// without a check.
-			if (modifierAddingCode == null || (modifierAddingCode.Type != ModCodeType.Substitute && modifierAddingCode.Type != ModCodeType.SubSub))
+			if (modifierAddingCode == null || (modifierAddingCode.Type != ModCodeType.Sub && modifierAddingCode.Type != ModCodeType.For))
 			{
 				return returnStatus;
 			}
@@ -410,7 +410,7 @@ namespace Pos.State.Validation
 			// With no earlier live modifier there can be no sub marker, so a Substitute fails at
 			// once. A SubSub marker may open the list, which the check after this one lets
 			// through.
-			if (lastModifierRight == null && modifierAddingCode.Type == ModCodeType.Substitute)
+			if (lastModifierRight == null && modifierAddingCode.Type == ModCodeType.Sub)
 			{
 				return new ModifierSubstitutionFlowStatus(ModifierSubstitutionFlow.NoSub, modifierBeingAdded, null);
 			}
@@ -423,9 +423,9 @@ namespace Pos.State.Validation
 			// A default code maps to null here, so a Substitute after a plain modifier fails the
 			// SubSub check below.
 			var lastModifierCode = lastModifierRight.ModifierCodeId == ModifierCode.Default.Id ? null : locationSettings.ModifierCodes.GetById(lastModifierRight.ModifierCodeId);
-			if (modifierAddingCode.Type == ModCodeType.Substitute)
+			if (modifierAddingCode.Type == ModCodeType.Sub)
 			{
-				if (lastModifierCode?.Type != ModCodeType.SubSub)
+				if (lastModifierCode?.Type != ModCodeType.For)
 				{
 					return new ModifierSubstitutionFlowStatus(ModifierSubstitutionFlow.NoSub, modifierBeingAdded, lastModifierRight);
 				}

@@ -66,7 +66,7 @@ namespace Pos.State.Processing.EventProcessors
 						LaneNumber = order.Number,
 						OwnerEmployeeId = order.OwnerId,
 						Name = order.Name,
-						State = PartyState.Open,
+						State = PartyState.Default,
 						Status = PartyStatus.Seated,
 						Closed = false
 					};
@@ -168,7 +168,7 @@ namespace Pos.State.Processing.EventProcessors
 			}
 
 			table.PartyId = party.Id;
-			table.Status = Pos.TableStatus.TableStatusDining;
+			table.Status = Pos.TableStatus.Seated;
 		}
 
 		private void UpdateModifierOrderIds(Order order, List<OrderItemModifier> orderItemModifiers)

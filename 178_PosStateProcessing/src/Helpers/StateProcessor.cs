@@ -184,7 +184,7 @@ public class KitchenOrderHelper
 
 			// This is necessary to prevent newly sent kitchen orders from assuming priority,
 			// otherwise the older sent time value would be used.
-			if (prioritizeSubsequentItemsOption == PrioritizeSubsequentItems.NewestDescending)
+			if (prioritizeSubsequentItemsOption == PrioritizeSubsequentItems.EndOfQueue)
 			{
 				if (kitchenOrder.SentTime == DateTime.MinValue)
 				{
@@ -192,7 +192,7 @@ public class KitchenOrderHelper
 				}
 			}
 		}
-		else if (prioritizeSubsequentItemsOption == PrioritizeSubsequentItems.NewestDescending)
+		else if (prioritizeSubsequentItemsOption == PrioritizeSubsequentItems.EndOfQueue)
 		{
 			// Versions 35.001 up to 35.002, and anything below 34.08, are left unchanged.
 			if (stateVersion >= 35.002m || (stateVersion >= 34.08m && stateVersion < 35.001m))

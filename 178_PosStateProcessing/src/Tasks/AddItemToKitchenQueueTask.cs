@@ -60,7 +60,7 @@ namespace Pos.State.Processing.Tasks
 
             //Add the Kitchen Order Item to the Kitchen Order unless the parent is routed only to the modifier queues,
             //the Kitchen Order already contains the item, or the item is unsent and the queue does not show unsent orders
-            if ((parentRouting != ModifierRoutingOptions.RouteParentOnly) &&
+            if ((parentRouting != ModifierRoutingOptions.ParentItemOnlyFollowsModifier) &&
                 !kitchenOrder.Items.Any(x => x.Id == orderItemBase.Id) &&
                 (kitchenOrderItem.IsSent || showUnsentOrdersForQueue))
             {
@@ -259,7 +259,7 @@ namespace Pos.State.Processing.Tasks
         {
             // Entry point for a send. The caller supplies the queues and send number, and
             // modifiers are processed.
-            Process(null, orderItemData, sendNumber, isSent, kitchenQueueIds.ToHashSet(), true);
+            Process(null, orderItemData, sendNumber, isSent, Enumerable.ToHashSet(kitchenQueueIds), true);
         }
 
         private HashSet<int> GetFilteredKitchenQueueIds(List<int> kitchenQueueIds, HashSet<int> kitchenQueueIdsToIgnore, bool? matchingShowUnsentOrderValue)
@@ -388,7 +388,7 @@ namespace Pos.State.Processing.Tasks
                 // (from 7.0) routes to this queue itself. Otherwise it is left out of this queue's
                 // copy.
                 if (itemModifier == null ||
-                    itemModifier.ModifierRouting == ModifierRoutingOptions.None ||
+                    itemModifier.ModifierRouting == ModifierRoutingOptions.FollowParentItem ||
                     (_stateVersion >= (decimal)7.0 &&
                     ItemRoutesToQueue(itemModifier, kitchenQueueId)))
                 {
@@ -531,7 +531,7 @@ namespace Pos.State.Processing.Tasks
 
         private ModifierRoutingOptions GetModifierParentRouting(bool? matchingShowUnsentOrderValue, HashSet<int> kitchenQueueIds, bool processModifiers, int kitchenQueueId, OrderItemBase orderItemBase, HashSet<int> modifierQueueIds)
         {
-            ModifierRoutingOptions parentRouting = ModifierRoutingOptions.None;
+            ModifierRoutingOptions parentRouting = ModifierRoutingOptions.FollowParentItem;
 
             var modifiersToRoute = new List<OrderItemModifier>();
 
@@ -553,11 +553,11 @@ namespace Pos.State.Processing.Tasks
                     {
                         var itemModifier = _settings.Items.GetById(modifier.ItemId);
 
-                        if (itemModifier.ModifierRouting != ModifierRoutingOptions.None)
+                        if (itemModifier.ModifierRouting != ModifierRoutingOptions.FollowParentItem)
                         {
                             if (_stateVersion < (decimal)7.0 || _stateVersion >= (decimal)32.17 || !ItemRoutesToQueue(itemModifier, kitchenQueueId))
                             {
-                                if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteModifierOnly)
+                                if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteSeparately)
                                 {
                                     modifiersToRoute.Add(modifier);
                                 }
@@ -567,16 +567,16 @@ namespace Pos.State.Processing.Tasks
                                 }
 
                                 // if the order item had any modifier set with RouteParentOnly, route the entire order item this way.
-                                if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteParentOnly)
+                                if (itemModifier.ModifierRouting == ModifierRoutingOptions.ParentItemOnlyFollowsModifier)
                                 {
-                                    parentRouting = ModifierRoutingOptions.RouteParentOnly;
+                                    parentRouting = ModifierRoutingOptions.ParentItemOnlyFollowsModifier;
                                 }
-                                else if (itemModifier.ModifierRouting == ModifierRoutingOptions.MoveToParent && parentRouting != ModifierRoutingOptions.RouteParentOnly)
+                                else if (itemModifier.ModifierRouting == ModifierRoutingOptions.ParentItemAlsoFollowsModifier && parentRouting != ModifierRoutingOptions.ParentItemOnlyFollowsModifier)
                                 {
                                     /*If the Modifier has MoveToParent, then parentRouting with routeparentonly will be ignored the routing options sum.
                                       It will only add kitchen queues that has no moveToParent items on kitchen queues. */
 
-                                    parentRouting = ModifierRoutingOptions.MoveToParent;
+                                    parentRouting = ModifierRoutingOptions.ParentItemAlsoFollowsModifier;
                                 }
                             }
                         }
@@ -760,7 +760,7 @@ namespace Pos.State.Processing.Tasks
 
                     AddKitchenOrderItemToKitchenOrder(matchingShowUnsentOrderValue, queueState, kitchenQueueIds, processModifiers, kitchenQueueId, kitchenOrder, data, orderItemBase, out modifierQueueIds, out parentRouting, isUpdating);
 
-                    if (parentRouting != ModifierRoutingOptions.None)
+                    if (parentRouting != ModifierRoutingOptions.FollowParentItem)
                     {
                         // The parent is routed a second time to the queues its modifiers route to.
                         // processModifiers is false, so this pass does not recurse into modifiers
@@ -780,11 +780,11 @@ namespace Pos.State.Processing.Tasks
                 // case.
                 var itemModifier = _settings.Items.GetById(modifier.ItemId);
 
-                if (itemModifier.ModifierRouting != ModifierRoutingOptions.None)
+                if (itemModifier.ModifierRouting != ModifierRoutingOptions.FollowParentItem)
                 {
                     if (_stateVersion < (decimal)7.0 || _stateVersion >= (decimal)32.17 || !ItemRoutesToQueue(itemModifier, kitchenQueueId))
                     {
-                        if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteModifierOnly)
+                        if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteSeparately)
                         {
                             modifiersToRoute.Add(modifier);
                         }
@@ -811,19 +811,19 @@ namespace Pos.State.Processing.Tasks
                         }
 
                         // if the order item had any modifier set with RouteParentOnly, route the entire order item this way
-                        if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteParentOnly)
+                        if (itemModifier.ModifierRouting == ModifierRoutingOptions.ParentItemOnlyFollowsModifier)
                         {
                             // RouteParentOnly wins over MoveToParent whatever order the modifiers
                             // come in. MoveToParent only applies while RouteParentOnly has not
                             // been seen.
-                            parentRouting = ModifierRoutingOptions.RouteParentOnly;
+                            parentRouting = ModifierRoutingOptions.ParentItemOnlyFollowsModifier;
                         }
-                        else if (itemModifier.ModifierRouting == ModifierRoutingOptions.MoveToParent && parentRouting != ModifierRoutingOptions.RouteParentOnly)
+                        else if (itemModifier.ModifierRouting == ModifierRoutingOptions.ParentItemAlsoFollowsModifier && parentRouting != ModifierRoutingOptions.ParentItemOnlyFollowsModifier)
                         {
                             /*If the Modifier has MoveToParent, then parentRouting with routeparentonly will be ignored the routing options sum.
                                       It will only add kitchen queues that has no moveToParent items on kitchen queues. */
 
-                            parentRouting = ModifierRoutingOptions.MoveToParent;
+                            parentRouting = ModifierRoutingOptions.ParentItemAlsoFollowsModifier;
                         }
                     }
                 }

@@ -55,10 +55,10 @@ namespace Pos.State.Processing.Tasks
             switch (payment.Type)
             {
                 case PaymentType.Cash:
-                case PaymentType.Foreign:
-                case PaymentType.Charge:
-                case PaymentType.Stored:
-                case PaymentType.Coupon:
+                case PaymentType.External:
+                case PaymentType.HouseAccount:
+                case PaymentType.Check:
+                case PaymentType.GiftCertificate:
                     detail = new PaymentDetail(adjustmentType, id, amount, employeeId, _paymentTime, tillNumber, tipAmount, true);
                     break;
 
@@ -68,7 +68,7 @@ namespace Pos.State.Processing.Tasks
                                                        null, null, true);
                     break;
 
-                case PaymentType.DebitCard:
+                case PaymentType.Debit:
                     detail = new DebitPaymentDetail(adjustmentType, id, amount, employeeId, _paymentTime, tillNumber, tipAmount,
                                                        null, null, true);
                     break;
@@ -78,7 +78,7 @@ namespace Pos.State.Processing.Tasks
                                                        null, 0, null, null, null, true);
                     break;
 
-                case PaymentType.EbtCard:
+                case PaymentType.Ebt:
                     detail = new Ordering.Payments.PaymentDetails.EbtCardPaymentDetail(adjustmentType, id, amount, employeeId, _paymentTime, tillNumber,
                                                                               tipAmount, null, null, 0, null, null, true);
                     break;

@@ -107,13 +107,13 @@ namespace Pos.State.Ordering.Calculation
         // we need more...
         switch (qualification.Type)
         {
-          case QualificationType.QualifierQuantity:
+          case QualificationType.ItemQuantity:
           {
             amount += 1;
             item.UsedAsQualifier = true;
             break;
           }
-          case QualificationType.QualifierItemAmount:
+          case QualificationType.ItemAmount:
           {
             amount += item.Price;
             // track that it's used already
@@ -356,7 +356,7 @@ namespace Pos.State.Ordering.Calculation
             if (eligibleItems.Count > 0)
             {
               // get the "free" item (whichever is more favourable for the promotion)
-              PromotionItem freeItem = promotion.FreeItemType == FreeItemType.MostExpensiveItem
+              PromotionItem freeItem = promotion.FreeItemType == FreeItemType.GreatestPrice
                 ? eligibleItems.OrderByDescending(i => i.Price).First()
                 : eligibleItems.OrderBy(i => i.Price).First();
 
@@ -710,7 +710,7 @@ namespace Pos.State.Ordering.Calculation
         // from 31.5, and for every reduction type from 31.8. Older combinations use
         // ProcessOrderReductionItems below.
         if ((_stateVersion >= 22.0M && promotion.ReductionType == OrderReductionType.Percentage) ||
-            (_stateVersion >= 31.5M && promotion.ReductionType == OrderReductionType.ItemCount) ||
+            (_stateVersion >= 31.5M && promotion.ReductionType == OrderReductionType.NewIndividualPrice) ||
             _stateVersion >= 31.8M)
         {
           OrderReductionPromotionResult orderReductionPromotionResult =
@@ -883,7 +883,7 @@ namespace Pos.State.Ordering.Calculation
         List<int> qualifiedItemIds = qualification.GetIncludedItemIds(_settings.ItemGroups).ToList();
         switch (qualification.Type)
         {
-          case QualificationType.QualifierItemAmount:
+          case QualificationType.ItemAmount:
 
             decimal amount = 0;
             foreach (OrderItem item in person.Items)
@@ -927,7 +927,7 @@ namespace Pos.State.Ordering.Calculation
 
             return false;
 
-          case QualificationType.QualifierQuantity:
+          case QualificationType.ItemQuantity:
             int quantity = 0;
 
             // regular items
@@ -1052,14 +1052,14 @@ namespace Pos.State.Ordering.Calculation
 
           switch (qualification.Type)
           {
-            case QualificationType.QualifierItemAmount:
+            case QualificationType.ItemAmount:
               if (!ValidateItemAmountPromotion(qualification, person.GiftCards, qualifiedItemIds, orderEntriesByItemId))
               {
                 return false;
               }
               break;
 
-            case QualificationType.QualifierQuantity:
+            case QualificationType.ItemQuantity:
               if (!ValidateItemQuantityPromotion(qualification, person.GiftCards, qualifiedItemIds, orderEntriesByItemId, promotion))
               {
                 return false;

@@ -267,7 +267,7 @@ namespace Pos.State.Ordering.Calculation
             // component qualify. A null AllowAutoCombo counts as false.
             return !i.IsDeleted &&
                 i.Active &&
-                i.ItemType == ItemType.ComboMeal &&
+                i.ItemType == ItemType.Composite &&
                 i.AllowAutoCombo.GetValueOrDefault() &&
                 !CollectionHelper.IsNullOrEmpty(i.Components);
         }
@@ -279,18 +279,18 @@ namespace Pos.State.Ordering.Calculation
             if (_stateVersion < 30.1m)
             {
                 return _order.GetActiveItems()
-                    .Where(i => i.CompositeOrderItemId == 0 && _settings.Items[i.ItemId].ItemType != ItemType.ComboMeal)
+                    .Where(i => i.CompositeOrderItemId == 0 && _settings.Items[i.ItemId].ItemType != ItemType.Composite)
                     .ToArray();
             }
             else
             {
                 IEnumerable<OrderItem> items = _order.GetActiveItems()
-                    .Where(i => i.CompositeOrderItemId == 0 && _settings.Items[i.ItemId].ItemType != ItemType.ComboMeal && i.Person == person);
+                    .Where(i => i.CompositeOrderItemId == 0 && _settings.Items[i.ItemId].ItemType != ItemType.Composite && i.Person == person);
                 List<OrderItem> allowedItems = new List<OrderItem>();
                 foreach (OrderItem item in items)
                 {
                     // filter out bundle combo component items
-                    if (!item.Promotions.Any(i => !i.Deleted && _settings.Promotions[i.PromotionId].Type == PromotionType.Bundle))
+                    if (!item.Promotions.Any(i => !i.Deleted && _settings.Promotions[i.PromotionId].Type == PromotionType.Combo))
                     {
                         allowedItems.Add(item);
                     }

@@ -75,7 +75,7 @@ namespace Pos.State.Ordering.Calculation
                 // modifiers may still add to the total.
                 switch (promotion.Type)
                 {
-                    case PromotionType.Order:
+                    case PromotionType.OrderReduction:
                         discountableBase = FindDiscountableBaseForOrderReduction(promotion, promotionRelatedItem,
                             order, discountedItems, currentStateVersion, stateCheck);
                         break;

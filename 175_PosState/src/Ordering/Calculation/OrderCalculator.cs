@@ -524,14 +524,14 @@ namespace Pos.State.Ordering.Calculation
                     continue;
                 }
 
-                var itemDiscountableValue = item.GetDiscountableValue(discountSetting.Type != DiscountType.Price, stateVersion);
+                var itemDiscountableValue = item.GetDiscountableValue(discountSetting.Type != DiscountType.NewPrice, stateVersion);
 
                 itemsTotal = itemsTotal + itemDiscountableValue;
             }
 
             switch (discountSetting.Type)
             {
-                case DiscountType.Percent:
+                case DiscountType.Comp:
                     if (discountSetting.MustEnterAmount)
                     {
                         discount = Math.Min(itemsTotal, orderDiscount.MaxAmount);
@@ -540,11 +540,11 @@ namespace Pos.State.Ordering.Calculation
                     {
                         if (discountSetting.MustEnterPercent)
                         {
-                            discount = MoneyHelper.Round(itemsTotal * orderDiscount.Percent, RoundingMethod.WellKnown, 2);
+                            discount = MoneyHelper.Round(itemsTotal * orderDiscount.Percent, RoundingMethod.Nearest, 2);
                         }
                         else
                         {
-                            discount = MoneyHelper.Round(itemsTotal * discountSetting.Rate, RoundingMethod.WellKnown, 2);
+                            discount = MoneyHelper.Round(itemsTotal * discountSetting.Rate, RoundingMethod.Nearest, 2);
                         }
                         if (orderDiscount.MaxAmount != 0)
                         {
@@ -552,7 +552,7 @@ namespace Pos.State.Ordering.Calculation
                         }
                     }
                     break;
-                case DiscountType.Price:
+                case DiscountType.NewPrice:
                     var newPrice = discountSetting.NewPrice;
                     // A price discount is the amount taken off to reach the new price. It is
                     // negative when the items cost less than the new price.
@@ -571,7 +571,7 @@ namespace Pos.State.Ordering.Calculation
                 }
             }
 
-            return MoneyHelper.Round(discount, RoundingMethod.WellKnown, 2);
+            return MoneyHelper.Round(discount, RoundingMethod.Nearest, 2);
         }
 
         /// <summary>
@@ -589,9 +589,9 @@ namespace Pos.State.Ordering.Calculation
                                         .Where(orderItem => !orderItem.Deleted && !orderItem.Cleared && !orderItem.Voided)
                                         .Select(orderItem => orderItem.GetDiscountableValue(true, stateVersion))
                                         .Aggregate(0M, (sum, next) => sum + next) * (charity.Percent / 100M)
-                                    , RoundingMethod.WellKnown, 2);
+                                    , RoundingMethod.Nearest, 2);
 
-            return MoneyHelper.Round(itemTotal, RoundingMethod.WellKnown, 2);
+            return MoneyHelper.Round(itemTotal, RoundingMethod.Nearest, 2);
         }
 
         /// <summary>
@@ -609,8 +609,8 @@ namespace Pos.State.Ordering.Calculation
 
             switch (surcharge.Method)
             {
-                case SurchargeMethod.Amount:
-                case SurchargeMethod.QuantityUp:
+                case SurchargeMethod.Fixed:
+                case SurchargeMethod.FixedPerItem:
                     if (surcharge.Prompt)
                     {
                         surchargeAmount = orderSurcharge.UserAmount;
@@ -619,7 +619,7 @@ namespace Pos.State.Ordering.Calculation
                     {
                         surchargeAmount = surcharge.Amount;
                     }
-                    if (surcharge.Method == SurchargeMethod.QuantityUp && _stateVersion >= 32.00M)
+                    if (surcharge.Method == SurchargeMethod.FixedPerItem && _stateVersion >= 32.00M)
                     {
                         if (_stateVersion < 32.07M || orderSurcharge.OrderItemId == 0)
                         {
@@ -630,7 +630,7 @@ namespace Pos.State.Ordering.Calculation
                 case SurchargeMethod.Percentage:
                     // From version 48.0010, an included-tax percentage surcharge takes the user
                     // amount as is.
-                    if (_stateVersion >= 48.0010M && surcharge.Type == SurchargeType.IncludedTax)
+                    if (_stateVersion >= 48.0010M && surcharge.Type == SurchargeType.NonCashAdjustment)
                     {
                         surchargeAmount = orderSurcharge.UserAmount;
                         break;
@@ -650,14 +650,14 @@ namespace Pos.State.Ordering.Calculation
 
                     if (surcharge.Prompt)
                     {
-                        surchargeAmount = MoneyHelper.Round(itemsTotal * (orderSurcharge.UserAmount / 100M), RoundingMethod.WellKnown, 2);
+                        surchargeAmount = MoneyHelper.Round(itemsTotal * (orderSurcharge.UserAmount / 100M), RoundingMethod.Nearest, 2);
                     }
                     else
                     {
-                        surchargeAmount = MoneyHelper.Round(itemsTotal * (surcharge.Amount / 100M), RoundingMethod.WellKnown, 2);
+                        surchargeAmount = MoneyHelper.Round(itemsTotal * (surcharge.Amount / 100M), RoundingMethod.Nearest, 2);
                     }
                     break;
-                case SurchargeMethod.QuantityDown:
+                case SurchargeMethod.PercentagePerItem:
                     // Before version 32.00, and from 32.07 with LimitItems, only the attached item
                     // is used. A missing or inactive item gives zero.
                     if (_stateVersion >= 32.00M && (_stateVersion < 32.07M || !surcharge.LimitItems))
@@ -676,11 +676,11 @@ namespace Pos.State.Ordering.Calculation
 
                     if (surcharge.Prompt)
                     {
-                        surchargeAmount = MoneyHelper.Round(itemsTotal * (orderSurcharge.UserAmount / 100M), RoundingMethod.WellKnown, 2);
+                        surchargeAmount = MoneyHelper.Round(itemsTotal * (orderSurcharge.UserAmount / 100M), RoundingMethod.Nearest, 2);
                     }
                     else
                     {
-                        surchargeAmount = MoneyHelper.Round(itemsTotal * (surcharge.Amount / 100M), RoundingMethod.WellKnown, 2);
+                        surchargeAmount = MoneyHelper.Round(itemsTotal * (surcharge.Amount / 100M), RoundingMethod.Nearest, 2);
                     }
                     break;
             }
@@ -821,8 +821,8 @@ namespace Pos.State.Ordering.Calculation
 
             switch (discount.Type)
             {
-                case DiscountType.Percent:
-                case DiscountType.Price:
+                case DiscountType.Comp:
+                case DiscountType.NewPrice:
                     break;
                 default:
                     totalToApply = 0M;
@@ -830,7 +830,7 @@ namespace Pos.State.Ordering.Calculation
             }
 
             var items = GetOrderItemsForDiscount(orderDiscount).Select(i => _order.GetOrderItemById(i, _stateVersion)).Where(i => !i.Cleared && !i.Deleted && !i.Voided);
-            var totalItemValue = items.Sum(i => i.GetDiscountableValue(discount.Type != DiscountType.Price, _stateVersion));
+            var totalItemValue = items.Sum(i => i.GetDiscountableValue(discount.Type != DiscountType.NewPrice, _stateVersion));
 
             // In versions 38.0320–39.0000 and from 39.0010, the discount is capped at the items'
             // value. This keeps a price discount from exceeding what it covers.
@@ -848,7 +848,7 @@ namespace Pos.State.Ordering.Calculation
             {
                 items.Allocate(
                                 totalToApply,
-                                i => (i.GetDiscountableValue(discount.Type != DiscountType.Price, _stateVersion) / totalItemValue) * totalToApply,
+                                i => (i.GetDiscountableValue(discount.Type != DiscountType.NewPrice, _stateVersion) / totalItemValue) * totalToApply,
                                 (i, a) =>
                                 {
                                     var itemDiscount = i.Discounts.GetByOrderDiscountId(orderDiscount.Id);
@@ -1052,7 +1052,7 @@ namespace Pos.State.Ordering.Calculation
                 return;
             }
 
-            if (_stateVersion < 49.0270M || promotion.Type != PromotionType.BuyXGetY)
+            if (_stateVersion < 49.0270M || promotion.Type != PromotionType.Bogo)
             {
                 // From version 49.0160, a negative value is dropped. From 49.0270, BuyXGetY is
                 // exempt from this.
@@ -1080,10 +1080,9 @@ namespace Pos.State.Ordering.Calculation
             var totalToApply1 = 0M;
             switch (promotion.Type)
             {
-                case PromotionType.BuyXGetY:
+                case PromotionType.Bogo:
                 case PromotionType.Coupon:
                 case PromotionType.OrderReduction:
-                case PromotionType.Bogo:
                     totalToApply1 = totalToApply;
                     break;
             }
@@ -1111,7 +1110,7 @@ namespace Pos.State.Ordering.Calculation
             {
                 if (orderPromotion.OrderItemIds.Count > 0 || orderPromotion.RequiredOrderItemIds.Count > 0)
                 {
-                    var ids = orderPromotion.OrderItemIds.Concat(orderPromotion.RequiredOrderItemIds).ToHashSet<int>();
+                    var ids = Enumerable.ToHashSet(orderPromotion.OrderItemIds.Concat(orderPromotion.RequiredOrderItemIds));
                     tmpItems.RemoveAll(i => !ids.Contains(i.Id));
                 }
             }
@@ -1421,10 +1420,10 @@ namespace Pos.State.Ordering.Calculation
 
                 switch (discount.Granularity)
                 {
-                    case DiscountGranularity.Item:
+                    case DiscountGranularity.Order:
                         itemIds.Add(item.Id);
                         break;
-                    case DiscountGranularity.Line:
+                    case DiscountGranularity.Items:
                         if (orderDiscount.OrderItemIds.Contains(item.Id) && item.Discounts.GetByOrderDiscountId(orderDiscount.Id) == null)
                         {
                             itemIds.Add(item.Id);
@@ -1541,7 +1540,6 @@ namespace Pos.State.Ordering.Calculation
             
             switch (promotion.Type)
             {
-                case PromotionType.BuyXGetY:
                 case PromotionType.Bogo:
                     foreach (var orderEntry in _order.Entries)
                     {
@@ -1891,7 +1889,7 @@ namespace Pos.State.Ordering.Calculation
 
                         // Item-granularity entries never mark their discount for removal. All item
                         // entries are still cleared below.
-                        if (discount.Granularity == DiscountGranularity.Item)
+                        if (discount.Granularity == DiscountGranularity.Order)
                             continue;
                     }
 

@@ -37,11 +37,11 @@ namespace Pos.State.Ordering.Calculation {
         public ITaxAmountCalculator CreateTaxAmountCalculator(Tax tax, ILocationOptions location, decimal? stateVersion = 0.0M) {
             // Flat taxes and bracket-rounded taxes never reach the location override, even in
             // Florida.
-            if (tax.Type == TaxType.Flat) {
+            if (tax.Type == TaxType.FlatFee) {
                 return new FlatTaxAmountCalculator();
             }
 
-            if (tax.RoundingMethod == RoundingMethod.BalancedTaxableBracket) {
+            if (tax.RoundingMethod == RoundingMethod.Bracket) {
                 return new BracketTaxAmountCalculator();
             }
 

@@ -75,7 +75,7 @@ namespace Pos.State.Ordering.Calculation
 				{
 					var tax = _settings.Taxes[kvp.Key];
 
-					if (tax.Type == TaxType.Flat)
+					if (tax.Type == TaxType.FlatFee)
 					{
 						ApplyFlatTax(tax, kvp.Value);
 					}
@@ -113,7 +113,7 @@ namespace Pos.State.Ordering.Calculation
 			{
 				var tax = _settings.Taxes[kvp.Key];
 
-				if (tax.Type == TaxType.Flat)
+				if (tax.Type == TaxType.FlatFee)
 				{
 					ApplyFlatTax(tax, kvp.Value);
 				}

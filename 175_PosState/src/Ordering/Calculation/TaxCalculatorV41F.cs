@@ -281,7 +281,7 @@ namespace Pos.State.Ordering.Calculation
             {
                 var tax = _settings.Taxes[itemTax.Key];
 
-                if (tax.Type == TaxType.Flat)
+                if (tax.Type == TaxType.FlatFee)
                 {
                     ApplyFlatTax(tax, itemTax.Value);
                 }

@@ -152,7 +152,7 @@ namespace Pos.State.Ordering.Calculation
                         // This will prevent double-flat-taxes on Modifiers, allowing flat tax to stay on Item or Modifier, but not counting it twice
                         // ex: Item = $1.99 with flat tax of $0.14, Modifier is $0.00 in price and the tax will not be included in this example.
                         if (_stateVersion >= 41.001M
-                            && tax.Type == TaxType.Flat
+                            && tax.Type == TaxType.FlatFee
                             && orderItem is OrderItemModifier
                             && orderItem.Price == 0)
                         {
@@ -204,7 +204,7 @@ namespace Pos.State.Ordering.Calculation
                 // whatever the base; in the listed earlier ranges every zero-base tax is skipped.
                 if (_stateVersion >= 41.002M)
                 {
-                    if (itemTax.Value.TotalTaxableAmount == 0M && tax.Type != TaxType.Flat) continue;
+                    if (itemTax.Value.TotalTaxableAmount == 0M && tax.Type != TaxType.FlatFee) continue;
                 }
                 else if ((_stateVersion >= 35.031M && _stateVersion < 36.001M || _stateVersion >= 36.016M && _stateVersion < 37.0M || _stateVersion >= 37.001M) && itemTax.Value.TotalTaxableAmount == 0M) // skip 0-dollar taxes
                 {

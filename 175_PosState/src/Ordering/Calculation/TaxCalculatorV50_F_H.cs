@@ -148,7 +148,7 @@ namespace Pos.State.Ordering.Calculation
 					taxesToApply[num].Remove(orderItem);
 				}
 				// Zero-priced modifiers are dropped from add-on taxes.
-				if (taxe.Type == TaxType.AddOn && orderItem is OrderItemModifier && orderItem.Price == new decimal(0))
+				if (taxe.Type == TaxType.FlatFee && orderItem is OrderItemModifier && orderItem.Price == new decimal(0))
 				{
 					taxesToApply[num].Remove(orderItem);
 				}
@@ -191,7 +191,7 @@ namespace Pos.State.Ordering.Calculation
 				Tax item = (Tax)(_settings.Taxes)[keyValuePair.Key];
 				// Add-on taxes run even on a zero taxable amount; other taxes with nothing taxable
 				// are skipped.
-				if (keyValuePair.Value.TotalTaxableAmount != new decimal(0) || item.Type == TaxType.AddOn)
+				if (keyValuePair.Value.TotalTaxableAmount != new decimal(0) || item.Type == TaxType.FlatFee)
 				{
 					// Compound taxes are deferred until all plain taxes are done, because they
 					// build on those amounts.
@@ -205,7 +205,7 @@ namespace Pos.State.Ordering.Calculation
 						{
 							ItemGroup itemGroup = _settings.ItemGroups.GetById(item.ExemptionItemGroupId);
 							bool subTotal;
-							if (item.OrderTotalType == OrderTotalType.SubTotal)
+							if (item.OrderTotalType == OrderTotalType.OrderSubTotal)
 							{
 								subTotal = _order.SubTotal < item.ExemptionOrderAmount;
 							}

@@ -180,7 +180,7 @@ namespace Pos.State.Ordering.Calculation
                             (orderItem.PriceWithModifiers < 0M))
                             taxesToApply[taxId].Remove(orderItem);
 
-                        if ((tax.Type == TaxType.FixedTax) && (orderItem is OrderItemModifier) && (orderItem.Price == decimal.Zero))
+                        if ((tax.Type == TaxType.FlatFee) && (orderItem is OrderItemModifier) && (orderItem.Price == decimal.Zero))
                         {
                             // Inclusive Fixed Taxes cannot apply to modifier items with a 0.00 value.
                             // If a fixed tax selects a modifier as the trigger for the tax, this
@@ -242,7 +242,7 @@ namespace Pos.State.Ordering.Calculation
 				var tax = _settings.Taxes[taxToApply.Key];
 				// A zero taxable base skips the tax, except for fixed taxes, which apply whatever
 				// the amount.
-				if ((taxToApply.Value.TotalTaxableAmount == 0) && (tax.Type != TaxType.FixedTax))
+				if ((taxToApply.Value.TotalTaxableAmount == 0) && (tax.Type != TaxType.FlatFee))
 				{
 					continue;
 				}
@@ -262,7 +262,7 @@ namespace Pos.State.Ordering.Calculation
 				    // with "<" and a refund with ">". Example: limit 10.00 and a sale subtotal of
 				    // 5.00 make overLimit true, so the tax is skipped if an item of the exemption
 				    // group is on the order.
-				    if (tax.OrderTotalType == OrderTotalType.Subtotal)
+				    if (tax.OrderTotalType == OrderTotalType.OrderSubTotal)
 				    {
 				        if (_order.Refund) {
                             overLimit = _order.SubTotal > tax.ExemptionOrderAmount;

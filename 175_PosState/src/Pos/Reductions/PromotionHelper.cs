@@ -296,15 +296,15 @@ namespace Pos.Reductions
         {
             switch (promotion.Type)
             {
-                case PromotionType.BuyXGetY:
+                case PromotionType.Bogo:
                     return ((BogoPromotion)promotion).AutomaticallyApply;
                 case PromotionType.Combo:
                     return ((ComboPromotion)promotion).AutomaticallyApply;
-                case PromotionType.CouponForPercentageOnly:
+                case PromotionType.Coupon:
                     return false;
                 case PromotionType.GiftCard:
                     return ((GiftCardPromotion)promotion).AutomaticallyApply;
-                case PromotionType.OrderDiscount:
+                case PromotionType.OrderReduction:
                     return ((OrderReductionPromotion)promotion).AutomaticallyApply;
             }
             return false;
@@ -526,11 +526,11 @@ namespace Pos.Reductions
             // Every type currently passes through with no type-specific check.
             switch (promotion.Type)
             {
-                case PromotionType.BuyXGetY:
+                case PromotionType.Bogo:
                     break;
-                case PromotionType.OrderDiscount:
+                case PromotionType.OrderReduction:
                     break;
-                case PromotionType.CouponForPercentageOnly:
+                case PromotionType.Coupon:
                     break;
                 case PromotionType.GiftCard:
                     break;
@@ -665,7 +665,7 @@ namespace Pos.Reductions
             // promotion's discounted items.
             switch (promotion.Type)
             {
-                case PromotionType.BuyXGetY:
+                case PromotionType.Bogo:
                     BogoPromotion bogo = (BogoPromotion)promotion;
                     requiredItemIds = idLists[0];
                     orderItemIds = idLists[1];
@@ -704,7 +704,7 @@ namespace Pos.Reductions
                                 // For mobile web orders from 48.0060 on, the conflict check looks
                                 // at other promotions' required entries instead of their affected
                                 // entries.
-                                if (stateVersion >= 48.0060M && order.Source == OrderSource.MobileWeb)
+                                if (stateVersion >= 48.0060M && order.Source == OrderSource.CustomerPortalMobile)
                                 {
                                     if (item.Type == OrderEntryType.Item && !promotion.AllowPriorItemPromotions)
                                     {
@@ -822,7 +822,7 @@ namespace Pos.Reductions
                     }
 
                     break;
-                case PromotionType.CouponForPercentageOnly:
+                case PromotionType.Coupon:
                     CouponPromotion coupon = (CouponPromotion)promotion;
                     requiredItemIds = idLists[0];
                     orderItemIds = idLists[1];
@@ -941,7 +941,7 @@ namespace Pos.Reductions
                     }
 
                     break;
-                case PromotionType.OrderDiscount:
+                case PromotionType.OrderReduction:
 
                     OrderReductionPromotion reduction = (OrderReductionPromotion)promotion;
                     
@@ -955,7 +955,7 @@ namespace Pos.Reductions
                         // Calculate mode runs the eligibility pass, and the other mode runs the
                         // minimum check. In the mode where the pass is skipped, both out lists
                         // stay empty.
-                        if(stateVersion >= 50.0080M && stateVersion < 50.0140M && order.Source == OrderSource.MobileWeb)
+                        if(stateVersion >= 50.0080M && stateVersion < 50.0140M && order.Source == OrderSource.CustomerPortalMobile)
                         {
                             if (IsWebServiceCalculateMode)
                                 OrderReductionValidation(order, settings, stateVersion, out orderItemIds, out requiredItemIds, reduction);
@@ -975,7 +975,7 @@ namespace Pos.Reductions
                                 orderValue = Math.Abs(orderValue);
                             }
 
-                            if(stateVersion >= 50.0080M && stateVersion < 50.0140M && order.Source == OrderSource.MobileWeb)
+                            if(stateVersion >= 50.0080M && stateVersion < 50.0140M && order.Source == OrderSource.CustomerPortalMobile)
                             { 
                                 if (!IsWebServiceCalculateMode && !DoesOrderMeetPromotionMinimum(order, stateVersion, orderPromotionId, orderValue, reduction))
                                 {
@@ -1190,7 +1190,7 @@ namespace Pos.Reductions
 
             switch (promotion.Type)
             {
-                case PromotionType.BuyXGetY:
+                case PromotionType.Bogo:
                     BogoPromotion bogo = (BogoPromotion)promotion;
                     requiredItemIds = idLists[0];
                     orderItemIds = idLists[1];
@@ -1320,7 +1320,7 @@ namespace Pos.Reductions
                     }
 
                     break;
-                case PromotionType.CouponForPercentageOnly:
+                case PromotionType.Coupon:
                     CouponPromotion coupon = (CouponPromotion)promotion;
                     requiredItemIds = idLists[0];
                     orderItemIds = idLists[1];
@@ -1432,7 +1432,7 @@ namespace Pos.Reductions
                     }
 
                     break;
-                case PromotionType.OrderDiscount:
+                case PromotionType.OrderReduction:
 
                     OrderReductionPromotion reduction = (OrderReductionPromotion)promotion;
                     if (stateVersion >= 31.93M)

@@ -135,7 +135,7 @@ namespace Pos.State.Validation.Operations
                 case TenderType.Debit:
                 case TenderType.External:
                 case TenderType.HouseAccount:
-                case TenderType.Other:
+                case TenderType.GiftCertificate:
                 case TenderType.Ebt:
                     break;
                 case TenderType.GiftCard:

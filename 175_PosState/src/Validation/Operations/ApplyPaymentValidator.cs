@@ -168,7 +168,7 @@ namespace Pos.State.Validation.Operations
             switch (tenderType)
             {
                 case TenderType.Cash:
-                case TenderType.Other:
+                case TenderType.GiftCertificate:
                     break;
                 case TenderType.Check:
                     if (!(_additionalInfo is ApplyCheckPaymentInfo))

@@ -38,7 +38,7 @@ namespace Pos.State.Validation.Operations
 
             // The indexer is used, so an item id that is not in the settings makes the lookup
             // throw rather than return a validation error.
-            if (_settings.Items[orderItem.ItemId].ItemType != ItemType.ComboMeal)
+            if (_settings.Items[orderItem.ItemId].ItemType != ItemType.Composite)
             {
                 throw new StateValidationException(StateValidationErrorCode.CannotPerformOperationForNonComboItemType);
             }

@@ -127,7 +127,7 @@ namespace Pos.State.Validation.Operations
 							if ((_state.CurrentStateVersion > 14.0m && _state.CurrentStateVersion < 38.1110m) ||
 								(_state.CurrentStateVersion > 39.0000m && _state.CurrentStateVersion < 39.0570m))
 							{
-								_stateValidator.ValidateEmployeeHasRight(_approverEmployeeId, SecurityLevelType.AssignCheckoutPermissionState);
+								_stateValidator.ValidateEmployeeHasRight(_approverEmployeeId, SecurityLevelType.ApproveCheckout);
 							}
 							else if ((_state.CurrentStateVersion >= 38.1110m && _state.CurrentStateVersion < 39.0000m) ||
 								_state.CurrentStateVersion >= 39.0570m)
@@ -138,12 +138,12 @@ namespace Pos.State.Validation.Operations
 								if (_state.GetEmployeeState(_approverEmployeeId)?.CurrentJob == null)
 								{
 									//Check to see if the employee is one approving through an assigned job
-									_stateValidator.ValidateEmployeeHasRight(_approverEmployeeId, approverJobId, SecurityLevelType.AssignCheckoutPermissionState);
+									_stateValidator.ValidateEmployeeHasRight(_approverEmployeeId, approverJobId, SecurityLevelType.ApproveCheckout);
 								}
 								else
 								{
 									//The approver is clocked in, so the current job is checked
-									_stateValidator.ValidateEmployeeHasRight(_approverEmployeeId, SecurityLevelType.AssignCheckoutPermissionState);
+									_stateValidator.ValidateEmployeeHasRight(_approverEmployeeId, SecurityLevelType.ApproveCheckout);
 								}
 							}
 						}

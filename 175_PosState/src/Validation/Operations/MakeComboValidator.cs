@@ -52,7 +52,7 @@ namespace Pos.State.Validation.Operations
 					throw new StateValidationException(StateValidationErrorCode.ItemInvalid);
 				}
 
-				if (item.ItemType != Settings.ItemType.Sales)
+				if (item.ItemType != ItemType.Normal)
 				{
 					throw new StateValidationException(StateValidationErrorCode.OrderItemMustBeParentItemType);
 				}

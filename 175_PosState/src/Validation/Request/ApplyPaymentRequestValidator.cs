@@ -109,7 +109,7 @@ namespace Pos.State.Validation.Request
 
             // External gift card payments and payments made once end of day has started skip every
             // employee check, including clock-in and order modify rights.
-            if (!_endOfDayTriggered && tender.Type != TenderType.ExternalGiftCard)
+            if (!_endOfDayTriggered && tender.Type != TenderType.External)
             {
                 _stateValidator.ValidateEmployee(_employeeId);
                 _stateValidator.ValidateEmployeeCanProcessPayments(_employeeId, _terminalId, _orderId);
@@ -126,7 +126,7 @@ namespace Pos.State.Validation.Request
 
             // Runs after the training check, so a device payment on a training order fails on
             // training before any modify-rights error.
-            if (!_endOfDayTriggered && tender.Type != TenderType.ExternalGiftCard)
+            if (!_endOfDayTriggered && tender.Type != TenderType.External)
             {
                 _stateValidator.ValidateEmployeeCanModifyOrder(_employeeId, _orderId);
             }
@@ -144,9 +144,9 @@ namespace Pos.State.Validation.Request
                 {
                     case TenderType.Cash:
                     case TenderType.CreditCard:
-                    case TenderType.InternalGiftCard:
-                    case TenderType.DebitCard:
-                    case TenderType.EBT:
+                    case TenderType.GiftCard:
+                    case TenderType.Debit:
+                    case TenderType.Ebt:
                         break;
                     default:
                         throw new StateValidationException(
@@ -199,21 +199,21 @@ namespace Pos.State.Validation.Request
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
                         StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
-                case TenderType.DebitCard:
+                case TenderType.Debit:
                     if (_additionalInfo is ApplyDebitPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
                         StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
-                case TenderType.ExternalGiftCard:
+                case TenderType.External:
                     if (_additionalInfo is ApplyExternalPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
                         StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
-                case TenderType.InternalGiftCard:
+                case TenderType.GiftCard:
                     if (_additionalInfo is ApplyGiftCardPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
@@ -227,7 +227,7 @@ namespace Pos.State.Validation.Request
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
                         StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
-                case TenderType.EBT:
+                case TenderType.Ebt:
                     if (_additionalInfo is ApplyEbtPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
@@ -237,7 +237,7 @@ namespace Pos.State.Validation.Request
                 // Cash and other need no specific info type; any value, including null, is
                 // accepted.
                 case TenderType.Cash:
-                case TenderType.Other:
+                case TenderType.GiftCertificate:
                     break;
                 // A tender type not listed here throws NotSupportedException rather than a
                 // validation error.

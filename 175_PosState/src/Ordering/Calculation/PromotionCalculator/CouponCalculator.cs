@@ -74,7 +74,7 @@ namespace Pos.State.Ordering.Calculation.PromotionCalculator
 				var itemIdList = ((ItemGroupRestrictedPromotion)couponPromotion).GetIncludedItemIds(_itemGroups).ToList();
 				itemIds = itemIdList.ToList();
 			}			
-			if (couponPromotion.Distribution == CouponDistribution.Total)
+			if (couponPromotion.Distribution == CouponDistribution.AcrossItems)
 			{
 				decimal discountable = 0m;
 
@@ -170,12 +170,12 @@ namespace Pos.State.Ordering.Calculation.PromotionCalculator
 
 				switch (couponPromotion.CouponType)
 				{
-					case CouponType.Percent:
+					case CouponType.Percentage:
 						// Example: a 15% coupon on a discountable 12.35 gives 1.8525, rounded to
 						// 1.85.
-						_promotionValue += MoneyHelper.Round((couponPromotion.Amount / 100m) * discountable, RoundingMethod.Round);
+						_promotionValue += MoneyHelper.Round((couponPromotion.Amount / 100m) * discountable, RoundingMethod.Nearest);
 						break;
-					case CouponType.Flat:
+					case CouponType.DollarAmount:
 						// A flat coupon never gives more than the discountable amount.
 						if (discountable > couponPromotion.Amount)
 						{
@@ -192,7 +192,7 @@ namespace Pos.State.Ordering.Calculation.PromotionCalculator
                         }
 				}
 			}
-			else if (couponPromotion.Distribution == CouponDistribution.Single)
+			else if (couponPromotion.Distribution == CouponDistribution.EachItem)
 			{		
 				if (_currentStateVersion >= 49.0100m)
 				{
@@ -247,12 +247,12 @@ namespace Pos.State.Ordering.Calculation.PromotionCalculator
 								//work out the discount
 								switch (couponPromotion.CouponType)
 								{
-									case CouponType.Percent:
+									case CouponType.Percentage:
 										// Single distribution prices each item by its own current
 										// price, with no rounding here.
 										_promotionValue += orderItem.Price * (couponPromotion.Amount / 100m);
 										break;
-									case CouponType.Flat:
+									case CouponType.DollarAmount:
 										if (orderItem.Price > couponPromotion.Amount)
 										{
 											_promotionValue += couponPromotion.Amount;
@@ -302,10 +302,10 @@ namespace Pos.State.Ordering.Calculation.PromotionCalculator
 						counter++;
 						switch (couponPromotion.CouponType)
 						{
-							case CouponType.Percent:
+							case CouponType.Percentage:
 								_promotionValue += orderItem.Price * (couponPromotion.Amount / 100m);
 								break;
-							case CouponType.Flat:
+							case CouponType.DollarAmount:
 								if (orderItem.Price > couponPromotion.Amount)
 								{
 									_promotionValue += couponPromotion.Amount;
