@@ -17,6 +17,25 @@ namespace Pos
         public Tenders(SerializationInfo info, StreamingContext context)
             : base(info, context) { }
 
+        /// <summary>
+        /// The cash tender: the first active one, else the first of any state; null when there is none.
+        /// </summary>
+        public Tender GetCashTender()
+        {
+            Tender cash = null;
+            foreach (Tender tender in Values)
+            {
+                if (tender.Type == TenderType.Cash && (cash == null || (!cash.Active && tender.Active)))
+                    cash = tender;
+            }
+            return cash;
+        }
+
+        public int GetCashTenderId()
+        {
+            return GetCashTender()?.Id ?? 0;
+        }
+
         void ISerialize.Read(IReader reader)
         {
             int count = reader.ReadInt32();

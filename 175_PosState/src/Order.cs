@@ -331,7 +331,7 @@ namespace Pos.State
         }
 
         /// <summary>The item that holds the modifier, at any depth.</summary>
-        public OrderItem GetParentOrderItem(OrderItemModifier modifier, decimal stateVersion = CurrentStateVersion)
+        public OrderItem GetParentOrderItem(OrderItemBase modifier, decimal stateVersion = CurrentStateVersion)
         {
             OrderEntry parent = modifier;
             while (parent is OrderItemModifier)

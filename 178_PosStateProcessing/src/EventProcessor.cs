@@ -49,7 +49,7 @@ namespace Pos.State.Processing
                 foreach (PaymentDetail paymentDetail in payment.Details)
                 {
                     if (paymentDetail.Id >= tipPayout.PaymentDetailId && 
-                        paymentDetail.AdjustmentType != PaymentDetailAdjustmentType.CheckoutTipPayout)
+                        paymentDetail.AdjustmentType != PaymentDetailAdjustmentType.Adjust)
                     {
                         return paymentDetail;
                     }

@@ -134,7 +134,7 @@ namespace Pos.State.Processing {
             }
         }
 
-        private KitchenOrderRecalledEventArgs CreateKitchenOrderRecalledEventArgs(int kitchenQueueId, int sendNumber, long orderId) {
+        private KitchenOrderRecalledEventArgs CreateKitchenOrderRecalledEventArgs(int kitchenQueueId, short sendNumber, long orderId) {
             // If the order is missing from state, the event args report it as not training and
             // closed.
             var order = _state.Orders.GetById(orderId);

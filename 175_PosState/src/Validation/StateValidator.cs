@@ -72,7 +72,7 @@ namespace Pos.State.Validation
                 Fail(StateValidationErrorCode.JobNotFound);
             }
 
-            return _settings.SecurityLevels.GetById(job.SecurityLevelId);
+            return _settings.SecurityLevels.GetById(job.DefaultSecurityLevelId ?? 0);
         }
 
         public bool EmployeeHasSecurityLevelType(int employeeId, int jobId, SecurityLevelType type)
@@ -234,7 +234,7 @@ namespace Pos.State.Validation
             GetValidOrderDeposit(order, depositId, errorOnDeleted);
         }
 
-        public void ValidateOrderDeposit(long orderId, int depositId, bool errorOnDeleted)
+        public void ValidateOrderDeposit(long orderId, int depositId, bool errorOnDeleted = true)
         {
             GetValidOrderDeposit(GetValidOrder(orderId), depositId, errorOnDeleted);
         }
@@ -262,7 +262,7 @@ namespace Pos.State.Validation
             return payment;
         }
 
-        public void ValidateOrderPayment(long orderId, int paymentId, bool errorOnDeleted)
+        public void ValidateOrderPayment(long orderId, int paymentId, bool errorOnDeleted = true)
         {
             GetValidOrderPayment(orderId, paymentId, errorOnDeleted);
         }
@@ -375,7 +375,7 @@ namespace Pos.State.Validation
                 Fail(StateValidationErrorCode.TenderNotFound);
             }
 
-            if (!tender.IsActive)
+            if (!tender.Active)
             {
                 Fail(StateValidationErrorCode.TenderNotActive);
             }

@@ -128,7 +128,7 @@ namespace Pos.State.Processing.EventProcessors
                     // setting. Both branches then run the same expediter check.
                     if (_state.CurrentStateVersion >= 45.0030m || (_state.CurrentStateVersion >= 44.0200m && _state.CurrentStateVersion < 45.0000m))
                     {
-                        if (_settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.BySendByKitchenQueueId &&
+                        if (_settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems &&
                             kitchenOrderToBump.IsSent)
                         {
                             // A HashSet is used because several items often route to the same
@@ -140,7 +140,7 @@ namespace Pos.State.Processing.EventProcessors
                             // up through the order.
                             if (CurrentStateVersion >= 23.0m)
                             {
-                                foreach (var orderItem in order.Entries.GetItems(GetItemOptions.IncludeSubtypes).Where(i => i.Sent))
+                                foreach (var orderItem in order.Entries.GetItems(GetItemOptions.None).Where(i => i.Sent))
                                 {
                                     var item = _settings.Items.GetById(orderItem.ItemId);
 
@@ -269,7 +269,7 @@ namespace Pos.State.Processing.EventProcessors
 
                         if (CurrentStateVersion >= 23.0m)
                         {
-                            foreach (var orderItem in order.Entries.GetItems(GetItemOptions.IncludeSubtypes).Where(i => i.Sent))
+                            foreach (var orderItem in order.Entries.GetItems(GetItemOptions.None).Where(i => i.Sent))
                             {
                                 var item = _settings.Items.GetById(orderItem.ItemId);
 

@@ -18,6 +18,8 @@ namespace Pos.State.Processing.Tasks
     using OrderItem = Ordering.OrderItem;
     using Item = Pos.Item;
     using ModifierRoutingOptions = Pos.ModifierRoutingOptions;
+    using OrderSequencingTypes = Pos.OrderSequencingTypes;
+    using PrioritizeSubsequentItems = Pos.PrioritizeSubsequentItems;
 
     public class AddItemToKitchenQueueTask
     {
@@ -146,7 +148,7 @@ namespace Pos.State.Processing.Tasks
                 {
                     kitchenOrderItem.WasEdited = orderItem.IsEdited;
                     // Void, refund and hold events never mark the kitchen item as being edited.
-                    kitchenOrderItem.IsEditing = orderItem.IsEditing && _originalEvent.Type != Event.VoidSelection && _originalEvent.Type != Event.RefundSelection && _originalEvent.Type != Event.HoldSelection;
+                    kitchenOrderItem.IsEditing = orderItem.IsEditing && _originalEvent.Type != Event.ItemsVoided && _originalEvent.Type != Event.BegunRefund && _originalEvent.Type != Event.ItemsHeld;
                 }
 
                 if ((_stateVersion >= (decimal)38.101 && _stateVersion < (decimal)39.0) ||
@@ -190,7 +192,7 @@ namespace Pos.State.Processing.Tasks
                         kitchenOrderItem.SentTime = parentOrderItem.SentTime;
 
                         kitchenOrderItem.WasEdited = parentOrderItem.IsEdited;
-                        kitchenOrderItem.IsEditing = parentOrderItem.IsEditing && _originalEvent.Type != Event.VoidSelection && _originalEvent.Type != Event.RefundSelection && _originalEvent.Type != Event.HoldSelection;
+                        kitchenOrderItem.IsEditing = parentOrderItem.IsEditing && _originalEvent.Type != Event.ItemsVoided && _originalEvent.Type != Event.BegunRefund && _originalEvent.Type != Event.ItemsHeld;
                         kitchenOrderItem.IsReleased = parentOrderItem.Released;
                     }
                 }
@@ -346,7 +348,7 @@ namespace Pos.State.Processing.Tasks
                 // used.
                 if (_stateVersion >= (decimal)45.003 || (_stateVersion >= (decimal)44.02 && _stateVersion < (decimal)45.0))
                 {
-                    kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, queue.PrioritizeSubsequentItems, _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.InputSequence, queue.IsExpediter
+                    kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, queue.PrioritizeSubsequentItems, _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems, queue.IsExpediter
                                                                , kitchenOrderId, isEditing);
                 }
                 else
@@ -360,7 +362,7 @@ namespace Pos.State.Processing.Tasks
             {
                 if (_stateVersion >= (decimal)45.003 || (_stateVersion >= (decimal)44.02 && _stateVersion < (decimal)45.0))
                 {
-                    kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, queue.PrioritizeSubsequentItems, _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.InputSequence, queue.IsExpediter, 0, false);
+                    kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, queue.PrioritizeSubsequentItems, _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems, queue.IsExpediter, 0, false);
                 }
                 else
                 {

@@ -15,6 +15,7 @@ namespace Pos.State.Processing.Tasks
     using Pos.Settings;
     using Pos.Utilities;
     using IOrder = Pos.State.Interfaces.IOrder;
+    using OrderSequencingTypes = Pos.OrderSequencingTypes;
 
     /// <summary>
     /// The bump kitchen order to video group task.
@@ -57,7 +58,7 @@ namespace Pos.State.Processing.Tasks
         {
             _kitchenOrder = kitchenOrder.ArgumentNotNull(nameof(kitchenOrder));
             _order = order.ArgumentNotNull(nameof(order));
-            _sendTime = sendTime.ArgumentNotDefault(nameof(sendTime));
+            _sendTime = Guard.ArgumentNotDefault(sendTime, nameof(sendTime));
             _settings = settings.ArgumentNotNull(nameof(settings));
             _state = state.ArgumentNotNull(nameof(state));
             _stateVersion = stateVersion;
@@ -129,7 +130,7 @@ namespace Pos.State.Processing.Tasks
                                 (Order)_order,
                                 _kitchenOrder.LoadBalanceKitchenViewId,
                                 kitchenQueue.PrioritizeSubsequentItems,
-                                _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.All,
+                                _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems,
                                 kitchenQueue.IsExpediter,
                                 0,
                                 false);
@@ -158,7 +159,7 @@ namespace Pos.State.Processing.Tasks
                                 (Order)_order,
                                 _kitchenOrder.LoadBalanceKitchenViewId,
                                 kitchenQueue.PrioritizeSubsequentItems,
-                                _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.All,
+                                _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems,
                                 kitchenQueue.IsExpediter,
                                 _kitchenOrder.Id,
                                 false);

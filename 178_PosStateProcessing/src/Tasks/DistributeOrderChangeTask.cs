@@ -6,6 +6,7 @@ namespace Pos.State.Processing.Tasks
     using Ordering;
     using Pos.Settings;
     using Pos.Utilities;
+    using TenderType = Pos.TenderType;
 
     /// <summary>
     /// Distribute the order change to tenders on the order.
