@@ -382,7 +382,7 @@ namespace Pos.State.Ordering
             else
             {
                 if (firstOrderItem.ItemId != secondOrderItem.ItemId || 
-                    ((short)firstOrderItem.State & ~(short)OrderEntryState.Gift) != ((short)secondOrderItem.State & ~(short)OrderEntryState.Gift) || 
+                    ((short)firstOrderItem.State & ~(short)OrderItemState.Selected) != ((short)secondOrderItem.State & ~(short)OrderItemState.Selected) || 
                     firstOrderItem.Description.Trim() != secondOrderItem.Description.Trim())
                 {
                     return false;

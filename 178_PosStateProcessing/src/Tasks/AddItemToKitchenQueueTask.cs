@@ -374,7 +374,7 @@ namespace Pos.State.Processing.Tasks
             {
                 // Oldest state: no subsequent-item priority, no expediter handling, and a new or
                 // default kitchen order.
-                kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, PrioritizeSubsequentItems.Off, false, false, 0, false);
+                kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, PrioritizeSubsequentItems.EndOfQueue, false, false, 0, false);
             }
 
             return kitchenOrder;

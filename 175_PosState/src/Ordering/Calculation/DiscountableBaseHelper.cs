@@ -32,7 +32,7 @@ namespace Pos.State.Ordering.Calculation
             // Only order items are validated; modifiers skip this check. dataSet is used when
             // present, otherwise orderSettingsHelper. An invalid item returns zero before
             // recursion, so its modifiers add nothing.
-            if (promotionRelatedItem.Type == PromotionRelatedItemType.OrderItem)
+            if (promotionRelatedItem.Type == OrderEntryType.Item)
             {
                 var orderItem = (OrderItem) promotionRelatedItem;
                 bool canPromoOrderItem;
@@ -190,7 +190,7 @@ namespace Pos.State.Ordering.Calculation
             //KA-11755: When using an order reduction promotion and one modifier within a combo is discounted,
             //the combo item will count towards the discountableBase.
             else if (orderReductionPromotion.AppliesToComboComponents &&
-                     promotionRelatedItem.Type == PromotionRelatedItemType.OrderItem)
+                     promotionRelatedItem.Type == OrderEntryType.Item)
             {
                 // A combo component's price counts when its parent combo's item is in
                 // discountedItems. A parent id of 0 means there is no parent, so nothing is added.

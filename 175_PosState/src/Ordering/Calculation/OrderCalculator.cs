@@ -391,7 +391,7 @@ namespace Pos.State.Ordering.Calculation
             foreach (var surcharge in surchargesForApply)
             {
                 // From version 48.0020, included-tax surcharges are never auto-applied here.
-                if (_stateVersion >= 48.0020M && surcharge?.Type is SurchargeType.IncludedTax)
+                if (_stateVersion >= 48.0020M && surcharge?.Type is SurchargeType.NonCashAdjustment)
                 {
                     continue;
                 }

@@ -226,7 +226,7 @@ namespace Pos.State.Ordering.Calculation
 						ITaxAmountCalculator itaxAmountCalculator = _taxAmountCalculatorFactory.CreateTaxAmountCalculator(item, _settings.Options.Location, new decimal?(this._stateVersion));
 						if (!item.Inclusive)
 						{
-							itaxAmountCalculator.Calculate(item, this._order.Refund, (ITaxableItemCollection)keyValuePair.Value);
+							itaxAmountCalculator.Calculate(item, this._order.Refund, (TaxableItemCollection)keyValuePair.Value);
 						}
 						else
 						{

@@ -82,7 +82,7 @@ namespace Pos.State.Validation.Operations
 				_stateValidator.ValidateEmployeeClockedIn(_employeeId, true);
 
 				//check assigned tills for checkout approval required
-				if (!_endOfDayTriggered && _checkoutType == CheckoutType.HonorCheckoutAuthorization)
+				if (!_endOfDayTriggered && _checkoutType == CheckoutType.Employee)
 				{
 					//if the employee is the owner of the drawer
 					if ((till?.OwnerEmployeeId ?? 0) == _employeeId)
@@ -170,7 +170,7 @@ namespace Pos.State.Validation.Operations
 				}
 
 				//if there are open orders and this is the last open till, need to send an error.
-				OpenOrderOptions openOrderValidationMask = (_state.CurrentStateVersion >= 15.0m) ? OpenOrderOptions.LocationWideOpenOrders : OpenOrderOptions.None;
+				OpenOrderOptions openOrderValidationMask = (_state.CurrentStateVersion >= 15.0m) ? OpenOrderOptions.IncludeFuture : OpenOrderOptions.None;
 				// Blocks closing the last open till while any open order remains; from state
 				// version 15.0 location-wide open orders also count.
 				if ((_state.Tills.GetOpenTillCount() == 1) && _state.HasOpenOrder(null, openOrderValidationMask))
@@ -183,7 +183,7 @@ namespace Pos.State.Validation.Operations
 			if (_tillNumber != 0)
 			{
 				//if a till is being checked out as unassigned, ensure it is a cash drawer that does not belong to an employee
-				if (_checkoutType == CheckoutType.Unassigned)
+				if (_checkoutType == CheckoutType.Drawer)
 				{
 					// till is not null here because _tillNumber != 0 made GetValidTill run above.
 					if (!till.IsAssignedToCashDrawer || till.OwnerEmployeeId != 0)
@@ -192,7 +192,7 @@ namespace Pos.State.Validation.Operations
 					}
 				}
 				//a public till cannot be checked out with checkout type honor checkout authorization
-				else if (_checkoutType == CheckoutType.HonorCheckoutAuthorization && till.IsPublic)
+				else if (_checkoutType == CheckoutType.Employee && till.IsPublic)
 				{
 					throw new StateValidationException(StateValidationErrorCode.TillCheckoutTypeNotValidForAssignedness);
 				}

@@ -101,7 +101,7 @@ namespace Pos.State.Validation.Operations
 			if (!isEmployeeCurrentlyDeliveryDriver) return;
 
 			//If the current employee has the right needed to modify other drivers' orders, proceed
-			var securityLevelRequired = SecurityLevelType.LogOutEmployeesWithSameJob;
+			var securityLevelRequired = SecurityLevelType.CanCloseOrdersAssignedToDeliveryDrivers;
 			var currentEmployeeHasRight = _stateValidator.EmployeeCurrentJobHasSecurityLevelType(_employeeId, securityLevelRequired);
 			if (currentEmployeeHasRight) return;
 

@@ -68,7 +68,7 @@ namespace Pos.State.Validation.Operations
 				var orderItem = _stateValidator.GetValidOrderItem(_orderId, selectedOrderItemId);
 				// Each selected item must be a parent item with the same split id; the first item
 				// that fails stops the check.
-				if (orderItem.Type != OrderItemType.Parent)
+				if (orderItem.Type != OrderEntryType.Item)
 				{
 					throw new StateValidationException(StateValidationErrorCode.OrderItemMustBeParentItemType);
 				}

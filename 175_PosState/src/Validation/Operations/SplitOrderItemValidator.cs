@@ -52,7 +52,7 @@ namespace Pos.State.Validation.Operations
             // Only regular items that were sent, not voided and never split may be split.
             OrderItem orderItem = _stateValidator.GetValidOrderItem (_orderId, _orderItemId);
 
-            if (orderItem.Type != OrderItemType.Regular)
+            if (orderItem.Type != OrderEntryType.Item)
             {
                 throw new StateValidationException (StateValidationErrorCode.InvalidOrderItemType);
             }

@@ -126,7 +126,7 @@ namespace Pos.State.Persistence
         {
             // ItemOrdered events always use the optimized options; all other events follow the
             // configured options.
-            XmlWriteOptions options = evt.Type == Event.ItemOrdered ? XmlWriteOptions.Optimized : SettingsHelper.WriteOptions;
+            XmlWriteOptions options = evt.Type == Event.ItemOrdered ? XmlWriteOptions.Optimized : Pos.Settings.SettingsHelper.WriteOptions;
             return XmlSerializer.WriteObjectTyped(EventXmlName, EventBase.XmlTypeNameMap, evt, options);
         }
 
@@ -139,7 +139,7 @@ namespace Pos.State.Persistence
             // Party is cleared only on the copy that is written; the caller's order keeps its
             // PartyId.
             orderToWrite.PartyId = 0;
-            return XmlSerializer.WriteObject(FutureDateOrderXmlName, orderToWrite, SettingsHelper.WriteOptions);
+            return XmlSerializer.WriteObject(FutureDateOrderXmlName, orderToWrite, Pos.Settings.SettingsHelper.WriteOptions);
         }
     }
 }
