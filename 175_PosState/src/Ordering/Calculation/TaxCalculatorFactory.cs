@@ -43,8 +43,19 @@ namespace Pos.State.Ordering.Calculation
                 var taskType = typeof(ITaxCalculator);
                 // Only ITaxCalculator types in this assembly whose names start with
                 // "TaxCalculator" are candidates; others are ignored.
-                var types = typeof(TaxCalculatorFactory).Assembly.GetTypes()
-                                                        .Where(type => taskType.IsAssignableFrom(type) && type.Name.StartsWith(TaxCalculatorNamePrefix))
+                Type[] assemblyTypes;
+                try
+                {
+                    assemblyTypes = typeof(TaxCalculatorFactory).Assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    // Types of the assembly that cannot load (their own references missing) are not calculators.
+                    assemblyTypes = ex.Types.Where(t => t != null).ToArray();
+                }
+
+                var types = assemblyTypes
+                                                        .Where(type => type.Name.StartsWith(TaxCalculatorNamePrefix) && taskType.IsAssignableFrom(type))
                                                         .OrderBy(type => type.Name);
                 foreach (var type in types)
                 {
