@@ -347,10 +347,5 @@ namespace Fenletec.PosLib
         /// Public hook a caller can assign to receive log messages.
         /// </summary>
         public FenletecPosClient.LoggerCallback loggingAction;
-        /// <summary>
-        /// loggingLevel is the numeric threshold passed along with the message. writeToConsole and
-        /// ex are optional and default to false and null.
-        /// </summary>
-        public delegate void LoggerCallback(string logMessage, LogType logType, int loggingLevel, bool writeToConsole = false, Exception ex = null);
     }
 }

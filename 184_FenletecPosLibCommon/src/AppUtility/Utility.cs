@@ -118,10 +118,18 @@ namespace Fenletec.PosLib.Common.AppUtility
         {
             string result = string.Empty;
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem");
-            foreach (ManagementObject os in searcher.Get())
+            try
             {
-                result = os["Caption"].ToString();
-                break;
+                foreach (ManagementObject os in searcher.Get())
+                {
+                    result = os["Caption"].ToString();
+                    break;
+                }
+            }
+            catch (NotImplementedException)
+            {
+                // No WMI outside Windows (Mono): the runtime's platform name stands in.
+                return Environment.OSVersion.VersionString;
             }
             // Keeps the second and third words of the caption, for example "Microsoft Windows 10
             // Pro" becomes "Windows 10"; a caption of fewer than three words throws.

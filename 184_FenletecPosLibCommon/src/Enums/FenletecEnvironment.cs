@@ -6,6 +6,7 @@ namespace Fenletec.PosLib.Common.Enums
     public enum FenletecEnvironment
     {
         SANDBOX = 0,
-        PRODUCTION = 1
+        PRODUCTION = 1,
+        Sandbox = SANDBOX
     }
 }

@@ -12,6 +12,20 @@ namespace Fenletec.PosLib.Common.Enums
         WARNING = 3,
         INFO = 4,
         REQUEST = 5,
-        RESPONSE = 6
+        RESPONSE = 6,
+        // Names the client library's files use for the same levels.
+        Error = ERROR,
+        EXCEPTION = ERROR,
+        WARN = WARNING,
+        START = INFO,
+        INFORMATION = INFO,
+        INFORMATIONAL = INFO,
+        RestRequest = REQUEST,
+        DEBUG = RESPONSE,
+        Debug = RESPONSE,
+        TRACE = RESPONSE,
+        JSON = RESPONSE,
+        FileLog = RESPONSE,
+        DEBUG_API_RESPONSE = RESPONSE
     }
 }

@@ -25,5 +25,14 @@ namespace Fenletec.PosLib.Common.Enums
         NAMERESOLUTIONFAILURE = -4, //Name Resolution Failure
         CONNECTFAILURE = -5, //Connection To Host Failure
         TCPERROR = -6, //TCP Connection Failure
+        INVALID_PARAMETER = -7, //A Parameter Has An Invalid Value
+        // Names the client library's files use for the same statuses.
+        Exception = EXCEPTION,
+        ParamsNotSet = PARAMETERS_NOT_SET,
+        PARAMSNOTSET = PARAMETERS_NOT_SET,
+        ParametersNotSet = PARAMETERS_NOT_SET,
+        PARAMS_NOT_SET = PARAMETERS_NOT_SET,
+        PARAM_INVALID = INVALID_PARAMETER,
+        NOT_AVAILABLE = TCPERROR,
     }
 }

@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace Fenletec.PosLib.Common.Models
+{
+    public class TransactionResponse
+    {
+        [JsonProperty(PropertyName = "id")]
+        public string Id { get; set; }
+    }
+}

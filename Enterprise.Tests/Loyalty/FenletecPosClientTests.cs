@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Fenletec.PosLib;
+using Fenletec.PosLib.Common.Enums;
+using Fenletec.PosLib.Common.Models;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Enterprise.Tests.Loyalty
+{
+    /// <summary>The Fenletec client library's calls against a loopback loyalty service.</summary>
+    public class FenletecPosClientTests : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly string _baseUrl;
+        public readonly List<string> Seen = new List<string>();
+
+        public FenletecPosClientTests()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            var port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            _baseUrl = "http://127.0.0.1:" + port;
+            _listener.Prefixes.Add(_baseUrl + "/");
+            _listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public void Dispose() => _listener.Close();
+
+        // Answers as the service does: a user looked up by phone, a check-in that earns a point per
+        // dollar of the receipt, a payment that echoes its amount.
+        private void Serve()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = _listener.GetContext(); } catch { return; }
+                var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                var path = ctx.Request.Url.AbsolutePath;
+                lock (Seen) Seen.Add(ctx.Request.HttpMethod + " " + path + " " + ctx.Request.Headers["Authorization"]);
+                string answer = null;
+                if (path == "/api/pos/users/lookup" && ctx.Request.QueryString["phone"] == "5551234567")
+                    answer = "{\"id\":\"u1\",\"phone\":\"5551234567\",\"email\":\"ann@example.com\",\"balance\":{\"banked_rewards\":4.5,\"membership_level\":\"gold\"}}";
+                else if (path == "/api/pos/checkins")
+                    answer = "{\"id\":\"c1\",\"points_earned\":" + (int)(double)JObject.Parse(body)["receipt_amount"] + "}";
+                else if (path == "/api/pos/payments")
+                    answer = "{\"transaction_no\":\"" + JObject.Parse(body)["transaction_no"] + "\",\"status\":\"processing\"}";
+                ctx.Response.StatusCode = answer == null ? 404 : 200;
+                var bytes = Encoding.UTF8.GetBytes(answer ?? "{}");
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+        }
+
+        private FenletecPosClient Client()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "fenletec-" + Guid.NewGuid().ToString("N"));
+            return new FenletecPosClient(new FenletecConfiguration
+            {
+                LocationKey = "L1",
+                BusinessKey = "B1",
+                Environment = FenletecEnvironment.PRODUCTION,
+                POSUrl = _baseUrl,
+                ISLUrl = _baseUrl,
+                ConfigPath = dir
+            });
+        }
+
+        [Fact]
+        public void LooksUpAUserChecksInAndPays()
+        {
+            var client = Client();
+
+            var user = client.UserLookup(new UserLookupRequest { Phone = "5551234567" });
+            Assert.Equal(ResponseStatus.OK, user.Status);
+            Assert.Equal("ann@example.com", user.Data.Email);
+            Assert.Equal(4.5, user.Data.Balance.BankedRewards);
+
+            var checkin = client.Checkin(new CheckinRequest { Phone = "5551234567", ReceiptAmount = 12.75 });
+            Assert.Equal(ResponseStatus.OK, checkin.Status);
+            Assert.Equal(12, checkin.Data.PointsEarned);
+
+            var payment = client.PaymentInitiate(new PaymentCreateRequest { Payable = 9.5, TransactionNo = "T42" });
+            Assert.Equal(ResponseStatus.OK, payment.Status);
+            Assert.Equal("T42", payment.Data.TransactionNo);
+
+            Assert.Contains("GET /api/pos/users/lookup Token token=L1,btoken=B1", Seen);
+        }
+
+        [Fact]
+        public void UnknownUserIsNotFound()
+        {
+            var user = Client().UserLookup(new UserLookupRequest { Phone = "5550000000" });
+            Assert.Equal(ResponseStatus.NOTFOUND, user.Status);
+            Assert.Null(user.Data);
+        }
+    }
+}
