@@ -46,7 +46,7 @@ namespace Enterprise.Tests.Loyalty
                 var path = ctx.Request.Url.AbsolutePath;
                 lock (Seen) Seen.Add(ctx.Request.HttpMethod + " " + path + " " + ctx.Request.Headers["Authorization"]);
                 string answer = null;
-                if (path == "/api/pos/users/lookup" && ctx.Request.QueryString["phone"] == "5551234567")
+                if (path == "/api/pos/users/search" && ctx.Request.QueryString["phone"] == "5551234567")
                     answer = "{\"id\":\"u1\",\"phone\":\"5551234567\",\"email\":\"ann@example.com\",\"balance\":{\"banked_rewards\":4.5,\"membership_level\":\"gold\"}}";
                 else if (path == "/api/pos/checkins")
                     answer = "{\"id\":\"c1\",\"points_earned\":" + (int)(double)JObject.Parse(body)["receipt_amount"] + "}";
@@ -91,7 +91,7 @@ namespace Enterprise.Tests.Loyalty
             Assert.Equal(ResponseStatus.OK, payment.Status);
             Assert.Equal("T42", payment.Data.TransactionNo);
 
-            Assert.Contains("GET /api/pos/users/lookup Token token=L1,btoken=B1", Seen);
+            Assert.Contains("GET /api/pos/users/search Token token=L1,btoken=B1", Seen);
         }
 
         [Fact]

@@ -6,9 +6,9 @@ namespace Fenletec.PosLib.Common.AppUtility
     /// </summary>
     public static class Constants
     {
-        public const string PROGRAM_META_API_URL = "/programs/meta";
+        public const string PROGRAM_META_API_URL = "/meta";
         public const string LOCATION_CONFIGURATION_API_URL = "/locations/configuration";
-        public const string USER_LOOKUP_API_URL = "/users/lookup";
+        public const string USER_LOOKUP_API_URL = "/users/search";
         public const string USER_FIND_API_URL = "/users/find";
         public const string CREATE_USER_API_URL = "/users";
         public const string CHECKIN_API_URL = "/checkins";
