@@ -18,7 +18,7 @@ namespace Pos.Loyalty.Synergy.SynergyClient {
         public string GroupNumber;
         
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=2)]
-        public System.DayOfWeek DayOfWeek;
+        public DayOfWeek DayOfWeek;
         
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=3)]
         public decimal BonusPoints;
@@ -44,7 +44,7 @@ namespace Pos.Loyalty.Synergy.SynergyClient {
         public SetBonusPointsRequest() {
         }
         
-        public SetBonusPointsRequest(UserCredentials UserCredentials, string MerchantID, string GroupNumber, System.DayOfWeek DayOfWeek, decimal BonusPoints, string DateFrom, string DateTo, string TimeFrom, string TimeTo, ResponseFormat ResponseFormat, string SynergyServerLocation) {
+        public SetBonusPointsRequest(UserCredentials UserCredentials, string MerchantID, string GroupNumber, DayOfWeek DayOfWeek, decimal BonusPoints, string DateFrom, string DateTo, string TimeFrom, string TimeTo, ResponseFormat ResponseFormat, string SynergyServerLocation) {
             this.UserCredentials = UserCredentials;
             this.MerchantID = MerchantID;
             this.GroupNumber = GroupNumber;

@@ -267,7 +267,7 @@ namespace Pos.Loyalty.Synergy.SynergyClient {
         /// <summary>
         /// This method takes eleven arguments and copies them in declaration order. Because
         /// DateFrom, DateTo, TimeFrom and TimeTo are all strings, swapping two of them compiles
-        /// cleanly and goes unnoticed here. DayOfWeek is System.DayOfWeek, so Sunday is 0.
+        /// cleanly and goes unnoticed here. DayOfWeek is the service's own enum; Sunday is 0.
         /// </summary>
         public string SetBonusPoints(UserCredentials UserCredentials, string MerchantID, string GroupNumber, DayOfWeek DayOfWeek, decimal BonusPoints, string DateFrom, string DateTo, string TimeFrom, string TimeTo, ResponseFormat ResponseFormat, string SynergyServerLocation) {
             SetBonusPointsRequest inValue = new SetBonusPointsRequest();

@@ -1,6 +1,4 @@
 namespace Pos.Loyalty.Synergy.SynergyClient {
-    [System.Diagnostics.DebuggerStepThrough()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class SynergyServiceClient : System.ServiceModel.ClientBase<SynergyService>, SynergyService {
     
         public string UpdateRegistrationSpecial(UserCredentials UserCredentials, string CardNumber, string FirstName, string LastName, string Address, string City, string State, string ZipCode, string Email, string HomePhone, string CellNumber, string BirthDate, string Password, string MaritalStatus, string Gender, string Country, string Occupation, bool ReceiveEmailsFlag, bool ReceiveThankYouEmailsFLag, bool TextMessageFlag, bool ReceiveCouponFlag, string MerchantID, string ReferralID, string GroupNumber, string TerminalID, string ServerID, string PrimaryCardNumber, string PrimaryPhoneNumber, string CardType, bool StreetSavingFlag, string AnniversaryDate, bool YouGotCashFlag, string CompanyName, int UniqueID, string CaretSeparatedExtraFields, string CaretSeparatedExtraValues, string CardholderSurrogate, ResponseFormat ResponseFormat, string SynergyServerLocation) {

@@ -1,0 +1,19 @@
+namespace Pos.Loyalty.Synergy.SynergyClient {
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="DorrevoUpdateRegistrationIntlResponse", WrapperNamespace="http://tempuri.org/", IsWrapped=true)]
+    public class DorrevoUpdateRegistrationIntlResponse {
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=0)]
+        public string DorrevoUpdateRegistrationIntlResult;
+
+        public DorrevoUpdateRegistrationIntlResponse() {
+        }
+
+        public DorrevoUpdateRegistrationIntlResponse(string DorrevoUpdateRegistrationIntlResult) {
+            this.DorrevoUpdateRegistrationIntlResult = DorrevoUpdateRegistrationIntlResult;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace Pos.Loyalty.Synergy.SynergyClient {
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="VoidToSynergyServerResponse", WrapperNamespace="http://tempuri.org/", IsWrapped=true)]
+    public class VoidToSynergyServerResponse {
+
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=0)]
+        public string VoidToSynergyServerResult;
+
+        public VoidToSynergyServerResponse() {
+        }
+
+        public VoidToSynergyServerResponse(string VoidToSynergyServerResult) {
+            this.VoidToSynergyServerResult = VoidToSynergyServerResult;
+        }
+    }
+}
