@@ -91,7 +91,7 @@ namespace Pos.Loyalty.Generic
                 CardData = info.CardData,
                 QRCodeData = info.QRCodeData,
                 Other = string.Empty,
-                IdentifierType = info.IdentifierType
+                IdentifierType = (LoyaltyAccountIdentifierType)info.IdentifierType
             };
         }
 

@@ -7,7 +7,6 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pos.Loyalty.Core;
-using Pos.Loyalty.Fenletec.Enum;
 using Pos.Loyalty.Fenletec.Properties;
 using Pos.Loyalty.Fenletec.Request;
 using Pos.Loyalty.Fenletec.Response;
@@ -177,7 +176,7 @@ namespace Pos.Loyalty.Fenletec.Client
                 .GetResponse<ProgramMetaInfoResponse>();
         }
 
-        public UserInfoResponse LookupUser(string text, Enum.UserLookupMode mode, LocalRequestInfo info)
+        public UserInfoResponse LookupUser(string text, UserLookupMode mode, LocalRequestInfo info)
         {
             var lookupMode = GetLookupMode(mode);
             var fenletecRequest = new FenletecRequest(_posUrl, "users/search", _log, _timeoutSeconds, info)
@@ -199,7 +198,7 @@ namespace Pos.Loyalty.Fenletec.Client
         }
 
 
-        public UserInfoResponse SignupUser(string text, Enum.UserLookupMode mode, LocalRequestInfo info)
+        public UserInfoResponse SignupUser(string text, UserLookupMode mode, LocalRequestInfo info)
         {
             try
             {
