@@ -48,6 +48,8 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
         public bool IsRefundPaymentTypeRequired { get { return false; } }
         public bool IsSalePaymentTypeRequired { get { return false; } }
         public bool IsSessionStarted { get; }
+        // No payment type is asked for (Is...PaymentTypeRequired are false).
+        public IEnumerable<PaymentDevicePaymentTypeSdk> SupportedPaymentTypes => Enumerable.Empty<PaymentDevicePaymentTypeSdk>();
 
         public FakePayPaymentDeviceWithSdk(IPrinterHelperSdk printerHelper, ILoggerFactory loggerFactory)
         {
@@ -371,7 +373,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
 
         public PaymentDeviceStatusSdk GetStatus()
         {
-            return PaymentDeviceStatusSdk.Idle;
+            return PaymentDeviceStatusSdk.Ready;
         }
 
         public PaymentDeviceAdjustResponseSdk Adjust(PaymentDeviceAdjustRequestSdk request)
@@ -478,7 +480,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
                 CardTrack1 = copayResponse.Track1,
                 CardTrack2 = copayResponse.Track2,
                 CardInputMethod = CardInputMethodSdk.Manual,
-                PaymentType = PaymentDevicePaymentTypeSdk.GiftCard,
+                PaymentType = PaymentDevicePaymentTypeSdk.Gift,
                 ResponseFields = copayResponse.RawResponse
             };
             return capCardResponse;
@@ -606,7 +608,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
             {
                 _logger?.LogError(currentOrderReferenceNumber, "UploadOrderDetails Error", ex);
 
-                return new PaymentDeviceUploadOrderDetailsResponseSdk(PaymentDeviceResultCodeSdk.Error);
+                return new PaymentDeviceUploadOrderDetailsResponseSdk(PaymentDeviceResultCodeSdk.Error, ex.Message);
             }
 
             return new PaymentDeviceUploadOrderDetailsResponseSdk(PaymentDeviceResultCodeSdk.Success, string.Empty);
@@ -727,7 +729,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
         {
             if (string.IsNullOrEmpty(cardTypeText))
             {
-                return PaymentDevicePaymentTypeSdk.NotSet;
+                return PaymentDevicePaymentTypeSdk.None;
             }
             // The match is case-insensitive, and it mirrors the values produced by
             // GetFakePayCardType.
@@ -738,9 +740,9 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
                 case "debit":
                     return PaymentDevicePaymentTypeSdk.Debit;
                 case "gc":
-                    return PaymentDevicePaymentTypeSdk.GiftCard;
+                    return PaymentDevicePaymentTypeSdk.Gift;
                 default:
-                    return PaymentDevicePaymentTypeSdk.NotSet;
+                    return PaymentDevicePaymentTypeSdk.None;
             }
         }
 
@@ -748,7 +750,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
         {
             if (string.IsNullOrEmpty(issuerName))
             {
-                return CardTypeSdk.Unknown;
+                return CardTypeSdk.None;
             }
             // The match is case-insensitive. Null, empty or unlisted issuers map to Unknown.
             switch (issuerName.ToUpper())
@@ -756,19 +758,19 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
                 case "AMEX":
                     return CardTypeSdk.AmericanExpress;
                 case "DINERSCLUB":
-                    return CardTypeSdk.DinersClub;
+                    return CardTypeSdk.Diners;
                 // China UnionPay cards are reported as Discover.
                 case "CHINAUNIONPAY":
                 case "DISCOVER":
                     return CardTypeSdk.Discover;
                 case "JCB":
-                    return CardTypeSdk.Jcb;
+                    return CardTypeSdk.JCB;
                 case "MASTERCARD":
                     return CardTypeSdk.MasterCard;
                 case "VISA":
                     return CardTypeSdk.Visa;
                 default:
-                    return CardTypeSdk.Unknown;
+                    return CardTypeSdk.None;
             }
         }
 
@@ -780,7 +782,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
                     return "credit";
                 case PaymentDevicePaymentTypeSdk.Debit:
                     return "debit";
-                case PaymentDevicePaymentTypeSdk.GiftCard:
+                case PaymentDevicePaymentTypeSdk.Gift:
                     return "gc";
                 default:
                     // Any other payment type is sent as an empty card type.

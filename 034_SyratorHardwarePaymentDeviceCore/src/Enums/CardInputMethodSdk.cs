@@ -11,6 +11,8 @@ namespace Syrator.Hardware.PaymentDevice.CoreSdk.Enums
         None = 0x0,
         Swipe = 0x1,
         Tap = 0x2,
-        Insert = 0x4
+        Insert = 0x4,
+        // keyed in (FakePay gift cards)
+        Manual = 0x8
     }
 }

@@ -108,6 +108,8 @@ namespace Syrator.Hardware.PaymentDevice.CoreSdk.Enums
         UncapturedPreAuthRequestsToForward,
         UseManualEntry,
         LoyaltyToken,
-        SessionId
+        SessionId,
+        // the EMV receipt header FakePay reads the AID from
+        FiservHeader
     }
 }

@@ -11,6 +11,8 @@ namespace Syrator.Hardware.PaymentDevice.CoreSdk.Enums
         Donation,
         Promotion,
         Surcharge,
-        Payment
+        Payment,
+        // not shown on the device (FakePay scrolling lines)
+        Hidden
     }
 }
