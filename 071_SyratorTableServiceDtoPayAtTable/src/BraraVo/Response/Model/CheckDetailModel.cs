@@ -41,7 +41,7 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Response.Model
 		{
 			Checks = new List<CheckModel>();
 
-			if (result.ResultCode == GetCheckDetailResult.ResultState.Success)
+			if (result.ResultCode == PaymentDeviceListenerResultCode.Success)
 			{
 				// This equals Checks.Count, because the loop below adds every matching order.
 				CheckCount = result.MatchingOrders.Count;
