@@ -7,7 +7,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
     /// </summary>
     public class PaymentDeviceEndSessionResult : PaymentDeviceBaseResult
     {
-        public PaymentDeviceEndSessionResult(PaymentDeviceResultCode resultCode) : base(resultCode) { }
+        public PaymentDeviceEndSessionResult(PaymentDeviceResultCode resultCode) : base(resultCode, null) { }
 
     }
 }

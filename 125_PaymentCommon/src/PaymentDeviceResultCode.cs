@@ -24,6 +24,28 @@ namespace Payment.Common
         Decline = Declined,
         Canceled = Cancelled,
         Communication = CommunicationError,
-        TimedOut = Timeout
+        TimedOut = Timeout,
+        // the spellings the drivers and services use for the same results
+        Accept = Success,
+        Approved = Success,
+        Authorized = Success,
+        Okay = Success,
+        Successful = Success,
+        CardDeclined = Declined,
+        DeclineCard = Declined,
+        NotApproved = Declined,
+        TimeOut = Timeout,
+        CommunicationFailure = CommunicationError,
+        ConnectionLost = CommunicationError,
+        Fault = DeviceError,
+        // results of their own
+        ConfigurationFailure = 100,
+        InvalidPin,
+        DeclinedOffline,
+        Registration,
+        RegistrationRequired,
+        HostDeviceRegistrationRequired,
+        TransactionExistsIssue,
+        VeriFonePointNotMxReader
     }
 }
