@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace Syrator.Hardware.PaymentDevice.Elavon
+namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
 {
     /// <summary>
     /// Cancel request, transaction type 80. It stamps its own local date and time on creation,

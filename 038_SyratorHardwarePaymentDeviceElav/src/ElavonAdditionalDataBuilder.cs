@@ -1,3 +1,4 @@
+using Syrator.Hardware.PaymentDevice.Elavon.RequestResponse;
 using Syrator.Hardware.PaymentDevice.Core;
 using Payment.Common;
 using Syrator.Credit;

@@ -1,3 +1,4 @@
+using Syrator.Hardware.PaymentDevice.Elavon.RequestResponse;
 using System;
 using System.Linq;
 

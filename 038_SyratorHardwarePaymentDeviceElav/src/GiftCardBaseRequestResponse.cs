@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace Syrator.Hardware.PaymentDevice.Elavon
+namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
 {
     /// <summary>
     /// Shared fields for all gift card messages. The account number is carried in the account token

@@ -1,4 +1,4 @@
-namespace Syrator.Hardware.PaymentDevice.Elavon
+namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
 {
     /// <summary>
     /// Gift card reload. It shares transaction type 09 with refund and issuance, so the stored

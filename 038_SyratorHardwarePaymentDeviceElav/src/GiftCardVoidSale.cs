@@ -1,4 +1,4 @@
-namespace Syrator.Hardware.PaymentDevice.Elavon
+namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
 {
     /// <summary>
     /// Void of a gift card sale: type 11, the same type as a card void, with the gift sale

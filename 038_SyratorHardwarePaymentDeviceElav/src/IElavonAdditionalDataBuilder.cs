@@ -1,3 +1,4 @@
+using Syrator.Hardware.PaymentDevice.Elavon.RequestResponse;
 namespace Syrator.Hardware.PaymentDevice.Elavon
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using Syrator.Hardware.PaymentDevice.Elavon.RequestResponse;
 using Syrator.Credit;
 using Syrator.Hardware.PaymentDevice.Core;
 using Payment.Common;

@@ -1,3 +1,4 @@
+using Syrator.Hardware.PaymentDevice.Elavon.RequestResponse;
 using System.Collections.Generic;
 
 namespace Syrator.Hardware.PaymentDevice.Elavon

@@ -1,4 +1,4 @@
-namespace Syrator.Hardware.PaymentDevice.Elavon
+namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
 {
     /// <summary>
     /// Status inquiry, type 22, asking the terminal about an earlier transaction.

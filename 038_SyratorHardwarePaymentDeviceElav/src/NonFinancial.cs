@@ -1,4 +1,4 @@
-namespace Syrator.Hardware.PaymentDevice.Elavon
+namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
 {
     /// <summary>
     /// Non-financial message, type 36, carrying only user data.

@@ -1,4 +1,4 @@
-namespace Syrator.Hardware.PaymentDevice.Elavon
+namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
 {
     /// <summary>
     /// Void of a refund, type 17. It passes null user data and a null SAF token to the base.
