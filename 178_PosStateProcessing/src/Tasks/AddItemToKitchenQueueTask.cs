@@ -16,6 +16,10 @@ namespace Pos.State.Processing.Tasks
     using Utility;
     using KitchenOrder = Kitchen.KitchenOrder;
     using OrderItem = Ordering.OrderItem;
+    using Item = Pos.Item;
+    using ModifierRoutingOptions = Pos.ModifierRoutingOptions;
+    using OrderSequencingTypes = Pos.OrderSequencingTypes;
+    using PrioritizeSubsequentItems = Pos.PrioritizeSubsequentItems;
 
     public class AddItemToKitchenQueueTask
     {
@@ -58,7 +62,7 @@ namespace Pos.State.Processing.Tasks
 
             //Add the Kitchen Order Item to the Kitchen Order unless the parent is routed only to the modifier queues,
             //the Kitchen Order already contains the item, or the item is unsent and the queue does not show unsent orders
-            if ((parentRouting != ModifierRoutingOptions.RouteParentOnly) &&
+            if ((parentRouting != ModifierRoutingOptions.ParentItemOnlyFollowsModifier) &&
                 !kitchenOrder.Items.Any(x => x.Id == orderItemBase.Id) &&
                 (kitchenOrderItem.IsSent || showUnsentOrdersForQueue))
             {
@@ -144,7 +148,7 @@ namespace Pos.State.Processing.Tasks
                 {
                     kitchenOrderItem.WasEdited = orderItem.IsEdited;
                     // Void, refund and hold events never mark the kitchen item as being edited.
-                    kitchenOrderItem.IsEditing = orderItem.IsEditing && _originalEvent.Type != Event.VoidSelection && _originalEvent.Type != Event.RefundSelection && _originalEvent.Type != Event.HoldSelection;
+                    kitchenOrderItem.IsEditing = orderItem.IsEditing && _originalEvent.Type != Event.ItemsVoided && _originalEvent.Type != Event.BegunRefund && _originalEvent.Type != Event.ItemsHeld;
                 }
 
                 if ((_stateVersion >= (decimal)38.101 && _stateVersion < (decimal)39.0) ||
@@ -188,7 +192,7 @@ namespace Pos.State.Processing.Tasks
                         kitchenOrderItem.SentTime = parentOrderItem.SentTime;
 
                         kitchenOrderItem.WasEdited = parentOrderItem.IsEdited;
-                        kitchenOrderItem.IsEditing = parentOrderItem.IsEditing && _originalEvent.Type != Event.VoidSelection && _originalEvent.Type != Event.RefundSelection && _originalEvent.Type != Event.HoldSelection;
+                        kitchenOrderItem.IsEditing = parentOrderItem.IsEditing && _originalEvent.Type != Event.ItemsVoided && _originalEvent.Type != Event.BegunRefund && _originalEvent.Type != Event.ItemsHeld;
                         kitchenOrderItem.IsReleased = parentOrderItem.Released;
                     }
                 }
@@ -257,7 +261,7 @@ namespace Pos.State.Processing.Tasks
         {
             // Entry point for a send. The caller supplies the queues and send number, and
             // modifiers are processed.
-            Process(null, orderItemData, sendNumber, isSent, kitchenQueueIds.ToHashSet(), true);
+            Process(null, orderItemData, sendNumber, isSent, Enumerable.ToHashSet(kitchenQueueIds), true);
         }
 
         private HashSet<int> GetFilteredKitchenQueueIds(List<int> kitchenQueueIds, HashSet<int> kitchenQueueIdsToIgnore, bool? matchingShowUnsentOrderValue)
@@ -344,7 +348,7 @@ namespace Pos.State.Processing.Tasks
                 // used.
                 if (_stateVersion >= (decimal)45.003 || (_stateVersion >= (decimal)44.02 && _stateVersion < (decimal)45.0))
                 {
-                    kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, queue.PrioritizeSubsequentItems, _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.InputSequence, queue.IsExpediter
+                    kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, queue.PrioritizeSubsequentItems, _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems, queue.IsExpediter
                                                                , kitchenOrderId, isEditing);
                 }
                 else
@@ -358,7 +362,7 @@ namespace Pos.State.Processing.Tasks
             {
                 if (_stateVersion >= (decimal)45.003 || (_stateVersion >= (decimal)44.02 && _stateVersion < (decimal)45.0))
                 {
-                    kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, queue.PrioritizeSubsequentItems, _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.InputSequence, queue.IsExpediter, 0, false);
+                    kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, queue.PrioritizeSubsequentItems, _settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems, queue.IsExpediter, 0, false);
                 }
                 else
                 {
@@ -370,7 +374,7 @@ namespace Pos.State.Processing.Tasks
             {
                 // Oldest state: no subsequent-item priority, no expediter handling, and a new or
                 // default kitchen order.
-                kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, PrioritizeSubsequentItems.Off, false, false, 0, false);
+                kitchenOrder = queueState.GetOrAddKitchenOrder(_order, kitchenViewId, PrioritizeSubsequentItems.EndOfQueue, false, false, 0, false);
             }
 
             return kitchenOrder;
@@ -386,7 +390,7 @@ namespace Pos.State.Processing.Tasks
                 // (from 7.0) routes to this queue itself. Otherwise it is left out of this queue's
                 // copy.
                 if (itemModifier == null ||
-                    itemModifier.ModifierRouting == ModifierRoutingOptions.None ||
+                    itemModifier.ModifierRouting == ModifierRoutingOptions.FollowParentItem ||
                     (_stateVersion >= (decimal)7.0 &&
                     ItemRoutesToQueue(itemModifier, kitchenQueueId)))
                 {
@@ -529,7 +533,7 @@ namespace Pos.State.Processing.Tasks
 
         private ModifierRoutingOptions GetModifierParentRouting(bool? matchingShowUnsentOrderValue, HashSet<int> kitchenQueueIds, bool processModifiers, int kitchenQueueId, OrderItemBase orderItemBase, HashSet<int> modifierQueueIds)
         {
-            ModifierRoutingOptions parentRouting = ModifierRoutingOptions.None;
+            ModifierRoutingOptions parentRouting = ModifierRoutingOptions.FollowParentItem;
 
             var modifiersToRoute = new List<OrderItemModifier>();
 
@@ -551,11 +555,11 @@ namespace Pos.State.Processing.Tasks
                     {
                         var itemModifier = _settings.Items.GetById(modifier.ItemId);
 
-                        if (itemModifier.ModifierRouting != ModifierRoutingOptions.None)
+                        if (itemModifier.ModifierRouting != ModifierRoutingOptions.FollowParentItem)
                         {
                             if (_stateVersion < (decimal)7.0 || _stateVersion >= (decimal)32.17 || !ItemRoutesToQueue(itemModifier, kitchenQueueId))
                             {
-                                if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteModifierOnly)
+                                if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteSeparately)
                                 {
                                     modifiersToRoute.Add(modifier);
                                 }
@@ -565,16 +569,16 @@ namespace Pos.State.Processing.Tasks
                                 }
 
                                 // if the order item had any modifier set with RouteParentOnly, route the entire order item this way.
-                                if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteParentOnly)
+                                if (itemModifier.ModifierRouting == ModifierRoutingOptions.ParentItemOnlyFollowsModifier)
                                 {
-                                    parentRouting = ModifierRoutingOptions.RouteParentOnly;
+                                    parentRouting = ModifierRoutingOptions.ParentItemOnlyFollowsModifier;
                                 }
-                                else if (itemModifier.ModifierRouting == ModifierRoutingOptions.MoveToParent && parentRouting != ModifierRoutingOptions.RouteParentOnly)
+                                else if (itemModifier.ModifierRouting == ModifierRoutingOptions.ParentItemAlsoFollowsModifier && parentRouting != ModifierRoutingOptions.ParentItemOnlyFollowsModifier)
                                 {
                                     /*If the Modifier has MoveToParent, then parentRouting with routeparentonly will be ignored the routing options sum.
                                       It will only add kitchen queues that has no moveToParent items on kitchen queues. */
 
-                                    parentRouting = ModifierRoutingOptions.MoveToParent;
+                                    parentRouting = ModifierRoutingOptions.ParentItemAlsoFollowsModifier;
                                 }
                             }
                         }
@@ -758,7 +762,7 @@ namespace Pos.State.Processing.Tasks
 
                     AddKitchenOrderItemToKitchenOrder(matchingShowUnsentOrderValue, queueState, kitchenQueueIds, processModifiers, kitchenQueueId, kitchenOrder, data, orderItemBase, out modifierQueueIds, out parentRouting, isUpdating);
 
-                    if (parentRouting != ModifierRoutingOptions.None)
+                    if (parentRouting != ModifierRoutingOptions.FollowParentItem)
                     {
                         // The parent is routed a second time to the queues its modifiers route to.
                         // processModifiers is false, so this pass does not recurse into modifiers
@@ -778,11 +782,11 @@ namespace Pos.State.Processing.Tasks
                 // case.
                 var itemModifier = _settings.Items.GetById(modifier.ItemId);
 
-                if (itemModifier.ModifierRouting != ModifierRoutingOptions.None)
+                if (itemModifier.ModifierRouting != ModifierRoutingOptions.FollowParentItem)
                 {
                     if (_stateVersion < (decimal)7.0 || _stateVersion >= (decimal)32.17 || !ItemRoutesToQueue(itemModifier, kitchenQueueId))
                     {
-                        if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteModifierOnly)
+                        if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteSeparately)
                         {
                             modifiersToRoute.Add(modifier);
                         }
@@ -809,19 +813,19 @@ namespace Pos.State.Processing.Tasks
                         }
 
                         // if the order item had any modifier set with RouteParentOnly, route the entire order item this way
-                        if (itemModifier.ModifierRouting == ModifierRoutingOptions.RouteParentOnly)
+                        if (itemModifier.ModifierRouting == ModifierRoutingOptions.ParentItemOnlyFollowsModifier)
                         {
                             // RouteParentOnly wins over MoveToParent whatever order the modifiers
                             // come in. MoveToParent only applies while RouteParentOnly has not
                             // been seen.
-                            parentRouting = ModifierRoutingOptions.RouteParentOnly;
+                            parentRouting = ModifierRoutingOptions.ParentItemOnlyFollowsModifier;
                         }
-                        else if (itemModifier.ModifierRouting == ModifierRoutingOptions.MoveToParent && parentRouting != ModifierRoutingOptions.RouteParentOnly)
+                        else if (itemModifier.ModifierRouting == ModifierRoutingOptions.ParentItemAlsoFollowsModifier && parentRouting != ModifierRoutingOptions.ParentItemOnlyFollowsModifier)
                         {
                             /*If the Modifier has MoveToParent, then parentRouting with routeparentonly will be ignored the routing options sum.
                                       It will only add kitchen queues that has no moveToParent items on kitchen queues. */
 
-                            parentRouting = ModifierRoutingOptions.MoveToParent;
+                            parentRouting = ModifierRoutingOptions.ParentItemAlsoFollowsModifier;
                         }
                     }
                 }
