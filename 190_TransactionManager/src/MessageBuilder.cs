@@ -6,6 +6,7 @@ using ServiceManager.UtilityManager;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using System.Security.Cryptography.X509Certificates;
+using PosMode = global::UtilityManager.PosMode;
 
 namespace TransactionManager  /// TransactionManager.MessageBuilder
 {

@@ -10,5 +10,30 @@ namespace UtilityManager
         /// selects it.
         /// </summary>
         public const int TELBEDOR_POS = 0;
+
+        /// <summary>
+        /// The TCP and serial-hybrid modes, as AesdkConstant.POS_MODE numbers them.
+        /// </summary>
+        public const int TCP = AesdkConstant.POS_MODE.STANDARD_TCPIP;
+
+        public const int HYBRID = AesdkConstant.POS_MODE.STANDARD_SERIAL_HYBRID;
+
+        /// <summary>
+        /// Modes the older engine names but no configuration in these sources numbers: each has a
+        /// number of its own below zero, which no POSMODE setting gives.
+        /// </summary>
+        public const int CORE = -1;
+
+        public const int QUICKCHIP = -2;
+
+        public const int TELBEDOR_LINK = -3;
+
+        public const int EMVKEYED = -4;
+
+        public const int EMV_US_Contact = -5;
+
+        public const int EMV_US_Contactless = -6;
+
+        public const int PrePaid = -7;
     }
 }

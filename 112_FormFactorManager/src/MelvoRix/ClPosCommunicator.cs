@@ -10,6 +10,7 @@ using Newtonsoft.Json;
 using System.Web;
 using TransactionManager.MessageBuilder;
 using System.Text.RegularExpressions;
+using LoggerManager = ServiceManager.LoggerManager;
 
 namespace FormFactorManager.MelvoRix
 {

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using ServiceManager.UtilityManager;
+using POSMode = global::UtilityManager.PosMode;
 
 namespace ServiceManager.RegistrationManager
 {

@@ -119,6 +119,14 @@ namespace ServiceManager.UtilityManager
             return intClientNo.ToString().PadLeft(5, '0') + " - ";
         }
 
+        /// <summary>
+        /// Log prefix of the current client number.
+        /// </summary>
+        public static string gThreadNo()
+        {
+            return gThreadNo(gintClientNo);
+        }
+
         public static string GetAESDKVersion()
         {
             return System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
@@ -303,7 +311,7 @@ namespace ServiceManager.UtilityManager
 
         #region Text
 
-        public static string Between(string strSource, string strStart, string strEnd)
+        public static string Between(this string strSource, string strStart, string strEnd)
         {
             return global::UtilityManager.AesdkMethod.Between(strSource ?? string.Empty, strStart, strEnd);
         }
@@ -342,7 +350,7 @@ namespace ServiceManager.UtilityManager
             return Regex.Replace(strText, Regex.Escape(strMarker) + "([^" + Regex.Escape(chEnd.ToString()) + "]*)", m => strMarker + new string('X', m.Groups[1].Length));
         }
 
-        public static string PrintXML(string strXml)
+        public static string PrintXML(this string strXml)
         {
             return global::UtilityManager.XmlHelper.PrintXml(strXml ?? string.Empty);
         }

@@ -106,7 +106,7 @@ namespace ServiceManager.UtilityManager
         /// Uses the machine's default ANSI code page, so the output depends on the host's settings.
         /// For example, "AB" gives "4142". On any exception it returns an empty string.
         /// </summary>
-        public static string StringToHex(string inputString)
+        public static string StringToHex(this string inputString)
         {
             try
             {
@@ -127,7 +127,7 @@ namespace ServiceManager.UtilityManager
         /// gives "AB". An odd length or a non-hex digit throws inside the loop, and the result is
         /// then an empty string.
         /// </summary>
-        public static string HexToString(string inputHexstring)
+        public static string HexToString(this string inputHexstring)
         {
             try
             {

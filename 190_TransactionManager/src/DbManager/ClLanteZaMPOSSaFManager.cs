@@ -231,7 +231,7 @@ namespace TransactionManager.DbManager
                 else
                 {
                     string strMiddle = ServiceManager.UtilityManager.GlobalVar.Between(strRequest, "STX", "ETX");
-                    strJsonString = UtilityManager.UtilsMethods.HexToString(strMiddle);
+                    strJsonString = UtilsMethods.HexToString(strMiddle);
                 }
                 
                 JSONPARAMS strData = new JSONPARAMS();
@@ -240,7 +240,7 @@ namespace TransactionManager.DbManager
                 // an empty string is returned.
                 string[] Txn = strRequest.Split(new[] { "STX" }, StringSplitOptions.RemoveEmptyEntries);
                 string[] tray = strRequest.Split(new[] { "ETX" }, StringSplitOptions.RemoveEmptyEntries);
-                strData = objServiceManger.ParseJsonResponse("STX" + UtilityManager.UtilsMethods.StringToHex(strJsonString) + "ETX");
+                strData = objServiceManger.ParseJsonResponse("STX" + UtilsMethods.StringToHex(strJsonString) + "ETX");
                 
                 string strOldJsonString = string.Empty;
                 // The replacement is plain text, so a field stored in any other spacing stays
@@ -251,12 +251,12 @@ namespace TransactionManager.DbManager
                 string strEncPayloadHostRequest = string.Empty;
                 if (EncFlag != "00")
                 {
-                    strEncPayloadHostRequest = UtilityManager.UtilsMethods.AESEncryptedText(strOldJsonString, strAESKey, null);
+                    strEncPayloadHostRequest = UtilsMethods.AESEncryptedText(strOldJsonString, strAESKey, null);
                     strRequestForHost = Txn[0] + "STX" + strEncPayloadHostRequest + "ETX" + tray[1];
                 }
                 else
                 {
-                    strRequestForHost = Txn[0] + "STX" + UtilityManager.UtilsMethods.StringToHex(strOldJsonString) + "ETX" + tray[1];
+                    strRequestForHost = Txn[0] + "STX" + UtilsMethods.StringToHex(strOldJsonString) + "ETX" + tray[1];
                 }
             }
             catch (Exception ex)
@@ -283,8 +283,8 @@ namespace TransactionManager.DbManager
                 ClGaldeNoHostService objGaldeNoHostService = new ClGaldeNoHostService();
 
                 //Get Host Primary URL -Start
-                string strHostPrimaryUrl = objGaldeNoHostService.GetHostURL(UtilityManager.UrlType.FMA, UtilityManager.UrlMode.PRIMARY);
-                string strHostSecondaryUrl = objGaldeNoHostService.GetHostURL(UtilityManager.UrlType.FMA, UtilityManager.UrlMode.SECONDARY);
+                string strHostPrimaryUrl = objGaldeNoHostService.GetHostURL(UrlType.FMA, UrlMode.PRIMARY);
+                string strHostSecondaryUrl = objGaldeNoHostService.GetHostURL(UrlType.FMA, UrlMode.SECONDARY);
                 string strFormFactorUrlForSetRequest = "http://203.0.113.10/payservice/restwebservice/formfactorInstallation_v2/overrideDeviceParameters";
                 //Get Host Primary URL -End
                 string strStoreTID = drSnFRecord["TID"].ToString().Trim();
@@ -404,7 +404,7 @@ namespace TransactionManager.DbManager
                         // host reads it as hex and does not try to decrypt it.
                         objHostRequest.encryptionFlag = "00";
 
-                        objHostRequest.payload = "STX" + UtilityManager.UtilsMethods.StringToHex(strRequestForHost) + "ETX";
+                        objHostRequest.payload = "STX" + UtilsMethods.StringToHex(strRequestForHost) + "ETX";
                         objHostResponse = ProcessSnFRequestInHex(objHostRequest, strRequestId, strHostPrimaryUrl, strHostSecondaryUrl, iHostTimeOut, strOlTicketNumber, strRequestType);
                     }
                 }
@@ -488,7 +488,7 @@ namespace TransactionManager.DbManager
                                         }
                                         objOfflineBaseSalesHostRequest.encryptionFlag = "00";
 
-                                        objOfflineBaseSalesHostRequest.payload = "STX" + UtilityManager.UtilsMethods.StringToHex(strOfflineBaseSalesRequestString) + "ETX";
+                                        objOfflineBaseSalesHostRequest.payload = "STX" + UtilsMethods.StringToHex(strOfflineBaseSalesRequestString) + "ETX";
                                         objBaseSalesHostResponse = ProcessSnFRequestInHex(objOfflineBaseSalesHostRequest, strRequestId, strHostPrimaryUrl, strHostSecondaryUrl, iHostTimeOut, strOlTicketNumber, strRequestType);
                                     }
                                 }
@@ -625,7 +625,7 @@ namespace TransactionManager.DbManager
                 else if (strEnqFlag == "00")
                 {
                     string strMiddle = ServiceManager.UtilityManager.GlobalVar.Between(strEnqRequest, "STX", "ETX");
-                    strJsonString = UtilityManager.UtilsMethods.HexToString(strMiddle);
+                    strJsonString = UtilsMethods.HexToString(strMiddle);
                 }
             }
             catch (Exception ex)

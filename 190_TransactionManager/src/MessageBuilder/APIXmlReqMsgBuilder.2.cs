@@ -5,20 +5,12 @@ using System.IO;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using log4net;
-using logManager = ServiceManager.LogManager.LogManager;
 using ServiceManager.UtilityManager;
-using APIUtilityDetails = ServiceManager.UtilityManager.APIUtilityDetails;
-using APIGetDetails = ServiceManager.UtilityManager.APIGetDetails;
-using APITransDetails = ServiceManager.UtilityManager.APITransDetails;
-using APIShowDetails = ServiceManager.UtilityManager.APIShowDetails;
-using APIPLCCDetails = ServiceManager.UtilityManager.APIPLCCDetails;
 using System.Security.Cryptography;
 using System.Runtime.Serialization.Json;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using APIKeyInRequest = ServiceManager.UtilityManager.APIKeyInRequest;
-using APIKeyInResponse = ServiceManager.UtilityManager.APIKeyInResponse;
 
 
 namespace TransactionManager.MessageBuilder

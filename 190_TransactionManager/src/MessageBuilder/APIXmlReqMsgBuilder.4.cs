@@ -30,7 +30,7 @@ namespace TransactionManager.MessageBuilder
 
                 // Cloned so that the spec-version adjustment below does not alter the shared
                 // BELTETRATicketDisplayRequest rule set.
-                var ruleSet = RULE_SET.Clone(RULE_SET.BELTETRATicketDisplayRequest);
+                object ruleSet = RULE_SET.Clone(RULE_SET.BELTETRATicketDisplayRequest);
 
                 ruleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, ruleSet);
 

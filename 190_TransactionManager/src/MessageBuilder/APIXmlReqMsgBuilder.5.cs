@@ -17,7 +17,7 @@ using System.Web;
 using System.Reflection.Emit;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
-using Telbedor.AESDK.Client.Model;
+using LoggerManager = ServiceManager.LoggerManager;
 namespace TransactionManager.MessageBuilder
 {
     public partial class APIXmlReqMsgBuilder

@@ -3,16 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Web.Script.Serialization;
-using utils;
 
 using System.Linq;
-using SACRA.BL;
-using APIGetDetails = ADGlobalMap.APIGetDetails;
-using APIShowDetails = ADGlobalMap.APIShowDetails;
-using APITransDetails = ADGlobalMap.APITransDetails;
 using UtilityManager = ServiceManager.UtilityManager;
 
-using ADGlobalMap.MCCTDetails;
 
 
 
@@ -231,7 +225,7 @@ namespace TransactionManager.MessageBuilder
                             {
                                 foreach (string val in msgLine1)
                                 {
-                                    if (UtilityManager.UtilsMethods.IsValidEmail(val))
+                                    if (UtilsMethods.IsValidEmail(val))
                                     {
                                         msgLine1Email = true;
                                         break;
@@ -246,7 +240,7 @@ namespace TransactionManager.MessageBuilder
                             {
                                 foreach (string val in msgLine2)
                                 {
-                                    if (UtilityManager.UtilsMethods.IsValidEmail(val))
+                                    if (UtilsMethods.IsValidEmail(val))
                                     {
                                         msgLine2Email = true;
                                         break;

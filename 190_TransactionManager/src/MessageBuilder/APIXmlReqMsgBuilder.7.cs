@@ -1,4 +1,3 @@
-using AES.Net;
 using log4net;
 using Newtonsoft.Json;
 using ServiceManager.UtilityManager;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using System.Web;
-using static TransactionManager.DataService.APIPLCCDataService.APIPLCCDetails;
 
 namespace TransactionManager.MessageBuilder
 {

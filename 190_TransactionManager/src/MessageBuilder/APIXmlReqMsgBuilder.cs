@@ -11,9 +11,6 @@ namespace TransactionManager.MessageBuilder
     {
         private const string mADSDK_Indicator = "2";
         private const string mADSDK_BELTETRA_Indicator = "0";
-        public DataTable dataTbl;
-        public DataRow dr;
-        int getValue;
         public void Dispose()
         {
             // Releases nothing itself; only tells the runtime not to run a finalizer for this

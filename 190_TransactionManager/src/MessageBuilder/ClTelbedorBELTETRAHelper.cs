@@ -137,22 +137,22 @@ namespace TransactionManager.MessageBuilder
 
                 if (requestForEncryption.Contains("&EncFlag=05"))
                 {
-                    strTmpeText = UtilityManager.UtilsMethods.AESEncryptedText(strToBeEncrypted, encryptkey, "Base64Enode");
+                    strTmpeText = UtilsMethods.AESEncryptedText(strToBeEncrypted, encryptkey, "Base64Enode");
                 }
                 else if (requestForEncryption.Contains("&EncFlag=07"))
                 {
                     if (requestForEncryption.Contains("OtherAmountRequest") || requestForEncryption.Contains("EmailOptionRequest") || requestForEncryption.Contains("SignatureRequest") || requestForEncryption.Contains("BELTETRATicketDisplayRequest"))
                     {
-                        strTmpeText = UtilityManager.UtilsMethods.EncodeWithBase64(strToBeEncrypted);
+                        strTmpeText = UtilsMethods.EncodeWithBase64(strToBeEncrypted);
                     }
                     else
                     {
-                        strTmpeText = UtilityManager.UtilsMethods.EncodeWithBase64(strToBeEncrypted);
+                        strTmpeText = UtilsMethods.EncodeWithBase64(strToBeEncrypted);
                     }
                 }
                 else
                 {
-                    strTmpeText = UtilityManager.UtilsMethods.AESEncryptedText(strToBeEncrypted, encryptkey, null);
+                    strTmpeText = UtilsMethods.AESEncryptedText(strToBeEncrypted, encryptkey, null);
                 }
                 encryptedResult = requestForEncryption.Replace(txnDetails, strFirstPart + strTmpeText);
             }
@@ -418,15 +418,15 @@ namespace TransactionManager.MessageBuilder
 
                     if (response.Contains("&EncFlag=05") || response.Contains("&EncFlag=5"))
                     {
-                        strTmpText = UtilityManager.UtilsMethods.AESDecryptedText(strToBeDecrypt, decryptkey, "Base64Enode");
+                        strTmpText = UtilsMethods.AESDecryptedText(strToBeDecrypt, decryptkey, "Base64Enode");
                     }
                     else if (response.Contains("&EncFlag=07") || response.Contains("&EncFlag=7"))
                     {
-                        strTmpText = UtilityManager.UtilsMethods.DecodeWithBase64(strToBeDecrypt);
+                        strTmpText = UtilsMethods.DecodeWithBase64(strToBeDecrypt);
                     }
                     else
                     {
-                        strTmpText = UtilityManager.UtilsMethods.AESDecryptedText(strToBeDecrypt, decryptkey, null);
+                        strTmpText = UtilsMethods.AESDecryptedText(strToBeDecrypt, decryptkey, null);
                     }
 
                     decryptedResult = response.Replace(txnDetails, strFirstPart + strTmpText);
@@ -1347,10 +1347,10 @@ namespace TransactionManager.MessageBuilder
                     JsonSerializerSettings settings = new JsonSerializerSettings();
                     settings.NullValueHandling = NullValueHandling.Ignore;
 
-                    string strJson = JsonConvert.SerializeObject(objGetSCPDetailsHost, settings);
-                    var data = UtilsMethods.StringToHex(strJson);
+                    string strHostJson = JsonConvert.SerializeObject(objGetSCPDetailsHost, settings);
+                    var hostData = UtilsMethods.StringToHex(strHostJson);
 
-                    strResponse = "{\"methodName\":\"getSCPDownloadDetails\",\"formFactorInstallation\":\"STX" + data + "ETX\"}";
+                    strResponse = "{\"methodName\":\"getSCPDownloadDetails\",\"formFactorInstallation\":\"STX" + hostData + "ETX\"}";
                     #endregion
 
                     log.Info(GlobalVar.gThreadNo(1) + "# REQUEST SEND TO HOST : " + UtilsMethods.AESEncryptedText(strResponse, GlobalVar.CONSTENCRYPTKEY + DateTime.Now.ToString("ddMMyyyyhhmmss"), null) + " Time : " + DateTime.Now.ToString("ddMMyyyyhhmmss"));

@@ -199,7 +199,7 @@ namespace TransactionManager.MessageBuilder
                     objSignatureRequestRuleset.SignatureType = null;
                     objSignatureRequestRuleset.ListData = null;
                     objSignatureRequestRuleset.ADSDKSpecVer = null;
-                    objSignatureRequestRuleset.ButtonMsg = new ButtonMsg();
+                    objSignatureRequestRuleset.ButtonMsg = new APIGetDetails.ButtonMsg();
                     objSignatureRequestRuleset.ButtonMsg.Button4Text = null;
                     objSignatureRequestRuleset.ECAFlag = null;
                     objSignatureRequestRuleset.SessionId = null;
@@ -211,7 +211,7 @@ namespace TransactionManager.MessageBuilder
                     objSignatureRequestRuleset.SignatureType = null;
                     objSignatureRequestRuleset.ListData = null;
                     objSignatureRequestRuleset.ADSDKSpecVer = null;
-                    objSignatureRequestRuleset.ButtonMsg = new ButtonMsg();
+                    objSignatureRequestRuleset.ButtonMsg = new APIGetDetails.ButtonMsg();
                     objSignatureRequestRuleset.ButtonMsg.Button4Text = null;
                     objSignatureRequestRuleset.ECAFlag = null;
                     objSignatureRequestRuleset.SessionId = null;
@@ -220,7 +220,7 @@ namespace TransactionManager.MessageBuilder
                 else if (int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion["6.12"].ToString()))
                 {
                     objSignatureRequestRuleset.ADSDKSpecVer = null;
-                    objSignatureRequestRuleset.ButtonMsg = new ButtonMsg();
+                    objSignatureRequestRuleset.ButtonMsg = new APIGetDetails.ButtonMsg();
                     objSignatureRequestRuleset.ButtonMsg.Button4Text = null;
                     objSignatureRequestRuleset.ECAFlag = null;
                     objSignatureRequestRuleset.SessionId = null;
@@ -228,7 +228,7 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if (int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion["6.125"].ToString()))
                 {
-                    objSignatureRequestRuleset.ButtonMsg = new ButtonMsg();
+                    objSignatureRequestRuleset.ButtonMsg = new APIGetDetails.ButtonMsg();
                     objSignatureRequestRuleset.ButtonMsg.Button4Text = null;
                     objSignatureRequestRuleset.ECAFlag = null;
                     objSignatureRequestRuleset.SessionId = null;
@@ -448,9 +448,9 @@ namespace TransactionManager.MessageBuilder
             {
                 if (int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion["6.10"].ToString()))
                 {
-                    List<Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<Product>();
-                    foreach (Product tempProduct in lstProduct)
+                    List<APIShowDetails.Product> lstProduct;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.SubscriptionEveryPeriod = null;
                         tempProduct.SubscriptionEvery = null;
@@ -490,9 +490,9 @@ namespace TransactionManager.MessageBuilder
                     objBELTETRATicketDisplayRequestRuleset.TransactionType = null;
                     objBELTETRATicketDisplayRequestRuleset.CashBackFlag = null;
                     objBELTETRATicketDisplayRequestRuleset.SessionId = null;
-                    List<Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<Product>();
-                    foreach (Product tempProduct in lstProduct)
+                    List<APIShowDetails.Product> lstProduct;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.ShippingAddressId = null;
                         objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product.Add(tempProduct);
@@ -512,9 +512,9 @@ namespace TransactionManager.MessageBuilder
                     objBELTETRATicketDisplayRequestRuleset.TransactionType = null;
                     objBELTETRATicketDisplayRequestRuleset.CashBackFlag = null;
                     objBELTETRATicketDisplayRequestRuleset.SessionId = null;
-                    List<Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<Product>();
-                    foreach (Product tempProduct in lstProduct)
+                    List<APIShowDetails.Product> lstProduct;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.ShippingAddressId = null;
                         objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product.Add(tempProduct);
@@ -533,9 +533,9 @@ namespace TransactionManager.MessageBuilder
                     objBELTETRATicketDisplayRequestRuleset.TransactionType = null;
                     objBELTETRATicketDisplayRequestRuleset.CashBackFlag = null;
                     objBELTETRATicketDisplayRequestRuleset.SessionId = null;
-                    List<Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<Product>();
-                    foreach (Product tempProduct in lstProduct)
+                    List<APIShowDetails.Product> lstProduct;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.ShippingAddressId = null;
                         objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product.Add(tempProduct);
@@ -553,9 +553,9 @@ namespace TransactionManager.MessageBuilder
                     objBELTETRATicketDisplayRequestRuleset.TransactionType = null;
                     objBELTETRATicketDisplayRequestRuleset.CashBackFlag = null;
                     objBELTETRATicketDisplayRequestRuleset.SessionId = null;
-                    List<Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<Product>();
-                    foreach (Product tempProduct in lstProduct)
+                    List<APIShowDetails.Product> lstProduct;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.ShippingAddressId = null;
                         objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product.Add(tempProduct);

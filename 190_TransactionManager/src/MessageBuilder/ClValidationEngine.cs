@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using ServiceManager;
 using log4net;
 using System.Reflection;
+using LoggerManager = ServiceManager.LoggerManager;
 namespace TransactionManager.MessageBuilder
 {
     public partial class ClValidationEngine
@@ -293,7 +294,7 @@ namespace TransactionManager.MessageBuilder
         /// the same type, because each request property is read from the rule object by the same
         /// PropertyInfo. A null rule object means no rules, so the result is valid.
         /// </summary>
-        public VALIDATION_RESULT GET_VALIDATION_RESULT(object objRequest, object objValidationRules,bool flgGetAllErrorsAtOnce)
+        public VALIDATION_RESULT GET_VALIDATION_RESULT(object objRequest, object objValidationRules,bool flgGetAllErrorsAtOnce = false)
         {
 
             VALIDATION_RESULT objValidationResult  = new VALIDATION_RESULT();

@@ -681,7 +681,7 @@ namespace TransactionManager.MessageBuilder
                         // The wallet data arrives hex-encoded. It is decoded to text and then
                         // parsed as JSON into WalletObject. If the hex or the JSON is malformed,
                         // an exception is thrown and the method returns an empty string.
-                        string decodedVallet = UtilityManager.UtilsMethods.HexToString(ObjAppResponse.ValletData);
+                        string decodedVallet = UtilsMethods.HexToString(ObjAppResponse.ValletData);
 
                         GetBillerTokenResponse.WalletObject = new WalletObject();
                         GetBillerTokenResponse.WalletObject = Newtonsoft.Json.JsonConvert.DeserializeObject<WalletObject>(decodedVallet);

@@ -931,5 +931,79 @@ namespace TransactionManager.MessageBuilder
 
             return strFinalResponse;
         }
+
+        /// <summary>
+        /// Read and build payment confirmation response
+        /// </summary>
+        /// <returns>payment confirmation response to POS</returns>
+        public string BuildPaymentConfirmationResponse(bool flgBuildTrainingModeResponse, bool flgIsBELTETRAResponse, string strRequest, string strBELTETRAResponse, string strResponseCode, string strResponseText)
+        {
+            string strFinalResponse = string.Empty;
+
+            try
+            {
+                clsPaymentConfirmationResponse JSONResp = new clsPaymentConfirmationResponse();
+                PaymentConfirmationResponse objResponse = new PaymentConfirmationResponse();
+
+                if (flgBuildTrainingModeResponse)
+                {
+                    objResponse = new PaymentConfirmationResponse(flgBuildTrainingModeResponse);
+                }
+                else if (!flgIsBELTETRAResponse)
+                {
+                    IdentityData IdtData = ObjTelbedorBELTETRAHelper.GetIdentityData(strRequest);
+                    objResponse.APPID = IdtData.AppID;
+                    objResponse.POSID = IdtData.PosID;
+                    objResponse.CCTID = IdtData.BeltetraID;
+                    objResponse.ResponseCode = strResponseCode;
+                    objResponse.ResponseText = strResponseText;
+                }
+                JSONResp.PaymentConfirmationResponse = objResponse;
+                strFinalResponse = GlobalVar.SerializeJson(JSONResp);
+            }
+            catch (Exception e)
+            {
+                log.Error(GlobalVar.gThreadNo() + "Exception in BuildPaymentConfirmationResponse => " + e.Message);
+            }
+
+            return strFinalResponse;
+        }
+
+        /// <summary>
+        /// Read and build close check response
+        /// </summary>
+        /// <returns>close check response to POS</returns>
+        public string BuildCloseCheckResponse(bool flgBuildTrainingModeResponse, bool flgIsBELTETRAResponse, string strRequest, string strBELTETRAResponse, string strResponseCode, string strResponseText)
+        {
+            string strFinalResponse = string.Empty;
+
+            try
+            {
+                clsCloseCheckResponse JSONResp = new clsCloseCheckResponse();
+                CloseCheckResponse objResponse = new CloseCheckResponse();
+
+                if (flgBuildTrainingModeResponse)
+                {
+                    objResponse = new CloseCheckResponse(flgBuildTrainingModeResponse);
+                }
+                else if (!flgIsBELTETRAResponse)
+                {
+                    IdentityData IdtData = ObjTelbedorBELTETRAHelper.GetIdentityData(strRequest);
+                    objResponse.APPID = IdtData.AppID;
+                    objResponse.POSID = IdtData.PosID;
+                    objResponse.CCTID = IdtData.BeltetraID;
+                    objResponse.ResponseCode = strResponseCode;
+                    objResponse.ResponseText = strResponseText;
+                }
+                JSONResp.CloseCheckResponse = objResponse;
+                strFinalResponse = GlobalVar.SerializeJson(JSONResp);
+            }
+            catch (Exception e)
+            {
+                log.Error(GlobalVar.gThreadNo() + "Exception in BuildCloseCheckResponse => " + e.Message);
+            }
+
+            return strFinalResponse;
+        }
     }
 }

@@ -1033,6 +1033,23 @@ namespace TransactionManager.MessageBuilder
             }
             return strResponse;
         }
-    } 
-    
+
+        private void PrintGrayLogResp(TransResponse objResponse)
+        {
+            try
+            {
+                string maskTransResp = Logger.Mask_Log(GlobalVar.Serialize(objResponse));
+
+                ////Deserialize Mask Response
+                Object objDeserializedResponse = new XmlSerializer(typeof(TransResponse)).Deserialize(new StringReader(maskTransResp));
+
+                ////Print GrayLog with masked value
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "TransResponse [GrayLog] : " + Logger.PrintGrayLog(objDeserializedResponse));
+            }
+            catch (Exception ex)
+            {
+                log.Error(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Exception while printing GrayLog [TransResponse] : " + ex.Message);
+            }
+        }
+    }
 }

@@ -78,7 +78,7 @@ namespace TransactionManager.MessageBuilder
                     objAccount.BusinessPhone = string.Empty;
                     objAccount.Email = string.Empty;
                     objAccount.CreditLimit = string.Empty;
-                    objAccount.ElbeLiaLevel = string.Empty;
+                    objAccount.InCircleLevel = string.Empty;
                     objAccount.PreScreenId = string.Empty;
                     objAccount.CurrentMinAmountDue = string.Empty;
                     objAccount.MinPaymentDueDate = string.Empty;

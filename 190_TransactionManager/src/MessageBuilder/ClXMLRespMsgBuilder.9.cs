@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using System.Linq;
-using ServiceManager.APIGetDetails;
+using static TransactionManager.MessageBuilder.APIGetDetails;
 using ServiceManager.UtilityManager;
 
 namespace TransactionManager.MessageBuilder
@@ -50,7 +50,7 @@ namespace TransactionManager.MessageBuilder
                     {
                         // Anything GetIdentityData throws ends in the outer catch, and the method
                         // then returns an empty string.
-                        UtilityManager.IdentityData objIdentityData = ObjTelbedorBELTETRAHelper.GetIdentityData(strRequest);
+                        IdentityData objIdentityData = ObjTelbedorBELTETRAHelper.GetIdentityData(strRequest);
 
                         objGetCardBINResponse.APPID = objIdentityData.AppID;
                         objGetCardBINResponse.POSID = objIdentityData.PosID;
@@ -420,7 +420,7 @@ namespace TransactionManager.MessageBuilder
                             {
                                 // The ids come from strRequest, the same source the error branch
                                 // uses.
-                                UtilityManager.IdentityData objIdentityData = ObjTelbedorBELTETRAHelper.GetIdentityData(strRequest);
+                                IdentityData objIdentityData = ObjTelbedorBELTETRAHelper.GetIdentityData(strRequest);
 
                                 objGetCardBINResponse.APPID = objIdentityData.AppID;
                                 objGetCardBINResponse.POSID = objIdentityData.PosID;

@@ -28,6 +28,7 @@ namespace TransactionManager.MessageBuilder
 
 
         static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+        private readonly ClTelbedorBELTETRAHelper ObjTelbedorBELTETRAHelper = new ClTelbedorBELTETRAHelper();
         /// <summary>
         /// Maps an interface spec version string to an internal level that rises with each release.
         /// Lookups match the exact string, so "6.10" and "6.1" are different keys and only "6.10"

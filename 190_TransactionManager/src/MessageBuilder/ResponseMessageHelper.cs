@@ -704,7 +704,7 @@ namespace TransactionManager.MessageBuilder
                             break;
                             case "INCIRCLELEVEL":
                                 builtResp = builtResp + "<InCircleLevel>" + strEqualTo[1] + "</InCircleLevel>";
-                                objClTelbedorResponse.InCircleLevel = strEqualTo[1];
+                                objClTelbedorResponse.ElbeLiaLevel = strEqualTo[1];
                             break;
                             case "LASTPAYMENTDATE":
                             // An all-zero date means no payment. It is stored as an empty string
@@ -919,7 +919,7 @@ namespace TransactionManager.MessageBuilder
                 objAccount.BusinessPhone = objResponse.BusinessPhone;
                 objAccount.Email = objResponse.Email;
                 objAccount.CreditLimit = objResponse.CreditLimit;
-                objAccount.InCircleLevel = objResponse.InCircleLevel;
+                objAccount.InCircleLevel = objResponse.ElbeLiaLevel;
                 objAccount.LastPaymentDate = objResponse.LastPaymentDate;
                 objAccount.LastPaymentAmount = objResponse.LastPaymentAmount;
                 objAccount.OpenToPay = objResponse.OpenToPay;

@@ -13,6 +13,7 @@ using ServiceManager.LoggerManager;
 using System.Threading;
 using UtilityManager = ServiceManager.UtilityManager;
 using LoggerManager = ServiceManager.LoggerManager;
+using POS_MODES = global::UtilityManager.PosMode;
 
 namespace TransactionManager.TransactionHandler
 {

@@ -187,7 +187,7 @@ namespace TransactionManager.TransactionHandler
         {
             try
             {
-                KeyExchangeRequest objKeyExchangeRequest = new KeyExchangeRequest();
+                APIGetDetails.KeyExchangeRequest objKeyExchangeRequest = new APIGetDetails.KeyExchangeRequest();
                 objKeyExchangeRequest.Corporate_ID = AESDK_CONFIG.CORPORATE_ID.ToString();
                 objKeyExchangeRequest.Transaction_Date = System.DateTime.Now.ToString("MMddyyyy");
                 objKeyExchangeRequest.Transaction_Time = System.DateTime.Now.ToString("hhmmss");

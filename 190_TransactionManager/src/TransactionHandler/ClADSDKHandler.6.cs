@@ -8,7 +8,6 @@ using System.Text;
 
 
 using ServiceManager;
-using ServiceManager.APIMessageManager;
 using ServiceManager.LoggerManager;
 using ServiceManager.SecurityManager;
 using ServiceManager.UtilityManager;
@@ -24,6 +23,7 @@ using System.Text.RegularExpressions;
 using System.Web;
 using System.Reflection;
 using System.Configuration;
+using LoggerManager = ServiceManager.LoggerManager;
 
 
 #endregion

@@ -9,7 +9,6 @@ using System.Text.RegularExpressions;
 using System.Web;
 using TransactionManager.BinManagement;
 using TransactionManager.MessageBuilder;
-using TransactionManager.MessageBuilder.APIHostTransDetails;
 using static TransactionManager.MessageBuilder.APITransDetails;
 using UtilityManager = ServiceManager.UtilityManager;
 

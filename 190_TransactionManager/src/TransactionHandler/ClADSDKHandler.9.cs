@@ -10,6 +10,7 @@ using static TransactionManager.MessageBuilder.APIGetDetails;
 using ServiceManager.SecurityManager;
 using System.Globalization;
 using ServiceManager.LoggerManager;
+using LoggerManager = ServiceManager.LoggerManager;
 
 
 namespace TransactionManager.TransactionHandler

@@ -10,7 +10,6 @@ using System.Data.SQLite;
 using TransactionManager.MessageBuilder;
 using System.Xml.Serialization;
 using System.Net.Security;
-using Telbedor.Logger;
 using Newtonsoft.Json;
 using Ionic.Zip;
 using WinSCP;

@@ -1,5 +1,4 @@
 using System;
-using epsADSDK;
 using log4net;
 
 using TransactionManager.MessageBuilder;
@@ -16,6 +15,7 @@ using System.Linq;
 
 using System.Security.Cryptography;
 using TransactionManager.BinManagement;
+using LoggerManager = ServiceManager.LoggerManager;
 
 namespace TransactionManager.TransactionHandler
 {
