@@ -911,17 +911,17 @@ namespace SELVARA.Collection
             {
                 switch (iFieldNumber)
                 {
-                    case (int)FIPAY_ENUM.IxClientReference: //IxClientReference = 12,
-                    case (int)FIPAY_ENUM.IxClientUniqueId: //IxClientUniqueId = 14,
-                    case (int)FIPAY_ENUM.lc_id: //lc_id = 30,
-                    case (int)FIPAY_ENUM.IxOdometer: //IxOdometer = 84,
-                    case (int)FIPAY_ENUM.OdBaID: //OdBaID = 90,
-                    case (int)FIPAY_ENUM.OdOTAP: //OdOTAP = 91,
-                    case (int)FIPAY_ENUM.OdInput: //OdInput = 92,
-                    case (int)FIPAY_ENUM.OdTran: //OdTran = 93,
+                    case 12: //IxClientReference = 12,
+                    case 14: //IxClientUniqueId = 14,
+                    case 30: //lc_id = 30,
+                    case 84: //IxOdometer = 84,
+                    case 90: //OdBaID = 90,
+                    case 91: //OdOTAP = 91,
+                    case 92: //OdInput = 92,
+                    case 93: //OdTran = 93,
                         returnValue = "*".PadRight(orgValue.Length, '*');
                         break;
-                    case (int)FIPAY_ENUM.IxChallenge: //IxChallenge = 55,
+                    case 55: //IxChallenge = 55,
                         try
                         {
                             int loc1 = orgValue.IndexOf("<57>", StringComparison.CurrentCultureIgnoreCase);

@@ -3,12 +3,6 @@ using System.Collections.Generic;
 
 namespace SELVARA.Console
 {
-    public enum TCP_RestrictIncomingPortAction_Enum
-    {
-        Alert, 
-        Deny
-    }
-
     public class TCP_RestrictIncomingPortRangeList
     {
         List<SELVARAListenerPortRange> portRangeList;
