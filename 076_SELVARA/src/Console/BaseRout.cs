@@ -190,5 +190,132 @@ namespace SELVARA.Console
         {
             Thread.Sleep(milliseconds);
         }
+
+        /// <summary>
+        /// Ends the program abnormally with the code, after logging why.
+        /// </summary>
+        public static void Abend(int code, string reason, Exception exception = null)
+        {
+            node_sys_log(Error_Number_SELVARA_Enum.Error_During_Processing, "Abend " + code + ": " + reason + (exception == null ? "" : " " + exception));
+            Environment.Exit(code);
+        }
+
+        public static void DoOneSpecialLog(string message)
+        {
+            node_sys_log(Error_Number_SELVARA_Enum.Trace_Message, message);
+        }
+
+        public static bool IsLinux
+        {
+            get { return Environment.OSVersion.Platform == PlatformID.Unix; }
+        }
+
+        /// <summary>
+        /// A Windows path made one of this machine: backslashes become slashes on Linux.
+        /// </summary>
+        public static string fix_linux_filename(string fileName)
+        {
+            return IsLinux ? DefaultValue(fileName).Replace('\\', '/') : fileName;
+        }
+
+        public static string ExpandVariables(string text)
+        {
+            return Environment.ExpandEnvironmentVariables(DefaultValue(text));
+        }
+
+        public static string ReplaceString(string text, string oldValue, string newValue, bool ignoreCase)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(DefaultValue(text), System.Text.RegularExpressions.Regex.Escape(oldValue),
+                newValue.Replace("$", "$$"), ignoreCase ? System.Text.RegularExpressions.RegexOptions.IgnoreCase : System.Text.RegularExpressions.RegexOptions.None);
+        }
+
+        /// <summary>
+        /// Whether the text matches the pattern, where * stands for any run of characters and ?
+        /// for one character.
+        /// </summary>
+        public static bool IsWildcardMatch(string pattern, string text, bool ignoreCase)
+        {
+            string regex = "^" + System.Text.RegularExpressions.Regex.Escape(DefaultValue(pattern)).Replace("\\*", ".*").Replace("\\?", ".") + "$";
+            return System.Text.RegularExpressions.Regex.IsMatch(DefaultValue(text), regex, ignoreCase ? System.Text.RegularExpressions.RegexOptions.IgnoreCase : System.Text.RegularExpressions.RegexOptions.None);
+        }
+
+        /// <summary>
+        /// The value left-aligned in a field of the given width: padded with spaces on the right,
+        /// or cut on the right when longer.
+        /// </summary>
+        public static string PadChopRight(string text, int width)
+        {
+            text = DefaultValue(text);
+            return text.Length > width ? text.Substring(0, width) : text.PadRight(width);
+        }
+
+        /// <summary>
+        /// Bytes as text, one character for each byte (Latin-1), the reverse of GetBytes.
+        /// </summary>
+        public static string GetString(byte[] bytes)
+        {
+            return GetString(bytes, 0, bytes.Length);
+        }
+
+        public static string GetString(byte[] bytes, int index, int count)
+        {
+            return Encoding.GetEncoding(28591).GetString(bytes, index, count);
+        }
+
+        public static string HexEncode(string text)
+        {
+            var hex = new StringBuilder();
+            foreach (byte b in GetBytes(text))
+                hex.Append(b.ToString("X2"));
+            return hex.ToString();
+        }
+
+        public static string HexDecode(string hex)
+        {
+            hex = DefaultValue(hex);
+            var bytes = new byte[hex.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+                bytes[i] = Convert.ToByte(hex.Substring(i * 2, 2), 16);
+            return GetString(bytes);
+        }
+
+        public static System.IO.Stream GenerateStreamFromString(string text)
+        {
+            return new System.IO.MemoryStream(Encoding.UTF8.GetBytes(DefaultValue(text)));
+        }
+
+        public static bool FileExists(string fileName)
+        {
+            return System.IO.File.Exists(fileName);
+        }
+
+        /// <summary>
+        /// The file's text; empty when it does not exist.
+        /// </summary>
+        public static string FileToText(string fileName)
+        {
+            return System.IO.File.Exists(fileName) ? System.IO.File.ReadAllText(fileName) : string.Empty;
+        }
+
+        public static void FileFromText(string fileName, string text)
+        {
+            System.IO.File.WriteAllText(fileName, text);
+        }
+
+        public static void FileAppendText(string fileName, string text)
+        {
+            System.IO.File.AppendAllText(fileName, text);
+        }
+
+        public static void FileDelete(string fileName)
+        {
+            if (System.IO.File.Exists(fileName))
+                System.IO.File.Delete(fileName);
+        }
+
+        public static string[] ReadAllNonEmptyLines(string fileName)
+        {
+            return System.IO.File.ReadAllLines(fileName).Where(line => line.Trim().Length > 0).ToArray();
+        }
     }
 }
