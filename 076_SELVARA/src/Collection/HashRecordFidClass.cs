@@ -10,7 +10,7 @@ namespace SELVARA.Collection
         public HashRecordFidClass()
             : base((int)Enum.Parse(typeof(T), "Max"), true)
         {
-            for (int ix = 0; ix < hsh.Length; ix++) set_field_length(ix, ((T)(ValueType)(ix)).ToString());
+            for (int ix = 0; ix < hsh.Length; ix++) set_field_length(ix, ((T)(object)(ix)).ToString());
         }
     }
 }

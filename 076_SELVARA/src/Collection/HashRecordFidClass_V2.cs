@@ -20,7 +20,7 @@ namespace SELVARA.Collection
         public HashRecordFidClass_V2() : base((int)Enum.Parse(typeof(T), "Max"), true)
         {
             for (int ix = 0; ix < hsh.Length; ix++) 
-                set_field_length(ix, ((T)(ValueType)(ix)).ToString());
+                set_field_length(ix, ((T)(object)(ix)).ToString());
         }
         public override void Allocate(int c_maxInternalFields, bool c_isFixedLen)
         {

@@ -11,7 +11,7 @@ namespace SELVARA.Collection
         public HashtableHexEnumBase() : base((int)Enum.Parse(typeof(T), "Max"), true)
         {
             for (int ix = 0; ix < hsh.Length; ix++)
-                set_field_length(ix, ((T)(ValueType)(ix)).ToString());
+                set_field_length(ix, ((T)(object)(ix)).ToString());
         }    
     }
 }

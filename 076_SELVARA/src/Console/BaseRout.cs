@@ -20,6 +20,19 @@ namespace SELVARA.Console
             Trace.WriteLine(string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}: {3}", DateTime.Now, errorNumber, module, message));
         }
 
+        /// <summary>
+        /// Set when the log must be written at once, before the application is known.
+        /// </summary>
+        public static bool Direct_NodeSysLog;
+
+        /// <summary>
+        /// A log line with a detail (such as the program version) after the message.
+        /// </summary>
+        public static void node_sys_log(Error_Number_SELVARA_Enum errorNumber, string message, object detail, string module)
+        {
+            node_sys_log(errorNumber, string.IsNullOrEmpty(module) ? GetProgramName() : module, message + " " + detail);
+        }
+
         public static void node_sys_log(Error_Number_SELVARA_Enum errorNumber, string message)
         {
             node_sys_log(errorNumber, GetProgramName(), message);
@@ -316,6 +329,59 @@ namespace SELVARA.Console
         public static string[] ReadAllNonEmptyLines(string fileName)
         {
             return System.IO.File.ReadAllLines(fileName).Where(line => line.Trim().Length > 0).ToArray();
+        }
+
+        /// <summary>
+        /// The text of the first element of the name in the XML text; empty when there is none.
+        /// </summary>
+        public static string XMLReadElement(string xml, string name)
+        {
+            xml = DefaultValue(xml);
+            int start = xml.IndexOf("<" + name + ">", StringComparison.Ordinal);
+            if (start < 0)
+                return string.Empty;
+            start += name.Length + 2;
+            int end = xml.IndexOf("</" + name + ">", start, StringComparison.Ordinal);
+            return end < 0 ? string.Empty : xml.Substring(start, end - start);
+        }
+
+        /// <summary>
+        /// A file's bytes as text, one character for each byte.
+        /// </summary>
+        public static string FileToTextBinary(string fileName)
+        {
+            return GetString(System.IO.File.ReadAllBytes(fileName));
+        }
+
+        public static void FileFromTextBinary(string fileName, string text)
+        {
+            System.IO.File.WriteAllBytes(fileName, GetBytes(text));
+        }
+
+        public static void FileCopy(string source, string destination, bool overwrite)
+        {
+            System.IO.File.Copy(source, destination, overwrite);
+        }
+
+        public static byte[] ReadAllBytes(string fileName)
+        {
+            return System.IO.File.ReadAllBytes(fileName);
+        }
+
+        [ThreadStatic]
+        private static System.Collections.Generic.Dictionary<string, object> threadObjects;
+
+        /// <summary>
+        /// An object kept for the current thread under the name (null when none is kept).
+        /// </summary>
+        public static object GetThreadBasedObject(string name)
+        {
+            return threadObjects != null && threadObjects.TryGetValue(name, out object value) ? value : null;
+        }
+
+        public static void SetThreadBasedObject(string name, object value)
+        {
+            (threadObjects ?? (threadObjects = new System.Collections.Generic.Dictionary<string, object>()))[name] = value;
         }
     }
 }
