@@ -115,6 +115,14 @@ namespace SELVARA.Console
             return ulong.TryParse(DefaultValue(text).Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out ulong value) ? value : defaultValue;
         }
 
+        /// <summary>
+        /// A number that is not negative, as a double; the default otherwise.
+        /// </summary>
+        public static double atou(string text, double defaultValue)
+        {
+            return double.TryParse(DefaultValue(text).Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out double value) && value >= 0 ? value : defaultValue;
+        }
+
         public static decimal atod(string text, decimal defaultValue)
         {
             return decimal.TryParse(DefaultValue(text).Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal value) ? value : defaultValue;
@@ -196,6 +204,13 @@ namespace SELVARA.Console
         {
             var thread = new Thread(routine) { Name = name, IsBackground = true };
             thread.Start(argument);
+            return thread;
+        }
+
+        public static Thread LaunchNewThread(string name, ThreadStart routine)
+        {
+            var thread = new Thread(routine) { Name = name, IsBackground = true };
+            thread.Start();
             return thread;
         }
 
