@@ -1,5 +1,4 @@
 using Syrator.Diagnostics;
-using Syrator.Hardware.Resources;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-namespace Syrator.Hardware.Resources
+namespace Syrator.Hardware
 {
     /// <summary>
     /// Messages of the printer drivers shown to the user.
