@@ -4,6 +4,8 @@ using Microsoft.Extensions.Logging.Abstractions;
 using Pos;
 using Pos.Historical;
 using Pos.Settings;
+using Item = Pos.Item;
+using Tax = Pos.Tax;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Events;
