@@ -42,6 +42,16 @@ namespace Amazon.Kinesis
         private readonly string _sessionToken;
         private readonly AmazonKinesisConfig _config;
 
+        public AmazonKinesisClient(string accessKey, string secretKey, RegionEndpoint region)
+            : this(accessKey, secretKey, null, new AmazonKinesisConfig { RegionEndpoint = region })
+        {
+        }
+
+        public AmazonKinesisClient(string accessKey, string secretKey, string sessionToken, RegionEndpoint region)
+            : this(accessKey, secretKey, sessionToken, new AmazonKinesisConfig { RegionEndpoint = region })
+        {
+        }
+
         public AmazonKinesisClient(string accessKey, string secretKey, AmazonKinesisConfig config)
             : this(accessKey, secretKey, null, config)
         {
