@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using Stubs.CardHosts;
+using Syrator.Credit;
+using Syrator.Payment.Givex;
+using Xunit;
+using static Enterprise.Tests.Credit.ProcessorTestSupport;
+
+namespace Enterprise.Tests.Credit
+{
+    [Collection("Loopback TLS")] // the certificate check is process-wide
+    public class GivexTests : IDisposable
+    {
+        private readonly GivexHost host = new GivexHost("token");
+
+        public GivexTests()
+        {
+            // The register trusts the real host's certificate; the test trusts the stand-in's.
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => LoopbackTls.IsLoopbackCertificate(certificate);
+        }
+
+        public void Dispose()
+        {
+            ServicePointManager.ServerCertificateValidationCallback = null;
+            host.Dispose();
+        }
+
+        private GivexConnectionProperties Properties() =>
+            new GivexConnectionProperties("user", "secret", "token", new List<string> { host.Url, host.Url });
+
+        [Fact]
+        public void Gift_balance_and_partial_sale_through_the_factory()
+        {
+            host.Ledger.SetAvailable(VisaNumber, 8m);
+            var processor = LoadGift("Givex");
+
+            var balance = new GiftCardTransactionInfo();
+            processor.Balance(MerchantAccountType.Primary, Properties(), "9001", new Card(), balance);
+            Assert.Equal(8m, balance.Balance);
+
+            var sale = new GiftCardTransactionInfo();
+            processor.Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "9002", 10m, new Card(), sale, out var authorized);
+            Assert.Equal(8m, authorized);
+            Assert.Equal(Assert.Single(host.Ledger.Authorizations).AuthCode, sale.ReferenceNumber);
+        }
+    }
+}
