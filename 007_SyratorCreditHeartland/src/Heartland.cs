@@ -12,6 +12,10 @@ namespace Syrator.Credit.Heartland
 {
     public class Heartland : PorticoBase, IProcessCreditCards
     {
+        public Heartland(ILoggerFactory loggerFactory) : base(loggerFactory?.CreateLogger<Heartland>())
+        {
+        }
+
         #region IProcessCreditCards Members
 
         public bool AreVoiceApprovalsSupported { get { return true; } }

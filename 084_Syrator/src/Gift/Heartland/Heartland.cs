@@ -17,6 +17,11 @@ namespace Syrator.Gift.Heartland
 	{
 		readonly ILogger<Heartland> _logger;
 
+		public Heartland(ILoggerFactory loggerFactory) : base(loggerFactory?.CreateLogger<Heartland>())
+		{
+			_logger = loggerFactory?.CreateLogger<Heartland>();
+		}
+
 		public bool Balance(MerchantAccountType merchantAccountType, ConnectionProperties connectionProperties,
 			string invoiceNumber,
 			IGiftCard card, GiftCardTransactionInfo transactionInfo)

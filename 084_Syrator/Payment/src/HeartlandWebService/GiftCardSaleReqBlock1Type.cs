@@ -1,0 +1,27 @@
+namespace Syrator.Payment.Heartland.HeartlandWebService
+{
+    [System.CodeDom.Compiler.GeneratedCode("System.Xml", "4.0.0.0")]
+    [System.Serializable]
+    [System.Xml.Serialization.XmlType(Namespace = "http://Hps.Exchange.PosGateway")]
+    public class GiftCardSaleReqBlock1Type
+    {
+        public decimal Amt { get; set; }
+
+        public currencyType Currency { get; set; }
+
+        [System.Xml.Serialization.XmlIgnore]
+        public bool CurrencySpecified { get; set; }
+
+        public decimal GratuityAmtInfo { get; set; }
+
+        [System.Xml.Serialization.XmlIgnore]
+        public bool GratuityAmtInfoSpecified { get; set; }
+
+        public decimal TaxAmtInfo { get; set; }
+
+        [System.Xml.Serialization.XmlIgnore]
+        public bool TaxAmtInfoSpecified { get; set; }
+
+        public GiftCardDataType CardData { get; set; }
+    }
+}
