@@ -60,5 +60,13 @@ namespace Enterprise.Tests.Credit
             Assert.Equal(0m, sale.Balance);
             Assert.Equal(Assert.Single(host.Ledger.Authorizations).AuthCode, sale.AuthorizationCode);
         }
+
+        [Fact]
+        public void A_gift_decline_raises_the_message_for_its_code()
+        {
+            var error = Assert.Throws<GiftCardException>(() =>
+                LoadGift("Heartland").Balance(MerchantAccountType.Primary, Properties(), "9003", new Card(), new GiftCardTransactionInfo()));
+            Assert.StartsWith("Inactive card", error.Message);
+        }
     }
 }
