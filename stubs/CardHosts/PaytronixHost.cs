@@ -1,0 +1,73 @@
+// Stand-in for the Paytronix REST API (an outside server) that Syrator.Gift.Paytronix calls at
+// .../transaction/{request}.json: the wallet map (loadMap: one stored-value wallet), balance
+// (balanceInquiry) and sale (addRedeem redeeming from that wallet: the card pays what it holds).
+// A request without the account's basic authentication gets response code 401.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Text;
+using Newtonsoft.Json.Linq;
+
+namespace Stubs.CardHosts
+{
+    public class PaytronixHost : LoopbackHttpHost
+    {
+        private const int StoredValueWallet = 7;
+        private readonly string _authorization;
+        private HttpListenerRequest _request;
+
+        public PaytronixHost(string username, string password)
+        {
+            _authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(username + ":" + password));
+        }
+
+        public CardLedger Ledger { get; } = new CardLedger();
+
+        protected override string HandleRequest(HttpListenerRequest request, string body, out string contentType)
+        {
+            _request = request;
+            return base.HandleRequest(request, body, out contentType);
+        }
+
+        protected override string Handle(string path, string body, out string contentType)
+        {
+            contentType = "application/json";
+            if (_request.Headers["Authorization"] != _authorization)
+                return Reply(401, "Unauthorized");
+
+            var request = JObject.Parse(body);
+            var card = (string)request["cardInfo"]?["printedCardNumber"];
+            var balance = card == null ? null : Ledger.GetAvailable(card);
+            string F(decimal number) => number.ToString("F2", CultureInfo.InvariantCulture);
+            switch (path.Split('/').Last())
+            {
+                case "loadMap.json":
+                    return Reply(200, null, ("wallets", new JArray(new JObject { ["walletCode"] = StoredValueWallet, ["walletType"] = 4 })));
+                case "balanceInquiry.json":
+                    return balance.HasValue ? Reply(200, null, ("svCurrentBalance", F(balance.Value))) : Reply(404, "Card not found");
+                case "addRedeem.json":
+                {
+                    var redeem = ((JArray)request["redeemWalletContents"]).Cast<JObject>().FirstOrDefault(i => (int)i["walletCode"] == StoredValueWallet);
+                    if (!balance.HasValue || redeem == null)
+                        return Reply(404, "Card not found");
+                    var authorization = Ledger.Authorize(card, null, (decimal)redeem["quantity"], out var reason);
+                    if (authorization == null)
+                        return Reply(400, reason);
+                    return Reply(200, null, ("pxTransactionId", int.Parse(authorization.Reference)), ("pxAuthCode", authorization.AuthCode),
+                        ("maskedCardNumber", card), ("svCurrentBalance", F(Ledger.GetAvailable(card).Value)), ("svTransactionAmount", F(-authorization.Amount)));
+                }
+                default:
+                    return Reply(400, "Not supported");
+            }
+        }
+
+        private static string Reply(int code, string message, params (string Name, JToken Value)[] values)
+        {
+            var reply = new JObject { ["responseCode"] = code, ["responseMessage"] = message ?? "OK" };
+            foreach (var (name, value) in values)
+                reply[name] = value;
+            return reply.ToString();
+        }
+    }
+}
