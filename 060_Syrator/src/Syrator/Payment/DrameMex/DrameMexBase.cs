@@ -26,7 +26,8 @@ namespace Syrator.Payment.DrameMex
 		{
 			None,
 			Retry,
-			Reverse
+			Reverse,
+			ReverseWithData = Reverse
 		}
 
 		public const string CreditTppId = "RBR001";
@@ -42,7 +43,7 @@ namespace Syrator.Payment.DrameMex
 			this._version = Assembly.GetExecutingAssembly().GetName().Version;
 		}
 
-		protected TResponse MakeRequest<TRequest, TResponse>(TRequest request, CommunicationFailureAction communicationFailureAction, Action reversalAction)
+		protected TResponse MakeRequest<TRequest, TResponse>(TRequest request, CommunicationFailureAction communicationFailureAction, Action reversalAction = null)
 			where TRequest : RequestBase
 			where TResponse : DrameMexResponse, new()
 		{
