@@ -96,6 +96,8 @@ public partial class CardGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public AVSResultCodeType AVSResultCode {
         get {
             return this.aVSResultCodeField;
@@ -148,6 +150,8 @@ public partial class CardGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public CCVResultCodeType CCVResultCode {
         get {
             return this.cCVResultCodeField;

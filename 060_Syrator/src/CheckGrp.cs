@@ -63,6 +63,8 @@ public class CheckGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public ChkSvcPvdrType ChkSvcPvdr {
         get {
             return this.chkSvcPvdrField;
@@ -84,6 +86,8 @@ public class CheckGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public ChkEntryMethodType ChkEntryMethod {
         get {
             return this.chkEntryMethodField;

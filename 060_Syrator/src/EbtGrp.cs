@@ -11,6 +11,8 @@ public class EbtGrp {
     private bool eBTTypeFieldSpecified;
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public EBTTypeType EBTType {
         get {
             return this.eBTTypeField;

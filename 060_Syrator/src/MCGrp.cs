@@ -33,6 +33,8 @@ public partial class MCGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public CCVErrorCodeType CCVErrorCode {
         get {
             return this.cCVErrorCodeField;
@@ -54,6 +56,8 @@ public partial class MCGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public POSEntryModeChgType POSEntryModeChg {
         get {
             return this.pOSEntryModeChgField;
@@ -75,6 +79,8 @@ public partial class MCGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public MCMSDIType MCMSDI {
         get {
             return this.mCMSDIField;

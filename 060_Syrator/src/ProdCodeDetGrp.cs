@@ -29,6 +29,8 @@ public class ProdCodeDetGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public UnitOfMsureType UnitOfMsure {
         get {
             return this.unitOfMsureField;

@@ -15,6 +15,8 @@ public class ProdCodeGrp {
     private bool numOfProdsFieldSpecified;
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public ServLvlType ServLvl {
         get {
             return this.servLvlField;
@@ -36,6 +38,8 @@ public class ProdCodeGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public NumOfProdsType NumOfProds {
         get {
             return this.numOfProdsField;

@@ -43,6 +43,8 @@ public class PurchCardlvl2Grp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public TaxIndType TaxInd {
         get {
             return this.taxIndField;

@@ -49,6 +49,8 @@ public partial class StoredValueGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public EschtblTxnType EschtblTxn {
         get {
             return this.eschtblTxnField;

@@ -46,6 +46,8 @@ public partial class TAGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public EncrptTypeType EncrptType {
         get {
             return this.encrptTypeField;
@@ -67,6 +69,8 @@ public partial class TAGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public EncrptTrgtType EncrptTrgt {
         get {
             return this.encrptTrgtField;

@@ -42,6 +42,8 @@ public partial class VisaGrp {
     }
     
     /// <remarks/>
+    // The enum names no value in the tree, so none is ever set or sent.
+    [System.Xml.Serialization.XmlIgnoreAttribute()]
     public MrktSpecificDataIndType MrktSpecificDataInd {
         get {
             return this.mrktSpecificDataIndField;
