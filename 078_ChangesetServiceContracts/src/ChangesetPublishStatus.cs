@@ -13,5 +13,6 @@ namespace ChangesetService.Contracts
         Publishing,
         PublishPending,
         AlreadyPublished,
+        ApplyingFailed,
     }
 }

@@ -2,6 +2,7 @@ using AutoMapper;
 using ChangesetService.Contracts;
 using ChangesetService.Contracts.ChangesetPackage;
 using ChangesetService.Contracts.Mappers;
+using ChangesetPublishStatus = ChangesetService.Contracts.ChangesetPublishStatus;
 using System.Collections.Generic;
 using System.Linq;
 using Pos.Settings.Changes;

@@ -8,7 +8,7 @@ namespace Pos.Settings
 	/// A register terminal and the devices attached to it.
 	/// </summary>
 	[DataContract]
-	public class RegisterTerminal : Terminal
+	public class RegisterTerminal : OrderingTerminal
 	{
 		bool _allowMaster;
 		string _coinDispenserName;

@@ -1,6 +1,5 @@
 using Pos.Settings;
 using Pos.Settings.Changes;
-using Pos.Settings.Core;
 using Pos.State;
 
 namespace Pos.Changesets.State.Validation

@@ -46,7 +46,7 @@ namespace Pos.Settings.Translation.Changesets
         /// </summary>
         /// <param name="item">The item.</param>
         /// <param name="context">The context.</param>
-        public override void Execute(Item item, ChangesetConverterContext context)
+        public override void Execute(Changes.Item item, ChangesetConverterContext context)
         {
             // Conversions run in array order on the same item, and each sees the changes made by
             // the ones before it.

@@ -48,7 +48,7 @@ namespace Pos.Settings.Translation.Changesets
         /// </summary>
         /// <param name="item">The item.</param>
         /// <param name="context">The context.</param>
-        public override void Execute(Item item, ChangesetConverterContext context)
+        public override void Execute(Changes.Item item, ChangesetConverterContext context)
         {
             // Only parent items hold both properties and child targets, so every other item type
             // is left unchanged.

@@ -114,7 +114,7 @@ namespace Pos.Settings.Translation.Changesets
         /// </summary>
         /// <param name="item">The item.</param>
         /// <param name="context">The context.</param>
-        public override void Execute(Item item, ChangesetConverterContext context)
+        public override void Execute(Changes.Item item, ChangesetConverterContext context)
         {
             if (item.Type == ItemType.Target)
             {

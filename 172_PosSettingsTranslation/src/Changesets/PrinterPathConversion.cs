@@ -167,7 +167,7 @@ namespace Pos.Settings.Translation.Changesets
         /// </summary>
         /// <param name="item">The item.</param>
         /// <param name="context">The context.</param>
-        public override void Execute(Item item, ChangesetConverterContext context)
+        public override void Execute(Changes.Item item, ChangesetConverterContext context)
         {
             // Only Add and Edit items carry printer properties; every other item type is ignored.
             if (item.Type == ItemType.Add || item.Type == ItemType.Edit)

@@ -46,7 +46,7 @@ namespace Pos.Settings.Translation.Changesets
         /// </summary>
         /// <param name="item">The item.</param>
         /// <param name="context">The context.</param>
-        public override void Execute(Item item, ChangesetConverterContext context)
+        public override void Execute(Changes.Item item, ChangesetConverterContext context)
         {
             var parent = item as ParentItem;
 

@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Pos.Core;
 using Syrator.Foundation;
-using TenderType = Pos.Core.TenderType;
 using Syrator.Credit.Core;
-using KitchenChitSize = Pos.Core.KitchenChitSize;
-using TaxRegime = Syrator.Credit.Core.TaxRegime;
-using OrderMethod = Pos.Core.OrderMethod;
 using Syrator.Core;
 
 namespace Pos.Settings.Translation.Settings

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pos.Core.Abstract;
 namespace Pos.Settings.Translation.Settings
 {
 	public partial class LocationToNodeSettingsMapper

@@ -1,5 +1,4 @@
 using System;
-using Pos.Settings.Translation.SettingsTranslation;
 
 namespace Pos.Settings.Translation.Settings
 {

@@ -1,24 +1,12 @@
 using System.Linq;
-using Pos.Core.Data;
 using Syrator;
 using Syrator.Credit;
-using Syrator.Device;
 using Syrator.Foundation;
 using Syrator.Hardware;
-using Syrator.Hardware.OPOSBase;
-using Syrator.Properties.DeviceSettings;
-using Syrator.Receipting.TemplateEditor;
-using Pos.Core.Ordering;
 using Pos.Hardware;
 using Pos.Settings;
-using Pos.Settings.Settings;
-using Pos.Settings.Translation.HotSpot;
 using Pos.Settings.Validation;
 using OLocationType = Pos.LocationType;
-using ONavigationStyle = Pos.NavigationStyle;
-using OPrimaryReport = Pos.PrimaryReport;
-using Syrator.Hardware.OPOSBase.KeyLock;
-using Syrator.Hardware.OPOSBase.PosPrinter;
 
 namespace Pos.Settings.Translation.Settings
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrator;
-using Syrator.Credit.Check;
-using Pos.Loyalty.Events;
-using Pos.Loyalty.Promotions;
 
 namespace Pos.Settings.Translation.Settings
 {

@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using Pos.Client.Assemblers;
 using Pos.Clients;
 using Pos.Interfaces;
 using Pos.Loyalty;
-using Pos.Settings.Translation.Mapping;
-using Pos.Settings.Translation.Services;
-using Pos.Tools;
-using TimeZone = Pos.BindingManager.TimeZone;
 
 namespace Pos.Settings.Translation.Settings
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Pos.Core;
 
 namespace Pos.Settings.Translation.Settings
 {

@@ -1,5 +1,3 @@
-using Syrator.Foundation.ExtensionMethods;
-using Pos.Settings.Translation.Errors;
 using System;
 using System.Collections.Generic;
 

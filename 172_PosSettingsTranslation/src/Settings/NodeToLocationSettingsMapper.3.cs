@@ -1,6 +1,4 @@
-using Pos.Credit.Interface;
 using System;
-using Pos.Officesuite.Interface;
 using System.Collections.Generic;
 
 namespace Pos.Settings.Translation.Settings

@@ -1,6 +1,4 @@
 using Syrator;
-using Pos.Core.Settings;
-using Pos.Settings.Translation.Translation;
 
 namespace Pos.Settings.Translation.Settings
 {

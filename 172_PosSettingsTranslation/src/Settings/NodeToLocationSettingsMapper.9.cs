@@ -317,9 +317,9 @@ namespace Pos.Settings.Translation.Settings
             terminal.UseBarCodeReader = setting.UseBarCodeReader;
             // Integrations are copied with only their Id and IntegrationId. Deleted integrations
             // are dropped by the child-list helper.
-            terminal.Integrations = ProcessChildList<RegisterIntegrations, RegisterIntegration, Node.RegisterIntegration>(
+            terminal.Integrations = ProcessChildList<RegisterIntegrations, Pos.RegisterIntegration, Node.RegisterIntegration>(
                                         setting.Integrations,
-                                        i => new RegisterIntegration { IntegrationId = i.IntegrationId, Id = i.Id });
+                                        i => new Pos.RegisterIntegration { IntegrationId = i.IntegrationId, Id = i.Id });
         }
 
         private static void SetPanelButtonProperties(PanelButton button, Node.Button setting)
