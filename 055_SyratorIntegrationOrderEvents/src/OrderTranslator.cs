@@ -5,7 +5,7 @@ using Syrator.Integration.OrderEvents.Interfaces;
 using Pos;
 using Pos.State;
 using Pos.State.Ordering;
-using Pos.Windows.PosWindowsClient;
+using static Pos.Windows.PosWindowsClient;
 using Pos.Settings;
 
 namespace Syrator.Integration.OrderEvents
