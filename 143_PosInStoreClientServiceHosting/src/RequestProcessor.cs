@@ -18,7 +18,6 @@ namespace Pos.InStoreClientService.Hosting
     using Pos.Resources;
     using Pos.Security;
     using Pos.Settings;
-    using Pos.Sound;
     using Pos.State;
     using Pos.State.Data;
     using Pos.State.Events;
