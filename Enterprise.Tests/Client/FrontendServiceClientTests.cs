@@ -8,6 +8,7 @@ using InStoreFrontendService.Client.Services;
 using InStoreFrontendService.TerminalClient.Mapping;
 using InStoreFrontendService.TerminalClient.RequestHandlers;
 using Microsoft.Extensions.Logging.Abstractions;
+using Newtonsoft.Json.Linq;
 using Pos;
 using Pos.Groups;
 using Pos.InStoreClientService.Message;
@@ -90,6 +91,28 @@ namespace Enterprise.Tests.Client
             Assert.Equal("Main Street", again.LocationName);
             Assert.Equal(DateTime.Today, again.Time);
             Assert.Throws<SingleUsePromotionCodeNotFoundException>(() => Redeem("NOPE"));
+        }
+
+        [Fact]
+        public void EmployeeSnapshotUpdateIsSortedByIdForTheBusinessDateAsked()
+        {
+            _service.EmployeeSnapshot = JObject.FromObject(new
+            {
+                Employees = new[] { new { Id = 9, DisplayName = "Ann", CardNumber = "AQI=" }, new { Id = 4, DisplayName = "Bo", CardNumber = "" } },
+                Jobs = new[] { new { Id = 2, Name = "Cook" }, new { Id = 1, Name = "Server" } }
+            });
+            _options.AuthorizationToken = Authenticate(AccessKey);
+            UpdateEmployeeSnapshotReply Update(DateTime? date) => new UpdateEmployeeSnapshotHandler(Args(
+                new UpdateEmployeeSnapshotRequest(date), new EmployeeDataProfile(), new EmployeeSnapshotProfile())).Execute();
+
+            var reply = Update(new DateTime(2026, 12, 13));
+            Update(null);
+
+            Assert.Equal(new[] { "2026-12-13", "" }, _service.SnapshotUpdates);
+            Assert.Equal(new[] { 4, 9 }, reply.Employees.Keys);
+            Assert.Equal(new byte[] { 1, 2 }, reply.Employees[9].CardNumber);
+            Assert.Equal(new[] { 1, 2 }, reply.Jobs.Keys);
+            Assert.True(reply.LastModified > DateTime.UtcNow.AddMinutes(-1));
         }
 
         /// <summary>The terminal's mapper with only the profiles a test's handlers use; its full

@@ -5,6 +5,8 @@
 // terminals/{id}/heartbeat, answers Configuration/GroupId with the location's group id and
 // redeems the single-use promotion codes it was given once each (singleUsePromotions/redeem:
 // result code 1001 with where and when for a code already redeemed, 1002 for an unknown code).
+// It keeps the employee snapshot it was given and answers PUT employees/snapshot (an update,
+// optionally for ?businessDate=) with it, stamped with the time of the update.
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -56,6 +58,12 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>A single-use promotion code that can be redeemed once.</summary>
         public void AddPromotionCode(string code) => _promotionCodes[code] = null;
+
+        /// <summary>The employee snapshot (Employees, Jobs, Permissions, SecurityLevels) the service holds.</summary>
+        public JObject EmployeeSnapshot { get; set; } = new JObject();
+
+        /// <summary>The business date of each employee snapshot update ("" when none was given), in order.</summary>
+        public ConcurrentQueue<string> SnapshotUpdates { get; } = new ConcurrentQueue<string>();
 
         /// <summary>Terminal id and heartbeat interval of each heartbeat taken, in order.</summary>
         public ConcurrentQueue<KeyValuePair<int, string>> Heartbeats { get; } = new ConcurrentQueue<KeyValuePair<int, string>>();
@@ -166,6 +174,15 @@ namespace Stubs.InStoreFrontendService
 
                     _promotionCodes[code] = DateTime.Today;
                 }
+                return 200;
+            }
+
+            if (resource == "employees/snapshot" && request.HttpMethod == "PUT")
+            {
+                SnapshotUpdates.Enqueue(request.QueryString["businessDate"] ?? string.Empty);
+                var snapshot = (JObject)EmployeeSnapshot.DeepClone();
+                snapshot["LastModified"] = DateTime.UtcNow;
+                data = snapshot;
                 return 200;
             }
 

@@ -118,6 +118,7 @@ namespace InStoreFrontendService.TerminalClient.Mapping
                 }))
                 .ForMember(dst => dst.EntityId, opt => opt.Ignore())
                 .ForMember(dst => dst.Exempt, opt => opt.Ignore())
+                .ForMember(dst => dst.LastUpdated, opt => opt.MapFrom(src => src.LastUpdated.UtcDateTime))
                 .ForMember(dst => dst.FingerprintData, opt => opt.ResolveUsing(src =>
                 {
                     // Null is returned only when there is no fingerprint text and no consent date.
