@@ -1,0 +1,36 @@
+using Syrator.Foundation;
+using Newtonsoft.Json;
+
+namespace Pos.InStoreClientService.Message
+{
+    /// <summary>
+    /// Sends the reminder email of an order.
+    /// </summary>
+    [XmlSerializeIgnore]
+    public class SendReminderEmailRequest : RequestBase
+    {
+        public long OrderId { get; private set; }
+
+        public SendReminderEmailRequest()
+        {
+        }
+
+        [JsonConstructor]
+        public SendReminderEmailRequest(long orderId)
+        {
+            OrderId = orderId;
+        }
+
+        protected override void Read(IReader reader)
+        {
+            base.Read(reader);
+            OrderId = reader.ReadInt64();
+        }
+
+        protected override void Write(IWriter writer)
+        {
+            base.Write(writer);
+            writer.WriteInt64(OrderId);
+        }
+    }
+}
