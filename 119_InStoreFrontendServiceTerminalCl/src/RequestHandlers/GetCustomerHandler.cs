@@ -22,7 +22,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
                 case CustomerSearchType.EmailAddress:
                     resource = $"customers?emailaddress={Request.EmailAddress}";
                     break;
-                case CustomerSearchType.Id:
+                case CustomerSearchType.Uid:
                     resource = $"customers/{Request.CustomerId}";
                     break;
                 default:
