@@ -4,6 +4,19 @@ using Syrator.InStoreFrontendService.ClientService.Messages;
 using Pos.InStore.Messages.Responses;
 using Pos.State.Persistence;
 using Syrator.InStoreFrontendService.Contracts.Journal;
+using GetChangesetRequest = Pos.InStoreClientService.Message.GetChangesetRequest;
+using GetFutureDateOrdersRequest = Pos.InStoreClientService.Message.GetFutureDateOrdersRequest;
+using GetGlobalSettingsRequest = Pos.InStoreClientService.Message.GetGlobalSettingsRequest;
+using GetGroupSettingsRequest = Pos.InStoreClientService.Message.GetGroupSettingsRequest;
+using GetHistoricalOrdersRequest = Pos.InStoreClientService.Message.GetHistoricalOrdersRequest;
+using GetJournalEntriesRequest = Pos.InStoreClientService.Message.GetJournalEntriesRequest;
+using GetLocationSettingsRequest = Pos.InStoreClientService.Message.GetLocationSettingsRequest;
+using GetLoyaltyAwardsRequest = Pos.InStoreClientService.Message.GetLoyaltyAwardsRequest;
+using GetMessagingConfigurationRequest = Pos.InStoreClientService.Message.GetMessagingConfigurationRequest;
+using GetPendingPublishPackagesRequest = Pos.InStoreClientService.Message.GetPendingPublishPackagesRequest;
+using GetSingleUsePromotionByCodeRequest = Pos.InStoreClientService.Message.GetSingleUsePromotionByCodeRequest;
+using GetTerminalStatusesRequest = Pos.InStoreClientService.Message.GetTerminalStatusesRequest;
+using LookupCustomerRequest = Pos.InStoreClientService.Message.LookupCustomerRequest;
 
 namespace InStoreFrontendService.TerminalClient
 {

@@ -19,6 +19,24 @@ using Pos.Reporting;
 using Pos.Settings;
 using Pos.Synchronization;
 using System.Collections.Generic;
+using GetChangesetRequest = Pos.InStoreClientService.Message.GetChangesetRequest;
+using GetFutureDateOrdersRequest = Pos.InStoreClientService.Message.GetFutureDateOrdersRequest;
+using GetGlobalSettingsRequest = Pos.InStoreClientService.Message.GetGlobalSettingsRequest;
+using GetGroupSettingsRequest = Pos.InStoreClientService.Message.GetGroupSettingsRequest;
+using GetHistoricalOrdersRequest = Pos.InStoreClientService.Message.GetHistoricalOrdersRequest;
+using GetJournalEntriesRequest = Pos.InStoreClientService.Message.GetJournalEntriesRequest;
+using GetLocationSettingsRequest = Pos.InStoreClientService.Message.GetLocationSettingsRequest;
+using GetLoyaltyAwardsRequest = Pos.InStoreClientService.Message.GetLoyaltyAwardsRequest;
+using GetMessagingConfigurationRequest = Pos.InStoreClientService.Message.GetMessagingConfigurationRequest;
+using GetPendingPublishPackagesRequest = Pos.InStoreClientService.Message.GetPendingPublishPackagesRequest;
+using GetSingleUsePromotionByCodeRequest = Pos.InStoreClientService.Message.GetSingleUsePromotionByCodeRequest;
+using GetTerminalStatusesRequest = Pos.InStoreClientService.Message.GetTerminalStatusesRequest;
+using LookupCustomerRequest = Pos.InStoreClientService.Message.LookupCustomerRequest;
+using SubmitLocationPublishPackageResponseReply = Pos.InStoreClientService.Message.SubmitLocationPublishPackageResponseReply;
+using SubmitLocationPublishPackageResponseRequest = Pos.InStoreClientService.Message.SubmitLocationPublishPackageResponseRequest;
+using SubmitLocationValidatePackageResponseReply = Pos.InStoreClientService.Message.SubmitLocationValidatePackageResponseReply;
+using SubmitLocationValidatePackageResponseRequest = Pos.InStoreClientService.Message.SubmitLocationValidatePackageResponseRequest;
+using ChangesetEventPublishedRequest = Syrator.InStoreFrontendService.Contracts.Settings.ChangesetEventPublishedRequest;
 
 namespace InStoreFrontendService.TerminalClient
 {
