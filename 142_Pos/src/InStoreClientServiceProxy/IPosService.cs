@@ -7,6 +7,7 @@ using Pos.Groups;
 using Pos.InStoreClientService.Data;
 using Pos.InStoreClientService.Exceptions;
 using Pos.InStoreClientService.Message;
+using Pos.InStoreClientService.Message.Marketing;
 using Pos.InStoreClientService.Validation;
 using Pos.InStoreTopology;
 using Pos.Settings;

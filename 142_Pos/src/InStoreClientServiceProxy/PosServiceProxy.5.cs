@@ -154,7 +154,7 @@ namespace Pos.InStoreClientServiceProxy
        /// <param name="request">Parameters being sent in a message</param>
        /// <param name="timeout">Timeout in milliseconds</param>
        /// <returns>The Promotions resulting from the request</returns>
-       public Promotions GetGroupPromotions(Pos.InStoreClientService.Message.GetGroupPromotionsRequest request, int timeout = 60000)
+       public Promotions GetGroupPromotions(Pos.InStoreClientService.Message.Marketing.GetGroupPromotionsRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           return InvokeRequest<Promotions>(77, data, timeout);
@@ -489,7 +489,7 @@ namespace Pos.InStoreClientServiceProxy
        /// </param>
        /// <param name="timeout">Timeout in milliseconds</param>
        /// <returns>The SingleUsePromotionCodesWithRedemptionInfo resulting from the request</returns>
-       public Pos.Groups.SingleUsePromotionCodesWithRedemptionInfo GetSingleUsePromotionCodesWithRedemptionInfo(Pos.InStoreClientService.Message.GetSingleUsePromotionCodesWithRedemptionInfoRequest request, int timeout = 60000)
+       public Pos.Groups.SingleUsePromotionCodesWithRedemptionInfo GetSingleUsePromotionCodesWithRedemptionInfo(Pos.InStoreClientService.Message.Marketing.GetSingleUsePromotionCodesWithRedemptionInfoRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           return InvokeRequest<Pos.Groups.SingleUsePromotionCodesWithRedemptionInfo>(107, data, timeout);
