@@ -38,7 +38,7 @@ namespace Pos.InStoreClientService.Message
             TargetEmployeeId = reader.ReadInt32();
             Type = (LoginType)reader.ReadByte();
             Data = reader.ReadByteArray();
-            ConsentDate = reader.ReadBoolean() ? reader.ReadDateTime() : (DateTime?)null;
+            ConsentDate = reader.ReadDateTimeNull();
         }
 
         protected override void Write(IWriter writer)
@@ -47,9 +47,7 @@ namespace Pos.InStoreClientService.Message
             writer.WriteInt32(TargetEmployeeId);
             writer.WriteByte((byte)Type);
             writer.WriteByteArray(Data);
-            writer.WriteBoolean(ConsentDate.HasValue);
-            if (ConsentDate.HasValue)
-                writer.WriteDateTime(ConsentDate.Value);
+            writer.WriteDateTimeNull(ConsentDate);
         }
     }
 }
