@@ -26,6 +26,11 @@ namespace Pos.InStoreClientServiceProxy
         /// </summary>
         private const int ONE_MINUTE = 60000;
 
+        /// <summary>
+        /// The timeout of the operations that may run long (scheduled items), in msecs.
+        /// </summary>
+        private const int ONE_HOUR = 60 * ONE_MINUTE;
+
         private bool _isDisposed;
 
         /// <summary>
@@ -38,56 +43,6 @@ namespace Pos.InStoreClientServiceProxy
         /// One field per store event type. Each holds the handler for that event, so a separate
         /// typed reference is kept alongside the untyped copy in _subscribedEvents.
         /// </summary>
-        private AddPreviousDaysKitchenOrdersDelegate _addPreviousDaysKitchenOrders;
-        private AddPreviousDaysRegisterOrdersDelegate _addPreviousDaysRegisterOrders;
-        private BegunRefundDelegate _begunRefund;
-        private BreakEndedDelegate _breakEnded;
-        private BreakStartedDelegate _breakStarted;
-        private BusinessDateSetDelegate _businessDateSet;
-        private CallAnsweredDelegate _callAnswered;
-        private CallerIdStatusUpdatedDelegate _callerIdStatusUpdated;
-        private CallHeldDelegate _callHeld;
-        private CallHungupDelegate _callHungup;
-        private CancelTransferPartiesDelegate _cancelTransferParties;
-        private CardSavedToPartyDelegate _cardSavedToParty;
-        private CardTransactionProcessedDelegate _cardTransactionProcessed;
-        private CashDrawerAssignedDelegate _cashDrawerAssigned;
-        private CashDrawerMadePublicDelegate _cashDrawerMadePublic;
-        private CashDrawerOpenedDelegate _cashDrawerOpened;
-        private CashDrawerPaidInOutDoneDelegate _cashDrawerPaidInOutDone;
-        private CashDrawerReassignedDelegate _cashDrawerReassigned;
-        private CashDrawerUnassignedDelegate _cashDrawerUnassigned;
-        private ChangedOrderLaneDelegate _changedOrderLane;
-        private ChangesetPublishedDelegate _changesetPublished;
-        private CharityAssociatedDelegate _charityAssociated;
-        private CheckedOutDelegate _checkedOut;
-        private CheckoutEditedDelegate _checkoutEdited;
-        private CheckoutUndoneDelegate _checkoutUndone;
-        private ClockedInDelegate _clockedIn;
-        private ClockedOutDelegate _clockedOut;
-        private ComboBrokenDelegate _comboBroken;
-        private ComboComponentSubstitutedDelegate _comboComponentSubstituted;
-        private ComboMadeDelegate _comboMade;
-        private ComboOrderedDelegate _comboOrdered;
-        private CombosRepeatedDelegate _combosRepeated;
-        private CustomerAssignedDelegate _customerAssigned;
-        private CustomerCreatedDelegate _customerCreated;
-        private CustomerUnassignedDelegate _customerUnassigned;
-        private DegradedModeChangedDelegate _degradedModeChanged;
-        private DeliveryOrderAssignedDelegate _deliveryOrderAssigned;
-        private DeliveryOrderSetDelegate _deliveryOrderSet;
-        private DiscountAppliedDelegate _discountApplied;
-        private DiscountsRemovedDelegate _discountsRemoved;
-        private DonationsRemovedDelegate _donationsRemoved;
-        private SentItemsEditedDelegate _sentItemsEdited;
-        private ElectronicReceiptSentDelegate _electronicReceiptSent;
-        private EmployeeSettingChangedDelegate _employeeSettingChangedDelegate;
-        private EodBegunDelegate _eodBegun;
-        private EodCompletedDelegate _eodCompleted;
-        private FutureDateOrderProcessedDelegate _futureDateOrderProcessed;
-        private FutureOrderAcceptedDelegate _futureOrderAccepted;
-        private FutureOrderCancelledDelegate _futureOrderCancelled;
-        private FutureOrderParametersSetDelegate _futureOrderParametersSet;
         private FutureOrderSetDelegate _futureOrderSet;
         private FutureOrderUpdatedDelegate _futureOrderUpdated;
         private GiftCardOrderedDelegate _giftCardOrdered;
