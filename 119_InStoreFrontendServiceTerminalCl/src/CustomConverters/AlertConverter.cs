@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pos.Alerting;
-using Pos.Core;
 
 namespace InStoreFrontendService.TerminalClient.CustomConverters
 {

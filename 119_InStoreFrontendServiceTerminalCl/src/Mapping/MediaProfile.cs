@@ -1,6 +1,5 @@
 using AutoMapper;
 using Syrator.InStoreFrontendService.Contracts.Media;
-using Pos.Core.Types;
 using Syrator.Foundation;
 
 namespace InStoreFrontendService.TerminalClient.Mapping

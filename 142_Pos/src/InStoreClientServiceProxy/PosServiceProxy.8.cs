@@ -1,7 +1,6 @@
 using System;
 using Syrator.Foundation;
 using Newtonsoft.Json;
-using Pos.Core;
 
 namespace Pos.InStoreClientServiceProxy
 {
