@@ -12,6 +12,7 @@ using Newtonsoft.Json.Linq;
 using Pos;
 using Pos.Groups;
 using Pos.InStoreClientService.Message;
+using Pos.InStoreClientServiceProxy;
 using Stubs.InStoreFrontendService;
 using Xunit;
 
@@ -113,6 +114,21 @@ namespace Enterprise.Tests.Client
             Assert.Equal(new byte[] { 1, 2 }, reply.Employees[9].CardNumber);
             Assert.Equal(new[] { 1, 2 }, reply.Jobs.Keys);
             Assert.True(reply.LastModified > DateTime.UtcNow.AddMinutes(-1));
+        }
+
+        [Fact]
+        public void ImageIsFetchedByIdAndAnUnknownOneIsNull()
+        {
+            var created = new DateTimeOffset(2026, 12, 1, 9, 30, 0, TimeSpan.FromHours(-5));
+            _service.Images[12] = JObject.FromObject(new { Id = 12, Name = "logo", Version = 3, ImageBytes = new byte[] { 7, 8 }, CreatedTime = created });
+            _options.AuthorizationToken = Authenticate(AccessKey);
+            GetImageReply Get(int id) => new GetImageHandler(Args(new GetImageRequest(id, 3), new MediaProfile())).Execute();
+
+            var image = Get(12).RequestResult;
+
+            Assert.Equal(("logo", 3, created.UtcDateTime), (image.Name, image.Version, image.CreatedTime));
+            Assert.Equal(new byte[] { 7, 8 }, image.Bytes);
+            Assert.Null(Get(13).RequestResult);
         }
 
         /// <summary>The terminal's mapper with only the profiles a test's handlers use; its full

@@ -6,7 +6,8 @@
 // redeems the single-use promotion codes it was given once each (singleUsePromotions/redeem:
 // result code 1001 with where and when for a code already redeemed, 1002 for an unknown code).
 // It keeps the employee snapshot it was given and answers PUT employees/snapshot (an update,
-// optionally for ?businessDate=) with it, stamped with the time of the update.
+// optionally for ?businessDate=) with it, stamped with the time of the update, and serves the
+// images it holds by id (media/images/{id}; 404 for an unknown id).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -61,6 +62,9 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>The employee snapshot (Employees, Jobs, Permissions, SecurityLevels) the service holds.</summary>
         public JObject EmployeeSnapshot { get; set; } = new JObject();
+
+        /// <summary>The images the service holds (Id, Name, Version, ImageBytes, CreatedTime), by id.</summary>
+        public ConcurrentDictionary<int, JObject> Images { get; } = new ConcurrentDictionary<int, JObject>();
 
         /// <summary>The business date of each employee snapshot update ("" when none was given), in order.</summary>
         public ConcurrentQueue<string> SnapshotUpdates { get; } = new ConcurrentQueue<string>();
@@ -183,6 +187,13 @@ namespace Stubs.InStoreFrontendService
                 var snapshot = (JObject)EmployeeSnapshot.DeepClone();
                 snapshot["LastModified"] = DateTime.UtcNow;
                 data = snapshot;
+                return 200;
+            }
+
+            var image = Regex.Match(resource, @"^media/images/(\d+)$");
+            if (image.Success && request.HttpMethod == "GET" && Images.TryGetValue(int.Parse(image.Groups[1].Value), out var found))
+            {
+                data = found;
                 return 200;
             }
 
