@@ -18,6 +18,16 @@ namespace Pos
         /// <summary>
         /// Fenletec
         /// </summary>
-        Fenletec = 2
+        Fenletec = 2,
+
+        /// <summary>
+        /// LegacyFile
+        /// </summary>
+        LegacyFile = 3,
+
+        /// <summary>
+        /// IParsePosLink
+        /// </summary>
+        IParsePosLink = 4
     }
 }

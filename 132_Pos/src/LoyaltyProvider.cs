@@ -59,5 +59,10 @@ namespace Pos
         /// Fenvivia.
         /// </summary>
         Fenvivia = 10,
+
+        /// <summary>
+        /// Custom: not loaded from a plug-in.
+        /// </summary>
+        Custom = 11,
     }
 }

@@ -226,7 +226,7 @@ namespace Pos.Loyalty.Beanstalk
             // Transport failures (no response) also land here, since their status code is not OK.
             if (response.StatusCode != HttpStatusCode.OK)
             {
-                throw new LoyaltyProviderCommunicationException(Resources.ExternalLoyaltyProviderCommunicationError);
+                throw new LoyaltyProviderCommunicationException(Properties.Resources.ExternalLoyaltyProviderCommunicationError);
             }
 
             return response.Data;

@@ -87,6 +87,10 @@ namespace Pos.Loyalty.Beanstalk.Response
         public HttpStatusCode StatusCode { get; set; }
 
         public string StatusDescription { get; set; }
+
+        public bool IsSuccessful { get; set; }
+
+        public System.Version ProtocolVersion { get; set; }
         #endregion
     }
 }

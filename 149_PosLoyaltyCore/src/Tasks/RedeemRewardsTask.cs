@@ -44,7 +44,7 @@ namespace Pos.Loyalty.Core.Tasks
 
 				// Cancelling the keyboard or confirming an empty value ends with Failure before
 				// any provider call; input is capped at 30 characters.
-				if (this._orderingFunctionHelper.GetKeyboardText(Resources.SwipeScanOrEnterCardNumber, customCode, _codeMaxLength, out customCode) == false || string.IsNullOrEmpty(customCode))
+				if (this._orderingFunctionHelper.GetKeyboardText(Properties.Resources.SwipeScanOrEnterCardNumber, customCode, _codeMaxLength, out customCode) == false || string.IsNullOrEmpty(customCode))
 					return FunctionResult.Failure;
 
 				accountInfo = LoyaltyAccountInfo.FromAccountNumber(customCode);
@@ -56,7 +56,7 @@ namespace Pos.Loyalty.Core.Tasks
 			}
 			catch (LoyaltyException e)
 			{
-				PosClientMessageBox.Show(e.Message, PosClientMessageBoxStyle.OK);
+				PosClientMessageBox.Show(e.Message, PosClientMessageBox.MessageButtons.OK);
 				return FunctionResult.Failure;
 			}
 
