@@ -4,6 +4,7 @@ using System.Linq.Expressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RestSharp;
+using RestSharp.Serialization;
 using Microsoft.Extensions.Logging;
 using Pos.Utilities;
 using Pos.Loyalty.Core;
@@ -28,7 +29,7 @@ namespace Pos.Loyalty.Relevant
             IRestRequestFactory restRequestFactory, ILogger<RelevantLoyaltyProxy> logger)
         {
             _logger = Guard.ArgumentNotNull(logger, nameof(logger));
-            _apiKey = new Parameter();
+            _apiKey = new Parameter("apikey", connectionProperties.ApiKey, ParameterType.QueryString);
             _apiKey.Name = "apikey";
             _apiKey.Value = connectionProperties.ApiKey;
             _apiKey.Type = ParameterType.QueryString;
