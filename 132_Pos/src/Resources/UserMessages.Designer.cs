@@ -87,5 +87,83 @@ namespace Pos.Resources {
                 return ResourceManager.GetString("UnexpectedHostError", resourceCulture);
             }
         }
+        
+        public static string ItemIsAlreadyAQualifierForSpecificPromotion {
+            get {
+                return ResourceManager.GetString("ItemIsAlreadyAQualifierForSpecificPromotion", resourceCulture);
+            }
+        }
+        
+        public static string ItemIsAlreadyPartOfPromotion {
+            get {
+                return ResourceManager.GetString("ItemIsAlreadyPartOfPromotion", resourceCulture);
+            }
+        }
+        
+        public static string ItemIsAlreadyPartOfSpecificPromotion {
+            get {
+                return ResourceManager.GetString("ItemIsAlreadyPartOfSpecificPromotion", resourceCulture);
+            }
+        }
+        
+        public static string ItemsModifierAlreadyPartOfPromotion {
+            get {
+                return ResourceManager.GetString("ItemsModifierAlreadyPartOfPromotion", resourceCulture);
+            }
+        }
+        
+        public static string MaximumIterationCountExceeded {
+            get {
+                return ResourceManager.GetString("MaximumIterationCountExceeded", resourceCulture);
+            }
+        }
+        
+        public static string OrderDoesNotQualifyPromotionMinimum {
+            get {
+                return ResourceManager.GetString("OrderDoesNotQualifyPromotionMinimum", resourceCulture);
+            }
+        }
+        
+        public static string PromotionItemValidation {
+            get {
+                return ResourceManager.GetString("PromotionItemValidation", resourceCulture);
+            }
+        }
+        
+        public static string PromotionLimitMessage {
+            get {
+                return ResourceManager.GetString("PromotionLimitMessage", resourceCulture);
+            }
+        }
+        
+        public static string PromotionNoEligibleItems {
+            get {
+                return ResourceManager.GetString("PromotionNoEligibleItems", resourceCulture);
+            }
+        }
+        
+        public static string PromotionNotValidForMessage {
+            get {
+                return ResourceManager.GetString("PromotionNotValidForMessage", resourceCulture);
+            }
+        }
+        
+        public static string PromotionRequirement1 {
+            get {
+                return ResourceManager.GetString("PromotionRequirement1", resourceCulture);
+            }
+        }
+        
+        public static string PromotionRequirement2_1 {
+            get {
+                return ResourceManager.GetString("PromotionRequirement2_1", resourceCulture);
+            }
+        }
+        
+        public static string PromotionRequirement2_2 {
+            get {
+                return ResourceManager.GetString("PromotionRequirement2_2", resourceCulture);
+            }
+        }
     }
 }

@@ -21,8 +21,8 @@ namespace Pos.State.Ordering.Calculation
     private readonly PromotionItemComparer _promotionItemComparer;
 
     /// <summary>
-    /// Keyed by an int with per-key sets of order item ids. Nothing in this class reads or writes
-    /// these two dictionaries; the combo evaluation gets its sets as parameters.
+    /// Keyed by person, with per-person sets of order item ids; Execute hands each person's sets
+    /// to the combo evaluation as parameters.
     /// </summary>
     private readonly Dictionary<int, HashSet<int>> _alreadyComboedItems = new Dictionary<int, HashSet<int>>();
 
@@ -79,6 +79,76 @@ namespace Pos.State.Ordering.Calculation
         // example, 4 entries give 9 passes.
         _maximumIterationCount = order.Entries.Count * 2 + 1;
       }
+    }
+
+    /// <summary>
+    /// Removes the promotions an earlier run applied, then applies each active automatic promotion
+    /// valid at the process time, to the whole order or person by person (see
+    /// GetPeopleOrderEntries). From 49.0005 promotions of higher priority are applied first.
+    /// </summary>
+    public void Execute()
+    {
+      RemoveSystemAppliedPromotions();
+
+      foreach (OrderEntry entry in _order.GetActiveOrderEntries()
+        .Where(e => e.Type == OrderEntryType.Item || e.Type == OrderEntryType.GiftCardItem))
+      {
+        _orderEntries.Add(entry);
+      }
+
+      IEnumerable<Promotion> promotions = _settings.Promotions.Values
+        .Where(p => p.Active && PromotionHelper.IsAutomaticallyApplied(p)
+                    && PromotionHelper.IsDateValid(p, _processTime, _stateVersion)
+                    && PromotionHelper.IsDayValid(p, _processTime, _stateVersion)
+                    && PromotionHelper.IsTimeValid(p, _processTime, _stateVersion));
+      if (_stateVersion >= 49.0005M)
+      {
+        promotions = promotions.OrderByDescending(p => p.Priority);
+      }
+
+      var qualifiedPeople = new QualifiedPeopleInformation
+      {
+        personalOrderEntriesLookup = new Dictionary<bool, List<PersonalOrderEntries>>(),
+        parentTask = this
+      };
+
+      foreach (Promotion promotion in promotions.ToList())
+      {
+        foreach (PersonalOrderEntries person in GetPeopleOrderEntries(promotion as ISeatPromotion, ref qualifiedPeople))
+        {
+          if (promotion.Qualify && !IsPersonQualifiedForPromotion(person, promotion))
+          {
+            continue;
+          }
+
+          switch (promotion.Type)
+          {
+            case PromotionType.Bogo:
+              EvaluateBogoPromotion((BogoPromotion) promotion, person.Items);
+              break;
+            case PromotionType.Combo:
+              EvaluateComboPromotion((ComboPromotion) promotion, person.Items,
+                GetPersonSet(_alreadyComboedItems, person.Person), GetPersonSet(_alreadyQualifiedItems, person.Person));
+              break;
+            case PromotionType.GiftCard:
+              EvaluateGiftCardPromotion((GiftCardPromotion) promotion, person.GiftCards);
+              break;
+            case PromotionType.OrderReduction:
+              EvaluateOrderReductionPromotion((OrderReductionPromotion) promotion, person.Items);
+              break;
+          }
+        }
+      }
+    }
+
+    private static HashSet<int> GetPersonSet(Dictionary<int, HashSet<int>> sets, int person)
+    {
+      if (!sets.TryGetValue(person, out HashSet<int> set))
+      {
+        set = new HashSet<int>();
+        sets.Add(person, set);
+      }
+      return set;
     }
 
     /// <summary>
