@@ -29,12 +29,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using PrintJob = Pos.Printing.PrintJob;
-using PrintJobLocation = Pos.Printing.PrintJobLocation;
-using Printer = Pos.Hardware.Printer;
-using PrintOptions = Pos.Printing.PrintOptions;
-using PrintWorkPartition = Pos.Printing.PrintWorkPartition;
-using TipTransactionData = Pos.Ordering.TransactionData;
 using OrderItem = Pos.State.Ordering.OrderItem;
 using System.ServiceModel;
 

@@ -12,10 +12,12 @@ using Pos.State.Data;
 using Pos.State.Events;
 using Pos.State.Events.Data;
 using Pos.State.Exceptions;
+using Pos.State.Interfaces;
 using Pos.State.Kitchen;
 using Pos.State.Ordering;
 using Pos.State.Ordering.Calculation;
 using Pos.State.Partying;
+using Pos.State.Persistence;
 using Pos.State.TillManagement;
 using Pos.State.Validation;
 using Pos.Utilities;
@@ -25,25 +27,6 @@ using System.Data;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using Microsoft.Extensions.Logging;
-using Data = Pos.State.Persistence.Data;
-using StateCustomerOrder = Pos.State.Data.StateCustomerOrder;
-using StateEmployee = Pos.State.Data.StateEmployee;
-using StateEmployeeShift = Pos.State.Data.StateEmployeeShift;
-using StateEmployeeState = Pos.State.Data.StateEmployeeState;
-using StateGiftCard = Pos.State.Data.StateGiftCard;
-using StateLaneState = Pos.State.Data.StateLaneState;
-using StateOrder = Pos.State.Data.StateOrder;
-using StateOrderEntry = Pos.State.Data.StateOrderEntry;
-using StateOrderModifier = Pos.State.Data.StateOrderModifier;
-using StateOrderReference = Pos.State.Data.StateOrderReference;
-using StateParty = Pos.State.Data.StateParty;
-using StatePhoneLine = Pos.State.Data.StatePhoneLine;
-using StateReportItem = Pos.State.Data.StateReportItem;
-using StateReward = Pos.State.Data.StateReward;
-using StateSeatBased = Pos.State.Data.StateSeatBased;
-using StateShiftCountReport = Pos.State.Data.StateShiftCountReport;
-using StateTable = Pos.State.Data.StateTable;
-using StateTaxRedemptionCode = Pos.State.Data.StateTaxRedemptionCode;
 
 namespace Pos.State.Processing
 {

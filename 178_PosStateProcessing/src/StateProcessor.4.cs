@@ -20,7 +20,6 @@ using Pos.State.Processing.EventProcessors;
 using Pos.State.Processing.Resources;
 using Pos.Utilities;
 using Pos.State.Ordering;
-using Credit.Core.Utilities;
 using Checkout = Pos.State.Checkout;
 using Pos.Settings;
 using Pos.Settings.Changes;

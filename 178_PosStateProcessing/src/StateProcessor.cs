@@ -10,7 +10,6 @@ using Pos.State.Data;
 using Pos.State.Events;
 using Pos.State.Ordering;
 using Pos.State.Ordering.Calculation;
-using Pos.State.Ordering.OrderDiscount;
 using Pos.State.Processing.Tasks;
 using Pos.State.Validation;
 using Pos.Settings;

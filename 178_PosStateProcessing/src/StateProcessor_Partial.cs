@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Pos.Clients;
-using Pos.Discounts;
 using Pos.Exceptions;
 using Pos.State.Events;
 using Pos.State.Exceptions;
@@ -17,10 +16,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Microsoft.Extensions.DependencyInjection;
-using WaitingListParty = Pos.State.QueuingReservations.Models.WaitingListParty;
-using TableTop.Models;
 using Syrator.Foundation;
-using SeatTransferredEventArgs = Pos.State.QueuingReservations.Models.SeatTransferredEventArgs;
 
 namespace Pos.State.Processing
 {

@@ -84,7 +84,8 @@ namespace Pos.State.Ordering.Calculation
     /// <summary>
     /// Removes the promotions an earlier run applied, then applies each active automatic promotion
     /// valid at the process time, to the whole order or person by person (see
-    /// GetPeopleOrderEntries). From 49.0005 promotions of higher priority are applied first.
+    /// GetPeopleOrderEntries). From 49.0005 they go by priority: a lower number comes first, and 0
+    /// (no priority set) after the numbered ones.
     /// </summary>
     public void Execute()
     {
@@ -103,7 +104,7 @@ namespace Pos.State.Ordering.Calculation
                     && PromotionHelper.IsTimeValid(p, _processTime, _stateVersion));
       if (_stateVersion >= 49.0005M)
       {
-        promotions = promotions.OrderByDescending(p => p.Priority);
+        promotions = promotions.OrderBy(p => p.Priority == 0).ThenBy(p => p.Priority);
       }
 
       var qualifiedPeople = new QualifiedPeopleInformation
