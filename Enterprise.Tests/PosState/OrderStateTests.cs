@@ -57,6 +57,26 @@ namespace Enterprise.Tests.PosState
         }
 
         [Fact]
+        public void AutomaticOrderReductionDiscountsOnlyItsItems()
+        {
+            var settings = SettingsWithTenPercentTax();
+            settings.Items.Add(2, new Item { Id = 2, Name = "Soda", TaxIds = new IdList { 5 } });
+            var half = new OrderReductionPromotion { Id = 3, Name = "Half burger", Active = true, AutomaticallyApply = true, ReductionType = Pos.OrderReductionType.Percentage, Amount = 50m };
+            half.DiscountedItemGroups.Add(new PromotionEligibleItemGroup { EligibleItems = { new PromotionEligibleItem { ItemId = 1 } } });
+            settings.Promotions.Add(3, half);
+            var order = OrderOf(8m, 2m);
+            order.Entries.Cast<OrderItem>().Last().ItemId = 2;
+
+            new OrderCalculator(order, false, settings, DateTime.Now, null, DateTime.Today).Execute();
+
+            var applied = Assert.Single(order.Promotions);
+            Assert.True(applied.IsSystemApplied);
+            Assert.Equal(new[] { 1 }, applied.OrderItemIds.ToArray());
+            Assert.Equal(4m, applied.Amount);
+            Assert.Empty(order.Entries.Cast<OrderItem>().Last().Promotions);
+        }
+
+        [Fact]
         public void JournalEntryKeepsItsEventThroughXml()
         {
             var added = new DateTime(2026, 12, 13, 11, 30, 0);
