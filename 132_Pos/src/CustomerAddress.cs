@@ -29,6 +29,8 @@ namespace Pos
 
         public string Notes { get; set; }
 
+        public AddressType Type { get; set; }
+
         public Pos.GeoCoding.GeoCoordinate AddressCoordinate { get; set; }
 
         public string FullAddress => (Address1 + " " + Address2 + " " + City + " " + State + " " + PostalCode).Trim();
@@ -77,6 +79,7 @@ namespace Pos
             Country = reader.ReadString("Country", Country);
             Company = reader.ReadString("Company", Company);
             Notes = reader.ReadString("Notes", Notes);
+            Type = reader.ReadEnum("Type", Type);
             AddressCoordinate = reader.ReadObject("AddressCoordinate", AddressCoordinate);
         }
 
@@ -91,6 +94,7 @@ namespace Pos
             writer.WriteString("Country", Country);
             writer.WriteString("Company", Company);
             writer.WriteString("Notes", Notes);
+            writer.WriteEnum("Type", Type);
             writer.WriteObject("AddressCoordinate", AddressCoordinate);
         }
     }

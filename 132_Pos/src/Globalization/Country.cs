@@ -156,9 +156,10 @@ namespace Pos.Globalization
 		}
 
 		/// <summary>
-		/// Sets every label and message for the country from the Names resources. Any CountryCode
-		/// without a case here throws NotImplementedException, which would fail CountryStore's
-		/// static constructor.
+		/// Sets every label and message for the country from the Names resources. Other has no
+		/// region, states or postal code format; its code and display name are "Other". Any
+		/// CountryCode without a case here throws NotImplementedException, which would fail
+		/// CountryStore's static constructor.
 		/// </summary>
 		internal Country(CountryCode countryCode)
 		{
@@ -205,6 +206,14 @@ namespace Pos.Globalization
 					_stateProvinceMissingErrorMessage = Names.Error_StateIsMissing;
 					_stateProvinceLabel = Names.State;
 					break;
+				case CountryCode.Other:
+					_postalCode = PostalCodeType.PostalCode;
+					_postalCodeLabel = Names.PostalCode;
+					_stateProvince = StateProvinceType.State;
+					_stateProvinceLabel = Names.State;
+					_displayName = _code = countryCode.ToString();
+					_states = GetStates(countryCode);
+					return;
 				default:
 					throw new NotImplementedException();
 			}

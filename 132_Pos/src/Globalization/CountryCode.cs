@@ -7,7 +7,11 @@ namespace Pos.Globalization {
 		/// </summary>
 		AU = 0,
 		CA,
-		US
+		US,
+		/// <summary>
+		/// Any other country: no states and no postal code format.
+		/// </summary>
+		Other
 	}
 
 	#endregion

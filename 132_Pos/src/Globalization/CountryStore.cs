@@ -46,6 +46,7 @@ namespace Pos.Globalization
 			AddAustralia();
 			AddUS();
 			AddCanada();
+			_countryLookup.Add(CountryCode.Other, new Country(CountryCode.Other));
 		}
 
 		private static void AddUS()
