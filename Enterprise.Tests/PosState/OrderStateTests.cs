@@ -97,6 +97,23 @@ namespace Enterprise.Tests.PosState
         }
 
         [Fact]
+        public void OldJournalEventIsReadWithItsAddressConverted()
+        {
+            var evt = new SetDeliveryOrderEvent { OrderId = 900L, OrderNumber = 12, Address = new CustomerAddress { Id = 2, Address1 = "1 Main St", State = "tx", Type = AddressType.Home } };
+            var current = StatePersister.ReadEventFromXml(StatePersister.WriteEventToXml(evt), Guid.Empty, 4, 41);
+            Assert.Equal(AddressType.Home, Assert.IsType<SetDeliveryOrderEvent>(current).Address.Type);
+            Assert.Equal(41, current.Sequence);
+
+            // Before 20.0 addresses carried no country: reading derives it from the state.
+            var oldXml = StatePersister.WriteEventToXml(evt).Replace("FormatVersion=\"50.0160\"", "FormatVersion=\"19.0\"");
+            var old = (SetDeliveryOrderEvent)StatePersister.ReadEventFromXml(oldXml, Guid.Empty, 4, 42);
+
+            Assert.Equal("US", old.Address.Country);
+            Assert.Equal("1 Main St", old.Address.Address1);
+            Assert.Equal(12, old.OrderNumber);
+        }
+
+        [Fact]
         public void PreviousDaysOrderIsMarkedWhenItCannotBeCarriedOver()
         {
             var settings = SettingsWithTenPercentTax();
