@@ -131,7 +131,7 @@ namespace Pos.State
             }
             else
             {
-                audit.Result = CreditCardAuditResult.Failure;
+                audit.Result = CreditCardAuditResult.Fail;
                 string errorMessage = GetErrorMessage(exception);
 
                 // On failure the error message goes first, followed by "; " and any reference,

@@ -91,7 +91,7 @@ namespace Pos.State
             }
             else
             {
-                audit.Result = GiftCardAuditResult.Failure;
+                audit.Result = GiftCardAuditResult.Fail;
                 string errorMessage = GetErrorMessage(exception);
 
                 // On failure the exception message is placed ahead of the details, separated by ";
