@@ -840,7 +840,7 @@ namespace Pos.State.Processing
 
                     switch (journalEntryStatus)
                     {
-                        case JournalEntryStatus.Unprocessed:
+                        case JournalEntryStatus.UnProcessed:
                             _unprocessedSequences.Add(new StateSourceSequence(evt.Source, evt.Sequence));
                             break;
                         case JournalEntryStatus.Ignored:

@@ -74,7 +74,7 @@ namespace Pos.State.Processing
                     var modifierCode = CurrentStateVersion >= 32.28m && mod.ModifierCodeId == 0
                         ? ModifierCode.Default
                         : Settings.ModifierCodes.GetById(mod.ModifierCodeId);
-                    if (modifierCode?.Type == ModCodeType.Substitution)
+                    if (modifierCode?.Type == ModCodeType.Sub)
                     {
                         // Modifiers are ordered by Id and the last match is taken, so with two
                         // live overridden modifiers (Ids 4 and 9), only Id 9 receives the price.

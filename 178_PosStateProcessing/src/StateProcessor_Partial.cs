@@ -34,7 +34,7 @@ namespace Pos.State.Processing
             ApplyDiscountEvent applyDiscountEvent = (ApplyDiscountEvent)theEventBase;
 
             // Get order and order discount items to be processed.
-            Ordering.Order order = this.State.Orders.GetById(applyDiscountEvent.OrderDiscount.OrderId);
+            Order order = this.State.Orders.GetById(applyDiscountEvent.OrderDiscount.OrderId);
             Ordering.OrderDiscount orderDiscount = applyDiscountEvent.OrderDiscount;
 
             // Check for null
@@ -218,7 +218,7 @@ namespace Pos.State.Processing
             var customerEvent = (AssignCustomerEvent)theEventBase;
 
             // Get order
-            Ordering.Order order = this.State.Orders.GetById(customerEvent.OrderId) ?? throw new InvalidOrderException(string.Format("Order {0} could not be found", customerEvent.OrderId));
+            Order order = this.State.Orders.GetById(customerEvent.OrderId) ?? throw new InvalidOrderException(string.Format("Order {0} could not be found", customerEvent.OrderId));
 
             // Set the order number only if there isn't one already assigned.
             SetFirstNormalOrderNumber(customerEvent.OrderNumber, order, customerEvent.TerminalId);
