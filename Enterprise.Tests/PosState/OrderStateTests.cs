@@ -114,6 +114,24 @@ namespace Enterprise.Tests.PosState
         }
 
         [Fact]
+        public void FailedGiftCardSaleIsAuditedWithTheLastFourDigits()
+        {
+            var info = new Syrator.Credit.GiftCardTransactionInfo { ReferenceNumber = "R1" };
+            info.AdditionalData["NonCashAdjustmentAmount"] = "0.35";
+            Pos.Auditing.GiftCardAudit logged = null;
+
+            var audit = GiftCardAuditHelper.CreateAudit("Register 4", "Pat", OrderOf(10m), "6006491234567890", Syrator.Credit.MerchantAccountType.Default, Pos.Auditing.GiftCardAuditEventType.Sale, 10m, info, true);
+            GiftCardAuditHelper.FinalizeAudit(audit, new InvalidOperationException("Declined"), info, a => logged = a);
+
+            Assert.Same(audit, logged);
+            Assert.Equal("7890", audit.CardNumber);
+            Assert.Equal(900L, audit.OrderId);
+            Assert.Equal(0.35m, audit.NonCashAdjustmentAmount);
+            Assert.Equal(Pos.Auditing.GiftCardAuditResult.Fail, audit.Result);
+            Assert.Equal("Declined; RefNo: R1", audit.Details);
+        }
+
+        [Fact]
         public void PreviousDaysOrderIsMarkedWhenItCannotBeCarriedOver()
         {
             var settings = SettingsWithTenPercentTax();

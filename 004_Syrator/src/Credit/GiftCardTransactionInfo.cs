@@ -2,8 +2,10 @@ namespace Syrator.Credit
 {
     public class GiftCardTransactionInfo : CardTransactionInfo
     {
+        public string AccountNumber { get; set; }
         public string Cvv { get; set; }
         public string ExpirationDate { get; set; }
+        public string Invoice { get; set; }
         public string SecurityCode { get; set; }
         public string SecurityCodeResult { get; set; }
     }
