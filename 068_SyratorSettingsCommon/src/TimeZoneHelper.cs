@@ -58,8 +58,12 @@ namespace Syrator.Settings.Common
                 throw new ArgumentException($"timeZoneId is invalid: {timeZoneId}");
             }
 
-            // An unknown id throws KeyNotFoundException; the lookup is case-sensitive.
-            return TimeZones[timeZoneId];
+            // The lookup is case-sensitive. Where the system names its zones otherwise (IANA ids
+            // under Mono on Linux), a Windows id is converted; an unknown id throws
+            // TimeZoneNotFoundException.
+            return TimeZones.TryGetValue(timeZoneId, out var timeZone)
+                ? timeZone
+                : TimeZoneConverter.TZConvert.GetTimeZoneInfo(timeZoneId);
         }
 
         public static double GetTimeZoneOffset(string timeZoneId, DateTime date)

@@ -132,6 +132,21 @@ namespace Enterprise.Tests.PosState
         }
 
         [Fact]
+        public void SendingAnOrderIsValidatedAgainstTheState()
+        {
+            var state = new DataSet();
+            state.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat" });
+            state.Orders.Add(OrderOf(4.99m));
+            var validators = new OperationValidatorFactory(state, state);
+
+            var notClockedIn = Assert.Throws<Pos.State.Validation.StateValidationException>(() => validators.CreateOrderSendValidator(900L, 9).Execute());
+            var unknownOrder = Assert.Throws<Pos.State.Validation.StateValidationException>(() => validators.CreateOrderSendValidator(901L, 0).Execute());
+
+            Assert.Equal(Pos.State.Validation.StateValidationErrorCode.EmployeeNotClockedIn, notClockedIn.ErrorCode);
+            Assert.Equal(Pos.State.Validation.StateValidationErrorCode.OrderNotFound, unknownOrder.ErrorCode);
+        }
+
+        [Fact]
         public void PreviousDaysOrderIsMarkedWhenItCannotBeCarriedOver()
         {
             var settings = SettingsWithTenPercentTax();
