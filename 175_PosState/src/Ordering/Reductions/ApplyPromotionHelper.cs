@@ -22,10 +22,16 @@ namespace Pos.State.Ordering.Reductions
          return stateVersion >= 33.18M ? item.Price : item.PriceWithModifiers;
       }
 
+      /// <summary>
+      /// For checking a promotion applied by hand (PromotionHelper): entries that already carry
+      /// it still count. The overload with a state is the automatic one, where they do not.
+      /// </summary>
       public static List<PromotionItem> GetOrderReductionPromotionItems(decimal stateVersion, ILocationSettings settings, Order order,
          List<OrderItem> items, OrderReductionPromotion promotion, IOrderSettingsHelper orderSettingsHelper)
       {
-         return GetOrderReductionPromotionItems(stateVersion, settings, null, order, items, promotion, orderSettingsHelper);
+         return GetItems(stateVersion, settings.ItemGroups, order, items, promotion,
+            e => orderSettingsHelper.IsPromotionValidForItem(promotion, e, order, false, stateVersion, settings.Options),
+            itemId => PromotionHelper.IsItemQualifier(promotion, itemId, settings));
       }
 
       public static List<PromotionItem> GetOrderReductionPromotionItems(decimal stateVersion, ILocationSettings settings, IState state, Order order,
@@ -41,7 +47,7 @@ namespace Pos.State.Ordering.Reductions
          List<OrderItem> items, Options options, OrderReductionPromotion promotion, IOrderSettingsHelper orderSettingsHelper)
       {
          return GetItems(stateVersion, itemGroups, order, items, promotion,
-            e => orderSettingsHelper.IsPromotionValidForItem(promotion, e, order, true, stateVersion, options),
+            e => orderSettingsHelper.IsPromotionValidForItem(promotion, e, order, false, stateVersion, options),
             itemId => PromotionHelper.IsItemQualifier_Stateless(promotion, itemId, itemGroups));
       }
 
