@@ -56,24 +56,51 @@ namespace Enterprise.Tests.PosState
             Assert.Equal(new[] { 0.50m, 0.50m, 0.33m }, items.Select(i => i.Taxes.Single().Amount).ToArray());
         }
 
-        [Fact]
-        public void AutomaticOrderReductionDiscountsOnlyItsItems()
+        private static LocationSettings HalfPriceBurgerSettings(bool requiresSoda)
         {
             var settings = SettingsWithTenPercentTax();
             settings.Items.Add(2, new Item { Id = 2, Name = "Soda", TaxIds = new IdList { 5 } });
-            var half = new OrderReductionPromotion { Id = 3, Name = "Half burger", Active = true, AutomaticallyApply = true, ReductionType = Pos.OrderReductionType.Percentage, Amount = 50m };
+            var half = new OrderReductionPromotion { Id = 3, Name = "Half burger", Active = true, AutomaticallyApply = true, ReductionType = Pos.OrderReductionType.Percentage, Amount = 50m, Qualify = requiresSoda };
             half.DiscountedItemGroups.Add(new PromotionEligibleItemGroup { EligibleItems = { new PromotionEligibleItem { ItemId = 1 } } });
+            if (requiresSoda)
+                half.Qualifications.Add(new Qualification { Type = Pos.QualificationType.ItemQuantity, Amount = 1, Items = { new QualificationItem { ItemId = 2 } } });
             settings.Promotions.Add(3, half);
-            var order = OrderOf(8m, 2m);
-            order.Entries.Cast<OrderItem>().Last().ItemId = 2;
+            return settings;
+        }
 
-            new OrderCalculator(order, false, settings, DateTime.Now, null, DateTime.Today).Execute();
+        private static Order BurgerAndSoda(int sodaItemId)
+        {
+            var order = OrderOf(8m, 2m);
+            order.Entries.Cast<OrderItem>().Last().ItemId = sodaItemId;
+            return order;
+        }
+
+        [Fact]
+        public void AutomaticOrderReductionDiscountsOnlyItsItems()
+        {
+            var order = BurgerAndSoda(2);
+
+            new OrderCalculator(order, false, HalfPriceBurgerSettings(false), DateTime.Now, null, DateTime.Today).Execute();
 
             var applied = Assert.Single(order.Promotions);
             Assert.True(applied.IsSystemApplied);
             Assert.Equal(new[] { 1 }, applied.OrderItemIds.ToArray());
             Assert.Equal(4m, applied.Amount);
             Assert.Empty(order.Entries.Cast<OrderItem>().Last().Promotions);
+        }
+
+        [Fact]
+        public void AutomaticOrderReductionWaitsForItsQualifyingItem()
+        {
+            var withSoda = BurgerAndSoda(2);
+            var withoutSoda = BurgerAndSoda(1);
+
+            foreach (var order in new[] { withSoda, withoutSoda })
+                new OrderCalculator(order, false, HalfPriceBurgerSettings(true), DateTime.Now, null, DateTime.Today).Execute();
+
+            var applied = Assert.Single(withSoda.Promotions);
+            Assert.Equal(new[] { 2 }, applied.RequiredOrderItemIds.ToArray());
+            Assert.Empty(withoutSoda.Promotions);
         }
 
         [Fact]
