@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Pos.Clients;
-using Pos.Discounts;
 using Pos.Exceptions;
 using Pos.State.Events;
 using Pos.State.Exceptions;
@@ -17,10 +16,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Microsoft.Extensions.DependencyInjection;
-using WaitingListParty = Pos.State.QueuingReservations.Models.WaitingListParty;
-using TableTop.Models;
 using Syrator.Foundation;
-using SeatTransferredEventArgs = Pos.State.QueuingReservations.Models.SeatTransferredEventArgs;
 
 namespace Pos.State.Processing
 {
@@ -38,7 +34,7 @@ namespace Pos.State.Processing
             ApplyDiscountEvent applyDiscountEvent = (ApplyDiscountEvent)theEventBase;
 
             // Get order and order discount items to be processed.
-            Ordering.Order order = this.State.Orders.GetById(applyDiscountEvent.OrderDiscount.OrderId);
+            Order order = this.State.Orders.GetById(applyDiscountEvent.OrderDiscount.OrderId);
             Ordering.OrderDiscount orderDiscount = applyDiscountEvent.OrderDiscount;
 
             // Check for null
@@ -222,7 +218,7 @@ namespace Pos.State.Processing
             var customerEvent = (AssignCustomerEvent)theEventBase;
 
             // Get order
-            Ordering.Order order = this.State.Orders.GetById(customerEvent.OrderId) ?? throw new InvalidOrderException(string.Format("Order {0} could not be found", customerEvent.OrderId));
+            Order order = this.State.Orders.GetById(customerEvent.OrderId) ?? throw new InvalidOrderException(string.Format("Order {0} could not be found", customerEvent.OrderId));
 
             // Set the order number only if there isn't one already assigned.
             SetFirstNormalOrderNumber(customerEvent.OrderNumber, order, customerEvent.TerminalId);

@@ -58,6 +58,53 @@ namespace Enterprise.Tests.PosState
             Assert.Equal(new[] { 0.50m, 0.50m, 0.33m }, items.Select(i => i.Taxes.Single().Amount).ToArray());
         }
 
+        private static LocationSettings HalfPriceBurgerSettings(bool requiresSoda)
+        {
+            var settings = SettingsWithTenPercentTax();
+            settings.Items.Add(2, new Item { Id = 2, Name = "Soda", TaxIds = new IdList { 5 } });
+            var half = new OrderReductionPromotion { Id = 3, Name = "Half burger", Active = true, AutomaticallyApply = true, ReductionType = Pos.OrderReductionType.Percentage, Amount = 50m, Qualify = requiresSoda };
+            half.DiscountedItemGroups.Add(new PromotionEligibleItemGroup { EligibleItems = { new PromotionEligibleItem { ItemId = 1 } } });
+            if (requiresSoda)
+                half.Qualifications.Add(new Qualification { Type = Pos.QualificationType.ItemQuantity, Amount = 1, Items = { new QualificationItem { ItemId = 2 } } });
+            settings.Promotions.Add(3, half);
+            return settings;
+        }
+
+        private static Order BurgerAndSoda(int sodaItemId)
+        {
+            var order = OrderOf(8m, 2m);
+            order.Entries.Cast<OrderItem>().Last().ItemId = sodaItemId;
+            return order;
+        }
+
+        [Fact]
+        public void AutomaticOrderReductionDiscountsOnlyItsItems()
+        {
+            var order = BurgerAndSoda(2);
+
+            new OrderCalculator(order, false, HalfPriceBurgerSettings(false), DateTime.Now, null, DateTime.Today).Execute();
+
+            var applied = Assert.Single(order.Promotions);
+            Assert.True(applied.IsSystemApplied);
+            Assert.Equal(new[] { 1 }, applied.OrderItemIds.ToArray());
+            Assert.Equal(4m, applied.Amount);
+            Assert.Empty(order.Entries.Cast<OrderItem>().Last().Promotions);
+        }
+
+        [Fact]
+        public void AutomaticOrderReductionWaitsForItsQualifyingItem()
+        {
+            var withSoda = BurgerAndSoda(2);
+            var withoutSoda = BurgerAndSoda(1);
+
+            foreach (var order in new[] { withSoda, withoutSoda })
+                new OrderCalculator(order, false, HalfPriceBurgerSettings(true), DateTime.Now, null, DateTime.Today).Execute();
+
+            var applied = Assert.Single(withSoda.Promotions);
+            Assert.Equal(new[] { 2 }, applied.RequiredOrderItemIds.ToArray());
+            Assert.Empty(withoutSoda.Promotions);
+        }
+
         [Fact]
         public void JournalEntryKeepsItsEventThroughXml()
         {
@@ -76,6 +123,56 @@ namespace Enterprise.Tests.PosState
             Assert.Equal(evt.OrderGuid, readEvent.OrderGuid);
             Assert.Equal(900L, readEvent.OrderId);
             Assert.Equal(12, readEvent.OrderNumber);
+        }
+
+        [Fact]
+        public void OldJournalEventIsReadWithItsAddressConverted()
+        {
+            var evt = new SetDeliveryOrderEvent { OrderId = 900L, OrderNumber = 12, Address = new CustomerAddress { Id = 2, Address1 = "1 Main St", State = "tx", Type = AddressType.Home } };
+            var current = StatePersister.ReadEventFromXml(StatePersister.WriteEventToXml(evt), Guid.Empty, 4, 41);
+            Assert.Equal(AddressType.Home, Assert.IsType<SetDeliveryOrderEvent>(current).Address.Type);
+            Assert.Equal(41, current.Sequence);
+
+            // Before 20.0 addresses carried no country: reading derives it from the state.
+            var oldXml = StatePersister.WriteEventToXml(evt).Replace("FormatVersion=\"50.0160\"", "FormatVersion=\"19.0\"");
+            var old = (SetDeliveryOrderEvent)StatePersister.ReadEventFromXml(oldXml, Guid.Empty, 4, 42);
+
+            Assert.Equal("US", old.Address.Country);
+            Assert.Equal("1 Main St", old.Address.Address1);
+            Assert.Equal(12, old.OrderNumber);
+        }
+
+        [Fact]
+        public void FailedGiftCardSaleIsAuditedWithTheLastFourDigits()
+        {
+            var info = new Syrator.Credit.GiftCardTransactionInfo { ReferenceNumber = "R1" };
+            info.AdditionalData["NonCashAdjustmentAmount"] = "0.35";
+            Pos.Auditing.GiftCardAudit logged = null;
+
+            var audit = GiftCardAuditHelper.CreateAudit("Register 4", "Pat", OrderOf(10m), "6006491234567890", Syrator.Credit.MerchantAccountType.Default, Pos.Auditing.GiftCardAuditEventType.Sale, 10m, info, true);
+            GiftCardAuditHelper.FinalizeAudit(audit, new InvalidOperationException("Declined"), info, a => logged = a);
+
+            Assert.Same(audit, logged);
+            Assert.Equal("7890", audit.CardNumber);
+            Assert.Equal(900L, audit.OrderId);
+            Assert.Equal(0.35m, audit.NonCashAdjustmentAmount);
+            Assert.Equal(Pos.Auditing.GiftCardAuditResult.Fail, audit.Result);
+            Assert.Equal("Declined; RefNo: R1", audit.Details);
+        }
+
+        [Fact]
+        public void SendingAnOrderIsValidatedAgainstTheState()
+        {
+            var state = new DataSet();
+            state.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat" });
+            state.Orders.Add(OrderOf(4.99m));
+            var validators = new OperationValidatorFactory(state, state);
+
+            var notClockedIn = Assert.Throws<Pos.State.Validation.StateValidationException>(() => validators.CreateOrderSendValidator(900L, 9).Execute());
+            var unknownOrder = Assert.Throws<Pos.State.Validation.StateValidationException>(() => validators.CreateOrderSendValidator(901L, 0).Execute());
+
+            Assert.Equal(Pos.State.Validation.StateValidationErrorCode.EmployeeNotClockedIn, notClockedIn.ErrorCode);
+            Assert.Equal(Pos.State.Validation.StateValidationErrorCode.OrderNotFound, unknownOrder.ErrorCode);
         }
 
         [Fact]
