@@ -19,6 +19,8 @@ using OrderSdk = Syrator.Hardware.PaymentDevice.CoreSdk.Entities.OrderSdk;
 
 namespace Syrator.Hardware.PaymentDevice.FakePay
 {
+    // The driver's own strings; a plain "Resources" would find the Syrator.Hardware.Resources namespace (047) first.
+    using Resources = Properties.Resources;
     public class FakePayPaymentDeviceWithSdk : IPaymentDeviceSdk
     {
         private ILoggerFactory _loggerFactory;

@@ -22,5 +22,6 @@ namespace Payment.Contactless.Providers.Models
         public int SplitItemId { get; set; }
         public List<ContactlessOrderItemTax> Taxes { get; set; }
         public List<ContactlessOrderItemModifier> Modifiers { get; set; }
+        public List<ContactlessOrderItem> ComboItems { get; set; }
     }
 }

@@ -10,6 +10,7 @@ using Pos.Contactless.Providers.Utility;
 using System;
 using System.Collections.Generic;
 using Payment.Contactless.Providers.Helpers;
+using Pos.Contactless.Providers.Enums;
 
 namespace Payment.Contactless.Providers.Integration.CheckPlease.Services
 {
