@@ -23,7 +23,7 @@ namespace Enterprise.Tests.PaymentDevices
             var port = FreePort();
             var location = Guid.NewGuid();
             File.WriteAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ContactlessPaymentConfig.FileName),
-                "{\"ContactlessPayment\":{\"DigitalServiceFeeSurcharge\":\"Digital Fee\",\"CheckPlease\":{}}}");
+                "{\"ContactlessPayment\":{\"DigitalServiceFeeSurcharge\":\"Digital Fee\",\"CheckPlease\":{\"EnableQRCodePayment\":true}}}");
             var settings = new ContactlessSettings(ContactlessProvider.CheckPlease, JObject.FromObject(new
             {
                 ApiUrl = $"http://127.0.0.1:{port}/api",
