@@ -35,7 +35,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
                 case PayAtTableType.None:
                     return null;
 
-                case PayAtTableType.Par:
+                case PayAtTableType.BraraVo:
                     return CreatePaymentDeviceDynamically(model, loggerFactory, ipAddress, port, currentTerminalId);
 
                 default:

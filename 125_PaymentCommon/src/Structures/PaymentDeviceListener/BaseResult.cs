@@ -17,7 +17,7 @@ namespace Payment.Common.Structures.PaymentDeviceListener
         public PaymentDeviceListenerResultCode ResultCode { get; }
 
         protected BaseResult(PaymentDeviceListenerResultCode resultCode,
-                          string errorMessage,
+                          string errorMessage = null,
                           NameValuePairs additionalData = null,
                           string printData = null)
         {
