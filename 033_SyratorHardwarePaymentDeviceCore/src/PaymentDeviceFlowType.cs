@@ -6,6 +6,9 @@ namespace Syrator.Hardware.PaymentDevice.Core
     public enum PaymentDeviceFlowType
     {
         Legacy,
-        New
+        New,
+        // the flows a device names for itself (FreedomPay: Remote; PaymentDeviceUIHelper checks Semi)
+        Semi,
+        Remote
     }
 }

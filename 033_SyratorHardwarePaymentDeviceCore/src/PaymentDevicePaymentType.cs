@@ -11,6 +11,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
         Gift,
         ManualCreditCard,
         Ebt,
-        PreAuth
+        PreAuth,
+        // The drivers' longer names for the first three.
+        CreditCard = Credit,
+        DebitCard = Debit,
+        GiftCard = Gift
     }
 }

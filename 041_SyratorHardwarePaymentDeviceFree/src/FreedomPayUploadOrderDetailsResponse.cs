@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace Syrator.Hardware.PaymentDevice.FreedomPay
+{
+    /// <summary>
+    /// Reply to updateDisplayRequest.
+    /// </summary>
+    [XmlRoot("updateDisplayResponse")]
+    public class FreedomPayUploadOrderDetailsResponse : FreedomPayBaseResponse
+    {
+        public string TranCookie { get; set; }
+    }
+}
