@@ -7,6 +7,8 @@ namespace Pos.State
     using Pos.State.Labor;
     using Pos.Settings;
     using EmployeeJob = Pos.EmployeeJob;
+    using Employee = Pos.Employee;
+    using Job = Pos.Job;
     using System.Linq;
 
     /// <summary>
