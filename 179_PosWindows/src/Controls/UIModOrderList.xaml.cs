@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Syrator;
 using Syrator.Windows;
-using Enums.NET;
 using Pos.State.Ordering;
 
 namespace Pos.Windows.Controls

@@ -1,6 +1,5 @@
 using Pos.Client;
 using Pos.Common.Mvvm;
-using Pos.Core;
 using Pos.PrepaidItems;
 
 namespace Pos.Windows.ViewModels

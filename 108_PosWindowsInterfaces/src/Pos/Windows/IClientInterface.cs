@@ -6,7 +6,6 @@ using Microsoft.Extensions.Logging;
 using Syrator;
 using Syrator.Foundation;
 using Pos.Clients;
-using Pos.Core;
 using Pos.State;
 using Pos.InStoreClientService.Data;
 using Pos.InStoreClientService.Message;
@@ -25,11 +24,14 @@ using Pos.State.Terminal;
 using Pos.Loyalty;
 using Pos.Historical;
 using Pos.Ordering;
-using Pos.Clients.Enums;
 using Pos.Windows.Enums;
 using Pos.GeoCoding;
 using Pos.Messages;
 using Pos.Windows.Interfaces;
+using Terminal = Pos.Clients.Terminal;
+using TerminalType = Pos.Clients.TerminalType;
+using DiscountSource = Pos.State.Ordering.DiscountSource;
+using PaymentSource = Pos.State.Ordering.PaymentSource;
 
 namespace Pos.Windows
 {
@@ -133,7 +135,7 @@ namespace Pos.Windows
         /// Returns the new payment id. The trailing defaults let most callers pass only the tender,
         /// the amount, the tip and the till.
         /// </summary>
-        int ApplyPayment(long orderId, int tenderId, decimal amount, decimal tip, int tillNumber, ApplyPaymentInfo additionalInfo = null, PaymentSource paymentSource = PaymentSource.Unknown, bool endOfDayTriggered = false);
+        int ApplyPayment(long orderId, int tenderId, decimal amount, decimal tip, int tillNumber, ApplyPaymentInfo additionalInfo = null, PaymentSource paymentSource = PaymentSource.Default, bool endOfDayTriggered = false);
 
         /// <summary>
         /// Returns a till number, the value later passed as tillNumber to payment and checkout
