@@ -1,4 +1,5 @@
 using System;
+using Pos.InStoreClientService.Data;
 using Pos.Windows.Models;
 
 namespace Pos.Windows.Service

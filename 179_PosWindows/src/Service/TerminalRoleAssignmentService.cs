@@ -5,6 +5,7 @@ using Syrator.Net;
 using Microsoft.Extensions.Logging;
 using Pos.Clients;
 using Pos.Windows.Interfaces;
+using Pos.InStoreClientService.Data;
 using Pos.Windows.Models;
 
 namespace Pos.Windows.Service

@@ -17,6 +17,7 @@ using Pos.Settings;
 using Pos.State;
 using Pos.State.Data;
 using Pos.Windows;
+using TerminalType = Pos.Clients.TerminalType;
 
 namespace Pos.Windows.Service.Upgrade
 {
