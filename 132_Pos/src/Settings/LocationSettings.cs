@@ -800,7 +800,7 @@ namespace Pos.Settings
             KitchenQueues = reader.ReadObjectDictionary("KitchenQueues", "KitchenQueue", (Pos.KitchenQueue k) => k.Id, KitchenQueues);
             KitchenViews = reader.ReadObjectDictionary("KitchenViews", "KitchenView", (Pos.KitchenView k) => k.Id, KitchenViews);
             Labels = reader.ReadObjectDictionary("Labels", "Label", (Pos.Label k) => k.Id, Labels);
-            LaborGroups =  reader.ReadObjectDictionary("LaborGroups", "LaborGroup", (LaborGroup k) => k.Id, LaborGroups);
+            LaborGroups =  reader.ReadObjectDictionary("LaborGroups", "LaborGroup", (Pos.LaborGroup k) => k.Id, LaborGroups);
             Lanes = reader.ReadObjectDictionary("Lanes", "Lane", (Pos.Lane k) => k.Id, Lanes);
             LoyaltyAdjustmentReasons = reader.ReadObjectDictionary("LoyaltyAdjustmentReasons", "LoyaltyAdjustmentReason", (Pos.LoyaltyAdjustmentReason k) => k.Id, LoyaltyAdjustmentReasons);
             LoyaltyEvents = reader.ReadObjectDictionary("LoyaltyEvents", "LoyaltyEvent", (Pos.LoyaltyEvent k) => k.Id, LoyaltyEvents);
@@ -849,7 +849,7 @@ namespace Pos.Settings
             Tares = reader.ReadObjectDictionary("Tares", "Tare", (Tare k) => k.Id, Tares);
             Taxes = reader.ReadObjectDictionary("Taxes", "Tax", (Tax k) => k.Id, Taxes);
             Tenders = reader.ReadObjectDictionary("Tenders", "Tender", (Pos.Tender k) => k.Id, Tenders);
-            Terminals = reader.ReadObjectTypedDictionary("Terminals", "Terminal", (Terminal k) => k.Id, Pos.Clients.Terminal.XmlNameTypeMap, Terminals);
+            Terminals = reader.ReadObjectTypedDictionary("Terminals", "Terminal", (Pos.Clients.Terminal k) => k.Id, Pos.Clients.Terminal.XmlNameTypeMap, Terminals);
             VideoGroups = reader.ReadObjectDictionary("VideoGroups", "VideoGroup", (VideoGroup k) => k.Id, VideoGroups);
             VoidReasons = reader.ReadObjectDictionary("VoidReasons", "VoidReason", (VoidReason k) => k.Id, VoidReasons);
         }
