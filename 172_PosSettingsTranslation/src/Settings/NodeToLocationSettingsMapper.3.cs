@@ -1,10 +1,9 @@
-using Pos.Credit.Interface;
 using System;
-using Pos.Officesuite.Interface;
 using System.Collections.Generic;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Settings = Pos.Settings;
 	public static partial class NodeToLocationSettingsMapper
 	{
 		/// <summary>
