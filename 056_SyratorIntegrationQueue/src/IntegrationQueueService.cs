@@ -31,7 +31,7 @@ namespace Syrator.Integration.Queue
 
         public void StartProcessing()
         {
-            var integrationSettings = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(true);
+            var integrationSettings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(true);
             // The settings factory may resolve to null; that is treated as no event types, so
             // processing does not start.
             var hasChefSettings = (integrationSettings?.GetOrderStatusEventsTypeNames() ?? Array.Empty<string>())

@@ -993,11 +993,11 @@ namespace Syrator.Integration.Settings
         /// <returns>An deserialized object</returns>
         public string GetSmsSettings(ILocationSettings locationSettings)
         {
-            // This fallback JSON, with SenderType NoSender, is returned when the migrated JSON is
+            // This fallback JSON, with SenderType None, is returned when the migrated JSON is
             // absent or the lookup throws.
             var smsSettings = new JObject
             {
-                { "SenderType", JToken.FromObject(SmsSenderType.NoSender.ToString()) }
+                { "SenderType", JToken.FromObject(SmsSenderType.None.ToString()) }
             };
 
             try

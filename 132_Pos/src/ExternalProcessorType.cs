@@ -28,6 +28,11 @@ namespace Pos
         /// <summary>
         /// IParsePosLink
         /// </summary>
-        IParsePosLink = 4
+        IParsePosLink = 4,
+
+        /// <summary>
+        /// OffSite
+        /// </summary>
+        OffSite = 5
     }
 }

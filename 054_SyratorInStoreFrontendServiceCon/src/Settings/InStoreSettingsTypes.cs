@@ -4,6 +4,8 @@ namespace Syrator.InStoreFrontendService.Contracts.Settings
     public enum InStoreSettingsTypes
     {
         /// <summary> Settings relating to the Integrations section in Menu Builder. </summary>
-        Integrations = 1
+        Integrations = 1,
+        /// <summary> The location's settings. </summary>
+        LocationSettings = 2
     }
 }
