@@ -89,6 +89,7 @@ namespace Enterprise.Tests.Foundation
         }
     }
 
+    [Collection("Short connect timeouts")]
     public class MessagingTests
     {
         private class HostCallback : IHostCallback

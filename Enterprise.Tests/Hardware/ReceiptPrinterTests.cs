@@ -10,10 +10,17 @@ using Xunit;
 
 namespace Enterprise.Tests.Hardware
 {
+    /// <summary>Tests whose loopback connects wait only briefly, run apart from the others, which would starve them.</summary>
+    [CollectionDefinition("Short connect timeouts", DisableParallelization = true)]
+    public class ShortConnectTimeoutsCollection
+    {
+    }
+
     /// <summary>
     /// A receipt printed and the drawer kicked through a network Epson printer: a loopback
     /// listener on the printer port stands in for the printer and answers its status requests.
     /// </summary>
+    [Collection("Short connect timeouts")]
     public class ReceiptPrinterTests
     {
         private static List<byte> RunPrinter(TcpListener listener)
