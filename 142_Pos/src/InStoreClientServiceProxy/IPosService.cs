@@ -918,7 +918,7 @@ namespace Pos.InStoreClientServiceProxy
         /// Returns the group locations related to the location in the request.
         /// </summary>
         [Exception(typeof(InvalidSessionException))]
-        GetGroupLocationsReply GetGroupLocationsForLocation(GetGroupLocationsRequest request, int timeout = 60 * 1000);
+        GetGroupLocationsReply GetGroupLocationsForLocation(Pos.InStoreClientService.Message.GetGroupLocationsRequest request, int timeout = 60 * 1000);
 
         /// <summary>
         /// Returns location summaries for a group.
@@ -946,7 +946,7 @@ namespace Pos.InStoreClientServiceProxy
         [Exception(typeof (InvalidSessionException))]
         [Exception(typeof(LocationNotFoundException))]
         [Exception(typeof(GroupNotFoundException))]
-        GroupSettings GetGroupSettings(GetGroupSettingsRequest request, int timeout = 60 * 1000);
+        Pos.InStoreClientService.Data.GroupSettings GetGroupSettings(GetGroupSettingsRequest request, int timeout = 60 * 1000);
 
         /// <summary>
         /// Reads a house account by its id.

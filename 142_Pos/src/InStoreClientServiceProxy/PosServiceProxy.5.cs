@@ -251,7 +251,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           // Builds the request from the three arguments. No check is made that startDate is not
           // after endDate; the range is passed through for the server to judge.
-          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new Pos.InStoreClientService.Message.GetGLExportDataRequest(locationId, startDate, endDate));
+          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetGLExportDataRequest(locationId, startDate, endDate));
           return InvokeRequest<GLExportData>(88, data, timeout);
        }
        /// <param name="request">
@@ -416,7 +416,7 @@ namespace Pos.InStoreClientServiceProxy
        public OrderBumpDetails GetOrderBumpDetails(System.Guid locationId, long orderId, int timeout = 60000)
        {
           // Builds the request from the location and order id, with no validation here.
-          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new Pos.InStoreClientService.Message.GetOrderBumpDetailsRequest(locationId, orderId));
+          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetOrderBumpDetailsRequest(locationId, orderId));
           return InvokeRequest<OrderBumpDetails>(100, data, timeout);
        }
        /// <param name="request">
@@ -481,7 +481,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           // Packs groupId and singleUsePromotionId into a request; the values are not checked on
           // this side.
-          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new Pos.InStoreClientService.Message.GetSingleUsePromotionCodesRequest(groupId, singleUsePromotionId));
+          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetSingleUsePromotionCodesRequest(groupId, singleUsePromotionId));
           return InvokeRequest<Pos.Groups.SingleUsePromotionCodes>(106, data, timeout);
        }
        /// <param name="request">
@@ -500,7 +500,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.State.Terminal.GlobalTerminalStatusInfos GetAllTerminalStatuses(System.Guid groupId, int timeout = 60000)
        {
           // Builds the request from groupId alone.
-          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new Pos.InStoreClientService.Message.GetAllTerminalStatusesRequest(groupId));
+          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetAllTerminalStatusesRequest(groupId));
           return InvokeRequest<Pos.State.Terminal.GlobalTerminalStatusInfos>(108, data, timeout);
        }
        /// <param name="request">The details of the survey response you are requesting.</param>
@@ -565,7 +565,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           // Builds the request from locationId and businessDate. Any time part of businessDate is
           // sent along unchanged.
-          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new Pos.InStoreClientService.Message.GetWeatherRequest(locationId, businessDate));
+          Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetWeatherRequest(locationId, businessDate));
           return InvokeRequest<Pos.Weather.ForecastConditions>(114, data, timeout);
        }
        /// <param name="request">

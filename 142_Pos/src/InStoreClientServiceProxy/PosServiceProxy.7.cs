@@ -232,7 +232,7 @@ namespace Pos.InStoreClientServiceProxy
 
 		/// <summary>
 		/// The field name differs from the event name. The event id sent to the server is
-		/// EventIds.AddKitchenOrders, matching the event name and not the field.
+		/// Event.AddPreviousDaysKitchenOrders, matching the field and not the event name.
 		/// </summary>
 		private AddPreviousDaysKitchenOrdersDelegate _addPreviousDaysKitchenOrders;
 		/// <summary>
@@ -248,7 +248,7 @@ namespace Pos.InStoreClientServiceProxy
 				// SubscribeEvent runs before the handler is stored. If it throws, the field stays
 				// null and the handler is not attached, so the next add retries the subscription
 				// instead of assuming it exists.
-				if (_addPreviousDaysKitchenOrders == null) SubscribeEvent((byte)EventIds.AddKitchenOrders, true);
+				if (_addPreviousDaysKitchenOrders == null) SubscribeEvent((byte)Event.AddPreviousDaysKitchenOrders, true);
 				// Adding the same handler twice keeps two entries in the delegate list. The
 				// subscription is still sent only once.
 				_addPreviousDaysKitchenOrders += value;
@@ -260,26 +260,26 @@ namespace Pos.InStoreClientServiceProxy
 				_addPreviousDaysKitchenOrders -= value;
 				// This check comes after the removal so that the unsubscribe goes out only when
 				// the last handler, including any duplicates, has been taken away.
-				if (_addPreviousDaysKitchenOrders == null) SubscribeEvent((byte)EventIds.AddKitchenOrders, false);
+				if (_addPreviousDaysKitchenOrders == null) SubscribeEvent((byte)Event.AddPreviousDaysKitchenOrders, false);
 			}
 		}
 
 		/// <summary>
-		/// This follows the same pattern as AddKitchenOrders. The field name refers to previous
-		/// days' orders, but the id sent is EventIds.AddRegisterOrders.
+		/// This follows the same pattern as AddKitchenOrders. The field name and the id sent
+		/// (Event.AddPreviousDaysRegisterOrders) refer to previous days' orders.
 		/// </summary>
 		private AddPreviousDaysRegisterOrdersDelegate _addPreviousDaysRegisterOrders;
 		public event AddPreviousDaysRegisterOrdersDelegate AddRegisterOrders
 		{
 			add
 			{
-				if (_addPreviousDaysRegisterOrders == null) SubscribeEvent((byte)EventIds.AddRegisterOrders, true);
+				if (_addPreviousDaysRegisterOrders == null) SubscribeEvent((byte)Event.AddPreviousDaysRegisterOrders, true);
 				_addPreviousDaysRegisterOrders += value;
 			}
 			remove
 			{
 				_addPreviousDaysRegisterOrders -= value;
-				if (_addPreviousDaysRegisterOrders == null) SubscribeEvent((byte)EventIds.AddRegisterOrders, false);
+				if (_addPreviousDaysRegisterOrders == null) SubscribeEvent((byte)Event.AddPreviousDaysRegisterOrders, false);
 			}
 		}
 
@@ -292,13 +292,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_begunRefund == null) SubscribeEvent((byte)EventIds.BegunRefund, true);
+				if (_begunRefund == null) SubscribeEvent((byte)Event.BegunRefund, true);
 				_begunRefund += value;
 			}
 			remove
 			{
 				_begunRefund -= value;
-				if (_begunRefund == null) SubscribeEvent((byte)EventIds.BegunRefund, false);
+				if (_begunRefund == null) SubscribeEvent((byte)Event.BegunRefund, false);
 			}
 		}
 
@@ -311,13 +311,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_breakEnded == null) SubscribeEvent((byte)EventIds.BreakEnded, true);
+				if (_breakEnded == null) SubscribeEvent((byte)Event.BreakEnded, true);
 				_breakEnded += value;
 			}
 			remove
 			{
 				_breakEnded -= value;
-				if (_breakEnded == null) SubscribeEvent((byte)EventIds.BreakEnded, false);
+				if (_breakEnded == null) SubscribeEvent((byte)Event.BreakEnded, false);
 			}
 		}
 
@@ -326,31 +326,31 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_breakStarted == null) SubscribeEvent((byte)EventIds.BreakStarted, true);
+				if (_breakStarted == null) SubscribeEvent((byte)Event.BreakStarted, true);
 				_breakStarted += value;
 			}
 			remove
 			{
 				_breakStarted -= value;
-				if (_breakStarted == null) SubscribeEvent((byte)EventIds.BreakStarted, false);
+				if (_breakStarted == null) SubscribeEvent((byte)Event.BreakStarted, false);
 			}
 		}
 
 		/// <summary>
-		/// This uses the same subscription rule, keyed by EventIds.BusinessDateSet.
+		/// This uses the same subscription rule, keyed by Event.BusinessDateSet.
 		/// </summary>
 		private BusinessDateSetDelegate _businessDateSet;
 		public event BusinessDateSetDelegate BusinessDateSet
 		{
 			add
 			{
-				if (_businessDateSet == null) SubscribeEvent((byte)EventIds.BusinessDateSet, true);
+				if (_businessDateSet == null) SubscribeEvent((byte)Event.BusinessDateSet, true);
 				_businessDateSet += value;
 			}
 			remove
 			{
 				_businessDateSet -= value;
-				if (_businessDateSet == null) SubscribeEvent((byte)EventIds.BusinessDateSet, false);
+				if (_businessDateSet == null) SubscribeEvent((byte)Event.BusinessDateSet, false);
 			}
 		}
 
@@ -363,13 +363,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_callAnswered == null) SubscribeEvent((byte)EventIds.CallAnswered, true);
+				if (_callAnswered == null) SubscribeEvent((byte)Event.CallAnswered, true);
 				_callAnswered += value;
 			}
 			remove
 			{
 				_callAnswered -= value;
-				if (_callAnswered == null) SubscribeEvent((byte)EventIds.CallAnswered, false);
+				if (_callAnswered == null) SubscribeEvent((byte)Event.CallAnswered, false);
 			}
 		}
 
@@ -378,13 +378,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_callerIdStatusUpdated == null) SubscribeEvent((byte)EventIds.CallerIdStatusUpdated, true);
+				if (_callerIdStatusUpdated == null) SubscribeEvent((byte)Event.CallerIdStatusUpdated, true);
 				_callerIdStatusUpdated += value;
 			}
 			remove
 			{
 				_callerIdStatusUpdated -= value;
-				if (_callerIdStatusUpdated == null) SubscribeEvent((byte)EventIds.CallerIdStatusUpdated, false);
+				if (_callerIdStatusUpdated == null) SubscribeEvent((byte)Event.CallerIdStatusUpdated, false);
 			}
 		}
 
@@ -393,13 +393,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_callHeld == null) SubscribeEvent((byte)EventIds.CallHeld, true);
+				if (_callHeld == null) SubscribeEvent((byte)Event.CallHeld, true);
 				_callHeld += value;
 			}
 			remove
 			{
 				_callHeld -= value;
-				if (_callHeld == null) SubscribeEvent((byte)EventIds.CallHeld, false);
+				if (_callHeld == null) SubscribeEvent((byte)Event.CallHeld, false);
 			}
 		}
 
@@ -408,13 +408,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_callHungup == null) SubscribeEvent((byte)EventIds.CallHungup, true);
+				if (_callHungup == null) SubscribeEvent((byte)Event.CallHungup, true);
 				_callHungup += value;
 			}
 			remove
 			{
 				_callHungup -= value;
-				if (_callHungup == null) SubscribeEvent((byte)EventIds.CallHungup, false);
+				if (_callHungup == null) SubscribeEvent((byte)Event.CallHungup, false);
 			}
 		}
 
@@ -423,13 +423,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_cancelTransferParties == null) SubscribeEvent((byte)EventIds.CancelTransferParties, true);
+				if (_cancelTransferParties == null) SubscribeEvent((byte)Event.CancelTransferringParties, true);
 				_cancelTransferParties += value;
 			}
 			remove
 			{
 				_cancelTransferParties -= value;
-				if (_cancelTransferParties == null) SubscribeEvent((byte)EventIds.CancelTransferParties, false);
+				if (_cancelTransferParties == null) SubscribeEvent((byte)Event.CancelTransferringParties, false);
 			}
 		}
 
@@ -438,13 +438,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_cardSavedToParty == null) SubscribeEvent((byte)EventIds.CardSavedToParty, true);
+				if (_cardSavedToParty == null) SubscribeEvent((byte)Event.CardSavedToParty, true);
 				_cardSavedToParty += value;
 			}
 			remove
 			{
 				_cardSavedToParty -= value;
-				if (_cardSavedToParty == null) SubscribeEvent((byte)EventIds.CardSavedToParty, false);
+				if (_cardSavedToParty == null) SubscribeEvent((byte)Event.CardSavedToParty, false);
 			}
 		}
 
@@ -453,13 +453,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_cardTransactionProcessed == null) SubscribeEvent((byte)EventIds.CardTransactionProcessed, true);
+				if (_cardTransactionProcessed == null) SubscribeEvent((byte)Event.CardTransactionProcessed, true);
 				_cardTransactionProcessed += value;
 			}
 			remove
 			{
 				_cardTransactionProcessed -= value;
-				if (_cardTransactionProcessed == null) SubscribeEvent((byte)EventIds.CardTransactionProcessed, false);
+				if (_cardTransactionProcessed == null) SubscribeEvent((byte)Event.CardTransactionProcessed, false);
 			}
 		}
 
@@ -473,13 +473,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_cashDrawerAssigned == null) SubscribeEvent((byte)EventIds.CashDrawerAssigned, true);
+				if (_cashDrawerAssigned == null) SubscribeEvent((byte)Event.CashDrawerAssigned, true);
 				_cashDrawerAssigned += value;
 			}
 			remove
 			{
 				_cashDrawerAssigned -= value;
-				if (_cashDrawerAssigned == null) SubscribeEvent((byte)EventIds.CashDrawerAssigned, false);
+				if (_cashDrawerAssigned == null) SubscribeEvent((byte)Event.CashDrawerAssigned, false);
 			}
 		}
 
@@ -488,13 +488,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_cashDrawerMadePublic == null) SubscribeEvent((byte)EventIds.CashDrawerMadePublic, true);
+				if (_cashDrawerMadePublic == null) SubscribeEvent((byte)Event.CashDrawerMadePublic, true);
 				_cashDrawerMadePublic += value;
 			}
 			remove
 			{
 				_cashDrawerMadePublic -= value;
-				if (_cashDrawerMadePublic == null) SubscribeEvent((byte)EventIds.CashDrawerMadePublic, false);
+				if (_cashDrawerMadePublic == null) SubscribeEvent((byte)Event.CashDrawerMadePublic, false);
 			}
 		}
 
@@ -503,13 +503,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_cashDrawerOpened == null) SubscribeEvent((byte)EventIds.CashDrawerOpened, true);
+				if (_cashDrawerOpened == null) SubscribeEvent((byte)Event.CashDrawerOpened, true);
 				_cashDrawerOpened += value;
 			}
 			remove
 			{
 				_cashDrawerOpened -= value;
-				if (_cashDrawerOpened == null) SubscribeEvent((byte)EventIds.CashDrawerOpened, false);
+				if (_cashDrawerOpened == null) SubscribeEvent((byte)Event.CashDrawerOpened, false);
 			}
 		}
 
@@ -518,13 +518,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_cashDrawerPaidInOutDone == null) SubscribeEvent((byte)EventIds.CashDrawerPaidInOutDone, true);
+				if (_cashDrawerPaidInOutDone == null) SubscribeEvent((byte)Event.CashDrawerPaidInOutDone, true);
 				_cashDrawerPaidInOutDone += value;
 			}
 			remove
 			{
 				_cashDrawerPaidInOutDone -= value;
-				if (_cashDrawerPaidInOutDone == null) SubscribeEvent((byte)EventIds.CashDrawerPaidInOutDone, false);
+				if (_cashDrawerPaidInOutDone == null) SubscribeEvent((byte)Event.CashDrawerPaidInOutDone, false);
 			}
 		}
 
@@ -533,13 +533,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_cashDrawerReassigned == null) SubscribeEvent((byte)EventIds.CashDrawerReassigned, true);
+				if (_cashDrawerReassigned == null) SubscribeEvent((byte)Event.CashDrawerReassigned, true);
 				_cashDrawerReassigned += value;
 			}
 			remove
 			{
 				_cashDrawerReassigned -= value;
-				if (_cashDrawerReassigned == null) SubscribeEvent((byte)EventIds.CashDrawerReassigned, false);
+				if (_cashDrawerReassigned == null) SubscribeEvent((byte)Event.CashDrawerReassigned, false);
 			}
 		}
 
@@ -548,13 +548,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_cashDrawerUnassigned == null) SubscribeEvent((byte)EventIds.CashDrawerUnassigned, true);
+				if (_cashDrawerUnassigned == null) SubscribeEvent((byte)Event.CashDrawerUnassigned, true);
 				_cashDrawerUnassigned += value;
 			}
 			remove
 			{
 				_cashDrawerUnassigned -= value;
-				if (_cashDrawerUnassigned == null) SubscribeEvent((byte)EventIds.CashDrawerUnassigned, false);
+				if (_cashDrawerUnassigned == null) SubscribeEvent((byte)Event.CashDrawerUnassigned, false);
 			}
 		}
 
@@ -567,13 +567,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_changedOrderLane == null) SubscribeEvent((byte)EventIds.ChangedOrderLane, true);
+				if (_changedOrderLane == null) SubscribeEvent((byte)Event.ChangedOrderLane, true);
 				_changedOrderLane += value;
 			}
 			remove
 			{
 				_changedOrderLane -= value;
-				if (_changedOrderLane == null) SubscribeEvent((byte)EventIds.ChangedOrderLane, false);
+				if (_changedOrderLane == null) SubscribeEvent((byte)Event.ChangedOrderLane, false);
 			}
 		}
 
@@ -582,13 +582,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_changesetPublished == null) SubscribeEvent((byte)EventIds.ChangesetPublished, true);
+				if (_changesetPublished == null) SubscribeEvent((byte)Event.ChangesetPublished, true);
 				_changesetPublished += value;
 			}
 			remove
 			{
 				_changesetPublished -= value;
-				if (_changesetPublished == null) SubscribeEvent((byte)EventIds.ChangesetPublished, false);
+				if (_changesetPublished == null) SubscribeEvent((byte)Event.ChangesetPublished, false);
 			}
 		}
 
@@ -597,13 +597,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_charityAssociated == null) SubscribeEvent((byte)EventIds.CharityAssociated, true);
+				if (_charityAssociated == null) SubscribeEvent((byte)Event.CharityAssociated, true);
 				_charityAssociated += value;
 			}
 			remove
 			{
 				_charityAssociated -= value;
-				if (_charityAssociated == null) SubscribeEvent((byte)EventIds.CharityAssociated, false);
+				if (_charityAssociated == null) SubscribeEvent((byte)Event.CharityAssociated, false);
 			}
 		}
 
@@ -616,13 +616,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_checkedOut == null) SubscribeEvent((byte)EventIds.CheckedOut, true);
+				if (_checkedOut == null) SubscribeEvent((byte)Event.CheckedOut, true);
 				_checkedOut += value;
 			}
 			remove
 			{
 				_checkedOut -= value;
-				if (_checkedOut == null) SubscribeEvent((byte)EventIds.CheckedOut, false);
+				if (_checkedOut == null) SubscribeEvent((byte)Event.CheckedOut, false);
 			}
 		}
 
@@ -631,13 +631,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_checkoutEdited == null) SubscribeEvent((byte)EventIds.CheckoutEdited, true);
+				if (_checkoutEdited == null) SubscribeEvent((byte)Event.CheckoutEdited, true);
 				_checkoutEdited += value;
 			}
 			remove
 			{
 				_checkoutEdited -= value;
-				if (_checkoutEdited == null) SubscribeEvent((byte)EventIds.CheckoutEdited, false);
+				if (_checkoutEdited == null) SubscribeEvent((byte)Event.CheckoutEdited, false);
 			}
 		}
 
@@ -646,13 +646,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_checkoutUndone == null) SubscribeEvent((byte)EventIds.CheckoutUndone, true);
+				if (_checkoutUndone == null) SubscribeEvent((byte)Event.CheckoutUndone, true);
 				_checkoutUndone += value;
 			}
 			remove
 			{
 				_checkoutUndone -= value;
-				if (_checkoutUndone == null) SubscribeEvent((byte)EventIds.CheckoutUndone, false);
+				if (_checkoutUndone == null) SubscribeEvent((byte)Event.CheckoutUndone, false);
 			}
 		}
 
@@ -661,13 +661,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_clockedIn == null) SubscribeEvent((byte)EventIds.ClockedIn, true);
+				if (_clockedIn == null) SubscribeEvent((byte)Event.ClockedIn, true);
 				_clockedIn += value;
 			}
 			remove
 			{
 				_clockedIn -= value;
-				if (_clockedIn == null) SubscribeEvent((byte)EventIds.ClockedIn, false);
+				if (_clockedIn == null) SubscribeEvent((byte)Event.ClockedIn, false);
 			}
 		}
 
@@ -676,13 +676,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_clockedOut == null) SubscribeEvent((byte)EventIds.ClockedOut, true);
+				if (_clockedOut == null) SubscribeEvent((byte)Event.ClockedOut, true);
 				_clockedOut += value;
 			}
 			remove
 			{
 				_clockedOut -= value;
-				if (_clockedOut == null) SubscribeEvent((byte)EventIds.ClockedOut, false);
+				if (_clockedOut == null) SubscribeEvent((byte)Event.ClockedOut, false);
 			}
 		}
 
@@ -695,13 +695,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_comboBroken == null) SubscribeEvent((byte)EventIds.ComboBroken, true);
+				if (_comboBroken == null) SubscribeEvent((byte)Event.ComboBroken, true);
 				_comboBroken += value;
 			}
 			remove
 			{
 				_comboBroken -= value;
-				if (_comboBroken == null) SubscribeEvent((byte)EventIds.ComboBroken, false);
+				if (_comboBroken == null) SubscribeEvent((byte)Event.ComboBroken, false);
 			}
 		}
 
@@ -710,13 +710,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_comboComponentSubstituted == null) SubscribeEvent((byte)EventIds.ComboComponentSubstituted, true);
+				if (_comboComponentSubstituted == null) SubscribeEvent((byte)Event.ComboComponentSubstituted, true);
 				_comboComponentSubstituted += value;
 			}
 			remove
 			{
 				_comboComponentSubstituted -= value;
-				if (_comboComponentSubstituted == null) SubscribeEvent((byte)EventIds.ComboComponentSubstituted, false);
+				if (_comboComponentSubstituted == null) SubscribeEvent((byte)Event.ComboComponentSubstituted, false);
 			}
 		}
 
@@ -725,13 +725,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_comboMade == null) SubscribeEvent((byte)EventIds.ComboMade, true);
+				if (_comboMade == null) SubscribeEvent((byte)Event.ComboMade, true);
 				_comboMade += value;
 			}
 			remove
 			{
 				_comboMade -= value;
-				if (_comboMade == null) SubscribeEvent((byte)EventIds.ComboMade, false);
+				if (_comboMade == null) SubscribeEvent((byte)Event.ComboMade, false);
 			}
 		}
 
@@ -740,13 +740,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_comboOrdered == null) SubscribeEvent((byte)EventIds.ComboOrdered, true);
+				if (_comboOrdered == null) SubscribeEvent((byte)Event.ComboOrdered, true);
 				_comboOrdered += value;
 			}
 			remove
 			{
 				_comboOrdered -= value;
-				if (_comboOrdered == null) SubscribeEvent((byte)EventIds.ComboOrdered, false);
+				if (_comboOrdered == null) SubscribeEvent((byte)Event.ComboOrdered, false);
 			}
 		}
 
@@ -755,13 +755,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_combosRepeated == null) SubscribeEvent((byte)EventIds.CombosRepeated, true);
+				if (_combosRepeated == null) SubscribeEvent((byte)Event.CombosRepeated, true);
 				_combosRepeated += value;
 			}
 			remove
 			{
 				_combosRepeated -= value;
-				if (_combosRepeated == null) SubscribeEvent((byte)EventIds.CombosRepeated, false);
+				if (_combosRepeated == null) SubscribeEvent((byte)Event.CombosRepeated, false);
 			}
 		}
 
@@ -770,13 +770,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_customerAssigned == null) SubscribeEvent((byte)EventIds.CustomerAssigned, true);
+				if (_customerAssigned == null) SubscribeEvent((byte)Event.CustomerAssigned, true);
 				_customerAssigned += value;
 			}
 			remove
 			{
 				_customerAssigned -= value;
-				if (_customerAssigned == null) SubscribeEvent((byte)EventIds.CustomerAssigned, false);
+				if (_customerAssigned == null) SubscribeEvent((byte)Event.CustomerAssigned, false);
 			}
 		}
 
@@ -785,13 +785,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_customerCreated == null) SubscribeEvent((byte)EventIds.CustomerCreated, true);
+				if (_customerCreated == null) SubscribeEvent((byte)Event.CustomerCreated, true);
 				_customerCreated += value;
 			}
 			remove
 			{
 				_customerCreated -= value;
-				if (_customerCreated == null) SubscribeEvent((byte)EventIds.CustomerCreated, false);
+				if (_customerCreated == null) SubscribeEvent((byte)Event.CustomerCreated, false);
 			}
 		}
 
@@ -800,13 +800,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_customerUnassigned == null) SubscribeEvent((byte)EventIds.CustomerUnassigned, true);
+				if (_customerUnassigned == null) SubscribeEvent((byte)Event.CustomerUnassigned, true);
 				_customerUnassigned += value;
 			}
 			remove
 			{
 				_customerUnassigned -= value;
-				if (_customerUnassigned == null) SubscribeEvent((byte)EventIds.CustomerUnassigned, false);
+				if (_customerUnassigned == null) SubscribeEvent((byte)Event.CustomerUnassigned, false);
 			}
 		}
 
@@ -819,13 +819,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_degradedModeChanged == null) SubscribeEvent((byte)EventIds.DegradedModeChanged, true);
+				if (_degradedModeChanged == null) SubscribeEvent((byte)Event.DegradedModeChanged, true);
 				_degradedModeChanged += value;
 			}
 			remove
 			{
 				_degradedModeChanged -= value;
-				if (_degradedModeChanged == null) SubscribeEvent((byte)EventIds.DegradedModeChanged, false);
+				if (_degradedModeChanged == null) SubscribeEvent((byte)Event.DegradedModeChanged, false);
 			}
 		}
 
@@ -834,13 +834,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_deliveryOrderAssigned == null) SubscribeEvent((byte)EventIds.DeliveryOrderAssigned, true);
+				if (_deliveryOrderAssigned == null) SubscribeEvent((byte)Event.DeliveryOrderAssigned, true);
 				_deliveryOrderAssigned += value;
 			}
 			remove
 			{
 				_deliveryOrderAssigned -= value;
-				if (_deliveryOrderAssigned == null) SubscribeEvent((byte)EventIds.DeliveryOrderAssigned, false);
+				if (_deliveryOrderAssigned == null) SubscribeEvent((byte)Event.DeliveryOrderAssigned, false);
 			}
 		}
 
@@ -849,13 +849,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_deliveryOrderSet == null) SubscribeEvent((byte)EventIds.DeliveryOrderSet, true);
+				if (_deliveryOrderSet == null) SubscribeEvent((byte)Event.DeliveryOrderSet, true);
 				_deliveryOrderSet += value;
 			}
 			remove
 			{
 				_deliveryOrderSet -= value;
-				if (_deliveryOrderSet == null) SubscribeEvent((byte)EventIds.DeliveryOrderSet, false);
+				if (_deliveryOrderSet == null) SubscribeEvent((byte)Event.DeliveryOrderSet, false);
 			}
 		}
 
@@ -864,13 +864,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_discountApplied == null) SubscribeEvent((byte)EventIds.DiscountApplied, true);
+				if (_discountApplied == null) SubscribeEvent((byte)Event.DiscountApplied, true);
 				_discountApplied += value;
 			}
 			remove
 			{
 				_discountApplied -= value;
-				if (_discountApplied == null) SubscribeEvent((byte)EventIds.DiscountApplied, false);
+				if (_discountApplied == null) SubscribeEvent((byte)Event.DiscountApplied, false);
 			}
 		}
 
@@ -879,13 +879,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_discountsRemoved == null) SubscribeEvent((byte)EventIds.DiscountsRemoved, true);
+				if (_discountsRemoved == null) SubscribeEvent((byte)Event.DiscountsRemoved, true);
 				_discountsRemoved += value;
 			}
 			remove
 			{
 				_discountsRemoved -= value;
-				if (_discountsRemoved == null) SubscribeEvent((byte)EventIds.DiscountsRemoved, false);
+				if (_discountsRemoved == null) SubscribeEvent((byte)Event.DiscountsRemoved, false);
 			}
 		}
 
@@ -894,13 +894,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_donationsRemoved == null) SubscribeEvent((byte)EventIds.DonationsRemoved, true);
+				if (_donationsRemoved == null) SubscribeEvent((byte)Event.DonationsRemoved, true);
 				_donationsRemoved += value;
 			}
 			remove
 			{
 				_donationsRemoved -= value;
-				if (_donationsRemoved == null) SubscribeEvent((byte)EventIds.DonationsRemoved, false);
+				if (_donationsRemoved == null) SubscribeEvent((byte)Event.DonationsRemoved, false);
 			}
 		}
 
@@ -913,13 +913,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_sentItemsEdited == null) SubscribeEvent((byte)EventIds.SentItemsEdited, true);
+				if (_sentItemsEdited == null) SubscribeEvent((byte)Event.SentItemsEdited, true);
 				_sentItemsEdited += value;
 			}
 			remove
 			{
 				_sentItemsEdited -= value;
-				if (_sentItemsEdited == null) SubscribeEvent((byte)EventIds.SentItemsEdited, false);
+				if (_sentItemsEdited == null) SubscribeEvent((byte)Event.SentItemsEdited, false);
 			}
 		}
 
@@ -928,13 +928,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_electronicReceiptSent == null) SubscribeEvent((byte)EventIds.ElectronicReceiptSent, true);
+				if (_electronicReceiptSent == null) SubscribeEvent((byte)Event.ElectronicReceiptSent, true);
 				_electronicReceiptSent += value;
 			}
 			remove
 			{
 				_electronicReceiptSent -= value;
-				if (_electronicReceiptSent == null) SubscribeEvent((byte)EventIds.ElectronicReceiptSent, false);
+				if (_electronicReceiptSent == null) SubscribeEvent((byte)Event.ElectronicReceiptSent, false);
 			}
 		}
 
@@ -947,13 +947,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_employeeSettingChangedDelegate == null) SubscribeEvent((byte)EventIds.EmployeeSettingChangedDelegate, true);
+				if (_employeeSettingChangedDelegate == null) SubscribeEvent((byte)Event.EmployeeSettingChanged, true);
 				_employeeSettingChangedDelegate += value;
 			}
 			remove
 			{
 				_employeeSettingChangedDelegate -= value;
-				if (_employeeSettingChangedDelegate == null) SubscribeEvent((byte)EventIds.EmployeeSettingChangedDelegate, false);
+				if (_employeeSettingChangedDelegate == null) SubscribeEvent((byte)Event.EmployeeSettingChanged, false);
 			}
 		}
 
@@ -966,13 +966,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_eodBegun == null) SubscribeEvent((byte)EventIds.EodBegun, true);
+				if (_eodBegun == null) SubscribeEvent((byte)Event.EodBegun, true);
 				_eodBegun += value;
 			}
 			remove
 			{
 				_eodBegun -= value;
-				if (_eodBegun == null) SubscribeEvent((byte)EventIds.EodBegun, false);
+				if (_eodBegun == null) SubscribeEvent((byte)Event.EodBegun, false);
 			}
 		}
 
@@ -981,13 +981,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_eodCompleted == null) SubscribeEvent((byte)EventIds.EodCompleted, true);
+				if (_eodCompleted == null) SubscribeEvent((byte)Event.EodCompleted, true);
 				_eodCompleted += value;
 			}
 			remove
 			{
 				_eodCompleted -= value;
-				if (_eodCompleted == null) SubscribeEvent((byte)EventIds.EodCompleted, false);
+				if (_eodCompleted == null) SubscribeEvent((byte)Event.EodCompleted, false);
 			}
 		}
 
@@ -1000,13 +1000,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_futureDateOrderProcessed == null) SubscribeEvent((byte)EventIds.FutureDateOrderProcessed, true);
+				if (_futureDateOrderProcessed == null) SubscribeEvent((byte)Event.FutureDateOrderProcessed, true);
 				_futureDateOrderProcessed += value;
 			}
 			remove
 			{
 				_futureDateOrderProcessed -= value;
-				if (_futureDateOrderProcessed == null) SubscribeEvent((byte)EventIds.FutureDateOrderProcessed, false);
+				if (_futureDateOrderProcessed == null) SubscribeEvent((byte)Event.FutureDateOrderProcessed, false);
 			}
 		}
 
@@ -1015,13 +1015,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_futureOrderAccepted == null) SubscribeEvent((byte)EventIds.FutureOrderAccepted, true);
+				if (_futureOrderAccepted == null) SubscribeEvent((byte)Event.FutureOrderAccepted, true);
 				_futureOrderAccepted += value;
 			}
 			remove
 			{
 				_futureOrderAccepted -= value;
-				if (_futureOrderAccepted == null) SubscribeEvent((byte)EventIds.FutureOrderAccepted, false);
+				if (_futureOrderAccepted == null) SubscribeEvent((byte)Event.FutureOrderAccepted, false);
 			}
 		}
 
@@ -1030,13 +1030,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_futureOrderCancelled == null) SubscribeEvent((byte)EventIds.FutureOrderCancelled, true);
+				if (_futureOrderCancelled == null) SubscribeEvent((byte)Event.FutureOrderCancelled, true);
 				_futureOrderCancelled += value;
 			}
 			remove
 			{
 				_futureOrderCancelled -= value;
-				if (_futureOrderCancelled == null) SubscribeEvent((byte)EventIds.FutureOrderCancelled, false);
+				if (_futureOrderCancelled == null) SubscribeEvent((byte)Event.FutureOrderCancelled, false);
 			}
 		}
 
@@ -1049,13 +1049,13 @@ namespace Pos.InStoreClientServiceProxy
 		{
 			add
 			{
-				if (_futureOrderParametersSet == null) SubscribeEvent((byte)EventIds.FutureOrderParametersSet, true);
+				if (_futureOrderParametersSet == null) SubscribeEvent((byte)Event.FutureOrderParametersSet, true);
 				_futureOrderParametersSet += value;
 			}
 			remove
 			{
 				_futureOrderParametersSet -= value;
-				if (_futureOrderParametersSet == null) SubscribeEvent((byte)EventIds.FutureOrderParametersSet, false);
+				if (_futureOrderParametersSet == null) SubscribeEvent((byte)Event.FutureOrderParametersSet, false);
 			}
 		}
 	}

@@ -383,7 +383,7 @@ namespace Pos.InStoreClientServiceProxy
 
         /// <summary>
         /// The public name differs from the backing field and event id: CashSkimPerformed maps to
-        /// _cashSkim and Event.CashSkim.
+        /// _cashSkim and Event.SkimCash.
         /// </summary>
         public event SkimCashPerformedDelegate CashSkimPerformed
         {
@@ -391,7 +391,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_cashSkim == null)
                 {
-                    SubscribeEvent(Event.CashSkim, true);
+                    SubscribeEvent(Event.SkimCash, true);
                 }
                 _cashSkim += value;
             }
@@ -400,7 +400,7 @@ namespace Pos.InStoreClientServiceProxy
                 _cashSkim -= value;
                 if (_cashSkim == null)
                 {
-                    SubscribeEvent(Event.CashSkim, false);
+                    SubscribeEvent(Event.SkimCash, false);
                 }
             }
         }

@@ -155,9 +155,14 @@ namespace Pos.InStoreClientServiceProxy
         /// subscription map is created here and never replaced, so it is non-null for the life of
         /// the object.
         /// </summary>
-        public PosServiceProxy() : base(Define.ServiceId)
+        public PosServiceProxy() : base(InStoreClientService.Define.ServiceId)
         {
             _subscribedEvents = new Dictionary<Event, Delegate>();
+        }
+
+        private void SubscribeEvent(Event eventType, bool subscribe)
+        {
+            SubscribeEvent((byte)eventType, subscribe);
         }
 
         /// <summary>

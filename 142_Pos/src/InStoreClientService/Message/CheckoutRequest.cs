@@ -56,9 +56,8 @@ namespace Pos.InStoreClientService.Message
         /// <inheritdoc />
         public CheckoutRequest()
         {
-            // Sets the normal checkout type so a request built without arguments does not fall
-            // back to the enum's zero value.
-            CheckoutType = CheckoutType.Normal;
+            // An employee checkout, the default the checkout event also takes.
+            CheckoutType = CheckoutType.Employee;
         }
 
         /// <inheritdoc />

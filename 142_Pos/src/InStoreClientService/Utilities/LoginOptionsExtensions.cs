@@ -6,7 +6,7 @@ namespace Pos.InStoreClientService.Utilities
     public static class LoginOptionsExtensions
     {
         /// <summary>
-        /// Any login type other than Pin, ProximityCard or Fingerprint throws
+        /// Any login type other than Pin, Card (the proximity card) or Fingerprint throws
         /// NotSupportedException.
         /// </summary>
         public static bool CanLoginViaLoginType(this ILoginOptions options, LoginType loginType)
@@ -16,7 +16,7 @@ namespace Pos.InStoreClientService.Utilities
                 case LoginType.Pin:
                     return options.CanLoginWithPin;
 
-                case LoginType.ProximityCard:
+                case LoginType.Card:
                     return options.CanLoginWithCard;
 
                 case LoginType.Fingerprint:

@@ -1,0 +1,19 @@
+using Syrator.Foundation;
+
+namespace Pos.InStoreClientService.Message
+{
+    /// <summary>
+    /// The reply IPosService.GetBudgets returns; no caller reads a field of it, so it carries none.
+    /// </summary>
+    [XmlSerializeIgnore]
+    public class GetBudgetsReply : ISerialize
+    {
+        void ISerialize.Read(IReader reader)
+        {
+        }
+
+        void ISerialize.Write(IWriter writer)
+        {
+        }
+    }
+}

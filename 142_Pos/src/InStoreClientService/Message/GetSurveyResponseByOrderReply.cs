@@ -1,0 +1,19 @@
+using Syrator.Foundation;
+
+namespace Pos.InStoreClientService.Message
+{
+    /// <summary>
+    /// The reply IPosService.GetSurveyResponseByOrder returns; no caller reads a field of it, so it carries none.
+    /// </summary>
+    [XmlSerializeIgnore]
+    public class GetSurveyResponseByOrderReply : ISerialize
+    {
+        void ISerialize.Read(IReader reader)
+        {
+        }
+
+        void ISerialize.Write(IWriter writer)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Syrator.Foundation;
+
+namespace Pos.InStoreClientService.Message
+{
+    /// <summary>
+    /// The request IPosService.GetSurveyResponses takes; no caller shows its fields, so it carries only the
+    /// terminal, location, employee and business date every request carries.
+    /// </summary>
+    [XmlSerializeIgnore]
+    public class GetSurveyResponsesRequest : RequestBase
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using Syrator.Foundation;
+
+namespace Pos.InStoreClientService.Message
+{
+    /// <summary>
+    /// What the service sends as GroupLocationSummaries; no caller reads a field of it, so it carries none.
+    /// </summary>
+    public class GroupLocationSummaries : ISerialize
+    {
+        void ISerialize.Read(IReader reader)
+        {
+        }
+
+        void ISerialize.Write(IWriter writer)
+        {
+        }
+    }
+}

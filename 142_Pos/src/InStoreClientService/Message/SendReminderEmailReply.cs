@@ -1,0 +1,19 @@
+using Syrator.Foundation;
+
+namespace Pos.InStoreClientService.Message
+{
+    /// <summary>
+    /// The reply IPosService.SendReminderEmail returns; no caller reads a field of it, so it carries none.
+    /// </summary>
+    [XmlSerializeIgnore]
+    public class SendReminderEmailReply : ISerialize
+    {
+        void ISerialize.Read(IReader reader)
+        {
+        }
+
+        void ISerialize.Write(IWriter writer)
+        {
+        }
+    }
+}
