@@ -1,3 +1,4 @@
+using UserMessages = Pos.Windows.Resources.UserMessages;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,14 +16,11 @@ using Pos.Reporting.Data;
 using Pos.Security;
 using Pos.Settings;
 using Pos.State;
-using Pos.State.Associate;
-using Pos.State.CallerId;
 using Pos.State.Data;
 using Pos.State.Events;
 using Pos.State.Kitchen;
 using Pos.State.Labor;
 using Pos.State.Ordering;
-using Pos.State.Security;
 using Pos.State.Validation;
 using Pos.State.Validation.Operations;
 using Pos.Windows.Common;
@@ -31,10 +29,6 @@ using Pos.Windows.Interfaces;
 using Pos.Windows.Resources;
 using Pos.State.TillManagement;
 using Pos.Groups;
-using Syrator.Credit.Core.Merchants.Definitions;
-using PrinterCapabilities = Pos.Printing.PrinterCapabilities;
-using Pos.State.Surcharge;
-using Pos.State.Tab;
 using Pos.State.Terminal;
 
 namespace Pos.Windows
@@ -129,7 +123,7 @@ namespace Pos.Windows
             int tillNumber;
             // When payment may go to the order owner's till, the owner becomes the employee and
             // the order's till is the starting point.
-            if (TillHelper.CanApplyPaymentToOrderOwnersTill(State, Settings, CurrentEmployeeId, order.TillNumber, order.OwnerId))
+            if (TillHelper.CanApplyPaymentToOrderOwnersTill(State, Settings, CurrentEmployeeId, order.TillNumber, order.OwnerId, deviceEmployeeId != 0))
             {
                 employeeId = order.OwnerId;
 
@@ -168,7 +162,7 @@ namespace Pos.Windows
                         {
                             if (showDialog)
                             {
-                                PosClientMessageBox.Show(UserMessages.OrderCannotBeClosedPaymentsNeedTill, MessageDialogButtons.OK);
+                                PosClientMessageBox.Show(UserMessages.OrderCannotBeClosedPaymentsNeedTill, Enums.MessageBoxButtonType.OK);
                             }
 
                             return false;
@@ -277,7 +271,7 @@ namespace Pos.Windows
             // message.
             if (tillNumber == 0 || !TillHelper.CanUseTill(tillNumber, CurrentTerminal.Id, employeeId, Settings, State))
             {
-                if (showDialog) PosClientMessageBox.Show(UserMessages.CashDrawerNotAssignedToCurrentUser, MessageDialogButtons.OK);
+                if (showDialog) PosClientMessageBox.Show(UserMessages.CashDrawerNotAssignedToCurrentUser, Enums.MessageBoxButtonType.OK);
                 return false;
             }
 
@@ -410,7 +404,7 @@ namespace Pos.Windows
 
             try
             {
-                if (tenderType == TenderType.ChargeCard)
+                if (tenderType == TenderType.CreditCard)
                 {
                     // The as-casts assume the payment object matches the tender type; a mismatch
                     // gives null and the property reads below throw.
@@ -422,7 +416,7 @@ namespace Pos.Windows
                         creditPayment.Balance, terminalTransactionNumber, creditPayment.ProcessTime, creditPayment.CardToken);
                     paymentId = ApplyPaymentForPayAtTable(order.Id, deviceEmployeeId, payment.TenderId, payment.Amount, payment.TipAmount, tillNumber, applyCreditInfo, payment.Source);
                 }
-                else if (tenderType == TenderType.PayCard)
+                else if (tenderType == TenderType.GiftCard)
                 {
                     var giftCardPayment = payment as GiftCardPayment;
                     var applyGiftInfo = new ApplyGiftCardPaymentInfo(giftCardPayment.AccountType, giftCardPayment.CardNumber, giftCardPayment.CardPresent, giftCardPayment.AuthorizationCode,
@@ -608,7 +602,7 @@ namespace Pos.Windows
             {
                 if (showPosMessageBox)
                 {
-                    PosClientMessageBox.Show(UserMessages.NoCurrentOrder, MessageDialogButtons.OK);
+                    PosClientMessageBox.Show(UserMessages.NoCurrentOrder, Enums.MessageBoxButtonType.OK);
                 }
                 return false;
             }
@@ -617,7 +611,7 @@ namespace Pos.Windows
             {
                 if (showPosMessageBox)
                 {
-                    PosClientMessageBox.Show(UserMessages.AllCombosMustBeCompletedToContinue, MessageDialogButtons.OK);
+                    PosClientMessageBox.Show(UserMessages.AllCombosMustBeCompletedToContinue, Enums.MessageBoxButtonType.OK);
                 }
                 return false;
             }
@@ -630,7 +624,7 @@ namespace Pos.Windows
             {
                 if (showPosMessageBox)
                 {
-                    PosClientMessageBox.Show(UserMessages.InvalidEmployee, MessageDialogButtons.OK);
+                    PosClientMessageBox.Show(UserMessages.InvalidEmployee, Enums.MessageBoxButtonType.OK);
                 }
                 return false;
             }
@@ -642,7 +636,7 @@ namespace Pos.Windows
             {
                 if (showPosMessageBox)
                 {
-                    PosClientMessageBox.Show(UserMessages.InvalidEmployee, MessageDialogButtons.OK);
+                    PosClientMessageBox.Show(UserMessages.InvalidEmployee, Enums.MessageBoxButtonType.OK);
                 }
                 return false;
             }
@@ -650,7 +644,7 @@ namespace Pos.Windows
             {
                 if (showPosMessageBox)
                 {
-                    PosClientMessageBox.Show(UserMessages.InvalidJob, MessageDialogButtons.OK);
+                    PosClientMessageBox.Show(UserMessages.InvalidJob, Enums.MessageBoxButtonType.OK);
                 }
                 return false;
             }
@@ -664,7 +658,7 @@ namespace Pos.Windows
             {
                 if (showPosMessageBox)
                 {
-                    PosClientMessageBox.Show(UserMessages.NoCurrentOrder, MessageDialogButtons.OK);
+                    PosClientMessageBox.Show(UserMessages.NoCurrentOrder, Enums.MessageBoxButtonType.OK);
                 }
                 return false;
             }
@@ -673,7 +667,7 @@ namespace Pos.Windows
             {
                 if (showPosMessageBox)
                 {
-                    PosClientMessageBox.Show(UserMessages.CannotApplyPaymentToClosedOrder, MessageDialogButtons.OK);
+                    PosClientMessageBox.Show(UserMessages.CannotApplyPaymentToClosedOrder, Enums.MessageBoxButtonType.OK);
                 }
                 return false;
             }
@@ -683,7 +677,7 @@ namespace Pos.Windows
                 if (showPosMessageBox)
                 {
                     PosClientMessageBox.Show(UserMessages.CannotApplyPaymentToRefundOrder,
-                        MessageDialogButtons.OK);
+                        Enums.MessageBoxButtonType.OK);
                 }
                 return false;
             }

@@ -99,7 +99,7 @@ namespace Pos.Windows
                 var details = CreateAuditDetails(transactionInfo, null) ?? string.Empty;
                 // The caller's error message is prepended only for FAILED results, giving
                 // "message; details"; it is ignored for other results.
-                if (audit.Result == CreditCardAuditResult.FAILED && !string.IsNullOrWhiteSpace(auditErrorMessage))
+                if (audit.Result == CreditCardAuditResult.Fail && !string.IsNullOrWhiteSpace(auditErrorMessage))
                 {
                     details = auditErrorMessage + "; " + details;
                 }
@@ -169,7 +169,7 @@ namespace Pos.Windows
                 };
 
                 var details = CreateGiftAuditDetails(transactionInfo) ?? string.Empty;
-                if (audit.Result == GiftCardAuditResult.FAILED && !string.IsNullOrWhiteSpace(auditErrorMessage))
+                if (audit.Result == GiftCardAuditResult.Fail && !string.IsNullOrWhiteSpace(auditErrorMessage))
                 {
                     details = auditErrorMessage + "; " + details;
                 }
@@ -236,9 +236,9 @@ namespace Pos.Windows
             switch (tenderType)
             {
                 case TenderType.GiftCard:
-                    // The credit card result and event enums are passed to the gift card writer,
-                    // which relies on a conversion between the credit and gift card enum types.
-                    return WriteGiftCardAuditRecord(result, auditEventType, order, deviceEmployee, (GiftCardPayment)payment, amount, logTransactionId, auditErrorMessage);
+                    // The credit card result and event enums are cast to the gift card ones, whose
+                    // values match for the results and the sale event the pay-at-table flow writes.
+                    return WriteGiftCardAuditRecord((GiftCardAuditResult)result, (GiftCardAuditEventType)auditEventType, order, deviceEmployee, (GiftCardPayment)payment, amount, logTransactionId, auditErrorMessage);
                 case TenderType.CreditCard:
                 case TenderType.CreditCardManual:
                     return WriteCreditCardAuditRecord(result, auditEventType, order, deviceEmployee, (CreditCardPayment)payment, amount, logTransactionId, auditErrorMessage);

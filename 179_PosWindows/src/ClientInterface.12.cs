@@ -8,7 +8,6 @@ using Syrator.Credit;
 using Syrator.Foundation;
 using InStore.SignalR.Exceptions;
 using InStoreFrontendService.Client;
-using InStoreFrontendService.ClientService.Messages;
 using Microsoft.Extensions.Logging;
 using Pos.Client;
 using Pos.ClientService;
@@ -19,7 +18,6 @@ using Pos.InStoreClientService.Hosting;
 using Pos.InStoreClientService.Validation;
 using Pos.PrepaidItems;
 using Pos.Reports;
-using Pos.Scale;
 using Pos.Settings;
 using Pos.State;
 using Pos.State.Exceptions;
@@ -31,7 +29,6 @@ using Pos.State.Persistence;
 using Pos.State.Validation;
 using Pos.Windows.Resources;
 using Syrator;
-using InStore.SignalR.Hubs;
 #endregion
 
 namespace Pos.Windows

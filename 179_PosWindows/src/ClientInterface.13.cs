@@ -9,7 +9,6 @@ using System.Windows;
 using Syrator;
 using Syrator.Core;
 using Syrator.Foundation;
-using Syrator.Foundation.Model;
 using InStore.SignalR;
 using InStore.SignalR.Exceptions;
 using Microsoft.Extensions.DependencyInjection;
@@ -22,14 +21,10 @@ using Pos.Groups;
 using Pos.InStoreClientService;
 using Pos.InStoreClientService.Message;
 using Pos.Settings;
-using Pos.Settings.Logging;
-using Pos.Settings.Printing;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.State.Partying;
-using Pos.State.Tabling;
 using Pos.State.Validation;
-using Pos.State.Whitepages;
 using Pos.Windows.Enums;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Interfaces;
@@ -175,7 +170,7 @@ namespace Pos.Windows
             {
                 if (showMessageBox)
                 {
-                    PosClientMessageBox.Show(Windows.Resources.UserMessages.CashDrawerIsNotValid);
+                    PosClientMessageBox.Show(Windows.Resources.UserMessages.InvalidCashDrawer);
                 }
 
                 return false;

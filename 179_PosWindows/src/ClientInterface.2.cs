@@ -23,21 +23,13 @@ using Pos.Settings;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Exceptions;
-using Pos.State.Internal;
 using Pos.State.Kitchen;
 using Pos.State.Ordering;
-using Pos.State.Payments;
 using Pos.State.Persistence;
-using Pos.State.Restaurant;
 using Pos.State.Validation.Operations;
-using Pos.State.Validation.OperationValidators;
 using Pos.Windows.Constants;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Validation;
-using PosSystems.Commerce;
-using PosSystems.Commerce.DTOs;
-using PosSystems.Commerce.Enums;
-using PosSystems.Commerce.Exceptions;
 using CashDrawer = Pos.State.Till;
 
 namespace Pos.Windows
@@ -48,7 +40,7 @@ namespace Pos.Windows
     /// </summary>
     public partial class ClientInterface : DataSet, IClientInterface, IServiceHostRepository, IOrderValidationService, IPayAtTableService
     {
-        public int ApplyPaymentForPayAtTable(long orderId, int employeeId, int tenderId, decimal amount, decimal tip, int tillNumber, ApplyPaymentInfo additionalInfo, PaymentSource paymentSource)
+        public int ApplyPaymentForPayAtTable(long orderId, int employeeId, int tenderId, decimal amount, decimal tip, int tillNumber, ApplyPaymentInfo additionalInfo, Pos.State.Ordering.PaymentSource paymentSource)
         {
             // Validation runs before anything is sent; a failing validator stops the payment here
             // and no request goes out.
@@ -70,7 +62,7 @@ namespace Pos.Windows
             ExceptionProtect(
                 () =>
                 {
-                    var request = new ApplyPaymentRequest(orderId, tenderId, amount, tip, additionalInfo, paymentSource, tillNumber);
+                    var request = new ApplyPaymentRequest(orderId, tenderId, amount, tip, additionalInfo, paymentSource, tillNumber, false);
                     request.EmployeeId = employeeId;
 
                     paymentId = MakeRequest(r => PosService.ApplyPayment(r), request);

@@ -19,7 +19,6 @@ using Pos.Security;
 using Pos.Settings;
 using Pos.State;
 using Pos.State.Data;
-using Pos.State.Messaging.Messages.Notifications;
 using Pos.State.Validation;
 using Pos.State.Validation.Operations;
 using Pos.Windows.Interfaces;
@@ -28,10 +27,7 @@ using Pos.Windows.Resources;
 using Syrator.TableService.Dto.PayAtTable.Enums;
 using Syrator.TableService.Dto.PayAtTable.BraraVo.Request.Model;
 using Pos.Client;
-using Pos.Core;
 using Pos.PrepaidItems;
-using Pos.State.Data.Enums;
-using Pos.State.Messaging;
 
 namespace Pos.Windows
 {
@@ -190,7 +186,7 @@ namespace Pos.Windows
 			}
 
 			this.ModifyOrderAdditionalData(
-				ModifyOrderAdditionalDataRequest.ModificationType.Remove,
+				ModifyOrderAdditionalDataRequest.ModificationType.Clear,
 				orderId,
 				key,
 				null);
@@ -397,7 +393,7 @@ namespace Pos.Windows
 
 							break;
 						}
-					case TenderType.DebitCard:
+					case TenderType.Debit:
 						{
 							outCardTypeCode = finalResponse.CardType;
 							if (Syrator.TableService.Dto.PayAtTable.BraraVo.Constants.CardTypeCodes.DebitCardCodeToNames.ContainsKey(finalResponse.CardType))
@@ -422,7 +418,7 @@ namespace Pos.Windows
 				case Syrator.TableService.Dto.PayAtTable.Enums.TenderType.GiftCard:
 					return TenderType.GiftCard;
 				case Syrator.TableService.Dto.PayAtTable.Enums.TenderType.DebitCard:
-					return TenderType.DebitCard;
+					return TenderType.Debit;
 			}
 
 			// Any pay-at-table tender other than credit, gift or debit maps to None.

@@ -21,13 +21,9 @@ namespace Pos.Windows
     using Pos.State.Data;
     using Pos.State.Persistence;
     using Pos.State.Processing;
-    using Pos.State.Reporting;
-    using Pos.State.Encryption;
     using Pos.Synchronization.Fingerprint;
     using Pos.Windows.Connectivity;
     using Pos.Windows.Interfaces;
-    using ChangesetService.Contracts.ChangesetNotification;
-    using Pos.State.Processing.Cards;
     using Pos.State.Ordering;
 
     /// <summary>
@@ -84,7 +80,7 @@ namespace Pos.Windows
         public Customer GetCustomerByEmailAddress(string emailAddress)
         {
             var request = new GetCustomerRequest(
-                CustomerSearchType.Email,
+                CustomerSearchType.EmailAddress,
                 emailAddress);
             GetCustomerReply reply = null;
 
@@ -363,11 +359,11 @@ namespace Pos.Windows
         /// <returns>A list of group locations.</returns>
         public IList<LocationLookup> GetGroupLocations()
         {
-            var request = new GetGroupLocationsRequest(LocationId);
+            var request = new Pos.InStoreClientService.Message.GetGroupLocationsRequest(LocationId);
             GetGroupLocationsReply reply = null;
             this.ExceptionProtect(() =>
             {
-                reply = this.MakeRequest<GetGroupLocationsRequest, GetGroupLocationsReply>(r => this.PosService.GetGroupLocations(r, 60000), request); // 1 min
+                reply = this.MakeRequest<Pos.InStoreClientService.Message.GetGroupLocationsRequest, GetGroupLocationsReply>(r => this.PosService.GetGroupLocationsForLocation(r, 60000), request); // 1 min
             });
 
             // The list is created up front, so callers always get a non-null list. It stays empty

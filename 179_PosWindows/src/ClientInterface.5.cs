@@ -1,3 +1,4 @@
+using PaymentSource = Pos.State.Ordering.PaymentSource;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +14,6 @@ using Pos.Historical;
 using Pos.InStoreClientService.Data;
 using Pos.Security;
 using Pos.Settings;
-using Pos.State.Cashdrawer;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Interfaces;
@@ -23,8 +23,6 @@ using Pos.Utilities;
 using Pos.Windows.Connectivity;
 using Pos.Windows.SignalR.Logging;
 using Pos.InStoreClientService.Message;
-using Pos.State.Prepaids;
-using Pos.State.Queue;
 using Pos.State.Terminal;
 using Pos.InStoreClientServiceProxy;
 using Syrator.Extensions;
@@ -47,7 +45,7 @@ namespace Pos.Windows
         {
             _terminalType = terminalType;
             // The logger is resolved lazily so the factory is only looked up on first use.
-            _logger = new Lazy<ILogger<ClientInterface>>(() => ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger<ClientInterface>());
+            _logger = new Lazy<ILogger<ClientInterface>>(() => Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger<ClientInterface>());
             _logManager = (ISignalRLogManager)PosApp.ServiceProvider?.GetService(typeof(ISignalRLogManager));
             _orderIdGenerator = new OrderIdGenerator(this);
         }
@@ -161,7 +159,7 @@ namespace Pos.Windows
         /// <inheritdoc cref="IClientInterface"/>
         public bool LoadTerminalStatuses()
         {
-            var connection = ServiceProvider.Instance.ResolveInstance<IConnectionManager>(true).GetConnection(ConnectionPreference.RegisterConnection);
+            var connection = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IConnectionManager>(true).GetConnection(ConnectionPreference.RegisterConnection);
 
             GetTerminalStatusesReply reply = null;
             // The call fails with false both on a connection error and on a null reply. Statuses

@@ -5,14 +5,11 @@ using Pos.Exceptions;
 using Pos.InStoreClientService;
 using Pos.InStoreClientService.Data;
 using Pos.InStoreClientServiceProxy;
-using Pos.Integration.Notifications;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Ordering;
 using Pos.State.Persistence;
 using Pos.State.Processing;
-using Pos.State.Services;
-using Pos.State.Serialization;
 using Pos.State.Validation;
 using Pos.State.Validation.Operations;
 using Pos.Security;
@@ -47,7 +44,7 @@ namespace Pos.Windows
                 return;
             }
 
-            if (OrderHasDeferredOrderItems(order))
+            if (OrderHasDeferredOrderItems(order, false))
             {
                 _logger.Value?.LogError($"Order ({orderId}) has deferred order items.");
                 return;
@@ -55,13 +52,13 @@ namespace Pos.Windows
 
             // Unselected modifiers block pay-at-table only when the ordering options disallow
             // deferred modifiers.
-            if (!Options.Ordering.AllowDeferredModifiers && !AllItemModifiersHaveBeenSelected(order))
+            if (!Options.Ordering.AllowDeferredModifiers && !AllItemModifiersHaveBeenSelected(order, false))
             {
                 _logger.Value?.LogError($"Order ({orderId}) has deferred modifiers and settings don't allow it to.");
                 return;
             }
 
-            if (!VerifyAllCombosAreFulfilled(order))
+            if (!VerifyAllCombosAreFulfilled(order, false))
             {
                 _logger.Value?.LogError($"Order ({orderId}) has combos that are not fulfilled.");
                 return;
@@ -88,7 +85,7 @@ namespace Pos.Windows
             {
                 try
                 {
-                    ReleaseItems(deviceEmployeeId, order.Id, true);
+                    ReleaseItems(deviceEmployeeId, order.Id, true, false);
                 }
                 catch (ClientException ex)
                 {
@@ -125,9 +122,9 @@ namespace Pos.Windows
 
             string orderName = GetOrderName(order);
 
-            var terminalNumber = TerminalHelper.GetNumber(order.TerminalId, this);
+            var terminalNumber = Pos.State.TerminalHelper.GetNumber(order.TerminalId, this);
 
-            var kitchen = ServiceProvider.Instance.ResolveInstance<IExternalKitchenManager>();
+            var kitchen = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IExternalKitchenManager>();
 
             // The kitchen manager is resolved and initialized on every call. It is given the
             // process-wide client interface rather than this instance, while TotalOrder below
@@ -598,7 +595,7 @@ namespace Pos.Windows
             });
             // A reply that never arrived, for example when ExceptionProtect swallowed a failure,
             // is reported as Failed rather than as null.
-            return reply?.ResultStatus ?? ResultStatus.Failed;
+            return reply?.ResultStatus ?? ResultStatus.Failure;
         }
 
         public ResultStatus SubmitLocationValidatePackageResponse(ILocationValidatePackageResponse locationValidatePackageResponse)
@@ -610,7 +607,7 @@ namespace Pos.Windows
                 reply = MakeRequest(r => PosService.SubmitLocationValidatePackageResponse(r, 60000), request);
             });
 
-            return reply?.ResultStatus ?? ResultStatus.Failed;
+            return reply?.ResultStatus ?? ResultStatus.Failure;
         }
 
         public void SubstituteComboComponent(long orderId, int originalOrderItemId, OrderItemDetail newItemDetail)

@@ -1,6 +1,6 @@
+using UserMessages = Pos.Windows.Resources.UserMessages;
 using Syrator;
 using Syrator.Collections;
-using Syrator.Data.Sqlite;
 using Syrator.Extensions;
 using Syrator.Foundation;
 using Syrator.InStore.Logging;
@@ -9,19 +9,10 @@ using Syrator.InStoreFrontendService.Contracts;
 using Syrator.TableService.Dto.PayAtTable.Enums;
 using Syrator.TableService.Dto.PayAtTable.Requests;
 using Syrator.TableService.Dto.PayAtTable.Responses;
-using Capricorn.POS.CustomKeyboard;
-using Capricorn.ProcessController;
-using Dana.DataCapture;
 using EnumsNET;
-using Infragistics.Printing;
-using ICSharpCode.SharpZipLib.Core;
-using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
-using MPSLib;
 using Newtonsoft.Json;
-using Optimization.POS;
-using Pabp.Sap.Core;
 using Pos.Auditing;
 using Pos.Client;
 using Pos.Common;
@@ -34,8 +25,6 @@ using Pos.State;
 using Pos.State.Exceptions;
 using Pos.State.Ordering;
 using Pos.State.Persistence;
-using Pos.State.Persistence.Dao;
-using Pos.State.Persistence.Dto.Ordering;
 using Pos.State.Processing;
 using Pos.Windows.Enums;
 using Pos.Windows.Exceptions;
@@ -43,7 +32,6 @@ using Pos.Windows.Interfaces;
 using Pos.Windows.Logging;
 using Pos.Windows.Resources;
 using Serilog;
-using SharpCompress.Archives;
 using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
@@ -55,15 +43,6 @@ using System.Timers;
 using System.Transactions;
 using System.Windows;
 using System.Xml.Serialization;
-using ErrorOccurredEventArgs = Pos.Updates.ErrorOccurredEventArgs;
-using OrderingTicketLogic = Pos.Ordering.TicketLogic.OrderingTicketLogic;
-using PaymentType = Pos.PriceEngine.PaymentType;
-using ProgressChangedEventArgs = Pos.Updates.ProgressChangedEventArgs;
-using SapConst = Pos.Sap.Core.Constants;
-using SapService = Pos.Sap.Core.Service.SapService;
-using StateEnums = Pos.State.Enums;
-using DiningTableLayoutType = Pos.DiningTableLayoutType;
-using Syrator.Credit.Core.Contracts;
 using Syrator.Credit;
 
 namespace Pos.Windows
@@ -137,14 +116,14 @@ namespace Pos.Windows
                 return new TenderResponse(request) { Successful = false, ErrorMessage = UserMessages.EmployeeNotFound };
             }
 
-            if (!VerifyEmployeeCanExecuteOrder(employee))
+            if (!VerifyEmployeeCanExecuteOrder(employee, false))
             {
                 message = $"{UserMessages.EmployeeCannotExecuteOrders} LogTransactionId: {request.LogTransactionId}.";
                 _logger?.Value.LogDebug(message);
                 return new TenderResponse(request) { Successful = false, ErrorMessage = UserMessages.EmployeeCannotExecuteOrders };
             }
 
-            if (!VerifyAllCombosAreFulfilled(order))
+            if (!VerifyAllCombosAreFulfilled(order, false))
             {
                 message = $"{UserMessages.OrderCombosAreNotFulfilled} LogTransactionId: {request.LogTransactionId}.";
                 _logger?.Value.LogDebug(message);
@@ -153,14 +132,14 @@ namespace Pos.Windows
 
             // Items that are deferred at order level block payment outright, whatever the settings
             // say.
-            if (OrderHasDeferredOrderItems(order))
+            if (OrderHasDeferredOrderItems(order, false))
             {
                 message = $"{UserMessages.OrderContainsDeferredOrderItems} LogTransactionId: {request.LogTransactionId}.";
                 _logger?.Value.LogDebug(message);
                 return new TenderResponse(request) { Successful = false, ErrorMessage = UserMessages.OrderContainsDeferredOrderItems };
             }
 
-            if (!VerifyOrderCanReceivePayment(order))
+            if (!VerifyOrderCanReceivePayment(order, false))
             {
                 message = $"{UserMessages.OrderCannotReceivePayment} LogTransactionId: {request.LogTransactionId}.";
                 _logger?.Value.LogDebug(message);
@@ -169,7 +148,7 @@ namespace Pos.Windows
 
             // Modifiers that are still unchosen block payment only when the settings do not allow
             // deferred modifiers.
-            if (!DoSettingsAllowForDeferredModifiers(Options) && !AllItemModifiersHaveBeenSelected(order))
+            if (!DoSettingsAllowForDeferredModifiers(Options) && !AllItemModifiersHaveBeenSelected(order, false))
             {
                 message = $"{UserMessages.OrderContainsDeferredItems} LogTransactionId: {request.LogTransactionId}.";
                 _logger?.Value.LogDebug(message);
@@ -177,7 +156,7 @@ namespace Pos.Windows
             }
 
             var tenderType = ConvertFromTableServiceTenderType(request.Tender);
-            if (tenderType == TenderType.NotSet)
+            if (tenderType == TenderType.None)
             {
                 message = string.Format(UserMessages.PosTenderNotFound, $" for type {request.Tender.AsString()}. LogTransactionId: {request.LogTransactionId}");
                 _logger?.Value.LogDebug(message);
@@ -190,7 +169,7 @@ namespace Pos.Windows
             // The NotSet test cannot be true here because NotSet already returned above. What this
             // check really adds is that a credit card must map to a known card type for this
             // vendor.
-            if (tenderType == TenderType.NotSet || tenderType == TenderType.CreditCard && cardType == CardType.None)
+            if (tenderType == TenderType.None || tenderType == TenderType.CreditCard && cardType == CardType.None)
             {
                 message = string.Format(UserMessages.PosCardTypeNotFound, $" for tender {tenderType}, vendor {vendor} and card code '{cardNumber}'. LogTransactionId: {request.LogTransactionId}");
                 _logger?.Value.LogDebug(message);
@@ -360,7 +339,7 @@ namespace Pos.Windows
                 {
                     // Deposits are recorded with the default terminal id and the till chosen
                     // above; training orders pass till 0.
-                    AddOrderDepositForPayAtTable(order.Id, depositToCreate, terminalId: default, tillNumber);
+                    AddOrderDepositForPayAtTable(order.Id, depositToCreate, terminalTransactionNumber: default, tillNumber);
                 }
                 catch (Exception exception)
                 {
@@ -373,16 +352,16 @@ namespace Pos.Windows
                 return new TenderResponse(request) { Successful = true };
             }
 
-            // A failed apply writes a Declined audit record with the same message that goes to the
+            // A failed apply writes a failed audit record with the same message that goes to the
             // log, so the audit and the log line up.
-            if (!UpdateCardTransactionOnOrder(order, request.PosEmployeeId, payment, tillNumber, terminalId: default, request.LogTransactionId, tenderType, out var paymentId))
+            if (!UpdateCardTransactionOnOrder(order, request.PosEmployeeId, payment, tillNumber, terminalTransactionNumber: default, request.LogTransactionId, tenderType, out var paymentId))
             {
                 message = $"{UserMessages.OrderCannotApplyPayment} LogTransactionId: {request.LogTransactionId}, OrderId: {order.Id}";
                 _logger?.Value.LogError(message);
 
                 // A failed audit write for the declined attempt only logs; the response is the
                 // same failure either way.
-                if (!WritePayAtTableAudit(tenderType, CreditCardAuditResult.Declined, CreditCardAuditEventType.PayAtTablePayment, order, employee, payment, payment.Amount, request.LogTransactionId, message))
+                if (!WritePayAtTableAudit(tenderType, CreditCardAuditResult.Fail, CreditCardAuditEventType.Sale, order, employee, payment, payment.Amount, request.LogTransactionId, message))
                 {
                     _logger?.Value.LogDebug($"Deposit was successfully created. LogTransactionId: {request.LogTransactionId}, OrderId: {order.Id}, ReferenceNumber: {(payment as CreditCardPayment)?.ReferenceNumber} Amount: {request.Amount}");
                 }
@@ -392,7 +371,7 @@ namespace Pos.Windows
 
             // A failed audit write for an approved payment only logs; the payment stays applied
             // and the call still succeeds.
-            if (!WritePayAtTableAudit(tenderType, CreditCardAuditResult.Approved, CreditCardAuditEventType.PayAtTablePayment, order, employee, payment, payment.Amount, request.LogTransactionId, string.Empty))
+            if (!WritePayAtTableAudit(tenderType, CreditCardAuditResult.Success, CreditCardAuditEventType.Sale, order, employee, payment, payment.Amount, request.LogTransactionId, string.Empty))
             {
                 _logger?.Value.LogDebug($"Deposit was successfully created. LogTransactionId: {request.LogTransactionId}, OrderId: {order.Id}, ReferenceNumber: {(payment as CreditCardPayment)?.ReferenceNumber} Amount: {request.Amount}");
             }

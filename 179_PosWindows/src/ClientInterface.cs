@@ -7,7 +7,6 @@ using Pos;
 using Pos.Auditing;
 using Pos.Clients;
 using Pos.Common.Mvvm;
-using Pos.Client.Messages;
 using Pos.Global.Settings;
 using Pos.InStoreClientService.Data;
 using Pos.InStoreClientService.Message;
@@ -18,8 +17,6 @@ using Pos.State.Ordering;
 using Pos.State.Data;
 using Pos.State.Kitchen;
 using Pos.State.Labor;
-using Pos.State.Operation;
-using Pos.State.Settings;
 using Pos.State.Validation;
 using Pos.State.Validation.Operations;
 using Pos.Windows.SignalR.Logging;
@@ -338,7 +335,7 @@ namespace Pos.Windows
         /// <summary>
         /// Deprecated. Use the IState interface instead.
         /// </summary>
-        public ILocationSettings Settings { get { return GetDataSet(); } }
+        public Pos.Settings.ILocationSettings Settings { get { return GetDataSet(); } }
 
         public IState State { get { return GetDataSet(); } }
 
@@ -350,7 +347,7 @@ namespace Pos.Windows
 
         private Pos.Windows.Connectivity.PosWindowsClientConnection Connection
         {
-            get { return ConnectionOverride ?? PosWindowsClient.Instance?.PrimaryConnection; }
+            get { return ConnectionOverride ?? (Pos.Windows.Connectivity.PosWindowsClientConnection)PosWindowsClient.Instance?.PrimaryConnection; }
         }
 
         #region PosState Command Implementations
@@ -673,7 +670,7 @@ namespace Pos.Windows
             }
 
             // Only check POS orders, not order entry, back office, suggestive selling, etc ...
-            if (order.Source != OrderSource.Pos)
+            if (order.Source != OrderSource.Register)
             {
                 return true;
             }
@@ -765,7 +762,7 @@ namespace Pos.Windows
             return reply.OrderDiscountId;
         }
 
-        public int ApplyPayment(long orderId, int tenderId, decimal amount, decimal tip, int tillNumber, ApplyPaymentInfo additionalInfo = null, PaymentSource paymentSource = PaymentSource.Unknown, bool endOfDayTriggered = false)
+        public int ApplyPayment(long orderId, int tenderId, decimal amount, decimal tip, int tillNumber, ApplyPaymentInfo additionalInfo = null, PaymentSource paymentSource = PaymentSource.Default, bool endOfDayTriggered = false)
         {
             new ApplyPaymentValidator(this.CurrentTerminalId, this.CurrentEmployeeId, orderId, tenderId, amount, tip, additionalInfo, paymentSource, this.Settings, this.State, endOfDayTriggered).Execute();
 

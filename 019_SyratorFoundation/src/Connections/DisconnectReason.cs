@@ -14,5 +14,10 @@ namespace Syrator.Foundation.Connections
 		SwitchServer,
 		TooManyRequests,
 		DecodeFailure,
+		Terminated,
+		BeginSessionConcurrencyExceeded,
+		BeginSessionTimeout,
+		InvalidSession,
+		ServerCommunicationFailure,
 	}
 }

@@ -7,7 +7,6 @@ using System.Windows;
 using Syrator;
 using Syrator.AuthorizationService.Client;
 using Syrator.Core;
-using Syrator.Extensions.Core;
 using Syrator.FeatureFlags.Abstractions;
 using Syrator.Foundation;
 using Syrator.Foundation.Connections;
@@ -27,7 +26,6 @@ using Pos.Windows.Eventing;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Models;
 using Pos.Windows.Service;
-using UpgradeService = Pos.Windows.Service.UpgradeService;
 using Pos.ClientService;
 
 namespace Pos.Windows.Connectivity
@@ -144,9 +142,9 @@ namespace Pos.Windows.Connectivity
 
 			// Only the first instance's controller is registered globally; later connections keep
 			// their own controller without replacing it.
-			if (!ServiceProvider.Instance.HasAlreadyBeenRegistered<EventController>())
+			if (!Syrator.Services.ServiceProvider.Instance.HasAlreadyBeenRegistered<EventController>())
 			{
-				ServiceProvider.Instance.RegisterInstance(_eventController);
+				Syrator.Services.ServiceProvider.Instance.RegisterInstance(_eventController);
 			}
 
 			_poswindowsClient = poswindowsClient;
@@ -500,7 +498,7 @@ namespace Pos.Windows.Connectivity
 			{
 				const string exceptionText = "Unhandled exception during client handshake sequence.";
 				_logger.LogCritical(ex, exceptionText);
-				ServiceProvider.Instance
+				Syrator.Services.ServiceProvider.Instance
 				               .ResolveInstance<IClientSynchronizationTaskStatusPublisher>(true)
 				               .PublishFailure("POS Windows Client Connection Initialization", Enums.ClientSynchronizationTaskFailureReasons.UnknownError, ExceptionHelper.ToString(ex));
 				ConnectionAttemptFailed();
@@ -697,7 +695,7 @@ namespace Pos.Windows.Connectivity
 		{
 			try
 			{
-				if (ServiceProvider.Instance.GetService<IFeatureFlagValueService>().GetValue("InStore.UseSyratorMaintenanceServiceForUpgrades"))
+				if (Syrator.Services.ServiceProvider.Instance.GetService<IFeatureFlagValueService>().GetValue("InStore.UseSyratorMaintenanceServiceForUpgrades"))
 				{
 					// When the app is marked to upgrade itself, the failure is only logged and
 					// execution falls through to the self-upgrade below.

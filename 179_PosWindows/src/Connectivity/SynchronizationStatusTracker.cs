@@ -106,7 +106,7 @@ namespace Pos.Windows.Connectivity
             SynchronizationStatus status = SynchronizationStatus;
             // Resolved on each call and skipped if not registered, so tracking still works before
             // the status service exists.
-            ITerminalStatusService statusService = ServiceProvider.Instance.ResolveInstance<ITerminalStatusService>(false);
+            ITerminalStatusService statusService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ITerminalStatusService>(false);
             if (statusService == null)
             {
                 return;

@@ -28,6 +28,22 @@ namespace Pos.Windows.Enums
         /// <summary>
         /// Returns checks till with unassigned terminal
         /// </summary>
-        IncludeUnassigned = 8
+        IncludeUnassigned = 8,
+        /// <summary>
+        /// Creates a till for the employee when none is open
+        /// </summary>
+        CreateTillIfNeeded = 16,
+        /// <summary>
+        /// A till whose cash drawer is assigned to no terminal is accepted
+        /// </summary>
+        AllowUnassignedCashDrawer = 32,
+        /// <summary>
+        /// The employee may sign in on any register, not only the one the drawer is assigned to
+        /// </summary>
+        AllowSignInOnAnyRegister = 64,
+        /// <summary>
+        /// The till of the employee named in the request, not the order owner's
+        /// </summary>
+        CurrentEmployee = 128
     }
 }

@@ -41,7 +41,7 @@ namespace Pos.Windows.Eventing
 
 		private readonly Lazy<IEventProcessor> _eventProcessor = new Lazy<IEventProcessor>(() =>
 		{
-			return ServiceProvider.Instance.ResolveInstance<IEventProcessor>(true);
+			return Syrator.Services.ServiceProvider.Instance.ResolveInstance<IEventProcessor>(true);
 		});
 
 		/// <summary>
@@ -107,7 +107,7 @@ namespace Pos.Windows.Eventing
 		{
 			var posWindowsClient = PosWindowsClient.Instance;
 			var terminalType = posWindowsClient.TerminalType;
-			var enableSignalRProcessMessage = posWindowsClient.EnableSignalRProcessMessage;
+			var enableSignalRProcessMessage = PosWindowsClient.ClientInterface.EnableSignalRProcessMessage;
 
 			// All conditions must hold to skip; if the event does not round-trip through JSON, it
 			// is processed here so it is not lost.
@@ -303,7 +303,7 @@ namespace Pos.Windows.Eventing
 			var retVal = EventProcessor.ProcessEvent(eventBase, EventProcessOptions.None, journalEntryStatus, "EventController Process Event", ClientSynchronizationTaskFailureReasons.EventProcessingFailure);
 			// A successful end-of-day completion switches to Ignore, which clears the queue and
 			// drops all later events.
-			if (retVal && eventBase.Type == Event.EODCompleteEvent)
+			if (retVal && eventBase.Type == Event.EodCompleted)
 			{
 				EODCompleteEvent eodCompleteEvent = (EODCompleteEvent) eventBase;
 				if (eodCompleteEvent.Succeeded)

@@ -43,8 +43,8 @@ namespace Pos.Windows.Validation
                 throw new InvalidTerminalException();
             }
 
-            // Only take-out orders need a lane. Other location types accept a null lane.
-            if (_locationType == LocationType.TakeOut && _lane == null)
+            // Only quick-service (take-out) orders need a lane. Other location types accept a null lane.
+            if (_locationType == LocationType.QuickService && _lane == null)
             {
                 // The requested lane id is attached to the exception because the lane could not be
                 // resolved.

@@ -31,12 +31,12 @@ namespace Pos.Windows.Validation
             // A deleted employee is reported the same way as a missing one.
             if (employee == null || employee.IsDeleted)
             {
-                throw new StateValidationException(StateValidationErrorCode.EMPLOYEE_NONEXISTENT);
+                throw new StateValidationException(StateValidationErrorCode.EmployeeNotFound);
             }
 
             if (employee.Terminated)
             {
-                throw new StateValidationException(StateValidationErrorCode.EMPLOYEE_TERMINATED);
+                throw new StateValidationException(StateValidationErrorCode.EmployeeTerminated);
             }
 
             // The employee state is used without a null check, so an employee must have state once
@@ -47,14 +47,14 @@ namespace Pos.Windows.Validation
             if (employeeShift == null)
             {
                 // The employee id is added to the exception data for the caller to read.
-                var ex = new StateValidationException(StateValidationErrorCode.EMPLOYEE_NOT_CLOCKED_IN);
+                var ex = new StateValidationException(StateValidationErrorCode.EmployeeNotClockedIn);
                 ex.AddData(employeeIdPropName, _request.NewEmployeeId.ToString());
                 throw ex;
             }
 
             if (employeeShift.CurrentBreak != null)
             {
-                var ex = new StateValidationException(StateValidationErrorCode.EMPLOYEE_ON_BREAK);
+                var ex = new StateValidationException(StateValidationErrorCode.EmployeeOnBreak);
                 ex.AddData(employeeIdPropName, _request.NewEmployeeId.ToString());
                 throw ex;
             }

@@ -234,7 +234,7 @@ namespace Pos.Windows
 
         Employee GetEmployee(int employeeId);
 
-        FingerprintData GetEmployeeFingerprint(int employeeId);
+        Pos.Synchronization.Fingerprint.FingerprintData GetEmployeeFingerprint(int employeeId);
 
         EmployeeState GetEmployeeState(int employeeId);
 

@@ -17,7 +17,7 @@ namespace Pos.InStoreClientService.Data
         {
         }
 
-        public BackupEndpointDetails(string machineId, string ipAddress, int terminalId)
+        public BackupEndpointDetails(string ipAddress, string machineId, int terminalId)
         {
             MachineId = machineId;
             IpAddress = ipAddress;

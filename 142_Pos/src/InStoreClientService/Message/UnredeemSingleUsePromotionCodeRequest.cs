@@ -12,26 +12,36 @@ namespace Pos.InStoreClientService.Message
     {
         public string Code { get; private set; }
 
+        public SingleUsePromotionProcessor Processor { get; private set; }
+
+        public int? ExternalOfferId { get; private set; }
+
         public UnredeemSingleUsePromotionCodeRequest()
         {
         }
 
         [JsonConstructor]
-        public UnredeemSingleUsePromotionCodeRequest(string code)
+        public UnredeemSingleUsePromotionCodeRequest(string code, SingleUsePromotionProcessor processor, int? externalOfferId)
         {
             Code = code;
+            Processor = processor;
+            ExternalOfferId = externalOfferId;
         }
 
         protected override void Read(IReader reader)
         {
             base.Read(reader);
             Code = reader.ReadStringNull();
+            Processor = (SingleUsePromotionProcessor)reader.ReadByte();
+            ExternalOfferId = reader.ReadInt32Null();
         }
 
         protected override void Write(IWriter writer)
         {
             base.Write(writer);
             writer.WriteStringNull(Code);
+            writer.WriteByte((byte)Processor);
+            writer.WriteInt32Null(ExternalOfferId);
         }
     }
 }
