@@ -463,7 +463,11 @@ namespace Pos {
 		TenderRetail,
 		BraraVo,
 		Elavon,
-		FreedomPay
+		FreedomPay,
+		// Models of earlier settings versions, read by the version 20 settings converter.
+		AxiumDx8000,
+		Sybeno_iSeries,
+		Sybeno_iSeries_Ethernet
 	}
 
 	#endregion

@@ -18,6 +18,11 @@ namespace Pos
         /// <summary>
         /// Phone Number lookup type.
         /// </summary>
-        PhoneNumber = 2
+        PhoneNumber = 2,
+
+        /// <summary>
+        /// The card's common data; set on VeriFone Point devices by the version 20 settings converter.
+        /// </summary>
+        CardCommonData = 3
     }
 }

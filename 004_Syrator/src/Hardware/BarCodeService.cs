@@ -6,7 +6,11 @@ namespace Syrator.Hardware
         Serial,
         Wedge,
         OPOS,
-        HID
+        HID,
+        // Types of earlier settings versions, reset to None by the version 10 settings converter.
+        Default,
+        KeyboardEmulation,
+        DeviceMagicWand
     }
 
     public enum BarcodeSymbology { Code39, Ean13, UPCA };
