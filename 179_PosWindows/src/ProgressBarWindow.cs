@@ -62,13 +62,22 @@ namespace Pos.Windows
         /// </summary>
         public static void Show(string message)
         {
+            Show(message, ProgressBarWindowType.Horizontal);
+        }
+
+        /// <summary>
+        /// Shows the window for a type of wait without waiting; a window already shown takes the
+        /// new message.
+        /// </summary>
+        public static void Show(string message, ProgressBarWindowType type)
+        {
             if (_current != null)
             {
                 _current._message.Text = message;
                 return;
             }
 
-            _current = new ProgressBarWindow(message, null, false, ProgressBarWindowType.Horizontal);
+            _current = new ProgressBarWindow(message, null, false, type);
             _current.Closed += (sender, e) => Forget((ProgressBarWindow)sender);
             ((Window)_current).Show();
         }
