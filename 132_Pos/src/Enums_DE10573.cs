@@ -28,7 +28,9 @@ namespace Pos {
 		No,
 		For,
 		Sub,
-		OnSide
+		OnSide,
+		// the code of a modifier that a substitution's price moves to (read by the state processor, 178)
+		SubstitutionOverridden
 	}
 
 	#endregion

@@ -140,8 +140,8 @@ namespace Pos.State
 
         #region Calculated properties
 
-        /// <summary>The kitchen cell the order is rushed to: its destination.</summary>
-        public int CellDestination => DestinationId;
+        /// <summary>The kitchen cell position the order is rushed to (set by the rush order event).</summary>
+        public int CellDestination { get; set; }
 
         /// <summary>Change owed back on the active payments.</summary>
         public decimal Change => GetActivePayments().Sum(p => p.Change);

@@ -105,7 +105,7 @@ namespace Pos.State.Processing
             // differences, not the new values.
             switch (_payment.Type)
             {
-                case PaymentType.Ngcc:
+                case PaymentType.CreditCard:
                     {
                         paymentDetail = new CreditCardPaymentDetail(PaymentDetailAdjustmentType.Adjust, _paymentDetailId,
                             _paymentDifference,
@@ -114,7 +114,7 @@ namespace Pos.State.Processing
                             _tillNumber,
                             _tipDifference, null,
                             null,
-                            null, 0, null, _newReferenceNumber, null);
+                            null, 0, null, _newReferenceNumber, null, null, null);
                         break;
                     }
                 case PaymentType.Ebt:
@@ -161,7 +161,7 @@ namespace Pos.State.Processing
                         _paymentAdjustedTime,
                         _tillNumber,
                         _tipDifference, info?.AuthorizationCode,
-                        0, info?.ReferenceNumber ?? _newReferenceNumber, info?.AdditionalData);
+                        0, info?.ReferenceNumber ?? _newReferenceNumber, info?.AdditionalData, null);
                     break;
 
                 default:
@@ -200,7 +200,7 @@ namespace Pos.State.Processing
             if (this._terminalTransactionNumber != 0)
             {
                 // Credit card payments check their own account type with the number given.
-                if (this._payment.Type == PaymentType.Ngcc)
+                if (this._payment.Type == PaymentType.CreditCard)
                 {
                     var ccPayment = (CreditCardPayment)this._payment;
                     this._stateProcessor.CheckTerminalTransactionNumber(ccPayment.AccountType, this._terminalId,
@@ -238,7 +238,7 @@ namespace Pos.State.Processing
                 var tender = this._settings.Tenders.GetById(this._payment.TenderId);
                 // Credit tenders count the tip in the till's tender total. Example: +10 amount and
                 // +3 tip adds 13 to the till.
-                if (tender.Type == TenderType.Credit)
+                if (tender.Type == TenderType.CreditCard)
                 {
                     paymentDifference += this._tipDifference;
                 }

@@ -88,7 +88,7 @@ namespace Pos.State.Processing
                 var tender = _state.Tenders.GetById(_tenderId);
                 // From state version 41.003 on, ewallet payments never move the order to another
                 // till. Validate also skips the till checks for this tender.
-                if (updateTillNumber && _state.CurrentStateVersion >= 41.003m && tender != null && tender.Type == TenderType.Ewallet)
+                if (updateTillNumber && _state.CurrentStateVersion >= 41.003m && tender != null && tender.Type == TenderType.External)
                 {
                     updateTillNumber = false;
                 }
@@ -134,16 +134,16 @@ namespace Pos.State.Processing
             {
                 case TenderType.Cash:
                 {
-                    return new CashPayment(_id, _tenderId, _tillNumber, _amount, _tip, _businessDate, _time, _employeeId);
+                    return new CashPayment(_id, _tenderId, _tillNumber, _amount, _tip, _businessDate, _time, _employeeId, null);
                 }
 
                 case TenderType.Check:
                 {
                     var checkInfo = _additionalInfo as ApplyCheckPaymentInfo;
-                    return new CheckPayment(_id, _tenderId, _tillNumber, _amount, _tip, checkInfo.CheckNumber, _businessDate, _time, _employeeId);
+                    return new CheckPayment(_id, _tenderId, _tillNumber, _amount, _tip, checkInfo.CheckNumber, _businessDate, _time, _employeeId, null);
                 }
 
-                case TenderType.Credit:
+                case TenderType.CreditCard:
                 {
                     var ccInfo = _additionalInfo as ApplyCreditCardPaymentInfo;
 
@@ -166,7 +166,7 @@ namespace Pos.State.Processing
                         debitInfo.MaskedCardNumber, debitInfo.CardToken, _paymentSource);
                 }
 
-                case TenderType.Ewallet:
+                case TenderType.External:
                 {
                     var externalInfo = _additionalInfo as ApplyExternalPaymentInfo;
                     // A null or empty data collection is stored as null. Otherwise a clone is
@@ -186,17 +186,17 @@ namespace Pos.State.Processing
 
                 case TenderType.GiftCertificate:
                 {
-                    return new GiftCertificatePayment(_id, _tenderId, _tillNumber, _amount, _tip, _businessDate, _time, _employeeId);
+                    return new GiftCertificatePayment(_id, _tenderId, _tillNumber, _amount, _tip, _businessDate, _time, _employeeId, null);
                 }
 
                 case TenderType.HouseAccount:
                 {
                     var houseAccountInfo = _additionalInfo as ApplyHouseAccountPaymentInfo;
                     return new HouseAccountPayment(_id, _tenderId, _tillNumber, _amount, _tip, houseAccountInfo.AccountId,
-                        houseAccountInfo.AccountNumber, _businessDate, _time, _employeeId);
+                        houseAccountInfo.AccountNumber, _businessDate, _time, _employeeId, null);
                 }
 
-                case TenderType.EbtCash:
+                case TenderType.Ebt:
                 {
                     var ebtInfo = _additionalInfo as ApplyEbtPaymentInfo;
 
@@ -255,7 +255,7 @@ namespace Pos.State.Processing
         {
             ApplyPaymentToOrder();
 
-            if (_tender.Type == TenderType.Credit)
+            if (_tender.Type == TenderType.CreditCard)
             {
                 var ccInfo = _additionalInfo as ApplyCreditCardPaymentInfo;
 
@@ -275,7 +275,7 @@ namespace Pos.State.Processing
                         gcInfo.TerminalTransactionNumber);
                 }
             }
-            else if (_tender.Type == TenderType.EbtCash)
+            else if (_tender.Type == TenderType.Ebt)
             {
                 var ebtInfo = _additionalInfo as ApplyEbtPaymentInfo;
                 if (ebtInfo.TerminalTransactionNumber != 0)
@@ -329,7 +329,7 @@ namespace Pos.State.Processing
             {
                 if (_state.CurrentStateVersion >= 41.003m)
                 {
-                    if (_tender.Type != TenderType.Ewallet)
+                    if (_tender.Type != TenderType.External)
                     {
                         stateValidator.ValidateEmployeeTill(_employeeId, _terminalId, _tillNumber);
                         stateValidator.ValidateOrderTill(_orderId, _tillNumber);

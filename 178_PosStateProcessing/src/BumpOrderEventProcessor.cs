@@ -108,12 +108,12 @@ namespace Pos.State.Processing
             // to the PrioritizeExpediterOnlyOrders branch.
             if (_currentStateVersion >= 45.0030m || (_currentStateVersion >= 44.0200m && _currentStateVersion < 45.0000m))
             {
-                if (Settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.ExpediterRuleBased && kitchenOrder.IsSent)
+                if (Settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems && kitchenOrder.IsSent)
                 {
                     // A set is used because several entries can route to the same queue, and each
                     // queue should be checked only once.
                     var expediterQueueIdsToCheck = new HashSet<int>();
-                    foreach (OrderItem entryToAdd in order.Entries.GetItems(Ordering.GetItemOptions.Default).Where(i => i.Sent))
+                    foreach (OrderItem entryToAdd in order.Entries.GetItems(Ordering.GetItemOptions.None).Where(i => i.Sent))
                     {
                         var item = Settings.Items.GetById(entryToAdd.ItemId);
                         if (item != null)
@@ -160,7 +160,7 @@ namespace Pos.State.Processing
                         {
                             // The priority is raised only after every cooking station has bumped
                             // its part of this send.
-                            kitchenOrderInOtherQueueGrill.Priority = KitchenOrderPriority.Expediter;
+                            kitchenOrderInOtherQueueGrill.Priority = KitchenOrderPriority.High;
                         }
                     }
                 }
@@ -168,7 +168,7 @@ namespace Pos.State.Processing
             else if (Settings.Options.Kitchen.PrioritizeExpediterOnlyOrders && kitchenOrder.IsSent)
             {
                 var expediterQueueIdsToCheck = new HashSet<int>();
-                foreach (OrderItem entryToAdd in order.Entries.GetItems(Ordering.GetItemOptions.Default).Where(i => i.Sent))
+                foreach (OrderItem entryToAdd in order.Entries.GetItems(Ordering.GetItemOptions.None).Where(i => i.Sent))
                 {
                     var item = Settings.Items.GetById(entryToAdd.ItemId);
                     if (item != null)
@@ -207,7 +207,7 @@ namespace Pos.State.Processing
                     var kitchenOrderInOtherQueueGrill = Helpers.KitchenOrderHelper.GetKitchenOrderByOrderIdAndSendNumber(kitchenQueueState, kitchenOrder);
                     if (kitchenOrderInOtherQueueGrill != null)
                     {
-                        kitchenOrderInOtherQueueGrill.Priority = KitchenOrderPriority.Expediter;
+                        kitchenOrderInOtherQueueGrill.Priority = KitchenOrderPriority.High;
                     }
                 }
             }

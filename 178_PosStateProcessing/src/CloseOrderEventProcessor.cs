@@ -284,7 +284,7 @@ namespace Pos.State.Processing
                     PaymentDetail teller = (from p in _order.Payments
                                             where p.Deleted == false && p.Change > 0
                                             from pd in p.Details
-                                            where pd.Finalized && pd.AdjustmentType == PaymentDetailAdjustmentType.Teller
+                                            where pd.Finalized && pd.AdjustmentType == PaymentDetailAdjustmentType.Initial
                                             select pd).FirstOrDefault();
                     // Table-service ownership needs 39.0900 or later. Employee state and jobs are
                     // loaded only for positive ids; otherwise they stay null.
@@ -344,7 +344,7 @@ namespace Pos.State.Processing
             // Only future-dated orders move to Fired when they close.
             if (_order.FutureOrder != null && _order.FutureOrder.FutureDate)
             {
-                _order.FutureOrder.FutureDateStatus = FutureDateOrderStatus.Fired;
+                _order.FutureOrder.FutureDateStatus = FutureDateOrderStatus.Closed;
             }
 
             _stateProcessor.ApplyOrderDeposits(_order);

@@ -1,5 +1,6 @@
 using Pos.Settings;
 using Pos.State.Ordering;
+using Pos.State.Validation;
 using Pos.State.Validation.Operations;
 using Pos.Utilities;
 using System;
@@ -76,7 +77,7 @@ namespace Pos.State.Processing
                 // Reverse out value of payment adjustments
                 foreach (var adjustment in originalPayment.Details.Where(i =>
                                                                          i.AdjustmentType ==
-                                                                         PaymentDetailAdjustmentType.PostTransaction))
+                                                                         PaymentDetailAdjustmentType.Adjust))
                 {
                     _amount -= adjustment.Amount;
                     _tip -= adjustment.TipAmount;
@@ -85,7 +86,7 @@ namespace Pos.State.Processing
 
             // Now log that the adjustment removal was accepted and make the adjustment entry
             var newPaymentDetail = new GiftCardPaymentDetail(
-               PaymentDetailAdjustmentType.PostTransaction,
+               PaymentDetailAdjustmentType.Adjust,
                _newPaymentDetailId,
                _amount,
                _employeeId,

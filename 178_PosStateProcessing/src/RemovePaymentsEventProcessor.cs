@@ -126,7 +126,7 @@ namespace Pos.State.Processing
             var amount = payment.Amount;
 
             // For cash-equivalent tenders the tip is reversed along with the amount.
-            if (tender.Type == TenderType.CashEquivalent)
+            if (tender.Type == TenderType.Cash)
             {
                 amount += payment.TipAmount;
             }

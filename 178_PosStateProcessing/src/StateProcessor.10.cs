@@ -110,9 +110,9 @@ namespace Pos.State.Processing
             order.Delivery = new DeliveryData
             {
                 AddressId = setDeliveryOrderEvent.AddressId,
-                Address = setDeliveryOrderEvent.Address?.Clone(),
+                Address = Syrator.Foundation.Serialization.BinarySerializer.Clone(setDeliveryOrderEvent.Address),
                 AddressCoordinate = setDeliveryOrderEvent.AddressCoordinate,
-                PhoneNumber = setDeliveryOrderEvent.PhoneNumber?.Clone(),
+                PhoneNumber = Syrator.Foundation.Serialization.BinarySerializer.Clone(setDeliveryOrderEvent.PhoneNumber),
                 PhoneNumberId = setDeliveryOrderEvent.PhoneNumberId
             };
 
@@ -231,11 +231,11 @@ namespace Pos.State.Processing
             if (setFutureOrderEvent.IsFutureDate)
             {
                 futureOrderData.FutureDate = true;
-                futureOrderData.FutureDateStatus = FutureDateOrderStatus.FutureDateUnscheduled;
+                futureOrderData.FutureDateStatus = FutureDateOrderStatus.Pending;
             }
             else if (setFutureOrderEvent.MadeCurrentDate)
             {
-                futureOrderData.FutureDateStatus = FutureDateOrderStatus.MadeCurrent;
+                futureOrderData.FutureDateStatus = FutureDateOrderStatus.Processed;
             }
 
             // finalize any payments entered prior to seting the future order

@@ -121,7 +121,7 @@ namespace Pos.State.Processing
             // unchanged. GetByNumber is not null-checked, so an unknown line number fails here.
             switch (theEvent.Status)
             {
-                case PhoneLineStatusCode.Ringing:
+                case Syrator.Hardware.PhoneLineStatusCode.Ringing:
                     phoneLine.CallerName = theEvent.CallerName;
                     phoneLine.IsHeld = false;
                     phoneLine.LastRingTime = theEvent.Created;
@@ -129,7 +129,7 @@ namespace Pos.State.Processing
                     phoneLine.Status = theEvent.Status;
                     break;
 
-                case PhoneLineStatusCode.Waiting:
+                case Syrator.Hardware.PhoneLineStatusCode.Idle:
                     phoneLine.CallerName = string.Empty;
                     phoneLine.IsHeld = false;
                     phoneLine.PhoneNumber = string.Empty;
@@ -456,22 +456,8 @@ namespace Pos.State.Processing
                 !_currentEventProcessOptions.HasFlag(EventProcessOptions.FromLoad) &&
                 !_currentEventProcessOptions.HasFlag(EventProcessOptions.FromSync))
             {
-                RunExternalLogic(() =>
-                {
-                    var printEvent = new VoidItemsPrintEvent(order, itemsToPrint, theEvent.OrderItemIds)
-                    {
-                        Version = _currentEvent.Version,
-                        Created = _currentEvent.Created,
-                        EmployeeId = theEvent.EmployeeId,
-                        OrderId = theEvent.OrderId,
-                        TerminalId = theEvent.TerminalId,
-                        PrintArgs = theEvent.PrintArgs
-                    };
-
-                    var settingsSdo = Settings.ToSdo();
-
-                    State.PrintHost.Process(printEvent, true, settingsSdo);
-                });
+                // The print host takes the voided items as a void chit.
+                RunExternalLogic(() => State.PrintHost.PrintChits(order, itemsToPrint, order.DestinationId, theEvent.TerminalId, true, LoggerFactory));
             }
 
             // VoidPrinted is set again after printing so the items stay marked even when printing

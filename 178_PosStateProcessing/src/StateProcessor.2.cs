@@ -351,7 +351,7 @@ namespace Pos.State.Processing
 		{
 			KitchenOrderItemList items = new KitchenOrderItemList();
 
-			Order order = State.GetOrder(orderId);
+			Order order = State.GetOrder(orderId, false);
 			OrderItemBase orderItem = order.GetOrderItemById(orderItemId, _currentEvent.Version);
 
 			List<int> kitchenQueueIds = GetKitchenQueueIdsActiveForOrderItem(orderId, orderItemId);
@@ -388,7 +388,7 @@ namespace Pos.State.Processing
 		/// <exception cref="InvalidKitchenVideoGroupException">The video group of the item is not currently active.</exception>
 		private List<int> GetKitchenQueueIdsActiveForOrderItem(long orderId, int orderItemId)
 		{
-			Order order = State.GetOrder(orderId);
+			Order order = State.GetOrder(orderId, false);
 			OrderItemBase orderItem = order.GetOrderItemById(orderItemId, _currentEvent.Version);
 
 			// A missing order item or catalog item throws, rather than returning an empty list.

@@ -241,7 +241,7 @@ namespace Pos.State.Processing
                 List<int> kitchenQueueIds = this.State.KitchenQueues.Keys.ToList();
                 foreach (int kitchenQueueId in kitchenQueueIds)
                 {
-                    KitchenQueueState kitchenQueueState = this.State.GetKitchenQueueState(kitchenQueueId);
+                    var kitchenQueueState = this.State.GetKitchenQueueState(kitchenQueueId);
                     kitchenQueueState?.MoveOrderItem(oldOrderItem.OrderId, oldOrderItem.Id, newOrderItem.OrderId, newOrderItem.Id);
                 }
             }
@@ -384,7 +384,7 @@ namespace Pos.State.Processing
                             {
                                 // CreatedTime is reset only while this is the party's only order,
                                 // and only for restaurant jobs.
-                                if (party.Orders.Count == 1 && job.LocationType == LocationType.Restaurant)
+                                if (party.Orders.Count == 1 && job.LocationType == LocationType.TableService)
                                 {
                                     party.CreatedTime = time;
                                 }
@@ -515,8 +515,8 @@ namespace Pos.State.Processing
                             {
                                 if (order.LaneId == 0)
                                 {
-                                    Terminal terminal = this.Settings.Terminals.GetById(terminalId);
-                                    if (terminal.TerminalType == TerminalType.OrderingTerminal)
+                                    var terminal = this.Settings.Terminals.GetById(terminalId);
+                                    if (terminal.TerminalType == TerminalType.Register)
                                     {
                                         RegisterTerminal registerTerminal = (RegisterTerminal)terminal;
                                         party.LaneId = registerTerminal.LaneId;
@@ -555,8 +555,8 @@ namespace Pos.State.Processing
                                 if (CurrentStateVersion < new decimal(210, 0, 0, false, 1) || laneId == 0)
                                 {
                                     // If we couldn't determine the lane ID from the Lane then we are dealing with a pre 2.1 order
-                                    Terminal terminal = this.Settings.Terminals.GetById(terminalId);
-                                    if (terminal.TerminalType == TerminalType.OrderingTerminal)
+                                    var terminal = this.Settings.Terminals.GetById(terminalId);
+                                    if (terminal.TerminalType == TerminalType.Register)
                                     {
                                         RegisterTerminal registerTerminal = (RegisterTerminal) terminal;
                                         laneId = registerTerminal.LaneId;
@@ -665,7 +665,7 @@ namespace Pos.State.Processing
                 if (tableState != null)
                 {
                     tableState.PartyId = party.Id;
-                    tableState.Status = TableStatus.InService;
+                    tableState.Status = TableStatus.Seated;
                 }
             }
             else
@@ -908,7 +908,7 @@ namespace Pos.State.Processing
             // fail at this line.
             phoneLine.LastAnsweredTime = DateTime.UtcNow;
             phoneLine.OwnerTerminalId = theEvent.TerminalId;
-            phoneLine.Status = PhoneLineStatusCode.InUse;
+            phoneLine.Status = PhoneLineStatusCode.OffHookIncoming;
         }
     }
 }

@@ -399,7 +399,7 @@ namespace Pos.State.Processing
             }
 
             tableState.PartyId = 0;
-            tableState.Status = TableStatus.NotSeated;
+            tableState.Status = TableStatus.Clean;
         }
 
         private void ProcessCombineOrders(EventBase theEventBase)
@@ -650,7 +650,7 @@ namespace Pos.State.Processing
             Guard.ArgumentNotNull(evt, nameof(evt));
 
             // Compute the event string once and use it below
-            string eventString = evt.ToString(false, false);
+            string eventString = evt.ToString();
 
             LogDiagnostic("Processing event " + eventString + ".");
 

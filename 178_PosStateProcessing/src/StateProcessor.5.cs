@@ -116,7 +116,7 @@ namespace Pos.State.Processing
             phoneLine.IsHeld = false;
             phoneLine.LastHangupTime = hangupCallEvent.Created;
             phoneLine.OwnerTerminalId = 0;
-            phoneLine.Status = PhoneLineStatusCode.Open;
+            phoneLine.Status = PhoneLineStatusCode.Idle;
         }
 
         private void ProcessHoldCall(EventBase theEventBase)
@@ -173,7 +173,7 @@ namespace Pos.State.Processing
                 foreach (JournalEntry journalEntry in journalEntries)
                 {
                     processEventResult = ProcessEvent(journalEntry.Event, EventProcessOptions.FromSync, journalEntry.Status);
-                    if (processEventResult.Status != EventProcessStatus.Success)
+                    if (processEventResult.Status != ProcessEventStatus.Success)
                     {
                         break;
                     }
@@ -288,7 +288,7 @@ namespace Pos.State.Processing
             if (createTillMapping)
             {
                 // Create new till and unique ID mapping for the cash drawer being made public
-                tillToBePublic = new Till(theEvent.TillNumber, theEvent.CashDrawerId, Settings.Tenders.GetCashTenderId(), checkedOut: false) {IsPublic = true };
+                tillToBePublic = new Till(theEvent.TillNumber, theEvent.CashDrawerId, Settings.Tenders.GetCashTenderId(), false) {IsPublic = true };
                 State.Tills.Add(tillToBePublic.Number, tillToBePublic);
                 cashDrawerState.TillNumber = tillToBePublic.Number;
                 cashDrawerState.CurrentTill = tillToBePublic;
@@ -417,11 +417,11 @@ namespace Pos.State.Processing
             Order order = State.Orders.GetById(modifyOrderAdditionalDataEvent.OrderId) ?? throw new InvalidOrderException();
 
             // Mod types other than Clear and Set do nothing.
-            if (modifyOrderAdditionalDataEvent.ModType == ModifyOrderAdditionalDataEvent.ModificationType.Clear)
+            if (modifyOrderAdditionalDataEvent.ModType == ModifyOrderAdditionalDataEvent.ModificationType.ClearAdditionalData)
             {
                 order.ClearAdditionalDataValue(modifyOrderAdditionalDataEvent.Key);
             }
-            else if (modifyOrderAdditionalDataEvent.ModType == ModifyOrderAdditionalDataEvent.ModificationType.Set)
+            else if (modifyOrderAdditionalDataEvent.ModType == ModifyOrderAdditionalDataEvent.ModificationType.SetAdditionalData)
             {
                 order.SetAdditionalDataValue(modifyOrderAdditionalDataEvent.Key, modifyOrderAdditionalDataEvent.Value);
             }

@@ -48,7 +48,7 @@ namespace Pos.State.Processing
 					if (tableState.PartyId == currentEvent.PartyId)
 					{
 						tableState.PartyId = 0;
-						tableState.Status = TableStatus.Open;
+						tableState.Status = TableStatus.Clean;
 					}
 				}
 			}

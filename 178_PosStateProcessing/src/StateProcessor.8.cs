@@ -293,13 +293,13 @@ namespace Pos.State.Processing
                         var repeatedOrderItem = new OrderItem(repeatComboInfo.RepeatedOrderItemId,
                                                                       theEvent.OrderId,
                                                                       itemId: originalOrderItem.ItemId,
-                                                                      units: 1,
-                                                                      originalPriceOverride: originalOrderItem.OriginalPrice,
+                                                                      quantity: 1,
+                                                                      price: originalOrderItem.OriginalPrice,
                                                                       printerGroupId: originalOrderItem.PrinterGroupId,
                                                                       description: originalOrderItem.Description,
                                                                       note: originalOrderItem.Note,
                                                                       person: originalOrderItem.Person,
-                                                                      timeEntered: theEvent.Created,
+                                                                      orderTime: theEvent.Created,
                                                                       dayPartId: originalOrderItem.DayPartId,
                                                                       revenueCenterId: originalOrderItem.RevenueCenterId,
                                                                       destinationId: originalOrderItem.DestinationId,
@@ -406,13 +406,13 @@ namespace Pos.State.Processing
                 var repeatedOrderItem = new OrderItem(repeatItemDetail.RepeatedOrderItemId,
                                                               theEvent.OrderId,
                                                               itemId: originalOrderItem.ItemId,
-                                                              units: 1,
-                                                              originalPriceOverride: originalOrderItem.OriginalPrice,
+                                                              quantity: 1,
+                                                              price: originalOrderItem.OriginalPrice,
                                                               printerGroupId: originalOrderItem.PrinterGroupId,
                                                               description: originalOrderItem.Description,
                                                               note: originalOrderItem.Note,
                                                               person: originalOrderItem.Person,
-                                                              timeEntered: theEvent.Created,
+                                                              orderTime: theEvent.Created,
                                                               dayPartId: originalOrderItem.DayPartId,
                                                               revenueCenterId: originalOrderItem.RevenueCenterId,
                                                               destinationId: originalOrderItem.DestinationId,
@@ -442,7 +442,7 @@ namespace Pos.State.Processing
                 AddItemToKitchenQueue(theEvent, theEvent.Created, order, repeatedOrderItem);
 
                 // Components are rebuilt only for composite parents at state 30.0 or later.
-                if (orderedItem != null && orderedItem.ItemType == ItemType.CompositeParent && CurrentStateVersion >= new decimal(300, 0, 0, false, 1))
+                if (orderedItem != null && orderedItem.ItemType == ItemType.Composite && CurrentStateVersion >= new decimal(300, 0, 0, false, 1))
                 {
                     // The order could have already been processed so check the order version so that we can be sure to generate
                     // the same deferred identifiers for the child item.
@@ -493,13 +493,13 @@ namespace Pos.State.Processing
                         var childItem = new OrderItem(orderItemId,
                                                   order.Id,
                                                   itemId: originalOrderComponent.ItemId,
-                                                  units: 1,
-                                                  originalPriceOverride: originalOrderComponent.OriginalPrice,
+                                                  quantity: 1,
+                                                  price: originalOrderComponent.OriginalPrice,
                                                   printerGroupId: originalOrderComponent.PrinterGroupId,
                                                   description: originalOrderComponent.Description,
                                                   note: originalOrderComponent.Note,
                                                   person: originalOrderComponent.Person,
-                                                  timeEntered: theEvent.Created,
+                                                  orderTime: theEvent.Created,
                                                   dayPartId: originalOrderComponent.DayPartId,
                                                   revenueCenterId: originalOrderComponent.RevenueCenterId,
                                                   destinationId: originalOrderComponent.DestinationId,

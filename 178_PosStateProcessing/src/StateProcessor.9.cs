@@ -33,7 +33,7 @@ namespace Pos.State.Processing
 
 			party.AddOrder(order);
 
-			party.Status = PartyStatus.TableAssigned;
+			party.Status = PartyStatus.Seated;
 			party.SeatedTime = theEvent.Created;
 			//for backwards compat! If this is a new party, the party is guaranteed to only have one table; but a loaded old party could have multiple tables...
 			party.TableId = theEvent.TableIds.First();
@@ -420,7 +420,7 @@ namespace Pos.State.Processing
                                 // set the index of the kitchen order in the list 
                                 if (this.CurrentStateVersion >= 45.0030m || (this.CurrentStateVersion >= 44.0200m && this.CurrentStateVersion < 45.0000m))
                                 {
-                                    bool isExpediterToSendFirstOfBOH = this.Settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.TimedExpediter &&
+                                    bool isExpediterToSendFirstOfBOH = this.Settings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems &&
                                                                        kitchenQueue2.IsExpediter;
                                     kitchenQueueState.SetKitchenQueueIndex(ko,
                                                                             order,
@@ -535,7 +535,7 @@ namespace Pos.State.Processing
 
 				// Lane numbering applies only when the sending employee's current job is at a
 				// lane.
-				if(State.GetCurrentJob(theEventBase.EmployeeId).LocationType == LocationType.Lane)
+				if(State.GetCurrentJob(theEventBase.EmployeeId).LocationType == LocationType.QuickService)
 				{
 					if(laneState is null)
 						throw new InvalidLaneException();
@@ -594,7 +594,7 @@ namespace Pos.State.Processing
 			{
 				// Only an unsent future order sent from a lane gets a lane; otherwise laneId2
 				// stays 0 and the helper assigns no lane number.
-				if(job2.LocationType == LocationType.Lane && order.IsFutureOrder && !order.Sent)
+				if(job2.LocationType == LocationType.QuickService && order.IsFutureOrder && !order.Sent)
 				{
 					//this is an assignment to a temp location (future order lane) and it needs a number!
 					if (State.CurrentStateVersion >= 42.0030m)
@@ -611,7 +611,7 @@ namespace Pos.State.Processing
 			{
 				laneId2 = Settings.Options.FutureOrdering.LaneId;
 				LaneState laneState = State.GetLaneState(laneId2);
-				if(job2.LocationType == LocationType.Lane)
+				if(job2.LocationType == LocationType.QuickService)
 				{
 					if(laneState is null)
 						throw new InvalidLaneException();

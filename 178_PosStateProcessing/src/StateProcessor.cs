@@ -160,7 +160,7 @@ namespace Pos.State.Processing
 		internal void AddItemToKitchenQueue(EventBase theEvent, DateTime sendTime, Order order, OrderItem orderItem)
 		{
 			var task = new AddItemToKitchenQueueTask(theEvent, order, sendTime, orderItem.DestinationId, State, CurrentStateVersion, Settings);
-			task.Execute(orderItem);
+			task.Execute(orderItem, null, false);
 		}
 
 		private Order AddNewOrder(int terminalId, int employeeId, int laneId, int orderNumber, int tableId, long orderId, DateTime time, int destinationId, bool isTraining, string partyName, Guid orderGuid)
@@ -214,7 +214,7 @@ namespace Pos.State.Processing
 					Id = orderId,
 					PartyId = orderId,
 					SectionId = sectionId,
-					Source = terminal.TerminalType.GetOrderSource(),
+					Source = Pos.Clients.TerminalHelper.GetOrderSource(terminal.TerminalType),
 					TerminalId = terminalId,
 					Training = isTraining
 				};

@@ -751,13 +751,13 @@ namespace Pos.State.Processing
             pettyAccountState.TransactionCount++;
             switch (paidInOut.TransactionType)
             {
-                case PaidInOutType.Add:
+                case PaidInOutType.PaidIn:
                     // Add raises the petty account balance and Remove lowers it. Both pass the
                     // positive amount to the till totals along with the account type.
                     pettyAccountState.TransactionAmount += paidInOut.Amount;
                     till.AddPettyAccountTotals(pettyAccount.Id, paidInOut.Amount, pettyAccount.Type);
                     break;
-                case PaidInOutType.Remove:
+                case PaidInOutType.PaidOut:
                     pettyAccountState.TransactionAmount -= paidInOut.Amount;
                     till.AddPettyAccountTotals(pettyAccount.Id, paidInOut.Amount, pettyAccount.Type);
                     break;

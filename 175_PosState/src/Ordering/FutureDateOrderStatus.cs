@@ -8,6 +8,8 @@ namespace Pos.State.Ordering
         None = 0,
         Pending = 1,
         Processed = 2,
-        Closed = 3
+        Closed = 3,
+        /// <summary>A future-dated order that was reopened (state processor).</summary>
+        Cancelled = 4
     }
 }

@@ -13,6 +13,11 @@ namespace Pos.State.Ordering
         GiftCertificate = 5,
         HouseAccount = 6,
         Debit = 7,
-        Ebt = 8
+        Ebt = 8,
+        // read by the state processor (checkout tips till fill-in, adjustable plain payments)
+        CheckoutTips = 9,
+        Other = 10,
+        StoreValue = 11,
+        MoneyTransfer = 12
     }
 }

@@ -42,6 +42,9 @@ namespace Pos.State.Ordering.Calculation
         /// </summary>
         public bool CanRedistributeChange { get; set; } = true;
 
+        /// <summary>Set by the state processor when voided items drop out; no calculation step reads it yet.</summary>
+        public bool DoOverrideCoursing { get; set; }
+
         #endregion
 
         #region Constructors & Destructors
