@@ -558,11 +558,13 @@ namespace Pos.State
         }
 
         /// <summary>
-        /// Total less what was paid: sale payments (deposits included) less refunds and change.
+        /// Total less what was paid: sale payments (deposits included) less refunds. Open change
+        /// is not taken off (a payment's amount counts change only once it is finalized), so an
+        /// overpaid order's balance is minus its open change until the change is given.
         /// </summary>
         public void UpdateBalance(ILocationSettings settings)
         {
-            var paid = GetActivePayments().Sum(p => p.Amount - p.Change);
+            var paid = GetActivePayments().Sum(p => p.Amount);
             Balance = Math.Round(Total - paid, 2, MidpointRounding.AwayFromZero);
             OnPropertyChanged(nameof(Balance));
         }

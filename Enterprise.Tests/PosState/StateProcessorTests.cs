@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Extensions.Logging.Abstractions;
+using Pos;
+using Pos.Clients;
+using Pos.Settings;
+using Pos.State;
+using Pos.State.Data;
+using Pos.State.Events;
+using Pos.State.Ordering;
+using Pos.State.Persistence;
+using Pos.State.Processing;
+using Pos.State.Validation.Operations;
+using Syrator.Foundation;
+using Xunit;
+using Employee = Pos.Employee;
+using Item = Pos.Item;
+using RegisterTerminal = Pos.Clients.RegisterTerminal;
+using Tender = Pos.Tender;
+using TenderType = Pos.TenderType;
+
+namespace Enterprise.Tests.PosState
+{
+    /// <summary>
+    /// The state processor as the register builds it from its settings: an order's life from
+    /// creation to checkout applied event by event, and the same journal replayed at start.
+    /// </summary>
+    public class StateProcessorTests
+    {
+        private static LocationSettings Settings()
+        {
+            var settings = new LocationSettings { LocationId = Guid.NewGuid() };
+            settings.Options.Location.Country = "US";
+            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Name = "Register 4", Active = true, LaneId = 3 });
+            settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", DisplayName = "Pat" });
+            settings.Lanes.Add(3, new Pos.Lane { Id = 3, Name = "Counter", MinimumOrderNumber = 1, MaximumOrderNumber = 99 });
+            settings.Jobs.Add(2, new Pos.Job { Id = 2, Name = "Cashier", DisplayColor = new ColorInfo(0xff, 0, 0) });
+            settings.Items.Add(1, new Item { Id = 1, Name = "Burger" });
+            settings.Tenders.Add(1, new Tender { Id = 1, Name = "Cash", Type = TenderType.Cash, AllowChange = true, Active = true });
+            return settings;
+        }
+
+        private static List<EventBase> OrderLife(LocationSettings settings, DateTime businessDate)
+        {
+            var events = new List<EventBase>
+            {
+                new ClockInEvent(9, Guid.NewGuid(), 1, new Pos.EmployeeJob { JobId = 2 }, false),
+                new AssignCashDrawerEvent(1, 9, 0, 100m),
+                new NewOrderEvent(Guid.NewGuid(), 900L, 3, Guid.Empty, 0),
+                new OrderItemEvent(new OrderItem { Id = 1, OrderId = 900L, ItemId = 1, Quantity = 1, Price = 4.50m }),
+                new SendOrderEvent(900L, 12, 0, false, false),
+                new ApplyPaymentEvent(900L, 1, 1, 1, 5m, 0m, null, PaymentSource.Default),
+                new CloseOrderEvent(900L, 12, 0.50m, 0, null, null, false, 1, false),
+            };
+            foreach (var evt in events)
+            {
+                evt.LocationId = settings.LocationId;
+                evt.BusinessDate = businessDate;
+                evt.EmployeeId = 9;
+                evt.TerminalId = 4;
+                evt.Version = EventBase.CurrentFormatVersion;
+            }
+            return events;
+        }
+
+        [Fact]
+        public void OrderIsCreatedPaidAndClosedEventByEvent()
+        {
+            var settings = Settings();
+            var processor = (StateProcessor)new StateProcessorFactory(NullLoggerFactory.Instance).CreateFromSettings(settings);
+            Order closed = null;
+            processor.OrderClosed += (s, e) => closed = e.Order;
+
+            foreach (var evt in OrderLife(settings, DateTime.Today))
+                Assert.Equal(ProcessEventStatus.Success, processor.ProcessEvent(evt, EventProcessOptions.None, JournalEntryStatus.Processed).Status);
+
+            Assert.NotNull(closed);
+            Assert.Equal(900L, closed.Id);
+            Assert.Equal(4.50m, closed.Total);
+            Assert.Equal(9, closed.OwnerId);
+            Assert.Equal(12, closed.Number);
+            Assert.Equal(1, closed.TillNumber);
+            // The change given back is booked to the closing employee's till.
+            var change = closed.Payments.Single().Details.Single(d => d.AdjustmentType == PaymentDetailAdjustmentType.Change);
+            Assert.Equal(-0.50m, change.Amount);
+            Assert.Equal(1, change.TillNumber);
+            Assert.Equal(9, change.EmployeeId);
+        }
+
+        [Fact]
+        public void JournalIsReplayedIntoTheSameOrder()
+        {
+            // The register holds the state the processor replays into.
+            var settings = Settings();
+            var state = new DataSet();
+            state.Assign(settings);
+            state.LocationId = settings.LocationId;
+            var processor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => NullLoggerFactory.Instance);
+            var entries = OrderLife(settings, DateTime.Today)
+                .Select((evt, i) => new JournalEntry(i + 1, evt, i + 1, JournalEntryStatus.Processed, evt.Created))
+                .ToList();
+
+            processor.Load(entries);
+
+            var order = state.Orders.GetById(900L);
+            Assert.True(order.Closed);
+            Assert.Equal(4.50m, order.Total);
+            Assert.Equal(5m, order.Payments.Single().Amount);
+        }
+    }
+}
