@@ -20,6 +20,7 @@ using System.Threading;
 using ServiceManager.ResponseHandler;
 using UtilityManager;
 
+using TelbedorPOSMode = global::UtilityManager.PosMode;
 namespace AesdkBackwardCompatible
 {
     /// <summary>

@@ -30,6 +30,9 @@ using System.Data;
 
 
 
+using POSMode = global::UtilityManager.PosMode;
+using AESDKClientMode = ServiceManager.UtilityManager.EnumCLIENT_MODE;
+using SnFManager = TransactionManager.DbManager.ClLanteZaMPOSSaFManager;
 namespace FormFactorManager
 {
     /// <summary>
@@ -41,6 +44,15 @@ namespace FormFactorManager
     public class ClCommonFunctions
     {
         private static readonly ILog log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+
+        /// <summary>
+        /// What GetConnectionStatusFromHTTPCode returns: 1 when the host could not be reached.
+        /// </summary>
+        public enum ClHostConnectStatus
+        {
+            Success = 0,
+            Fail = 1
+        }
 
         /// <summary>
         /// Builds the auto-download request body from the TxnDetails section of the request. It

@@ -28,6 +28,7 @@ using FormFactorManager.AutoInstall;
 using UtilityManager = ServiceManager.UtilityManager;
 using LoggerManager = ServiceManager.LoggerManager;
 
+using SnFManager = TransactionManager.DbManager.ClLanteZaMPOSSaFManager;
 namespace FormFactorManager
 {
     public class ClFormFactorManager
@@ -571,7 +572,7 @@ namespace FormFactorManager
                             // A successful configuration response in POS-driven registration mode
                             // restarts the service after a short delay on a background thread, so
                             // this response can still go back first.
-                            if (strResponse.ToUpper().Contains("<RESPONSECODE>00000</RESPONSECODE>") && ServiceManager.UtilityManager.AESDK_CONFIG.SDKREGMODE == UtilityManager.SDKRegistrationMode.POSDriven)
+                            if (strResponse.ToUpper().Contains("<RESPONSECODE>00000</RESPONSECODE>") && ServiceManager.UtilityManager.AESDK_CONFIG.SDKREGMODE == ServiceManager.UtilityManager.SDKRegistrationMode.POSDriven)
                             {
                                 ThreadStart ADSDKDelayRebootThread = new ThreadStart(() => { ADSDKDelayReboot(); });
                                 Thread ADSDKDelayRebootThreadObj = new Thread(ADSDKDelayRebootThread);
@@ -594,7 +595,7 @@ namespace FormFactorManager
                 }
                 //check for regflag if not registered, but pos mode is 1 (POSDRIVEN) at AESDK TIER
                 if (ServiceManager.UtilityManager.AESDK_CONFIG.IS_REGISTERED == false
-                    && ServiceManager.UtilityManager.AESDK_CONFIG.SDKREGMODE == UtilityManager.SDKRegistrationMode.POSDriven)
+                    && ServiceManager.UtilityManager.AESDK_CONFIG.SDKREGMODE == ServiceManager.UtilityManager.SDKRegistrationMode.POSDriven)
                 {
                     strResponse = objResponseBuilder.GetResponse(false, false, strRequest, String.Empty, "40019", "AESDK NOT REGISTERED", null);
                     log.Info(GlobalVar.gThreadNo(intclientNumber) + "Response built : " + strResponse);
@@ -867,6 +868,16 @@ namespace FormFactorManager
             {
                 LoggerManager.Logger.Write_Fatal_Log("Exception in AESDKStartup : " + ex.Message, 1, log);
             }
+        }
+
+        /// <summary>
+        /// The timeout (seconds) a JSON request gives in its "TimeOut" or "ScreenTimeOut" field;
+        /// 0 when it gives none, so the configured timeout applies.
+        /// </summary>
+        private int getConfigTimeout(string strRequest)
+        {
+            var match = System.Text.RegularExpressions.Regex.Match(strRequest, "\"(?:Screen)?TimeOut\"\\s*:\\s*\"?(\\d+)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            return match.Success ? Convert.ToInt32(match.Groups[1].Value) : 0;
         }
 
         /// <summary>

@@ -833,6 +833,11 @@ namespace UtilityManager
             /// Pairs with API_VERSION.FENVAVO.
             /// </summary>
             public const int ADSDK_ECOMM_FENVAVO = 27; // Adsdk Ecomm Fenvavo
+
+            /// <summary>
+            /// Named by the older engine; no configuration in these sources numbers it.
+            /// </summary>
+            public const int OPEN_BETA = -1;
         }
 
         /// <summary>

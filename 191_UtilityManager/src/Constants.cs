@@ -9,5 +9,14 @@ namespace UtilityManager
         public const char Char28 = (char)28;
         public const string HOST_COMM_STATUS_00 = "00";
         public const int INTERVAL_200 = 200;
+
+        /// <summary>
+        /// AESDK_CONFIG.MASTERORSLAVE of a dual back office: 1 the master, 2 the slave.
+        /// </summary>
+        public enum AURUSMASTERORSLAVE
+        {
+            MASTER = 1,
+            SLAVE = 2
+        }
     }
 }

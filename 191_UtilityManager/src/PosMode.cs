@@ -35,5 +35,27 @@ namespace UtilityManager
         public const int EMV_US_Contactless = -6;
 
         public const int PrePaid = -7;
+
+        public const int DIRECTAPI = -8;
+
+        public const int DIRECTAPIV4 = -9;
+
+        public const int DIRECTAPIV6 = -10;
+
+        public const int ECI = -11;
+
+        public const int ECI_V4 = -12;
+
+        public const int ECI_V6 = -13;
+
+        public const int YES_LE = -14;
+
+        public const int Sealed = -15;
+
+        public const int KBOnly = -16;
+
+        public const int REST = -17;
+
+        public const int FormFactor = -18;
     }
 }

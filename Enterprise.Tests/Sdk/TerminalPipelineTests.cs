@@ -28,7 +28,7 @@ namespace Enterprise.Tests.Sdk
         private static readonly object Sdk = new object();
         private readonly string folder = Path.Combine(Path.GetTempPath(), "sdk-" + Guid.NewGuid().ToString("N"));
         private readonly TerminalStandIn terminal;
-        private readonly TelbedorDriver driver = new TelbedorDriver();
+        private readonly FormFactorHandler.TelbedorDriver driver = new FormFactorHandler.TelbedorDriver();
 
         private static int FreePort()
         {

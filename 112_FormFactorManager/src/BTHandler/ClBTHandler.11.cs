@@ -7,8 +7,6 @@ using System.Text.RegularExpressions;
 using System.Management;
 using System.Security.Cryptography;
 using System.IO.Ports;
-using ADSerialPortCaptureForATLapse;
-using ADSerialPortCaptureAndSDKSpecForATL;
 using log4net;
 using Newtonsoft.Json;
 using System.Net;
@@ -174,7 +172,7 @@ namespace FormFactorManager.BTHandler
 
                         ClCommonFunctions objCommonFunctions = new ClCommonFunctions();
                         TransactionManager.StateManager.ClSMRequestParameter[] retParams =
-                            objCommonFunctions.ParseSMRequest(strSMRequest, out bFlag);
+                            objCommonFunctions.ParseSMRequest(strSMRequest, ref bFlag);
                         // Alerts are raised only when parsing reports success. Otherwise none are
                         // sent.
                         if (bFlag)
@@ -208,7 +206,7 @@ namespace FormFactorManager.BTHandler
                            "~&p01_7=" + System.IO.Ports.Parity.None.ToString() + "";
 
                         ClCommonFunctions objCommonFunctions = new ClCommonFunctions();
-                        TransactionManager.StateManager.ClSMRequestParameter[] retParams = objCommonFunctions.ParseSMRequest(strSMRequest, out bFlag);
+                        TransactionManager.StateManager.ClSMRequestParameter[] retParams = objCommonFunctions.ParseSMRequest(strSMRequest, ref bFlag);
                         if (bFlag)
                         {
                             for (int iCtr = 0; iCtr < retParams.Length; iCtr++)
@@ -988,7 +986,7 @@ namespace FormFactorManager.BTHandler
                 // The payload sits between the literal "STX" and "ETX" markers as hex text. It is
                 // decoded to characters before parsing.
                 RESPONSE = ServiceManager.UtilityManager.GlobalVar.Between(strResponse, "STX", "ETX");
-                string strResp = UtilityManager.UtilsMethods.HexToString(RESPONSE);
+                string strResp = ServiceManager.UtilityManager.UtilsMethods.HexToString(RESPONSE);
                 // Braces are dropped and the text is split on every comma, so a value containing a
                 // comma is cut into separate items.
                 string[] RESP_ARR = strResp.Replace("{", "").Replace("}", "").Trim().Split(',');

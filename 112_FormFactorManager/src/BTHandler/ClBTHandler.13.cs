@@ -685,7 +685,7 @@ namespace FormFactorManager.BTHandler
                 {
                     // Tag 50 holds the application label in hex. HexToString turns it into
                     // readable text for the card line.
-                    strCardType = ServiceManager.UtilsMethods.HexToString(tagValue);
+                    strCardType = ServiceManager.UtilityManager.UtilsMethods.HexToString(tagValue);
                 }
                 log.Info(THREAD_ID + "While getting Additional Rec. Info CardType " + cardType + " EntryMode " + entryMode);
                 strCardType += " ";
@@ -778,7 +778,7 @@ namespace FormFactorManager.BTHandler
                 string strAppPreferredName = string.Empty;
                 if (!String.IsNullOrEmpty(tagValue))
                 {
-                    strAppPreferredName = ServiceManager.UtilsMethods.HexToString(tagValue);
+                    strAppPreferredName = ServiceManager.UtilityManager.UtilsMethods.HexToString(tagValue);
                 }
                 if (!String.IsNullOrEmpty(strAppPreferredName))
                 {
@@ -790,7 +790,7 @@ namespace FormFactorManager.BTHandler
                 string strAppLabels = string.Empty;
                 if (!String.IsNullOrEmpty(tagValue))
                 {
-                    strAppLabels = ServiceManager.UtilsMethods.HexToString(tagValue);
+                    strAppLabels = ServiceManager.UtilityManager.UtilsMethods.HexToString(tagValue);
                 }
                 if (!String.IsNullOrEmpty(strAppLabels))
                 {
@@ -934,7 +934,7 @@ namespace FormFactorManager.BTHandler
                 string strCardType = string.Empty;
                 if (!String.IsNullOrEmpty(tagValue))
                 {
-                    strCardType = ServiceManager.UtilsMethods.HexToString(tagValue);
+                    strCardType = ServiceManager.UtilityManager.UtilsMethods.HexToString(tagValue);
                 }
                 log.Info(THREAD_ID + "While getting ReceiptDetails Info CardType " + cardType + " EntryMode " + entryMode);
                 strCardType += " ";
@@ -1020,7 +1020,7 @@ namespace FormFactorManager.BTHandler
                 string strAppPreferredName = string.Empty;
                 if (!String.IsNullOrEmpty(tagValue))
                 {
-                    strAppPreferredName = ServiceManager.UtilsMethods.HexToString(tagValue);
+                    strAppPreferredName = ServiceManager.UtilityManager.UtilsMethods.HexToString(tagValue);
                 }
                 if (!String.IsNullOrEmpty(strAppPreferredName))
                 {
@@ -1032,7 +1032,7 @@ namespace FormFactorManager.BTHandler
                 string strAppLabels = string.Empty;
                 if (!String.IsNullOrEmpty(tagValue))
                 {
-                    strAppLabels = ServiceManager.UtilsMethods.HexToString(tagValue);
+                    strAppLabels = ServiceManager.UtilityManager.UtilsMethods.HexToString(tagValue);
                 }
                 if (!String.IsNullOrEmpty(strAppLabels))
                 {

@@ -11,11 +11,14 @@ using ServiceManager.ResponseHandler;
 using TransactionManager.MessageBuilder;
 using TransactionManager.TransactionHandler;
 using static TransactionManager.MessageBuilder.APIPLCCDetails;
-using TelbedorSDK.MSR;
 using System.Runtime.InteropServices;
 using ServiceManager.SecurityManager;
 using System.Security;
 
+using Account = TransactionManager.MessageBuilder.APIPLCCDetails.Account;
+using AccountAttributes = TransactionManager.MessageBuilder.APIPLCCDetails.AccountAttributes;
+using GetAccountLookupResponse = TransactionManager.MessageBuilder.APIPLCCDetails.GetAccountLookupResponse;
+using PLCCApplicationResponse = TransactionManager.MessageBuilder.APIPLCCDetails.PLCCApplicationResponse;
 namespace FormFactorManager.BTHandler
 {
     public partial class ClBTHandler

@@ -23,6 +23,7 @@ using static TransactionManager.MessageBuilder.APIUtilityDetails;
 using static TransactionManager.MessageBuilder.APIGetDetails;
 using SecurityManager = ServiceManager.SecurityManager;
 
+using KeyExchangeRequest = TransactionManager.MessageBuilder.APIGetDetails.KeyExchangeRequest;
 namespace FormFactorManager.BTHandler
 {
     public partial class ClBTHandler

@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Timers;
 
 
+using POS_Settings = global::UtilityManager.AesdkConstant;
 namespace FormFactorManager.BTHandler
 {
     public partial class ClBTHandler

@@ -23,6 +23,7 @@ using ServiceManager.SecurityManager;
 
 
 
+using ePOSMode = global::UtilityManager.PosMode;
 namespace FormFactorManager.BTHandler
 {
     public partial class ClBTHandler

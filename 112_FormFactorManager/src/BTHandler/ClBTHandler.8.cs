@@ -17,6 +17,7 @@ using System.Xml.Schema;
 using System.Threading;
 
 
+using SnFManager = TransactionManager.DbManager.ClLanteZaMPOSSaFManager;
 namespace FormFactorManager.BTHandler
 {
     public partial class ClBTHandler

@@ -11,18 +11,16 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Xml.Serialization;
 using TransactionManager.MessageBuilder;
-using TransactionManager.MessageBuilder.APIBinDetails;
 using static TransactionManager.MessageBuilder.APIGetDetails;
-using TransactionManager.MessageBuilder.APIGetDetails.GetCardBurstResponse;
 using static TransactionManager.MessageBuilder.APIPLCCDetails;
-using TransactionManager.MessageBuilder.APIPrintDetails;
-using TransactionManager.MessageBuilder.APISetDetails;
 using static TransactionManager.MessageBuilder.APITransDetails;
 using TransactionManager.SDKRegistration;
 using TransactionManager.TransactionHandler;
 using APIShowDetails = TransactionManager.MessageBuilder.APIShowDetails;
 using APIGetDetails = TransactionManager.MessageBuilder.APIGetDetails;
 
+using ECOMMInfo = TransactionManager.MessageBuilder.ECOMMInfo;
+using SnFManager = TransactionManager.DbManager.ClLanteZaMPOSSaFManager;
 namespace FormFactorManager.BTHandler
 {
     public partial class ClBTHandler

@@ -133,7 +133,7 @@ namespace FormFactorManager.BTHandler
                                 ServiceManager.UtilityManager.AESDK_CONFIG.COMPORT = port;
                                 log.Info(ClBTHandler.THREAD_ID + "COM Port Updated");
                                 ServiceManager.UtilityManager.GlobalVar.dictAESDKExtendedConfigINI["E355SERIALPORT"] = port;
-                                UtilityManager.ClINIHandler objINIHandler = new UtilityManager.ClINIHandler(AppDomain.CurrentDomain.BaseDirectory + "\\TelbedorEnterpriseSDK_Extended_Config.ini");
+                                ServiceManager.UtilityManager.ClINIHandler objINIHandler = new ServiceManager.UtilityManager.ClINIHandler(AppDomain.CurrentDomain.BaseDirectory + "\\TelbedorEnterpriseSDK_Extended_Config.ini");
                                 objINIHandler.Write("appSettings", "E355SERIALPORT", port);
                             }
                             else

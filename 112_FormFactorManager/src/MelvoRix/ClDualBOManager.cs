@@ -234,7 +234,7 @@ namespace FormFactorManager.MelvoRix
                 string strResponse = StartClientSocket(strSlaveRequest, AESDK_CONFIG.MASTERIP, AESDK_CONFIG.BELTETRA_PORT);
 
                 LogWriter.Info(GlobalVar.gThreadNo(1) + "SCP Details Response received from Master to Slave, length : " + strResponse.Length);
-                strResponse = Between(strResponse, "&Data=", "&AdditionalInfo=");
+                strResponse = GlobalVar.Between(strResponse, "&Data=", "&AdditionalInfo=");
                 strResponse = UtilsMethods.HexToString(strResponse);
                 objSCPDetailsResponse = (SCPDetailsForSlave)DeSerializeJson(strResponse, typeof(SCPDetailsForSlave), true);
             }
@@ -264,7 +264,7 @@ namespace FormFactorManager.MelvoRix
                 if (!string.IsNullOrEmpty(strResponse))
                 {
                     LogWriter.Info(GlobalVar.gThreadNo(1) + "Response from Master : " + strResponse);
-                    strResponse = Between(strResponse, "&Data=", "&AdditionalInfo=");
+                    strResponse = GlobalVar.Between(strResponse, "&Data=", "&AdditionalInfo=");
                     strResponse = UtilsMethods.HexToString(strResponse);
 
                     Dictionary<string, string> dictList = JsonConvert.DeserializeObject<Dictionary<string, string>>(strResponse);
@@ -279,7 +279,7 @@ namespace FormFactorManager.MelvoRix
                         if (!string.IsNullOrEmpty(strTableResponse))
                         {
                             LogWriter.Info(GlobalVar.gThreadNo(1) + "Response from Master, length : " + strTableResponse.Length);
-                            strTableResponse = Between(strTableResponse, "&Data=", "&AdditionalInfo=");
+                            strTableResponse = GlobalVar.Between(strTableResponse, "&Data=", "&AdditionalInfo=");
                             strTableResponse = UtilsMethods.HexToString(strTableResponse);
                             InsertMasterRecords(item.Key, strTableResponse, 1);
                         }
@@ -738,7 +738,7 @@ namespace FormFactorManager.MelvoRix
                         }
                         LogWriter.Info(GlobalVar.gThreadNo(1) + "Log file to upload : " + fileName);
 
-                        IEnumerable<SftpFile> directories = client.ListDirectory(uploadingpath);
+                        var directories = client.ListDirectory(uploadingpath);
                         foreach (SftpFile directory in directories)
                         {
                             if (directory.Name == Path.GetFileName(fileName))

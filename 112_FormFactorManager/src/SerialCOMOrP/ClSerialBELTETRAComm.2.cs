@@ -16,6 +16,7 @@ using Microsoft.Win32;
 using SelnoRo;
 
 
+using Logger = ServiceManager.LoggerManager.Logger;
 namespace FormFactorManager.SerialCOMOrP
 {
     #region ClSerialBELTETRAComm

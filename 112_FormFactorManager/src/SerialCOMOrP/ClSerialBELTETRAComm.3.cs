@@ -24,6 +24,7 @@ using LoggerManager = ServiceManager.LoggerManager;
 
 #pragma warning disable 420
 
+using ColorCode = global::UtilityManager.AesdkConstant.ColorCode;
 namespace FormFactorManager.SerialCOMOrP
 {
     public partial class ClSerialBELTETRAComm : IDisposable
@@ -406,7 +407,7 @@ namespace FormFactorManager.SerialCOMOrP
 
                 // The port is closed before the push, so this class does not hold the serial port
                 // while the package is installed. The finally block reopens it.
-                DoCallback(UtilityManager.ServiceMessage.BELTETRAClose);
+                DoCallback(ServiceManager.UtilityManager.ServiceMessage.BELTETRAClose);
 
                 LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Starting installation into PED");                    
                 objAutoInstallManager.PerformConfirmEventUpgradeStatus("013", "ADSDK INITIATED PUSHING AURUSSHIELD INTO PED", "00", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
@@ -485,8 +486,8 @@ namespace FormFactorManager.SerialCOMOrP
             {
                 // These calls run on every exit path, including early returns and exceptions.
                 objBELTETRAReg = null;
-                DoCallback(UtilityManager.ServiceMessage.BELTETRAOpen);
-                DoCallback(UtilityManager.ServiceMessage.TimerXVERStart);
+                DoCallback(ServiceManager.UtilityManager.ServiceMessage.BELTETRAOpen);
+                DoCallback(ServiceManager.UtilityManager.ServiceMessage.TimerXVERStart);
             }
         }
 
@@ -494,26 +495,26 @@ namespace FormFactorManager.SerialCOMOrP
         /// Handles port, timer and keep-alive actions. Exceptions are logged and never rethrown, so
         /// a failed open or close leaves the port state as it was.
         /// </summary>
-        private void DoCallback(UtilityManager.ServiceMessage msgID)
+        private void DoCallback(ServiceManager.UtilityManager.ServiceMessage msgID)
         {
             try
             {
                 switch (msgID)
                 {
                     // Used to Send XVER
-                    case UtilityManager.ServiceMessage.TimerXVERStart:
+                    case ServiceManager.UtilityManager.ServiceMessage.TimerXVERStart:
                         tmrStartSendXVERTimer.Start();
                         LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "GETDEVICEDETAILS timer Started.");
                         break;
 
                     // Used to stop XVER Timer
-                    case UtilityManager.ServiceMessage.TimerXVERStop:
+                    case ServiceManager.UtilityManager.ServiceMessage.TimerXVERStop:
                         tmrStartSendXVERTimer.Stop();
                         LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "GETDEVICEDETAILS timer stopped.");
                         break;
 
                     // Used to Close BELTETRA PORT
-                    case UtilityManager.ServiceMessage.BELTETRAClose:
+                    case ServiceManager.UtilityManager.ServiceMessage.BELTETRAClose:
                         if (sp != null && sp.IsOpen)
                         {
                             // The port is closed before the DataReceived handler is detached.
@@ -526,7 +527,7 @@ namespace FormFactorManager.SerialCOMOrP
                         break;
 
                     // Used to open BELTETRA PORT
-                    case UtilityManager.ServiceMessage.BELTETRAOpen:
+                    case ServiceManager.UtilityManager.ServiceMessage.BELTETRAOpen:
                         // The handler is attached before Open, so no data from the open port is
                         // missed. Open and close always attach and detach in pairs, so the handler
                         // is never attached twice.
@@ -540,14 +541,14 @@ namespace FormFactorManager.SerialCOMOrP
                             LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "COM port already opened or not initialized.");
                         break;
 
-                    case UtilityManager.ServiceMessage.BELTETRARegistrationWithLocalDevice:
+                    case ServiceManager.UtilityManager.ServiceMessage.BELTETRARegistrationWithLocalDevice:
                         // The reply tells the terminal that it is not registered. The ' ' type
                         // char differs from the 'C' used for ACK and the 'N' used for NAK.
                         WriteSerialData("<<ALIVE>>&PEDRegistered=N", ' ');
                         LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Response sent to BELTETRA =><<STX>><<ALIVE>>&PEDRegistered=N<<ETX>>");
                         break;
 
-                    case UtilityManager.ServiceMessage.CRTAlive:
+                    case ServiceManager.UtilityManager.ServiceMessage.CRTAlive:
                         // write BELTETRA Registration
                         string strtime = DateTime.Now.ToString("yyyyMMddHHmmss");
                         WriteSerialData("<<ALIVE>>&PEDRegistered=Y&BELTETRA_REG_TIME_STAMP=" + strtime, ' ');
@@ -563,7 +564,7 @@ namespace FormFactorManager.SerialCOMOrP
             }
         }
         //Ticket #6804
-        private void DoCallback(UtilityManager.ServiceMessage msgID, string param)
+        private void DoCallback(ServiceManager.UtilityManager.ServiceMessage msgID, string param)
         {
             // GetStatusInfo.dat holds a single status code, and each write replaces the whole
             // file. 40021 is written for a key or dummy-details failure and 40024 for a file
@@ -573,7 +574,7 @@ namespace FormFactorManager.SerialCOMOrP
             {
                 switch (msgID)
                 {
-                    case UtilityManager.ServiceMessage.EncryptionFailed:
+                    case ServiceManager.UtilityManager.ServiceMessage.EncryptionFailed:
                         objAutoInstallManager.PerformConfirmEventUpgradeStatus("006", "P2PE KEY NOT FOUND", "06", string.Empty, string.Empty, string.Empty, Installation_FormFactorCode.PED, string.Empty, 1);
                         StreamWriter swloadser = new StreamWriter(strStatusFilePath, false);
                         swloadser.WriteLine("40021");
@@ -588,7 +589,7 @@ namespace FormFactorManager.SerialCOMOrP
 
                     // On success only the status file is deleted. Any code in it is cleared,
                     // including 40024.
-                    case UtilityManager.ServiceMessage.EncryptionSuccess:
+                    case ServiceManager.UtilityManager.ServiceMessage.EncryptionSuccess:
                         objAutoInstallManager.PerformConfirmEventUpgradeStatus("000", "ENCRYPTION KEY PRESENT", "06", string.Empty, string.Empty, string.Empty, Installation_FormFactorCode.PED, string.Empty, 1);
 
                         if (File.Exists(strStatusFilePath))
@@ -598,7 +599,7 @@ namespace FormFactorManager.SerialCOMOrP
                         }
                         break;
                     //start 1.1 change , if file doesnt exist and couldnt get dummy file details 
-                    case UtilityManager.ServiceMessage.GetDummyTemplateDetailsFailed:
+                    case ServiceManager.UtilityManager.ServiceMessage.GetDummyTemplateDetailsFailed:
                         objAutoInstallManager.PerformConfirmEventUpgradeStatus("006", "FAILED TO GET DUMMY DETAILS", "06", string.Empty, string.Empty, string.Empty, Installation_FormFactorCode.PED, string.Empty, 1);
                         StreamWriter loadser = new StreamWriter(strStatusFilePath, false);
                         loadser.WriteLine("40021");
@@ -612,7 +613,7 @@ namespace FormFactorManager.SerialCOMOrP
                         break;
 
                     // Send diagnostic alert 40042 to host if in XVER file expansion failed
-                    case UtilityManager.ServiceMessage.FileExpansionFailure:
+                    case ServiceManager.UtilityManager.ServiceMessage.FileExpansionFailure:
 
                         LogWriter.Info(ServiceManager.UtilityManager.GlobalVar.gThreadNo(1) + "Received FILE EXPANSION FAILURE in XVER Response.");
                         objAutoInstallManager.PerformConfirmEventUpgradeStatus("006", "FILE EXPANSION FAILURE", "06", string.Empty, string.Empty, string.Empty, Installation_FormFactorCode.PED, string.Empty, 1);
@@ -625,7 +626,7 @@ namespace FormFactorManager.SerialCOMOrP
                         break;
 
                     // Ticket #4882
-                    case UtilityManager.ServiceMessage.DeleteCTLSStatusFileifLinuxCRT:
+                    case ServiceManager.UtilityManager.ServiceMessage.DeleteCTLSStatusFileifLinuxCRT:
 
                         // param is the identifier built into the file name. For example, "X1"
                         // gives "CTLSX1.dat" in the application directory.

@@ -5,6 +5,9 @@ using System.Security.Cryptography.X509Certificates;
 using ServiceManager.UtilityManager;
 using ServiceManager.RegistrationManager;
 
+using POS_MODE = global::UtilityManager.PosMode;
+using CLIENT_MODE = ServiceManager.UtilityManager.EnumCLIENT_MODE;
+using ReinstallationStatus = FormFactorManager.StatusCodes;
 namespace FormFactorManager.SerialCOMOrP
 {
     public partial class ClSerialBELTETRAComm : IDisposable

@@ -19,6 +19,7 @@ using TransactionManager.BinManagement;
 
 using SelnoRo;
 
+using ColorCode = global::UtilityManager.AesdkConstant.ColorCode;
 namespace FormFactorManager.SerialCOMOrP
 {
     public partial class ClSerialBELTETRAComm : IDisposable
@@ -81,8 +82,8 @@ namespace FormFactorManager.SerialCOMOrP
         /// </summary>
         private void SybenoProcessStep5(string strCTLSStatusFilePath, string strSerialNumber, string strOS, string strDeviceCode)
         {
-            RegistrationManager.ClBELTETRARegistration clauinst = new RegistrationManager.ClBELTETRARegistration();
-            RegistrationManager.InMemoryFileProcess im = new RegistrationManager.InMemoryFileProcess();
+            ServiceManager.RegistrationManager.ClBELTETRARegistration clauinst = new ServiceManager.RegistrationManager.ClBELTETRARegistration();
+            ServiceManager.RegistrationManager.InMemoryFileProcess im = new ServiceManager.RegistrationManager.InMemoryFileProcess();
             ServiceManager.UtilityManager.JSONPARAMS dnld_file_details = new ServiceManager.UtilityManager.JSONPARAMS();
             string fullPath = string.Empty;
             string dummyFilePath = string.Empty;
@@ -200,7 +201,7 @@ namespace FormFactorManager.SerialCOMOrP
 
                 LogWriter.Info(GlobalVar.gThreadNo(1) + "DUMMY DOWNLOAD COMPLETED, PUSHING DUMMY TEMPLATE TO BELTETRA");
                 objAutoInstallManager.PerformConfirmEventUpgradeStatus("010", "AURUSSHIELD DOWNLOADED SUCCESSFULLY FROM SCP", "00", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
-                DoCallback(UtilityManager.ServiceMessage.SMSG_DISCONNECTED);
+                DoCallback(ServiceManager.UtilityManager.ServiceMessage.SMSG_DISCONNECTED);
 
                 LogWriter.Info(GlobalVar.gThreadNo(1) + "Starting installation into PED");
                 objAutoInstallManager.PerformConfirmEventUpgradeStatus("013", "ADSDK INITIATED PUSHING AURUSSHIELD INTO PED", "00", strOS, string.Empty, strDeviceCode, Installation_FormFactorCode.BELTETRA, string.Empty, 1);
@@ -269,8 +270,8 @@ namespace FormFactorManager.SerialCOMOrP
             {
                 clauinst = null;
                 im = null;
-                DoCallback(UtilityManager.ServiceMessage.SMSG_CONNECTED);
-                DoCallback(UtilityManager.ServiceMessage.SMSG_IDLE);
+                DoCallback(ServiceManager.UtilityManager.ServiceMessage.SMSG_CONNECTED);
+                DoCallback(ServiceManager.UtilityManager.ServiceMessage.SMSG_IDLE);
             }
         }
 
@@ -290,7 +291,7 @@ namespace FormFactorManager.SerialCOMOrP
                 tmrStartSendXVERTimer.Interval = intTimerInerval;
                 tmrStartSendXVERTimer.Enabled = true;
 
-                DoCallback(UtilityManager.ServiceMessage.SMSG_IDLE);
+                DoCallback(ServiceManager.UtilityManager.ServiceMessage.SMSG_IDLE);
             }
             catch (Exception ex)
             {
@@ -353,7 +354,7 @@ namespace FormFactorManager.SerialCOMOrP
                     // marker file is written, and the service restarts after a two second pause.
                     if (intXVERResponseCounter >= 5)
                     {
-                        DoCallback(UtilityManager.ServiceMessage.SMSG_DISCONNECTED);
+                        DoCallback(ServiceManager.UtilityManager.ServiceMessage.SMSG_DISCONNECTED);
                         intXVERResponseCounter = 0;
                         try
                         {
@@ -380,7 +381,7 @@ namespace FormFactorManager.SerialCOMOrP
                     // Raising the connected callback is how this path retries the open; the port
                     // is checked again right after, and if it is still closed the probe waits for
                     // the next tick.
-                    DoCallback(UtilityManager.ServiceMessage.SMSG_CONNECTED);
+                    DoCallback(ServiceManager.UtilityManager.ServiceMessage.SMSG_CONNECTED);
 
                     if (sp.IsOpen == true)
                     {
@@ -430,15 +431,15 @@ namespace FormFactorManager.SerialCOMOrP
                 {
                     return;
                 }
-                if (colorCode == UtilityManager.ColorCode.BLACK)
+                if (colorCode == ColorCode.Black)
                 {
                     COLOUR = "000000";
                 }
-                else if (colorCode == UtilityManager.ColorCode.GREEN)
+                else if (colorCode == ColorCode.Green)
                 {
                     COLOUR = "6dc066";
                 }
-                else if (colorCode == UtilityManager.ColorCode.RED)
+                else if (colorCode == ColorCode.Red)
                 {
                     COLOUR = "ff0d00";
                 }

@@ -13,6 +13,8 @@ using System.Threading;
 using System.Timers;
 using TransactionManager.DbManager;
 
+using PosMode = global::UtilityManager.PosMode;
+using ColorCode = global::UtilityManager.AesdkConstant.ColorCode;
 namespace FormFactorManager.SerialCOMOrP
 {
     public partial class ClSerialBELTETRAComm : IDisposable

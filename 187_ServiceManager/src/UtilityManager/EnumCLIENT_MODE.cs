@@ -7,5 +7,13 @@ namespace ServiceManager.UtilityManager
     public static class EnumCLIENT_MODE
     {
         public const int BELTETRA = 3;
+
+        /// <summary>
+        /// Client modes the older engine names but no configuration in these sources numbers
+        /// (below zero, as in PosMode).
+        /// </summary>
+        public const int P2PE = -1;
+
+        public const int STANDALONE = -2;
     }
 }

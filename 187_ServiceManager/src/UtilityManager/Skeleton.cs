@@ -260,7 +260,7 @@ namespace ServiceManager.UtilityManager
 
         #region Request/Response Conversion
 
-        public static bool IsValidJson(string inputJsonString)
+        public static bool IsValidJson(this string inputJsonString)
         {
             /*
              * VHQAPP-17812 - Property value inclusion of \" in Event Data Json request causing UI Exception and 500 Error reponse from endpoints

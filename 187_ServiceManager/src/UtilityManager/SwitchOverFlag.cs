@@ -6,6 +6,8 @@ namespace ServiceManager.UtilityManager
     public enum SwitchOverFlag
     {
         NoSwitchOver,
-        SerialToTcp
+        SerialToTcp,
+        SharedMode,
+        SwitchOver
     }
 }

@@ -137,6 +137,81 @@ namespace TransactionManager.DbManager
             return blnResult;
         }        
 
+        /// <summary>
+        /// Reversals parked after three failed uploads are queued again at start, so the upload
+        /// loop retries them.
+        /// </summary>
+        public void ProcessFailedReversalTable()
+        {
+            try
+            {
+                int requeued = SQLiteHelper.ExecuteNonQuery("INSERT INTO tblTransSnF (Date, OL_GaldeNoTicketNo, Req_DateTime, Seed_Key, TID, Request_Type, Request_Text, TransAmount, Status) " +
+                    "SELECT Date, OL_GaldeNoTicketNo, Req_DateTime, Seed_Key, TID, Request_Type, Request_Text, TransAmount, '' FROM tblFailedReversalSnF");
+                if (requeued > 0)
+                    SQLiteHelper.ExecuteNonQuery("DELETE FROM tblFailedReversalSnF");
+                log.Info(GlobalVar.gThreadNo(1) + "[ProcessFailedReversalTable] Reversals queued again : " + Math.Max(requeued, 0));
+            }
+            catch (Exception ex)
+            {
+                log.Error(GlobalVar.gThreadNo(1) + "[ProcessFailedReversalTable] Exception : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The terminal holds no more offline records of a kind (ALL transactions, SIGNATURE or
+        /// REVERSAL): the records of that kind already uploaded are deleted.
+        /// </summary>
+        public void DeleteSnFRecordsAsPerFHBfromPED(string recordKind)
+        {
+            string types = recordKind == "SIGNATURE" ? "'OS'" : recordKind == "REVERSAL" ? "'OWR','RV'" : "'OT','OV','OCT','OTTS','OTTR','OST','STR'";
+            try
+            {
+                int deleted = SQLiteHelper.ExecuteNonQuery("DELETE FROM tblTransSnF WHERE Status = 'UPLOADED' AND Request_Type IN (" + types + ")");
+                log.Info(GlobalVar.gThreadNo(1) + "[DeleteSnFRecordsAsPerFHBfromPED] " + recordKind + " records deleted : " + deleted);
+            }
+            catch (Exception ex)
+            {
+                log.Error(GlobalVar.gThreadNo(1) + "[DeleteSnFRecordsAsPerFHBfromPED] Exception : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Deletes uploaded records: all of them, or those of one terminal and ticket.
+        /// </summary>
+        public void DeleteUploadedSnFRecords(bool allRecords, string terminalId, string ticketNumber, string recordKind)
+        {
+            try
+            {
+                if (allRecords)
+                    SQLiteHelper.ExecuteNonQuery("DELETE FROM tblTransSnF WHERE Status = 'UPLOADED'");
+                else
+                    SQLiteHelper.ExecuteNonQuery("DELETE FROM tblTransSnF WHERE Status = 'UPLOADED' AND TID = @tid AND OL_GaldeNoTicketNo = @ticket",
+                        new System.Collections.Generic.Dictionary<string, object> { { "@tid", terminalId }, { "@ticket", ticketNumber } });
+            }
+            catch (Exception ex)
+            {
+                log.Error(GlobalVar.gThreadNo(1) + "[DeleteUploadedSnFRecords] Exception : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The amount of the stored offline transaction with this ticket number; empty if none.
+        /// </summary>
+        public string ValidateForOflineTicketNo(string ticketNumber)
+        {
+            try
+            {
+                DataTable rows = SQLiteHelper.GetDataTable("SELECT TransAmount FROM tblTransSnF WHERE OL_GaldeNoTicketNo = @ticket",
+                    new System.Collections.Generic.Dictionary<string, object> { { "@ticket", ticketNumber } });
+                return rows != null && rows.Rows.Count > 0 ? Convert.ToString(rows.Rows[0]["TransAmount"]) : string.Empty;
+            }
+            catch (Exception ex)
+            {
+                log.Error(GlobalVar.gThreadNo(1) + "[ValidateForOflineTicketNo] Exception : " + ex.Message);
+                return string.Empty;
+            }
+        }
+
         public void CheckForOfflineModeOther(object source, ElapsedEventArgs e)
         {
             ClSMAlertRequest objSMAlertRequest = new ClSMAlertRequest();

@@ -14,6 +14,15 @@ namespace TransactionManager.MessageBuilder
 {
     public partial class ClValidationEngine
     {
+        /// <summary>
+        /// The card type a BIN lookup reports (numbered as ClConstants.AIDProcessingFlag).
+        /// </summary>
+        public enum ProcessingType
+        {
+            Credit = 1,
+            Debit = 2
+        }
+
         
         public RULE_SET_LOCAL objParentRuleSet;
         public RULE_SET_LOCAL objParentTempRuleSet;
@@ -573,6 +582,8 @@ namespace TransactionManager.MessageBuilder
      /// the configured ADSDKSPECVERSION is used. The version string is normalised by
      /// SpecVersionChanges before lookup.
      /// </summary>
+     public T GetRuleSetForSpecVersion<T>(string strSpecVer, T objRequestRuleSet) => (T)GetRuleSetForSpecVersion(strSpecVer, (object)objRequestRuleSet);
+
      public object GetRuleSetForSpecVersion(string strSpecVer , object objRequestRuleSet)
      {
             try

@@ -10,7 +10,7 @@ namespace TransactionManager.MessageBuilder
 {
     public partial class ClXMLRespMsgBuilder : IDisposable
     {
-        public string GetResponse(bool flgBuildTrainingModeResponse, bool flgIsBELTETRAResponse, string strRequest, string strBELTETRAResponse, string strResponseCode, string strResponseText, ClGaldeNoResponse objClGaldeNoResponse = null)
+        public string GetResponse(bool flgBuildTrainingModeResponse, bool flgIsBELTETRAResponse, string strRequest, string strBELTETRAResponse, string strResponseCode = "", string strResponseText = "", ClGaldeNoResponse objClGaldeNoResponse = null)
         {
             string strXMLResponse = string.Empty;
             try
