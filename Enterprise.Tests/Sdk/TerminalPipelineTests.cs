@@ -25,7 +25,7 @@ namespace Enterprise.Tests.Sdk
     /// </summary>
     public sealed class TerminalPipelineTests : IDisposable
     {
-        private static readonly object Sdk = new object();
+        internal static readonly object Sdk = new object();
         private readonly string folder = Path.Combine(Path.GetTempPath(), "sdk-" + Guid.NewGuid().ToString("N"));
         private readonly TerminalStandIn terminal;
         private readonly FormFactorHandler.TelbedorDriver driver = new FormFactorHandler.TelbedorDriver();
