@@ -398,5 +398,83 @@ namespace SELVARA.Console
         {
             (threadObjects ?? (threadObjects = new System.Collections.Generic.Dictionary<string, object>()))[name] = value;
         }
+    
+
+        public static string DefaultValue(object value, string defaultValue)
+        {
+            return value == null ? defaultValue : DefaultValue(value);
+        }
+
+        public static void node_sys_log(string application, Error_Number_SELVARA_Enum errorNumber, string message, bool direct)
+        {
+            if (direct)
+                Direct_NodeSysLog = true;
+            node_sys_log(errorNumber, application, message);
+        }
+
+        public static void Abend(int code, string application, string reason, Exception exception)
+        {
+            Abend(code, application + ": " + reason, exception);
+        }
+
+        /// <summary>
+        /// Seconds from 1970-01-01 to now (or to the time given).
+        /// </summary>
+        public static long TimeSince1970()
+        {
+            return TimeSince1970(DateTime.Now);
+        }
+
+        public static long TimeSince1970(DateTime time)
+        {
+            return (long)(time - new DateTime(1970, 1, 1)).TotalSeconds;
+        }
+
+        /// <summary>
+        /// The bytes from offset on, count of them, as text.
+        /// </summary>
+        public static string Get_From_Buffer(byte[] buffer, int offset, int count)
+        {
+            return GetString(buffer, offset, Math.Max(0, Math.Min(count, buffer.Length - offset)));
+        }
+
+        /// <summary>
+        /// The bytes as printable text for a trace: other bytes show as '.'.
+        /// </summary>
+        public static string BytesToASCII(byte[] bytes)
+        {
+            var text = new StringBuilder(bytes == null ? 0 : bytes.Length);
+            if (bytes != null)
+                foreach (byte b in bytes)
+                    text.Append(b >= 0x20 && b < 0x7f ? (char)b : '.');
+            return text.ToString();
+        }
+
+        /// <summary>
+        /// Whether every item of test is in probe.
+        /// </summary>
+        public static bool ArrayContainsArray(string[] probe, string[] test, bool ignoreCase)
+        {
+            var comparer = ignoreCase ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal;
+            foreach (string item in test)
+                if (Array.FindIndex(probe, p => comparer.Equals(p, item)) < 0)
+                    return false;
+            return true;
+        }
+
+        /// <summary>
+        /// The encrypted secure-data files are read and written with the RTS encryption routines,
+        /// which are not in the sources: reading reports failure (-1), writing throws.
+        /// </summary>
+        public static int RTS_ReadCryptFile(string fileName, ref byte[] buffer, int maxLength)
+        {
+            node_sys_log(Error_Number_SELVARA_Enum.Warning_Messages, "SEC_BLOB", "No RTS encryption routines to read " + fileName);
+            return -1;
+        }
+
+        public static void RTS_WriteCryptFile(string fileName, byte[] data)
+        {
+            throw new NotSupportedException("Writing " + fileName + " needs the RTS encryption routines");
+        }
     }
 }
