@@ -9,32 +9,48 @@ using Xunit;
 namespace Enterprise.Tests.Sdk
 {
     /// <summary>
-    /// The payment-switch library's TCP listener (076) with its port rule from ajbini.cfg.
+    /// The payment-switch library's listeners (076): the TCP listener with its port rule from
+    /// ajbini.cfg, the fep listener behind the stay-connected link and the HTTP listener service.
+    /// The library reads ajbini.cfg once per process, so every test here writes the same file.
     /// </summary>
     public sealed class SelvaraListenerTests
     {
-        private static int FreePort()
+        private static readonly int Allowed = FreePort();
+        private static readonly int FepPort = FreePort(Allowed);
+        private static readonly string Config = Path.Combine(Directory.GetCurrentDirectory(), "ajbini.cfg");
+
+        private static int FreePort(int other = 0)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
+            while (true)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                if (port != other)
+                    return port;
+            }
+        }
+
+        private static void WriteConfig()
+        {
+            File.WriteAllText(Config, "TCP_RestrictIncomingPortRange = \"" + Allowed + "," + FepPort + "\"\nTCP_RestrictIncomingPortAction = \"Deny\"\n");
         }
 
         [Fact]
         public void ListenerTakesARequestOnAnAllowedPortAndRefusesToStartOnAnother()
         {
-            int allowed = FreePort(), restricted = allowed == 65535 ? allowed - 1 : allowed + 1;
-            string config = Path.Combine(Directory.GetCurrentDirectory(), "ajbini.cfg");
-            File.WriteAllText(config, "TCP_RestrictIncomingPortRange = \"" + allowed + "\"\nTCP_RestrictIncomingPortAction = \"Deny\"\n");
+            int restricted = Allowed == 65535 ? Allowed - 1 : Allowed + 1;
+            if (restricted == FepPort)
+                restricted = Allowed - 1;
+            WriteConfig();
             try
             {
-                var listener = new SELVARAListener(IPAddress.Loopback, allowed);
+                var listener = new SELVARAListener(IPAddress.Loopback, Allowed);
                 listener.Start();
                 try
                 {
-                    using (var pos = new TcpClient("127.0.0.1", allowed))
+                    using (var pos = new TcpClient("127.0.0.1", Allowed))
                     using (var accepted = listener.AcceptTcpClient())
                     {
                         byte[] request = Encoding.ASCII.GetBytes("FIPAY-REQUEST");
@@ -55,8 +71,72 @@ namespace Enterprise.Tests.Sdk
             }
             finally
             {
-                File.Delete(config);
+                File.Delete(Config);
             }
+        }
+
+        [Fact]
+        public void FepListenerHandsAFramedRequestToTheSessionAndSendsTheReplyBack()
+        {
+            WriteConfig();
+            var link = new Connect_And_Stay_Connected_Connection_Class("POS") { AllowMultipleIncoming = true };
+            string request = null;
+            link.OnSessionEventControlEx += (socket, sessionEvent, error, data, from) =>
+            {
+                if (sessionEvent == Connect_And_Stay_Connected_Connection_Class.Session_Events.Incoming_Data)
+                {
+                    request = BaseRout.GetString(data);
+                    link.SendData("APPROVED " + request);
+                }
+            };
+            try
+            {
+                link.ListenIncoming("POS", FepPort, "", "*PRIVOZO", true);
+                using (var pos = new TcpClient("127.0.0.1", FepPort))
+                {
+                    pos.ReceiveTimeout = 10000;
+                    byte[] sale = Encoding.ASCII.GetBytes("\u0002SALE 1.00\u0003");
+                    pos.GetStream().Write(sale, 0, sale.Length);
+                    var reply = new StringBuilder();
+                    for (int b; !reply.ToString().EndsWith("\u0003") && (b = pos.GetStream().ReadByte()) >= 0;)
+                        reply.Append((char)b);
+                    Assert.Equal("SALE 1.00", request);
+                    Assert.Equal("\u0002APPROVED SALE 1.00\u0003", reply.ToString());
+                }
+            }
+            finally
+            {
+                link.StopListening();
+                File.Delete(Config);
+            }
+        }
+
+        [Fact]
+        public void HttpListenerServiceRoutesAPostToItsHandler()
+        {
+            int port = FreePort();
+            var service = new myWebClient_ServerService();
+            service.on_process_data_transaction_handler += (VPSHttpListenerReq req, byte[] body, VPSHttpListenerResp resp, ref string html, string ip) =>
+            {
+                html = "APPROVED " + Encoding.ASCII.GetString(body) + " from " + ip;
+                return null;
+            };
+            service.DoListener("selvara", new[] { port }, new int[0]);
+
+            string reply = null;
+            for (int attempt = 0; reply == null; attempt++)
+            {
+                try
+                {
+                    using (var pos = new WebClient())
+                        reply = pos.UploadString("http://127.0.0.1:" + port + "/selvara/", "SALE 1.00");
+                }
+                catch (WebException) when (attempt < 50)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
+            Assert.Equal("APPROVED SALE 1.00 from 127.0.0.1", reply);
         }
     }
 }

@@ -412,6 +412,22 @@ namespace SELVARA.Console
             node_sys_log(errorNumber, application, message);
         }
 
+        public static void node_sys_log(Error_Number_SELVARA_Enum errorNumber, string module, string message, bool direct)
+        {
+            node_sys_log(module, errorNumber, message, direct);
+        }
+
+        public enum PlatformOS
+        {
+            Windows,
+            Linux
+        }
+
+        public static PlatformOS whichOS
+        {
+            get { return IsLinux ? PlatformOS.Linux : PlatformOS.Windows; }
+        }
+
         public static void Abend(int code, string application, string reason, Exception exception)
         {
             Abend(code, application + ": " + reason, exception);
