@@ -53,7 +53,7 @@ namespace SELVARA.Console
             node_sys_log(Error_Number_SELVARA_Enum.Error_During_Processing, context);
         }
 
-        private static string GetProgramName()
+        public static string GetProgramName()
         {
             return AppDomain.CurrentDomain.FriendlyName;
         }
@@ -491,6 +491,196 @@ namespace SELVARA.Console
         public static void RTS_WriteCryptFile(string fileName, byte[] data)
         {
             throw new NotSupportedException("Writing " + fileName + " needs the RTS encryption routines");
+        }
+    
+        /// <summary>
+        /// The encryption of card data (records, accounts, packets) is done by the RTS encryption
+        /// routines, which are not in the sources: every call refuses.
+        /// </summary>
+        public static string RTS_EnCryptData(string data)
+        {
+            throw new NotSupportedException("Encrypting data needs the RTS encryption routines");
+        }
+
+        public static string RTS_DeCryptData(string data)
+        {
+            throw new NotSupportedException("Decrypting data needs the RTS encryption routines");
+        }
+
+        public static string RTS_EnCryptAcct(string account)
+        {
+            throw new NotSupportedException("Encrypting an account needs the RTS encryption routines");
+        }
+
+        public static string RTS_DeCryptAcct(string account)
+        {
+            throw new NotSupportedException("Decrypting an account needs the RTS encryption routines");
+        }
+
+        public static byte[] SELVARA_encode(int len, byte[] key, byte[] data, int offset)
+        {
+            throw new NotSupportedException("SELVARA_encode needs the RTS encryption routines");
+        }
+
+        public static int atoi(string text)
+        {
+            return atoi(text, 0);
+        }
+
+        public static long atol(string text)
+        {
+            return atol(text, 0);
+        }
+
+        public static double atou(string text)
+        {
+            return atou(text, 0.0);
+        }
+
+        /// <summary>
+        /// The text inside the first &lt;tag&gt;...&lt;/tag&gt; of the data.
+        /// </summary>
+        public static string get_data_for_xml_tag(string tag, string data)
+        {
+            return XMLReadElement(data, tag);
+        }
+
+        /// <summary>
+        /// Adds &lt;name&gt;value&lt;/name&gt; to the XML text: at the end, or, with a parent, at the end
+        /// of the parent's first element (at the end of the text when there is none).
+        /// </summary>
+        public static string XMLInsertElement(string xml, string parent, string name, string value)
+        {
+            xml = DefaultValue(xml);
+            string element = "<" + name + ">" + DefaultValue(value) + "</" + name + ">";
+            int close = string.IsNullOrEmpty(parent) ? -1 : xml.IndexOf("</" + parent + ">", StringComparison.Ordinal);
+            return close < 0 ? xml + element : xml.Insert(close, element);
+        }
+
+        /// <summary>
+        /// The path with variables expanded, made full and of this machine.
+        /// </summary>
+        public static string NormalizePath(string path)
+        {
+            return System.IO.Path.GetFullPath(fix_linux_filename(ExpandVariables(path)));
+        }
+
+        /// <summary>
+        /// The files that a path with * and ? in its file name matches.
+        /// </summary>
+        public static string[] GetFilesForTemplate(string template)
+        {
+            string directory = System.IO.Path.GetDirectoryName(template);
+            if (string.IsNullOrEmpty(directory))
+                directory = ".";
+            if (!System.IO.Directory.Exists(directory))
+                return new string[0];
+            return System.IO.Directory.GetFiles(directory, System.IO.Path.GetFileName(template));
+        }
+
+        /// <summary>
+        /// When a version numbered by the build (days since 2000-01-01, revision = seconds since
+        /// midnight / 2) was built.
+        /// </summary>
+        public static DateTime DateCompiled(Version version)
+        {
+            return new DateTime(2000, 1, 1).AddDays(version.Build).AddSeconds(version.Revision * 2);
+        }
+
+        /// <summary>
+        /// A part of the text cut at a separator: with fromStart the part before the first one,
+        /// else the part after the last one; keepSeparator leaves the separator on the part. The
+        /// default when the separator is not there.
+        /// </summary>
+        public static string StringPart(string text, char separator, bool fromStart, bool keepSeparator, string defaultValue)
+        {
+            text = DefaultValue(text);
+            int at = fromStart ? text.IndexOf(separator) : text.LastIndexOf(separator);
+            if (at < 0)
+                return defaultValue;
+            return fromStart ? text.Substring(0, keepSeparator ? at + 1 : at) : text.Substring(keepSeparator ? at : at + 1);
+        }
+
+        /// <summary>
+        /// The commands system_wait may run.
+        /// </summary>
+        public enum SafeCMDList
+        {
+            ps,
+            kill
+        }
+
+        /// <summary>
+        /// Runs the command with its arguments and gives its output, waiting at most the seconds
+        /// given.
+        /// </summary>
+        public static string system_wait(SafeCMDList command, string arguments, int timeoutSeconds)
+        {
+            var start = new ProcessStartInfo(command.ToString(), arguments)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                CreateNoWindow = true
+            };
+            using (var process = Process.Start(start))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                if (!process.WaitForExit(timeoutSeconds * 1000))
+                    process.Kill();
+                return output.Wait(1000) ? output.Result : string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// The account of a card number or of swiped track data, masked to its last four digits.
+        /// </summary>
+        public static string MaskPANorSWIPE(string panOrSwipe)
+        {
+            string track1 = "", track2 = "", account = DefaultValue(panOrSwipe), expiry = "", language = "";
+            if (account.IndexOfAny(new[] { '=', '^' }) >= 0)
+                BreakSwipeData(account, ref track1, ref track2, ref account, ref expiry, ref language);
+            return RTS_maskAccount(account);
+        }
+
+        /// <summary>
+        /// Splits swiped card data into track 1 (%B...^NAME^YYMM...?), track 2 (;PAN=YYMM...?),
+        /// the account and the expiry (YYMM). The language is not held on the tracks and is left
+        /// empty.
+        /// </summary>
+        public static void BreakSwipeData(string swipe, ref string track1, ref string track2, ref string account, ref string expiry, ref string language)
+        {
+            swipe = DefaultValue(swipe);
+            track1 = track2 = account = expiry = language = "";
+            int t1 = swipe.IndexOf('%');
+            int caret = swipe.IndexOf('^');
+            if (t1 >= 0 || caret >= 0)
+            {
+                int from = t1 >= 0 ? t1 + 1 : 0;
+                int end = swipe.IndexOf('?', from);
+                track1 = end < 0 ? swipe.Substring(from) : swipe.Substring(from, end - from);
+            }
+            int t2 = swipe.IndexOf(';');
+            if (t2 >= 0 || (track1.Length == 0 && swipe.IndexOf('=') >= 0))
+            {
+                int end = swipe.IndexOf('?', t2 + 1);
+                track2 = end < 0 ? swipe.Substring(t2 + 1) : swipe.Substring(t2 + 1, end - t2 - 1);
+            }
+            if (track2.Length > 0)
+            {
+                string[] parts = track2.Split('=');
+                account = parts[0];
+                if (parts.Length > 1 && parts[1].Length >= 4)
+                    expiry = parts[1].Substring(0, 4);
+            }
+            else if (track1.Length > 0)
+            {
+                string[] parts = track1.Split('^');
+                account = parts[0].TrimStart('B', 'b');
+                if (parts.Length > 2 && parts[2].Length >= 4)
+                    expiry = parts[2].Substring(0, 4);
+            }
+            else
+                account = swipe;
         }
     }
 }

@@ -122,7 +122,7 @@ namespace SELVARA.Console
 
       // Whether timing is on is decided once, at creation; when it is off, the counter dictionary
       // stays null.
-      enabled = SELVARA.Tools.DebugOptionOn("BenchMarker", name);
+      enabled = Tools.DebugOptionOn("BenchMarker", name);
       if (enabled)
         dicBenchMarkCounters = new Dictionary<string,_Counter>();
     }

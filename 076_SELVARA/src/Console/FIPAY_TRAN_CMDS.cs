@@ -16,6 +16,10 @@ namespace SELVARA.Console
         CMD_DISPLAY = 105,
         CMD_PING = 106,
         CMD_GETSWIPE = 107,
+        /// <summary>
+        /// The request to read a card (or a check) at the POS is the prompt for a swipe.
+        /// </summary>
+        CMD_CARD_OR_CHECK_READ = CMD_GETSWIPE,
         CMD_TRACE = 108,
         CMD_CLOSE = 109,
 

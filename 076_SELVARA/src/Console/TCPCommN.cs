@@ -139,7 +139,7 @@ namespace SELVARA.Console
         /// </summary>
         public byte[] SELVARA_encode(int len, byte[] key, byte[] data, int offset)
         {
-            throw new NotSupportedException("SecureMode *SEC needs the RTS encryption routines");
+            return BaseRout.SELVARA_encode(len, key, data, offset);
         }
 
         public void SELVARA_decode(int len, byte[] key, byte[] data)
