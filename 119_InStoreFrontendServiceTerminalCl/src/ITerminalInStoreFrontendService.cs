@@ -5,6 +5,7 @@ using Pos.InStore.Messages.Responses;
 using Pos.State.Persistence;
 using Syrator.InStoreFrontendService.Contracts.Journal;
 using GetChangesetRequest = Pos.InStoreClientService.Message.GetChangesetRequest;
+using GetCustomerActivityRequest = Pos.InStoreClientService.Message.GetCustomerActivityRequest;
 using GetFutureDateOrdersRequest = Pos.InStoreClientService.Message.GetFutureDateOrdersRequest;
 using GetGlobalSettingsRequest = Pos.InStoreClientService.Message.GetGlobalSettingsRequest;
 using GetGroupSettingsRequest = Pos.InStoreClientService.Message.GetGroupSettingsRequest;

@@ -20,6 +20,7 @@ using Pos.Settings;
 using Pos.Synchronization;
 using System.Collections.Generic;
 using GetChangesetRequest = Pos.InStoreClientService.Message.GetChangesetRequest;
+using GetCustomerActivityRequest = Pos.InStoreClientService.Message.GetCustomerActivityRequest;
 using GetFutureDateOrdersRequest = Pos.InStoreClientService.Message.GetFutureDateOrdersRequest;
 using GetGlobalSettingsRequest = Pos.InStoreClientService.Message.GetGlobalSettingsRequest;
 using GetGroupSettingsRequest = Pos.InStoreClientService.Message.GetGroupSettingsRequest;
@@ -126,6 +127,11 @@ namespace InStoreFrontendService.TerminalClient
 			terminalRequestHandlerArgs.Mapper = new SyratorMapper(_logger);
 			return terminalRequestHandlerArgs;
 		}
+
+                public void ChangeLoadBalanceOverride(ChangeLoadBalanceOverrideRequest request)
+                {
+                        new ChangeLoadBalanceOverrideHandler(BuildTerminalRequestHandlerArgs(request)).Execute();
+                }
 
                 public void ChargeHouseAccount(ChargeHouseAccountRequest request)
                 {
@@ -520,6 +526,11 @@ namespace InStoreFrontendService.TerminalClient
                 public void ReportStateError(ReportStateErrorRequest request)
                 {
                         new ReportStateErrorHandler(BuildTerminalRequestHandlerArgs(request)).Execute();
+                }
+
+                public void RushKitchenOrder(RushKitchenOrderRequest request)
+                {
+                        new RushKitchenOrderHandler(BuildTerminalRequestHandlerArgs(request)).Execute();
                 }
 
                 public void SendEmail(SendElectronicReceiptCommand request)

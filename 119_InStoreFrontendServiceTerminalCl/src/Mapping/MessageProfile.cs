@@ -14,6 +14,8 @@ namespace InStoreFrontendService.TerminalClient.Mapping
         {
             // Every other member is matched by name, so renaming a property on either side
             // silently leaves it unmapped.
+            CreateMap<Pos.InStoreClientService.Message.AlertNotificationRequest, Syrator.InStoreFrontendService.Contracts.Alert.BusinessDateNotifications>();
+            CreateMap<Pos.InStoreClientService.Data.Notification, Syrator.InStoreFrontendService.Contracts.Alert.Notification>();
             CreateMap<AddCustomerCommand, AddCustomer>();            
             CreateMap<AddFutureDateOrderCommand, AddFutureDateOrder>();
             CreateMap<AddLoyaltyActivityForNewCardCommand, AddLoyaltyActivityForNewCard>();

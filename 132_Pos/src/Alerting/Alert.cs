@@ -1,6 +1,26 @@
 using System;
+using System.Collections.Generic;
 
 namespace Pos.Alerting {
+	#region Alert
+
+	/// <summary>
+	/// One alert rule of the location, as the frontend service gives it (GetAlertConfiguration)
+	/// and alert updates change it; Settings holds the rule of its Type.
+	/// </summary>
+	public class Alert {
+		public int Id { get; set; }
+		public string Name { get; set; }
+		public AlertType Type { get; set; }
+		public bool Active { get; set; }
+		public AlertSettings Settings { get; set; }
+		public List<int> RoleIds { get; set; }
+		public bool LimitLocations { get; set; }
+		public List<Guid> LocationIds { get; set; }
+	}
+
+	#endregion
+
 	#region AlertIf
 
 	public enum AlertIf {
