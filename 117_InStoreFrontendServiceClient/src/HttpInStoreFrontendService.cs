@@ -18,9 +18,9 @@ namespace InStoreFrontendService.Client
         /// <summary>
         /// Generic method for building a RequestHandlerArgs from the passed in request.
         /// </summary>
-        protected RequestHandlerArgs<TRequest> BuildRequestHandlerArgs<TRequest>(TRequest request)
+        protected RequestHandlerArgs<TRequest> BuildRequestHandlerArgs<TRequest>(TRequest request, Microsoft.Extensions.Logging.ILogger logger = null)
         {
-            return RequestHandlerArgsBuilder.BuildArgs<RequestHandlerArgs<TRequest>, TRequest>(request, Options);
+            return RequestHandlerArgsBuilder.BuildArgs<RequestHandlerArgs<TRequest>, TRequest>(request, Options, logger);
         }
     }
 }

@@ -498,12 +498,12 @@ namespace InStoreFrontendService.TerminalClient
 
                 public ReportReply Report(ReportRequest request)
                 {
-                        // Only ReportType.LoyaltyRewardHistory is routed. Any other report type
+                        // Only ReportType.RegisterLoyaltyRewards is routed. Any other report type
                         // falls out of the switch and throws InvalidOperationException. A null
                         // Criteria throws NullReferenceException before the switch is reached.
                         switch (request.Criteria.ReportType)
                         {
-                                case ReportType.LoyaltyRewardHistory:
+                                case ReportType.RegisterLoyaltyRewards:
                                         return new GetCustomerLoyaltyRewardHistoryReportHandler(BuildTerminalRequestHandlerArgs(request)).Execute();
                         }
 						// This is reached for every report type that has no case above. Callers

@@ -23,6 +23,15 @@ namespace Pos
 
         public TenderType TenderType { get; set; }
 
+        public string DisplayCardType => CardType.ToString();
+
+        /// <summary>ExpirationDate ("MMyy") as "MM/yy"; any other form as it is.</summary>
+        public string ExpirationDateFormatted => ExpirationDate?.Length == 4 ? ExpirationDate.Insert(2, "/") : ExpirationDate;
+
+        /// <summary>Whether the month of ExpirationDate ("MMyy") has passed.</summary>
+        public bool IsExpired => DateTime.TryParseExact(ExpirationDate, "MMyy", System.Globalization.CultureInfo.InvariantCulture,
+            System.Globalization.DateTimeStyles.None, out var month) && month.AddMonths(1) <= DateTime.Today;
+
         public CustomerPayment()
         {
         }

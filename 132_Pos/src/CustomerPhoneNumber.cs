@@ -41,6 +41,9 @@ namespace Pos
             }
         }
 
+        /// <summary>Whether both the area code and the number are given.</summary>
+        public bool Complete => !string.IsNullOrEmpty(AreaCode) && !string.IsNullOrEmpty(Number);
+
         public CustomerPhoneNumber()
         {
         }

@@ -10,6 +10,15 @@ namespace Pos.State
     /// </summary>
     public class Orders : Dictionary<long, Order>, ISerialize
     {
+        public Orders()
+        {
+        }
+
+        /// <summary>The given orders, keyed by order id.</summary>
+        public Orders(IDictionary<long, Order> orders) : base(orders)
+        {
+        }
+
         public void Add(Order order)
         {
             Add(order.Id, order);

@@ -10,6 +10,10 @@ namespace Syrator.InStoreFrontendService.Contracts.Settings
 		/// <summary>Apply to HQ query to return failed packages with transient faults and show the count of them.</summary>
 		FailedLocationsTransientFaults,
 		/// <summary>Apply to HQ query to return failed packages with hard faults and show the count of them.</summary>
-		FailedLocationsHardFaults
+		FailedLocationsHardFaults,
+		/// <summary>The location scopes that the terminal client names.</summary>
+		ThisLocationOnly,
+		ThisLocationAndParentLocations,
+		ThisLocationAndSpecifiedAncestor
 	}
 }

@@ -10,6 +10,11 @@ namespace Syrator.InStoreFrontendService.Contracts.Settings
 		SettingsEditor,
 
 		/// <summary> Options are sourced during site-to-central POST request. </summary>
-		ExternalApi
+		ExternalApi,
+
+		/// <summary> The package scopes that the terminal client names. </summary>
+		Local,
+		ParentLocations,
+		AncestorLocation
 	}
 }

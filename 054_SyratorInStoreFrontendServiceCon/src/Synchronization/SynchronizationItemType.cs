@@ -88,6 +88,14 @@ namespace Syrator.InStoreFrontendService.Contracts.Synchronization
         /// <summary>
         /// Specifies to update a shift.
         /// </summary>
-        ShiftUpdate
+        ShiftUpdate,
+
+        /// <summary>
+        /// The notification and request kinds that the terminal client names.
+        /// </summary>
+        Notify,
+        FutureDateOrderRequest,
+        LaborScheduleRequest,
+        ShiftRequest
     }
 }

@@ -111,7 +111,12 @@ namespace ChangesetService.Contracts.ChangesetPackage
 
 		ExternalAPI = 2,
 
-		ItemsIngestionService = 3
+		ItemsIngestionService = 3,
+
+		// The package scopes that the terminal client's changeset map (119) names.
+		Local = 4,
+		ParentLocations = 5,
+		AncestorLocation = 6
 	}
 
 	/// <summary>
@@ -143,7 +148,11 @@ namespace ChangesetService.Contracts.ChangesetPackage
 		All = 0,
 		FailedLocations_AnyFault = 1,
 		FailedLocations_TransientFaults = 2,
-		FailedLocations_HardFaults = 3
+		FailedLocations_HardFaults = 3,
+		// The location scopes that the terminal client's changeset map (119) names.
+		ThisLocationOnly = 4,
+		ThisLocationAndParentLocations = 5,
+		ThisLocationAndSpecifiedAncestor = 6
 	}
 
 	public interface ICommonContext

@@ -153,6 +153,11 @@ namespace InStoreFrontendService.Client.RequestHandlers
             return $"v1/locations/{LocationId}/{resource}";
         }
 
+        protected string GetS3Resource(string region, string bucketName, string key)
+        {
+            return GetLocationResource($"s3/{region}/{bucketName}/{key}");
+        }
+
         protected abstract string GetResource();
 
         protected virtual TResult GetResultFromResponse(IRestResponse response)

@@ -17,7 +17,7 @@ namespace InStoreFrontendService.TerminalClient.Mapping
             // Enum members are mapped one by one, so a member added to the source enum without a
             // case here throws NotSupportedException instead of mapping by number.
             CreateMap<PackageQueryScope, Syrator.InStoreFrontendService.Contracts.Settings.PackageQueryScope>()
-                .ConstructUsing(src =>
+                .ConstructUsing((src, context) =>
                 {
                     switch (src)
                     {
@@ -31,7 +31,7 @@ namespace InStoreFrontendService.TerminalClient.Mapping
 
             // Same explicit rule for package sources; unlisted members throw.
             CreateMap<PackageSources, Syrator.InStoreFrontendService.Contracts.Settings.PackageSources>()
-                .ConstructUsing(src =>
+                .ConstructUsing((src, context) =>
                 {
                     switch (src)
                     {

@@ -13,10 +13,10 @@ namespace InStoreFrontendService.TerminalClient.Mapping
 			// here.
 			CreateMap<Syrator.InStoreFrontendService.Contracts.Customers.Customer, Pos.Customer>()
                 .ForMember(dst => dst.EmailAddressVerified, opt => opt.MapFrom(src => src.IsEmailAddressVerified))
-                .ForMember(dst => dst.CardData, opt => opt.ResolveUsing<byte[]>(t => t.CardData != null && t.CardData.Length > 0 ? t.CardData : null))
-                .ForMember(dst => dst.PasswordSalt, opt => opt.ResolveUsing<byte[]>(t => t.PasswordSalt != null && t.PasswordSalt.Length > 0 ? t.PasswordSalt : null))
+                .ForMember(dst => dst.CardData, opt => opt.ResolveUsing(t => t.CardData != null && t.CardData.Length > 0 ? t.CardData : null))
+                .ForMember(dst => dst.PasswordSalt, opt => opt.ResolveUsing(t => t.PasswordSalt != null && t.PasswordSalt.Length > 0 ? t.PasswordSalt : null))
                 .ForMember(dst => dst.LastEditTime, opt => opt.MapFrom(src => src.LastEditTime.DateTime.ToUniversalTime()))
-                .ForMember(dst => dst.RegistrationTime, opt => opt.ResolveUsing<System.DateTime?>(src => src.RegistrationTime?.DateTime.ToUniversalTime()))
+                .ForMember(dst => dst.RegistrationTime, opt => opt.ResolveUsing(src => src.RegistrationTime?.DateTime.ToUniversalTime()))
                 .ForMember(dst => dst.SignupTime, opt => opt.MapFrom(i => i.SignupTime.DateTime.ToUniversalTime()))
                 .ForMember(dst => dst.PostalOptIn, opt => opt.Ignore())
                 .ForMember(dst => dst.EmailOptIn, opt => opt.Ignore())

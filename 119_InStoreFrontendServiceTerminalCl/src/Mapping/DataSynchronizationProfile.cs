@@ -16,6 +16,7 @@ namespace InStoreFrontendService.TerminalClient.Mapping
     using Syrator.InStoreFrontendService.Contracts.Synchronization;
     using Contracts = Syrator.InStoreFrontendService.Contracts;
     using Fingerprint = Pos.Synchronization.Fingerprint.FingerprintData;
+    using NotifySynchronizationItem = Pos.Synchronization.NotifySynchronizationItem;
 
     /// <summary>
     /// Used to set up Auto Mapper to map between Web Service entity (Syrator.InStoreFrontendService) and just a domain entity (Pos.Synchronization) 
@@ -137,7 +138,7 @@ namespace InStoreFrontendService.TerminalClient.Mapping
 
             CreateMap<NotifySynchronizationItem, LaborScheduleNotifySynchronizationItem>()
                 .ForMember(dst => dst.ItemType, opt => opt.Ignore())
-                .ForMember(dst => dst.StartDate, opt => opt.ResolveUsing<DateTime?>(src =>
+                .ForMember(dst => dst.StartDate, opt => opt.ResolveUsing<NotifySynchronizationItem, LaborScheduleNotifySynchronizationItem, DateTime?, DateTime?>(src =>
                 {
                     if (src.Criteria == null)
                     {
@@ -147,7 +148,7 @@ namespace InStoreFrontendService.TerminalClient.Mapping
                     var laborScheduleCriteria = LaborScheduleDataPackager.UnpackCriteria(src.Criteria);
                     return laborScheduleCriteria.Start;
                 }))
-                .ForMember(dst => dst.EndDate, opt => opt.ResolveUsing<DateTime?>(src =>
+                .ForMember(dst => dst.EndDate, opt => opt.ResolveUsing<NotifySynchronizationItem, LaborScheduleNotifySynchronizationItem, DateTime?, DateTime?>(src =>
                 {
                     if (src.Criteria == null)
                     {
@@ -176,7 +177,7 @@ namespace InStoreFrontendService.TerminalClient.Mapping
         {
             // A request that the server sends back keeps only its key and its type, mapped to the
             // generic terminal kind.
-            CreateMap<RequestSynchronizationItem, KeyedSynchronizationItem>()
+            CreateMap<RequestSynchronizationItem, Pos.Synchronization.KeyedSynchronizationItem>()
                 .ForMember(dst => dst.Type, opt => opt.ResolveUsing(src => MapToPosSynchronizationItemType(src.ItemType)));
         }
 

@@ -32,7 +32,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
             if (ResponseEnvelope.Data.HasValues)
             {
                 return new Orders(ResponseEnvelope.Data.ToObject<List<FutureDateOrderData>>()
-                    .Select(o => StatePersister.ReadFutureDateOrderFromXml(o.OrderXml, o.Status)).ToDictionary(o => o.Id, o => o));
+                    .Select(o => StatePersister.ReadFutureDateOrderFromXml(o.OrderXml, (Pos.State.Ordering.FutureDateOrderStatus)o.Status)).ToDictionary(o => o.Id, o => o));
             }
             return new Orders();
         }

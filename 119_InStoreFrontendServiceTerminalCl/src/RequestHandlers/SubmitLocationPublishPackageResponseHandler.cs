@@ -37,7 +37,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
             return new SubmitLocationPublishPackageResponseReply(
                 response.StatusCode.Equals(HttpStatusCode.OK)
                     ? ResultStatus.Success
-                    : ResultStatus.Failed);
+                    : ResultStatus.Failure);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
             return new SubmitLocationValidatePackageResponseReply(
                 response.StatusCode.Equals(HttpStatusCode.OK)
                     ? ResultStatus.Success
-                    : ResultStatus.Failed);
+                    : ResultStatus.Failure);
         }
     }
 }

@@ -36,12 +36,12 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
           // The "card" argument names the field that was rejected.
           return new Response(EmployeeServiceErrors.BadRequest, "card");
         case HttpStatusCode.NotFound:
-          return new Response(EmployeeServiceErrors.NotFound, "");
+          return new Response(EmployeeServiceErrors.EmployeeNotFound, "");
         case HttpStatusCode.InternalServerError:
           // A server error is reported as the service being down, not as a general error.
-          return new Response(ResponseErrorCode.ISFSDownGeneralError, "");
+          return new Response(ResponseErrorCode.InternalServerError, "");
         default:
-          return new Response(ResponseErrorCode.GeneralError, "");
+          return new Response(ResponseErrorCode.UnrecognizedError, "");
       }
     }
   }

@@ -31,7 +31,7 @@ namespace InStoreFrontendService.TerminalClient.Services
     {
       // The false argument is passed to ResolveInstance, so the feature flag service may be null
       // if none is registered; subclasses that read it must allow for that.
-      _featureFlagValueService = ServiceProvider.Instance.ResolveInstance<IFeatureFlagValueService>(false);
+      _featureFlagValueService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IFeatureFlagValueService>(false);
     }
     #endregion
 

@@ -20,6 +20,15 @@ namespace Pos.Groups
         }
 
         /// <summary>
+        /// A location known only by id and name (the frontend service's group location lookup).
+        /// </summary>
+        public GroupLocation(Guid id, string name)
+        {
+            Id = id;
+            Name = name;
+        }
+
+        /// <summary>
         /// The given group list is stored as is, replacing the empty default, so passing null
         /// leaves the property null.
         /// </summary>

@@ -7,6 +7,9 @@ namespace Pos.InStoreClientService.Validation
     {
         HouseAccountNotActive,
         HouseAccountNotFound,
-        HouseAccountOverLimit
+        HouseAccountOverLimit,
+        HouseAccountLimitException,
+        HouseAccountAutoCaptureException,
+        HouseAccountChargeNotAuthorized
     }
 }
