@@ -5,12 +5,16 @@ using AutoMapper;
 using InStoreFrontendService.Client;
 using InStoreFrontendService.Client.RequestHandlers;
 using InStoreFrontendService.Client.Services;
+using InStoreFrontendService.TerminalClient;
 using InStoreFrontendService.TerminalClient.Mapping;
 using InStoreFrontendService.TerminalClient.RequestHandlers;
 using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json.Linq;
 using Pos;
+using Pos.Auditing;
+using Pos.Exceptions;
 using Pos.Groups;
+using Pos.InStoreClientService.Exceptions;
 using Pos.InStoreClientService.Message;
 using Pos.InStoreClientServiceProxy;
 using Stubs.InStoreFrontendService;
@@ -129,6 +133,41 @@ namespace Enterprise.Tests.Client
             Assert.Equal(("logo", 3, created.UtcDateTime), (image.Name, image.Version, image.CreatedTime));
             Assert.Equal(new byte[] { 7, 8 }, image.Bytes);
             Assert.Null(Get(13).RequestResult);
+        }
+
+        [Fact]
+        public void TerminalBeginsItsSessionOnceThroughTheTerminalService()
+        {
+            _service.Terminals[3] = 103;
+            _options.AuthorizationToken = Authenticate(AccessKey);
+            var terminal = new TerminalHttpInStoreFrontendService(_options, NullLoggerFactory.Instance);
+            Pos.InStoreClientService.Data.BeginSessionResult Begin(Guid client, short number) =>
+                terminal.BeginSession(new BeginSessionRequest { ClientInstanceId = client, TerminalNumber = number });
+
+            var session = Begin(Guid.NewGuid(), 3);
+
+            Assert.Equal((103, ServerType.InStoreApi, DateTimeKind.Utc), (session.TerminalId, session.ServerType, session.ServerTime.Kind));
+            Assert.Throws<DuplicateClientException>(() => Begin(Guid.NewGuid(), 3));
+            Assert.Throws<InvalidTerminalException>(() => Begin(Guid.NewGuid(), 4));
+        }
+
+        [Fact]
+        public void CardAuditsArePostedByKindWithTheirMerchantAccount()
+        {
+            _options.AuthorizationToken = Authenticate(AccessKey);
+            var terminal = new TerminalHttpInStoreFrontendService(_options, NullLoggerFactory.Instance);
+
+            terminal.AddAudits(new AddAuditsRequest(new System.Collections.Generic.List<Audit>
+            {
+                new CreditCardAudit { AccountType = Syrator.Credit.MerchantAccountType.ECommerce, Amount = 12.5m, CardNumber = "1111", CardHolderName = "Pat", OrderId = 7 },
+                new GiftCardAudit { Amount = 5m, CardNumber = "2222", OrderId = 7 },
+                new SecurityAudit { Details = "Drawer opened" }
+            }));
+
+            var posted = Assert.Single(_service.Audits);
+            var credit = (JObject)Assert.Single(posted["CreditCardAudits"]);
+            Assert.Equal(("1111", 12.5m, "Pat", 1), ((string)credit["CardNumber"], (decimal)credit["Amount"], (string)credit["CardHolderName"], (int)credit["MerchantAccountType"]));
+            Assert.Equal("2222", (string)Assert.Single(posted["GiftCardAudits"])["CardNumber"]);
         }
 
         /// <summary>The terminal's mapper with only the profiles a test's handlers use; its full

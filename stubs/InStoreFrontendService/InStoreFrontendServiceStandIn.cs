@@ -7,7 +7,9 @@
 // result code 1001 with where and when for a code already redeemed, 1002 for an unknown code).
 // It keeps the employee snapshot it was given and answers PUT employees/snapshot (an update,
 // optionally for ?businessDate=) with it, stamped with the time of the update, and serves the
-// images it holds by id (media/images/{id}; 404 for an unknown id).
+// images it holds by id (media/images/{id}; 404 for an unknown id). It begins terminal sessions
+// (sessions/{number}/begin) for the terminals it knows, one client at a time each (result code
+// 1001 for another client, 1004 for an unknown terminal), and keeps the audits posted to audits.
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -68,6 +70,15 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>The business date of each employee snapshot update ("" when none was given), in order.</summary>
         public ConcurrentQueue<string> SnapshotUpdates { get; } = new ConcurrentQueue<string>();
+
+        /// <summary>The terminals (number, id) whose sessions it begins.</summary>
+        public ConcurrentDictionary<int, int> Terminals { get; } = new ConcurrentDictionary<int, int>();
+
+        /// <summary>The client holding the session of each terminal number.</summary>
+        public ConcurrentDictionary<int, Guid> Sessions { get; } = new ConcurrentDictionary<int, Guid>();
+
+        /// <summary>Each audit collection posted (CreditCardAudits, GiftCardAudits), in order.</summary>
+        public ConcurrentQueue<JObject> Audits { get; } = new ConcurrentQueue<JObject>();
 
         /// <summary>Terminal id and heartbeat interval of each heartbeat taken, in order.</summary>
         public ConcurrentQueue<KeyValuePair<int, string>> Heartbeats { get; } = new ConcurrentQueue<KeyValuePair<int, string>>();
@@ -187,6 +198,35 @@ namespace Stubs.InStoreFrontendService
                 var snapshot = (JObject)EmployeeSnapshot.DeepClone();
                 snapshot["LastModified"] = DateTime.UtcNow;
                 data = snapshot;
+                return 200;
+            }
+
+            var session = Regex.Match(resource, @"^sessions/(\d+)/begin$");
+            if (session.Success && request.HttpMethod == "POST")
+            {
+                var number = int.Parse(session.Groups[1].Value);
+                var client = (Guid)JObject.Parse(body)["ClientId"];
+                if (!Terminals.TryGetValue(number, out var terminalId))
+                {
+                    resultCode = 1004;
+                    message = "Invalid terminal.";
+                    return 400;
+                }
+
+                if (Sessions.GetOrAdd(number, client) != client)
+                {
+                    resultCode = 1001;
+                    message = "Another client holds the terminal's session.";
+                    return 400;
+                }
+
+                data = new { ServerTime = DateTimeOffset.Now, ServerType = 0, TerminalId = terminalId };
+                return 200;
+            }
+
+            if (resource == "audits" && request.HttpMethod == "POST")
+            {
+                Audits.Enqueue(JObject.Parse(body));
                 return 200;
             }
 

@@ -12,6 +12,7 @@ namespace InStoreFrontendService.TerminalClient.Mapping
         {
             CreateMap<Pos.InStoreClientService.Message.GetJournalEntriesRequest, Syrator.InStoreFrontendService.Contracts.State.GetJournalEntriesRequest>();
 
+            CreateMap<StateSourceSequence, Syrator.InStoreFrontendService.Contracts.State.StateSourceSequence>();
             CreateMap<StateSourceSequenceCount, Syrator.InStoreFrontendService.Contracts.State.StateSourceSequenceCount>()
                 .IncludeBase<StateSourceSequence, Syrator.InStoreFrontendService.Contracts.State.StateSourceSequence>();
 
