@@ -38,21 +38,21 @@ namespace Pos.Register.Data.Converters
             {
                 case NotificationDetailsType.AutoClockOut:
                     return new AutoClockOutNotificationDetails();
-                case NotificationDetailsType.CashingInDrawer:
+                case NotificationDetailsType.CashInDrawer:
                     return new CashInDrawerNotificationDetails();
                 case NotificationDetailsType.CustomerAssigned:
                     return new CustomerAssignedNotificationDetails();
-                case NotificationDetailsType.Discount:
+                case NotificationDetailsType.DiscountAmount:
                     return new DiscountAmountNotificationDetails();
                 case NotificationDetailsType.Overtime:
                     return new OvertimeNotificationDetails();
-                case NotificationDetailsType.PaidInOrOut:
+                case NotificationDetailsType.PaidInOut:
                     return new PaidInOutNotificationDetails();
-                case NotificationDetailsType.Promotion:
+                case NotificationDetailsType.PromotionAmount:
                     return new PromotionAmountNotificationDetails();
                 case NotificationDetailsType.ShiftExceedsScheduled:
                     return new ShiftExceedsScheduledNotificationDetails();
-                case NotificationDetailsType.VoidCheckOrItem:
+                case NotificationDetailsType.VoidAmount:
                     return new VoidAmountNotificationDetails();
                 default:
                     // A new NotificationDetailsType value needs its own case here, or reading it

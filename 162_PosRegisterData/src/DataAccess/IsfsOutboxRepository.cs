@@ -64,10 +64,10 @@ namespace Pos.Register.Data.DataAccess
         {
             // The payload is serialized to JSON and stored with its CLR type from typeof(T). For
             // example, entity 234567 with MenuItemMaster gives the id "234567-MenuItemMaster". New
-            // messages always start as PendingSend.
+            // messages always start with no send attempts.
             return new IsfsOutboxModel($"{entityId}-{commandType}",
                 entityId, businessDate.Date, commandType, typeof(T),
-                JsonConvert.SerializeObject(payload), FileType.PendingSend,
+                JsonConvert.SerializeObject(payload), 0,
                 DateTimeOffset.UtcNow);
         }
     }

@@ -34,7 +34,7 @@ namespace Pos.Register.Data.DataAccess
                 var connStr = new SqliteConnectionStringBuilder("Data Source=" + _options.DatabaseName)
                 {
                     Mode = SqliteOpenMode.ReadWriteCreate,
-                    Password = Constants.Password
+                    Password = Schema.Constants.Password
                 }.ToString();
 
                 _connection = new SqliteConnection(connStr);

@@ -27,7 +27,7 @@ namespace Pos.Register.Data.DataAccess
         /// <summary>
         /// Returns null when no row exists for the date.
         /// </summary>
-        public Pos.InStoreClientService.Core.Schedule.LaborScheduleDay GetLaborSchedule(DateTime businessDate)
+        public LaborScheduleDay GetLaborSchedule(DateTime businessDate)
         {
             var laborScheduleModel = _repository.GetById(businessDate);
             if (laborScheduleModel != null)
@@ -81,7 +81,7 @@ namespace Pos.Register.Data.DataAccess
             return laborScheduleTimestamps;
         }
 
-        public void InsertLaborSchedule(DateTime businessDate, Pos.InStoreClientService.Core.Schedule.LaborScheduleDay schedule, DateTime modifiedTime)
+        public void InsertLaborSchedule(DateTime businessDate, LaborScheduleDay schedule, DateTime modifiedTime)
         {
             var laborScheduleModel = new LaborScheduleModel
             {
@@ -94,7 +94,7 @@ namespace Pos.Register.Data.DataAccess
             _repository.Insert(businessDate, laborScheduleModel);
         }
 
-        public void UpdateLaborSchedule(DateTime businessDate, Pos.InStoreClientService.Core.Schedule.LaborScheduleDay schedule, DateTime modifiedTime)
+        public void UpdateLaborSchedule(DateTime businessDate, LaborScheduleDay schedule, DateTime modifiedTime)
         {
             var laborScheduleModel = new LaborScheduleModel
             {

@@ -13,7 +13,7 @@ namespace Pos.Register.Data.Models
         /// Creates an instance of a <see cref="AlertNotificationModel"/>.
         /// </summary>
         /// <param name="alertNotificationId">Unique identifier of the specific alert that was raised from its source.</param>
-        public AlertNotificationModel(Guid alertNotificationId, DateTime createdTime, int alertId, Alerting.NotificationDetails details)
+        public AlertNotificationModel(Guid alertNotificationId, DateTime createdTime, int alertId, Pos.Alerting.NotificationDetails details)
         {
             AlertNotificationId = alertNotificationId;
             // DateTime is a value type, so this check is always satisfied.
@@ -35,6 +35,6 @@ namespace Pos.Register.Data.Models
 
         public DateTime CreatedTime { get; set; }
 
-        public Alerting.NotificationDetails Details { get; set; }
+        public Pos.Alerting.NotificationDetails Details { get; set; }
     }
 }

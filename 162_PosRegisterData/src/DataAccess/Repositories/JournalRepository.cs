@@ -358,8 +358,7 @@ namespace Pos.Register.Data.DataAccess.Repositories
                 ExecuteCommand(sql, command =>
                 {
                     command.Parameters.AddWithValue("IgnoredStatus", (byte)JournalEntryStatus.Ignored);
-                    // The Queued status is what this method calls unprocessed.
-                    command.Parameters.AddWithValue("UnprocessedStatus", (byte)JournalEntryStatus.Queued);
+                    command.Parameters.AddWithValue("UnprocessedStatus", (byte)JournalEntryStatus.UnProcessed);
                     command.Parameters.AddWithValue(BusinessDateColumnName, businessDate);
 
                     using var reader = command.ExecuteReader();
@@ -387,14 +386,14 @@ namespace Pos.Register.Data.DataAccess.Repositories
         }
 
         /// <summary>
-        /// Determines whether the journal contains any events whose status is <see cref="JournalEntryStatus.Queued"/>. 
+        /// Determines whether the journal contains any events whose status is <see cref="JournalEntryStatus.UnProcessed"/>. 
         /// </summary>
-        /// <returns><see langword="true"/> if the journal contains at least one <see cref="JournalEntryStatus.Queued"/> event, otherwise <see langword="false"/>.</returns>
+        /// <returns><see langword="true"/> if the journal contains at least one <see cref="JournalEntryStatus.UnProcessed"/> event, otherwise <see langword="false"/>.</returns>
         public bool HasUnprocessedEvents()
         {
             // The status value is written into the SQL as a literal number, not passed as a
             // parameter.
-            var sql = $"SELECT COUNT(1) FROM {TableName} WHERE {StatusColumnName} = {(byte)JournalEntryStatus.Queued}";
+            var sql = $"SELECT COUNT(1) FROM {TableName} WHERE {StatusColumnName} = {(byte)JournalEntryStatus.UnProcessed}";
 
             var result = 0;
 
