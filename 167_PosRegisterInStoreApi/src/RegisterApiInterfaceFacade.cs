@@ -21,7 +21,7 @@ internal class RegisterApiInterfaceFacade : IRegisterApiInterfaceFacade
 
     public T GetService<T>() where T : class
     {
-        return ServiceProvider.Instance.GetService<T>();
+        return Syrator.Services.ServiceProvider.Instance.GetService<T>();
     }
 
     public T JsonDeserialize<T>(string json)

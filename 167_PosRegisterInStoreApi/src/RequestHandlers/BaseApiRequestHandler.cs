@@ -1,3 +1,4 @@
+using System.Threading;
 using MediatR;
 using InStore.CommunicationHub.Common.InstoreAPI;
 

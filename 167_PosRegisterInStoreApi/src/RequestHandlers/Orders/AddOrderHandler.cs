@@ -1,3 +1,4 @@
+using System.Threading;
 using InStore.CommunicationHub.Common.InstoreAPI;
 using Pos.Register.InStoreApi.Exceptions;
 using Microsoft.Extensions.Logging;

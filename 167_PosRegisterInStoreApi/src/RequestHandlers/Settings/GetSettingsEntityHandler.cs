@@ -1,3 +1,4 @@
+using System.Threading;
 using InStore.CommunicationHub.Common.InstoreAPI;
 
 namespace Pos.Register.InStoreApi.RequestHandlers.Settings;
@@ -24,7 +25,7 @@ public class GetSettingsEntityHandler : BaseApiRequestHandler<GetSettingsEntityP
         {
             // Returns every item in the location settings as a list; no filtering or paging is
             // applied.
-            var settingsResponse = new SettingsResponse<List<Syrator.Syrator.RestAPI.Models.Item>>
+            var settingsResponse = new SettingsResponse<List<Pos.Item>>
             {
                 Entity = settings.Items.Values.ToList(),
             };
