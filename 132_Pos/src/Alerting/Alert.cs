@@ -1,6 +1,26 @@
 using System;
+using System.Collections.Generic;
 
 namespace Pos.Alerting {
+	#region Alert
+
+	/// <summary>
+	/// One alert rule as the in-store frontend service hands it out: its type picks the
+	/// settings subclass; with LimitLocations set it applies only at the listed locations.
+	/// </summary>
+	public class Alert {
+		public int Id { get; set; }
+		public string Name { get; set; }
+		public AlertType Type { get; set; }
+		public bool Active { get; set; }
+		public AlertSettings Settings { get; set; }
+		public List<int> RoleIds { get; set; } = new List<int>();
+		public bool LimitLocations { get; set; }
+		public List<Guid> LocationIds { get; set; } = new List<Guid>();
+	}
+
+	#endregion
+
 	#region AlertIf
 
 	public enum AlertIf {

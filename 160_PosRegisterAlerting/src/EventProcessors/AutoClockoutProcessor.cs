@@ -14,7 +14,7 @@ namespace Pos.Register.Alerting.EventProcessors
 	/// </summary>
 	public sealed class AutoClockoutProcessor : EventProcessor
 	{
-		protected override AlertType AlertType => AlertType.AutoClockout;
+		protected override AlertType AlertType => AlertType.AutoClockOut;
 
 		public AutoClockoutProcessor(ILoggerFactory loggerFactory, Dictionary<int, Alert> alerts, IClientInterface clientInterface)
 			: base(clientInterface, loggerFactory.CreateLogger<AutoClockoutProcessor>())

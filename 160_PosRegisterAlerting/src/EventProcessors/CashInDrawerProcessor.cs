@@ -22,7 +22,7 @@ namespace Pos.Register.Alerting.EventProcessors
 		private Event _eventType;
 		private int _source;
 		private int _sequence;
-		protected override AlertType AlertType => AlertType.CashInCashDrawer;
+		protected override AlertType AlertType => AlertType.CashInDrawer;
 
 		public CashInDrawerProcessor(ILoggerFactory loggerFactory, Dictionary<int, Alert> alerts, IClientInterface clientInterface) 
 			: base(clientInterface, loggerFactory.CreateLogger<CashInDrawerProcessor>())
@@ -43,7 +43,7 @@ namespace Pos.Register.Alerting.EventProcessors
 					// this field instead of taking a parameter.
 					_cashInDrawerAlertSettings = (CashInDrawerAlertSettings)alert.Settings;
 
-					if (alert.Type == AlertType.CashInCashDrawer
+					if (alert.Type == AlertType.CashInDrawer
 						&& alert.Active
 						&& _cashInDrawerAlertSettings != null
 						&& Validate(args, alert))
@@ -63,28 +63,28 @@ namespace Pos.Register.Alerting.EventProcessors
 			_eventType = args.EventData.Type;
 			switch (args.EventData.Type)
 			{
-				case Event.AssignCashDrawer:
+				case Event.CashDrawerAssigned:
 					return ProcesssCashDrawerEvent(args.EventData);
 
-				case Event.MakeCashDrawerPublic:
+				case Event.CashDrawerMadePublic:
 					return ProcessCashDrawerPublicEvent(args.EventData);
 
-				case Event.CashDrawerPaidInOut:
+				case Event.CashDrawerPaidInOutDone:
 					return ProcessCashDrawerPaidInOutEvent(args.EventData);
 
-				case Event.AddOrderDeposit:
+				case Event.OrderDepositAdded:
 					return ProcessOrderDepositeAddedEvent(args.EventData);
 
-				case Event.ReverseOrderDeposit:
+				case Event.OrderDepositReversed:
 					return ProcessOrderDepositReversedEvent(args.EventData);
 
-				case Event.ApplyPayment:
+				case Event.PaymentApplied:
 					return ProcessPaymentAppliedEvent(args.EventData);
 
-				case Event.RemovePayments:
+				case Event.PaymentsRemoved:
 					return ProcessPaymentsRemovedEvent(args.EventData);
 
-				case Event.AdjustPayment:
+				case Event.PaymentAdjusted:
 					return ProcessPaymentAdjustedEvent(args.EventData);
 
 				case Event.SkimCash:

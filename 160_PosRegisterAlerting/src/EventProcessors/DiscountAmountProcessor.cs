@@ -93,7 +93,7 @@ namespace Pos.Register.Alerting.EventProcessors
 		{
 			switch (settings.AlertIf)
 			{
-				case AlertIf.Equals when amount == settings.Value:
+				case AlertIf.EqualTo when amount == settings.Value:
 				case AlertIf.LessThan when amount < settings.Value:
 				case AlertIf.GreaterThan when amount > settings.Value:
 					return true;

@@ -27,7 +27,7 @@ namespace Pos.Register.Alerting.EventProcessors
         }
 
 
-        protected override AlertType AlertType => AlertType.PaidInorPaidOut;
+        protected override AlertType AlertType => AlertType.PaidInOut;
 
         public override List<Notification> Execute(PosEventArgs args)
         {
@@ -39,7 +39,7 @@ namespace Pos.Register.Alerting.EventProcessors
                     // This hard cast throws if an alert of this type carries settings of another
                     // type; the null check below covers only missing settings.
                     _paidInPaidOutAlertSettings = (PaidInOutAlertSettings)alert.Settings;
-                    if (alert.Type == AlertType.PaidInorPaidOut && alert.Active && _paidInPaidOutAlertSettings != null && Validate(args, alert))
+                    if (alert.Type == AlertType.PaidInOut && alert.Active && _paidInPaidOutAlertSettings != null && Validate(args, alert))
                     {
                         // Details are built only for alerts that match, so lookups for till,
                         // employee and drawer run only then.
@@ -62,9 +62,9 @@ namespace Pos.Register.Alerting.EventProcessors
             // -50 is checked as 50 against the limit.
             var checkingValue = Math.Abs(paidEvent.PaidInOut.Amount);
 
-            if (paidSettings.AlertIf == AlertIf.GreaterThanValue && checkingValue > targetValue ||
-                paidSettings.AlertIf == AlertIf.LessThanValue && checkingValue < targetValue ||
-                paidSettings.AlertIf == AlertIf.EqualToValue && checkingValue == targetValue)
+            if (paidSettings.AlertIf == AlertIf.GreaterThan && checkingValue > targetValue ||
+                paidSettings.AlertIf == AlertIf.LessThan && checkingValue < targetValue ||
+                paidSettings.AlertIf == AlertIf.EqualTo && checkingValue == targetValue)
             {
                 _source = paidEvent.Source;
                 _sequence = paidEvent.Sequence;

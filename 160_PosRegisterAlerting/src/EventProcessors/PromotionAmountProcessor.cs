@@ -38,13 +38,13 @@ namespace Pos.Register.Alerting.EventProcessors
         /// These three read the fields set for the current alert in Execute and must only be read
         /// after they are set.
         /// </summary>
-        public bool AlertIfGreaterThan => _promotionAmountAlertSettings.AlertIf == AlertIf.GreaterThanValue
+        public bool AlertIfGreaterThan => _promotionAmountAlertSettings.AlertIf == AlertIf.GreaterThan
                                           && _orderPromotion.Amount > _promotionAmountAlertSettings.Value;
 
-        public bool AlertIfLessThan => _promotionAmountAlertSettings.AlertIf == AlertIf.LessThanValue
+        public bool AlertIfLessThan => _promotionAmountAlertSettings.AlertIf == AlertIf.LessThan
                                        && _orderPromotion.Amount < _promotionAmountAlertSettings.Value;
 
-        public bool AlertIfEqualTo => _promotionAmountAlertSettings.AlertIf == AlertIf.EqualToValue
+        public bool AlertIfEqualTo => _promotionAmountAlertSettings.AlertIf == AlertIf.EqualTo
                                       && _orderPromotion.Amount == _promotionAmountAlertSettings.Value;
 
         public override List<Notification> Execute(PosEventArgs args)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Extensions.Logging;
 using Pos.Alerting;
+using Pos.State;
 using Pos.State.Events;
 using Pos.State.Ordering;
 using Pos.Windows;
@@ -107,9 +108,9 @@ namespace Pos.Register.Alerting.EventProcessors
         {
             // Comparisons use the decimal total exactly, so equal to matches only an exact amount,
             // such as 25.00 against 25.
-            return (voidAmountAlertSettings.AlertIf == AlertIf.GreaterThanValue && amount > targetValue) ||
-                    (voidAmountAlertSettings.AlertIf == AlertIf.EqualToValue && amount == targetValue) ||
-                    (voidAmountAlertSettings.AlertIf == AlertIf.LessThanValue && amount < targetValue);
+            return (voidAmountAlertSettings.AlertIf == AlertIf.GreaterThan && amount > targetValue) ||
+                    (voidAmountAlertSettings.AlertIf == AlertIf.EqualTo && amount == targetValue) ||
+                    (voidAmountAlertSettings.AlertIf == AlertIf.LessThan && amount < targetValue);
         }
     }
 }

@@ -15,26 +15,26 @@ namespace Pos.Register.Alerting.Factory
 	internal class AlertEventProcessors : IDictionary<Event, List<Type>>
 	{
 		/// <summary>
-		/// An event with no entry here raises no alerts. CashDrawerPaidInOut runs two processors,
-		/// so one event can yield notifications of both types. ReverseOrderDeposit has a branch in
+		/// An event with no entry here raises no alerts. CashDrawerPaidInOutDone runs two processors,
+		/// so one event can yield notifications of both types. OrderDepositReversed has a branch in
 		/// CashInDrawerProcessor but no entry here, so that processor never receives it through
 		/// this map.
 		/// </summary>
 		private Dictionary<Event, List<Type>> _eventToProcessorMapper = new Dictionary<Event, List<Type>>
 		{
-			{ Event.AssignCashDrawer, new List<Type>{typeof(CashInDrawerProcessor)} },
-			{ Event.CashDrawerPaidInOut, new List<Type>{typeof(CashInDrawerProcessor), typeof(PaidInOutProcessor) } },
-			{ Event.AssignCustomer, new List<Type>{typeof(CustomerAssignedProcessor)} },
-			{ Event.ApplyDiscount, new List<Type>{typeof(DiscountAmountProcessor)} },
-			{ Event.AddOrderDeposit, new List<Type>{typeof(CashInDrawerProcessor)} },
-			{ Event.ApplyPayment, new List<Type>{typeof(CashInDrawerProcessor)} },
-			{ Event.RemovePayments, new List<Type>{typeof(CashInDrawerProcessor)} },
-			{ Event.AdjustPayment, new List<Type>{typeof(CashInDrawerProcessor)} },
+			{ Event.CashDrawerAssigned, new List<Type>{typeof(CashInDrawerProcessor)} },
+			{ Event.CashDrawerPaidInOutDone, new List<Type>{typeof(CashInDrawerProcessor), typeof(PaidInOutProcessor) } },
+			{ Event.CustomerAssigned, new List<Type>{typeof(CustomerAssignedProcessor)} },
+			{ Event.DiscountApplied, new List<Type>{typeof(DiscountAmountProcessor)} },
+			{ Event.OrderDepositAdded, new List<Type>{typeof(CashInDrawerProcessor)} },
+			{ Event.PaymentApplied, new List<Type>{typeof(CashInDrawerProcessor)} },
+			{ Event.PaymentsRemoved, new List<Type>{typeof(CashInDrawerProcessor)} },
+			{ Event.PaymentAdjusted, new List<Type>{typeof(CashInDrawerProcessor)} },
 			{ Event.SkimCash, new List<Type>{typeof(CashInDrawerProcessor)} },
-			{ Event.MakeCashDrawerPublic, new List<Type>{typeof(CashInDrawerProcessor)} },
-			{ Event.ClockOut, new List<Type>{typeof(AutoClockoutProcessor)} },
-			{ Event.PromotionAdded, new List<Type>{ typeof(PromotionAmountProcessor)} },
-			{ Event.VoidRecalled, new List<Type>{typeof(VoidAmountProcessor)} }
+			{ Event.CashDrawerMadePublic, new List<Type>{typeof(CashInDrawerProcessor)} },
+			{ Event.ClockedOut, new List<Type>{typeof(AutoClockoutProcessor)} },
+			{ Event.PromotionApplied, new List<Type>{ typeof(PromotionAmountProcessor)} },
+			{ Event.ItemsVoided, new List<Type>{typeof(VoidAmountProcessor)} }
 		};
 
 		public List<Type> this[Event key]

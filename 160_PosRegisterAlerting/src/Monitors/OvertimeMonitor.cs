@@ -22,7 +22,7 @@ namespace Pos.Register.Alerting.Monitors
   /// </summary>
   public class OvertimeMonitor : MonitorBase, IOvertimeMonitor
   {
-    private const AlertType OvertimeAlertType = AlertType.OvertimeAlert;
+    private const AlertType OvertimeAlertType = AlertType.Overtime;
     private const double TimerInterval = 60000d;
     /// <summary>
     /// Minutes worked at this pay factor count as overtime; it must match the key PayrollHelper
@@ -114,7 +114,7 @@ namespace Pos.Register.Alerting.Monitors
 
     private Shifts GetEmployeeShifts(int employeeId, Syrator.Foundation.DateRange payPeriodDateRange)
     {
-      var shiftService = ServiceProvider.Instance.GetService<IShiftService>();
+      var shiftService = Syrator.Services.ServiceProvider.Instance.GetService<IShiftService>();
       return shiftService.GetShiftsForEmployee(employeeId, payPeriodDateRange);
     }
 
@@ -143,7 +143,7 @@ namespace Pos.Register.Alerting.Monitors
       if (ShouldNotify(overtimeAlertSettings, currentShift))
       {
         var notification = CreateNotification(currentShift.EmployeeId, currentShift.Id, alert);
-        _logger.LogMonitorNotificationInformation<IMonitor>(alert, currentShift);
+        NotificationLogger.LogMonitorNotificationInformation(_logger, alert, currentShift);
         notifications.Add(notification);
       }
 

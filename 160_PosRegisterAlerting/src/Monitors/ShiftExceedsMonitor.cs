@@ -5,11 +5,9 @@ using Syrator.Collections.Generic;
 using Syrator.Services;
 using Microsoft.Extensions.Logging;
 using Pos.Alerting;
-using Pos.Alerting.Settings.ShiftExceedsScheduled;
 using Pos.Labor;
 using Pos.Register.Alerting.Interfaces;
 using Pos.Register.Alerting.Logging;
-using Pos.Register.Data.Labor;
 using Pos.Register.Interfaces;
 using Pos.State.Events;
 using Pos.State.Labor;
@@ -193,7 +191,7 @@ namespace Pos.Register.Alerting.Monitors
                         return;
                     }
 
-                    if (shiftExceedsScheduledAlertSettings.AlertIf == AlertIf.OverScheduled)
+                    if (shiftExceedsScheduledAlertSettings.AlertIf == AlertIf.GreaterThan)
                     {
                         if (minutesWorked > minutesScheduled + shiftExceedsScheduledAlertSettings.AlertIfVariance)
                         {
@@ -306,7 +304,7 @@ namespace Pos.Register.Alerting.Monitors
             _alertConfigurations.Clear();
             _alertConfigurations.AddRange(alertConfigurations.Where(x => x.Value.Type == ShiftExceedAlertType && x.Value.Active));
             // The cast throws if any active alert of this type has settings of another class.
-            var hasAlertConfigurationIfOverScheduled = _alertConfigurations.Values.Any(alert => ((ShiftExceedsScheduledAlertSettings)alert.Settings).AlertIf == AlertIf.OverScheduled);
+            var hasAlertConfigurationIfOverScheduled = _alertConfigurations.Values.Any(alert => ((ShiftExceedsScheduledAlertSettings)alert.Settings).AlertIf == AlertIf.GreaterThan);
             LogInfo($"{_alertConfigurations.Count} ShiftExceed Alerts found and added to ShiftExceed monitor alert config.");
             // check shift exceed alert configs once more
             if (hasAlertConfigurationIfOverScheduled)
@@ -316,7 +314,7 @@ namespace Pos.Register.Alerting.Monitors
                 if (_clientInterface.Settings.Employees.Count == 0)
                 {
                     // state isn't loaded yet, place on state initialized
-                    _simpleStateService = ServiceProvider.Instance.GetService<ISimpleStateService>();
+                    _simpleStateService = Syrator.Services.ServiceProvider.Instance.GetService<ISimpleStateService>();
                     LogInfo("ShiftExceedMonitor initializing. Waiting for state before attaching monitor to shifts.");
                     // always unsubscribe first to make sure only one event handler gets added
                     _simpleStateService.StateInitialized -= OnStateInitialized;
@@ -365,11 +363,11 @@ namespace Pos.Register.Alerting.Monitors
                 }
                 switch (shiftExceedsScheduledAlertSettings.AlertIf)
                 {
-                    case AlertIf.UnderScheduled:
+                    case AlertIf.LessThan:
                         // E.g. 480 scheduled with variance 30 alerts only when fewer than 450
                         // minutes were worked.
                         shouldAlert = minutesWorked < minutesScheduled - shiftExceedsScheduledAlertSettings.AlertIfVariance; break;
-                    case AlertIf.SameAsScheduled:
+                    case AlertIf.EqualTo:
                         // Exact minute match with no variance applied.
                         shouldAlert = minutesWorked == minutesScheduled; break;
                 }
@@ -443,7 +441,7 @@ namespace Pos.Register.Alerting.Monitors
 
         private ScheduledShifts GetScheduledShifts(int employeeId)
         {
-            var laborService = ServiceProvider.Instance.GetService<ILaborService>();
+            var laborService = Syrator.Services.ServiceProvider.Instance.GetService<ILaborService>();
             var laborScheduleDay = laborService.GetSchedule(_clientInterface.State.BusinessDate);
             var scheduledShifts = laborScheduleDay?.GetShiftsForEmployee(employeeId);
             // Just return null if there is no schedule day or no scheduled shifts for the employee 

@@ -1,0 +1,9 @@
+namespace Pos.Register.Alerting.Interfaces
+{
+    /// <summary>
+    /// The overtime monitor: alerts an employee just after they pass into overtime.
+    /// </summary>
+    public interface IOvertimeMonitor : IMonitor
+    {
+    }
+}
