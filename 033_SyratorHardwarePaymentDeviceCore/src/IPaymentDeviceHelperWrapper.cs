@@ -1,4 +1,3 @@
-using Syrator.Hardware.PaymentDevice.Core.Responses.Common;
 using Syrator.Integration.Settings;
 using Payment.Common;
 using Pos.Settings.Layout.Buttons.Parameters;

@@ -1,7 +1,6 @@
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Integration.Settings;
 using Payment.Common;
-using Payment.Common.GiftCard;
 using Pos.Settings.Layout.Buttons.Parameters;
 using Pos.State.Ordering;
 

@@ -4,8 +4,6 @@ using System.Linq.Expressions;
 
 using Pos.Utilities;
 
-using Syrator.TableService.Dto.Messages;
-using Syrator.Integration.Abstractions.Dtos;
 using Syrator.Credit;
 using Pos.State.Ordering;
 

@@ -61,7 +61,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
                 {
                     switch (line.PrintJobItemType)
                     {
-                        case PrintJob.PrintJobItemType.Barcode:
+                        case PrintJob.PrintJobItemType.BarCode:
                             // To populate inline span values, must surround with wider pre element
                             var barcodeString = line.GetPrinterString(receiptWidth);
                             // The barcode text is wrapped in asterisks, the Code 39 start and stop
@@ -70,69 +70,38 @@ namespace Syrator.Hardware.PaymentDevice.Core
                          
                             break;
 
-                        // Bitmaps, drawer kicks, raw commands, QR codes and other non-text items
-                        // produce no output in the preview.
-                        case PrintJob.PrintJobItemType.Bitmap:
-                            break;
-
-                        case PrintJob.PrintJobItemType.DrawerOpen:
-                            break;
-
-                        case PrintJob.PrintJobItemType.BufferNewLine:
+                        // Images, QR codes, cuts and other non-text items produce no output in
+                        // the preview.
+                        case PrintJob.PrintJobItemType.LineFeed:
                             sb.AppendLine("<br />");
                             break;
 
-                        case PrintJob.PrintJobItemType.SetBold:
+                        case PrintJob.PrintJobItemType.Bold:
                             // Bold on and off items emit an opening or closing tag, so the pairing
                             // in the output follows the order the job sends them.
                             sb.Append(((PrintJob.SetBold)line).Enabled ? "<b>" : "</b>");
                             break;
 
-                        case PrintJob.PrintJobItemType.SetRed:
+                        case PrintJob.PrintJobItemType.Red:
                             SetRedTextColor(sb, line);
                             break;
 
                             // Text and Line Items rendernder identically - column aligned
                         case PrintJob.PrintJobItemType.Text:
-                        case PrintJob.PrintJobItemType.WideText:
-                        case PrintJob.PrintJobItemType.TextLine:
-                        case PrintJob.PrintJobItemType.JagList:
-                        case PrintJob.PrintJobItemType.JagRow:
-                        case PrintJob.PrintJobItemType.JagRowHorizontal:
-                        case PrintJob.PrintJobItemType.JagRowVertical:
-                        case PrintJob.PrintJobItemType.EmbeddedJagList:
-                        case PrintJob.PrintJobItemType.Html:
+                        case PrintJob.PrintJobItemType.CenteredLine:
+                        case PrintJob.PrintJobItemType.CenterRightLine:
+                        case PrintJob.PrintJobItemType.FilledLine:
+                        case PrintJob.PrintJobItemType.LeftAndRightLine:
+                        case PrintJob.PrintJobItemType.LeftCenterLine:
+                        case PrintJob.PrintJobItemType.LeftCenterRightLine:
+                        case PrintJob.PrintJobItemType.LeftLine:
+                        case PrintJob.PrintJobItemType.RightLine:
                             var printString = line.GetPrinterString(receiptWidth);
                             // newlines cause confusion when rendering as html!
                             printString = printString?.Replace("\n","");
-                            // Html items are rendered inline so their content flows on the same
-                            // line instead of starting a new block.
-                            if (line.PrintJobItemType == PrintJob.PrintJobItemType.Html)
-                                sb.Append($"<pre style={displayTextStyle}>{printString}</pre>");
-                            else
-                                sb.Append($"<pre>{printString}</pre>");
+                            sb.Append($"<pre>{printString}</pre>");
                             break;
 
-                        case PrintJob.PrintJobItemType.Command:
-                            break;
-
-                        case PrintJob.PrintJobItemType.EscCommand:
-                            break;
-
-                        case PrintJob.PrintJobItemType.EscSetCodePage:
-                            break;
-
-                        case PrintJob.PrintJobItemType.EscSetFont:
-                            break;
-
-                        case PrintJob.PrintJobItemType.EscText:
-                            break;
-
-                        case PrintJob.PrintJobItemType.Expiration:
-                            break;
-
-                        case PrintJob.PrintJobItemType.QrCode:
-                            break;
                         default:
                             break;
                     }

@@ -3,6 +3,7 @@ using Pos;
 using Pos.State;
 using Pos.State.Ordering;
 using System.Windows;
+using GiftProcessorOptions = Syrator.Credit.GiftProcessorOptions;
 
 namespace Payment.Common
 {

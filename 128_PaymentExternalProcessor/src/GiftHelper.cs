@@ -3,7 +3,6 @@ using Pos.ExternalPayments;
 using Payment.Common;
 using Syrator.Credit;
 using Pos.State;
-using Syrator.Integration.Abstractions;
 using Pos.Windows.Common;
 
 namespace Payment.ExternalProcessor

@@ -1,4 +1,3 @@
-using Syrator.Hardware.PaymentDevice.Core.Responses.Common;
 
 using Payment.Common;
 

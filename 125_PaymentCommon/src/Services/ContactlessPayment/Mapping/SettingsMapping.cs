@@ -2,10 +2,8 @@ using Syrator.Integration.Settings;
 using Syrator.Services;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json.Linq;
-using Payment.Common.Contracts.ContactlessPayment.Mapping;
 using Payment.Common.Resource;
 using Payment.Contactless.Core.Enum;
-using Payment.Contactless.Core.Factories;
 using Payment.Contactless.Core.Models;
 using Payment.Contactless.Core.Settings;
 using Pos.Settings;
@@ -33,9 +31,9 @@ namespace Payment.Common.Services.ContactlessPayment.Mapping
             _logger = loggerFactory.CreateLogger<SettingsMapping>();
             // Resolved from the global service locator, and settings are initialized once when
             // this object is built, not on each MapSettings call.
-            _integrationSettingsFactory = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>();
+            _integrationSettingsFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>();
             _integrationSettingsFactory.InitializeSettings();
-            _locationSettings = ServiceProvider.Instance.ResolveInstance<ILocationSettings>();
+            _locationSettings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettings>();
         }
         
         /// <summary>

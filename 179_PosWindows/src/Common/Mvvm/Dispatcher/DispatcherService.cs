@@ -8,7 +8,7 @@ namespace Pos.Common.Mvvm.Dispatcher
     /// Runs work on the UI thread: the application's dispatcher, or the dispatcher of the thread
     /// that first asked when no WPF application runs.
     /// </summary>
-    public static class DispatcherService
+    public class DispatcherService
     {
         private static System.Windows.Threading.Dispatcher _fallback;
 
