@@ -1,11 +1,8 @@
 using System;
 using Syrator;
-using Syrator.Integration.Loyalty;
 using Syrator.Services;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
-using Pos.Core.Loyalty;
-using Pos.Core.State;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.Core.Models;
 using Pos.Ordering;
@@ -36,7 +33,7 @@ namespace Payment
             _paymentDeviceService = paymentDeviceService;
             // Resolved from the global service provider, not injected, and then used without a
             // null check.
-            _loyaltyService = ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
+            _loyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
             _logger = loggerFactory.CreateLogger<AppleVAS>();
         }
 
@@ -53,22 +50,22 @@ namespace Payment
                 cardBin = _loyaltyService.GetLoyaltyToken(order.CustomerAccountNumber, order.Id);
             }
             PaymentDeviceGetLoyaltyPaymentTokenResult result = _paymentDeviceService.GetLoyaltyAndPaymentTokens(order,cardBin);
-            _logger?.LogInformation($"LoyaltyPassData: {result?.LoyaltyPassData} for OrderId: {LoyaltyProviderHelper.GetOrderIds(order)}");
+            _logger?.LogInformation($"LoyaltyPassData: {result?.LoyaltyPass} for OrderId: {LoyaltyProviderHelper.GetOrderIds(order)}");
             // result is dereferenced here with no null check, although the log lines use ?.
             if (result.ResultCode == PaymentDeviceResultCode.Ok)
             {
                 _logger?.LogInformation("Getcardbin reuest is succesfull for AppleVAS");
-                if (!string.IsNullOrEmpty(result.PaymentToken))
+                if (!string.IsNullOrEmpty(result.CardToken))
                 {
-                    order.SetAdditionalDataValue(IntegrationField.PaymentToken.ToString(), result.PaymentToken);
+                    order.SetAdditionalDataValue(IntegrationField.CardToken.ToString(), result.CardToken);
                 }
-                if (!string.IsNullOrEmpty(result.LoyaltyPassData) && !order.CustomerAssigned)
+                if (!string.IsNullOrEmpty(result.LoyaltyPass) && !order.CustomerAssigned)
                 {
                     AppleVasLoyaltyData appleVasLoyaltyData = new AppleVasLoyaltyData
                     {
-                        LoyaltyToken = result.LoyaltyPassData
+                        LoyaltyToken = result.LoyaltyPass
                     };
-                    _logger?.LogInformation($"loyalty pass data: {result.LoyaltyPassData}");
+                    _logger?.LogInformation($"loyalty pass data: {result.LoyaltyPass}");
 
                     _loyaltyService.ProcessAppleVasLoyalty(appleVasLoyaltyData, order);
                 }
@@ -82,7 +79,7 @@ namespace Payment
 
         public void ClearTokens(Order order)
         {
-            order.ClearAdditionalDataValue(IntegrationField.PaymentToken.ToString());
+            order.ClearAdditionalDataValue(IntegrationField.CardToken.ToString());
         }
 
         /// <summary>
