@@ -1,14 +1,10 @@
 using Pos;
-using Pos.Collections;
 using Pos.Utilities;
 using Pos.State.Ordering;
 using System;
 using System.Collections.Generic;
 using Pos.Windows;
-using Pos.Core.EFTInterface.Windows;
-using Pos.Windows.Common.Receipting;
 using Pos.Clients;
-using Pos.Extensions.SyratorJsonSerialization;
 
 namespace Syrator.Hardware.PaymentDevice.Core
 {

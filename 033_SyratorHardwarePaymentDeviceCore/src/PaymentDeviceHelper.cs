@@ -2,17 +2,15 @@ using System;
 using Syrator.Hardware.PaymentDevice.Core.Interfaces;
 using Syrator.Integration.Settings;
 using Syrator.Services;
-using Syrator.State.Extensions;
 using Pos.Windows;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
 using Pos;
-using Pos.Core.Logging.Extensions;
 using Pos.Loyalty.Core;
 using Pos.Settings.Layout.Buttons.Parameters;
 using Pos.Utilities;
-using CardType = Syrator.Credit.Core.CardType;
-using IPaymentDevice = Syrator.Hardware.PaymentDevice.Core.Interfaces.IPaymentDevice;
+using CardType = Syrator.Credit.CardType;
+using IPaymentDevice = Syrator.Hardware.PaymentDevice.Core.IPaymentDevice;
 using PaymentType = Pos.State.Ordering.PaymentType;
 
 namespace Syrator.Hardware.PaymentDevice.Core

@@ -2,7 +2,6 @@ using System;
 using Syrator;
 using Microsoft.Extensions.Logging;
 using Pos.CompCard.Core;
-using Pos.Core.State;
 using Pos.CompCard.Core;
 using Pos.Windows;
 using IClientInterface = Pos.Windows.IClientInterface;

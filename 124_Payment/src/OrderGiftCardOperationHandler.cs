@@ -10,8 +10,6 @@ using Microsoft.Extensions.Logging;
 using Payment.Common;
 using Pos;
 using Pos.CompCard.Core;
-using Pos.Core.State;
-using Pos.Core.State.Ordering;
 using Pos.Loyalty.Fenletec;
 using Pos.State;
 using Pos.Windows;

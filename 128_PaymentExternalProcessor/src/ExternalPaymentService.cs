@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using Syrator;
 using Microsoft.Extensions.Logging;
 using Pos;
-using Pos.Client.Interfaces;
 using Pos.ExternalPayments;
 using Pos.Groups;
 using Pos.Library.ExternalPayments;

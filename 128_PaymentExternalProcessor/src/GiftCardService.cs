@@ -1428,7 +1428,7 @@ namespace Payment.ExternalProcessor
         /// <summary>
         /// Both properties read the same client interface through two different types.
         /// </summary>
-        private LocationSettings Settings => PosWindowsClient.ClientInterface;
+        private Pos.Settings.LocationSettings Settings => PosWindowsClient.ClientInterface;
 
         private DataSet State => PosWindowsClient.ClientInterface;
         #endregion

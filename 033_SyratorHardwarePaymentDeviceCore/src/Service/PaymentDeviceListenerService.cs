@@ -1,4 +1,3 @@
-using Syrator.Collections.Extensions;
 using Syrator.Credit;
 using Syrator.Hardware.PaymentDevice.Core.Helper;
 using Syrator.Hardware.PaymentDevice.Core.Interfaces;
@@ -8,8 +7,6 @@ using Syrator.TableService.Dto.PayAtTable.BraraVo.Interfaces;
 using Syrator.TableService.Dto.PayAtTable.Requests;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
-using Payment.Common.Exceptions;
-using Payment.Common.Helper;
 using Payment.Common.Interfaces;
 using Payment.Common.Models;
 using Payment.Common.Structures.PaymentDevice;

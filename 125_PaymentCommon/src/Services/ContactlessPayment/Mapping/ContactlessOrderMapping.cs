@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Logging;
-using Payment.Common.Contracts.ContactlessPayment.Mapping;
 using Payment.Common.Resource;
 using Payment.Contactless.Core.Models;
 using Pos.Ordering;
