@@ -25,7 +25,7 @@ namespace Syrator.Hardware
         {
             try
             {
-                var loggerFactory = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
+                var loggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
                 _logger = loggerFactory?.CreateLogger("DriveThruTimerFactory");
 
                 var driveThruTimerSettings = settings.Options.System.DriveThruTimer;

@@ -26,12 +26,12 @@ namespace Syrator.Hardware
 
             try
             {
-                var loggerFactory = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
+                var loggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
                 // The logger is stored in a static field, so the most recent call's logger is also
                 // used by the loader.
                 _logger = loggerFactory.CreateLogger(nameof(OrderConfirmationDisplayFactory));
 
-                var integrationSettings = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false);
+                var integrationSettings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false);
                 OcdConfig = integrationSettings.GetOrderConfirmationDisplaySettings<IOrderConfirmationDisplaySettings>(settings, ocdSettings.Id);
 
                 // A missing settings object, an empty model or the model "none" in any letter case

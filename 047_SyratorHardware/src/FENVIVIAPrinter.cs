@@ -79,8 +79,8 @@ namespace Syrator.Hardware
         {
             switch (symbology)
             {
-                case BarcodeSymbology.CODE_39: return FENVIVIABarcodeEncoding2.CODE39;
-                case BarcodeSymbology.EAN13: return FENVIVIABarcodeEncoding2.EAN13;
+                case BarcodeSymbology.Code39: return FENVIVIABarcodeEncoding2.CODE39;
+                case BarcodeSymbology.Ean13: return FENVIVIABarcodeEncoding2.EAN13;
                 default: throw new NotSupportedException($"BarcodeSymbology.{symbology} is not supported.");
             }
         }

@@ -183,7 +183,7 @@ namespace Syrator.Hardware
 
                     var printerState = new PrinterStatus();
                     printerState.StatusByte = (byte)_port.ReadByte();
-                    return printerState.KickOutConnector ? CashDrawerStatus.CLOSED : CashDrawerStatus.DROPPED;
+                    return printerState.KickOutConnector ? CashDrawerStatus.Closed : CashDrawerStatus.DROPPED;
                 }
                 catch (System.IO.IOException)
                 {

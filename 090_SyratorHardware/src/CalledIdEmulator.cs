@@ -63,10 +63,10 @@ namespace Syrator.Hardware
                 CallerIdData cd = new CallerIdData
                 {
                     CallerName = callerName[line - 1],
-                    EventType = CallerIdEventType.CallerIdEvent,
+                    EventType = CallerIdEventType.CallerIdData,
                     LineNumber = line,    
                     PhoneNumber = callerId[line - 1], 
-                    Status = PhoneLineStatusCode.OCCUPIED,
+                    Status = PhoneLineStatusCode.ICLID,
                 };
                 // Each cycle posts an occupied event for the current line, then five seconds later
                 // clears a line.
@@ -84,10 +84,10 @@ namespace Syrator.Hardware
                 cd = new CallerIdData
                 {
                     CallerName = string.Empty,
-                    EventType = CallerIdEventType.CallerIdEvent,
+                    EventType = CallerIdEventType.CallerIdData,
                     LineNumber = lineToClear,
                     PhoneNumber = string.Empty,
-                    Status = PhoneLineStatusCode.ON
+                    Status = PhoneLineStatusCode.Idle
                 };
                 c.PostData(cd);
 

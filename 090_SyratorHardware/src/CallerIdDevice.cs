@@ -44,10 +44,10 @@ namespace Syrator.Hardware
                 case CallerIdType.Emulator:
                     _server = new CalledIdEmulator(_logger);
                     break;
-                case CallerIdType.CTI2045:
+                case CallerIdType.Rochelle2045:
                     _server = new Rochelle2045(_logger);
                     break;
-                case CallerIdType.CTI2050:
+                case CallerIdType.Rochelle2050:
                     _server = new Rochelle2050(_logger);
                     break;
             }

@@ -224,10 +224,10 @@ namespace Syrator.Hardware
 
             // save the caller id data away
             cd.CallerName = callerName;
-            cd.EventType = CallerIdEventType.CallerIdEvent;
+            cd.EventType = CallerIdEventType.CallerIdData;
             cd.LineNumber = line;
             cd.PhoneNumber = rawCallerName;
-            cd.Status = PhoneLineStatusCode.OCCUPIED;
+            cd.Status = PhoneLineStatusCode.ICLID;
 
             // let the rest of the system know that we are done
             PostData(cd);
@@ -256,17 +256,17 @@ namespace Syrator.Hardware
             }
 
             // figure out which kind of event it is to send up
-            PhoneLineStatusCode code = PhoneLineStatusCode.ON;
+            PhoneLineStatusCode code = PhoneLineStatusCode.Idle;
             switch ((StatusCode)lineStatus)
             {
                 case StatusCode.OnHook:
-                    code = PhoneLineStatusCode.ON;
+                    code = PhoneLineStatusCode.Idle;
                     break;
                 case StatusCode.OffHook:
                     code = PhoneLineStatusCode.OFF;
                     break;
                 case StatusCode.RingingPhoneLine:
-                    code = PhoneLineStatusCode.RINGING;
+                    code = PhoneLineStatusCode.Ringing;
                     break;
                 case StatusCode.ActivationError:
                     code = PhoneLineStatusCode.ERROR;
@@ -279,7 +279,7 @@ namespace Syrator.Hardware
             // build up and send the caller id event
             CallerIdData cd = new CallerIdData();
             // Status events set no caller name or phone number.
-            cd.EventType = CallerIdEventType.PhoneLineEvent;
+            cd.EventType = CallerIdEventType.StatusUpdated;
             cd.LineNumber = line;
             cd.Status = code;
 

@@ -315,7 +315,7 @@ namespace Hardware.OrderConfirmationDisplay.Delphi
 				// opening a port or starting the queue.
 				switch (customerDisplaySettings.InterfaceType)
 				{
-					case OrderConfirmationDisplayInterfaceType.TCP:
+					case OrderConfirmationDisplayInterfaceType.Ethernet:
 						_delphiOrderConfirmationDisplay =
 							new DelphiTcpOrderConfirmationDisplay(_logger);
 						break;

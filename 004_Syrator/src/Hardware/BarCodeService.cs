@@ -34,7 +34,10 @@ namespace Syrator.Hardware
 		/// If you change the value of this enum, check all switches using this enum!
 		/// </summary>
 		Closed,
-		Open
+		Open,
+		Unavailable,
+		OpenOffline,
+		DROPPED
 	}
 
 	/// <summary>
@@ -104,7 +107,10 @@ namespace Syrator.Hardware
 		OffHookIncoming,
 		OffHookOutgoing,
 		Ringing,
-		RingingSilence
+		RingingSilence,
+		OFF,
+		ERROR,
+		OUT_OF_AREA
 	}
 
 	/// <summary>

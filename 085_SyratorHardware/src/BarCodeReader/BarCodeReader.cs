@@ -45,9 +45,9 @@ namespace Syrator.Hardware.BarCodeReader
                     _Server = null;
                     break;
                 }
-                case BarCodeReaderType.Generic:
+                case BarCodeReaderType.Serial:
                 {
-                    // Any Generic model other than Serial leaves the previous server in place.
+                    // Any Serial model other than Serial leaves the previous server in place.
                     switch ( model )
                     {
                         case BarCodeReaderModel.None:

@@ -1,6 +1,6 @@
 using Pos.Kitchen.Interfaces.Enums;
 using Pos.Kitchen.Interfaces.Models;
-using Pos.State.DTO;
+using Pos;
 
 namespace Pos.Kitchen.Interfaces.Factories;
 

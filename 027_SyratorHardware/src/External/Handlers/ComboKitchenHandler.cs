@@ -1,4 +1,3 @@
-using Syrator.Core.Extensions;
 using Syrator.Hardware.External.Interfaces;
 using Syrator.Hardware.External.Utilities;
 using Syrator.Hardware.Kitchen.External.KitchenCommands;
@@ -6,7 +5,6 @@ using Syrator.Hardware.Kitchen.External.Logger;
 using Hardware.Kitchen.Interfaces.External;
 using Microsoft.Extensions.Logging;
 using Pos;
-using Pos.Persistence.SettingsEntities;
 using Pos.Settings;
 using Pos.State;
 using Pos.State.Events;

@@ -8,7 +8,6 @@ using Hardware.Kitchen.Interfaces.External;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Pos.State.Ordering;
-using Pos.State.EventArgs;
 using Pos.Settings;
 using Pos;
 using Pos.State;

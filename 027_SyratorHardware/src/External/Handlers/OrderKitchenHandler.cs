@@ -9,11 +9,9 @@ using Hardware.Kitchen.Interfaces.External;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Pos.State.Ordering;
-using Pos.State.EventArgs;
 using Pos.Settings;
 using Pos;
 using Pos.State;
-using Pos.Settings.ObjectCache;
 using Pos.Ordering;
 
 namespace Syrator.Hardware.External.Handlers

@@ -1,5 +1,4 @@
 using Syrator.Hardware.External;
-using Syrator.Hardware.External.Extensions;
 using Syrator.Hardware.External.Handlers;
 using Syrator.Hardware.External.Interfaces;
 using Syrator.Hardware.External.Models;
