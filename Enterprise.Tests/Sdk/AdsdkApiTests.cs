@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using ADSDK;
 using IApiInterface.Request;
 using IApiInterface.Response;
+using MelvoRix;
 using MelvoRix.MessageBuilder;
 using Newtonsoft.Json.Linq;
 using UtilityManager;
@@ -81,7 +82,8 @@ namespace Enterprise.Tests.Sdk
                     try { terminal = new TerminalStandIn(terminalPort, Approve, payload => new PayloadJsonRequest().ProcessRequest(1, payload, ref unused)); }
                     catch (SocketException) when (attempt < 50) { Thread.Sleep(100); }
                 }
-                Thread.Sleep(500);
+                for (int wait = 0; wait < 100 && string.IsNullOrEmpty(BeltetraFactory.GetConnectedBeltetraIpAddress("1")); wait++)
+                    Thread.Sleep(100);
 
                 string sale = api.ProcessRequest("<TransRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID><ADSDKSpecVer>6.8</ADSDKSpecVer>" +
                     "<TransactionType>01</TransactionType><TransAmountDetails><TransactionTotal>9.99</TransactionTotal></TransAmountDetails></TransRequest>");

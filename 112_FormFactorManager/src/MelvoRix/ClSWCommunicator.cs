@@ -36,7 +36,6 @@ namespace FormFactorManager.MelvoRix
             {
                 if (listener == null || !listener.IsAlive)
                 {
-                    AesdkConfig.BELTETRA_PORT = AESDK_CONFIG.BELTETRA_PORT;
                     listener = new Thread(BeltetraFactory.StartBeltetraCommunicator) { IsBackground = true };
                     listener.Start();
                 }

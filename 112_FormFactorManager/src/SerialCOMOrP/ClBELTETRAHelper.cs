@@ -38,7 +38,7 @@ namespace FormFactorManager.SerialCOMOrP
         public static string ProcessSMRequest(string portData, ref char type)
         {
             bool parsed = false;
-            new ClCommonFunctions().ParseSMRequest(portData, ref parsed);
+            new ClCommonFunctions().ParseSMRequest(Inner(portData, "SM_DATA"), ref parsed);
             type = ' ';
             return parsed ? "<<ACK>>" : "<<NAK>>";
         }
@@ -50,7 +50,7 @@ namespace FormFactorManager.SerialCOMOrP
         {
             bool parsed = false;
             var communicator = new ClSMCommunicator();
-            ClSMRequestParameter parameters = communicator.ParseTraceParameters(portData, ref parsed);
+            ClSMRequestParameter parameters = communicator.ParseTraceParameters(Inner(portData, "TRACE_PARAMS"), ref parsed);
             if (parsed)
                 communicator.ProcessTraceParamsRequest(parameters);
             type = ' ';
@@ -87,6 +87,19 @@ namespace FormFactorManager.SerialCOMOrP
             responseCode = 'H';
             return "&ResponseCode=" + (stored ? "00" : "01") + "&ResponseText=" + (stored ? "STORED" : "NOT STORED") +
                 "&AdditionalInfo=" + request.ADDITIONALINFO;
+        }
+
+        /// <summary>
+        /// What stands between the tag's opening and closing in the frame.
+        /// </summary>
+        private static string Inner(string frame, string tag)
+        {
+            int start = frame.IndexOf("<" + tag + ">", StringComparison.OrdinalIgnoreCase);
+            int end = frame.IndexOf("</" + tag + ">", StringComparison.OrdinalIgnoreCase);
+            if (start < 0 || end < start)
+                return string.Empty;
+            start += tag.Length + 2;
+            return frame.Substring(start, end - start);
         }
 
         private static string Field(string data, string name)
