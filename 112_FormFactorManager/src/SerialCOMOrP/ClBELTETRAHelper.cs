@@ -57,10 +57,16 @@ namespace FormFactorManager.SerialCOMOrP
             return parsed ? "<<ACK>>" : "<<NAK>>";
         }
 
+        /// <summary>
+        /// The terminal's DUMMY/LIVE installation report: acknowledged when it names the
+        /// terminal's serial number.
+        /// </summary>
         public static string ProcessAutoInstallationDetails(string portData, ref char type)
         {
+            AutoInstallStatusInfo details = new ServiceManager.RegistrationManager.ClAutoInstallManager().ParseDummyLiveRequestParameters(portData);
+            Log.Info(GlobalVar.gThreadNo(1) + "Installation report of terminal " + details.SERIAL_NUMBER);
             type = ' ';
-            return "<<ACK>>";
+            return string.IsNullOrEmpty(details.SERIAL_NUMBER) ? "<<NAK>>" : "<<ACK>>";
         }
 
         public static string ProcessOfflineSale(CCTREQUESTDATA request, ref char responseCode) => Store(request, "OT", ref responseCode);
