@@ -10,10 +10,11 @@ namespace Enterprise.Tests.Sdk
 {
     /// <summary>
     /// The payment-switch library's listeners (076): the TCP listener with its port rule from
-    /// ajbini.cfg, the fep listener behind the stay-connected link and the HTTP listener service.
+    /// ajbini.cfg, the fep listener behind the stay-connected link, the link calling out to a host
+    /// and the HTTP listener service.
     /// The library reads ajbini.cfg once per process, so every test here writes the same file.
     /// </summary>
-    public sealed class SelvaraListenerTests
+    public sealed class SelvaraListenerTests : IDisposable
     {
         private static readonly int Allowed = FreePort();
         private static readonly int FepPort = FreePort(Allowed);
@@ -32,9 +33,14 @@ namespace Enterprise.Tests.Sdk
             }
         }
 
-        private static void WriteConfig()
+        public SelvaraListenerTests()
         {
             File.WriteAllText(Config, "TCP_RestrictIncomingPortRange = \"" + Allowed + "," + FepPort + "\"\nTCP_RestrictIncomingPortAction = \"Deny\"\n");
+        }
+
+        public void Dispose()
+        {
+            File.Delete(Config);
         }
 
         [Fact]
@@ -43,42 +49,33 @@ namespace Enterprise.Tests.Sdk
             int restricted = Allowed == 65535 ? Allowed - 1 : Allowed + 1;
             if (restricted == FepPort)
                 restricted = Allowed - 1;
-            WriteConfig();
+            var listener = new SELVARAListener(IPAddress.Loopback, Allowed);
+            listener.Start();
             try
             {
-                var listener = new SELVARAListener(IPAddress.Loopback, Allowed);
-                listener.Start();
-                try
+                using (var pos = new TcpClient("127.0.0.1", Allowed))
+                using (var accepted = listener.AcceptTcpClient())
                 {
-                    using (var pos = new TcpClient("127.0.0.1", Allowed))
-                    using (var accepted = listener.AcceptTcpClient())
-                    {
-                        byte[] request = Encoding.ASCII.GetBytes("FIPAY-REQUEST");
-                        pos.GetStream().Write(request, 0, request.Length);
-                        var received = new byte[request.Length];
-                        int read = 0;
-                        while (read < received.Length)
-                            read += accepted.GetStream().Read(received, read, received.Length - read);
-                        Assert.Equal("FIPAY-REQUEST", Encoding.ASCII.GetString(received));
-                    }
+                    byte[] request = Encoding.ASCII.GetBytes("FIPAY-REQUEST");
+                    pos.GetStream().Write(request, 0, request.Length);
+                    var received = new byte[request.Length];
+                    int read = 0;
+                    while (read < received.Length)
+                        read += accepted.GetStream().Read(received, read, received.Length - read);
+                    Assert.Equal("FIPAY-REQUEST", Encoding.ASCII.GetString(received));
                 }
-                finally
-                {
-                    listener.Stop();
-                }
-
-                Assert.Throws<Exception>(() => new SELVARAListener(IPAddress.Loopback, restricted).Start());
             }
             finally
             {
-                File.Delete(Config);
+                listener.Stop();
             }
+
+            Assert.Throws<Exception>(() => new SELVARAListener(IPAddress.Loopback, restricted).Start());
         }
 
         [Fact]
         public void FepListenerHandsAFramedRequestToTheSessionAndSendsTheReplyBack()
         {
-            WriteConfig();
             var link = new Connect_And_Stay_Connected_Connection_Class("POS") { AllowMultipleIncoming = true };
             string request = null;
             link.OnSessionEventControlEx += (socket, sessionEvent, error, data, from) =>
@@ -107,7 +104,44 @@ namespace Enterprise.Tests.Sdk
             finally
             {
                 link.StopListening();
-                File.Delete(Config);
+            }
+        }
+
+        [Fact]
+        public void StayConnectedLinkCallsTheHostAndFramesEachWayWithALengthHeader()
+        {
+            var host = new TcpListener(IPAddress.Loopback, 0);
+            host.Start();
+            var link = new Connect_And_Stay_Connected_Connection_Class("Host");
+            var replies = new System.Collections.Concurrent.BlockingCollection<string>();
+            link.OnSessionEventControl += (sessionEvent, error, data, description) =>
+            {
+                if (sessionEvent == Connect_And_Stay_Connected_Connection_Class.Session_Events.Incoming_Data)
+                    replies.Add(BaseRout.GetString(data));
+            };
+            try
+            {
+                link.CallRemote("Host", "127.0.0.1", ((IPEndPoint)host.LocalEndpoint).Port, "", "*INTNOH 0", 0);
+                using (var fromLink = host.AcceptTcpClient())
+                {
+                    for (int wait = 0; !link.isConnected() && wait < 100; wait++)
+                        System.Threading.Thread.Sleep(100);
+                    Assert.Equal(Connect_And_Stay_Connected_Connection_Class.Session_Errors.Success, link.SendData("AUTH 1.00"));
+                    var request = new byte[11];
+                    for (int read = 0; read < request.Length;)
+                        read += fromLink.GetStream().Read(request, read, request.Length - read);
+                    Assert.Equal("\u0000\u0009AUTH 1.00", Encoding.ASCII.GetString(request));
+
+                    byte[] approval = Encoding.ASCII.GetBytes("\u0000\u0008APPROVED");
+                    fromLink.GetStream().Write(approval, 0, approval.Length);
+                    Assert.True(replies.TryTake(out string reply, 10000));
+                    Assert.Equal("APPROVED", reply);
+                }
+            }
+            finally
+            {
+                link.Dispose();
+                host.Stop();
             }
         }
 
