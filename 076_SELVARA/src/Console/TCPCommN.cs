@@ -128,7 +128,7 @@ namespace SELVARA.Console
 
         public void Log(string msg)
         {
-            if (mTraceBox != null)
+            if (mTraceBox != null && mTraceBox.IsHandleCreated)
                 mTraceBox.BeginInvoke(new Action(() => mTraceBox.AppendText(msg + Environment.NewLine)));
             BaseRout.node_sys_log(Error_Number_SELVARA_Enum.Informational_Messages, "TCPCOM", msg);
         }
