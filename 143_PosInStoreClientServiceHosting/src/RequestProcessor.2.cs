@@ -22,7 +22,6 @@ using Pos.State.TillManagement;
 using Pos.State.Validation;
 using Syrator.FeatureFlags.Abstractions;
 using Microsoft.Extensions.Logging;
-using OnlineOrder = Pos.State.Ordering.OnlineOrder;
 
 namespace Pos.InStoreClientService.Hosting
 {

@@ -4,7 +4,7 @@ namespace Pos.InStoreClientService.Hosting.RequestHandlers
     /// Base of the request handlers: a request is validated first and processed only when the
     /// validation does not throw.
     /// </summary>
-    internal abstract class RequestHandler : IRequestHandler
+    public abstract class RequestHandler : IRequestHandler
     {
         public void Execute()
         {
