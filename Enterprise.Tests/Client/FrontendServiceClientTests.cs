@@ -170,6 +170,25 @@ namespace Enterprise.Tests.Client
             Assert.Equal("2222", (string)Assert.Single(posted["GiftCardAudits"])["CardNumber"]);
         }
 
+        [Fact]
+        public void AlertsAreReadWithTheSettingsOfTheirTypeAndNoneIsEmpty()
+        {
+            _options.AuthorizationToken = Authenticate(AccessKey);
+            var terminal = new TerminalHttpInStoreFrontendService(_options, NullLoggerFactory.Instance);
+            Assert.Empty(terminal.GetAlertConfiguration(new AlertConfigurationRequest(_locationId)));
+
+            _service.Alerts = JObject.FromObject(new System.Collections.Generic.Dictionary<int, object>
+            {
+                [5] = new { Id = 5, Name = "Drawer", type = 1, Active = true, Settings = new { AlertInterval = 15, Value = 300m } },
+                [6] = new { Id = 6, Name = "Voids", type = 6, Active = true, Settings = new { AlertInterval = 30 } }
+            });
+            var alerts = terminal.GetAlertConfiguration(new AlertConfigurationRequest(_locationId));
+
+            var drawer = Assert.IsType<Pos.Alerting.CashInDrawerAlertSettings>(alerts[5].Settings);
+            Assert.Equal((15, 300m, "Drawer"), (drawer.AlertInterval, drawer.Value, alerts[5].Name));
+            Assert.IsType<Pos.Alerting.VoidAmountAlertSettings>(alerts[6].Settings);
+        }
+
         /// <summary>The terminal's mapper with only the profiles a test's handlers use; its full
         /// mapper (SyratorMapper) waits on 119's other profiles.</summary>
         private class ProfileMapper : InStoreFrontendService.TerminalClient.Services.IMapper

@@ -9,7 +9,8 @@
 // optionally for ?businessDate=) with it, stamped with the time of the update, and serves the
 // images it holds by id (media/images/{id}; 404 for an unknown id). It begins terminal sessions
 // (sessions/{number}/begin) for the terminals it knows, one client at a time each (result code
-// 1001 for another client, 1004 for an unknown terminal), and keeps the audits posted to audits.
+// 1001 for another client, 1004 for an unknown terminal), keeps the audits posted to audits and
+// serves the location's alerts (Alerts; 404 while it has none).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -76,6 +77,9 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>The client holding the session of each terminal number.</summary>
         public ConcurrentDictionary<int, Guid> Sessions { get; } = new ConcurrentDictionary<int, Guid>();
+
+        /// <summary>The location's active alerts by id, as the service sends them; null for none.</summary>
+        public JObject Alerts { get; set; }
 
         /// <summary>Each audit collection posted (CreditCardAudits, GiftCardAudits), in order.</summary>
         public ConcurrentQueue<JObject> Audits { get; } = new ConcurrentQueue<JObject>();
@@ -221,6 +225,12 @@ namespace Stubs.InStoreFrontendService
                 }
 
                 data = new { ServerTime = DateTimeOffset.Now, ServerType = 0, TerminalId = terminalId };
+                return 200;
+            }
+
+            if (resource == "Alerts" && request.HttpMethod == "GET" && Alerts != null)
+            {
+                data = Alerts;
                 return 200;
             }
 

@@ -20,6 +20,7 @@ namespace InStoreFrontendService.TerminalClient.Mapping
             CreateMap<AddFutureDateOrderCommand, AddFutureDateOrder>();
             CreateMap<AddLoyaltyActivityForNewCardCommand, AddLoyaltyActivityForNewCard>();
             CreateMap<DeleteLoyaltyActivityForOrderCommand, RemoveLoyaltyActivity>();
+            CreateMap<NotifyFutureDateOrderCommand, NotifyFutureDateOrder>();
             CreateMap<ProcessClosedOrderForLoyaltyCommand, ProcessClosedOrderForLoyalty>();
             CreateMap<SendElectronicReceiptCommand, SendElectronicReceipt>();
             CreateMap<SendOrderBumpEmailCommand, SendOrderBumpEmail>();
