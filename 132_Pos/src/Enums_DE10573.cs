@@ -28,7 +28,9 @@ namespace Pos {
 		No,
 		For,
 		Sub,
-		OnSide
+		OnSide,
+		// the code of a modifier that a substitution's price moves to (read by the state processor, 178)
+		SubstitutionOverridden
 	}
 
 	#endregion
@@ -463,7 +465,11 @@ namespace Pos {
 		TenderRetail,
 		BraraVo,
 		Elavon,
-		FreedomPay
+		FreedomPay,
+		// Models of earlier settings versions, read by the version 20 settings converter.
+		AxiumDx8000,
+		Sybeno_iSeries,
+		Sybeno_iSeries_Ethernet
 	}
 
 	#endregion

@@ -5,8 +5,8 @@ namespace Pos.Alerting {
 	#region Alert
 
 	/// <summary>
-	/// One alert rule of the location, as the frontend service gives it (GetAlertConfiguration)
-	/// and alert updates change it; Settings holds the rule of its Type.
+	/// One alert rule as the in-store frontend service hands it out: its type picks the
+	/// settings subclass; with LimitLocations set it applies only at the listed locations.
 	/// </summary>
 	public class Alert {
 		public int Id { get; set; }
@@ -14,9 +14,9 @@ namespace Pos.Alerting {
 		public AlertType Type { get; set; }
 		public bool Active { get; set; }
 		public AlertSettings Settings { get; set; }
-		public List<int> RoleIds { get; set; }
+		public List<int> RoleIds { get; set; } = new List<int>();
 		public bool LimitLocations { get; set; }
-		public List<Guid> LocationIds { get; set; }
+		public List<Guid> LocationIds { get; set; } = new List<Guid>();
 	}
 
 	#endregion

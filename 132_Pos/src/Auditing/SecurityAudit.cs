@@ -3,8 +3,7 @@ using System;
 namespace Pos.Auditing
 {
     /// <summary>
-    /// A security event's audit record (AddAuditsRequest's third kind); it carries only the
-    /// common audit fields.
+    /// A security audit record (AddAuditsRequest's third kind): what Audit holds, nothing more.
     /// </summary>
     [Serializable]
     public class SecurityAudit : Audit

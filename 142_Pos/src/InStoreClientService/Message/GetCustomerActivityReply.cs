@@ -1,11 +1,11 @@
-using Syrator.Foundation;
 using Newtonsoft.Json;
 using Pos.Historical;
+using Syrator.Foundation;
 
 namespace Pos.InStoreClientService.Message
 {
     /// <summary>
-    /// A customer's past orders, loyalty data entries and loyalty awards.
+    /// A customer's activity: orders, loyalty data entries and loyalty awards.
     /// </summary>
     [XmlSerializeIgnore]
     public class GetCustomerActivityReply : ISerialize

@@ -1,11 +1,12 @@
 using System;
-using Syrator.Foundation;
 using Newtonsoft.Json;
+using Syrator.Foundation;
 
 namespace Pos.InStoreClientService.Message
 {
     /// <summary>
-    /// Asks for a customer's activity; the flags say which parts of GetCustomerActivityReply to fill.
+    /// Asks for a customer's activity: the flags say which of the reply's three lists (orders,
+    /// loyalty data entries, loyalty awards) are wanted.
     /// </summary>
     [XmlSerializeIgnore]
     public class GetCustomerActivityRequest : RequestBase
