@@ -31,7 +31,7 @@ namespace Pos.Register.Data.DataAccess
                     _connection.Close();
                 }
 
-                var connStr = new SqliteConnectionStringBuilder("Data Source=" + _options.DatabaseName)
+                var connStr = new SqliteConnectionStringBuilder("Data Source=" + EncryptedSqlite.DataSource(_options.DatabaseName))
                 {
                     Mode = SqliteOpenMode.ReadWriteCreate,
                     Password = Schema.Constants.Password

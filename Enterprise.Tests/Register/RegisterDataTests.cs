@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using Microsoft.Extensions.DependencyInjection;
+using Pos.Register.Data.DataAccess;
+using Pos.Register.Data.Schema;
+using Pos.State.Data;
+using Pos.State.Events;
+using Xunit;
+
+namespace Enterprise.Tests.Register
+{
+    /// <summary>The register's journal event log (162) on its password-protected SQLite file, as AddDataAccessServices wires it.</summary>
+    public class RegisterDataTests : IDisposable
+    {
+        private readonly string _database = Path.Combine(Path.GetTempPath(), "journal-" + Guid.NewGuid().ToString("N") + ".db");
+
+        public void Dispose()
+        {
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            File.Delete(_database);
+        }
+
+        [Fact]
+        public void JournalEventsAreWrittenAndStaleDaysPurged()
+        {
+            var provider = new ServiceCollection().AddLogging().AddDataAccessServices()
+                .Configure<JournalEventLogOptions>(o => { o.DatabaseName = _database; o.NumberDaysToStore = 30; })
+                .BuildServiceProvider();
+            provider.GetRequiredService<IJournalEventLogSchemaManager>().EnsureSchemaIsCurrent();
+            var repository = provider.GetRequiredService<IJournalEventLogRepository>();
+
+            repository.AddJournalEvent(new SkimCashEvent(5, 2, DateTime.Now, 120m, 7) { BusinessDate = DateTime.Today, Source = 3, Sequence = 41 }, JournalEntryStatus.Processed);
+            repository.AddJournalEvent(new SkimCashEvent(5, 2, DateTime.Now, 80m, 7) { BusinessDate = DateTime.Today.AddDays(-40), Source = 3, Sequence = 9 }, JournalEntryStatus.Processed);
+            repository.ClearStaleJournalEvents();
+
+            var command = provider.GetRequiredService<IJournalEventLogConnectionFactory>().Create().CreateCommand();
+            command.CommandText = "SELECT SourceSequence, Type, EventJson FROM JournalEventLogs";
+            using (var reader = command.ExecuteReader())
+            {
+                Assert.True(reader.Read());
+                Assert.Equal(41L, reader.GetInt64(0));
+                Assert.Equal(nameof(Event.SkimCash), reader.GetString(1));
+                Assert.Contains("120", reader.GetString(2));
+                Assert.False(reader.Read());
+            }
+            Assert.NotEqual("SQLite format 3", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(_database), 0, 15));
+        }
+    }
+}
