@@ -1,0 +1,10 @@
+// Stand-in for MQTTnet 4 (client and managed client), which 167 is written against: the served
+// MQTTnet 5 has no .NET Framework build. A small MQTT 3.1.1 client over TCP (connect, subscribe,
+// unsubscribe, QoS 0 publish), members 167 calls only.
+namespace MQTTnet.Extensions.ManagedClient
+{
+    public static class MqttFactoryExtensions
+    {
+        public static IManagedMqttClient CreateManagedMqttClient(this MqttFactory factory) => new ManagedMqttClient();
+    }
+}
