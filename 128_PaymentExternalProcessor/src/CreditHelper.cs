@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using Pos.Global.Settings;
+using Pos.Groups;
+using Pos.Settings;
+using Syrator.Integration.Settings;
 using Pos.ExternalPayments;
 using Payment.Common;
 using Syrator.Credit;
@@ -14,6 +19,30 @@ namespace Payment.ExternalProcessor
 
         private const string ForceWebService = "ForceWebService";
         #endregion
+
+        /// <summary>
+        /// The connection settings of the location's credit processor: the processor named by the
+        /// integration settings, its settings read into that processor's ConnectionProperties type,
+        /// with the host address the global settings keep for Tsys. Null when no processor is named
+        /// or its type cannot be found.
+        /// </summary>
+        public ConnectionProperties GetProcessorConnectionProperties(ILocationSettings settings, IIntegrationSettingsFactory integrationSettingsFactory,
+            GroupProcessorSettings groupProcessorSettings, ProcessorSettings globalProcessorSettings)
+        {
+            var processorType = integrationSettingsFactory?.GetCreditProviderName(settings);
+            var connectionPropertiesType = GetCreditProcessorConnectionPropertiesType(processorType);
+            if (connectionPropertiesType == null)
+                return null;
+
+            var additionalSettings = new Dictionary<string, object>();
+            // The Tsys host is kept in the global settings, not in the location's processor settings.
+            if (string.Equals(processorType, "Tsys", StringComparison.OrdinalIgnoreCase) && globalProcessorSettings?.Tsys != null)
+            {
+                additionalSettings.Add("url", globalProcessorSettings.Tsys.Url);
+            }
+
+            return integrationSettingsFactory.GetCreditSettings<ConnectionProperties>(settings, connectionPropertiesType, additionalSettings);
+        }
 
         /// <summary>
         /// Returns null for a null or empty name, and also when neither the Syrator.Credit name nor
