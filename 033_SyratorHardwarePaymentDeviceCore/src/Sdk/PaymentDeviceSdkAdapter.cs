@@ -34,20 +34,20 @@ namespace Syrator.Hardware.PaymentDevice.Core.Sdk
             saleData.Add(new NameValuePair("SignatureMimeType", sdkResult.SignatureMimeType));
             // The last argument is passed as null; tip and approved amount come straight from the
             // SDK response without checks.
-            PaymentDeviceSaleResult result = new PaymentDeviceSaleResult(sdkResult.ResultCode, sdkResult.ApprovedAmount,
+            PaymentDeviceSaleResult result = new PaymentDeviceSaleResult((PaymentDeviceResultCode)sdkResult.ResultCode, sdkResult.ApprovedAmount,
                 sdkResult.TipAmount, saleData, null);
             return result;
         }
 
         public PaymentDeviceBaseResult TransformBeginSessionResult(PaymentDeviceBeginSessionResponseSdk sdkResult)
         {
-            PaymentDeviceBeginSessionResult result = new PaymentDeviceBeginSessionResult(sdkResult.ResultCode, sdkResult.Message);
+            PaymentDeviceBeginSessionResult result = new PaymentDeviceBeginSessionResult((PaymentDeviceResultCode)sdkResult.ResultCode, sdkResult.Message);
             return result;
         }
 
         public PaymentDeviceBaseResult TransformEndSessionResult(PaymentDeviceEndSessionResponseSdk sdkResult)
         {
-            PaymentDeviceEndSessionResult result = new PaymentDeviceEndSessionResult(sdkResult.ResultCode);
+            PaymentDeviceEndSessionResult result = new PaymentDeviceEndSessionResult((PaymentDeviceResultCode)sdkResult.ResultCode);
             return result;
         }
 
@@ -68,22 +68,19 @@ namespace Syrator.Hardware.PaymentDevice.Core.Sdk
             refundData.Add(new NameValuePair("AuthorizationCode_Packed", sdkResult.AuthorizationCode));
             refundData.Add(new NameValuePair("ReferenceNumber", sdkResult.ReferenceNumber));
            
-            PaymentDeviceRefundResult result = new PaymentDeviceRefundResult(sdkResult.ResultCode, sdkResult.ApprovedAmount, refundData, null);
+            PaymentDeviceRefundResult result = new PaymentDeviceRefundResult((PaymentDeviceResultCode)sdkResult.ResultCode, sdkResult.ApprovedAmount, refundData, null);
             return result;
         }
 
         /// <summary>
-        /// Only Cash, Mobile and Card map; every other SDK value, including None, becomes null.
+        /// Only a credit card maps (the SDK's payment types have no cash); every other SDK value,
+        /// including None, becomes null.
         /// </summary>
         public PaymentType? GetPaymentTypeFromSdkPaymentType(PaymentDevicePaymentTypeSdk paymentDevicePaymentType)
         {
             switch (paymentDevicePaymentType)
             {
-                case PaymentDevicePaymentTypeSdk.Cash:
-                    return PaymentType.Cash;
-                case PaymentDevicePaymentTypeSdk.Mobile:
-                    return PaymentType.Mobile;
-                case PaymentDevicePaymentTypeSdk.Card:
+                case PaymentDevicePaymentTypeSdk.Credit:
                     return PaymentType.CreditCard;
                 default:
                     return null;
@@ -103,12 +100,8 @@ namespace Syrator.Hardware.PaymentDevice.Core.Sdk
             {
                 switch (paymentType.Value)
                 {
-                    case PaymentType.Cash:
-                        return PaymentDevicePaymentTypeSdk.Cash;
                     case PaymentType.CreditCard:
-                        return PaymentDevicePaymentTypeSdk.Card;
-                    case PaymentType.Mobile:
-                        return PaymentDevicePaymentTypeSdk.Mobile;
+                        return PaymentDevicePaymentTypeSdk.Credit;
                 }
             }
             return PaymentDevicePaymentTypeSdk.None;
