@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text;
 using System.Threading;
 using Microsoft.Extensions.Logging.Abstractions;
 using Syrator.Hardware;
@@ -25,9 +24,7 @@ namespace Enterprise.Tests.Hardware
                 var unit = new Thread(() =>
                 {
                     Thread.Sleep(200);
-                    var report = Encoding.ASCII.GetBytes("+1,1-555-123-4567,DOE JOHN,2\r\n+2,2,3\r\n");
-                    line.Device.Write(report, 0, report.Length);
-                    line.Device.Flush();
+                    line.Write("+1,1-555-123-4567,DOE JOHN,2\r\n+2,2,3\r\n");
                 });
                 unit.Start();
 

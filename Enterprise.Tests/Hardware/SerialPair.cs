@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Ports;
+using System.Text;
 using System.Threading;
 
 namespace Enterprise.Tests.Hardware
@@ -25,7 +27,8 @@ namespace Enterprise.Tests.Hardware
             {
                 Thread.Sleep(50);
             }
-            Device = new FileStream(DeviceLink, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+            Device = new SerialPort { PortName = DeviceLink, ReadTimeout = 3000 };
+            Device.Open();
         }
 
         public string PortLink { get; }
@@ -33,7 +36,29 @@ namespace Enterprise.Tests.Hardware
         public string DeviceLink { get; }
 
         /// <summary>The device's end of the line.</summary>
-        public FileStream Device { get; }
+        public SerialPort Device { get; }
+
+        /// <summary>What the program sent, up to and with <paramref name="end"/> (waits at most 3 s a byte).</summary>
+        public string ReadUntil(string end)
+        {
+            var text = new StringBuilder();
+            try
+            {
+                while (!text.ToString().EndsWith(end))
+                {
+                    text.Append((char)Device.ReadByte());
+                }
+            }
+            catch (TimeoutException)
+            {
+            }
+            return text.ToString();
+        }
+
+        public void Write(string text)
+        {
+            Device.Write(text);
+        }
 
         public void Dispose()
         {

@@ -1,0 +1,55 @@
+using System.Threading;
+using Syrator.Hardware;
+using Xunit;
+
+namespace Enterprise.Tests.Hardware
+{
+    /// <summary>
+    /// The serial scale and customer display, each driven through its server as the register's
+    /// device managers drive it, against a device played on a pseudo-terminal pair.
+    /// </summary>
+    public class SerialDeviceTests
+    {
+        [Fact]
+        public void ScaleReportsTheWeightAndAMotionError()
+        {
+            using (var line = new SerialPair(218))
+            {
+                var scale = new MettlerToledoScale();
+                scale.Initialize(new ScaleSettings { ComPort = 218, BaudRate = 9600 });
+                scale.Open();
+                string weighCommand = null, tareCommand = null;
+                var device = new Thread(() =>
+                {
+                    weighCommand = line.ReadUntil("\n");
+                    line.Write("\u00021.25\r");
+                    tareCommand = line.ReadUntil("\n");
+                    line.Write("\u0002?\u0001\r");
+                });
+                device.Start();
+
+                Assert.Equal(1.25m, scale.GetWeight());
+                Assert.Throws<ScaleInMotionException>(() => scale.Tare(2.5m));
+                Assert.True(device.Join(3000));
+                scale.Close();
+                Assert.Equal("W\n", weighCommand);
+                Assert.Equal("T00250\n", tareCommand);
+            }
+        }
+
+        [Fact]
+        public void CustomerDisplayShowsTwoLines()
+        {
+            using (var line = new SerialPair(219))
+            {
+                var display = new CD5220CustomerDisplay();
+                display.Initialize(new CustomerDisplaySettings { ComPort = 219, BaudRate = 9600, DisplayWidth = 20 });
+                display.Open();
+                display.UpdateDisplay("Burger", "Total 9.99");
+
+                Assert.Equal("\f\u001bQABurger\r\u001bQBTotal 9.99\r", line.ReadUntil("9.99\r"));
+                display.Close();
+            }
+        }
+    }
+}
