@@ -4,6 +4,7 @@ using Pos.Kitchen.Interfaces.DataAccess;
 using Pos.Kitchen.Interfaces.Enums;
 using Pos.Kitchen.Interfaces.Factories;
 using Pos.Kitchen.Interfaces.Models;
+using Pos.State.Interfaces;
 using Pos.State.Kitchen;
 using System;
 using System.Collections.Generic;

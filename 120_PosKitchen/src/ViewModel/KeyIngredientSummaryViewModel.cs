@@ -262,7 +262,7 @@ namespace Pos.Kitchen.ViewModel
             DisplayLocation = _model.DisplayLocation;
             // Show is derived from DisplayLocation, so DisplayLocation must be assigned before
             // this line.
-            Show = DisplayLocation != KeyIngredientLocations.NotDisplayed;
+            Show = DisplayLocation != KeyIngredientLocations.None;
             BackgroundColor = _model.DisplayTextBackgroundColor;
             CellBorderColor = _model.CellBorderColor;
             ColumnCount = _model.ColumnCount;

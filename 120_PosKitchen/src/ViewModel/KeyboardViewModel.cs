@@ -199,8 +199,8 @@ namespace Pos.Kitchen.ViewModel
             if (_model.IsToggleActiveViewsEnabled == false &&
                 _secondaryDisplayViewModel != null &&
                 _primaryDisplayViewModel is IOrderCardDisplayViewModel orderCardViewModel &&
-                keyModel.ActionType >= Interfaces.Enums.KitchenActionType.OrderItem1 &&
-                keyModel.ActionType <= Interfaces.Enums.KitchenActionType.OrderItem16)
+                keyModel.ActionType >= Interfaces.Enums.KitchenActionType.BumpCellOne &&
+                keyModel.ActionType <= Interfaces.Enums.KitchenActionType.BumpCellSixteen)
             {
                 var orderCardDisplayItemCount = orderCardViewModel.RowCount * orderCardViewModel.ColumnCount;
                 return ((int) keyModel.ActionType <= orderCardDisplayItemCount) ? _primaryDisplayViewModel : _secondaryDisplayViewModel;
@@ -227,77 +227,77 @@ namespace Pos.Kitchen.ViewModel
 
             switch (keyModel.ActionType)
             {
-                case Interfaces.Enums.KitchenActionType.OrderItem1:
+                case Interfaces.Enums.KitchenActionType.BumpCellOne:
                     Bump(1, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem2:
+                case Interfaces.Enums.KitchenActionType.BumpCellTwo:
                     Bump(2, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem3:
+                case Interfaces.Enums.KitchenActionType.BumpCellThree:
                     Bump(3, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem4:
+                case Interfaces.Enums.KitchenActionType.BumpCellFour:
                     Bump(4, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem5:
+                case Interfaces.Enums.KitchenActionType.BumpCellFive:
                     Bump(5, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem6:
+                case Interfaces.Enums.KitchenActionType.BumpCellSix:
                     Bump(6, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem7:
+                case Interfaces.Enums.KitchenActionType.BumpCellSeven:
                     Bump(7, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem8:
+                case Interfaces.Enums.KitchenActionType.BumpCellEight:
                     Bump(8, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem9:
+                case Interfaces.Enums.KitchenActionType.BumpCellNine:
                     Bump(9, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem10:
+                case Interfaces.Enums.KitchenActionType.BumpCellTen:
                     Bump(10, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem11:
+                case Interfaces.Enums.KitchenActionType.BumpCellEleven:
                     Bump(11, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem12:
+                case Interfaces.Enums.KitchenActionType.BumpCellTwelve:
                     Bump(12, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem13:
+                case Interfaces.Enums.KitchenActionType.BumpCellThirteen:
                     Bump(13, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem14:
+                case Interfaces.Enums.KitchenActionType.BumpCellFourteen:
                     Bump(14, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem15:
+                case Interfaces.Enums.KitchenActionType.BumpCellFifteen:
                     Bump(15, displayViewModel);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem16:
+                case Interfaces.Enums.KitchenActionType.BumpCellSixteen:
                     Bump(16, displayViewModel);
                     break;
-                // Summary switches between the card view and the summary-with-key-ingredients
+                // ToggleSummary switches between the card view and the summary-with-key-ingredients
                 // view. It is ignored in every other view.
-                case Interfaces.Enums.KitchenActionType.Summary:
+                case Interfaces.Enums.KitchenActionType.ToggleSummary:
                     if (displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderCard ||
                         displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderSummaryWithKeyIngredients)
                     {
                         displayViewModel.BumpBarViewModel.SummaryCommand.Execute(null);
                     }
                     break;
-                case Interfaces.Enums.KitchenActionType.ItemFire:
+                case Interfaces.Enums.KitchenActionType.FireItem:
                     if (displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderSummary)
                     {
                         displayViewModel.BumpBarViewModel.FireSelectedOrderItem();
                     }
                     break;
-                case Interfaces.Enums.KitchenActionType.PageDown:
+                case Interfaces.Enums.KitchenActionType.NextPage:
                     if (displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderSummary ||
                         displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderCard)
                     {
                         displayViewModel.BumpBarViewModel.PageDownCommand.Execute(null);
                     }
                     break;
-                case Interfaces.Enums.KitchenActionType.PageUp:
+                case Interfaces.Enums.KitchenActionType.PreviousPage:
                     if (displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderSummary ||
                         displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderCard)
                     {
@@ -305,9 +305,9 @@ namespace Pos.Kitchen.ViewModel
                     }
                     break;
                 // On a split-screen card view with a single keypad and without Show-All toggling,
-                // MoveDown moves focus to the secondary screen instead of scrolling. This path
+                // ScrollDown moves focus to the secondary screen instead of scrolling. This path
                 // expects a secondary view to exist.
-                case Interfaces.Enums.KitchenActionType.MoveDown:
+                case Interfaces.Enums.KitchenActionType.ScrollDown:
                     if (displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderSummary)
                     {
                         displayViewModel.BumpBarViewModel.MoveDownCommand.Execute(null);
@@ -319,9 +319,9 @@ namespace Pos.Kitchen.ViewModel
                         SetActiveKitchenView(_secondaryDisplayViewModel.ViewId);
                     }
                     break;
-                // This mirrors MoveDown: on a split-screen card view, MoveUp hands focus back to
+                // This mirrors ScrollDown: on a split-screen card view, ScrollUp hands focus back to
                 // the primary screen.
-                case Interfaces.Enums.KitchenActionType.MoveUp:
+                case Interfaces.Enums.KitchenActionType.ScrollUp:
                     if (displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderSummary)
                     {
                         displayViewModel.BumpBarViewModel.MoveUpCommand.Execute(null);
@@ -335,7 +335,7 @@ namespace Pos.Kitchen.ViewModel
                     break;
                 // The two checks are exclusive: a summary view recalls the last item, and a card
                 // view recalls the last order.
-                case Interfaces.Enums.KitchenActionType.RecallLastItem:
+                case Interfaces.Enums.KitchenActionType.RecallLastBumpedOrder:
                     if (displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderSummary)
                     {
                         displayViewModel.BumpBarViewModel.RecallLastOrderItem();
@@ -355,10 +355,10 @@ namespace Pos.Kitchen.ViewModel
                         displayViewModel.BumpBarViewModel.RecallLastOrderItem();
                     }
                     break;
-                // ToggleScreen only swaps screens when Show-All toggling is enabled. It flips to
+                // ToggleActiveView only swaps screens when Show-All toggling is enabled. It flips to
                 // whichever view is not active at the moment and expects a secondary view to
                 // exist.
-                case Interfaces.Enums.KitchenActionType.ToggleScreen:
+                case Interfaces.Enums.KitchenActionType.ToggleActiveView:
                     if (displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderSummary ||
                         displayViewModel.DisplayingViewType == Interfaces.Enums.DisplayViewType.OrderCard)
                     {
@@ -374,71 +374,71 @@ namespace Pos.Kitchen.ViewModel
         }
 
         /// <summary>
-        /// In the recall view, item keys 1–16 select rows, ItemBump closes the view, RecallOrder
+        /// In the recall view, item keys 1–16 select rows, Cancel closes the view, RecallOrder
         /// recalls the selected order, and the move keys scroll. All other actions are ignored.
         /// </summary>
         private void HandleActionInRecallOrderView(IRecallOrderViewModel recallOrderViewModel, Interfaces.Enums.KitchenActionType actionType)
         {
             switch (actionType)
             {
-                case Interfaces.Enums.KitchenActionType.OrderItem1:
+                case Interfaces.Enums.KitchenActionType.BumpCellOne:
                     recallOrderViewModel.SelectRow(1);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem2:
+                case Interfaces.Enums.KitchenActionType.BumpCellTwo:
                     recallOrderViewModel.SelectRow(2);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem3:
+                case Interfaces.Enums.KitchenActionType.BumpCellThree:
                     recallOrderViewModel.SelectRow(3);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem4:
+                case Interfaces.Enums.KitchenActionType.BumpCellFour:
                     recallOrderViewModel.SelectRow(4);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem5:
+                case Interfaces.Enums.KitchenActionType.BumpCellFive:
                     recallOrderViewModel.SelectRow(5);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem6:
+                case Interfaces.Enums.KitchenActionType.BumpCellSix:
                     recallOrderViewModel.SelectRow(6);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem7:
+                case Interfaces.Enums.KitchenActionType.BumpCellSeven:
                     recallOrderViewModel.SelectRow(7);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem8:
+                case Interfaces.Enums.KitchenActionType.BumpCellEight:
                     recallOrderViewModel.SelectRow(8);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem9:
+                case Interfaces.Enums.KitchenActionType.BumpCellNine:
                     recallOrderViewModel.SelectRow(9);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem10:
+                case Interfaces.Enums.KitchenActionType.BumpCellTen:
                     recallOrderViewModel.SelectRow(10);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem11:
+                case Interfaces.Enums.KitchenActionType.BumpCellEleven:
                     recallOrderViewModel.SelectRow(11);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem12:
+                case Interfaces.Enums.KitchenActionType.BumpCellTwelve:
                     recallOrderViewModel.SelectRow(12);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem13:
+                case Interfaces.Enums.KitchenActionType.BumpCellThirteen:
                     recallOrderViewModel.SelectRow(13);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem14:
+                case Interfaces.Enums.KitchenActionType.BumpCellFourteen:
                     recallOrderViewModel.SelectRow(14);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem15:
+                case Interfaces.Enums.KitchenActionType.BumpCellFifteen:
                     recallOrderViewModel.SelectRow(15);
                     break;
-                case Interfaces.Enums.KitchenActionType.OrderItem16:
+                case Interfaces.Enums.KitchenActionType.BumpCellSixteen:
                     recallOrderViewModel.SelectRow(16);
                     break;
-                case Interfaces.Enums.KitchenActionType.ItemBump:
+                case Interfaces.Enums.KitchenActionType.Cancel:
                     recallOrderViewModel.CloseExecuted();
                     break;
                 case Interfaces.Enums.KitchenActionType.RecallOrder:
                     recallOrderViewModel.RecallOrderExecuted();
                     break;
-                case Interfaces.Enums.KitchenActionType.MoveDown:
+                case Interfaces.Enums.KitchenActionType.ScrollDown:
                     recallOrderViewModel.ScrollDownExecuted();
                     break;
-                case Interfaces.Enums.KitchenActionType.MoveUp:
+                case Interfaces.Enums.KitchenActionType.ScrollUp:
                     recallOrderViewModel.ScrollUpExecuted();
                     break;
             }
