@@ -210,7 +210,7 @@ namespace Syrator.Hardware.Kitchen.External
                 PriorityValue = sort,
                 Quantity = 1,
                 Seat = seat,
-                Type = ItemTypes.Item,
+                Type = ItemTypes.FoodItem,
                 UnitPrice = (float)price,
             };
             ZenmerexEvmevex.NewItemEx(orderId, sendNumber, ref item);
@@ -233,7 +233,7 @@ namespace Syrator.Hardware.Kitchen.External
                 PriorityValue = sort,
                 Quantity = 1,
                 Seat = seat,
-                Type = ItemTypes.Item,
+                Type = ItemTypes.FoodItem,
                 UnitPrice = (float)price,
             };
             ZenmerexEvmevex.ModifyItemEx(orderId, sendNumber, ref item);
@@ -255,7 +255,7 @@ namespace Syrator.Hardware.Kitchen.External
                 PriorityValue = sort,
                 Quantity = 1,
                 Seat = seat,
-                Type = ItemTypes.Item,
+                Type = ItemTypes.FoodItem,
                 UnitPrice = (float)price,
             };
             ZenmerexEvmevex.ModifyItemEx(orderId, sendNumber, ref item);
@@ -277,7 +277,7 @@ namespace Syrator.Hardware.Kitchen.External
                 PriorityValue = 0,
                 Quantity = 1,
                 Seat = 0,
-                Type = ItemTypes.Modifier,
+                Type = ItemTypes.Condiment,
                 UnitPrice = 0f
             };
             ZenmerexEvmevex.ModifyItemEx(orderId, sendNumber, ref item);
@@ -300,7 +300,7 @@ namespace Syrator.Hardware.Kitchen.External
                 PriorityValue = sort,
                 Quantity = 1,
                 Seat = seat,
-                Type = ItemTypes.ParentComboItem,
+                Type = ItemTypes.ComboItem,
                 UnitPrice = (float)price,
             };
             ZenmerexEvmevex.NewItemEx(orderId, sendNumber, ref item);
@@ -319,7 +319,7 @@ namespace Syrator.Hardware.Kitchen.External
                 PriorityValue = sort,
                 Quantity = 1,
                 Seat = seat,
-                Type = ItemTypes.Item,
+                Type = ItemTypes.FoodItem,
                 UnitPrice = (float)price,
             };
             ZenmerexEvmevex.NewItemEx(orderId, sendNumber, ref item);
@@ -342,7 +342,7 @@ namespace Syrator.Hardware.Kitchen.External
                 PriorityValue = sort,
                 Quantity = 1,
                 Seat = seat,
-                Type = ItemTypes.Modifier,
+                Type = ItemTypes.Condiment,
                 UnitPrice = (float)price,
             };
             ZenmerexEvmevex.NewItemEx(orderId, sendNumber, ref item);
@@ -361,7 +361,7 @@ namespace Syrator.Hardware.Kitchen.External
                 PriorityValue = sort,
                 Quantity = 1,
                 Seat = seat,
-                Type = ItemTypes.Modifier,
+                Type = ItemTypes.Condiment,
                 UnitPrice = (float)price,
             };
             ZenmerexEvmevex.ModifyItemEx(orderId, sendNumber, ref item);
@@ -393,7 +393,7 @@ namespace Syrator.Hardware.Kitchen.External
                 PriorityValue = 0,
                 Quantity = 1,
                 Seat = 0,
-                Type = ItemTypes.Modifier,
+                Type = ItemTypes.Condiment,
                 UnitPrice = 0f
             };
             ZenmerexEvmevex.NewItemEx(orderId, sendNumber, ref item);
