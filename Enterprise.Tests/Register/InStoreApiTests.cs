@@ -83,7 +83,7 @@ namespace Enterprise.Tests.Register
             finally
             {
                 await mqtt.StopAsync();
-                hub.Kill();
+                if (!hub.HasExited) hub.Kill();
             }
         }
     }
