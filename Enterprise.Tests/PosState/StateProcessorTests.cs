@@ -5,6 +5,8 @@ using Microsoft.Extensions.Logging.Abstractions;
 using Pos;
 using Pos.Clients;
 using Pos.Settings;
+using Pos.Settings.Changes;
+using Pos.Settings.Changes.Apply;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Events;
@@ -107,6 +109,49 @@ namespace Enterprise.Tests.PosState
             Assert.True(order.Closed);
             Assert.Equal(4.50m, order.Total);
             Assert.Equal(5m, order.Payments.Single().Amount);
+        }
+        private static Changeset EmployeeChangeset(params PropertiedItem[] items)
+        {
+            var employees = new TargetItem("Employees");
+            employees.Children.AddRange(items);
+            var changeset = new Changeset(Scope.Location);
+            changeset.Items.Add(employees);
+            return changeset;
+        }
+
+        [Fact]
+        public void PublishedChangesetIsAppliedToTheState()
+        {
+            var settings = Settings();
+            var state = new DataSet();
+            state.Assign(settings);
+            state.LocationId = settings.LocationId;
+            var processor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => NullLoggerFactory.Instance);
+            var changeset = EmployeeChangeset(
+                new EditItem(new Properties { new Property("Id", "9"), new Property("FirstName", "Sam") }),
+                new NewItem(new Properties { new Property("Id", "10"), new Property("FirstName", "Kim") }));
+            var evt = new ChangesetPublishedEvent(changeset) { LocationId = settings.LocationId, BusinessDate = DateTime.Today, Version = EventBase.CurrentFormatVersion };
+
+            Assert.Equal(ProcessEventStatus.Success, processor.ProcessEvent(evt, EventProcessOptions.None, JournalEntryStatus.Processed).Status);
+
+            Assert.Equal("Sam", state.Employees[9].FirstName);
+            Assert.Equal("Kim", state.Employees[10].FirstName);
+        }
+
+        [Fact]
+        public void ApplyStopsAtTheFirstErrorAndRevertRestoresTheSettings()
+        {
+            var settings = Settings();
+            var task = new ChangesetApplyTask(EmployeeChangeset(
+                new EditItem(new Properties { new Property("Id", "9"), new Property("FirstName", "Sam") }),
+                new DeleteItem(new Properties { new Property("Id", "77") }),
+                new DeleteItem(new Properties { new Property("Id", "9") })), settings);
+
+            Assert.Equal(ChangesetApplyErrorCode.ItemNotFound, task.Execute().Single().Code);
+            Assert.Equal("Sam", settings.Employees[9].FirstName);
+
+            task.Revert();
+            Assert.Equal("Pat", settings.Employees[9].FirstName);
         }
     }
 }
