@@ -83,6 +83,11 @@ namespace Pos.Settings.Changes.Apply
 
 		private bool ApplyItem(ItemTargetInfo target, Item item)
 		{
+			if (item.Type != ItemType.Target && target.ObjectClass != TargetClass.Object && target.Object == null)
+			{
+				return Error(ChangesetApplyErrorCode.TargetNotFound, item, target.Name);
+			}
+
 			switch (item.Type)
 			{
 				case ItemType.Target:
