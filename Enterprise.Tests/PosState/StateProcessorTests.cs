@@ -110,6 +110,34 @@ namespace Enterprise.Tests.PosState
             Assert.Equal(4.50m, order.Total);
             Assert.Equal(5m, order.Payments.Single().Amount);
         }
+        [Fact]
+        public void ClockOutEndsTheShiftWithTheDeclaredTips()
+        {
+            var settings = Settings();
+            var state = new DataSet();
+            state.Assign(settings);
+            state.LocationId = settings.LocationId;
+            var processor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => NullLoggerFactory.Instance);
+            var events = new EventBase[]
+            {
+                new ClockInEvent(9, Guid.NewGuid(), 1, new Pos.EmployeeJob { JobId = 2 }, false),
+                new ClockOutEvent(9, new Pos.State.EventArguments.EmployeeInformation { Employee = settings.Employees[9], EmployeeJob = new Pos.EmployeeJob { JobId = 2 }, Job = settings.Jobs[2] }, 2, 1, 3m, new[] { 4 }),
+            };
+            foreach (var evt in events)
+            {
+                evt.LocationId = settings.LocationId;
+                evt.BusinessDate = DateTime.Today;
+                evt.EmployeeId = 9;
+                evt.TerminalId = 4;
+                evt.Version = EventBase.CurrentFormatVersion;
+                Assert.Equal(ProcessEventStatus.Success, processor.ProcessEvent(evt, EventProcessOptions.None, JournalEntryStatus.Processed).Status);
+            }
+
+            var shift = state.GetEmployeeState(9).Shifts.GetByNumber(1);
+            Assert.False(shift.IsClockedIn);
+            Assert.Equal(3m, shift.DeclaredTips);
+        }
+
         private static Changeset EmployeeChangeset(params PropertiedItem[] items)
         {
             var employees = new TargetItem("Employees");
