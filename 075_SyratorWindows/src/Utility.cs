@@ -8,9 +8,9 @@ namespace Syrator.Windows
     /// <summary>
     /// Static helpers for colour conversion and for element tree lookups.
     /// </summary>
-    public class Utility
+    public static class Utility
     {
-        public static System.Windows.Media.Color ConvertColor(System.Drawing.Color color)
+        public static System.Windows.Media.Color ConvertColor(this System.Drawing.Color color)
         {
             return System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B);
         }
@@ -19,7 +19,7 @@ namespace Syrator.Windows
         /// Same channel copy as ConvertColor, alpha included, with a new brush created on each
         /// call.
         /// </summary>
-        public static System.Windows.Media.Brush ConvertToBrush(System.Drawing.Color color)
+        public static System.Windows.Media.Brush ConvertToBrush(this System.Drawing.Color color)
         {
             return new SolidColorBrush(System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B));
         }
