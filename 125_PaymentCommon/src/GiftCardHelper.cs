@@ -22,7 +22,7 @@ namespace Payment.Common
         /// <summary>
         /// Create an audit with the supplied card type.
         /// </summary>
-        public GiftCardAudit CreateAudit(Order order, string cardNumber, MerchantAccountType accountType, GiftCardAuditEventType eventType, decimal amount, GiftCardTransactionInfo transactionInfo, bool cardPresent)
+        public GiftCardAudit CreateAudit(Order order, string cardNumber, MerchantAccountType accountType, GiftCardAuditEventType eventType, decimal amount, GiftCardTransactionInfo transactionInfo, bool cardPresent = false)
         {
             var clientInterface = PosWindowsClient.ClientInterface;
             return GiftCardAuditHelper.CreateAudit(clientInterface.CurrentTerminal, clientInterface.CurrentEmployee, order, cardNumber, accountType, eventType, amount, transactionInfo, cardPresent);

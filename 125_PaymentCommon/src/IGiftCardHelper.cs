@@ -13,7 +13,7 @@ namespace Payment.Common
     /// </summary>
     public interface IGiftCardHelper
     {
-        GiftCardAudit CreateAudit(Order order, string cardNumber, MerchantAccountType accountType, GiftCardAuditEventType eventType, decimal amount, GiftCardTransactionInfo transactionInfo, bool cardPresent);
+        GiftCardAudit CreateAudit(Order order, string cardNumber, MerchantAccountType accountType, GiftCardAuditEventType eventType, decimal amount, GiftCardTransactionInfo transactionInfo, bool cardPresent = false);
 
         GiftCardResult CreateResult(decimal amount, GiftCardTransactionInfo transactionInfo);
 
