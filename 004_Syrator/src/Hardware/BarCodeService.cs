@@ -6,7 +6,11 @@ namespace Syrator.Hardware
         Serial,
         Wedge,
         OPOS,
-        HID
+        HID,
+        // Types of earlier settings versions, reset to None by the version 10 settings converter.
+        Default,
+        KeyboardEmulation,
+        DeviceMagicWand
     }
 
     public enum BarcodeSymbology { Code39, Ean13, UPCA };
@@ -34,7 +38,10 @@ namespace Syrator.Hardware
 		/// If you change the value of this enum, check all switches using this enum!
 		/// </summary>
 		Closed,
-		Open
+		Open,
+		Unavailable,
+		OpenOffline,
+		DROPPED
 	}
 
 	/// <summary>
@@ -104,7 +111,10 @@ namespace Syrator.Hardware
 		OffHookIncoming,
 		OffHookOutgoing,
 		Ringing,
-		RingingSilence
+		RingingSilence,
+		OFF,
+		ERROR,
+		OUT_OF_AREA
 	}
 
 	/// <summary>

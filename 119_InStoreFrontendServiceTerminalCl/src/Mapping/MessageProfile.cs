@@ -14,10 +14,13 @@ namespace InStoreFrontendService.TerminalClient.Mapping
         {
             // Every other member is matched by name, so renaming a property on either side
             // silently leaves it unmapped.
+            CreateMap<Pos.InStoreClientService.Message.AlertNotificationRequest, Syrator.InStoreFrontendService.Contracts.Alert.BusinessDateNotifications>();
+            CreateMap<Pos.InStoreClientService.Data.Notification, Syrator.InStoreFrontendService.Contracts.Alert.Notification>();
             CreateMap<AddCustomerCommand, AddCustomer>();            
             CreateMap<AddFutureDateOrderCommand, AddFutureDateOrder>();
             CreateMap<AddLoyaltyActivityForNewCardCommand, AddLoyaltyActivityForNewCard>();
             CreateMap<DeleteLoyaltyActivityForOrderCommand, RemoveLoyaltyActivity>();
+            CreateMap<NotifyFutureDateOrderCommand, NotifyFutureDateOrder>();
             CreateMap<ProcessClosedOrderForLoyaltyCommand, ProcessClosedOrderForLoyalty>();
             CreateMap<SendElectronicReceiptCommand, SendElectronicReceipt>();
             CreateMap<SendOrderBumpEmailCommand, SendOrderBumpEmail>();

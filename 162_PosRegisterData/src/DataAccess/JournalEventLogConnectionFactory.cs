@@ -31,10 +31,10 @@ namespace Pos.Register.Data.DataAccess
                     _connection.Close();
                 }
 
-                var connStr = new SqliteConnectionStringBuilder("Data Source=" + _options.DatabaseName)
+                var connStr = new SqliteConnectionStringBuilder("Data Source=" + EncryptedSqlite.DataSource(_options.DatabaseName))
                 {
                     Mode = SqliteOpenMode.ReadWriteCreate,
-                    Password = Constants.Password
+                    Password = Schema.Constants.Password
                 }.ToString();
 
                 _connection = new SqliteConnection(connStr);
