@@ -11,6 +11,9 @@ using Amazon.Extensions.NETCore.Setup;
 using Amazon.Runtime;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
+using Newtonsoft.Json;
+using InStoreFrontendService.Client.Services;
+using Stubs.InStoreFrontendService;
 using Stubs.S3;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.InStore.Logging.FileUploader;
@@ -28,6 +31,7 @@ using Syrator.Maintenance.WindowsService.Services;
 using Syrator.Maintenance.WindowsService.Utilities;
 using Syrator.Maintenance.WindowsService.Validators;
 using Syrator.UpgradeService.Client;
+using Syrator.UpgradeService.Common.Models;
 using Xunit;
 
 namespace Enterprise.Tests.Maintenance
@@ -59,7 +63,7 @@ namespace Enterprise.Tests.Maintenance
         }
 
         // The service as built, copied so that the files it writes beside itself stay in this test's folder.
-        private Process StartService()
+        private Process StartService(Action<string> beforeStart = null)
         {
             var config = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')).Parent.Name;
             var built = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..",
@@ -71,6 +75,8 @@ namespace Enterprise.Tests.Maintenance
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Copy(file, target);
             }
+
+            beforeStart?.Invoke(service);
 
             var info = new ProcessStartInfo("mono", "Syrator.Maintenance.WindowsService.exe")
             {
@@ -113,6 +119,45 @@ namespace Enterprise.Tests.Maintenance
             var logged = EventLogText();
             Assert.Contains("OnStart: Finished MaintenanceService.OnStart", logged);
             Assert.Contains("BMS stopped", logged);
+        }
+
+        [Fact]
+        public void DownloadCheck_FindsTheNewPosVersionAtTheUpgradeServiceAndDownloadsIt()
+        {
+            var location = Guid.NewGuid();
+            var accessKey = Guid.NewGuid().ToByteArray();
+            var installer = Enumerable.Range(0, 300000).Select(i => (byte)(i % 251)).ToArray();
+            using (var frontend = new InStoreFrontendServiceStandIn(location, Guid.NewGuid(), AccessKeyLocalStorage.ClientId(location, 3), accessKey))
+            using (var upgradeService = new UpgradeServiceStandIn())
+            {
+                var pos = new UpgradeRecord("system-1", "2.0.0", true) { TargetDownloadDateTime = DateTimeOffset.UtcNow.AddHours(-1) };
+                pos.Installers.Add(new InstallerRecord(ClientType.Register, upgradeService.Publish("installers/Register_2.0.0.msi", installer)));
+                upgradeService.AllUpdates = JsonConvert.SerializeObject(new LatestUpgradesAndActivePatches { PosUpgrade = pos });
+                string downloaded = null;
+                // Run in the program, where the entry assembly its logging and paths ask for is the service's exe
+                // (under xunit's app domain there is none).
+                using (var service = StartService(svc =>
+                {
+                    // What a register's status message leaves for the service (its Windows path "<folder>\appsettings.json"
+                    // is one file name here), and the terminal's access key in the default install folder.
+                    File.WriteAllText(svc + @"\appsettings.json", JsonConvert.SerializeObject(new
+                    {
+                        LocationId = location, TerminalId = 3, TerminalNumber = 3, TerminalType = "Register", Version = "1.0.0", TerminalName = "Front",
+                        TerminalLogFileFolder = folder, UpgradeServiceUrl = upgradeService.BaseUrl, IsfsUrl = frontend.Url,
+                    }));
+                    var install = Directory.CreateDirectory(Path.Combine(svc, @"C:\Syrator\Pos")).FullName;
+                    new AccessKeyLocalStorage(location, 3, install, loggerFactory.CreateLogger<AccessKeyLocalStorage>()).SaveAccessKey(accessKey);
+                    downloaded = Path.Combine(svc, @"C:\Syrator\Pos", "Upgrade", "Register_2.0.0.msi");
+                }))
+                {
+                    // The first check runs 31 s after the start.
+                    for (var i = 0; i < 900 && !(File.Exists(downloaded) && new FileInfo(downloaded).Length == installer.Length); i++) Thread.Sleep(100);
+                    StopService(service);
+                }
+
+                Assert.Contains($"GET /v1/locations/{location}/allupdates", upgradeService.Requests);
+                Assert.Equal(installer, File.ReadAllBytes(downloaded));
+            }
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for the upgrade web service the maintenance service talks to (an outside server):
 // an HttpListener on 127.0.0.1 that serves published files in chunks (HTTP Range, 206/416) with
-// their SHA-512 beside them ("<file>.sha512"), and records the heartbeat pings it is sent.
+// their SHA-512 beside them ("<file>.sha512"), records the heartbeat pings it is sent and answers
+// the download check (v1/locations/{id}/allupdates) with the latest upgrades it was given.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -39,6 +40,9 @@ namespace Stubs.UpgradeService
 
         /// <summary>The paths of the pings received, e.g. "/v1/locations/{id}/terminals/{n}/ping".</summary>
         public ConcurrentQueue<string> Pings { get; } = new ConcurrentQueue<string>();
+
+        /// <summary>The JSON of the latest upgrades and active patches that allupdates answers (404 while null).</summary>
+        public string AllUpdates { get; set; }
 
         /// <summary>Serves content at BaseUrl + path and its SHA-512 at BaseUrl + path + ".sha512".</summary>
         public string Publish(string path, byte[] content)
@@ -86,6 +90,12 @@ namespace Stubs.UpgradeService
             {
                 Pings.Enqueue(path);
                 WriteJson(response, "{\"Data\":{\"ResultCode\":0}}");
+                return;
+            }
+
+            if (request.HttpMethod == "GET" && path.EndsWith("/allupdates") && AllUpdates != null)
+            {
+                WriteJson(response, "{\"Data\":" + AllUpdates + "}");
                 return;
             }
 
