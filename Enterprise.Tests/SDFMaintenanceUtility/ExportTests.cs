@@ -13,6 +13,12 @@ using Xunit;
 
 namespace Enterprise.Tests.SDFMaintenanceUtility
 {
+    [CollectionDefinition("Current directory", DisableParallelization = true)]
+    public class CurrentDirectoryCollection
+    {
+    }
+
+    [Collection("Current directory")] // the export works in the current directory, which is process-wide
     public class ExportTests
     {
         [Fact]
