@@ -8,7 +8,6 @@ using Payment.Common;
 using Pos.State;
 using Pos.Windows;
 using Pos.Windows.Common;
-using Pos.Windows.Helpers;
 using Pos.Loyalty.Core.Properties;
 
 namespace Pos.Loyalty.Core
