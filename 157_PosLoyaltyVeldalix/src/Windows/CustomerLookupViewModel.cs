@@ -67,7 +67,7 @@ namespace Pos.Loyalty.VELDALIX.Windows
 
         internal void OnKeyboardCancelClick()
         {
-            OnExecuteCancelCommand();
+            OnExecuteCancelCommand(null);
         }
 
         internal void OnKeyboardDoneClick()
@@ -75,7 +75,7 @@ namespace Pos.Loyalty.VELDALIX.Windows
             // The dialog closes with OK only when validation passes. Cancel always closes.
             if (IsLookUpTextValid())
             {
-                OnExecuteOkCommand();
+                OnExecuteOkCommand(null);
             }
         }
 
