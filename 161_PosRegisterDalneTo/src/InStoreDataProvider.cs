@@ -12,6 +12,9 @@ using Till = Par.DalneTo.Models.Version1.Till;
 
 namespace Pos.Register.DalneTo
 {
+    using CashDrawer = Par.DalneTo.Models.Version1.CashDrawer;
+    using Employee = Par.DalneTo.Models.Version1.Employee;
+    using Item = Par.DalneTo.Models.Version1.Item;
     /// <summary>
     /// Gathers register state and maps it into data feed models; each collection getter returns
     /// null on failure so one bad source does not stop the others.

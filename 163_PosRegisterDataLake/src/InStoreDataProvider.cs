@@ -157,7 +157,7 @@ namespace Pos.Register.DataLake
         snapshot.Tills = _mapper.MapTills(dataSet.Tills.Values.ToList());
       }
 
-      if (options.DataTypes.HasFlag(SyratorInStoreDataMesh.InStoreDataTypes.ExcessCashAudits))
+      if (options.DataTypes.HasFlag(SyratorInStoreDataMesh.InStoreDataTypes.ExcessCashNotifications))
       {
         _logger.LogDebug($"Snapshot generated: Excess cash notification count is {_excessCashAuditProvider.ExcessCashNotifications.Count}");
         snapshot.ExcessCashNotifications = _excessCashAuditProvider.ExcessCashNotifications;

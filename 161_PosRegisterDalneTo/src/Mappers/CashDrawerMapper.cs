@@ -5,6 +5,7 @@ using Pos.State;
 
 namespace Pos.Register.DalneTo.Mappers
 {
+    using CashDrawer = Par.DalneTo.Models.Version1.CashDrawer;
     internal static class CashDrawerMapper
     {
         /// <summary>

@@ -9,6 +9,9 @@ using Till = Par.DalneTo.Models.Version1.Till;
 
 namespace Pos.Register.DalneTo.Mappers
 {
+    using CashDrawer = Par.DalneTo.Models.Version1.CashDrawer;
+    using Employee = Par.DalneTo.Models.Version1.Employee;
+    using Item = Par.DalneTo.Models.Version1.Item;
     /// <summary>
     /// Turns the register's live state into Version1 data-feed models. Each public Map method hands
     /// off to a static per-type mapper; only orders need extra state looked up here.

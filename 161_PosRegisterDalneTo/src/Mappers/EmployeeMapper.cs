@@ -9,6 +9,7 @@ using Pos.State.Labor;
 
 namespace Pos.Register.DalneTo.Mappers
 {
+    using Employee = Par.DalneTo.Models.Version1.Employee;
     internal static class EmployeeMapper
     {
         /// <summary>

@@ -4,6 +4,7 @@ using Pos.State;
 
 namespace Pos.Register.DalneTo.Mappers
 {
+    using Item = Par.DalneTo.Models.Version1.Item;
     internal static class ItemMapper
     {
         /// <summary>

@@ -62,14 +62,14 @@ namespace Pos.Register.DalneTo.Mappers
                     _ => stateSource.ToString()
                 };
 
-        public static string GetOrderSource(Pos.Ordering.OrderSource orderSource) =>
+        public static string GetOrderSource(Pos.OrderSource orderSource) =>
                 orderSource switch
                 {
-                    Pos.Ordering.OrderSource.Register => "Register",
-                    Pos.Ordering.OrderSource.CustomerPortal => "CustomerPortal",
-                    Pos.Ordering.OrderSource.CustomerPortalMobile => "CustomerPortalMobile",
-                    Pos.Ordering.OrderSource.WebService => "WebService",
-                    Pos.Ordering.OrderSource.MobileApp => "MobileApp",
+                    Pos.OrderSource.Register => "Register",
+                    Pos.OrderSource.CustomerPortal => "CustomerPortal",
+                    Pos.OrderSource.CustomerPortalMobile => "CustomerPortalMobile",
+                    Pos.OrderSource.WebService => "WebService",
+                    Pos.OrderSource.MobileApp => "MobileApp",
                     _ => orderSource.ToString()
                 };
 

@@ -51,13 +51,13 @@ namespace Pos.Register.DalneTo.Mappers
         private static VERSION1.TillTransactionAudit MapTranactionAudit(PaidInOut statePaidInOut)
         {
             // CashIn and CashOut get fixed strings. Any other type falls back to its enum name.
-            string GetPettyAccountType(PaidInOutType type)
+            string GetPettyAccountType(PettyAccountType type)
             {
                 switch (type)
                 {
-                    case PaidInOutType.CashIn:
+                    case PettyAccountType.CashIn:
                         return "CashIn";
-                    case PaidInOutType.CashOut:
+                    case PettyAccountType.CashOut:
                         return "CashOut";
                     default:
                         return type.ToString();
@@ -71,7 +71,7 @@ namespace Pos.Register.DalneTo.Mappers
                 EmployeeId = statePaidInOut.EmployeeId,
                 Number = statePaidInOut.Number,
                 PettyAccountId = statePaidInOut.PettyAccountId,
-                PettyAccountType = GetPettyAccountType(statePaidInOut.TransactionType),
+                PettyAccountType = GetPettyAccountType(statePaidInOut.AccountType),
                 TransactionTime = MappingUtilities.ConvertDateTime(statePaidInOut.TransactionTime),
             };
         }

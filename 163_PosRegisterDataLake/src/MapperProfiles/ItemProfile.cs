@@ -4,6 +4,8 @@ using Pos.State;
 
 namespace Pos.Register.DataLake.MapperProfiles
 {
+	using Item = Syrator.InStoreDataMesh.Contracts.Item;
+
 	/// <summary>
 	/// AutoMapper profile for menu items; Id is left unmapped.
 	/// </summary>
