@@ -121,6 +121,8 @@ namespace Pos.Register.DataLake.MapperProfiles
             // item-only member listed in _orderItemSpecificProperties, and the OrderItem map
             // ignores the gift-card-only ones. A new member on Contracts.OrderItem that only one
             // side fills must be added to the other side's ignore list.
+            CreateMap<OrderEntry, Contracts.OrderItem>();
+
             CreateMap<OrderGiftCard, Contracts.OrderItem>()
                 .IncludeBase<OrderEntry, Contracts.OrderItem>()
                 .IgnoreProperties(_orderItemSpecificProperties)
