@@ -30,7 +30,9 @@ namespace Pos {
 		Sub,
 		OnSide,
 		// the code of a modifier that a substitution's price moves to (read by the state processor, 178)
-		SubstitutionOverridden
+		SubstitutionOverridden,
+		// a code ordered at most once (read by the client core, 179)
+		Unique
 	}
 
 	#endregion
@@ -958,7 +960,10 @@ namespace Pos {
 		[SuppressMessage("ReSharper", "InconsistentNaming")]
 		CanUseOthersTills,
 		DeletePayments,
-		SplitItem
+		SplitItem,
+		// read only by the client core (179) when a till or drawer belongs to another terminal
+		AccessOtherTerminal,
+		AllowUserToSignInFromAnyAssignedRegister
 	}
 
 	#endregion
@@ -1267,7 +1272,10 @@ namespace Pos {
 		HouseAccount,
 		External,
 		Debit,
-		Ebt
+		Ebt,
+		// tenders the client core (179) refuses for pay-at-table or audits as manual card entry
+		StoredValue,
+		CreditCardManual
 	}
 
 	#endregion

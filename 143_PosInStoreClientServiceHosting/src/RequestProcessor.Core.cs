@@ -1,6 +1,7 @@
 namespace Pos.InStoreClientService.Hosting
 {
     using System;
+    using System.Linq;
     using Microsoft.Extensions.Logging;
     using Pos.InStoreClientService.Hosting.RequestHandlers;
     using Pos.InStoreClientService.Message;
@@ -54,6 +55,24 @@ namespace Pos.InStoreClientService.Hosting
             lock (_state.LockObject)
             {
                 _state.ReportEvent(new AcceptFutureOrderEvent(request.Order));
+            }
+        }
+
+        /// <summary>
+        /// Replaces a combo: an original component that comes back among the replacement items
+        /// (same order item id) is kept, the other originals are deleted and the new ones ordered.
+        /// </summary>
+        public void ReplaceCombo(ReplaceComboRequest request)
+        {
+            var replacementIds = request.ReplacementComponentItems.Select(i => i.Id).ToList();
+            var keep = request.OriginalComponentOrderItemIds.Where(replacementIds.Contains).ToList();
+            var delete = request.OriginalComponentOrderItemIds.Except(keep);
+            var toOrder = request.ReplacementComponentItems.Where(i => !keep.Contains(i.Id)).ToList();
+
+            lock (_state.LockObject)
+            {
+                _state.ReportEvent(new ComboReplacedEvent(request.OrderId, request.OriginalOrderItemId,
+                    request.ReplacementOrderItem, new IdList(delete), new IdList(keep), toOrder));
             }
         }
     }

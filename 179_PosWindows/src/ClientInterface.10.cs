@@ -66,7 +66,7 @@ namespace Pos.Windows
                     {
                         // GetById is assumed to find every transferred id on the source order; the
                         // transferred entries stay on it and are only marked Cleared.
-                        if (!fromOrder.Entries.GetById(id).Cleared)
+                        if (!((OrderItem)fromOrder.Entries.GetById(id)).Cleared)
                         {
                             return false;
                         }

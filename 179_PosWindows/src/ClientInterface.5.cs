@@ -457,7 +457,7 @@ namespace Pos.Windows
                                     maskedCardNumber,
                                     null,
                                     null,
-                                    PaymentSource.Frontend);
+                                    PaymentSource.PayAtTable);
                                 break;
                             case TenderType.GiftCard:
                                 // BalanceAmount is parsed without TryParse, so a missing or
@@ -482,7 +482,7 @@ namespace Pos.Windows
                                     null, // customerName unavailable in TransactionDetailData
                                     transactionDetail.CardExpiryDate,
                                     null,
-                                    PaymentSource.Frontend);
+                                    PaymentSource.PayAtTable);
                                 break;
                             case TenderType.Debit:
                                 payment = new DebitPayment(
@@ -501,7 +501,7 @@ namespace Pos.Windows
                                     additionalData,
                                     maskedCardNumber,
                                     transactionDetail.CustomerTokenNumber,
-                                    PaymentSource.Frontend);
+                                    PaymentSource.PayAtTable);
                                 break;
                         }
                     }

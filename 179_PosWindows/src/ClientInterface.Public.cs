@@ -316,10 +316,11 @@ namespace Pos.Windows
             WaitForStateChange(() =>
             {
                 var party = Parties.Values.FirstOrDefault(p => p.Id == partyId);
-                return party.Cards.AnyMatches(x =>
-                    x.CardType == cardType
-                    && x.Number == accountNumber
-                    && x.ExpirationDate == expirationDate);
+                var card = party.CardData;
+                return card != null
+                    && card.CardType == cardType
+                    && card.AccountNumber == accountNumber
+                    && card.ExpirationDate == expirationDate;
             }, nameof(SaveCardToParty));
         }
 

@@ -19,5 +19,7 @@ namespace Syrator.Credit
         AddressMatchOrZipMatch,
         ZipMatchAddressNoMatch,
         ZipNoMatchAddressMatch,
+        // read only by the client core's audit details (179)
+        Invalid,
     }
 }

@@ -30,5 +30,6 @@ namespace Syrator.Credit
         Private = 8,
         CashBenefit = 9,
         FoodBenefit = 10,
+        VisaDebit = Visa,
     }
 }

@@ -18,5 +18,7 @@ namespace Syrator.Credit
         Validated,
         NoMatch,
         NotApproved,
+        // read only by the client core's audit details (179)
+        NotValid,
     }
 }

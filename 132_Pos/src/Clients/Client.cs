@@ -16,7 +16,9 @@ namespace Pos.Clients {
 		Offline,
 		Online,
 		SynchronizationFailure,
-		Unsynchronized
+		Unsynchronized,
+		// not yet known (read only by the client core's synchronization tracker, 179)
+		Unknown
 	}
 
 	#endregion
@@ -41,7 +43,9 @@ namespace Pos.Clients {
 		WebService,
 		CustomerPortalMobile,
 		MobileApp,
-		OrderConfirmation
+		OrderConfirmation,
+		// read only by the client core's event controller (179)
+		Ereceipt
 	}
 
 	#endregion

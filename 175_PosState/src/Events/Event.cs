@@ -175,5 +175,7 @@ namespace Pos.State.Events
         ChangedOrderLane = 157,
         AddPreviousDaysRegisterOrders = 158,
         ComboReplaced = 159,
+        // read only by the client core's event controller (179), which fetches it without waiting
+        DisplayStateEvent = 160,
     }
 }

@@ -85,6 +85,16 @@ namespace Pos.State.Events
         public decimal Version { get; set; }
 
         /// <summary>
+        /// The event's type, source and sequence for the log; the full form adds the terminal, the
+        /// employee and the creation time (read by the client core's event controller, 179).
+        /// </summary>
+        public string ToString(bool full)
+        {
+            var text = $"{Type} (Source {Source}, Sequence {Sequence})";
+            return full ? $"{text} Terminal {TerminalId}, Employee {EmployeeId}, Created {Created:o}" : text;
+        }
+
+        /// <summary>
         /// Maps each event class of this namespace to the name it is stored under (its
         /// <see cref="Event"/> name), for typed XML writes.
         /// </summary>

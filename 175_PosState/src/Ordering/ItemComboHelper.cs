@@ -405,6 +405,15 @@ namespace Pos.State.Ordering
 		/// </summary>
 		/// <param name="comboItem">The combo item in question.</param>
 		/// <returns><c>true</c> if the combo is 'breakable'; otherwise, returns <c>false</c>.</returns>
+		/// <summary>
+		/// The combo order item with this id while it is still in the order (a broken combo is
+		/// deleted); read by the client core (179) to wait for a break.
+		/// </summary>
+		public static OrderItem FindComboById(this IEnumerable<OrderItem> items, Int32 comboOrderItemId)
+		{
+			return items.FirstOrDefault(i => i.Id == comboOrderItemId && !i.Deleted);
+		}
+
 		public static Boolean IsComboItemBreakable(Item comboItem)
 		{
 			Guard.ArgumentNotNull(comboItem, "comboItem");

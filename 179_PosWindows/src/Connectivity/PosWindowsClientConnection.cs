@@ -90,16 +90,16 @@ namespace Pos.Windows.Connectivity
 			{
 				lock (_poswindowsClient.ConnectionLock)
 				{
-					// A connection to a master counts only for a non-virtual, connected link to a
-					// PremiseWithMaster server.
-					return !UseVirtual && ServerType == ServerType.PremiseWithMaster && _connected;
+					// A connection to a master counts only for a non-virtual, connected link to an
+					// InStoreMasterServer.
+					return !UseVirtual && ServerType == ServerType.InStoreMasterServer && _connected;
 				}
 			}
 		}
 
 		public bool IsConnectedToServiceHost
 		{
-			get { return IsConnected && ServerType == ServerType.PremiseWithoutMaster; }
+			get { return IsConnected && ServerType == ServerType.InStoreApi; }
 		}
 
 		public bool ListenToAllTopics
@@ -446,13 +446,13 @@ namespace Pos.Windows.Connectivity
 						return base.OnConnected();
 					}
 
-					if (result.ServerType == ServerType.PremiseWithMaster && result.EnvironmentInfo.BackupEndpointDetails != null)
+					if (result.ServerType == ServerType.InStoreMasterServer && result.EnvironmentInfo.BackupEndpointDetails != null)
 					{
 						var serverDetails = new BackupEndpointDetails(
 							result.EnvironmentInfo.BackupEndpointDetails.IpAddress,
 							result.EnvironmentInfo.BackupEndpointDetails.MachineId,
 							result.EnvironmentInfo.BackupEndpointDetails.TerminalId,
-							ServerType.PremiseWithoutMaster);
+							ServerType.InStoreApi);
 						_terminalRoleAssignmentFactory().UpdateServerEndpoint(serverDetails);
 					}
 
@@ -726,7 +726,7 @@ namespace Pos.Windows.Connectivity
 						if (messageSendingResult.WasSuccessful)
 						{
 							// Request upgrade because we were able to alert BMS that the upgrade might remotely occur.
-							Windows.Service.UpgradeService.Instance.LaunchMaintenanceServiceUpgradeTask(upgradeInfo, ServerType.PremiseWithoutMaster, EnvironmentInfo.UpgradeUrl, _interProcessCommunicatorFactory, installMessage);
+							Windows.Service.UpgradeService.Instance.LaunchMaintenanceServiceUpgradeTask(upgradeInfo, ServerType.InStoreApi, EnvironmentInfo.UpgradeUrl, _interProcessCommunicatorFactory, installMessage);
 							_logger.LogInformation($"BMS successfully performed the upgrade");
 							return true;
 						}

@@ -114,9 +114,9 @@ namespace Pos.Windows.Connectivity
 
             if (status == SynchronizationStatus.Synchronized)
             {
-                // Success clears only the Attention or Unknown states; other statuses are left
+                // Success clears only the SynchronizationFailure or Unknown states; other statuses are left
                 // untouched.
-                if (statusService.CurrentStatus == ClientStatus.Attention || statusService.CurrentStatus == ClientStatus.Unknown)
+                if (statusService.CurrentStatus == ClientStatus.SynchronizationFailure || statusService.CurrentStatus == ClientStatus.Unknown)
                 {
                     statusService.HandleSynchronizationSuccess();
                 }
@@ -124,8 +124,8 @@ namespace Pos.Windows.Connectivity
 
             if (status == SynchronizationStatus.SynchronizationFailure)
             {
-                // Failure is reported only once while the status stays Attention.
-                if (statusService.CurrentStatus != ClientStatus.Attention)
+                // Failure is reported only once while the status stays SynchronizationFailure.
+                if (statusService.CurrentStatus != ClientStatus.SynchronizationFailure)
                 {
                     statusService.HandleSynchronizationFailure();
                 }

@@ -124,7 +124,7 @@ namespace Pos.Windows.Eventing
 			_logger.LogDebug($"Received event {eventBase.ToString(false)}.");
 
 			// Wrap up in journal entry so that we capture all the relevant data that is needed for processing.
-			var journalEntry = JournalEntry.WrapEvent(eventBase, JournalEntryStatus.MasterRequestDone);
+			var journalEntry = JournalEntry.WrapEvent(eventBase, JournalEntryStatus.Processed);
 
 			lock (_lockObject)
 			{
@@ -152,7 +152,7 @@ namespace Pos.Windows.Eventing
 			_logger.LogDebug($"Received event {eventBase.ToString(false)}.");
 
 			// Wrap up in journal entry so that we capture all the relevant data that is needed for processing.
-			var journalEntry = JournalEntry.WrapEvent(eventBase, JournalEntryStatus.MasterRequestDone);
+			var journalEntry = JournalEntry.WrapEvent(eventBase, JournalEntryStatus.Processed);
 
 			lock (_lockObject)
 			{

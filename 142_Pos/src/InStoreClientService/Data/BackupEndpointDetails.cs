@@ -25,6 +25,17 @@ namespace Pos.InStoreClientService.Data
         }
 
         /// <summary>
+        /// The kind of server the endpoint is; it is not serialized.
+        /// </summary>
+        public BackupEndpointDetails(string ipAddress, string machineId, int terminalId, ServerType serverType)
+            : this(ipAddress, machineId, terminalId)
+        {
+            ServerType = serverType;
+        }
+
+        public ServerType ServerType { get; set; }
+
+        /// <summary>
         /// Both strings use the null-aware form, so a null machine id or address round-trips as
         /// null; order must match Write.
         /// </summary>
