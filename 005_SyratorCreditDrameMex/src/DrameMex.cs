@@ -11,7 +11,6 @@ using Syrator.Credit.DrameMex.Handlers.Logger;
 using Syrator.Credit.DrameMex.Requests;
 using Syrator.Credit.DrameMex.Responses;
 using Syrator.Payment.DrameMex;
-using Syrator.Payment.DrameMex.Logger;
 using Syrator.Payment.DrameMex.Requests;
 
 #endregion
@@ -180,8 +179,8 @@ namespace Syrator.Credit.DrameMex
             creditCancelAuthRequest.CommonGroup.PosConditionCode = HelperMethods.GetPosConditionMode( transactionInfo.IsCardPresent, merchantAccountType);
             creditCancelAuthRequest.CommonGroup.PosEntryMode = HelperMethods.GetPosEntryMode(transactionInfo.IsCardPresent, merchantAccountType);
             creditCancelAuthRequest.CommonGroup.PosTerminalId = transactionInfo.TerminalId;
-            creditCancelAuthRequest.CommonGroup.PymtType = PymtTypeType.CreditCard;
-            creditCancelAuthRequest.CommonGroup.ReversalIndicator = ReversalIndType.ReversalfollowscompletedorVoidtransaction;
+            creditCancelAuthRequest.CommonGroup.PymtType = PymtTypeType.C;
+            creditCancelAuthRequest.CommonGroup.ReversalIndicator = ReversalIndType.Void;
             creditCancelAuthRequest.CommonGroup.ReversalIndicatorSpecified = true;
             creditCancelAuthRequest.CommonGroup.Stan = HelperMethods.GetStan(transactionInfo.TerminalId, transactionInfo.TerminalTransactionNumber);
             creditCancelAuthRequest.CommonGroup.TermCatCodeType = HelperMethods.GetTerminalCategoryCode(merchantAccountType);
@@ -190,12 +189,12 @@ namespace Syrator.Credit.DrameMex
             creditCancelAuthRequest.CommonGroup.TerminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
             creditCancelAuthRequest.CommonGroup.TermLocIndType = HelperMethods.GetTerminalLocationIndicator(merchantAccountType);
             creditCancelAuthRequest.CommonGroup.TppId = TppId;
-            creditCancelAuthRequest.CommonGroup.TxnType = TxnTypeType.CreditAuthorization;
+            creditCancelAuthRequest.CommonGroup.TxnType = TxnTypeType.PreAuthOnly;
             // The eCommerce indicator is marked as specified only for eCommerce accounts, so other
             // account types omit it.
             if (merchantAccountType == MerchantAccountType.eCommerce)
             {
-                creditCancelAuthRequest.ECommGrup.ECommTransactionIndicator = EcommTxnIndType.Nonsecuretransaction;
+                creditCancelAuthRequest.ECommGrup.ECommTransactionIndicator = EcommTxnIndType.Item03;
                 creditCancelAuthRequest.ECommGrup.ECommTransactionIndicatorSpecified = true;
             }
             creditCancelAuthRequest.OriginalAuthorizationGroup.OriginalAuthorizationId = transactionInfo.AuthorizationCode;
@@ -282,9 +281,9 @@ namespace Syrator.Credit.DrameMex
 
             try
             {
-                // The reversal data is null and no failure action is given, so a timeout on this
+                // The reversal data is null and the failure action is None, so a timeout on this
                 // cancel is not followed by an automatic reversal.
-                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, null);
+                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, null, CommunicationFailureAction.None);
             }
             catch (Exception e)
             {
@@ -372,7 +371,7 @@ namespace Syrator.Credit.DrameMex
             creditForceCaptureRequest.CommonGroup.PosConditionCode = HelperMethods.GetPosConditionMode(card, merchantAccountType);
             creditForceCaptureRequest.CommonGroup.PosEntryMode = HelperMethods.GetPosEntryMode(card, merchantAccountType);
             creditForceCaptureRequest.CommonGroup.PosTerminalId = transactionInfo.TerminalId;
-            creditForceCaptureRequest.CommonGroup.PymtType = PymtTypeType.CreditCard;
+            creditForceCaptureRequest.CommonGroup.PymtType = PymtTypeType.C;
             creditForceCaptureRequest.CommonGroup.Stan = HelperMethods.GetStan(transactionInfo.TerminalId, transactionInfo.TerminalTransactionNumber);
             creditForceCaptureRequest.CommonGroup.TermCatCodeType = HelperMethods.GetTerminalCategoryCode(merchantAccountType);
             creditForceCaptureRequest.CommonGroup.TermEntryCapabltType = HelperMethods.GetTerminalEntryCapability(merchantAccountType);
@@ -383,7 +382,7 @@ namespace Syrator.Credit.DrameMex
             creditForceCaptureRequest.CommonGroup.TxnType = TxnTypeType.PostAuthTicketCompletion;
             if (merchantAccountType == MerchantAccountType.eCommerce)
             {
-                creditForceCaptureRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Nonsecuretransaction;
+                creditForceCaptureRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Item03;
                 creditForceCaptureRequest.ECommGroup.ECommTransactionIndicatorSpecified = true;
                 if (transactionInfo.AdditionalData.ContainsKey("WebsiteURL"))
                     creditForceCaptureRequest.ECommGroup.ECommURL = transactionInfo.AdditionalData["WebsiteURL"];
@@ -484,7 +483,7 @@ namespace Syrator.Credit.DrameMex
 
             try
             {
-                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reversal);
+                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reverse);
             }
             catch (Exception e)
             {
@@ -595,11 +594,11 @@ namespace Syrator.Credit.DrameMex
             switch (cardType)
             {
                 case CardType.American:
-                    return CardTypeType.AmericanExpress;
+                    return CardTypeType.Amex;
                 case CardType.Discover:
                     return CardTypeType.Discover;
                 case CardType.Diners:
-                    return CardTypeType.DinersClub;
+                    return CardTypeType.Diners;
                 case CardType.JCB:
                     return CardTypeType.JCB;
                 case CardType.MasterCard:
@@ -607,7 +606,7 @@ namespace Syrator.Credit.DrameMex
                 case CardType.Visa:
                     return CardTypeType.Visa;
                 default:
-                    return CardTypeType.AmericanExpress;
+                    return CardTypeType.Amex;
             }
         }
 
@@ -881,7 +880,7 @@ namespace Syrator.Credit.DrameMex
             creditPreAuthRequest.CommonGroup.PosConditionCode = HelperMethods.GetPosConditionMode(card, merchantAccountType);
             creditPreAuthRequest.CommonGroup.PosEntryMode = HelperMethods.GetPosEntryMode(card, merchantAccountType);
             creditPreAuthRequest.CommonGroup.PosTerminalId = transactionInfo.TerminalId;
-            creditPreAuthRequest.CommonGroup.PymtType = PymtTypeType.CreditCard;
+            creditPreAuthRequest.CommonGroup.PymtType = PymtTypeType.C;
             creditPreAuthRequest.CommonGroup.Stan = HelperMethods.GetStan(transactionInfo.TerminalId, transactionInfo.TerminalTransactionNumber);
             creditPreAuthRequest.CommonGroup.TermCatCodeType = HelperMethods.GetTerminalCategoryCode(merchantAccountType);
             creditPreAuthRequest.CommonGroup.TermEntryCapabltType = HelperMethods.GetTerminalEntryCapability(merchantAccountType);
@@ -889,7 +888,7 @@ namespace Syrator.Credit.DrameMex
             creditPreAuthRequest.CommonGroup.TerminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
             creditPreAuthRequest.CommonGroup.TermLocIndType = HelperMethods.GetTerminalLocationIndicator(merchantAccountType);
             creditPreAuthRequest.CommonGroup.TppId = TppId;
-            creditPreAuthRequest.CommonGroup.TxnType = TxnTypeType.CreditAuthorization;
+            creditPreAuthRequest.CommonGroup.TxnType = TxnTypeType.PreAuthOnly;
             // setup the card information based on what information was found passed
             var manuallyKeyed = true;
 
@@ -926,7 +925,7 @@ namespace Syrator.Credit.DrameMex
 
             if (merchantAccountType == MerchantAccountType.eCommerce)
             {
-                creditPreAuthRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Nonsecuretransaction;
+                creditPreAuthRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Item03;
                 creditPreAuthRequest.ECommGroup.ECommTransactionIndicatorSpecified = true;
             }
 
@@ -944,7 +943,7 @@ namespace Syrator.Credit.DrameMex
             var reversalData = GetReversalData(card, transactionInfo, purchaseAmount, isCardPresent, creditPreAuthRequest.CommonGroup.Stan, transactionTime, creditPreAuthRequest.CommonGroup.TxnType, creditPreAuthRequest.ECommGroup.ECommURL);
             try
             {
-                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reversal);
+                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reverse);
             }
             catch (Exception e)
             {
@@ -1088,7 +1087,7 @@ namespace Syrator.Credit.DrameMex
             creditPreAuthRequest.CommonGroup.PosConditionCode = HelperMethods.GetPosConditionMode( transactionInfo.IsCardPresent, merchantAccountType);
             creditPreAuthRequest.CommonGroup.PosEntryMode = HelperMethods.GetPosEntryMode(transactionInfo.IsCardPresent, merchantAccountType);
             creditPreAuthRequest.CommonGroup.PosTerminalId = transactionInfo.TerminalId;
-            creditPreAuthRequest.CommonGroup.PymtType = PymtTypeType.CreditCard;
+            creditPreAuthRequest.CommonGroup.PymtType = PymtTypeType.C;
             creditPreAuthRequest.CommonGroup.Stan = HelperMethods.GetStan(transactionInfo.TerminalId, transactionInfo.TerminalTransactionNumber);
             creditPreAuthRequest.CommonGroup.TermCatCodeType = HelperMethods.GetTerminalCategoryCode(merchantAccountType);
             creditPreAuthRequest.CommonGroup.TermEntryCapabltType = HelperMethods.GetTerminalEntryCapability(merchantAccountType);
@@ -1099,7 +1098,7 @@ namespace Syrator.Credit.DrameMex
             creditPreAuthRequest.CommonGroup.TxnType = TxnTypeType.PostAuthTicketCompletion;
             if (merchantAccountType == MerchantAccountType.eCommerce)
             {
-                creditPreAuthRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Nonsecuretransaction;
+                creditPreAuthRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Item03;
                 creditPreAuthRequest.ECommGroup.ECommTransactionIndicatorSpecified = true;
                 if (transactionInfo.AdditionalData.ContainsKey("WebsiteURL"))
                     creditPreAuthRequest.ECommGroup.ECommURL = transactionInfo.AdditionalData["WebsiteURL"];
@@ -1217,7 +1216,7 @@ namespace Syrator.Credit.DrameMex
             var reversalData = GetReversalData(null, transactionInfo, purchaseAmount, transactionInfo.IsCardPresent, creditPreAuthRequest.CommonGroup.Stan, transactionTime, creditPreAuthRequest.CommonGroup.TxnType, creditPreAuthRequest.ECommGroup.ECommURL);
             try
             {
-                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reversal);
+                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reverse);
             }
             catch (Exception e)
             {
@@ -1285,7 +1284,7 @@ namespace Syrator.Credit.DrameMex
             creditRefundRequest.CommonGroup.PosConditionCode = HelperMethods.GetPosConditionMode(card, merchantAccountType);
             creditRefundRequest.CommonGroup.PosEntryMode = HelperMethods.GetPosEntryMode(card, merchantAccountType);
             creditRefundRequest.CommonGroup.PosTerminalId = transactionInfo.TerminalId;
-            creditRefundRequest.CommonGroup.PymtType = PymtTypeType.CreditCard;
+            creditRefundRequest.CommonGroup.PymtType = PymtTypeType.C;
             creditRefundRequest.CommonGroup.Stan = HelperMethods.GetStan(transactionInfo.TerminalId, transactionInfo.TerminalTransactionNumber);
             creditRefundRequest.CommonGroup.TermCatCodeType = HelperMethods.GetTerminalCategoryCode(merchantAccountType);
             creditRefundRequest.CommonGroup.TermEntryCapabltType = HelperMethods.GetTerminalEntryCapability(merchantAccountType);
@@ -1293,7 +1292,7 @@ namespace Syrator.Credit.DrameMex
             creditRefundRequest.CommonGroup.TerminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
             creditRefundRequest.CommonGroup.TermLocIndType = HelperMethods.GetTerminalLocationIndicator(merchantAccountType);
             creditRefundRequest.CommonGroup.TppId = TppId;
-            creditRefundRequest.CommonGroup.TxnType = TxnTypeType.Refund;
+            creditRefundRequest.CommonGroup.TxnType = TxnTypeType.Return;
             // setup the card information based on what information was found passed
 
             // If card data was track1/track2 data use that card information
@@ -1316,7 +1315,7 @@ namespace Syrator.Credit.DrameMex
 
             if (merchantAccountType == MerchantAccountType.eCommerce)
             {
-                creditRefundRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Nonsecuretransaction;
+                creditRefundRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Item03;
                 creditRefundRequest.ECommGroup.ECommTransactionIndicatorSpecified = true;
                 if (transactionInfo.AdditionalData.ContainsKey("WebsiteURL"))
                     creditRefundRequest.ECommGroup.ECommURL = transactionInfo.AdditionalData["WebsiteURL"];
@@ -1333,7 +1332,7 @@ namespace Syrator.Credit.DrameMex
             var reversalData = GetReversalData(card, transactionInfo, amount, isCardPresent, creditRefundRequest.CommonGroup.Stan, transactionTime, creditRefundRequest.CommonGroup.TxnType, creditRefundRequest.ECommGroup.ECommURL);
             try
             {
-                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reversal);
+                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reverse);
             }
             catch (Exception e)
             {
@@ -1404,7 +1403,7 @@ namespace Syrator.Credit.DrameMex
             creditSaleRequest.CommonGroup.PosConditionCode = HelperMethods.GetPosConditionMode(card, merchantAccountType);
             creditSaleRequest.CommonGroup.PosEntryMode = HelperMethods.GetPosEntryMode(card, merchantAccountType);
             creditSaleRequest.CommonGroup.PosTerminalId = transactionInfo.TerminalId;
-            creditSaleRequest.CommonGroup.PymtType = PymtTypeType.CreditCard;
+            creditSaleRequest.CommonGroup.PymtType = PymtTypeType.C;
             creditSaleRequest.CommonGroup.Stan = HelperMethods.GetStan(transactionInfo.TerminalId, transactionInfo.TerminalTransactionNumber);
             creditSaleRequest.CommonGroup.TermCatCodeType = HelperMethods.GetTerminalCategoryCode(merchantAccountType);
             creditSaleRequest.CommonGroup.TermEntryCapabltType = HelperMethods.GetTerminalEntryCapability(merchantAccountType);
@@ -1412,7 +1411,7 @@ namespace Syrator.Credit.DrameMex
             creditSaleRequest.CommonGroup.TerminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
             creditSaleRequest.CommonGroup.TermLocIndType = HelperMethods.GetTerminalLocationIndicator(merchantAccountType);
             creditSaleRequest.CommonGroup.TppId = TppId;
-            creditSaleRequest.CommonGroup.TxnType = TxnTypeType.CreditPurchase;
+            creditSaleRequest.CommonGroup.TxnType = TxnTypeType.Sale;
             // setup the card information based on what information was found passed
             creditSaleRequest.CardGroup.CardExpiryDate = card.Expiration;
             creditSaleRequest.CardGroup.CardType = CardHelper.GetTypeFromNumber(card.Number);
@@ -1427,7 +1426,7 @@ namespace Syrator.Credit.DrameMex
 
             if (merchantAccountType == MerchantAccountType.eCommerce)
             {
-                creditSaleRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Nonsecuretransaction;
+                creditSaleRequest.ECommGroup.ECommTransactionIndicator = EcommTxnIndType.Item03;
                 creditSaleRequest.ECommGroup.ECommTransactionIndicatorSpecified = true;
                 if (transactionInfo.AdditionalData.ContainsKey("WebsiteURL"))
                     creditSaleRequest.ECommGroup.ECommURL = transactionInfo.AdditionalData["WebsiteURL"];
@@ -1462,7 +1461,7 @@ namespace Syrator.Credit.DrameMex
             var reversalData = GetReversalData(card, transactionInfo, amount, isCardPresent, creditSaleRequest.CommonGroup.Stan, transactionTime, creditSaleRequest.CommonGroup.TxnType, creditSaleRequest.ECommGroup.ECommURL);
             try
             {
-                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reversal);
+                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reverse);
             }
             catch (Exception e)
             {
@@ -1552,8 +1551,8 @@ namespace Syrator.Credit.DrameMex
             creditCancelSaleRequest.CommonGroup.PosConditionCode = HelperMethods.GetPosConditionMode(transactionInfo.IsCardPresent, merchantAccountType);
             creditCancelSaleRequest.CommonGroup.PosEntryMode = HelperMethods.GetPosEntryMode( transactionInfo.IsCardPresent, merchantAccountType);
             creditCancelSaleRequest.CommonGroup.PosTerminalId = transactionInfo.TerminalId;
-            creditCancelSaleRequest.CommonGroup.PymtType = PymtTypeType.CreditCard;
-            creditCancelSaleRequest.CommonGroup.ReversalIndicator = ReversalIndType.ReversalfollowscompletedorVoidtransaction;
+            creditCancelSaleRequest.CommonGroup.PymtType = PymtTypeType.C;
+            creditCancelSaleRequest.CommonGroup.ReversalIndicator = ReversalIndType.Void;
             creditCancelSaleRequest.CommonGroup.ReversalIndicatorSpecified = true;
             creditCancelSaleRequest.CommonGroup.Stan = HelperMethods.GetStan(transactionInfo.TerminalId, transactionInfo.TerminalTransactionNumber);
             creditCancelSaleRequest.CommonGroup.TermCatCodeType = HelperMethods.GetTerminalCategoryCode(merchantAccountType);
@@ -1562,10 +1561,10 @@ namespace Syrator.Credit.DrameMex
             creditCancelSaleRequest.CommonGroup.TerminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
             creditCancelSaleRequest.CommonGroup.TermLocIndType = HelperMethods.GetTerminalLocationIndicator(merchantAccountType);
             creditCancelSaleRequest.CommonGroup.TppId = TppId;
-            creditCancelSaleRequest.CommonGroup.TxnType = TxnTypeType.CreditPurchase;
+            creditCancelSaleRequest.CommonGroup.TxnType = TxnTypeType.Sale;
             if (merchantAccountType == MerchantAccountType.eCommerce)
             {
-                creditCancelSaleRequest.ECommGrup.ECommTransactionIndicator = EcommTxnIndType.Nonsecuretransaction;
+                creditCancelSaleRequest.ECommGrup.ECommTransactionIndicator = EcommTxnIndType.Item03;
                 creditCancelSaleRequest.ECommGrup.ECommTransactionIndicatorSpecified = true;
             }
             creditCancelSaleRequest.OriginalAuthorizationGroup.OriginalAuthorizationId = transactionInfo.AuthorizationCode;
@@ -1659,7 +1658,7 @@ namespace Syrator.Credit.DrameMex
             var reversalData = GetReversalData(null, transactionInfo, amount, false, creditCancelSaleRequest.CommonGroup.Stan, transactionTime, creditCancelSaleRequest.CommonGroup.TxnType, creditCancelSaleRequest.ECommGrup.ECommURL);
             try
             {
-                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reversal);
+                response = Process(merchantAccountType, drameMexConnectionProperties, processXmlRequestString, clientRef, invoiceNumber, reversalData, CommunicationFailureAction.Reverse);
             }
             catch (Exception e)
             {

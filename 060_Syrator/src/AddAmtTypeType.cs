@@ -17,4 +17,10 @@ public enum AddAmtTypeType {
     
     /// <remarks/>
     NotPresent,
+    
+    /// <remarks/>
+    AuthAmount,
+    
+    /// <remarks/>
+    TotalAuthAmount,
 }

@@ -35,4 +35,7 @@ public enum TxnTypeType {
     
     /// <remarks/>
     A01,
+    
+    /// <remarks/>
+    PostAuthTicketCompletion,
 }

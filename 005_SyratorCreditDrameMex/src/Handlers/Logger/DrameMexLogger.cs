@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Linq;
-using Syrator.Credit.DrameMex.Helpers;
 using Syrator.Credit.DrameMex.Requests;
 using Syrator.Payment.DrameMex.Logger;
 using Syrator.Payment.DrameMex.Requests;

@@ -27,7 +27,7 @@ namespace Syrator.Credit.DrameMex.Handlers.Logger
         /// </summary>
         /// <param name="message">The message.</param>
         /// <param name="orderId">The order id.</param>
-        void LogInformation(string message, long? orderId);
+        void LogInformation(string message, long? orderId = null);
 
         /// <summary>
         /// Logs the warning.
