@@ -1,7 +1,8 @@
 // Stand-in for the DrameMex (Datawire) "rcService" SOAP host (an outside server) that
 // Syrator.Gift.DrameMex calls through Syrator.Payment.DrameMex's rcService client: it unwraps the
 // GMF message from the request's payload and answers a prepaid balance inquiry from the ledger
-// (ending balance in cents); an unknown card gets GMF response code 116.
+// (ending balance in cents); an unknown card gets GMF response code 116. A credit sale
+// (Syrator.Credit.DrameMex) is authorized against the ledger, up to the card's available amount.
 using System.Linq;
 using System.Xml.Linq;
 
@@ -25,7 +26,17 @@ namespace Stubs.CardHosts
             var answer = new XElement(message.Name.Namespace + message.Name.LocalName.Replace("Request", "Response"));
             XElement G(string name, params object[] content) => new XElement(message.Name.Namespace + name, content);
             var balance = Ledger.GetAvailable(Value("AcctNum"));
-            if (Value("TxnType") != "Inquiry" || !balance.HasValue)
+            if (Value("PymtType") == "C" && Value("TxnType") == "Sale")
+            {
+                var sale = Ledger.Authorize(Value("AcctNum"), CardLedger.ExpiryFromMonthYear(Value("CardExpiryDate")),
+                    int.Parse(Value("TxnAmt")) / 100m, out var declineReason);
+                answer.Add(sale == null
+                    ? G("RespGrp", G("RespCode", "500"), G("ErrorData", declineReason))
+                    : G("RespGrp", G("RespCode", "000"), G("AuthID", sale.AuthCode)));
+                if (sale != null)
+                    answer.Add(G("CommonGrp", G("STAN", Value("STAN")), G("TxnAmt", ((int)(sale.Amount * 100)).ToString())));
+            }
+            else if (Value("TxnType") != "Inquiry" || !balance.HasValue)
                 answer.Add(G("RespGrp", G("RespCode", balance.HasValue ? "999" : "116")));
             else
                 answer.Add(G("RespGrp", G("RespCode", "000")),
