@@ -18,6 +18,9 @@ using Syrator.Foundation;
 using Xunit;
 using Employee = Pos.Employee;
 using Item = Pos.Item;
+using KitchenQueue = Pos.KitchenQueue;
+using KitchenTerminal = Pos.Clients.KitchenTerminal;
+using KitchenView = Pos.KitchenView;
 using RegisterTerminal = Pos.Clients.RegisterTerminal;
 using Tender = Pos.Tender;
 using TenderType = Pos.TenderType;
@@ -136,6 +139,36 @@ namespace Enterprise.Tests.PosState
             var shift = state.GetEmployeeState(9).Shifts.GetByNumber(1);
             Assert.False(shift.IsClockedIn);
             Assert.Equal(3m, shift.DeclaredTips);
+        }
+
+        [Fact]
+        public void KitchenTerminalBumpsTheSentOrderFromItsQueue()
+        {
+            // The burger's video group routes it to the grill queue, shown on kitchen terminal 7.
+            var settings = Settings();
+            settings.KitchenQueues.Add(5, new KitchenQueue { Id = 5, Name = "Grill" });
+            settings.KitchenViews.Add(6, new KitchenView { Id = 6, Name = "Grill", QueueId = 5 });
+            settings.VideoGroups.Add(8, new VideoGroup { Id = 8, Name = "Hot", KitchenQueueIds = new IdList { 5 } });
+            settings.Items[1].VideoGroupId = 8;
+            settings.Terminals.Add(7, new KitchenTerminal { Id = 7, Name = "Grill", Active = true, PrimaryKitchenViewId = 6 });
+            var state = new DataSet();
+            state.Assign(settings);
+            state.LocationId = settings.LocationId;
+            var processor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => NullLoggerFactory.Instance);
+            OrderBumpedEventArgs bumped = null;
+            processor.OrderBumped += (s, e) => bumped = e;
+
+            foreach (var evt in OrderLife(settings, DateTime.Today).Take(5))
+                Assert.Equal(ProcessEventStatus.Success, processor.ProcessEvent(evt, EventProcessOptions.None, JournalEntryStatus.Processed).Status);
+            var kitchenOrder = state.GetKitchenQueueState(5).KitchenOrders.Values.Single(k => k.OrderId == 900L);
+            Assert.True(kitchenOrder.IsSent);
+            var bump = new BumpOrderEvent(5, kitchenOrder.Id, 900L) { LocationId = settings.LocationId, BusinessDate = DateTime.Today, TerminalId = 7, Version = EventBase.CurrentFormatVersion };
+
+            Assert.Equal(ProcessEventStatus.Success, processor.ProcessEvent(bump, EventProcessOptions.None, JournalEntryStatus.Processed).Status);
+
+            Assert.True(kitchenOrder.IsBumped);
+            Assert.True(kitchenOrder.Items.Single().IsBumped);
+            Assert.Equal(900L, bumped.Order.Id);
         }
 
         private static Changeset EmployeeChangeset(params PropertiedItem[] items)
