@@ -37,6 +37,7 @@ using Xunit;
 namespace Enterprise.Tests.Maintenance
 {
     /// <summary>The maintenance service's jobs: the program under mono, and each job through the classes the program wires.</summary>
+    [Collection("Run apart")] // the service programs it starts wait on timers; they run apart from the parallel tests
     public class MaintenanceServiceTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "maint-" + Guid.NewGuid().ToString("N"));

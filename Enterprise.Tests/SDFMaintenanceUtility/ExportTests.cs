@@ -13,12 +13,12 @@ using Xunit;
 
 namespace Enterprise.Tests.SDFMaintenanceUtility
 {
-    [CollectionDefinition("Current directory", DisableParallelization = true)]
-    public class CurrentDirectoryCollection
+    [CollectionDefinition("Run apart", DisableParallelization = true)]
+    public class RunApartCollection
     {
     }
 
-    [Collection("Current directory")] // the export works in the current directory, which is process-wide
+    [Collection("Run apart")] // the export works in the current directory, which is process-wide
     public class ExportTests
     {
         [Fact]
