@@ -386,7 +386,7 @@ namespace Pos.State
         /// </summary>
         /// <param name="orderId">The order id.</param>
         /// <param name="includeFutureDateOrders">Whether to include future date orders.</param>
-        Order GetOrder(long orderId, bool includeFutureDateOrders);
+        Order GetOrder(long orderId, bool includeFutureDateOrders = false);
 
         /// <summary>
         ///     Return a list of configured Order Confirmation Display settings.

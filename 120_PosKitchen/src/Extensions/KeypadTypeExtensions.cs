@@ -7,17 +7,17 @@ namespace Pos.Kitchen.Extensions
     public static class KeypadTypeExtensions
     {
         /// <summary>
-        /// Any stored type other than BTKeypad or RS232 maps to None.
+        /// Any stored type other than Keyboard or Serial maps to None.
         /// </summary>
-        public static KeypadType ToKitchenKeyPadType(this Pos.State.DTO.KeypadType currentType)
+        public static KeypadType ToKitchenKeyPadType(this Pos.KeypadType currentType)
         {
             switch (currentType)
             {
-                case Pos.State.DTO.KeypadType.BTKeypad:
-                    return KeypadType.BTKeypad;
+                case Pos.KeypadType.Keyboard:
+                    return KeypadType.Keyboard;
 
-                case Pos.State.DTO.KeypadType.RS232:
-                    return KeypadType.RS232;
+                case Pos.KeypadType.Serial:
+                    return KeypadType.Serial;
 
                 default:
                     return KeypadType.None;
@@ -32,11 +32,11 @@ namespace Pos.Kitchen.Extensions
         {
             switch (type)
             {
-                case KeypadType.BTKeypad:
-                    return KitchenKeypadType.Hid;
+                case KeypadType.Keyboard:
+                    return KitchenKeypadType.Keyboard;
 
-                case KeypadType.RS232:
-                    return KitchenKeypadType.SerialDevice;
+                case KeypadType.Serial:
+                    return KitchenKeypadType.Serial;
 
                 default:
                     throw new InvalidEnumArgumentException("KeypadType unsupported or unknown type");

@@ -272,12 +272,12 @@ namespace Pos.Kitchen.ViewModel
         {
             switch (e.KeyPressedArgumentType)
             {
-                case KeyPressedEventArgumentType.WindowsFormsKeyEventArgs:
+                case KeyPressedEventArgumentType.WindowsForms:
                 {
                     HandleWindowsFormsKeyPressedEvent(e.WindowsFormsKeyEventArgs);
                     break;
                 }
-                case KeyPressedEventArgumentType.WindowsInputKeyEventArgs:
+                case KeyPressedEventArgumentType.WindowsInput:
                 {
                     HandleWindowsInputKeyPressedEvent(e.WindowsInputKeyEventArgs);
                     break;

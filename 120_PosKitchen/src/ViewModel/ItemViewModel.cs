@@ -314,7 +314,7 @@ namespace Pos.Kitchen.ViewModel
             // colours regardless of edits. Reordering these checks changes which colour wins.
             switch (model.OrderItemType)
             {
-                case OrderItemType.MenuItem:
+                case OrderItemType.OrderItem:
                     if (model.IsSent)
                     {
                         if (model.IsVoided)
@@ -347,7 +347,7 @@ namespace Pos.Kitchen.ViewModel
                         colorToUse = model.UnsentItemColor;
                     }
                     break;
-                case OrderItemType.Modifier:
+                case OrderItemType.ModifierItem:
                     // A modifier takes the editing colour only once sent, but takes the edited
                     // colour whether sent or not.
                     if (model.IsSent && model.IsEditing)

@@ -105,9 +105,9 @@ namespace Syrator.Hardware.External.Handlers
                 Item itemDetails = locationSettings.Items.GetById(orderItem.ItemId);
                 Item parentItemDetails = locationSettings.Items.GetById(parentOrderItem.ItemId);
                 var itemDescription = CommonMethodsUtility.GetItemNameForDisplay(itemDetails, orderItem);
-                // Children whose ModifierRouting is Item keep their own screen group; all others
+                // Children whose ModifierRouting is RouteSeparately keep their own screen group; all others
                 // follow the parent's group, and their note and modifiers use the same target.
-                var routetoId = itemDetails.ModifierRouting == ModifierRoutingOptions.Item ? itemDetails.VideoGroupId : parentItemDetails.VideoGroupId;
+                var routetoId = itemDetails.ModifierRouting == ModifierRoutingOptions.RouteSeparately ? itemDetails.VideoGroupId : parentItemDetails.VideoGroupId;
 
                 OrderModifiedOrderItemToChildComboItem(
                     CommonMethodsUtility.GetShortOrderId(order.Id),
@@ -307,7 +307,7 @@ namespace Syrator.Hardware.External.Handlers
                 Item parentItemDetails = locationSettings.Items.GetById(parentOrderItem.ItemId);
                 // Same routing rule as for converted children: Item routing keeps the child's
                 // group, otherwise the parent's group is used.
-                var routetoId = childItemDetails.ModifierRouting == ModifierRoutingOptions.Item ? childItemDetails.VideoGroupId : parentItemDetails.VideoGroupId;
+                var routetoId = childItemDetails.ModifierRouting == ModifierRoutingOptions.RouteSeparately ? childItemDetails.VideoGroupId : parentItemDetails.VideoGroupId;
                 OrderChildComboItem(
                     CommonMethodsUtility.GetShortOrderId(order.Id),
                     parentOrderItem.Id,

@@ -80,9 +80,9 @@ namespace Syrator.Hardware.External.Handlers
 
             // For example, a code abbreviation "NO" and a kitchen name "Onion" give "NO Onion".
             var description = $"{modifierCode.Abbreviation} {item.AlternateKitchenName}";
-            // With Full routing the modifier goes to its own video group; otherwise it inherits
+            // With RouteSeparately routing the modifier goes to its own video group; otherwise it inherits
             // the parent's, and its children inherit in turn.
-            var videoGroupId = item.ModifierRouting == ModifierRoutingOptions.Full ? item.VideoGroupId : parentVideoGroupId;
+            var videoGroupId = item.ModifierRouting == ModifierRoutingOptions.RouteSeparately ? item.VideoGroupId : parentVideoGroupId;
 
             // Items that ask for a name show the entered description in place of the kitchen name.
             if (item.AskName)
@@ -114,7 +114,7 @@ namespace Syrator.Hardware.External.Handlers
                 : locationSettings.ModifierCodes.GetById(orderItemModifier.ModifierCodeId);
 
             var description = $"{modifierCode.Abbreviation} {item.AlternateKitchenName}";
-            var videoGroupId = item.ModifierRouting == ModifierRoutingOptions.Full ? item.VideoGroupId : parentVideoGroupId;
+            var videoGroupId = item.ModifierRouting == ModifierRoutingOptions.RouteSeparately ? item.VideoGroupId : parentVideoGroupId;
 
             if (item.AskName)
             {

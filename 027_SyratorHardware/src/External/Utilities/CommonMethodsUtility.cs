@@ -16,7 +16,7 @@ namespace Syrator.Hardware.External.Utilities
         /// Keeps the low 29 bits, so the result is never negative and always at most 536870911;
         /// distinct order ids can map to the same short id.
         /// </summary>
-        public static int GetShortOrderId(long orderId)
+        public static int GetShortOrderId(this long orderId)
         {
             // Keep the low 29 bits of the order id
             return (int)(orderId & 0x1FFFFFFF);
@@ -26,7 +26,7 @@ namespace Syrator.Hardware.External.Utilities
         /// Items that ask for a name show the per-order description; all others show the alternate
         /// kitchen name.
         /// </summary>
-        public static string GetItemNameForDisplay(Item item, OrderItem orderItem)
+        public static string GetItemNameForDisplay(this Item item, OrderItem orderItem)
         {
             // If the item asks for a name, that overrides name settings
             if (item.AskName)
@@ -142,13 +142,13 @@ namespace Syrator.Hardware.External.Utilities
                 }
 
 
-                // A pager id is set only when the party's contact method is phone and its contact
+                // A pager id is set only when the party's contact method is pager and its contact
                 // data parses as an int; otherwise PagerID stays null and is left out of the JSON.
                 if (order.PartyId > 0)
                 {
                     var party = PosWindowsClient.ClientInterface?.Parties?.GetById(order.PartyId);
                     int tempId = 0;
-                    if (party != null && party.ContactMethod == Pos.ContactMethod.Phone)
+                    if (party != null && party.ContactMethod == Pos.ContactMethod.Pager)
                     {
                         if (int.TryParse(party.ContactData, out tempId))
                         {

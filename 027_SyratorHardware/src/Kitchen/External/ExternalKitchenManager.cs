@@ -63,7 +63,7 @@ namespace Syrator.Hardware.Kitchen.External
             // UseOnTheFly.
             var zenmerexKitchenSettings = _integrationSettingsFactory?.GetExternalKitchenSettings<ZENMEREXKitchenSettings>(locationSettings);
 
-            if ((zenmerexKitchenSettings == null) || (zenmerexKitchenSettings.ExternalKitchenType == ZENMEREXKitchenSettings.ZENMEREXSoftwareType.off))
+            if ((zenmerexKitchenSettings == null) || (zenmerexKitchenSettings.ExternalKitchenType == Syrator.Hardware.External.Models.ExternalKitchenType.None))
             {
                 logger.LogDebug("Will not initialize ExternalKitchen" + Environment.NewLine + string.Format("Null?: {0}{1}", zenmerexKitchenSettings == null, Environment.NewLine) + string.Format("Type?: {0}", zenmerexKitchenSettings?.ExternalKitchenType));
                 return;
@@ -904,17 +904,17 @@ namespace Syrator.Hardware.Kitchen.External
 
             // The event type decides which id list holds the items to remove. Any other type
             // leaves the list empty, and nothing is deleted.
-            if (request.Type == Event.RemoveItems)
+            if (request.Type == Event.ItemsRemoved)
             {
                 RemoveItemsEvent removeItemEvent = (RemoveItemsEvent)request;
                 lstOrderItems = removeItemEvent.OrderItemIds;
             }
-            else if (request.Type == Event.VoidItems)
+            else if (request.Type == Event.ItemsVoided)
             {
                 VoidItemsEvent voidItemEvent = (VoidItemsEvent)request;
                 lstOrderItems = voidItemEvent.OrderItemIds;
             }
-            else if (request.Type == Event.ClearSelectedItems)
+            else if (request.Type == Event.SelectedItemsCleared)
             {
                 ClearSelectedItemsEvent clearSelectedItemsEvent = (ClearSelectedItemsEvent)request;
                 lstOrderItems = clearSelectedItemsEvent.OrderItemIds;
@@ -982,7 +982,7 @@ namespace Syrator.Hardware.Kitchen.External
             // terminal id is used.
             int terminalNumber = ((ILocationSettings)dataSet).Terminals.GetById(request.TerminalId)?.Number ?? request.TerminalId;
             var orderName = "";
-            if (request.Type == Event.AddOrder)
+            if (request.Type == Event.OrderAdded)
             {
                 var addOrderEvent = (AddOrderEvent)request;
                 if (order == null)
@@ -1009,7 +1009,7 @@ namespace Syrator.Hardware.Kitchen.External
                     }
                 }
             }
-            else if (request.Type == Event.NewOrder)
+            else if (request.Type == Event.OrderNewed)
             {
                 var newOrderEvent = (NewOrderEvent)request;
                 if (order == null)
