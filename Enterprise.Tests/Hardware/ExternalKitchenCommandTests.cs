@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -5,6 +6,11 @@ using Syrator.Hardware.External;
 using Syrator.Hardware.External.Models;
 using Syrator.Hardware.Kitchen.External;
 using Syrator.Hardware.Kitchen.External.KitchenCommands;
+using Newtonsoft.Json;
+using Pos.Common.Data.DataAccess;
+using Pos.Common.Data.Models;
+using Syrator.FeatureFlags.Abstractions;
+using Syrator.Integration.Settings;
 using Xunit;
 
 namespace Enterprise.Tests.Hardware
@@ -68,6 +74,56 @@ namespace Enterprise.Tests.Hardware
             }
 
             Assert.Equal(new[] { "new 42 Drive Thru Car 5 1", "item 42 1 Burger 4.50", "total 42 4.86" }, kitchen.Calls);
+        }
+
+        [Fact]
+        public void TheRegistersFirstSendOpensTheOrderOnTheKitchenWithItsItemsAndTotal()
+        {
+            var settings = new Pos.Settings.LocationSettings();
+            settings.Destinations.Add(3, new Pos.Destination { Id = 3, Name = "Drive Thru" });
+            settings.Items.Add(100, new Pos.Item { Id = 100, Name = "Burger", VideoGroupId = 2 });
+            var integration = new IntegrationSettingsFactory(NullLogger.Instance, new KitchenStore(), new NoFlags());
+            integration.InitializeSettings();
+            var manager = new ExternalKitchenManager(integration);
+            var kitchen = new RecordingKitchen();
+            manager.Initialize(settings, NullLogger.Instance, kitchenServer: kitchen);
+            var order = new Pos.State.Order { Id = 42L, DestinationId = 3 };
+            var burger = new Pos.State.Ordering.OrderItem { Id = 1, ItemId = 100, Quantity = 1, Price = 4.50m };
+            order.Entries.Add(burger);
+            try
+            {
+                manager.TotalOrder(settings, order, new Pos.State.Ordering.OrderItems { burger }, 1, 7, "Car 5", 1);
+                for (var i = 0; i < 200 && kitchen.Calls.Count < 3; i++)
+                {
+                    Thread.Sleep(10);
+                }
+            }
+            finally
+            {
+                manager.Terminate();
+            }
+
+            Assert.Equal(new[] { "new 42 Drive Thru Car 5 0", "item 42 1 Burger 4.50", $"total 42 {order.Total}" }, kitchen.Calls);
+        }
+
+        /// <summary>Feature flags all off.</summary>
+        private class NoFlags : IFeatureFlagValueService
+        {
+            public bool GetValue(string featureFlagName) => false;
+        }
+
+        /// <summary>The integration settings store, holding a ZENMEREX kitchen that is switched on.</summary>
+        private class KitchenStore : IRepository<string, InStoreSettings<string>>
+        {
+            public InStoreSettings<string> GetById(string id) => new InStoreSettings<string> { Value = "{\"locationSettings\":{\"externalKitchen\":{\"ExternalKitchenType\":1}}}" };
+            public InStoreSettings<string> GetById(string id, JsonSerializerSettings customSerializationSettings) => GetById(id);
+            public int Delete(string id) => throw new NotSupportedException();
+            public int DeleteAll() => throw new NotSupportedException();
+            public IEnumerable<InStoreSettings<string>> GetAll() => throw new NotSupportedException();
+            public IEnumerable<InStoreSettings<string>> GetAll(JsonSerializerSettings customSerializationSettings) => throw new NotSupportedException();
+            public void Insert(string id, InStoreSettings<string> entity) => throw new NotSupportedException();
+            public int Update(string id, InStoreSettings<string> entity) => throw new NotSupportedException();
+            public void Upsert(string id, InStoreSettings<string> entity) => throw new NotSupportedException();
         }
     }
 }
