@@ -15,6 +15,8 @@ using Pos.Windows.Exceptions;
 
 namespace Pos.Loyalty.Core
 {
+    using ServiceProvider = Syrator.Services.ServiceProvider;
+
     /// <summary>
     /// Resolves the configured loyalty provider name and loads the matching plug-in assembly from
     /// the Loyalty folder beside this assembly.

@@ -213,7 +213,7 @@ namespace Pos.Loyalty.Core
             // Returns default(T) when the wait action never invokes func.
             T result = default(T);
 #pragma warning restore 168
-            var dialogText = message ?? Resources.ContactingLoyaltyProvider;
+            var dialogText = message ?? Properties.Resources.ContactingLoyaltyProvider;
 
             if (skip)
             {
