@@ -132,7 +132,7 @@ namespace Pos.Kitchen.ViewModel
             {
                 //lowercase is used when CAPS LOCK is not on and SHIFT is not pressed
                 var isCapsLock = System.Windows.Forms.Control.IsKeyLocked(System.Windows.Forms.Keys.CapsLock);
-                var isShift = (Keyboard.Modifiers & ModifierKeys.Shift) == ModifierKeys.Shift;
+                var isShift = (System.Windows.Input.Keyboard.Modifiers & ModifierKeys.Shift) == ModifierKeys.Shift;
                 // With neither Shift nor Caps Lock active, 0x20 is added to get the lowercase
                 // code: 0x41 + 0x20 = 0x61, which is 'a'. So 'a' and 'A' can map to different
                 // actions.
