@@ -333,7 +333,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
                     return;
                 }
 
-                IGiftCardService giftCardService = ServiceProvider.Instance.ResolveInstance<IGiftCardService>(false);
+                IGiftCardService giftCardService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IGiftCardService>(false);
 
                 // Only a resolved service that reports no processor stops the flow; a missing
                 // service lets it continue.
@@ -376,7 +376,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
                 return;
             }
 
-            ILoyaltyService loyaltyService = ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
+            ILoyaltyService loyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
 
             // A loyalty service that supports device lookup takes over the search and reports its
             // own outcome.

@@ -29,7 +29,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				// Start the manager.
 				if (paymentDeviceSettings != null &&
 					paymentDeviceSettings.Model != null &&
-					paymentDeviceSettings.Model.ToLowerInvariant() != Pos.PaymentDeviceModel.NoPaymentDevice.ToString().ToLowerInvariant())
+					paymentDeviceSettings.Model.ToLowerInvariant() != Pos.PaymentDeviceModel.None.ToString().ToLowerInvariant())
 				{
 					return PaymentDeviceClientFactory.CreatePaymentDeviceClientDynamically(paymentDeviceSettings.Model.ToString(), orderingPrintService);
 				}

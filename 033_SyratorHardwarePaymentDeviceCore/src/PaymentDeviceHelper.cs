@@ -50,7 +50,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         /// null result is not cached, so it is looked up again on the next read.
         /// </summary>
         public static IPaymentDeviceSettings PaymentDeviceSettings => _paymentDeviceSettings ?? 
-            (_paymentDeviceSettings = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false).GetPaymentDeviceSettings<CommonPaymentDeviceSettings>(ClientInterface,
+            (_paymentDeviceSettings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false).GetPaymentDeviceSettings<CommonPaymentDeviceSettings>(ClientInterface,
             ClientInterface?.CurrentTerminalId ?? -1));
         internal static PaymentDeviceStatus Status { get; set; }
 
@@ -162,7 +162,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
             }
             catch (Exception e)
             {
-                ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger(typeof(PaymentDeviceHelper)).LogError(e, "Error in PaymentDeviceHelper");
+                Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger(typeof(PaymentDeviceHelper)).LogError(e, "Error in PaymentDeviceHelper");
             }
 
             return actionType;

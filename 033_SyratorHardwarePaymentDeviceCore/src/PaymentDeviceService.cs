@@ -111,7 +111,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 			_nonCashAdjustmentService     = nonCashAdjustmentService;
 			// Resolution is required. The second argument asks for the settings factory to be
 			// resolved as mandatory, so the service is not constructed without it.
-			_integrationSettingsFactory   = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(true);
+			_integrationSettingsFactory   = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(true);
 			_paymentDeviceSdkAdapter = new PaymentDeviceSdkAdapter();
 		}
 

@@ -145,7 +145,7 @@ namespace Payment
             // Resolved from the global service provider, not injected. The resolve call is passed
             // false and every later use goes through ?., so a missing factory is tolerated and
             // loyalty-provider checks just do not match.
-            _integrationSettingsFactory = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false);
+            _integrationSettingsFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false);
             _orderingFunctionHelper = orderingFunctionHelper ?? throw new ArgumentNullException(nameof(orderingFunctionHelper));
             _orderingValidationHelper = orderingValidationHelper ?? throw new ArgumentNullException(nameof(orderingValidationHelper));
             _paymentDeviceService = paymentDeviceService ?? throw new ArgumentNullException(nameof(paymentDeviceService));

@@ -26,7 +26,7 @@ namespace Pos.CompCard.Core
         {
             // Falls back to a no-op logger if the factory hands back no logger, so later log calls
             // need no null checks.
-            Logger = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger<CompCardFactory>() ?? new NullLogger<CompCardFactory>();
+            Logger = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger<CompCardFactory>() ?? new NullLogger<CompCardFactory>();
             // Resolved once here, so a settings change takes effect only when a new factory is
             // built.
             ProviderName = GetCompCardProviderName();
@@ -79,7 +79,7 @@ namespace Pos.CompCard.Core
         /// <returns></returns>
         private string GetCompCardProviderName()
         {
-            var ext = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false).GetCompCardProviderName();
+            var ext = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false).GetCompCardProviderName();
 
             // The name is lowercased, so the file pattern below uses the lowercase form. A null
             // name throws here, and Initialize catches it.
@@ -115,9 +115,9 @@ namespace Pos.CompCard.Core
             var compCardsConstructorParameters = new CompCardConstructorParameters
             {
                 ClientInterface = PosWindowsClient.ClientInterface,
-                LoggerFactory = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true),
+                LoggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true),
                 OwnerWindow = Syrator.Windows.WindowHelper.ActiveWindow<PosMainWindow>(),
-                IntegrationSettingsFactory = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false)
+                IntegrationSettingsFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false)
             };
 
             // The first type that implements ICompCard and passes the constructor check is used.

@@ -60,7 +60,7 @@ namespace Syrator.Hardware.PaymentDevice.Core.Helper
                 {
                     // Resolved lazily and cached; while resolution returns null it is tried again
                     // on each access.
-                    _orderingPrintService = ServiceProvider.Instance.ResolveInstance<IOrderingPrintService>(false);
+                    _orderingPrintService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IOrderingPrintService>(false);
                 }
                 return _orderingPrintService;
             }
@@ -74,7 +74,7 @@ namespace Syrator.Hardware.PaymentDevice.Core.Helper
                 {
                     // Settings are cached after the first non-null result, so later changes to
                     // location settings are not picked up.
-                    _paymentDeviceListenerSettings = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false)
+                    _paymentDeviceListenerSettings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false)
                         .GetPaymentDeviceListenerSettings<IPaymentDeviceListenerSettings>(ClientInterface);
                 }
                 return _paymentDeviceListenerSettings;

@@ -31,7 +31,7 @@ namespace Payment.Common.Printing
             _customDisplay = customDisplay;
             // The logger comes from the global service provider, so the provider must be set up
             // before this task is constructed.
-            _logger = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger<PrintGiftCardBalanceTask>();
+            _logger = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger<PrintGiftCardBalanceTask>();
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ using Pos.State.Ordering;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
 using IPayment = Pos.State.Ordering.IPayment;
+using ServiceConstants = Payment.Contactless.Core.Constants;
 
 namespace Payment.Common.Services.ContactlessPayment
 {
