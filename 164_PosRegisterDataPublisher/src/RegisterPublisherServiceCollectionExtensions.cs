@@ -3,7 +3,6 @@ using Pos.Register.DataPublisher.Configuration;
 using Pos.Register.DataPublisher.Interfaces;
 using Pos.Register.DataPublisher.Interfaces.Order;
 using Pos.Register.DataPublisher.Factory;
-using Pos.Register.DataPublisher.Publishers;
 using Pos.Register.DataPublisher.Services;
 
 namespace Pos.Register.DataPublisher

@@ -37,7 +37,7 @@ internal class RegisterApiInterfaceFacade : IRegisterApiInterfaceFacade
         {
             throw new InvalidOrderException("Duplicate Order Guid");
         }
-        var validator = new OrderValidator(order, OrderValidatorMode.Create, dataset);
+        var validator = new OrderValidator(order, OrderValidatorMode.Calculate, dataset);
         validator.Execute();
     }
 }

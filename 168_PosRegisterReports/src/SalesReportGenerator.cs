@@ -2,7 +2,6 @@ using Pos.Historical;
 using Pos.Ordering;
 using Pos.Reporting;
 using Pos.Reports;
-using Pos.Types;
 using System;
 using System.Collections.Generic;
 using System.Linq;

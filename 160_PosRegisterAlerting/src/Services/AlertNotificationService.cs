@@ -49,7 +49,7 @@ namespace Pos.Register.Alerting.Services
             _logger = logger.ArgumentNotNull(nameof(logger));
             _notificationRepository = notificationRepository.ArgumentNotNull(nameof(notificationRepository));
             // Resolved from the global service provider; it is null if no factory is registered.
-            _isfs = ServiceProvider.Instance.GetService<IInStoreFrontendServiceFactory>()?.CreateService();
+            _isfs = Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFrontendServiceFactory>()?.CreateService();
             _state = clientInterface.State;
             _locationId = clientInterface.LocationId;
         }

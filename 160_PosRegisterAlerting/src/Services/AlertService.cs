@@ -175,7 +175,7 @@ namespace Pos.Register.Alerting.Services
                 {
                     // Shift exceeds tracking applies only when some configured alert is of the
                     // overtime approaching type.
-                    if (alerts.Values.Any(x => x.Type == AlertType.OvertimeApproaching))
+                    if (alerts.Values.Any(x => x.Type == AlertType.ShiftExceedsScheduled))
                     {
                         Shift clockInShift = null;
                         try
@@ -193,12 +193,12 @@ namespace Pos.Register.Alerting.Services
                 }
                 else if (args.EventData is ClockOutEvent clockOutEvent)
                 {
-                    if (alerts.Values.Any(x => x.Type == AlertType.OvertimeApproaching))
+                    if (alerts.Values.Any(x => x.Type == AlertType.ShiftExceedsScheduled))
                     {
                         Shift clockOutShift = null;
                         try
                         {
-                            IShiftService shiftService = ServiceProvider.Instance.GetService<IShiftService>();
+                            IShiftService shiftService = Syrator.Services.ServiceProvider.Instance.GetService<IShiftService>();
                             DateTime today = _clientInterface.State.BusinessDate;
                             // Clock-out events carry only the shift number, so the shift is looked
                             // up among the employee's shifts for the current business date.

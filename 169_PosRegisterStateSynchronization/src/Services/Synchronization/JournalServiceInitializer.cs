@@ -19,8 +19,7 @@ using Pos.Windows;
 using Pos.Windows.Eventing;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Service;
-using static Pos.Windows.Enums;
-using static Pos.Windows.Service.Enums;
+using Pos.Windows.Enums;
 
 namespace Pos.Register.StateSynchronization.Services.Synchronization
 {

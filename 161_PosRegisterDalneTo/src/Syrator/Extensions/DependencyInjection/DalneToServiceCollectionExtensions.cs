@@ -2,13 +2,11 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Reflection;
 using Syrator.Services;
-using Syrator.Services.Contracts;
 using Microsoft.Extensions.DependencyInjection;
 using Par.DalneTo.TerminalComponents;
 using Par.Extensions.DependencyInjection;
 using Pos.Register.DalneTo;
 using Pos.Register.DalneTo.Mappers;
-using Pos.Register.Communication.Wcf;
 using Pos.Register.DataLake;
 using Pos.Register.DataTracking;
 using Pos.Windows;
@@ -84,7 +82,7 @@ namespace Syrator.Extensions.DependencyInjection
         {
             // The feature flag service comes from the global ServiceProvider.Instance and not from
             // the container passed in. Everything else is resolved through ActivatorUtilities.
-            IInStoreFeatureFlagsService service = ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>();
+            IInStoreFeatureFlagsService service = Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>();
             return ActivatorUtilities.CreateInstance<DataFeedFeatureFlagProvider>(
                 serviceProvider,
                 service);
@@ -123,9 +121,9 @@ namespace Syrator.Extensions.DependencyInjection
             // for either one if it is not registered there.
             IPosWindowsClient instance = PosWindowsClient.Instance;
             IPermissionOverrideTrackerProvider permissionOverrideTracker =
-                ServiceProvider.Instance.GetService<IPermissionOverrideTrackerProvider>();
+                Syrator.Services.ServiceProvider.Instance.GetService<IPermissionOverrideTrackerProvider>();
             ISkimExcessCashAuditProvider skimExcessCashAuditProvider =
-                ServiceProvider.Instance.GetService<ISkimExcessCashAuditProvider>();
+                Syrator.Services.ServiceProvider.Instance.GetService<ISkimExcessCashAuditProvider>();
             return new RegisterStateProvider(
                 instance,
                 permissionOverrideTracker,
