@@ -43,7 +43,7 @@ namespace Pos.Register.DataPublisher.Factory
         {
             // A Region name that the SDK does not recognise is passed to GetBySystemName as is; no
             // check happens here.
-            return Options.Create(new OrderDataFeedPublisherOptions
+            return Microsoft.Extensions.Options.Options.Create(new OrderDataFeedPublisherOptions
             {
                 KinesisStreamName = configuration.KinesisStreamName,
                 LocationId = clientInterface.LocationId,
