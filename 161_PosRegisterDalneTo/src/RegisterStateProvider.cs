@@ -68,13 +68,13 @@ namespace Pos.Register.DalneTo
         /// <inheritdoc />
         public IReadOnlyDictionary<int, CashDrawerState> GetCashDrawerState()
         {
-            return _posWindowsClient.ClientInterface.GetDataSet().GetCashDrawerState();
+            return (IReadOnlyDictionary<int, CashDrawerState>)_posWindowsClient.ClientInterface.GetDataSet().GetCashDrawerState();
         }
 
         /// <inheritdoc />
         public IReadOnlyDictionary<int, EmployeeState> GetEmployeeState()
         {
-            return _posWindowsClient.ClientInterface.GetDataSet().GetEmployeeState();
+            return (IReadOnlyDictionary<int, EmployeeState>)_posWindowsClient.ClientInterface.GetDataSet().GetEmployeeState();
         }
 
         /// <inheritdoc />
@@ -95,7 +95,7 @@ namespace Pos.Register.DalneTo
         /// <inheritdoc />
         public IReadOnlyDictionary<int, ItemState> GetItemState()
         {
-            return _posWindowsClient.ClientInterface.GetDataSet().GetItemState();
+            return (IReadOnlyDictionary<int, ItemState>)_posWindowsClient.ClientInterface.GetDataSet().GetItemState();
         }
 
         /// <inheritdoc />
@@ -194,7 +194,7 @@ namespace Pos.Register.DalneTo
 
         public IReadOnlyList<PermissionOverride> GetPermissionOverrides()
         {
-            IPermissionOverrideTrackingNotificationService notificationService = _permissionOverrideTrackerProvider.GetPermissionOverrideTrackingNotificationService();
+            Pos.Register.DataTracking.PermissionOverrides.IPermissionOverrideTrackingNotificationService notificationService = _permissionOverrideTrackerProvider.GetPermissionOverrideTrackingNotificationService();
             return notificationService.PermissionOverrides.ToList();
         }
 
