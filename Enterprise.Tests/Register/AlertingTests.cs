@@ -23,6 +23,26 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
+        public void TheLoadedAlertRulesKeepOnlyThoseForThisLocation()
+        {
+            var proxies = new ProxyGenerator();
+            Guid here = Guid.NewGuid(), elsewhere = Guid.NewGuid();
+            var rules = new Dictionary<int, Alert>
+            {
+                [1] = new Alert { Id = 1 },
+                [2] = new Alert { Id = 2, LimitLocations = true, LocationIds = { here } },
+                [3] = new Alert { Id = 3, LimitLocations = true, LocationIds = { elsewhere } }
+            };
+            var isfs = proxies.CreateInterfaceProxyWithoutTarget<InStoreFrontendService.TerminalClient.ITerminalInStoreFrontendService>(new Answer(i => i.Method.Name == "GetAlertConfiguration" ? rules : null));
+            var client = proxies.CreateInterfaceProxyWithoutTarget<IClientInterface>(new Answer(i => i.Method.Name == "get_LocationId" ? (object)here : null));
+            var service = new Pos.Register.Alerting.Services.AlertConfigurationService(NullLogger<Pos.Register.Alerting.Services.AlertConfigurationService>.Instance, client);
+
+            service.Initialize(isfs);
+
+            Assert.Equal(new[] { 1, 2 }, service.GetAlerts().Keys.OrderBy(k => k));
+        }
+
+        [Fact]
         public void AnAutomaticClockOutOnAWatchedJobRaisesANotification()
         {
             var proxies = new ProxyGenerator();
