@@ -223,8 +223,17 @@ namespace Syrator.Hardware.PaymentDevice.Core
                         case PaymentDeviceField.AdditionalTenderName:
                             parameters.AdditionalTenderName = packager.Unpack<string>(field);
                             break;
+                        case PaymentDeviceField.ApprovalNumber:
+                            parameters.ApprovalNumber = packager.Unpack<string>(field);
+                            break;
                         case PaymentDeviceField.AuthorizationCode:
                             parameters.AuthorizationCode = packager.Unpack<string>(field);
+                            break;
+                        case PaymentDeviceField.BackendReference:
+                            parameters.BackendReference = packager.Unpack<string>(field);
+                            break;
+                        case PaymentDeviceField.ReturnBackendReference:
+                            parameters.ReturnBackendReference = packager.Unpack<string>(field);
                             break;
                         case PaymentDeviceField.BatchNumber:
                             parameters.BatchNumber = packager.Unpack<uint>(field);
@@ -362,7 +371,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
             public string AccountNumber { get; set; }
             public string AcquirerReferenceData { get; set; }
             public string AdditionalTenderName { get; set; }
+            public string ApprovalNumber { get; set; }
             public string AuthorizationCode { get; set; }
+            public string BackendReference { get; set; }
+            public string ReturnBackendReference { get; set; }
             public uint BatchNumber { get; set; }
             public CardInputMethod CardInputMethod { get; set; }
             public bool CompletePreAuthTransactions { get; set; }

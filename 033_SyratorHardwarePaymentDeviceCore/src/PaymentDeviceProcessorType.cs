@@ -18,5 +18,6 @@ namespace Syrator.Hardware.PaymentDevice.Core
         BluePay,
         Elavon,
         Monetary,
+        GlobalPaymentsInternational,
     }
 }

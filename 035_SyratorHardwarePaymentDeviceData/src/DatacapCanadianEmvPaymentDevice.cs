@@ -68,6 +68,23 @@ namespace Syrator.Hardware.PaymentDevice.DatacapCanadianEmv
         /// </summary>
         public override PaymentDeviceResult Adjust(IDictionary<string, object> propertyBag) { throw new NotSupportedException(); }
 
+        public override IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes => new[] { PaymentDevicePaymentType.Credit, PaymentDevicePaymentType.Debit };
+
+        /// <summary>
+        /// Takes the connection settings that DatacapCanadianEmvPaymentDeviceClient packs.
+        /// </summary>
+        public override PaymentDeviceResult Initialize(IDictionary<string, object> propertyBag)
+        {
+            var packager = new PaymentDevicePackager(propertyBag);
+            _comPort = packager.Unpack<byte?>(PaymentDeviceField.ComPort).GetValueOrDefault();
+            _hostname = packager.Unpack<string>(PaymentDeviceField.HostList);
+            _merchantId = packager.Unpack<string>(PaymentDeviceField.MerchantId);
+            _processorType = packager.Unpack<PaymentDeviceProcessorType>(PaymentDeviceField.ProcessorType);
+            _promptForTip = packager.Unpack<bool>(PaymentDeviceField.PromptForTip);
+            _terminalId = packager.Unpack<string>(PaymentDeviceField.TerminalId);
+            return new PaymentDeviceResult(PaymentDeviceResultCode.Success, null, null);
+        }
+
         protected override PaymentDeviceResult ForceNewSessionForNewInvoice(IDictionary<string, object> propertyBag)
         {
             // The new invoice is stored before the pad reset, so the reset request already carries

@@ -287,6 +287,23 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
             }
         }
 
+        public override IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes => new[] { PaymentDevicePaymentType.CreditCard, PaymentDevicePaymentType.Debit };
+
+        /// <summary>
+        /// Takes the connection settings that DatacapUSEmvPaymentDeviceClient packs.
+        /// </summary>
+        public override PaymentDeviceResult Initialize(IDictionary<string, object> propertyBag)
+        {
+            var packager = new PaymentDevicePackager(propertyBag);
+            _comPort = packager.Unpack<byte?>(PaymentDeviceField.ComPort).GetValueOrDefault();
+            _hostname = packager.Unpack<string>(PaymentDeviceField.HostList);
+            _merchantId = packager.Unpack<string>(PaymentDeviceField.MerchantId);
+            _promptForTip = packager.Unpack<bool>(PaymentDeviceField.PromptForTip);
+            _secureDeviceValue = packager.Unpack<string>(PaymentDeviceField.SecureDevice);
+            _terminalId = packager.Unpack<string>(PaymentDeviceField.TerminalId);
+            return new PaymentDeviceResult(PaymentDeviceResultCode.Success, null, null);
+        }
+
         public override PaymentDeviceResult Adjust(IDictionary<string, object> propertyBag)
         {
             return SendRequest(() =>
@@ -309,7 +326,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
                         WriteStoreAndForwardSpecificElements(xmlWriter, parameters);
                         return;
                     },
-                    acquirerReferenceData: parameters.AcqRefData,
+                    acquirerReferenceData: parameters.AcquirerReferenceData,
                     authorizationCode: parameters.AuthorizationCode,
                     invoice: parameters.Invoice,
                     recordNumber: parameters.BackendReference,
@@ -737,7 +754,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
                         WriteStoreAndForwardSpecificElements(xmlWriter, parameters);
                         return;
                     },
-                    acquirerReferenceData: parameters.AcqRefData,
+                    acquirerReferenceData: parameters.AcquirerReferenceData,
                     authorizationCode: parameters.AuthorizationCode,
                     invoice: parameters.Invoice,
                     processData: parameters.ProcessData,

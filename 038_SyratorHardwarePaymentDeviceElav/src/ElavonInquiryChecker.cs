@@ -72,7 +72,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             }
 
             // A missing reply or a missing response text means the inquiry did not succeed.
-            string responseValue = inquiry?.GetField(ElavonFieldNames.ResponseText);
+            string responseValue = inquiry?.GetField(ElavonFields.GatewayResponseMessage);
 
             if (responseValue == null)
             {
