@@ -30,7 +30,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
                 case FiPayCardTypeResponse.DINERS:
                     return CardType.DinersClub;
                 default:
-                    return CardType.UnKnown;
+                    return CardType.Unknown;
             }
         }
     }
