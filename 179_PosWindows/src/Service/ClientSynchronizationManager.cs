@@ -220,7 +220,7 @@ namespace Pos.Windows.Service
 
         private bool RetrySynchronization()
         {
-            return SynchronizeCore(synchProcess => synchProcess.ExecuteUncompletedNotRunOrFailed(includeOnlySuccess: false));
+            return SynchronizeCore(synchProcess => synchProcess.ExecuteUncompletedNotRunOrFailed(breakOnFirstException: false));
         }
         private void SetConnectionEventProcessor()
         {
