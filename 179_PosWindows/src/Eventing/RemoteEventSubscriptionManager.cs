@@ -95,7 +95,7 @@ namespace Pos.Windows.Eventing
 
 				UpgradeProgressDelegate upgradeProgressDelegate = i => UpgradeService.Instance.ProcessUpgradeProgress(i.Status, i.Version, i.FileId);
 
-				_boundEventProcessor.EventRouter.SubscribedEvents.Add(Event.UpgradeProgress, upgradeProgressDelegate);
+				_boundEventProcessor.EventRouter.SubscribedEvents.Add(Pos.InStoreClientServiceProxy.Event.UpgradeProgress, upgradeProgressDelegate);
 				_boundEventProcessor.EventRouter.UpgradeProgress += upgradeProgressDelegate;
 			}
 
@@ -106,7 +106,7 @@ namespace Pos.Windows.Eventing
 			return true;
 		}
 
-		public bool Initialize(PosClientConnection connection)
+		public bool Initialize(PosServiceClientConnection connection)
 		{
 			return Initialize();
 		}

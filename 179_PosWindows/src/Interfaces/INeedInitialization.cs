@@ -1,4 +1,4 @@
-using Pos.Client;
+using Pos.InStoreClientServiceProxy;
  using System.Windows;
 
  namespace Pos.Windows.Interfaces
@@ -23,6 +23,6 @@ using Pos.Client;
         /// <param name="connection">The server connection.</param>
         /// <returns>True if initialization succeeds; otherwise, it is false.</returns>
 
-        bool Initialize(PosClientConnection connection);
+        bool Initialize(PosServiceClientConnection connection);
     }
 }

@@ -23,6 +23,8 @@ namespace Pos.Windows.Tasks
     public enum SynchronizationType
     {
         Connection,
-        State
+        State,
+
+        Database
     }
 }
