@@ -10,6 +10,7 @@ using Pos.Extensions;
 using Pos.InStoreClientService.Hosting.Sessioning;
 using Pos.InStoreClientService.Services;
 using Pos.InStoreTopology;
+using Terminal = Pos.InStoreTopology.Terminal;
 using Pos.Windows.Connectivity;
 using Pos.Windows.Enums;
 using Pos.Windows.Interfaces;
