@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using AssemblyWrapper;
 using Syrator.Extensions.Logging.Legacy;
 using Syrator.InStore.Logging.ErrorReporting.ReportingTask;
 
