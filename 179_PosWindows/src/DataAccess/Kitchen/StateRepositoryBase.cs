@@ -190,14 +190,14 @@ namespace Pos.Windows.DataAccess.Kitchen
             // undeleted kitchen screen in turn, and each pass overwrites the primary and secondary
             // properties, so the last screen's views remain while the view ids of all of them
             // accumulate.
-            if (Client.CurrentTerminal.TerminalType == TerminalType.KitchenDisplay)
+            if (Client.CurrentTerminal.TerminalType == TerminalType.Kitchen)
             {
                 this.InitializeViews(Client.CurrentTerminal.Id);
             }
             else
             {
                 var killtchenTerminalIds = _settings.Terminals.Values
-                    .Where(t => t.Active && !t.IsDeleted && t.TerminalType == TerminalType.KitchenDisplay)
+                    .Where(t => t.Active && !t.IsDeleted && t.TerminalType == TerminalType.Kitchen)
                     .Select(t => t.Id)
                     .ToList();
 
@@ -222,7 +222,7 @@ namespace Pos.Windows.DataAccess.Kitchen
         {
             _activeTerminalIds.Clear();
             // Unlike the loop in Initialize, this does not filter out deleted terminals.
-            _activeTerminalIds.AddRange(((LocationSettings)this.Client).Terminals.Values.Where(t => t.TerminalType == TerminalType.KitchenDisplay && t.Active).Select(t => t.Id));
+            _activeTerminalIds.AddRange(((LocationSettings)this.Client).Terminals.Values.Where(t => t.TerminalType == TerminalType.Kitchen && t.Active).Select(t => t.Id));
         }
 
         private void InitializeViews(int terminalId)
