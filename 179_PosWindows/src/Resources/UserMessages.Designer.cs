@@ -881,6 +881,12 @@ namespace Pos.Windows.Resources {
             }
         }
 
+        public static string Party {
+            get {
+                return ResourceManager.GetString("Party", resourceCulture);
+            }
+        }
+
         public static string PartyAlreadyExists {
             get {
                 return ResourceManager.GetString("PartyAlreadyExists", resourceCulture);
@@ -1022,6 +1028,12 @@ namespace Pos.Windows.Resources {
         public static string RoundUpDonationNotActive {
             get {
                 return ResourceManager.GetString("RoundUpDonationNotActive", resourceCulture);
+            }
+        }
+
+        public static string Seat {
+            get {
+                return ResourceManager.GetString("Seat", resourceCulture);
             }
         }
 
