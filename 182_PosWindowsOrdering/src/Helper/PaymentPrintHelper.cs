@@ -1,5 +1,6 @@
 using System;
 using Payment.Common;
+using Pos.State;
 using Pos.State.Ordering;
 using Pos.Windows.Ordering.Printing;
 

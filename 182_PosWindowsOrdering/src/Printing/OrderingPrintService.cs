@@ -9,6 +9,7 @@ using Pos.State;
 using Pos.State.Ordering;
 using Pos.State.Processing;
 using Pos.Windows;
+using Pos.Windows.Common.Printing;
 using Pos.Windows.Interfaces.SurveyCode;
 using ILocationState = Pos.State.ILocationState;
 
@@ -20,7 +21,7 @@ namespace Pos.Windows.Ordering.Printing
 
         public ILocationState LocationState { get; set; }
 
-        public Settings.ILocationSettings LocationSettings { get; set; }
+        public Pos.Settings.ILocationSettings LocationSettings { get; set; }
 
         public int PrintJobExpireShortTime => OrderingPrintHelper.PrintJobExpireShortTime;
 

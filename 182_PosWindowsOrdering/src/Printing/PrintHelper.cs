@@ -18,7 +18,7 @@ namespace Pos.Windows.Ordering.Printing
         /// <param name="job">The Job to print.</param>
         /// <param name="loggerFactory">ILoggerFactory</param>
         /// <returns>Bool representing Success if true, Failed if false.</returns>
-        public static bool ConnectAndPrint(PrintJob.PrintJob job, ILoggerFactory loggerFactory)
+        public static bool ConnectAndPrint(PrintJob job, ILoggerFactory loggerFactory)
         {
             // Stays false when the printer cannot be opened, so callers see an open failure and a
             // print failure the same way.

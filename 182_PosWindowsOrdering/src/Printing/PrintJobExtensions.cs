@@ -1,7 +1,7 @@
 using Syrator.Foundation;
 using Syrator.Hardware;
 using Microsoft.Extensions.Logging;
-using Pos.PrintJob;
+using static Pos.PrintJob;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +20,7 @@ namespace Pos.Windows.Ordering.Printing
         /// Returns false without printing if the printer is null or uninitialized, and false if the
         /// buffered send fails.
         /// </summary>
-        public static bool PrintTransactioned(PrintJob.PrintJob job, ClientPrinter printer, ILogger logger)
+        public static bool PrintTransactioned(PrintJob job, ClientPrinter printer, ILogger logger)
         {
             if (printer == null || !printer.IsInitialized())
             {

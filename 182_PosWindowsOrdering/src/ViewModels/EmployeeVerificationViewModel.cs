@@ -1,4 +1,3 @@
-using Syrator.Core.Extensions;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Ordering.Service;
 using Pos.Windows.Service;
