@@ -22,7 +22,7 @@ namespace Pos.Windows
     /// Base WPF application: builds the DI container, sets up logging and error reporting, brings
     /// the schema up to date, and installs crash handling.
     /// </summary>
-    public abstract class PosApp : Application
+    public abstract class PosApp : Application, ISyratorApplication
     {
         public abstract string ApplicationName { get; set; }
 

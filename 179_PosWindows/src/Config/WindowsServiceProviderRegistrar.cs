@@ -15,7 +15,7 @@ using Pos.Windows.Service.Patch;
 using Pos.Windows.Service.Upgrade;
 using Pos.Windows.Tasks;
 using Pos.Windows.Utilities;
-using PosWindowsClient = Pos.Windows.Forms.PosWindowsClient;
+using PosWindowsClient = Pos.Windows.PosWindowsClient;
 
 namespace Pos.Windows.Config
 {

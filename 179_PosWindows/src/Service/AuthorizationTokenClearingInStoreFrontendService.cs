@@ -24,6 +24,26 @@ using Pos.State.Persistence;
 using Pos.State.Processing;
 using Pos.Synchronization;
 using Pos.Settings;
+using Pos.InStore.Messages.Responses;
+using GetChangesetRequest = Pos.InStoreClientService.Message.GetChangesetRequest;
+using GetCustomerActivityRequest = Pos.InStoreClientService.Message.GetCustomerActivityRequest;
+using GetFutureDateOrdersRequest = Pos.InStoreClientService.Message.GetFutureDateOrdersRequest;
+using GetGlobalSettingsRequest = Pos.InStoreClientService.Message.GetGlobalSettingsRequest;
+using GetGroupSettingsRequest = Pos.InStoreClientService.Message.GetGroupSettingsRequest;
+using GetHistoricalOrdersRequest = Pos.InStoreClientService.Message.GetHistoricalOrdersRequest;
+using GetJournalEntriesRequest = Pos.InStoreClientService.Message.GetJournalEntriesRequest;
+using GetLocationSettingsRequest = Pos.InStoreClientService.Message.GetLocationSettingsRequest;
+using GetLoyaltyAwardsRequest = Pos.InStoreClientService.Message.GetLoyaltyAwardsRequest;
+using GetMessagingConfigurationRequest = Pos.InStoreClientService.Message.GetMessagingConfigurationRequest;
+using GetPendingPublishPackagesRequest = Pos.InStoreClientService.Message.GetPendingPublishPackagesRequest;
+using GetSingleUsePromotionByCodeRequest = Pos.InStoreClientService.Message.GetSingleUsePromotionByCodeRequest;
+using GetTerminalStatusesRequest = Pos.InStoreClientService.Message.GetTerminalStatusesRequest;
+using LookupCustomerRequest = Pos.InStoreClientService.Message.LookupCustomerRequest;
+using SubmitLocationPublishPackageResponseRequest = Pos.InStoreClientService.Message.SubmitLocationPublishPackageResponseRequest;
+using SubmitLocationPublishPackageResponseReply = Pos.InStoreClientService.Message.SubmitLocationPublishPackageResponseReply;
+using SubmitLocationValidatePackageResponseRequest = Pos.InStoreClientService.Message.SubmitLocationValidatePackageResponseRequest;
+using SubmitLocationValidatePackageResponseReply = Pos.InStoreClientService.Message.SubmitLocationValidatePackageResponseReply;
+using ChangesetEventPublishedRequest = Syrator.InStoreFrontendService.Contracts.Settings.ChangesetEventPublishedRequest;
 
 namespace Pos.Windows.Service
 {

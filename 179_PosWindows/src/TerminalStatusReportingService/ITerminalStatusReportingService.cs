@@ -1,8 +1,5 @@
 using Syrator.InStore.Logging.ErrorReporting;
 using Pos.Clients;
-using Pos.State.ErrorReporting.Persistence;
-using TerminalHeartbeatService = Pos.State.TerminalHeartbeat.Persistence.ITerminalHeartbeatService;
-using TerminalService = Pos.State.Terminal.Persistence.ITerminalService;
 
 namespace Pos.Windows.TerminalStatusReportingService
 {
