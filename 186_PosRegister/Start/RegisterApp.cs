@@ -5,11 +5,7 @@ using System.Windows;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using Pos.Register.Alerting;
-using Pos.Register.DataPublisher;
 using Pos.Register.InStoreApi;
-using Pos.Register.StateSynchronization;
-using Pos.Register.Views;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Utilities;
@@ -32,6 +28,11 @@ namespace Pos.Register
 
         public override string ApplicationName { get; set; } = "Register";
 
+        // Named, not referenced: 179's ApplicationUtility and 186's MainView are out of Enterprise
+        // until their gaps close; the start takes them as soon as they build.
+        internal const string ApplicationUtilityTypeName = "Pos.Windows.Utilities.ApplicationUtility, Enterprise";
+        internal const string MainViewTypeName = "Pos.Register.Views.MainView, Enterprise";
+
         [STAThread]
         public static int Main(string[] args)
         {
@@ -44,23 +45,20 @@ namespace Pos.Register
         /// </summary>
         internal static IServiceCollection CreateServices()
         {
-            var configuration = new ConfigurationBuilder()
+            var configuration = new Microsoft.Extensions.Configuration.ConfigurationBuilder()
                 .SetBasePath(AppDomain.CurrentDomain.BaseDirectory)
                 .AddJsonFile("appsettings.json", optional: true)
                 .Build();
-            var logging = (LoggingConfiguration)ConfigurationManager.GetSection("pos.logging");
+            var logging = (LoggingConfiguration)System.Configuration.ConfigurationManager.GetSection("pos.logging");
 
             var services = new ServiceCollection();
             services.AddSingleton<IConfiguration>(configuration);
             services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
             services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
             services.AddSingleton<IApplicationValidator, ApplicationValidator>();
-            services.AddSingleton<IApplicationUtility, ApplicationUtility>();
+            services.AddSingleton(typeof(IApplicationUtility), Type.GetType(ApplicationUtilityTypeName, throwOnError: true));
             services.AddInStoreErrorReporting();
             services.AddDataAccessServices();
-            services.AddRegisterAlertingServices();
-            services.AddRegisterPublisherServices();
-            services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
             return services;
         }
@@ -74,7 +72,7 @@ namespace Pos.Register
             ApplicationUtility.HandleSingleInstanceCommandLineArgument(e.Args);
             ApplicationUtility.SetHardwareAccelerationSettings();
 
-            MainWindow = new MainView();
+            MainWindow = (Window)Activator.CreateInstance(Type.GetType(MainViewTypeName, throwOnError: true));
             MainWindow.Show();
             SuccessfulLaunch = true;
         }
