@@ -32,7 +32,10 @@ namespace Pos {
 		// the code of a modifier that a substitution's price moves to (read by the state processor, 178)
 		SubstitutionOverridden,
 		// a code ordered at most once (read by the client core, 179)
-		Unique
+		Unique,
+		// open and pooled modifier codes (read by the register's product mix, 186)
+		Open,
+		Pool
 	}
 
 	#endregion
@@ -533,7 +536,11 @@ namespace Pos {
 
 	public enum PettyAccountType : byte {
 		CashIn,
-		CashOut
+		CashOut,
+		// the names the register's reports (186) use
+		MoneyIn = CashIn,
+		MoneyOut = CashOut,
+		PaidIn = CashIn
 	}
 
 	#endregion
@@ -723,7 +730,9 @@ namespace Pos {
 		/// <summary>
 		/// Max is a count sentinel; keep it last.
 		/// </summary>
-		Max
+		Max,
+		// the name the register's reports (186) use
+		GiftCardPromotion = GiftCard
 	}
 
 	#endregion
@@ -1189,7 +1198,9 @@ namespace Pos {
 	public enum SurchargeType : byte {
 		ServiceCharge,
 		Gratuity,
-		NonCashAdjustment
+		NonCashAdjustment,
+		// a surcharge entered by hand (the register's reports, 186, count it as a service charge paid)
+		Manual
 	}
 
 	#endregion
@@ -1275,7 +1286,9 @@ namespace Pos {
 		Ebt,
 		// tenders the client core (179) refuses for pay-at-table or audits as manual card entry
 		StoredValue,
-		CreditCardManual
+		CreditCardManual,
+		// the deposit tender of future-dated orders (read by the register's reports, 186)
+		CustomerDeposit
 	}
 
 	#endregion

@@ -186,7 +186,7 @@ namespace Pos.Historical
 
         public Guid CustomerId { get; set; }
         #endregion
-        public decimal CalculateRefund(bool removeTax)
+        public decimal CalculateRefund(bool removeTax = false)
         {
             // Starts from Total, adds surcharges back and drops tax when asked. It takes off order
             // promotions and discounts and adds the price of live non-revenue items. For example,

@@ -11,5 +11,11 @@ namespace Pos.Reporting
         public string Name { get; set; }
 
         public decimal Amount { get; set; }
+
+        /// <summary>A daily report's tax row for this group, counting its first item.</summary>
+        public Pos.Reports.DailyTaxDetail CreateDailyTaxDetail()
+        {
+            return new Pos.Reports.DailyTaxDetail { Id = Id, Name = Name, Count = 1, Amount = Amount };
+        }
     }
 }

@@ -63,7 +63,7 @@ namespace Pos.State.Ordering
 			return RoundValue(value, options) - value;
 		}
 
-		public static string GetAuthCode(IPayment payment)
+		public static string GetAuthCode(this IPayment payment)
 		{
 			switch (payment.Type)
 			{
@@ -81,7 +81,7 @@ namespace Pos.State.Ordering
 			}
 		}
 
-		public static string GetCardHolderName(IPayment payment)
+		public static string GetCardHolderName(this IPayment payment)
 		{
 			switch (payment.Type)
 			{
@@ -96,7 +96,7 @@ namespace Pos.State.Ordering
 			}
 		}
 
-		public static string GetCardNumberLast4(IPayment payment)
+		public static string GetCardNumberLast4(this IPayment payment)
 		{
 			string cardNumber;
 
@@ -129,7 +129,7 @@ namespace Pos.State.Ordering
 			return cardNumber.Substring(cardNumber.Length - 4);
 		}
 
-		public static MerchantAccountType? GetMerchantAccountType(IPayment payment)
+		public static MerchantAccountType? GetMerchantAccountType(this IPayment payment)
 		{
 			if (payment.Type == PaymentType.CreditCard)
 			{

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Syrator.Extensions;
 using Pos.Labor;
+using Pos.Clients;
 using Pos.Reports;
 using Pos.Windows;
 using RegisterPrintHelper = Pos.Register.Printing.RegisterPrintHelper;

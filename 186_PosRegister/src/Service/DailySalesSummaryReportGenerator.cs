@@ -36,7 +36,7 @@ namespace Pos.Register.Service
             var weekStart = Syrator.DateTimeHelper.GetWeekStartDate(clientInterface.BusinessDate, settings.Options.Accounting.FirstDayOfWeek);
             var weekEnd = Syrator.DateTimeHelper.GetWeekEndDate(clientInterface.BusinessDate, settings.Options.Accounting.FirstDayOfWeek);
             var dateRange = new DateRange(weekStart, weekEnd);
-            var shiftService = ServiceProvider.Instance.GetService<IShiftService>();
+            var shiftService = Syrator.Services.ServiceProvider.Instance.GetService<IShiftService>();
             var shifts = new Shifts();
             // Shifts are gathered one employee at a time, across only the employees who have
             // shifts in the week.

@@ -7,7 +7,6 @@ using Pos.Ordering;
 using Pos.State;
 using Pos.State.Historical;
 using Pos.State.Ordering;
-using Pos.State.Ordering.Processing;
 using Pos.Windows;
 
 namespace Pos.Register.Service

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Syrator.Services;
 using Pos.Labor;
+using Pos.Clients;
 using Pos.Reports;
 using Pos.Windows;
 using RegisterPrintHelper = Pos.Register.Printing.RegisterPrintHelper;
@@ -47,7 +48,7 @@ namespace Pos.Register.Service
 
             // Only the first requested employee is reported. First() throws if no employee ids are
             // given.
-            var shifts = ServiceProvider.Instance.GetService<
+            var shifts = Syrator.Services.ServiceProvider.Instance.GetService<
                 Pos.Register.Interfaces.LaborService.IShiftService>().GetShiftsForEmployee(
                 timecardCriteria.EmployeeIds.First(), period);
 

@@ -1,3 +1,4 @@
+using Pos.Clients;
 using Pos.Reports;
 using Pos.Windows;
 using RegisterPrintHelper = Pos.Register.Printing.RegisterPrintHelper;

@@ -1,4 +1,5 @@
 using System.Linq;
+using Pos.Clients;
 using Pos.Reports;
 using Pos.Windows;
 using RegisterPrintHelper = Pos.Register.Printing.RegisterPrintHelper;

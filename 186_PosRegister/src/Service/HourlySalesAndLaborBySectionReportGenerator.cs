@@ -81,7 +81,7 @@ internal class HourlySalesAndLaborBySectionReportGenerator : ReportGenerator
 
         // Labor is merged into the same section and hour buckets as sales, so a section or hour
         // may exist with labor and no sales, or with sales and no labor.
-        var shiftService = ServiceProvider.Instance.GetService<IShiftService>();
+        var shiftService = Syrator.Services.ServiceProvider.Instance.GetService<IShiftService>();
         var employIds = (List<int>)shiftService.GetEmployeesWithShifts(dates);
         foreach (var id in employIds)
         {

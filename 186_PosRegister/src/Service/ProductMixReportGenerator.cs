@@ -7,7 +7,6 @@ using Pos.Reporting;
 using Pos.Reports;
 using Pos.Settings;
 using Pos.State;
-using Pos.State.SettingsQueries;
 using Pos.Register.Resources;
 using System;
 using Pos.Historical;
@@ -77,7 +76,7 @@ internal class ProductMixReportGenerator : ReportGenerator
         // is not counted more than once. Its value is still added for every piece.
         ReportSplitItemTracker splitItemTracker = new ReportSplitItemTracker();
         
-        var settings = ServiceProvider.Instance.ResolveInstance<ILocationSettings>(false);
+        var settings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettings>(false);
         
         // Refund orders are skipped entirely, so the product mix reflects sales only.
         foreach (HistoricalOrder order in DataAccessHelper.GetOrders())

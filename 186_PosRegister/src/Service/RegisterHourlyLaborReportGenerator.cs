@@ -64,7 +64,7 @@ internal class RegisterHourlyLaborReportGenerator : ReportGenerator
         var endOfWeek = DateTimeHelper.GetWeekEndDate(ci.BusinessDate, cis.Settings.Options.Accounting.FirstDayOfWeek);
         var dates = new DateRange(startOfWeek, endOfWeek);
 
-        var shiftService = ServiceProvider.Instance.GetService<IShiftService>();
+        var shiftService = Syrator.Services.ServiceProvider.Instance.GetService<IShiftService>();
         var employIds = (List<int>)shiftService.GetEmployeesWithShifts(dates);
         foreach (var id in employIds)
         {

@@ -127,7 +127,7 @@ internal class RegisterHourlyReportGenerator : ReportGenerator
         var endOfDay = ci.BusinessDate;
         var dates = new DateRange(startOfDay, endOfDay);
 
-        var shiftService = ServiceProvider.Instance.GetService<IShiftService>();
+        var shiftService = Syrator.Services.ServiceProvider.Instance.GetService<IShiftService>();
         var employIds = (List<int>)shiftService.GetEmployeesWithShifts(dates);
 
         foreach (var id in employIds)
