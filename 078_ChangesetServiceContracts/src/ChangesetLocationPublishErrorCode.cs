@@ -11,5 +11,6 @@ namespace ChangesetService.Contracts
         Apply,
         Validate,
         DestinationUnreachable,
+        Undefined = 6,
     }
 }

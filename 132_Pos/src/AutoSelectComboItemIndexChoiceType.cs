@@ -14,5 +14,9 @@ namespace Pos
         /// The last item in the group.
         /// </summary>
         Last,
+        ComboItemByIndex,
+        FirstComboItem,
+        Choice1,
+        None,
     }
 }

@@ -19,5 +19,10 @@ namespace Pos
         /// The Background image will tile in both the horizontal and vertical direction repeatedly until filling the panel.
         /// </summary>
         Tile = 2,
+        Original = 3,
+        Stretch = 4,
+        Fit = 5,
+        Normal = 6,
+        Tiled = 7,
     }
 }

@@ -18,6 +18,10 @@ namespace Pos
         /// <summary>
         /// The Polypanel does not have a solid background
         /// </summary>
-        None = 2
+        None = 2,
+        Color = 3,
+        Image = 4,
+        Gradient = 5,
+        Colors = 6,
     }
 }

@@ -24,5 +24,13 @@ namespace Pos
         /// The first item will paid for full price, the second item will be paid the amount specified off of the item price
         /// </summary>
         DollarDiscount = 128,
+        OnePerPayReceive = 129,
+        Decimalized = 130,
+        Fixed = 131,
+        AutoApply = 132,
+        Lowest = 133,
+        MatchSame = 134,
+        None = 135,
+        ThreeForTwo = 136,
     }
 }

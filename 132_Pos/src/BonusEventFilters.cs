@@ -47,5 +47,19 @@ namespace Pos
         /// A specific range of time.
         /// </summary>
         TimeRange = 0x40,
+        AndItems = 128,
+        OrItems = 256,
+        TaxExempt = 512,
+        NotTaxExempt = 1024,
+        SpendAmount = 2048,
+        Quantity = 4096,
+        OrderType = 8192,
+        ExcludeRefundTransactions = 16384,
+        ExcludeTaxExemptTransactions = 32768,
+        ExcludeTips = 65536,
+        ExcludeTraining = 131072,
+        ExcludeVoidTransactions = 262144,
+        ExcludeZeroTransactions = 524288,
+        ShareableBonusesEnabled = 1048576,
     }
 }

@@ -18,6 +18,11 @@ namespace Pos
         /// <summary>
         /// The 3D border type.
         /// </summary>
-        ThreeDimensional = 2 
+        ThreeDimensional = 2,
+        Normal = 3,
+        Panel = 4,
+        Background = 5,
+        Single = 6,
+        SingleLowered = 7,
     }
 }

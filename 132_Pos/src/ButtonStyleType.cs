@@ -44,5 +44,19 @@ namespace Pos
         /// A button that has contains and image
         /// </summary>
         Image = 7,
+        Column = 8,
+        Normal = 9,
+        Tab = 10,
+        Multitext = 11,
+        FullText = 12,
+        SimpleColumn = 13,
+        Sticker = 14,
+        ComboCoupon = 15,
+        SoftFlat = 16,
+        SoftRaised = 17,
+        SoftSunken = 18,
+        Transparent = 19,
+        Transparent2 = 20,
+        GlassReflective = 21,
     }
 }

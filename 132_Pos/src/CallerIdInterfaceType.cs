@@ -13,6 +13,9 @@ namespace Pos
         /// <summary>
         /// The Serial.
         /// </summary>
-        Serial = 1
+        Serial = 1,
+        Standard = 2,
+        RS232 = 3,
+        USB = 4,
     }
 }

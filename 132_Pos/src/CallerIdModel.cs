@@ -23,6 +23,13 @@ namespace Pos
         /// <summary>
         /// The Rochelle 2050.
         /// </summary>
-        Rochelle2050 = 3
+        Rochelle2050 = 3,
+        Custom = 4,
+        Text = 5,
+        XML = 6,
+        OTMS = 7,
+        Nortel = 8,
+        TransAct = 9,
+        MitelNetwork = 10,
     }
 }

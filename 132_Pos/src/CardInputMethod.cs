@@ -27,5 +27,9 @@ namespace Pos
         /// Insert
         /// </summary>
         Insert = 4,
+        ChipContactless = 8,
+        Chip = 16,
+        Swiped = 32,
+        Keyed = 64,
     }
 }

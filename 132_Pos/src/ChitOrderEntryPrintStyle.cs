@@ -18,6 +18,8 @@ namespace Pos
         /// <summary>
         /// Reverse.
         /// </summary>
-        Reverse = 2
+        Reverse = 2,
+        Bold = 3,
+        Underline = 4,
     }
 }

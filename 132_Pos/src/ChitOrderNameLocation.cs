@@ -18,6 +18,8 @@ namespace Pos
         /// <summary>
         /// Both.
         /// </summary>
-        Both = 2
+        Both = 2,
+        MiddleAll = 3,
+        MiddleSeatOne = 4,
     }
 }

@@ -28,6 +28,13 @@ namespace Pos
         /// <summary>
         /// Bold Double width and height is used for the summary/long chit.
         /// </summary>
-        BoldDoubleWidthAndHeight = 4
+        BoldDoubleWidthAndHeight = 4,
+        Invalid = 5,
+        Medium = 6,
+        Large = 7,
+        Double = 8,
+        Size1 = 9,
+        Size2 = 10,
+        None = 11,
     }
 }

@@ -23,6 +23,10 @@ namespace Pos
         /// <summary>
         /// The Bag chit.
         /// </summary>
-        Bag = 3
+        Bag = 3,
+        Credit = 4,
+        Kitchen = 5,
+        Standard = 6,
+        Standard2100 = 7,
     }
 }

@@ -13,6 +13,8 @@ namespace Pos
         /// <summary>
         /// The analog clock.
         /// </summary>
-        Analog = 1
+        Analog = 1,
+        AmPm = 2,
+        TwentyFourHour = 3,
     }
 }

@@ -13,6 +13,10 @@ namespace Pos
         /// <summary>
         /// System selects.
         /// </summary>
-        SystemSelects = 1
+        SystemSelects = 1,
+        AutoApply = 2,
+        OperatorApprove = 3,
+        PerItem = 4,
+        PerCheck = 5,
     }
 }

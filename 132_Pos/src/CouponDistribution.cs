@@ -13,6 +13,10 @@ namespace Pos
         /// <summary>
         /// Each item.
         /// </summary>
-        EachItem = 1
+        EachItem = 1,
+        SplitEvenly = 2,
+        DistributeAll = 3,
+        Proportional = 4,
+        ToLastItem = 5,
     }
 }

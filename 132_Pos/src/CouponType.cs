@@ -13,6 +13,10 @@ namespace Pos
         /// <summary>
         /// Dollar amount.
         /// </summary>
-        DollarAmount = 1
+        DollarAmount = 1,
+        Instant = 2,
+        Manufacturer = 3,
+        BarCode = 4,
+        KeyedCode = 5,
     }
 }

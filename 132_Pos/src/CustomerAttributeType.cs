@@ -23,6 +23,13 @@ namespace Pos
         /// <summary>
         /// The customer attribute type only allows a date
         /// </summary>
-        Date = 8
+        Date = 8,
+        Choice = 9,
+        Number = 10,
+        PasswordText = 11,
+        Marketing = 12,
+        Occupation = 13,
+        Demographics = 14,
+        Terms = 15,
     }
 }

@@ -18,6 +18,11 @@ namespace Pos
         /// <summary>
         /// The other - string entered from user input.
         /// </summary>
-        Other = 2
+        Other = 2,
+        First = 3,
+        Last = 4,
+        NameAddress = 5,
+        Attribute = 6,
+        Customer = 7,
     }
 }

@@ -18,6 +18,10 @@ namespace Pos
         /// <summary>
         /// UnRegistered.
         /// </summary>
-        UnRegistered = 2
+        UnRegistered = 2,
+        NonPromo = 3,
+        Promo = 4,
+        Both = 5,
+        NotRegistered = 6,
     }
 }

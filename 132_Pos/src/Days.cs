@@ -46,6 +46,7 @@ namespace Pos
         /// <summary>
         /// The saturday.
         /// </summary>
-        Saturday = 0x40
+        Saturday = 0x40,
+        AllDays = 128,
     }
 }

@@ -18,6 +18,11 @@ namespace Pos
         /// <summary>
         /// Setting used for customers is used and customers are not prompted to opt in during registration.
         /// </summary>
-        NeverAutoOptIn
+        NeverAutoOptIn,
+        None,
+        Text,
+        SpeechOutput,
+        OptIn,
+        OptOut,
     }
 }

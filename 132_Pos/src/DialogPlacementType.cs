@@ -18,6 +18,12 @@ namespace Pos
         /// <summary>
         /// Dialog will display on customer display.
         /// </summary>
-        CustomerDisplay = 2
+        CustomerDisplay = 2,
+        LeftSide = 3,
+        RightSide = 4,
+        Both = 5,
+        RelOriginalLocation = 6,
+        CenterOfScreen = 7,
+        CenterOfHost = 8,
     }
 }

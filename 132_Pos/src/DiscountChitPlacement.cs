@@ -23,6 +23,14 @@ namespace Pos
         /// <summary>
         /// The both.
         /// </summary>
-        Both = 3
+        Both = 3,
+        Whole = 4,
+        Dollars = 5,
+        Cents = 6,
+        NotApplicable = 7,
+        TopCheck = 8,
+        BottomCheck = 9,
+        TopDiscountSummary = 10,
+        BottomDiscountSummary = 11,
     }
 }

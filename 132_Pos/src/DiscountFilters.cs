@@ -36,6 +36,16 @@ namespace Pos
         /// <summary>
         /// The days.
         /// </summary>
-        Days = 0x10
+        Days = 0x10,
+        MenuItem = 32,
+        MixMatchGroups = 64,
+        SubTotal = 128,
+        Transaction = 256,
+        Coupons = 512,
+        EmployeeDiscount = 1024,
+        EmployeeManagerDiscount = 2048,
+        ManualDiscount = 4096,
+        CouponDiscount = 8192,
+        SpecialEvent = 16384,
     }
 }

@@ -13,6 +13,10 @@ namespace Pos
         /// <summary>
         /// The items.
         /// </summary>
-        Items = 1
+        Items = 1,
+        Transaction = 2,
+        SubTotal = 3,
+        Detail = 4,
+        Subtotal = 5,
     }
 }

@@ -23,6 +23,10 @@ namespace Pos
         /// <summary>
         /// This is the number of items in this enum used for logic flags. It appears in queries as a keyword. If any items ever changes in this enumeration, the SqlEnumHelper must be updated.
         /// </summary>
-        Max = 3
+        Max = 3,
+        Percent = 4,
+        Amount = 5,
+        PercentReceipt = 6,
+        ChitCoupon = 7,
     }
 }

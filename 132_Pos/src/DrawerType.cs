@@ -29,5 +29,15 @@ namespace Pos
         /// The PosForDotNet.
         /// </summary>
         PosForDotNet = 4,
+        FiscalPrinterCashDrawer = 5,
+        FirstDrawer = 6,
+        SecondDrawer = 7,
+        ThirdDrawer = 8,
+        FourthDrawer = 9,
+        FifthDrawer = 10,
+        OneDrawerMultipleUsersCOM1 = 11,
+        OneDrawerMultipleUsersCOM2 = 12,
+        OneDrawerPerEmployeeCOM1 = 13,
+        OneDrawerPerEmployeeCOM2 = 14,
     }
 }

@@ -13,6 +13,9 @@ namespace Pos
         /// <summary>
         /// The Ethernet.
         /// </summary>
-        Ethernet = 1
+        Ethernet = 1,
+        DirectIO = 2,
+        Network = 3,
+        DigitalIO = 4,
     }
 }

@@ -13,6 +13,9 @@ namespace Pos
         /// <summary>
         /// The Hyperactive.
         /// </summary>
-        Hyperactive = 1
+        Hyperactive = 1,
+        NotApplicable = 2,
+        Airstar = 3,
+        CentroidAce = 4,
     }
 }

@@ -16,7 +16,13 @@ namespace Pos {
 	public enum ModCodeIngredientType : sbyte {
 		Ingredients,
 		NonIngredients,
-		Both
+		Both,
+		Extra,
+		NoIngredient,
+		None,
+		Exclusion,
+		ExtraIngredient,
+		SubstitutionIngredient,
 	}
 
 	#endregion
@@ -32,7 +38,16 @@ namespace Pos {
 		// the code of a modifier that a substitution's price moves to (read by the state processor, 178)
 		SubstitutionOverridden,
 		// a code ordered at most once (read by the client core, 179)
-		Unique
+		Unique,
+		Action,
+		Kitchen,
+		None,
+		Ingredient,
+		Routing,
+		Sell,
+		Special,
+		Instruction,
+		ModifierSpecial,
 	}
 
 	#endregion
@@ -41,7 +56,11 @@ namespace Pos {
 
 	public enum ModifierCodePosition : byte {
 		BeforeModifier,
-		AfterModifier
+		AfterModifier,
+		PriceSpotToRight,
+		PriceSpotToRightAndLike,
+		BeforeItemName,
+		AfterItemName,
 	}
 
 	#endregion
@@ -50,7 +69,11 @@ namespace Pos {
 
 	public enum ModifierPriceMethod : sbyte {
 		ItemPrice,
-		ModifierPrice
+		ModifierPrice,
+		Automatic,
+		Manual,
+		Price,
+		Quantity,
 	}
 
 	#endregion
@@ -61,7 +84,15 @@ namespace Pos {
 		FollowParentItem,
 		RouteSeparately,
 		ParentItemAlsoFollowsModifier,
-		ParentItemOnlyFollowsModifier
+		ParentItemOnlyFollowsModifier,
+		CombineRouting,
+		NoRoutingModifiers,
+		OverrideRouting,
+		ReceiptOnlyTemplate,
+		OnlyHigherPriority,
+		RouteNormally,
+		PrintNowOrAdd,
+		AddToParentPrintQueue,
 	}
 
 	#endregion
@@ -70,7 +101,11 @@ namespace Pos {
 
 	public enum NumberingMethod : byte {
 		SequenceOrdered,
-		KitchenPrintPriority
+		KitchenPrintPriority,
+		DistributedBlock,
+		Sequential,
+		ByHost,
+		ByNode,
 	}
 
 	#endregion
@@ -83,7 +118,12 @@ namespace Pos {
 		/// </summary>
 		XOnXOff = 1,
 		RequestToSend,
-		RequestToSendXOnXOff
+		RequestToSendXOnXOff,
+		NoHandshake = 4,
+		Rts = 5,
+		WhileBatchPrinting = 6,
+		NoBatchPrinting = 7,
+		WhileBeepOnFinalize = 8,
 	}
 
 	#endregion
@@ -95,7 +135,9 @@ namespace Pos {
 		/// Starts at 1, so zero stands for no interface chosen.
 		/// </summary>
 		Ethernet = 1,
-		Serial
+		Serial,
+		Elo = 3,
+		USB = 4,
 	}
 
 	#endregion
@@ -105,7 +147,8 @@ namespace Pos {
 	public enum OnPremisePagingParity : byte {
 		None,
 		Odd,
-		Even
+		Even,
+		Mark,
 	}
 
 	#endregion
@@ -115,7 +158,13 @@ namespace Pos {
 	public enum OnPremisePagingType : byte {
 		None,
 		Hme,
-		Lrs
+		Lrs,
+		Many,
+		OneSteak,
+		One,
+		Fastfire,
+		FastPOS,
+		XPressTrans,
 	}
 
 	#endregion
@@ -129,7 +178,11 @@ namespace Pos {
 		/// Max is a count sentinel placed after the real members; new members go before it so it
 		/// stays last.
 		/// </summary>
-		Max
+		Max,
+		OrderingStart,
+		RevenueCenterStart,
+		Menu,
+		Duration,
 	}
 
 	#endregion
@@ -138,7 +191,12 @@ namespace Pos {
 
 	public enum OpenStatusPhase : byte {
 		High,
-		Low
+		Low,
+		Closed,
+		Drawer0,
+		Drawer1,
+		Start,
+		Stop,
 	}
 
 	#endregion
@@ -149,7 +207,11 @@ namespace Pos {
 		Standard,
 		DoubleHeight,
 		DoubleWidth,
-		DoubleHeightWidth
+		DoubleHeightWidth,
+		Large,
+		Medium,
+		Small,
+		XLarge,
 	}
 
 	#endregion
@@ -162,7 +224,10 @@ namespace Pos {
 	public enum OrderConfirmationDisplayInterfaceType {
 		None = 0,
 		Ethernet,
-		Serial
+		Serial,
+		NonPOSInterface = 3,
+		DirectIO = 4,
+		USB = 5,
 	}
 
 	#endregion
@@ -174,7 +239,16 @@ namespace Pos {
 		Delphi,
 		Sicom,
 		Hyperactive,
-		TexasDigital
+		TexasDigital,
+		AEdge = 5,
+		AEdgeSo = 6,
+		Windatalite = 7,
+		Isd90Nr = 8,
+		O310 = 9,
+		BA65002320 = 10,
+		VV220 = 11,
+		BA65002120E = 12,
+		BA65002120US = 13,
 	}
 
 	#endregion
@@ -192,7 +266,13 @@ namespace Pos {
 		/// Last is a terminal sentinel; members added after it would break range checks that
 		/// compare against it.
 		/// </summary>
-		Last
+		Last,
+		Hybrid = 3,
+		TableOrder = 4,
+		Item = 5,
+		Menus = 6,
+		Note = 7,
+		Clipboard = 8,
 	}
 
 	#endregion
@@ -203,7 +283,15 @@ namespace Pos {
 		None,
 		SendEmail,
 		SendSms,
-		SendPage
+		SendPage,
+		NoDisplay,
+		Flashing,
+		LightColor,
+		DarkColor,
+		Delete,
+		Expedite,
+		Clear,
+		Highlight,
 	}
 
 	#endregion
@@ -214,7 +302,15 @@ namespace Pos {
 		Flat,
 		Gradient,
 		SemiShaded,
-		Shaded
+		Shaded,
+		Style1,
+		Style2,
+		Style3,
+		Style4,
+		Detailed,
+		Simple,
+		SimpleLarge,
+		FullText,
 	}
 
 	#endregion
@@ -224,7 +320,12 @@ namespace Pos {
 	public enum OrderPrePaymentType : sbyte {
 		Allowed,
 		NotAllowed,
-		Required
+		Required,
+		DontAllow,
+		AllowUntilMidnight,
+		AllowIndefinitely,
+		Disabled,
+		Optional,
 	}
 
 	#endregion
@@ -241,7 +342,14 @@ namespace Pos {
 		[Obsolete]
 		NewPrice,
 		NewIndividualPrice,
-		NewTotalPrice
+		NewTotalPrice,
+		KitchenOnly,
+		FutureOnly,
+		AllDueEarlier,
+		None,
+		Discount,
+		Surcharge,
+		Void,
 	}
 
 	#endregion
@@ -255,7 +363,12 @@ namespace Pos {
 	public enum OrderReminderType : sbyte {
 		None = 0,
 		Email = 1,
-		Text = 2
+		Text = 2,
+		Employee = 4,
+		Manager = 8,
+		Never = 16,
+		Low = 32,
+		High = 64,
 	}
 
 	#endregion
@@ -310,7 +423,13 @@ namespace Pos {
 	public enum OrderTotalType : sbyte {
 		None,
 		OrderTotal,
-		OrderSubTotal
+		OrderSubTotal,
+		Overridden,
+		Suggested,
+		Calculated,
+		RoundTotal,
+		DisplayRounded,
+		Order,
 	}
 
 	#endregion
@@ -319,7 +438,11 @@ namespace Pos {
 
 	public enum OrderingStyle {
 		ButtonBased,
-		MenuBased
+		MenuBased,
+		Global,
+		Local,
+		Menus,
+		Categories,
 	}
 
 	#endregion
@@ -340,7 +463,15 @@ namespace Pos {
 		DayHours,
 		WeekHours,
 		DayInWeek,
-		ShiftHours
+		ShiftHours,
+		Daily,
+		Off,
+		Weekly,
+		BiWeekly,
+		None,
+		FixedRate,
+		TimeAndAHalf,
+		DoubleTimes,
 	}
 
 	#endregion
@@ -392,7 +523,22 @@ namespace Pos {
 		/// Explicitly 35: the implicit run ends at LanePreview = 34, so 35 follows on and the
 		/// explicit value pins it in place.
 		/// </summary>
-		RefundablePayments = 35
+		RefundablePayments = 35,
+		CategoryList = 36,
+		Decoration = 37,
+		ItemList = 38,
+		KeyIngredientSummaryControl = 39,
+		MenuItemList = 40,
+		ModifierGroupList = 41,
+		ModifierGroupItemList = 42,
+		ModifierOrderList = 43,
+		NumericPad = 44,
+		OrderList = 45,
+		PivotSeatControl = 46,
+		TableControl = 47,
+		TenderControl = 48,
+		TippablePaymentsControl = 49,
+		RefundableTendersControl = 50,
 	}
 
 	#endregion
@@ -401,7 +547,11 @@ namespace Pos {
 
 	public enum PanelType {
 		User,
-		System
+		System,
+		Full,
+		Condensed,
+		KeyboardPanel,
+		ItemPanel,
 	}
 
 	/// <summary>
@@ -450,7 +600,11 @@ namespace Pos {
 
 	public enum PayAtTableType : byte {
 		None,
-		BraraVo
+		BraraVo,
+		Ptype,
+		Tim,
+		Pull,
+		Push,
 	}
 
 	#endregion
@@ -471,7 +625,26 @@ namespace Pos {
 		// Models of earlier settings versions, read by the version 20 settings converter.
 		AxiumDx8000,
 		Sybeno_iSeries,
-		Sybeno_iSeries_Ethernet
+		Sybeno_iSeries_Ethernet,
+		Sybeno = 13,
+		HypercomE7 = 14,
+		CrisarV4 = 15,
+		VeriFoneMx915 = 16,
+		ServiceOmni_3200 = 17,
+		VeriFoneMx925 = 18,
+		VeriFoneVx805 = 19,
+		VeriFoneP400 = 20,
+		HypercomS4 = 21,
+		VeriFoneM400 = 22,
+		VitalS = 23,
+		VitalM = 24,
+		MX860 = 25,
+		MX915 = 26,
+		MX925 = 27,
+		IPP350 = 28,
+		MX8Series = 29,
+		EMV = 30,
+		ML30 = 31,
 	}
 
 	#endregion
@@ -491,7 +664,32 @@ namespace Pos {
 		Worldpay,
 		BluePay,
 		Elavon,
-		Monetary
+		Monetary,
+		NashvilleCert,
+		NashvilleProd,
+		Ujc,
+		Signer,
+		Pro4,
+		Payware,
+		Streams,
+		CrisarStandAloneNashville,
+		CrisarAloneSIM,
+		CrisarNashvilleSIM,
+		CrisarNashvilleCert,
+		CrisarNashvilleProd,
+		CreditMC,
+		CreditOMA,
+		CreditE2EE,
+		CreditAMA,
+		CreditADC,
+		DiscoverDebit,
+		DebitNEX,
+		CreditTSYS,
+		DebitE2EE,
+		SVDotCom,
+		SVP1,
+		FreedomPay,
+		Other,
 	}
 
 	#endregion
@@ -533,7 +731,11 @@ namespace Pos {
 
 	public enum PettyAccountType : byte {
 		CashIn,
-		CashOut
+		CashOut,
+		General,
+		CashDrawer,
+		Expense,
+		Income,
 	}
 
 	#endregion
@@ -570,7 +772,15 @@ namespace Pos {
 		//02 (item in current order)
 		ContainsItem,
 		//03 (item group filter in current order)
-		ContainsItemInGroup
+		ContainsItemInGroup,
+		FiveMinutes,
+		TenMinutes,
+		FifteenMinutes,
+		DisableAfter,
+		None,
+		Low,
+		Medium,
+		High,
 	}
 
 	#endregion
@@ -579,7 +789,11 @@ namespace Pos {
 
 	public enum PrepaidItemProcessor : byte {
 		None,
-		InComm
+		InComm,
+		SVS,
+		FD,
+		InHouse,
+		ChipDNA,
 	}
 
 	#endregion
@@ -589,7 +803,13 @@ namespace Pos {
 	public enum PrepaidItemType : byte {
 		Code,
 		CodeOnReceipt,
-		PinOnReceipt
+		PinOnReceipt,
+		RandomAmount,
+		SingleSetAmount,
+		MultipleSetAmount,
+		None,
+		GiftCertificate,
+		GiftCard,
 	}
 
 	#endregion
@@ -619,7 +839,10 @@ namespace Pos {
 		None,
 		XOnXOff,
 		RequestToSend,
-		RequestToSendXOnXOff
+		RequestToSendXOnXOff,
+		Rts,
+		DtrDsr,
+		RtsAndXOnXOff,
 	}
 
 	#endregion
@@ -649,7 +872,9 @@ namespace Pos {
 		/// Starts at 1, so zero means no position set.
 		/// </summary>
 		Top = 1,
-		Bottom
+		Bottom,
+		BottomLeft = 3,
+		BottomRight = 4,
 	}
 
 	#endregion
@@ -668,7 +893,41 @@ namespace Pos {
 		PosForDotNet,
 		Epson_TM_T88_RESTICK,
 		PAR_M3876,
-		Epson_TM_L90
+		Epson_TM_L90,
+		TMT83,
+		TM300C,
+		TM88IV,
+		TM200D,
+		TM88V,
+		TM300D,
+		TM300N,
+		TM88HE,
+		TM300P,
+		TM300S,
+		Emulator98mm,
+		EM5330,
+		IthacaTg550rq,
+		GeneralDataWindows,
+		EcrSptbdiescpos_5,
+		Cg3r,
+		WinData,
+		ENebco_Pc_320,
+		Tg550_S,
+		ENebco_Pc_310,
+		HoneywellPc78,
+		TG2460HC_D5F,
+		DatamaxLp_2410_5,
+		EpsonTM88Series,
+		TSP100,
+		BematechMP20MI,
+		BematechMP2100TH,
+		Star,
+		VTP350,
+		StarSpace,
+		BematechMP4200,
+		EpsonTMT20II,
+		EpsonTM188,
+		EpsonTMM30,
 	}
 
 	#endregion
@@ -706,7 +965,17 @@ namespace Pos {
 		Mercury,
 		Vantiv,
 		WorldPay,
-		Tsys
+		Tsys,
+		ValueLink,
+		WorldPayGlobal,
+		CreditDrameMex,
+		CreditGlobalPayments,
+		CreditHeartland,
+		CreditHypercom,
+		CreditMercury,
+		CreditTsys,
+		CreditVantiv,
+		CreditWorldPay,
 	}
 
 	#endregion
@@ -723,7 +992,15 @@ namespace Pos {
 		/// <summary>
 		/// Max is a count sentinel; keep it last.
 		/// </summary>
-		Max
+		Max,
+		BuyOneGetOne,
+		SpecialPricing,
+		AmountOff,
+		ItemBasedOffers,
+		PercentageOff,
+		SubtotalOffers,
+		Tender,
+		UnitPriceAmountOff,
 	}
 
 	#endregion
@@ -732,7 +1009,11 @@ namespace Pos {
 
 	public enum QualificationType : byte {
 		ItemQuantity,
-		ItemAmount
+		ItemAmount,
+		External,
+		Internal,
+		Normal,
+		Modified,
 	}
 
 	#endregion
@@ -751,7 +1032,11 @@ namespace Pos {
 
 	public enum ReconciliationMethod : sbyte {
 		Details,
-		Totals
+		Totals,
+		Blind,
+		DeclaredOnly,
+		BlindReconciliation,
+		StandardReconciliation,
 	}
 
 	#endregion
@@ -814,7 +1099,10 @@ namespace Pos {
 		Discount,
 		Promotion,
 		GiftCard,
-		Voucher
+		Voucher,
+		None,
+		MonetaryValue,
+		FreeItem,
 	}
 
 	#endregion
@@ -828,7 +1116,15 @@ namespace Pos {
 		AwayFromZero = 1,
 		TowardZero,
 		Nearest,
-		Bracket
+		Bracket,
+		None = 5,
+		Up = 6,
+		Down = 7,
+		Default = 8,
+		HalfUpToCent = 9,
+		DownToCent = 10,
+		UpToCent = 11,
+		CashOnly = 12,
 	}
 
 	#endregion
@@ -859,7 +1155,11 @@ namespace Pos {
 		None,
 		XOnXOff,
 		RequestToSend,
-		RequestToSendXOnXOff
+		RequestToSendXOnXOff,
+		RTS,
+		DTR_DSR,
+		Rts,
+		RtsAndXOnXOff,
 	}
 
 	#endregion
@@ -871,7 +1171,10 @@ namespace Pos {
 		/// <summary>
 		/// The member name is used exactly as spelled, since it is the stored identifier.
 		/// </summary>
-		Mettler_Toldeo
+		Mettler_Toldeo,
+		OHaus,
+		Cas_Al,
+		Digi,
 	}
 
 	#endregion
@@ -890,7 +1193,10 @@ namespace Pos {
 
 	public enum ScalePricePer : byte {
 		Ounce,
-		Pound
+		Pound,
+		Weight,
+		Unit,
+		Kilogram,
 	}
 
 	#endregion
@@ -972,7 +1278,11 @@ namespace Pos {
 
 	public enum SendTime : byte {
 		Immediate,
-		PrepTime
+		PrepTime,
+		Automatic,
+		OnRequest,
+		Ordering,
+		Tendering,
 	}
 
 	#endregion
@@ -1159,7 +1469,10 @@ namespace Pos {
 	public enum SplitViewOrientationType : sbyte {
 		None,
 		Horizontal,
-		Vertical
+		Vertical,
+		HorizontalSplit,
+		VerticalSplit,
+		Customized,
 	}
 
 	#endregion
@@ -1179,7 +1492,15 @@ namespace Pos {
 		Fixed,
 		Percentage,
 		FixedPerItem,
-		PercentagePerItem
+		PercentagePerItem,
+		Auto,
+		Fee,
+		FeeWindow,
+		WholePerc,
+		ForAddOnsField,
+		ForAllItemsInCheck,
+		ItemizeEqualAmong,
+		ItemizeRaisePriceOnly,
 	}
 
 	#endregion
@@ -1189,7 +1510,12 @@ namespace Pos {
 	public enum SurchargeType : byte {
 		ServiceCharge,
 		Gratuity,
-		NonCashAdjustment
+		NonCashAdjustment,
+		Percentage,
+		Amount,
+		Both,
+		FreeForm,
+		Percent,
 	}
 
 	#endregion
@@ -1217,7 +1543,10 @@ namespace Pos {
 	public enum TableShapes : sbyte {
 		Circle,
 		Rectangle,
-		Square
+		Square,
+		Round,
+		Oval,
+		Octagon,
 	}
 
 	#endregion
@@ -1255,7 +1584,11 @@ namespace Pos {
 		/// </summary>
 		Undefined = -1,
 		Percentage,
-		FlatFee
+		FlatFee,
+		NonTaxable = 2,
+		Inclusive = 3,
+		Exclusive = 4,
+		None = 5,
 	}
 
 	#endregion
@@ -1275,7 +1608,19 @@ namespace Pos {
 		Ebt,
 		// tenders the client core (179) refuses for pay-at-table or audits as manual card entry
 		StoredValue,
-		CreditCardManual
+		CreditCardManual,
+		Coupon,
+		Credit,
+		Loyalty,
+		PayNow,
+		DebitCard,
+		House,
+		Other,
+		Charge,
+		GiftPayment,
+		Paymentech,
+		StoreCredit,
+		Voucher,
 	}
 
 	#endregion
@@ -1284,7 +1629,10 @@ namespace Pos {
 
 	public enum TipType {
 		Percent,
-		FixedAmount
+		FixedAmount,
+		FlatAmount,
+		PercentOfSubtal,
+		Amount,
 	}
 
 	#endregion
@@ -1298,7 +1646,11 @@ namespace Pos {
 		[Description("Always")]
 		Always = 0x0,
 		[Description("EmptyDisplaysOnly")]
-		EmptyDisplaysOnly = 0x1
+		EmptyDisplaysOnly = 0x1,
+		HasOrdered = 2,
+		Spend = 3,
+		OnKey = 4,
+		BeginningOfTeaching = 5,
 	}
 
 	#endregion
@@ -1317,7 +1669,9 @@ namespace Pos {
 		Kiosk = 4,
 		CustomerPortalMobile = 8,
 		WebService = 16,
-		MobileApp = 32
+		MobileApp = 32,
+		Standard = 64,
+		Express = 128,
 	}
 
 	#endregion
@@ -1327,7 +1681,8 @@ namespace Pos {
 	public enum VerticalAlignmentType {
 		Top,
 		Center,
-		Bottom
+		Bottom,
+		Middle,
 	}
 
 	#endregion
@@ -1341,7 +1696,8 @@ namespace Pos {
 		/// </summary>
 		Center,
 		Top,
-		Bottom
+		Bottom,
+		Middle,
 	}
 
 	#endregion

@@ -13,6 +13,9 @@ namespace Pos
         /// <summary>
         /// ZENMEREX Automations Kitchen
         /// </summary>
-        ZENMEREXAutomations = 1
+        ZENMEREXAutomations = 1,
+        Video = 2,
+        STC = 3,
+        MicrosDriveThru = 4,
     }
 }

@@ -33,6 +33,7 @@ namespace Pos
         /// <summary>
         /// OffSite
         /// </summary>
-        OffSite = 5
+        OffSite = 5,
+        FenletecPayments = 6,
     }
 }

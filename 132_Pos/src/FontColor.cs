@@ -18,6 +18,8 @@ namespace Pos
         /// <summary>
         /// The text is printed in reverse print pattern.
         /// </summary>
-        Reverse = 2
+        Reverse = 2,
+        Black = 3,
+        Blue = 4,
     }
 }

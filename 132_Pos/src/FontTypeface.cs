@@ -13,6 +13,8 @@ namespace Pos
         /// <summary>
         /// The text is printed in a bold Font Style
         /// </summary>
-        Bold = 1
+        Bold = 1,
+        ChiTypeface = 2,
+        CnnCaptionTypeface = 3,
     }
 }

@@ -13,6 +13,11 @@ namespace Pos
         /// <summary>
         /// Return lowest priced item.
         /// </summary>
-        LowestPrice = 1
+        LowestPrice = 1,
+        CheapestItem = 2,
+        FullItemRetain = 3,
+        FullItemDiscard = 4,
+        Next = 5,
+        Lowest = 6,
     }
 }

@@ -34,5 +34,16 @@ namespace Pos
         /// The Tips account
         /// </summary>
         Tips = 5,
+        Account = 6,
+        Amount = 7,
+        DailyBalance = 8,
+        Date = 9,
+        Text = 10,
+        Cash = 11,
+        GiftCard = 12,
+        GiftCertificate = 13,
+        Other = 14,
+        Paymentech = 15,
+        StoreCredit = 16,
     }
 }

@@ -9,5 +9,7 @@ namespace Pos
         /// The sales.
         /// </summary>
         Sales = 1,
+        Generic = 2,
+        CSV = 3,
     }
 }

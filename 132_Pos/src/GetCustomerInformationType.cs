@@ -23,6 +23,12 @@ namespace Pos
         /// <summary>
         /// The card's common data; set on VeriFone Point devices by the version 20 settings converter.
         /// </summary>
-        CardCommonData = 3
+        CardCommonData = 3,
+        All = 4,
+        Disabled = 5,
+        Manual = 6,
+        Zip = 7,
+        CID = 8,
+        Both = 9,
     }
 }

@@ -21,6 +21,10 @@ namespace Pos
         /// <summary>
         /// The date range for which the gift card is valid for.
         /// </summary>
-        DateRange = 0x2
+        DateRange = 0x2,
+        TenderGiftCard = 4,
+        SellGiftCard = 8,
+        CustomerName = 16,
+        Address = 32,
     }
 }

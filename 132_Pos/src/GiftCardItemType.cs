@@ -26,6 +26,13 @@ namespace Pos
         /// <summary>
         /// The reload.
         /// </summary>
-        Reload = 3
+        Reload = 3,
+        AddValue = 4,
+        Sell = 5,
+        Exchange = 6,
+        Other = 7,
+        All = 8,
+        ChangeIssueGiftCards = 9,
+        RecipientIssueGiftCards = 10,
     }
 }

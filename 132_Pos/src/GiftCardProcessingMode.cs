@@ -18,6 +18,12 @@ namespace Pos
         /// <summary>
         /// Gift cards are integrated via RTI MicrosGCFunctions object of WinGCDll.
         /// </summary>
-        Integrated = 2
+        Integrated = 2,
+        Legacy = 3,
+        PosLink = 4,
+        Host = 5,
+        Credit = 6,
+        StoredValue = 7,
+        Loyalty = 8,
     }
 }

@@ -18,6 +18,12 @@ namespace Pos
         /// <summary>
         /// A static amount the value load to gift cards will be
         /// </summary>
-        NewPrice = 2
+        NewPrice = 2,
+        FixedAmount = 3,
+        Percent = 4,
+        ReductionType = 5,
+        None = 6,
+        Orders = 7,
+        TotalDue = 8,
     }
 }

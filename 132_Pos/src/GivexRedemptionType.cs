@@ -13,6 +13,10 @@ namespace Pos
         /// <summary>
         /// Increases the point redemption amounts when the gift cards are redeemed
         /// </summary>
-        PointRedemption = 1
+        PointRedemption = 1,
+        RedeemFull = 2,
+        RedeemPartial = 3,
+        FullAmount = 4,
+        PartialRedemption = 5,
     }
 }

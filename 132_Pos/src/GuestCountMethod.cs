@@ -29,5 +29,13 @@ namespace Pos
         /// Specifies that the guest counts should be dynamically adjusted as seats are added or deleted from a Party.
         /// </summary>
         BySeatCount = 4,
+        AveragePerTableSize = 5,
+        Countable = 6,
+        TableOrZenmerexSize = 7,
+        Uncountable = 8,
+        Check = 9,
+        Embark = 10,
+        Course = 11,
+        Disembark = 12,
     }
 }

@@ -18,6 +18,9 @@ namespace Pos
         /// <summary>
         /// Justify Right
         /// </summary>
-        Right = 2
+        Right = 2,
+        Centered = 3,
+        RightAlign = 4,
+        LeftAlign = 5,
     }
 }

@@ -16,5 +16,9 @@ namespace Pos
         /// Random ordering.
         /// </summary>
         Random = 1,
+        Alphanum = 2,
+        Sort = 3,
+        ByPositionNumber = 4,
+        ByMenuLevelLowestFirst = 5,
     }
 }

@@ -24,5 +24,9 @@ namespace Pos
         /// The image fills the area while keeping its aspect ratio, clipping as needed.
         /// </summary>
         UniformToFill = 3,
+        RightAlign = 4,
+        LeftAlign = 5,
+        FitWindow = 6,
+        FillWindow = 7,
     }
 }

@@ -24,5 +24,10 @@ namespace Pos
         /// The Windows.
         /// </summary>
         Windows = 3,
+        TcpIP = 4,
+        Com1 = 5,
+        USB = 6,
+        Escpos = 7,
+        NamedPipe = 8,
     }
 }

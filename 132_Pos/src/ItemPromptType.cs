@@ -19,5 +19,13 @@ namespace Pos
         /// Yes and No.
         /// </summary>
         YesNo = 2,
+        Destination = 3,
+        Note = 4,
+        LocalSetting = 5,
+        ItemInterface = 6,
+        OperatorInterface = 7,
+        NotUsed = 8,
+        UsedByItemNumber = 9,
+        UsedByItemName = 10,
     }
 }

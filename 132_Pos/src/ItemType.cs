@@ -44,5 +44,20 @@ namespace Pos
         /// Comp card.
         /// </summary>
         CompCard = 7,
+        Cash = 8,
+        Cashier = 9,
+        Check = 10,
+        Credit = 11,
+        Fuel = 12,
+        Operator = 13,
+        Store = 14,
+        Till = 15,
+        ComboMeal = 16,
+        Discount = 17,
+        Gift = 18,
+        Merchandise = 19,
+        ModifierSpecial = 20,
+        Recipe = 21,
+        StandardItem = 22,
     }
 }

@@ -29,5 +29,13 @@ namespace Pos
         /// Right.
         /// </summary>
         Right = 4,
+        DoNotShow = 5,
+        ShowDetachedFromMenuItemLine = 6,
+        ShowInMenuItemLine = 7,
+        EndTransaction = 8,
+        EODCounter = 9,
+        ExitLogin = 10,
+        PickupCounter = 11,
+        Drive = 12,
     }
 }

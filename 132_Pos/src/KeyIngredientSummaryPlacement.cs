@@ -24,5 +24,13 @@ namespace Pos
         /// Both.
         /// </summary>
         Both = 3,
+        RetainAllergies = 4,
+        NoRetainAllergiesForceRemoval = 5,
+        NoRetainAllergiesKeepIngredientCode = 6,
+        RetainAllergyIcons = 7,
+        CENTER_CHECK_SUMMARY = 8,
+        RIGHT_TILE = 9,
+        LEFT_TILE = 10,
+        CLOCK_COUNTER = 11,
     }
 }

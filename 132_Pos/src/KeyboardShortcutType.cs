@@ -9,5 +9,7 @@ namespace Pos
         /// Email address shortcuts.
         /// </summary>
         EmailAddress = 0,
+        RegularItem = 1,
+        ItemNoPricePrompt = 2,
     }
 }

@@ -19,5 +19,10 @@ namespace Pos
         /// Serial.
         /// </summary>
         Serial = 2,
+        Alphanum = 3,
+        Numeric = 4,
+        Qwerty = 5,
+        Keypad = 6,
+        KeypadQwerty = 7,
     }
 }

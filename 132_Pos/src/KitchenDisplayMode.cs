@@ -14,5 +14,9 @@ namespace Pos
         /// Item.
         /// </summary>
         Item = 1,
+        CustomerName = 2,
+        GuestNumber = 3,
+        Immediate = 4,
+        OnDemand = 5,
     }
 }

@@ -14,5 +14,9 @@ namespace Pos
         /// Touchscreen.
         /// </summary>
         Touchscreen = 1,
+        Singular = 2,
+        Combination = 3,
+        Reset = 4,
+        ReQueue = 5,
     }
 }

@@ -14,5 +14,9 @@ namespace Pos
         /// The full item name.
         /// </summary>
         FullItemName = 1,
+        ModifierName = 2,
+        ReceiptName = 3,
+        ItemAlias = 4,
+        KitchenPrepName = 5,
     }
 }

@@ -29,5 +29,12 @@ namespace Pos
         /// Space.
         /// </summary>
         Space = 4,
+        IgnoreParity = 5,
+        IgnoreSingular = 6,
+        IgnoreCombination = 7,
+        IgnoreAll = 8,
+        COUNTING_ODDS = 9,
+        COUNTING_EVENS = 10,
+        COUNTING = 11,
     }
 }

@@ -14,5 +14,9 @@ namespace Pos
         /// Switch.
         /// </summary>
         Switch = 1,
+        TimeBased = 2,
+        Unlimited = 3,
+        AfterDate = 4,
+        AfterDateTime = 5,
     }
 }

@@ -19,5 +19,9 @@ namespace Pos
         /// Vertical.
         /// </summary>
         Vertical = 2,
+        Landscape = 3,
+        Portrait = 4,
+        Square = 5,
+        VerticalRot90 = 6,
     }
 }

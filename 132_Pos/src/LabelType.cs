@@ -19,5 +19,11 @@ namespace Pos
         /// Summary.
         /// </summary>
         Summary = 2,
+        Approval = 3,
+        ChefQueue = 4,
+        OrderReady = 5,
+        Binder = 6,
+        Dots = 7,
+        Thermal = 8,
     }
 }

@@ -19,5 +19,11 @@ namespace Pos
         /// Shaded
         /// </summary>
         Shaded = 2,
+        Click1 = 3,
+        Click2 = 4,
+        ClickDrag = 5,
+        MultipleLanes = 6,
+        SingleLane = 7,
+        MainDriveSplitBuild = 8,
     }
 }

@@ -14,5 +14,9 @@ namespace Pos
         /// French.
         /// </summary>
         French = 1,
+        En_US = 2,
+        Fr_CA = 3,
+        Primary = 4,
+        Secondary = 5,
     }
 }

@@ -24,5 +24,13 @@ namespace Pos
         /// Contains item in group.
         /// </summary>
         ContainsItemInGroup = 3,
+        Days = 4,
+        Hours = 5,
+        Minutes = 6,
+        Weeks = 7,
+        PerMinute = 8,
+        PerHour = 9,
+        PerOrder = 10,
+        PerItem = 11,
     }
 }

@@ -19,5 +19,9 @@ namespace Pos
         /// No location type (such jobs never flag duplicate order names).
         /// </summary>
         None = -1,
+        Countable = 2,
+        LettersOnly = 3,
+        RetailLocation = 4,
+        RetailUnit = 5,
     }
 }

@@ -14,5 +14,9 @@ namespace Pos
         /// Net value.
         /// </summary>
         NetValue = 1,
+        Money = 2,
+        None = 3,
+        LPP = 4,
+        CARD = 5,
     }
 }

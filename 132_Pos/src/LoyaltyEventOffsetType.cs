@@ -14,5 +14,9 @@ namespace Pos
         /// Days.
         /// </summary>
         Days = 1,
+        PurchaseAmount = 2,
+        PurchaseCount = 3,
+        TransactionBased = 4,
+        MidnightBased = 5,
     }
 }

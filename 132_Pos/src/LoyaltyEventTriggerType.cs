@@ -24,5 +24,13 @@ namespace Pos
         /// The customer ordered.
         /// </summary>
         CustomerOrdered = 3,
+        Action = 4,
+        Automatic = 5,
+        NearestDates = 6,
+        SpecificDates = 7,
+        All = 8,
+        AtTotal = 9,
+        SalesItem = 10,
+        Tender = 11,
     }
 }

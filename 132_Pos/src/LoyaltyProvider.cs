@@ -64,5 +64,8 @@ namespace Pos
         /// Custom: not loaded from a plug-in.
         /// </summary>
         Custom = 11,
+        Vouchagraph = 12,
+        StoredPaymentFirst = 13,
+        StoredPaymentOnly = 14,
     }
 }

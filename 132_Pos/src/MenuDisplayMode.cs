@@ -14,5 +14,9 @@ namespace Pos
         /// Literal.
         /// </summary>
         Literal = 1,
+        UnnestedLabel = 2,
+        UnnestedMenu = 3,
+        Traditional = 4,
+        Group = 5,
     }
 }

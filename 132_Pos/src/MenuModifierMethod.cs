@@ -14,5 +14,11 @@ namespace Pos
         /// Item modifiers.
         /// </summary>
         ItemModifiers = 1,
+        RunChoiceEngine = 2,
+        RunQuickComboEngine = 3,
+        ButtonPreference = 4,
+        ScreenModifier = 5,
+        MenuLevel = 6,
+        ItemLevel = 7,
     }
 }

@@ -14,5 +14,11 @@ namespace Pos
         /// Item price.
         /// </summary>
         ItemPrice = 1,
+        FixedPrice = 2,
+        QuickComboPrice = 3,
+        MenuSpecial = 4,
+        MasterFile = 5,
+        MenuLevel = 6,
+        ItemLevel = 7,
     }
 }

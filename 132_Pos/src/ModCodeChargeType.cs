@@ -29,5 +29,15 @@ namespace Pos
         /// Use modifier tiers.
         /// </summary>
         UseModifierTiers = 4,
+        Fixed = 5,
+        MultipliesQuantity = 6,
+        Percent = 7,
+        Priced = 8,
+        Unpriced = 9,
+        PerUnit = 10,
+        FirstUnitOnly = 11,
+        Percentage = 12,
+        IncludedInPrice = 13,
+        PerXUnits = 14,
     }
 }

@@ -19,5 +19,11 @@ namespace Pos.Settings
       /// Print order chits when the order is sent.
       /// </summary>
       OnSend = 2,
+      Suppress = 3,
+      Print = 4,
+      NotApplicable = 5,
+      Printer = 6,
+      None = 7,
+      Queue = 8,
    }
 }

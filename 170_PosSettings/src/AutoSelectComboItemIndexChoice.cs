@@ -14,5 +14,9 @@ namespace Pos.Settings
       /// Specifies the last index.
       /// </summary>
       Last = 1,
+      ComboItemByIndex = 2,
+      FirstComboItem = 3,
+      Choice1 = 4,
+      None = 5,
    }
 }

@@ -19,5 +19,10 @@ namespace Pos.Settings
       /// The image should be tiled to cover the entire display area.
       /// </summary>
       Tile = 2,
+      Original = 3,
+      Stretch = 4,
+      Fit = 5,
+      Normal = 6,
+      Tiled = 7,
    }
 }

@@ -19,5 +19,9 @@ namespace Pos.Settings
       /// A border and fill
       /// </summary>
       BorderFill = 2,
+      Color = 3,
+      Image = 4,
+      Gradient = 5,
+      Colors = 6,
    }
 }

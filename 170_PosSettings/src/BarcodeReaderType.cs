@@ -29,5 +29,13 @@ namespace Pos.Settings
       /// A Human Interface Device (HID) barcode reader is installed
       /// </summary>
       HID = 4,
+      VirtualHid = 5,
+      SerialScan = 6,
+      VirtualSerial = 7,
+      VendorSerialScan = 8,
+      KoreanKeyboardIME = 9,
+      USBKeyboardWedge = 10,
+      VirtualComPortEmulation = 11,
+      VirtualCOMPortWedge = 12,
    }
 }

@@ -24,5 +24,13 @@ namespace Pos.Settings
       /// Specifies that the lowest-priced items should receive a dollar discount.
       /// </summary>
       DollarDiscount = 3,
+      OnePerPayReceive = 4,
+      Decimalized = 5,
+      Fixed = 6,
+      AutoApply = 7,
+      Lowest = 8,
+      MatchSame = 9,
+      None = 10,
+      ThreeForTwo = 11,
    };
 }

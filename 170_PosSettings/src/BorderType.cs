@@ -19,5 +19,10 @@ namespace Pos.Settings
       /// All of the buttons will have a three dimensional border.
       /// </summary>
       ThreeDimensional = 2,
+      Normal = 3,
+      Panel = 4,
+      Background = 5,
+      Single = 6,
+      SingleLowered = 7,
    }
 }

@@ -14,5 +14,8 @@ namespace Pos.Settings
       /// There is a caller id serial interface.
       /// </summary>
       Serial = 1,
+      Standard = 2,
+      RS232 = 3,
+      USB = 4,
    }
 }

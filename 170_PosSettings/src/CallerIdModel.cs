@@ -24,5 +24,12 @@ namespace Pos.Settings
       /// The caller id device is a Rochelle 2050 phone.
       /// </summary>
       Rochelle2050 = 3,
+      Custom = 4,
+      Text = 5,
+      XML = 6,
+      OTMS = 7,
+      Nortel = 8,
+      TransAct = 9,
+      MitelNetwork = 10,
    }
 }

@@ -27,5 +27,10 @@ namespace Pos.Settings
       /// If the card was inserted.
       /// </summary>
       Insert = 4,
+      Undefined = 8,
+      ChipContactless = 16,
+      Chip = 32,
+      Swiped = 64,
+      Keyed = 128,
    }
 }

@@ -14,5 +14,9 @@ namespace Pos.Settings
       /// Drawer is open.
       /// </summary>
       Low = 1,
+      Drawer0 = 2,
+      Drawer1 = 3,
+      Start = 4,
+      Stop = 5,
    }
 }

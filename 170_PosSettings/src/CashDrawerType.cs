@@ -29,5 +29,16 @@ namespace Pos.Settings
       /// A PosForDotNet cash drawer is installed.
       /// </summary>
       PosForDotNet = 4,
+      FiscalPrinterCashDrawer = 5,
+      FirstDrawer = 6,
+      SecondDrawer = 7,
+      ThirdDrawer = 8,
+      FourthDrawer = 9,
+      FifthDrawer = 10,
+      OneDrawerMultipleUsersCOM1 = 11,
+      OneDrawerMultipleUsersCOM2 = 12,
+      OneDrawerPerEmployeeCOM1 = 13,
+      OneDrawerPerEmployeeCOM2 = 14,
+      Printer = 15,
    }
 }

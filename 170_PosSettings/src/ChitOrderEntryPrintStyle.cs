@@ -19,5 +19,10 @@ namespace Pos.Settings
       /// If items are added or voided, previously printed items will cause the entire list of items to be reprinted with reverse video shading.
       /// </summary>
       Reverse = 2,
+      Bold = 3,
+      Underline = 4,
+      SingleLine = 5,
+      MultiLine = 6,
+      MultiLineTextOnly = 7,
    }
 }

@@ -19,5 +19,10 @@ namespace Pos.Settings
       /// The order name should show both at the top and bottom of the chit.
       /// </summary>
       Both = 2,
+      MiddleAll = 3,
+      MiddleSeatOne = 4,
+      TopOfChit = 5,
+      AboveItems = 6,
+      Hidden = 7,
    }
 }

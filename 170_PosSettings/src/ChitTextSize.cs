@@ -24,5 +24,12 @@ namespace Pos.Settings
       /// Text will be printed twice as wide and twice as high as normal size.
       /// </summary>
       DoubleWidthAndHeight = 3,
+      Invalid = 4,
+      Medium = 5,
+      Large = 6,
+      Double = 7,
+      Size1 = 8,
+      Size2 = 9,
+      None = 10,
    }
 }

@@ -24,5 +24,13 @@ namespace Pos.Settings
       /// Combines the qualifying items into one chit that looks similar to a SummaryChit format, but it will add the "!!!" header line on the printout for chits 2 to N. The chit can be configured to print multiple chits to combine all of the qualifying items into one chit that is split as the chit is printed
       /// </summary>
       Bag = 3,
+      Credit = 4,
+      Kitchen = 5,
+      Standard = 6,
+      Standard2100 = 7,
+      Order = 8,
+      Void = 9,
+      Reprint = 10,
+      CheckPrinted = 11,
    }
 }

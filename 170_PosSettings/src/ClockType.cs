@@ -14,5 +14,7 @@ namespace Pos.Settings
       /// Displays an analog clock.
       /// </summary>
       Analog = 1,
+      AmPm = 2,
+      TwentyFourHour = 3,
    }
 }

@@ -14,5 +14,9 @@ namespace Pos.Settings
       /// An opos coin dispenser is installed.
       /// </summary>
       OPOS = 1,
+      Default = 2,
+      Coinco = 3,
+      CashlogyNRS_FAGRI_E6 = 4,
+      Maxsys_Primera = 5,
    }
 }

@@ -14,5 +14,8 @@ namespace Pos.Settings
       /// Specifies that the Paytronix comp card is in use.
       /// </summary>
       Paytronix = 1,
+      FiservCompCardAdapter = 2,
+      SyratorCompCardAdapter = 3,
+      XEnterprise = 4,
    }
 }

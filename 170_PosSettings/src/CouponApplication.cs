@@ -14,5 +14,9 @@ namespace Pos.Settings
       /// A coupon will be applied to the ordered item to which it has the best discount.
       /// </summary>
       SystemSelects = 1,
+      AutoApply = 2,
+      OperatorApprove = 3,
+      PerItem = 4,
+      PerCheck = 5,
    }
 }

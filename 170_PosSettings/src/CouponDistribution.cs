@@ -14,5 +14,9 @@ namespace Pos.Settings
       /// The total discount is entirely applied to one item, regardless of how much it costs.
       /// </summary>
       EachItem = 1,
+      SplitEvenly = 2,
+      DistributeAll = 3,
+      Proportional = 4,
+      ToLastItem = 5,
    }
 }

@@ -14,5 +14,9 @@ namespace Pos.Settings
       /// A coupon discounted by the dollar amount.
       /// </summary>
       DollarAmount = 1,
+      Instant = 2,
+      Manufacturer = 3,
+      BarCode = 4,
+      KeyedCode = 5,
    }
 }

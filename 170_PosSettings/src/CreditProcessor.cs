@@ -54,5 +54,7 @@ namespace Pos.Settings
       /// Specifies that the Tsys credit processor is in use.
       /// </summary>
       Tsys = 9,
+      ValueLink = 10,
+      WorldPayGlobal = 11,
    }
 }

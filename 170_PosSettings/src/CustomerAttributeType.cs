@@ -24,5 +24,12 @@ namespace Pos.Settings
       /// Attributes of type Date are a date value.
       /// </summary>
       Date = 8,
+      Choice = 9,
+      Number = 10,
+      PasswordText = 11,
+      Marketing = 12,
+      Occupation = 13,
+      Demographics = 14,
+      Terms = 15,
    }
 }

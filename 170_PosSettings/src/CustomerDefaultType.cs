@@ -19,5 +19,10 @@ namespace Pos.Settings
       /// Ignores location and prints any available customer defaults.
       /// </summary>
       Other = 2,
+      First = 3,
+      Last = 4,
+      NameAddress = 5,
+      Attribute = 6,
+      Customer = 7,
    }
 }

@@ -39,5 +39,19 @@ namespace Pos.Settings
       /// The customer display support prints POS-for-.NET character sequences.
       /// </summary>
       PosForDotNet = 6,
+      Ura = 7,
+      Aedex9900 = 8,
+      Default = 9,
+      EBJ = 10,
+      Epson = 11,
+      FENVIVIA = 12,
+      Aures = 13,
+      BackgroundImage = 14,
+      Blank = 15,
+      CheckForegroundColor = 16,
+      CheckBackgroundColor = 17,
+      CheckFont = 18,
+      Time = 19,
+      Weather = 20,
    }
 }

@@ -5,6 +5,10 @@ namespace Pos.Settings
 	{
 		Sequential = 0,
 		Random = 1,
+		Alphanum = 2,
+		Sort = 3,
+		ByPositionNumber = 4,
+		ByMenuLevelLowestFirst = 5,
 	}
 	
 	public enum ImageStretch : byte
@@ -13,6 +17,10 @@ namespace Pos.Settings
 		Fill = 1,
 		Uniform = 2,
 		UniformToFill = 3,
+		RightAlign = 4,
+		LeftAlign = 5,
+		FitWindow = 6,
+		FillWindow = 7,
 	}
 	
 	public enum ItemPromptType
@@ -20,6 +28,14 @@ namespace Pos.Settings
 		OK = 0,
 		OKCancel = 1,
 		YesNo = 2,
+		Destination = 3,
+		Note = 4,
+		LocalSetting = 5,
+		ItemInterface = 6,
+		OperatorInterface = 7,
+		NotUsed = 8,
+		UsedByItemNumber = 9,
+		UsedByItemName = 10,
 	}
 	
 	public enum ItemType : byte
@@ -32,6 +48,26 @@ namespace Pos.Settings
 		LoyaltyItem = 5,
 		Prepaid = 6,
 		CompCard = 7,
+		Target = 8,
+		Add = 9,
+		Delete = 10,
+		Edit = 11,
+		Cash = 12,
+		Cashier = 13,
+		Check = 14,
+		Credit = 15,
+		Fuel = 16,
+		Operator = 17,
+		Store = 18,
+		Till = 19,
+		ComboMeal = 20,
+		Discount = 21,
+		Gift = 22,
+		Merchandise = 23,
+		ModifierSpecial = 24,
+		Recipe = 25,
+		StandardItem = 26,
+		PrepaidItem = 27,
 	}
 
 	public enum KeyIngredientSummaryDisplayLocation : byte
@@ -41,6 +77,14 @@ namespace Pos.Settings
 		Bottom = 2,
 		Left = 3,
 		Right = 4,
+		DoNotShow = 5,
+		ShowDetachedFromMenuItemLine = 6,
+		ShowInMenuItemLine = 7,
+		EndTransaction = 8,
+		EODCounter = 9,
+		ExitLogin = 10,
+		PickupCounter = 11,
+		Drive = 12,
 	}
 	
 	public enum KeyIngredientSummaryPlacement : byte
@@ -49,6 +93,13 @@ namespace Pos.Settings
 		Top = 1,
 		Bottom = 2,
 		Both = 3,
+		NoRetainAllergiesForceRemoval = 4,
+		NoRetainAllergiesKeepIngredientCode = 5,
+		RetainAllergyIcons = 6,
+		RIGHT_TILE = 7,
+		LEFT_TILE = 8,
+		CENTER_CHECK_SUMMARY = 9,
+		CLOCK_COUNTER = 10,
 	}
 
 	/// <summary>
@@ -57,6 +108,8 @@ namespace Pos.Settings
 	public enum KeyboardShortcutType : byte
 	{
 		EmailAddress = 0,
+		RegularItem = 1,
+		ItemNoPricePrompt = 2,
 	}
 
 	public enum KeypadType : byte
@@ -64,6 +117,12 @@ namespace Pos.Settings
 		None = 0,
 		Keyboard = 1,
 		Serial = 2,
+		Alphanum = 3,
+		Numeric = 4,
+		Qwerty = 5,
+		Keypad = 6,
+		KeypadQwerty = 7,
+		Com = 8,
 	}
 	
 	public enum KitchenBehavior : byte
@@ -112,18 +171,31 @@ namespace Pos.Settings
 	{
 		Order = 0,
 		Item = 1,
+		CustomerName = 2,
+		GuestNumber = 3,
+		Immediate = 4,
+		OnDemand = 5,
+		Orders = 6,
 	}
 	
 	public enum KitchenInputType : byte
 	{
 		Keypad = 0,
 		Touchscreen = 1,
+		Singular = 2,
+		Combination = 3,
+		Reset = 4,
+		ReQueue = 5,
 	}
 	
 	public enum KitchenItemNameDisplayMode : byte
 	{
 		AlternateKitchenName = 0,
 		FullItemName = 1,
+		ModifierName = 2,
+		ReceiptName = 3,
+		ItemAlias = 4,
+		KitchenPrepName = 5,
 	}
 	
 	/// <summary>
@@ -137,6 +209,13 @@ namespace Pos.Settings
 		Even = 2,
 		Mark = 3,
 		Space = 4,
+		IgnoreParity = 5,
+		IgnoreSingular = 6,
+		IgnoreCombination = 7,
+		IgnoreAll = 8,
+		COUNTING_ODDS = 9,
+		COUNTING_EVENS = 10,
+		COUNTING = 11,
 	}
 
 	/// <summary>
@@ -160,12 +239,24 @@ namespace Pos.Settings
 		/// An expedite page will be sent to the customer.
 		/// </summary>
 		SendPage = 3,
+		NoDisplay = 4,
+		Flashing = 5,
+		LightColor = 6,
+		DarkColor = 7,
+		Delete = 8,
+		Expedite = 9,
+		Clear = 10,
+		Highlight = 11,
 	}
 
 	public enum KitchenOrderExpirationMode : byte
 	{
 		Animate = 0,
 		Switch = 1,
+		TimeBased = 2,
+		Unlimited = 3,
+		AfterDate = 4,
+		AfterDateTime = 5,
 	}
 
 	public enum KitchenVideoGroupRoutingOverrideType : byte
@@ -177,6 +268,9 @@ namespace Pos.Settings
 		Destination = 0,
 		Item = 1,
 		ItemGroup = 2,
+		KitchenVideoGroupDestinationRoutingOverride = 3,
+		KitchenVideoGroupItemRoutingOverride = 4,
+		KitchenVideoGroupItemGroupRoutingOverride = 5,
 	}
 	
 	public enum LabelOrientation : byte
@@ -184,6 +278,11 @@ namespace Pos.Settings
 		None = 0,
 		Horizontal = 1,
 		Vertical = 2,
+		Landscape = 3,
+		Portrait = 4,
+		Square = 5,
+		VerticalRot90 = 6,
+		NotSet = 7,
 	}
 	
 	/// <summary>
@@ -193,6 +292,10 @@ namespace Pos.Settings
 	{
 		None = 0,
 		Serial = 1,
+		Datamax = 2,
+		Premierx = 3,
+		Ticket = 4,
+		Kitchen = 5,
 	}
 	
 	public enum LabelType : byte
@@ -200,6 +303,13 @@ namespace Pos.Settings
 		None = 0,
 		Item = 1,
 		Summary = 2,
+		Approval = 3,
+		ChefQueue = 4,
+		OrderReady = 5,
+		Binder = 6,
+		Dots = 7,
+		Thermal = 8,
+		NotSet = 9,
 	}
 	
 	public enum LaneStyle : byte
@@ -207,6 +317,12 @@ namespace Pos.Settings
 		Flat = 0,
 		Gradient = 1,
 		Shaded = 2,
+		Click1 = 3,
+		Click2 = 4,
+		ClickDrag = 5,
+		MultipleLanes = 6,
+		SingleLane = 7,
+		MainDriveSplitBuild = 8,
 	}
 
 	/// <summary>
@@ -216,18 +332,30 @@ namespace Pos.Settings
 	{
 		English = 0,
 		French = 1,
+		En_US = 2,
+		Fr_CA = 3,
+		Primary = 4,
+		Secondary = 5,
 	}
 	
 	public enum LocationType : byte
 	{
 		QuickService = 0,
 		TableService = 1,
+		Countable = 2,
+		LettersOnly = 3,
+		RetailLocation = 4,
+		RetailUnit = 5,
 	}
 	
 	public enum LoyaltyBalanceType : byte
 	{
 		TotalValue = 0,
 		NetValue = 1,
+		Money = 2,
+		None = 3,
+		LPP = 4,
+		CARD = 5,
 	}
 	
 	public enum LoyaltyEventCustomerRegistrationStatus : byte
@@ -235,12 +363,20 @@ namespace Pos.Settings
 		Any = 0,
 		Registered = 1,
 		UnRegistered = 2,
+		NonPromo = 3,
+		Promo = 4,
+		Both = 5,
+		NotRegistered = 6,
 	}
 	
 	public enum LoyaltyEventOffsetType : byte
 	{
 		Minutes = 0,
 		Days = 1,
+		PurchaseAmount = 2,
+		PurchaseCount = 3,
+		TransactionBased = 4,
+		MidnightBased = 5,
 	}
 	
 	public enum LoyaltyEventTrigger : byte
@@ -249,6 +385,14 @@ namespace Pos.Settings
 		CustomerRegistered = 1,
 		CustomerBirthday = 2,
 		CustomerOrdered = 3,
+		Action = 4,
+		Automatic = 5,
+		NearestDates = 6,
+		SpecificDates = 7,
+		All = 8,
+		AtTotal = 9,
+		SalesItem = 10,
+		Tender = 11,
 	}
 
 	/// <summary>
@@ -266,6 +410,20 @@ namespace Pos.Settings
 		ItemGroup = 0x10,
 		Days = 0x20,
 		TimeRange = 0x40,
+		AndItems = 128,
+		OrItems = 256,
+		TaxExempt = 512,
+		NotTaxExempt = 1024,
+		SpendAmount = 2048,
+		Quantity = 4096,
+		OrderType = 8192,
+		ExcludeRefundTransactions = 16384,
+		ExcludeTaxExemptTransactions = 32768,
+		ExcludeTips = 65536,
+		ExcludeTraining = 131072,
+		ExcludeVoidTransactions = 262144,
+		ExcludeZeroTransactions = 524288,
+		ShareableBonusesEnabled = 1048576,
 	}
 
 	public enum LoyaltyPlanRewardType : byte
@@ -274,6 +432,14 @@ namespace Pos.Settings
 		OneTime = 1,
 		Repeated = 2,
 		Tiered = 3,
+		CheckInCheckOut = 4,
+		CurrentCycle = 5,
+		Accumulate = 6,
+		BookingCheckInCheckOut = 7,
+		NotAvailable = 8,
+		AmountOff = 9,
+		PointMultiplier = 10,
+		SalesItem = 11,
 	}
 	
 	public enum LoyaltyPlanType : byte
@@ -282,6 +448,7 @@ namespace Pos.Settings
 		Frequency = 1,
 		Item = 2,
 		Point = 3,
+		Points = 4,
 	}
 	
 	public enum LoyaltyProvider : byte
@@ -297,6 +464,10 @@ namespace Pos.Settings
 		Gardatra = 8,
 		SessionM = 9,
 		Fenvivia = 10,
+		Vouchagraph = 11,
+		StoredPaymentFirst = 12,
+		StoredPaymentOnly = 13,
+		Conductor = 14,
 	}
 	
 	public enum LoyaltyRewardType : byte
@@ -305,6 +476,9 @@ namespace Pos.Settings
 		Promotion = 1,
 		GiftCard = 2,
 		Voucher = 3,
+		None = 4,
+		MonetaryValue = 5,
+		FreeItem = 6,
 	}
 	
 	public enum MagStripeReaderType : int
@@ -314,6 +488,15 @@ namespace Pos.Settings
 		Wedge = 2,
 		OPOS = 3,
 		HID = 4,
+		Elo = 5,
+		Sybeno = 6,
+		Micros = 7,
+		Verifone = 8,
+		Wml = 9,
+		KeyboardWedgeEmulation = 10,
+		KeyboardWedgeSyntheticEmulation = 11,
+		WedgeEmulation = 12,
+		WedgeSyntheticEmulation = 13,
 	}
 	
 	public enum MaritalStatus : byte
@@ -327,18 +510,34 @@ namespace Pos.Settings
 	{
 		Sorted = 0,
 		Literal = 1,
+		UnnestedLabel = 2,
+		UnnestedMenu = 3,
+		Traditional = 4,
+		Group = 5,
 	}
 	
 	public enum MenuItemModifierMethod : byte
 	{
 		Menu = 0,
 		Item = 1,
+		RunChoiceEngine = 2,
+		RunQuickComboEngine = 3,
+		ButtonPreference = 4,
+		ScreenModifier = 5,
+		MenuLevel = 6,
+		ItemLevel = 7,
 	}
 
 	public enum MenuItemPriceMethod : byte
 	{
 		Menu = 0,
 		Item = 1,
+		FixedPrice = 2,
+		QuickComboPrice = 3,
+		MenuSpecial = 4,
+		MasterFile = 5,
+		MenuLevel = 6,
+		ItemLevel = 7,
 	}
 	
 	public enum ModifierCodeChargeType : byte
@@ -352,6 +551,17 @@ namespace Pos.Settings
 		ChargeForNonIngredients = 2,
 		Never = 3,
 		UseModifierTiers = 4,
+		Fixed = 5,
+		MultipliesQuantity = 6,
+		Percent = 7,
+		Priced = 8,
+		Unpriced = 9,
+		PerUnit = 10,
+		FirstUnitOnly = 11,
+		Percentage = 12,
+		IncludedInPrice = 13,
+		PerXUnits = 14,
+		Void = 15,
 	}
 
 	/// <summary>
@@ -374,6 +584,12 @@ namespace Pos.Settings
 		/// Will print the Key Component for entries that are marked Ingredients and those not Ingredients.
 		/// </summary>
 		Both = 2,
+		Extra = 3,
+		NoIngredient = 4,
+		None = 5,
+		Exclusion = 6,
+		ExtraIngredient = 7,
+		SubstitutionIngredient = 8,
 	}
 	
 	/// <summary>
@@ -391,7 +607,11 @@ namespace Pos.Settings
 		/// <summary>
 		/// Display the Modifier Code after the Modifier.
 		/// </summary>
-		AfterModifier = 1
+		AfterModifier = 1,
+		PriceSpotToRight = 2,
+		PriceSpotToRightAndLike = 3,
+		BeforeItemName = 4,
+		AfterItemName = 5,
 	}
 
 	/// <summary>
@@ -421,12 +641,26 @@ namespace Pos.Settings
 		/// Modifier is for placing X, Where X is the associated modifier, on a given side, depending upon the context. Could be "Left, Right, Whole, Half".
 		/// </summary>
 		OnSide = 4,
+		Action = 5,
+		Kitchen = 6,
+		None = 7,
+		Ingredient = 8,
+		Routing = 9,
+		Sell = 10,
+		Special = 11,
+		Instruction = 12,
+		PreModifier = 13,
+		Decimal = 14,
 	}
 
 	public enum ModifierPriceMethod : byte
 	{
 		ItemPrice = 0,
 		ModifierPrice = 1,
+		Automatic = 2,
+		Manual = 3,
+		Price = 4,
+		Quantity = 5,
 	}
 	
 	public enum ModifierRoutingOptions : byte
@@ -435,12 +669,24 @@ namespace Pos.Settings
 		RouteSeparately = 1,
 		ParentItemAlsoFollowsModifier = 2,
 		ParentItemOnlyFollowsModifier = 3,
+		CombineRouting = 4,
+		NoRoutingModifiers = 5,
+		OverrideRouting = 6,
+		ReceiptOnlyTemplate = 7,
+		OnlyHigherPriority = 8,
+		RouteNormally = 9,
+		PrintNowOrAdd = 10,
+		AddToParentPrintQueue = 11,
 	}
 	
 	public enum NumberingMethod : byte
 	{
 		SequenceOrdered = 0,
 		KitchenPrintPriority = 1,
+		DistributedBlock = 2,
+		Sequential = 3,
+		ByHost = 4,
+		ByNode = 5,
 	}
 	
 	public enum OnPremisePagingHandshake : byte
@@ -452,6 +698,11 @@ namespace Pos.Settings
 		XOnXOff = 1,
 		RequestToSend = 2,
 		RequestToSendXOnXOff = 3,
+		NoHandshake = 4,
+		Rts = 5,
+		WhileBatchPrinting = 6,
+		NoBatchPrinting = 7,
+		WhileBeepOnFinalize = 8,
 	}
 	
 	/// <summary>
@@ -467,6 +718,8 @@ namespace Pos.Settings
 		/// Default value for Serial paging devices.
 		/// </summary>
 		Serial = 2,
+		Elo = 3,
+		USB = 4,
 	}
 	
 	public enum OnPremisePagingParity : byte
@@ -474,6 +727,7 @@ namespace Pos.Settings
 		None = 0,
 		Odd = 1,
 		Even = 2,
+		Mark = 3,
 	}
 	
 	public enum OnPremisePagingType : byte
@@ -481,6 +735,14 @@ namespace Pos.Settings
 		None = 0,
 		Hme = 1,
 		Lrs = 2,
+		Many = 3,
+		OneSteak = 4,
+		One = 5,
+		Fastfire = 6,
+		FastPOS = 7,
+		XPressTrans = 8,
+		TCP = 9,
+		Serial = 10,
 	}
 	
 	/// <summary>
@@ -497,7 +759,11 @@ namespace Pos.Settings
 		/// Send alternate menu orders based upon the ‘as quick as possible time’. 
 		/// Orders that have a customer request time that exceeds the available kitchen capacity are calculated to ASAP and determined to be eligible.
 		/// </summary>
-		CalculatedSendTime = 1
+		CalculatedSendTime = 1,
+		OrderingStart = 2,
+		RevenueCenterStart = 3,
+		Menu = 4,
+		Duration = 5,
 	}
 
 	public enum OptionsFontSize : byte
@@ -510,6 +776,12 @@ namespace Pos.Settings
 		/// DoubleWidth (2). A bitwise test for either size is therefore also true here.
 		/// </summary>
 		DoubleHeightWidth = 3,
+		Large = 4,
+		Medium = 5,
+		Small = 6,
+		XLarge = 7,
+		Normal = 8,
+		ExtraSmall = 9,
 	}
 	
 	public enum OrderConfirmationDisplayInterfaceType : byte
@@ -517,6 +789,9 @@ namespace Pos.Settings
 		None = 0,
 		Ethernet = 1,
 		Serial = 2,
+		NonPOSInterface = 3,
+		DirectIO = 4,
+		USB = 5,
 	}
 	
 	public enum OrderConfirmationDisplayModel : byte
@@ -526,6 +801,15 @@ namespace Pos.Settings
 		Sicom = 2,
 		Hyperactive = 3,
 		TexasDigital = 4,
+		AEdge = 5,
+		AEdgeSo = 6,
+		Windatalite = 7,
+		Isd90Nr = 8,
+		O310 = 9,
+		BA65002320 = 10,
+		VV220 = 11,
+		BA65002120E = 12,
+		BA65002120US = 13,
 	}
 	
 	/// <summary>
@@ -549,6 +833,12 @@ namespace Pos.Settings
 		/// Use last button entry screen used by the employee.
 		/// </summary>
 		Last = 3,
+		Hybrid = 4,
+		TableOrder = 5,
+		Item = 6,
+		POSScreens = 7,
+		Note = 8,
+		Clipboard = 9,
 	}
 	
 	public enum OrderListStyle : byte
@@ -557,6 +847,14 @@ namespace Pos.Settings
 		Gradient = 1,
 		SemiShaded = 2,
 		Shaded = 3,
+		Style1 = 4,
+		Style2 = 5,
+		Style3 = 6,
+		Style4 = 7,
+		Detailed = 8,
+		Simple = 9,
+		SimpleLarge = 10,
+		FullText = 11,
 	}
 
 	/// <summary>
@@ -571,6 +869,11 @@ namespace Pos.Settings
 		Allowed = 0,
 		NotAllowed = 1,
 		Required = 2,
+		DontAllow = 3,
+		AllowUntilMidnight = 4,
+		AllowIndefinitely = 5,
+		Disabled = 6,
+		Optional = 7,
 	}
 
 	public enum OrderReductionType : byte
@@ -596,6 +899,13 @@ namespace Pos.Settings
 		/// The difference is then split between the qualifying items, charging them all evenly.
 		/// </summary>
 		NewTotalPrice = 4,
+		KitchenOnly = 5,
+		FutureOnly = 6,
+		AllDueEarlier = 7,
+		None = 8,
+		Discount = 9,
+		Surcharge = 10,
+		Void = 11,
 	}
 
 	/// <summary>
@@ -607,6 +917,11 @@ namespace Pos.Settings
 		None = 0,
 		Email = 1,
 		Text = 2,
+		Off = 4,
+		Employee = 8,
+		Manager = 16,
+		Low = 32,
+		High = 64,
 	}
 
 	public enum OrderSequencingTypes
@@ -640,12 +955,22 @@ namespace Pos.Settings
 		/// are printed, and the given text has the replacement flags `@G` and `@P` in the <see cref="PrinterMessage.Message"/>.
 		/// </summary>
 		OrderSubTotal = 2,
+		Overridden = 3,
+		Suggested = 4,
+		Calculated = 5,
+		RoundTotal = 6,
+		DisplayRounded = 7,
+		Order = 8,
 	}
 
 	public enum OrderingStyle : byte
 	{
 		ButtonBased = 0,
 		MenuBased = 1,
+		Global = 2,
+		Local = 3,
+		Menus = 4,
+		Categories = 5,
 	}
 
 	public enum OvertimeRuleType : int
@@ -654,6 +979,14 @@ namespace Pos.Settings
 		WeekHours = 1,
 		DayInWeek = 2,
 		ShiftHours = 3,
+		Daily = 4,
+		Off = 5,
+		Weekly = 6,
+		BiWeekly = 7,
+		None = 8,
+		FixedRate = 9,
+		TimeAndAHalf = 10,
+		DoubleTimes = 11,
 	}
 
 	/// <summary>
@@ -720,19 +1053,44 @@ namespace Pos.Settings
 		/// RefundablePaymentsControl is fixed at 35, which leaves 26 to 34 unnamed. A member added
 		/// between LanePreview and it would take 26, and one added after it would take 36.
 		/// </summary>
-		RefundablePaymentsControl = 35
+		RefundablePaymentsControl = 35,
+		Image = 36,
+		ItemGroupNavigator = 37,
+		Label = 38,
+		Lane = 39,
+		MenuCategoryNavigator = 40,
+		MenuItemNavigator = 41,
+		ModItemNavigator = 42,
+		ModList = 43,
+		ModOrder = 44,
+		NumPad = 45,
+		PivotSeat = 46,
+		Order = 47,
+		Table = 48,
+		Tender = 49,
+		TippablePaymentsList = 50,
+		RefundablePaymentsList = 51,
+		OrderList = 52,
 	}
 
 	public enum PanelType : byte
     {
 		User = 0,
 		System = 1,
+		Full = 2,
+		Condensed = 3,
+		KeyboardPanel = 4,
+		ItemPanel = 5,
 	}
 
 	public enum PayAtTableType
 	{
 		None = 0,
 		BraraVo = 1,
+		Ptype = 2,
+		Tim = 3,
+		Pull = 4,
+		Push = 5,
 	}
 	
 	public enum PayPeriodType : byte
@@ -741,6 +1099,7 @@ namespace Pos.Settings
 		BiWeekly = 1,
 		Monthly = 2,
 		SemiMonthly = 3,
+		Daily = 4,
 	}
 	
 	public enum PaymentDeviceModel : byte
@@ -755,6 +1114,32 @@ namespace Pos.Settings
 		BraraVo = 7,
 		Elavon = 8,
 		FreedomPay = 9,
+		Sybeno = 10,
+		HypercomE7 = 11,
+		CrisarV4 = 12,
+		VeriFoneMx915 = 13,
+		ServiceOmni_3200 = 14,
+		VeriFoneMx925 = 15,
+		VeriFoneVx805 = 16,
+		VeriFoneP400 = 17,
+		HypercomS4 = 18,
+		VeriFoneM400 = 19,
+		VitalS = 20,
+		VitalM = 21,
+		MX860 = 22,
+		MX915 = 23,
+		MX925 = 24,
+		IPP350 = 25,
+		MX8Series = 26,
+		EMV = 27,
+		ML30 = 28,
+		Heartland = 29,
+		Tms = 30,
+		AccuMed = 31,
+		TooHey = 32,
+		Peek = 33,
+		Verifone = 34,
+		Nets = 35,
 	}
 	
 	public enum PaymentDeviceProcessorType : byte
@@ -772,6 +1157,42 @@ namespace Pos.Settings
 		BluePay = 10,
 		Elavon = 11,
 		Monetary = 12,
+		NashvilleCert = 13,
+		NashvilleProd = 14,
+		Ujc = 15,
+		Signer = 16,
+		Pro4 = 17,
+		Payware = 18,
+		Streams = 19,
+		CrisarStandAloneNashville = 20,
+		CrisarAloneSIM = 21,
+		CrisarNashvilleSIM = 22,
+		CrisarNashvilleCert = 23,
+		CrisarNashvilleProd = 24,
+		CreditMC = 25,
+		CreditOMA = 26,
+		CreditE2EE = 27,
+		CreditAMA = 28,
+		CreditADC = 29,
+		DiscoverDebit = 30,
+		DebitNEX = 31,
+		CreditTSYS = 32,
+		DebitE2EE = 33,
+		SVDotCom = 34,
+		SVP1 = 35,
+		FreedomPay = 36,
+		Other = 37,
+		ETS = 38,
+		HeartlandUS = 39,
+		HeartlandCanada = 40,
+		Global = 41,
+		TDOntario = 42,
+		TDAtlantic = 43,
+		RBCDirectionPay = 44,
+		VitalMerchant = 45,
+		Moneris = 46,
+		DrameMex = 47,
+		Chase = 48,
 	}
 
 	/// <summary>
@@ -818,12 +1239,20 @@ namespace Pos.Settings
 	{
 		CashIn = 0,
 		CashOut = 1,
+		General = 2,
+		CashDrawer = 3,
+		Expense = 4,
+		OtherIncome = 5,
 	}
 
 	public enum PrepaidItemProcessor : byte
     {
 		None = 0,
 		InComm = 1,
+		SVS = 2,
+		FD = 3,
+		InHouse = 4,
+		ChipDNA = 5,
 	}
 	
 	public enum PrepaidItemType : byte
@@ -831,6 +1260,12 @@ namespace Pos.Settings
 		Code = 0,
 		CodeOnReceipt = 1,
 		PinOnReceipt = 2,
+		RandomAmount = 3,
+		SingleSetAmount = 4,
+		MultipleSetAmount = 5,
+		None = 6,
+		GiftCertificate = 7,
+		GiftCard = 8,
 	}
 
 	/// <summary>
@@ -875,6 +1310,9 @@ namespace Pos.Settings
 		XOnXOff = 1,
 		RequestToSend = 2,
 		RequestToSendXOnXOff = 3,
+		Rts = 4,
+		DtrDsr = 5,
+		RtsAndXOnXOff = 6,
 	}
 	
 	public enum PrinterInterface : byte
@@ -887,6 +1325,12 @@ namespace Pos.Settings
 		/// keep each number unique.
 		/// </summary>
 		Windows = 20,
+		Com1 = 21,
+		USB = 22,
+		Escpos = 23,
+		Tcpip = 24,
+		NamedPipe = 25,
+		TcpIp = 26,
 	}
 	
 	public enum PrinterMessagePosition : byte
@@ -899,6 +1343,8 @@ namespace Pos.Settings
         /// The message will be printed after the order's outputs.
         /// </summary>
 		Bottom = 2,
+		BottomLeft = 3,
+		BottomRight = 4,
 	}
 	
 	public enum PrinterModel : byte
@@ -919,6 +1365,43 @@ namespace Pos.Settings
 		/// </summary>
 		Opos = 20,
 		PosForDotNet = 21,
+		TMT83 = 22,
+		TM300C = 23,
+		TM88IV = 24,
+		TM200D = 25,
+		TM88V = 26,
+		TM300D = 27,
+		TM300N = 28,
+		TM88HE = 29,
+		TM300P = 30,
+		TM300S = 31,
+		IthacaTg550rq = 32,
+		GeneralDataWindows = 33,
+		EcrSptbdiescpos_5 = 34,
+		Cg3r = 35,
+		WinData = 36,
+		ENebco_Pc_320 = 37,
+		Tg550_S = 38,
+		ENebco_Pc_310 = 39,
+		HoneywellPc78 = 40,
+		TG2460HC_D5F = 41,
+		DatamaxLp_2410_5 = 42,
+		Star = 43,
+		Epson = 44,
+		EpsonTM88Series = 45,
+		TSP100 = 46,
+		BematechMP20MI = 47,
+		BematechMP2100TH = 48,
+		VTP350 = 49,
+		StarSpace = 50,
+		BematechMP4200 = 51,
+		EpsonTMT20II = 52,
+		EpsonTM188 = 53,
+		EpsonTMM30 = 54,
+		ManualOpos = 55,
+		SavinOPOS = 56,
+		SavinPixel = 57,
+		SLLinePrinterRevO = 58,
 	}
 	
 	public enum PrinterParity : byte
@@ -957,18 +1440,34 @@ namespace Pos.Settings
 		Coupon = 3,
 		GiftCard = 4,
 		Combo = 5,
+		BuyOneGetOne = 6,
+		AmountOff = 7,
+		ItemBasedOffers = 8,
+		PercentageOff = 9,
+		SubtotalOffers = 10,
+		Tender = 11,
+		UnitPriceAmountOff = 12,
 	}
 
 	public enum QualificationType : byte
 	{
 		ItemQuantity = 0,
 		ItemAmount = 1,
+		External = 2,
+		Internal = 3,
+		Normal = 4,
+		Modified = 5,
+		Quantity = 6,
 	}
 
 	public enum ReconciliationMethod : sbyte
 	{
 		Details = 0,
 		Totals = 1,
+		Blind = 2,
+		DeclaredOnly = 3,
+		BlindReconciliation = 4,
+		StandardReconciliation = 5,
 	}
 	
 	/// <summary>
@@ -997,6 +1496,14 @@ namespace Pos.Settings
 		Required = 0x1,
 		Multiple = 0x2,
 		Undefined = 0x3,
+		Automatic = 4,
+		AutomaticUnlessDisabled = 5,
+		AutomaticUnlessEnabled = 6,
+		SelectedByCustomer = 7,
+		EnterValues = 8,
+		UseOneClick = 9,
+		SelectRewards = 10,
+		GiveOneClick = 11,
 	}
 	
 	public enum RewardTextTag : byte
@@ -1017,6 +1524,14 @@ namespace Pos.Settings
 		TowardZero = 2,
 		Nearest = 3,
 		Bracket = 4,
+		None = 5,
+		Up = 6,
+		Down = 7,
+		Default = 8,
+		HalfUpToCent = 9,
+		DownToCent = 10,
+		UpToCent = 11,
+		CashOnly = 12,
 	}
 	
 	public enum ScaleHandshake : byte
@@ -1025,6 +1540,10 @@ namespace Pos.Settings
 		XOnXOff = 1,
 		RequestToSend = 2,
 		RequestToSendXOnXOff = 3,
+		RTS = 4,
+		DTR_DSR = 5,
+		Rts = 6,
+		RtsAndXOnXOff = 7,
 	}
 	
 	public enum ScaleInterface : byte
@@ -1033,12 +1552,19 @@ namespace Pos.Settings
 		Serial = 1,
 		Ethernet = 2,
 		Windows = 3,
+		Com1 = 4,
+		USB = 5,
+		Escpos = 6,
+		NamedPipe = 7,
 	}
 	
 	public enum ScaleModel : byte
 	{
 		None = 0,
 		MettlerToledo = 1,
+		OHaus = 2,
+		Cas_Al = 3,
+		Digi = 4,
 	}
 	
 	public enum ScaleParity : byte
@@ -1061,6 +1587,9 @@ namespace Pos.Settings
 		/// The price of the item is per pound/ kilogram.
 		/// </summary>
 		Pound = 1,
+		Weight = 2,
+		Unit = 3,
+		Kilogram = 4,
 	}
 	
 	public enum ScheduledEventType : byte
@@ -1083,6 +1612,10 @@ namespace Pos.Settings
 		/// Item is sent to the kitchen when it's best
 		/// </summary>
 		PrepTime = 1,
+		Automatic = 2,
+		OnRequest = 3,
+		Ordering = 4,
+		Tendering = 5,
 	}
 	
 	/// <summary>

@@ -26,6 +26,11 @@ namespace Pos.Settings
 			AutoOptInByDefault = 0,
 			AutoOptInAfterRegistration = 1,
 			NeverAutoOptIn = 2,
+			None = 3,
+			Text = 4,
+			SpeechOutput = 5,
+			OptIn = 6,
+			OptOut = 7,
 	}
 	
 	public enum DialogPlacementType : byte
@@ -33,6 +38,12 @@ namespace Pos.Settings
 		None = 0,
 		MainScreen = 1,
 		CustomerDisplay = 2,
+		LeftSide = 3,
+		RightSide = 4,
+		Both = 5,
+		RelOriginalLocation = 6,
+		CenterOfScreen = 7,
+		CenterOfHost = 8,
 	}
 	
 	/// <summary>
@@ -45,6 +56,14 @@ namespace Pos.Settings
 		Top = 1,
 		Bottom = 2,
 		Both = 3,
+		Whole = 4,
+		Dollars = 5,
+		Cents = 6,
+		NotApplicable = 7,
+		TopCheck = 8,
+		BottomCheck = 9,
+		TopDiscountSummary = 10,
+		BottomDiscountSummary = 11,
 	}
 
 	/// <summary>
@@ -63,12 +82,28 @@ namespace Pos.Settings
 		DateRange = 0x04,
 		TimeRange = 0x08,
 		Days = 0x10,
+		MenuItem = 32,
+		MixMatchGroups = 64,
+		SubTotal = 128,
+		Transaction = 256,
+		Coupons = 512,
+		EmployeeDiscount = 1024,
+		EmployeeManagerDiscount = 2048,
+		ManualDiscount = 4096,
+		CouponDiscount = 8192,
+		SpecialEvent = 16384,
+		Item = 32768,
 	}
 		
 	public enum DiscountGranularity : byte
 	{
 		Order = 0,
 		Items = 1,
+		Transaction = 2,
+		SubTotal = 3,
+		Detail = 4,
+		Subtotal = 5,
+		Item = 6,
 	}
 	
 	/// <summary>
@@ -88,24 +123,38 @@ namespace Pos.Settings
 		/// </summary>
 		NewPrice = 2,
 		Max = 3,
+		Percent = 4,
+		Amount = 5,
+		PercentReceipt = 6,
+		ChitCoupon = 7,
 	}
 	
 	public enum DriveThruTimerInterfaceType : byte
 	{
 		None = 0,
 		Ethernet = 1,
+		DirectIO = 2,
+		Network = 3,
+		DigitalIO = 4,
 	}
 	
 	public enum DriveThruTimerModel : byte
 	{
 		None = 0,
 		Hyperactive = 1,
+		NotApplicable = 2,
+		Airstar = 3,
+		CentroidAce = 4,
 	}
 
 	public enum ExternalKitchenType : byte
 	{
 		None = 0,
 		ZenmerexAutomations = 1,
+		Video = 2,
+		STC = 3,
+		MicrosDriveThru = 4,
+		Tcp = 5,
 	}
 		
 	public enum ExternalPaymentProcessor : byte
@@ -113,12 +162,15 @@ namespace Pos.Settings
 		None = 0,
 		LevelUp = 1,
 		Fenletec = 2,
+		FenletecPayments = 3,
+		FenletecProvider = 4,
 	}
 	
 	public enum FingerprintReaderType : int
 	{
 		None = 0,
 		DigitalPersona = 1,
+		UareU = 2,
 	}
 
 	public enum FontColor : byte
@@ -126,18 +178,26 @@ namespace Pos.Settings
 		Normal = 0,
 		Red = 1,
 		Reverse = 2,
+		Black = 3,
+		Blue = 4,
 	}
 
 	public enum FontTypeface : byte
 	{
 		Normal = 0,
 		Bold = 1,
+		Chi = 2,
+		Cnn = 3,
 	}
 
 	public enum FreeItemType : byte
 	{
 		GreatestPrice = 0,
 		LowestPrice = 1,
+		FullItemRetain = 2,
+		FullItemDiscard = 3,
+		Next = 4,
+		Lowest = 5,
 	}
 
 	public enum FutureOrderingThresholdType : byte
@@ -146,6 +206,22 @@ namespace Pos.Settings
 		OrderAmount = 1,
 		ContainsItem = 2,
 		ContainsItemInGroup = 3,
+		Days = 4,
+		Hours = 5,
+		Minutes = 6,
+		Weeks = 7,
+		FiveMinutes = 8,
+		TenMinutes = 9,
+		FifteenMinutes = 10,
+		DisableAfter = 11,
+		PerMinute = 12,
+		PerHour = 13,
+		PerOrder = 14,
+		PerItem = 15,
+		None = 16,
+		Low = 17,
+		Medium = 18,
+		High = 19,
 	}
 
 	public enum GLExportAccountType : int
@@ -170,6 +246,17 @@ namespace Pos.Settings
 		DepositsAccepted = 3,
 		DepositsRedeemed = 4,
 		Tips = 5,
+		Account = 6,
+		Amount = 7,
+		DailyBalance = 8,
+		Date = 9,
+		Text = 10,
+		Cash = 11,
+		GiftCard = 12,
+		GiftCertificate = 13,
+		Other = 14,
+		Paymentech = 15,
+		StoreCredit = 16,
 	}
 
 	/// <summary>
@@ -179,6 +266,8 @@ namespace Pos.Settings
 	public enum GLExportType : int
 	{
 		Sales = 1,
+		Generic = 2,
+		CSV = 3,
 	}
 
 	public enum GetCustomerInformationType : byte
@@ -186,6 +275,12 @@ namespace Pos.Settings
 		None = 0,
 		EmailAddress = 1,
 		PhoneNumber = 2,
+		All = 3,
+		Disabled = 4,
+		Manual = 5,
+		Zip = 6,
+		CID = 7,
+		Both = 8,
 	}
 
 	/// <summary>
@@ -198,6 +293,10 @@ namespace Pos.Settings
 		None = 0x00,
 		Locations = 0x01,
 		DateRange = 0x02,
+		TenderGiftCard = 4,
+		SellGiftCard = 8,
+		CustomerName = 16,
+		Address = 32,
 	}
 
 	public enum GiftCardItemType : byte
@@ -206,6 +305,12 @@ namespace Pos.Settings
 		CashOut = 1,
 		Issue = 2,
 		Reload = 3,
+		Sell = 4,
+		Exchange = 5,
+		Other = 6,
+		All = 7,
+		ChangeIssueGiftCards = 8,
+		RecipientIssueGiftCards = 9,
 	}
 
 	public enum GiftCardProcessingMode : int
@@ -213,6 +318,12 @@ namespace Pos.Settings
 		None = 0,
 		PassThrough = 1,
 		Integrated = 2,
+		Legacy = 3,
+		PosLink = 4,
+		Host = 5,
+		Credit = 6,
+		StoredValue = 7,
+		Loyalty = 8,
 	}
 
 	public enum GiftCardPromotionReductionType : int
@@ -220,6 +331,12 @@ namespace Pos.Settings
 		Percentage = 0,
 		Amount = 1,
 		NewPrice = 2,
+		FixedAmount = 3,
+		Percent = 4,
+		ReductionType = 5,
+		None = 6,
+		Orders = 7,
+		TotalDue = 8,
 	}
 
 	public enum GiftProcessor : byte
@@ -241,6 +358,12 @@ namespace Pos.Settings
 	{
 		CashbackRedemption = 0,
 		PointRedemption = 1,
+		RedeemFull = 2,
+		RedeemPartial = 3,
+		FullAmount = 4,
+		PartialRedemption = 5,
+		Discount = 6,
+		PointValue = 7,
 	}
 
 	public enum GraphicalDisplayImageSetType : byte
@@ -257,6 +380,15 @@ namespace Pos.Settings
 		PromptOnCloseParty = 2,
 		ByItemGroup = 3,
 		BySeatCount = 4,
+		AveragePerTableSize = 5,
+		Countable = 6,
+		TableOrZenmerexSize = 7,
+		Uncountable = 8,
+		Check = 9,
+		Embark = 10,
+		Course = 11,
+		Disembark = 12,
+		ItemCounts = 13,
 	}
 
 	public enum HorizontalAlignment : int
@@ -264,6 +396,9 @@ namespace Pos.Settings
 		Left = 0,
 		Center = 1,
 		Right = 2,
+		Centered = 3,
+		RightAlign = 4,
+		LeftAlign = 5,
 	}
 
 	public interface IActiveStatus

@@ -19,5 +19,8 @@ namespace Pos.Settings
         /// Split vertically using the whole screen (Tables on left and Guests on the right).
         /// </summary>
         Vertical = 2,
+        HorizontalSplit = 3,
+        VerticalSplit = 4,
+        Customized = 5,
     }
 }

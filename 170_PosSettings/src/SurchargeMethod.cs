@@ -23,6 +23,14 @@ namespace Pos.Settings
         /// <summary>
         /// A percentage is applied to each item on the <see cref="Check"/>.
         /// </summary>
-        PercentagePerItem = 3
+        PercentagePerItem = 3,
+        Auto = 4,
+        Fee = 5,
+        FeeWindow = 6,
+        WholePerc = 7,
+        ForAddOnsField = 8,
+        ForAllItemsInCheck = 9,
+        ItemizeEqualAmong = 10,
+        ItemizeRaisePriceOnly = 11,
     }
 }

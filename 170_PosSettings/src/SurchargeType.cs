@@ -18,6 +18,11 @@ namespace Pos.Settings
         /// <summary>
         /// Surcharges with this type are saved as a <see cref="SaleType"/>.NonCashAdjustment in the database
         /// </summary>
-        NonCashAdjustment = 2
+        NonCashAdjustment = 2,
+        Percentage = 3,
+        Amount = 4,
+        Both = 5,
+        FreeForm = 6,
+        Percent = 7,
     }
 }

@@ -18,6 +18,9 @@ namespace Pos.Settings
         /// <summary>
         /// The <see cref="TableSetting"/> is displayed as a square.
         /// </summary>
-        Square = 2
+        Square = 2,
+        Round = 3,
+        Oval = 4,
+        Octagon = 5,
     }
 }

@@ -18,6 +18,9 @@ namespace Pos.Settings
         /// <summary>
         /// Indicates that a flat fee should be used for calculating all tax (same fee regardless of number of items on the check).
         /// </summary>
-        FlatFee = 2
+        FlatFee = 2,
+        NonTaxable = 3,
+        Inclusive = 4,
+        Exclusive = 5,
     }
 }

@@ -53,6 +53,18 @@ namespace Pos.Settings
         /// <summary>
         /// Electronic Benefits Transfer (EBT) payment.
         /// </summary>
-        Ebt = 9
+        Ebt = 9,
+        Coupon = 10,
+        Credit = 11,
+        Loyalty = 12,
+        PayNow = 13,
+        DebitCard = 14,
+        House = 15,
+        Other = 16,
+        Charge = 17,
+        GiftPayment = 18,
+        Paymentech = 19,
+        StoreCredit = 20,
+        Voucher = 21,
     }
 }

@@ -29,5 +29,8 @@ namespace Pos.Settings
         /// Default setting.  Identifies a TerminalSetting as a Server Terminal.  If POS application is running as this terminal type, and check data is yielded by the POS menu (i.e. "Unsent Checks"), then that check will NOT be prepped to send to the POS terminal.
         /// </summary>
         Register = 3,
+        KitchenDisplaySystem = 4,
+        OnPremises = 5,
+        SelfOrdering = 6,
     }
 }

@@ -16,5 +16,8 @@ namespace Pos.Settings
         /// Prompts the user for a dollar amount that represents the amount the customer is tipping.
         /// </summary>
         FixedAmount = 1,
+        FlatAmount = 2,
+        PercentOfSubtal = 3,
+        Amount = 4,
     }
 }

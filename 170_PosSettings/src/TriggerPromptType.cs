@@ -14,5 +14,9 @@ namespace Pos.Settings
         /// When a triggering event occurs, if the slotted <see cref="MenuItemDefinition"/> does not have an <see cref="Modifier"/>'s chosen, show the prompt.  Otherwise, do not show the prompt.
         /// </summary>
         EmptyDisplaysOnly = 1,
+        HasOrdered = 2,
+        Spend = 3,
+        OnKey = 4,
+        BeginningOfTeaching = 5,
     }
 }

@@ -45,6 +45,8 @@ namespace Pos.Settings
         /// <summary>
         /// Indicates the <see cref="StationSetting"/> can be associated to mobile app terminals.
         /// </summary>
-        MobileApp = 32
+        MobileApp = 32,
+        Standard = 64,
+        Express = 128,
     }
 }

@@ -19,5 +19,6 @@ namespace Pos.Settings
         /// The content is vertically aligned to the bottom edge.
         /// </summary>
         Bottom,
+        Middle,
     }
 }

@@ -10,7 +10,15 @@ namespace Syrator.Hardware
         // Types of earlier settings versions, reset to None by the version 10 settings converter.
         Default,
         KeyboardEmulation,
-        DeviceMagicWand
+        DeviceMagicWand,
+        VirtualHid = 8,
+        SerialScan = 9,
+        VirtualSerial = 10,
+        VendorSerialScan = 11,
+        KoreanKeyboardIME = 12,
+        USBKeyboardWedge = 13,
+        VirtualComPortEmulation = 14,
+        VirtualCOMPortWedge = 15,
     }
 
     public enum BarcodeSymbology { Code39, Ean13, UPCA };
@@ -50,7 +58,11 @@ namespace Syrator.Hardware
 	public enum CoinDispenserType
 	{
 		None = 0,
-		OPOS
+		OPOS,
+		Default = 2,
+		Coinco = 3,
+		CashlogyNRS_FAGRI_E6 = 4,
+		Maxsys_Primera = 5,
 	}
 
 	/// <summary>
@@ -64,7 +76,21 @@ namespace Syrator.Hardware
 		OPOS,
 		POS7300,
 		CD5220,
-		PosForDotNet
+		PosForDotNet,
+		Ura = 7,
+		Aedex9900 = 8,
+		Default = 9,
+		EBJ = 10,
+		Epson = 11,
+		FENVIVIA = 12,
+		Aures = 13,
+		BackgroundImage = 14,
+		Blank = 15,
+		CheckForegroundColor = 16,
+		CheckBackgroundColor = 17,
+		CheckFont = 18,
+		Time = 19,
+		Weather = 20,
 	}
 
 	/// <summary>
@@ -73,7 +99,8 @@ namespace Syrator.Hardware
 	public enum FingerprintReaderType
 	{
 		None = 0,
-		DigitalPersona
+		DigitalPersona,
+		UareU = 2,
 	}
 
 	/// <summary>
@@ -82,7 +109,11 @@ namespace Syrator.Hardware
 	public enum LabelPrinterType
 	{
 		None = 0,
-		Serial
+		Serial,
+		Datamax = 2,
+		Premierx = 3,
+		Ticket = 4,
+		Kitchen = 5,
 	}
 
 	/// <summary>
@@ -94,7 +125,16 @@ namespace Syrator.Hardware
 		Serial,
 		Wedge,
 		OPOS,
-		HID
+		HID,
+		Elo = 5,
+		Sybeno = 6,
+		Micros = 7,
+		Verifone = 8,
+		Wml = 9,
+		WedgeSyntheticEmulation = 10,
+		KeyboardWedgeEmulation = 11,
+		KeyboardWedgeSyntheticEmulation = 12,
+		WedgeEmulation = 13,
 	}
 
 	/// <summary>

@@ -59,6 +59,15 @@ namespace ChangesetService.Contracts.ChangesetPackage
 
 		[EnumMember(Value = "FailedRequiresManualRetry")]
 		HardFault = 220,
+		Success = 221,
+		LocationError = 222,
+		ValidationError = 223,
+		ApplyError = 224,
+		Error = 225,
+		Validated = 226,
+		StateValidationFailed = 227,
+		ApplyFailed = 228,
+		ValidationFailed = 229,
 	}
 
 	/// <summary>

@@ -45,7 +45,9 @@ namespace Pos.Clients {
 		MobileApp,
 		OrderConfirmation,
 		// read only by the client core's event controller (179)
-		Ereceipt
+		Ereceipt,
+		KDS,
+		POS,
 	}
 
 	#endregion

@@ -12,5 +12,6 @@ namespace Pos.Labor
         BiWeekly        = 1,
         Monthly         = 2,
         SemiMonthly     = 3,
+        Daily = 4,
     }
 }

@@ -10,5 +10,13 @@ namespace Pos.Loyalty
         OneTime     = 1,
         Repeated    = 2,
         Tiered      = 3,
+        CheckInCheckOut = 4,
+        CurrentCycle = 5,
+        Accumulate = 6,
+        BookingCheckInCheckOut = 7,
+        NotAvailable = 8,
+        AmountOff = 9,
+        PointMultiplier = 10,
+        SalesItem = 11,
     }
 }

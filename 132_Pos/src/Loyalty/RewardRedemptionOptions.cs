@@ -10,5 +10,13 @@ namespace Pos.Loyalty
         Required    = 1,
         Multiple    = 2,
         Undefined   = 128,
+        Automatic = 129,
+        AutomaticUnlessDisabled = 130,
+        AutomaticUnlessEnabled = 131,
+        SelectedByCustomer = 132,
+        EnterValues = 133,
+        UseOneClick = 134,
+        SelectRewards = 135,
+        GiveOneClick = 136,
     }
 }

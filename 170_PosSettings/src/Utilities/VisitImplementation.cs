@@ -21,7 +21,9 @@ namespace Pos.Settings.Utilities
         /// <summary>
         /// Indicates that visiting should continue, but stop descending into the object.
         /// </summary>
-        SkipDescendants = 2
+        SkipDescendants = 2,
+        Skip = 3,
+        Continue = 4,
     }
 
     /// <summary>

@@ -101,8 +101,8 @@ namespace Pos.Settings.Translation.Settings
         {
             switch (value)
             {
-                case Syrator.Hardware.BarCodeReaderType.Hid:
-                    return BarcodeReaderType.Hid;
+                case Syrator.Hardware.BarCodeReaderType.HID:
+                    return BarcodeReaderType.HID;
 
                 case Syrator.Hardware.BarCodeReaderType.VirtualHid:
                     return BarcodeReaderType.VirtualHid;
@@ -180,7 +180,7 @@ namespace Pos.Settings.Translation.Settings
             switch (value)
             {
                 // None is a real target member here and is returned as a value, not as null.
-                case Pos.ButtonBehavior.None:
+                case Pos.ButtonBehavior.Unassigned:
                     return ButtonBehavior.None;
 
                 case Pos.ButtonBehavior.Delete:

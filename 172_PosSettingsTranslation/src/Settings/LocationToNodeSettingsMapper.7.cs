@@ -1058,8 +1058,8 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.OnPremisePagingHandshake.NoHandshake:
 					return OnPremisePagingHandshake.NoHandshake;
 
-				case Pos.OnPremisePagingHandshake.XonXoff:
-					return OnPremisePagingHandshake.XonXoff;
+				case Pos.OnPremisePagingHandshake.XOnXOff:
+					return OnPremisePagingHandshake.XOnXOff;
 
 				case Pos.OnPremisePagingHandshake.Rts:
 					return OnPremisePagingHandshake.Rts;

@@ -360,7 +360,7 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.GiftProcessorType.Paytronix:
 					processorOptions = CreatePaytronixGiftOptions((Pos.PaytronixGiftOptions)setting.ProcessorOptions);
 					break;
-				case Pos.GiftProcessorType.SVS:
+				case Pos.GiftProcessorType.Svs:
 					processorOptions = CreateSvsGiftOptions((Pos.SvsGiftOptions)setting.ProcessorOptions);
 					break;
 				case Pos.GiftProcessorType.Tcc:
@@ -593,8 +593,8 @@ namespace Pos.Settings.Translation.Settings
 					return GiftProcessor.None;
 				case Pos.GiftProcessorType.Paytronix:
 					return GiftProcessor.Paytronix;
-				case Pos.GiftProcessorType.SVS:
-					return GiftProcessor.SVS;
+				case Pos.GiftProcessorType.Svs:
+					return GiftProcessor.Svs;
 				case Pos.GiftProcessorType.Tcc:
 					return GiftProcessor.Tcc;
 				case Pos.GiftProcessorType.Valutec:

@@ -440,11 +440,11 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.Labor.PayPeriodType.Weekly:
                     return PayPeriodType.Weekly;
 
-                case Pos.Labor.PayPeriodType.Biweekly:
-                    return PayPeriodType.Biweekly;
+                case Pos.Labor.PayPeriodType.BiWeekly:
+                    return PayPeriodType.BiWeekly;
 
-                case Pos.Labor.PayPeriodType.Semimonthly:
-                    return PayPeriodType.Semimonthly;
+                case Pos.Labor.PayPeriodType.SemiMonthly:
+                    return PayPeriodType.SemiMonthly;
 
                 case Pos.Labor.PayPeriodType.Monthly:
                     return PayPeriodType.Monthly;
@@ -568,8 +568,8 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.PrinterHandshake.Rts:
                     return PrinterHandshake.Rts;
 
-                case Pos.PrinterHandshake.XonXoff:
-                    return PrinterHandshake.XonXoff;
+                case Pos.PrinterHandshake.XOnXOff:
+                    return PrinterHandshake.XOnXOff;
 
                 case Pos.PrinterHandshake.DtrDsr:
                     return PrinterHandshake.DtrDsr;

@@ -244,9 +244,9 @@ namespace Pos.Settings.Translation.Settings
 					return null;
 				case GiftProcessor.Paytronix:
 					return CreatePaytronixGiftOptions((PaytronixGiftOptions)setting);
-				case GiftProcessor.SVS:
+				case GiftProcessor.Svs:
 					return CreateSvsGiftOptions((SvsGiftOptions)setting);
-				case GiftProcessor.TCC:
+				case GiftProcessor.Tcc:
 					return CreateTccGiftOptions((TccGiftOptions)setting);
 				case GiftProcessor.Valutec:
 					return CreateValutecGiftOptions((ValutecGiftOptions)setting);
@@ -450,10 +450,10 @@ namespace Pos.Settings.Translation.Settings
 					return Pos.GiftProcessorType.None;
 				case GiftProcessor.Paytronix:
 					return Pos.GiftProcessorType.Paytronix;
-				case GiftProcessor.SVS:
-					return Pos.GiftProcessorType.SVS;
-				case GiftProcessor.TCC:
-					return Pos.GiftProcessorType.TCC;
+				case GiftProcessor.Svs:
+					return Pos.GiftProcessorType.Svs;
+				case GiftProcessor.Tcc:
+					return Pos.GiftProcessorType.Tcc;
 				case GiftProcessor.Valutec:
 					return Pos.GiftProcessorType.Valutec;
 				case GiftProcessor.Vantiv:
@@ -514,7 +514,7 @@ namespace Pos.Settings.Translation.Settings
 				// ProcessorType.None from GetProcessorType.
 				case CreditProcessor.None:
 					return null;
-				case CreditProcessor.TSYS:
+				case CreditProcessor.Tsys:
 					return CreateTsysOptions((TsysCreditOptions)setting);
 				case CreditProcessor.Vantiv:
 					return CreateVantivOptions((VantivCreditOptions)setting);
@@ -695,7 +695,7 @@ namespace Pos.Settings.Translation.Settings
 					return Pos.ProcessorType.CreditMercury;
 				case CreditProcessor.None:
 					return Pos.ProcessorType.None;
-				case CreditProcessor.TSYS:
+				case CreditProcessor.Tsys:
 					return Pos.ProcessorType.CreditTsys;
 				case CreditProcessor.Vantiv:
 					return Pos.ProcessorType.CreditVantiv;

@@ -490,8 +490,8 @@ namespace Pos.Settings.Translation.Settings
 				case PayPeriodType.Weekly:
 					return Pos.Labor.PayPeriodType.Weekly;
 
-				case PayPeriodType.Biweekly:
-					return Pos.Labor.PayPeriodType.Biweekly;
+				case PayPeriodType.BiWeekly:
+					return Pos.Labor.PayPeriodType.BiWeekly;
 
 				case PayPeriodType.SemiMonthly:
 					return Pos.Labor.PayPeriodType.SemiMonthly;

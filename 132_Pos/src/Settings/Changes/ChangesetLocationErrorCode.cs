@@ -15,5 +15,9 @@ namespace Pos.Settings.Changes
     InvalidApplyVersion = 7,
     InvalidCurrentVersion = 8,
     MissingPackageContainer = 9,
+    ApplyError = 10,
+    ValidationError = 11,
+    ApplyFailed = 12,
+    StateValidationFailed = 13,
   }
 }

@@ -24,6 +24,8 @@ namespace Pos.Settings.Changes.Apply
     /// Attempts to run all service validations instead of immediately
     /// halting on a validation error.
     /// </summary>
-    RunAllServiceValidations = 2
+    RunAllServiceValidations = 2,
+    Lexicographical = 4,
+    TriggerSettingsChanged = 8,
   }
 }

@@ -7,6 +7,7 @@ namespace Pos.Settings.Validation.Validators.Settings.Layout
     {
         None,
         Optional,
-        Required
+        Required,
+        Constant,
     }
 }
