@@ -16,7 +16,13 @@ namespace Pos {
 	public enum ModCodeIngredientType : sbyte {
 		Ingredients,
 		NonIngredients,
-		Both
+		Both,
+		Extra,
+		NoIngredient,
+		None,
+		Exclusion,
+		ExtraIngredient,
+		SubstitutionIngredient,
 	}
 
 	#endregion
@@ -35,7 +41,16 @@ namespace Pos {
 		Unique,
 		// open and pooled modifier codes (read by the register's product mix, 186)
 		Open,
-		Pool
+		Pool,
+		Action,
+		Kitchen,
+		None,
+		Ingredient,
+		Routing,
+		Sell,
+		Special,
+		Instruction,
+		ModifierSpecial,
 	}
 
 	#endregion
@@ -44,7 +59,11 @@ namespace Pos {
 
 	public enum ModifierCodePosition : byte {
 		BeforeModifier,
-		AfterModifier
+		AfterModifier,
+		PriceSpotToRight,
+		PriceSpotToRightAndLike,
+		BeforeItemName,
+		AfterItemName,
 	}
 
 	#endregion
@@ -53,7 +72,11 @@ namespace Pos {
 
 	public enum ModifierPriceMethod : sbyte {
 		ItemPrice,
-		ModifierPrice
+		ModifierPrice,
+		Automatic,
+		Manual,
+		Price,
+		Quantity,
 	}
 
 	#endregion
@@ -64,7 +87,15 @@ namespace Pos {
 		FollowParentItem,
 		RouteSeparately,
 		ParentItemAlsoFollowsModifier,
-		ParentItemOnlyFollowsModifier
+		ParentItemOnlyFollowsModifier,
+		CombineRouting,
+		NoRoutingModifiers,
+		OverrideRouting,
+		ReceiptOnlyTemplate,
+		OnlyHigherPriority,
+		RouteNormally,
+		PrintNowOrAdd,
+		AddToParentPrintQueue,
 	}
 
 	#endregion
@@ -73,7 +104,11 @@ namespace Pos {
 
 	public enum NumberingMethod : byte {
 		SequenceOrdered,
-		KitchenPrintPriority
+		KitchenPrintPriority,
+		DistributedBlock,
+		Sequential,
+		ByHost,
+		ByNode,
 	}
 
 	#endregion
@@ -86,7 +121,12 @@ namespace Pos {
 		/// </summary>
 		XOnXOff = 1,
 		RequestToSend,
-		RequestToSendXOnXOff
+		RequestToSendXOnXOff,
+		NoHandshake = 4,
+		Rts = 5,
+		WhileBatchPrinting = 6,
+		NoBatchPrinting = 7,
+		WhileBeepOnFinalize = 8,
 	}
 
 	#endregion
@@ -98,7 +138,9 @@ namespace Pos {
 		/// Starts at 1, so zero stands for no interface chosen.
 		/// </summary>
 		Ethernet = 1,
-		Serial
+		Serial,
+		Elo = 3,
+		USB = 4,
 	}
 
 	#endregion
@@ -108,7 +150,8 @@ namespace Pos {
 	public enum OnPremisePagingParity : byte {
 		None,
 		Odd,
-		Even
+		Even,
+		Mark,
 	}
 
 	#endregion
@@ -118,7 +161,13 @@ namespace Pos {
 	public enum OnPremisePagingType : byte {
 		None,
 		Hme,
-		Lrs
+		Lrs,
+		Many,
+		OneSteak,
+		One,
+		Fastfire,
+		FastPOS,
+		XPressTrans,
 	}
 
 	#endregion
@@ -132,7 +181,11 @@ namespace Pos {
 		/// Max is a count sentinel placed after the real members; new members go before it so it
 		/// stays last.
 		/// </summary>
-		Max
+		Max,
+		OrderingStart,
+		RevenueCenterStart,
+		Menu,
+		Duration,
 	}
 
 	#endregion
@@ -141,7 +194,12 @@ namespace Pos {
 
 	public enum OpenStatusPhase : byte {
 		High,
-		Low
+		Low,
+		Closed,
+		Drawer0,
+		Drawer1,
+		Start,
+		Stop,
 	}
 
 	#endregion
@@ -152,7 +210,11 @@ namespace Pos {
 		Standard,
 		DoubleHeight,
 		DoubleWidth,
-		DoubleHeightWidth
+		DoubleHeightWidth,
+		Large,
+		Medium,
+		Small,
+		XLarge,
 	}
 
 	#endregion
@@ -165,7 +227,10 @@ namespace Pos {
 	public enum OrderConfirmationDisplayInterfaceType {
 		None = 0,
 		Ethernet,
-		Serial
+		Serial,
+		NonPOSInterface = 3,
+		DirectIO = 4,
+		USB = 5,
 	}
 
 	#endregion
@@ -177,7 +242,16 @@ namespace Pos {
 		Delphi,
 		Sicom,
 		Hyperactive,
-		TexasDigital
+		TexasDigital,
+		AEdge = 5,
+		AEdgeSo = 6,
+		Windatalite = 7,
+		Isd90Nr = 8,
+		O310 = 9,
+		BA65002320 = 10,
+		VV220 = 11,
+		BA65002120E = 12,
+		BA65002120US = 13,
 	}
 
 	#endregion
@@ -195,7 +269,13 @@ namespace Pos {
 		/// Last is a terminal sentinel; members added after it would break range checks that
 		/// compare against it.
 		/// </summary>
-		Last
+		Last,
+		Hybrid = 3,
+		TableOrder = 4,
+		Item = 5,
+		Menus = 6,
+		Note = 7,
+		Clipboard = 8,
 	}
 
 	#endregion
@@ -206,7 +286,15 @@ namespace Pos {
 		None,
 		SendEmail,
 		SendSms,
-		SendPage
+		SendPage,
+		NoDisplay,
+		Flashing,
+		LightColor,
+		DarkColor,
+		Delete,
+		Expedite,
+		Clear,
+		Highlight,
 	}
 
 	#endregion
@@ -217,7 +305,15 @@ namespace Pos {
 		Flat,
 		Gradient,
 		SemiShaded,
-		Shaded
+		Shaded,
+		Style1,
+		Style2,
+		Style3,
+		Style4,
+		Detailed,
+		Simple,
+		SimpleLarge,
+		FullText,
 	}
 
 	#endregion
@@ -227,7 +323,12 @@ namespace Pos {
 	public enum OrderPrePaymentType : sbyte {
 		Allowed,
 		NotAllowed,
-		Required
+		Required,
+		DontAllow,
+		AllowUntilMidnight,
+		AllowIndefinitely,
+		Disabled,
+		Optional,
 	}
 
 	#endregion
@@ -244,7 +345,14 @@ namespace Pos {
 		[Obsolete]
 		NewPrice,
 		NewIndividualPrice,
-		NewTotalPrice
+		NewTotalPrice,
+		KitchenOnly,
+		FutureOnly,
+		AllDueEarlier,
+		None,
+		Discount,
+		Surcharge,
+		Void,
 	}
 
 	#endregion
@@ -258,7 +366,12 @@ namespace Pos {
 	public enum OrderReminderType : sbyte {
 		None = 0,
 		Email = 1,
-		Text = 2
+		Text = 2,
+		Employee = 4,
+		Manager = 8,
+		Never = 16,
+		Low = 32,
+		High = 64,
 	}
 
 	#endregion
@@ -313,7 +426,13 @@ namespace Pos {
 	public enum OrderTotalType : sbyte {
 		None,
 		OrderTotal,
-		OrderSubTotal
+		OrderSubTotal,
+		Overridden,
+		Suggested,
+		Calculated,
+		RoundTotal,
+		DisplayRounded,
+		Order,
 	}
 
 	#endregion
@@ -322,7 +441,11 @@ namespace Pos {
 
 	public enum OrderingStyle {
 		ButtonBased,
-		MenuBased
+		MenuBased,
+		Global,
+		Local,
+		Menus,
+		Categories,
 	}
 
 	#endregion
@@ -343,7 +466,15 @@ namespace Pos {
 		DayHours,
 		WeekHours,
 		DayInWeek,
-		ShiftHours
+		ShiftHours,
+		Daily,
+		Off,
+		Weekly,
+		BiWeekly,
+		None,
+		FixedRate,
+		TimeAndAHalf,
+		DoubleTimes,
 	}
 
 	#endregion
@@ -395,7 +526,22 @@ namespace Pos {
 		/// Explicitly 35: the implicit run ends at LanePreview = 34, so 35 follows on and the
 		/// explicit value pins it in place.
 		/// </summary>
-		RefundablePayments = 35
+		RefundablePayments = 35,
+		CategoryList = 36,
+		Decoration = 37,
+		ItemList = 38,
+		KeyIngredientSummaryControl = 39,
+		MenuItemList = 40,
+		ModifierGroupList = 41,
+		ModifierGroupItemList = 42,
+		ModifierOrderList = 43,
+		NumericPad = 44,
+		OrderList = 45,
+		PivotSeatControl = 46,
+		TableControl = 47,
+		TenderControl = 48,
+		TippablePaymentsControl = 49,
+		RefundableTendersControl = 50,
 	}
 
 	#endregion
@@ -404,7 +550,11 @@ namespace Pos {
 
 	public enum PanelType {
 		User,
-		System
+		System,
+		Full,
+		Condensed,
+		KeyboardPanel,
+		ItemPanel,
 	}
 
 	/// <summary>
@@ -453,7 +603,11 @@ namespace Pos {
 
 	public enum PayAtTableType : byte {
 		None,
-		BraraVo
+		BraraVo,
+		Ptype,
+		Tim,
+		Pull,
+		Push,
 	}
 
 	#endregion
@@ -474,7 +628,26 @@ namespace Pos {
 		// Models of earlier settings versions, read by the version 20 settings converter.
 		AxiumDx8000,
 		Sybeno_iSeries,
-		Sybeno_iSeries_Ethernet
+		Sybeno_iSeries_Ethernet,
+		Sybeno = 13,
+		HypercomE7 = 14,
+		CrisarV4 = 15,
+		VeriFoneMx915 = 16,
+		ServiceOmni_3200 = 17,
+		VeriFoneMx925 = 18,
+		VeriFoneVx805 = 19,
+		VeriFoneP400 = 20,
+		HypercomS4 = 21,
+		VeriFoneM400 = 22,
+		VitalS = 23,
+		VitalM = 24,
+		MX860 = 25,
+		MX915 = 26,
+		MX925 = 27,
+		IPP350 = 28,
+		MX8Series = 29,
+		EMV = 30,
+		ML30 = 31,
 	}
 
 	#endregion
@@ -494,7 +667,32 @@ namespace Pos {
 		Worldpay,
 		BluePay,
 		Elavon,
-		Monetary
+		Monetary,
+		NashvilleCert,
+		NashvilleProd,
+		Ujc,
+		Signer,
+		Pro4,
+		Payware,
+		Streams,
+		CrisarStandAloneNashville,
+		CrisarAloneSIM,
+		CrisarNashvilleSIM,
+		CrisarNashvilleCert,
+		CrisarNashvilleProd,
+		CreditMC,
+		CreditOMA,
+		CreditE2EE,
+		CreditAMA,
+		CreditADC,
+		DiscoverDebit,
+		DebitNEX,
+		CreditTSYS,
+		DebitE2EE,
+		SVDotCom,
+		SVP1,
+		FreedomPay,
+		Other,
 	}
 
 	#endregion
@@ -540,7 +738,11 @@ namespace Pos {
 		// the names the register's reports (186) use
 		MoneyIn = CashIn,
 		MoneyOut = CashOut,
-		PaidIn = CashIn
+		PaidIn = CashIn,
+		General,
+		CashDrawer,
+		Expense,
+		Income,
 	}
 
 	#endregion
@@ -577,7 +779,15 @@ namespace Pos {
 		//02 (item in current order)
 		ContainsItem,
 		//03 (item group filter in current order)
-		ContainsItemInGroup
+		ContainsItemInGroup,
+		FiveMinutes,
+		TenMinutes,
+		FifteenMinutes,
+		DisableAfter,
+		None,
+		Low,
+		Medium,
+		High,
 	}
 
 	#endregion
@@ -586,7 +796,11 @@ namespace Pos {
 
 	public enum PrepaidItemProcessor : byte {
 		None,
-		InComm
+		InComm,
+		SVS,
+		FD,
+		InHouse,
+		ChipDNA,
 	}
 
 	#endregion
@@ -596,7 +810,13 @@ namespace Pos {
 	public enum PrepaidItemType : byte {
 		Code,
 		CodeOnReceipt,
-		PinOnReceipt
+		PinOnReceipt,
+		RandomAmount,
+		SingleSetAmount,
+		MultipleSetAmount,
+		None,
+		GiftCertificate,
+		GiftCard,
 	}
 
 	#endregion
@@ -626,7 +846,10 @@ namespace Pos {
 		None,
 		XOnXOff,
 		RequestToSend,
-		RequestToSendXOnXOff
+		RequestToSendXOnXOff,
+		Rts,
+		DtrDsr,
+		RtsAndXOnXOff,
 	}
 
 	#endregion
@@ -656,7 +879,9 @@ namespace Pos {
 		/// Starts at 1, so zero means no position set.
 		/// </summary>
 		Top = 1,
-		Bottom
+		Bottom,
+		BottomLeft = 3,
+		BottomRight = 4,
 	}
 
 	#endregion
@@ -675,7 +900,41 @@ namespace Pos {
 		PosForDotNet,
 		Epson_TM_T88_RESTICK,
 		PAR_M3876,
-		Epson_TM_L90
+		Epson_TM_L90,
+		TMT83,
+		TM300C,
+		TM88IV,
+		TM200D,
+		TM88V,
+		TM300D,
+		TM300N,
+		TM88HE,
+		TM300P,
+		TM300S,
+		Emulator98mm,
+		EM5330,
+		IthacaTg550rq,
+		GeneralDataWindows,
+		EcrSptbdiescpos_5,
+		Cg3r,
+		WinData,
+		ENebco_Pc_320,
+		Tg550_S,
+		ENebco_Pc_310,
+		HoneywellPc78,
+		TG2460HC_D5F,
+		DatamaxLp_2410_5,
+		EpsonTM88Series,
+		TSP100,
+		BematechMP20MI,
+		BematechMP2100TH,
+		Star,
+		VTP350,
+		StarSpace,
+		BematechMP4200,
+		EpsonTMT20II,
+		EpsonTM188,
+		EpsonTMM30,
 	}
 
 	#endregion
@@ -713,7 +972,17 @@ namespace Pos {
 		Mercury,
 		Vantiv,
 		WorldPay,
-		Tsys
+		Tsys,
+		ValueLink,
+		WorldPayGlobal,
+		CreditDrameMex,
+		CreditGlobalPayments,
+		CreditHeartland,
+		CreditHypercom,
+		CreditMercury,
+		CreditTsys,
+		CreditVantiv,
+		CreditWorldPay,
 	}
 
 	#endregion
@@ -727,12 +996,20 @@ namespace Pos {
 		Coupon,
 		GiftCard,
 		Combo,
+		// names the settings translation (172) and the register's reports (186) use
+		BuyOneGetOne = Bogo,
+		SpecialPricing = Combo,
+		GiftCardPromotion = GiftCard,
+		AmountOff = Combo + 1,
+		ItemBasedOffers,
+		PercentageOff,
+		SubtotalOffers,
+		Tender,
+		UnitPriceAmountOff,
 		/// <summary>
 		/// Max is a count sentinel; keep it last.
 		/// </summary>
 		Max,
-		// the name the register's reports (186) use
-		GiftCardPromotion = GiftCard
 	}
 
 	#endregion
@@ -741,7 +1018,11 @@ namespace Pos {
 
 	public enum QualificationType : byte {
 		ItemQuantity,
-		ItemAmount
+		ItemAmount,
+		External,
+		Internal,
+		Normal,
+		Modified,
 	}
 
 	#endregion
@@ -760,7 +1041,11 @@ namespace Pos {
 
 	public enum ReconciliationMethod : sbyte {
 		Details,
-		Totals
+		Totals,
+		Blind,
+		DeclaredOnly,
+		BlindReconciliation,
+		StandardReconciliation,
 	}
 
 	#endregion
@@ -823,7 +1108,10 @@ namespace Pos {
 		Discount,
 		Promotion,
 		GiftCard,
-		Voucher
+		Voucher,
+		None,
+		MonetaryValue,
+		FreeItem,
 	}
 
 	#endregion
@@ -837,7 +1125,15 @@ namespace Pos {
 		AwayFromZero = 1,
 		TowardZero,
 		Nearest,
-		Bracket
+		Bracket,
+		None = 5,
+		Up = 6,
+		Down = 7,
+		Default = 8,
+		HalfUpToCent = 9,
+		DownToCent = 10,
+		UpToCent = 11,
+		CashOnly = 12,
 	}
 
 	#endregion
@@ -868,7 +1164,11 @@ namespace Pos {
 		None,
 		XOnXOff,
 		RequestToSend,
-		RequestToSendXOnXOff
+		RequestToSendXOnXOff,
+		RTS,
+		DTR_DSR,
+		Rts,
+		RtsAndXOnXOff,
 	}
 
 	#endregion
@@ -880,7 +1180,10 @@ namespace Pos {
 		/// <summary>
 		/// The member name is used exactly as spelled, since it is the stored identifier.
 		/// </summary>
-		Mettler_Toldeo
+		Mettler_Toldeo,
+		OHaus,
+		Cas_Al,
+		Digi,
 	}
 
 	#endregion
@@ -899,7 +1202,10 @@ namespace Pos {
 
 	public enum ScalePricePer : byte {
 		Ounce,
-		Pound
+		Pound,
+		Weight,
+		Unit,
+		Kilogram,
 	}
 
 	#endregion
@@ -981,7 +1287,11 @@ namespace Pos {
 
 	public enum SendTime : byte {
 		Immediate,
-		PrepTime
+		PrepTime,
+		Automatic,
+		OnRequest,
+		Ordering,
+		Tendering,
 	}
 
 	#endregion
@@ -1168,7 +1478,10 @@ namespace Pos {
 	public enum SplitViewOrientationType : sbyte {
 		None,
 		Horizontal,
-		Vertical
+		Vertical,
+		HorizontalSplit,
+		VerticalSplit,
+		Customized,
 	}
 
 	#endregion
@@ -1188,7 +1501,15 @@ namespace Pos {
 		Fixed,
 		Percentage,
 		FixedPerItem,
-		PercentagePerItem
+		PercentagePerItem,
+		Auto,
+		Fee,
+		FeeWindow,
+		WholePerc,
+		ForAddOnsField,
+		ForAllItemsInCheck,
+		ItemizeEqualAmong,
+		ItemizeRaisePriceOnly,
 	}
 
 	#endregion
@@ -1200,7 +1521,12 @@ namespace Pos {
 		Gratuity,
 		NonCashAdjustment,
 		// a surcharge entered by hand (the register's reports, 186, count it as a service charge paid)
-		Manual
+		Manual,
+		Percentage,
+		Amount,
+		Both,
+		FreeForm,
+		Percent,
 	}
 
 	#endregion
@@ -1228,7 +1554,10 @@ namespace Pos {
 	public enum TableShapes : sbyte {
 		Circle,
 		Rectangle,
-		Square
+		Square,
+		Round,
+		Oval,
+		Octagon,
 	}
 
 	#endregion
@@ -1266,7 +1595,11 @@ namespace Pos {
 		/// </summary>
 		Undefined = -1,
 		Percentage,
-		FlatFee
+		FlatFee,
+		NonTaxable = 2,
+		Inclusive = 3,
+		Exclusive = 4,
+		None = 5,
 	}
 
 	#endregion
@@ -1288,7 +1621,19 @@ namespace Pos {
 		StoredValue,
 		CreditCardManual,
 		// the deposit tender of future-dated orders (read by the register's reports, 186)
-		CustomerDeposit
+		CustomerDeposit,
+		Coupon,
+		Credit,
+		Loyalty,
+		PayNow,
+		DebitCard,
+		House,
+		Other,
+		Charge,
+		GiftPayment,
+		Paymentech,
+		StoreCredit,
+		Voucher,
 	}
 
 	#endregion
@@ -1297,7 +1642,10 @@ namespace Pos {
 
 	public enum TipType {
 		Percent,
-		FixedAmount
+		FixedAmount,
+		FlatAmount,
+		PercentOfSubtal,
+		Amount,
 	}
 
 	#endregion
@@ -1311,7 +1659,11 @@ namespace Pos {
 		[Description("Always")]
 		Always = 0x0,
 		[Description("EmptyDisplaysOnly")]
-		EmptyDisplaysOnly = 0x1
+		EmptyDisplaysOnly = 0x1,
+		HasOrdered = 2,
+		Spend = 3,
+		OnKey = 4,
+		BeginningOfTeaching = 5,
 	}
 
 	#endregion
@@ -1330,7 +1682,9 @@ namespace Pos {
 		Kiosk = 4,
 		CustomerPortalMobile = 8,
 		WebService = 16,
-		MobileApp = 32
+		MobileApp = 32,
+		Standard = 64,
+		Express = 128,
 	}
 
 	#endregion
@@ -1340,7 +1694,8 @@ namespace Pos {
 	public enum VerticalAlignmentType {
 		Top,
 		Center,
-		Bottom
+		Bottom,
+		Middle,
 	}
 
 	#endregion
@@ -1354,7 +1709,8 @@ namespace Pos {
 		/// </summary>
 		Center,
 		Top,
-		Bottom
+		Bottom,
+		Middle,
 	}
 
 	#endregion

@@ -28,6 +28,13 @@ namespace Pos
         /// </summary>
         Reload = 3,
         // the name the register's reports (186) use
-        Cashout = CashOut
+        Cashout = CashOut,
+        AddValue = 4,
+        Sell = 5,
+        Exchange = 6,
+        Other = 7,
+        All = 8,
+        ChangeIssueGiftCards = 9,
+        RecipientIssueGiftCards = 10,
     }
 }
