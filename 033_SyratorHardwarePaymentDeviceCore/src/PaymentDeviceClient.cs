@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using Pos.Windows;
 using Pos.Clients;
+using Pos.Loyalty.Core.Tasks;
 
 namespace Syrator.Hardware.PaymentDevice.Core
 {

@@ -11,6 +11,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
         Ready,
 
-        Offline
+        Offline,
+
+        Connected,
+
+        Disabled
     }
 }

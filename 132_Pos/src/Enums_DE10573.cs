@@ -471,7 +471,8 @@ namespace Pos {
 		// Models of earlier settings versions, read by the version 20 settings converter.
 		AxiumDx8000,
 		Sybeno_iSeries,
-		Sybeno_iSeries_Ethernet
+		Sybeno_iSeries_Ethernet,
+		TourMate
 	}
 
 	#endregion

@@ -110,6 +110,19 @@ namespace Pos.Windows
             ApplicationUtility?.ShutdownApplication();
         }
 
+        public override bool Initialize()
+        {
+            return PreApplicationInitialization() && base.Initialize();
+        }
+
+        /// <summary>
+        /// Runs before the client starts; a terminal's client sets up what its screens need here.
+        /// </summary>
+        protected virtual bool PreApplicationInitialization()
+        {
+            return true;
+        }
+
         protected override ILoggerFactory GetLoggerFactory()
         {
             return LoggerFactory;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Syrator.Hardware.PaymentDevice.CoreSdk.Interfaces;
 using Payment.Common;
 using Pos.Windows;
+using Pos.Loyalty.Core.Tasks;
 using System;
 
 namespace Syrator.Hardware.PaymentDevice.Core.Sdk

@@ -46,6 +46,10 @@ namespace Pos.Settings.Layout.Buttons.Parameters
     /// <summary>
     /// Get a gift card tender.
     /// </summary>
-    GetGiftCardTender
+    GetGiftCardTender,
+
+    // the names the payment-device core (033) uses for the two customer information actions
+    CaptureCustomerEmail = GetCustomerEmailAddress,
+    CaptureCustomerPhoneNumber = GetCustomerPhoneNumber
   }
 }
