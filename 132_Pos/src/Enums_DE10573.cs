@@ -648,6 +648,7 @@ namespace Pos {
 		MX8Series = 29,
 		EMV = 30,
 		ML30 = 31,
+		TourMate
 	}
 
 	#endregion
