@@ -6,6 +6,7 @@ using Syrator.Credit;
 using Syrator.Integration.Settings;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
+using Pos.Interfaces;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.Relevant.Entity;
 using Pos.Loyalty.Relevant.Request;
@@ -14,6 +15,7 @@ using Pos.State;
 using Pos.State.Ordering;
 using Pos.Utilities;
 using Pos.Windows;
+using Pos.Windows.Exceptions;
 
 namespace Pos.Loyalty.Relevant
 {

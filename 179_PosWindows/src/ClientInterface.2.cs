@@ -170,6 +170,11 @@ namespace Pos.Windows
             );
         }
 
+        public void AssignCustomer(long orderId, string accountNumber)
+        {
+            AssignCustomer(orderId, accountNumber, CustomerIdentificationMethod.Query);
+        }
+
         public void AssignCustomer(long orderId, string accountNumber, CustomerIdentificationMethod identificationMethod)
         {
             AssignCustomer(orderId, accountNumber, string.Empty, identificationMethod);
