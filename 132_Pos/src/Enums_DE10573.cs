@@ -32,7 +32,9 @@ namespace Pos {
 		// the code of a modifier that a substitution's price moves to (read by the state processor, 178)
 		SubstitutionOverridden,
 		// a code ordered at most once (read by the client core, 179)
-		Unique
+		Unique,
+		Extra,
+		Remove = No
 	}
 
 	#endregion
@@ -533,7 +535,9 @@ namespace Pos {
 
 	public enum PettyAccountType : byte {
 		CashIn,
-		CashOut
+		CashOut,
+		PaidIn = CashIn,
+		PaidOut = CashOut
 	}
 
 	#endregion
@@ -723,7 +727,9 @@ namespace Pos {
 		/// <summary>
 		/// Max is a count sentinel; keep it last.
 		/// </summary>
-		Max
+		Max,
+		// a deposit bonus promotion, left out of the sales report's promotion total (168)
+		MenusDepositBonusAmount
 	}
 
 	#endregion
@@ -1189,7 +1195,8 @@ namespace Pos {
 	public enum SurchargeType : byte {
 		ServiceCharge,
 		Gratuity,
-		NonCashAdjustment
+		NonCashAdjustment,
+		Cover = Gratuity
 	}
 
 	#endregion

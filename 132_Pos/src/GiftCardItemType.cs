@@ -26,6 +26,8 @@ namespace Pos
         /// <summary>
         /// The reload.
         /// </summary>
-        Reload = 3
+        Reload = 3,
+
+        Cashout = CashOut
     }
 }

@@ -295,12 +295,12 @@ namespace Pos.Register.Reports
                 }
                 else
                 {
-                    // CalculateRefund(excludeTax: false) is called twice, once for the total and
+                    // CalculateRefund(removeTax: false) is called twice, once for the total and
                     // once for the day part, so both must return the same value.
                     _data.Summaries[SummaryType.RefundsTotal].Total -=
-                        order.CalculateRefund(excludeTax: false);
+                        order.CalculateRefund(removeTax: false);
                     _data.Summaries[SummaryType.RefundsTotal].DayParts[dayPartId].Amount -=
-                        order.CalculateRefund(excludeTax: false);
+                        order.CalculateRefund(removeTax: false);
 
                     _data.Summaries[SummaryType.NonCashSurchargeTotal].DayParts[dayPartId].Amount -=
                         orderSurchargeAmount;

@@ -11,5 +11,11 @@ namespace Pos.Reporting
         public string Name { get; set; }
 
         public decimal Amount { get; set; }
+
+        /// <summary>A daily tax row for this group, counted once.</summary>
+        public Reports.DailyTaxDetail CreateDailyTaxDetail()
+        {
+            return new Reports.DailyTaxDetail { Id = Id, Name = Name, Count = 1, Amount = Amount };
+        }
     }
 }

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Concurrent;
+
+namespace Pos.Windows.Service
+{
+    /// <summary>
+    /// Looks customers up through the register's client interface, keeping those found (or added
+    /// by the caller) in a cache for later lookups.
+    /// </summary>
+    public static class CustomerService
+    {
+        private static readonly ConcurrentDictionary<Guid, Customer> Cache = new ConcurrentDictionary<Guid, Customer>();
+
+        public static void AddToCache(Customer customer)
+        {
+            Cache[customer.Id] = customer;
+        }
+
+        /// <summary>
+        /// Returns the cached customer when <paramref name="useCache"/> is set and one is held;
+        /// otherwise asks the server (null when offline or not found).
+        /// </summary>
+        public static Customer GetById(Guid customerId, bool useCache, bool wrapServerExceptions = true)
+        {
+            if (useCache && Cache.TryGetValue(customerId, out Customer cached))
+            {
+                return cached;
+            }
+
+            Customer customer = PosWindowsClient.ClientInterface.GetCustomerById(customerId, wrapServerExceptions);
+
+            if (customer != null)
+            {
+                AddToCache(customer);
+            }
+
+            return customer;
+        }
+    }
+}
