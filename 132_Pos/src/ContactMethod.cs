@@ -18,6 +18,8 @@ namespace Pos
         /// <summary>
         /// SMS.
         /// </summary>
-        SMS = 2
+        SMS = 2,
+
+        Sms = SMS
     }
 }

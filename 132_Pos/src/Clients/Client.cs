@@ -45,7 +45,10 @@ namespace Pos.Clients {
 		MobileApp,
 		OrderConfirmation,
 		// read only by the client core's event controller (179)
-		Ereceipt
+		Ereceipt,
+		// the master register of the other terminal model the data feed (161) names; no terminal here has it
+		MasterRegister,
+		KitchenTerminal = Kitchen
 	}
 
 	#endregion

@@ -177,5 +177,19 @@ namespace Pos.State.Events
         ComboReplaced = 159,
         // read only by the client core's event controller (179), which fetches it without waiting
         DisplayStateEvent = 160,
+        // events of another state model that the data feed (161) leaves out; none is raised here
+        DUICounterReceived = 161,
+        EFTSecurityCode = 162,
+        OneTimeUrlUpdated = 163,
+        PaymentErrorOccurred = 164,
+        PrintBillEvent = 165,
+        RecallBillEvent = 166,
+        RecallBillOrderItemsEvent = 167,
+        ServiceChargesChanged = 168,
+        ServiceChargesRecalculated = 169,
+        TabTransfered = 170,
+        TableListChangeEvent = 171,
+        TaxRecalculationEvent = 172,
+        ViewOrderFailedEvent = 173,
     }
 }

@@ -18,6 +18,7 @@ namespace Pos.State.Ordering
         CheckoutTips = 9,
         Other = 10,
         StoreValue = 11,
-        MoneyTransfer = 12
+        MoneyTransfer = 12,
+        EBT = Ebt
     }
 }

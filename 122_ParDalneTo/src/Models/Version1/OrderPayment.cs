@@ -20,7 +20,7 @@ public class OrderPayment
     /// <summary>
     /// Encrypted, never the plain expiration date.
     /// </summary>
-    public string? ExpirationDate { get; set; }
+    public byte[]? ExpirationDate { get; set; }
     public int? HouseAccountId { get; set; }
     public int Id { get; set; }
     public bool IsDeleted { get; set; }

@@ -53,7 +53,7 @@ namespace Syrator.Extensions.DependencyInjection
                 .AddDataFeedConfigurationProvider(
                     i => i.GetRequiredService<DataFeedConfigurationProvider>())
                 .AddDataFeedFeatureFlagProvider(CreateFeatureFlagProvider)
-                .AddDataFeedInStoreDataProvider<InStoreDataProvider>()
+                .AddDataFeedInStoreDataProvider<Pos.Register.DalneTo.InStoreDataProvider>()
                 .AddDataFeedTerminalStateProvider(
                     i => i.GetRequiredService<RegisterStateProvider>())
                 .AddSingleton<DataFeedAwsCredentialsProvider>()
