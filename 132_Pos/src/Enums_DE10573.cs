@@ -51,6 +51,8 @@ namespace Pos {
 		Special,
 		Instruction,
 		ModifierSpecial,
+		Extra,
+		Remove = No
 	}
 
 	#endregion
@@ -744,6 +746,7 @@ namespace Pos {
 		CashDrawer,
 		Expense,
 		Income,
+		PaidOut = CashOut
 	}
 
 	#endregion
@@ -1007,6 +1010,8 @@ namespace Pos {
 		SubtotalOffers,
 		Tender,
 		UnitPriceAmountOff,
+		// a deposit bonus promotion, left out of the sales report's promotion total (168)
+		MenusDepositBonusAmount,
 		/// <summary>
 		/// Max is a count sentinel; keep it last.
 		/// </summary>
@@ -1528,6 +1533,7 @@ namespace Pos {
 		Both,
 		FreeForm,
 		Percent,
+		Cover = Gratuity
 	}
 
 	#endregion

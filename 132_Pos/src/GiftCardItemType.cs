@@ -36,5 +36,6 @@ namespace Pos
         All = 8,
         ChangeIssueGiftCards = 9,
         RecipientIssueGiftCards = 10,
+
     }
 }

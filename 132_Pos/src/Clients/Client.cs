@@ -48,6 +48,9 @@ namespace Pos.Clients {
 		Ereceipt,
 		KDS,
 		POS,
+		// the master register of the other terminal model the data feed (161) names; no terminal here has it
+		MasterRegister,
+		KitchenTerminal = Kitchen
 	}
 
 	#endregion
