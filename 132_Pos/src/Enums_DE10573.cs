@@ -688,7 +688,10 @@ namespace Pos {
 	public enum PrioritizeSubsequentItems : byte {
 		EndOfQueue,
 		Adjacent,
-		Merged
+		Merged,
+		Off,
+		On,
+		OneItemOnly,
 	}
 
 	#endregion

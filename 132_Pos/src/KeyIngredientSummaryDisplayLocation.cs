@@ -29,5 +29,9 @@ namespace Pos
         /// Right.
         /// </summary>
         Right = 4,
+        Modifiers = 5,
+        Exclusions = 6,
+        Instructions = 7,
+        Brands = 8,
     }
 }

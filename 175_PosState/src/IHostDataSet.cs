@@ -98,7 +98,7 @@ namespace Pos.State
         /// <param name="locationId"></param>
         /// <param name="employeeId"></param>
         /// <returns></returns>
-        FingerprintData GetEmployeeFingerprintData(Guid locationId, int employeeId);
+        Pos.Synchronization.Fingerprint.FingerprintData GetEmployeeFingerprintData(Guid locationId, int employeeId);
 
         /// <summary>
         ///     Saves whether an employee has consented to authenticating their identity using their biometric fingerprint.

@@ -1,5 +1,4 @@
 using Pos.Kitchen.Interfaces.Enums;
-using Pos.State.DTO;
 
 namespace Pos.Kitchen.Extensions
 {

@@ -7,75 +7,75 @@ namespace Pos.Kitchen.Extensions
         /// <summary>
         /// Maps each stored key behavior to the kitchen action of the same name.
         /// </summary>
-        public static KitchenActionType ToKitchenActionType(this Pos.State.DTO.KitchenBehavior value)
+        public static KitchenActionType ToKitchenActionType(this Pos.KitchenBehavior value)
         {
             switch (value)
             {
-                case Pos.State.DTO.KitchenBehavior.Bump:
+                case Pos.KitchenBehavior.Bump:
                     return KitchenActionType.Bump;
 
-                case Pos.State.DTO.KitchenBehavior.Hold:
+                case Pos.KitchenBehavior.Hold:
                     return KitchenActionType.Hold;
 
-                case Pos.State.DTO.KitchenBehavior.Menu:
+                case Pos.KitchenBehavior.Menu:
                     return KitchenActionType.Menu;
 
-                case Pos.State.DTO.KitchenBehavior.Rewind:
+                case Pos.KitchenBehavior.Rewind:
                     return KitchenActionType.Rewind;
 
-                case Pos.State.DTO.KitchenBehavior.ViewHistory:
+                case Pos.KitchenBehavior.ViewHistory:
                     return KitchenActionType.ViewHistory;
 
-                case Pos.State.DTO.KitchenBehavior.PrintBump:
+                case Pos.KitchenBehavior.PrintBump:
                     return KitchenActionType.PrintBump;
 
-                case Pos.State.DTO.KitchenBehavior.SummaryNavigateDown:
+                case Pos.KitchenBehavior.SummaryNavigateDown:
                     return KitchenActionType.SummaryNavigateDown;
 
-                case Pos.State.DTO.KitchenBehavior.SummaryNavigateUp:
+                case Pos.KitchenBehavior.SummaryNavigateUp:
                     return KitchenActionType.SummaryNavigateUp;
 
-                case Pos.State.DTO.KitchenBehavior.SummaryShowSelectedOrders:
+                case Pos.KitchenBehavior.SummaryShowSelectedOrders:
                     return KitchenActionType.SummaryShowSelectedOrders;
 
-                case Pos.State.DTO.KitchenBehavior.SummaryShowAllOrders:
+                case Pos.KitchenBehavior.SummaryShowAllOrders:
                     return KitchenActionType.SummaryShowAllOrders;
 
-                case Pos.State.DTO.KitchenBehavior.SummaryShowResolvedOrders:
+                case Pos.KitchenBehavior.SummaryShowResolvedOrders:
                     return KitchenActionType.SummaryShowResolvedOrders;
 
-                case Pos.State.DTO.KitchenBehavior.ShowSummary:
+                case Pos.KitchenBehavior.ShowSummary:
                     return KitchenActionType.ShowSummary;
 
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleWithExclusions:
+                case Pos.KitchenBehavior.SummaryToggleWithExclusions:
                     return KitchenActionType.SummaryToggleWithExclusions;
 
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleWithIngredients:
+                case Pos.KitchenBehavior.SummaryToggleWithIngredients:
                     return KitchenActionType.SummaryToggleWithIngredients;
 
-                case Pos.State.DTO.KitchenBehavior.SummaryUnderscoreKeyIngredients:
+                case Pos.KitchenBehavior.SummaryUnderscoreKeyIngredients:
                     return KitchenActionType.SummaryUnderscoreKeyIngredients;
-                case Pos.State.DTO.KitchenBehavior.TransactionErrorInProgress:
+                case Pos.KitchenBehavior.TransactionErrorInProgress:
                     return KitchenActionType.TransactionErrorInProgress;
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleDetails:
+                case Pos.KitchenBehavior.SummaryToggleDetails:
                     return KitchenActionType.SummaryToggleDetails;
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleCountdown:
+                case Pos.KitchenBehavior.SummaryToggleCountdown:
                     return KitchenActionType.SummaryToggleCountdown;
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleOrderId:
+                case Pos.KitchenBehavior.SummaryToggleOrderId:
                     return KitchenActionType.SummaryToggleOrderId;
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleCustomerName:
+                case Pos.KitchenBehavior.SummaryToggleCustomerName:
                     return KitchenActionType.SummaryToggleCustomerName;
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleOrderType:
+                case Pos.KitchenBehavior.SummaryToggleOrderType:
                     return KitchenActionType.SummaryToggleOrderType;
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleStationName:
+                case Pos.KitchenBehavior.SummaryToggleStationName:
                     return KitchenActionType.SummaryToggleStationName;
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleServiceType:
+                case Pos.KitchenBehavior.SummaryToggleServiceType:
                     return KitchenActionType.SummaryToggleServiceType;
-                case Pos.State.DTO.KitchenBehavior.Resync:
+                case Pos.KitchenBehavior.Resync:
                     return KitchenActionType.Resync;
-                case Pos.State.DTO.KitchenBehavior.SummaryToggleDestination:
+                case Pos.KitchenBehavior.SummaryToggleDestination:
                     return KitchenActionType.SummaryToggleDestination;
-                case Pos.State.DTO.KitchenBehavior.Recall:
+                case Pos.KitchenBehavior.Recall:
                     return KitchenActionType.Recall;
                 // Behaviors with no mapping become None, so a key bound to one of them has no
                 // action. New behaviors must be added here.

@@ -1,5 +1,4 @@
 using System.IO.Ports;
-using Pos.State.DTO;
 
 namespace Pos.Kitchen.Extensions
 {

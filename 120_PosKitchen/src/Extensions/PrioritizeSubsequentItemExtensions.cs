@@ -1,6 +1,5 @@
 using System;
 using Pos.Kitchen.Interfaces.Enums;
-using Pos.State.DTO;
 
 namespace Pos.Kitchen.Extensions
 {

@@ -5,7 +5,6 @@ using Pos.Kitchen.Extensions;
 using Pos.Kitchen.Interfaces.Enums;
 using Pos.Kitchen.Interfaces.Factories;
 using Pos.Kitchen.Interfaces.Models;
-using Pos.State.DTO;
 using Pos.Windows;
 
 namespace Pos.Kitchen.Factories
@@ -33,13 +32,13 @@ namespace Pos.Kitchen.Factories
             IKeypadModel model = PosApp.ServiceProvider.GetService<IKeypadModel>();
             // A missing keypad and a keypad of type None both give a None model with zero baud
             // rate and port and no key list.
-            if (kitchenKeypad == null || kitchenKeypad.Type == Pos.State.DTO.KeypadType.None)
+            if (kitchenKeypad == null || kitchenKeypad.Type == Pos.KeypadType.None)
             {
-                model.Initialize(Pos.Kitchen.Interfaces.Enums.KeypadType.None, 0, 0, Parity.None, null);
+                model.Initialize(Pos.KeypadType.None, 0, 0, Parity.None, null);
             }
             else
             {
-                Pos.Kitchen.Interfaces.Enums.KeypadType type = kitchenKeypad.Type.ToKitchenKeyPadType();
+                Pos.KeypadType type = kitchenKeypad.Type.ToKitchenKeyPadType();
                 // Settings that are not set fall back to the default value of their type, so baud
                 // rate and COM port become 0 and parity becomes None.
                 int baudRate = kitchenKeypad.BaudRate.GetValueOrDefault();

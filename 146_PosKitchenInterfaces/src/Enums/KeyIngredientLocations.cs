@@ -10,4 +10,9 @@ public enum KeyIngredientLocations
     Bottom,
     Left,
     Right,
+    Modifiers,
+    Exclusions,
+    Instructions,
+    Brands,
+    All,
 }

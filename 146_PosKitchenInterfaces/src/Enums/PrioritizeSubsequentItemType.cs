@@ -15,4 +15,7 @@ public enum PrioritizeSubsequentItemType
     /// keep them stable.
     /// </summary>
     Merged            = 2,
+    Off = 3,
+    On = 4,
+    OneItemOnly = 5,
 }
