@@ -32,7 +32,10 @@ namespace Pos {
 		// the code of a modifier that a substitution's price moves to (read by the state processor, 178)
 		SubstitutionOverridden,
 		// a code ordered at most once (read by the client core, 179)
-		Unique
+		Unique,
+		Default,
+		Available,
+		Recipe,
 	}
 
 	#endregion
@@ -1234,7 +1237,8 @@ namespace Pos {
 		Dirty,
 		Preassigned,
 		CheckDown,
-		Reserved
+		Reserved,
+		Opened,
 	}
 
 	#endregion

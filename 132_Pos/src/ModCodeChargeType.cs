@@ -29,5 +29,6 @@ namespace Pos
         /// Use modifier tiers.
         /// </summary>
         UseModifierTiers = 4,
+        DoubleRemoveDefault = 5,
     }
 }

@@ -180,7 +180,7 @@ namespace Pos.InStoreClientService.Hosting
                 foreach (int orderItemId in (List<Int32>)orderItemIds)
                 {
                     OrderItem orderItem =
-                        (OrderItem)order.Entries.GetById(orderItemId, _state.CurrentStateVersion, includeSeatItems: false);
+                        (OrderItem)order.Entries.GetById(orderItemId, _state.CurrentStateVersion, checkModifiers: false);
 
                     if (orderItem == null)
                         throw new OrderItemNotFoundException();
@@ -348,12 +348,12 @@ namespace Pos.InStoreClientService.Hosting
                     throw new InvalidOrderException();
 
                 ModifyOrderAdditionalDataEvent evt;
-                // Any modification type other than RemoveData is treated as add-or-update, and the
+                // Any modification type other than Clear is treated as add-or-update, and the
                 // value is sent only in that case.
-                if (request.ModType == ModifyOrderAdditionalDataRequest.ModificationType.RemoveData)
-                    evt = new ModifyOrderAdditionalDataEvent(ModifyOrderAdditionalDataEvent.ModificationType.RemoveData, request.OrderId, request.Key);
+                if (request.ModType == ModifyOrderAdditionalDataRequest.ModificationType.Clear)
+                    evt = new ModifyOrderAdditionalDataEvent(ModifyOrderAdditionalDataEvent.ModificationType.ClearAdditionalData, request.OrderId, request.Key);
                 else
-                    evt = new ModifyOrderAdditionalDataEvent(ModifyOrderAdditionalDataEvent.ModificationType.AddOrUpdateData, request.OrderId, request.Key, request.Value);
+                    evt = new ModifyOrderAdditionalDataEvent(ModifyOrderAdditionalDataEvent.ModificationType.SetAdditionalData, request.OrderId, request.Key, request.Value);
 
                 _state.ReportEvent(evt);
             }
@@ -483,7 +483,7 @@ namespace Pos.InStoreClientService.Hosting
 
                 foreach (int orderGiftCardId in (List<int>)orderGiftCardIds)
                 {
-                    IOrderGiftCard orderGiftCard = fromOrder.GetOrderGiftCardById(orderGiftCardId, _state.CurrentStateVersion);
+                    OrderGiftCard orderGiftCard = fromOrder.GetOrderGiftCardById(orderGiftCardId, _state.CurrentStateVersion);
                     if (orderGiftCard == null)
                         throw new InvalidItemException();
                 }

@@ -8,6 +8,8 @@ namespace Pos.InStoreClientService.Hosting
     using Pos.Settings;
     using Pos.State;
     using Pos.State.Events;
+    using Pos.State.Exceptions;
+    using Pos.State.Ordering;
     using Pos.State.Validation;
     using Pos.State.Validation.Operations;
     using Syrator.FeatureFlags.Abstractions;
@@ -74,6 +76,63 @@ namespace Pos.InStoreClientService.Hosting
                 _state.ReportEvent(new ComboReplacedEvent(request.OrderId, request.OriginalOrderItemId,
                     request.ReplacementOrderItem, new IdList(delete), new IdList(keep), toOrder));
             }
+        }
+
+        /// <summary>
+        /// Stamps the event with the terminal and employee the request was made for.
+        /// </summary>
+        private static void SetEventContext(EventBase evt, RequestBase request)
+        {
+            evt.TerminalId = request.TerminalId;
+            evt.EmployeeId = request.EmployeeId;
+        }
+
+        /// <summary>
+        /// Numbers the modifiers, nested ones included, from nextUniqueId on (count counts the ids
+        /// taken) and points each at its parent entry; a modifier whose item is not in the
+        /// settings rejects the request.
+        /// </summary>
+        private void SetModifierIdsAndValidate(OrderItemModifiers modifiers, int nextUniqueId, int parentEntryId, ref int count)
+        {
+            foreach (OrderItemModifier modifier in modifiers)
+            {
+                if (_settings.Items.GetById(modifier.ItemId) == null)
+                {
+                    throw new InvalidItemException(modifier.ItemId);
+                }
+
+                modifier.Id = nextUniqueId + count++;
+                if (parentEntryId != 0)
+                {
+                    modifier.ParentEntryId = parentEntryId;
+                }
+
+                SetModifierIdsAndValidate(modifier.Modifiers, nextUniqueId, modifier.Id, ref count);
+            }
+        }
+
+        /// <summary>
+        /// The number an order that has none yet is given (the state keeps a number it already has).
+        /// </summary>
+        private int GetFirstNormalOrderNumber(Order order)
+        {
+            return GetNormalOrderNumber(order);
+        }
+
+        /// <summary>
+        /// The order's number, or the next one of its lane when it has none.
+        /// </summary>
+        private int GetNormalOrderNumber(Order order)
+        {
+            return order.Number != 0 ? order.Number : GetNewOrderNumber(order.LaneId);
+        }
+
+        /// <summary>
+        /// The next order number of the lane; 0 for no lane.
+        /// </summary>
+        private int GetNewOrderNumber(int laneId)
+        {
+            return _state.GetLaneState(laneId)?.GetNextOrderNumber() ?? 0;
         }
     }
 }

@@ -60,7 +60,7 @@ namespace Pos.InStoreClientService.Hosting
                 {
                     // Skip cleared and voided order items.
                     int itemId;
-                    if (sourceEntry.Type is OrderEntryType.ITEM)
+                    if (sourceEntry.Type is OrderEntryType.Item)
                     {
                         OrderItem sourceOrderItem = (OrderItem)sourceEntry;
                         if (sourceOrderItem.Cleared || sourceOrderItem.Voided)
@@ -304,7 +304,7 @@ namespace Pos.InStoreClientService.Hosting
                 var marketingCampaignIds = new IdList();
                 // Campaign ids already on the destination are left out, so the combined order gets
                 // each campaign only once. Every id that is copied must still exist in settings.
-                var destinationMarketingCampaignIds = destinationOrder.MarketingCampaignIds.ToHashSet();
+                var destinationMarketingCampaignIds = CollectionHelper.ToHashSet(destinationOrder.MarketingCampaignIds);
 
                 foreach (var sourceMarketingCampaignId in sourceOrder.MarketingCampaignIds.Where(i => !destinationMarketingCampaignIds.Contains(i)))
                 {

@@ -165,5 +165,11 @@ namespace Pos.Resources {
                 return ResourceManager.GetString("PromotionRequirement2_2", resourceCulture);
             }
         }
+        
+        public static string OnlyMaxNumberAllowedPerOrder {
+            get {
+                return ResourceManager.GetString("OnlyMaxNumberAllowedPerOrder", resourceCulture);
+            }
+        }
     }
 }

@@ -26,7 +26,8 @@ namespace Pos.State.Data
         /// <summary>
         /// The journal entry wraps an event that is not yet stored (no id or sequence).
         /// </summary>
-        Staged
+        Staged,
+        POSTED,
     }
 
     /// <summary />

@@ -29,7 +29,7 @@ namespace Pos.State.Events
         {
         }
 
-        public ModifyOrderAdditionalDataEvent(ModificationType type, long orderId, string key, string value)
+        public ModifyOrderAdditionalDataEvent(ModificationType type, long orderId, string key, string value = null)
             : this()
         {
             ModType = type;
