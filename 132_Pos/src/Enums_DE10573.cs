@@ -52,7 +52,10 @@ namespace Pos {
 		Instruction,
 		ModifierSpecial,
 		Extra,
-		Remove = No
+		Remove = No,
+		Default,
+		Available,
+		Recipe,
 	}
 
 	#endregion
@@ -958,7 +961,10 @@ namespace Pos {
 	public enum PrioritizeSubsequentItems : byte {
 		EndOfQueue,
 		Adjacent,
-		Merged
+		Merged,
+		Off,
+		On,
+		OneItemOnly,
 	}
 
 	#endregion
@@ -1578,7 +1584,8 @@ namespace Pos {
 		Dirty,
 		Preassigned,
 		CheckDown,
-		Reserved
+		Reserved,
+		Opened,
 	}
 
 	#endregion

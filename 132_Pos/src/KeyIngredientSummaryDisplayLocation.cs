@@ -37,5 +37,9 @@ namespace Pos
         ExitLogin = 10,
         PickupCounter = 11,
         Drive = 12,
+        Modifiers = 13,
+        Exclusions = 14,
+        Instructions = 15,
+        Brands = 16,
     }
 }

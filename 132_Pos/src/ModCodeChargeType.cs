@@ -39,5 +39,6 @@ namespace Pos
         Percentage = 12,
         IncludedInPrice = 13,
         PerXUnits = 14,
+        DoubleRemoveDefault = 15,
     }
 }

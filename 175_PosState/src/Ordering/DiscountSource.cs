@@ -10,5 +10,6 @@ namespace Pos.State.Ordering
         LoyaltyAward = 2,
         CompCard = 3,
         RelevantLoyalty = 4,
+        LoyaltyProgram = 5,
     }
 }
