@@ -32,7 +32,9 @@ namespace Pos {
 		// the code of a modifier that a substitution's price moves to (read by the state processor, 178)
 		SubstitutionOverridden,
 		// a code ordered at most once (read by the client core, 179)
-		Unique
+		Unique,
+		// the code of food modifiers, which count as sub-items (read by the ordering layer, 182)
+		Food
 	}
 
 	#endregion

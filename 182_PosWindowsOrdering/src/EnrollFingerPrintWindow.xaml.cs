@@ -58,10 +58,10 @@ namespace Pos.Windows.Ordering
                 }
             };
 
-            _featureFlagValueService = ServiceProvider.Instance.GetService<IFeatureFlagValueService>();
-            _locationSettings = ServiceProvider.Instance.GetService<ILocationSettings>();
-            _logger = ServiceProvider.Instance.GetService<ILoggerFactory>().CreateLogger<EnrollFingerPrintWindow>();
-            _isfsOutboxRepository = ServiceProvider.Instance.GetService<IIsfsOutboxRepository>();
+            _featureFlagValueService = Syrator.Services.ServiceProvider.Instance.GetService<IFeatureFlagValueService>();
+            _locationSettings = Syrator.Services.ServiceProvider.Instance.GetService<ILocationSettings>();
+            _logger = Syrator.Services.ServiceProvider.Instance.GetService<ILoggerFactory>().CreateLogger<EnrollFingerPrintWindow>();
+            _isfsOutboxRepository = Syrator.Services.ServiceProvider.Instance.GetService<IIsfsOutboxRepository>();
 
             // Sizing copies the active window's current dimensions so the dialog covers it.
             Owner = WindowHelper.ActiveWindow<PosBaseWindow>();

@@ -59,8 +59,8 @@ namespace Pos.Windows.Ordering
         public LookupCustomerWindow()
         {
             InitializeComponent();
-            var settings = ServiceProvider.Instance.ResolveInstance<ILocationSettings>(false);
-            _loyaltyService = ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
+            var settings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettings>(false);
+            _loyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
             // The provider name is compared with the lowercase enum name. The Syrator provider takes
             // its fields from its own options. Otherwise the future-ordering settings apply when
             // Syrator customers are allowed, and failing both, the empty default options stay.
@@ -357,7 +357,7 @@ namespace Pos.Windows.Ordering
                 // unhealthy.
                 if (!((PosWindowsClient)OrderingClient.Instance).PrimaryConnection.IsConnectedToDataCenter)
                 {
-                    if (ServiceProvider.Instance.GetService<IHeartbeatService>()?.IsHealthy == false)
+                    if (Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>()?.IsHealthy == false)
                     {
                         lock (_lockObject)
                         {

@@ -855,7 +855,7 @@ namespace Pos.Windows.Ordering
             // unhealthy. If it reports healthy or is missing, lookup still proceeds.
             if (!isConnected)
             {
-                var service = ServiceProvider.Instance.GetService<IHeartbeatService>();
+                var service = Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>();
                 if (service?.IsHealthy == false)
                 {
                     PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CustomerLookupNotAvailableOffline);
@@ -1287,7 +1287,7 @@ namespace Pos.Windows.Ordering
 
             var visibility = Visibility.Collapsed;
 
-            var loyaltyService = ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
+            var loyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
 
             // The Edit button is shown only for the loyalty provider checked here or when customer
             // usage is allowed. A missing loyalty service hides it.
@@ -1982,7 +1982,7 @@ namespace Pos.Windows.Ordering
             var isConnected = OrderingClient.Instance.PrimaryConnection.IsConnectedToDataCenter;
             if (!isConnected)
             {
-                var service = ServiceProvider.Instance.GetService<IHeartbeatService>();
+                var service = Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>();
                 isConnected = service?.IsHealthy == true;
             }
             // Past orders are fetched only when connected to the data center or when the heartbeat

@@ -1504,7 +1504,7 @@ namespace Pos.Windows.Ordering
                     {
                         try
                         {
-                            var loyaltyService = ServiceProvider.Instance.ResolveInstance<ILoyaltyService>();
+                            var loyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoyaltyService>();
                             cardNumber = loyaltyService?.GetLoyaltyAccountNumber(order.CustomerAccountNumber);
                         }
                         catch (LoyaltyException)
@@ -2368,7 +2368,7 @@ namespace Pos.Windows.Ordering
 
             var result = 0;
 
-            var loyaltyService = ServiceProvider.Instance.ResolveInstance<ILoyaltyService>();
+            var loyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoyaltyService>();
             // With an external loyalty provider, the card is activated and attached to the order
             // before the item is sent. Either failure aborts with 0.
             if (loyaltyService != null && loyaltyService.UsingExternalLoyaltyProvider() && item != null && item.IsLoyaltyItem && !string.IsNullOrEmpty(orderItem.CardNumber))
@@ -2511,7 +2511,7 @@ namespace Pos.Windows.Ordering
                 return false;
             }
 
-            var service = ServiceProvider.Instance.GetService<IEmployeeVerificationDialogService>();
+            var service = Syrator.Services.ServiceProvider.Instance.GetService<IEmployeeVerificationDialogService>();
             OrderingMainView currentWindow = OrderingMainView.Instance;
 
             var result = service.PromptForReverification(currentWindow, currentLoggedInEmployee.Id);
@@ -3004,7 +3004,7 @@ namespace Pos.Windows.Ordering
         {
             var client = PosWindowsClient.ClientInterface;
 
-            var loyaltyService = ServiceProvider.Instance.ResolveInstance<ILoyaltyService>();
+            var loyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoyaltyService>();
             // Voids only with an external provider and a loyalty item that has a card. Provider
             // errors are shown, not rethrown.
             if (loyaltyService != null && loyaltyService.UsingExternalLoyaltyProvider())

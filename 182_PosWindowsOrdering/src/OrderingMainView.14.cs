@@ -723,7 +723,7 @@ namespace Pos.Windows.Ordering
             {
                 if (!((PosWindowsClient) OrderingClient.Instance).PrimaryConnection.IsConnectedToDataCenter)
                 {
-                    var heartBeatService = ServiceProvider.Instance.GetService<IHeartbeatService>();
+                    var heartBeatService = Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>();
                     // A missing heartbeat service gives null, not false, so the normal lookup
                     // window is still shown.
                     if (heartBeatService?.IsHealthy == false)

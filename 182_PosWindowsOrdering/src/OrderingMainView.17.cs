@@ -731,7 +731,7 @@ namespace Pos.Windows.Ordering
                 bool assigned = false;
 
                 // if the company card is of a type which can be edited in POS, attempt to retrieve the customer id
-                if ((((PosWindowsClient)OrderingClient.Instance).PrimaryConnection.IsConnectedToDataCenter || (ServiceProvider.Instance.GetService<IHeartbeatService>()?.IsHealthy ?? false)))
+                if ((((PosWindowsClient)OrderingClient.Instance).PrimaryConnection.IsConnectedToDataCenter || (Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>()?.IsHealthy ?? false)))
                 {
                     // see if we can find the customer
                     try

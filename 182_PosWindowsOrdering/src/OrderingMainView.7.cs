@@ -94,12 +94,12 @@ namespace Pos.Windows.Ordering
             _itemPriceCalculator = new ItemPriceCalculator(PosWindowsClient.ClientInterface);
             SelectionHelper = new SelectionHelper(Settings);
             RetryHelper = new RetryHelper(LoggerFactory.CreateLogger<RetryHelper>());
-            _integrationSettingsFactory = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false);
+            _integrationSettingsFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false);
             _integrationSettingsFactory.InitializeSettings();
-            ExternalKitchenManager = ServiceProvider.Instance.ResolveInstance<IExternalKitchenManager>(false);
+            ExternalKitchenManager = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IExternalKitchenManager>(false);
             ExternalKitchenManager.Initialize(PosWindowsClient.ClientInterface, LoggerFactory.CreateLogger<IExternalKitchenManager>(), null, null, null, null, null, null);
-            OrderStatusEventProcessor = ServiceProvider.Instance.ResolveInstance<IOrderStatusEventProcessor>(false);
-            _paymentDeviceEventListener = ServiceProvider.Instance.ResolveInstance<Pos.Windows.Eventing.IPaymentDeviceEventListener>(false);
+            OrderStatusEventProcessor = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IOrderStatusEventProcessor>(false);
+            _paymentDeviceEventListener = Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Eventing.IPaymentDeviceEventListener>(false);
             _conversationalOrderingHandler = new ConversationalOrderingHandler(Settings);
         }
 
@@ -134,16 +134,16 @@ namespace Pos.Windows.Ordering
                 SetMenu(terminal.MenuId);
 
             _isPromptedForReceipt = false;
-            PaymentDeviceService = ServiceProvider.Instance.ResolveInstance<IPaymentDeviceService>(false);
-            PaymentDeviceListenerService = ServiceProvider.Instance.ResolveInstance<IPaymentDeviceListenerService>(false);
-            CreditCardService = ServiceProvider.Instance.ResolveInstance<ICreditCardService>(false);
-            LoyaltyService = ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
-            PaymentServiceRedirector = ServiceProvider.Instance.ResolveInstance<IPaymentServiceRedirector>(false);
-            PaymentService = ServiceProvider.Instance.ResolveInstance<IPaymentService>(false);
-            GiftCardService = ServiceProvider.Instance.ResolveInstance<IGiftCardService>(false);
-            ExternalPaymentService = ServiceProvider.Instance.ResolveInstance<IExternalPaymentService>(false);
-            CompCardService = ServiceProvider.Instance.ResolveInstance<ICompCardService>(false);
-            HeartbeatService = ServiceProvider.Instance.ResolveInstance<IHeartbeatService>(false);
+            PaymentDeviceService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IPaymentDeviceService>(false);
+            PaymentDeviceListenerService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IPaymentDeviceListenerService>(false);
+            CreditCardService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ICreditCardService>(false);
+            LoyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
+            PaymentServiceRedirector = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IPaymentServiceRedirector>(false);
+            PaymentService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IPaymentService>(false);
+            GiftCardService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IGiftCardService>(false);
+            ExternalPaymentService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IExternalPaymentService>(false);
+            CompCardService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ICompCardService>(false);
+            HeartbeatService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IHeartbeatService>(false);
             RetryHelper = new RetryHelper(LoggerFactory.CreateLogger<RetryHelper>());
             TokenizationService = new TokenizationService(LoggerFactory.CreateLogger<TokenizationService>());
             // These casts give null when the payment device service does not implement the

@@ -435,7 +435,7 @@ namespace Pos.Windows.Ordering
             }
             CaptureButtonArguments(button);
 
-            IOrderingFlowValidator orderingFlowValidator = ServiceProvider.Instance.GetService<IOrderingFlowValidator>();
+            IOrderingFlowValidator orderingFlowValidator = Syrator.Services.ServiceProvider.Instance.GetService<IOrderingFlowValidator>();
             // A refused button returns before the timer is touched, so the running idle timer is
             // left as it was.
             if (!orderingFlowValidator.CanEmployeeExecuteButton(this.ClientInterface.CurrentEmployee, button))

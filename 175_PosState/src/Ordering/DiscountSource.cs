@@ -9,5 +9,6 @@ namespace Pos.State.Ordering
         LoyaltyCard = 1,
         LoyaltyAward = 2,
         CompCard = 3,
+        Loyalty,
     }
 }

@@ -8,5 +8,6 @@ namespace Pos.State.Ordering
         Item = 0,
         ModifierItem = 1,
         GiftCardItem = 2,
+        CompositeItem,
     }
 }

@@ -10,6 +10,7 @@ namespace Pos.State.Ordering
         Adjust = 2,
         Change = 3,
         TransferFrom = 4,
-        TransferTo = 5
+        TransferTo = 5,
+        Void
     }
 }

@@ -86,7 +86,7 @@ namespace Pos.Windows.Ordering.Config
         protected override void RegisterApplicationDependencies()
         {
             // With Skip, an IPaymentHelper registered earlier is kept and this one is ignored.
-            ServiceProvider.Instance.RegisterInstance<IPaymentHelper>(_paymentHelper, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentHelper>(_paymentHelper, AlreadyRegisteredBehaviors.Skip);
         }
 
         /// <summary>
@@ -100,26 +100,26 @@ namespace Pos.Windows.Ordering.Config
 
             // Replace, unlike the Skip calls, overrides any inactivity service the base may have
             // registered.
-            ServiceProvider.Instance.RegisterService<IInactivityService>(new InactivityService(), AlreadyRegisteredBehaviors.Replace);
+            Syrator.Services.ServiceProvider.Instance.RegisterService<IInactivityService>(new InactivityService(), AlreadyRegisteredBehaviors.Replace);
 
-            ILoggerFactory loggerFactory = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>();
+            ILoggerFactory loggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>();
 
-            // ISurveyCodeService comes from PosApp's provider, not ServiceProvider.Instance, so it
+            // ISurveyCodeService comes from PosApp's provider, not Syrator.Services.ServiceProvider.Instance, so it
             // must be registered there before this point.
             ISurveyCodeService surveyCodeService = (ISurveyCodeService)PosApp.ServiceProvider.GetService(typeof(ISurveyCodeService));
             var printing = new OrderingPrintService(ClientInterface, loggerFactory.CreateLogger<OrderingPrintService>(), surveyCodeService);
-            ServiceProvider.Instance.RegisterInstance<IOrderingPrintService>(printing, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingPrintService>(printing, AlreadyRegisteredBehaviors.Skip);
 
             var externalPaymentService = new ExternalPaymentService(loggerFactory);
-            ServiceProvider.Instance.RegisterInstance<IExternalPaymentService>(externalPaymentService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IExternalPaymentService>(externalPaymentService, AlreadyRegisteredBehaviors.Skip);
 
             // The gift card service is created before the loyalty, redirector and payment
             // services, which all take this same instance.
             var giftCardService = new GiftCardService(
                 loggerFactory,
                 PaymentPrintHelper.Instance,
-                ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>());
-            ServiceProvider.Instance.RegisterInstance<IGiftCardService>(giftCardService, AlreadyRegisteredBehaviors.Skip);
+                Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>());
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IGiftCardService>(giftCardService, AlreadyRegisteredBehaviors.Skip);
 
             // Not registered; it is used only inside the credit card service.
             var tokenizationService = new TokenizationService(loggerFactory.CreateLogger<TokenizationService>());
@@ -131,18 +131,18 @@ namespace Pos.Windows.Ordering.Config
                 PrinterHelper.Instance,
                 PaymentPrintHelper.Instance,
                 tokenizationService,
-                ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>());
-            ServiceProvider.Instance.RegisterInstance<ICreditCardService>(creditCardService, AlreadyRegisteredBehaviors.Skip);
+                Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>());
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICreditCardService>(creditCardService, AlreadyRegisteredBehaviors.Skip);
 
             var paymentDeviceService = new PaymentDeviceService(loggerFactory);
-            ServiceProvider.Instance.RegisterInstance<IPaymentDeviceService>(paymentDeviceService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentDeviceService>(paymentDeviceService, AlreadyRegisteredBehaviors.Skip);
             var paymentDeviceListenerService = new PaymentDeviceListenerService(loggerFactory);
-            ServiceProvider.Instance.RegisterInstance<IPaymentDeviceListenerService>(paymentDeviceListenerService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentDeviceListenerService>(paymentDeviceListenerService, AlreadyRegisteredBehaviors.Skip);
             // Loyalty uses this gift card instance and device service directly, not whatever is
             // registered under their interfaces.
             var loyaltyService = new LoyaltyService(loggerFactory, giftCardService, OrderingFunctionHelperProxy.Instance, OrderingValidationHelper.Instance, paymentDeviceService);
-            ServiceProvider.Instance.RegisterInstance<ILoyaltyService>(loyaltyService, AlreadyRegisteredBehaviors.Skip);
-            ServiceProvider.Instance.RegisterInstance<IIntegrationsUIHelper>(new IntegrationsUIHelper(loyaltyService), AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoyaltyService>(loyaltyService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IIntegrationsUIHelper>(new IntegrationsUIHelper(loyaltyService), AlreadyRegisteredBehaviors.Skip);
             // The redirector receives the concrete instances built above, so if Skip kept other
             // registered instances, it does not use those.
             IPaymentServiceRedirector redirectorService =
@@ -156,12 +156,12 @@ namespace Pos.Windows.Ordering.Config
                     paymentDeviceListenerService,
                     loggerFactory
                 );
-            ServiceProvider.Instance.RegisterInstance<IPaymentServiceRedirector>(
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentServiceRedirector>(
                 redirectorService,
                 AlreadyRegisteredBehaviors.Skip
             );
             IContactlessPaymentService contactlessPaymentService = new ContactlessPaymentService(loggerFactory);
-            ServiceProvider.Instance.RegisterInstance<IContactlessPaymentService>(
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IContactlessPaymentService>(
                 contactlessPaymentService,
                 AlreadyRegisteredBehaviors.Skip
             );
@@ -176,22 +176,22 @@ namespace Pos.Windows.Ordering.Config
                     creditCardService,
                     externalPaymentService,
                     loggerFactory);
-            ServiceProvider.Instance.RegisterInstance<IPaymentService>(paymentService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentService>(paymentService, AlreadyRegisteredBehaviors.Skip);
 
             ICompCardService compCardService = new CompCardService(loggerFactory);
-            ServiceProvider.Instance.RegisterInstance<ICompCardService>(compCardService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICompCardService>(compCardService, AlreadyRegisteredBehaviors.Skip);
 
             IPaymentDeviceEventListener paymentDeviceEventListener = new PaymentDeviceEventListener();
-            ServiceProvider.Instance.RegisterInstance<IPaymentDeviceEventListener>(
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentDeviceEventListener>(
                 paymentDeviceEventListener,
                 AlreadyRegisteredBehaviors.Skip
             );
             // The shared helper singletons are registered last, although the services above
             // already hold direct references to them.
-            ServiceProvider.Instance.RegisterInstance<IOrderingFunctionHelper>(OrderingFunctionHelperProxy.Instance, AlreadyRegisteredBehaviors.Skip);
-            ServiceProvider.Instance.RegisterInstance<IOrderingValidationHelper>(OrderingValidationHelper.Instance, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingFunctionHelper>(OrderingFunctionHelperProxy.Instance, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingValidationHelper>(OrderingValidationHelper.Instance, AlreadyRegisteredBehaviors.Skip);
 
-            ServiceProvider.Instance.RegisterInstance<IOrderingFlowValidator>(new OrderingFlowValidator(), AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingFlowValidator>(new OrderingFlowValidator(), AlreadyRegisteredBehaviors.Skip);
         }
         #endregion
     }

@@ -101,7 +101,7 @@ namespace Pos.Windows.Ordering.Helper
                                     }
 
                                     // Datacap and Hypercom require reference numbers for tip adjustments.
-                                    var creditProvider = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>().GetCreditProviderName(PosWindowsClient.ClientInterface.Settings);
+                                    var creditProvider = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>().GetCreditProviderName(PosWindowsClient.ClientInterface.Settings);
                                     if ((creditProvider?.Equals("Datacap", System.StringComparison.InvariantCultureIgnoreCase) == true ||
                                         creditProvider?.Equals("Hypercom", System.StringComparison.InvariantCultureIgnoreCase) == true) &&
                                         string.IsNullOrEmpty(((CreditCardPayment)payment).ReferenceNumber))

@@ -65,7 +65,7 @@ namespace Pos.Windows.Ordering.Helper
                 {
                     if (ex.InnerException is TimeoutException)
                     {
-                        DispatcherService.BeginInvoke(() => PosClientMessageBox.Show(UserMessages.OrderConfirmationDisplayIsOffline));
+                        DispatcherService.BeginInvoke(() => PosClientMessageBox.Show(Resources.UserMessages.OrderConfirmationDisplayIsOffline));
                     }
                     else if (ex.InnerException != null)
                     {
@@ -121,10 +121,9 @@ namespace Pos.Windows.Ordering.Helper
                 return;
             }
 
-            var isClaimedByThisRegister = latestOrderConfirmationDisplays.Where(o =>
+            var isClaimedByThisRegister = Enumerable.ToHashSet(latestOrderConfirmationDisplays.Where(o =>
                 o.ClaimedTerminalId.GetValueOrDefault() == client.CurrentTerminalId &&
-                o.ClaimedTerminalId.HasValue).Select(o => o.Id)
-                .ToHashSet();
+                o.ClaimedTerminalId.HasValue).Select(o => o.Id));
 
             if (!isClaimedByThisRegister.Any())
             {

@@ -33,7 +33,7 @@ namespace Pos.Windows.Ordering.Helper
                     }
                 }
             }
-            else if (defaultAreaCode.Type == CustomerDefaultType.FixedValue)
+            else if (defaultAreaCode.Type == CustomerDefaultType.Other)
             {
                 areaCode = defaultAreaCode.Value;
             }
@@ -56,7 +56,7 @@ namespace Pos.Windows.Ordering.Helper
             {
                 city = options.Location.City;
             }
-            else if (defaultCity.Type == CustomerDefaultType.FixedValue)
+            else if (defaultCity.Type == CustomerDefaultType.Other)
             {
                 city = defaultCity.Value;
             }
@@ -77,7 +77,7 @@ namespace Pos.Windows.Ordering.Helper
             {
                 state = options.Location.State;
             }
-            else if (defaultState.Type == CustomerDefaultType.FixedValue)
+            else if (defaultState.Type == CustomerDefaultType.Other)
             {
                 state = defaultState.Value;
             }
@@ -98,7 +98,7 @@ namespace Pos.Windows.Ordering.Helper
             {
                 zip = options.Location.Zip;
             }
-            else if (defaultZip.Type == CustomerDefaultType.FixedValue)
+            else if (defaultZip.Type == CustomerDefaultType.Other)
             {
                 zip = defaultZip.Value;
             }

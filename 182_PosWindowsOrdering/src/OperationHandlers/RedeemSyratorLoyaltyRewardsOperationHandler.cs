@@ -96,7 +96,7 @@ namespace Pos.Windows.Ordering.OperationHandlers
             // missing heartbeat service lets it proceed.
             if (!PosWindowsClient.Instance.PrimaryConnection.IsConnectedToDataCenter)
             {
-                var heartbeatService = ServiceProvider.Instance.GetService<IHeartbeatService>();
+                var heartbeatService = Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>();
                 if (heartbeatService?.IsHealthy == false)
                     return;
             }

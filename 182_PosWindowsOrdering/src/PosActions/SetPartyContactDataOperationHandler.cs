@@ -53,7 +53,7 @@ namespace Pos.Windows.Ordering.PosActions
                 return false;
             }
 
-            var clientInterface = ServiceProvider.Instance.ResolveInstance<IClientInterface>();
+            var clientInterface = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>();
 
             try
             {

@@ -47,7 +47,7 @@ namespace Pos.Windows.Ordering.Printing
             this._job = job;
             this._client = PosWindowsClient.ClientInterface;
             this._settings = this._client.Settings;
-            this._serviceInstance = ServiceProvider.Instance.GetService<IOrderingPrintService>();
+            this._serviceInstance = Syrator.Services.ServiceProvider.Instance.GetService<IOrderingPrintService>();
 
             this._customer = customer;
         }
@@ -382,7 +382,7 @@ namespace Pos.Windows.Ordering.Printing
         /// </summary>
         public void AddLoyaltyInfoToPrintJob(PrintJob additionalJob, LoyaltyAwards awards)
         {
-            ILoyaltyService loyaltyService = ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
+            ILoyaltyService loyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoyaltyService>(false);
             string loyaltyProviderName = loyaltyService?.LoyaltyProviderName;
             // The job is read before the order null check, and is dereferenced only when barcodes
             // are enabled.

@@ -77,37 +77,37 @@ namespace Pos.Windows.Ordering.Printing
                             break;
                         }
 
-                    case PrintJobItemType.SetBold:
+                    case PrintJobItemType.Bold:
                         {
                             printer.Bold = (item as SetBold).Enabled;
                             break;
                         }
 
-                    case PrintJobItemType.SetBottom:
+                    case PrintJobItemType.Bottom:
                         {
                             printer.Bottom = (item as SetBottom).Enabled;
                             break;
                         }
 
-                    case PrintJobItemType.SetBottomLineCount:
+                    case PrintJobItemType.BottomLineCount:
                         {
                             printer.BottomLineCount = (item as SetBottomLineCount).Count;
                             break;
                         }
 
-                    case PrintJobItemType.SetFontB:
+                    case PrintJobItemType.FontB:
                         {
                             printer.FontB = (item as SetFontB).Enabled;
                             break;
                         }
 
-                    case PrintJobItemType.SetHeight:
+                    case PrintJobItemType.Height:
                         {
                             printer.Height = (item as SetHeight).Height;
                             break;
                         }
 
-                    case PrintJobItemType.SetOrientation:
+                    case PrintJobItemType.Orientation:
                         {
                             printer.Orientation = (item as SetOrientation).Orientation;
                             break;
@@ -115,7 +115,7 @@ namespace Pos.Windows.Ordering.Printing
 
                     case PrintJobItemType.Image:
                         {
-                            Image image = item as Image;
+                            PrintJob.Image image = item as PrintJob.Image;
                             printer.PrintImage(image.ImageNumber);
                             break;
                         }
@@ -134,7 +134,7 @@ namespace Pos.Windows.Ordering.Printing
                             break;
                         }
 
-                    case PrintJobItemType.LeftRightLine:
+                    case PrintJobItemType.LeftAndRightLine:
                         {
                             LeftAndRightLine line = item as LeftAndRightLine;
                             printer.PrintLeftRight(line.Left, line.Right);
@@ -209,7 +209,7 @@ namespace Pos.Windows.Ordering.Printing
                             break;
                         }
 
-                    case PrintJobItemType.SetCenter:
+                    case PrintJobItemType.Center:
                         {
                             printer.Justification = (item as SetCenter).Enabled ? JustificationType.Center : JustificationType.Left;
                             break;
@@ -222,13 +222,13 @@ namespace Pos.Windows.Ordering.Printing
                             break;
                         }
 
-                    case PrintJobItemType.SetDoubleHeight:
+                    case PrintJobItemType.DoubleHeight:
                         {
                             printer.DoubleHeight = (item as SetDoubleHeight).Enabled;
                             break;
                         }
 
-                    case PrintJobItemType.SetDoubleWidth:
+                    case PrintJobItemType.DoubleWidth:
                         {
                             printer.DoubleWidth = (item as SetDoubleWidth).Enabled;
                             break;
@@ -240,31 +240,31 @@ namespace Pos.Windows.Ordering.Printing
                             break;
                         }
 
-                    case PrintJobItemType.SetRed:
+                    case PrintJobItemType.Red:
                         {
                             printer.Red = (item as SetRed).Enabled;
                             break;
                         }
 
-                    case PrintJobItemType.SetReverse:
+                    case PrintJobItemType.Reverse:
                         {
                             printer.Reverse = (item as SetReverse).Enabled;
                             break;
                         }
 
-                    case PrintJobItemType.SetSeparation:
+                    case PrintJobItemType.Separation:
                         {
                             printer.Separation = (item as SetSeparation).Separation;
                             break;
                         }
 
-                    case PrintJobItemType.SetWidth:
+                    case PrintJobItemType.Width:
                         {
                             printer.Width = (item as SetWidth).Width;
                             break;
                         }
 
-                    case PrintJobItemType.SetWrap:
+                    case PrintJobItemType.Wrap:
                         {
                             printer.Wrap = (item as SetWrap).Wrap;
                             break;

@@ -35,7 +35,7 @@ namespace Pos.Windows.Ordering.Printing
         {
             _order = order;
             _job = job;
-            _client = Windows.PosWindowsClient.ClientInterface;
+            _client = Pos.Windows.PosWindowsClient.ClientInterface;
             _settings = _client.Settings;
             _orderItemComparer = new OrderItemComparer(_settings, 50.0160m);
 

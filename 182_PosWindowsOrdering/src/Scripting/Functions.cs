@@ -129,7 +129,7 @@ namespace Pos.Windows.Ordering.Scripting
 			// Stays zero if the lookup fails, so a failed read looks the same as an empty till.
 			var amount = new decimal();
 
-			ExceptionProtect(() => amount = Windows.PosWindowsClient.ClientInterface.GetCashInTill(tillNumber, false));
+			ExceptionProtect(() => amount = Pos.Windows.PosWindowsClient.ClientInterface.GetCashInTill(tillNumber, false));
 
 			return amount;
 		}
@@ -137,7 +137,7 @@ namespace Pos.Windows.Ordering.Scripting
 		{
 			// The cast yields null when the current terminal is not an ordering terminal, and the
 			// method then returns lane 0.
-			var lane = Windows.PosWindowsClient.ClientInterface.Terminals.GetById(Windows.PosWindowsClient.ClientInterface.CurrentTerminalId) as Pos.Clients.OrderingTerminal;
+			var lane = Pos.Windows.PosWindowsClient.ClientInterface.Terminals.GetById(Pos.Windows.PosWindowsClient.ClientInterface.CurrentTerminalId) as Pos.Clients.OrderingTerminal;
 
 			if (lane == null)
 				return 0;
@@ -164,14 +164,14 @@ namespace Pos.Windows.Ordering.Scripting
 
 			// Returns false when no employee is signed in or the employee has no current job.
 			ExceptionProtect(() => {
-				var employeeState = Windows.PosWindowsClient.ClientInterface.CurrentEmployeeState;
+				var employeeState = Pos.Windows.PosWindowsClient.ClientInterface.CurrentEmployeeState;
 
 				if (employeeState == null || employeeState.CurrentJob == null)
 					return;
 
 				// A missing job makes the next line throw, and the caught exception leaves the
 				// result false.
-				var job = Windows.PosWindowsClient.ClientInterface.Settings.Jobs.GetById(employeeState.CurrentJob.JobId);
+				var job = Pos.Windows.PosWindowsClient.ClientInterface.Settings.Jobs.GetById(employeeState.CurrentJob.JobId);
 
 				isCurrentEmployeeHostess = job.IsHostess;
 			});
@@ -184,7 +184,7 @@ namespace Pos.Windows.Ordering.Scripting
 
 			// Both location checks can be false at once, for any other location type or when the
 			// read fails.
-			ExceptionProtect(() => isQuickService = Windows.PosWindowsClient.ClientInterface.CurrentLocationType == LocationType.QuickService);
+			ExceptionProtect(() => isQuickService = Pos.Windows.PosWindowsClient.ClientInterface.CurrentLocationType == LocationType.QuickService);
 
 			return isQuickService;
 		}
@@ -192,7 +192,7 @@ namespace Pos.Windows.Ordering.Scripting
 		{
 			var isTableService = false;
 
-			ExceptionProtect(() => isTableService = Windows.PosWindowsClient.ClientInterface.CurrentLocationType == LocationType.TableService);
+			ExceptionProtect(() => isTableService = Pos.Windows.PosWindowsClient.ClientInterface.CurrentLocationType == LocationType.TableService);
 
 			return isTableService;
 		}
@@ -203,7 +203,7 @@ namespace Pos.Windows.Ordering.Scripting
 			// An unknown group id throws here. The exception is caught, so the result is false
 			// rather than an error.
 			ExceptionProtect(() => {
-				var itemGroup = Windows.PosWindowsClient.ClientInterface.ItemGroups.GetById(itemGroupId);
+				var itemGroup = Pos.Windows.PosWindowsClient.ClientInterface.ItemGroups.GetById(itemGroupId);
 				isMember = itemGroup.ItemIds.Contains(itemId);
 			});
 

@@ -47,11 +47,11 @@ public class EmployeeVerificationDialogService : IEmployeeVerificationDialogServ
 	/// </summary>
 	private EmployeeVerificationResult ShowDialog(Window owner, (string Name, string Description) descriptions, int reverificationEmployeeId)
 	{
-		ILocationSettings locationSettings = ServiceProvider.Instance.ResolveInstance<ILocationSettings>();
-		IEmployeeVerification employeeVerification = ServiceProvider.Instance.ResolveInstance<IEmployeeVerification>();
-		Pos.Windows.Ordering.Model.IDeviceManagerService deviceManagerService = ServiceProvider.Instance.ResolveInstance<Pos.Windows.Ordering.Model.IDeviceManagerService>();
-		ILoggerFactory loggerFactory = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>();
-		IPosConsentBoxService posConsentService = ServiceProvider.Instance.ResolveInstance<IPosConsentBoxService>();
+		ILocationSettings locationSettings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettings>();
+		IEmployeeVerification employeeVerification = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IEmployeeVerification>();
+		Pos.Windows.Ordering.Model.IDeviceManagerService deviceManagerService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Ordering.Model.IDeviceManagerService>();
+		ILoggerFactory loggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>();
+		IPosConsentBoxService posConsentService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IPosConsentBoxService>();
 		EmployeeVerificationViewModel employeeVerificationViewModel = new EmployeeVerificationViewModel(employeeVerification, locationSettings.Options.Location.EnableVariablePin, descriptions.Name, descriptions.Description, deviceManagerService, loggerFactory.CreateLogger<EmployeeVerificationViewModel>(), posConsentService, reverificationEmployeeId);
 		EmployeeVerificationWindow employeeVerificationWindow = new EmployeeVerificationWindow(employeeVerificationViewModel)
 		{

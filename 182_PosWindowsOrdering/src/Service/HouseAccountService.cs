@@ -17,7 +17,7 @@ namespace Pos.Windows.Ordering.Service
         /// </summary>
         public static HouseAccount GetByNumber(string accountNumber)
         {
-            var client = ServiceProvider.Instance.ResolveInstance<IClientInterface>();
+            var client = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>();
             try
             {
                 var account = client.GetHouseAccountByNumber(accountNumber);
@@ -49,7 +49,7 @@ namespace Pos.Windows.Ordering.Service
         /// </summary>
         public static bool RemoveSale(long orderId, int paymentId)
         {
-            var client = ServiceProvider.Instance.ResolveInstance<IClientInterface>();
+            var client = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>();
             try
             {
                 client.RemoveHouseAccountSale(orderId, paymentId);
@@ -69,7 +69,7 @@ namespace Pos.Windows.Ordering.Service
         public static bool Tender(HouseAccount account, Order order, decimal amount)
         {
             int paymentId = GetPotentialPaymentId(order);
-            var client = ServiceProvider.Instance.ResolveInstance<IClientInterface>();
+            var client = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>();
 
             try
             {

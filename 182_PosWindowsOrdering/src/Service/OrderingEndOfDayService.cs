@@ -18,7 +18,7 @@ public class OrderingEndOfDayService : EndOfDayService
 		Terminal terminal = ((terminalId == 0) ? null : PosWindowsClient.ClientInterface.Terminals.GetById(terminalId));
 		if (terminal != null && terminal.Number != OrderingClient.Instance.TerminalNumber)
 		{
-			ServiceProvider.Instance.GetService<IInactivityService>().StartTimer();
+			Syrator.Services.ServiceProvider.Instance.GetService<IInactivityService>().StartTimer();
 		}
 		base.OnFailed(terminalId);
 	}
@@ -27,7 +27,7 @@ public class OrderingEndOfDayService : EndOfDayService
 	{
 		// The idle timer is stopped so inactivity cannot interrupt end-of-day.
 		base.Status = EndOfDayStatus.InEndOfDay;
-		ServiceProvider.Instance.GetService<IInactivityService>().StopTimer();
+		Syrator.Services.ServiceProvider.Instance.GetService<IInactivityService>().StopTimer();
 		base.OnStarted(terminalId);
 	}
 

@@ -54,7 +54,7 @@ public class PaymentService : IPaymentService
 		_externalPaymentService = externalPaymentService ?? throw new ArgumentNullException("externalPaymentService");
 		_tokenizationService = new TokenizationService(loggerFactory.CreateLogger<TokenizationService>());
 		_logger = loggerFactory.CreateLogger<PaymentService>();
-		_contactlessPaymentService = ServiceProvider.Instance.GetService<Payment.Common.Services.ContactlessPayment.IContactlessPaymentService>();
+		_contactlessPaymentService = Syrator.Services.ServiceProvider.Instance.GetService<Payment.Common.Services.ContactlessPayment.IContactlessPaymentService>();
 	}
 
 	/// <summary>

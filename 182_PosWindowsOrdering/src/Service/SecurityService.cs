@@ -15,7 +15,7 @@ public static class SecurityService
 		{
 		case Pos.InStoreClientService.Data.LoginStatus.AlreadyLoggedIn:
 		{
-			Pos.Clients.Terminal terminal = ServiceProvider.Instance.ResolveInstance<IClientInterface>().GetTerminals().GetById(duplicateTerminalId);
+			Pos.Clients.Terminal terminal = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>().GetTerminals().GetById(duplicateTerminalId);
 			// Falls back to generic text when the duplicate terminal id is unknown or 0.
 			result = string.Format(Pos.Windows.Ordering.Resources.UserMessages.AlreadyLoggedIn, (terminal == null) ? "another terminal" : terminal.Name);
 			break;

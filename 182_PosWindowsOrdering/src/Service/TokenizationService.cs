@@ -60,7 +60,7 @@ public class TokenizationService : ITokenizationService
 			PosClientMessageBox.Show(UserMessages.TokenizationCommunicationError);
 			return false;
 		}
-		if (!ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>(true).GetCreditCardOptionSettings<Payment.Common.CreditCardOptionsSettings>(PosWindowsClient.ClientInterface.Settings).EnableStoredCreditCards)
+		if (!Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>(true).GetCreditCardOptionSettings<Payment.Common.CreditCardOptionsSettings>(PosWindowsClient.ClientInterface.Settings).EnableStoredCreditCards)
 		{
 			PosClientMessageBox.Show(UserMessages.StoredCreditCardsMustBeEnabled);
 			return false;

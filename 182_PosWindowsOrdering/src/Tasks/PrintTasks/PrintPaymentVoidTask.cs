@@ -8,6 +8,7 @@ using Pos.Settings;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.State.Ordering.Payments.PaymentDetails;
+using Pos.Windows.Common.Resources;
 using Pos.Windows.Ordering.Printing;
 
 namespace Pos.Windows.Ordering.Tasks.PrintTasks
@@ -138,7 +139,7 @@ namespace Pos.Windows.Ordering.Tasks.PrintTasks
         {
             switch (tender.Type)
             {
-                case TenderType.Credit:
+                case TenderType.CreditCard:
                     var creditCardPayment = (CreditCardPayment) _payment;
 
                     _accountNumber = creditCardPayment.MaskedCardNumber;
