@@ -182,7 +182,7 @@ namespace Pos.Windows.Ordering
                     _logger.LogInformation("Storing fingerprint data for employee id '{employeeId}' to outbox. Will attempt to send to Isfs later.", employeeId);
 
                     var request = new UpdateEmployeeFingerprintRequest(ConsentDate, employeeId, fpData);
-                    _isfsOutboxRepository.InsertOutboxMessage(employeeId, IsfsOutboxCommandType.UpdateEmployeeFingerprint, request);
+                    _isfsOutboxRepository.InsertOutboxMessage(employeeId, IsfsOutboxCommandType.EmployeeFingerprint, request);
                 }
                 catch (ClientException)
                 {

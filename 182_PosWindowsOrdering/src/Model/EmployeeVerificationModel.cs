@@ -212,7 +212,7 @@ namespace Pos.Windows.Ordering.Model
                 _logger.LogInformation($"Storing fingerprint data for employee id '{employeeId}' to outbox. Will attempt to send to Isfs later.");
                 // The request goes to an outbox to be sent later, so this method does not wait on
                 // ISFS.
-                _isfsOutboxRepository.InsertOutboxMessage(employeeId, IsfsOutboxCommandType.UpdateEmployeeFingerprint, request);
+                _isfsOutboxRepository.InsertOutboxMessage(employeeId, IsfsOutboxCommandType.EmployeeFingerprint, request);
                 
             }
             catch (Exception e)

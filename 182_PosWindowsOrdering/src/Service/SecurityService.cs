@@ -27,7 +27,7 @@ public static class SecurityService
 		case Pos.InStoreClientService.Data.LoginStatus.FutureEmploymentDate:
 			result = Pos.Windows.Ordering.Resources.UserMessages.InvalidLogin;
 			break;
-		case Pos.InStoreClientService.Data.LoginStatus.DuplicateCredentials:
+		case Pos.InStoreClientService.Data.LoginStatus.DuplicatedCredentials:
 			result = Pos.Windows.Ordering.Resources.UserMessages.DuplicateCredentials;
 			break;
 		case Pos.InStoreClientService.Data.LoginStatus.InvalidCard:

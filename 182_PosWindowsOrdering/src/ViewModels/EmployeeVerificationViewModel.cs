@@ -410,7 +410,7 @@ namespace Pos.Windows.Ordering.ViewModels
                 _loginStatus = EmployeeVerificationResult.LoginStatus;
                 // Reverification expects its own status value; a plain Success here counts as
                 // failure.
-                return _loginStatus == Pos.InStoreClientService.Data.LoginStatus.ReverificationSucceeded;
+                return _loginStatus == Pos.InStoreClientService.Data.LoginStatus.ReverificationSuccess;
             }
             catch (Exception ex)
             {

@@ -18,7 +18,20 @@ namespace Pos.InStoreClientService.Data
         DuplicatedCredentials,
         FingerprintNotAllowed,
         ReverificationSuccess,
-        ReverificationFailed
+        ReverificationFailed,
+        // the ordering layer's (182) employee verification and login messages
+        NoMatchFound,
+        MultipleMatchesFound,
+        EmployeeIsTerminated,
+        ReverificationWrongUser,
+        NotAuthorized,
+        InvalidLogin,
+        DeactivatedEmployee,
+        FutureEmploymentDate,
+        InvalidCard,
+        InvalidFinger,
+        InvalidUsernamePin,
+        NotCurrentLoggedInEmployee
     }
 
     public enum CustomerSearchType : byte
