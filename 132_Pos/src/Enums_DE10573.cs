@@ -56,6 +56,8 @@ namespace Pos {
 		Default,
 		Available,
 		Recipe,
+		// the code of food modifiers, which count as sub-items (read by the ordering layer, 182)
+		Food
 	}
 
 	#endregion

@@ -58,10 +58,10 @@ namespace Pos.Windows.Ordering
                 }
             };
 
-            _featureFlagValueService = ServiceProvider.Instance.GetService<IFeatureFlagValueService>();
-            _locationSettings = ServiceProvider.Instance.GetService<ILocationSettings>();
-            _logger = ServiceProvider.Instance.GetService<ILoggerFactory>().CreateLogger<EnrollFingerPrintWindow>();
-            _isfsOutboxRepository = ServiceProvider.Instance.GetService<IIsfsOutboxRepository>();
+            _featureFlagValueService = Syrator.Services.ServiceProvider.Instance.GetService<IFeatureFlagValueService>();
+            _locationSettings = Syrator.Services.ServiceProvider.Instance.GetService<ILocationSettings>();
+            _logger = Syrator.Services.ServiceProvider.Instance.GetService<ILoggerFactory>().CreateLogger<EnrollFingerPrintWindow>();
+            _isfsOutboxRepository = Syrator.Services.ServiceProvider.Instance.GetService<IIsfsOutboxRepository>();
 
             // Sizing copies the active window's current dimensions so the dialog covers it.
             Owner = WindowHelper.ActiveWindow<PosBaseWindow>();
@@ -182,7 +182,7 @@ namespace Pos.Windows.Ordering
                     _logger.LogInformation("Storing fingerprint data for employee id '{employeeId}' to outbox. Will attempt to send to Isfs later.", employeeId);
 
                     var request = new UpdateEmployeeFingerprintRequest(ConsentDate, employeeId, fpData);
-                    _isfsOutboxRepository.InsertOutboxMessage(employeeId, IsfsOutboxCommandType.UpdateEmployeeFingerprint, request);
+                    _isfsOutboxRepository.InsertOutboxMessage(employeeId, IsfsOutboxCommandType.EmployeeFingerprint, request);
                 }
                 catch (ClientException)
                 {

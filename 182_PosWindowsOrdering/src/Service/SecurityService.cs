@@ -15,7 +15,7 @@ public static class SecurityService
 		{
 		case Pos.InStoreClientService.Data.LoginStatus.AlreadyLoggedIn:
 		{
-			Pos.Clients.Terminal terminal = ServiceProvider.Instance.ResolveInstance<IClientInterface>().GetTerminals().GetById(duplicateTerminalId);
+			Pos.Clients.Terminal terminal = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>().GetTerminals().GetById(duplicateTerminalId);
 			// Falls back to generic text when the duplicate terminal id is unknown or 0.
 			result = string.Format(Pos.Windows.Ordering.Resources.UserMessages.AlreadyLoggedIn, (terminal == null) ? "another terminal" : terminal.Name);
 			break;
@@ -27,7 +27,7 @@ public static class SecurityService
 		case Pos.InStoreClientService.Data.LoginStatus.FutureEmploymentDate:
 			result = Pos.Windows.Ordering.Resources.UserMessages.InvalidLogin;
 			break;
-		case Pos.InStoreClientService.Data.LoginStatus.DuplicateCredentials:
+		case Pos.InStoreClientService.Data.LoginStatus.DuplicatedCredentials:
 			result = Pos.Windows.Ordering.Resources.UserMessages.DuplicateCredentials;
 			break;
 		case Pos.InStoreClientService.Data.LoginStatus.InvalidCard:
