@@ -62,7 +62,7 @@ namespace Syrator.Windows
         /// H, S and L come back scaled to 0..255. For example, red (255,0,0) gives H 0, S 255, L
         /// 127.
         /// </summary>
-        public static ColorHSL RGBtoHSL(System.Windows.Media.Color colorRGB)
+        public static ColorHSL RGBtoHSL(this System.Windows.Media.Color colorRGB)
         {
             float r = (float)colorRGB.R / 256;
             float g = (float)colorRGB.G / 256;
@@ -132,7 +132,7 @@ namespace Syrator.Windows
         /// Inverse of RGBtoHSL on the same 0..255 scale. Zero saturation returns a grey whose
         /// channels all equal L.
         /// </summary>
-        public static System.Windows.Media.Color HSLtoRGB(ColorHSL colorHSL)
+        public static System.Windows.Media.Color HSLtoRGB(this ColorHSL colorHSL)
         {
             double r, g, b;
             double h = (double)colorHSL.H / 256;

@@ -913,5 +913,12 @@ namespace Pos
         /// Order Confirmation Display Selector
         /// </summary>
         OrderConfirmationDisplaySelection = 184,
+
+        // named by the client core's controls (179): numpad function keys and close, party list, stick/fire, kitchen video category
+        ExecuteFunction = 185,
+        Close = 186,
+        ExitPerson = 187,
+        ItemStickFireFunction = 188,
+        KitchenVideoCategory = 189,
     }
 }

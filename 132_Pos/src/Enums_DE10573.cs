@@ -214,7 +214,9 @@ namespace Pos {
 		Flat,
 		Gradient,
 		SemiShaded,
-		Shaded
+		Shaded,
+		// gradient without cell borders, drawn by the client core's order lists (179)
+		GradientNoBorders
 	}
 
 	#endregion
@@ -1275,7 +1277,9 @@ namespace Pos {
 		Ebt,
 		// tenders the client core (179) refuses for pay-at-table or audits as manual card entry
 		StoredValue,
-		CreditCardManual
+		CreditCardManual,
+		// a tab tender, offered for tip adjustment by the client core (179)
+		Tab
 	}
 
 	#endregion

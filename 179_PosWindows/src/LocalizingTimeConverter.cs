@@ -26,7 +26,7 @@ namespace Pos.Windows
             {
                 var utcTime = (DateTime)value;
                 // The result is a DateTime, so the binding's StringFormat "g" still applies to it.
-                return PosWindowsClient.ClientInterface.CurrentLocation.Options.Location.GetLocalTime(utcTime);
+                return PosWindowsClient.ClientInterface.Settings.Options.Location.GetLocalTime(utcTime);
             }
 
             return null;

@@ -142,7 +142,7 @@ namespace Pos.Windows
                 this.ProductHistory = soldItems.Values.ToList();
             }
 
-            var card = service.CurrentLocation.LoyaltyCards.GetById(this.Customer.LoyaltyCardId);
+            var card = service.Settings.LoyaltyCards.GetById(this.Customer.LoyaltyCardId);
             this.CardType = card == null ? "Not Available" : card.Name;
 
             if (lastClose != DateTime.MinValue)

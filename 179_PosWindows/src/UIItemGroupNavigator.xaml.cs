@@ -73,7 +73,7 @@ namespace Pos.Windows
             _layoutRoot.Background = buttonBrush;
             _layoutRoot.BorderBrush = borderBrush;
             _layoutRoot.CornerRadius = new CornerRadius(SourceControl.CornerRadius);
-            m_mainWrapPanel.Orientation = SourceControl.Orientation;
+            m_mainWrapPanel.Orientation = (Orientation)SourceControl.Orientation;
             // Padding matches the corner radius so that buttons stay clear of the rounded corners;
             // a radius of 8 gives 8 units of padding on every side.
             _layoutRoot.Padding = new Thickness(SourceControl.CornerRadius);

@@ -165,7 +165,7 @@ namespace Pos.Windows
             userDefinedButton.Margin = new Thickness(10, 10, 0, 0);
             userDefinedButton.VerticalAlignment = VerticalAlignment.Top;
 
-            if (_menu != null && _menu.DisplayMode == MenuDisplayMode.Grid)
+            if (_menu != null && _menu.DisplayMode == MenuDisplayMode.Literal)
             {
                 var row = GetRow(item.Position);
                 var column = GetColumn(item.Position);
@@ -218,7 +218,7 @@ namespace Pos.Windows
         {
             if (_menu != null)
             {
-                if (_menu.DisplayMode == MenuDisplayMode.Wrap)
+                if (_menu.DisplayMode == MenuDisplayMode.Sorted)
                 {
                     m_mainWrapPanel.Visibility = Visibility.Visible;
                     _mainGrid.Visibility = Visibility.Collapsed;
@@ -227,7 +227,7 @@ namespace Pos.Windows
                     // so the grid is not paged.
                     SupportsPaging = true;
                 }
-                else if (_menu.DisplayMode == MenuDisplayMode.Grid)
+                else if (_menu.DisplayMode == MenuDisplayMode.Literal)
                 {
                     _mainGrid.Visibility = Visibility.Visible;
                     m_mainWrapPanel.Visibility = Visibility.Collapsed;
@@ -290,7 +290,7 @@ namespace Pos.Windows
         //Override the default showbuttons since grids do not have to abide by the  ActualWidth constraint.
         protected override void ShowButtons(List<UserDefinedButtonControl> userDefinedButtons)
         {
-            if (_menu != null && _menu.DisplayMode == MenuDisplayMode.Grid)
+            if (_menu != null && _menu.DisplayMode == MenuDisplayMode.Literal)
             {
                 _mainGrid.Children.Clear();
                 foreach (UserDefinedButtonControl userDefinedButton in userDefinedButtons)

@@ -129,7 +129,7 @@ namespace Pos.Windows
                     PosWindowsClient.ClientInterface.Settings.ModifierGroups.GetById(modifierGroupId);
 
                 var modifierGroupItem = modifierGroup?.Items.FirstOrDefault(i => i.ItemId == item.Id);
-                if (modifierGroupItem?.PriceMethod == ModifierPriceMethod.UseFixedPrice)
+                if (modifierGroupItem?.PriceMethod == ModifierPriceMethod.ModifierPrice)
                 {
                     decimalPrice = modifierGroupItem.Price;
                 }

@@ -261,7 +261,7 @@ namespace Pos.Windows
 							};
 						}
 
-						if (SourceControl.Behavior != ButtonBehavior.None)
+						if (SourceControl.Behavior != ButtonBehavior.Unassigned)
 						{
 							ParentPanel.ProcessControlClick(SourceControl);
 						}

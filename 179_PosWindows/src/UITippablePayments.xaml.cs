@@ -16,6 +16,7 @@ using Pos.Windows.Controls.Panels.AdjustTips;
 using System.ComponentModel;
 using Pos.Groups;
 using Pos.Settings;
+using Pos.Windows.Helper;
 
 
 namespace Pos.Windows

@@ -171,7 +171,7 @@ namespace Pos.Windows
                 // through it.
                 var finalHeight = txtSize.Height + 5;
 
-                if (this.SourceControl.VerticalTextAlignment != VerticalAlignmentType.Middle)
+                if (this.SourceControl.VerticalTextAlignment != VerticalAlignmentType.Center)
                 {
                     finalHeight += this.SourceControl.Thickness;
                 }

@@ -17,7 +17,7 @@ namespace Pos.Windows.Notifications
 
         public PaymentCompletedHandler()
         {
-            _paymentDeviceEventListener = ServiceProvider.Instance.ResolveInstance<IPaymentDeviceEventListener>(false);
+            _paymentDeviceEventListener = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IPaymentDeviceEventListener>(false);
         }
 
         public Task Handle(PaymentCompletedEvent notification, CancellationToken cancellationToken)

@@ -256,10 +256,10 @@ namespace Pos.Windows.Utilities
       public void ShutdownApplication()
       {
          //resolving the ServiceManager if it is registered
-         var serviceManager = ServiceProvider.Instance?.ResolveInstance<IServiceManager>(false);
+         var serviceManager = Syrator.Services.ServiceProvider.Instance?.ResolveInstance<IServiceManager>(false);
 
          //Disconnecting from signalr hub
-         var hub = ServiceProvider.Instance?.ResolveInstance<IInStoreHubClientInterface>(false);
+         var hub = Syrator.Services.ServiceProvider.Instance?.ResolveInstance<IInStoreHubClientInterface>(false);
          hub?.DisconnectFromHub();
         
          serviceManager?.Dispose();

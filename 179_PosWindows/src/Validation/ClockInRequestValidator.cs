@@ -39,11 +39,11 @@ namespace Pos.Windows.Validation
                 {
                     return UserMessages.CannotLoginWithCard;
                 }
-                if (loginType == LoginType.Finger && job.CanLoginWithFinger == false)
+                if (loginType == LoginType.Fingerprint && job.CanLoginWithFinger == false)
                 {
                     return UserMessages.CannotLoginWithFinger;
                 }
-                if (loginType == LoginType.PIN && job.CanLoginWithPin == false)
+                if (loginType == LoginType.Pin && job.CanLoginWithPin == false)
                 {
                     return UserMessages.CannotLoginWithPin;
                 }                

@@ -193,7 +193,7 @@ namespace Pos.Windows.ViewModels
                     break;
                 case PartyFilters.Finished:
                     filteredParties =
-                        PosWindowsClient.ClientInterface.Parties.Where(p => partyIds.Contains(p.Value.Id) && p.Value.Status == PartyStatus.CheckedOut).Select(p => p.Value);
+                        PosWindowsClient.ClientInterface.Parties.Where(p => partyIds.Contains(p.Value.Id) && p.Value.Status == PartyStatus.Finished).Select(p => p.Value);
                     break;
                 case PartyFilters.Paged:
                     filteredParties =
@@ -209,7 +209,7 @@ namespace Pos.Windows.ViewModels
                     break;
                 case PartyFilters.Waiting:
                     filteredParties =
-                        PosWindowsClient.ClientInterface.Parties.Where(p => partyIds.Contains(p.Value.Id) && p.Value.Status == PartyStatus.Entered).Select(p => p.Value);
+                        PosWindowsClient.ClientInterface.Parties.Where(p => partyIds.Contains(p.Value.Id) && p.Value.Status == PartyStatus.Waiting).Select(p => p.Value);
                     break;
                 default:
                     filteredParties = PosWindowsClient.ClientInterface.Parties.Where(p => partyIds.Contains(p.Value.Id)).Select(p => p.Value).ToList();

@@ -15,7 +15,7 @@ namespace Pos.Hardware.Devices
 		public static Syrator.Hardware.BarCodeReader.BarCodeReader Initialize()
 		{
 			// Resolved outside the try, so a resolution failure propagates to the caller.
-			var loggerFactory = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
+			var loggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
 			_logger = loggerFactory.CreateLogger(typeof(BarCodeReaderManager).Name);
 			Syrator.Hardware.BarCodeReader.BarCodeReader barCodeReader = null;
 

@@ -129,7 +129,7 @@ namespace Pos.Windows.Ordering
 			IPagerTransmitter result = null;
 			try
 			{
-				_loggerFactory = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
+				_loggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
 				_logger = _loggerFactory.CreateLogger(typeof(PagerManager));
 
 				var onPremisePagingOptions = Settings.Options.System.OnPremisePaging;

@@ -26,6 +26,20 @@ namespace Pos.Common.Mvvm.Base
             return true;
         }
 
+        /// <summary>
+        /// As SetProperty, and runs onChanged after a change.
+        /// </summary>
+        protected bool SetProperty<T>(ref T field, T value, System.Action onChanged, [CallerMemberName] string propertyName = null)
+        {
+            if (!SetProperty(ref field, value, propertyName))
+            {
+                return false;
+            }
+
+            onChanged?.Invoke();
+            return true;
+        }
+
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
