@@ -6,6 +6,8 @@ namespace Syrator.Hardware
     public enum BarCodeReaderModel
     {
         None,
-        Serial
+        Serial,
+        // the model named for OPOS readers by the terminal's barcode reader manager (138); the OPOS type ignores the model
+        Opos
     }
 }

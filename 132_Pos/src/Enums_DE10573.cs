@@ -95,7 +95,9 @@ namespace Pos {
 		/// Starts at 1, so zero stands for no interface chosen.
 		/// </summary>
 		Ethernet = 1,
-		Serial
+		Serial,
+		// every POS client drives the pager, as the terminal's pager manager (138) reads it
+		PosClient
 	}
 
 	#endregion

@@ -18,7 +18,14 @@ namespace Pos.Clients {
 		SynchronizationFailure,
 		Unsynchronized,
 		// not yet known (read only by the client core's synchronization tracker, 179)
-		Unknown
+		Unknown,
+		// the terminal's connection states as the client core's status services (179) report them
+		None,
+		Connected,
+		Disconnected,
+		ConnectedToServer,
+		Syncing,
+		SyncError
 	}
 
 	#endregion

@@ -20,6 +20,8 @@ namespace Pos.InterprocessCommunication.Services
     public enum ServiceType
     {
         InStoreUiLessApplication,
-        InStoreWindowsService
+        InStoreWindowsService,
+        // the upgrade form, told by the client core's primary upgrade task (179) to cancel its downloads
+        UpgradeForm
     }
 }

@@ -59,7 +59,14 @@ namespace Pos.State.Data
         Installing =    4,
 
         /// <summary />
-        Installed =     5
+        Installed =     5,
+
+        // the steps of the client core's upgrade tasks (179): pending, download, install, and the end states
+        Pending,
+        Download,
+        Install,
+        Cancel,
+        Failed
     }
 
     /// <summary>

@@ -61,7 +61,7 @@ namespace Pos.Windows.Service
 
 			// The key and options are read on each call, so a key or URL stored later is picked up
 			// by the next authenticator created.
-			return new InStoreFrontendServiceAuthenticator(options, accessKey, _requestSigner, _logger);
+			return new InStoreFrontendServiceAuthenticator(options, accessKey, _requestSigner);
 		}
 	}
 }

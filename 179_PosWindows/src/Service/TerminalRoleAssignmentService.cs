@@ -112,7 +112,7 @@ namespace Pos.Windows.Service
             _logger.LogInformation("Promoting terminal to Backup Primary");
             PromoteToBackupPrimary(endpointDetails);
          }
-         else if (_client.TerminalType == TerminalType.WorkstationRequiringOperator &&
+         else if (_client.TerminalType == TerminalType.Register &&
                   _inStoreTopologyService != null &&
                   _inStoreTopologyService.IsSelfSufficient() &&
                   _client.ClientInterface.CurrentTerminalId != endpointDetails.TerminalId)
@@ -130,7 +130,7 @@ namespace Pos.Windows.Service
          {
             _logger.LogInformation("Server Endpoint changed. New Server Endpoint is " + newServerEndpoint +
                                    $" (TerminalID:{endpointDetails.TerminalId}, MachineId: {endpointDetails.MachineId})");
-            _client.Settings.SetEndpoint(EndpointType.Server, ipAddress, serverPort);
+            _client.Settings.SetEndpoint(EndpointType.ServerEndPoint, ipAddress, serverPort);
             _client.Settings.Save();
             ServerEndpointChanged?.Invoke(this, EventArgs.Empty);
          }

@@ -206,14 +206,14 @@ namespace Pos.Windows.Service
             var isLocalTerminal = IsLocalTerminal(newEvent.TerminalId);
             switch (newEvent.Type)
             {
-                case Pos.State.Events.Event.EmployeeSignedIn:
+                case Pos.State.Events.Event.LoggedIn:
                     if (isLocalTerminal)
                     {
                         _employeeId = newEvent.EmployeeId;
                     }
                     UpdateTerminalInformation(newEvent.TerminalId, newEvent.EmployeeId);
                     return;
-                case Pos.State.Events.Event.EmployeeSignedOut:
+                case Pos.State.Events.Event.LoggedOut:
                     if (isLocalTerminal)
                     {
                         _employeeId = 0;

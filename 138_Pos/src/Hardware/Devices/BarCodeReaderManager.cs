@@ -43,14 +43,14 @@ namespace Pos.Hardware.Devices
 
 					switch (barCodeReaderType)
 					{
-						case BarCodeReaderType.SerialDevice:
+						case BarCodeReaderType.Serial:
 							// Serial readers are always driven as the CR3500 model.
-							barCodeReader.SetType(barCodeReaderType, BarCodeReaderModel.CR3500);
+							barCodeReader.SetType(barCodeReaderType, BarCodeReaderModel.Serial);
 							barCodeReaderSettings.Port = (uint)orderingTerminal.BarCodeReaderPort;
 							break;
 
-						case BarCodeReaderType.Opos:
-							barCodeReader.SetType(BarCodeReaderType.Opos, BarCodeReaderModel.Opos);
+						case BarCodeReaderType.OPOS:
+							barCodeReader.SetType(BarCodeReaderType.OPOS, BarCodeReaderModel.Opos);
 							barCodeReaderSettings.OposName = orderingTerminal.BarCodeReaderName;
 							break;
 

@@ -45,7 +45,7 @@ namespace Pos.Hardware.Devices
 						// Only the OPOS type creates a device; any other non-None type leaves the
 						// dispenser null and the Initialize call below throws, which the outer
 						// catch logs.
-						if (currentTerminal.CoinDispenserType == CoinDispenserType.Opos)
+						if (currentTerminal.CoinDispenserType == CoinDispenserType.OPOS)
 						{
 							_dispenser = new OposCoinDispenser();
 							settings.Location = currentTerminal.CoinDispenserName;
@@ -74,7 +74,7 @@ namespace Pos.Hardware.Devices
 					{
 						// A missing file is expected only when the OPOS runtime is absent; for
 						// other types it goes to the outer catch.
-						if (currentTerminal.CoinDispenserType == CoinDispenserType.Opos)
+						if (currentTerminal.CoinDispenserType == CoinDispenserType.OPOS)
 						{
 							LogError(fne, "Failed initializing OPOS Coin Dispenser");
 						}

@@ -94,7 +94,7 @@ namespace Pos.Hardware.Devices
 				{
 					try
 					{
-						_logger = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>().CreateLogger(typeof(DrawerManager));
+						_logger = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>().CreateLogger(typeof(DrawerManager));
 						LogDiagnostic("Initializing cash drawers");
 						ClientInterface client = PosWindowsClient.ClientInterface;
 						HashSet<int> initializePrintersDrawer = new HashSet<int>();
@@ -130,13 +130,13 @@ namespace Pos.Hardware.Devices
 							// printer instead.
 							switch (drawer.Type)
 							{
-								case DrawerType.Opos:
+								case DrawerType.OPOS:
 									clientDrawer.Server = new OposCashDrawer();
 									break;
 								case DrawerType.PosForDotNet:
 									clientDrawer.Server = new PosForDotNetCashDrawer();
 									break;
-								case DrawerType.SerialPort:
+								case DrawerType.Serial:
 									clientDrawer.Server = new SerialCashDrawer();
 									settings.ComPort = (int)drawer.PortNumber;
 									break;
@@ -148,7 +148,7 @@ namespace Pos.Hardware.Devices
 								clientDrawer.Initialize(settings);
 								if (drawer.IsCompulsory)
 								{
-									if (drawer.Type == DrawerType.Printer)
+									if (drawer.Type == DrawerType.PrinterInterface)
 									{
 										//Only subscribe to printer status for cash drawers if it is the first drawer for the printer
 										if (!initializePrintersDrawer.Contains(drawer.PrinterId))
@@ -233,9 +233,9 @@ namespace Pos.Hardware.Devices
 					{
 						// Printer drawers set to OpenMinus report their state inverted, so Open
 						// and Close are swapped before broadcast.
-						if (cashDrawer.Type == DrawerType.Printer && cashDrawer.OpenStatusPhase == OpenStatusPhase.OpenMinus)
+						if (cashDrawer.Type == DrawerType.PrinterInterface && cashDrawer.OpenStatusPhase == OpenStatusPhase.Low)
 						{
-							status = status == CashDrawerStatus.Close ? CashDrawerStatus.Open : CashDrawerStatus.Close;
+							status = status == CashDrawerStatus.Closed ? CashDrawerStatus.Open : CashDrawerStatus.Closed;
 						}
 
 						// An unknown drawer is reported as not compulsory with its status
@@ -286,7 +286,7 @@ namespace Pos.Hardware.Devices
 				}
 
 				// A printer drawer needs no server; any other type without one counts as closed.
-				if (client.CashDrawers.GetById(drawer.Id).Type != DrawerType.Printer && drawer.Server == null)
+				if (client.CashDrawers.GetById(drawer.Id).Type != DrawerType.PrinterInterface && drawer.Server == null)
 				{
 					return false;
 				}
@@ -298,12 +298,12 @@ namespace Pos.Hardware.Devices
 					{
 						switch (drawer.Type)
 						{
-							case DrawerType.Opos:
+							case DrawerType.OPOS:
 							case DrawerType.PosForDotNet:
-							case DrawerType.SerialPort:
+							case DrawerType.Serial:
 								isDrawerOpen = drawer.IsDrawerOpen();
 								break;
-							case DrawerType.Printer:
+							case DrawerType.PrinterInterface:
 								if (_clientPrinters.TryGetValue(drawer.PrinterId, out IClientPrinter bu200Client))
 								{
 									// A printer missing from the map counts as closed.
@@ -327,12 +327,12 @@ namespace Pos.Hardware.Devices
 			{
 				switch (drawer.Type)
 				{
-					case DrawerType.Opos:
+					case DrawerType.OPOS:
 					case DrawerType.PosForDotNet:
-					case DrawerType.SerialPort:
+					case DrawerType.Serial:
 						drawer.OpenDrawer();
 						break;
-					case DrawerType.Printer:
+					case DrawerType.PrinterInterface:
 						if (_clientPrinters.TryGetValue(drawer.PrinterId, out IClientPrinter printer) && printer != null)
 						{
 							printer.OpenDrawer(drawer.DrawerNumber);
@@ -367,7 +367,7 @@ namespace Pos.Hardware.Devices
 						return false;
 					}
 
-					if (client.CashDrawers.GetById(drawer.Id).Type != DrawerType.Printer && drawer.Server == null)
+					if (client.CashDrawers.GetById(drawer.Id).Type != DrawerType.PrinterInterface && drawer.Server == null)
 					{
 						return false;
 					}
@@ -461,16 +461,16 @@ namespace Pos.Hardware.Devices
 							{
 								switch (drawer.Type)
 								{
-									case DrawerType.Opos:
+									case DrawerType.OPOS:
 									case DrawerType.PosForDotNet:
-									case DrawerType.SerialPort:
+									case DrawerType.Serial:
 										if (drawer.Server != null)
 										{
 											drawer.Server.OnCashDrawerStatusChangeEvent -= OnCashDrawerStatusChanged;
 										}
 
 										break;
-									case DrawerType.Printer:
+									case DrawerType.PrinterInterface:
 										//Only unsubscribe from printer status for cash drawers if it is the last drawer for the printer
 										if (!terminatedPrinters.Contains(drawer.PrinterId))
 										{

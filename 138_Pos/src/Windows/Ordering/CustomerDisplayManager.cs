@@ -58,19 +58,19 @@ namespace Pos.Windows.Ordering
 								settings.ComPort = (int)posTerminal.CustomerDisplayPort;
 								settings.DisplayWidth = 20;
 								break;
-							case CustomerDisplayType.Noritake:
+							case CustomerDisplayType.NORITAKE:
 								_display = new NoritakeCustomerDisplay();
 								settings.BaudRate = 9600;
 								settings.ComPort = (int)posTerminal.CustomerDisplayPort;
 								settings.DisplayWidth = 20;
 								break;
-							case CustomerDisplayType.Pos7300:
+							case CustomerDisplayType.POS7300:
 								_display = new Pos7300CustomerDisplay();
 								settings.BaudRate = 9600;
 								settings.ComPort = (int)posTerminal.CustomerDisplayPort;
 								settings.DisplayWidth = 20;
 								break;
-							case CustomerDisplayType.Opos:
+							case CustomerDisplayType.OPOS:
 								_display = new OposCustomerDisplay();
 								settings.Location = posTerminal.CustomerDisplayName;
 								break;
@@ -113,7 +113,7 @@ namespace Pos.Windows.Ordering
 					{
 						// A missing file is tolerated only for OPOS displays. For other types it
 						// is rethrown and the outer catch logs it.
-						if (posTerminal.CustomerDisplayType == CustomerDisplayType.Opos)
+						if (posTerminal.CustomerDisplayType == CustomerDisplayType.OPOS)
 						{
 							if (_logger != null)
 							{

@@ -34,7 +34,7 @@ namespace Pos.Windows.Ordering
 					result = new HmePagerTransmitter(pagerSettings, _loggerFactory.CreateLogger<HmePagerTransmitter>());
 				}
 				break;
-				case OnPremisePagingType.LrsSerial:
+				case OnPremisePagingType.Lrs:
 				{
 					result = new LrsSerialPagerTransmitter(pagerSettings, _loggerFactory.CreateLogger<LrsSerialPagerTransmitter>());
 				}
@@ -83,7 +83,7 @@ namespace Pos.Windows.Ordering
 					break;
 				// Serial paging needs BaudRate, ComPort, Handshake and Parity all set. A null
 				// value throws InvalidOperationException from .Value.
-				case OnPremisePagingType.LrsSerial:
+				case OnPremisePagingType.Lrs:
 					result = new Syrator.Hardware.PagerSettings()
 					{
 						BaudRate = onPremisePagingOptions.BaudRate.Value,
@@ -153,7 +153,7 @@ namespace Pos.Windows.Ordering
 				logger?.LogError(exception, "PagerManager error during initialization");
 				// A PagerException is shown to staff as well as logged. Other errors are only
 				// logged.
-				PosClientMessageBox.Show(exception.Message + "\n\n" + Resources.PagerTransmitterInitializationFailed);
+				PosClientMessageBox.Show(exception.Message + "\n\n" + Pos.Hardware.Properties.Resources.PagerTransmitterInitializationFailed);
 			}
 			catch (Exception exception)
 			{

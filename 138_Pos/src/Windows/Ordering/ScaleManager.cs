@@ -31,7 +31,7 @@ namespace Pos.Windows.Ordering
                 _logger = logger;
                 var settings = new ScaleSettings();
 
-                if (posScale.Model == ScaleModel.MettlerToledo)
+                if (posScale.Model == ScaleModel.Mettler_Toldeo)
                 {
                     // _scale is assigned before Initialize and Open. If either throws,
                     // IsScaleConfigured still returns true.
@@ -39,8 +39,8 @@ namespace Pos.Windows.Ordering
 
                     settings.BaudRate = posScale.BaudRate;
                     settings.ComPort = (int)posScale.ComPort;
-                    settings.Handshake = posScale.Handshake;
-                    settings.Parity = posScale.Parity;
+                    settings.Handshake = (System.IO.Ports.Handshake)posScale.Handshake;
+                    settings.Parity = (System.IO.Ports.Parity)posScale.Parity;
                 }
                 else
                 {

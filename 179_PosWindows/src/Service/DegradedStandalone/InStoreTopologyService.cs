@@ -82,7 +82,7 @@ namespace Pos.Windows.Service.DegradedStandalone
         public bool AreAllRegistersConnected()
         {
             // Grab the local topology + only those registers that have connected (ignore first time setup where no terminal in IST has ever connected)
-            var localTopology = CurrentInStoreTopology.GetTerminals().Where(i => i.HasConnected && i.TerminalType == Pos.Clients.TerminalType.StationaryTill);
+            var localTopology = CurrentInStoreTopology.GetTerminals().Where(i => i.HasConnected && i.TerminalType == Pos.Clients.TerminalType.Register);
             // All() is true on an empty list too, so a store where no stationary till has
             // connected yet also lands here once this terminal has connected today.
             if (localTopology.All(x => x.Id == _clientInterface.CurrentTerminalId) && _inStoreTopologyRepository.HasConnectedForCurrentBusinessDate())

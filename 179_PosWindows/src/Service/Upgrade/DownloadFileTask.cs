@@ -28,6 +28,14 @@ namespace Pos.Windows.Service.Upgrade
             _webClient.DownloadFileAsync(sourcePath, destinationPath, userToken);
         }
 
+        /// <summary>
+        /// Stops the running download; DownloadFileCompleted then reports it as cancelled.
+        /// </summary>
+        public void CancelAsync()
+        {
+            _webClient.CancelAsync();
+        }
+
         public void Dispose()
         {
             _webClient.CancelAsync();

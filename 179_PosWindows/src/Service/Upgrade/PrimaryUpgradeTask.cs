@@ -258,7 +258,7 @@ namespace Pos.Windows.Service.Upgrade
 
             foreach (var i in providedTerminalTypes)
             {
-                var clientId = TerminalHelper.GetClientIdByType(i);
+                var clientId = Pos.Clients.TerminalHelper.GetClientIdByType(i);
                 var destinationPath = UpgradeHelper.GetDestinationPath(i, version);
                 var sourcePath = GetSourcePath(upgradeUrl, i, version);
                 var info = new TerminalUpgradeInfo(i, clientId, destinationPath, sourcePath);

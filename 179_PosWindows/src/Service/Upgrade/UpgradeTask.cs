@@ -253,7 +253,7 @@ namespace Pos.Windows.Service.Upgrade
 
         protected bool DoesCurrentInstallerExist()
         {
-            var thisTerminalType = TerminalHelper.GetTypeByClientId(PosWindowsClient.Instance.Id);
+            var thisTerminalType = Pos.Clients.TerminalHelper.GetTypeByClientId(PosWindowsClient.Instance.Id);
             var newFileName = Version.ToString(3) + ".msi";
             var upgradeCachePath = UpgradeHelper.GetDestinationDirectory();
 
@@ -555,7 +555,7 @@ namespace Pos.Windows.Service.Upgrade
 
             ShutdownRuntime();
 
-            var thisTerminalType = TerminalHelper.GetTypeByClientId(PosWindowsClient.Instance.Id);
+            var thisTerminalType = Pos.Clients.TerminalHelper.GetTypeByClientId(PosWindowsClient.Instance.Id);
 
             // These arguments run a silent install with verbose logging to a file named after the
             // terminal type, for example RegisterInstall.log.
