@@ -148,6 +148,8 @@ namespace Pos {
 		Serial,
 		Elo = 3,
 		USB = 4,
+		// every POS client drives the pager, as the terminal's pager manager (138) reads it
+		PosClient
 	}
 
 	#endregion
@@ -321,6 +323,8 @@ namespace Pos {
 		Simple,
 		SimpleLarge,
 		FullText,
+		// gradient without cell borders, drawn by the client core's order lists (179)
+		GradientNoBorders
 	}
 
 	#endregion
@@ -1650,6 +1654,8 @@ namespace Pos {
 		Paymentech,
 		StoreCredit,
 		Voucher,
+		// a tab tender, offered for tip adjustment by the client core (179)
+		Tab
 	}
 
 	#endregion
