@@ -21,6 +21,7 @@ using Xunit;
 namespace Enterprise.Tests.Payment
 {
     /// <summary>The register's contactless payment service (125): a POS order pushed to the provider with the location's digital service fee.</summary>
+    [Collection("The register's client")]
     public class ContactlessPaymentServiceTests
     {
         private class Answer : IInterceptor
