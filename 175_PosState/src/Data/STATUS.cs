@@ -26,7 +26,11 @@ namespace Pos.State.Data
         /// <summary>
         /// The journal entry wraps an event that is not yet stored (no id or sequence).
         /// </summary>
-        Staged
+        Staged,
+        /// <summary>
+        /// The journal entry's event was sent to the other terminals (the register's terminal role, 186).
+        /// </summary>
+        Sent
     }
 
     /// <summary />

@@ -1,9 +1,7 @@
 using System;
-using Pos.Core.Logging.Splunk;
 using Pos.Messages;
 using Pos.Register.Hosting;
 using Pos.State;
-using Pos.State.Eftpos;
 using Pos.State.Events;
 using Pos.Windows;
 

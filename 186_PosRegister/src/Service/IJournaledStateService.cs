@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Pos.Core.Logging.Splunk;
 using Pos.Historical;
 using Pos.InStoreClientService.Message;
 using Pos.Register.Data;

@@ -1,4 +1,3 @@
-using Pos.Core.Logging.Splunk;
 using Pos.Register.Hosting;
 using Pos.Register.Service;
 using Pos.Register.Synchronization.Interfaces;

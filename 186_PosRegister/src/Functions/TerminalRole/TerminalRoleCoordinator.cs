@@ -16,6 +16,7 @@ using Pos.Windows.Interfaces;
 using Pos.Windows.Interfaces.DegradedStandalone;
 using Pos.Windows.Service;
 using Terminal = Pos.Clients.Terminal;
+using IInStoreTopologyService = Pos.Windows.Interfaces.IInStoreTopologyService;
 
 namespace Pos.Register.Functions.TerminalRole
 {
@@ -234,7 +235,7 @@ namespace Pos.Register.Functions.TerminalRole
                     // backup; other tills just get the details back in the reply.
                     if (backupTerminalDetails.TerminalId == request.TerminalId)
                     {
-                        _state.ReportEvent(evt, statusToSend: JournalEntryStatus.Sent);
+                        _state.ReportEvent(evt, status: JournalEntryStatus.Sent);
                     }
 
                     _logger.LogInformation($"Sending backup Primary details [TerminalId:{evt.TerminalId}" +
@@ -371,7 +372,7 @@ namespace Pos.Register.Functions.TerminalRole
                     // With the feature off, tills are pointed back at this till's own address,
                     // with an empty machine id and terminal id zero.
                     var evt = new ChangeServerEndpointEvent(_client.Settings.Connection.EndPoint.Address, string.Empty, 0);
-                    _state.ReportEvent(evt, statusToSend: JournalEntryStatus.Sent);
+                    _state.ReportEvent(evt, status: JournalEntryStatus.Sent);
                 }
                 else
                 {
@@ -382,7 +383,7 @@ namespace Pos.Register.Functions.TerminalRole
                     {
                         _logger.LogInformation("EnableBackupPrimary Feature Flag turned ON. Updating ServerEndpoint details");
                         var evt = new ChangeServerEndpointEvent(backupPrimary.Name, backupPrimary.MachineId, backupPrimary.Id);
-                        _state.ReportEvent(evt, statusToSend: JournalEntryStatus.Sent);
+                        _state.ReportEvent(evt, status: JournalEntryStatus.Sent);
                     }
                     else
                     {
