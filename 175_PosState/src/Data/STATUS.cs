@@ -28,6 +28,10 @@ namespace Pos.State.Data
         /// </summary>
         Staged,
         POSTED,
+        /// <summary>
+        /// The journal entry's event was sent to the other terminals (the register's terminal role, 186).
+        /// </summary>
+        Sent
     }
 
     /// <summary />
