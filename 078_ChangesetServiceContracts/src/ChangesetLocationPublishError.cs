@@ -17,6 +17,7 @@ namespace ChangesetService.Contracts
 		[DataMember] public ChangesetLocationPublishErrorCode ErrorCode { get; set; }
 		[DataMember] public List<string> ValidationErrors { get; set; } = new List<string>();
 		[DataMember] public List<string> ValidationWarnings { get; set; } = new List<string>();
+		[DataMember] public string Message { get; set; }
 
 		protected void Read(IReader reader)
 		{
@@ -24,6 +25,7 @@ namespace ChangesetService.Contracts
 			ApplyErrors = reader.ReadObjectList<ChangesetApplyError>();
 			ValidationErrors = ReadStrings(reader);
 			ValidationWarnings = ReadStrings(reader);
+			Message = reader.ReadStringNull();
 		}
 
 		protected void Write(IWriter writer)
@@ -32,6 +34,7 @@ namespace ChangesetService.Contracts
 			writer.WriteObjectList(ApplyErrors ?? new List<ChangesetApplyError>());
 			WriteStrings(writer, ValidationErrors);
 			WriteStrings(writer, ValidationWarnings);
+			writer.WriteStringNull(Message);
 		}
 
 		private static List<string> ReadStrings(IReader reader)

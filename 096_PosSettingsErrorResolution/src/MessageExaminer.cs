@@ -267,10 +267,10 @@ namespace Pos.Settings.ErrorResolution
 
         private bool ExamineIdNotFoundErrorForButton(Button button, IdNotFoundError message, SourceInfo sourceInfo)
         {
-            ButtonBehavior buttonBehavior = NodeToLocationSettingsMapper.GetButtonBehavior(button.Behavior);
+            Pos.ButtonBehavior buttonBehavior = NodeToLocationSettingsMapper.GetButtonBehavior(button.Behavior);
             ButtonBehaviorParameters buttonBehaviorParameters = ButtonBehaviorParameters.Create(buttonBehavior, button.BehaviorParameters);
             List<string> context = MessageExaminer.SplitContext(message.Context);
-            if (buttonBehavior == ButtonBehavior.ExecuteMacro)
+            if (buttonBehavior == Pos.ButtonBehavior.ExecuteMacro)
             {
                 return this.ExamineIdNotFoundErrorForMacroButton(button, message, sourceInfo, buttonBehaviorParameters as ExecuteMacroParameters, context);
             }

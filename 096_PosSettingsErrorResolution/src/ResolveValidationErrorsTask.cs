@@ -64,7 +64,7 @@ namespace Pos.Settings.ErrorResolution
                 _resolutions = _examiner.Resolutions;
                 // Flattens the source ids of all resolutions into one set, so duplicates shared
                 // between resolutions collapse into a single entry.
-                _resolutionSourceIdLookup = _resolutions.SelectMany(i => i.SourceIds).ToHashSet();
+                _resolutionSourceIdLookup = CollectionHelper.ToHashSet(_resolutions.SelectMany(i => i.SourceIds));
                 return true;
             }
 

@@ -16,13 +16,15 @@ namespace Pos.Settings.ChangesetPackages
         /// Runs once before the first use of any helper method, so every Mapper call below sees
         /// both profiles; the static Mapper is configured for the whole process.
         /// </summary>
+        private static readonly IMapper Mapper;
+
         static ChangesetPackageHandlerHelper()
         {
-            Mapper.Initialize(cfg =>
+            Mapper = new MapperConfiguration(cfg =>
             {
                 cfg.AddProfile<ChangesetProfile>();
                 cfg.AddProfile<ChangesetLocationPublishErrorProfile>();
-            });
+            }).CreateMapper();
         }
 
 
@@ -36,7 +38,7 @@ namespace Pos.Settings.ChangesetPackages
         {
             foreach (var applyError in locationApplyError.ApplyErrors)
             {
-                var contractErrorItem = Mapper.Map<Item, ChangesetItem>(applyError.Item);
+                var contractErrorItem = Mapper.Map<Pos.Settings.Changes.Item, ChangesetItem>(applyError.Item);
                 foreach (var changeset in package.Changesets)
                 {
                     // Matching relies on ChangesetItem equality after mapping, so an item is found

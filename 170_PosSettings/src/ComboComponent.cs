@@ -9,11 +9,10 @@ namespace Pos.Settings
 	/// One component of a combo and the items that fill it.
 	/// </summary>
 	[DataContract]
-	public class ComboComponent : KeyedSettingsObject
+	public class ComboComponent : NamedSettingsObject
 	{
 		private bool _isPrimary;
 		private List<ComboItem> _items = new List<ComboItem>();
-		private string _name;
 
 		[DataMember]
 		public bool IsPrimary
@@ -29,13 +28,6 @@ namespace Pos.Settings
 			set { SetProperty(ref _items, value); }
 		}
 
-		[DataMember]
-		public string Name
-		{
-			get { return _name; }
-			set { SetProperty(ref _name, value); }
-		}
-
 		/// <summary>
 		/// The fields follow the base fields, in the same order in Read and Write.
 		/// </summary>
@@ -44,7 +36,6 @@ namespace Pos.Settings
 			base.Read(reader);
 			_isPrimary = reader.ReadBoolean();
 			_items = reader.ReadObjectList<ComboItem>();
-			_name = reader.ReadStringNull();
 		}
 
 		protected override void Write(IWriter writer)
@@ -52,7 +43,6 @@ namespace Pos.Settings
 			base.Write(writer);
 			writer.WriteBoolean(_isPrimary);
 			writer.WriteObjectList(_items);
-			writer.WriteStringNull(_name);
 		}
 	}
 }

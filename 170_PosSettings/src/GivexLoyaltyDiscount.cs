@@ -14,6 +14,14 @@ namespace Pos.Settings
 		private int _discountId;
 		private decimal _pointValue;
 
+		/// <summary>
+		/// Upper bound for PointValue, as for the Heartland discounts; setting the property does not enforce it.
+		/// </summary>
+		public static decimal MaxValuePoint
+		{
+			get { return 999999999.99M; }
+		}
+
 		[DataMember]
 		public int DiscountId
 		{

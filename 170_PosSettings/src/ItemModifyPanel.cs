@@ -8,7 +8,7 @@ namespace Pos.Settings
 	/// The panel shown to modify an item.
 	/// </summary>
 	[DataContract]
-	public class ItemModifyPanel : KeyedSettingsObject
+	public class ItemModifyPanel : KeyedSettingsObject, IItemPanel
 	{
 		int _panelId;
 		int? _screenId;

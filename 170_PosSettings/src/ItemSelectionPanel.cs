@@ -8,7 +8,7 @@ namespace Pos.Settings
 	/// A panel on which an item can be selected.
 	/// </summary>
 	[DataContract]
-	public class ItemSelectionPanel : KeyedSettingsObject
+	public class ItemSelectionPanel : KeyedSettingsObject, IItemPanel
 	{
 		int _panelId;
 		int? _screenId;

@@ -16,12 +16,12 @@ namespace Pos.Settings
 		private bool _enforceDateRanges;
 		private bool _enforceDays;
 		private bool _enforceTimeRanges;
-		private TimeSpan _endTime;
+		private TimeSpan? _endTime;
 		private bool _isActive;
 		private List<ItemPriceChange> _itemPriceChanges = new List<ItemPriceChange>();
 		private List<PriceChangeDestination> _priceChangeDestinations = new List<PriceChangeDestination>();
 		private DateTime? _startDate;
-		private TimeSpan _startTime;
+		private TimeSpan? _startTime;
 
 		[DataMember]
 		public Days? Days
@@ -59,7 +59,7 @@ namespace Pos.Settings
 		}
 
 		[DataMember]
-		public TimeSpan EndTime
+		public TimeSpan? EndTime
 		{
 			get { return _endTime; }
 			set { SetProperty(ref _endTime, value); }
@@ -94,7 +94,7 @@ namespace Pos.Settings
 		}
 
 		[DataMember]
-		public TimeSpan StartTime
+		public TimeSpan? StartTime
 		{
 			get { return _startTime; }
 			set { SetProperty(ref _startTime, value); }
@@ -111,12 +111,12 @@ namespace Pos.Settings
 			_enforceDateRanges = reader.ReadBoolean();
 			_enforceDays = reader.ReadBoolean();
 			_enforceTimeRanges = reader.ReadBoolean();
-			_endTime = reader.ReadTimeSpan();
+			_endTime = reader.ReadTimeSpanNull();
 			_isActive = reader.ReadBoolean();
 			_itemPriceChanges = reader.ReadObjectList<ItemPriceChange>();
 			_priceChangeDestinations = reader.ReadObjectList<PriceChangeDestination>();
 			_startDate = reader.ReadDateTimeNull();
-			_startTime = reader.ReadTimeSpan();
+			_startTime = reader.ReadTimeSpanNull();
 		}
 
 		protected override void Write(IWriter writer)
@@ -127,12 +127,12 @@ namespace Pos.Settings
 			writer.WriteBoolean(_enforceDateRanges);
 			writer.WriteBoolean(_enforceDays);
 			writer.WriteBoolean(_enforceTimeRanges);
-			writer.WriteTimeSpan(_endTime);
+			writer.WriteTimeSpanNull(_endTime);
 			writer.WriteBoolean(_isActive);
 			writer.WriteObjectList(_itemPriceChanges);
 			writer.WriteObjectList(_priceChangeDestinations);
 			writer.WriteDateTimeNull(_startDate);
-			writer.WriteTimeSpan(_startTime);
+			writer.WriteTimeSpanNull(_startTime);
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace Pos.Settings
 	public class RoundingOptions : OwnedSettingsObject
 	{
 		private bool _isEnabled;
-		private RoundingMethod _roundingMethod;
+		private RoundingMethod? _roundingMethod;
 		private decimal? _roundToValue;
 
 		[DataMember]
@@ -23,7 +23,7 @@ namespace Pos.Settings
 		}
 
 		[DataMember]
-		public RoundingMethod RoundingMethod
+		public RoundingMethod? RoundingMethod
 		{
 			get { return _roundingMethod; }
 			set { SetProperty(ref _roundingMethod, value); }
@@ -43,7 +43,7 @@ namespace Pos.Settings
 		{
 			base.Read(reader);
 			_isEnabled = reader.ReadBoolean();
-			_roundingMethod = (RoundingMethod)reader.ReadByte();
+			_roundingMethod = (RoundingMethod?)reader.ReadByteNull();
 			_roundToValue = reader.ReadDecimalNull();
 		}
 
@@ -51,7 +51,7 @@ namespace Pos.Settings
 		{
 			base.Write(writer);
 			writer.WriteBoolean(_isEnabled);
-			writer.WriteByte((byte)_roundingMethod);
+			writer.WriteByteNull((byte?)_roundingMethod);
 			writer.WriteDecimalNull(_roundToValue);
 		}
 	}

@@ -27,6 +27,20 @@ namespace Pos.Settings.Validation {
             return false;
         }
 
+        /// <summary>
+        /// Whether the promotion is applied to orders by itself; coupons and other kinds never are.
+        /// </summary>
+        public static Boolean IsAutomaticallyApplied(this Promotion promotion) {
+            switch (promotion) {
+                case BogoPromotion bogo: return bogo.AutomaticallyApply;
+                case ComboPromotion combo: return combo.AutomaticallyApply;
+                case GiftCardPromotion giftCard: return giftCard.AutomaticallyApply;
+                case OrderReductionPromotion orderReduction: return orderReduction.AutomaticallyApply;
+            }
+
+            return false;
+        }
+
         #endregion
     }
 }

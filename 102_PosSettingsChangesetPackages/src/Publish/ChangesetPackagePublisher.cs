@@ -19,6 +19,7 @@ using Syrator.FeatureFlags.Abstractions;
 using Changeset = Pos.Settings.Changes.Changeset;
 using ChangesetApplyError = ChangesetService.Contracts.ChangesetApplyError;
 
+using ChangesetPublishStatus = ChangesetService.Contracts.ChangesetPublishStatus;
 namespace Pos.Settings.ChangesetPackages.Publish
 {
 	/// <summary>
@@ -254,7 +255,7 @@ namespace Pos.Settings.ChangesetPackages.Publish
                 _publisherArg.ImageIds, _publisherArg.LocationIds,
                 _publisherArg.SoundIds);
 
-            var featureFlagServiceFactory = ServiceProvider.Instance.ResolveInstance<IFeatureFlagServiceFactory>();
+            var featureFlagServiceFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IFeatureFlagServiceFactory>();
 
             var validateSettingsTask = new ValidateNodeSettingsTask(nodeSettings, nodeSettingsFactory,
                 featureFlagServiceFactory, _publisherArg.GroupId);

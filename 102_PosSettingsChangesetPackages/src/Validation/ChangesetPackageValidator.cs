@@ -16,6 +16,7 @@ using Syrator.Services;
 using System.Collections.Generic;
 using System.Linq;
 
+using ChangesetPublishStatus = ChangesetService.Contracts.ChangesetPublishStatus;
 namespace Pos.Settings.ChangesetPackages.Validation
 {
     /// <summary>
@@ -239,7 +240,7 @@ namespace Pos.Settings.ChangesetPackages.Validation
             var locationId = _validatorArg.LocationSettings.LocationId;
 
             var validatorFactory = new NodeSettingsValidatorFactory(nodeSettings, _validatorArg.WebContentIds, _validatorArg.ImageIds, _validatorArg.LocationIds, _validatorArg.SoundIds);
-            var factory = ServiceProvider.Instance.ResolveInstance<IFeatureFlagServiceFactory>(false);
+            var factory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IFeatureFlagServiceFactory>(false);
             var validationTask = new ValidateNodeSettingsTask(nodeSettings, validatorFactory, factory, _validatorArg.GroupId);
 
             validationTask.Execute();

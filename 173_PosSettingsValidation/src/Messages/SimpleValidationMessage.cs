@@ -15,7 +15,7 @@ namespace Pos.Settings.Validation.Messages
         /// <summary>
         /// Unlike the property errors, the caller chooses the severity.
         /// </summary>
-        public SimpleValidationMessage(object source, int code, string message, ValidationMessageSeverity severity, string context = null) 
+        public SimpleValidationMessage(object source, int code = 0, string message = null, ValidationMessageSeverity severity = ValidationMessageSeverity.Error, string context = null) 
             : base(source, code, severity, context)
         {
             _message = message;

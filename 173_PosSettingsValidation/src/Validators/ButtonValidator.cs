@@ -860,7 +860,7 @@ namespace Pos.Settings.Validation.Validators
         {
             // The default modifier code is accepted without a lookup, because it may not be stored
             // among the configured modifier codes.
-            if (modifierCodeId != ModifierCode.Default.Id)
+            if (modifierCodeId != Pos.ModifierCode.Default.Id)
             {
                 var modifierCode = this.ValidationContext.GetKeyedSettingsObject<ModifierCode>(i => i.ModifierCodes, modifierCodeId);
                 if (modifierCode == null)

@@ -403,7 +403,7 @@ namespace Pos.Settings.Validation.Validators
 					var error = new DuplicateIdInCollectionError(panels, 0, itemPanels[0].ScreenId, "ScreenId", DataType.Screen);
 					if (itemPanels[0].ScreenId == null)
 					{
-						error.GetUserMessageOverride = () => string.Format(ValidationMessages.ObjectUsedMoreThanOnce, Messages.MessageUtilities.FormatSubjectObject(ValidationMessages.Any, DataType.Screen));
+						error.GetUserMessageOverride = () => string.Format(ValidationMessages.ObjectUsedMoreThanOnce, MessageUtilities.FormatSubjectObject(ValidationMessages.Any, DataType.Screen));
 					}
 
 					AddMessage(error);
