@@ -5,7 +5,7 @@ using Pos.Windows;
 
 namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 {
-    public class VerifonePrintTask : Syrator.Hardware.PaymentDevice.Core.PrintTask
+    public class VerifonePrintTask : Pos.Loyalty.Core.Tasks.PrintTask
     {
         public VerifonePrintTask(IOrderingPrintService orderingPrintHelper, IClientInterface clientInterface)
             : base(orderingPrintHelper, clientInterface)
