@@ -211,7 +211,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
             switch (paymentDevicePaymentType)
             {
                 case PaymentDevicePaymentType.Credit:
-                    return PaymentType.Credit;
+                    return PaymentType.CreditCard;
 
                 case PaymentDevicePaymentType.Debit:
                     return PaymentType.Debit;

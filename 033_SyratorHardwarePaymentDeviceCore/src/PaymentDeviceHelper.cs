@@ -153,10 +153,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
                 switch (PaymentDeviceSettings?.GetCustomerInformationType)
                 {
                     case GetCustomerInformationType.EmailAddress:
-                        actionType = PaymentDeviceActionType.CaptureCustomerEmail;
+                        actionType = PaymentDeviceActionType.GetCustomerEmailAddress;
                         break;
                     case GetCustomerInformationType.PhoneNumber:
-                        actionType = PaymentDeviceActionType.CaptureCustomerPhoneNumber;
+                        actionType = PaymentDeviceActionType.GetCustomerPhoneNumber;
                         break;
                 }
             }
@@ -195,11 +195,11 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
             switch (paymentType)
             {
-                case PaymentType.Credit:
+                case PaymentType.CreditCard:
                     return PaymentDevicePaymentType.Credit;
                 case PaymentType.Debit:
                     return PaymentDevicePaymentType.Debit;
-                case PaymentType.Gift:
+                case PaymentType.GiftCard:
                     return PaymentDevicePaymentType.Gift;
                 case PaymentType.Ebt:
                     return PaymentDevicePaymentType.Ebt;

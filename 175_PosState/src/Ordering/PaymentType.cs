@@ -18,10 +18,6 @@ namespace Pos.State.Ordering
         CheckoutTips = 9,
         Other = 10,
         StoreValue = 11,
-        MoneyTransfer = 12,
-        // the names the payment-device core (033) uses for the same tenders
-        Credit = CreditCard,
-        Gift = GiftCard,
-        EbtCard = Ebt
+        MoneyTransfer = 12
     }
 }

@@ -46,10 +46,6 @@ namespace Pos.Settings.Layout.Buttons.Parameters
     /// <summary>
     /// Get a gift card tender.
     /// </summary>
-    GetGiftCardTender,
-
-    // the names the payment-device core (033) uses for the two customer information actions
-    CaptureCustomerEmail = GetCustomerEmailAddress,
-    CaptureCustomerPhoneNumber = GetCustomerPhoneNumber
+    GetGiftCardTender
   }
 }
