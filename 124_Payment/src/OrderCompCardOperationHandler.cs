@@ -130,7 +130,7 @@ namespace Payment
 
         protected virtual void ShowMessageBox(string message)
         {
-            PosClientMessageBox.Show(message, Syrator.MessageBoxIcon.Information);
+            PosClientMessageBox.Show(message, Pos.Windows.Enums.MessageBoxIconType.Information);
         }
     }
 }

@@ -342,7 +342,7 @@ namespace Payment
 
         protected virtual void ShowMessageBox(string message)
         {
-            PosClientMessageBox.Show(message, Syrator.MessageBoxIcon.Information);
+            PosClientMessageBox.Show(message, Pos.Windows.Enums.MessageBoxIconType.Information);
         }
 
         protected virtual void SetOwnerWindow(System.Windows.Window window)

@@ -10,6 +10,7 @@ namespace Pos.CompCard.Core
         /// </summary>
         CardNumber,
         CardBalances,
-        AmountToAdd
+        AmountToAdd,
+        RemainingBalance
     }
 }
