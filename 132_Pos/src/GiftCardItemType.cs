@@ -26,6 +26,16 @@ namespace Pos
         /// <summary>
         /// The reload.
         /// </summary>
-        Reload = 3
+        Reload = 3,
+        // the name the register's reports (186) use
+        Cashout = CashOut,
+        AddValue = 4,
+        Sell = 5,
+        Exchange = 6,
+        Other = 7,
+        All = 8,
+        ChangeIssueGiftCards = 9,
+        RecipientIssueGiftCards = 10,
+
     }
 }
