@@ -108,7 +108,7 @@ namespace Pos.Loyalty.Beanstalk
         {
             if (this.SelectedAccount == null)
             {
-                PosClientMessageBox.Show(Resources.PleaseSelectAnAccount, MessageBoxButton.OK);
+                PosClientMessageBox.Show(Properties.Resources.PleaseSelectAnAccount, MessageBoxButton.OK);
                 return;
             }
 
@@ -163,7 +163,7 @@ namespace Pos.Loyalty.Beanstalk
             // At least one field must be populated
             if (string.IsNullOrEmpty(memberIdentifier))
             {
-                PosClientMessageBox.Show(Resources.PleaseEnterSearchValue, MessageBoxButton.OK);
+                PosClientMessageBox.Show(Properties.Resources.PleaseEnterSearchValue, MessageBoxButton.OK);
                 return;
             }
 
@@ -171,7 +171,7 @@ namespace Pos.Loyalty.Beanstalk
             {
                 // A ClientException from the wait action shows its message and leaves the earlier
                 // results in place. Other exceptions are not caught here.
-                WindowController.PerformWaitAction(Resources.ContactingLoyaltyProcessor,
+                WindowController.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor,
                     () =>
                     {
                         beanstalkResults = _beanstalkLoyaltyProvider.LookupCustomer(memberIdentifier, false);

@@ -18,7 +18,7 @@ using Pos.Utilities;
 using Pos.Windows;
 using Pos.Windows.Exceptions;
 using IClientInterface = Pos.Windows.IClientInterface;
-using PaymentBase = Pos.State.Ordering.PaymentBase;
+using PaymentBase = Pos.State.Ordering.IPayment;
 
 namespace Pos.Loyalty.Beanstalk
 {
@@ -431,7 +431,7 @@ namespace Pos.Loyalty.Beanstalk
                     var discountItemIdsList = new IdList();
                     // A line-item discount applies to the items selected in the main window. Other
                     // granularities pass an empty list.
-                    if (discount.Granularity == DiscountGranularity.LineItem)
+                    if (discount.Granularity == DiscountGranularity.Items)
                     {
                         discountItemIdsList = new IdList(_orderingMainWindow?.GetSelectedItems().Select(x=>x.Id));  
                     }

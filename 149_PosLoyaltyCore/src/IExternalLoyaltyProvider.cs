@@ -14,7 +14,14 @@ namespace Pos.Loyalty.Core
 		/// <summary>
 		/// When set, RedeemRewardsTask skips its card number prompt and passes null account info.
 		/// </summary>
-		HasCustomRedemptionPrompt = 0x1
+		HasCustomRedemptionPrompt = 0x1,
+		RequiresCustomer = 0x2,
+		EnableLookup = 0x4,
+		HandlesGiftCardTransactions = 0x8,
+		Loyalty = 0x10,
+		SupportsLayaway = 0x20,
+		EnforceTender = 0x40,
+		CardlessLoyalty = 0x80
 	}
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Pos.Loyalty.Core;
 using Pos.Windows;
@@ -83,7 +84,7 @@ namespace Pos.Loyalty.Fenletec2
         {
             if (_phoneNumber.IsNullOrEmpty() && _emailAddress.IsNullOrEmpty())
             {
-                ShowMessageBox(Resources.EmailOrPhoneRequired);
+                ShowMessageBox(Properties.Resources.EmailOrPhoneRequired);
                 return;
             }
             if (IsFormTextValid())
@@ -115,7 +116,7 @@ namespace Pos.Loyalty.Fenletec2
             // Check to see if phone number contains number and '-' ONLY
             if (!Regex.IsMatch(formattedPhone, @"^[\d-]+$"))
             {
-                ShowMessageBox(Resources.PhoneNumberInvalidFormat);
+                ShowMessageBox(Properties.Resources.PhoneNumberInvalidFormat);
                 return false;
             }
 
@@ -125,7 +126,7 @@ namespace Pos.Loyalty.Fenletec2
             // has 7 and fails.
             if (formattedPhoneWithoutDash.Length < 8 || formattedPhoneWithoutDash.Length > 11)
             {
-                ShowMessageBox(Resources.InvalidPhoneNumber);
+                ShowMessageBox(Properties.Resources.InvalidPhoneNumber);
                 return false;
             }
             return true;
@@ -149,7 +150,7 @@ namespace Pos.Loyalty.Fenletec2
             // Check to see if email matches format <anything> at least 1 @ <anything> at least 1 . <anything (lowercase only)>
             if (!Regex.IsMatch(formattedEmail, @"^\S+@\S+\.[a-z]+$"))
             {
-                ShowMessageBox(Resources.EmailInvalidFormat);
+                ShowMessageBox(Properties.Resources.EmailInvalidFormat);
                 return false;
             }
 

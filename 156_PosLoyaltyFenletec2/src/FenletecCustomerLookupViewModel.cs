@@ -137,13 +137,13 @@ namespace Pos.Loyalty.Fenletec2
                 // numeric-only message.
                 if (!Regex.IsMatch(formattedPhone, @"^\d+$"))
                 {
-                    ShowMessageBox(Resources.PhoneNumberNumericOnly);
+                    ShowMessageBox(Properties.Resources.PhoneNumberNumericOnly);
                     return false;
                 }
                 // Digits only here (no dashes), 8 to 11 of them.
                 if (formattedPhone.Length < 8 || formattedPhone.Length > 11)
                 {
-                    ShowMessageBox(Resources.InvalidPhoneNumber);
+                    ShowMessageBox(Properties.Resources.InvalidPhoneNumber);
                     return false;
                 }
             }

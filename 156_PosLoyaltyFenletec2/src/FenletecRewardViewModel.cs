@@ -14,7 +14,7 @@ namespace Pos.Loyalty.Fenletec2
         /// Maps a basket discount to a display reward. DiscountDetails must not be null, or this
         /// throws.
         /// </summary>
-        public static FenletecRewardViewModel GetRewardViewModel(Fenletec.PosLib.Common.Models.DiscountBasketItem discount, bool isSelected = false)
+        public static FenletecRewardViewModel GetRewardViewModel(global::Fenletec.PosLib.Common.Models.DiscountBasketItem discount, bool isSelected = false)
         {
             return new FenletecRewardViewModel()
             {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrator.Credit;
-using Syrator.PosLogic;
 using Pos.Clients;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.VELDALIX.Client;
@@ -11,7 +10,6 @@ using Pos.Loyalty.VELDALIX.Entities;
 using Pos.Loyalty.VELDALIX.Exceptions;
 using Pos.Loyalty.VELDALIX.Requests;
 using Pos.Loyalty.VELDALIX.Responses;
-using Pos.Loyalty.VELDALIX.Settings;
 using Pos.Loyalty.Veldalix.Windows;
 using Pos.Ordering;
 using Pos.Settings;
@@ -944,9 +942,9 @@ namespace Pos.Loyalty.VELDALIX
         /// is added only when the order has at least one discount. For example, one tender of 10.00
         /// with subtotal 9.00 and tax 1.00 yields three entries.
         /// </summary>
-        private Payment[] BuildPayments(Order order)
+        private Entities.Payment[] BuildPayments(Order order)
         {
-            var payments = new List<Payment>();
+            var payments = new List<Entities.Payment>();
             var cardToken = GetCardTokenOfCreditCardPayment(order);
 
             var eligiblePayments = order?.Payments?.Where(x => x.Deleted == false)

@@ -7,5 +7,9 @@ namespace Pos.Windows
     /// </summary>
     public class PosBaseWindow : BaseWindow
     {
+        /// <summary>
+        /// Whether the window shows the wide on-screen keyboard; the loyalty dialogs then take their owner's full width.
+        /// </summary>
+        public bool HasExpandedKeyboard { get; set; }
     }
 }

@@ -10,7 +10,6 @@ using Fenletec.PosLib.Common.Models;
 using Pos.Loyalty.Fenletec2.Exceptions;
 using Newtonsoft.Json;
 using Fenletec.PosLib.Common.Enums;
-using Fenletec.PosLib.Common.Extensions;
 using System.Reflection;
 
 namespace Pos.Loyalty.Fenletec2.Client
@@ -332,7 +331,7 @@ namespace Pos.Loyalty.Fenletec2.Client
             // Status 202 is rejected here, while the request overload accepts it.
             FenletecResponse<T2> response = func.Invoke();
 
-            if (response is null || response.Status != 200 || response.Data is null)
+            if (response is null || response.Status != ResponseStatus.OK || response.Data is null)
             {
                 // With no message, the text names the delegate's compiler method, not the API
                 // call.
@@ -381,11 +380,11 @@ namespace Pos.Loyalty.Fenletec2.Client
 
             // Only 422 and 404 map to Fenletec2Exception; any other status outside 200 and 202
             // becomes a plain Exception below.
-            if (response?.Status == 422 || response?.Status == 404) // If Unprocessable Entity or Not Found
+            if (response?.Status == ResponseStatus.UNPROCESSABLE_ENTITY || response?.Status == ResponseStatus.NOTFOUND) // If Unprocessable Entity or Not Found
                 throw new Fenletec2Exception(response.Message);
 
             // Both 200 and 202 count as success, but only when Data is present.
-            if ((response is null || (response.Status != 200 && response.Status != 202)) || response.Data is null)
+            if ((response is null || (response.Status != ResponseStatus.OK && response.Status != ResponseStatus.ACCEPTED)) || response.Data is null)
             {
                 string message = response?.Message ?? $"Unexpected error while sending {typeof(T1).Name}";
                 throw new Exception(message);

@@ -7,6 +7,7 @@ namespace Fenletec.PosLib.Common.Enums
     {
         SANDBOX = 0,
         PRODUCTION = 1,
-        Sandbox = SANDBOX
+        Sandbox = SANDBOX,
+        Staging = 2
     }
 }
