@@ -41,7 +41,7 @@ namespace Syrator.Integration.OrderEvents
             _chefCustom = new ChefCustom();
             _orderTranslator = new OrderTranslator(locationSettings);
 
-            var settingsFactory = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(true);
+            var settingsFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(true);
             // Without a settings factory the name list is empty, so no receivers are set up and
             // every event is dropped after translation.
             _orderStatusNames = settingsFactory?.GetOrderStatusEventsTypeNames() ?? new string[0];

@@ -69,5 +69,46 @@ namespace Enterprise.Tests.Register
             Assert.Empty(ClockOut(false, 3));
             Assert.Empty(ClockOut(true, 4));
         }
+
+        [Fact]
+        public void AStateEventRaisesAnAlertThatIsStoredAndSentToTheInStoreService()
+        {
+            var proxies = new ProxyGenerator();
+            // The schema manager keeps its file beside the assembly.
+            string database = "alerts-" + Guid.NewGuid().ToString("N");
+            var sent = new System.Collections.Concurrent.BlockingCollection<Pos.InStoreClientService.Message.AlertNotificationRequest>();
+            var isfs = proxies.CreateInterfaceProxyWithoutTarget<InStoreFrontendService.TerminalClient.ITerminalInStoreFrontendService>(new Answer(i =>
+            {
+                if (i.Method.Name == "SubmitAlertNotificationRequest") sent.Add((Pos.InStoreClientService.Message.AlertNotificationRequest)i.Arguments[0]);
+                return null;
+            }));
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Windows.Service.IInStoreFrontendServiceFactory>(
+                proxies.CreateInterfaceProxyWithoutTarget<Pos.Windows.Service.IInStoreFrontendServiceFactory>(new Answer(i => isfs)));
+            var employee = new Pos.Employee { Id = 12, FirstName = "Ann", LastName = "Lee" };
+            var state = proxies.CreateInterfaceProxyWithoutTarget<IState>(new Answer(i => i.Method.Name == nameof(IState.GetEmployee) ? employee : i.Method.Name == "get_BusinessDate" ? (object)DateTime.Today : null));
+            var client = proxies.CreateInterfaceProxyWithoutTarget<IClientInterface>(new Answer(i => i.Method.Name == "get_State" ? state : i.Method.Name == "get_LocationId" ? (object)Guid.Empty : null));
+            var alerts = new Dictionary<int, Alert> { [5] = new Alert { Id = 5, Type = AlertType.AutoClockOut, Active = true, Settings = new AutoClockOutAlertSettings() } };
+            var configuration = proxies.CreateInterfaceProxyWithoutTarget<Pos.Register.Alerting.Interfaces.IAlertConfigurationService>(new Answer(i => i.Method.Name == "GetAlerts" ? alerts : null));
+            var schema = new Pos.Register.Data.Schema.RegisterKeyValueSchemaManager(NullLogger<Pos.Register.Data.Schema.IKeyValueSchemaManager>.Instance, database);
+            schema.Initialize();
+            var repository = new Pos.Register.Alerting.Data.NotificationRepository(new Pos.Register.Data.DataAccess.RegisterKeyValueRepository<Pos.Register.Data.Models.AlertNotificationModel>(schema, NullLogger<Pos.Common.Data.DataAccess.IRepository<Guid, Pos.Register.Data.Models.AlertNotificationModel>>.Instance));
+            var notifications = new Pos.Register.Alerting.Services.AlertNotificationService(NullLogger<Pos.Register.Alerting.Interfaces.IAlertNotificationService>.Instance, repository, client);
+            var service = new Pos.Register.Alerting.Services.AlertService(NullLogger<Pos.Register.Alerting.Interfaces.IAlertService>.Instance, NullLoggerFactory.Instance, configuration, notifications, client,
+                proxies.CreateInterfaceProxyWithoutTarget<Pos.Register.Alerting.Interfaces.IOvertimeMonitor>(new Answer(i => null)),
+                proxies.CreateInterfaceProxyWithoutTarget<Pos.Register.Alerting.Interfaces.IShiftExceedsMonitor>(new Answer(i => null)));
+
+            service.OnStateEventProcessedAsync(this, new PosEventArgs(new ClockOutEvent { ClockOutEmployeeId = 12, IsAutoClockOut = true, BusinessDate = DateTime.Today }, default));
+
+            Assert.True(sent.TryTake(out var request, TimeSpan.FromSeconds(20)));
+            var notification = request.Notifications.Single();
+            Assert.Equal(5, notification.AlertId);
+            Assert.Contains("Ann Lee", notification.Details);
+            // Once sent, the stored notification is deleted.
+            for (int i = 0; i < 50 && repository.GetAll().Any(); i++) System.Threading.Thread.Sleep(100);
+            Assert.Empty(repository.GetAll());
+            string file = schema.GetDatabaseFilePath();
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            System.IO.File.Delete(file);
+        }
     }
 }

@@ -122,7 +122,7 @@ namespace Chef.Transformer.Chef
                 Balance = parOrder.Balance,
                 SubTotal = isRefund ? parOrder.Balance : parOrder.SubTotal,
                 Number = parOrder.Number,
-                Items = isRefund ? GetItems(parOrder.Entries.GetItems(GetItemOptions.Service).Where(x => x.Voided == true)) : GetItems(parOrder.GetActiveItems()),
+                Items = isRefund ? GetItems(parOrder.Entries.GetItems(GetItemOptions.ActiveAndVoid).Where(x => x.Voided == true)) : GetItems(parOrder.GetActiveItems()),
                 IsRefund = parOrder.Refund,
                 Payments = GetPayments(parOrder.Payments),
                 IsTaxExempt = parOrder.TaxExempt,

@@ -139,7 +139,7 @@ namespace Pos.Register.StateSynchronization.Repository
         private void ClearJournals(IDataAccess dataAccess)
         {
             const string cmdText = "DELETE FROM [Journal]";
-            dataAccess.ExecuteNonQuery(cmdText);
+            dataAccess.ExecuteNonQuery(cmdText, new SqlCeParameter[0]);
         }
 
         private void Insert(IDataAccess dataAccess, JournalRow journalRow)
@@ -185,7 +185,7 @@ namespace Pos.Register.StateSynchronization.Repository
         {
             // SQL Server Compact returns @@IDENTITY as a numeric value, so it is read as decimal
             // and cast to int.
-            return (int) dataAccess.ExecuteScalarNull<decimal>("SELECT @@IDENTITY");
+            return (int) dataAccess.ExecuteScalarNull<decimal>("SELECT @@IDENTITY", new SqlCeParameter[0]);
         }
     }
 }

@@ -74,6 +74,14 @@ namespace Pos.Windows.Enums
         /// <summary>
         /// This is the catch all uninterpretable failure indicator
         /// </summary>
-        UnknownError
+        UnknownError,
+        /// <summary>
+        /// The register failed to replay the journal entries it took from the in-store frontend service (169)
+        /// </summary>
+        UnableToProcessLocalEvents,
+        /// <summary>
+        /// The journal entries taken from the in-store frontend service are of another version (169)
+        /// </summary>
+        ClientInStoreVersionMismatch
     }
 }

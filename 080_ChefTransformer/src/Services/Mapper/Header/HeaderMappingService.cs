@@ -51,7 +51,7 @@ namespace Chef.Transformer.Services.Mapper.Header
         {
             if (order.IsRefund)
             {
-                return (int) IsOverrring.WholeTransactionVoid;
+                return (int) IsOverring.AllItems;
             }
 
             var deletedItems = order.Items.Where(i => i.IsVoided).ToList();
@@ -59,14 +59,14 @@ namespace Chef.Transformer.Services.Mapper.Header
             {
                 if (deletedItems.Count != order.Items.Count)
                 {
-                    return (int)IsOverrring.VoidPartial;
+                    return (int)IsOverring.PartialItems;
                 } else
                 {
-                    return (int)IsOverrring.WholeTransactionVoid;
+                    return (int)IsOverring.AllItems;
                 }
             }
 
-            return (int) IsOverrring.None;
+            return (int) IsOverring.NoVoids;
         }
 
         public int UpdateDeletedItems(Order order, TLogHeader currentHeader)
@@ -74,8 +74,8 @@ namespace Chef.Transformer.Services.Mapper.Header
             // The deleted flag is set only when some line is deleted and the order has no
             // payments.
             return order.Items.Any(i => i.IsDeleted) && order.Payments.Count == 0
-                ? (int) DeletedItems.Yes
-                : (int) DeletedItems.No;
+                ? (int) DeletedItems.IsDeleted
+                : (int) DeletedItems.NoDeletes;
         }
 
         public string GetDestinationName(Order order, Dictionary<int, Destination> destinations)

@@ -325,15 +325,15 @@ namespace Chef.Transformer.Services.Mapper.SaleProduct
         {
             if (orderItem.IsDeleted)
             {
-                return (int) SaleProductMode.Delete;
+                return (int) global::Chef.Common.TLog.Common.Mode.IsDeletedBeforeKitchen;
             }
             else if (orderItem.IsVoided)
             {
-                return (int) SaleProductMode.Void;
+                return (int) global::Chef.Common.TLog.Common.Mode.IsVoidedAfterSentKitchen;
             }
             else
             {
-                return (int) SaleProductMode.Regular;
+                return (int) global::Chef.Common.TLog.Common.Mode.RegularSale;
             }
         }
 

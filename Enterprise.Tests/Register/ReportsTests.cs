@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using Castle.DynamicProxy;
+using Pos;
+using Pos.Historical;
+using Pos.Register.Reports;
+using Pos.Reports;
+using Xunit;
+
+namespace Enterprise.Tests.Register
+{
+    /// <summary>The register's reports (168): the sales and product-mix reports of the day's orders.</summary>
+    public class ReportsTests
+    {
+        private class Facade : IInterceptor
+        {
+            public HistoricalOrders Orders = new HistoricalOrders();
+            public Items Items = new Items { [7] = new Item { Id = 7, Name = "Burger" } };
+            public RevenueCenters RevenueCenters = new RevenueCenters { [1] = new RevenueCenter { Id = 1, Name = "Food", Active = true } };
+
+            public void Intercept(IInvocation i)
+            {
+                switch (i.Method.Name)
+                {
+                    case "GetHistoricalOrders": i.ReturnValue = Orders; break;
+                    case "get_Items": i.ReturnValue = Items; break;
+                    case "get_RevenueCenters": i.ReturnValue = RevenueCenters; break;
+                    case "get_Options": i.ReturnValue = new Options { Location = new LocationOptions { TimeZoneId = "UTC" } }; break;
+                    default:
+                        // Every other settings collection and list is empty.
+                        var type = i.Method.ReturnType;
+                        i.ReturnValue = type.IsClass && type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null;
+                        break;
+                }
+            }
+        }
+
+        private static HistoricalOrder Order(bool refund, params HistoricalItem[] items)
+        {
+            var order = new HistoricalOrder { IsRefund = refund, OrderCount = 1, GuestCount = 2, Tax = 1m, TotalSales = 21m, GrossSales = 20m, NetSales = 18m, CreatedTime = DateTime.UtcNow };
+            order.Items.AddRange(items);
+            return order;
+        }
+
+        [Fact]
+        public void TheSalesAndProductMixReportsTotalTheDaysOrders()
+        {
+            var data = new Facade();
+            data.Orders.Add(Order(false,
+                new HistoricalItem { ItemId = 7, RevenueCenterId = 1, ItemNetSales = 9m },
+                new HistoricalItem { ItemId = 7, RevenueCenterId = 1, ItemNetSales = 9m },
+                new HistoricalItem { ItemId = 7, RevenueCenterId = 1, ItemNetSales = 9m, Voided = true }));
+            data.Orders.Add(Order(false, new HistoricalItem { ItemId = 7, RevenueCenterId = 1, ItemNetSales = 9m }));
+            var facade = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IReportFacade>(data);
+
+            var mix = (ProductMixData)new ProductMixReportGenerator(facade).GenerateReport(null);
+            var burger = mix.Details.Single();
+            Assert.Equal(("Burger", "Food", 3, 27m, 9m), (burger.ItemName, burger.RevenueCenterName, burger.TotalQuantity, burger.TotalValue, burger.AveragePrice));
+
+            var sales = (RegisterSalesData)new SalesReportGenerator(facade).GenerateReport(null);
+            Assert.Equal(2m, sales.Summaries[SummaryType.OrderCount].Total);
+            Assert.Equal(42m, sales.Summaries[SummaryType.TotalSales].Total);
+            Assert.Equal(36m, sales.Summaries[SummaryType.NetSales].Total);
+            Assert.Equal(18m, sales.Summaries[SummaryType.OrderAverage].Total);
+            // The summary lines the receipt prints come from the same records.
+            Assert.Contains(ReportHelper.GetOrderedSummary(sales.Summaries, new ReportingOptions()), line => line.Total == 42m);
+        }
+    }
+}
