@@ -18,8 +18,6 @@ namespace Pos
         /// <summary>
         /// SMS.
         /// </summary>
-        SMS = 2,
-
-        Sms = SMS
+        SMS = 2
     }
 }

@@ -33,8 +33,8 @@ namespace Pos {
 		SubstitutionOverridden,
 		// a code ordered at most once (read by the client core, 179)
 		Unique,
-		Extra,
-		Remove = No
+		// a code for more of a modifier, left out of the product mix (168)
+		Extra
 	}
 
 	#endregion
@@ -535,9 +535,7 @@ namespace Pos {
 
 	public enum PettyAccountType : byte {
 		CashIn,
-		CashOut,
-		PaidIn = CashIn,
-		PaidOut = CashOut
+		CashOut
 	}
 
 	#endregion
@@ -1195,8 +1193,7 @@ namespace Pos {
 	public enum SurchargeType : byte {
 		ServiceCharge,
 		Gratuity,
-		NonCashAdjustment,
-		Cover = Gratuity
+		NonCashAdjustment
 	}
 
 	#endregion

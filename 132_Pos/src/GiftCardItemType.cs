@@ -26,8 +26,6 @@ namespace Pos
         /// <summary>
         /// The reload.
         /// </summary>
-        Reload = 3,
-
-        Cashout = CashOut
+        Reload = 3
     }
 }

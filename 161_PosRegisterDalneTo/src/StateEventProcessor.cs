@@ -374,14 +374,14 @@ namespace Pos.Register.DalneTo
             }
             else
             {
-                @do = eventTerminal.TerminalType == TerminalType.KitchenTerminal &&
+                @do = eventTerminal.TerminalType == TerminalType.Kitchen &&
                       eventTerminal.Id == _stateProvider.CurrentTerminalId;
             }
 
             // Events that are not order events log an order id of -1.
             long orderId = @event is IOrderEvent ? ((IOrderEvent)@event).OrderId : -1;
 
-            if (eventTerminal.TerminalType == TerminalType.KitchenTerminal)
+            if (eventTerminal.TerminalType == TerminalType.Kitchen)
             {
                 _logger.LogInformation("Processing event for BDF from kitchen terminal {TerminalId} (ShouldProcess:{ShouldProcess} EventType:{EventType} OrderId:{OrderId}).",
                     eventTerminal.Id,

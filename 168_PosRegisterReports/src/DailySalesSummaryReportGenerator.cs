@@ -89,7 +89,7 @@ namespace Pos.Register.Reports
 
                 foreach (var paidInOut in till.PaidInOuts)
                 {
-                    if (paidInOut.AccountType == PettyAccountType.PaidIn)
+                    if (paidInOut.AccountType == PettyAccountType.CashIn)
                     {
                         returnData.PaidIn += paidInOut.Amount;
                     }
@@ -304,7 +304,7 @@ namespace Pos.Register.Reports
                         {
                             switch (item.GiftCardItemType)
                             {
-                                case GiftCardItemType.Cashout:
+                                case GiftCardItemType.CashOut:
                                     returnData.GiftCardCashOutCount++;
                                     returnData.GiftCardCashOutAmount += gco.Price;
                                     break;

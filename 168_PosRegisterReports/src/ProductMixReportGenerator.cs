@@ -64,7 +64,7 @@ namespace Pos.Register.Reports
             ModifierCode modCode = modifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : _reportFacade.ModifierCodes.GetById(modifier.ModifierCodeId);
             if (modCode != null)
             {
-                if (modCode.Type == ModCodeType.Extra || modCode.Type == ModCodeType.Remove)
+                if (modCode.Type == ModCodeType.Extra || modCode.Type == ModCodeType.No)
                 {
                     return false;
                 }

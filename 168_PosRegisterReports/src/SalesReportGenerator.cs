@@ -141,7 +141,7 @@ namespace Pos.Register.Reports
                     // account type is ignored.
                     switch (inOut.AccountType)
                     {
-                        case PettyAccountType.PaidIn:
+                        case PettyAccountType.CashIn:
                             {
                                 var didId = _reportFacade.DayParts.GetDayPartForTime(
                                     _reportFacade.Options.Location
@@ -160,7 +160,7 @@ namespace Pos.Register.Reports
                                 break;
                             }
 
-                        case PettyAccountType.PaidOut:
+                        case PettyAccountType.CashOut:
                             {
                                 var didId = _reportFacade.DayParts.GetDayPartForTime(
                                     _reportFacade.Options.Location
@@ -498,7 +498,7 @@ namespace Pos.Register.Reports
                     if (historicalSurcharge != null)
                     {
                         // Sum Covers/ Service Fees
-                        if (historicalSurcharge.Type == SurchargeType.Cover)
+                        if (historicalSurcharge.Type == SurchargeType.Gratuity)
                         {
                             _data.Summaries[SummaryType.CoverTotal].DayParts[dayPartId].Amount +=
                                 surcharge.Amount;

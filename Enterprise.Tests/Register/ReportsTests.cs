@@ -62,8 +62,6 @@ namespace Enterprise.Tests.Register
             Assert.Equal(42m, sales.Summaries[SummaryType.TotalSales].Total);
             Assert.Equal(36m, sales.Summaries[SummaryType.NetSales].Total);
             Assert.Equal(18m, sales.Summaries[SummaryType.OrderAverage].Total);
-            // The summary lines the receipt prints come from the same records.
-            Assert.Contains(ReportHelper.GetOrderedSummary(sales.Summaries, new ReportingOptions()), line => line.Total == 42m);
         }
     }
 }

@@ -47,8 +47,7 @@ namespace Pos.Clients {
 		// read only by the client core's event controller (179)
 		Ereceipt,
 		// the master register of the other terminal model the data feed (161) names; no terminal here has it
-		MasterRegister,
-		KitchenTerminal = Kitchen
+		MasterRegister
 	}
 
 	#endregion

@@ -78,7 +78,7 @@ namespace Pos.Register.DalneTo.Mappers
                 {
                     ContactMethod.None => "None",
                     ContactMethod.Pager => "Pager",
-                    ContactMethod.Sms => "SMS",
+                    ContactMethod.SMS => "SMS",
                     _ => stateMethod.ToString()
                 };
 
@@ -105,7 +105,7 @@ namespace Pos.Register.DalneTo.Mappers
                     PaymentType.GiftCertificate => "GiftCertificate",
                     PaymentType.HouseAccount => "HouseAccount",
                     PaymentType.Debit => "Debit",
-                    PaymentType.EBT => "EBT",
+                    PaymentType.Ebt => "EBT",
                     _ => type.ToString()
                 };
 

@@ -18,7 +18,6 @@ namespace Pos.State.Ordering
         CheckoutTips = 9,
         Other = 10,
         StoreValue = 11,
-        MoneyTransfer = 12,
-        EBT = Ebt
+        MoneyTransfer = 12
     }
 }
