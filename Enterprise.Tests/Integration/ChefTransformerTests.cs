@@ -17,8 +17,8 @@ namespace Enterprise.Tests.Integration
             {
                 switch (i.Method.Name)
                 {
-                    case "get_Items": i.ReturnValue = new Items { [100] = new Item { Id = 100, Name = "Burger", Description = "Burger", Plu = "4711", Price = 4.50m } }; break;
-                    case "get_Destinations": i.ReturnValue = new Destinations { [3] = new Destination { Id = 3, Name = "Dine In" } }; break;
+                    case "get_Items": i.ReturnValue = new Items { [100] = new Pos.Item { Id = 100, Name = "Burger", Description = "Burger", Plu = "4711", Price = 4.50m } }; break;
+                    case "get_Destinations": i.ReturnValue = new Destinations { [3] = new Pos.Destination { Id = 3, Name = "Dine In" } }; break;
                     default: i.ReturnValue = Activator.CreateInstance(i.Method.ReturnType); break;
                 }
             }
@@ -40,7 +40,7 @@ namespace Enterprise.Tests.Integration
             Assert.Equal(new[] { 1, 2 }, historical.Items.Select(i => i.Id));
 
             var settings = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ILocationSettings>(new Settings());
-            var log = new TransformationProxy(settings, null).TransformData(ETLDataGenerator.CreateETLExtractedData(order));
+            var log = new TransformationProxy(settings, Microsoft.Extensions.Logging.Abstractions.NullLogger.Instance).TransformData(ETLDataGenerator.CreateETLExtractedData(order));
             Assert.Equal(42L, log.sale_id);
             Assert.Equal(7, log.order_number);
             Assert.Equal(0, log.is_overring);
