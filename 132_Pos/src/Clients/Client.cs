@@ -56,8 +56,7 @@ namespace Pos.Clients {
 		KDS,
 		POS,
 		// the master register of the other terminal model the data feed (161) names; no terminal here has it
-		MasterRegister,
-		KitchenTerminal = Kitchen
+		MasterRegister
 	}
 
 	#endregion
