@@ -80,7 +80,7 @@ namespace Syrator.Hardware.Msr
                         break;
                     }
 
-                case MagStripeType.Usb_HID:
+                case MagStripeType.HID:
                     {
                         // Probes run in a fixed order and the first match wins, so if several
                         // readers are attached the earlier entry is used. If none match, the

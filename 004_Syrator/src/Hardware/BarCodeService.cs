@@ -94,7 +94,8 @@ namespace Syrator.Hardware
 		Serial,
 		Wedge,
 		OPOS,
-		HID
+		HID,
+		SDK,
 	}
 
 	/// <summary>
