@@ -1,6 +1,7 @@
 namespace Pos.InStoreClientService.Hosting
 {
     using System;
+    using System.Collections.Generic;
     using System.Linq;
     using Microsoft.Extensions.Logging;
     using Pos.InStoreClientService.Hosting.RequestHandlers;
@@ -10,6 +11,7 @@ namespace Pos.InStoreClientService.Hosting
     using Pos.State.Events;
     using Pos.State.Exceptions;
     using Pos.State.Ordering;
+    using Pos.State.TillManagement;
     using Pos.State.Validation;
     using Pos.State.Validation.Operations;
     using Syrator.FeatureFlags.Abstractions;
@@ -133,6 +135,64 @@ namespace Pos.InStoreClientService.Hosting
         private int GetNewOrderNumber(int laneId)
         {
             return _state.GetLaneState(laneId)?.GetNextOrderNumber() ?? 0;
+        }
+
+        /// <summary>
+        /// Applies a payment to an open order; the payment takes the order's next unique id, which
+        /// is returned.
+        /// </summary>
+        public int ApplyPayment(ApplyPaymentRequest request)
+        {
+            lock (_state.LockObject)
+            {
+                new ApplyPaymentValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.TenderId, request.Amount, request.Tip,
+                    request.AdditionalInfo, request.PaymentSource, _settings, (ILocationState)_state, request.EndOfDayTriggered).Execute();
+
+                Order order = _state.GetOpenOrder(request.OrderId);
+                int paymentId = order.NextUniqueId;
+                var evt = new ApplyPaymentEvent(request.OrderId, paymentId, request.TenderId, request.TillNumber, request.Amount, request.Tip,
+                    request.AdditionalInfo, request.PaymentSource, request.EndOfDayTriggered);
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+                return paymentId;
+            }
+        }
+
+        /// <summary>
+        /// Checks a till out with the cash declared for it.
+        /// </summary>
+        public void Checkout(CheckoutRequest request)
+        {
+            lock (_state.LockObject)
+            {
+                new CheckoutValidator(request.TerminalId, request.EmployeeId, request.TillNumber, request.DeclaredCash, request.OverShort,
+                    request.ApproverEmployeeId, request.CheckoutType, request.EndOfDayTriggered, _settings, (ILocationState)_state).Execute();
+
+                var evt = new CheckoutEvent(request.EmployeeId, request.TillNumber, request.DeclaredCash, request.OverShort, request.ApproverEmployeeId,
+                    request.PrintReport, request.CheckoutType, request.EndOfDayTriggered, new List<CheckoutTipPayout>());
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+            }
+        }
+
+        /// <summary>
+        /// Closes a paid order, with the change its payments gave.
+        /// </summary>
+        public void CloseOrder(CloseOrderRequest request)
+        {
+            lock (_state.LockObject)
+            {
+                Order order = _state.GetOpenOrder(request.OrderId);
+                decimal change = order.Change;
+                new CloseOrderValidator(request.OrderId, request.EmployeeId, request.ApprovingEmployeeId, request.TerminalId, change,
+                    request.OrderItemAdditionalDataChanges, _settings, (ILocationState)_state, request.TillNumberUsedByEmployeeClosingOrder,
+                    request.EndOfDayTriggered).Execute();
+
+                var evt = new CloseOrderEvent(request.OrderId, GetNormalOrderNumber(order), change, request.ApprovingEmployeeId, request.OrderAdditionalData,
+                    request.OrderItemAdditionalDataChanges, request.WasLoyaltyProcessed, request.TillNumberUsedByEmployeeClosingOrder, request.EndOfDayTriggered);
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+            }
         }
     }
 }

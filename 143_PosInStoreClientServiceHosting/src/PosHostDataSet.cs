@@ -1,0 +1,87 @@
+namespace Pos.InStoreClientService.Hosting
+{
+    using System;
+    using Syrator.Foundation;
+    using Pos.Settings;
+    using Pos.State;
+    using Pos.State.Data;
+    using Pos.State.Events;
+    using Pos.State.Labor;
+    using Pos.State.Ordering;
+    using Pos.State.Processing;
+    using Pos.Synchronization;
+
+    /// <summary>
+    /// The host the store state reports its events to (DataSet.Host): each event the request
+    /// processor reports is applied to the state by the state processor, in the order reported.
+    /// The store database behind the other lookups (customers, future orders, fingerprints,
+    /// shift history, party history, SMS) is not held here; those calls are refused.
+    /// </summary>
+    public class PosHostDataSet : IHostDataSet
+    {
+        private readonly StateProcessor _stateProcessor;
+
+        public PosHostDataSet(int sourceId, StateProcessor stateProcessor)
+        {
+            SourceId = sourceId;
+            _stateProcessor = stateProcessor ?? throw new ArgumentNullException(nameof(stateProcessor));
+        }
+
+        public int SourceId { get; }
+
+        public void ReportEvent(IState state, ILocationSettings settings, EventBase evt, bool fromSync, JournalEntryStatus journalEntryStatus)
+        {
+            var result = _stateProcessor.ProcessEvent(evt, EventProcessOptions.None, journalEntryStatus);
+            if (result.Status != ProcessEventStatus.Success)
+            {
+                throw new InvalidOperationException($"Event {evt.Type} was not applied: {result.Status}");
+            }
+        }
+
+        private static NotSupportedException NoStoreDatabase(string name)
+        {
+            return new NotSupportedException(name + " needs the store database, which this host does not hold.");
+        }
+
+        public Pos.Customer GetCustomer(Guid customerId) => throw NoStoreDatabase(nameof(GetCustomer));
+
+        public Pos.Customer GetCustomerByEmail(string eMailAddress) => throw NoStoreDatabase(nameof(GetCustomerByEmail));
+
+        public Pos.Customer LookupCustomerByAccount(string accountNumber) => throw NoStoreDatabase(nameof(LookupCustomerByAccount));
+
+        public void AddFutureDateOrder(Guid locationId, DateTime createdBusinessDate, Order order) => throw NoStoreDatabase(nameof(AddFutureDateOrder));
+
+        public Order GetFutureDateOrder(Guid locationId, long orderId) => throw NoStoreDatabase(nameof(GetFutureDateOrder));
+
+        public void UpdateFutureDateOrderStatus(Guid locationId, long orderId, FutureDateOrderStatus status, DateTime modifiedTime) =>
+            throw NoStoreDatabase(nameof(UpdateFutureDateOrderStatus));
+
+        public void UpdateFutureDateOrder(Guid locationId, Order order, DateTime modifiedTime) => throw NoStoreDatabase(nameof(UpdateFutureDateOrder));
+
+        public bool HasEmployeeLoggedIn(Guid locationId, DateTime businessDate, int employeeId) => throw NoStoreDatabase(nameof(HasEmployeeLoggedIn));
+
+        public Pos.Employee GetEmployeeByFingerprint(Guid locationId, byte[] fingerprint) => throw NoStoreDatabase(nameof(GetEmployeeByFingerprint));
+
+        public Pos.Synchronization.Fingerprint.FingerprintData GetEmployeeFingerprintData(Guid locationId, int employeeId) =>
+            throw NoStoreDatabase(nameof(GetEmployeeFingerprintData));
+
+        public void SaveFingerprintConsent(Guid locationId, int targetEmployeeId, DateTime consentDate) => throw NoStoreDatabase(nameof(SaveFingerprintConsent));
+
+        public SynchronizationGroups SynchronizeLocalNonStateData(SynchronizationGroups groups) => throw NoStoreDatabase(nameof(SynchronizeLocalNonStateData));
+
+        public Shifts GetShifts(Guid locationId, int employeeId, DateRange dateRange, bool includeDeleted) => throw NoStoreDatabase(nameof(GetShifts));
+
+        public void UpdateForEndOfDay(IState state, ILocationSettings locationSettings, EODCompleteEvent endOfDayCompletedEvent) =>
+            throw NoStoreDatabase(nameof(UpdateForEndOfDay));
+
+        public void ContactParty(IState state, Party party, string message) => throw NoStoreDatabase(nameof(ContactParty));
+
+        public void AddPartyHistory(Guid locationId, DateTime businessDate, Party party, DateTime addTime) => throw NoStoreDatabase(nameof(AddPartyHistory));
+
+        public void RemovePartyHistory(Guid locationId, DateTime businessDate, Party party, DateTime removeTime) => throw NoStoreDatabase(nameof(RemovePartyHistory));
+
+        public void SendBumpSms(IState state, ILocationSettings locationSettings, Order order, int kitchenQueueId) => throw NoStoreDatabase(nameof(SendBumpSms));
+
+        public void SendElectronicReceipt(Guid locationId, Order order) => throw NoStoreDatabase(nameof(SendElectronicReceipt));
+    }
+}
