@@ -135,6 +135,7 @@ namespace Syrator.Hardware
 		KeyboardWedgeEmulation = 11,
 		KeyboardWedgeSyntheticEmulation = 12,
 		WedgeEmulation = 13,
+		SDK,
 	}
 
 	/// <summary>
