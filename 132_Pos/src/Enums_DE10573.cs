@@ -1545,7 +1545,6 @@ namespace Pos {
 		Both,
 		FreeForm,
 		Percent,
-		Cover = Gratuity
 	}
 
 	#endregion
