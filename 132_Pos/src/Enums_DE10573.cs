@@ -52,7 +52,6 @@ namespace Pos {
 		Instruction,
 		ModifierSpecial,
 		Extra,
-		Remove = No,
 		Default,
 		Available,
 		Recipe,
@@ -747,15 +746,10 @@ namespace Pos {
 	public enum PettyAccountType : byte {
 		CashIn,
 		CashOut,
-		// the names the register's reports (186) use
-		MoneyIn = CashIn,
-		MoneyOut = CashOut,
-		PaidIn = CashIn,
 		General,
 		CashDrawer,
 		Expense,
 		Income,
-		PaidOut = CashOut
 	}
 
 	#endregion
@@ -1012,11 +1006,8 @@ namespace Pos {
 		Coupon,
 		GiftCard,
 		Combo,
-		// names the settings translation (172) and the register's reports (186) use
-		BuyOneGetOne = Bogo,
-		SpecialPricing = Combo,
-		GiftCardPromotion = GiftCard,
-		AmountOff = Combo + 1,
+		// promotion types the settings translation (172) maps
+		AmountOff,
 		ItemBasedOffers,
 		PercentageOff,
 		SubtotalOffers,

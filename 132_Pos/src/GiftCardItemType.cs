@@ -27,8 +27,6 @@ namespace Pos
         /// The reload.
         /// </summary>
         Reload = 3,
-        // the name the register's reports (186) use
-        Cashout = CashOut,
         AddValue = 4,
         Sell = 5,
         Exchange = 6,

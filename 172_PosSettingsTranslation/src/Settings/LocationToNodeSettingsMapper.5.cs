@@ -98,13 +98,13 @@ namespace Pos.Settings.Translation.Settings
 
             switch (setting.Type)
             {
-                case Pos.PromotionType.BuyOneGetOne:
+                case Pos.PromotionType.Bogo:
                     result = CreateNamedSettingsObject<BogoPromotion>(setting);
                     // The cast assumes the source object's runtime class matches its Type value. A
                     // mismatch throws InvalidCastException here.
                     SetBogoPromotionProperties((BogoPromotion)result, (Pos.BogoPromotion)setting);
                     break;
-                case Pos.PromotionType.SpecialPricing:
+                case Pos.PromotionType.Combo:
                     result = CreateNamedSettingsObject<ComboPromotion>(setting);
                     SetComboPromotionProperties((ComboPromotion)result, (Pos.ComboPromotion)setting);
                     break;

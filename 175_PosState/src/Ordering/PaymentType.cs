@@ -22,7 +22,6 @@ namespace Pos.State.Ordering
         // the names the payment-device core (033) uses for the same tenders
         Credit = CreditCard,
         Gift = GiftCard,
-        EbtCard = Ebt,
-        EBT = Ebt
+        EbtCard = Ebt
     }
 }

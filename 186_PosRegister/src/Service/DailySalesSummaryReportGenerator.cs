@@ -93,7 +93,7 @@ namespace Pos.Register.Service
 
                 foreach (var inOut in till.PaidInOuts.Cast<HistoricalPaidInOut>())
                 {
-                    if (inOut.AccountType == PettyAccountType.PaidIn)
+                    if (inOut.AccountType == PettyAccountType.CashIn)
                     {
                         data.PaidIn += inOut.Amount;
                     }
@@ -345,7 +345,7 @@ namespace Pos.Register.Service
 
                             switch (item.GiftCardItemType)
                             {
-                                case GiftCardItemType.Cashout:
+                                case GiftCardItemType.CashOut:
 
                                     data.GiftCardCashOutCount += 1;
                                     data.GiftCardCashOutAmount += orderGiftCard.Price;

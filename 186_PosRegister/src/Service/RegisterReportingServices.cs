@@ -183,14 +183,14 @@ namespace Pos.Register.Service
 
                     switch (petty.AccountType)
                     {
-                        case PettyAccountType.MoneyIn:
+                        case PettyAccountType.CashIn:
                             _data.Summaries[SummaryType.CashPayByPaidIns].Total += petty.Amount;
                             _data.Summaries[SummaryType.CashTotal].Total += petty.Amount;
                             _data.Summaries[SummaryType.CashPayByPaidIns].DayParts[dayPartId].Amount += petty.Amount;
                             _data.Summaries[SummaryType.CashTotal].DayParts[dayPartId].Amount += petty.Amount;
                             break;
 
-                        case PettyAccountType.MoneyOut:
+                        case PettyAccountType.CashOut:
                             _data.Summaries[SummaryType.CashPayByPaidOuts].Total += petty.Amount;
                             // Paid-outs count as positive in their own line but reduce the cash
                             // total.
@@ -415,7 +415,7 @@ namespace Pos.Register.Service
                 foreach (var promotion in order.Promotions)
                 {
                     // Gift Card Promotions are tallied from the order totals above.
-                    if (locationSettings.Promotions.GetTypeById(promotion.PromotionId) != PromotionType.GiftCardPromotion)
+                    if (locationSettings.Promotions.GetTypeById(promotion.PromotionId) != PromotionType.GiftCard)
                     {
                         if (!order.IsRefund)
                         {

@@ -163,11 +163,11 @@ namespace Pos.Register.Printing.Checkout
             {
                 switch (petty.PettyAccountType)
                 {
-                    case PettyAccountType.PaidIn:
+                    case PettyAccountType.CashIn:
                         _data.PaidIns += petty.Total;
                         break;
 
-                    case PettyAccountType.PaidOut:
+                    case PettyAccountType.CashOut:
                         _data.PaidOuts += petty.Total;
                         break;
                 }
