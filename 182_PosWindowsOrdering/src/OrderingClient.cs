@@ -33,10 +33,8 @@ using Pos.Windows.Exceptions;
 using Pos.Clients;
 using Syrator.Windows;
 using Pos.Windows.Enums;
-using Pos.State.Global;
 using Pos.Reports;
 using Microsoft.Extensions.Logging;
-using Payment.Interface;
 
 namespace Pos.Windows.Ordering
 {

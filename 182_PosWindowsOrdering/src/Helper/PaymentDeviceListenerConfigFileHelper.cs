@@ -26,10 +26,10 @@ namespace Pos.Windows.Ordering.Helper
             {
                 // No provider configured counts as success, since there is nothing to update.
                 case null:
-                case Pos.PayAtTableType.NoProvider:
+                case Pos.PayAtTableType.None:
                     logger.LogInformation("PaymentDeviceListener port config file will not be updated due to provider not being selected");
                     return true;
-                case Pos.PayAtTableType.Telbedor:
+                case Pos.PayAtTableType.BraraVo:
                     {
                         // A missing port number is written as 0.
                         var portNumber = locationSettings.Options.Payment.PayAtTable.PortNumber ?? 0;
