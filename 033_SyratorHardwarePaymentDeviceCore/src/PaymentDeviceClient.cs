@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using Pos.Windows;
 using Pos.Clients;
+using Pos.Loyalty.Core.Tasks;
 
 namespace Syrator.Hardware.PaymentDevice.Core
 {
@@ -210,7 +211,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
             switch (paymentDevicePaymentType)
             {
                 case PaymentDevicePaymentType.Credit:
-                    return PaymentType.Credit;
+                    return PaymentType.CreditCard;
 
                 case PaymentDevicePaymentType.Debit:
                     return PaymentType.Debit;

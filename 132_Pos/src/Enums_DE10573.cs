@@ -16,7 +16,13 @@ namespace Pos {
 	public enum ModCodeIngredientType : sbyte {
 		Ingredients,
 		NonIngredients,
-		Both
+		Both,
+		Extra,
+		NoIngredient,
+		None,
+		Exclusion,
+		ExtraIngredient,
+		SubstitutionIngredient,
 	}
 
 	#endregion
@@ -33,6 +39,23 @@ namespace Pos {
 		SubstitutionOverridden,
 		// a code ordered at most once (read by the client core, 179)
 		Unique,
+		// open and pooled modifier codes (read by the register's product mix, 186)
+		Open,
+		Pool,
+		Action,
+		Kitchen,
+		None,
+		Ingredient,
+		Routing,
+		Sell,
+		Special,
+		Instruction,
+		ModifierSpecial,
+		Extra,
+		Remove = No,
+		Default,
+		Available,
+		Recipe,
 		// the code of food modifiers, which count as sub-items (read by the ordering layer, 182)
 		Food
 	}
@@ -43,7 +66,11 @@ namespace Pos {
 
 	public enum ModifierCodePosition : byte {
 		BeforeModifier,
-		AfterModifier
+		AfterModifier,
+		PriceSpotToRight,
+		PriceSpotToRightAndLike,
+		BeforeItemName,
+		AfterItemName,
 	}
 
 	#endregion
@@ -52,7 +79,11 @@ namespace Pos {
 
 	public enum ModifierPriceMethod : sbyte {
 		ItemPrice,
-		ModifierPrice
+		ModifierPrice,
+		Automatic,
+		Manual,
+		Price,
+		Quantity,
 	}
 
 	#endregion
@@ -63,7 +94,15 @@ namespace Pos {
 		FollowParentItem,
 		RouteSeparately,
 		ParentItemAlsoFollowsModifier,
-		ParentItemOnlyFollowsModifier
+		ParentItemOnlyFollowsModifier,
+		CombineRouting,
+		NoRoutingModifiers,
+		OverrideRouting,
+		ReceiptOnlyTemplate,
+		OnlyHigherPriority,
+		RouteNormally,
+		PrintNowOrAdd,
+		AddToParentPrintQueue,
 	}
 
 	#endregion
@@ -72,7 +111,11 @@ namespace Pos {
 
 	public enum NumberingMethod : byte {
 		SequenceOrdered,
-		KitchenPrintPriority
+		KitchenPrintPriority,
+		DistributedBlock,
+		Sequential,
+		ByHost,
+		ByNode,
 	}
 
 	#endregion
@@ -85,7 +128,12 @@ namespace Pos {
 		/// </summary>
 		XOnXOff = 1,
 		RequestToSend,
-		RequestToSendXOnXOff
+		RequestToSendXOnXOff,
+		NoHandshake = 4,
+		Rts = 5,
+		WhileBatchPrinting = 6,
+		NoBatchPrinting = 7,
+		WhileBeepOnFinalize = 8,
 	}
 
 	#endregion
@@ -97,7 +145,11 @@ namespace Pos {
 		/// Starts at 1, so zero stands for no interface chosen.
 		/// </summary>
 		Ethernet = 1,
-		Serial
+		Serial,
+		Elo = 3,
+		USB = 4,
+		// every POS client drives the pager, as the terminal's pager manager (138) reads it
+		PosClient
 	}
 
 	#endregion
@@ -107,7 +159,8 @@ namespace Pos {
 	public enum OnPremisePagingParity : byte {
 		None,
 		Odd,
-		Even
+		Even,
+		Mark,
 	}
 
 	#endregion
@@ -117,7 +170,13 @@ namespace Pos {
 	public enum OnPremisePagingType : byte {
 		None,
 		Hme,
-		Lrs
+		Lrs,
+		Many,
+		OneSteak,
+		One,
+		Fastfire,
+		FastPOS,
+		XPressTrans,
 	}
 
 	#endregion
@@ -131,7 +190,11 @@ namespace Pos {
 		/// Max is a count sentinel placed after the real members; new members go before it so it
 		/// stays last.
 		/// </summary>
-		Max
+		Max,
+		OrderingStart,
+		RevenueCenterStart,
+		Menu,
+		Duration,
 	}
 
 	#endregion
@@ -140,7 +203,12 @@ namespace Pos {
 
 	public enum OpenStatusPhase : byte {
 		High,
-		Low
+		Low,
+		Closed,
+		Drawer0,
+		Drawer1,
+		Start,
+		Stop,
 	}
 
 	#endregion
@@ -151,7 +219,11 @@ namespace Pos {
 		Standard,
 		DoubleHeight,
 		DoubleWidth,
-		DoubleHeightWidth
+		DoubleHeightWidth,
+		Large,
+		Medium,
+		Small,
+		XLarge,
 	}
 
 	#endregion
@@ -164,7 +236,10 @@ namespace Pos {
 	public enum OrderConfirmationDisplayInterfaceType {
 		None = 0,
 		Ethernet,
-		Serial
+		Serial,
+		NonPOSInterface = 3,
+		DirectIO = 4,
+		USB = 5,
 	}
 
 	#endregion
@@ -176,7 +251,16 @@ namespace Pos {
 		Delphi,
 		Sicom,
 		Hyperactive,
-		TexasDigital
+		TexasDigital,
+		AEdge = 5,
+		AEdgeSo = 6,
+		Windatalite = 7,
+		Isd90Nr = 8,
+		O310 = 9,
+		BA65002320 = 10,
+		VV220 = 11,
+		BA65002120E = 12,
+		BA65002120US = 13,
 	}
 
 	#endregion
@@ -194,7 +278,13 @@ namespace Pos {
 		/// Last is a terminal sentinel; members added after it would break range checks that
 		/// compare against it.
 		/// </summary>
-		Last
+		Last,
+		Hybrid = 3,
+		TableOrder = 4,
+		Item = 5,
+		Menus = 6,
+		Note = 7,
+		Clipboard = 8,
 	}
 
 	#endregion
@@ -205,7 +295,15 @@ namespace Pos {
 		None,
 		SendEmail,
 		SendSms,
-		SendPage
+		SendPage,
+		NoDisplay,
+		Flashing,
+		LightColor,
+		DarkColor,
+		Delete,
+		Expedite,
+		Clear,
+		Highlight,
 	}
 
 	#endregion
@@ -216,7 +314,17 @@ namespace Pos {
 		Flat,
 		Gradient,
 		SemiShaded,
-		Shaded
+		Shaded,
+		Style1,
+		Style2,
+		Style3,
+		Style4,
+		Detailed,
+		Simple,
+		SimpleLarge,
+		FullText,
+		// gradient without cell borders, drawn by the client core's order lists (179)
+		GradientNoBorders
 	}
 
 	#endregion
@@ -226,7 +334,12 @@ namespace Pos {
 	public enum OrderPrePaymentType : sbyte {
 		Allowed,
 		NotAllowed,
-		Required
+		Required,
+		DontAllow,
+		AllowUntilMidnight,
+		AllowIndefinitely,
+		Disabled,
+		Optional,
 	}
 
 	#endregion
@@ -243,7 +356,14 @@ namespace Pos {
 		[Obsolete]
 		NewPrice,
 		NewIndividualPrice,
-		NewTotalPrice
+		NewTotalPrice,
+		KitchenOnly,
+		FutureOnly,
+		AllDueEarlier,
+		None,
+		Discount,
+		Surcharge,
+		Void,
 	}
 
 	#endregion
@@ -257,7 +377,12 @@ namespace Pos {
 	public enum OrderReminderType : sbyte {
 		None = 0,
 		Email = 1,
-		Text = 2
+		Text = 2,
+		Employee = 4,
+		Manager = 8,
+		Never = 16,
+		Low = 32,
+		High = 64,
 	}
 
 	#endregion
@@ -312,7 +437,13 @@ namespace Pos {
 	public enum OrderTotalType : sbyte {
 		None,
 		OrderTotal,
-		OrderSubTotal
+		OrderSubTotal,
+		Overridden,
+		Suggested,
+		Calculated,
+		RoundTotal,
+		DisplayRounded,
+		Order,
 	}
 
 	#endregion
@@ -321,7 +452,11 @@ namespace Pos {
 
 	public enum OrderingStyle {
 		ButtonBased,
-		MenuBased
+		MenuBased,
+		Global,
+		Local,
+		Menus,
+		Categories,
 	}
 
 	#endregion
@@ -342,7 +477,15 @@ namespace Pos {
 		DayHours,
 		WeekHours,
 		DayInWeek,
-		ShiftHours
+		ShiftHours,
+		Daily,
+		Off,
+		Weekly,
+		BiWeekly,
+		None,
+		FixedRate,
+		TimeAndAHalf,
+		DoubleTimes,
 	}
 
 	#endregion
@@ -394,7 +537,22 @@ namespace Pos {
 		/// Explicitly 35: the implicit run ends at LanePreview = 34, so 35 follows on and the
 		/// explicit value pins it in place.
 		/// </summary>
-		RefundablePayments = 35
+		RefundablePayments = 35,
+		CategoryList = 36,
+		Decoration = 37,
+		ItemList = 38,
+		KeyIngredientSummaryControl = 39,
+		MenuItemList = 40,
+		ModifierGroupList = 41,
+		ModifierGroupItemList = 42,
+		ModifierOrderList = 43,
+		NumericPad = 44,
+		OrderList = 45,
+		PivotSeatControl = 46,
+		TableControl = 47,
+		TenderControl = 48,
+		TippablePaymentsControl = 49,
+		RefundableTendersControl = 50,
 	}
 
 	#endregion
@@ -403,7 +561,11 @@ namespace Pos {
 
 	public enum PanelType {
 		User,
-		System
+		System,
+		Full,
+		Condensed,
+		KeyboardPanel,
+		ItemPanel,
 	}
 
 	/// <summary>
@@ -452,7 +614,11 @@ namespace Pos {
 
 	public enum PayAtTableType : byte {
 		None,
-		BraraVo
+		BraraVo,
+		Ptype,
+		Tim,
+		Pull,
+		Push,
 	}
 
 	#endregion
@@ -473,7 +639,27 @@ namespace Pos {
 		// Models of earlier settings versions, read by the version 20 settings converter.
 		AxiumDx8000,
 		Sybeno_iSeries,
-		Sybeno_iSeries_Ethernet
+		Sybeno_iSeries_Ethernet,
+		Sybeno = 13,
+		HypercomE7 = 14,
+		CrisarV4 = 15,
+		VeriFoneMx915 = 16,
+		ServiceOmni_3200 = 17,
+		VeriFoneMx925 = 18,
+		VeriFoneVx805 = 19,
+		VeriFoneP400 = 20,
+		HypercomS4 = 21,
+		VeriFoneM400 = 22,
+		VitalS = 23,
+		VitalM = 24,
+		MX860 = 25,
+		MX915 = 26,
+		MX925 = 27,
+		IPP350 = 28,
+		MX8Series = 29,
+		EMV = 30,
+		ML30 = 31,
+		TourMate
 	}
 
 	#endregion
@@ -493,7 +679,32 @@ namespace Pos {
 		Worldpay,
 		BluePay,
 		Elavon,
-		Monetary
+		Monetary,
+		NashvilleCert,
+		NashvilleProd,
+		Ujc,
+		Signer,
+		Pro4,
+		Payware,
+		Streams,
+		CrisarStandAloneNashville,
+		CrisarAloneSIM,
+		CrisarNashvilleSIM,
+		CrisarNashvilleCert,
+		CrisarNashvilleProd,
+		CreditMC,
+		CreditOMA,
+		CreditE2EE,
+		CreditAMA,
+		CreditADC,
+		DiscoverDebit,
+		DebitNEX,
+		CreditTSYS,
+		DebitE2EE,
+		SVDotCom,
+		SVP1,
+		FreedomPay,
+		Other,
 	}
 
 	#endregion
@@ -535,7 +746,16 @@ namespace Pos {
 
 	public enum PettyAccountType : byte {
 		CashIn,
-		CashOut
+		CashOut,
+		// the names the register's reports (186) use
+		MoneyIn = CashIn,
+		MoneyOut = CashOut,
+		PaidIn = CashIn,
+		General,
+		CashDrawer,
+		Expense,
+		Income,
+		PaidOut = CashOut
 	}
 
 	#endregion
@@ -572,7 +792,15 @@ namespace Pos {
 		//02 (item in current order)
 		ContainsItem,
 		//03 (item group filter in current order)
-		ContainsItemInGroup
+		ContainsItemInGroup,
+		FiveMinutes,
+		TenMinutes,
+		FifteenMinutes,
+		DisableAfter,
+		None,
+		Low,
+		Medium,
+		High,
 	}
 
 	#endregion
@@ -581,7 +809,11 @@ namespace Pos {
 
 	public enum PrepaidItemProcessor : byte {
 		None,
-		InComm
+		InComm,
+		SVS,
+		FD,
+		InHouse,
+		ChipDNA,
 	}
 
 	#endregion
@@ -591,7 +823,13 @@ namespace Pos {
 	public enum PrepaidItemType : byte {
 		Code,
 		CodeOnReceipt,
-		PinOnReceipt
+		PinOnReceipt,
+		RandomAmount,
+		SingleSetAmount,
+		MultipleSetAmount,
+		None,
+		GiftCertificate,
+		GiftCard,
 	}
 
 	#endregion
@@ -621,7 +859,10 @@ namespace Pos {
 		None,
 		XOnXOff,
 		RequestToSend,
-		RequestToSendXOnXOff
+		RequestToSendXOnXOff,
+		Rts,
+		DtrDsr,
+		RtsAndXOnXOff,
 	}
 
 	#endregion
@@ -651,7 +892,9 @@ namespace Pos {
 		/// Starts at 1, so zero means no position set.
 		/// </summary>
 		Top = 1,
-		Bottom
+		Bottom,
+		BottomLeft = 3,
+		BottomRight = 4,
 	}
 
 	#endregion
@@ -670,7 +913,41 @@ namespace Pos {
 		PosForDotNet,
 		Epson_TM_T88_RESTICK,
 		PAR_M3876,
-		Epson_TM_L90
+		Epson_TM_L90,
+		TMT83,
+		TM300C,
+		TM88IV,
+		TM200D,
+		TM88V,
+		TM300D,
+		TM300N,
+		TM88HE,
+		TM300P,
+		TM300S,
+		Emulator98mm,
+		EM5330,
+		IthacaTg550rq,
+		GeneralDataWindows,
+		EcrSptbdiescpos_5,
+		Cg3r,
+		WinData,
+		ENebco_Pc_320,
+		Tg550_S,
+		ENebco_Pc_310,
+		HoneywellPc78,
+		TG2460HC_D5F,
+		DatamaxLp_2410_5,
+		EpsonTM88Series,
+		TSP100,
+		BematechMP20MI,
+		BematechMP2100TH,
+		Star,
+		VTP350,
+		StarSpace,
+		BematechMP4200,
+		EpsonTMT20II,
+		EpsonTM188,
+		EpsonTMM30,
 	}
 
 	#endregion
@@ -690,7 +967,10 @@ namespace Pos {
 	public enum PrioritizeSubsequentItems : byte {
 		EndOfQueue,
 		Adjacent,
-		Merged
+		Merged,
+		Off,
+		On,
+		OneItemOnly,
 	}
 
 	#endregion
@@ -708,7 +988,17 @@ namespace Pos {
 		Mercury,
 		Vantiv,
 		WorldPay,
-		Tsys
+		Tsys,
+		ValueLink,
+		WorldPayGlobal,
+		CreditDrameMex,
+		CreditGlobalPayments,
+		CreditHeartland,
+		CreditHypercom,
+		CreditMercury,
+		CreditTsys,
+		CreditVantiv,
+		CreditWorldPay,
 	}
 
 	#endregion
@@ -722,10 +1012,22 @@ namespace Pos {
 		Coupon,
 		GiftCard,
 		Combo,
+		// names the settings translation (172) and the register's reports (186) use
+		BuyOneGetOne = Bogo,
+		SpecialPricing = Combo,
+		GiftCardPromotion = GiftCard,
+		AmountOff = Combo + 1,
+		ItemBasedOffers,
+		PercentageOff,
+		SubtotalOffers,
+		Tender,
+		UnitPriceAmountOff,
+		// a deposit bonus promotion, left out of the sales report's promotion total (168)
+		MenusDepositBonusAmount,
 		/// <summary>
 		/// Max is a count sentinel; keep it last.
 		/// </summary>
-		Max
+		Max,
 	}
 
 	#endregion
@@ -734,7 +1036,11 @@ namespace Pos {
 
 	public enum QualificationType : byte {
 		ItemQuantity,
-		ItemAmount
+		ItemAmount,
+		External,
+		Internal,
+		Normal,
+		Modified,
 	}
 
 	#endregion
@@ -753,7 +1059,11 @@ namespace Pos {
 
 	public enum ReconciliationMethod : sbyte {
 		Details,
-		Totals
+		Totals,
+		Blind,
+		DeclaredOnly,
+		BlindReconciliation,
+		StandardReconciliation,
 	}
 
 	#endregion
@@ -816,7 +1126,10 @@ namespace Pos {
 		Discount,
 		Promotion,
 		GiftCard,
-		Voucher
+		Voucher,
+		None,
+		MonetaryValue,
+		FreeItem,
 	}
 
 	#endregion
@@ -830,7 +1143,15 @@ namespace Pos {
 		AwayFromZero = 1,
 		TowardZero,
 		Nearest,
-		Bracket
+		Bracket,
+		None = 5,
+		Up = 6,
+		Down = 7,
+		Default = 8,
+		HalfUpToCent = 9,
+		DownToCent = 10,
+		UpToCent = 11,
+		CashOnly = 12,
 	}
 
 	#endregion
@@ -861,7 +1182,11 @@ namespace Pos {
 		None,
 		XOnXOff,
 		RequestToSend,
-		RequestToSendXOnXOff
+		RequestToSendXOnXOff,
+		RTS,
+		DTR_DSR,
+		Rts,
+		RtsAndXOnXOff,
 	}
 
 	#endregion
@@ -873,7 +1198,10 @@ namespace Pos {
 		/// <summary>
 		/// The member name is used exactly as spelled, since it is the stored identifier.
 		/// </summary>
-		Mettler_Toldeo
+		Mettler_Toldeo,
+		OHaus,
+		Cas_Al,
+		Digi,
 	}
 
 	#endregion
@@ -892,7 +1220,10 @@ namespace Pos {
 
 	public enum ScalePricePer : byte {
 		Ounce,
-		Pound
+		Pound,
+		Weight,
+		Unit,
+		Kilogram,
 	}
 
 	#endregion
@@ -974,7 +1305,11 @@ namespace Pos {
 
 	public enum SendTime : byte {
 		Immediate,
-		PrepTime
+		PrepTime,
+		Automatic,
+		OnRequest,
+		Ordering,
+		Tendering,
 	}
 
 	#endregion
@@ -1161,7 +1496,10 @@ namespace Pos {
 	public enum SplitViewOrientationType : sbyte {
 		None,
 		Horizontal,
-		Vertical
+		Vertical,
+		HorizontalSplit,
+		VerticalSplit,
+		Customized,
 	}
 
 	#endregion
@@ -1181,7 +1519,15 @@ namespace Pos {
 		Fixed,
 		Percentage,
 		FixedPerItem,
-		PercentagePerItem
+		PercentagePerItem,
+		Auto,
+		Fee,
+		FeeWindow,
+		WholePerc,
+		ForAddOnsField,
+		ForAllItemsInCheck,
+		ItemizeEqualAmong,
+		ItemizeRaisePriceOnly,
 	}
 
 	#endregion
@@ -1191,7 +1537,15 @@ namespace Pos {
 	public enum SurchargeType : byte {
 		ServiceCharge,
 		Gratuity,
-		NonCashAdjustment
+		NonCashAdjustment,
+		// a surcharge entered by hand (the register's reports, 186, count it as a service charge paid)
+		Manual,
+		Percentage,
+		Amount,
+		Both,
+		FreeForm,
+		Percent,
+		Cover = Gratuity
 	}
 
 	#endregion
@@ -1219,7 +1573,10 @@ namespace Pos {
 	public enum TableShapes : sbyte {
 		Circle,
 		Rectangle,
-		Square
+		Square,
+		Round,
+		Oval,
+		Octagon,
 	}
 
 	#endregion
@@ -1233,7 +1590,8 @@ namespace Pos {
 		Dirty,
 		Preassigned,
 		CheckDown,
-		Reserved
+		Reserved,
+		Opened,
 	}
 
 	#endregion
@@ -1257,7 +1615,11 @@ namespace Pos {
 		/// </summary>
 		Undefined = -1,
 		Percentage,
-		FlatFee
+		FlatFee,
+		NonTaxable = 2,
+		Inclusive = 3,
+		Exclusive = 4,
+		None = 5,
 	}
 
 	#endregion
@@ -1277,7 +1639,23 @@ namespace Pos {
 		Ebt,
 		// tenders the client core (179) refuses for pay-at-table or audits as manual card entry
 		StoredValue,
-		CreditCardManual
+		CreditCardManual,
+		// the deposit tender of future-dated orders (read by the register's reports, 186)
+		CustomerDeposit,
+		Coupon,
+		Credit,
+		Loyalty,
+		PayNow,
+		DebitCard,
+		House,
+		Other,
+		Charge,
+		GiftPayment,
+		Paymentech,
+		StoreCredit,
+		Voucher,
+		// a tab tender, offered for tip adjustment by the client core (179)
+		Tab
 	}
 
 	#endregion
@@ -1286,7 +1664,10 @@ namespace Pos {
 
 	public enum TipType {
 		Percent,
-		FixedAmount
+		FixedAmount,
+		FlatAmount,
+		PercentOfSubtal,
+		Amount,
 	}
 
 	#endregion
@@ -1300,7 +1681,11 @@ namespace Pos {
 		[Description("Always")]
 		Always = 0x0,
 		[Description("EmptyDisplaysOnly")]
-		EmptyDisplaysOnly = 0x1
+		EmptyDisplaysOnly = 0x1,
+		HasOrdered = 2,
+		Spend = 3,
+		OnKey = 4,
+		BeginningOfTeaching = 5,
 	}
 
 	#endregion
@@ -1319,7 +1704,9 @@ namespace Pos {
 		Kiosk = 4,
 		CustomerPortalMobile = 8,
 		WebService = 16,
-		MobileApp = 32
+		MobileApp = 32,
+		Standard = 64,
+		Express = 128,
 	}
 
 	#endregion
@@ -1329,7 +1716,8 @@ namespace Pos {
 	public enum VerticalAlignmentType {
 		Top,
 		Center,
-		Bottom
+		Bottom,
+		Middle,
 	}
 
 	#endregion
@@ -1343,7 +1731,8 @@ namespace Pos {
 		/// </summary>
 		Center,
 		Top,
-		Bottom
+		Bottom,
+		Middle,
 	}
 
 	#endregion

@@ -1,6 +1,7 @@
 namespace Pos.InStoreClientService.Hosting
 {
     using System;
+    using System.Collections.Generic;
     using System.Linq;
     using Microsoft.Extensions.Logging;
     using Pos.InStoreClientService.Hosting.RequestHandlers;
@@ -8,6 +9,9 @@ namespace Pos.InStoreClientService.Hosting
     using Pos.Settings;
     using Pos.State;
     using Pos.State.Events;
+    using Pos.State.Exceptions;
+    using Pos.State.Ordering;
+    using Pos.State.TillManagement;
     using Pos.State.Validation;
     using Pos.State.Validation.Operations;
     using Syrator.FeatureFlags.Abstractions;
@@ -73,6 +77,121 @@ namespace Pos.InStoreClientService.Hosting
             {
                 _state.ReportEvent(new ComboReplacedEvent(request.OrderId, request.OriginalOrderItemId,
                     request.ReplacementOrderItem, new IdList(delete), new IdList(keep), toOrder));
+            }
+        }
+
+        /// <summary>
+        /// Stamps the event with the terminal and employee the request was made for.
+        /// </summary>
+        private static void SetEventContext(EventBase evt, RequestBase request)
+        {
+            evt.TerminalId = request.TerminalId;
+            evt.EmployeeId = request.EmployeeId;
+        }
+
+        /// <summary>
+        /// Numbers the modifiers, nested ones included, from nextUniqueId on (count counts the ids
+        /// taken) and points each at its parent entry; a modifier whose item is not in the
+        /// settings rejects the request.
+        /// </summary>
+        private void SetModifierIdsAndValidate(OrderItemModifiers modifiers, int nextUniqueId, int parentEntryId, ref int count)
+        {
+            foreach (OrderItemModifier modifier in modifiers)
+            {
+                if (_settings.Items.GetById(modifier.ItemId) == null)
+                {
+                    throw new InvalidItemException(modifier.ItemId);
+                }
+
+                modifier.Id = nextUniqueId + count++;
+                if (parentEntryId != 0)
+                {
+                    modifier.ParentEntryId = parentEntryId;
+                }
+
+                SetModifierIdsAndValidate(modifier.Modifiers, nextUniqueId, modifier.Id, ref count);
+            }
+        }
+
+        /// <summary>
+        /// The number an order that has none yet is given (the state keeps a number it already has).
+        /// </summary>
+        private int GetFirstNormalOrderNumber(Order order)
+        {
+            return GetNormalOrderNumber(order);
+        }
+
+        /// <summary>
+        /// The order's number, or the next one of its lane when it has none.
+        /// </summary>
+        private int GetNormalOrderNumber(Order order)
+        {
+            return order.Number != 0 ? order.Number : GetNewOrderNumber(order.LaneId);
+        }
+
+        /// <summary>
+        /// The next order number of the lane; 0 for no lane.
+        /// </summary>
+        private int GetNewOrderNumber(int laneId)
+        {
+            return _state.GetLaneState(laneId)?.GetNextOrderNumber() ?? 0;
+        }
+
+        /// <summary>
+        /// Applies a payment to an open order; the payment takes the order's next unique id, which
+        /// is returned.
+        /// </summary>
+        public int ApplyPayment(ApplyPaymentRequest request)
+        {
+            lock (_state.LockObject)
+            {
+                new ApplyPaymentValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.TenderId, request.Amount, request.Tip,
+                    request.AdditionalInfo, request.PaymentSource, _settings, (ILocationState)_state, request.EndOfDayTriggered).Execute();
+
+                Order order = _state.GetOpenOrder(request.OrderId);
+                int paymentId = order.NextUniqueId;
+                var evt = new ApplyPaymentEvent(request.OrderId, paymentId, request.TenderId, request.TillNumber, request.Amount, request.Tip,
+                    request.AdditionalInfo, request.PaymentSource, request.EndOfDayTriggered);
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+                return paymentId;
+            }
+        }
+
+        /// <summary>
+        /// Checks a till out with the cash declared for it.
+        /// </summary>
+        public void Checkout(CheckoutRequest request)
+        {
+            lock (_state.LockObject)
+            {
+                new CheckoutValidator(request.TerminalId, request.EmployeeId, request.TillNumber, request.DeclaredCash, request.OverShort,
+                    request.ApproverEmployeeId, request.CheckoutType, request.EndOfDayTriggered, _settings, (ILocationState)_state).Execute();
+
+                var evt = new CheckoutEvent(request.EmployeeId, request.TillNumber, request.DeclaredCash, request.OverShort, request.ApproverEmployeeId,
+                    request.PrintReport, request.CheckoutType, request.EndOfDayTriggered, new List<CheckoutTipPayout>());
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+            }
+        }
+
+        /// <summary>
+        /// Closes a paid order, with the change its payments gave.
+        /// </summary>
+        public void CloseOrder(CloseOrderRequest request)
+        {
+            lock (_state.LockObject)
+            {
+                Order order = _state.GetOpenOrder(request.OrderId);
+                decimal change = order.Change;
+                new CloseOrderValidator(request.OrderId, request.EmployeeId, request.ApprovingEmployeeId, request.TerminalId, change,
+                    request.OrderItemAdditionalDataChanges, _settings, (ILocationState)_state, request.TillNumberUsedByEmployeeClosingOrder,
+                    request.EndOfDayTriggered).Execute();
+
+                var evt = new CloseOrderEvent(request.OrderId, GetNormalOrderNumber(order), change, request.ApprovingEmployeeId, request.OrderAdditionalData,
+                    request.OrderItemAdditionalDataChanges, request.WasLoyaltyProcessed, request.TillNumberUsedByEmployeeClosingOrder, request.EndOfDayTriggered);
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
             }
         }
     }

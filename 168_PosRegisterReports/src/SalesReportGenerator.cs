@@ -141,7 +141,7 @@ namespace Pos.Register.Reports
                     // account type is ignored.
                     switch (inOut.AccountType)
                     {
-                        case PettyAccountType.PaidIn:
+                        case PettyAccountType.CashIn:
                             {
                                 var didId = _reportFacade.DayParts.GetDayPartForTime(
                                     _reportFacade.Options.Location
@@ -160,7 +160,7 @@ namespace Pos.Register.Reports
                                 break;
                             }
 
-                        case PettyAccountType.PaidOut:
+                        case PettyAccountType.CashOut:
                             {
                                 var didId = _reportFacade.DayParts.GetDayPartForTime(
                                     _reportFacade.Options.Location
@@ -295,12 +295,12 @@ namespace Pos.Register.Reports
                 }
                 else
                 {
-                    // CalculateRefund(excludeTax: false) is called twice, once for the total and
+                    // CalculateRefund(removeTax: false) is called twice, once for the total and
                     // once for the day part, so both must return the same value.
                     _data.Summaries[SummaryType.RefundsTotal].Total -=
-                        order.CalculateRefund(excludeTax: false);
+                        order.CalculateRefund(removeTax: false);
                     _data.Summaries[SummaryType.RefundsTotal].DayParts[dayPartId].Amount -=
-                        order.CalculateRefund(excludeTax: false);
+                        order.CalculateRefund(removeTax: false);
 
                     _data.Summaries[SummaryType.NonCashSurchargeTotal].DayParts[dayPartId].Amount -=
                         orderSurchargeAmount;
@@ -498,7 +498,7 @@ namespace Pos.Register.Reports
                     if (historicalSurcharge != null)
                     {
                         // Sum Covers/ Service Fees
-                        if (historicalSurcharge.Type == SurchargeType.Cover)
+                        if (historicalSurcharge.Type == SurchargeType.Gratuity)
                         {
                             _data.Summaries[SummaryType.CoverTotal].DayParts[dayPartId].Amount +=
                                 surcharge.Amount;

@@ -18,7 +18,14 @@ namespace Pos.Clients {
 		SynchronizationFailure,
 		Unsynchronized,
 		// not yet known (read only by the client core's synchronization tracker, 179)
-		Unknown
+		Unknown,
+		// the terminal's connection states as the client core's status services (179) report them
+		None,
+		Connected,
+		Disconnected,
+		ConnectedToServer,
+		Syncing,
+		SyncError
 	}
 
 	#endregion
@@ -45,7 +52,11 @@ namespace Pos.Clients {
 		MobileApp,
 		OrderConfirmation,
 		// read only by the client core's event controller (179)
-		Ereceipt
+		Ereceipt,
+		KDS,
+		POS,
+		// the master register of the other terminal model the data feed (161) names; no terminal here has it
+		MasterRegister
 	}
 
 	#endregion

@@ -9,6 +9,8 @@ namespace Pos.State.Ordering
         LoyaltyCard = 1,
         LoyaltyAward = 2,
         CompCard = 3,
+        RelevantLoyalty = 4,
+        LoyaltyProgram = 5,
         Loyalty,
     }
 }
