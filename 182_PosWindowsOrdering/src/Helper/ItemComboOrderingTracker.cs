@@ -72,7 +72,7 @@ namespace Pos.Windows.Ordering.Helper
             {
                 var item = _settings.Items[orderItem.ItemId];
                 // If it's a combo, start tracking it.
-                if (item.ItemType == ItemType.Combo)
+                if (item.ItemType == ItemType.ComboMeal)
                 {
                     // A new combo replaces any combo still being tracked, and its flag starts
                     // cleared until its final component arrives.
