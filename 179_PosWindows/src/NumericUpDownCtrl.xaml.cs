@@ -19,7 +19,7 @@ namespace Pos.Windows
 							   DependencyProperty.Register(
 							   "MaxValue",
 							   typeof(int),
-							   typeof(NumericPad),
+							   typeof(PanelNumPad),
 							   new FrameworkPropertyMetadata((int)99, OnMaxValueChanged));
 
 		/// <summary>
@@ -29,7 +29,7 @@ namespace Pos.Windows
 		{
 			get
 			{
-				// The property is registered with NumericPad as owner type, not this class; the
+				// The property is registered with PanelNumPad as owner type, not this class; the
 				// default is 99.
 				return (int)GetValue(MaxValueProperty);
 			}

@@ -13,6 +13,10 @@ namespace Pos.Windows.Connectivity
 
         event EventHandler ReconnectFailed;
 
+        event EventHandler<ConnectionFailedEventArgs> ConnectionFailed;
+
+        event EventHandler ServerStatusChanged;
+
         bool IsConnected { get; }
 
         bool IsConnectedToDataCenter { get; }

@@ -311,8 +311,8 @@ namespace Pos.Windows.Service
             // The default port is used only when hosting settings define no endpoint; the first
             // configured endpoint wins.
             var port = 10051;
-            var hostEndpoint = _client.Settings.Hosting?.EndPoints
-                ?.FirstOrDefault();
+            var hostEndpoint = (_client.Settings as Pos.Register.RegisterClientSettings)?.Hosting?.EndPoints
+                ?.OfType<Syrator.Foundation.Hosting.HostIPEndPointSettings>().FirstOrDefault();
             if (hostEndpoint is not null)
                 port = hostEndpoint.Port;
 
