@@ -540,7 +540,8 @@ namespace Pos {
 		// the names the register's reports (186) use
 		MoneyIn = CashIn,
 		MoneyOut = CashOut,
-		PaidIn = CashIn
+		PaidIn = CashIn,
+		PaidOut = CashOut
 	}
 
 	#endregion

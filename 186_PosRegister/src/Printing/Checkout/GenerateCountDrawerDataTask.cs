@@ -120,7 +120,7 @@ namespace Pos.Register.Printing.Checkout
         /// </summary>
         internal CheckoutData Execute()
         {
-            var excessCashAuditService = ServiceProvider.Instance.ResolveInstance<ICashDrawerExcessCashAuditService>(false);
+            var excessCashAuditService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ICashDrawerExcessCashAuditService>(false);
 
             foreach (var skim in excessCashAuditService.SkimEvents)
             {
