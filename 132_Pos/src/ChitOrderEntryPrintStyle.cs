@@ -21,5 +21,8 @@ namespace Pos
         Reverse = 2,
         Bold = 3,
         Underline = 4,
+        SingleLine = 5,
+        MultiLine = 6,
+        MultiLineTextOnly = 7,
     }
 }

@@ -21,5 +21,8 @@ namespace Pos
         Both = 2,
         MiddleAll = 3,
         MiddleSeatOne = 4,
+        TopOfChit = 5,
+        AboveItems = 6,
+        Hidden = 7,
     }
 }

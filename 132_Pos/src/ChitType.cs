@@ -28,5 +28,9 @@ namespace Pos
         Kitchen = 5,
         Standard = 6,
         Standard2100 = 7,
+        Order = 8,
+        Void = 9,
+        Reprint = 10,
+        CheckPrinted = 11,
     }
 }

@@ -14,5 +14,7 @@ namespace Pos
         /// Uses gift cards to store comp card info.
         /// </summary>
         Paytronix = 1,
+        FiservCompCardAdapter = 2,
+        SyratorCompCardAdapter = 3,
     }
 }

@@ -212,6 +212,8 @@ namespace Pos {
 		Medium,
 		Small,
 		XLarge,
+		Normal,
+		ExtraSmall,
 	}
 
 	#endregion
@@ -1661,7 +1663,7 @@ namespace Pos {
 	/// Flags with the same bit layout as OrderSource; keep the two in step.
 	/// </summary>
 	[Flags]
-	public enum ValidTerminalType : byte {
+	public enum ValidTerminalType : ushort {
 		None = 0,
 		Register = 1,
 		CustomerPortal = 2,
@@ -1672,6 +1674,14 @@ namespace Pos {
 		MobileApp = 32,
 		Standard = 64,
 		Express = 128,
+		Mobile = 256,
+		Kitchen = 512,
+		LaneDisplay = 1024,
+		Checkout = 2048,
+		MobileKitchen = 4096,
+		Remote = 8192,
+		Waste = 16384,
+		WebKitchen = 32768,
 	}
 
 	#endregion

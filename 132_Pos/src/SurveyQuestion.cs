@@ -34,11 +34,11 @@ namespace Pos
 
         public string ValidationExpression { get; set; }
 
-        public List<string> Values { get; set; }
+        public SurveyQuestionValues Values { get; set; }
 
         public SurveyQuestion()
         {
-            Values = new List<string>();
+            Values = new SurveyQuestionValues();
         }
 
         protected override void Read(IReader reader)
@@ -53,7 +53,7 @@ namespace Pos
             SurveyRatingScaleId = reader.ReadInt32();
             Type = (SurveyQuestionType)reader.ReadInt32();
             ValidationExpression = reader.ReadStringNull();
-            Values = new List<string>(); for (int i = 0, count = reader.ReadInt32(); i < count; i++) Values.Add(reader.ReadStringNull());
+            Values = reader.ReadObject<SurveyQuestionValues>();
         }
 
         protected override void Write(IWriter writer)
@@ -68,7 +68,7 @@ namespace Pos
             writer.WriteInt32(SurveyRatingScaleId);
             writer.WriteInt32((int)Type);
             writer.WriteStringNull(ValidationExpression);
-            writer.WriteInt32(Values.Count); foreach (string item in Values) writer.WriteStringNull(item);
+            writer.WriteObject(Values);
         }
 
         protected override void Read(IXmlReader reader)
@@ -83,7 +83,7 @@ namespace Pos
             SurveyRatingScaleId = reader.ReadInt32("SurveyRatingScaleId", SurveyRatingScaleId);
             Type = reader.ReadEnum("Type", Type);
             ValidationExpression = reader.ReadString("ValidationExpression", ValidationExpression);
-            Values = reader.ReadStringList("Values", "Value", Values);
+            Values = reader.ReadObjectList<SurveyQuestionValues, SurveyQuestionValue>("Values", "Value", Values);
         }
 
         protected override void Write(IXmlWriter writer)
@@ -98,7 +98,7 @@ namespace Pos
             writer.WriteInt32("SurveyRatingScaleId", SurveyRatingScaleId);
             writer.WriteEnum("Type", Type);
             writer.WriteString("ValidationExpression", ValidationExpression);
-            writer.WriteStringList("Values", "Value", Values);
+            writer.WriteObjectList("Values", "Value", Values);
         }
     }
 }

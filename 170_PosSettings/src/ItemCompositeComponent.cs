@@ -13,7 +13,7 @@ namespace Pos.Settings
 		int? _itemGroupId;
 		string _name;
 		bool _overridePrice;
-		decimal _price;
+		decimal? _price;
 		bool _rollupPrice;
 		List<ItemCompositeComponentItem> _items;
 		List<ItemCompositeComponentPanel> _panels;
@@ -40,7 +40,7 @@ namespace Pos.Settings
 		}
 
 		[DataMember]
-		public decimal Price
+		public decimal? Price
 		{
 			get { return _price; }
 			set { SetProperty(ref _price, value); }
@@ -79,7 +79,7 @@ namespace Pos.Settings
 			_itemGroupId = reader.ReadInt32Null();
 			_name = reader.ReadStringNull();
 			_overridePrice = reader.ReadBoolean();
-			_price = reader.ReadDecimal();
+			_price = reader.ReadDecimalNull();
 			_rollupPrice = reader.ReadBoolean();
 			_items = reader.ReadObjectList<ItemCompositeComponentItem>();
 			_panels = reader.ReadObjectList<ItemCompositeComponentPanel>();
@@ -91,7 +91,7 @@ namespace Pos.Settings
 			writer.WriteInt32Null(_itemGroupId);
 			writer.WriteStringNull(_name);
 			writer.WriteBoolean(_overridePrice);
-			writer.WriteDecimal(_price);
+			writer.WriteDecimalNull(_price);
 			writer.WriteBoolean(_rollupPrice);
 			writer.WriteObjectList(_items);
 			writer.WriteObjectList(_panels);

@@ -13,7 +13,7 @@ namespace Pos.Settings
 		bool _isDefault;
 		int _itemId;
 		bool _overridePrice;
-		decimal _price;
+		decimal? _price;
 
 		[DataMember]
 		public bool IsDefault
@@ -37,7 +37,7 @@ namespace Pos.Settings
 		}
 
 		[DataMember]
-		public decimal Price
+		public decimal? Price
 		{
 			get { return _price; }
 			set { SetProperty(ref _price, value); }
@@ -53,7 +53,7 @@ namespace Pos.Settings
 			_isDefault = reader.ReadBoolean();
 			_itemId = reader.ReadInt32();
 			_overridePrice = reader.ReadBoolean();
-			_price = reader.ReadDecimal();
+			_price = reader.ReadDecimalNull();
 		}
 
 		protected override void Write(IWriter writer)
@@ -62,7 +62,7 @@ namespace Pos.Settings
 			writer.WriteBoolean(_isDefault);
 			writer.WriteInt32(_itemId);
 			writer.WriteBoolean(_overridePrice);
-			writer.WriteDecimal(_price);
+			writer.WriteDecimalNull(_price);
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace Pos.Settings
 	/// and which of the colours, font and button template it has are fixed by each derived class.
 	/// </summary>
 	[DataContract]
-	public abstract class PanelControl : KeyedSettingsObject
+	public abstract class PanelControl : NamedSettingsObject
 	{
 		private readonly PanelControlType _type;
 		private readonly PanelControlOptions _options;
@@ -21,6 +21,7 @@ namespace Pos.Settings
 		private short _width;
 		private short _zOrder;
 		private Color _backgroundColor;
+		private double? _backgroundOpacity;
 		private Color _borderColor;
 		private ButtonTemplate _buttonTemplate;
 		private FontInfo _font;
@@ -107,6 +108,13 @@ namespace Pos.Settings
 		}
 
 		[DataMember]
+		public double? BackgroundOpacity
+		{
+			get { return _backgroundOpacity; }
+			set { SetProperty(ref _backgroundOpacity, value); }
+		}
+
+		[DataMember]
 		public Color BorderColor
 		{
 			get { return _borderColor; }
@@ -154,6 +162,7 @@ namespace Pos.Settings
 			_top = reader.ReadInt16();
 			_width = reader.ReadInt16();
 			_zOrder = reader.ReadInt16();
+			_backgroundOpacity = reader.ReadDoubleNull();
 			if (Has(PanelControlOptions.HasBackgroundColor))
 				_backgroundColor = reader.ReadObjectNull<Color>();
 			if (Has(PanelControlOptions.HasBorderColor))
@@ -177,6 +186,7 @@ namespace Pos.Settings
 			writer.WriteInt16(_top);
 			writer.WriteInt16(_width);
 			writer.WriteInt16(_zOrder);
+			writer.WriteDoubleNull(_backgroundOpacity);
 			if (Has(PanelControlOptions.HasBackgroundColor))
 				writer.WriteObjectNull(_backgroundColor);
 			if (Has(PanelControlOptions.HasBorderColor))

@@ -11,19 +11,11 @@ namespace Pos.Settings
 	[DataContract]
 	public class PivotSeatControl : PanelControl
 	{
-		private double _backgroundOpacity;
 		private ControlOrientation _orientation;
 
 		public PivotSeatControl()
 			: base(PanelControlType.PivotSeatControl, PanelControlOptions.HasBackgroundColor | PanelControlOptions.HasBorderColor | PanelControlOptions.HasButtonTemplate)
 		{
-		}
-
-		[DataMember]
-		public double BackgroundOpacity
-		{
-			get { return _backgroundOpacity; }
-			set { SetProperty(ref _backgroundOpacity, value); }
 		}
 
 		[DataMember]
@@ -39,14 +31,12 @@ namespace Pos.Settings
 		protected override void Read(IReader reader)
 		{
 			base.Read(reader);
-			_backgroundOpacity = reader.ReadDouble();
 			_orientation = (ControlOrientation)reader.ReadByte();
 		}
 
 		protected override void Write(IWriter writer)
 		{
 			base.Write(writer);
-			writer.WriteDouble(_backgroundOpacity);
 			writer.WriteByte((byte)_orientation);
 		}
 	}

@@ -11,18 +11,10 @@ namespace Pos.Settings
 	[DataContract]
 	public class TenderControl : PanelControl
 	{
-		private double _backgroundOpacity;
 
 		public TenderControl()
 			: base(PanelControlType.TenderControl, PanelControlOptions.HasBackgroundColor | PanelControlOptions.HasBorderColor | PanelControlOptions.HasButtonTemplate | PanelControlOptions.HasFont)
 		{
-		}
-
-		[DataMember]
-		public double BackgroundOpacity
-		{
-			get { return _backgroundOpacity; }
-			set { SetProperty(ref _backgroundOpacity, value); }
 		}
 
 		/// <summary>
@@ -31,13 +23,11 @@ namespace Pos.Settings
 		protected override void Read(IReader reader)
 		{
 			base.Read(reader);
-			_backgroundOpacity = reader.ReadDouble();
 		}
 
 		protected override void Write(IWriter writer)
 		{
 			base.Write(writer);
-			writer.WriteDouble(_backgroundOpacity);
 		}
 	}
 }

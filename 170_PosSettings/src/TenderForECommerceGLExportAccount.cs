@@ -8,31 +8,10 @@ namespace Pos.Settings
 	/// The ledger accounts of a tender used for online orders.
 	/// </summary>
 	[DataContract]
-	public class TenderForECommerceGLExportAccount : GLExportAccount
+	public class TenderForECommerceGLExportAccount : TenderGLExportAccount
 	{
-		int _tenderId;
-
-		[DataMember]
-		public int TenderId
-		{
-			get { return _tenderId; }
-			set { SetProperty(ref _tenderId, value); }
-		}
-
 		public TenderForECommerceGLExportAccount() : base(GLExportAccountType.TenderForECommerce)
 		{
-		}
-
-		protected override void Read(IReader reader)
-		{
-			base.Read(reader);
-			_tenderId = reader.ReadInt32();
-		}
-
-		protected override void Write(IWriter writer)
-		{
-			base.Write(writer);
-			writer.WriteInt32(_tenderId);
 		}
 	}
 }

@@ -23,6 +23,10 @@ namespace Pos.Settings
 		{
 		}
 
+		protected TenderGLExportAccount(GLExportAccountType type) : base(type)
+		{
+		}
+
 		protected override void Read(IReader reader)
 		{
 			base.Read(reader);

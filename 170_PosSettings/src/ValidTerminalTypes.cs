@@ -7,7 +7,7 @@ namespace Pos.Settings
     /// Indicates what types of terminals a <see cref="StationSetting"/> can be associated with when being assigned to a <see cref="PrinterSetting"/>.
     /// </summary>
     [Flags]
-    public enum ValidTerminalTypes : byte
+    public enum ValidTerminalTypes : ushort
     {
         /// <summary>
         /// Default setting - this will prevent other terminals from printing on the associated <see cref="PrinterSetting"/>.
@@ -48,5 +48,13 @@ namespace Pos.Settings
         MobileApp = 32,
         Standard = 64,
         Express = 128,
+        Mobile = 256,
+        Kitchen = 512,
+        LaneDisplay = 1024,
+        Checkout = 2048,
+        MobileKitchen = 4096,
+        Remote = 8192,
+        Waste = 16384,
+        WebKitchen = 32768,
     }
 }

@@ -4,6 +4,7 @@ using Pos.Settings.Changes.Conversion;
 
 namespace Pos.Settings.Translation.Changesets
 {
+    using ItemType = Pos.Settings.Changes.ItemType;
     /// <summary>
     /// Represents conversion of NodeList items into string values (and vice versa).
     /// </summary>
@@ -128,7 +129,7 @@ namespace Pos.Settings.Translation.Changesets
                     {
                         // Only Add and Delete children are converted; any other child type throws
                         // rather than passing through unconverted.
-                        if (child.Type == ItemType.Add || child.Type == ItemType.Delete)
+                        if (child.Type == ItemType.New || child.Type == ItemType.Delete)
                         {
                             // The children are assumed to be propertied items; a child that is not
                             // one fails here with a null reference.

@@ -4,6 +4,7 @@ using Pos.Settings.Changes.Conversion;
 
 namespace Pos.Settings.Translation.Changesets
 {
+    using ItemType = Pos.Settings.Changes.ItemType;
     /// <summary>
     /// Represents conversion of Printer Path across the Node Enum changes.
     /// </summary>
@@ -170,7 +171,7 @@ namespace Pos.Settings.Translation.Changesets
         public override void Execute(Changes.Item item, ChangesetConverterContext context)
         {
             // Only Add and Edit items carry printer properties; every other item type is ignored.
-            if (item.Type == ItemType.Add || item.Type == ItemType.Edit)
+            if (item.Type == ItemType.New || item.Type == ItemType.Edit)
             {
                 var propertiedItem = (PropertiedItem)item;
 

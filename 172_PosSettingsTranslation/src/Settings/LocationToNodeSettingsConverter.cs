@@ -222,7 +222,7 @@ namespace Pos.Settings.Translation.Settings {
                 DriveThru = _mapper.CreateDriveThruOptions(o.DriveThru),
                 FutureOrdering = _mapper.CreateFutureOrderingOptions(o.FutureOrdering),
                 Labor = _mapper.CreateLaborOptions(o.Labor),
-                Location = _mapper.CreateLocationOptions(o.Location),
+                Location = _mapper.CreateLocationOptions((Pos.LocationOptions)o.Location),
                 Loyalty = _mapper.CreateLoyaltyOptions(o.Loyalty),
                 Kitchen = _mapper.CreateKitchenOptions(o.Kitchen, _locationSettings.Options.System.ExternalKitchen, _locationSettings.Destinations),
                 OnlineOrdering = _mapper.CreateOnlineOrderingOptions(o.OnlineOrdering),

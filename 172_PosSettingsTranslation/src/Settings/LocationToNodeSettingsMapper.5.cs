@@ -272,7 +272,7 @@ namespace Pos.Settings.Translation.Settings
         {
             RoyaltyOptions result = CreateOwnedSettingsObject<RoyaltyOptions>();
 
-            result.BankAccountNumber = setting.BankAccountNumber;
+            result.BankAccountNumber = setting.BankAccountNumber == null ? null : System.Text.Encoding.UTF8.GetBytes(setting.BankAccountNumber);
             result.CompanyName = setting.CompanyName;
             result.RoutingNumber = setting.RoutingNumber;
 

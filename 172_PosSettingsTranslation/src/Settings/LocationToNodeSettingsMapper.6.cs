@@ -794,7 +794,7 @@ namespace Pos.Settings.Translation.Settings
         /// </summary>
         private static CardType GetCardType(Syrator.Credit.CardType value)
         {
-            return value;
+            return (CardType)value;
         }
 
         /// <summary>

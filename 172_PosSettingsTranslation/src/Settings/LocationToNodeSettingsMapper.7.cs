@@ -438,7 +438,7 @@ namespace Pos.Settings.Translation.Settings
 		/// </summary>
 		private static KitchenBehavior GetKitchenBehavior(Pos.KitchenBehavior value)
 		{
-			return value;
+			return (KitchenBehavior)value;
 		}
 
 		private static KitchenDisplayMode GetKitchenDisplayMode(Pos.KitchenDisplayMode value)
@@ -1003,17 +1003,17 @@ namespace Pos.Settings.Translation.Settings
 		}
 
 		/// <summary>
-		/// Turns a sentinel value into null. The value is compared with nullValue through
-		/// object.Equals, which boxes both operands. nullValue defaults to default(T). For example,
+		/// Turns a sentinel value into null. The value is compared with defaultValue through
+		/// object.Equals, which boxes both operands. defaultValue defaults to default(T). For example,
 		/// GetNullableValue(0) gives null and GetNullableValue(5) gives 5. GetNullableValue(-1, -1)
 		/// gives null, while GetNullableValue(0, -1) gives 0.
 		/// </summary>
-		private static T? GetNullableValue<T>(T value, T nullValue = default(T))
+		private static T? GetNullableValue<T>(T value, T defaultValue = default(T))
 			where T : struct
 		{
 			// Both branches are cast to T? so that the conditional expression has a single
 			// nullable type.
-			return (object.Equals(value, nullValue))
+			return (object.Equals(value, defaultValue))
 				? null as T?
 				: value as T?;
 		}

@@ -652,7 +652,7 @@ namespace Pos.Settings.Translation.Settings
             reward.ValidFromDays = setting.ValidFromDays;
             // This is assigned directly, with no conversion through GetValidTerminalTypes, unlike
             // the bonus-event terminal types.
-            reward.ValidTerminalTypes = setting.ValidTerminalTypes;
+            reward.ValidTerminalTypes = (ValidTerminalTypes)setting.ValidTerminalTypes;
         }
 
         /// <summary>

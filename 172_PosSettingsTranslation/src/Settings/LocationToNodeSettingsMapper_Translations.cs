@@ -551,7 +551,7 @@ namespace Pos.Settings.Translation.Settings
         /// </summary>
         private static PricePer GetPricePer(Pos.PricePer value)
         {
-            return value;
+            return (PricePer)value;
         }
 
         /// <summary>
@@ -766,7 +766,7 @@ namespace Pos.Settings.Translation.Settings
         /// </summary>
         private static PrioritizeSubsequentItems GetPrioritizeSubsequentItems(Pos.PrioritizeSubsequentItems PrioritizeSubsequentItems)
         {
-            return PrioritizeSubsequentItems;
+            return (PrioritizeSubsequentItems)PrioritizeSubsequentItems;
         }
 
         /// <summary>
@@ -774,7 +774,7 @@ namespace Pos.Settings.Translation.Settings
         /// </summary>
         private static OrderSequencingTypes GetOrderSequencing(Pos.OrderSequencingTypes orderSequencing)
         {
-            return orderSequencing;
+            return (OrderSequencingTypes)orderSequencing;
         }
 
         /// <summary>
@@ -782,7 +782,7 @@ namespace Pos.Settings.Translation.Settings
         /// </summary>
         private static PrintOnMemberSummaryOption GetPrintOnMemberSummaryOption(Pos.Loyalty.PrintOnMemberSummaryOption PrintOnMemberSummaryOption)
         {
-            return PrintOnMemberSummaryOption;
+            return (PrintOnMemberSummaryOption)PrintOnMemberSummaryOption;
         }
 
         private static ReconciliationMethod GetReconciliationMethod(Pos.ReconciliationMethod value)
@@ -805,7 +805,7 @@ namespace Pos.Settings.Translation.Settings
         /// </summary>
         private static RewardEvaluationTimes GetRewardEvaluationTimes(Pos.EvaluateRewardTime evaluateRewardTime)
         {
-            return evaluateRewardTime;
+            return (RewardEvaluationTimes)evaluateRewardTime;
         }
 
         private static RewardRedemptionOptions GetRewardRedemptionOptions(Pos.Loyalty.RewardRedemptionOptions value)
@@ -1044,7 +1044,7 @@ namespace Pos.Settings.Translation.Settings
         /// </summary>
         private static SurveyQuestionType GetSurveyQuestionType(Pos.SurveyQuestionType value)
         {
-            return value;
+            return (SurveyQuestionType)value;
         }
 
         private static TableShape GetTableShape(Pos.TableShapes value)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Pos;
     using Settings = Pos.Settings;
     public static partial class NodeToLocationSettingsMapper
     {
@@ -128,7 +129,7 @@ namespace Pos.Settings.Translation.Settings
                        PrintContestItemSales = setting.PrintContestItemSales,
 
                        PrintTipOptionLines = ProcessChildList<PrintTipOptionLines, PrintTipOptionLine, Settings.PrintTipOptionLine>(setting.PrintTipOptionLines, CreatePrintTipOptionLine),
-                       PrintContestItemGroups = ProcessChildList(setting.PrintContestItemGroups, (i) => new PrintContestItemGroup
+                       PrintContestItemGroups = ProcessChildList<PrintContestItemGroups, PrintContestItemGroup, Settings.PrintContestItemGroup>(setting.PrintContestItemGroups, (i) => new PrintContestItemGroup
                                                                                                        {
                                                                                                            ItemGroupId = i.ItemGroupId,
                                                                                                            Id = i.Id
@@ -146,7 +147,7 @@ namespace Pos.Settings.Translation.Settings
                        Id = setting.Id,
                        Name = setting.Name,
                        Percent = setting.Percent,
-                       RevenueCenters = ProcessChildList(setting.RevenueCenters, (i) => new PrintTipOptionLineRevenueCenter
+                       RevenueCenters = ProcessChildList<PrintTipOptionLineRevenueCenters, PrintTipOptionLineRevenueCenter, Settings.PrintTipOptionLineRevenueCenter>(setting.RevenueCenters, (i) => new PrintTipOptionLineRevenueCenter
                                                                                         {
                                                                                             RevenueCenterId = i.RevenueCenterId,
                                                                                             Id = i.Id
@@ -201,7 +202,7 @@ namespace Pos.Settings.Translation.Settings
                        // Send the limited to item group always, the setting will still be under PrintTotalItems
                        LimitToItemGroup = setting.LimitToItemGroup,
                        PromiseTimeLabel = setting.PromiseTimeLabel,
-                       ModifierGroups = ProcessChildList(setting.ModifierGroups, (i) => new ChitModifierGroup
+                       ModifierGroups = ProcessChildList<ChitModifierGroups, ChitModifierGroup, Settings.ChitModifierGroup>(setting.ModifierGroups, (i) => new ChitModifierGroup
                                                                                         {
                                                                                             ModifierGroupId = i.ModifierGroupId,
                                                                                             Id = i.Id
@@ -448,11 +449,11 @@ namespace Pos.Settings.Translation.Settings
                        DailyCardUseLimit = setting.CardUseDailyLimit,
                        DefaultLoyaltyCardId = setting.DefaultLoyaltyCardId.GetValueOrDefault(),
                        EnforceDailyCardUseLimit = setting.EnforceCardUseDailyLimit,
-                       InStoreRegistrationCustomerAttributes = ProcessChildList(setting.InStoreRegistrationCustomerAttributes, CreateCustomerAttributeOptions),
+                       InStoreRegistrationCustomerAttributes = ProcessChildList<CustomerAttributeOptions, CustomerAttributeOption, Settings.CustomerAttributeOption>(setting.InStoreRegistrationCustomerAttributes, CreateCustomerAttributeOptions),
                        InStoreRegistrationRequiredFields = CreateCustomerFieldOptions(setting.InStoreRegistrationRequiredFields),
                        NewCardSwipesNeeded = setting.NewCardSwipesNeeded,
                        NonMemberReceiptMessage = CreateGuestCheckMessage(setting.NonMemberReceiptMessage),
-                       OnlineRegistrationCustomerAttributes = ProcessChildList(setting.OnlineRegistrationCustomerAttributes, CreateCustomerAttributeOptions),
+                       OnlineRegistrationCustomerAttributes = ProcessChildList<CustomerAttributeOptions, CustomerAttributeOption, Settings.CustomerAttributeOption>(setting.OnlineRegistrationCustomerAttributes, CreateCustomerAttributeOptions),
                        OnlineRegistrationRequiredFields = CreateCustomerFieldOptions(setting.OnlineRegistrationRequiredFields),
                        PrintMemberSummaryOnReceipt = setting.PrintMemberSummaryOnReceipt,
                        PrintRewardsSeparate = setting.PrintRewardsSeparate,
@@ -495,7 +496,7 @@ namespace Pos.Settings.Translation.Settings
         {
             return new GivexLoyaltyProviderOptions
                    {
-                       CardNumberRanges = ProcessChildList(setting.CardNumberRanges, CreateCardNumberRange),
+                       CardNumberRanges = ProcessChildList<GivexCardNumberRanges, GivexCardNumberRange, Settings.GivexCardNumberRange>(setting.CardNumberRanges, CreateCardNumberRange),
                        Address1 = setting.Address1,
                        Address2 = setting.Address2,
                        LoyaltyDiscounts = ProcessChildList(setting.LoyaltyDiscounts, CreateGivexLoyaltyDiscount),

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Pos;
     using Settings = Pos.Settings;
 	public static partial class NodeToLocationSettingsMapper
 	{

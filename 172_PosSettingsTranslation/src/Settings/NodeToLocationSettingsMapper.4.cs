@@ -640,7 +640,7 @@ namespace Pos.Settings.Translation.Settings
 					break;
 				// Any processor value without a case is rejected rather than mapped to null.
 				default:
-					throw MapperUtilities.CreateInvalidEnumValueException(setting.Processor);
+					throw MapperUtilities.CreateInvalidEnumValueException(processor);
 			}
 
 			return newOptions;

@@ -347,7 +347,7 @@ namespace Pos.Settings.Translation.Settings
         {
             return new RoyaltyOptions
             {
-                BankAccountNumber = setting.BankAccountNumber,
+                BankAccountNumber = setting.BankAccountNumber == null ? null : System.Text.Encoding.UTF8.GetString(setting.BankAccountNumber),
                 CompanyName = setting.CompanyName,
                 RoutingNumber = setting.RoutingNumber
             };

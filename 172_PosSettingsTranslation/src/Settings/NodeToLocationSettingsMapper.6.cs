@@ -18,7 +18,7 @@ namespace Pos.Settings.Translation.Settings
             tax.CompoundTax = setting.CompoundTax;
             tax.CompoundTaxPriority = setting.CompoundTaxPriority;
             // Only the destination ids are kept, not the destination objects.
-            tax.DestinationIds = ProcessChildList(setting.Destinations, i => i.DestinationId); ;
+            tax.DestinationIds = ProcessChildList<IdList, int, TaxDestination>(setting.Destinations, i => i.DestinationId); ;
             tax.DisplayName = setting.DisplayName;
             tax.EnableMarketplaceFacilitatorTax = setting.EnableMarketplaceFacilitatorTax;
             tax.ExemptionEnabled = setting.ExemptionEnabled;
@@ -29,7 +29,7 @@ namespace Pos.Settings.Translation.Settings
             tax.LimitDestinations = setting.LimitDestinations;
             tax.MinimumAmount = setting.MinimumAmount;
             // Only the item ids of the modifier items are kept.
-            tax.ModifierItemIds = ProcessChildList(setting.ModifierItems, i => i.ItemId);
+            tax.ModifierItemIds = ProcessChildList<IdList, int, TaxItem>(setting.ModifierItems, i => i.ItemId);
             // Non-repeating and repeating brackets use the same bracket converter. Which list a
             // bracket lands in depends only on the source list it came from.
             tax.NonRepeatingTaxBrackets = ProcessChildList(setting.NonRepeatingTaxBrackets, CreateTaxBracket);
@@ -162,8 +162,8 @@ namespace Pos.Settings.Translation.Settings
             // The Null variant of the colour converter is used because the background colour may
             // be absent.
             videoGroup.KitchenBackgroundColor = CreateColorInfoNull(setting.KitchenBackgroundColor);
-            videoGroup.KitchenQueueIds = ProcessChildList(setting.KitchenQueues, i => i.KitchenQueueId);
-            videoGroup.Overrides = ProcessChildList(setting.RoutingOverrides, CreateVideoGroupRoutingOverride);
+            videoGroup.KitchenQueueIds = ProcessChildList<IdList, int, KitchenVideoGroupQueue>(setting.KitchenQueues, i => i.KitchenQueueId);
+            videoGroup.Overrides = ProcessChildList<VideoGroupRoutingOverrides, VideoGroupRoutingOverride, KitchenVideoGroupRoutingOverride>(setting.RoutingOverrides, CreateVideoGroupRoutingOverride);
             return videoGroup;
         }
 
@@ -196,7 +196,7 @@ namespace Pos.Settings.Translation.Settings
             {
                 videoGroupRoutingOverride = new Pos.VideoGroupItemOverride
                 {
-                    ItemIds = ProcessChildList(((KitchenVideoGroupItemRoutingOverride)setting).Items, i => i.ItemId)
+                    ItemIds = ProcessChildList<IdList, int, KitchenVideoGroupItemRoutingOverrideItem>(((KitchenVideoGroupItemRoutingOverride)setting).Items, i => i.ItemId)
                 };
             }
             else
@@ -211,7 +211,7 @@ namespace Pos.Settings.Translation.Settings
             videoGroupRoutingOverride.Id = setting.Id;
             videoGroupRoutingOverride.Name = setting.Name;
 
-            videoGroupRoutingOverride.KitchenQueueIds = ProcessChildList(setting.KitchenQueues, i => i.KitchenQueueId);
+            videoGroupRoutingOverride.KitchenQueueIds = ProcessChildList<IdList, int, KitchenVideoGroupQueue>(setting.KitchenQueues, i => i.KitchenQueueId);
 
             return videoGroupRoutingOverride;
         }

@@ -798,7 +798,7 @@ namespace Pos.Settings.Translation.Settings
 		/// </summary>
 		private static Pos.PrioritizeSubsequentItems GetPrioritizeSubsequentItems(PrioritizeSubsequentItems PrioritizeSubsequentItems)
         {
-			return PrioritizeSubsequentItems;
+			return (Pos.PrioritizeSubsequentItems)PrioritizeSubsequentItems;
         }
 
 		/// <summary>
@@ -816,7 +816,7 @@ namespace Pos.Settings.Translation.Settings
 		/// </summary>
 		private static Pos.Loyalty.PrintOnMemberSummaryOption GetPrintOnMemberSummaryOption(PrintOnMemberSummaryOption PrintOnMemberSummaryOption)
         {
-			return PrintOnMemberSummaryOption;
+			return (Pos.Loyalty.PrintOnMemberSummaryOption)PrintOnMemberSummaryOption;
         }
 
 		private static Pos.Loyalty.RewardRedemptionOptions GetRewardRedemptionOptions(RewardRedemptionOptions value)
@@ -1039,7 +1039,7 @@ namespace Pos.Settings.Translation.Settings
 		/// </summary>
 		private static Pos.SurveyQuestionType GetSurveyQuestionType(SurveyQuestionType value)
 		{
-			return value;
+			return (Pos.SurveyQuestionType)value;
 		}
 
 		/// <summary>

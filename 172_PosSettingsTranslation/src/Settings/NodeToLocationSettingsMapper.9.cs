@@ -4,6 +4,7 @@ using Syrator.Foundation;
 
 namespace Pos.Settings.Translation.Settings
 {
+    using Pos;
     using Node = Pos.Settings;
 
     public static partial class NodeToLocationSettingsMapper
@@ -59,6 +60,18 @@ namespace Pos.Settings.Translation.Settings
             }
 
             return outList;
+        }
+
+        /// <summary>
+        /// The same, into a plain List of the converted items.
+        /// </summary>
+        private static List<TOutSetting> ProcessChildList<TOutSetting, TInSetting>(
+            IEnumerable<TInSetting> inList,
+            Func<TInSetting, TOutSetting> conversionFunc,
+            bool includeDeleted = false)
+            where TInSetting : KeyedSettingsObject
+        {
+            return ProcessChildList<List<TOutSetting>, TOutSetting, TInSetting>(inList, conversionFunc, includeDeleted);
         }
 
         private static void SetBogoPromotionProperties(BogoPromotion promotion, Node.BogoPromotion setting)
@@ -265,7 +278,7 @@ namespace Pos.Settings.Translation.Settings
             reward.Text = setting.Text;
             reward.TextAlignment = GetHorizontalAlignment(setting.TextAlignment);
             reward.ValidFromDays = setting.ValidFromDays;
-            reward.ValidTerminalTypes = setting.ValidTerminalTypes;
+            reward.ValidTerminalTypes = (ValidTerminalType)setting.ValidTerminalTypes;
         }
 
         private static void SetOrderReductionPromotionProperties(OrderReductionPromotion promotion, Node.OrderReductionPromotion setting)
@@ -536,7 +549,7 @@ namespace Pos.Settings.Translation.Settings
         {
             // Point plan factors drop deleted records. A null factor list gives an empty factor
             // collection.
-            pointPlan.Factors = ProcessChildList<Loyalty.LoyaltyPlanFactors, Loyalty.LoyaltyPlanFactor, Node.LoyaltyPlanFactor>(setting.Factors, CreateLoyaltyPlanFactor);
+            pointPlan.Factors = ProcessChildList<List<Loyalty.LoyaltyPlanFactor>, Loyalty.LoyaltyPlanFactor, Node.LoyaltyPlanFactor>(setting.Factors, CreateLoyaltyPlanFactor);
             pointPlan.LimitByNetPoints = setting.LimitByNetPoints;
             // The net point bounds are copied as given. LimitByNetPoints is copied alongside them
             // and decides whether they are applied.

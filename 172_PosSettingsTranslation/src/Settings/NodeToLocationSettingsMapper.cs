@@ -7,6 +7,7 @@ using Reading = Pos;
 
  namespace Pos.Settings.Translation.Settings
 {
+    using Pos;
     public static partial class NodeToLocationSettingsMapper
     {
         /// <summary>
@@ -246,7 +247,7 @@ using Reading = Pos;
             attribute.ValidationExpression = setting.ValidationExpression;
             // Only the string value of each allowed value is kept, in the order ProcessChildList
             // yields them.
-            attribute.Values = ProcessChildList<List<string>, string, CustomerAttributeValue>(setting.Values, i => i.Value);
+            attribute.Values = ProcessChildList<List<string>, string, Pos.Settings.CustomerAttributeValue>(setting.Values, i => i.Value);
 
             return attribute;
         }
