@@ -25,7 +25,18 @@ namespace Pos.Settings.Changes.Apply
     /// halting on a validation error.
     /// </summary>
     RunAllServiceValidations = 2,
+
+    /// <summary>
+    /// The items under each target are applied in lexicographical (ordinal) order of their
+    /// target names instead of the order they are written in; items that name no target (new,
+    /// edited and deleted records) keep their order and come first.
+    /// </summary>
     Lexicographical = 4,
+
+    /// <summary>
+    /// The set-property behavior of the settings objects that are changed (their change tracking)
+    /// sees the values the changeset sets; without this option it is detached while they are set.
+    /// </summary>
     TriggerSettingsChanged = 8,
   }
 }

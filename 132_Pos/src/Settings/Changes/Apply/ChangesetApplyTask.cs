@@ -14,6 +14,7 @@ namespace Pos.Settings.Changes.Apply
 	public class ChangesetApplyTask
 	{
 		private static readonly ConcurrentDictionary<Type, TypeInfo> _typeInfos = new ConcurrentDictionary<Type, TypeInfo>();
+		private static readonly ConcurrentDictionary<Type, System.Reflection.PropertyInfo> _behaviorProperties = new ConcurrentDictionary<Type, System.Reflection.PropertyInfo>();
 
 		private readonly Changeset _changeset;
 		private readonly ChangesetApplyOptions _options;
@@ -61,7 +62,15 @@ namespace Pos.Settings.Changes.Apply
 
 		private bool ApplyItems(ItemTargetInfo target, Items items)
 		{
-			foreach (var item in items)
+			IEnumerable<Item> ordered = items;
+
+			if ((_options & ChangesetApplyOptions.Lexicographical) != 0)
+			{
+				// OrderBy is stable: items without a target name ("") keep their order and come first.
+				ordered = items.OrderBy(i => (i as TargetItem)?.Name ?? string.Empty, StringComparer.Ordinal).ToList();
+			}
+
+			foreach (var item in ordered)
 			{
 				var depth = _undo.Count;
 
@@ -300,11 +309,40 @@ namespace Pos.Settings.Changes.Apply
 				}
 
 				var oldValue = propertyInfo.GetValue(instance);
-				propertyInfo.SetValue(instance, value);
-				_undo.Push(() => propertyInfo.SetValue(instance, oldValue));
+				SetValue(propertyInfo, instance, value);
+				_undo.Push(() => SetValue(propertyInfo, instance, oldValue));
 			}
 
 			return true;
+		}
+
+		/// <summary>
+		/// Sets a property; without TriggerSettingsChanged the object's SetPropertyBehavior (the
+		/// node settings' change tracking) is detached while it is set.
+		/// </summary>
+		private void SetValue(PropertyInfo propertyInfo, object instance, object value)
+		{
+			var behaviorProperty = (_options & ChangesetApplyOptions.TriggerSettingsChanged) == 0
+				? _behaviorProperties.GetOrAdd(instance.GetType(), i => i.GetProperty("SetPropertyBehavior"))
+				: null;
+			var behavior = behaviorProperty?.GetValue(instance, null);
+
+			if (behavior == null)
+			{
+				propertyInfo.SetValue(instance, value);
+				return;
+			}
+
+			behaviorProperty.SetValue(instance, null, null);
+
+			try
+			{
+				propertyInfo.SetValue(instance, value);
+			}
+			finally
+			{
+				behaviorProperty.SetValue(instance, behavior, null);
+			}
 		}
 
 		/// <summary>

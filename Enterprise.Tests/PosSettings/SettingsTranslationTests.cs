@@ -1,0 +1,67 @@
+using System;
+using System.Linq;
+using Pos;
+using Pos.Settings.Changes;
+using Pos.Settings.Translation.Changesets;
+using Pos.Settings.Translation.Settings;
+using Xunit;
+using LocationSettings = Pos.Settings.LocationSettings;
+
+namespace Enterprise.Tests.PosSettings
+{
+    /// <summary>Location settings (132) to node settings (170) and back, through the translators of 172.</summary>
+    public class SettingsTranslationTests
+    {
+        [Fact]
+        public void LocationSettingsComeBackFromTheirNodeForm()
+        {
+            var locationId = Guid.NewGuid();
+            var settings = new LocationSettings { LocationId = locationId };
+            settings.Brands.Add(1, new Brand { Id = 1, Name = "House" });
+            settings.Sections.Add(4, new Section { Id = 4, Name = "Patio", OverrideTaxes = true });
+            settings.Sections.Add(5, new Section { Id = 5, Name = "Gone", IsDeleted = true });
+
+            var node = new LocationToNodeSettingsConverter(locationId, settings) { IgnoreOptions = true }.Execute();
+
+            Assert.Equal("House", Assert.Single(node.Brands).Name);
+            Assert.Equal(2, node.Sections.Count);
+            Assert.True(node.Sections.Find(i => i.Id == 4).OverrideTaxes);
+
+            var back = new NodeToLocationSettingsConverter(node, locationId) { IgnoreOptions = true }.Execute();
+
+            Assert.Equal("House", back.Brands[1].Name);
+            Assert.Equal("Patio", back.Sections[4].Name);
+            Assert.True(back.Sections[4].OverrideTaxes);
+        }
+
+        [Fact]
+        public void AChangesetTakesTheNodeNamesAndComesBack()
+        {
+            var discount = new EditItem();
+            discount.Properties.Add(new Property("Id", "3"));
+            discount.Properties.Add(new Property("Active", "False"));
+            var groups = new TargetItem("EligibleItemGroupIds");
+            groups.Children.Add(new NewItem(new Properties { new Property("Value", "7") }));
+            discount.Children.Add(groups);
+            var discounts = new TargetItem("Discounts");
+            discounts.Children.Add(discount);
+            var changeset = new Changeset(Scope.Location);
+            changeset.Items.Add(discounts);
+            changeset.Items.Add(new TargetItem("VideoGroups"));
+
+            ChangesetTranslator.ToNodeSettings(changeset);
+
+            Assert.Equal(new[] { "Discounts", "KitchenVideoGroups" }, changeset.Items.Cast<TargetItem>().Select(i => i.Name));
+            Assert.Equal(new[] { "Id", "IsActive" }, discount.Properties.Select(i => i.Name));
+            var nodeGroups = (TargetItem)discount.Children.Single();
+            Assert.Equal("EligibleItemGroups", nodeGroups.Name);
+            Assert.Equal(new[] { "Id=7", "ItemGroupId=7" }, ((NewItem)nodeGroups.Children.Single()).Properties.Select(i => i.Name + "=" + i.Value).OrderBy(i => i));
+
+            ChangesetTranslator.ToLocationSettings(changeset);
+
+            Assert.Equal("VideoGroups", ((TargetItem)changeset.Items[1]).Name);
+            Assert.Equal(new[] { "Id", "Active" }, discount.Properties.Select(i => i.Name));
+            Assert.Equal(new[] { "Value=7" }, ((NewItem)((TargetItem)discount.Children.Single()).Children.Single()).Properties.Select(i => i.Name + "=" + i.Value));
+        }
+    }
+}
