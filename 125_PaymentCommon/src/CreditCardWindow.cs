@@ -7,6 +7,7 @@ using Pos.Windows;
 using Pos.Windows.Common;
 using System.Windows;
 using System.Windows.Controls;
+using GiftProcessorOptions = Syrator.Credit.GiftProcessorOptions;
 
 namespace Payment.Common
 {

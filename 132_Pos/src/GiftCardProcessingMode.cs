@@ -25,5 +25,11 @@ namespace Pos
         Credit = 6,
         StoredValue = 7,
         Loyalty = 8,
+        // modes the payment services (033, 124, 125) name
+        ParseReader,
+        PaymentDevice,
+        PosApp,
+        LegacyTenderApplyPayment,
+        ProcessorCentricAutomatic,
     }
 }

@@ -58,6 +58,30 @@ namespace Syrator.Credit
         /// <summary>
         /// The issuer from the number's prefix; Unknown when none matches.
         /// </summary>
+        /// <summary>
+        /// Reads the number and the expiry (MMYY) from a card's track 2 (";" + number + "=" + YYMM).
+        /// </summary>
+        public static bool ParseTrack2Data(string track2Data, out string cardNumber, out string expirationDate)
+        {
+            return Pos.Employee.ParseTrack2Data(track2Data ?? string.Empty, out cardNumber, out expirationDate);
+        }
+
+        /// <summary>
+        /// Reads a swiped card from track 1 when it holds one (number, name and expiry), else from
+        /// track 2. Without expirationOptional a track 1 with no expiry does not count as read.
+        /// </summary>
+        public static bool ParseTrackData(string track1Data, string track2Data, out string cardNumber, out string expirationDate,
+            out string cardholderName, bool expirationOptional = false)
+        {
+            if (Pos.Employee.ParseTrack1Data(track1Data ?? string.Empty, out cardNumber, out cardholderName, out expirationDate)
+                && (expirationOptional || expirationDate.Length > 0))
+            {
+                return true;
+            }
+            cardholderName = string.Empty;
+            return ParseTrack2Data(track2Data, out cardNumber, out expirationDate);
+        }
+
         public static CardType GetTypeFromNumber(string number)
         {
             if (string.IsNullOrEmpty(number))
