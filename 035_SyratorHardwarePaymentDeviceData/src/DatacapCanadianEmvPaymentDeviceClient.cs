@@ -40,7 +40,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapCanadianEmv
         /// result there makes the other constructor throw ArgumentNullException.
         /// </summary>
         public DatacapCanadianEmvPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService)
-            : this(clientInterface, locationSettings, orderingPrintService, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
+            : this(clientInterface, locationSettings, orderingPrintService, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
         {
         }
         #endregion
@@ -70,7 +70,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapCanadianEmv
                 return ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (i, j) =>
                     new PaymentDeviceBeginSessionResult(i, j), true);
 
-            return new PaymentDeviceBeginSessionResult(paymentDeviceResult.ResultCode, null);
+            return new PaymentDeviceBeginSessionResult(paymentDeviceResult.ResultCode, (string)null);
         }
 
         public override PaymentDeviceCancelResult Cancel(PaymentDeviceCancelRequest request)
@@ -121,7 +121,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapCanadianEmv
 
             // Unlike the other transactions, a failure here is returned directly without
             // ProcessUnsuccessfulResult, and any device print data is ignored.
-            var paymentDeviceCloseBatchResult = new PaymentDeviceCloseBatchResult(paymentDeviceResult.ResultCode, null);
+            var paymentDeviceCloseBatchResult = new PaymentDeviceCloseBatchResult(paymentDeviceResult.ResultCode, (string)null);
 
             return paymentDeviceCloseBatchResult;
         }
@@ -196,7 +196,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapCanadianEmv
                 return ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (i, j) =>
                     new PaymentDeviceInitializeResult(i, j), true);
 
-            return new PaymentDeviceInitializeResult(paymentDeviceResult.ResultCode, null);
+            return new PaymentDeviceInitializeResult(paymentDeviceResult.ResultCode, (string)null);
         }
 
         /// <summary>
@@ -243,7 +243,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapCanadianEmv
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
             Guard.ArgumentNotNull(request.PaymentDevice.Manager, "request.PaymentDevice.Manager");
 
-            var paymentDeviceManageResult = new PaymentDeviceManageResult(PaymentDeviceResultCode.Success, null);
+            var paymentDeviceManageResult = new PaymentDeviceManageResult(PaymentDeviceResultCode.Success, (string)null);
 
             var managerDelegate = GetManagerDelegate(request.PaymentDevice.Manager);
             // A cancelled menu counts as success, with nothing run and nothing printed.
@@ -373,7 +373,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapCanadianEmv
             var paymentDeviceResult = paymentDevice.Register(paymentDeviceAdditionalData);
 
             // The result code is passed through with no failure handling and no message.
-            var paymentDeviceRegisterResult = new PaymentDeviceRegisterResult(paymentDeviceResult.ResultCode, null);
+            var paymentDeviceRegisterResult = new PaymentDeviceRegisterResult(paymentDeviceResult.ResultCode, (string)null);
 
             return paymentDeviceRegisterResult;
         }

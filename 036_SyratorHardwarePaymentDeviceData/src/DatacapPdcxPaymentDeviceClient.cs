@@ -38,7 +38,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
         /// This constructor resolves the settings factory from the global ServiceProvider.
         /// </summary>
         public DatacapPdcxPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService)
-            : this(clientInterface, locationSettings, orderingPrintService, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
+            : this(clientInterface, locationSettings, orderingPrintService, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
         {
         }
 

@@ -562,7 +562,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
         public ElavonPaymentDevice(ILoggerFactory loggerFactory)
             : this(new ElavonAdditionalDataBuilder(), new ElavonFieldsHelper(), new ElavonSerializer(), loggerFactory,
                   loggerFactory.CreateLogger<ElavonPaymentDevice>(),
-                  ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
+                  Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
         {
         }
 

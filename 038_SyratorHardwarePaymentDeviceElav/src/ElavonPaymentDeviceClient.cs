@@ -42,7 +42,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
         {
             // The logger is resolved once per client. Because of the null-conditional call in
             // LogInformation, logging is skipped if the logger ends up null.
-            _logger = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger(typeof(ElavonPaymentDeviceClient));
+            _logger = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger(typeof(ElavonPaymentDeviceClient));
         }
 
         public override PaymentDeviceAdjustResult Adjust(PaymentDeviceAdjustRequest request)
@@ -62,7 +62,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
 
             // Only the result code from the device session is passed on. The cast fails unless the
             // device is an ElavonPaymentDevice.
-            return new PaymentDeviceBeginSessionResult(((ElavonPaymentDevice)request.PaymentDevice).BeginSession(null).ResultCode, null);
+            return new PaymentDeviceBeginSessionResult(((ElavonPaymentDevice)request.PaymentDevice).BeginSession(null).ResultCode, (string)null);
         }
 
         public override PaymentDeviceCancelResult Cancel(PaymentDeviceCancelRequest request)
@@ -121,7 +121,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             ((ElavonPaymentDevice)request.PaymentDevice).Initialize(Settings, ClientInterface);
             // Reports Success without inspecting the device's initialization, so failures only
             // show up as exceptions.
-            return new PaymentDeviceInitializeResult(PaymentDeviceResultCode.Success, null);
+            return new PaymentDeviceInitializeResult(PaymentDeviceResultCode.Success, (string)null);
         }
 
         private void LogInformation(string orderId, string message)

@@ -49,7 +49,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
         /// through as the provider's own option.
         /// </summary>
         public FiPayPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService)
-            : this(clientInterface, locationSettings, orderingPrintService, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
+            : this(clientInterface, locationSettings, orderingPrintService, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
         {
         }
 
@@ -208,7 +208,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
 
             if (response.ResultCode == PaymentDeviceResultCode.Success)
             {
-                return new PaymentDeviceBeginSessionResult(PaymentDeviceResultCode.Success, null);
+                return new PaymentDeviceBeginSessionResult(PaymentDeviceResultCode.Success, (string)null);
             }
             else
             {
@@ -440,7 +440,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
                     (i, j) => new PaymentDeviceInitializeResult(i, j));
             }
 
-            return new PaymentDeviceInitializeResult(response.ResultCode, null);
+            return new PaymentDeviceInitializeResult(response.ResultCode, (string)null);
 
         }
 

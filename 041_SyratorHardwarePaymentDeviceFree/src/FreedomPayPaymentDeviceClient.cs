@@ -45,7 +45,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 		/// the chained constructor throws ArgumentNullException.
 		/// </summary>
 		public FreedomPayPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService)
-			: this(clientInterface, locationSettings, orderingPrintService, (IFreedomPayAdditionalDataBuilder)new FreedomPayAdditionalDataBuilder(), ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
+			: this(clientInterface, locationSettings, orderingPrintService, (IFreedomPayAdditionalDataBuilder)new FreedomPayAdditionalDataBuilder(), Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
 		{
 		}
 

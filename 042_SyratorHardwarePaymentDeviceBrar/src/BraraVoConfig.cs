@@ -80,7 +80,7 @@ public class BraraVoConfig : Interfaces.IBraraVoConfig
         {
             // Read and parse errors are logged and swallowed, so a bad file behaves like a missing
             // one.
-            ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger(typeof(BraraVoConfig)).LogError(e, "Error in BraraVoConfig");
+            Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger(typeof(BraraVoConfig)).LogError(e, "Error in BraraVoConfig");
         }
     }
 

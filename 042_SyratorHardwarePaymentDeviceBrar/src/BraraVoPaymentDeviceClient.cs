@@ -89,7 +89,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             IsRefundWithoutCardSupported = enabled && country.Equals("US");
         }
 
-        public BraraVoPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService) : this(clientInterface, locationSettings, orderingPrintService, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(optional: false))
+        public BraraVoPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService) : this(clientInterface, locationSettings, orderingPrintService, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(optional: false))
         {
 
         }

@@ -60,7 +60,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             _paymentNotificationGenerator = new PaymentNotificationGenerator();
             // The integration settings factory is resolved from the global service provider rather
             // than passed in through the constructor.
-            _integrationSettingsFactory = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(true);
+            _integrationSettingsFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(true);
         }
         /// <summary>
         /// Party access is checked first. The till check runs only for an employee who can access

@@ -29,9 +29,9 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio
         {
             // Any dependency not passed in is resolved from the service provider with exceptions
             // enabled.
-            _clientInterface = clientInterface ?? ServiceProvider.Instance.ResolveInstance<IClientInterface>(suppressException: false);
-            _locationSettings = locationSettings ?? ServiceProvider.Instance.ResolveInstance<ILocationSettings>(suppressException: false);
-            _integrationSettingsFactory = integrationSettingsFactory ?? ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(suppressException: false);
+            _clientInterface = clientInterface ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>(suppressException: false);
+            _locationSettings = locationSettings ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettings>(suppressException: false);
+            _integrationSettingsFactory = integrationSettingsFactory ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(suppressException: false);
             // With no settings factory and no explicit settings, _welvaVioSettings stays null and
             // GetProvider throws on its first line.
             _welvaVioSettings = welvaVioSettings ?? _integrationSettingsFactory?.GetPaymentDeviceSettings<WelvaVioPaymentDeviceSettings>(_locationSettings, _clientInterface.CurrentTerminalId);

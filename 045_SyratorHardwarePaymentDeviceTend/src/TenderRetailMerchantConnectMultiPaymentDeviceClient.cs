@@ -38,7 +38,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
         /// the constructor above throws ArgumentNullException.
         /// </summary>
         public TenderRetailMerchantConnectMultiPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService)
-            : this(clientInterface, locationSettings, orderingPrintService, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
+            : this(clientInterface, locationSettings, orderingPrintService, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
         {
         }
 

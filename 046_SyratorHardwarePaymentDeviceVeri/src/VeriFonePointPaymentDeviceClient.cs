@@ -55,7 +55,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
         {
             // The logger is optional. If no service provider or logger factory is available, it
             // stays null and every log call is skipped.
-            _logger = ServiceProvider.Instance?.ResolveInstance<ILoggerFactory>(true)?.CreateLogger(typeof(VeriFonePointPaymentDeviceClient));
+            _logger = Syrator.Services.ServiceProvider.Instance?.ResolveInstance<ILoggerFactory>(true)?.CreateLogger(typeof(VeriFonePointPaymentDeviceClient));
             this._integrationSettingsFactory = integrationSettingsFactory ?? throw new ArgumentNullException(nameof(integrationSettingsFactory));
             // This may return null. Initialize checks for that, but other methods assume the
             // settings are present.
@@ -71,7 +71,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
         /// <param name="currentOrderRetriever"> The current order retriever </param>
         /// <param name="taxExemptionHandler"> The tax exsmption handler </param>
         public VeriFonePointPaymentDeviceClient(IClientInterface clientInterface, Pos.Settings.ILocationSettings locationSettings, IOrderingPrintService orderingPrintService, ICurrentOrderRetriever currentOrderRetriever = null, ITaxExemptionHandler taxExemptionHandler = null)
-            : this(clientInterface, locationSettings, orderingPrintService, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
+            : this(clientInterface, locationSettings, orderingPrintService, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
         {
             // Injected order and tax handlers replace the defaults the chained constructor
             // created. Null keeps the defaults.
@@ -82,7 +82,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
         /// <param name="locationSettings">The location settings</param>
         /// <param name="orderingPrintService">The ordering print service</param>
         public VeriFonePointPaymentDeviceClient(IClientInterface clientInterface, Pos.Settings.ILocationSettings locationSettings, IOrderingPrintService orderingPrintService)
-            : this(clientInterface, locationSettings, orderingPrintService, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
+            : this(clientInterface, locationSettings, orderingPrintService, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false))
         {
         }
 

@@ -34,9 +34,9 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.Print
         {
             _loggerFactory = loggerFactory;
             _logger = loggerFactory.CreateLogger<BraraVoPrintService>();
-            this._clientInterface = ServiceProvider.Instance.ResolveInstance<IClientInterface>();
-            this._orderingPrintService = ServiceProvider.Instance.ResolveInstance<IOrderingPrintService>();
-            this._settings = ServiceProvider.Instance.ResolveInstance<ILocationSettings>();
+            this._clientInterface = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>();
+            this._orderingPrintService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IOrderingPrintService>();
+            this._settings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettings>();
 
             // This initial transformation is replaced on every Process*Receipt call by whatever
             // the factory returns.

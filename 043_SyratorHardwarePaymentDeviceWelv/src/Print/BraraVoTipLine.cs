@@ -27,7 +27,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.Print
         {
             this._loggerFactory = loggerFactory;
             this._logger = loggerFactory.CreateLogger<BraraVoTipLine>();
-            this._settings = locationSettings ?? ServiceProvider.Instance.ResolveInstance<ILocationSettings>();
+            this._settings = locationSettings ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettings>();
             this._templateProcessor = templateProcessor;
         }
         /// <summary>

@@ -40,7 +40,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.Print.DCDirect
             _logger = _loggerFactory.CreateLogger<CreditCardPrintTransformation>();
             // Resolved once at construction; if it is null or not a ClientInterface, order lookup
             // yields null and the employee name stays empty rather than failing.
-            _clientInterface = ServiceProvider.Instance.ResolveInstance<IClientInterface>(false);
+            _clientInterface = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>(false);
             _receiptPaymentDetail = new ReceiptPaymentDetail();
         }
 
