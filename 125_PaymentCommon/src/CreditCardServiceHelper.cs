@@ -36,7 +36,7 @@ namespace Payment.Common
         /// <summary>
         /// Create an audit with the supplied card type.
         /// </summary>
-        public CreditCardAudit CreateAudit(Order order, CardType cardType, string cardNumber, string cardHolderName, MerchantAccountType accountType, CreditCardAuditEventType eventType, decimal amount, CreditCardTransactionInfo transactionInfo, string voiceAuthCode, bool cardPresent)
+        public CreditCardAudit CreateAudit(Order order, CardType cardType, string cardNumber, string cardHolderName, MerchantAccountType accountType, CreditCardAuditEventType eventType, decimal amount, CreditCardTransactionInfo transactionInfo, string voiceAuthCode = null, bool cardPresent = true)
         {
             var clientInterface = PosWindowsClient.ClientInterface;
             return CreditCardAuditHelper.CreateAudit(clientInterface.CurrentTerminal, clientInterface.CurrentEmployee, order, cardType, cardNumber, cardHolderName, accountType, eventType, amount, transactionInfo, voiceAuthCode, cardPresent);

@@ -16,7 +16,7 @@ namespace Payment.Common
         /// </summary>
         CreditCardAudit CreateAudit(Order order, int tenderId, string cardNumber, string cardHolderName, MerchantAccountType accountType, CreditCardAuditEventType eventType, decimal amount, CreditCardTransactionInfo transactionInfo, string voiceAuthCode, bool cardPresent);
 
-        CreditCardAudit CreateAudit(Order order, CardType cardType, string cardNumber, string cardHolderName, MerchantAccountType accountType, CreditCardAuditEventType eventType, decimal amount, CreditCardTransactionInfo transactionInfo, string voiceAuthCode, bool cardPresent);
+        CreditCardAudit CreateAudit(Order order, CardType cardType, string cardNumber, string cardHolderName, MerchantAccountType accountType, CreditCardAuditEventType eventType, decimal amount, CreditCardTransactionInfo transactionInfo, string voiceAuthCode = null, bool cardPresent = true);
 
         /// <summary>
         /// A non-null exception records the transaction as failed.

@@ -17,7 +17,8 @@ namespace Pos.Auditing {
 		ClearLog,
 		CloseBatch,
 		CancelAuthorization,
-		ForceCapture
+		ForceCapture,
+		VoidPostTransaction
 	}
 
 	#endregion

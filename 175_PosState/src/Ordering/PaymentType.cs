@@ -23,6 +23,7 @@ namespace Pos.State.Ordering
         Credit = CreditCard,
         Gift = GiftCard,
         EbtCard = Ebt,
-        EBT = Ebt
+        EBT = Ebt,
+        Voucher = 13
     }
 }
