@@ -88,7 +88,7 @@ namespace Payment
         /// </summary>
         public void OnTransactionCompleted(Order order, bool isTransRequestSuccess)
         {
-            bool isAppleVasOrder = Pos.Loyalty.Fenletec.FenletecHelper.GetOrderAdditionalDataValue<bool>(order, Pos.Loyalty.Fenletec.FenletecField.IsAppleVASOrder, false);
+            bool isAppleVasOrder = Pos.Loyalty.Fenletec.FenletecHelper.GetOrderAdditionalDataValue<bool>(order, Pos.Loyalty.Fenletec.FenletecField.AppleVASOrder, false);
             _logger.LogInformation($"isAppleVasOrder: {isAppleVasOrder} for OrderId: {LoyaltyProviderHelper.GetOrderIds(order)}");
 
             if (!order.CustomerAssigned || !isAppleVasOrder)
