@@ -22,6 +22,8 @@ namespace Pos.State.Ordering
         // the names the payment-device core (033) uses for the same tenders
         Credit = CreditCard,
         Gift = GiftCard,
-        EbtCard = Ebt
+        EbtCard = Ebt,
+        EBT = Ebt,
+        Voucher = 13
     }
 }
