@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.Fenletec.Properties;
-using Pos.Loyalty.Fenletec.Request;
 using Pos.Loyalty.Fenletec.Response;
 using Pos.Utilities;
 using LocalRequestInfo = Pos.Loyalty.Core.LocalRequestInfo;
@@ -110,7 +109,7 @@ namespace Pos.Loyalty.Fenletec.Client
                 _log?.LogError("FenletecClient loyalty error: ", e);
                 // Any other failure still returns a response with a generic error and never
                 // throws.
-                return new PostPaymentResponse { Error = Resources.Fenletec_PaymentError };
+                return new PostPaymentResponse { Error = Properties.Resources.Fenletec_PaymentError };
             }
         }
 
@@ -128,7 +127,7 @@ namespace Pos.Loyalty.Fenletec.Client
             catch (WebException we) when (Is404WebException(we))
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
-                throw new LoyaltyException(Resources.PaymentNotFound);
+                throw new LoyaltyException(Properties.Resources.PaymentNotFound);
             }
         }
 
@@ -193,7 +192,7 @@ namespace Pos.Loyalty.Fenletec.Client
             catch (WebException we) when (Is404WebException(we))
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
-                throw new LoyaltyException(Resources.LoyaltyAccountNotFound);
+                throw new LoyaltyException(Properties.Resources.LoyaltyAccountNotFound);
             }
         }
 
@@ -215,7 +214,7 @@ namespace Pos.Loyalty.Fenletec.Client
             catch (WebException we)
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
-                throw new LoyaltyException(Resources.Fenletec_CustomerSignupError);
+                throw new LoyaltyException(Properties.Resources.Fenletec_CustomerSignupError);
             }
         }
 
@@ -363,7 +362,7 @@ namespace Pos.Loyalty.Fenletec.Client
             catch (WebException we) when (Is404WebException(we))
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
-                throw new LoyaltyException(Resources.Fenletec_InvalidRedemption);
+                throw new LoyaltyException(Properties.Resources.Fenletec_InvalidRedemption);
             }
             catch (WebException we) when (Is422WebException(we))
             {
@@ -417,7 +416,7 @@ namespace Pos.Loyalty.Fenletec.Client
             }
             catch (Exception e) {
                 _log?.LogError("FenletecClient loyalty error: ", e);
-                throw new LoyaltyException(Resources.Fenletec_Unavailable);
+                throw new LoyaltyException(Properties.Resources.Fenletec_Unavailable);
             }
         }
 
@@ -450,7 +449,7 @@ namespace Pos.Loyalty.Fenletec.Client
                 // An empty message cannot be parsed, so the generic payment error is used.
                 if (string.IsNullOrEmpty(message))
                 {
-                    response = new PostPaymentResponse { Error = Resources.Fenletec_PaymentError };
+                    response = new PostPaymentResponse { Error = Properties.Resources.Fenletec_PaymentError };
                     return response;
                 }
 
@@ -474,7 +473,7 @@ namespace Pos.Loyalty.Fenletec.Client
         /// anything else keeps the generic payment error.
         /// </summary>
         string GetErrorMessage(string message) {
-            var error = Resources.Fenletec_PaymentError;
+            var error = Properties.Resources.Fenletec_PaymentError;
 
             try {
                 var obj = JsonConvert.DeserializeObject<Object>(message);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Pos.Loyalty.Fenletec.Entity;
+using Redeemable = Fenletec.PosLib.Common.Models.RedeemDetail;
 
 namespace Pos.Loyalty.Fenletec.Response
 {

@@ -115,6 +115,14 @@ namespace Pos.Loyalty.Fenletec
         /// <summary>
         /// Venmo transaction
         /// </summary>
-        VenmoCI
+        VenmoCI,
+        // The names FenletecClient (155) looks users up by.
+        ByCardNumber = CardNumber,
+        ByEmail = EmailAddress,
+        ByPhoneNumber = PhoneNumber,
+        ByUserQrCode = QRCode,
+        BySingleScan = SingleScanToken,
+        ByAppleNfcData = AppleNfcData,
+        ByCheckInCode = 10
     }
 }
