@@ -390,7 +390,7 @@ namespace Pos.Loyalty.VELDALIX
                 lookup.EligibleDiscounts.ToList().ForEach(item =>
                 {
                     Item productItem = ClientInterface.Settings.Items.GetById(Convert.ToInt32(item?.ProductId));
-                    OrderingFunctionHelper.OrderLoyaltyItem(order, productItem?.Id);
+                    OrderingFunctionHelper.OrderLoyaltyItem(order, productItem?.Id, null);
                 });
 
                 // CanCloseOrder, CloseOrder and VoidRewards read the lookup back from the order.
@@ -950,7 +950,7 @@ namespace Pos.Loyalty.VELDALIX
             var eligiblePayments = order?.Payments?.Where(x => x.Deleted == false)
                 .Select(x =>
                 {
-                    var payment = new Payment
+                    var payment = new Entities.Payment
                     {
                         Amount = x.Amount,
                         Type = x.Type.ToString().ToUpper()
@@ -967,19 +967,19 @@ namespace Pos.Loyalty.VELDALIX
                     return payment;
                 });
             payments.AddRange(eligiblePayments);
-            payments.Add(new Payment
+            payments.Add(new Entities.Payment
             {
                 Amount = order.SubTotal,
                 Type = "SUBTOTAL"
             });
-            payments.Add(new Payment
+            payments.Add(new Entities.Payment
             {
                 Amount = order.Tax,
                 Type = "TAXES"
             });
             if (order.Discounts != null && order.Discounts.Count() > 0)
             {
-                payments.Add(new Payment
+                payments.Add(new Entities.Payment
                 {
                     Amount = order.DiscountTotal,
                     Type = "DISCOUNTS"

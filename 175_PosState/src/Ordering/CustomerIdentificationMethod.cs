@@ -9,5 +9,8 @@ namespace Pos.State.Ordering
         MagneticCard = 1,
         BarCode = 2,
         QRCode = 3,
+        AccountNumber = 4,
+        Manual = 5,
+        ScannedBarcode = BarCode,
     }
 }
