@@ -74,12 +74,12 @@ namespace Pos.Loyalty.FENVIVIA.Windows
             // even without the 777 prefix.
             if (LookupText.Length != 14 || !LookupText.All(char.IsDigit))
             {
-                ShowMessageBox(Resources.MemberIdIs14DigitsLong);
+                ShowMessageBox(Properties.Resources.MemberIdIs14DigitsLong);
                 return false;
             }
             else if (!LookupText.StartsWith("777"))
             {
-                ShowMessageBox(Resources.MemberIdBeginsWith777);
+                ShowMessageBox(Properties.Resources.MemberIdBeginsWith777);
                 return false;
             }
 
