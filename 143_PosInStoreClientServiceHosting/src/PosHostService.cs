@@ -4,6 +4,7 @@ namespace Pos.InStoreClientService.Hosting
     using Microsoft.Extensions.Logging;
     using Pos.InStoreClientService.Message;
     using Pos.InStoreClientServiceProxy;
+    using Pos.State;
     using Syrator.Foundation;
     using Syrator.Foundation.Messages;
     using Syrator.Foundation.Services;
@@ -11,10 +12,11 @@ namespace Pos.InStoreClientService.Hosting
 
     /// <summary>
     /// The in-store POS service the terminals' PosServiceProxy talks to (Define.ServiceId): reads
-    /// each request and hands it to the request processor, answering with its reply. A failure the
-    /// processor reports travels back to the terminal as thrown.
+    /// each request (new order, order items, send, pay, close, till checkout) and hands it to the request processor, answering with its reply. A failure the
+    /// processor reports travels back to the terminal as thrown. While a request is processed, its
+    /// terminal and employee are the state's context (DataSet.Context).
     /// </summary>
-    public class PosHostService : Service
+    public class PosHostService : Service, IDataSetContext
     {
         private readonly RequestProcessor _requestProcessor;
         private readonly ILoggerFactory _loggerFactory;
@@ -30,23 +32,41 @@ namespace Pos.InStoreClientService.Hosting
 
         protected override Syrator.Foundation.Settings LoadSettings() => null;
 
+        public int EmployeeId => ClientContext.Current?.EmployeeId ?? 0;
+
+        public int TerminalId => ClientContext.Current?.TerminalId ?? 0;
+
+        /// <summary>
+        /// Reads the request and makes its terminal and employee the current context.
+        /// </summary>
+        private static T Read<T>(IReader requestData) where T : Pos.InStoreClientService.Message.RequestBase, new()
+        {
+            var request = requestData.ReadObject<T>();
+            ClientContext.Set(new ClientContext(request.LocationId, request.TerminalId, request.EmployeeId));
+            return request;
+        }
+
         protected override object ProcessRequest(ushort requestId, IReader requestData)
         {
+            var outerContext = ClientContext.Current;
             try
             {
                 switch ((Request)requestId)
                 {
                     case Request.NewOrder:
-                        return new ReplyData(_requestProcessor.NewOrder(requestData.ReadObject<NewOrderRequest>()));
+                        return new ReplyData(_requestProcessor.NewOrder(Read<NewOrderRequest>(requestData)));
                     case Request.OrderItems:
-                        return new ReplyData(_requestProcessor.OrderItems(requestData.ReadObject<OrderItemsRequest>()));
+                        return new ReplyData(_requestProcessor.OrderItems(Read<OrderItemsRequest>(requestData)));
+                    case Request.SendOrder:
+                        _requestProcessor.SendOrder(Read<SendOrderRequest>(requestData));
+                        return null;
                     case Request.ApplyPayment:
-                        return new ReplyData(new ApplyPaymentReply(_requestProcessor.ApplyPayment(requestData.ReadObject<ApplyPaymentRequest>())));
+                        return new ReplyData(new ApplyPaymentReply(_requestProcessor.ApplyPayment(Read<ApplyPaymentRequest>(requestData))));
                     case Request.CloseOrder:
-                        _requestProcessor.CloseOrder(requestData.ReadObject<CloseOrderRequest>());
+                        _requestProcessor.CloseOrder(Read<CloseOrderRequest>(requestData));
                         return null;
                     case Request.Checkout:
-                        _requestProcessor.Checkout(requestData.ReadObject<CheckoutRequest>());
+                        _requestProcessor.Checkout(Read<CheckoutRequest>(requestData));
                         return null;
                     default:
                         return new UnrecognizedMessage();
@@ -55,6 +75,13 @@ namespace Pos.InStoreClientService.Hosting
             catch (Exception exception) when (exception is ISerialize)
             {
                 return new ExceptionContainer(exception);
+            }
+            finally
+            {
+                if (ClientContext.Current != outerContext)
+                {
+                    ClientContext.Clear();
+                }
             }
         }
     }

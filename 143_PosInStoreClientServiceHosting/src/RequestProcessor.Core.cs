@@ -194,5 +194,21 @@ namespace Pos.InStoreClientService.Hosting
                 _state.ReportEvent(evt);
             }
         }
+
+        /// <summary>
+        /// Sends an open order's items to the kitchen.
+        /// </summary>
+        public void SendOrder(SendOrderRequest request)
+        {
+            lock (_state.LockObject)
+            {
+                _operationValidatorFactory.CreateOrderSendValidator(request.OrderId, request.EmployeeId).Execute();
+
+                Order order = _state.GetOpenOrder(request.OrderId);
+                var evt = new SendOrderEvent(request.OrderId, GetNormalOrderNumber(order), order.DestinationId, order.IsFutureOrder, request.EndOfDayTriggered);
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+            }
+        }
     }
 }
