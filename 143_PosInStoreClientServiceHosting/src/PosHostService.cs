@@ -12,8 +12,9 @@ namespace Pos.InStoreClientService.Hosting
 
     /// <summary>
     /// The in-store POS service the terminals' PosServiceProxy talks to (Define.ServiceId): reads
-    /// each request (new order, order items, send, pay, close, till checkout) and hands it to the request processor, answering with its reply. A failure the
-    /// processor reports travels back to the terminal as thrown. While a request is processed, its
+    /// each request the request processor has a method for and hands it on, answering with its
+    /// reply; any other request is unrecognized. A failure the processor reports travels back to
+    /// the terminal as thrown. While a request is processed, its
     /// terminal and employee are the state's context (DataSet.Context).
     /// </summary>
     public class PosHostService : Service, IDataSetContext
@@ -67,6 +68,114 @@ namespace Pos.InStoreClientService.Hosting
                         return null;
                     case Request.Checkout:
                         _requestProcessor.Checkout(Read<CheckoutRequest>(requestData));
+                        return null;
+                    case Request.CombineOrders:
+                        _requestProcessor.CombineOrders(Read<CombineOrdersRequest>(requestData));
+                        return null;
+                    case Request.CombineSplitOrderItem:
+                        _requestProcessor.CombineSplitOrderItem(Read<CombineSplitOrderItemRequest>(requestData));
+                        return null;
+                    case Request.ContactParty:
+                        _requestProcessor.ContactParty(Read<ContactPartyRequest>(requestData));
+                        return null;
+                    case Request.DeleteShift:
+                        _requestProcessor.DeleteShift(Read<DeleteShiftRequest>(requestData));
+                        return null;
+                    case Request.EditCheckout:
+                        _requestProcessor.EditCheckout(Read<EditCheckoutRequest>(requestData));
+                        return null;
+                    case Request.EditSentItems:
+                        _requestProcessor.EditSentItems(Read<EditSentItemsRequest>(requestData));
+                        return null;
+                    case Request.ElectronicReceipt:
+                        _requestProcessor.ElectronicReceipt(Read<ElectronicReceiptRequest>(requestData));
+                        return null;
+                    case Request.EndBreak:
+                        _requestProcessor.EndBreak(Read<EndBreakRequest>(requestData));
+                        return null;
+                    case Request.FireItem:
+                        _requestProcessor.FireItem(Read<FireItemRequest>(requestData));
+                        return null;
+                    case Request.GetEmployeeFingerprint:
+                        return new ReplyData(_requestProcessor.GetEmployeeFingerprint(Read<GetEmployeeFingerprintRequest>(requestData)));
+                    case Request.GetFeatureFlags:
+                        return new ReplyData(_requestProcessor.GetFeatureFlags(Read<GetFeatureFlagsRequest>(requestData)));
+                    case Request.HangupCall:
+                        _requestProcessor.HangupCall(Read<HangupCallRequest>(requestData));
+                        return null;
+                    case Request.HoldCall:
+                        _requestProcessor.HoldCall(Read<HoldCallRequest>(requestData));
+                        return null;
+                    case Request.HoldItems:
+                        _requestProcessor.HoldItems(Read<HoldItemsRequest>(requestData));
+                        return null;
+                    case Request.MakeCashDrawerPublic:
+                        _requestProcessor.MakeCashDrawerPublic(Read<MakeCashDrawerPublicRequest>(requestData));
+                        return null;
+                    case Request.MakeCombo:
+                        _requestProcessor.MakeCombo(Read<MakeComboRequest>(requestData));
+                        return null;
+                    case Request.ModifyOrderAdditionalData:
+                        _requestProcessor.ModifyOrderAdditionalData(Read<ModifyOrderAdditionalDataRequest>(requestData));
+                        return null;
+                    case Request.ModifyOrderItem:
+                        _requestProcessor.ModifyOrderItem(Read<ModifyOrderItemRequest>(requestData));
+                        return null;
+                    case Request.MoveItems:
+                        _requestProcessor.MoveItems(Read<MoveItemsRequest>(requestData));
+                        return null;
+                    case Request.MoveParty:
+                        _requestProcessor.MoveParty(Read<MovePartyRequest>(requestData));
+                        return null;
+                    case Request.NameOrder:
+                        _requestProcessor.NameOrder(Read<NameOrderRequest>(requestData));
+                        return null;
+                    case Request.NameParty:
+                        _requestProcessor.NameParty(Read<NamePartyRequest>(requestData));
+                        return null;
+                    case Request.NewCustomer:
+                        return new ReplyData(_requestProcessor.NewCustomer(Read<NewCustomerRequest>(requestData)));
+                    case Request.NewParty:
+                        return new ReplyData(_requestProcessor.NewParty(Read<NewPartyRequest>(requestData)));
+                    case Request.NewTab:
+                        return new ReplyData(_requestProcessor.NewTab(Read<NewTabRequest>(requestData)));
+                    case Request.OpenCashDrawer:
+                        _requestProcessor.OpenCashDrawer(Read<OpenCashDrawerRequest>(requestData));
+                        return null;
+                    case Request.OpenStations:
+                        _requestProcessor.OpenStations(Read<OpenStationsRequest>(requestData));
+                        return null;
+                    case Request.OpenTable:
+                        return new ReplyData(_requestProcessor.OpenTable(Read<OpenTableRequest>(requestData)));
+                    case Request.OrderCombo:
+                        return new ReplyData(_requestProcessor.OrderCombo(Read<OrderComboRequest>(requestData)));
+                    case Request.OrderGiftCard:
+                        return new ReplyData(_requestProcessor.OrderGiftCard(Read<OrderGiftCardRequest>(requestData)));
+                    case Request.OrderModifiers:
+                        return new ReplyData(_requestProcessor.OrderModifiers(Read<OrderModifiersRequest>(requestData)));
+                    case Request.OverrideOrderConfirmationDisplay:
+                        _requestProcessor.OverrideOrderConfirmationDisplay(Read<OverrideOrderConfirmationDisplayRequest>(requestData));
+                        return null;
+                    case Request.PrintOrder:
+                        _requestProcessor.PrintOrder(Read<PrintOrderRequest>(requestData));
+                        return null;
+                    case Request.ProcessFutureDateOrder:
+                        _requestProcessor.ProcessFutureDateOrder(Read<ProcessFutureDateOrderRequest>(requestData));
+                        return null;
+                    case Request.ReassignCashDrawer:
+                        _requestProcessor.ReassignCashDrawer(Read<ReassignCashDrawerRequest>(requestData));
+                        return null;
+                    case Request.RecallKitchenOrder:
+                        _requestProcessor.RecallKitchenOrder(Read<RecallKitchenOrderRequest>(requestData));
+                        return null;
+                    case Request.ReleaseItems:
+                        _requestProcessor.ReleaseItems(Read<ReleaseItemsRequest>(requestData));
+                        return null;
+                    case Request.RemoveDiscounts:
+                        _requestProcessor.RemoveDiscounts(Read<RemoveDiscountsRequest>(requestData));
+                        return null;
+                    case Request.RemoveDonations:
+                        _requestProcessor.RemoveDonations(Read<RemoveDonationsRequest>(requestData));
                         return null;
                     default:
                         return new UnrecognizedMessage();
