@@ -14,6 +14,16 @@ namespace Enterprise.Tests.Loyalty
 
         public void Dispose() => _service.Dispose();
 
+        /// <summary>The status poll, with the customer approving the payment while the terminal waits between polls.</summary>
+        private class ApprovedWhileWaiting : Pos.ExternalPayments.Fenletec.PaymentStatusRetryHelper
+        {
+            private readonly System.Action _approve;
+
+            public ApprovedWhileWaiting(IFenletecClient client, System.Action approve) : base(client, NullLoggerFactory.Instance) => _approve = approve;
+
+            protected override void Wait(int durationMS) => _approve();
+        }
+
         [Fact]
         public void LooksUpAUserChecksInAndPays()
         {
@@ -33,8 +43,13 @@ namespace Enterprise.Tests.Loyalty
             Assert.Equal(12m, _service.PointsOf("5551234567"));
 
             var payment = client.PostPayment(new PostPaymentRequest { Amount = 9.5m, TransactionNumber = "T42" }, info);
-            Assert.Equal("completed", payment.Status);
+            Assert.Equal("processing", payment.Status);
             Assert.Equal(9.5m, _service.PaymentAmount(payment.PaymentReferenceId));
+            // The external payment plug-in (135) polls the status until the customer has approved the payment.
+            var status = new ApprovedWhileWaiting(client, () => _service.Approve(payment.PaymentReferenceId))
+                .GetPaymentStatus(payment.PaymentReferenceId, info, "completed", "failed");
+            Assert.Equal("completed", status.Status);
+            Assert.Equal("t-" + payment.PaymentReferenceId, status.PaymentTransactionId);
 
             // A check-in the service refuses (a 4xx answer) gives no answer rather than an error.
             ((IUserIdentification)checkIn).PhoneNumber = "5550000000";

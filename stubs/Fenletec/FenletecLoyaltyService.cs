@@ -1,7 +1,8 @@
 // Stand-in for the Fenletec loyalty web service that the Fenletec loyalty plug-in's client (155,
-// FenletecClient) calls: user search, check-in and payment. A small HTTP server on loopback
-// (HttpListener) that checks the location key and holds its users, check-ins and payments in
-// memory. Only the endpoints and fields the client uses are served.
+// FenletecClient) calls: user search, check-in, payment and payment status. A small HTTP server on
+// loopback (HttpListener) that checks the location key and holds its users, check-ins and payments
+// in memory; a payment stays "processing" until the customer approves it (Approve). Only the
+// endpoints and fields the client uses are served.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +19,7 @@ namespace Stubs.Fenletec
     {
         private readonly List<JObject> _users = new List<JObject>();
         private readonly Dictionary<string, decimal> _points = new Dictionary<string, decimal>();
-        private readonly Dictionary<string, decimal> _payments = new Dictionary<string, decimal>();
+        private readonly Dictionary<string, JObject> _payments = new Dictionary<string, JObject>();
         private readonly HttpListener _listener = new HttpListener();
         private readonly string _locationKey;
 
@@ -52,7 +53,18 @@ namespace Stubs.Fenletec
         /// <summary>The amount of the payment with this reference id, null when there is none.</summary>
         public decimal? PaymentAmount(string paymentReferenceId)
         {
-            lock (_users) return _payments.TryGetValue(paymentReferenceId, out var amount) ? amount : (decimal?)null;
+            lock (_users) return _payments.TryGetValue(paymentReferenceId, out var payment) ? (decimal?)payment["amount"] : null;
+        }
+
+        /// <summary>The customer approves the payment (on their own device): it completes with a transaction id.</summary>
+        public void Approve(string paymentReferenceId)
+        {
+            lock (_users)
+            {
+                var payment = _payments[paymentReferenceId];
+                payment["status"] = "completed";
+                payment["payment_transaction_id"] = "t-" + paymentReferenceId;
+            }
         }
 
         private void Serve()
@@ -70,7 +82,7 @@ namespace Stubs.Fenletec
                 }
 
                 int status;
-                JObject answer;
+                JToken answer;
                 lock (_users) status = Handle(context.Request, out answer);
                 var bytes = Encoding.UTF8.GetBytes(answer.ToString());
                 context.Response.StatusCode = status;
@@ -81,7 +93,7 @@ namespace Stubs.Fenletec
             }
         }
 
-        private int Handle(HttpListenerRequest request, out JObject answer)
+        private int Handle(HttpListenerRequest request, out JToken answer)
         {
             var body = new JObject();
             if (request.HasEntityBody)
@@ -120,14 +132,21 @@ namespace Stubs.Fenletec
             if (request.HttpMethod == "POST" && path.EndsWith("/payments"))
             {
                 var reference = "p-" + (_payments.Count + 1);
-                _payments[reference] = (decimal?)body["amount"] ?? 0m;
-                answer = new JObject
+                answer = _payments[reference] = new JObject
                 {
                     ["transaction_no"] = body["transaction_no"],
                     ["payment_reference_id"] = reference,
                     ["payment_type"] = body["payment_type"],
-                    ["status"] = "completed"
+                    ["amount"] = (decimal?)body["amount"] ?? 0m,
+                    ["status"] = "processing"
                 };
+                return 200;
+            }
+
+            if (request.HttpMethod == "GET" && path.EndsWith("/payments/status"))
+            {
+                var found = _payments.TryGetValue(request.QueryString["payment_reference_id"] ?? string.Empty, out var payment);
+                answer = found ? new JArray(payment) : new JArray();
                 return 200;
             }
 
@@ -136,7 +155,7 @@ namespace Stubs.Fenletec
 
         private JObject Find(string phone) => phone == null ? null : _users.FirstOrDefault(u => (string)u["phone"] == phone);
 
-        private static int Error(int status, string message, out JObject answer)
+        private static int Error(int status, string message, out JToken answer)
         {
             answer = new JObject { ["error"] = new JObject { ["message"] = message } };
             return status;
