@@ -93,7 +93,7 @@ namespace Pos.Register.Windows.ViewModels {
                 CloseWindow(true);
             } else {
                 // On failure the dialog stays open, so the number can be corrected or cancelled.
-                PosClientMessageBox.Show(((System.Windows.Window)Window).Owner as PosBaseWindow, writeCredential.ErrorMessage, PosClientMessageBoxButton.OK);
+                PosClientMessageBox.Show(((System.Windows.Window)Window).Owner as PosBaseWindow, writeCredential.ErrorMessage, Pos.Windows.Enums.MessageBoxButtonType.OK);
             }
         }
 

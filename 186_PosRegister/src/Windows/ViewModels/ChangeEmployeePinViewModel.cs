@@ -213,7 +213,7 @@ namespace Pos.Register.Windows.ViewModels {
                 WasCanceled = false;
                 CloseWindow(true);
             } else {
-                PosClientMessageBox.Show(((System.Windows.Window)Window).Owner as PosBaseWindow, writeCredential.ErrorMessage, PosClientMessageBoxButton.OK);
+                PosClientMessageBox.Show(((System.Windows.Window)Window).Owner as PosBaseWindow, writeCredential.ErrorMessage, Pos.Windows.Enums.MessageBoxButtonType.OK);
             }
         }
 
