@@ -170,6 +170,8 @@ namespace Pos.Windows
             return this;
         }
 
+        public DataSet DataSet => this;
+
         public Deposits GetDeposits()
         {
             // The range starts and ends on this.BusinessDate, so only deposits for the current

@@ -85,7 +85,7 @@ namespace Pos.Register
                 }
                 catch (ClientException ex)
                 {
-                    Windows.PosClientMessageBox.Show(ex.Message);
+                    Pos.Windows.PosClientMessageBox.Show(ex.Message);
                     // Stops at the first failure with the window still open; reroutes already sent
                     // before it stay applied.
                     return; // Don't close
