@@ -12,7 +12,7 @@ namespace Enterprise.Tests.PosSettings
     public class NodeSettingsValidationTests
     {
         /// <summary>A tree that validates without errors but for the tax's item 12, which no item holds.</summary>
-        private static NodeSettings CreateSettings()
+        internal static NodeSettings CreateSettings()
         {
             var settings = new NodeSettings { Options = new Options() };
             settings.Options.Location.Name = "Main Street";

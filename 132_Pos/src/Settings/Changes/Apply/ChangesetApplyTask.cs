@@ -227,8 +227,19 @@ namespace Pos.Settings.Changes.Apply
 					}
 					break;
 
+				case TargetClass.List:
+					// A list element is found by its unique keys, as for a delete.
+					var index = FindInList((IList)target.Object, item);
+
+					if (index < 0)
+					{
+						return Error(ChangesetApplyErrorCode.ItemNotFound, item);
+					}
+
+					element = ((IList)target.Object)[index];
+					break;
+
 				default:
-					// Elements of a list cannot be edited; the list should be a keyed collection.
 					return Error(ChangesetApplyErrorCode.InvalidOperation, item);
 			}
 
