@@ -1,6 +1,7 @@
 using System.Linq;
 using Pos.Settings;
 using Pos.Settings.Changes;
+using Pos.Settings.Changes.Apply;
 using Pos.Settings.Changesets;
 using Pos.Settings.Utilities;
 using Xunit;
@@ -83,6 +84,29 @@ namespace Enterprise.Tests.PosSettings
             Assert.Equal(40, Assert.Single(promotion.DiscountedItemIds).ItemId);
             var routing = Assert.IsType<PrinterGroupDestinationRoutingOverride>(Assert.Single(copy.PrinterGroups[0].RoutingOverrides));
             Assert.Equal(9, routing.DestinationId);
+        }
+
+        [Theory]
+        [InlineData(ChangesetApplyOptions.None, false)]
+        [InlineData(ChangesetApplyOptions.TriggerSettingsChanged, true)]
+        public void AnAppliedChangesetReachesTheTrackedEditsOnlyWhenItTriggersSettingsChanged(ChangesetApplyOptions options, bool tracked)
+        {
+            var settings = CreateSettings();
+            ChangesetGenerator.TrackSettings(settings);
+            var tax = new EditItem();
+            tax.Properties.Add(new Property("Id", "5"));
+            tax.Properties.Add(new Property("Amount", "7.25"));
+            var taxes = new TargetItem("Taxes");
+            taxes.Children.Add(tax);
+            var changeset = new Changeset(Scope.Location);
+            changeset.Items.Add(taxes);
+
+            Assert.Empty(new ChangesetApplyTask(changeset, settings, options).Execute());
+
+            Assert.Equal(7.25m, settings.Taxes[0].Amount);
+            var task = new GenerateChangesetTask(settings);
+            task.Execute();
+            Assert.Equal(tracked, XmlSerializer.WriteObject("Changeset", task.Changeset).Contains("7.25"));
         }
     }
 }
