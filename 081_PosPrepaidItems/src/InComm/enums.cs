@@ -22,6 +22,8 @@ namespace Pos.PrepaidItems.InComm
         ResponseText,
         SerialNumber,
         TransactionId,
-        Upc
+        Upc,
+        // carried from a preauthorization's request into its result by the prepaid item window (182)
+        CrrKeyPin
     };
 }
