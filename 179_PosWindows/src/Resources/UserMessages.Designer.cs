@@ -1216,5 +1216,23 @@ namespace Pos.Windows.Resources {
                 return ResourceManager.GetString("YourCurrentJobCannotProcessCashTransactions", resourceCulture);
             }
         }
+
+        public static string OnFirstOrder {
+            get {
+                return ResourceManager.GetString("OnFirstOrder", resourceCulture);
+            }
+        }
+
+        public static string OnNewestOrder {
+            get {
+                return ResourceManager.GetString("OnNewestOrder", resourceCulture);
+            }
+        }
+
+        public static string OnNewOrder {
+            get {
+                return ResourceManager.GetString("OnNewOrder", resourceCulture);
+            }
+        }
     }
 }

@@ -22,7 +22,7 @@ namespace Pos.Windows.Controls.Classes
 
         private bool IsSeatSelected()
         {
-            return this.Seat == Pos.OrderController.OrderManager.CurrentSeat;
+            return this.Seat == Pos.Windows.OrderController.OrderManager.CurrentSeat;
         }
 
         /// <summary>
