@@ -108,5 +108,27 @@ namespace Enterprise.Tests.PosWindows
             raise(this, new TerminalStatusEventArgs(ClientStatus.Connected));
             Assert.Equal("Connected-SynchronizationFailure", service.TerminalStatusText);
         }
+
+        [Fact]
+        public void DegradedModeEndsOnlyWhenEveryConnectedRegisterHasASession()
+        {
+            var proxies = new ProxyGenerator();
+            var topology = new Pos.InStoreTopology.InStoreTopology();
+            topology.AddTerminal(new Pos.InStoreTopology.Terminal { Id = 1, HasConnected = true, TerminalType = Pos.Clients.TerminalType.Register });
+            topology.AddTerminal(new Pos.InStoreTopology.Terminal { Id = 2, HasConnected = true, TerminalType = Pos.Clients.TerminalType.Register });
+            topology.AddTerminal(new Pos.InStoreTopology.Terminal { Id = 3, HasConnected = true, TerminalType = Pos.Clients.TerminalType.Kitchen });
+            var repository = proxies.CreateInterfaceProxyWithoutTarget<Pos.Windows.Interfaces.DegradedStandalone.IInStoreTopologyRepository>(new Answer(i => i.Method.Name == "GetInStoreTopology" ? topology : i.Method.ReturnType == typeof(bool) ? (object)true : null));
+            var sessions = new Pos.InStoreClientService.Hosting.Sessioning.SessionList { new Pos.InStoreClientService.Hosting.Sessioning.TerminalSession { TerminalId = 1 }, new Pos.InStoreClientService.Hosting.Sessioning.TerminalSession { TerminalId = 3 } };
+            var sessionManager = proxies.CreateInterfaceProxyWithoutTarget<Pos.InStoreClientService.Hosting.Sessioning.ISessionManager>(new Answer(i => i.Method.Name == "GetSessionsForLocation" ? sessions : null));
+            var clientInterface = proxies.CreateInterfaceProxyWithoutTarget<IClientInterface>(new Answer(i => i.Method.Name == "get_CurrentTerminalId" ? (object)1 : i.Method.ReturnType.IsValueType ? Activator.CreateInstance(i.Method.ReturnType) : null));
+            var service = new Pos.Windows.Service.DegradedStandalone.InStoreTopologyService(clientInterface, proxies.CreateInterfaceProxyWithoutTarget<IConnectionManager>(new Answer(i => null)),
+                proxies.CreateInterfaceProxyWithoutTarget<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(new Answer(i => null)), repository,
+                proxies.CreateInterfaceProxyWithoutTarget<IPosWindowsClient>(new Answer(i => null)), sessionManager, NullLogger<Pos.Windows.Service.DegradedStandalone.InStoreTopologyService>.Instance);
+
+            Assert.False(service.AreAllRegistersConnected());
+
+            sessions.Add(new Pos.InStoreClientService.Hosting.Sessioning.TerminalSession { TerminalId = 2 });
+            Assert.True(service.AreAllRegistersConnected());
+        }
     }
 }
