@@ -48,7 +48,7 @@ namespace Pos.Windows.Caching
                     // detached from its old panel before the caller adds it to a new one.
                     foreach (var userDefinedButton in userDefinedButtons)
                     {
-                        (userDefinedButton.Parent as Panel)?.Children.Remove(userDefinedButton);
+                        (userDefinedButton.Parent as System.Windows.Controls.Panel)?.Children.Remove(userDefinedButton);
                     }
                 }
                 return result;
