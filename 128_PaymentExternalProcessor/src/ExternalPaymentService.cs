@@ -60,7 +60,7 @@ namespace Payment.ExternalProcessor
                 LogError(e);
                 // Staff are warned here because a failed load silently leaves the terminal without
                 // external payments.
-                PosClientMessageBox.Show(e.Message + " " + Properties.Resources.ExternalPaymentProcessingNotWorking, MessageBoxImageOptions.None);
+                PosClientMessageBox.Show(e.Message + " " + Properties.Resources.ExternalPaymentProcessingNotWorking, Pos.Windows.Enums.MessageBoxIconType.None);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Payment.ExternalProcessor
                 // false.
                 if (_externalPaymentProvider == null)
                 {
-                    PosClientMessageBox.Show(Properties.Resources.ExternalPaymentProcessorNotConfigured, MessageBoxImageOptions.None);
+                    PosClientMessageBox.Show(Properties.Resources.ExternalPaymentProcessorNotConfigured, Pos.Windows.Enums.MessageBoxIconType.None);
                     return false;
                 }
 
@@ -185,7 +185,7 @@ namespace Payment.ExternalProcessor
             {
                 if (_externalPaymentProvider == null)
                 {
-                    PosClientMessageBox.Show(Properties.Resources.ExternalPaymentProcessorNotConfigured, MessageBoxImageOptions.None);
+                    PosClientMessageBox.Show(Properties.Resources.ExternalPaymentProcessorNotConfigured, Pos.Windows.Enums.MessageBoxIconType.None);
                     return false;
                 }
 
