@@ -1237,5 +1237,12 @@ namespace Pos
         VoidReceipt = 506,
         VoidTransaction = 507,
         VoidItem = 508,
+
+        // named by the client core's controls (179): numpad function keys and close, party list, stick/fire, kitchen video category
+        ExecuteFunction = 509,
+        Close = 510,
+        ExitPerson = 511,
+        ItemStickFireFunction = 512,
+        KitchenVideoCategory = 513,
     }
 }

@@ -52,10 +52,11 @@ namespace Pos {
 		Instruction,
 		ModifierSpecial,
 		Extra,
-		Remove = No,
 		Default,
 		Available,
 		Recipe,
+		// the code of food modifiers, which count as sub-items (read by the ordering layer, 182)
+		Food
 	}
 
 	#endregion
@@ -146,6 +147,8 @@ namespace Pos {
 		Serial,
 		Elo = 3,
 		USB = 4,
+		// every POS client drives the pager, as the terminal's pager manager (138) reads it
+		PosClient
 	}
 
 	#endregion
@@ -220,6 +223,8 @@ namespace Pos {
 		Medium,
 		Small,
 		XLarge,
+		Normal,
+		ExtraSmall,
 	}
 
 	#endregion
@@ -319,6 +324,8 @@ namespace Pos {
 		Simple,
 		SimpleLarge,
 		FullText,
+		// gradient without cell borders, drawn by the client core's order lists (179)
+		GradientNoBorders
 	}
 
 	#endregion
@@ -741,15 +748,10 @@ namespace Pos {
 	public enum PettyAccountType : byte {
 		CashIn,
 		CashOut,
-		// the names the register's reports (186) use
-		MoneyIn = CashIn,
-		MoneyOut = CashOut,
-		PaidIn = CashIn,
 		General,
 		CashDrawer,
 		Expense,
 		Income,
-		PaidOut = CashOut
 	}
 
 	#endregion
@@ -1006,11 +1008,8 @@ namespace Pos {
 		Coupon,
 		GiftCard,
 		Combo,
-		// names the settings translation (172) and the register's reports (186) use
-		BuyOneGetOne = Bogo,
-		SpecialPricing = Combo,
-		GiftCardPromotion = GiftCard,
-		AmountOff = Combo + 1,
+		// promotion types the settings translation (172) maps
+		AmountOff,
 		ItemBasedOffers,
 		PercentageOff,
 		SubtotalOffers,
@@ -1539,7 +1538,6 @@ namespace Pos {
 		Both,
 		FreeForm,
 		Percent,
-		Cover = Gratuity
 	}
 
 	#endregion
@@ -1648,6 +1646,8 @@ namespace Pos {
 		Paymentech,
 		StoreCredit,
 		Voucher,
+		// a tab tender, offered for tip adjustment by the client core (179)
+		Tab
 	}
 
 	#endregion
@@ -1688,7 +1688,7 @@ namespace Pos {
 	/// Flags with the same bit layout as OrderSource; keep the two in step.
 	/// </summary>
 	[Flags]
-	public enum ValidTerminalType : byte {
+	public enum ValidTerminalType : ushort {
 		None = 0,
 		Register = 1,
 		CustomerPortal = 2,
@@ -1699,6 +1699,14 @@ namespace Pos {
 		MobileApp = 32,
 		Standard = 64,
 		Express = 128,
+		Mobile = 256,
+		Kitchen = 512,
+		LaneDisplay = 1024,
+		Checkout = 2048,
+		MobileKitchen = 4096,
+		Remote = 8192,
+		Waste = 16384,
+		WebKitchen = 32768,
 	}
 
 	#endregion

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Syrator.Credit;
-using Syrator.PosLogic;
 using Pos.Clients;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.VELDALIX.Client;
@@ -11,7 +10,6 @@ using Pos.Loyalty.VELDALIX.Entities;
 using Pos.Loyalty.VELDALIX.Exceptions;
 using Pos.Loyalty.VELDALIX.Requests;
 using Pos.Loyalty.VELDALIX.Responses;
-using Pos.Loyalty.VELDALIX.Settings;
 using Pos.Loyalty.Veldalix.Windows;
 using Pos.Ordering;
 using Pos.Settings;
@@ -392,7 +390,7 @@ namespace Pos.Loyalty.VELDALIX
                 lookup.EligibleDiscounts.ToList().ForEach(item =>
                 {
                     Item productItem = ClientInterface.Settings.Items.GetById(Convert.ToInt32(item?.ProductId));
-                    OrderingFunctionHelper.OrderLoyaltyItem(order, productItem?.Id);
+                    OrderingFunctionHelper.OrderLoyaltyItem(order, productItem?.Id, null);
                 });
 
                 // CanCloseOrder, CloseOrder and VoidRewards read the lookup back from the order.
@@ -944,15 +942,15 @@ namespace Pos.Loyalty.VELDALIX
         /// is added only when the order has at least one discount. For example, one tender of 10.00
         /// with subtotal 9.00 and tax 1.00 yields three entries.
         /// </summary>
-        private Payment[] BuildPayments(Order order)
+        private Entities.Payment[] BuildPayments(Order order)
         {
-            var payments = new List<Payment>();
+            var payments = new List<Entities.Payment>();
             var cardToken = GetCardTokenOfCreditCardPayment(order);
 
             var eligiblePayments = order?.Payments?.Where(x => x.Deleted == false)
                 .Select(x =>
                 {
-                    var payment = new Payment
+                    var payment = new Entities.Payment
                     {
                         Amount = x.Amount,
                         Type = x.Type.ToString().ToUpper()
@@ -969,19 +967,19 @@ namespace Pos.Loyalty.VELDALIX
                     return payment;
                 });
             payments.AddRange(eligiblePayments);
-            payments.Add(new Payment
+            payments.Add(new Entities.Payment
             {
                 Amount = order.SubTotal,
                 Type = "SUBTOTAL"
             });
-            payments.Add(new Payment
+            payments.Add(new Entities.Payment
             {
                 Amount = order.Tax,
                 Type = "TAXES"
             });
             if (order.Discounts != null && order.Discounts.Count() > 0)
             {
-                payments.Add(new Payment
+                payments.Add(new Entities.Payment
                 {
                     Amount = order.DiscountTotal,
                     Type = "DISCOUNTS"

@@ -28,6 +28,10 @@ namespace Pos.State.Data
         /// </summary>
         Staged,
         POSTED,
+        /// <summary>
+        /// The journal entry's event was sent to the other terminals (the register's terminal role, 186).
+        /// </summary>
+        Sent
     }
 
     /// <summary />
@@ -60,7 +64,14 @@ namespace Pos.State.Data
         Installing =    4,
 
         /// <summary />
-        Installed =     5
+        Installed =     5,
+
+        // the steps of the client core's upgrade tasks (179): pending, download, install, and the end states
+        Pending,
+        Download,
+        Install,
+        Cancel,
+        Failed
     }
 
     /// <summary>

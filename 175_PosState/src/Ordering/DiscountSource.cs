@@ -11,5 +11,6 @@ namespace Pos.State.Ordering
         CompCard = 3,
         RelevantLoyalty = 4,
         LoyaltyProgram = 5,
+        Loyalty,
     }
 }

@@ -206,14 +206,14 @@ namespace Pos.Windows.Service
             var isLocalTerminal = IsLocalTerminal(newEvent.TerminalId);
             switch (newEvent.Type)
             {
-                case Pos.State.Events.Event.EmployeeSignedIn:
+                case Pos.State.Events.Event.LoggedIn:
                     if (isLocalTerminal)
                     {
                         _employeeId = newEvent.EmployeeId;
                     }
                     UpdateTerminalInformation(newEvent.TerminalId, newEvent.EmployeeId);
                     return;
-                case Pos.State.Events.Event.EmployeeSignedOut:
+                case Pos.State.Events.Event.LoggedOut:
                     if (isLocalTerminal)
                     {
                         _employeeId = 0;
@@ -311,8 +311,8 @@ namespace Pos.Windows.Service
             // The default port is used only when hosting settings define no endpoint; the first
             // configured endpoint wins.
             var port = 10051;
-            var hostEndpoint = _client.Settings.Hosting?.EndPoints
-                ?.FirstOrDefault();
+            var hostEndpoint = (_client.Settings as Pos.Register.RegisterClientSettings)?.Hosting?.EndPoints
+                ?.OfType<Syrator.Foundation.Hosting.HostIPEndPointSettings>().FirstOrDefault();
             if (hostEndpoint is not null)
                 port = hostEndpoint.Port;
 

@@ -120,7 +120,7 @@ namespace Pos.Register.Printing.Checkout
         /// </summary>
         internal CheckoutData Execute()
         {
-            var excessCashAuditService = ServiceProvider.Instance.ResolveInstance<ICashDrawerExcessCashAuditService>(false);
+            var excessCashAuditService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ICashDrawerExcessCashAuditService>(false);
 
             foreach (var skim in excessCashAuditService.SkimEvents)
             {
@@ -163,11 +163,11 @@ namespace Pos.Register.Printing.Checkout
             {
                 switch (petty.PettyAccountType)
                 {
-                    case PettyAccountType.PaidIn:
+                    case PettyAccountType.CashIn:
                         _data.PaidIns += petty.Total;
                         break;
 
-                    case PettyAccountType.PaidOut:
+                    case PettyAccountType.CashOut:
                         _data.PaidOuts += petty.Total;
                         break;
                 }
