@@ -555,7 +555,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					CreditCardAudit audit = null;
 					var isUnregistered = false;
 					string message = null;
-					var processAudit = payment.Type == PaymentType.Credit || payment.Type == PaymentType.Debit;
+					var processAudit = payment.Type == PaymentType.CreditCard || payment.Type == PaymentType.Debit;
 					var transactionInfo = new CreditCardTransactionInfo();
 
 					if (processAudit)
@@ -762,7 +762,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				// them, and only when a local printer is present.
 				return
 					paymentType.HasValue &&
-					(paymentType.Value == PaymentType.Credit || paymentType.Value == PaymentType.GiftCard) &&
+					(paymentType.Value == PaymentType.CreditCard || paymentType.Value == PaymentType.GiftCard) &&
 					isDraftRequired && PrinterHelper.Instance.CheckLocalPrinter();
 			}
 			catch (Exception exception)
@@ -946,7 +946,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
 			switch (payment.Type)
 			{
-				case PaymentType.Credit:
+				case PaymentType.CreditCard:
 					additionalInfo = CreateApplyCreditCardPaymentInfo((CreditCardPayment)payment);
 
 					break;
@@ -958,7 +958,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					additionalInfo = CreateApplyGiftCardPaymentInfo((GiftCardPayment)payment);
 
 					break;
-				case PaymentType.EbtCard:
+				case PaymentType.Ebt:
 					additionalInfo = CreateApplyEbtPaymentInfo((EbtCardPayment)payment);
 
 					break;
@@ -1479,7 +1479,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					// Manual entry and pre-auth both settle as credit payments.
 					case PaymentMethod.Credit:
 					case PaymentMethod.ManualCreditCard:
-						paymentType = PaymentType.Credit;
+						paymentType = PaymentType.CreditCard;
 						break;
 					case PaymentMethod.Debit:
 						paymentType = PaymentType.Debit;
@@ -1489,10 +1489,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
 						break;
 					case PaymentMethod.EBTCash:
 					case PaymentMethod.EBTFood:
-						paymentType = PaymentType.EbtCard;
+						paymentType = PaymentType.Ebt;
 						break;
 					case PaymentMethod.PreAuth:
-						paymentType = PaymentType.Credit;
+						paymentType = PaymentType.CreditCard;
 						break;
 				}
 			}
@@ -1515,7 +1515,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					switch (sdkPaymentType)
 					{
 						case PaymentDevicePaymentTypeSdk.Credit:
-							paymentTypes.Add(PaymentType.Credit);
+							paymentTypes.Add(PaymentType.CreditCard);
 							break;
 						case PaymentDevicePaymentTypeSdk.Debit:
 							paymentTypes.Add(PaymentType.Debit);
@@ -1524,7 +1524,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 							paymentTypes.Add(PaymentType.GiftCard);
 							break;
 						case PaymentDevicePaymentTypeSdk.Ebt:
-							paymentTypes.Add(PaymentType.EbtCard);
+							paymentTypes.Add(PaymentType.Ebt);
 							break;
 					}
 				}
@@ -1564,7 +1564,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
 			switch (type.Value)
 			{
-				case PaymentType.Credit:
+				case PaymentType.CreditCard:
 					{
 						var cardType = PaymentDevicePacker.GetCardType(additionalData);
 						// Credit and EBT tenders must also match the card type reported by the
@@ -1579,7 +1579,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				case PaymentType.GiftCard:
 					tender = availableTenders.FirstOrDefault(i => i.Type == TenderType.GiftCard);
 					break;
-				case PaymentType.EbtCard:
+				case PaymentType.Ebt:
 					{
 						var cardType = PaymentDevicePacker.GetCardType(additionalData);
 						tender = availableTenders.FirstOrDefault(i => i.Type == TenderType.EbtCard && i.CardType == cardType);
@@ -1808,7 +1808,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					// As with a sale, the card type used on the device decides the tender and
 					// whether an audit is kept. The requested type is overwritten.
 					paymentType = PaymentDevicePacker.GetPaymentType(refundResult.AdditionalData);
-					var processAudit = paymentType == PaymentType.Credit || paymentType == PaymentType.Debit;
+					var processAudit = paymentType == PaymentType.CreditCard || paymentType == PaymentType.Debit;
 
 					var tender = GetTender(refundResult.AdditionalData);
 					if (tender == null)
@@ -2395,7 +2395,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					// may have picked a different card type on the device. That value, not the
 					// requested one, decides which tender is used and whether an audit is kept.
 					paymentType = PaymentDevicePacker.GetPaymentType(iDeviceSaleResult.AdditionalData);
-					var processAudit = paymentType == PaymentType.Credit || paymentType == PaymentType.Debit;
+					var processAudit = paymentType == PaymentType.CreditCard || paymentType == PaymentType.Debit;
 					var isInvalidTransaction = false;
 
 					var tender = GetTender(iDeviceSaleResult.AdditionalData);
@@ -2742,7 +2742,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 							var paymentDeviceVoidRequestSdk = new PaymentDeviceVoidRequestSdk(order, isRefund, amount, tipAmount, invoicePaymentTypeSdk, additionalDataSdk);
 							voidSdkResult                 = _paymentDeviceSdk.Void(paymentDeviceVoidRequestSdk);
 
-							processAudit = (paymentType == PaymentType.Credit || paymentType == PaymentType.Debit);
+							processAudit = (paymentType == PaymentType.CreditCard || paymentType == PaymentType.Debit);
 							if (processAudit)
 							{
 								// The SDK result carries no card type, so the audit records an
@@ -2826,7 +2826,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 								}
 							}
 
-							processAudit = (paymentType == PaymentType.Credit || paymentType == PaymentType.Debit);
+							processAudit = (paymentType == PaymentType.CreditCard || paymentType == PaymentType.Debit);
 							if (processAudit)
 							{
 								var accountNumber     = string.Empty;
@@ -3906,12 +3906,12 @@ namespace Syrator.Hardware.PaymentDevice.Core
 						}
 
 						// PreAuth result was required to be credit, set the data on saleRequest as it is used later
-						PaymentDevicePacker.SetPaymentType(saleRequest.AdditionalData, PaymentType.Credit);
+						PaymentDevicePacker.SetPaymentType(saleRequest.AdditionalData, PaymentType.CreditCard);
 
 						var saleResult = preAuthResult as PaymentDeviceSaleResult;
 						var paymentType = PaymentDevicePacker.GetPaymentType(saleRequest.AdditionalData);
 						var tender = GetTender(saleResult.AdditionalData);
-						var processAudit = paymentType == PaymentType.Credit;
+						var processAudit = paymentType == PaymentType.CreditCard;
 						bool isInvalidTransaction = false;
 
 						if (tender == null)

@@ -48,7 +48,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             // Gift cards are routed to AdjustGift, which voids and re-charges. Every other type,
             // and a request with no payment type at all, goes through the device's own adjust
             // call.
-            if (nullable.HasValue && nullable.Value == PaymentType.Gift)
+            if (nullable.HasValue && nullable.Value == PaymentType.GiftCard)
             {
                 return this.AdjustGift(request);
             }

@@ -575,7 +575,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                 .Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType)
                 .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.PromptResponse, promptResponse)
-                .Pack(PaymentDeviceField.TransactionAmount, paymentType == PaymentType.Credit ? request.Amount + request.TipAmount : request.Amount);
+                .Pack(PaymentDeviceField.TransactionAmount, paymentType == PaymentType.CreditCard ? request.Amount + request.TipAmount : request.Amount);
 
             var paymentDevice = request.PaymentDevice;
             var result = paymentDevice.Void(packager.PropertyBag);
