@@ -118,7 +118,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         /// Unlike the other readers, this returns null rather than a default when the entry is
         /// missing or is not a valid PaymentType name.
         /// </summary>
-        public static PaymentType? GetPaymentType(Syrator.NameValuePairs additionalData)
+        public static PaymentType? GetPaymentType(this Syrator.NameValuePairs additionalData)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             var paymentType = additionalData.GetValue(PaymentTypeName);
@@ -209,19 +209,19 @@ namespace Syrator.Hardware.PaymentDevice.Core
         /*                 Set Value Functions              */
         /****************************************************/
 
-        public static void SetAccountNumber(Syrator.NameValuePairs additionalData, string accountNumber)
+        public static void SetAccountNumber(this Syrator.NameValuePairs additionalData, string accountNumber)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             additionalData.Add(AccountNumberName, accountNumber);
         }
 
-        public static void SetPayAtTableNumber (Syrator.NameValuePairs additionalData, string galdeNoTicketNumber)
+        public static void SetPayAtTableNumber (this Syrator.NameValuePairs additionalData, string galdeNoTicketNumber)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             additionalData.Add(PayAtTableTicketNumberName, galdeNoTicketNumber);
         }
 
-        public static void SetAuthorizationCode(Syrator.NameValuePairs additionalData, string authorizationCode)
+        public static void SetAuthorizationCode(this Syrator.NameValuePairs additionalData, string authorizationCode)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             additionalData.Add(AuthorizationCodeName, authorizationCode);
@@ -240,7 +240,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
             additionalData.Add(CardholderName, cardholder);
         }
 
-        public static void SetCardType(Syrator.NameValuePairs additionalData, CardType cardType)
+        public static void SetCardType(this Syrator.NameValuePairs additionalData, CardType cardType)
         {            
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             additionalData.Add(CardTypeName, cardType.ToString());
@@ -252,13 +252,13 @@ namespace Syrator.Hardware.PaymentDevice.Core
             additionalData.Add(ExpirationDateName, expirationDate);
         }
 
-        public static void SetOrderId(Syrator.NameValuePairs additionalData, string orderId)
+        public static void SetOrderId(this Syrator.NameValuePairs additionalData, string orderId)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             additionalData.Add(OrderId, orderId);
         }
 
-        public static void SetOriginTransactionId(Syrator.NameValuePairs additionalData, string transactionId)
+        public static void SetOriginTransactionId(this Syrator.NameValuePairs additionalData, string transactionId)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             additionalData.Add(OriginTransactionIdName, transactionId);
@@ -268,7 +268,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         /// Only the first payment type written is kept; later calls leave an existing entry alone,
         /// even if the new value differs.
         /// </summary>
-        public static void SetPaymentType(Syrator.NameValuePairs additionalData, PaymentType? paymentType )
+        public static void SetPaymentType(this Syrator.NameValuePairs additionalData, PaymentType? paymentType )
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             // DevNote: We do not by design overwrite the payment type!

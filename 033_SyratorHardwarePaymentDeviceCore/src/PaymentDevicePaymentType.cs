@@ -15,6 +15,9 @@ namespace Syrator.Hardware.PaymentDevice.Core
         // The drivers' longer names for the first three.
         CreditCard = Credit,
         DebitCard = Debit,
-        GiftCard = Gift
+        GiftCard = Gift,
+        // named by 037's client (given values: the names above repeat 1-3)
+        Unknown = 7,
+        Swipe = 8
     }
 }
