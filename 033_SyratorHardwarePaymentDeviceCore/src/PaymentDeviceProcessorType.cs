@@ -19,5 +19,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
         Elavon,
         Monetary,
         GlobalPaymentsInternational,
+        BDOCanada,
+        ChasePaymentechCanada,
+        DigitalCash,
+        EVOCanada,
+        DrameMex,
     }
 }

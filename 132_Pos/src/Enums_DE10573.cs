@@ -706,6 +706,12 @@ namespace Pos {
 		SVP1,
 		FreedomPay,
 		Other,
+		// processors 035's Canadian EMV client maps
+		BDOCanada,
+		ChasePaymentechCanada,
+		DigitalCash,
+		EVOCanada,
+		DrameMex,
 	}
 
 	#endregion
