@@ -767,7 +767,7 @@ namespace Pos.Loyalty.FENVIVIA
                         LogDebug("Applied cash/gift tender");
                         tenderId = 1;
                         break;
-                    case PaymentType.Credit:
+                    case PaymentType.CreditCard:
                         CardType? cardType = ClientInterface.Tenders?.GetById(t.TenderId)?.CardType;
                         switch (cardType)
                         {

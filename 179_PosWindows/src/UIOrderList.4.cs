@@ -146,7 +146,7 @@ namespace Pos.Windows
 							IPayment orderPayment = (IPayment)orderListItem;
 							// Zero-amount payments are hidden, except prepaid and gift payments,
 							// which show even at zero.
-							if (orderPayment.Deleted || ((orderPayment.Amount == 0 && orderPayment.Type != PaymentType.Prepaid && orderPayment.Type != PaymentType.Gift)))
+							if (orderPayment.Deleted || ((orderPayment.Amount == 0 && orderPayment.Type != PaymentType.Prepaid && orderPayment.Type != PaymentType.GiftCard)))
 							{
 								continue;
 							}

@@ -19,11 +19,6 @@ namespace Pos.State.Ordering
         Other = 10,
         StoreValue = 11,
         MoneyTransfer = 12,
-        // the names the payment-device core (033) uses for the same tenders
-        Credit = CreditCard,
-        Gift = GiftCard,
-        EbtCard = Ebt,
-        EBT = Ebt,
         Voucher = 13
     }
 }

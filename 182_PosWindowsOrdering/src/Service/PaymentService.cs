@@ -315,7 +315,7 @@ public class PaymentService : IPaymentService
 				PosClientMessageBox.Show(ex.Message);
 				return false;
 			}
-			if (((payment.Source == PaymentSource.Credit && (payment.Type == PaymentType.Credit || payment.Type == PaymentType.GiftCard || payment.Type == PaymentType.External)) || payment.Type == PaymentType.HouseAccount) && OrderingUIHelper.CheckLocalPrinter())
+			if (((payment.Source == PaymentSource.Credit && (payment.Type == PaymentType.CreditCard || payment.Type == PaymentType.GiftCard || payment.Type == PaymentType.External)) || payment.Type == PaymentType.HouseAccount) && OrderingUIHelper.CheckLocalPrinter())
 			{
 				try
 				{
