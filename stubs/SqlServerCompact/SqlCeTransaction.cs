@@ -14,6 +14,8 @@ namespace System.Data.SqlServerCe
             _transaction = transaction ?? throw new ArgumentNullException(nameof(transaction));
         }
 
+        internal DbTransaction Inner => _transaction;
+
         public override IsolationLevel IsolationLevel => _transaction.IsolationLevel;
 
         protected override DbConnection DbConnection => _transaction.Connection;
