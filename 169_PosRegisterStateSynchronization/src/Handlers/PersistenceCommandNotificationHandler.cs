@@ -63,7 +63,7 @@ namespace Pos.Register.StateSynchronization.Handlers
                    (eventBase.Type == Event.ProcessClosedOrderForLoyalty) || 
                    (eventBase.Type == Event.SendElectronicReceiptEvent) || 
                    (eventBase.Type == Event.SendOrderBumpEmailEvent) ||
-                   (eventBase.Type == Event.NewCustomer && ProcessCustomerCreated(eventBase as NewCustomerEvent)) ||
+                   (eventBase.Type == Event.CustomerCreated && ProcessCustomerCreated(eventBase as NewCustomerEvent)) ||
                    (eventBase.Type == Event.LoyaltyActivityForNewCard) ||
                    (eventBase.Type == Event.DeleteLoyaltyActivityForOrder) ||
                    (eventBase.Type == Event.SetCashier) ||

@@ -191,5 +191,16 @@ namespace Pos.State.Events
         TableListChangeEvent = 171,
         TaxRecalculationEvent = 172,
         ViewOrderFailedEvent = 173,
+        // events of another state model that 169's persistence command handler lets through; none is raised here
+        NewFutureDateOrder = 174,
+        UpdateFutureDateOrder = 175,
+        UpdateFutureDateOrderStatus = 176,
+        ProcessClosedOrderForLoyalty = 177,
+        SendElectronicReceiptEvent = 178,
+        SendOrderBumpEmailEvent = 179,
+        LoyaltyActivityForNewCard = 180,
+        DeleteLoyaltyActivityForOrder = 181,
+        SetCashier = 182,
+        WorkshiftClose = 183,
     }
 }
