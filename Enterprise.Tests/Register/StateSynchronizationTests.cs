@@ -6,7 +6,11 @@ using Castle.DynamicProxy;
 using InStoreFrontendService.TerminalClient;
 using InStoreFrontendService.TerminalClient.Services;
 using Microsoft.Extensions.Logging.Abstractions;
+using Microsoft.Extensions.DependencyInjection;
 using Pos.Register.Data.DataAccess;
+using Pos.Register.StateSynchronization;
+using Pos.Register.StateSynchronization.Factories.Interfaces;
+using Pos.Register.StateSynchronization.Models.PersistenceCommands;
 using Pos.Register.StateSynchronization.Repository;
 using Pos.Register.StateSynchronization.Services.Interfaces;
 using Pos.Register.StateSynchronization.Services.Interfaces.PersistenceCommands;
@@ -18,12 +22,13 @@ using Pos.State.Events;
 using Pos.State.Persistence;
 using Pos.Windows;
 using Pos.Windows.Eventing;
+using Syrator.InStoreFrontendService.ClientService.Messages;
 using Syrator.InStoreFrontendService.Contracts.Journal;
 using Xunit;
 
 namespace Enterprise.Tests.Register
 {
-    /// <summary>The register's state synchronization (169): the journal reconcile at start against Register.sdf.</summary>
+    /// <summary>The register's state synchronization (169): the journal reconcile at start against Register.sdf, and the persistence commands.</summary>
     public class StateSynchronizationTests
     {
         private class Answer : IInterceptor
@@ -87,6 +92,40 @@ namespace Enterprise.Tests.Register
 
             Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
             File.Delete(file);
+        }
+        [Fact]
+        public void ACommandWhoseSendFailedStaysStoredAndIsSentByTheSyncBeforeEndOfDay()
+        {
+            var proxies = new ProxyGenerator();
+            T Fake<T>(Func<IInvocation, object> answer) where T : class => proxies.CreateInterfaceProxyWithoutTarget<T>(new Answer(answer));
+            var schema = new Pos.Register.Data.Schema.RegisterKeyValueSchemaManager(NullLogger<Pos.Register.Data.Schema.IKeyValueSchemaManager>.Instance, "commands-" + Guid.NewGuid().ToString("N"));
+            schema.Initialize();
+            var repository = new PersistenceCommandsRepository(schema, NullLogger<Pos.Common.Data.DataAccess.IRepository<Guid, Pos.Register.Data.Models.PersistenceCommandsModel>>.Instance);
+            var online = false;
+            var sent = new List<SetLoginCommand>();
+            var isfs = Fake<ITerminalInStoreFrontendService>(i =>
+            {
+                if (i.Method.Name != "SetLogin") return null;
+                if (!online) throw new TimeoutException("the in-store service is not reachable");
+                sent.Add((SetLoginCommand)i.Arguments[0]);
+                return null;
+            });
+            using (var services = new Microsoft.Extensions.DependencyInjection.ServiceCollection().AddLogging().AddRegisterStateSynchronizationServices()
+                .AddSingleton<IPersistenceCommandsRepository>(repository).BuildServiceProvider())
+            {
+                services.GetRequiredService<IClientPersistenceCommanderRouter>().Initialize(Fake<Pos.Windows.Service.IInStoreFrontendServiceFactory>(i => isfs));
+
+                services.GetRequiredService<IJobRunnerFactory>().CreateJobRunner(new SetLoginInStoreCommand { EmployeeId = 12 }).InvokeAction();
+
+                Assert.Single(repository.GetPersistenceCommands());
+                online = true;
+                Assert.True(services.GetRequiredService<IPersistedCommandService>().TryProcessFromPersistedData());
+                Assert.Equal(12, Assert.Single(sent).EmployeeId);
+                Assert.Empty(repository.GetPersistenceCommands());
+            }
+
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            File.Delete(schema.GetDatabaseFilePath());
         }
     }
 }
