@@ -24,6 +24,7 @@ using Xunit;
 namespace Enterprise.Tests.Register
 {
     /// <summary>The register's data feed (161) as AddDalneTo registers it, publishing to a loopback Kinesis.</summary>
+    [Collection("Run apart")] // the feed reads the process's one register client (PosWindowsClient.Instance)
     public class DalneToTests
     {
         private class Answer : IInterceptor
