@@ -22,6 +22,8 @@ using Order = Pos.State.Order;
 using Color = System.Windows.Media.Color;
 using IKitchenViewState = Pos.Kitchen.Interfaces.DataAccess.IKitchenViewState;
 using Pos.Kitchen.Extensions;
+using Pos.Kitchen.CustomControls.Constants;
+using Pos.Kitchen.ViewModel;
 using Pos.Windows;
 using Pos.Windows.Resources;
 
@@ -47,7 +49,7 @@ namespace Pos.Kitchen.DataAccess
 		public bool HasDualKeypadConfiguration { get; private set; }
 		public bool IsDisposed { get; private set; }
 		public bool IsExpediterPrioritized { get; private set; }
-		public bool IsNotifyOutofPaidSequenceOrders => _locationSettings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.NotifyOutOfPaidSequenceOrders;
+		public bool IsNotifyOutofPaidSequenceOrders => _locationSettings.Options.Kitchen.OrderSequencing == OrderSequencingTypes.IdentifyOutOfSequenceWhenPaidOnExpo;
 		public bool IsPrimaryViewLineItemMode { get; private set; }
 		public bool IsSecondaryViewLineItemMode { get; private set; }
 		public bool IsSendTimeImmediate { get; private set; }
@@ -318,7 +320,7 @@ namespace Pos.Kitchen.DataAccess
 
 						// Deleted entries are listed here, but GetItemQuantity skips any entry
 						// whose Deleted flag is set.
-						foreach (OrderItem orderItem in order.Entries.GetItems(GetItemOptions.IncludeDeleted))
+						foreach (OrderItem orderItem in order.Entries.GetItems(GetItemOptions.None))
 						{
 							itemQuantities[itemId] += GetItemQuantity(orderItem, itemId);
 						}
@@ -396,7 +398,7 @@ namespace Pos.Kitchen.DataAccess
 		public string GetKitchenItemDescription(int viewId, string description, int itemId)
 		{
 			var kitchenView = GetKitchenView(viewId);
-			var useSpace = (kitchenView.ItemNameDisplayMode == KitchenItemNameDisplayMode.Tag);
+			var useSpace = (kitchenView.ItemNameDisplayMode == KitchenItemNameDisplayMode.AlternateKitchenName);
 
 			return Client.GetKitchenItemDescription(description, itemId, useSpace);
 		}
@@ -539,7 +541,7 @@ namespace Pos.Kitchen.DataAccess
 			{
 				foreach (var orderFormat in orderFormats)
 				{
-					var model = new OrderFormatModel(orderFormat.Id, orderFormat.Seconds, orderFormat.Color.ToWindowsMediaColor(), orderFormat.OrderExpirationMode == KitchenOrderExpirationMode.UseKitchenExpirationTime, orderFormat.FlashTimer);
+					var model = new OrderFormatModel(orderFormat.Id, orderFormat.Seconds, orderFormat.Color.ToWindowsMediaColor(), orderFormat.OrderExpirationMode == KitchenOrderExpirationMode.Animate, orderFormat.FlashTimer);
 					orderFormatModels.Add(model);
 				}
 			}
@@ -575,11 +577,11 @@ namespace Pos.Kitchen.DataAccess
 			switch (orientation)
 			{
 				case SplitViewOrientationType.HorizontalSplit:
-					return ViewOrientationType.HorizontalSplit;
+					return ViewOrientationType.Horizontal;
 				case SplitViewOrientationType.VerticalSplit:
-					return ViewOrientationType.VerticalSplit;
+					return ViewOrientationType.Vertical;
 				default:
-					return ViewOrientationType.None;
+					return ViewOrientationType.Unknown;
 			}
 		}
 
@@ -587,7 +589,7 @@ namespace Pos.Kitchen.DataAccess
 		{
 			var modifierCode = (modifier.ModifierCodeId == ModifierCode.Default.Id) ? ModifierCode.Default : Client.ModifierCodes.GetById(modifier.ModifierCodeId);
 			// This throws if the modifier code id cannot be found.
-			return modifierCode.Type != ModCodeType.Modifier;
+			return modifierCode.Type != ModCodeType.Normal;
 		}
 
 		private bool HasOverlappingKeyConfigurations(IKeypadModel keypadModelOne, IKeypadModel keypadModelTwo)
@@ -812,17 +814,17 @@ namespace Pos.Kitchen.DataAccess
 
 			SetKeyIngredientSummary(_kitchenTerminal.KitchenKeyIngredientSummaryId);
 			CanConsolidateModifiers = Client.Options.Kitchen.ConsolidateLikeModifierCodes;
-			IsExpediterPrioritized = Client.Options.Kitchen.OrderSequencing == OrderSequencingTypes.Priority;
+			IsExpediterPrioritized = Client.Options.Kitchen.OrderSequencing == OrderSequencingTypes.PrioritizeExpeditorOnlyItems;
 			AutoNumberPrefix = Client.Options.Ordering.AutoNumbering.AutoNumberPrefix;
 			ModifierIndicatorText = _locationSettings.Options.Ordering.ModifiedItemIndicator;
 			UseAutoNumbering = Client.Options.Ordering.AutoNumbering.UseAutoNumbering && Client.Options.Ordering.AutoNumbering.ShowOnKitchen;
-			IsSendTimeImmediate = Client.Options.FutureOrdering.SendTime == SendTime.SendImmediately;
+			IsSendTimeImmediate = Client.Options.FutureOrdering.SendTime == SendTime.Immediate;
 			UseItemColors = _locationSettings.Options.Kitchen.UseItemColors;
 			CanTouchDismissMessageBox = Client.Options.System.EnableMessageBoxTouchToDismiss;
 			TerminalName = _kitchenTerminal.Name;
 
 			// View Orientation
-			IsPrimaryViewLineItemMode = PrimaryKitchenView.DisplayMode == KitchenDisplayMode.ItemMode;
+			IsPrimaryViewLineItemMode = PrimaryKitchenView.DisplayMode == KitchenDisplayMode.Item;
 			// The custom dimensions are needed before GetOrderCardLineLength can pick between the
 			// custom width and the screen width.
 			SetApplicationDimensions();
@@ -836,7 +838,7 @@ namespace Pos.Kitchen.DataAccess
 			}
 
 			ActiveViewBorderColor = _kitchenTerminal.SplitViewDividerColor.ToWindowsMediaColor();
-			IsSecondaryViewLineItemMode = SecondaryKitchenView?.DisplayMode == KitchenDisplayMode.ItemMode;
+			IsSecondaryViewLineItemMode = SecondaryKitchenView?.DisplayMode == KitchenDisplayMode.Item;
 			// Split screen needs an orientation, a secondary view, and both views in order mode.
 			// If either view is in line item mode, split screen is turned off.
 			IsSplitScreenEnabled = _kitchenTerminal.SplitViewOrientation != SplitViewOrientationType.None &&
@@ -853,7 +855,7 @@ namespace Pos.Kitchen.DataAccess
 			HasDualKeypadConfiguration = SecondaryKeypadModel != null && IsToggleActiveViewEnabled == false && !HasOverlappingKeyConfigurations(PrimaryKeypadModel, SecondaryKeypadModel);
 			// This must be set before SetUserInputType, because touch input takes priority over
 			// any keypad setup.
-			IsTouchScreenEnabled = _kitchenTerminal.InputType == KitchenInputType.Touch;
+			IsTouchScreenEnabled = _kitchenTerminal.InputType == KitchenInputType.Touchscreen;
 
 			// User Input
 			SetUserInputType();

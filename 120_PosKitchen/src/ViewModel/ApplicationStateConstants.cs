@@ -15,5 +15,12 @@ namespace Pos.Kitchen.ViewModel
         /// The time between two attempts to bring the window back to the front.
         /// </summary>
         public const int ActivationAttemptIntervalInMs = 1000;
+
+        /// <summary>
+        /// The smallest custom window size used; a smaller one gives way to the screen's size.
+        /// </summary>
+        public const double MinimumWidth = 640;
+
+        public const double MinimumHeight = 480;
     }
 }

@@ -1,3 +1,5 @@
+using System.Windows.Media;
+
 namespace Pos.Kitchen.CustomControls.Constants
 {
     /// <summary>
@@ -45,5 +47,12 @@ namespace Pos.Kitchen.CustomControls.Constants
         /// updates its <see cref="P:Pos.Kitchen.CustomControls.ViewModels.OrderViewModel.OrderTime" />.
         /// </summary>
         public const int OrderTimerUpdateIntervalInMs = 1000;
+
+        /// <summary>
+        /// The colours of an item whose settings and video group give none.
+        /// </summary>
+        public static readonly Color DefaultItemBackgroundColor = Colors.Transparent;
+
+        public static readonly Color DefaultItemForegroundColor = Colors.Black;
     }
 }

@@ -34,6 +34,14 @@ namespace Pos.State.Kitchen
 		}
 
 		/// <summary>
+		/// The description with those of the nested modifiers, for example "Burger (Cheese, Onion)".
+		/// </summary>
+		public string GetFullDescription()
+		{
+			return Modifiers == null || Modifiers.Count == 0 ? Description : $"{Description} ({string.Join(", ", System.Linq.Enumerable.Select(Modifiers.Values, m => m.GetFullDescription()))})";
+		}
+
+		/// <summary>
 		/// A binary round trip, so the nested modifiers are copied as well.
 		/// </summary>
 		public KitchenOrderItemModifier Clone()

@@ -9,5 +9,14 @@ namespace Pos.Kitchen
 	{
 		[XmlAttribute]
 		public bool DisableTopMost { get; set; }
+
+		[XmlAttribute]
+		public bool OverrideCustomSize { get; set; }
+
+		[XmlAttribute]
+		public double CustomHeight { get; set; }
+
+		[XmlAttribute]
+		public double CustomWidth { get; set; }
 	}
 }

@@ -1,6 +1,6 @@
 using Pos.Windows.Resources;
 
-namespace Pos.Windows.Helper
+namespace Pos.Windows
 {
     /// <summary>
     /// The party and seat captions of a destination: its label overrides where set, else the
