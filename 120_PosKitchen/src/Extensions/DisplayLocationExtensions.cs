@@ -14,6 +14,16 @@ namespace Pos.Kitchen.Extensions
         {
             switch (summaryDisplayLocation)
             {
+                case KeyIngredientSummaryDisplayLocation.None:
+                    return KeyIngredientLocations.None;
+                case KeyIngredientSummaryDisplayLocation.Top:
+                    return KeyIngredientLocations.Top;
+                case KeyIngredientSummaryDisplayLocation.Bottom:
+                    return KeyIngredientLocations.Bottom;
+                case KeyIngredientSummaryDisplayLocation.Left:
+                    return KeyIngredientLocations.Left;
+                case KeyIngredientSummaryDisplayLocation.Right:
+                    return KeyIngredientLocations.Right;
                 case KeyIngredientSummaryDisplayLocation.Modifiers:
                     return KeyIngredientLocations.Modifiers;
                 case KeyIngredientSummaryDisplayLocation.Exclusions:

@@ -14,6 +14,15 @@ namespace Pos.Kitchen.Extensions
             // default.
             switch (value)
             {
+                case PrioritizeSubsequentItems.EndOfQueue:
+                    return PrioritizeSubsequentItemType.EndOfQueue;
+
+                case PrioritizeSubsequentItems.Adjacent:
+                    return PrioritizeSubsequentItemType.Adjacent;
+
+                case PrioritizeSubsequentItems.Merged:
+                    return PrioritizeSubsequentItemType.Merged;
+
                 case PrioritizeSubsequentItems.Off:
                     return PrioritizeSubsequentItemType.Off;
 
