@@ -5,7 +5,11 @@ using System.Windows;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using Pos.Register.Alerting;
+using Pos.Register.Data.DataAccess;
 using Pos.Register.InStoreApi;
+using Pos.Register.Interfaces.DataAccess;
+using Pos.Register.StateSynchronization;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Utilities;
@@ -59,6 +63,10 @@ namespace Pos.Register
             services.AddSingleton(typeof(IApplicationUtility), Type.GetType(ApplicationUtilityTypeName, throwOnError: true));
             services.AddInStoreErrorReporting();
             services.AddDataAccessServices();
+            services.AddSingleton<IDataAccess>(_ => new SqlCeDataAccess(configuration.GetConnectionString("Register")));
+            services.AddRegisterAlertingServices();
+            services.AddDalneTo();
+            services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
             return services;
         }
