@@ -5,16 +5,12 @@ using System.Text;
 using System.Net;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Json;
-using Pos.Enums;
-using Pos.EventScheduler;
-using Pos.ExternalPaymentAuthorization;
 using Pos.ExternalPayments.LevelUp.Core.Handlers;
 using Pos.ExternalPayments.LevelUp.Messages;
 using Pos.ExternalPayments.LevelUp.Messages.MessageValues;
 using Pos.ExternalPayments.LevelUp.Structures;
 using Pos.Global.Settings;
 using Pos.Groups;
-using Pos.Log;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.Utilities;
@@ -124,7 +120,7 @@ namespace Pos.ExternalPayments.LevelUp
         public bool CanCloseOrder(Order order)
         {
             return !string.IsNullOrEmpty(order?.CustomerAccountNumber)
-                   && !order.Payments.Any(i => i.Type == PaymentType.ExternalPayment && !i.Deleted);
+                   && !order.Payments.Any(i => i.Type == PaymentType.External && !i.Deleted);
         }
 
         public virtual bool CanRefund(Order order)
@@ -464,7 +460,7 @@ namespace Pos.ExternalPayments.LevelUp
         {
             if (Logger == null)
             {
-                Logger = ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(false)
+                Logger = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(false)
                     .CreateLogger<LevelUpExternalPaymentProviderBase>();
             }
 
