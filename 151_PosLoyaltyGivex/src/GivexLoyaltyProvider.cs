@@ -20,8 +20,6 @@ using Pos.Windows.Exceptions;
 using Pos.Windows.Controls;
 using System.Windows;
 using Settings = Pos.Settings;
-using Pos.Settings.Validation;
-using SettingValidating = Pos.Validations;
 using Pos.Loyalty.Givex.Request;
 using Pos.Loyalty.Givex.Response;
 using static Pos.Loyalty.Givex.Validations;

@@ -1,0 +1,6 @@
+namespace Pos.Loyalty.Givex.Response
+{
+    public class CashBackRedemptionResponse : GivexLoyaltyResponse
+    {
+    }
+}

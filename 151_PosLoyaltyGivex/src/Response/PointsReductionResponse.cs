@@ -1,0 +1,9 @@
+namespace Pos.Loyalty.Givex.Response
+{
+    public class PointsReductionResponse : GivexLoyaltyResponse
+    {
+        public decimal PointsRemoved { get; set; }
+
+        public decimal PointsBalance { get; set; }
+    }
+}
