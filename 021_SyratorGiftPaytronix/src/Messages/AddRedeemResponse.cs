@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Syrator.Gift.Paytronix.Structures;
 
@@ -20,5 +21,8 @@ namespace Syrator.Gift.Paytronix.Messages
 
         [DataMember]
         public string svTransactionAmount { get; set; }
+
+        [DataMember]
+        public List<walletContent2> redeemWalletContents { get; set; }
     }
 }

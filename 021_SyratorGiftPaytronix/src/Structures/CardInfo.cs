@@ -13,5 +13,8 @@ namespace Syrator.Gift.Paytronix.Structures
 
         [DataMember]
         public string trackInfo { get; set; }
+
+        [DataMember]
+        public string accountToken { get; set; }
     }
 }

@@ -10,5 +10,26 @@ namespace Syrator.Gift.Paytronix.Structures
 
         [DataMember]
         public int walletType { get; set; }
+
+        [DataMember]
+        public int rewardType { get; set; }
+
+        [DataMember]
+        public int valueType { get; set; }
+
+        [DataMember]
+        public int scale { get; set; }
+
+        [DataMember]
+        public int productType { get; set; }
+
+        [DataMember]
+        public string productId { get; set; }
+
+        [DataMember]
+        public string productDefinition { get; set; }
+
+        [DataMember]
+        public int discountObjectNumber { get; set; }
     }
 }

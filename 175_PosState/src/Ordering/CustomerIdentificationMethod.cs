@@ -12,5 +12,6 @@ namespace Pos.State.Ordering
         AccountNumber = 4,
         Manual = 5,
         ScannedBarcode = BarCode,
+        Unknown = 6,
     }
 }

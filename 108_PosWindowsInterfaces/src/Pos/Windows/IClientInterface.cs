@@ -486,5 +486,11 @@ namespace Pos.Windows
         /// tender credentials.
         /// </summary>
         bool TryGetTillForTender(EmployeeTillOptions options, Order order, out Till till, int deviceEmployeeId = 0, bool showDialog = true);
+
+        Pos.Items Items { get; }
+
+        Pos.ItemGroups ItemGroups { get; }
+
+        Pos.Tenders Tenders { get; }
     }
 }

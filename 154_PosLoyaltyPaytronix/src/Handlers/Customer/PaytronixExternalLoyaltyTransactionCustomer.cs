@@ -75,7 +75,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Customer
                 // When the order is null, this throws; the exception is logged and rethrown.
                 if (order.CustomerAssigned)
                 {
-                    PosClientMessageBox.Show(Resources.CustomerAlreadyAssigned);
+                    PosClientMessageBox.Show(Properties.Resources.CustomerAlreadyAssigned);
                     return false;
                 }
 

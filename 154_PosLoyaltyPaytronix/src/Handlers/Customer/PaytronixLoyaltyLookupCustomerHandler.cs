@@ -7,8 +7,6 @@ using Syrator.Credit;
 using Syrator.Gift.Paytronix;
 using Syrator.Gift.Paytronix.Messages;
 using Syrator.Gift.Paytronix.Structures;
-using Pos.Hardware.Abstractions.Printing;
-using Pos.Hardware.Abstractions.PrintTags;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.Paytronix.Constants;
 using Pos.Loyalty.Paytronix.Handlers.Accounts;

@@ -202,7 +202,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
             // reported as an error.
             if (orderItemIds.Count == 0)
             {
-                _paytronixLoyaltyMessageBox?.Show(Resources.NoItemEligibleForReward);
+                _paytronixLoyaltyMessageBox?.Show(Properties.Resources.NoItemEligibleForReward);
                 hasError = true;
             }
             else
