@@ -1,8 +1,10 @@
 // Stand-in for the Paytronix REST API (an outside server) that Syrator.Gift.Paytronix calls at
 // .../transaction/{request}.json: the wallet map (loadMap: one stored-value wallet), balance
 // (balanceInquiry) and sale (addRedeem redeeming from that wallet: the card pays what it holds).
+// The guest service's accountInformation (a GET) answers a card's perks and stored-value balance.
 // A request without the account's basic authentication gets response code 401.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Net;
@@ -24,6 +26,16 @@ namespace Stubs.CardHosts
 
         public CardLedger Ledger { get; } = new CardLedger();
 
+        private readonly Dictionary<string, List<int>> _perks = new Dictionary<string, List<int>>();
+
+        /// <summary>A perk (by its code) that the guest account of this card holds.</summary>
+        public void AddPerk(string cardNumber, int code)
+        {
+            if (!_perks.TryGetValue(cardNumber, out var codes))
+                _perks[cardNumber] = codes = new List<int>();
+            codes.Add(code);
+        }
+
         protected override string HandleRequest(HttpListenerRequest request, string body, out string contentType)
         {
             _request = request;
@@ -35,6 +47,9 @@ namespace Stubs.CardHosts
             contentType = "application/json";
             if (_request.Headers["Authorization"] != _authorization)
                 return Reply(401, "Unauthorized");
+
+            if (path.EndsWith("/guest/accountInformation.json"))
+                return AccountInformation(_request.QueryString["printedCardNumber"]);
 
             var request = JObject.Parse(body);
             var card = (string)request["cardInfo"]?["printedCardNumber"];
@@ -60,6 +75,21 @@ namespace Stubs.CardHosts
                 default:
                     return Reply(400, "Not supported");
             }
+        }
+
+        private string AccountInformation(string card)
+        {
+            var available = card == null ? null : Ledger.GetAvailable(card);
+            if (!available.HasValue)
+                return new JObject { ["result"] = "failure", ["errorCode"] = "no_such_card", ["errorMessage"] = "Card not found" }.ToString();
+            _perks.TryGetValue(card, out var codes);
+            var perks = new JArray((codes ?? new List<int>()).Select(code => new JObject { ["code"] = code }));
+            return new JObject
+            {
+                ["result"] = "success",
+                ["fields"] = new JObject { ["perks"] = perks },
+                ["storedValueBalance"] = new JObject { ["balance"] = available.Value }
+            }.ToString();
         }
 
         private static string Reply(int code, string message, params (string Name, JToken Value)[] values)
