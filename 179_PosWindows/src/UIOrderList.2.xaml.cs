@@ -18,7 +18,7 @@ using Syrator.Integration.Notifications;
 using PanelControl = Pos.PanelControl;
 using PanelOrder = Pos.PanelOrder;
 using PrepaidItemHelper = Pos.PrepaidItems.PrepaidItemHelper;
-using PanelOrderVerticalAlignmentType = Pos.PanelOrderVerticalAlignmentType;
+using PanelOrderVerticalAlignmentType = Pos.VerticalAlignmentType;
 using LoyaltyProvider = Pos.LoyaltyProvider;
 using Syrator.Integration.Settings;
 using Microsoft.Extensions.DependencyInjection;

@@ -1,5 +1,5 @@
 using Syrator.FeatureFlags.Abstractions;
-using Enums.NET;
+using EnumsNET;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pos;
