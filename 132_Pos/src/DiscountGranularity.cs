@@ -18,5 +18,6 @@ namespace Pos
         SubTotal = 3,
         Detail = 4,
         Subtotal = 5,
+        Item = 6,
     }
 }

@@ -4,6 +4,7 @@ using Pos.Windows.Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 
 namespace Pos.Windows

@@ -135,7 +135,7 @@ namespace Pos.Windows
                 }
             }
 
-            return decimalPrice ?? _itemPriceCalculator.GetPrice(item.Id, DateTime.Now, destinationId);
+            return decimalPrice ?? _itemPriceCalculator.GetPrice(item.Id, DateTime.Now, destinationId ?? 0);
         }
 
         /// <summary>
