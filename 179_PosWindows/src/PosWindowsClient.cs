@@ -19,6 +19,11 @@ namespace Pos.Windows
     {
         private static PosWindowsClient _instance;
 
+        /// <summary>
+        /// The primary connection as this client opens it (the order list reads its data-center state).
+        /// </summary>
+        public new Pos.Windows.Connectivity.PosWindowsClientConnection PrimaryConnection => (Pos.Windows.Connectivity.PosWindowsClientConnection)base.PrimaryConnection;
+
         protected PosWindowsClient(Guid id,
                                    string name,
                                    TerminalType terminalType,

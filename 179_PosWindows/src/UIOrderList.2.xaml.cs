@@ -610,7 +610,7 @@ namespace Pos.Windows
                     foreach (OrderItemPromotion orderItemPromotion in item.Promotions)
                     {
                         Promotion promotion = PosWindowsClient.ClientInterface.Promotions.GetById(orderItemPromotion.PromotionId);
-                        if (promotion != null && promotion.Type == PromotionType.BuyXGetY)
+                        if (promotion != null && promotion.Type == PromotionType.Bogo)
                         {
                             height += 1;
 

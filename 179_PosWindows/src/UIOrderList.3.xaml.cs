@@ -682,7 +682,7 @@ namespace Pos.Windows
             {
                 // Only items whose settings type is Combo take this branch. The result for the
                 // first combo found is returned right away.
-                Item itemId = _settings.Items.FirstOrDefault(i => i.Value.Id == parentItem.ItemId && i.Value.ItemType == ItemType.Combo).Value;
+                Item itemId = _settings.Items.FirstOrDefault(i => i.Value.Id == parentItem.ItemId && i.Value.ItemType == ItemType.ComboMeal).Value;
 
                 if (itemId != null)
                 {

@@ -226,7 +226,7 @@ namespace Pos.Windows
 				if (_order?.PartyId > 0)
 				{
 					var party = PosWindowsClient.ClientInterface.Parties.GetById(_order.PartyId);
-					if (party != null && party.ContactMethod == ContactMethod.PagerNumber)
+					if (party != null && party.ContactMethod == ContactMethod.Pager)
 						return Pos.Windows.Resources.EditorCaptions.PagerNumber + party.ContactData;
 				}
 				return string.Empty;
@@ -474,7 +474,7 @@ namespace Pos.Windows
 					{
 						// For LevelUp, orders from outside the store are labelled "LevelUp" and
 						// in-store or Karaoke orders keep their name.
-						if (CurrentOrder.Source != OrderSource.Instore && CurrentOrder.Source != OrderSource.Karaoke)
+						if (CurrentOrder.Source != OrderSource.Register && CurrentOrder.Source != OrderSource.Karaoke)
 						{
 							return "LevelUp";
 						}

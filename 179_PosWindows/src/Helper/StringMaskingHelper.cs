@@ -19,5 +19,14 @@ namespace Pos.Windows.Helper
 
             return cardToken.Substring(cardToken.Length - ShortenedLength);
         }
+
+        /// <summary>
+        /// The last four characters of the token behind a mask ("****1234"); no token gives an
+        /// empty text.
+        /// </summary>
+        public static string GetMaskedShortenedCreditCardToken(string cardToken)
+        {
+            return string.IsNullOrEmpty(cardToken) ? string.Empty : "****" + GetUnmaskedShortenedCreditCardToken(cardToken);
+        }
     }
 }
