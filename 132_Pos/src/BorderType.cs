@@ -24,5 +24,6 @@ namespace Pos
         Background = 5,
         Single = 6,
         SingleLowered = 7,
+        Double = 8,
     }
 }

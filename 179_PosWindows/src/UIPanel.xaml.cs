@@ -363,7 +363,7 @@ namespace Pos.Windows
                             // Item buttons show a price slot whenever the option is on. If the
                             // item id is not found, ShowPrice is still set but PriceValue keeps
                             // its existing value.
-                            if (_clientInterface.Options.Ordering.ShowItemPriceOnButton && viewModel.ActionType == ButtonBehavior.Item)
+                            if (_clientInterface.Options.Ordering.ShowItemPriceOnButton && viewModel.ActionType == ButtonBehavior.OrderItem)
                             {
                                 OrderItemParameters parameterToCheck = OrderItemParameters.FromXml(viewModel.ActionParameters);
 
@@ -471,7 +471,7 @@ namespace Pos.Windows
 
                         break;
 
-                    case PanelControlType.ModifierGroup:
+                    case PanelControlType.ModGroup:
                         {
                             // This type, the menu navigators and the item group navigator are
                             // built even when the `as` cast yields null, so a mismatched control
@@ -482,7 +482,7 @@ namespace Pos.Windows
 
                         break;
 
-                    case PanelControlType.MenuCategoryNavigator:
+                    case PanelControlType.CategoryNavigator:
                         {
                             var item = new UIMenuCategory(panelControl as PanelMenuCategoryNavigator, _menu) { ParentPanel = this };
                             PanelCanvas.Children.Add(item);
@@ -490,7 +490,7 @@ namespace Pos.Windows
 
                         break;
 
-                    case PanelControlType.MenuItemGroupNavigator:
+                    case PanelControlType.ItemGroupNavigator:
                         {
                             var panelItemGroupNavigator = panelControl as PanelItemGroupNavigator;
                             
@@ -500,7 +500,7 @@ namespace Pos.Windows
 
                         break;
 
-                    case PanelControlType.ModifierItemNavigator:
+                    case PanelControlType.ModItemNavigator:
                         {
                             var item = new UIPanelModItemNavigator(panelControl as PanelModItemNavigator) { ParentPanel = this };
                             PanelCanvas.Children.Add(item);
@@ -531,7 +531,7 @@ namespace Pos.Windows
 
                         break;
 
-                    case PanelControlType.Tender:
+                    case PanelControlType.Tenders:
                         var tenderControl = panelControl as TenderControl;
                         if (tenderControl != null)
                         {
@@ -541,7 +541,7 @@ namespace Pos.Windows
 
                         break;
 
-                    case PanelControlType.NumberPad:
+                    case PanelControlType.NumPad:
                         var numPad = panelControl as PanelNumPad;
                         if (numPad != null)
                         {
@@ -645,7 +645,7 @@ namespace Pos.Windows
             {
                 if (SourceControl.BackgroundImage != null)
                 {
-                    var imageBrush = new ImageBrush(ImageHelper.BitmapToImageSource(SourceControl.BackgroundImage.ToBitmap()));
+                    var imageBrush = new ImageBrush(ImageHelper.LoadBitmap(SourceControl.BackgroundImage.ToBitmap()));
                     switch (SourceControl.BackgroundImageDisplayMode)
                     {
                         // Stretch mode still uses Stretch.None and a fixed viewport the size of

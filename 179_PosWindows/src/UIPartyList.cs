@@ -338,10 +338,10 @@ namespace Pos.Windows
 		{
 			ClientInterface client = PosWindowsClient.ClientInterface;
 
-			LocationSettings locationSettings = client.Settings;
+			ILocationSettings locationSettings = client.Settings;
 			// A table is offered only if it is not deleted and not occupied. The query is lazy, so
 			// Count() and the foreach below each re-run GetTableState for every table.
-			IEnumerable<Table> activeTables = locationSettings.Tables.Values.Where(t => !t.IsDeleted && !(client.GetTableState(t.Id).Status == TableStatus.Occupied));
+			IEnumerable<Table> activeTables = locationSettings.Tables.Values.Where(t => !t.IsDeleted && !(client.GetTableState(t.Id).Status == TableStatus.Seated));
 			if (activeTables.Count() == 0)
 			{
 				PosClientMessageBox.Show(UserMessages.NoTablesAvailable);
