@@ -8,7 +8,6 @@ namespace Pos.Windows
 	using System.Windows.Controls;
 	using System.Windows.Media;
 	using Syrator.Windows;
-	using Windows.Extensions;
 
 	/// <summary>
 	/// Interaction logic for UIChickenPanelModItemNavigator.xaml
@@ -159,7 +158,7 @@ namespace Pos.Windows
 
 		private void AddButton(Pos.PanelButton panelButton, Item item)
 		{
-			panelButton.Behavior = ButtonBehavior.InquiryPLU;
+			panelButton.Behavior = ButtonBehavior.PriceLookup;
 			panelButton.Text = item == null ? "Item" : item.Name;
 
 			// Every counter is capped at 12 regardless of the MaxValue default of the control.

@@ -753,15 +753,15 @@ namespace Pos.Windows
             {
                 order.ImageSource = this._imageSource;
             }
-            else if (firstOrder.Source == OrderSource.Phone && this._phoneImageSource != null)
+            else if (firstOrder.Source == OrderSource.Register && this._phoneImageSource != null)
             {
                 order.ImageSource = this._phoneImageSource;
             }
-            else if ((firstOrder.Source == OrderSource.Web || firstOrder.Source == OrderSource.DotCom) && this._webImageSource != null)
+            else if ((firstOrder.Source == OrderSource.CustomerPortal || firstOrder.Source == OrderSource.WebService) && this._webImageSource != null)
             {
                 order.ImageSource = this._webImageSource;
             }
-            else if ((firstOrder.Source == OrderSource.Mobile || firstOrder.Source == OrderSource.RaptorMobile) && this._mobileImageSource != null)
+            else if ((firstOrder.Source == OrderSource.CustomerPortalMobile || firstOrder.Source == OrderSource.MobileApp) && this._mobileImageSource != null)
             {
                 order.ImageSource = this._mobileImageSource;
             }

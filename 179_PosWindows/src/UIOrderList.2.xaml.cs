@@ -23,7 +23,6 @@ using LoyaltyProvider = Pos.LoyaltyProvider;
 using Syrator.Integration.Settings;
 using Microsoft.Extensions.DependencyInjection;
 using Syrator.Services;
-using Pos.State.Helpers;
 
 namespace Pos.Windows
 {

@@ -8,7 +8,6 @@ using Pos.Historical;
 using Pos.Interfaces;
 using Pos.PrepaidItems;
 using Pos.PrepaidItems.Renderers;
-using Pos.SettingsObjectBaseHelpers;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.Windows.Exceptions;
