@@ -18,12 +18,11 @@ using Syrator.Integration.Notifications;
 using PanelControl = Pos.PanelControl;
 using PanelOrder = Pos.PanelOrder;
 using PrepaidItemHelper = Pos.PrepaidItems.PrepaidItemHelper;
-using PanelOrderVerticalAlignmentType = Pos.PanelOrderVerticalAlignmentType;
+using PanelOrderVerticalAlignmentType = Pos.VerticalAlignmentType;
 using LoyaltyProvider = Pos.LoyaltyProvider;
 using Syrator.Integration.Settings;
 using Microsoft.Extensions.DependencyInjection;
 using Syrator.Services;
-using Pos.State.Helpers;
 
 namespace Pos.Windows
 {
@@ -610,7 +609,7 @@ namespace Pos.Windows
                     foreach (OrderItemPromotion orderItemPromotion in item.Promotions)
                     {
                         Promotion promotion = PosWindowsClient.ClientInterface.Promotions.GetById(orderItemPromotion.PromotionId);
-                        if (promotion != null && promotion.Type == PromotionType.BuyXGetY)
+                        if (promotion != null && promotion.Type == PromotionType.Bogo)
                         {
                             height += 1;
 
