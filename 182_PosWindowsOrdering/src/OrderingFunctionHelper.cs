@@ -9,15 +9,9 @@ using Syrator.Credit;
 using Syrator.Hardware.PaymentDevice.Core.Structures.Enums;
 using Syrator.Services;
 using Pos.Client;
-using Pos.Client.Security;
 using Pos.CompCard.Core;
-using Pos.Client.System;
 using Pos.Common;
 using Pos.Core;
-using Pos.Core.Hardware.InStorePayment;
-using Pos.Core.OrderEvents.Common;
-using Pos.Core.OrderEvents.Sms.Common;
-using Pos.Core.TenderAdjustment;
 using Pos.DataStructures;
 using Pos.Hardware;
 using Pos.Hardware.Devices;
@@ -47,7 +41,6 @@ using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Ordering.Printing;
 using Pos.Windows.Ordering.Model;
 using Pos.Windows.Ordering.Service;
-using Keypad = Pos.Windows.Security.Keypad;
 
 namespace Pos.Windows.Ordering
 {

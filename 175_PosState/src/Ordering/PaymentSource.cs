@@ -8,5 +8,7 @@ namespace Pos.State.Ordering
         Default = 0,
         PaymentDevice = 1,
         PayAtTable = 2,
+        ManualEntry = 3,
+        ExternalDevice = 4,
     }
 }

@@ -8,13 +8,6 @@ using Pos.Windows.Common;
 
 namespace Pos.Windows.Ordering.OperationHandlers
 {
-    public interface IRemoveLoyaltyDiscountOperationHandler
-    {
-        bool MustClearRedemption(ButtonBehavior behavior);
-
-        bool Execute();
-    }
-
     public class RemoveLoyaltyDiscountOperationHandler : IRemoveLoyaltyDiscountOperationHandler
     {
         private readonly ILoyaltyService _loyaltyService;

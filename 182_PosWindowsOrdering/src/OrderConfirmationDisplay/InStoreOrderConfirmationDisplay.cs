@@ -69,7 +69,7 @@ namespace Pos.Windows.Ordering.OrderConfirmationDisplay
         /// The display option is looked up by this display's Id, so Id must be set before this is
         /// called.
         /// </summary>
-        public void Initialize(Settings.ILocationSettings locationSettings, Microsoft.Extensions.Logging.ILogger logger)
+        public void Initialize(Pos.Settings.ILocationSettings locationSettings, Microsoft.Extensions.Logging.ILogger logger)
         {
             var option = _clientInterface.GetOrderConfirmationDisplaySetting(Id);
 
