@@ -22,7 +22,7 @@ namespace Pos.Windows.Ordering
         /// Only one move storyboard exists at a time. The old storyboard's completion handler is
         /// detached first, so a replaced move cannot trigger another move.
         /// </summary>
-        public static void MoveTo(this Image target, double newX, double newY, ScreenSaver elem)
+        public static void MoveTo(this System.Windows.Controls.Image target, double newX, double newY, ScreenSaver elem)
         {
             if (_anmStoryboard != null)
             {

@@ -52,7 +52,7 @@ namespace Pos.Windows.Ordering
       }
       else
       {
-        GlobalSettings globalSettings = ClientInterface.GetGlobalSettings();
+        GlobalSettings globalSettings = ClientInterface.GetGlobalSettings(0);
         InCommPrepaidItemOptions inCommOptions = Settings.Options.PrepaidItem.ProcessorOptions as InCommPrepaidItemOptions;
 
         // Any missing global endpoint or location credential disables the processor instead of

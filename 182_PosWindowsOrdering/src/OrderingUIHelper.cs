@@ -21,6 +21,7 @@ using Pos.Geocoding;
 using Pos.PrepaidItems;
 using Syrator.Integration.Settings;
 using Pos.Windows.Ordering.Resources;
+using UserMessages = Pos.Windows.Ordering.Resources.UserMessages;
 
 namespace Pos.Windows.Ordering
 {
@@ -222,7 +223,7 @@ namespace Pos.Windows.Ordering
 
 			ILocationSettings settings = PosWindowsClient.ClientInterface.Settings;
 
-			List<int> modifierIdsWithNoCode = PosWindowsClient.ClientInterface.GetItemModifiersByCodeGroup(workingOrderItem.Modifiers, ModCodeType.NoCode, group.Id).Select(m => m.ItemId).ToList();
+			List<int> modifierIdsWithNoCode = PosWindowsClient.ClientInterface.GetItemModifiersByCodeGroup(workingOrderItem.Modifiers, ModCodeType.No, group.Id).Select(m => m.ItemId).ToList();
 			Item selectedModifierItem = settings.Items.GetById(workingOrderItem.ItemId);
 
 			// A lookup that finds no item yields null, and the null check treats it as not

@@ -126,7 +126,7 @@ namespace Pos.Windows.Ordering.Helper
                                 {
                                     // Only cash payments from a normal source are filtered here;
                                     // other sources pass through.
-                                    if (payment.Source == PaymentSource.Normal &&
+                                    if (payment.Source == PaymentSource.Default &&
                                         ((tender.RequiresAuthorization && !tender.AllowTips) ||
                                         (!tender.RequiresAuthorization && (!tender.AllowTips || !tender.AllowTipAdjustOnRegister))))
                                     {

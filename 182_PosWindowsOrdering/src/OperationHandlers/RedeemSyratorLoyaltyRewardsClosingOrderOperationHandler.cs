@@ -41,7 +41,7 @@ namespace Pos.Windows.Ordering.OperationHandlers
 
                 var reward = PosWindowsClient.ClientInterface.LoyaltyRewards.GetById(x.RewardId);
 
-                return reward != null && reward.Type != RewardType.DiscountReward;
+                return reward != null && reward.Type != RewardType.Discount;
             }).ToList();
         }
 
