@@ -18,7 +18,7 @@ using Syrator.Integration.Notifications;
 using PanelControl = Pos.PanelControl;
 using PanelOrder = Pos.PanelOrder;
 using PrepaidItemHelper = Pos.PrepaidItems.PrepaidItemHelper;
-using PanelOrderVerticalAlignmentType = Pos.PanelOrderVerticalAlignmentType;
+using PanelOrderVerticalAlignmentType = Pos.VerticalAlignmentType;
 using LoyaltyProvider = Pos.LoyaltyProvider;
 using Syrator.Integration.Settings;
 using Microsoft.Extensions.DependencyInjection;
@@ -610,7 +610,7 @@ namespace Pos.Windows
                     foreach (OrderItemPromotion orderItemPromotion in item.Promotions)
                     {
                         Promotion promotion = PosWindowsClient.ClientInterface.Promotions.GetById(orderItemPromotion.PromotionId);
-                        if (promotion != null && promotion.Type == PromotionType.BuyXGetY)
+                        if (promotion != null && promotion.Type == PromotionType.Bogo)
                         {
                             height += 1;
 

@@ -1,5 +1,5 @@
 using Syrator.FeatureFlags.Abstractions;
-using Enums.NET;
+using EnumsNET;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pos;
@@ -682,7 +682,7 @@ namespace Pos.Windows
             {
                 // Only items whose settings type is Combo take this branch. The result for the
                 // first combo found is returned right away.
-                Item itemId = _settings.Items.FirstOrDefault(i => i.Value.Id == parentItem.ItemId && i.Value.ItemType == ItemType.Combo).Value;
+                Item itemId = _settings.Items.FirstOrDefault(i => i.Value.Id == parentItem.ItemId && i.Value.ItemType == ItemType.ComboMeal).Value;
 
                 if (itemId != null)
                 {
