@@ -325,7 +325,9 @@ namespace Pos {
 		SimpleLarge,
 		FullText,
 		// gradient without cell borders, drawn by the client core's order lists (179)
-		GradientNoBorders
+		GradientNoBorders,
+		Exterior,
+		ExteriorWithBorder
 	}
 
 	#endregion
@@ -428,7 +430,8 @@ namespace Pos {
 		/// <summary>
 		/// The byte base has room for only two more single-bit flags (64 and 128).
 		/// </summary>
-		MobileApp = 32
+		MobileApp = 32,
+		Karaoke = 64
 	}
 
 	#endregion

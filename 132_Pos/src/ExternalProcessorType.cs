@@ -35,5 +35,6 @@ namespace Pos
         /// </summary>
         OffSite = 5,
         FenletecPayments = 6,
+        PayPal = 7,
     }
 }

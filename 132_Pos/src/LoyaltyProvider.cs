@@ -67,5 +67,9 @@ namespace Pos
         Vouchagraph = 12,
         StoredPaymentFirst = 13,
         StoredPaymentOnly = 14,
+        Lps = 15,
+        Arrivia = 16,
+        CheddarUp = 17,
+        External = 18,
     }
 }

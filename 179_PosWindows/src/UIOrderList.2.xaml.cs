@@ -571,7 +571,7 @@ namespace Pos.Windows
 
             // Loyalty card lines are counted for every provider except the two named here, and
             // only when a provider is configured at all.
-            var LoyaltyProviderName = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false)?.GetLoyaltyProviderName(this._settings);
+            var LoyaltyProviderName = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false)?.GetLoyaltyProviderName(this._settings);
             if (!string.IsNullOrEmpty(LoyaltyProviderName))
             {
                 if (LoyaltyProviderName.ToUpper() != LoyaltyProvider.Arrivia.ToString().ToUpper())

@@ -11,6 +11,7 @@ using Pos.PrepaidItems.Renderers;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.Windows.Exceptions;
+using Pos.Windows.Helper;
 using Pos.Windows.Models;
 using Pos.Windows.Service;
 using System;

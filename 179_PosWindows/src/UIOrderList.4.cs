@@ -120,7 +120,7 @@ namespace Pos.Windows
 								foreach (OrderItemPromotion promotion in orderItem2.Promotions)
 								{
 									Pos.Promotion model = ((LocationSettings)PosWindowsClient.ClientInterface).Promotions.GetById(promotion.PromotionId);
-									if ((model != null) && (model.Type == Pos.PromotionType.LineItem))
+									if ((model != null) && (model.Type == Pos.PromotionType.ItemBasedOffers))
 									{
 										if (consolidatedPromotions.Contains(promotion.OrderPromotionId))
 										{
@@ -387,7 +387,7 @@ namespace Pos.Windows
 							// With consolidation on, line-item promotions are drawn under their
 							// items, so their own entry is not drawn here.
 							if (((LocationSettings)clientInterface).Promotions.GetById(
-								(item.Item as OrderPromotion).PromotionId).Type == Pos.PromotionType.LineItem && SourceControl.ConsolidateLikeItems)
+								(item.Item as OrderPromotion).PromotionId).Type == Pos.PromotionType.ItemBasedOffers && SourceControl.ConsolidateLikeItems)
 							{
 								// Skip this promotion since we already consolidated it above under an order item
 								continue;

@@ -257,7 +257,7 @@ namespace Pos.Windows
 
             pageMap.RenderMap[row] = new RenderItem(modifier);
             pageMap.RenderMap[row].Add(string.Empty);
-            pageMap.RenderMap[row].Add(spaces + modifier.GetFullDescription(false, Pos.ModifierCodePosition.None));
+            pageMap.RenderMap[row].Add(spaces + DataHelper.GetFullDescription(modifier, false));
             // The price column is left blank for zero-priced modifiers. Otherwise it shows the
             // item quantity times the unit price, so 2 × 0.50 shows as 1.00 in currency format.
             pageMap.RenderMap[row].Add(modifier.Price != 0.0m ? ((quantity * modifier.Price)).ToString("C") : string.Empty);

@@ -430,7 +430,7 @@ namespace Pos.Windows
 			{
 				// When auto-numbered items are hidden from the list, comparisons ignore them so
 				// hidden rows do not count as differences.
-				return (_settings.Options.Ordering.AutoNumbering.ShowOnOrderList == false) ? OrderItemComparisonOptions.IgnoreAutoNumberedItems : OrderItemComparisonOptions.None;
+				return (_settings.Options.Ordering.AutoNumbering.ShowOnOrderList == false) ? OrderItemComparisonOptions.IgnoreAutoNumber : OrderItemComparisonOptions.None;
 			}
 		}
 

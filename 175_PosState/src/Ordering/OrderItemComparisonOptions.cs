@@ -15,6 +15,7 @@ namespace Pos.State.Ordering
         IgnoreAutoNumber = 0x0004,
         ComparePromotionRequiredOrderItem = 0x0008,
         IgnoreCompositeComponentIdMismatch = 0x0010,
-        IgnoreOrderItemNotes = 0x0020
+        IgnoreOrderItemNotes = 0x0020,
+        IgnoreSelectionState = 0x0040
     }
 }

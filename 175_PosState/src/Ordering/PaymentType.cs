@@ -24,6 +24,7 @@ namespace Pos.State.Ordering
         Gift = GiftCard,
         EbtCard = Ebt,
         EBT = Ebt,
-        Voucher = 13
+        Voucher = 13,
+        Prepaid = 14
     }
 }
