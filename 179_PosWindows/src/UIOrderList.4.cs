@@ -25,7 +25,7 @@ namespace Pos.Windows
 		/// item takes priority over scrollToEnd, and scrollToEnd takes priority over keeping the
 		/// current page.
 		/// </summary>
-		private void ShowCurrentPage(bool scrollToEnd, bool calculatePages, OrderItem orderItem)
+		private void ShowCurrentPage(bool scrollToEnd, bool calculatePages, OrderItem orderItem = null)
 		{
 			// While a recall preview is active, only the preview instance redraws, so the live
 			// list keeps its contents.
