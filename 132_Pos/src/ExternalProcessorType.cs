@@ -36,5 +36,6 @@ namespace Pos
         OffSite = 5,
         FenletecPayments = 6,
         Internal = 7,
+        PayPal = 8,
     }
 }

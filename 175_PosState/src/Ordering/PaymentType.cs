@@ -19,6 +19,7 @@ namespace Pos.State.Ordering
         Other = 10,
         StoreValue = 11,
         MoneyTransfer = 12,
-        Voucher = 13
+        Voucher = 13,
+        Prepaid = 14
     }
 }
