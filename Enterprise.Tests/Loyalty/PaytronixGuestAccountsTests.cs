@@ -11,6 +11,7 @@ using Xunit;
 namespace Enterprise.Tests.Loyalty
 {
     /// <summary>The Paytronix loyalty plug-in's guest account lookup through the gift plug-in's client, against the loopback Paytronix host.</summary>
+    [Collection("Loopback TLS")] // the processor adds to the process-wide certificate check
     public class PaytronixGuestAccountsTests
     {
         /// <summary>Runs the call in place of the register's wait window.</summary>
