@@ -35,6 +35,14 @@ namespace Pos.Windows.Enums
         /// <summary>
         /// Master will restart immediately after WaitingForDisconnect.
         /// </summary>
-        Restarting
+        Restarting,
+
+        /// <summary>
+        /// Names the ordering and register services use: no end of day in progress (Idle), and
+        /// end of day running (Running).
+        /// </summary>
+        NotStarted = Idle,
+        Inactive = Idle,
+        InEndOfDay = Running
     }
 }
