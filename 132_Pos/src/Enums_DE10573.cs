@@ -56,7 +56,8 @@ namespace Pos {
 		Available,
 		Recipe,
 		// the code of food modifiers, which count as sub-items (read by the ordering layer, 182)
-		Food
+		Food,
+		AddOn
 	}
 
 	#endregion
@@ -1154,6 +1155,7 @@ namespace Pos {
 		DownToCent = 10,
 		UpToCent = 11,
 		CashOnly = 12,
+		ToEven = 13,
 	}
 
 	#endregion
@@ -1298,7 +1300,8 @@ namespace Pos {
 		SplitItem,
 		// read only by the client core (179) when a till or drawer belongs to another terminal
 		AccessOtherTerminal,
-		AllowUserToSignInFromAnyAssignedRegister
+		AllowUserToSignInFromAnyAssignedRegister,
+		CanGrantManualTakeoverOfCashDrawer
 	}
 
 	#endregion

@@ -20,5 +20,6 @@ namespace Pos
         MasterFile = 5,
         MenuLevel = 6,
         ItemLevel = 7,
+        Package = 8,
     }
 }

@@ -128,6 +128,10 @@ namespace Pos
 					result = Math.Round(valueByFactor, 0, MidpointRounding.AwayFromZero) * roundingFactor;
 					break;
 
+				case RoundingMethod.ToEven:
+					result = Math.Round(valueByFactor, 0, MidpointRounding.ToEven) * roundingFactor;
+					break;
+
 				case RoundingMethod.TowardZero:
 					result = valueByFactor >= 0 ? Math.Floor(valueByFactor) * roundingFactor : Math.Ceiling(valueByFactor) * roundingFactor;
 					break;

@@ -90,7 +90,7 @@ namespace Pos.Windows.Ordering
             {
                 // The approver id stays 0 when the discount needs no approval. Otherwise it holds
                 // whoever satisfied the check, which may be the current employee.
-                var result = CheckForPermission(SecurityLevelType.Discount, out approverEmployeeId);
+                var result = CheckForPermission(SecurityLevelType.ApproveDiscounts, out approverEmployeeId);
 
                 if (result != CheckForPermissionResult.Okay)
                 {
@@ -316,7 +316,7 @@ namespace Pos.Windows.Ordering
             int approverEmployeeId = 0;
             if (promotion.ApprovalNeeded)
             {
-                var result = CheckForPermission(SecurityLevelType.Promotion, out approverEmployeeId);
+                var result = CheckForPermission(SecurityLevelType.ApprovePromotions, out approverEmployeeId);
                 if (result != CheckForPermissionResult.Okay)
                 {
                     return null;
@@ -367,7 +367,7 @@ namespace Pos.Windows.Ordering
             int approverEmployeeId;
             // Surcharges always go through the permission check. A refusal returns -1, the same
             // value the caller sees when the server rejects the add.
-            var result = CheckForPermission(SecurityLevelType.ApplySurcharge, out approverEmployeeId);
+            var result = CheckForPermission(SecurityLevelType.AddSurcharges, out approverEmployeeId);
             var clientInterface = PosWindowsClient.ClientInterface;
 
             if (result != CheckForPermissionResult.Okay)
@@ -434,18 +434,18 @@ namespace Pos.Windows.Ordering
                 {
                     switch (itemPrompt.Type)
                     {
-                        case ItemPromptType.Notify:
+                        case ItemPromptType.Ok:
                             PosClientMessageBox.Show(itemPrompt.Message);
                             break;
 
-                        case ItemPromptType.OkToProceed:
+                        case ItemPromptType.OkCancel:
                             if (PosClientMessageBox.Show(itemPrompt.Message, MessageBoxButtonType.OKCancel) != MessageBoxResult.OK)
                             {
                                 return false;
                             }
                             break;
 
-                        case ItemPromptType.DoYouWish:
+                        case ItemPromptType.YesNo:
                             if (PosClientMessageBox.Show(itemPrompt.Message, MessageBoxButtonType.YesNo) != MessageBoxResult.Yes)
                             {
                                 return false;
@@ -483,11 +483,11 @@ namespace Pos.Windows.Ordering
 
             decimal? adjustedModifierPrice = null;
             
-            if (modifierCode != null && modifierCode.Type != ModCodeType.AddOn && modifierCode.ChargeType == ModCodeChargeType.NoCharge)
+            if (modifierCode != null && modifierCode.Type != ModCodeType.AddOn && modifierCode.ChargeType == ModCodeChargeType.Never)
             {
                 adjustedModifierPrice = 0.0m;
             }
-            else if (modifierCode != null && modifierCode.Type == ModCodeType.Substitution)
+            else if (modifierCode != null && modifierCode.Type == ModCodeType.Sub)
             {
                 adjustedModifierPrice = 0.0m;
             }
@@ -503,7 +503,7 @@ namespace Pos.Windows.Ordering
                     if (lastModifier != null)
                     {
                         var lastModifierCode = lastModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : Settings.ModifierCodes.GetById(lastModifier.ModifierCodeId);
-                        if (lastModifierCode != null && lastModifierCode.Type == ModCodeType.Substitution)
+                        if (lastModifierCode != null && lastModifierCode.Type == ModCodeType.Sub)
                         {
                             var itemSub = Settings.Items.GetById(lastModifier.ItemId);
                             if (itemSub != null)
@@ -511,7 +511,7 @@ namespace Pos.Windows.Ordering
                                 var chargePrice = false;
                                 switch (lastModifierCode.ChargeType)
                                 {
-                                    case ModCodeChargeType.Full:
+                                    case ModCodeChargeType.Always:
                                         chargePrice = true;
 
                                         // The substitution limit only applies when the item being
@@ -534,15 +534,15 @@ namespace Pos.Windows.Ordering
                                             chargePrice = includedModifiersSubstitutionCount > parentItem.FreeModifierSubstitutionLimit.Value;
                                         }
                                         break;
-                                    case ModCodeChargeType.Minimal:
+                                    case ModCodeChargeType.ChargeForNonIngredients:
                                         // Minimal charge: the substitute is charged only when it
                                         // is not already an ingredient of the parent item.
                                         chargePrice = parentItem.Ingredients.All(i => i.ItemId != itemSub.Id);
                                         break;
-                                    case ModCodeChargeType.NoCharge:
+                                    case ModCodeChargeType.Never:
                                         chargePrice = false;
                                         break;
-                                    case ModCodeChargeType.Relative:
+                                    case ModCodeChargeType.UseModifierTiers:
                                     default:
                                         // For chargeType Relative, the modifier needs to have a higher modifier tier than the parent item
                                         var modifierTier = Settings.ModifierTiers.GetById(itemSub.ModifierTierId);
@@ -601,7 +601,7 @@ namespace Pos.Windows.Ordering
                     {
                         var otherModifierCode = otherModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : Settings.ModifierCodes.GetById(otherModifier.ModifierCodeId);
 
-                                if (otherModifierCode.Type != ModCodeType.Substitution
+                                if (otherModifierCode.Type != ModCodeType.Sub
                                     && otherModifierCode.Type != ModCodeType.AddOn)
                                 {
                                     var chargeType = otherModifierCode.ChargeType;
@@ -624,12 +624,12 @@ namespace Pos.Windows.Ordering
                                             // already in the base item uses no allowance. Repeats
                                             // of that ingredient, and all Full-charge ones, add
                                             // their weight.
-                                            if (chargeType == ModCodeChargeType.Minimal && ingredientIsInBaseItem && !previousChargeForIngredient.Contains(otherItem.Id))
+                                            if (chargeType == ModCodeChargeType.ChargeForNonIngredients && ingredientIsInBaseItem && !previousChargeForIngredient.Contains(otherItem.Id))
                                             {
                                                 previousChargeForIngredient.Add(otherItem.Id);
                                             }
-                                            else if (chargeType == ModCodeChargeType.Full ||
-                                          (chargeType == ModCodeChargeType.Minimal && (!ingredientIsInBaseItem || previousChargeForIngredient.Contains(otherItem.Id))))
+                                            else if (chargeType == ModCodeChargeType.Always ||
+                                          (chargeType == ModCodeChargeType.ChargeForNonIngredients && (!ingredientIsInBaseItem || previousChargeForIngredient.Contains(otherItem.Id))))
                                             {
                                                 chargeableQuantityForNextAdd += otherItem.ModifierWeight;
                                              }
@@ -640,7 +640,7 @@ namespace Pos.Windows.Ordering
 
                     // if we are adding a minimal charge item to a base ingredient, and it's not already been added, then
                     // fake the modifier add to be allowed to add more modifiers..
-                    var hasToFakeMod = modifierCode.ChargeType == ModCodeChargeType.Minimal &&
+                    var hasToFakeMod = modifierCode.ChargeType == ModCodeChargeType.ChargeForNonIngredients &&
                                        parentItem.HasIngredient(item.Id) &&
                                        !previousChargeForIngredient.Contains(item.Id);
 
@@ -668,7 +668,7 @@ namespace Pos.Windows.Ordering
                         foreach (var includedModifier in CollectionHelper.Traverse(parentOrderItem.Modifiers, x => x.Modifiers))
                         {
                             var includedModifierCode = includedModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : Settings.ModifierCodes.GetById(includedModifier.ModifierCodeId);
-                            if (includedModifierCode.Type == ModCodeType.NoMod)
+                            if (includedModifierCode.Type == ModCodeType.No)
                             {
                                 if (includedModifierCounts.ContainsKey(includedModifier.ItemId))
                                 {
@@ -913,9 +913,9 @@ namespace Pos.Windows.Ordering
             }
             else if (!fingerprint.IsNullOrEmpty())
             {
-                login = () => client.Login(LoginType.Biometric, fingerprint, true);
+                login = () => client.Login(LoginType.Fingerprint, fingerprint, true);
                 errorResult = CheckForPermissionResult.CheckBiometric;
-                approvalMethod = LoginType.Biometric;
+                approvalMethod = LoginType.Fingerprint;
             }
             else if (!string.IsNullOrEmpty(track1Data) || !string.IsNullOrEmpty(track2Data))
             {
@@ -946,7 +946,7 @@ namespace Pos.Windows.Ordering
                 //
                 // Verify we were able to login
                 //
-                if (fullLoginResult.Status == LoginStatus.Okay)
+                if (fullLoginResult.Status == LoginStatus.Success)
                 {
                     authorizingEmployee = client.Settings.Employees.GetById(fullLoginResult.EmployeeId);
                 }
@@ -1035,7 +1035,7 @@ namespace Pos.Windows.Ordering
         public static bool CheckForOverrideMaxTipPercent(string message)
         {
             int approverEmployeeId;
-            var result = CheckForPermission(SecurityLevelType.TipOverride, out approverEmployeeId, message);
+            var result = CheckForPermission(SecurityLevelType.OverrideMaxTipPercent, out approverEmployeeId, message);
 
             return result == CheckForPermissionResult.Okay;
         }
@@ -1182,7 +1182,7 @@ namespace Pos.Windows.Ordering
             //
             // N modifiers will get added for 1 request
             //
-            if (modCode.Type == ModCodeType.NoMod)
+            if (modCode.Type == ModCodeType.No)
             {
                 //
                 // No mods only create 1 modifier regardless of the request quantity
@@ -1263,11 +1263,11 @@ namespace Pos.Windows.Ordering
 
             // Only Full or Minimal charge codes, or substitutions, open a modifier screen. Any
             // other code succeeds without one.
-            if (code != null && (code.ChargeType == ModCodeChargeType.Full || code.ChargeType == ModCodeChargeType.Minimal || code.Type == ModCodeType.Substitution))
+            if (code != null && (code.ChargeType == ModCodeChargeType.Always || code.ChargeType == ModCodeChargeType.ChargeForNonIngredients || code.Type == ModCodeType.Sub))
             {
                 switch (item.ItemType)
                 {
-                    case ItemType.Item:
+                    case ItemType.Normal:
                         {
                             // A modify panel configured for the current screen is opened in place
                             // instead of a dialog. That counts as success straight away.
@@ -1718,7 +1718,7 @@ namespace Pos.Windows.Ordering
         {
             Order order = OrderController.GetCurrent();
             // Counts as a pre-auth order only when approved and nothing has been ordered yet.
-            return order.AdditionalData?.GetValue("PreAuthStatus") == PreAuthStatus.PreAuthApproved.ToString() && order.IsEmpty();
+            return order.AdditionalData?.GetValue("PreAuthStatus") == PreAuthStatus.PreAuthCaptured.ToString() && order.IsEmpty();
         }
 
         /// <summary>
@@ -1822,7 +1822,7 @@ namespace Pos.Windows.Ordering
                                 modified = modal.Modified;
                             }
                             break;
-                        case ItemType.Item:
+                        case ItemType.Normal:
                             {
                                 // When a modify panel is opened in place, ok stays false, so
                                 // nothing is sent from here.
@@ -1991,7 +1991,7 @@ namespace Pos.Windows.Ordering
             {
                 switch (item.ItemType)
                 {
-                    case ItemType.ComboComponents:
+                    case ItemType.Composite:
                         {
                             var panelId = item.SelectionPanels.GetPanelId(OrderingMainView.Instance.CurrentScreenId);
                             if (panelId != 0)
@@ -2009,7 +2009,7 @@ namespace Pos.Windows.Ordering
                         }
                         break;
 
-                    case ItemType.Item:
+                    case ItemType.Normal:
                         {
                             //
                             // Check if the screen used for the modifiers and if so, just notify the parent screen to go
@@ -2057,7 +2057,7 @@ namespace Pos.Windows.Ordering
 
         private static bool ItemHasComponentSelectionPanels(Item item)
         {
-            return item.ItemType == ItemType.ComboComponents && item.SelectionPanels.Count > 0;
+            return item.ItemType == ItemType.Composite && item.SelectionPanels.Count > 0;
         }
 
         internal static OrderItem GetOrderItemReplacement(Order order, OrderItem originalOrderItem, Item newItem, short quantity, sbyte person)
@@ -2347,7 +2347,7 @@ namespace Pos.Windows.Ordering
             }
 
             OrderItems componentOrderItems = null;
-            if (item.ItemType == ItemType.ComboComponents)
+            if (item.ItemType == ItemType.Composite)
             {
                 //
                 // Get all the sub order items
@@ -2553,7 +2553,7 @@ namespace Pos.Windows.Ordering
                         // Substitution and AddOn come as a pair stored next to each other.
                         // Removing a substitution also removes the AddOn at the next index, and
                         // removing an AddOn also removes the substitution at the previous index.
-                        if (modifierCode.Type == ModCodeType.Substitution)
+                        if (modifierCode.Type == ModCodeType.Sub)
                         {
                             //
                             // If we can find an AddOn before the substitution, then mark it for delete as well
@@ -2582,7 +2582,7 @@ namespace Pos.Windows.Ordering
                             if (nextOrderModifier != null)
                             {
                                 var modifierCodeForItemMod = nextOrderModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : locationSettings.ModifierCodes.GetById(nextOrderModifier.ModifierCodeId);
-                                if (modifierCodeForItemMod != null && modifierCodeForItemMod.Type == ModCodeType.Substitution && !revisedModifiersToRemove.Contains(nextOrderModifier))
+                                if (modifierCodeForItemMod != null && modifierCodeForItemMod.Type == ModCodeType.Sub && !revisedModifiersToRemove.Contains(nextOrderModifier))
                                 {
                                     revisedModifiersToRemove.Add(nextOrderModifier);
                                 }
@@ -2618,12 +2618,12 @@ namespace Pos.Windows.Ordering
                         var modifierCodeChargeType = orderModifierToRemove.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default.ChargeType : locationSettings.ModifierCodes.GetById(orderModifierToRemove.ModifierCodeId).ChargeType;
                     
                         var ingredientIsInBaseItem = parentItem.HasIngredient(itemToRemove.Id);
-                        if (modifierCodeChargeType == ModCodeChargeType.Minimal && ingredientIsInBaseItem && !ingredientIdsProcessed.Contains(itemToRemove.Id))
+                        if (modifierCodeChargeType == ModCodeChargeType.ChargeForNonIngredients && ingredientIsInBaseItem && !ingredientIdsProcessed.Contains(itemToRemove.Id))
                         {
                             ingredientIdsProcessed.Add(itemToRemove.Id);
                         }
-                        else if (modifierCodeChargeType == ModCodeChargeType.Full ||
-                                 (modifierCodeChargeType == ModCodeChargeType.Minimal && (!ingredientIsInBaseItem || ingredientIdsProcessed.Contains(itemToRemove.Id))))
+                        else if (modifierCodeChargeType == ModCodeChargeType.Always ||
+                                 (modifierCodeChargeType == ModCodeChargeType.ChargeForNonIngredients && (!ingredientIsInBaseItem || ingredientIdsProcessed.Contains(itemToRemove.Id))))
                         {
                             if (!modifierGroupCount.ContainsKey(modifierGroup.Id))
                             {
@@ -2657,7 +2657,7 @@ namespace Pos.Windows.Ordering
                     {
                         //Substitutions/AddOn reset their prices in their independent chaining.
                         var modifierCode = locationSettings.ModifierCodes.GetById(revisedModifier.ModifierCodeId);
-                        if (modifierCode == null || modifierCode.Type != ModCodeType.Substitution)
+                        if (modifierCode == null || modifierCode.Type != ModCodeType.Sub)
                             if (modifierCode == null || modifierCode.Type != ModCodeType.AddOn)
                             {
                                 var priceTier = modifierGroup.PriceTiers.SingleOrDefault(i => i.Count == (++count));
@@ -2694,17 +2694,17 @@ namespace Pos.Windows.Ordering
                             var ingredientIsInBaseItem = parentItem.HasIngredient(itemForKeptMod.Id);
                             // A kept, charged Minimal modifier for the same base ingredient
                             // becomes the free one, and uses up that credit.
-                            if (modifierCodeForItemMod.ChargeType == ModCodeChargeType.Minimal && ingredientIsInBaseItem && ingredientIdsProcessed.Contains(itemForKeptMod.Id))
+                            if (modifierCodeForItemMod.ChargeType == ModCodeChargeType.ChargeForNonIngredients && ingredientIsInBaseItem && ingredientIdsProcessed.Contains(itemForKeptMod.Id))
                             {
                                 orderItemModifier.Price = 0.0m; //must be a zero charge because of the removal of a minimal charge modifier.
 
                                 //Mark it as being minimal charged..
                                 ingredientIdsProcessed.Remove(itemForKeptMod.Id);
                             }
-                            else if (modifierCodeForItemMod.Type != ModCodeType.Substitution && modifierCodeForItemMod.Type != ModCodeType.AddOn) // restoring this because they reset their prices in their independenet chaining.
+                            else if (modifierCodeForItemMod.Type != ModCodeType.Sub && modifierCodeForItemMod.Type != ModCodeType.AddOn) // restoring this because they reset their prices in their independenet chaining.
                             {
-                                if (modifierCodeForItemMod.ChargeType == ModCodeChargeType.Full ||
-                                   (modifierCodeForItemMod.ChargeType == ModCodeChargeType.Minimal && (!ingredientIsInBaseItem || !ingredientIdsProcessed.Contains(itemForKeptMod.Id))))
+                                if (modifierCodeForItemMod.ChargeType == ModCodeChargeType.Always ||
+                                   (modifierCodeForItemMod.ChargeType == ModCodeChargeType.ChargeForNonIngredients && (!ingredientIsInBaseItem || !ingredientIdsProcessed.Contains(itemForKeptMod.Id))))
                                 {
                                     // Each freed slot makes one remaining charged modifier in that
                                     // group free, in list order.
@@ -2882,7 +2882,7 @@ namespace Pos.Windows.Ordering
                     PosClientMessageBox.Show(UserMessages.UnsupportedItemTypeChicken);
                     break;
 
-                case ItemType.Item:
+                case ItemType.Normal:
                     {
                         var panelId = item.ModifyPanels.GetPanelId(OrderingMainView.Instance.CurrentScreenId);
                         if (panelId != 0)

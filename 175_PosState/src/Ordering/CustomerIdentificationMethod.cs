@@ -13,5 +13,6 @@ namespace Pos.State.Ordering
         Manual = 5,
         ScannedBarcode = BarCode,
         Unknown = 6,
+        LoyaltyId = 7,
     }
 }

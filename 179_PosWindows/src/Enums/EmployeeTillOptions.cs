@@ -44,6 +44,10 @@ namespace Pos.Windows.Enums
         /// <summary>
         /// The till of the employee named in the request, not the order owner's
         /// </summary>
-        CurrentEmployee = 128
+        CurrentEmployee = 128,
+        CannotBeAssignedToAnotherCashDrawer = 256,
+        CannotBeAssignedToAnotherTill = 512,
+        DoNotUseCashDrawerForTillValidation = 1024,
+        AllowTillNumberAndUseTillAdapter = 2048
     }
 }

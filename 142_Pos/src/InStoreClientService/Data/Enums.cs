@@ -31,7 +31,8 @@ namespace Pos.InStoreClientService.Data
         InvalidCard,
         InvalidFinger,
         InvalidUsernamePin,
-        NotCurrentLoggedInEmployee
+        NotCurrentLoggedInEmployee,
+        AlternateEmployeeVerified
     }
 
     public enum CustomerSearchType : byte
