@@ -11,7 +11,6 @@ using Microsoft.Extensions.Logging;
 using Pos.Client;
 using Pos.DataStructures;
 using Pos.InStoreClientService.Data;
-using Pos.StateRecall;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.Windows;
@@ -32,9 +31,7 @@ using Pos.Ordering;
 
 using Timer = System.Timers.Timer;
 using Pos.Hardware;
-using Pos.StateRecall.Services;
 using Syrator.Foundation;
-using Pos.StateRecall.Services.Contracts;
 
 namespace Pos.Windows.Ordering
 {

@@ -29,7 +29,6 @@ using Pos.Geocoding;
 using Pos.Groups;
 using Pos.Hardware.Devices;
 using Pos.Loyalty.Core;
-using Pos.Menu;
 using Pos.Ordering;
 using Pos.Settings;
 using Pos.State;

@@ -1,11 +1,9 @@
 namespace Pos.Windows.Ordering
 {
-    using Syrator.Foundation.Logging;
 
     using Microsoft.Extensions.Logging;
 
     using Pos.Core;
-    using Pos.Core.ValueItems;
     using Pos.DataStructures;
     using Pos.Geocoding;
     using Pos.Security;

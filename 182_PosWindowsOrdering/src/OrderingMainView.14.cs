@@ -34,18 +34,10 @@ using Pos.Windows.Service;
 using Pos.Windows.Utilities;
 using ControlList = System.Collections.Generic.List<System.Windows.FrameworkElement>;
 using Item = Pos.Item;
-using LookupStuff;
 using Order = Pos.State.Order;
-using TenderMedia = Pos.TenderMedia;
-using CardType = Pos.CardType;
-using Pos.State.Internal.Services.Interfaces;
-using Pos.Core.Encryption;
 using Syrator;
 using Microsoft.Extensions.Caching.Memory;
 using Pos.Client;
-using Pos.Core.Security;
-using Order2 = Pos.Order;
-using Pos.State.Internal.Services.Interfaces.Data;
 
 namespace Pos.Windows.Ordering
 {

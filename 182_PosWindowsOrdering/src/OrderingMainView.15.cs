@@ -1,7 +1,4 @@
 using BRC= Syrator.Credit;
-using PFC=Pos.FeatureControl;
-using PLC=Pos.Loyalty.Client;
-using SrvCF=Pos.InStoreClientService.ControlFlow;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,8 +27,6 @@ using Pos.PrepaidItems;
 using Pos.Register;
 using Pos.Register.Data;
 using Pos.Reports;
-using Pos.Reports.Abstractions;
-using Pos.Reports.Entities;
 using Pos.State;
 using Pos.State.Interfaces;
 using Pos.State.Ordering;

@@ -4,7 +4,6 @@ namespace Pos.Windows.Ordering
     using Syrator.Services;
     using Microsoft.Extensions.Logging;
     using Pos.State;
-    using Pos.State.Configuration;
     using Pos.State.Data;
     using Pos.State.Ordering;
     using Pos.Windows.Common;
@@ -41,10 +40,7 @@ namespace Pos.Windows.Ordering
     using Pos.Windows.CustomControls.Converters;
     using Pos.Windows.Ordering.Printing;
     using maps.bing.com.geocode.service;
-    using Scale;
     using System.Windows.Interop;
-    using Utilities.Common.Monads;
-    using Payment.ExternalProcessor.External;
 
     /// <summary>
     /// Interaction logic for OrderingMainView.xaml

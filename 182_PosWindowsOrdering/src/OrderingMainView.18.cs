@@ -8,7 +8,6 @@ namespace Pos.Windows.Ordering
     using System.Windows;
     using BarCodeReader;
     using Syrator;
-    using Syrator.Core.Extensions.Tasks;
     using Syrator.Credit.Core;
     using Syrator.FeatureFlags.Abstractions;
     using Syrator.Hardware.BarCodeReader;
@@ -38,11 +37,9 @@ namespace Pos.Windows.Ordering
     using Pos.Windows.Ordering.Service;
     using Pos.Windows.Ordering.Tasks;
     using Pos.Windows.Ordering.ViewModels;
-    using CompCardHelper = Pos.CompCard.Core.CompCardHelper;
     using FunctionResult = Common.FunctionResult;
     using IClientFunctionProvider = Scripting.IFunctionProvider;
-    using PaymentResult = Payment.PaymentResult;
-    using PosClientMessageBox = Windows.PosClientMessageBox;
+    using PosClientMessageBox = Pos.Windows.PosClientMessageBox;
 
     /// <summary>
     /// OrderingMainView

@@ -15,15 +15,11 @@ namespace Pos.Windows.Ordering
     using Pos.Core;
     using Pos.Core.Extensions;
     using Pos.Historical;
-    using Pos.Integration.Communication;
     using Pos.Loyalty.Core;
     using Pos.Reductions;
     using Pos.Register;
-    using Pos.Scale;
     using Pos.Security;
     using Pos.State;
-    using Pos.State.Extensions;
-    using Pos.State.Helper;
     using Pos.State.Ordering;
     using Pos.State.Processing;
     using Pos.Windows.Common;

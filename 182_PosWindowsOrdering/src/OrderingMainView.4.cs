@@ -22,7 +22,6 @@ using System.Drawing;
 using System.Linq;
 using System.Timers;
 using System.Windows.Controls;
-using DiagnosticProvider = Syrator.Integration.Tracing.DiagnosticProvider;
 using ItemHelper = Pos.State.Ordering.ItemHelper;
 using SystemFonts = System.Drawing.SystemFonts;
 using Window = System.Windows.Window;

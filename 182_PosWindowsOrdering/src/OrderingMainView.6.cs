@@ -21,8 +21,6 @@ using Payment.Common;
 using Payment.ExternalProcessor;
 using Pos.CompCard.Core;
 using Pos.InStoreClientService.Hosting;
-using Pos.Core.Data.PosProcessingClientLibrary;
-using Pos.Core.Hosting;
 using Pos.Geocoding;
 using Pos.Historical;
 using Pos.Ordering;

@@ -10,7 +10,6 @@ using Pos.Windows.Interfaces;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Ordering.Scripting;
 using Pos.Windows.Service;
-using Pos.Client.Geocoding;
 using Pos.Exceptions;
 using Pos.GeoCoding;
 using Pos.Ordering;

@@ -26,13 +26,11 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Forms;
 using Syrator.Collections.Generic;
-using Syrator.Foundation.Encryption;
 using Syrator.Hardware.Pager;
 using Payment;
 using Payment.ExternalProcessor;
 using Microsoft.Extensions.Logging;
 using MessageBox = Pos.Windows.PosClientMessageBox;
-using NumericPadModal_Syrator = Pos.Windows.Controls.NumericPadModal_Syrator;
 using CustomerIdentificationMethod = Pos.State.Ordering.CustomerIdentificationMethod;
 
 namespace Pos.Windows.Ordering
