@@ -21,6 +21,8 @@ using Pos.Loyalty.Core;
 using Pos.Reporting;
 using Pos.Ordering;
 using Pos.Security;
+using Pos.State.Ordering;
+using Payment.Common;
 using Pos.Windows.Common;
 using Pos.Windows.Constants;
 using Pos.Windows.Controls;

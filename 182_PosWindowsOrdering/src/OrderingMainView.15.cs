@@ -35,6 +35,7 @@ using Pos.Windows;
 using Pos.Windows.Common;
 using Pos.Windows.CustomControls;
 using Pos.Windows.Exceptions;
+using Pos.Windows.Interfaces;
 using Pos.Windows.Ordering.Helper;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Ordering.Scripting;

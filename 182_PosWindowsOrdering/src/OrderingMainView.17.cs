@@ -23,7 +23,6 @@ namespace Pos.Windows.Ordering
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
-    using BarCodeReader.Core.Services;
     using CompCard.Core;
     using Loyalty.Core;
     using Payment;
@@ -39,7 +38,6 @@ namespace Pos.Windows.Ordering
     using Pos.Settings;
     using Pos.Windows.CustomControls.Converters;
     using Pos.Windows.Ordering.Printing;
-    using maps.bing.com.geocode.service;
     using System.Windows.Interop;
 
     /// <summary>

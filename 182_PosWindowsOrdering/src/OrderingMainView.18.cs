@@ -6,7 +6,6 @@ namespace Pos.Windows.Ordering
     using System.Linq;
     using System.Security.Permissions;
     using System.Windows;
-    using BarCodeReader;
     using Syrator;
     using Syrator.Credit.Core;
     using Syrator.FeatureFlags.Abstractions;
@@ -29,6 +28,7 @@ namespace Pos.Windows.Ordering
     using Pos.PrepaidItems;
     using Pos.Security;
     using Pos.State.Data;
+    using Pos.State.Ordering;
     using Pos.Windows.Common;
     using Pos.Windows.Exceptions;
     using Pos.Windows.Interfaces;

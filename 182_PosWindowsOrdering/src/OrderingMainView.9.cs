@@ -31,7 +31,7 @@ using Pos.Windows.Ordering.Helper;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Ordering.Scripting;
 using Pos.Windows.Ordering.Settings;
-using GunType = Syrator.Hardware.BarCodeReader.GunType;
+using GunType = Syrator.Hardware.BarCodeReaderType;
 
 namespace Pos.Windows.Ordering
 {
@@ -603,7 +603,7 @@ namespace Pos.Windows.Ordering
         private void InitializeCardReader()
         {
             _magStripeReader = CardReaderManager.Initialize();
-            if (_magStripeReader != null && _magStripeReader.Type != Syrator.Hardware.Msr.GunType.None)
+            if (_magStripeReader != null && _magStripeReader.Type != Syrator.Hardware.MagStripeType.None)
             {
                 DeviceManager.SubscribeMagStripeReader(
                     this,
