@@ -102,7 +102,7 @@ namespace Pos.Windows.Ordering
 					foreach (PanelControl panelControl in panelControls)
 					{
 						PanelButton panelButton = (PanelButton)panelControl;
-						if (panelButton.Behavior == ButtonBehavior.SmartGroup)
+						if (panelButton.Behavior == ButtonBehavior.SmartSelect)
 						{
 
 							SmartSelectParameters sp = SmartSelectParameters.FromXml(panelButton.BehaviorParameters);
@@ -117,7 +117,7 @@ namespace Pos.Windows.Ordering
 					foreach (PanelControl panelControl in panelControls)
 					{
 						PanelButton panelButton = (PanelButton)panelControl;
-						if (panelButton.Behavior == ButtonBehavior.SmartGroup)
+						if (panelButton.Behavior == ButtonBehavior.SmartSelect)
 						{
 
 							SmartSelectParameters sp = SmartSelectParameters.FromXml(panelButton.BehaviorParameters);
@@ -172,7 +172,7 @@ namespace Pos.Windows.Ordering
 			foreach (PanelControl panelControl in panelControls)
 			{
 				PanelButton panelButton = (PanelButton)panelControl;
-				if (panelButton.Behavior == ButtonBehavior.SmartGroup)
+				if (panelButton.Behavior == ButtonBehavior.SmartSelect)
 				{
 
 					SmartSelectParameters sp = SmartSelectParameters.FromXml(panelButton.BehaviorParameters);
@@ -202,7 +202,7 @@ namespace Pos.Windows.Ordering
 			List<UserDefinedButtonControl> buttonsWithNormalSmartSelect = (from UIPanel panel in Canvas.Children
 																		   from FrameworkElement uiControl in panel.UIControls
 																		   where uiControl is UserDefinedButtonControl
-																		   where ((IUserDefinedButtonViewModel)((UserDefinedButtonControl)uiControl).DataContext).ActionType == ButtonBehavior.SmartGroup
+																		   where ((IUserDefinedButtonViewModel)((UserDefinedButtonControl)uiControl).DataContext).ActionType == ButtonBehavior.SmartSelect
 																		   select uiControl as UserDefinedButtonControl).ToList();
 
 			foreach (var button in buttonsWithNormalSmartSelect)
