@@ -11,7 +11,6 @@ using System.Windows.Input;
 using Syrator.Collections.Generic;
 using Syrator.Services;
 using Syrator.Windows;
-using Pos.Client.Geocoding;
 using Pos.Exceptions;
 using Pos.GeoCoding;
 using Pos.Historical;
@@ -26,7 +25,6 @@ using Pos.Windows.Common;
 using Pos.Windows.Enums;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Models;
-using Pos.Windows.OrderController;
 using Pos.Windows.Ordering.Helper;
 using Pos.Windows.Service;
 
