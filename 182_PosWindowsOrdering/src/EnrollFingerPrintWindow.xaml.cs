@@ -15,6 +15,7 @@ using Pos.State.Data;
 using Pos.Windows;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Ordering.Resources;
+using UserMessages = Pos.Windows.Ordering.Resources.UserMessages;
 
 namespace Pos.Windows.Ordering
 {
@@ -212,7 +213,7 @@ namespace Pos.Windows.Ordering
             {
                 // Saves the template as the employee's fingerprint login; on a client error the
                 // dialog stays open and the reader remains subscribed.
-                PosWindowsClient.ClientInterface.SetLogin(Employee.Id, LoginType.FingerprintReader, _enroller.GetTemplate(), ConsentDate);
+                PosWindowsClient.ClientInterface.SetLogin(Employee.Id, LoginType.Fingerprint, _enroller.GetTemplate(), ConsentDate);
                 Hardware.Devices.DeviceManager.UnsubscribeFingerprintReader();
                 PosClientMessageBox.Show(UserMessages.FingerprintEnrollmentSuccessful);
                 DialogResult = true;
