@@ -125,15 +125,15 @@ namespace Pos.Windows.Ordering
       {
          switch (button.Behavior)
          {
-            case ButtonBehavior.PanelItemDelete:
+            case ButtonBehavior.Delete:
                OnDelete();
                break;
 
-            case ButtonBehavior.PanelItemDone:
+            case ButtonBehavior.Done:
                OnDone();
                break;
 
-            case ButtonBehavior.PanelItemCancel:
+            case ButtonBehavior.Cancel:
                OnCancel();
                break;
          }
