@@ -18,7 +18,6 @@ namespace Pos.Windows.Ordering
 	using Pos.Windows.CustomControls;
 	using Pos.Windows.Ordering.Helper;
 	using Pos.Windows.Ordering.Resources;
-	using Pos.Windows.OrderController;
 
 	/// <summary>
 	///     Interaction logic for the Modifier Window
