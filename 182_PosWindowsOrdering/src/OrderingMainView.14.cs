@@ -21,6 +21,8 @@ using Pos.Loyalty.Core;
 using Pos.Reporting;
 using Pos.Ordering;
 using Pos.Security;
+using Pos.State.Ordering;
+using Payment.Common;
 using Pos.Windows.Common;
 using Pos.Windows.Constants;
 using Pos.Windows.Controls;
@@ -34,18 +36,10 @@ using Pos.Windows.Service;
 using Pos.Windows.Utilities;
 using ControlList = System.Collections.Generic.List<System.Windows.FrameworkElement>;
 using Item = Pos.Item;
-using LookupStuff;
 using Order = Pos.State.Order;
-using TenderMedia = Pos.TenderMedia;
-using CardType = Pos.CardType;
-using Pos.State.Internal.Services.Interfaces;
-using Pos.Core.Encryption;
 using Syrator;
 using Microsoft.Extensions.Caching.Memory;
 using Pos.Client;
-using Pos.Core.Security;
-using Order2 = Pos.Order;
-using Pos.State.Internal.Services.Interfaces.Data;
 
 namespace Pos.Windows.Ordering
 {

@@ -4,7 +4,6 @@ namespace Pos.Windows.Ordering
     using Syrator.Services;
     using Microsoft.Extensions.Logging;
     using Pos.State;
-    using Pos.State.Configuration;
     using Pos.State.Data;
     using Pos.State.Ordering;
     using Pos.Windows.Common;
@@ -24,7 +23,6 @@ namespace Pos.Windows.Ordering
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
-    using BarCodeReader.Core.Services;
     using CompCard.Core;
     using Loyalty.Core;
     using Payment;
@@ -40,11 +38,7 @@ namespace Pos.Windows.Ordering
     using Pos.Settings;
     using Pos.Windows.CustomControls.Converters;
     using Pos.Windows.Ordering.Printing;
-    using maps.bing.com.geocode.service;
-    using Scale;
     using System.Windows.Interop;
-    using Utilities.Common.Monads;
-    using Payment.ExternalProcessor.External;
 
     /// <summary>
     /// Interaction logic for OrderingMainView.xaml

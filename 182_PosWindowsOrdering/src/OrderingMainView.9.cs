@@ -3,36 +3,23 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using Syrator.Core.Logging;
-using Syrator.Foundation.Modularity;
 using Syrator.Hardware.BarCodeReader;
 using Syrator.Hardware.Msr;
 using Syrator.Integration.Settings;
 using Syrator.Services;
 using Syrator.Sms.Core;
 using Microsoft.Extensions.Logging;
-using Pos.Client.Builders.Training;
-using Pos.Client.ViewModelData;
-using Pos.Client.ViewModels.Common;
-using Pos.Client.ViewModels.Modals.GiftCard;
-using Pos.Client.ViewModels.Ordering;
 using Pos.Clients;
 using Pos.Common.Mvvm;
 using Pos.CompCard;
 using Pos.Core;
 using Pos.Core.Extensions;
-using Pos.Core.Logic;
-using Pos.Core.Models;
-using Pos.Core.Ordering;
 using Pos.DataStructures;
 using Pos.Geocoding;
 using Pos.Hardware.Devices;
 using Pos.PrepaidItems;
 using Pos.State;
 using Pos.State.Ordering;
-using Pos.State.OrderProcessing;
-using Pos.State.Ordering.Delivery;
-using Pos.State.Ordering.Event;
 using Pos.State.Processing;
 using Pos.Windows;
 using Pos.Windows.Common;
@@ -44,7 +31,7 @@ using Pos.Windows.Ordering.Helper;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Ordering.Scripting;
 using Pos.Windows.Ordering.Settings;
-using GunType = Syrator.Hardware.BarCodeReader.GunType;
+using GunType = Syrator.Hardware.BarCodeReaderType;
 
 namespace Pos.Windows.Ordering
 {
@@ -616,7 +603,7 @@ namespace Pos.Windows.Ordering
         private void InitializeCardReader()
         {
             _magStripeReader = CardReaderManager.Initialize();
-            if (_magStripeReader != null && _magStripeReader.Type != Syrator.Hardware.Msr.GunType.None)
+            if (_magStripeReader != null && _magStripeReader.Type != Syrator.Hardware.MagStripeType.None)
             {
                 DeviceManager.SubscribeMagStripeReader(
                     this,
