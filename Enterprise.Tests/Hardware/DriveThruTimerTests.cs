@@ -18,6 +18,7 @@ namespace Enterprise.Tests.Hardware
     /// Enterprise.dll, and a new-order event sends the order to the display's address (a loopback
     /// listener here).
     /// </summary>
+    [Collection("Run apart")] // the plug-in reads process-wide client state that parallel tests set
     public class DriveThruTimerTests
     {
         private class Terminal4 : IDataSetContext
