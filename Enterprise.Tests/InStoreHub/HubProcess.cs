@@ -77,8 +77,14 @@ public sealed class HubProcess : IDisposable
     /// A register as 167 joins the broker: its client id, the request topic, and the answer
     /// (System.Text.Json with enum names) on Api/Service/Response/{resource}/{requestId}.
     /// </summary>
+    private bool _registered;
+
     public async Task<IMqttClient> Register(Func<string, JsonElement, ApiResponse?> answer, bool subscribe = true)
     {
+        // The previous test's register closed its socket on Dispose; the broker must end that session first, or the
+        // new connection takes it over and the late disconnect marks the register gone.
+        if (_registered) await Task.Delay(1000);
+        _registered = true;
         var client = new MqttClientFactory().CreateMqttClient();
         client.ApplicationMessageReceivedAsync += e =>
         {
