@@ -56,7 +56,7 @@ namespace Pos.Register
         {
             // The scroll viewer exists only once the template is applied, so it is looked up on
             // Loaded; paging before that would hit a null field.
-            _gridScrollViewer = dataGrid.FindVisualChild<ScrollViewer>();
+            _gridScrollViewer = Utility.FindVisualChild<ScrollViewer>(dataGrid);
 
             if (this.Owner != null)
                 this.Background = Owner.Background;
@@ -105,13 +105,13 @@ namespace Pos.Register
 
             // Feed items are dropped first so a trailing feed does not stop the trim of trailing
             // font changes below.
-            List<PrintJob.PrintJobItemBase> periodReportLines = SelectedPrintJob.Items.Where(i => i.PrintJobItemType != Pos.PrintJob.PrintJobItemType.Feed).ToList();
-            // The last print line is usually ChangeFontSize to end the print job, we want to remove those
+            List<PrintJob.PrintJobItemBase> periodReportLines = SelectedPrintJob.Items.Where(i => i.PrintJobItemType != Pos.PrintJob.PrintJobItemType.LineFeed).ToList();
+            // The last print line is usually a font size (Height) change to end the print job, we want to remove those
             for (int i = periodReportLines.Count - 1; i >= 0; i--)
             {
-                // Trims only trailing ChangeFontSize items; one in the middle of the report is
+                // Trims only trailing Height items; one in the middle of the report is
                 // kept and still produces a row.
-                if (periodReportLines[i].PrintJobItemType != Pos.PrintJob.PrintJobItemType.ChangeFontSize)
+                if (periodReportLines[i].PrintJobItemType != Pos.PrintJob.PrintJobItemType.Height)
                     break;
                 else
                     periodReportLines.RemoveAt(i);

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using System.Windows.Media;
-using Employee = Pos.Model.Employee;
+using Employee = Pos.Employee;
 using Pos.Register.Models;
 using Pos.Settings;
 using Pos.Windows;

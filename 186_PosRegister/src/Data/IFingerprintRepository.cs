@@ -4,6 +4,8 @@ using Pos.Synchronization.Fingerprint;
 
 namespace Pos.Register.Data
 {
+    using FingerprintData = Pos.Synchronization.Fingerprint.FingerprintData;
+
     /// <summary>
     /// Stored fingerprint templates and consent dates, keyed by employee id.
     /// </summary>

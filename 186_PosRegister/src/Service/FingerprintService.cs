@@ -11,6 +11,8 @@ using Pos.Synchronization.Fingerprint;
 
 namespace Pos.Register.Service
 {
+    using FingerprintData = Pos.Synchronization.Fingerprint.FingerprintData;
+
     internal class FingerprintService : IFingerprintService
     {
         /// <summary>

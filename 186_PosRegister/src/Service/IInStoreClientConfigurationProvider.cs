@@ -1,3 +1,4 @@
+using Syrator.InStoreFrontendService.Contracts;
 using Microsoft.Extensions.Options;
 using System;
 

@@ -1,3 +1,4 @@
+using Syrator.InStoreFrontendService.Contracts;
 using Microsoft.Extensions.Configuration;
 using System.Security.Cryptography;
 

@@ -1,3 +1,4 @@
+using Syrator.InStoreFrontendService.Contracts.Configuration;
 using Microsoft.Extensions.Configuration;
 using Pos.Register.Messaging;
 using System.Security.Cryptography;
