@@ -240,10 +240,10 @@ namespace Pos.Register.Connectivity
         public void StateInitializedSuccessfully()
         {
             // The register runner is started only on a server host whose server link has not
-            // failed and whose upgrade status is NotNeeded.
+            // failed and whose upgrade status is Inactive (no upgrade under way).
             if (HasServerConnection && !_serverConnectionFailed)
             {
-                if (_upgradeService.Status == UpgradeStatus.NotNeeded)
+                if (_upgradeService.Status == UpgradeStatus.Inactive)
                 {
                     // Queued so the caller is not blocked. Because it connects as primary,
                     // completion or primary-failure events follow.
