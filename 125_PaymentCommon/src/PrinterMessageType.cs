@@ -5,7 +5,8 @@ namespace Payment.Common
     /// </summary>
     public enum PrinterMessageType
     {
-        Chit,
-        Receipt
+        Chits,
+        Receipts,
+        UserMessage
     }
 }

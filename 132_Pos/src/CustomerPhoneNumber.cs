@@ -44,6 +44,14 @@ namespace Pos
         /// <summary>Whether both the area code and the number are given.</summary>
         public bool Complete => !string.IsNullOrEmpty(AreaCode) && !string.IsNullOrEmpty(Number);
 
+        /// <summary>
+        /// Whether the number is one Parse accepts: seven digits, with no area code or one of three
+        /// digits.
+        /// </summary>
+        public bool IsValid =>
+            Number != null && Number.Length == 7 && Number.All(char.IsDigit) &&
+            (string.IsNullOrEmpty(AreaCode) || (AreaCode.Length == 3 && AreaCode.All(char.IsDigit)));
+
         public CustomerPhoneNumber()
         {
         }

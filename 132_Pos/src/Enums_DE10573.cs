@@ -368,6 +368,10 @@ namespace Pos {
 		Discount,
 		Surcharge,
 		Void,
+		Auto,
+		Coupon,
+		PercentOffOrder,
+		DollarOffSubtotal,
 	}
 
 	#endregion
@@ -901,6 +905,8 @@ namespace Pos {
 		Bottom,
 		BottomLeft = 3,
 		BottomRight = 4,
+		Receipt = 5,
+		KitchenAndSlip = 6,
 	}
 
 	#endregion
@@ -954,6 +960,10 @@ namespace Pos {
 		EpsonTMT20II,
 		EpsonTM188,
 		EpsonTMM30,
+		TM88III,
+		Thermal3Inch,
+		Thermal3InchHeavyDuty,
+		Thermal4Inch,
 	}
 
 	#endregion
@@ -1027,6 +1037,7 @@ namespace Pos {
 		UnitPriceAmountOff,
 		// a deposit bonus promotion, left out of the sales report's promotion total (168)
 		MenusDepositBonusAmount,
+		MixMatch,
 		/// <summary>
 		/// Max is a count sentinel; keep it last.
 		/// </summary>

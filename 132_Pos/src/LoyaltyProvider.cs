@@ -71,5 +71,6 @@ namespace Pos
         Arrivia = 16,
         CheddarUp = 17,
         External = 18,
+        SyratorLoyaltyV2 = 19,
     }
 }

@@ -94,6 +94,32 @@ namespace Pos
             ValidSectionIds = new IdList();
         }
 
+        /// <summary>
+        /// The lines of Message, split at CR or CRLF; null when there is no message.
+        /// </summary>
+        public string[] GetMessageLines()
+        {
+            return string.IsNullOrEmpty(Message) ? null : Message.Replace("\r\n", "\r").Split('\r');
+        }
+
+        /// <summary>
+        /// Whether the message may print on the weekday of the given local time: its day flag (or
+        /// AllDays) is set.
+        /// </summary>
+        public bool IsDayValid(DateTime localTime)
+        {
+            var day = (Days)(1 << (int)localTime.DayOfWeek);
+            return (Days & Days.AllDays) != 0 || (Days & day) != 0;
+        }
+
+        /// <summary>
+        /// Whether the time of day lies between StartTime and EndTime, both inclusive.
+        /// </summary>
+        public bool IsTimeValid(DateTime localTime)
+        {
+            return localTime.TimeOfDay >= StartTime.TimeOfDay && localTime.TimeOfDay <= EndTime.TimeOfDay;
+        }
+
         protected override void Read(IReader reader)
         {
             base.Read(reader);

@@ -1,4 +1,6 @@
 using Syrator.Windows;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
 
 namespace Pos.Windows
 {
@@ -7,9 +9,17 @@ namespace Pos.Windows
     /// </summary>
     public class PosBaseWindow : BaseWindow
     {
+        private ILogger _logger;
+
         /// <summary>
         /// Whether the window shows the wide on-screen keyboard; the loyalty dialogs then take their owner's full width.
         /// </summary>
         public bool HasExpandedKeyboard { get; set; }
+
+        /// <summary>
+        /// The window's logger, made by the registered logger factory; with none registered nothing is logged.
+        /// </summary>
+        protected ILogger Logger =>
+            _logger ??= Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>()?.CreateLogger(GetType()) ?? NullLogger.Instance;
     }
 }

@@ -21,7 +21,7 @@ namespace Syrator.Hardware
         VirtualCOMPortWedge = 15,
     }
 
-    public enum BarcodeSymbology { Code39, Ean13, UPCA };
+    public enum BarcodeSymbology { Code39, Ean13, UPCA, UPCSupplemental5, Code128 };
 
     public enum CallerIdType
     {

@@ -161,6 +161,12 @@ namespace Pos.Windows.Common.Resources {
             }
         }
 
+        public static string TotalItems {
+            get {
+                return ResourceManager.GetString("TotalItems", resourceCulture);
+            }
+        }
+
         public static string TotalAmountAccording {
             get {
                 return ResourceManager.GetString("TotalAmountAccording", resourceCulture);

@@ -18,5 +18,6 @@ namespace Pos.Loyalty
         AmountOff = 9,
         PointMultiplier = 10,
         SalesItem = 11,
+        VoucherPeriodMarquee = 12,
     }
 }

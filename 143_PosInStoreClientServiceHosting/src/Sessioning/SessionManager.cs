@@ -86,6 +86,15 @@ namespace Pos.InStoreClientService.Hosting.Sessioning
                 return TerminalSessions(locationId).FirstOrDefault(s => s.TerminalId == terminalId && s.EmployeeId == employeeId);
         }
 
+        /// <summary>
+        /// The session open at the terminal, whoever is signed in there.
+        /// </summary>
+        public TerminalSession GetTerminalSession(Guid locationId, int terminalId)
+        {
+            lock (_sessions)
+                return TerminalSessions(locationId).FirstOrDefault(s => s.TerminalId == terminalId);
+        }
+
         public bool LocationHasSessions(Guid locationId)
         {
             lock (_sessions)

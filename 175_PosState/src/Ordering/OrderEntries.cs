@@ -124,6 +124,8 @@ namespace Pos.State.Ordering
         /// None returns every item, deleted ones included. The result is lazy and filters again on
         /// each enumeration.
         /// </summary>
+        public IEnumerable<OrderItem> GetItems() => GetItems(GetItemOptions.None);
+
         public IEnumerable<OrderItem> GetItems(GetItemOptions options)
         {
             IEnumerable<OrderItem> items;

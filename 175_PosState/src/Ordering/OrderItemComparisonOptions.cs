@@ -16,6 +16,10 @@ namespace Pos.State.Ordering
         ComparePromotionRequiredOrderItem = 0x0008,
         IgnoreCompositeComponentIdMismatch = 0x0010,
         IgnoreOrderItemNotes = 0x0020,
-        IgnoreSelectionState = 0x0040
+        IgnoreSelectionState = 0x0040,
+        ComboComponentsIgnoreAutoNumber = 0x0080,
+        IgnorePrice = 0x0100,
+        IgnoreComboComponentState = 0x0200,
+        IgnoreComboComponentParentOrderItemId = 0x0400
     }
 }

@@ -10,5 +10,9 @@ namespace Pos.State.Ordering
         PayAtTable = 2,
         ManualEntry = 3,
         ExternalDevice = 4,
+        ExternalProcessor = 5,
+        Driver = 6,
+        Register = 7,
+        Credit = 8,
     }
 }

@@ -1234,5 +1234,17 @@ namespace Pos.Windows.Resources {
                 return ResourceManager.GetString("OnNewOrder", resourceCulture);
             }
         }
+
+        public static string OZ {
+            get {
+                return ResourceManager.GetString("OZ", resourceCulture);
+            }
+        }
+
+        public static string LB {
+            get {
+                return ResourceManager.GetString("LB", resourceCulture);
+            }
+        }
     }
 }

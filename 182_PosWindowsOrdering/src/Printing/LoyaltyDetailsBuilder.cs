@@ -9,6 +9,7 @@ using Pos.Ordering;
 using Pos.Settings;
 using Pos.State;
 using Pos.Windows.Exceptions;
+using Pos.Windows.Common.Resources;
 using Pos.Windows.Utilities;
 using System;
 using System.Linq;
@@ -97,7 +98,7 @@ namespace Pos.Windows.Ordering.Printing
                 {
                     foreach (BonusEvent bonusEvent in loyaltyPlan.BonusEvents.Where(i => !string.IsNullOrEmpty(i.VoucherText)))
                     {
-                        if (LoyaltyHelper.IsBonusEventValidForOrder(bonusEvent, this._client.BusinessDate, this._client, this._order))
+                        if (Pos.State.LoyaltyHelper.IsBonusEventValidForOrder(bonusEvent, this._client.BusinessDate, this._client, this._order))
                         {
                             this._job.AddNewLine();
                             this._job.AddFilledLine('-');
@@ -232,13 +233,13 @@ namespace Pos.Windows.Ordering.Printing
                         DiscountReward discountReward = reward as DiscountReward;
                         // Only discount rewards are listed. Other reward types and rewards set to
                         // No are left out.
-                        if (discountReward != null && reward.PrintOnMemberSummaryOption != PrintOnMemberSummaryOption.No)
+                        if (discountReward != null && reward.PrintOnMemberSummaryOption != PrintOnMemberSummaryOption.None)
                         {
                             // The discount is dereferenced without a null check, so DiscountId
                             // must resolve in settings.
                             Discount discount = this._client.Settings.Discounts.GetById(discountReward.DiscountId);
                             string valueString;
-                            if(reward.PrintOnMemberSummaryOption == PrintOnMemberSummaryOption.UsageCount)
+                            if(reward.PrintOnMemberSummaryOption == PrintOnMemberSummaryOption.Count)
                                 valueString = award.Count.ToString("n0");
                             else if (discount.MaximumAmount == 0)
                                 valueString = discount.MaximumAmount.ToString("c");
@@ -358,14 +359,14 @@ namespace Pos.Windows.Ordering.Printing
                 {
                     //Don't add barcodes for Fenletec Loyalty.  User cannot enter
                     // their own order id.  Id will continue to be printed at the bottom of receipts.
-                    if (loyaltyProviderName != LoyaltyProvider.FenletecLoyalty.ToString().ToLower())
+                    if (loyaltyProviderName != LoyaltyProvider.Fenletec.ToString().ToLower())
                     {
                         // The provider name is compared against lowercased enum names, so the
                         // service must report its name in lowercase.
                         string formattedId = this._order.GetIdFormatted(this._client.GroupSettings);
                         //Very large order ids turn into very long barcodes, so the id without location is used.
                         if (formattedId.Length > _barcodeMaxLength)
-                            formattedId = this._order.Id.GetNoLocation().ToString();
+                            formattedId = Pos.Ordering.OrderIdHelper.GetNoLocation(this._order.Id).ToString();
 
                         this._job.AddNewLine();
                         this._job.Center = true;
@@ -399,7 +400,7 @@ namespace Pos.Windows.Ordering.Printing
             // When no loyalty service is registered, the provider name is null. A null name is not
             // equal to "none", so it falls into the generic branch, where the null-conditional
             // call yields a null job to Merge.
-            if (loyaltyProviderName == LoyaltyProvider.SyratorLoyalty.ToString().ToLower())
+            if (loyaltyProviderName == LoyaltyProvider.Syrator.ToString().ToLower())
                 this.AddSyratorLoyaltyToPrintJob(additionalJob, awards);
             else if (loyaltyProviderName != LoyaltyProvider.None.ToString().ToLower())
             {

@@ -9,6 +9,8 @@ using Pos.Groups;
 using Pos.Settings;
 using Pos.Windows;
 using Pos.Windows.Exceptions;
+using Pos.Windows.Helper;
+using Pos.Windows.Common.Resources;
 using Pos.Windows.Ordering.Resources;
 using Pos.Windows.Ordering.Tasks;
 using Pos.Windows.Ordering.Tasks.PrintTasks;
@@ -271,7 +273,7 @@ namespace Pos.Windows.Ordering.Printing
                 AddDeliveryDetailsToPrintJob(job, order, customer);
             }
 
-            ServiceInstance.AddPrinterMessages(job, order, PrinterMessagePosition.Header, PrinterMessageType.Text);
+            ServiceInstance.AddPrinterMessages(job, order, PrinterMessagePosition.Top, PrinterMessageType.Receipts);
             ServiceInstance.AddHeaderToPrintJob(job, DateTime.Now.ToLocalTime(), order: order);
 
             // The future-order and training banners print in the header and again in the footer,
@@ -1163,7 +1165,7 @@ namespace Pos.Windows.Ordering.Printing
                 LoyaltyDetailsBuilder loyaltyBuilder = new LoyaltyDetailsBuilder(client.Orders.GetById(orderId), customer, job);
                 loyaltyBuilder.AddMemeberSummaryToPrintJob();
             }
-            ServiceInstance.AddPrinterMessages(job, null, PrinterMessagePosition.Footer, PrinterMessageType.Text);
+            ServiceInstance.AddPrinterMessages(job, null, PrinterMessagePosition.Bottom, PrinterMessageType.Receipts);
             for (int i = 0; i < PostPrintFeedLines; i++)
             {
                 job.AddNewLine();
@@ -1262,7 +1264,7 @@ namespace Pos.Windows.Ordering.Printing
         {
             // Stored logos are sent only to these printer models. Other models get no image even
             // when a number is configured.
-            if (printer.Model == PrinterModel.T88V || printer.Model == PrinterModel.TM88III || printer.Model == PrinterModel.TM88IV)
+            if (printer.Model == PrinterModel.TM88V || printer.Model == PrinterModel.TM88III || printer.Model == PrinterModel.TM88IV)
             {
                 job.Center = true;
                 job.AddImage((byte)printer.StoredImageNumber);
@@ -1371,7 +1373,7 @@ namespace Pos.Windows.Ordering.Printing
                 {
                     // When no masked card number is stored, a masked token is printed in its
                     // place.
-                    job.AddLine(String.Format(Pos.Windows.Common.Resources.ReportContent.ReceiptToken, StringMaskingHelper.GetMaskedCreditCardToken(creditCardPayment.CardToken)));
+                    job.AddLine(String.Format(Pos.Windows.Common.Resources.ReportContent.ReceiptToken, StringMaskingHelper.GetMaskedShortenedCreditCardToken(creditCardPayment.CardToken)));
                 }
                 job.AddLine(String.Format(Pos.Windows.Common.Resources.ReportContent.ReceiptAuthorization, creditCardPayment.AuthorizationCode));
                 if (creditCardPayment.Balance != null)
@@ -1479,11 +1481,11 @@ namespace Pos.Windows.Ordering.Printing
                     job.FontB = enabled;
                     break;
 
-                case OptionsFontSize.Tall:
+                case OptionsFontSize.DoubleHeight:
                     job.DoubleHeight = enabled;
                     break;
 
-                case OptionsFontSize.Wide:
+                case OptionsFontSize.DoubleWidth:
                     job.DoubleWidth = enabled;
                     break;
 

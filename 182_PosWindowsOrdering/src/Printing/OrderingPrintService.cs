@@ -48,7 +48,7 @@ namespace Pos.Windows.Ordering.Printing
             // The same client object must also implement ILocationState and ILocationSettings,
             // otherwise these casts throw.
             LocationState = (ILocationState)clientInterface;
-            LocationSettings = (Settings.ILocationSettings)clientInterface;
+            LocationSettings = (Pos.Settings.ILocationSettings)clientInterface;
             _logger = logger;
             _surveyCodeService = surveyCodeService;
         }
@@ -277,7 +277,7 @@ namespace Pos.Windows.Ordering.Printing
                         continue;
                     }
 
-                    var type = TerminalHelper.GetValidTypeByOrderSource(order.Source);
+                    var type = Pos.Clients.TerminalHelper.GetValidTypeByOrderSource(order.Source);
                     // The order source must map to a known terminal type, and every bit of that
                     // type must be set in ValidTerminalTypes; a source that maps to None never
                     // matches.
@@ -375,7 +375,7 @@ namespace Pos.Windows.Ordering.Printing
 
                 // Header messages get a blank line only before them, while footer messages get one
                 // before and one after.
-                if (position == PrinterMessagePosition.Footer)
+                if (position == PrinterMessagePosition.Bottom)
                 {
                     job.AddNewLine();
                 }

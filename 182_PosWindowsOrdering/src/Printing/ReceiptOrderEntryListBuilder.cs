@@ -789,7 +789,7 @@ namespace Pos.Windows.Ordering.Printing
             // Check for Comp Card - should only print a mask of the number
             if (_client.Items.GetById(item.ItemId)?.IsCompCard == true)
             {
-                _job.AddLine($@"   {CardHelper.MaskNumber(item.AdditionalData.GetValue(CompCardField.CompCardNumber.ToString()))}");
+                _job.AddLine($@"   {CardHelper.MaskNumber(item.AdditionalData.GetValue(CompCardField.CardNumber.ToString()))}");
             }
 
             // Add Note

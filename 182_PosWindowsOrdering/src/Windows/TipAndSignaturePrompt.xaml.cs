@@ -138,17 +138,17 @@ namespace Pos.Windows.Ordering.Windows
                     new ButtonChoice
                         {
                             Tag =
-                                _options.TipType == TipType.Percentage
+                                _options.TipType == TipType.Percent
                                     ? _tippableTotal * _options.TipAmount1 / 100
                                     : _options.TipAmount1,
-                            Label = _options.TipType == TipType.Percentage
+                            Label = _options.TipType == TipType.Percent
                                         ? _options.TipAmount1.ToString("0.##") + '%'
                                         : _options.TipAmount1.ToString("C")
                         };
 
                 // Percentage buttons show the currency amount as a second line; fixed amounts need
                 // none.
-                if (_options.TipType == TipType.Percentage)
+                if (_options.TipType == TipType.Percent)
                 {
                     choice.AdditionalText = (_tippableTotal * _options.TipAmount1 / 100).ToString("C");
                 }
@@ -161,14 +161,14 @@ namespace Pos.Windows.Ordering.Windows
                     new ButtonChoice
                         {
                             Tag =
-                                _options.TipType == TipType.Percentage
+                                _options.TipType == TipType.Percent
                                     ? _tippableTotal * _options.TipAmount2 / 100
                                     : _options.TipAmount2,
-                            Label = _options.TipType == TipType.Percentage
+                            Label = _options.TipType == TipType.Percent
                                         ? _options.TipAmount2.ToString("0.##") + '%'
                                         : _options.TipAmount2.ToString("C")
                         };
-                if (_options.TipType == TipType.Percentage)
+                if (_options.TipType == TipType.Percent)
                 {
                     choice.AdditionalText = (_tippableTotal * _options.TipAmount2 / 100).ToString("C");
                 }
@@ -181,14 +181,14 @@ namespace Pos.Windows.Ordering.Windows
                     new ButtonChoice
                         {
                             Tag =
-                                _options.TipType == TipType.Percentage
+                                _options.TipType == TipType.Percent
                                     ? _tippableTotal * _options.TipAmount3 / 100
                                     : _options.TipAmount3,
-                            Label = _options.TipType == TipType.Percentage
+                            Label = _options.TipType == TipType.Percent
                                         ? _options.TipAmount3.ToString("0.##") + '%'
                                         : _options.TipAmount3.ToString("C")
                         };
-                if (_options.TipType == TipType.Percentage)
+                if (_options.TipType == TipType.Percent)
                 {
                     choice.AdditionalText = (_tippableTotal * _options.TipAmount3 / 100).ToString("C");
                 }
