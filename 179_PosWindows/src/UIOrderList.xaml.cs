@@ -49,33 +49,6 @@ namespace Pos.Windows
 		private InStoreFeatureFlagsService _instoreFeatureFlagService;
 		private IInStoreStatusService _inStoreStatusService;
 
-		internal Grid _mainGrid;
-		internal Border _statusHeader;
-		internal TextBlock _statusLabel;
-		internal Border _header;
-		internal Grid _headerGrid;
-		internal StackPanel _orderName;
-		internal Border _loyaltyImage;
-		internal TextBlock _customerPagerNumber;
-		internal StackPanel _loyaltyCustomer;
-		internal Border _loyaltyCustomerImage;
-		internal TextBlock _customerPhoneNumber;
-		internal TextBlock _orderPickupTime;
-		internal TextBlock _deliveryAddress;
-		internal Grid _listGrid;
-		internal Rectangle _refundVisual;
-		internal Rectangle _trainingVisual;
-		internal Border _listGridBorder;
-		internal Grid _labelGrid;
-		internal Rectangle _disabledVisualList;
-		internal Grid _scrollButtonsGrid;
-		internal Button _scrollUp;
-		internal Button _scrollDown;
-		internal Border _footer;
-		internal Border _orderPanel;
-		internal Button _orderPanelScrollPrev;
-		internal Button _orderPanelScrollNext;
-		internal Grid _orderPanelGrid;
 
 		/// <summary>
 		/// The number of items show on the screen.

@@ -2,6 +2,7 @@
 using System.Collections.Generic;
  using Pos.Windows.Interfaces;
  using System.Collections.ObjectModel;
+using CustomerOrderItem = Pos.Windows.Ordering.CustomerOrder.CustomerOrderItem;
 
 namespace Pos.Windows.Interfaces
 {
