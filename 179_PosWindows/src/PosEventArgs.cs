@@ -1,4 +1,5 @@
 using System;
+using Pos.State;
 using Pos.State.Events;
 using Pos.State.Processing;
 
@@ -9,14 +10,20 @@ namespace Pos.Windows
     /// </summary>
     public class PosEventArgs : EventArgs
     {
-        public PosEventArgs(EventBase eventData, EventProcessOptions options)
+        public PosEventArgs(EventBase eventData, EventProcessOptions options, IState preModifiedState = null)
         {
             EventData = eventData;
             Options = options;
+            PreModifiedState = preModifiedState;
         }
 
         public EventBase EventData { get; }
 
         public EventProcessOptions Options { get; }
+
+        /// <summary>
+        /// The state as it was before the event changed it.
+        /// </summary>
+        public IState PreModifiedState { get; }
     }
 }

@@ -1,9 +1,51 @@
+using System;
+using Microsoft.Extensions.Logging;
+using Pos.Settings;
+using Pos.State;
+
 namespace Pos.Windows
 {
     /// <summary>
-    /// Base of the terminal's main window (the ordering screen).
+    /// Base of the terminal's main window (the ordering screen): the client, settings and logging
+    /// it works with, and each state event the client processes, handed to IntegrationEventCapture.
     /// </summary>
     public class PosMainWindow : PosBaseWindow
     {
+        private readonly PosWindowsClient _client;
+
+        public PosMainWindow()
+        {
+            LoggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
+            Logger = LoggerFactory.CreateLogger(GetType());
+            _client = PosWindowsClient.Instance;
+            if (_client != null)
+            {
+                _client.EventProcessed += OnClientEventProcessed;
+                Closed += (sender, e) => _client.EventProcessed -= OnClientEventProcessed;
+            }
+        }
+
+        protected ILoggerFactory LoggerFactory { get; }
+
+        protected ILogger Logger { get; }
+
+        protected ClientInterface ClientInterface => PosWindowsClient.ClientInterface;
+
+        protected ILocationSettings Settings => ClientInterface.Settings;
+
+        protected DataSet DataSet => ClientInterface.DataSet;
+
+        /// <summary>
+        /// Hands a state event the client has processed to the window's integrations (displays,
+        /// kitchen, timers); the main window of a kind of terminal says what they are.
+        /// </summary>
+        protected virtual void IntegrationEventCapture(PosEventArgs eventArgs)
+        {
+        }
+
+        private void OnClientEventProcessed(object sender, PosEventArgs e)
+        {
+            IntegrationEventCapture(e);
+        }
     }
 }

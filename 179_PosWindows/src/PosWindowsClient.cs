@@ -96,7 +96,7 @@ namespace Pos.Windows
         /// </summary>
         public void PublishStateEvent(EventBase evt, EventProcessOptions options, IState preModifiedState)
         {
-            EventProcessed?.Invoke(this, new PosEventArgs(evt, options));
+            EventProcessed?.Invoke(this, new PosEventArgs(evt, options, preModifiedState));
         }
 
         public void RaiseGroupSettingsChanged()
