@@ -49,7 +49,7 @@ namespace Pos.Kitchen.Helpers
 	        // Each child is compared with its parent ids ignored, because two combos being grouped
 	        // always have different parent rows.
 	        OrderItemComparer orderItemComparer = new OrderItemComparer((ILocationSettings)PosWindowsClient.ClientInterface, 47.0100m);
-	        OrderItemComparisonOptions comboChildCompareOptions = OrderItemComparisonOptions.DefaultIgnoreParentId;
+	        OrderItemComparisonOptions comboChildCompareOptions = OrderItemComparisonOptions.IgnoreCompositeOrderItemIdMismatch;
 	        // Children are paired by index, so this relies on both arrays having the same length
 	        // and the same sort order.
 	        for (int i = 0; i < firstItems.Length; i++)
@@ -95,9 +95,9 @@ namespace Pos.Kitchen.Helpers
 	            // ignored.
 	            OrderItemComparisonOptions comboChildCompareOptions =
 	                (((LocationSettings) PosWindowsClient.ClientInterface).Options.Ordering.AutoNumbering.ShowOnKitchen
-	                    ? OrderItemComparisonOptions.Default
-	                    : OrderItemComparisonOptions.DefaultIgnoreTreatmentAndCompositeParent) |
-	                OrderItemComparisonOptions.DefaultIgnoreParentId;
+	                    ? OrderItemComparisonOptions.None
+	                    : (OrderItemComparisonOptions.IgnoreAutoNumber | OrderItemComparisonOptions.IgnoreCompositeOrderItemIdMismatch)) |
+	                OrderItemComparisonOptions.IgnoreCompositeOrderItemIdMismatch;
 
 	            if (!orderItemComparer.AreKitchenItemsEqual(first, second,
 	                comboChildCompareOptions))
@@ -130,7 +130,7 @@ namespace Pos.Kitchen.Helpers
 	            {
 	                return false;
 	            }
-	            if (!orderItemComparer.AreKitchenItemsEqual(firstParent, secondParent, OrderItemComparisonOptions.Default))
+	            if (!orderItemComparer.AreKitchenItemsEqual(firstParent, secondParent, OrderItemComparisonOptions.None))
 	            {
 	                return false;
 	            }
@@ -140,7 +140,7 @@ namespace Pos.Kitchen.Helpers
 	            // A top-level item is compared as a combo too, so a plain item and a combo with
 	            // children end up with different child counts.
 	            if (!orderItemComparer.AreKitchenItemsEqual(first, second,
-	                OrderItemComparisonOptions.DefaultIgnoreParentId))
+	                OrderItemComparisonOptions.IgnoreCompositeOrderItemIdMismatch))
 	            {
 	                return false;
 	            }
