@@ -74,6 +74,21 @@ namespace Enterprise.Tests.Client
         }
 
         [Fact]
+        public void LocationSettingsAreReadWhenNewerThanTheTerminalsVersion()
+        {
+            _service.LocationSettingsXml = Syrator.Foundation.XmlSerializer.WriteObject("LocationSettings", new Pos.Settings.LocationSettings { FormatVersion = Pos.Settings.LocationSettings.CurrentFormatVersion });
+            _service.LocationSettingsVersion = 5;
+            _options.AuthorizationToken = Authenticate(AccessKey);
+            Pos.Settings.LocationSettings Get(int version) => new GetLocationSettingsHandler(Args(new GetLocationSettingsRequest(Guid.Empty, version))).Execute();
+
+            var settings = Get(4);
+
+            Assert.Equal((5, _locationId, _groupId, "Main Street"), (settings.Version, settings.Id, settings.ParentId, settings.GroupLocationName));
+            Assert.Equal(Pos.Settings.LocationSettings.CurrentFormatVersion, settings.FormatVersion);
+            Assert.Null(Get(5));
+        }
+
+        [Fact]
         public void WrongKeyOrNoTokenIsRefused()
         {
             Assert.Throws<InStoreFrontendServiceException>(() => Authenticate(Encoding.UTF8.GetBytes("another key")));

@@ -10,7 +10,9 @@
 // images it holds by id (media/images/{id}; 404 for an unknown id). It begins terminal sessions
 // (sessions/{number}/begin) for the terminals it knows, one client at a time each (result code
 // 1001 for another client, 1004 for an unknown terminal), keeps the audits posted to audits and
-// serves the location's alerts (Alerts; 404 while it has none).
+// serves the location's alerts (Alerts; 404 while it has none) and the location's settings
+// (locationSettings?Version=: the XML it holds when newer than the version asked, else "up to
+// date"; 404 while it has none).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -80,6 +82,12 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>The location's active alerts by id, as the service sends them; null for none.</summary>
         public JObject Alerts { get; set; }
+
+        /// <summary>The location's settings as the service keeps them (XML, root "LocationSettings"); null for none.</summary>
+        public string LocationSettingsXml { get; set; }
+
+        /// <summary>The version of the location's settings.</summary>
+        public int LocationSettingsVersion { get; set; }
 
         /// <summary>Each audit collection posted (CreditCardAudits, GiftCardAudits), in order.</summary>
         public ConcurrentQueue<JObject> Audits { get; } = new ConcurrentQueue<JObject>();
@@ -231,6 +239,17 @@ namespace Stubs.InStoreFrontendService
             if (resource == "Alerts" && request.HttpMethod == "GET" && Alerts != null)
             {
                 data = Alerts;
+                return 200;
+            }
+
+            if (resource == "locationSettings" && request.HttpMethod == "GET" && LocationSettingsXml != null)
+            {
+                var upToDate = int.Parse(request.QueryString["Version"] ?? "0", CultureInfo.InvariantCulture) >= LocationSettingsVersion;
+                data = new
+                {
+                    Id = _locationId, ParentId = _groupId, GroupLocationName = LocationName, SettingsAreUpToDate = upToDate,
+                    SettingsXml = upToDate ? null : LocationSettingsXml, Version = LocationSettingsVersion,
+                };
                 return 200;
             }
 

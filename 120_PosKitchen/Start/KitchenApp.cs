@@ -1,0 +1,165 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Pos.Kitchen.CustomControls;
+using Pos.Kitchen.DataAccess;
+using Pos.Kitchen.Factories;
+using Pos.Kitchen.Interfaces.DataAccess;
+using Pos.Kitchen.Interfaces.Factories;
+using Pos.Kitchen.Interfaces.Models;
+using Pos.Kitchen.Interfaces.ViewModels;
+using Pos.Kitchen.Models;
+using Pos.Kitchen.ViewModel;
+using Pos.Windows;
+using Pos.Windows.Interfaces;
+using Pos.Windows.Utilities;
+using Syrator.Extensions.DependencyInjection;
+using Syrator.Extensions.Logging.Legacy;
+
+namespace Pos.Kitchen
+{
+    /// <summary>
+    /// The kitchen display program (Kitchen.exe, the process the maintenance service watches): PosApp in
+    /// kitchen mode with the kitchen's models, view models and factories (120), which they resolve
+    /// through PosApp.ServiceProvider, started single-instance, with Kitchen.cfg beside it. The first
+    /// commit has no kitchen main view or main view model, so its window holds the display status bar.
+    /// </summary>
+    public class KitchenApp : PosApp
+    {
+        public KitchenApp(string[] args)
+            : base(CreateServices())
+        {
+            CommandLineArgs = args;
+        }
+
+        public override string ApplicationName { get; set; } = "Kitchen";
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            return new KitchenApp(args).Run();
+        }
+
+        /// <summary>
+        /// The services the kitchen's parts resolve, with the settings of app.config ("pos.logging")
+        /// and appsettings.json beside the program.
+        /// </summary>
+        internal static IServiceCollection CreateServices()
+        {
+            var configuration = new ConfigurationBuilder()
+                .SetBasePath(AppDomain.CurrentDomain.BaseDirectory)
+                .AddJsonFile("appsettings.json", optional: true)
+                .Build();
+            var logging = (LoggingConfiguration)System.Configuration.ConfigurationManager.GetSection("pos.logging");
+
+            var services = new ServiceCollection();
+            services.AddSingleton<IConfiguration>(configuration);
+            services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
+            services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
+            services.AddSingleton<IApplicationValidator, ApplicationValidator>();
+            services.AddSingleton<IApplicationUtility, ApplicationUtility>();
+            services.AddInStoreErrorReporting();
+
+            // The kitchen state and the factories the screens create their parts with.
+            services.AddSingleton<IKitchenStateRepository, KitchenStateRepository>();
+            services.AddSingleton<IItemFactory, ItemFactory>();
+            services.AddSingleton<IKeyboardFactory, KeyboardFactory>();
+            services.AddSingleton<IKeyIngredientFactory, KeyIngredientFactory>();
+            services.AddSingleton<IOrderCardFactory, OrderCardFactory>();
+            services.AddSingleton<ISummaryFactory, SummaryFactory>();
+
+            // One of each for the screen. Not registered: the view models whose models no part has
+            // (keyboard, application state and bump bar: IRecallOrderViewModel; summary display:
+            // ISummaryDisplayModel), with the main, display, order card and connectivity ones.
+            services.AddSingleton<IApplicationStateModel, ApplicationStateModel>();
+            services.AddSingleton<IDialogModel, DialogModel>();
+            services.AddSingleton<IDialogViewModel, DialogViewModel>();
+            services.AddSingleton<IDisplayStatusBarModel, DisplayStatusBarModel>();
+            services.AddSingleton<IDisplayStatusBarViewModel, DisplayStatusBarViewModel>();
+            services.AddSingleton<IKeyboardModel, KeyboardModel>();
+            services.AddSingleton<IKeyIngredientSummaryModel, KeyIngredientSummaryModel>();
+            services.AddSingleton<IKeyIngredientSummaryViewModel, KeyIngredientSummaryViewModel>();
+            services.AddSingleton<IPromptModel, PromptModel>();
+
+            // One for each view, order card, item, key and key ingredient; an item's model and view
+            // model share the scope ItemFactory creates for it.
+            services.AddTransient<IBumpModel, BumpModel>();
+            services.AddTransient<IBumpViewModel, BumpViewModel>();
+            services.AddTransient<IBumpBarModel, BumpBarModel>();
+            services.AddTransient<IViewStatusBarModel, ViewStatusBarModel>();
+            services.AddTransient<IViewStatusBarViewModel, ViewStatusBarViewModel>();
+            services.AddTransient<IOrderCardDisplayModel, OrderCardDisplayModel>();
+            services.AddTransient<IItemDisplayModel, ItemDisplayModel>();
+            services.AddScoped<IItemViewModel, ItemViewModel>();
+            services.AddTransient<IItemModifierModel, ItemModifierModel>();
+            services.AddTransient<IItemModifierViewModel, ItemModifierViewModel>();
+            services.AddTransient<ISummaryModifierModel, SummaryModifierModel>();
+            services.AddTransient<IKeyModel, KeyModel>();
+            services.AddTransient<IKeypadModel, KeypadModel>();
+            services.AddTransient<IKeyIngredientModel, KeyIngredientModel>();
+            services.AddTransient<IKeyIngredientViewModel, KeyIngredientViewModel>();
+            return services;
+        }
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+
+            ApplicationUtility = ServiceProvider.GetRequiredService<IApplicationUtility>();
+            ApplicationUtility.IsKitchen = true;
+            ApplicationUtility.HandleDelayStartupCommandLineArgument(e.Args);
+            ApplicationUtility.HandleSingleInstanceCommandLineArgument(e.Args);
+            ApplicationUtility.SetHardwareAccelerationSettings();
+
+            // The kitchen controls' templates (145), which no theme attribute points WPF at.
+            Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/Enterprise;component/Themes/Generic.xaml") });
+
+            var settings = ConfigurationsProvider<KitchenClientSettings>.Instance.Load();
+            MainWindow = new Window
+            {
+                Title = ApplicationName,
+                WindowStyle = WindowStyle.None,
+                WindowState = settings?.OverrideCustomSize == true ? WindowState.Normal : WindowState.Maximized,
+                Topmost = settings?.DisableTopMost != true,
+                Content = new DockPanel
+                {
+                    LastChildFill = false,
+                    Children = { new DisplayStatusBarControl { DataContext = ServiceProvider.GetRequiredService<IDisplayStatusBarViewModel>() } },
+                },
+            };
+            if (settings?.OverrideCustomSize == true)
+            {
+                MainWindow.Width = settings.CustomWidth;
+                MainWindow.Height = settings.CustomHeight;
+            }
+
+            DockPanel.SetDock((UIElement)((DockPanel)MainWindow.Content).Children[0], Dock.Bottom);
+            MainWindow.Show();
+            SuccessfulLaunch = true;
+        }
+
+        /// <summary>
+        /// The logger factory the kitchen's parts resolve as ITerminalLoggerFactory.
+        /// </summary>
+        private sealed class TerminalLoggerFactory : ITerminalLoggerFactory
+        {
+            private readonly ILoggerFactory _loggerFactory;
+
+            public TerminalLoggerFactory(ILoggerFactory loggerFactory)
+            {
+                _loggerFactory = loggerFactory;
+            }
+
+            public void AddProvider(ILoggerProvider provider) => _loggerFactory.AddProvider(provider);
+
+            public ILogger CreateLogger(string categoryName) => _loggerFactory.CreateLogger(categoryName);
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}
