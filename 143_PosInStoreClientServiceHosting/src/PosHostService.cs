@@ -11,13 +11,14 @@ namespace Pos.InStoreClientService.Hosting
     using Request = Pos.InStoreClientServiceProxy.Request;
 
     /// <summary>
-    /// The in-store POS service the terminals' PosServiceProxy talks to (Define.ServiceId): reads
+    /// The in-store POS service the terminals' PosServiceProxy talks to (Define.ServiceId), hosted as
+    /// a surrogate in the host the terminals connect to (as the register hosts its POS service): reads
     /// each request the request processor has a method for and hands it on, answering with its
     /// reply; any other request is unrecognized. A failure the processor reports travels back to
     /// the terminal as thrown. While a request is processed, its
     /// terminal and employee are the state's context (DataSet.Context).
     /// </summary>
-    public class PosHostService : Service, IDataSetContext
+    public class PosHostService : Surrogate, IDataSetContext
     {
         private readonly RequestProcessor _requestProcessor;
         private readonly ILoggerFactory _loggerFactory;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Extensions.Logging.Abstractions;
 using Pos;
@@ -14,6 +15,7 @@ using Pos.State.Ordering;
 using Pos.State.Processing;
 using Pos.State.Validation.Operations;
 using Syrator.Foundation;
+using Syrator.Foundation.Hosting;
 using Syrator.Foundation.Messages;
 using Syrator.Foundation.Services;
 using Xunit;
@@ -29,55 +31,15 @@ using TenderType = Pos.TenderType;
 namespace Enterprise.Tests.Client
 {
     /// <summary>
-    /// A register's requests, sent through its PosServiceProxy, answered by the in-store POS
-    /// service and its RequestProcessor against the store state.
+    /// A register's requests, sent through its PosServiceProxy over 019's messaging (TCP on
+    /// loopback), answered by the in-store POS service and its RequestProcessor against the store state.
     /// </summary>
+    [Collection("Short connect timeouts")]
     public class RequestProcessorTests
     {
-        /// <summary> The connection: hands each request to the service in this process. </summary>
-        private class InProcessChannel : IChannel, IInitializeArgs
+        private class HostCallback : IHostCallback
         {
-            private readonly IService _service;
-
-            public InProcessChannel(IService service)
-            {
-                _service = service;
-                _service.Initialize(this);
-            }
-
-            public IChannel Channel => this;
-
-            public Guid ClientInstanceId => Guid.Empty;
-
-            private object Invoke(ushort requestId, IRequestData requestData)
-            {
-                var reply = _service.InvokeRequest(requestId, BufferManager.AcquireReader(requestData.Buffer, requestData.Length));
-                if (reply is ExceptionContainer failure)
-                    throw failure.Exception;
-                return reply;
-            }
-
-            public T InvokeRequest<T>(Guid serviceId, ushort requestId, IRequestData requestData, int timeout) where T : ISerialize, new()
-            {
-                var reply = (IMessageData)Invoke(requestId, requestData);
-                return BufferManager.AcquireReader(reply.Buffer, reply.Length).ReadObject<T>();
-            }
-
-            public void InvokeRequest(Guid serviceId, ushort requestId, IRequestData requestData, int timeout) => Invoke(requestId, requestData);
-
-            public void RaiseEvent(byte eventId, EventTarget target, IEventData eventData)
-            {
-            }
-
-            public void SubscribeAllEvents(Guid serviceId, bool add)
-            {
-            }
-
-            public void SubscribeEvent(Guid serviceId, byte eventId, bool add)
-            {
-            }
-
-            public void Dispose()
+            public void OnSettingsChanged()
             {
             }
         }
@@ -122,29 +84,47 @@ namespace Enterprise.Tests.Client
                 stateProcessor.ProcessEvent(evt, EventProcessOptions.None, JournalEntryStatus.Processed);
             }
 
-            var proxy = new PosServiceProxy { Channel = new InProcessChannel(service) };
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var hostSettings = new HostSettings { Surrogates = new List<Surrogate> { service } };
+            hostSettings.SetHostEndpoint("127.0.0.1", port, services: new List<byte> { 0, 1 });
+            Host.Initialize(NullLoggerFactory.Instance, hostSettings, new HostCallback());
+            Host.AllowConnections(true);
+            var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = port } }, false, Guid.Empty, Guid.NewGuid());
+            try
+            {
+                connection.Initialize();
+                var proxy = connection.PosService;
 
-            long orderId = proxy.NewOrder(From(new NewOrderRequest(3, Guid.NewGuid(), 900L, false, DateTime.MinValue, null, null, null))).OrderId;
-            var items = new OrderItemDetails { new OrderItemDetail(1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers(), 0, 0, null) };
-            var itemIds = proxy.OrderItems(From(new OrderItemsRequest(orderId, items, 1, false))).EntryIds;
-            proxy.SendOrder(From(new SendOrderRequest(orderId, false)));
-            int paymentId = proxy.ApplyPayment(From(new ApplyPaymentRequest(orderId, 1, 5m, 0m, null, PaymentSource.Default, 1, false)));
+                long orderId = proxy.NewOrder(From(new NewOrderRequest(3, Guid.NewGuid(), 900L, false, DateTime.MinValue, null, null, null))).OrderId;
+                var items = new OrderItemDetails { new OrderItemDetail(1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers(), 0, 0, null) };
+                var itemIds = proxy.OrderItems(From(new OrderItemsRequest(orderId, items, 1, false))).EntryIds;
+                proxy.SendOrder(From(new SendOrderRequest(orderId, false)));
+                int paymentId = proxy.ApplyPayment(From(new ApplyPaymentRequest(orderId, 1, 5m, 0m, null, PaymentSource.Default, 1, false)));
 
-            var order = state.Orders.GetById(orderId);
-            Assert.Equal(4.50m, order.Total);
-            Assert.Equal(itemIds.Single(), order.Entries.Items.Single().Id);
-            Assert.Equal(paymentId, order.Payments.Single().Id);
-            Assert.Equal(5m, order.Payments.Single().Amount);
+                var order = state.Orders.GetById(orderId);
+                Assert.Equal(4.50m, order.Total);
+                Assert.Equal(itemIds.Single(), order.Entries.Items.Single().Id);
+                Assert.Equal(paymentId, order.Payments.Single().Id);
+                Assert.Equal(5m, order.Payments.Single().Amount);
 
-            // The till can't be checked out while its order is open.
-            Assert.Throws<Pos.State.Validation.StateValidationException>(() => proxy.Checkout(From(new CheckoutRequest(9, 1, 100m, 0m, 0, false, CheckoutType.Employee, false))));
+                // The till can't be checked out while its order is open.
+                Assert.Throws<Pos.State.Validation.StateValidationException>(() => proxy.Checkout(From(new CheckoutRequest(9, 1, 100m, 0m, 0, false, CheckoutType.Employee, false))));
 
-            proxy.CloseOrder(From(new CloseOrderRequest(orderId, 1)));
-            Assert.True(order.Closed);
-            Assert.Equal(9, order.OwnerId);
+                proxy.CloseOrder(From(new CloseOrderRequest(orderId, 1)));
+                Assert.True(order.Closed);
+                Assert.Equal(9, order.OwnerId);
 
-            proxy.Checkout(From(new CheckoutRequest(9, 1, 100m, 0m, 0, false, CheckoutType.Employee, false)));
-            Assert.True(state.Tills.Values.Single(t => t.Number == 1).CheckedOut);
+                proxy.Checkout(From(new CheckoutRequest(9, 1, 100m, 0m, 0, false, CheckoutType.Employee, false)));
+                Assert.True(state.Tills.Values.Single(t => t.Number == 1).CheckedOut);
+            }
+            finally
+            {
+                connection.Terminate();
+                Host.Terminate();
+            }
         }
     }
 }
