@@ -18,6 +18,8 @@ namespace Syrator.Hardware.PaymentDevice.Core
         GiftCard = Gift,
         // named by 037's client (given values: the names above repeat 1-3)
         Unknown = 7,
-        Swipe = 8
+        Swipe = 8,
+        // named by 038's fields helper (a gift card or unknown transaction qualifier)
+        Other = 9
     }
 }

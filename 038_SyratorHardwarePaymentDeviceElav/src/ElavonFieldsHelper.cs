@@ -56,7 +56,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                 case PaymentType.CreditCard:
                     paymentDevicePaymentType = PaymentDevicePaymentType.Credit;
                     break;
-                case PaymentType.DebitCard:
+                case PaymentType.Debit:
                     paymentDevicePaymentType = PaymentDevicePaymentType.Debit;
                     break;
             }
@@ -151,7 +151,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             {
                 transactionQualifier = ElavonFieldValues.TransactionQualifierCreditCard;
             }
-            else if (paymentType == PaymentType.DebitCard)
+            else if (paymentType == PaymentType.Debit)
             {
                 transactionQualifier = ElavonFieldValues.TransactionQualifierDebitCard;
             }
@@ -181,7 +181,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                     paymentType = PaymentType.CreditCard;
                     break;
                 case ElavonFieldValues.TransactionQualifierDebitCard:
-                    paymentType = PaymentType.DebitCard;
+                    paymentType = PaymentType.Debit;
                     break;
                 case ElavonFieldValues.TransactionQualifierGiftCard:
                     paymentType = PaymentType.GiftCard;

@@ -14,6 +14,8 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
         Processing = 1,
         ReceivingResponse = 2,
         Completed = 3,
-        Other = 4
+        Other = 4,
+        // named by ElavonResponseHandler (still working, as Processing)
+        Unknown = 5
     }
 }
