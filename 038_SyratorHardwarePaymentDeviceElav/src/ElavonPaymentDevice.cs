@@ -23,7 +23,7 @@ using System.Runtime.CompilerServices;
 
 namespace Syrator.Hardware.PaymentDevice.Elavon
 {
-    public class ElavonPaymentDevice : IUnifiedGiftCardPaymentDevice, IInquireOnCancelPaymentDevice,
+    public class ElavonPaymentDevice : IPaymentDevice, IUnifiedPaymentDevice, IUnifiedGiftCardPaymentDevice, IInquireOnCancelPaymentDevice,
                                        ICleanupOnApplyPayment
     {
         private IElavonAdditionalDataBuilder _additionalDataBuilder;
@@ -410,6 +410,9 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
         public IPaymentDeviceManager Manager { get; }
 
         public PaymentDeviceFlowType FlowType { get { return PaymentDeviceFlowType.Legacy; } }
+
+        // The payment types it sends a transaction qualifier for (ElavonFieldsHelper).
+        public IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes { get { return new[] { PaymentDevicePaymentType.Credit, PaymentDevicePaymentType.Debit, PaymentDevicePaymentType.Gift }; } }
 
         public PaymentDeviceResult Adjust(IDictionary<string, object> propertyBag)
         {
