@@ -23,6 +23,7 @@ using Settings = Pos.Settings;
 using Pos.Loyalty.Givex.Request;
 using Pos.Loyalty.Givex.Response;
 using static Pos.Loyalty.Givex.Validations;
+using DialogButtons = Pos.Windows.PosClientMessageBox.MessageButtons;
 
 namespace Pos.Loyalty.Givex
 {
@@ -91,13 +92,13 @@ namespace Pos.Loyalty.Givex
             {
                 var accountNumber = accountInfo.CardData.Number;
                 MemberRegistrationResponse response = null;
-                WindowController.PerformWaitAction(Resources.CreatingLoyaltyAccount, () =>
+                WindowController.PerformWaitAction(Properties.Resources.CreatingLoyaltyAccount, () =>
                 {
                     response = _givexProxy.MemberRegistration(new MemberRegistrationRequest(_givexSettings.Username, _givexSettings.Password, accountNumber));
                 });
                 if (response == null)
                 {
-                    throw new LoyaltyException(Resources.FailureCreatingLoyaltyAccount);
+                    throw new LoyaltyException(Properties.Resources.FailureCreatingLoyaltyAccount);
                 }
                 if (response.ResultCode != ResultCode.Success)
                 {
@@ -120,11 +121,11 @@ namespace Pos.Loyalty.Givex
                 // Otherwise only points are shown.
                 if (IsSameAsGiftCardProvider)
                 {
-                    PosClientMessageBox.Show(String.Format(Resources.PointsAndMonetaryBalance, pointsBalance, monetaryBalance), (int)DialogButtons.OK);
+                    PosClientMessageBox.Show(String.Format(Properties.Resources.PointsAndMonetaryBalance, pointsBalance, monetaryBalance), (int)DialogButtons.OK);
                 }
                 else
                 {
-                    PosClientMessageBox.Show(String.Format(Resources.PointsBalance, pointsBalance), (int)DialogButtons.OK);
+                    PosClientMessageBox.Show(String.Format(Properties.Resources.PointsBalance, pointsBalance), (int)DialogButtons.OK);
                 }
             }
         }
@@ -154,7 +155,7 @@ namespace Pos.Loyalty.Givex
                 // the subtotal is zero, but the reward credit below still runs.
                 if (order.SubTotal != decimal.Zero)
                 {
-                    WindowController.PerformWaitAction(Resources.CreditingLoyaltyAccount, () =>
+                    WindowController.PerformWaitAction(Properties.Resources.CreditingLoyaltyAccount, () =>
                     {
                         
                         foreach (var orderItem in order.Entries.Items.Where(x => !x.Deleted))
@@ -176,7 +177,7 @@ namespace Pos.Loyalty.Givex
 
                     if (response == null)
                     {
-                        PosClientMessageBox.Show(Resources.FailureCredidingLoyaltyAccount, (int)DialogButtons.OK);
+                        PosClientMessageBox.Show(Properties.Resources.FailureCredidingLoyaltyAccount, (int)DialogButtons.OK);
                         return false;
                     }
                     if (response.ResultCode != ResultCode.Success)
@@ -200,7 +201,7 @@ namespace Pos.Loyalty.Givex
                             MerchandiseCreditResponse merchandiseCreditResponse = MerchandiseCredit(order.CustomerAccountNumber, merchandiseCreditAmount);
                             if (merchandiseCreditResponse == null)
                             {
-                                PosClientMessageBox.Show(Resources.FailureCredidingLoyaltyAccount, (int)DialogButtons.OK);
+                                PosClientMessageBox.Show(Properties.Resources.FailureCredidingLoyaltyAccount, (int)DialogButtons.OK);
                                 return false;
                             }
                             if (merchandiseCreditResponse.ResultCode != ResultCode.Success)
@@ -220,11 +221,11 @@ namespace Pos.Loyalty.Givex
                             // IssuePoints is sent with zero amount and zero quantity, an empty SKU
                             // list and the refund promo code, so it adds only the explicit points
                             // value.
-                            WindowController.PerformWaitAction(Resources.CreditingLoyaltyAccount, () => responseAccruePoints = _givexProxy.IssuePoints(new IssuePointsRequest(_givexSettings.Username,
+                            WindowController.PerformWaitAction(Properties.Resources.CreditingLoyaltyAccount, () => responseAccruePoints = _givexProxy.IssuePoints(new IssuePointsRequest(_givexSettings.Username,
                             _givexSettings.Password, order.CustomerAccountNumber, decimal.Zero, decimal.Zero, RefundPromoCode, new List<SkuDefinition>(), pointsToReissue)));
                             if (responseAccruePoints == null)
                             {
-                                PosClientMessageBox.Show(Resources.FailureCredidingLoyaltyAccount, (int)DialogButtons.OK);
+                                PosClientMessageBox.Show(Properties.Resources.FailureCredidingLoyaltyAccount, (int)DialogButtons.OK);
                                 return false;
                             }
                             if (responseAccruePoints.ResultCode != ResultCode.Success)
@@ -271,14 +272,14 @@ namespace Pos.Loyalty.Givex
                             {
                                 CashBackRedemptionResponse redeemResponse = null;
 
-                                WindowController.PerformWaitAction(Resources.DebitingLoyaltyAccount, () =>
+                                WindowController.PerformWaitAction(Properties.Resources.DebitingLoyaltyAccount, () =>
                                 {
                                     redeemResponse = _givexProxy.CashBackRedemption(new CashBackRedemptionRequest(_givexSettings.Username, _givexSettings.Password, order.CustomerAccountNumber, monetaryAmountToRedeem));
                                 });
 
                                 if (redeemResponse == null)
                                 {
-                                    throw new LoyaltyException(Resources.FailureDebitingLoyaltyAccount);
+                                    throw new LoyaltyException(Properties.Resources.FailureDebitingLoyaltyAccount);
                                 }
                                 if (redeemResponse.ResultCode != ResultCode.Success)
                                 {
@@ -296,7 +297,7 @@ namespace Pos.Loyalty.Givex
                             {
                                 RedeemRewardsResponse redeemResponse = null;
 
-                                WindowController.PerformWaitAction(Resources.DebitingLoyaltyAccount, () =>
+                                WindowController.PerformWaitAction(Properties.Resources.DebitingLoyaltyAccount, () =>
                                 {
                                     redeemResponse = _givexProxy.RedeemRewards(new RedeemRewardsRequest(_givexSettings.Username, _givexSettings.Password,
                                     order.CustomerAccountNumber, pointsToRedeem, null, null, null));
@@ -304,7 +305,7 @@ namespace Pos.Loyalty.Givex
 
                                 if (redeemResponse == null)
                                 {
-                                    throw new LoyaltyException(Resources.FailureDebitingLoyaltyAccount);
+                                    throw new LoyaltyException(Properties.Resources.FailureDebitingLoyaltyAccount);
                                 }
                                 if (redeemResponse.ResultCode != ResultCode.Success)
                                 {
@@ -325,7 +326,7 @@ namespace Pos.Loyalty.Givex
                 IssuePointsResponse response = null;
                 decimal totalQuantity = decimal.Zero;
                 
-                WindowController.PerformWaitAction(Resources.CreditingLoyaltyAccount, () =>
+                WindowController.PerformWaitAction(Properties.Resources.CreditingLoyaltyAccount, () =>
                 {
                     List<SkuDefinition> issuePointsRequestLineItems = new List<SkuDefinition>();
 
@@ -355,7 +356,7 @@ namespace Pos.Loyalty.Givex
 
                 if (response == null)
                 {
-                    throw new LoyaltyException(Resources.FailureCredidingLoyaltyAccount);
+                    throw new LoyaltyException(Properties.Resources.FailureCredidingLoyaltyAccount);
                 }
                 if (response.ResultCode != ResultCode.Success)
                 {
@@ -374,7 +375,7 @@ namespace Pos.Loyalty.Givex
         {
             try
             {
-                return Resources.CardNumber + ": " + order.CustomerMaskedAccountNumber;
+                return Properties.Resources.CardNumber + ": " + order.CustomerMaskedAccountNumber;
             }
             catch (Exception exception)
             {
@@ -404,33 +405,33 @@ namespace Pos.Loyalty.Givex
                     return job;
                 }
 
-                job.AddLine(String.Format(Resources.ReceiptCardNumber, order.CustomerMaskedAccountNumber));
+                job.AddLine(String.Format(Properties.Resources.ReceiptCardNumber, order.CustomerMaskedAccountNumber));
 
                 GivexTransaction redemptionGivexTransaction = GivexTransaction.GetPointsRedemptionTransaction(order);
                 if (redemptionGivexTransaction != null)
                 {
-                    job.AddLine(String.Format(Resources.PointsRedeemed, redemptionGivexTransaction.Points));
+                    job.AddLine(String.Format(Properties.Resources.PointsRedeemed, redemptionGivexTransaction.Points));
                 }
                 
                 GivexTransaction cashBackRedemptionGivexTransaction = GivexTransaction.GetCashbackRedemptionTransaction(order);
                 if (cashBackRedemptionGivexTransaction != null)
                 {
-                    job.AddLine(String.Format(Resources.AmountRedeemed, cashBackRedemptionGivexTransaction.Amount));
+                    job.AddLine(String.Format(Properties.Resources.AmountRedeemed, cashBackRedemptionGivexTransaction.Amount));
                 }
 
                 GivexTransaction accrualByAmountGivexTransaction = GivexTransaction.GetAccrualByAmountTransaction(order);
                 if (accrualByAmountGivexTransaction != null)
                 {
-                    job.AddLine(String.Format(Resources.PointsAccured, accrualByAmountGivexTransaction.Points));
+                    job.AddLine(String.Format(Properties.Resources.PointsAccured, accrualByAmountGivexTransaction.Points));
                     // The balance line shown follows the current redemption setting, not the
                     // setting in force when the accrual was saved.
                     switch (_givexSettings.RedemptionType)
                     {
                         case GivexRedemptionType.CashbackRedemption:
-                            job.AddLine(String.Format(Resources.MonetaryBalance, accrualByAmountGivexTransaction.MonetaryBalance));
+                            job.AddLine(String.Format(Properties.Resources.MonetaryBalance, accrualByAmountGivexTransaction.MonetaryBalance));
                             break;
                         case GivexRedemptionType.PointRedemption:
-                            job.AddLine(String.Format(Resources.PointsBalance, accrualByAmountGivexTransaction.PointsBalance));
+                            job.AddLine(String.Format(Properties.Resources.PointsBalance, accrualByAmountGivexTransaction.PointsBalance));
                             break;
                     }
                 }
@@ -493,7 +494,7 @@ namespace Pos.Loyalty.Givex
                 // any prompt is shown.
                 if (!string.IsNullOrEmpty(order.CustomerAccountNumber))
                 {
-                    throw new LoyaltyException(Resources.CustomerAlreadyAssigned);
+                    throw new LoyaltyException(Properties.Resources.CustomerAlreadyAssigned);
                 }
 
                 decimal pointsBalance;
@@ -513,11 +514,11 @@ namespace Pos.Loyalty.Givex
                     {
                         if (_givexSettings.RedemptionType == GivexRedemptionType.CashbackRedemption)
                         {
-                            PosClientMessageBox.Show(string.Format(Resources.PointsAndMonetaryBalance, pointsBalance, monetaryBalance), (int)DialogButtons.OK);
+                            PosClientMessageBox.Show(string.Format(Properties.Resources.PointsAndMonetaryBalance, pointsBalance, monetaryBalance), (int)DialogButtons.OK);
                         }
                         else
                         {
-                            PosClientMessageBox.Show(string.Format(Resources.PointsBalance, pointsBalance), (int)DialogButtons.OK);
+                            PosClientMessageBox.Show(string.Format(Properties.Resources.PointsBalance, pointsBalance), (int)DialogButtons.OK);
                         }
                     }
                 }
@@ -557,7 +558,7 @@ namespace Pos.Loyalty.Givex
         {
             MerchandiseCreditResponse response = null;
 
-            WindowController.PerformWaitAction(Resources.CreditingLoyaltyAccount, () =>
+            WindowController.PerformWaitAction(Properties.Resources.CreditingLoyaltyAccount, () =>
             {
                 response = _givexProxy.MerchandiseCredit(new MerchandiseCreditRequest(_givexSettings.Username, _givexSettings.Password, customerAccount, amount));
             });
@@ -619,7 +620,7 @@ namespace Pos.Loyalty.Givex
             // balance.
             if (_givexSettings.LoyaltyDiscounts.Count != 1)
             {
-                PosClientMessageBox.Show(Resources.OnlyOneDiscountAllowed, (int)DialogButtons.OK);
+                PosClientMessageBox.Show(Properties.Resources.OnlyOneDiscountAllowed, (int)DialogButtons.OK);
                 return;
             }
 
@@ -627,7 +628,7 @@ namespace Pos.Loyalty.Givex
             Discount selectedDiscount;
             if (!_clientInterface.Discounts.TryGetValue(loyaltyDiscount.DiscountId, out selectedDiscount) || !selectedDiscount.MustEnterAmount)
             {
-                PosClientMessageBox.Show(Resources.ThereAreNoQualifiedDiscountsConfigured, (int)DialogButtons.OK);
+                PosClientMessageBox.Show(Properties.Resources.ThereAreNoQualifiedDiscountsConfigured, (int)DialogButtons.OK);
                 return;
             }
 
@@ -640,7 +641,7 @@ namespace Pos.Loyalty.Givex
                 {
                     itemIds.AddRange(_ownerWindow.GetSelectedItems().Select(x => x.Id));
                 }
-                _orderingFunctionHelper.ApplyDiscount(orderToApplyDiscount, String.Format(Resources.EnterDiscountAmountNotExceedingAccountBalance, monetaryBalance), selectedDiscount, 0, monetaryBalance, itemIds, (int)DialogButtons.OK, DiscountSource.Loyalty, orderToApplyDiscount.CustomerAccountNumber);
+                _orderingFunctionHelper.ApplyDiscount(orderToApplyDiscount, String.Format(Properties.Resources.EnterDiscountAmountNotExceedingAccountBalance, monetaryBalance), selectedDiscount, 0, monetaryBalance, itemIds, (int)DialogButtons.OK, DiscountSource.Loyalty, orderToApplyDiscount.CustomerAccountNumber);
             }
             catch (ClientException e)
             {
@@ -659,7 +660,7 @@ namespace Pos.Loyalty.Givex
             // Checked before Min below, because Min on an empty sequence throws.
             if (_loyaltyDiscountsByDiscountId.Count == 0)
             {
-                throw new LoyaltyException(Resources.NoEligibleRewardsAvailable);
+                throw new LoyaltyException(Properties.Resources.NoEligibleRewardsAvailable);
             }
 
             // Points already committed to rewards on this order are subtracted before offering
@@ -670,7 +671,7 @@ namespace Pos.Loyalty.Givex
             decimal minDiscountPoints = _loyaltyDiscountsByDiscountId.Values.Min(i => i.PointValue);
             if (total < minDiscountPoints)
             {
-                throw new LoyaltyException(Resources.NoEligibleRewardsAvailable);
+                throw new LoyaltyException(Properties.Resources.NoEligibleRewardsAvailable);
             }
 
             var points = PromptDiscountsForPointRedemption(total, orderToApplyDiscount.Refund);
@@ -694,7 +695,7 @@ namespace Pos.Loyalty.Givex
                     {
                         itemIds = new IdList(_ownerWindow.GetSelectedItems().Select(x => x.Id));
                     }
-                    _orderingFunctionHelper.ApplyDiscount(orderToApplyDiscount, Resources.EnterDiscountAmount, discount, 0, null, itemIds, (int)DialogButtons.OK, DiscountSource.Loyalty, orderToApplyDiscount.CustomerAccountNumber);
+                    _orderingFunctionHelper.ApplyDiscount(orderToApplyDiscount, Properties.Resources.EnterDiscountAmount, discount, 0, null, itemIds, (int)DialogButtons.OK, DiscountSource.Loyalty, orderToApplyDiscount.CustomerAccountNumber);
                 }
                 catch (ClientException e)
                 {
@@ -718,7 +719,7 @@ namespace Pos.Loyalty.Givex
             {
                 var discountItem = _clientInterface.Discounts[discount.DiscountId];
 
-                var choice = new ButtonChoice(String.Format(Resources.LoyaltyDiscountText, discountItem.Name, discount.PointValue), discount);
+                var choice = new ButtonChoice(String.Format(Properties.Resources.LoyaltyDiscountText, discountItem.Name, discount.PointValue), discount);
 
                 if (!isRefund)
                 {
@@ -733,16 +734,16 @@ namespace Pos.Loyalty.Givex
 
             // On refunds the balance is not shown and no reward is disabled, because refunds skip
             // the balance checks above.
-            string windowTitle = Resources.DiscountSelectionWindowTitleNoBalance;
+            string windowTitle = Properties.Resources.DiscountSelectionWindowTitleNoBalance;
             if (!isRefund)
             {
                 if (options.Any(i => ((GivexLoyaltyDiscount)i.Tag).PointValue <= pointBalance))
                 {
-                    windowTitle = string.Format(Resources.DiscountSelectionWindowTitleWithBalance, pointBalance.ToString("F"));
+                    windowTitle = string.Format(Properties.Resources.DiscountSelectionWindowTitleWithBalance, pointBalance.ToString("F"));
                 }
                 else
                 {
-                    windowTitle = Resources.NoEligibleRewardsAvailable;
+                    windowTitle = Properties.Resources.NoEligibleRewardsAvailable;
                 }
             }
 
@@ -755,7 +756,7 @@ namespace Pos.Loyalty.Givex
                         {
                             return true;
                         }
-                        PosClientMessageBox.Show(Resources.InsufficientPointBalance, (int)DialogButtons.OK);
+                        PosClientMessageBox.Show(Properties.Resources.InsufficientPointBalance, (int)DialogButtons.OK);
                         return false;
                     },
                 SelectionRequired = true,
@@ -787,7 +788,7 @@ namespace Pos.Loyalty.Givex
 
             if (!IsCardValid(_givexSettings, accountNumber))
             {
-                PosClientMessageBox.Show(Resources.InvalidLoyaltyCard, (int)DialogButtons.OK);
+                PosClientMessageBox.Show(Properties.Resources.InvalidLoyaltyCard, (int)DialogButtons.OK);
                 return false;
             }
 
@@ -803,7 +804,7 @@ namespace Pos.Loyalty.Givex
 
                 if (string.IsNullOrEmpty(order.CustomerAccountNumber))
                 {
-                    throw new LoyaltyException(Resources.CustomerIsNotAssigned);
+                    throw new LoyaltyException(Properties.Resources.CustomerIsNotAssigned);
                 }
 
                 decimal pointsBalance;
@@ -840,10 +841,10 @@ namespace Pos.Loyalty.Givex
                 Action<string, decimal, decimal, decimal> cancelTransaction = (givexReferencenumber, amount, units, points) =>
                         {
                             PointsCancelResponse cancelResponse = null;
-                            WindowController.PerformWaitAction(Resources.DebitingLoyaltyAccount, () => cancelResponse = _givexProxy.PointsCancel(new PointsCancelRequest(_givexSettings.Username, _givexSettings.Password, order.CustomerAccountNumber, amount, units, points, givexReferencenumber)));
+                            WindowController.PerformWaitAction(Properties.Resources.DebitingLoyaltyAccount, () => cancelResponse = _givexProxy.PointsCancel(new PointsCancelRequest(_givexSettings.Username, _givexSettings.Password, order.CustomerAccountNumber, amount, units, points, givexReferencenumber)));
                             if (cancelResponse == null)
                             {
-                                throw new LoyaltyException(Resources.FailureCancelingLoyaltyPoints);
+                                throw new LoyaltyException(Properties.Resources.FailureCancelingLoyaltyPoints);
                             }
                             if (cancelResponse.ResultCode != ResultCode.Success)
                             {
@@ -870,7 +871,7 @@ namespace Pos.Loyalty.Givex
                     MerchandiseCreditResponse response = MerchandiseCredit(order.CustomerAccountNumber, cashBackRedemptionTransaction.Amount);
                     if (response == null)
                     {
-                        throw new LoyaltyException(Resources.FailureCancelingLoyaltyPoints);
+                        throw new LoyaltyException(Properties.Resources.FailureCancelingLoyaltyPoints);
                     }
                     if (response.ResultCode != ResultCode.Success)
                     {
@@ -904,7 +905,7 @@ namespace Pos.Loyalty.Givex
                     MerchandiseCreditResponse response = MerchandiseCredit(order.CustomerAccountNumber, -merchantCreditTransaction.Amount);
                     if (response == null)
                     {
-                        throw new LoyaltyException(Resources.FailureCancelingLoyaltyPoints);
+                        throw new LoyaltyException(Properties.Resources.FailureCancelingLoyaltyPoints);
                     }
                     if (response.ResultCode != ResultCode.Success)
                     {
@@ -924,7 +925,7 @@ namespace Pos.Loyalty.Givex
         {
             try
             {
-                PosClientMessageBox.Show(Resources.CardsReplacementIsNotSupported, (int)DialogButtons.OK);
+                PosClientMessageBox.Show(Properties.Resources.CardsReplacementIsNotSupported, (int)DialogButtons.OK);
             }
             catch (Exception exception)
             {
@@ -939,10 +940,10 @@ namespace Pos.Loyalty.Givex
         internal void RetrieveLoyaltyAccountBalanceOrShowErrorMessage(string accountNumber, out decimal pointsBalance, out decimal monetaryBalance)
         {
             BalanceResponse response = null;
-            WindowController.PerformWaitAction(Resources.RequestingLoyaltyBalance, () => response = _givexProxy.Balance(new BalanceRequest(_givexSettings.Username, _givexSettings.Password, accountNumber, null)));
+            WindowController.PerformWaitAction(Properties.Resources.RequestingLoyaltyBalance, () => response = _givexProxy.Balance(new BalanceRequest(_givexSettings.Username, _givexSettings.Password, accountNumber, null)));
             if (response == null)
             {
-                throw new LoyaltyException(Resources.FailureRequestingLoyaltyAccountBalance);
+                throw new LoyaltyException(Properties.Resources.FailureRequestingLoyaltyAccountBalance);
             }
             if (response.ResultCode != ResultCode.Success)
             {
@@ -951,12 +952,12 @@ namespace Pos.Loyalty.Givex
 
             if (!decimal.TryParse(response.PointsBalance, out pointsBalance))
             {
-                throw new LoyaltyException(Resources.InvalidAccountPointsBalance);
+                throw new LoyaltyException(Properties.Resources.InvalidAccountPointsBalance);
             }
 
             if (!decimal.TryParse(response.CertificateBalance, out monetaryBalance))
             {
-                throw new LoyaltyException(Resources.InvalidAccountMonetaryBalance);
+                throw new LoyaltyException(Properties.Resources.InvalidAccountMonetaryBalance);
             }
         }
 

@@ -1,3 +1,5 @@
+using Pos.State.Ordering;
+
 namespace Pos.Windows
 {
     /// <summary>
@@ -5,5 +7,9 @@ namespace Pos.Windows
     /// </summary>
     public class PosMainWindow : PosBaseWindow
     {
+        /// <summary>
+        /// The order items selected on the window's order list; none on a window without one.
+        /// </summary>
+        public virtual OrderItems GetSelectedItems() => new OrderItems();
     }
 }

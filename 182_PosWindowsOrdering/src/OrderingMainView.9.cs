@@ -256,7 +256,7 @@ namespace Pos.Windows.Ordering
         protected OrderGiftCards GetSelectedGiftCardItems() => this.OrderList?.GetSelectedGiftCardItems() ?? new OrderGiftCards();
 
         /// <inheritdoc cref="IOrderingMainView.GetSelectedItems"/>
-        public OrderItems GetSelectedItems() => this.OrderList?.GetSelectedItems() ?? new OrderItems();
+        public override OrderItems GetSelectedItems() => this.OrderList?.GetSelectedItems() ?? new OrderItems();
 
         /// <summary>
         /// Filters the given selected OrderItem objects for ordering and determines

@@ -1,4 +1,5 @@
 using Syrator.Core;
+using Pos.Utilities;
 using Pos.State;
 using Pos.State.Ordering;
 using System.Collections.Generic;

@@ -9,6 +9,7 @@ namespace Pos.Loyalty.Fenletec.Response
         points_unlock_redeemables,
         points,
         visit,
-        none
+        none,
+        amount
     }
 }

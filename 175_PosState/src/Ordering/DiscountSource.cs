@@ -12,5 +12,8 @@ namespace Pos.State.Ordering
         RelevantLoyalty = 4,
         LoyaltyProgram = 5,
         Loyalty,
+        External,
+        Internal,
+        PaymentDevice,
     }
 }
