@@ -1,6 +1,6 @@
 // Stand-in for the Beanstalk loyalty web service that the single-use promotion providers of
 // 174_PosSingleUsePromotions call (member offers and serialized coupons: inquire, finalize check,
-// redeem, unredeem). A small HTTP server on loopback (HttpListener) with basic authentication,
+// redeem, unredeem) and the loyalty plug-in 148 calls (identify member, redeem offers). A small HTTP server on loopback (HttpListener) with basic authentication,
 // holding its members, offers and coupons in memory. Only the endpoints and fields the providers
 // use are served.
 using System;
@@ -32,6 +32,7 @@ namespace Stubs.Beanstalk
         }
 
         private readonly Dictionary<string, List<MemberOffer>> _memberOffers = new Dictionary<string, List<MemberOffer>>();
+        private readonly Dictionary<string, Dictionary<string, object>> _members = new Dictionary<string, Dictionary<string, object>>();
         private readonly Dictionary<string, Coupon> _coupons = new Dictionary<string, Coupon>();
         private readonly HashSet<string> _finalizedChecks = new HashSet<string>();
         private readonly HttpListener _listener = new HttpListener();
@@ -67,6 +68,18 @@ namespace Stubs.Beanstalk
                 }
 
                 offers.Add(new MemberOffer { MembersOfferId = membersOfferId, OfferCode = offerCode });
+            }
+        }
+
+        /// <summary>A member that the loyalty identifier (phone or card) identifies.</summary>
+        public void AddMember(string loyaltyIdentifier, int memberId, string firstName, string lastName, int points)
+        {
+            lock (_memberOffers)
+            {
+                _members[loyaltyIdentifier] = new Dictionary<string, object>
+                {
+                    { "member_id", memberId }, { "first_name", firstName }, { "last_name", lastName }, { "points", points }
+                };
             }
         }
 
@@ -143,6 +156,10 @@ namespace Stubs.Beanstalk
                 {
                     InquireMember(context, parameters["loyaltyIdentifier"]);
                 }
+                else if (method == "GET" && path == "/memberoffers/identifymember")
+                {
+                    IdentifyMember(context, parameters["loyaltyIdentifier"]);
+                }
                 else if (method == "POST" && path == "/checkfinalization")
                 {
                     var check = _json.Deserialize<Dictionary<string, object>>(body);
@@ -152,8 +169,20 @@ namespace Stubs.Beanstalk
                 else if (method == "PUT" && path == "/memberoffers/redeemed")
                 {
                     var redeem = _json.Deserialize<Dictionary<string, object>>(body);
-                    var ids = ((System.Collections.IEnumerable)redeem["membersOfferIds"]).Cast<object>().Select(Convert.ToInt32);
-                    RedeemMemberOffer(context, Convert.ToString(redeem["loyaltyIdentifier"]), ids.First());
+                    // The promotion providers send loyaltyIdentifier/membersOfferIds; the loyalty
+                    // plug-in sends membersLoyaltyCardId/offers (all of them redeemed at once).
+                    var single = redeem.ContainsKey("membersOfferIds");
+                    var ids = ((System.Collections.IEnumerable)redeem[single ? "membersOfferIds" : "offers"]).Cast<object>().Select(Convert.ToInt32).ToList();
+                    var member = Convert.ToString(redeem[single ? "loyaltyIdentifier" : "membersLoyaltyCardId"]);
+                    if (!single && _memberOffers.TryGetValue(member, out var held) && ids.Count > 0 && ids.All(id => held.Any(o => o.MembersOfferId == id && !o.Redeemed)))
+                    {
+                        held.Where(o => ids.Contains(o.MembersOfferId)).ToList().ForEach(o => o.Redeemed = true);
+                        Reply(context, 200, new Dictionary<string, object> { { "CUSTOM_MESSAGE", "REDEEMED_SUCCESS" } });
+                    }
+                    else
+                    {
+                        RedeemMemberOffer(context, member, ids.FirstOrDefault());
+                    }
                 }
                 else if (method == "PUT" && path == "/memberoffers/unredeem")
                 {
@@ -191,6 +220,22 @@ namespace Stubs.Beanstalk
                 .Select(o => new Dictionary<string, object> { { "membersOfferId", o.MembersOfferId }, { "offerCode", o.OfferCode } })
                 .ToList();
             Reply(context, 200, new Dictionary<string, object> { { "offers", liveOffers } });
+        }
+
+        private void IdentifyMember(HttpListenerContext context, string loyaltyIdentifier)
+        {
+            if (loyaltyIdentifier == null || !_members.TryGetValue(loyaltyIdentifier, out var member))
+            {
+                Reply(context, 200, new Dictionary<string, object> { { "ERROR", "MEMBER_NOT_FOUND" }, { "member_id", 0 } });
+                return;
+            }
+
+            var reply = new Dictionary<string, object>(member);
+            reply["offers"] = (_memberOffers.TryGetValue(loyaltyIdentifier, out var offers) ? offers : new List<MemberOffer>())
+                .Where(o => !o.Redeemed)
+                .Select(o => new Dictionary<string, object> { { "members_offer_id", o.MembersOfferId }, { "offer_code", o.OfferCode.ToString() }, { "msg", "Offer " + o.OfferCode } })
+                .ToList();
+            Reply(context, 200, reply);
         }
 
         private void RedeemMemberOffer(HttpListenerContext context, string loyaltyIdentifier, int membersOfferId)
