@@ -35,6 +35,22 @@ namespace Enterprise.Tests.PosSettings
         }
 
         [Fact]
+        public void ADefaultLocationWithItsOptionsComesBackFromItsNodeForm()
+        {
+            var locationId = Guid.NewGuid();
+            var settings = new LocationSettings { LocationId = locationId };
+            settings.Options.Payment.Rounding.RoundingMethod = RoundingMethod.Nearest;
+
+            var node = new LocationToNodeSettingsConverter(locationId, settings).Execute();
+
+            Assert.Equal(Pos.Settings.RoundingMethod.Nearest, node.Options.Payment.Rounding.RoundingMethod);
+
+            var back = new NodeToLocationSettingsConverter(node, locationId).Execute();
+
+            Assert.Equal(RoundingMethod.Nearest, back.Options.Payment.Rounding.RoundingMethod);
+        }
+
+        [Fact]
         public void AChangesetTakesTheNodeNamesAndComesBack()
         {
             var discount = new EditItem();

@@ -162,6 +162,15 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.ProcessorType.WorldPayGlobal:
 					return CreditProcessor.WorldPayGlobal;
 
+				case Pos.ProcessorType.DrameMex:
+					return CreditProcessor.DrameMex;
+
+				case Pos.ProcessorType.GlobalPayments:
+					return CreditProcessor.GlobalPayments;
+
+				case Pos.ProcessorType.IPCommerce:
+					return CreditProcessor.IPCommerce;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException<Pos.ProcessorType>(value);
 			}
@@ -395,6 +404,18 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.OptionsFontSize.XLarge:
 					return OptionsFontSize.XLarge;
 
+				case Pos.OptionsFontSize.Standard:
+					return OptionsFontSize.Standard;
+
+				case Pos.OptionsFontSize.DoubleHeight:
+					return OptionsFontSize.DoubleHeight;
+
+				case Pos.OptionsFontSize.DoubleWidth:
+					return OptionsFontSize.DoubleWidth;
+
+				case Pos.OptionsFontSize.DoubleHeightWidth:
+					return OptionsFontSize.DoubleHeightWidth;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException<Pos.OptionsFontSize>(value);
 			}
@@ -413,6 +434,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.FontTypeface.CnnCaptionTypeface:
 					return FontTypeface.Cnn;
+
+				case Pos.FontTypeface.Normal:
+					return FontTypeface.Normal;
+
+				case Pos.FontTypeface.Bold:
+					return FontTypeface.Bold;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException<Pos.FontTypeface>(value);
@@ -434,6 +461,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.FontColor.Blue:
 					return FontColor.Blue;
+
+				case Pos.FontColor.Normal:
+					return FontColor.Normal;
+
+				case Pos.FontColor.Reverse:
+					return FontColor.Reverse;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException<Pos.FontColor>(value);
@@ -583,6 +616,18 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.OptionsFontSize.XLarge:
 					return OptionsFontSize.XLarge;
 
+				case Pos.OptionsFontSize.Standard:
+					return OptionsFontSize.Standard;
+
+				case Pos.OptionsFontSize.DoubleHeight:
+					return OptionsFontSize.DoubleHeight;
+
+				case Pos.OptionsFontSize.DoubleWidth:
+					return OptionsFontSize.DoubleWidth;
+
+				case Pos.OptionsFontSize.DoubleHeightWidth:
+					return OptionsFontSize.DoubleHeightWidth;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException<Pos.OptionsFontSize>(value);
 			}
@@ -600,6 +645,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.FontTypeface.CnnCaptionTypeface:
 					return FontTypeface.Cnn;
+
+				case Pos.FontTypeface.Normal:
+					return FontTypeface.Normal;
+
+				case Pos.FontTypeface.Bold:
+					return FontTypeface.Bold;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException<Pos.FontTypeface>(value);
@@ -631,6 +682,18 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.ChitType.Standard2100:
 					return ChitType.Standard2100;
 
+				case Pos.ChitType.SummaryChit:
+					return ChitType.SummaryChit;
+
+				case Pos.ChitType.SingleChit:
+					return ChitType.SingleChit;
+
+				case Pos.ChitType.Both:
+					return ChitType.Both;
+
+				case Pos.ChitType.Bag:
+					return ChitType.Bag;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException<Pos.ChitType>(value);
 			}
@@ -652,6 +715,12 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.ChitOrderEntryPrintStyle.Underline:
 					return ChitOrderEntryPrintStyle.Underline;
 
+				case Pos.ChitOrderEntryPrintStyle.Red:
+					return ChitOrderEntryPrintStyle.Red;
+
+				case Pos.ChitOrderEntryPrintStyle.Reverse:
+					return ChitOrderEntryPrintStyle.Reverse;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException<Pos.ChitOrderEntryPrintStyle>(value);
 			}
@@ -672,6 +741,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.ChitOrderNameLocation.Top:
 					return ChitOrderNameLocation.Top;
+
+				case Pos.ChitOrderNameLocation.Bottom:
+					return ChitOrderNameLocation.Bottom;
+
+				case Pos.ChitOrderNameLocation.Both:
+					return ChitOrderNameLocation.Both;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException<Pos.ChitOrderNameLocation>(value);

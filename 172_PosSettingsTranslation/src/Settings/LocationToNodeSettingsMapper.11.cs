@@ -320,6 +320,12 @@ namespace Pos.Settings.Translation.Settings
                     return LoyaltyProvider.StoredPaymentFirst;
                 case Pos.LoyaltyProvider.StoredPaymentOnly:
                     return LoyaltyProvider.StoredPaymentOnly;
+                case Pos.LoyaltyProvider.Syrator:
+                    return LoyaltyProvider.Syrator;
+                case Pos.LoyaltyProvider.Beanstalk:
+                    return LoyaltyProvider.Beanstalk;
+                case Pos.LoyaltyProvider.SessionM:
+                    return LoyaltyProvider.SessionM;
                 default:
                     // Every source value needs its own case, including None. A value added to
                     // Pos.LoyaltyProvider without a case here fails the whole translation rather
@@ -418,6 +424,8 @@ namespace Pos.Settings.Translation.Settings
                     return ExternalPaymentProcessor.FenletecPayments;
                 case Pos.ExternalProcessorType.None:
                     return ExternalPaymentProcessor.None;
+                case Pos.ExternalProcessorType.Fenletec:
+                    return ExternalPaymentProcessor.Fenletec;
                 default:
                     // An unknown processor throws here, before CreateExternalPaymentOptions
                     // reaches its own switch.

@@ -23,6 +23,15 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.AutoPrintType.NotApplicable:
                     return AutoPrintType.NotApplicable;
 
+                case Pos.AutoPrintType.Never:
+                    return AutoPrintType.Never;
+
+                case Pos.AutoPrintType.Immediate:
+                    return AutoPrintType.Immediate;
+
+                case Pos.AutoPrintType.OnSend:
+                    return AutoPrintType.OnSend;
+
                 default:
                     // The exception is built by a shared helper that is given the source enum
                     // type. That keeps the error naming the configuration-side type.
@@ -43,6 +52,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.AutoSelectComboItemIndexChoiceType.FirstComboItem:
                     return AutoSelectComboItemIndexChoice.FirstComboItem;
+
+                case Pos.AutoSelectComboItemIndexChoiceType.First:
+                    return AutoSelectComboItemIndexChoice.First;
+
+                case Pos.AutoSelectComboItemIndexChoiceType.Last:
+                    return AutoSelectComboItemIndexChoice.Last;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.AutoSelectComboItemIndexChoiceType>(value);
@@ -66,6 +81,12 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.BackgroundImageDisplayMode.Tile:
                     return BackgroundImageDisplayMode.Tile;
 
+                case Pos.BackgroundImageDisplayMode.None:
+                    return BackgroundImageDisplayMode.None;
+
+                case Pos.BackgroundImageDisplayMode.SizeToFit:
+                    return BackgroundImageDisplayMode.SizeToFit;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.BackgroundImageDisplayMode>(value);
             }
@@ -87,6 +108,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.BackgroundType.Gradient:
                     return BackgroundType.Gradient;
+
+                case Pos.BackgroundType.ImageFile:
+                    return BackgroundType.ImageFile;
+
+                case Pos.BackgroundType.BorderFill:
+                    return BackgroundType.BorderFill;
+
+                case Pos.BackgroundType.None:
+                    return BackgroundType.None;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.BackgroundType>(value);
@@ -116,6 +146,18 @@ namespace Pos.Settings.Translation.Settings
                 case Syrator.Hardware.BarCodeReaderType.VendorSerialScan:
                     return BarcodeReaderType.VendorSerialScan;
 
+                case Syrator.Hardware.BarCodeReaderType.None:
+                    return BarcodeReaderType.None;
+
+                case Syrator.Hardware.BarCodeReaderType.Serial:
+                    return BarcodeReaderType.Serial;
+
+                case Syrator.Hardware.BarCodeReaderType.Wedge:
+                    return BarcodeReaderType.Wedge;
+
+                case Syrator.Hardware.BarCodeReaderType.OPOS:
+                    return BarcodeReaderType.OPOS;
+
                 default:
                     // The exception is typed with the hardware enum, because that is the type the
                     // value arrived as.
@@ -143,6 +185,18 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.BogoPricingMethod.AutoApply:
                     return BogoPricingMethod.AutoApply;
 
+                case Pos.BogoPricingMethod.Free:
+                    return BogoPricingMethod.Free;
+
+                case Pos.BogoPricingMethod.DiscountedPrice:
+                    return BogoPricingMethod.DiscountedPrice;
+
+                case Pos.BogoPricingMethod.PercentDiscount:
+                    return BogoPricingMethod.PercentDiscount;
+
+                case Pos.BogoPricingMethod.DollarDiscount:
+                    return BogoPricingMethod.DollarDiscount;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.BogoPricingMethod>(value);
             }
@@ -163,6 +217,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.BorderType.Background:
                     return BorderType.Background;
+
+                case Pos.BorderType.None:
+                    return BorderType.None;
+
+                case Pos.BorderType.TwoDimensional:
+                    return BorderType.TwoDimensional;
+
+                case Pos.BorderType.ThreeDimensional:
+                    return BorderType.ThreeDimensional;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.BorderType>(value);
@@ -699,6 +762,513 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.ButtonBehavior.PrintLastReceipt:
                     return ButtonBehavior.PrintLastReceipt;
 
+                case Pos.ButtonBehavior.NewOrder:
+                    return ButtonBehavior.NewOrder;
+
+                case Pos.ButtonBehavior.OrderItem:
+                    return ButtonBehavior.OrderItem;
+
+                case Pos.ButtonBehavior.Quantity:
+                    return ButtonBehavior.Quantity;
+
+                case Pos.ButtonBehavior.PrintOrder:
+                    return ButtonBehavior.PrintOrder;
+
+                case Pos.ButtonBehavior.Clear:
+                    return ButtonBehavior.Clear;
+
+                case Pos.ButtonBehavior.ShowMessage:
+                    return ButtonBehavior.ShowMessage;
+
+                case Pos.ButtonBehavior.ExecuteScript:
+                    return ButtonBehavior.ExecuteScript;
+
+                case Pos.ButtonBehavior.Exit:
+                    return ButtonBehavior.Exit;
+
+                case Pos.ButtonBehavior.OpenPanels:
+                    return ButtonBehavior.OpenPanels;
+
+                case Pos.ButtonBehavior.Calibrate:
+                    return ButtonBehavior.Calibrate;
+
+                case Pos.ButtonBehavior.Shutdown:
+                    return ButtonBehavior.Shutdown;
+
+                case Pos.ButtonBehavior.Login:
+                    return ButtonBehavior.Login;
+
+                case Pos.ButtonBehavior.Logout:
+                    return ButtonBehavior.Logout;
+
+                case Pos.ButtonBehavior.Settings:
+                    return ButtonBehavior.Settings;
+
+                case Pos.ButtonBehavior.Repeat:
+                    return ButtonBehavior.Repeat;
+
+                case Pos.ButtonBehavior.ClearSelectedItems:
+                    return ButtonBehavior.ClearSelectedItems;
+
+                case Pos.ButtonBehavior.DeleteAll:
+                    return ButtonBehavior.DeleteAll;
+
+                case Pos.ButtonBehavior.NameOrder:
+                    return ButtonBehavior.NameOrder;
+
+                case Pos.ButtonBehavior.OrderModifier:
+                    return ButtonBehavior.OrderModifier;
+
+                case Pos.ButtonBehavior.ModifierCode:
+                    return ButtonBehavior.ModifierCode;
+
+                case Pos.ButtonBehavior.NextPerson:
+                    return ButtonBehavior.NextPerson;
+
+                case Pos.ButtonBehavior.Note:
+                    return ButtonBehavior.Note;
+
+                case Pos.ButtonBehavior.SmartItem:
+                    return ButtonBehavior.SmartItem;
+
+                case Pos.ButtonBehavior.SmartSelect:
+                    return ButtonBehavior.SmartSelect;
+
+                case Pos.ButtonBehavior.Tender:
+                    return ButtonBehavior.Tender;
+
+                case Pos.ButtonBehavior.CloseOrder:
+                    return ButtonBehavior.CloseOrder;
+
+                case Pos.ButtonBehavior.Hold:
+                    return ButtonBehavior.Hold;
+
+                case Pos.ButtonBehavior.Release:
+                    return ButtonBehavior.Release;
+
+                case Pos.ButtonBehavior.ManageDrawers:
+                    return ButtonBehavior.ManageDrawers;
+
+                case Pos.ButtonBehavior.Report:
+                    return ButtonBehavior.Report;
+
+                case Pos.ButtonBehavior.RecallNext:
+                    return ButtonBehavior.RecallNext;
+
+                case Pos.ButtonBehavior.RecallNextOpen:
+                    return ButtonBehavior.RecallNextOpen;
+
+                case Pos.ButtonBehavior.RecallPrevious:
+                    return ButtonBehavior.RecallPrevious;
+
+                case Pos.ButtonBehavior.CheckGiftCardBalance:
+                    return ButtonBehavior.CheckGiftCardBalance;
+
+                case Pos.ButtonBehavior.OpenCashDrawer:
+                    return ButtonBehavior.OpenCashDrawer;
+
+                case Pos.ButtonBehavior.Modify:
+                    return ButtonBehavior.Modify;
+
+                case Pos.ButtonBehavior.SendWithDestination:
+                    return ButtonBehavior.SendWithDestination;
+
+                case Pos.ButtonBehavior.SelectOrder:
+                    return ButtonBehavior.SelectOrder;
+
+                case Pos.ButtonBehavior.AssignCashDrawer:
+                    return ButtonBehavior.AssignCashDrawer;
+
+                case Pos.ButtonBehavior.EndOfDay:
+                    return ButtonBehavior.EndOfDay;
+
+                case Pos.ButtonBehavior.AdjustPayment:
+                    return ButtonBehavior.AdjustPayment;
+
+                case Pos.ButtonBehavior.AdjustTips:
+                    return ButtonBehavior.AdjustTips;
+
+                case Pos.ButtonBehavior.ExecuteMacro:
+                    return ButtonBehavior.ExecuteMacro;
+
+                case Pos.ButtonBehavior.Checkout:
+                    return ButtonBehavior.Checkout;
+
+                case Pos.ButtonBehavior.ClockIn:
+                    return ButtonBehavior.ClockIn;
+
+                case Pos.ButtonBehavior.ClockOut:
+                    return ButtonBehavior.ClockOut;
+
+                case Pos.ButtonBehavior.StartBreak:
+                    return ButtonBehavior.StartBreak;
+
+                case Pos.ButtonBehavior.EndBreak:
+                    return ButtonBehavior.EndBreak;
+
+                case Pos.ButtonBehavior.AddPanelsToScreen:
+                    return ButtonBehavior.AddPanelsToScreen;
+
+                case Pos.ButtonBehavior.ReroutePrinters:
+                    return ButtonBehavior.ReroutePrinters;
+
+                case Pos.ButtonBehavior.LookupCustomer:
+                    return ButtonBehavior.LookupCustomer;
+
+                case Pos.ButtonBehavior.NewCustomer:
+                    return ButtonBehavior.NewCustomer;
+
+                case Pos.ButtonBehavior.ReprintCreditDraft:
+                    return ButtonBehavior.ReprintCreditDraft;
+
+                case Pos.ButtonBehavior.RecallOrder:
+                    return ButtonBehavior.RecallOrder;
+
+                case Pos.ButtonBehavior.ReopenOrder:
+                    return ButtonBehavior.ReopenOrder;
+
+                case Pos.ButtonBehavior.SendOrderItems:
+                    return ButtonBehavior.SendOrderItems;
+
+                case Pos.ButtonBehavior.EnsureItemsSelected:
+                    return ButtonBehavior.EnsureItemsSelected;
+
+                case Pos.ButtonBehavior.UndoCheckout:
+                    return ButtonBehavior.UndoCheckout;
+
+                case Pos.ButtonBehavior.SplitOrder:
+                    return ButtonBehavior.SplitOrder;
+
+                case Pos.ButtonBehavior.ReprintCheckout:
+                    return ButtonBehavior.ReprintCheckout;
+
+                case Pos.ButtonBehavior.SetTaxExempt:
+                    return ButtonBehavior.SetTaxExempt;
+
+                case Pos.ButtonBehavior.Destination:
+                    return ButtonBehavior.Destination;
+
+                case Pos.ButtonBehavior.Promotion:
+                    return ButtonBehavior.Promotion;
+
+                case Pos.ButtonBehavior.ClearNote:
+                    return ButtonBehavior.ClearNote;
+
+                case Pos.ButtonBehavior.ClearCustomer:
+                    return ButtonBehavior.ClearCustomer;
+
+                case Pos.ButtonBehavior.PrintMemberSummary:
+                    return ButtonBehavior.PrintMemberSummary;
+
+                case Pos.ButtonBehavior.ReplaceCustomerCard:
+                    return ButtonBehavior.ReplaceCustomerCard;
+
+                case Pos.ButtonBehavior.EmployeeDiscount:
+                    return ButtonBehavior.EmployeeDiscount;
+
+                case Pos.ButtonBehavior.ManageFutureOrders:
+                    return ButtonBehavior.ManageFutureOrders;
+
+                case Pos.ButtonBehavior.SetFutureOrder:
+                    return ButtonBehavior.SetFutureOrder;
+
+                case Pos.ButtonBehavior.PromotionCode:
+                    return ButtonBehavior.PromotionCode;
+
+                case Pos.ButtonBehavior.ItemAvailability:
+                    return ButtonBehavior.ItemAvailability;
+
+                case Pos.ButtonBehavior.Combo:
+                    return ButtonBehavior.Combo;
+
+                case Pos.ButtonBehavior.AddOrder:
+                    return ButtonBehavior.AddOrder;
+
+                case Pos.ButtonBehavior.NameParty:
+                    return ButtonBehavior.NameParty;
+
+                case Pos.ButtonBehavior.CombineOrders:
+                    return ButtonBehavior.CombineOrders;
+
+                case Pos.ButtonBehavior.EditShifts:
+                    return ButtonBehavior.EditShifts;
+
+                case Pos.ButtonBehavior.ReprintAllCreditDrafts:
+                    return ButtonBehavior.ReprintAllCreditDrafts;
+
+                case Pos.ButtonBehavior.EditCustomer:
+                    return ButtonBehavior.EditCustomer;
+
+                case Pos.ButtonBehavior.CloseTable:
+                    return ButtonBehavior.CloseTable;
+
+                case Pos.ButtonBehavior.TablesScreen:
+                    return ButtonBehavior.TablesScreen;
+
+                case Pos.ButtonBehavior.OrderMenuItem:
+                    return ButtonBehavior.OrderMenuItem;
+
+                case Pos.ButtonBehavior.SetGuestCount:
+                    return ButtonBehavior.SetGuestCount;
+
+                case Pos.ButtonBehavior.TransferParty:
+                    return ButtonBehavior.TransferParty;
+
+                case Pos.ButtonBehavior.OpenPanelsWithSavedReturn:
+                    return ButtonBehavior.OpenPanelsWithSavedReturn;
+
+                case Pos.ButtonBehavior.RestorePanels:
+                    return ButtonBehavior.RestorePanels;
+
+                case Pos.ButtonBehavior.NewTable:
+                    return ButtonBehavior.NewTable;
+
+                case Pos.ButtonBehavior.NewTab:
+                    return ButtonBehavior.NewTab;
+
+                case Pos.ButtonBehavior.RewardHistory:
+                    return ButtonBehavior.RewardHistory;
+
+                case Pos.ButtonBehavior.UpdateTableStatus:
+                    return ButtonBehavior.UpdateTableStatus;
+
+                case Pos.ButtonBehavior.GreetParty:
+                    return ButtonBehavior.GreetParty;
+
+                case Pos.ButtonBehavior.ElectronicReceipt:
+                    return ButtonBehavior.ElectronicReceipt;
+
+                case Pos.ButtonBehavior.PrintLabel:
+                    return ButtonBehavior.PrintLabel;
+
+                case Pos.ButtonBehavior.SeatParty:
+                    return ButtonBehavior.SeatParty;
+
+                case Pos.ButtonBehavior.OpenStation:
+                    return ButtonBehavior.OpenStation;
+
+                case Pos.ButtonBehavior.CloseStation:
+                    return ButtonBehavior.CloseStation;
+
+                case Pos.ButtonBehavior.AssignServers:
+                    return ButtonBehavior.AssignServers;
+
+                case Pos.ButtonBehavior.AssignTables:
+                    return ButtonBehavior.AssignTables;
+
+                case Pos.ButtonBehavior.FastCash:
+                    return ButtonBehavior.FastCash;
+
+                case Pos.ButtonBehavior.SaveTab:
+                    return ButtonBehavior.SaveTab;
+
+                case Pos.ButtonBehavior.ShowOrderScreen:
+                    return ButtonBehavior.ShowOrderScreen;
+
+                case Pos.ButtonBehavior.ChangeLane:
+                    return ButtonBehavior.ChangeLane;
+
+                case Pos.ButtonBehavior.ToggleShowEmployeeNames:
+                    return ButtonBehavior.ToggleShowEmployeeNames;
+
+                case Pos.ButtonBehavior.ShowScreen:
+                    return ButtonBehavior.ShowScreen;
+
+                case Pos.ButtonBehavior.SetFutureOrderParameters:
+                    return ButtonBehavior.SetFutureOrderParameters;
+
+                case Pos.ButtonBehavior.OrderWeightedItems:
+                    return ButtonBehavior.OrderWeightedItems;
+
+                case Pos.ButtonBehavior.SetSection:
+                    return ButtonBehavior.SetSection;
+
+                case Pos.ButtonBehavior.ShowDefaultScreen:
+                    return ButtonBehavior.ShowDefaultScreen;
+
+                case Pos.ButtonBehavior.Charity:
+                    return ButtonBehavior.Charity;
+
+                case Pos.ButtonBehavior.Ingredients:
+                    return ButtonBehavior.Ingredients;
+
+                case Pos.ButtonBehavior.ChangeMenu:
+                    return ButtonBehavior.ChangeMenu;
+
+                case Pos.ButtonBehavior.SendParty:
+                    return ButtonBehavior.SendParty;
+
+                case Pos.ButtonBehavior.PrintLastOrder:
+                    return ButtonBehavior.PrintLastOrder;
+
+                case Pos.ButtonBehavior.PrintLastOrderCreditDrafts:
+                    return ButtonBehavior.PrintLastOrderCreditDrafts;
+
+                case Pos.ButtonBehavior.Surcharge:
+                    return ButtonBehavior.Surcharge;
+
+                case Pos.ButtonBehavior.ChangeSeat:
+                    return ButtonBehavior.ChangeSeat;
+
+                case Pos.ButtonBehavior.MoveParty:
+                    return ButtonBehavior.MoveParty;
+
+                case Pos.ButtonBehavior.EqualPayments:
+                    return ButtonBehavior.EqualPayments;
+
+                case Pos.ButtonBehavior.ClearCurrentParty:
+                    return ButtonBehavior.ClearCurrentParty;
+
+                case Pos.ButtonBehavior.OrderItemBySKU:
+                    return ButtonBehavior.OrderItemBySKU;
+
+                case Pos.ButtonBehavior.Deposit:
+                    return ButtonBehavior.Deposit;
+
+                case Pos.ButtonBehavior.CreditCard:
+                    return ButtonBehavior.CreditCard;
+
+                case Pos.ButtonBehavior.RerouteKitchenDisplay:
+                    return ButtonBehavior.RerouteKitchenDisplay;
+
+                case Pos.ButtonBehavior.RerouteKitchenQueue:
+                    return ButtonBehavior.RerouteKitchenQueue;
+
+                case Pos.ButtonBehavior.Substitute:
+                    return ButtonBehavior.Substitute;
+
+                case Pos.ButtonBehavior.AssignDeliveryOrder:
+                    return ButtonBehavior.AssignDeliveryOrder;
+
+                case Pos.ButtonBehavior.LookupItem:
+                    return ButtonBehavior.LookupItem;
+
+                case Pos.ButtonBehavior.TransferItems:
+                    return ButtonBehavior.TransferItems;
+
+                case Pos.ButtonBehavior.RedeemRewards:
+                    return ButtonBehavior.RedeemRewards;
+
+                case Pos.ButtonBehavior.ActivateLoyaltyCard:
+                    return ButtonBehavior.ActivateLoyaltyCard;
+
+                case Pos.ButtonBehavior.EditCheckout:
+                    return ButtonBehavior.EditCheckout;
+
+                case Pos.ButtonBehavior.SaveCardToParty:
+                    return ButtonBehavior.SaveCardToParty;
+
+                case Pos.ButtonBehavior.StartBank:
+                    return ButtonBehavior.StartBank;
+
+                case Pos.ButtonBehavior.PaymentDevice:
+                    return ButtonBehavior.PaymentDevice;
+
+                case Pos.ButtonBehavior.SetLogin:
+                    return ButtonBehavior.SetLogin;
+
+                case Pos.ButtonBehavior.SetPartyContactData:
+                    return ButtonBehavior.SetPartyContactData;
+
+                case Pos.ButtonBehavior.ManagePaymentDevice:
+                    return ButtonBehavior.ManagePaymentDevice;
+
+                case Pos.ButtonBehavior.DynamicIncludedModifier:
+                    return ButtonBehavior.DynamicIncludedModifier;
+
+                case Pos.ButtonBehavior.DailyDeposit:
+                    return ButtonBehavior.DailyDeposit;
+
+                case Pos.ButtonBehavior.BreakCombo:
+                    return ButtonBehavior.BreakCombo;
+
+                case Pos.ButtonBehavior.MakeCombo:
+                    return ButtonBehavior.MakeCombo;
+
+                case Pos.ButtonBehavior.ChangeItemSize:
+                    return ButtonBehavior.ChangeItemSize;
+
+                case Pos.ButtonBehavior.ExecutePaymentDeviceAction:
+                    return ButtonBehavior.ExecutePaymentDeviceAction;
+
+                case Pos.ButtonBehavior.DynamicComponentItem:
+                    return ButtonBehavior.DynamicComponentItem;
+
+                case Pos.ButtonBehavior.ValidateCombos:
+                    return ButtonBehavior.ValidateCombos;
+
+                case Pos.ButtonBehavior.SystemInformation:
+                    return ButtonBehavior.SystemInformation;
+
+                case Pos.ButtonBehavior.EnterLoyaltyCode:
+                    return ButtonBehavior.EnterLoyaltyCode;
+
+                case Pos.ButtonBehavior.BankDeposit:
+                    return ButtonBehavior.BankDeposit;
+
+                case Pos.ButtonBehavior.ToggleOrderListSelection:
+                    return ButtonBehavior.ToggleOrderListSelection;
+
+                case Pos.ButtonBehavior.ReprioritizeKitchenOrder:
+                    return ButtonBehavior.ReprioritizeKitchenOrder;
+
+                case Pos.ButtonBehavior.CombineItems:
+                    return ButtonBehavior.CombineItems;
+
+                case Pos.ButtonBehavior.ChangeKitchenLoadBalancing:
+                    return ButtonBehavior.ChangeKitchenLoadBalancing;
+
+                case Pos.ButtonBehavior.EditSentItems:
+                    return ButtonBehavior.EditSentItems;
+
+                case Pos.ButtonBehavior.EditSentItem:
+                    return ButtonBehavior.EditSentItem;
+
+                case Pos.ButtonBehavior.OverrideOrderConfirmationDisplay:
+                    return ButtonBehavior.OverrideOrderConfirmationDisplay;
+
+                case Pos.ButtonBehavior.CompCard:
+                    return ButtonBehavior.CompCard;
+
+                case Pos.ButtonBehavior.ShowOrderConfirmationDisplayConfigScreen:
+                    return ButtonBehavior.ShowOrderConfirmationDisplayConfigScreen;
+
+                case Pos.ButtonBehavior.ClaimOrderConfirmationDisplay:
+                    return ButtonBehavior.ClaimOrderConfirmationDisplay;
+
+                case Pos.ButtonBehavior.UsePaidOrderSequencing:
+                    return ButtonBehavior.UsePaidOrderSequencing;
+
+                case Pos.ButtonBehavior.VehicleIDPanel:
+                    return ButtonBehavior.VehicleIDPanel;
+
+                case Pos.ButtonBehavior.FinishFutureOrder:
+                    return ButtonBehavior.FinishFutureOrder;
+
+                case Pos.ButtonBehavior.SelectCombo:
+                    return ButtonBehavior.SelectCombo;
+
+                case Pos.ButtonBehavior.ShowOpenOrdersScreen:
+                    return ButtonBehavior.ShowOpenOrdersScreen;
+
+                case Pos.ButtonBehavior.DynamicClockInOut:
+                    return ButtonBehavior.DynamicClockInOut;
+
+                case Pos.ButtonBehavior.DynamicLogInOut:
+                    return ButtonBehavior.DynamicLogInOut;
+
+                case Pos.ButtonBehavior.DynamicStartEndBreak:
+                    return ButtonBehavior.DynamicStartEndBreak;
+
+                case Pos.ButtonBehavior.GoToHomeScreen:
+                    return ButtonBehavior.GoToHomeScreen;
+
+                case Pos.ButtonBehavior.AutoSplitOrderBySeat:
+                    return ButtonBehavior.AutoSplitOrderBySeat;
+
+                case Pos.ButtonBehavior.OrderConfirmationDisplaySelection:
+                    return ButtonBehavior.OrderConfirmationDisplaySelection;
+
                 default:
                     // An undefined numeric value, such as one cast from an integer, reaches this
                     // point and throws.
@@ -738,6 +1308,30 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.ButtonStyleType.ComboCoupon:
                     return ButtonStyle.ComboCoupon;
 
+                case Pos.ButtonStyleType.Flat:
+                    return ButtonStyle.Flat;
+
+                case Pos.ButtonStyleType.Gradient:
+                    return ButtonStyle.Gradient;
+
+                case Pos.ButtonStyleType.Shaded:
+                    return ButtonStyle.Shaded;
+
+                case Pos.ButtonStyleType.Glass:
+                    return ButtonStyle.Glass;
+
+                case Pos.ButtonStyleType.Classic:
+                    return ButtonStyle.Classic;
+
+                case Pos.ButtonStyleType.Sharp:
+                    return ButtonStyle.Sharp;
+
+                case Pos.ButtonStyleType.HandDrawn:
+                    return ButtonStyle.HandDrawn;
+
+                case Pos.ButtonStyleType.Image:
+                    return ButtonStyle.Image;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.ButtonStyleType>(value);
             }
@@ -758,6 +1352,9 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.CallerIdInterfaceType.Standard:
                     return CallerIdInterfaceType.Standard;
+
+                case Pos.CallerIdInterfaceType.Serial:
+                    return CallerIdInterfaceType.Serial;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.CallerIdInterfaceType>(value);
@@ -782,6 +1379,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.CallerIdModel.OTMS:
                     return CallerIdModel.OTMS;
+
+                case Pos.CallerIdModel.None:
+                    return CallerIdModel.None;
+
+                case Pos.CallerIdModel.Emulator:
+                    return CallerIdModel.Emulator;
+
+                case Pos.CallerIdModel.Rochelle2045:
+                    return CallerIdModel.Rochelle2045;
+
+                case Pos.CallerIdModel.Rochelle2050:
+                    return CallerIdModel.Rochelle2050;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.CallerIdModel>(value);
@@ -811,6 +1420,12 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.OpenStatusPhase.Drawer1:
                     return CashDrawerOpenStatusPhase.Drawer1;
 
+                case Pos.OpenStatusPhase.High:
+                    return CashDrawerOpenStatusPhase.High;
+
+                case Pos.OpenStatusPhase.Low:
+                    return CashDrawerOpenStatusPhase.Low;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.OpenStatusPhase>(value);
             }
@@ -839,6 +1454,21 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.DrawerType.FifthDrawer:
                     return CashDrawerType.FifthDrawer;
 
+                case Pos.DrawerType.None:
+                    return CashDrawerType.None;
+
+                case Pos.DrawerType.PrinterInterface:
+                    return CashDrawerType.PrinterInterface;
+
+                case Pos.DrawerType.OPOS:
+                    return CashDrawerType.Opos;
+
+                case Pos.DrawerType.Serial:
+                    return CashDrawerType.Serial;
+
+                case Pos.DrawerType.PosForDotNet:
+                    return CashDrawerType.PosForDotNet;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.DrawerType>(value);
             }
@@ -862,6 +1492,15 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.ChitTextSize.Large:
                     return ChitTextSize.Large;
 
+                case Pos.ChitTextSize.DoubleHeight:
+                    return ChitTextSize.DoubleHeight;
+
+                case Pos.ChitTextSize.DoubleWidth:
+                    return ChitTextSize.DoubleWidth;
+
+                case Pos.ChitTextSize.DoubleWidthAndHeight:
+                    return ChitTextSize.DoubleWidthAndHeight;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.ChitTextSize>(value);
             }
@@ -879,6 +1518,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.ClockType.TwentyFourHour:
                     return ClockType.TwentyFourHour;
+
+                case Pos.ClockType.Digital:
+                    return ClockType.Digital;
+
+                case Pos.ClockType.Analog:
+                    return ClockType.Analog;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.ClockType>(value);
@@ -898,6 +1543,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Syrator.Hardware.CoinDispenserType.Coinco:
                     return CoinDispenserType.Coinco;
+
+                case Syrator.Hardware.CoinDispenserType.None:
+                    return CoinDispenserType.None;
+
+                case Syrator.Hardware.CoinDispenserType.OPOS:
+                    return CoinDispenserType.OPOS;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Syrator.Hardware.CoinDispenserType>(value);
@@ -936,6 +1587,12 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.CouponApplication.OperatorApprove:
                     return CouponApplication.OperatorApprove;
 
+                case Pos.CouponApplication.UserSelects:
+                    return CouponApplication.UserSelects;
+
+                case Pos.CouponApplication.SystemSelects:
+                    return CouponApplication.SystemSelects;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.CouponApplication>(value);
             }
@@ -954,6 +1611,12 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.CouponDistribution.DistributeAll:
                     return CouponDistribution.DistributeAll;
 
+                case Pos.CouponDistribution.AcrossItems:
+                    return CouponDistribution.AcrossItems;
+
+                case Pos.CouponDistribution.EachItem:
+                    return CouponDistribution.EachItem;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.CouponDistribution>(value);
             }
@@ -971,6 +1634,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.CouponType.Manufacturer:
                     return CouponType.Manufacturer;
+
+                case Pos.CouponType.Percentage:
+                    return CouponType.Percentage;
+
+                case Pos.CouponType.DollarAmount:
+                    return CouponType.DollarAmount;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.CouponType>(value);
@@ -997,6 +1666,15 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.CustomerAttributeType.PasswordText:
                     return CustomerAttributeType.PasswordText;
 
+                case Pos.CustomerAttributeType.SelectSingle:
+                    return CustomerAttributeType.SelectSingle;
+
+                case Pos.CustomerAttributeType.SelectMultiple:
+                    return CustomerAttributeType.SelectMultiple;
+
+                case Pos.CustomerAttributeType.Date:
+                    return CustomerAttributeType.Date;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.CustomerAttributeType>(value);
             }
@@ -1018,6 +1696,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.CustomerDefaultType.Last:
                     return CustomerDefaultType.Last;
+
+                case Pos.CustomerDefaultType.Location:
+                    return CustomerDefaultType.Location;
+
+                case Pos.CustomerDefaultType.Other:
+                    return CustomerDefaultType.Other;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.CustomerDefaultType>(value);
@@ -1052,6 +1736,27 @@ namespace Pos.Settings.Translation.Settings
 
                 case Syrator.Hardware.CustomerDisplayType.Aures:
                     return CustomerDisplayType.Aures;
+
+                case Syrator.Hardware.CustomerDisplayType.None:
+                    return CustomerDisplayType.None;
+
+                case Syrator.Hardware.CustomerDisplayType.ESCPOS:
+                    return CustomerDisplayType.ESCPOS;
+
+                case Syrator.Hardware.CustomerDisplayType.NORITAKE:
+                    return CustomerDisplayType.NORITAKE;
+
+                case Syrator.Hardware.CustomerDisplayType.OPOS:
+                    return CustomerDisplayType.OPOS;
+
+                case Syrator.Hardware.CustomerDisplayType.POS7300:
+                    return CustomerDisplayType.POS7300;
+
+                case Syrator.Hardware.CustomerDisplayType.CD5220:
+                    return CustomerDisplayType.CD5220;
+
+                case Syrator.Hardware.CustomerDisplayType.PosForDotNet:
+                    return CustomerDisplayType.PosForDotNet;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Syrator.Hardware.CustomerDisplayType>(value);
@@ -1115,6 +1820,15 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.DefaultMarketingOptions.SpeechOutput:
                     return DefaultMarketingOptions.SpeechOutput;
 
+                case Pos.DefaultMarketingOptions.AutoOptInByDefault:
+                    return DefaultMarketingOptions.AutoOptInByDefault;
+
+                case Pos.DefaultMarketingOptions.AutoOptInAfterRegistration:
+                    return DefaultMarketingOptions.AutoOptInAfterRegistration;
+
+                case Pos.DefaultMarketingOptions.NeverAutoOptIn:
+                    return DefaultMarketingOptions.NeverAutoOptIn;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.DefaultMarketingOptions>(value);
             }
@@ -1136,6 +1850,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.DialogPlacementType.Both:
                     return DialogPlacementType.Both;
+
+                case Pos.DialogPlacementType.None:
+                    return DialogPlacementType.None;
+
+                case Pos.DialogPlacementType.MainScreen:
+                    return DialogPlacementType.MainScreen;
+
+                case Pos.DialogPlacementType.CustomerDisplay:
+                    return DialogPlacementType.CustomerDisplay;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.DialogPlacementType>(value);
@@ -1164,6 +1887,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.DiscountChitPlacement.NotApplicable:
                     return DiscountChitPlacement.NotApplicable;
+
+                case Pos.DiscountChitPlacement.None:
+                    return DiscountChitPlacement.None;
+
+                case Pos.DiscountChitPlacement.Top:
+                    return DiscountChitPlacement.Top;
+
+                case Pos.DiscountChitPlacement.Bottom:
+                    return DiscountChitPlacement.Bottom;
+
+                case Pos.DiscountChitPlacement.Both:
+                    return DiscountChitPlacement.Both;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.DiscountChitPlacement>(value);
@@ -1224,6 +1959,12 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.DiscountGranularity.SubTotal:
                     return DiscountGranularity.SubTotal;
 
+                case Pos.DiscountGranularity.Order:
+                    return DiscountGranularity.Order;
+
+                case Pos.DiscountGranularity.Items:
+                    return DiscountGranularity.Items;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.DiscountGranularity>(value);
             }
@@ -1248,6 +1989,18 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.DiscountType.ChitCoupon:
                     return DiscountType.ChitCoupon;
 
+                case Pos.DiscountType.None:
+                    return DiscountType.None;
+
+                case Pos.DiscountType.Comp:
+                    return DiscountType.Comp;
+
+                case Pos.DiscountType.NewPrice:
+                    return DiscountType.NewPrice;
+
+                case Pos.DiscountType.Max:
+                    return DiscountType.Max;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.DiscountType>(value);
             }
@@ -1265,6 +2018,9 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.ExternalKitchenType.STC:
                     return ExternalKitchenType.STC;
+
+                case Pos.ExternalKitchenType.ZENMEREXAutomations:
+                    return ExternalKitchenType.ZenmerexAutomations;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.ExternalKitchenType>(value);

@@ -46,6 +46,12 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.FreeItemType.FullItemDiscard:
 					return FreeItemType.FullItemDiscard;
 
+				case Pos.FreeItemType.GreatestPrice:
+					return FreeItemType.GreatestPrice;
+
+				case Pos.FreeItemType.LowestPrice:
+					return FreeItemType.LowestPrice;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -67,6 +73,15 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.GiftCardProcessingMode.Host:
 					return GiftCardProcessingMode.Host;
+
+				case Pos.GiftCardProcessingMode.None:
+					return GiftCardProcessingMode.None;
+
+				case Pos.GiftCardProcessingMode.PassThrough:
+					return GiftCardProcessingMode.PassThrough;
+
+				case Pos.GiftCardProcessingMode.Integrated:
+					return GiftCardProcessingMode.Integrated;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -90,6 +105,15 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.GiftCardPromotionReductionType.ReductionType:
 					return GiftCardPromotionReductionType.ReductionType;
 
+				case Pos.GiftCardPromotionReductionType.Percentage:
+					return GiftCardPromotionReductionType.Percentage;
+
+				case Pos.GiftCardPromotionReductionType.Amount:
+					return GiftCardPromotionReductionType.Amount;
+
+				case Pos.GiftCardPromotionReductionType.NewPrice:
+					return GiftCardPromotionReductionType.NewPrice;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -105,6 +129,12 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.GivexRedemptionType.RedeemPartial:
 					return GivexRedemptionType.RedeemPartial;
 					
+				case Pos.GivexRedemptionType.CashbackRedemption:
+					return GivexRedemptionType.CashbackRedemption;
+
+				case Pos.GivexRedemptionType.PointRedemption:
+					return GivexRedemptionType.PointRedemption;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -128,6 +158,12 @@ namespace Pos.Settings.Translation.Settings
 				// rejected as an invalid enum.
 				case null:
 					return null;
+
+				case Pos.FreeItemType.GreatestPrice:
+					return FreeItemType.GreatestPrice;
+
+				case Pos.FreeItemType.LowestPrice:
+					return FreeItemType.LowestPrice;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -174,6 +210,15 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.GiftCardItemType.Other:
 					return GiftCardItemType.Other;
 
+				case Pos.GiftCardItemType.CashOut:
+					return GiftCardItemType.CashOut;
+
+				case Pos.GiftCardItemType.Issue:
+					return GiftCardItemType.Issue;
+
+				case Pos.GiftCardItemType.Reload:
+					return GiftCardItemType.Reload;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -201,6 +246,21 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.GLExportOtherAccountType.Text:
 					return GLExportOtherAccountType.Text;
 
+				case Pos.GLExportOtherAccountType.BankDeposits:
+					return GLExportOtherAccountType.BankDeposits;
+
+				case Pos.GLExportOtherAccountType.CashOverShort:
+					return GLExportOtherAccountType.CashOverShort;
+
+				case Pos.GLExportOtherAccountType.DepositsAccepted:
+					return GLExportOtherAccountType.DepositsAccepted;
+
+				case Pos.GLExportOtherAccountType.DepositsRedeemed:
+					return GLExportOtherAccountType.DepositsRedeemed;
+
+				case Pos.GLExportOtherAccountType.Tips:
+					return GLExportOtherAccountType.Tips;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -215,6 +275,9 @@ namespace Pos.Settings.Translation.Settings
 			{
 				case Pos.GLExportType.Generic:
 					return GLExportType.Generic;
+
+				case Pos.GLExportType.Sales:
+					return GLExportType.Sales;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -240,6 +303,18 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.GuestCountMethod.Uncountable:
 					return GuestCountMethod.Uncountable;
 
+				case Pos.GuestCountMethod.PromptOnCreateParty:
+					return GuestCountMethod.PromptOnCreateParty;
+
+				case Pos.GuestCountMethod.PromptOnCloseParty:
+					return GuestCountMethod.PromptOnCloseParty;
+
+				case Pos.GuestCountMethod.ByItemGroup:
+					return GuestCountMethod.ByItemGroup;
+
+				case Pos.GuestCountMethod.BySeatCount:
+					return GuestCountMethod.BySeatCount;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -258,6 +333,9 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.HorizontalAlignmentType.Right:
 					return HorizontalAlignment.Right;
 
+				case Pos.HorizontalAlignmentType.Center:
+					return HorizontalAlignment.Center;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -272,6 +350,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.ImageOrderType.Sort:
 					return ImageOrderType.Sort;
+
+				case Pos.ImageOrderType.Sequential:
+					return ImageOrderType.Sequential;
+
+				case Pos.ImageOrderType.Random:
+					return ImageOrderType.Random;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -312,6 +396,15 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.ItemPromptType.OperatorInterface:
 					return ItemPromptType.OperatorInterface;
 
+				case Pos.ItemPromptType.Ok:
+					return ItemPromptType.OK;
+
+				case Pos.ItemPromptType.OkCancel:
+					return ItemPromptType.OKCancel;
+
+				case Pos.ItemPromptType.YesNo:
+					return ItemPromptType.YesNo;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -345,6 +438,30 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.ItemType.Till:
 					return ItemType.Till;
 
+				case Pos.ItemType.Normal:
+					return ItemType.Normal;
+
+				case Pos.ItemType.Pizza:
+					return ItemType.Pizza;
+
+				case Pos.ItemType.Chicken:
+					return ItemType.Chicken;
+
+				case Pos.ItemType.GiftCard:
+					return ItemType.GiftCard;
+
+				case Pos.ItemType.Composite:
+					return ItemType.Composite;
+
+				case Pos.ItemType.LoyaltyItem:
+					return ItemType.LoyaltyItem;
+
+				case Pos.ItemType.Prepaid:
+					return ItemType.Prepaid;
+
+				case Pos.ItemType.CompCard:
+					return ItemType.CompCard;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -359,6 +476,9 @@ namespace Pos.Settings.Translation.Settings
 			{
 				case Pos.KeyboardShortcutType.RegularItem:
 					return KeyboardShortcutType.RegularItem;
+
+				case Pos.KeyboardShortcutType.EmailAddress:
+					return KeyboardShortcutType.EmailAddress;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -383,6 +503,15 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.KeyIngredientSummaryDisplayLocation.ShowInMenuItemLine:
 					return KeyIngredientSummaryDisplayLocation.ShowInMenuItemLine;
+
+				case Pos.KeyIngredientSummaryDisplayLocation.None:
+					return KeyIngredientSummaryDisplayLocation.None;
+
+				case Pos.KeyIngredientSummaryDisplayLocation.Top:
+					return KeyIngredientSummaryDisplayLocation.Top;
+
+				case Pos.KeyIngredientSummaryDisplayLocation.Bottom:
+					return KeyIngredientSummaryDisplayLocation.Bottom;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -409,6 +538,18 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.KeyIngredientSummaryPlacement.RetainAllergyIcons:
 					return KeyIngredientSummaryPlacement.RetainAllergyIcons;
 
+				case Pos.KeyIngredientSummaryPlacement.None:
+					return KeyIngredientSummaryPlacement.None;
+
+				case Pos.KeyIngredientSummaryPlacement.Top:
+					return KeyIngredientSummaryPlacement.Top;
+
+				case Pos.KeyIngredientSummaryPlacement.Bottom:
+					return KeyIngredientSummaryPlacement.Bottom;
+
+				case Pos.KeyIngredientSummaryPlacement.Both:
+					return KeyIngredientSummaryPlacement.Both;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -426,6 +567,15 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.KeypadType.Qwerty:
 					return KeypadType.Qwerty;
+
+				case Pos.KeypadType.None:
+					return KeypadType.None;
+
+				case Pos.KeypadType.Keyboard:
+					return KeypadType.Keyboard;
+
+				case Pos.KeypadType.Serial:
+					return KeypadType.Serial;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -451,6 +601,12 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.KitchenDisplayMode.GuestNumber:
 					return KitchenDisplayMode.GuestNumber;
 
+				case Pos.KitchenDisplayMode.Order:
+					return KitchenDisplayMode.Order;
+
+				case Pos.KitchenDisplayMode.Item:
+					return KitchenDisplayMode.Item;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -466,6 +622,12 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.KitchenInputType.Combination:
 					return KitchenInputType.Combination;
 
+				case Pos.KitchenInputType.Keypad:
+					return KitchenInputType.Keypad;
+
+				case Pos.KitchenInputType.Touchscreen:
+					return KitchenInputType.Touchscreen;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -480,6 +642,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.KitchenItemNameDisplayMode.ReceiptName:
 					return KitchenItemNameDisplayMode.ReceiptName;
+
+				case Pos.KitchenItemNameDisplayMode.AlternateKitchenName:
+					return KitchenItemNameDisplayMode.AlternateKitchenName;
+
+				case Pos.KitchenItemNameDisplayMode.FullItemName:
+					return KitchenItemNameDisplayMode.FullItemName;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -537,6 +705,18 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.OrderExpeditedAction.DarkColor:
 					return KitchenOrderExpeditedAction.DarkColor;
 
+				case Pos.OrderExpeditedAction.None:
+					return KitchenOrderExpeditedAction.None;
+
+				case Pos.OrderExpeditedAction.SendEmail:
+					return KitchenOrderExpeditedAction.SendEmail;
+
+				case Pos.OrderExpeditedAction.SendSms:
+					return KitchenOrderExpeditedAction.SendSms;
+
+				case Pos.OrderExpeditedAction.SendPage:
+					return KitchenOrderExpeditedAction.SendPage;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -552,6 +732,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.KitchenOrderExpirationMode.Unlimited:
 					return KitchenOrderExpirationMode.Unlimited;
+
+				case Pos.KitchenOrderExpirationMode.Animate:
+					return KitchenOrderExpirationMode.Animate;
+
+				case Pos.KitchenOrderExpirationMode.Switch:
+					return KitchenOrderExpirationMode.Switch;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -571,6 +757,15 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.LabelOrientation.Square:
 					return LabelOrientation.Square;
 
+				case Pos.LabelOrientation.None:
+					return LabelOrientation.None;
+
+				case Pos.LabelOrientation.Horizontal:
+					return LabelOrientation.Horizontal;
+
+				case Pos.LabelOrientation.Vertical:
+					return LabelOrientation.Vertical;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -585,6 +780,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Syrator.Hardware.LabelPrinterType.Premierx:
 					return LabelPrinterType.Premierx;
+
+				case Syrator.Hardware.LabelPrinterType.None:
+					return LabelPrinterType.None;
+
+				case Syrator.Hardware.LabelPrinterType.Serial:
+					return LabelPrinterType.Serial;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -604,6 +805,15 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.LabelType.OrderReady:
 					return LabelType.OrderReady;
 
+				case Pos.LabelType.None:
+					return LabelType.None;
+
+				case Pos.LabelType.Item:
+					return LabelType.Item;
+
+				case Pos.LabelType.Summary:
+					return LabelType.Summary;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -622,6 +832,15 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.LaneStyleType.ClickDrag:
 					return LaneStyle.ClickDrag;
 
+				case Pos.LaneStyleType.Flat:
+					return LaneStyle.Flat;
+
+				case Pos.LaneStyleType.Gradient:
+					return LaneStyle.Gradient;
+
+				case Pos.LaneStyleType.Shaded:
+					return LaneStyle.Shaded;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -636,6 +855,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.Language.Fr_CA:
 					return Language.Fr_CA;
+
+				case Pos.Language.English:
+					return Language.English;
+
+				case Pos.Language.French:
+					return Language.French;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -662,6 +887,18 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.LeadTimeThresholdType.Weeks:
 					return FutureOrderingThresholdType.Weeks;
 
+				case Pos.LeadTimeThresholdType.ItemCount:
+					return FutureOrderingThresholdType.ItemCount;
+
+				case Pos.LeadTimeThresholdType.OrderAmount:
+					return FutureOrderingThresholdType.OrderAmount;
+
+				case Pos.LeadTimeThresholdType.ContainsItem:
+					return FutureOrderingThresholdType.ContainsItem;
+
+				case Pos.LeadTimeThresholdType.ContainsItemInGroup:
+					return FutureOrderingThresholdType.ContainsItemInGroup;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -681,6 +918,12 @@ namespace Pos.Settings.Translation.Settings
 				case OLocationType.LettersOnly:
 					return LocationType.LettersOnly;
 
+				case OLocationType.QuickService:
+					return LocationType.QuickService;
+
+				case OLocationType.TableService:
+					return LocationType.TableService;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -695,6 +938,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.LoyaltyBalanceType.None:
 					return LoyaltyBalanceType.None;
+
+				case Pos.LoyaltyBalanceType.TotalValue:
+					return LoyaltyBalanceType.TotalValue;
+
+				case Pos.LoyaltyBalanceType.NetValue:
+					return LoyaltyBalanceType.NetValue;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -714,6 +963,12 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.CustomerRegistrationStatus.Promo:
 					return LoyaltyEventCustomerRegistrationStatus.Promo;
 
+				case Pos.CustomerRegistrationStatus.Registered:
+					return LoyaltyEventCustomerRegistrationStatus.Registered;
+
+				case Pos.CustomerRegistrationStatus.UnRegistered:
+					return LoyaltyEventCustomerRegistrationStatus.UnRegistered;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -728,6 +983,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.LoyaltyEventOffsetType.PurchaseCount:
 					return LoyaltyEventOffsetType.PurchaseCount;
+
+				case Pos.LoyaltyEventOffsetType.Minutes:
+					return LoyaltyEventOffsetType.Minutes;
+
+				case Pos.LoyaltyEventOffsetType.Days:
+					return LoyaltyEventOffsetType.Days;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -749,6 +1010,18 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.LoyaltyEventTriggerType.SpecificDates:
 					return LoyaltyEventTrigger.SpecificDates;
+
+				case Pos.LoyaltyEventTriggerType.CustomerCreated:
+					return LoyaltyEventTrigger.CustomerCreated;
+
+				case Pos.LoyaltyEventTriggerType.CustomerRegistered:
+					return LoyaltyEventTrigger.CustomerRegistered;
+
+				case Pos.LoyaltyEventTriggerType.CustomerBirthday:
+					return LoyaltyEventTrigger.CustomerBirthday;
+
+				case Pos.LoyaltyEventTriggerType.CustomerOrdered:
+					return LoyaltyEventTrigger.CustomerOrdered;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -805,6 +1078,18 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.Loyalty.LoyaltyPlanRewardType.BookingCheckInCheckOut:
 					return LoyaltyPlanRewardType.BookingCheckInCheckOut;
 
+				case Pos.Loyalty.LoyaltyPlanRewardType.Lottery:
+					return LoyaltyPlanRewardType.Lottery;
+
+				case Pos.Loyalty.LoyaltyPlanRewardType.OneTime:
+					return LoyaltyPlanRewardType.OneTime;
+
+				case Pos.Loyalty.LoyaltyPlanRewardType.Repeated:
+					return LoyaltyPlanRewardType.Repeated;
+
+				case Pos.Loyalty.LoyaltyPlanRewardType.Tiered:
+					return LoyaltyPlanRewardType.Tiered;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -833,6 +1118,21 @@ namespace Pos.Settings.Translation.Settings
 				case Syrator.Hardware.MagStripeType.Wml:
 					return MagStripeReaderType.Wml;
 
+				case Syrator.Hardware.MagStripeType.None:
+					return MagStripeReaderType.None;
+
+				case Syrator.Hardware.MagStripeType.Serial:
+					return MagStripeReaderType.Serial;
+
+				case Syrator.Hardware.MagStripeType.Wedge:
+					return MagStripeReaderType.Wedge;
+
+				case Syrator.Hardware.MagStripeType.OPOS:
+					return MagStripeReaderType.OPOS;
+
+				case Syrator.Hardware.MagStripeType.HID:
+					return MagStripeReaderType.HID;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -858,6 +1158,12 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.MenuDisplayMode.UnnestedMenu:
 					return MenuDisplayMode.UnnestedMenu;
 
+				case Pos.MenuDisplayMode.Sorted:
+					return MenuDisplayMode.Sorted;
+
+				case Pos.MenuDisplayMode.Literal:
+					return MenuDisplayMode.Literal;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -873,6 +1179,12 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.MenuModifierMethod.ScreenModifier:
 					return MenuItemModifierMethod.ScreenModifier;
 
+				case Pos.MenuModifierMethod.MenuModifiers:
+					return MenuItemModifierMethod.Menu;
+
+				case Pos.MenuModifierMethod.ItemModifiers:
+					return MenuItemModifierMethod.Item;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -887,6 +1199,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.MenuPriceMethod.MasterFile:
 					return MenuItemPriceMethod.MasterFile;
+
+				case Pos.MenuPriceMethod.MenuPrice:
+					return MenuItemPriceMethod.Menu;
+
+				case Pos.MenuPriceMethod.ItemPrice:
+					return MenuItemPriceMethod.Item;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -916,6 +1234,21 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.ModCodeChargeType.Unpriced:
 					return ModifierCodeChargeType.Unpriced;
 
+				case Pos.ModCodeChargeType.Undefined:
+					return ModifierCodeChargeType.Undefined;
+
+				case Pos.ModCodeChargeType.Always:
+					return ModifierCodeChargeType.Always;
+
+				case Pos.ModCodeChargeType.ChargeForNonIngredients:
+					return ModifierCodeChargeType.ChargeForNonIngredients;
+
+				case Pos.ModCodeChargeType.Never:
+					return ModifierCodeChargeType.Never;
+
+				case Pos.ModCodeChargeType.UseModifierTiers:
+					return ModifierCodeChargeType.UseModifierTiers;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -937,6 +1270,15 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.ModCodeIngredientType.None:
 					return ModifierCodeIngredientType.None;
 
+				case Pos.ModCodeIngredientType.Ingredients:
+					return ModifierCodeIngredientType.Ingredients;
+
+				case Pos.ModCodeIngredientType.NonIngredients:
+					return ModifierCodeIngredientType.NonIngredients;
+
+				case Pos.ModCodeIngredientType.Both:
+					return ModifierCodeIngredientType.Both;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -951,6 +1293,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.ModifierCodePosition.PriceSpotToRightAndLike:
 					return ModifierCodePosition.PriceSpotToRightAndLike;
+
+				case Pos.ModifierCodePosition.BeforeModifier:
+					return ModifierCodePosition.BeforeModifier;
+
+				case Pos.ModifierCodePosition.AfterModifier:
+					return ModifierCodePosition.AfterModifier;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -976,6 +1324,21 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.ModCodeType.Routing:
 					return ModifierCodeType.Routing;
 
+				case Pos.ModCodeType.Normal:
+					return ModifierCodeType.Normal;
+
+				case Pos.ModCodeType.No:
+					return ModifierCodeType.No;
+
+				case Pos.ModCodeType.For:
+					return ModifierCodeType.For;
+
+				case Pos.ModCodeType.Sub:
+					return ModifierCodeType.Sub;
+
+				case Pos.ModCodeType.OnSide:
+					return ModifierCodeType.OnSide;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -996,6 +1359,18 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.ModifierRoutingOptions.ReceiptOnlyTemplate:
 					return ModifierRoutingOptions.ReceiptOnlyTemplate;
+
+				case Pos.ModifierRoutingOptions.FollowParentItem:
+					return ModifierRoutingOptions.FollowParentItem;
+
+				case Pos.ModifierRoutingOptions.RouteSeparately:
+					return ModifierRoutingOptions.RouteSeparately;
+
+				case Pos.ModifierRoutingOptions.ParentItemAlsoFollowsModifier:
+					return ModifierRoutingOptions.ParentItemAlsoFollowsModifier;
+
+				case Pos.ModifierRoutingOptions.ParentItemOnlyFollowsModifier:
+					return ModifierRoutingOptions.ParentItemOnlyFollowsModifier;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1028,6 +1403,12 @@ namespace Pos.Settings.Translation.Settings
 				case Pos.NumberingMethod.Sequential:
 					return NumberingMethod.Sequential;
 
+				case Pos.NumberingMethod.SequenceOrdered:
+					return NumberingMethod.SequenceOrdered;
+
+				case Pos.NumberingMethod.KitchenPrintPriority:
+					return NumberingMethod.KitchenPrintPriority;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -1042,6 +1423,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Pos.OnlineOrderingAlternateMenuTimeType.RevenueCenterStart:
 					return OnlineOrderingAlternateMenuTimeType.RevenueCenterStart;
+
+				case Pos.OnlineOrderingAlternateMenuTimeType.RequestedTime:
+					return OnlineOrderingAlternateMenuTimeType.RequestedTime;
+
+				case Pos.OnlineOrderingAlternateMenuTimeType.CalculatedSendTime:
+					return OnlineOrderingAlternateMenuTimeType.CalculatedSendTime;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1067,6 +1454,12 @@ namespace Pos.Settings.Translation.Settings
 				case null:
 					return null;
 
+				case Pos.OnPremisePagingHandshake.RequestToSend:
+					return OnPremisePagingHandshake.RequestToSend;
+
+				case Pos.OnPremisePagingHandshake.RequestToSendXOnXOff:
+					return OnPremisePagingHandshake.RequestToSendXOnXOff;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -1088,6 +1481,9 @@ namespace Pos.Settings.Translation.Settings
 				case null:
 					return null;
 				
+				case Pos.OnPremisePagingInterfaceType.Ethernet:
+					return OnPremisePagingInterfaceType.Ethernet;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}

@@ -39,6 +39,20 @@ namespace Pos.Settings.Translation.Settings
                     return TenderType.House;
                 case Pos.TenderType.Other:
                     return TenderType.Other;
+                case Pos.TenderType.None:
+                    return TenderType.None;
+                case Pos.TenderType.CreditCard:
+                    return TenderType.CreditCard;
+                case Pos.TenderType.GiftCertificate:
+                    return TenderType.GiftCertificate;
+                case Pos.TenderType.HouseAccount:
+                    return TenderType.HouseAccount;
+                case Pos.TenderType.External:
+                    return TenderType.External;
+                case Pos.TenderType.Debit:
+                    return TenderType.Debit;
+                case Pos.TenderType.Ebt:
+                    return TenderType.Ebt;
                 // Any source value without a case, including a member added to Pos.TenderType
                 // later, throws here. A new tender type therefore needs a matching case before it
                 // can be mapped.
@@ -60,6 +74,10 @@ namespace Pos.Settings.Translation.Settings
                     return TipType.FlatAmount;
                 case Pos.TipType.PercentOfSubtal:
                     return TipType.PercentOfSubtal;
+                case Pos.TipType.Percent:
+                    return TipType.Percent;
+                case Pos.TipType.FixedAmount:
+                    return TipType.FixedAmount;
                 // Unmapped tip types throw rather than default. The member name PercentOfSubtal is
                 // used exactly as both enums define it.
                 default:
@@ -80,6 +98,10 @@ namespace Pos.Settings.Translation.Settings
                     return TriggerPromptType.HasOrdered;
                 case Pos.TriggerPromptType.Spend:
                     return TriggerPromptType.Spend;
+                case Pos.TriggerPromptType.Always:
+                    return TriggerPromptType.Always;
+                case Pos.TriggerPromptType.EmptyDisplaysOnly:
+                    return TriggerPromptType.EmptyDisplaysOnly;
                 // Unmapped prompt types throw, so a new source member needs a case here.
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -138,9 +160,7 @@ namespace Pos.Settings.Translation.Settings
             {
                 case Pos.VerticalAlignmentType.Bottom:
                     return VerticalAlignment.Bottom;
-                case Pos.VerticalAlignmentType.Middle:
-                    // The source's Middle maps to Center in the target enum, because the names
-                    // differ.
+                case Pos.VerticalAlignmentType.Center:
                     return VerticalAlignment.Center;
                 case Pos.VerticalAlignmentType.Top:
                     return VerticalAlignment.Top;
@@ -161,9 +181,7 @@ namespace Pos.Settings.Translation.Settings
             {
                 case Pos.VerticalTextAlignmentType.Bottom:
                     return VerticalAlignment.Bottom;
-                case Pos.VerticalTextAlignmentType.Middle:
-                    // The source's Middle maps to Center in the target enum, as in the other
-                    // overload.
+                case Pos.VerticalTextAlignmentType.Center:
                     return VerticalAlignment.Center;
                 case Pos.VerticalTextAlignmentType.Top:
                     return VerticalAlignment.Top;

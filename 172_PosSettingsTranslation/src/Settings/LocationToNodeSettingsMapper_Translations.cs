@@ -49,6 +49,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.OnPremisePagingType.One:
                     return OnPremisePagingType.One;
+
+                case Pos.OnPremisePagingType.None:
+                    return OnPremisePagingType.None;
+
+                case Pos.OnPremisePagingType.Hme:
+                    return OnPremisePagingType.Hme;
+
+                case Pos.OnPremisePagingType.Lrs:
+                    return OnPremisePagingType.Lrs;
             }
 
             // Reached for any value not handled above. Callers get an exception instead of a
@@ -68,6 +77,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.OrderConfirmationDisplayInterfaceType.DirectIO:
                     return OrderConfirmationDisplayInterfaceType.DirectIO;
+
+                case Pos.OrderConfirmationDisplayInterfaceType.Ethernet:
+                    return OrderConfirmationDisplayInterfaceType.Ethernet;
+
+                case Pos.OrderConfirmationDisplayInterfaceType.Serial:
+                    return OrderConfirmationDisplayInterfaceType.Serial;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -90,6 +105,21 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.OrderConfirmationDisplayModel.O310:
                     return OrderConfirmationDisplayModel.O310;
+
+                case Pos.OrderConfirmationDisplayModel.None:
+                    return OrderConfirmationDisplayModel.None;
+
+                case Pos.OrderConfirmationDisplayModel.Delphi:
+                    return OrderConfirmationDisplayModel.Delphi;
+
+                case Pos.OrderConfirmationDisplayModel.Sicom:
+                    return OrderConfirmationDisplayModel.Sicom;
+
+                case Pos.OrderConfirmationDisplayModel.Hyperactive:
+                    return OrderConfirmationDisplayModel.Hyperactive;
+
+                case Pos.OrderConfirmationDisplayModel.TexasDigital:
+                    return OrderConfirmationDisplayModel.TexasDigital;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -104,6 +134,9 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.DriveThruTimerInterfaceType.DirectIO:
                     return DriveThruTimerInterfaceType.DirectIO;
+
+                case Pos.DriveThruTimerInterfaceType.Ethernet:
+                    return DriveThruTimerInterfaceType.Ethernet;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -117,6 +150,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.DriveThruTimerModel.Airstar:
                     return DriveThruTimerModel.Airstar;
+
+                case Pos.DriveThruTimerModel.None:
+                    return DriveThruTimerModel.None;
+
+                case Pos.DriveThruTimerModel.Hyperactive:
+                    return DriveThruTimerModel.Hyperactive;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -137,6 +176,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.OrderEntryMethod.Item:
                     return OrderEntryMethod.Item;
+
+                case Pos.OrderEntryMethod.Screen:
+                    return OrderEntryMethod.Screen;
+
+                case Pos.OrderEntryMethod.Menu:
+                    return OrderEntryMethod.Menu;
+
+                case Pos.OrderEntryMethod.Last:
+                    return OrderEntryMethod.Last;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -151,6 +199,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.OrderingStyle.Local:
                     return OrderingStyle.Local;
+
+                case Pos.OrderingStyle.ButtonBased:
+                    return OrderingStyle.ButtonBased;
+
+                case Pos.OrderingStyle.MenuBased:
+                    return OrderingStyle.MenuBased;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -171,6 +225,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.OrderListStyleType.Style4:
                     return OrderListStyle.Style4;
+
+                case Pos.OrderListStyleType.Flat:
+                    return OrderListStyle.Flat;
+
+                case Pos.OrderListStyleType.Gradient:
+                    return OrderListStyle.Gradient;
+
+                case Pos.OrderListStyleType.SemiShaded:
+                    return OrderListStyle.SemiShaded;
+
+                case Pos.OrderListStyleType.Shaded:
+                    return OrderListStyle.Shaded;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -188,6 +254,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.OrderPrePaymentType.AllowIndefinitely:
                     return OrderPrepaymentType.AllowIndefinitely;
+
+                case Pos.OrderPrePaymentType.Allowed:
+                    return OrderPrepaymentType.Allowed;
+
+                case Pos.OrderPrePaymentType.NotAllowed:
+                    return OrderPrepaymentType.NotAllowed;
+
+                case Pos.OrderPrePaymentType.Required:
+                    return OrderPrepaymentType.Required;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -208,6 +283,21 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.OrderReductionType.None:
                     return OrderReductionType.None;
+
+                case Pos.OrderReductionType.Percentage:
+                    return OrderReductionType.Percentage;
+
+                case Pos.OrderReductionType.Amount:
+                    return OrderReductionType.Amount;
+
+                case Pos.OrderReductionType.NewPrice:
+                    return OrderReductionType.NewPrice;
+
+                case Pos.OrderReductionType.NewIndividualPrice:
+                    return OrderReductionType.NewIndividualPrice;
+
+                case Pos.OrderReductionType.NewTotalPrice:
+                    return OrderReductionType.NewTotalPrice;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -250,6 +340,18 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.OvertimeRuleType.BiWeekly:
                     return OvertimeRuleType.BiWeekly;
 
+
+                case Pos.OvertimeRuleType.DayHours:
+                    return OvertimeRuleType.DayHours;
+
+                case Pos.OvertimeRuleType.WeekHours:
+                    return OvertimeRuleType.WeekHours;
+
+                case Pos.OvertimeRuleType.DayInWeek:
+                    return OvertimeRuleType.DayInWeek;
+
+                case Pos.OvertimeRuleType.ShiftHours:
+                    return OvertimeRuleType.ShiftHours;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -264,6 +366,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.PanelType.Condensed:
                     return PanelType.Condensed;
+
+                case Pos.PanelType.User:
+                    return PanelType.User;
+
+                case Pos.PanelType.System:
+                    return PanelType.System;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -312,6 +420,15 @@ namespace Pos.Settings.Translation.Settings
 
                     case Pos.GetCustomerInformationType.Manual:
                         return GetCustomerInformationType.Manual;
+
+                    case Pos.GetCustomerInformationType.None:
+                        return GetCustomerInformationType.None;
+
+                    case Pos.GetCustomerInformationType.EmailAddress:
+                        return GetCustomerInformationType.EmailAddress;
+
+                    case Pos.GetCustomerInformationType.PhoneNumber:
+                        return GetCustomerInformationType.PhoneNumber;
                 }
 
                 throw MapperUtilities.CreateInvalidEnumValueException(value.Value);
@@ -356,6 +473,36 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.PaymentDeviceModel.VeriFoneM400:
                     return PaymentDeviceModel.VeriFoneM400;
+
+                case Pos.PaymentDeviceModel.None:
+                    return PaymentDeviceModel.None;
+
+                case Pos.PaymentDeviceModel.VeriFonePoint:
+                    return PaymentDeviceModel.VeriFonePoint;
+
+                case Pos.PaymentDeviceModel.DatacapPdcx:
+                    return PaymentDeviceModel.DatacapPdcx;
+
+                case Pos.PaymentDeviceModel.DatacapCanadianEmv:
+                    return PaymentDeviceModel.DatacapCanadianEmv;
+
+                case Pos.PaymentDeviceModel.DatacapUSEmv:
+                    return PaymentDeviceModel.DatacapUSEmv;
+
+                case Pos.PaymentDeviceModel.PaxPosLink:
+                    return PaymentDeviceModel.PaxPosLink;
+
+                case Pos.PaymentDeviceModel.TenderRetail:
+                    return PaymentDeviceModel.TenderRetail;
+
+                case Pos.PaymentDeviceModel.BraraVo:
+                    return PaymentDeviceModel.BraraVo;
+
+                case Pos.PaymentDeviceModel.Elavon:
+                    return PaymentDeviceModel.Elavon;
+
+                case Pos.PaymentDeviceModel.FreedomPay:
+                    return PaymentDeviceModel.FreedomPay;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -409,6 +556,42 @@ namespace Pos.Settings.Translation.Settings
 
                     case Pos.PaymentDeviceProcessorType.CrisarNashvilleProd:
                         return PaymentDeviceProcessorType.CrisarNashvilleProd;
+
+                    case Pos.PaymentDeviceProcessorType.ChasePaymentech:
+                        return PaymentDeviceProcessorType.ChasePaymentech;
+
+                    case Pos.PaymentDeviceProcessorType.GlobalPaymentsInc:
+                        return PaymentDeviceProcessorType.GlobalPaymentsInc;
+
+                    case Pos.PaymentDeviceProcessorType.MercuryPaymentSystems:
+                        return PaymentDeviceProcessorType.MercuryPaymentSystems;
+
+                    case Pos.PaymentDeviceProcessorType.MonerisSolutions:
+                        return PaymentDeviceProcessorType.MonerisSolutions;
+
+                    case Pos.PaymentDeviceProcessorType.DrameMexRapidConnect:
+                        return PaymentDeviceProcessorType.DrameMexRapidConnect;
+
+                    case Pos.PaymentDeviceProcessorType.HeartlandPaymentSystems:
+                        return PaymentDeviceProcessorType.HeartlandPaymentSystems;
+
+                    case Pos.PaymentDeviceProcessorType.Tsys:
+                        return PaymentDeviceProcessorType.Tsys;
+
+                    case Pos.PaymentDeviceProcessorType.Vantiv:
+                        return PaymentDeviceProcessorType.Vantiv;
+
+                    case Pos.PaymentDeviceProcessorType.Worldpay:
+                        return PaymentDeviceProcessorType.Worldpay;
+
+                    case Pos.PaymentDeviceProcessorType.BluePay:
+                        return PaymentDeviceProcessorType.BluePay;
+
+                    case Pos.PaymentDeviceProcessorType.Elavon:
+                        return PaymentDeviceProcessorType.Elavon;
+
+                    case Pos.PaymentDeviceProcessorType.Monetary:
+                        return PaymentDeviceProcessorType.Monetary;
                 }
 
                 throw MapperUtilities.CreateInvalidEnumValueException(value.Value);
@@ -462,6 +645,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.PettyAccountType.CashDrawer:
                     return PettyAccountType.CashDrawer;
+
+                case Pos.PettyAccountType.CashIn:
+                    return PettyAccountType.CashIn;
+
+                case Pos.PettyAccountType.CashOut:
+                    return PettyAccountType.CashOut;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -476,6 +665,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.PrepaidItemProcessor.FD:
                     return PrepaidItemProcessor.FD;
+
+                case Pos.PrepaidItemProcessor.None:
+                    return PrepaidItemProcessor.None;
+
+                case Pos.PrepaidItemProcessor.InComm:
+                    return PrepaidItemProcessor.InComm;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -498,6 +693,15 @@ namespace Pos.Settings.Translation.Settings
 
                     case Pos.PrepaidItemType.MultipleSetAmount:
                         return PrepaidItemType.MultipleSetAmount;
+
+                    case Pos.PrepaidItemType.Code:
+                        return PrepaidItemType.Code;
+
+                    case Pos.PrepaidItemType.CodeOnReceipt:
+                        return PrepaidItemType.CodeOnReceipt;
+
+                    case Pos.PrepaidItemType.PinOnReceipt:
+                        return PrepaidItemType.PinOnReceipt;
                 }
 
                 throw MapperUtilities.CreateInvalidEnumValueException(value.Value);
@@ -525,6 +729,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.PrepTimeThresholdType.DisableAfter:
                     return FutureOrderingThresholdType.DisableAfter;
+
+                case Pos.PrepTimeThresholdType.ItemCount:
+                    return FutureOrderingThresholdType.ItemCount;
+
+                case Pos.PrepTimeThresholdType.OrderAmount:
+                    return FutureOrderingThresholdType.OrderAmount;
+
+                case Pos.PrepTimeThresholdType.ContainsItem:
+                    return FutureOrderingThresholdType.ContainsItem;
+
+                case Pos.PrepTimeThresholdType.ContainsItemInGroup:
+                    return FutureOrderingThresholdType.ContainsItemInGroup;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -539,6 +755,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.ModifierPriceMethod.Manual:
                     return ModifierPriceMethod.Manual;
+
+                case Pos.ModifierPriceMethod.ItemPrice:
+                    return ModifierPriceMethod.ItemPrice;
+
+                case Pos.ModifierPriceMethod.ModifierPrice:
+                    return ModifierPriceMethod.ModifierPrice;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -573,6 +795,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.PrinterHandshake.DtrDsr:
                     return PrinterHandshake.DtrDsr;
+
+                case Pos.PrinterHandshake.RequestToSend:
+                    return PrinterHandshake.RequestToSend;
+
+                case Pos.PrinterHandshake.RequestToSendXOnXOff:
+                    return PrinterHandshake.RequestToSendXOnXOff;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -597,6 +825,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.InterfaceType.Escpos:
                     return PrinterInterface.Escpos;
+
+                case Pos.InterfaceType.Serial:
+                    return PrinterInterface.Serial;
+
+                case Pos.InterfaceType.Ethernet:
+                    return PrinterInterface.Ethernet;
+
+                case Pos.InterfaceType.Windows:
+                    return PrinterInterface.Windows;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -645,6 +882,39 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.PrinterModel.DatamaxLp_2410_5:
                     return PrinterModel.DatamaxLp_2410_5;
+
+                case Pos.PrinterModel.OPOS:
+                    return PrinterModel.Opos;
+
+                case Pos.PrinterModel.Epson_TM_T88:
+                    return PrinterModel.EpsonTmt88;
+
+                case Pos.PrinterModel.Epson_TM_U200:
+                    return PrinterModel.EpsonTmu200;
+
+                case Pos.PrinterModel.Partner_RP_320:
+                    return PrinterModel.PartnerRP320;
+
+                case Pos.PrinterModel.Zebra_TTP2000:
+                    return PrinterModel.ZebraTtp2000;
+
+                case Pos.PrinterModel.Star_TSP100:
+                    return PrinterModel.StarTsp100;
+
+                case Pos.PrinterModel.FENVIVIA_7197:
+                    return PrinterModel.Fenvivia7197;
+
+                case Pos.PrinterModel.PosForDotNet:
+                    return PrinterModel.PosForDotNet;
+
+                case Pos.PrinterModel.Epson_TM_T88_RESTICK:
+                    return PrinterModel.EpsonTmt88Restick;
+
+                case Pos.PrinterModel.PAR_M3876:
+                    return PrinterModel.ParM3876;
+
+                case Pos.PrinterModel.Epson_TM_L90:
+                    return PrinterModel.EpsonTml90;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -726,6 +996,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.QualificationType.Internal:
                     return QualificationType.Internal;
+
+                case Pos.QualificationType.ItemQuantity:
+                    return QualificationType.ItemQuantity;
+
+                case Pos.QualificationType.ItemAmount:
+                    return QualificationType.ItemAmount;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -741,6 +1017,12 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.PayAtTableType.Tim:
                     return PayAtTableType.Tim;
 
+
+                case Pos.PayAtTableType.None:
+                    return PayAtTableType.None;
+
+                case Pos.PayAtTableType.BraraVo:
+                    return PayAtTableType.BraraVo;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -755,6 +1037,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.PrinterMessagePosition.BottomRight:
                     return PrinterMessagePosition.BottomRight;
+
+                case Pos.PrinterMessagePosition.Top:
+                    return PrinterMessagePosition.Top;
+
+                case Pos.PrinterMessagePosition.Bottom:
+                    return PrinterMessagePosition.Bottom;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(printerMessagePosition);
@@ -794,6 +1082,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.ReconciliationMethod.DeclaredOnly:
                     return ReconciliationMethod.DeclaredOnly;
+
+                case Pos.ReconciliationMethod.Details:
+                    return ReconciliationMethod.Details;
+
+                case Pos.ReconciliationMethod.Totals:
+                    return ReconciliationMethod.Totals;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -823,6 +1117,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.Loyalty.RewardRedemptionOptions.SelectedByCustomer:
                     return RewardRedemptionOptions.SelectedByCustomer;
+
+                case Pos.Loyalty.RewardRedemptionOptions.None:
+                    return RewardRedemptionOptions.None;
+
+                case Pos.Loyalty.RewardRedemptionOptions.Required:
+                    return RewardRedemptionOptions.Required;
+
+                case Pos.Loyalty.RewardRedemptionOptions.Multiple:
+                    return RewardRedemptionOptions.Multiple;
+
+                case Pos.Loyalty.RewardRedemptionOptions.Undefined:
+                    return RewardRedemptionOptions.Undefined;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -830,7 +1136,7 @@ namespace Pos.Settings.Translation.Settings
 
         /// <summary>
         /// This is the non-nullable form. None and Default are separate members and both are kept
-        /// as they are, so only values outside the four listed ones throw.
+        /// as they are, so only values not listed throw.
         /// </summary>
         private static RoundingMethod GetRoundingMethod(Pos.RoundingMethod value)
         {
@@ -847,6 +1153,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.RoundingMethod.Default:
                     return RoundingMethod.Default;
+
+                case Pos.RoundingMethod.AwayFromZero:
+                    return RoundingMethod.AwayFromZero;
+
+                case Pos.RoundingMethod.TowardZero:
+                    return RoundingMethod.TowardZero;
+
+                case Pos.RoundingMethod.Nearest:
+                    return RoundingMethod.Nearest;
+
+                case Pos.RoundingMethod.Bracket:
+                    return RoundingMethod.Bracket;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -884,6 +1202,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.ScaleHandshake.DTR_DSR:
                     return ScaleHandshake.DTR_DSR;
+
+                case Pos.ScaleHandshake.RequestToSend:
+                    return ScaleHandshake.RequestToSend;
+
+                case Pos.ScaleHandshake.RequestToSendXOnXOff:
+                    return ScaleHandshake.RequestToSendXOnXOff;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -908,6 +1232,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.InterfaceType.Escpos:
                     return ScaleInterface.Escpos;
+
+                case Pos.InterfaceType.Serial:
+                    return ScaleInterface.Serial;
+
+                case Pos.InterfaceType.Ethernet:
+                    return ScaleInterface.Ethernet;
+
+                case Pos.InterfaceType.Windows:
+                    return ScaleInterface.Windows;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -925,6 +1258,9 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.ScaleModel.Cas_Al:
                     return ScaleModel.Cas_Al;
+
+                case Pos.ScaleModel.Mettler_Toldeo:
+                    return ScaleModel.MettlerToledo;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -959,6 +1295,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.ScalePricePer.Unit:
                     return ScalePricePer.Unit;
+
+                case Pos.ScalePricePer.Ounce:
+                    return ScalePricePer.Ounce;
+
+                case Pos.ScalePricePer.Pound:
+                    return ScalePricePer.Pound;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -973,6 +1315,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.SendTime.OnRequest:
                     return SendTime.OnRequest;
+
+                case Pos.SendTime.Immediate:
+                    return SendTime.Immediate;
+
+                case Pos.SendTime.PrepTime:
+                    return SendTime.PrepTime;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -990,6 +1338,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.SplitViewOrientationType.VerticalSplit:
                     return SplitViewOrientationType.VerticalSplit;
+
+                case Pos.SplitViewOrientationType.Horizontal:
+                    return SplitViewOrientationType.Horizontal;
+
+                case Pos.SplitViewOrientationType.Vertical:
+                    return SplitViewOrientationType.Vertical;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1013,6 +1367,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.SurchargeMethod.WholePerc:
                     return SurchargeMethod.WholePerc;
+
+                case Pos.SurchargeMethod.Fixed:
+                    return SurchargeMethod.Fixed;
+
+                case Pos.SurchargeMethod.Percentage:
+                    return SurchargeMethod.Percentage;
+
+                case Pos.SurchargeMethod.FixedPerItem:
+                    return SurchargeMethod.FixedPerItem;
+
+                case Pos.SurchargeMethod.PercentagePerItem:
+                    return SurchargeMethod.PercentagePerItem;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1033,6 +1399,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.SurchargeType.Both:
                     return SurchargeType.Both;
+
+                case Pos.SurchargeType.ServiceCharge:
+                    return SurchargeType.ServiceCharge;
+
+                case Pos.SurchargeType.Gratuity:
+                    return SurchargeType.Gratuity;
+
+                case Pos.SurchargeType.NonCashAdjustment:
+                    return SurchargeType.NonCashAdjustment;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1060,6 +1435,12 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.TableShapes.Oval:
                     return TableShape.Oval;
 
+
+                case Pos.TableShapes.Circle:
+                    return TableShape.Circle;
+
+                case Pos.TableShapes.Rectangle:
+                    return TableShape.Rectangle;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1082,6 +1463,15 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.TaxType.Exclusive:
                     return TaxType.Exclusive;
 
+
+                case Pos.TaxType.Percentage:
+                    return TaxType.Percentage;
+
+                case Pos.TaxType.FlatFee:
+                    return TaxType.FlatFee;
+
+                case Pos.TaxType.Undefined:
+                    return TaxType.None;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1102,6 +1492,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case Pos.OrderTotalType.Calculated:
                     return OrderTotalType.Calculated;
+
+                case Pos.OrderTotalType.None:
+                    return OrderTotalType.None;
+
+                case Pos.OrderTotalType.OrderTotal:
+                    return OrderTotalType.OrderTotal;
+
+                case Pos.OrderTotalType.OrderSubTotal:
+                    return OrderTotalType.OrderSubTotal;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);

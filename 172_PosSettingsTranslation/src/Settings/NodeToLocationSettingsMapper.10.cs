@@ -424,6 +424,12 @@ namespace Pos.Settings.Translation.Settings
 					return Pos.GiftCardPromotionReductionType.Orders;
 				case GiftCardPromotionReductionType.TotalDue:
 					return Pos.GiftCardPromotionReductionType.TotalDue;
+				case GiftCardPromotionReductionType.Percentage:
+					return Pos.GiftCardPromotionReductionType.Percentage;
+				case GiftCardPromotionReductionType.Amount:
+					return Pos.GiftCardPromotionReductionType.Amount;
+				case GiftCardPromotionReductionType.NewPrice:
+					return Pos.GiftCardPromotionReductionType.NewPrice;
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -675,7 +681,6 @@ namespace Pos.Settings.Translation.Settings
 		}
 
 		/// <summary>
-		/// The credit enum value is renamed here, for example DrameMex becomes CreditDrameMex.
 		/// Each case must stay in step with CreateCreditProcessorOptions, or one switch accepts a
 		/// processor the other rejects.
 		/// </summary>
@@ -684,23 +689,25 @@ namespace Pos.Settings.Translation.Settings
 			switch (value)
 			{
 				case CreditProcessor.DrameMex:
-					return Pos.ProcessorType.CreditDrameMex;
+					return Pos.ProcessorType.DrameMex;
 				case CreditProcessor.GlobalPayments:
-					return Pos.ProcessorType.CreditGlobalPayments;
+					return Pos.ProcessorType.GlobalPayments;
 				case CreditProcessor.Heartland:
-					return Pos.ProcessorType.CreditHeartland;
+					return Pos.ProcessorType.Heartland;
 				case CreditProcessor.Hypercom:
-					return Pos.ProcessorType.CreditHypercom;
+					return Pos.ProcessorType.Hypercom;
 				case CreditProcessor.Mercury:
-					return Pos.ProcessorType.CreditMercury;
+					return Pos.ProcessorType.Mercury;
 				case CreditProcessor.None:
 					return Pos.ProcessorType.None;
 				case CreditProcessor.Tsys:
-					return Pos.ProcessorType.CreditTsys;
+					return Pos.ProcessorType.Tsys;
 				case CreditProcessor.Vantiv:
-					return Pos.ProcessorType.CreditVantiv;
+					return Pos.ProcessorType.Vantiv;
 				case CreditProcessor.WorldPay:
-					return Pos.ProcessorType.CreditWorldPay;
+					return Pos.ProcessorType.WorldPay;
+				case CreditProcessor.IPCommerce:
+					return Pos.ProcessorType.IPCommerce;
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}

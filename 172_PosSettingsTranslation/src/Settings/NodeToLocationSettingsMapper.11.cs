@@ -84,6 +84,14 @@ namespace Pos.Settings.Translation.Settings
                     return OptionsFontSize.Small;
                 case Settings.OptionsFontSize.ExtraSmall:
                     return OptionsFontSize.ExtraSmall;
+                case Settings.OptionsFontSize.Standard:
+                    return OptionsFontSize.Standard;
+                case Settings.OptionsFontSize.DoubleHeight:
+                    return OptionsFontSize.DoubleHeight;
+                case Settings.OptionsFontSize.DoubleWidth:
+                    return OptionsFontSize.DoubleWidth;
+                case Settings.OptionsFontSize.DoubleHeightWidth:
+                    return OptionsFontSize.DoubleHeightWidth;
                 // Values outside the four named sizes throw instead of falling back to a default
                 // size, so a bad font size stops the whole receipt mapping.
                 default:
@@ -227,6 +235,14 @@ namespace Pos.Settings.Translation.Settings
                     return OptionsFontSize.Small;
                 case Settings.OptionsFontSize.ExtraSmall:
                     return OptionsFontSize.ExtraSmall;
+                case Settings.OptionsFontSize.Standard:
+                    return OptionsFontSize.Standard;
+                case Settings.OptionsFontSize.DoubleHeight:
+                    return OptionsFontSize.DoubleHeight;
+                case Settings.OptionsFontSize.DoubleWidth:
+                    return OptionsFontSize.DoubleWidth;
+                case Settings.OptionsFontSize.DoubleHeightWidth:
+                    return OptionsFontSize.DoubleHeightWidth;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -264,6 +280,10 @@ namespace Pos.Settings.Translation.Settings
                     return FontColor.Red;
                 case Settings.FontColor.Blue:
                     return FontColor.Blue;
+                case Settings.FontColor.Normal:
+                    return FontColor.Normal;
+                case Settings.FontColor.Reverse:
+                    return FontColor.Reverse;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -318,6 +338,14 @@ namespace Pos.Settings.Translation.Settings
                     return ChitType.Reprint;
                 case Settings.ChitType.CheckPrinted:
                     return ChitType.CheckPrinted;
+                case Settings.ChitType.SummaryChit:
+                    return ChitType.SummaryChit;
+                case Settings.ChitType.SingleChit:
+                    return ChitType.SingleChit;
+                case Settings.ChitType.Both:
+                    return ChitType.Both;
+                case Settings.ChitType.Bag:
+                    return ChitType.Bag;
                 default:
                     // The invalid value is reported as the nullable value, which is known to be
                     // non-null at this point.
@@ -339,6 +367,12 @@ namespace Pos.Settings.Translation.Settings
                     return ChitOrderEntryPrintStyle.MultiLine;
                 case Settings.ChitOrderEntryPrintStyle.MultiLineTextOnly:
                     return ChitOrderEntryPrintStyle.MultiLineTextOnly;
+                case Settings.ChitOrderEntryPrintStyle.Normal:
+                    return ChitOrderEntryPrintStyle.Normal;
+                case Settings.ChitOrderEntryPrintStyle.Red:
+                    return ChitOrderEntryPrintStyle.Red;
+                case Settings.ChitOrderEntryPrintStyle.Reverse:
+                    return ChitOrderEntryPrintStyle.Reverse;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -359,6 +393,12 @@ namespace Pos.Settings.Translation.Settings
                     return ChitOrderNameLocation.AboveItems;
                 case Settings.ChitOrderNameLocation.Hidden:
                     return ChitOrderNameLocation.Hidden;
+                case Settings.ChitOrderNameLocation.Top:
+                    return ChitOrderNameLocation.Top;
+                case Settings.ChitOrderNameLocation.Bottom:
+                    return ChitOrderNameLocation.Bottom;
+                case Settings.ChitOrderNameLocation.Both:
+                    return ChitOrderNameLocation.Both;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -688,6 +728,8 @@ namespace Pos.Settings.Translation.Settings
                     return LoyaltyProvider.SessionM;
                 case Settings.LoyaltyProvider.Fenvivia:
                     return LoyaltyProvider.Fenvivia;
+                case Settings.LoyaltyProvider.Gardatra:
+                    return LoyaltyProvider.Gardatra;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -800,6 +842,10 @@ namespace Pos.Settings.Translation.Settings
                     return CompCardProvider.FiservCompCardAdapter;
                 case Settings.CompCardProvider.SyratorCompCardAdapter:
                     return CompCardProvider.SyratorCompCardAdapter;
+                case Settings.CompCardProvider.None:
+                    return CompCardProvider.None;
+                case Settings.CompCardProvider.Paytronix:
+                    return CompCardProvider.Paytronix;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }

@@ -247,6 +247,15 @@ namespace Pos.Settings.Translation.Settings
                 case AutoPrintType.Queue:
                     return Pos.AutoPrintType.Queue;
 
+                case AutoPrintType.Never:
+                    return Pos.AutoPrintType.Never;
+
+                case AutoPrintType.Immediate:
+                    return Pos.AutoPrintType.Immediate;
+
+                case AutoPrintType.OnSend:
+                    return Pos.AutoPrintType.OnSend;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -264,6 +273,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case AutoSelectComboItemIndexChoice.None:
                     return Pos.AutoSelectComboItemIndexChoiceType.None;
+
+                case AutoSelectComboItemIndexChoice.First:
+                    return Pos.AutoSelectComboItemIndexChoiceType.First;
+
+                case AutoSelectComboItemIndexChoice.Last:
+                    return Pos.AutoSelectComboItemIndexChoiceType.Last;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -288,6 +303,15 @@ namespace Pos.Settings.Translation.Settings
 
                     case BackgroundImageDisplayMode.Tiled:
                         return Pos.BackgroundImageDisplayMode.Tiled;
+
+                    case BackgroundImageDisplayMode.None:
+                        return Pos.BackgroundImageDisplayMode.None;
+
+                    case BackgroundImageDisplayMode.SizeToFit:
+                        return Pos.BackgroundImageDisplayMode.SizeToFit;
+
+                    case BackgroundImageDisplayMode.Tile:
+                        return Pos.BackgroundImageDisplayMode.Tile;
                 }
             }
             else
@@ -313,6 +337,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case BackgroundType.None:
                     return Pos.BackgroundType.None;
+
+                case BackgroundType.ImageFile:
+                    return Pos.BackgroundType.ImageFile;
+
+                case BackgroundType.BorderFill:
+                    return Pos.BackgroundType.BorderFill;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -342,6 +372,18 @@ namespace Pos.Settings.Translation.Settings
                 case BarcodeReaderType.VirtualCOMPortWedge:
                     return Syrator.Hardware.BarCodeReaderType.VirtualCOMPortWedge;
 
+                case BarcodeReaderType.Serial:
+                    return Syrator.Hardware.BarCodeReaderType.Serial;
+
+                case BarcodeReaderType.Wedge:
+                    return Syrator.Hardware.BarCodeReaderType.Wedge;
+
+                case BarcodeReaderType.OPOS:
+                    return Syrator.Hardware.BarCodeReaderType.OPOS;
+
+                case BarcodeReaderType.HID:
+                    return Syrator.Hardware.BarCodeReaderType.HID;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -365,6 +407,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case BogoPricingMethod.ThreeForTwo:
                     return Pos.BogoPricingMethod.ThreeForTwo;
+
+                case BogoPricingMethod.Free:
+                    return Pos.BogoPricingMethod.Free;
+
+                case BogoPricingMethod.DiscountedPrice:
+                    return Pos.BogoPricingMethod.DiscountedPrice;
+
+                case BogoPricingMethod.PercentDiscount:
+                    return Pos.BogoPricingMethod.PercentDiscount;
+
+                case BogoPricingMethod.DollarDiscount:
+                    return Pos.BogoPricingMethod.DollarDiscount;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -439,6 +493,12 @@ namespace Pos.Settings.Translation.Settings
 
                     case BorderType.SingleLowered:
                         return Pos.BorderType.SingleLowered;
+
+                    case BorderType.TwoDimensional:
+                        return Pos.BorderType.TwoDimensional;
+
+                    case BorderType.ThreeDimensional:
+                        return Pos.BorderType.ThreeDimensional;
                 }
             }
             else
@@ -976,6 +1036,510 @@ namespace Pos.Settings.Translation.Settings
                 case ButtonBehavior.NoSale:
                     return Pos.ButtonBehavior.NoSale;
 
+                case ButtonBehavior.None:
+                    return Pos.ButtonBehavior.Unassigned;
+
+                case ButtonBehavior.ActivateLoyaltyCard:
+                    return Pos.ButtonBehavior.ActivateLoyaltyCard;
+
+                case ButtonBehavior.AddOrder:
+                    return Pos.ButtonBehavior.AddOrder;
+
+                case ButtonBehavior.AddPanelsToScreen:
+                    return Pos.ButtonBehavior.AddPanelsToScreen;
+
+                case ButtonBehavior.AdjustPayment:
+                    return Pos.ButtonBehavior.AdjustPayment;
+
+                case ButtonBehavior.AdjustTips:
+                    return Pos.ButtonBehavior.AdjustTips;
+
+                case ButtonBehavior.AssignCashDrawer:
+                    return Pos.ButtonBehavior.AssignCashDrawer;
+
+                case ButtonBehavior.AssignDeliveryOrder:
+                    return Pos.ButtonBehavior.AssignDeliveryOrder;
+
+                case ButtonBehavior.AssignServers:
+                    return Pos.ButtonBehavior.AssignServers;
+
+                case ButtonBehavior.AssignTables:
+                    return Pos.ButtonBehavior.AssignTables;
+
+                case ButtonBehavior.Calibrate:
+                    return Pos.ButtonBehavior.Calibrate;
+
+                case ButtonBehavior.Cancel:
+                    return Pos.ButtonBehavior.Cancel;
+
+                case ButtonBehavior.ChangeLane:
+                    return Pos.ButtonBehavior.ChangeLane;
+
+                case ButtonBehavior.ChangeMenu:
+                    return Pos.ButtonBehavior.ChangeMenu;
+
+                case ButtonBehavior.ChangeSeat:
+                    return Pos.ButtonBehavior.ChangeSeat;
+
+                case ButtonBehavior.Charity:
+                    return Pos.ButtonBehavior.Charity;
+
+                case ButtonBehavior.CheckGiftCardBalance:
+                    return Pos.ButtonBehavior.CheckGiftCardBalance;
+
+                case ButtonBehavior.Checkout:
+                    return Pos.ButtonBehavior.Checkout;
+
+                case ButtonBehavior.Clear:
+                    return Pos.ButtonBehavior.Clear;
+
+                case ButtonBehavior.ClearCurrentParty:
+                    return Pos.ButtonBehavior.ClearCurrentParty;
+
+                case ButtonBehavior.ClearCustomer:
+                    return Pos.ButtonBehavior.ClearCustomer;
+
+                case ButtonBehavior.ClearNote:
+                    return Pos.ButtonBehavior.ClearNote;
+
+                case ButtonBehavior.ClearSelectedItems:
+                    return Pos.ButtonBehavior.ClearSelectedItems;
+
+                case ButtonBehavior.CloseOrder:
+                    return Pos.ButtonBehavior.CloseOrder;
+
+                case ButtonBehavior.CloseStation:
+                    return Pos.ButtonBehavior.CloseStation;
+
+                case ButtonBehavior.CloseTable:
+                    return Pos.ButtonBehavior.CloseTable;
+
+                case ButtonBehavior.CombineOrders:
+                    return Pos.ButtonBehavior.CombineOrders;
+
+                case ButtonBehavior.Combo:
+                    return Pos.ButtonBehavior.Combo;
+
+                case ButtonBehavior.CreditCard:
+                    return Pos.ButtonBehavior.CreditCard;
+
+                case ButtonBehavior.Delete:
+                    return Pos.ButtonBehavior.Delete;
+
+                case ButtonBehavior.DeleteAll:
+                    return Pos.ButtonBehavior.DeleteAll;
+
+                case ButtonBehavior.Deposit:
+                    return Pos.ButtonBehavior.Deposit;
+
+                case ButtonBehavior.Destination:
+                    return Pos.ButtonBehavior.Destination;
+
+                case ButtonBehavior.Discount:
+                    return Pos.ButtonBehavior.Discount;
+
+                case ButtonBehavior.Done:
+                    return Pos.ButtonBehavior.Done;
+
+                case ButtonBehavior.EditCustomer:
+                    return Pos.ButtonBehavior.EditCustomer;
+
+                case ButtonBehavior.EditShifts:
+                    return Pos.ButtonBehavior.EditShifts;
+
+                case ButtonBehavior.ElectronicReceipt:
+                    return Pos.ButtonBehavior.ElectronicReceipt;
+
+                case ButtonBehavior.EmployeeDiscount:
+                    return Pos.ButtonBehavior.EmployeeDiscount;
+
+                case ButtonBehavior.EndBreak:
+                    return Pos.ButtonBehavior.EndBreak;
+
+                case ButtonBehavior.EndOfDay:
+                    return Pos.ButtonBehavior.EndOfDay;
+
+                case ButtonBehavior.SetLogin:
+                    return Pos.ButtonBehavior.SetLogin;
+
+                case ButtonBehavior.EnsureItemsSelected:
+                    return Pos.ButtonBehavior.EnsureItemsSelected;
+
+                case ButtonBehavior.EqualPayments:
+                    return Pos.ButtonBehavior.EqualPayments;
+
+                case ButtonBehavior.ExecuteMacro:
+                    return Pos.ButtonBehavior.ExecuteMacro;
+
+                case ButtonBehavior.ExecuteScript:
+                    return Pos.ButtonBehavior.ExecuteScript;
+
+                case ButtonBehavior.FastCash:
+                    return Pos.ButtonBehavior.FastCash;
+
+                case ButtonBehavior.GreetParty:
+                    return Pos.ButtonBehavior.GreetParty;
+
+                case ButtonBehavior.Hold:
+                    return Pos.ButtonBehavior.Hold;
+
+                case ButtonBehavior.Ingredients:
+                    return Pos.ButtonBehavior.Ingredients;
+
+                case ButtonBehavior.Login:
+                    return Pos.ButtonBehavior.Login;
+
+                case ButtonBehavior.Logout:
+                    return Pos.ButtonBehavior.Logout;
+
+                case ButtonBehavior.LookupCustomer:
+                    return Pos.ButtonBehavior.LookupCustomer;
+
+                case ButtonBehavior.LookupItem:
+                    return Pos.ButtonBehavior.LookupItem;
+
+                case ButtonBehavior.ManageDrawers:
+                    return Pos.ButtonBehavior.ManageDrawers;
+
+                case ButtonBehavior.ManageFutureOrders:
+                    return Pos.ButtonBehavior.ManageFutureOrders;
+
+                case ButtonBehavior.ModifierCode:
+                    return Pos.ButtonBehavior.ModifierCode;
+
+                case ButtonBehavior.Modify:
+                    return Pos.ButtonBehavior.Modify;
+
+                case ButtonBehavior.MoveParty:
+                    return Pos.ButtonBehavior.MoveParty;
+
+                case ButtonBehavior.NameOrder:
+                    return Pos.ButtonBehavior.NameOrder;
+
+                case ButtonBehavior.NameParty:
+                    return Pos.ButtonBehavior.NameParty;
+
+                case ButtonBehavior.NewCustomer:
+                    return Pos.ButtonBehavior.NewCustomer;
+
+                case ButtonBehavior.NewOrder:
+                    return Pos.ButtonBehavior.NewOrder;
+
+                case ButtonBehavior.NewTab:
+                    return Pos.ButtonBehavior.NewTab;
+
+                case ButtonBehavior.NewTable:
+                    return Pos.ButtonBehavior.NewTable;
+
+                case ButtonBehavior.NextPerson:
+                    return Pos.ButtonBehavior.NextPerson;
+
+                case ButtonBehavior.Note:
+                    return Pos.ButtonBehavior.Note;
+
+                case ButtonBehavior.OpenCashDrawer:
+                    return Pos.ButtonBehavior.OpenCashDrawer;
+
+                case ButtonBehavior.OpenPanels:
+                    return Pos.ButtonBehavior.OpenPanels;
+
+                case ButtonBehavior.OpenPanelsWithSavedReturn:
+                    return Pos.ButtonBehavior.OpenPanelsWithSavedReturn;
+
+                case ButtonBehavior.OpenStation:
+                    return Pos.ButtonBehavior.OpenStation;
+
+                case ButtonBehavior.OrderItem:
+                    return Pos.ButtonBehavior.OrderItem;
+
+                case ButtonBehavior.OrderItemBySKU:
+                    return Pos.ButtonBehavior.OrderItemBySKU;
+
+                case ButtonBehavior.OrderMenuItem:
+                    return Pos.ButtonBehavior.OrderMenuItem;
+
+                case ButtonBehavior.OrderModifier:
+                    return Pos.ButtonBehavior.OrderModifier;
+
+                case ButtonBehavior.OrderWeightedItems:
+                    return Pos.ButtonBehavior.OrderWeightedItems;
+
+                case ButtonBehavior.PrintLabel:
+                    return Pos.ButtonBehavior.PrintLabel;
+
+                case ButtonBehavior.PrintLastOrder:
+                    return Pos.ButtonBehavior.PrintLastOrder;
+
+                case ButtonBehavior.PrintLastOrderCreditDrafts:
+                    return Pos.ButtonBehavior.PrintLastOrderCreditDrafts;
+
+                case ButtonBehavior.PrintMemberSummary:
+                    return Pos.ButtonBehavior.PrintMemberSummary;
+
+                case ButtonBehavior.Promotion:
+                    return Pos.ButtonBehavior.Promotion;
+
+                case ButtonBehavior.PromotionCode:
+                    return Pos.ButtonBehavior.PromotionCode;
+
+                case ButtonBehavior.Quantity:
+                    return Pos.ButtonBehavior.Quantity;
+
+                case ButtonBehavior.RecallNext:
+                    return Pos.ButtonBehavior.RecallNext;
+
+                case ButtonBehavior.RecallNextOpen:
+                    return Pos.ButtonBehavior.RecallNextOpen;
+
+                case ButtonBehavior.RecallPrevious:
+                    return Pos.ButtonBehavior.RecallPrevious;
+
+                case ButtonBehavior.RedeemRewards:
+                    return Pos.ButtonBehavior.RedeemRewards;
+
+                case ButtonBehavior.Refund:
+                    return Pos.ButtonBehavior.Refund;
+
+                case ButtonBehavior.Release:
+                    return Pos.ButtonBehavior.Release;
+
+                case ButtonBehavior.ReopenOrder:
+                    return Pos.ButtonBehavior.ReopenOrder;
+
+                case ButtonBehavior.Repeat:
+                    return Pos.ButtonBehavior.Repeat;
+
+                case ButtonBehavior.ReplaceCustomerCard:
+                    return Pos.ButtonBehavior.ReplaceCustomerCard;
+
+                case ButtonBehavior.ReprintAllCreditDrafts:
+                    return Pos.ButtonBehavior.ReprintAllCreditDrafts;
+
+                case ButtonBehavior.ReprintCheckout:
+                    return Pos.ButtonBehavior.ReprintCheckout;
+
+                case ButtonBehavior.ReprintCreditDraft:
+                    return Pos.ButtonBehavior.ReprintCreditDraft;
+
+                case ButtonBehavior.RerouteKitchenQueue:
+                    return Pos.ButtonBehavior.RerouteKitchenQueue;
+
+                case ButtonBehavior.ReroutePrinters:
+                    return Pos.ButtonBehavior.ReroutePrinters;
+
+                case ButtonBehavior.RerouteKitchenDisplay:
+                    return Pos.ButtonBehavior.RerouteKitchenDisplay;
+
+                case ButtonBehavior.RestorePanels:
+                    return Pos.ButtonBehavior.RestorePanels;
+
+                case ButtonBehavior.RewardHistory:
+                    return Pos.ButtonBehavior.RewardHistory;
+
+                case ButtonBehavior.SaveTab:
+                    return Pos.ButtonBehavior.SaveTab;
+
+                case ButtonBehavior.SeatParty:
+                    return Pos.ButtonBehavior.SeatParty;
+
+                case ButtonBehavior.SelectOrder:
+                    return Pos.ButtonBehavior.SelectOrder;
+
+                case ButtonBehavior.SendOrder:
+                    return Pos.ButtonBehavior.SendOrder;
+
+                case ButtonBehavior.SendOrderItems:
+                    return Pos.ButtonBehavior.SendOrderItems;
+
+                case ButtonBehavior.SendParty:
+                    return Pos.ButtonBehavior.SendParty;
+
+                case ButtonBehavior.SendWithDestination:
+                    return Pos.ButtonBehavior.SendWithDestination;
+
+                case ButtonBehavior.SetFutureOrder:
+                    return Pos.ButtonBehavior.SetFutureOrder;
+
+                case ButtonBehavior.SetFutureOrderParameters:
+                    return Pos.ButtonBehavior.SetFutureOrderParameters;
+
+                case ButtonBehavior.SetGuestCount:
+                    return Pos.ButtonBehavior.SetGuestCount;
+
+                case ButtonBehavior.SetSection:
+                    return Pos.ButtonBehavior.SetSection;
+
+                case ButtonBehavior.SetTaxExempt:
+                    return Pos.ButtonBehavior.SetTaxExempt;
+
+                case ButtonBehavior.Settings:
+                    return Pos.ButtonBehavior.Settings;
+
+                case ButtonBehavior.ShowDefaultScreen:
+                    return Pos.ButtonBehavior.ShowDefaultScreen;
+
+                case ButtonBehavior.ShowMessage:
+                    return Pos.ButtonBehavior.ShowMessage;
+
+                case ButtonBehavior.ShowOrderScreen:
+                    return Pos.ButtonBehavior.ShowOrderScreen;
+
+                case ButtonBehavior.ShowScreen:
+                    return Pos.ButtonBehavior.ShowScreen;
+
+                case ButtonBehavior.Shutdown:
+                    return Pos.ButtonBehavior.Shutdown;
+
+                case ButtonBehavior.SmartItem:
+                    return Pos.ButtonBehavior.SmartItem;
+
+                case ButtonBehavior.SmartSelect:
+                    return Pos.ButtonBehavior.SmartSelect;
+
+                case ButtonBehavior.SplitOrder:
+                    return Pos.ButtonBehavior.SplitOrder;
+
+                case ButtonBehavior.StartBreak:
+                    return Pos.ButtonBehavior.StartBreak;
+
+                case ButtonBehavior.Substitute:
+                    return Pos.ButtonBehavior.Substitute;
+
+                case ButtonBehavior.Surcharge:
+                    return Pos.ButtonBehavior.Surcharge;
+
+                case ButtonBehavior.TablesScreen:
+                    return Pos.ButtonBehavior.TablesScreen;
+
+                case ButtonBehavior.ToggleShowEmployeeNames:
+                    return Pos.ButtonBehavior.ToggleShowEmployeeNames;
+
+                case ButtonBehavior.TransferItems:
+                    return Pos.ButtonBehavior.TransferItems;
+
+                case ButtonBehavior.TransferParty:
+                    return Pos.ButtonBehavior.TransferParty;
+
+                case ButtonBehavior.UndoCheckout:
+                    return Pos.ButtonBehavior.UndoCheckout;
+
+                case ButtonBehavior.UpdateTableStatus:
+                    return Pos.ButtonBehavior.UpdateTableStatus;
+
+                case ButtonBehavior.EditCheckout:
+                    return Pos.ButtonBehavior.EditCheckout;
+
+                case ButtonBehavior.SaveCardToParty:
+                    return Pos.ButtonBehavior.SaveCardToParty;
+
+                case ButtonBehavior.StartBank:
+                    return Pos.ButtonBehavior.StartBank;
+
+                case ButtonBehavior.PaymentDevice:
+                    return Pos.ButtonBehavior.PaymentDevice;
+
+                case ButtonBehavior.SetPartyContactData:
+                    return Pos.ButtonBehavior.SetPartyContactData;
+
+                case ButtonBehavior.ManagePaymentDevice:
+                    return Pos.ButtonBehavior.ManagePaymentDevice;
+
+                case ButtonBehavior.DynamicIncludedModifier:
+                    return Pos.ButtonBehavior.DynamicIncludedModifier;
+
+                case ButtonBehavior.DailyDeposit:
+                    return Pos.ButtonBehavior.DailyDeposit;
+
+                case ButtonBehavior.BreakCombo:
+                    return Pos.ButtonBehavior.BreakCombo;
+
+                case ButtonBehavior.MakeCombo:
+                    return Pos.ButtonBehavior.MakeCombo;
+
+                case ButtonBehavior.ChangeItemSize:
+                    return Pos.ButtonBehavior.ChangeItemSize;
+
+                case ButtonBehavior.ExecutePaymentDeviceAction:
+                    return Pos.ButtonBehavior.ExecutePaymentDeviceAction;
+
+                case ButtonBehavior.DynamicComponentItem:
+                    return Pos.ButtonBehavior.DynamicComponentItem;
+
+                case ButtonBehavior.ValidateCombos:
+                    return Pos.ButtonBehavior.ValidateCombos;
+
+                case ButtonBehavior.SystemInformation:
+                    return Pos.ButtonBehavior.SystemInformation;
+
+                case ButtonBehavior.EnterLoyaltyCode:
+                    return Pos.ButtonBehavior.EnterLoyaltyCode;
+
+                case ButtonBehavior.BankDeposit:
+                    return Pos.ButtonBehavior.BankDeposit;
+
+                case ButtonBehavior.ToggleOrderListSelection:
+                    return Pos.ButtonBehavior.ToggleOrderListSelection;
+
+                case ButtonBehavior.ReprioritizeKitchenOrder:
+                    return Pos.ButtonBehavior.ReprioritizeKitchenOrder;
+
+                case ButtonBehavior.CombineItems:
+                    return Pos.ButtonBehavior.CombineItems;
+
+                case ButtonBehavior.ChangeKitchenLoadBalancing:
+                    return Pos.ButtonBehavior.ChangeKitchenLoadBalancing;
+
+                case ButtonBehavior.EditSentItems:
+                    return Pos.ButtonBehavior.EditSentItems;
+
+                case ButtonBehavior.EditSentItem:
+                    return Pos.ButtonBehavior.EditSentItem;
+
+                case ButtonBehavior.OverrideOrderConfirmationDisplay:
+                    return Pos.ButtonBehavior.OverrideOrderConfirmationDisplay;
+
+                case ButtonBehavior.CompCard:
+                    return Pos.ButtonBehavior.CompCard;
+
+                case ButtonBehavior.ShowOrderConfirmationDisplayConfigScreen:
+                    return Pos.ButtonBehavior.ShowOrderConfirmationDisplayConfigScreen;
+
+                case ButtonBehavior.ClaimOrderConfirmationDisplay:
+                    return Pos.ButtonBehavior.ClaimOrderConfirmationDisplay;
+
+                case ButtonBehavior.UsePaidOrderSequencing:
+                    return Pos.ButtonBehavior.UsePaidOrderSequencing;
+
+                case ButtonBehavior.VehicleIDPanel:
+                    return Pos.ButtonBehavior.VehicleIDPanel;
+
+                case ButtonBehavior.FinishFutureOrder:
+                    return Pos.ButtonBehavior.FinishFutureOrder;
+
+                case ButtonBehavior.SelectCombo:
+                    return Pos.ButtonBehavior.SelectCombo;
+
+                case ButtonBehavior.ShowOpenOrdersScreen:
+                    return Pos.ButtonBehavior.ShowOpenOrdersScreen;
+
+                case ButtonBehavior.DynamicClockInOut:
+                    return Pos.ButtonBehavior.DynamicClockInOut;
+
+                case ButtonBehavior.DynamicLogInOut:
+                    return Pos.ButtonBehavior.DynamicLogInOut;
+
+                case ButtonBehavior.DynamicStartEndBreak:
+                    return Pos.ButtonBehavior.DynamicStartEndBreak;
+
+                case ButtonBehavior.GoToHomeScreen:
+                    return Pos.ButtonBehavior.GoToHomeScreen;
+
+                case ButtonBehavior.AutoSplitOrderBySeat:
+                    return Pos.ButtonBehavior.AutoSplitOrderBySeat;
+
+                case ButtonBehavior.OrderConfirmationDisplaySelection:
+                    return Pos.ButtonBehavior.OrderConfirmationDisplaySelection;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -1013,6 +1577,24 @@ namespace Pos.Settings.Translation.Settings
                 case ButtonStyle.Transparent2:
                     return Pos.ButtonStyleType.Transparent2;
 
+                case ButtonStyle.Gradient:
+                    return Pos.ButtonStyleType.Gradient;
+
+                case ButtonStyle.Shaded:
+                    return Pos.ButtonStyleType.Shaded;
+
+                case ButtonStyle.Classic:
+                    return Pos.ButtonStyleType.Classic;
+
+                case ButtonStyle.Sharp:
+                    return Pos.ButtonStyleType.Sharp;
+
+                case ButtonStyle.HandDrawn:
+                    return Pos.ButtonStyleType.HandDrawn;
+
+                case ButtonStyle.Image:
+                    return Pos.ButtonStyleType.Image;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -1033,6 +1615,12 @@ namespace Pos.Settings.Translation.Settings
 
                     case CallerIdInterfaceType.USB:
                         return Pos.CallerIdInterfaceType.USB;
+
+                    case CallerIdInterfaceType.None:
+                        return Pos.CallerIdInterfaceType.None;
+
+                    case CallerIdInterfaceType.Serial:
+                        return Pos.CallerIdInterfaceType.Serial;
                 }
             }
             else
@@ -1062,6 +1650,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case CallerIdModel.MitelNetwork:
                     return Pos.CallerIdModel.MitelNetwork;
+
+                case CallerIdModel.Emulator:
+                    return Pos.CallerIdModel.Emulator;
+
+                case CallerIdModel.Rochelle2045:
+                    return Pos.CallerIdModel.Rochelle2045;
+
+                case CallerIdModel.Rochelle2050:
+                    return Pos.CallerIdModel.Rochelle2050;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1084,6 +1681,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case CashDrawerOpenStatusPhase.Stop:
                     return Pos.OpenStatusPhase.Stop;
+
+                case CashDrawerOpenStatusPhase.High:
+                    return Pos.OpenStatusPhase.High;
+
+                case CashDrawerOpenStatusPhase.Low:
+                    return Pos.OpenStatusPhase.Low;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1108,6 +1711,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case ChitTextSize.None:
                     return Pos.ChitTextSize.None;
+
+                case ChitTextSize.Normal:
+                    return Pos.ChitTextSize.Normal;
+
+                case ChitTextSize.DoubleHeight:
+                    return Pos.ChitTextSize.DoubleHeight;
+
+                case ChitTextSize.DoubleWidth:
+                    return Pos.ChitTextSize.DoubleWidth;
+
+                case ChitTextSize.DoubleWidthAndHeight:
+                    return Pos.ChitTextSize.DoubleWidthAndHeight;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1143,6 +1758,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case CoinDispenserType.Maxsys_Primera:
                     return Syrator.Hardware.CoinDispenserType.Maxsys_Primera;
+
+                case CoinDispenserType.None:
+                    return Syrator.Hardware.CoinDispenserType.None;
+
+                case CoinDispenserType.OPOS:
+                    return Syrator.Hardware.CoinDispenserType.OPOS;
             }
 
             throw MapperUtilities.CreateInvalidEnumValueException(value);

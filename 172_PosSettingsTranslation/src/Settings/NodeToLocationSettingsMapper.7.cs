@@ -35,6 +35,12 @@ namespace Pos.Settings.Translation.Settings
                 case CouponApplication.PerCheck:
                     return Pos.CouponApplication.PerCheck;
 
+                case CouponApplication.UserSelects:
+                    return Pos.CouponApplication.UserSelects;
+
+                case CouponApplication.SystemSelects:
+                    return Pos.CouponApplication.SystemSelects;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -50,6 +56,12 @@ namespace Pos.Settings.Translation.Settings
                 case CouponDistribution.ToLastItem:
                     return Pos.CouponDistribution.ToLastItem;
 
+                case CouponDistribution.AcrossItems:
+                    return Pos.CouponDistribution.AcrossItems;
+
+                case CouponDistribution.EachItem:
+                    return Pos.CouponDistribution.EachItem;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -64,6 +76,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case CouponType.KeyedCode:
                     return Pos.CouponType.KeyedCode;
+
+                case CouponType.Percentage:
+                    return Pos.CouponType.Percentage;
+
+                case CouponType.DollarAmount:
+                    return Pos.CouponType.DollarAmount;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -86,6 +104,14 @@ namespace Pos.Settings.Translation.Settings
                     return Pos.CustomerAttributeType.Demographics;
                 case CustomerAttributeType.Terms:
                     return Pos.CustomerAttributeType.Terms;
+                case CustomerAttributeType.Text:
+                    return Pos.CustomerAttributeType.Text;
+                case CustomerAttributeType.SelectSingle:
+                    return Pos.CustomerAttributeType.SelectSingle;
+                case CustomerAttributeType.SelectMultiple:
+                    return Pos.CustomerAttributeType.SelectMultiple;
+                case CustomerAttributeType.Date:
+                    return Pos.CustomerAttributeType.Date;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -103,6 +129,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case CustomerDefaultType.Attribute:
                     return Pos.CustomerDefaultType.Attribute;
+
+                case CustomerDefaultType.None:
+                    return Pos.CustomerDefaultType.None;
+
+                case CustomerDefaultType.Location:
+                    return Pos.CustomerDefaultType.Location;
+
+                case CustomerDefaultType.Other:
+                    return Pos.CustomerDefaultType.Other;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -137,6 +172,27 @@ namespace Pos.Settings.Translation.Settings
 
                 case CustomerDisplayType.Weather:
                     return Syrator.Hardware.CustomerDisplayType.Weather;
+
+                case CustomerDisplayType.None:
+                    return Syrator.Hardware.CustomerDisplayType.None;
+
+                case CustomerDisplayType.ESCPOS:
+                    return Syrator.Hardware.CustomerDisplayType.ESCPOS;
+
+                case CustomerDisplayType.NORITAKE:
+                    return Syrator.Hardware.CustomerDisplayType.NORITAKE;
+
+                case CustomerDisplayType.OPOS:
+                    return Syrator.Hardware.CustomerDisplayType.OPOS;
+
+                case CustomerDisplayType.POS7300:
+                    return Syrator.Hardware.CustomerDisplayType.POS7300;
+
+                case CustomerDisplayType.CD5220:
+                    return Syrator.Hardware.CustomerDisplayType.CD5220;
+
+                case CustomerDisplayType.PosForDotNet:
+                    return Syrator.Hardware.CustomerDisplayType.PosForDotNet;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -175,6 +231,15 @@ namespace Pos.Settings.Translation.Settings
                 case DefaultMarketingOptions.None:
                     return Pos.DefaultMarketingOptions.None;
 
+                case DefaultMarketingOptions.AutoOptInByDefault:
+                    return Pos.DefaultMarketingOptions.AutoOptInByDefault;
+
+                case DefaultMarketingOptions.AutoOptInAfterRegistration:
+                    return Pos.DefaultMarketingOptions.AutoOptInAfterRegistration;
+
+                case DefaultMarketingOptions.NeverAutoOptIn:
+                    return Pos.DefaultMarketingOptions.NeverAutoOptIn;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -192,6 +257,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case DialogPlacementType.CenterOfHost:
                     return Pos.DialogPlacementType.CenterOfHost;
+
+                case DialogPlacementType.None:
+                    return Pos.DialogPlacementType.None;
+
+                case DialogPlacementType.MainScreen:
+                    return Pos.DialogPlacementType.MainScreen;
+
+                case DialogPlacementType.CustomerDisplay:
+                    return Pos.DialogPlacementType.CustomerDisplay;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -219,6 +293,18 @@ namespace Pos.Settings.Translation.Settings
 
                     case DiscountChitPlacement.BottomDiscountSummary:
                         return Pos.DiscountChitPlacement.BottomDiscountSummary;
+
+                    case DiscountChitPlacement.None:
+                        return Pos.DiscountChitPlacement.None;
+
+                    case DiscountChitPlacement.Top:
+                        return Pos.DiscountChitPlacement.Top;
+
+                    case DiscountChitPlacement.Bottom:
+                        return Pos.DiscountChitPlacement.Bottom;
+
+                    case DiscountChitPlacement.Both:
+                        return Pos.DiscountChitPlacement.Both;
                 }
 
                 // Reached only for a non-null value that matched no case, because every case above
@@ -278,6 +364,8 @@ namespace Pos.Settings.Translation.Settings
                 case ExternalKitchenType.None:
                     return Pos.ExternalKitchenType.None;
 
+                case ExternalKitchenType.ZenmerexAutomations:
+                    return Pos.ExternalKitchenType.ZENMEREXAutomations;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -303,6 +391,9 @@ namespace Pos.Settings.Translation.Settings
                 case FingerprintReaderType.DigitalPersona:
                     return Syrator.Hardware.FingerprintReaderType.DigitalPersona;
 
+                case FingerprintReaderType.None:
+                    return Syrator.Hardware.FingerprintReaderType.None;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -325,6 +416,12 @@ namespace Pos.Settings.Translation.Settings
                 // Null is treated exactly like an explicit Lowest.
                 case null:
                     return Pos.FreeItemType.Lowest;
+
+                case Pos.Settings.FreeItemType.GreatestPrice:
+                    return Pos.FreeItemType.GreatestPrice;
+
+                case Pos.Settings.FreeItemType.LowestPrice:
+                    return Pos.FreeItemType.LowestPrice;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -364,6 +461,12 @@ namespace Pos.Settings.Translation.Settings
                     return Pos.GiftCardProcessingMode.StoredValue;
                 case GiftCardProcessingMode.Loyalty:
                     return Pos.GiftCardProcessingMode.Loyalty;
+                case GiftCardProcessingMode.None:
+                    return Pos.GiftCardProcessingMode.None;
+                case GiftCardProcessingMode.PassThrough:
+                    return Pos.GiftCardProcessingMode.PassThrough;
+                case GiftCardProcessingMode.Integrated:
+                    return Pos.GiftCardProcessingMode.Integrated;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -378,6 +481,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case GivexRedemptionType.PartialRedemption:
                     return Pos.GivexRedemptionType.PartialRedemption;
+
+                case GivexRedemptionType.CashbackRedemption:
+                    return Pos.GivexRedemptionType.CashbackRedemption;
+
+                case GivexRedemptionType.PointRedemption:
+                    return Pos.GivexRedemptionType.PointRedemption;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -418,6 +527,9 @@ namespace Pos.Settings.Translation.Settings
                 case GLExportType.CSV:
                     return Pos.GLExportType.CSV;
 
+                case GLExportType.Sales:
+                    return Pos.GLExportType.Sales;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -438,6 +550,14 @@ namespace Pos.Settings.Translation.Settings
                     return Pos.GuestCountMethod.Course;
                 case GuestCountMethod.Disembark:
                     return Pos.GuestCountMethod.Disembark;
+                case GuestCountMethod.PromptOnCreateParty:
+                    return Pos.GuestCountMethod.PromptOnCreateParty;
+                case GuestCountMethod.PromptOnCloseParty:
+                    return Pos.GuestCountMethod.PromptOnCloseParty;
+                case GuestCountMethod.ByItemGroup:
+                    return Pos.GuestCountMethod.ByItemGroup;
+                case GuestCountMethod.BySeatCount:
+                    return Pos.GuestCountMethod.BySeatCount;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -460,6 +580,15 @@ namespace Pos.Settings.Translation.Settings
                 case HorizontalAlignment.Centered:
                     return Pos.HorizontalAlignmentType.Centered;
 
+                case HorizontalAlignment.Left:
+                    return Pos.HorizontalAlignmentType.Left;
+
+                case HorizontalAlignment.Center:
+                    return Pos.HorizontalAlignmentType.Center;
+
+                case HorizontalAlignment.Right:
+                    return Pos.HorizontalAlignmentType.Right;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -474,6 +603,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case ImageOrderType.ByMenuLevelLowestFirst:
                     return Pos.ImageOrderType.ByMenuLevelLowestFirst;
+
+                case ImageOrderType.Sequential:
+                    return Pos.ImageOrderType.Sequential;
+
+                case ImageOrderType.Random:
+                    return Pos.ImageOrderType.Random;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -495,6 +630,14 @@ namespace Pos.Settings.Translation.Settings
                     return Pos.ImageStretch.FitWindow;
                 case ImageStretch.FillWindow:
                     return Pos.ImageStretch.FillWindow;
+                case ImageStretch.None:
+                    return Pos.ImageStretch.None;
+                case ImageStretch.Fill:
+                    return Pos.ImageStretch.Fill;
+                case ImageStretch.Uniform:
+                    return Pos.ImageStretch.Uniform;
+                case ImageStretch.UniformToFill:
+                    return Pos.ImageStretch.UniformToFill;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
 
@@ -514,6 +657,15 @@ namespace Pos.Settings.Translation.Settings
                 case ItemPromptType.UsedByItemName:
                     return Pos.ItemPromptType.UsedByItemName;
 
+                case ItemPromptType.OK:
+                    return Pos.ItemPromptType.Ok;
+
+                case ItemPromptType.OKCancel:
+                    return Pos.ItemPromptType.OkCancel;
+
+                case ItemPromptType.YesNo:
+                    return Pos.ItemPromptType.YesNo;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -527,6 +679,9 @@ namespace Pos.Settings.Translation.Settings
             {
                 case KeyboardShortcutType.ItemNoPricePrompt:
                     return Pos.KeyboardShortcutType.ItemNoPricePrompt;
+
+                case KeyboardShortcutType.EmailAddress:
+                    return Pos.KeyboardShortcutType.EmailAddress;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -560,6 +715,18 @@ namespace Pos.Settings.Translation.Settings
                 case KeyIngredientSummaryPlacement.CLOCK_COUNTER:
                     return Pos.KeyIngredientSummaryPlacement.CLOCK_COUNTER;
 
+                case KeyIngredientSummaryPlacement.None:
+                    return Pos.KeyIngredientSummaryPlacement.None;
+
+                case KeyIngredientSummaryPlacement.Top:
+                    return Pos.KeyIngredientSummaryPlacement.Top;
+
+                case KeyIngredientSummaryPlacement.Bottom:
+                    return Pos.KeyIngredientSummaryPlacement.Bottom;
+
+                case KeyIngredientSummaryPlacement.Both:
+                    return Pos.KeyIngredientSummaryPlacement.Both;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -587,6 +754,21 @@ namespace Pos.Settings.Translation.Settings
                 case KeyIngredientSummaryDisplayLocation.Drive:
                     return Pos.KeyIngredientSummaryDisplayLocation.Drive;
 
+                case KeyIngredientSummaryDisplayLocation.None:
+                    return Pos.KeyIngredientSummaryDisplayLocation.None;
+
+                case KeyIngredientSummaryDisplayLocation.Top:
+                    return Pos.KeyIngredientSummaryDisplayLocation.Top;
+
+                case KeyIngredientSummaryDisplayLocation.Bottom:
+                    return Pos.KeyIngredientSummaryDisplayLocation.Bottom;
+
+                case KeyIngredientSummaryDisplayLocation.Left:
+                    return Pos.KeyIngredientSummaryDisplayLocation.Left;
+
+                case KeyIngredientSummaryDisplayLocation.Right:
+                    return Pos.KeyIngredientSummaryDisplayLocation.Right;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -604,6 +786,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case KeypadType.KeypadQwerty:
                     return Pos.KeypadType.KeypadQwerty;
+
+                case KeypadType.None:
+                    return Pos.KeypadType.None;
+
+                case KeypadType.Keyboard:
+                    return Pos.KeypadType.Keyboard;
+
+                case KeypadType.Serial:
+                    return Pos.KeypadType.Serial;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -629,6 +820,10 @@ namespace Pos.Settings.Translation.Settings
                     return Pos.KitchenDisplayMode.Immediate;
                 case KitchenDisplayMode.OnDemand:
                     return Pos.KitchenDisplayMode.OnDemand;
+                case KitchenDisplayMode.Order:
+                    return Pos.KitchenDisplayMode.Order;
+                case KitchenDisplayMode.Item:
+                    return Pos.KitchenDisplayMode.Item;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -644,6 +839,12 @@ namespace Pos.Settings.Translation.Settings
                 case KitchenInputType.ReQueue:
                     return Pos.KitchenInputType.ReQueue;
 
+                case KitchenInputType.Keypad:
+                    return Pos.KitchenInputType.Keypad;
+
+                case KitchenInputType.Touchscreen:
+                    return Pos.KitchenInputType.Touchscreen;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -658,6 +859,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case KitchenItemNameDisplayMode.KitchenPrepName:
                     return Pos.KitchenItemNameDisplayMode.KitchenPrepName;
+
+                case KitchenItemNameDisplayMode.AlternateKitchenName:
+                    return Pos.KitchenItemNameDisplayMode.AlternateKitchenName;
+
+                case KitchenItemNameDisplayMode.FullItemName:
+                    return Pos.KitchenItemNameDisplayMode.FullItemName;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -709,6 +916,18 @@ namespace Pos.Settings.Translation.Settings
                 case KitchenOrderExpeditedAction.Highlight:
                     return Pos.OrderExpeditedAction.Highlight;
 
+                case KitchenOrderExpeditedAction.None:
+                    return Pos.OrderExpeditedAction.None;
+
+                case KitchenOrderExpeditedAction.SendEmail:
+                    return Pos.OrderExpeditedAction.SendEmail;
+
+                case KitchenOrderExpeditedAction.SendSms:
+                    return Pos.OrderExpeditedAction.SendSms;
+
+                case KitchenOrderExpeditedAction.SendPage:
+                    return Pos.OrderExpeditedAction.SendPage;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -725,6 +944,10 @@ namespace Pos.Settings.Translation.Settings
                     return Pos.KitchenOrderExpirationMode.AfterDate;
                 case KitchenOrderExpirationMode.AfterDateTime:
                     return Pos.KitchenOrderExpirationMode.AfterDateTime;
+                case KitchenOrderExpirationMode.Animate:
+                    return Pos.KitchenOrderExpirationMode.Animate;
+                case KitchenOrderExpirationMode.Switch:
+                    return Pos.KitchenOrderExpirationMode.Switch;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -742,6 +965,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case Language.Secondary:
                     return Pos.Language.Secondary;
+
+                case Language.English:
+                    return Pos.Language.English;
+
+                case Language.French:
+                    return Pos.Language.French;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -765,6 +994,12 @@ namespace Pos.Settings.Translation.Settings
                 case null:
                     return null;
 
+                case Pos.Settings.FreeItemType.GreatestPrice:
+                    return Pos.FreeItemType.GreatestPrice;
+
+                case Pos.Settings.FreeItemType.LowestPrice:
+                    return Pos.FreeItemType.LowestPrice;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -782,6 +1017,9 @@ namespace Pos.Settings.Translation.Settings
 
                 case LabelOrientation.VerticalRot90:
                     return Pos.LabelOrientation.VerticalRot90;
+
+                case LabelOrientation.None:
+                    return Pos.LabelOrientation.None;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -801,6 +1039,12 @@ namespace Pos.Settings.Translation.Settings
                 case LabelPrinterType.Kitchen:
                     return Syrator.Hardware.LabelPrinterType.Kitchen;
 
+                case LabelPrinterType.None:
+                    return Syrator.Hardware.LabelPrinterType.None;
+
+                case LabelPrinterType.Serial:
+                    return Syrator.Hardware.LabelPrinterType.Serial;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -818,6 +1062,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case LabelType.Thermal:
                     return Pos.LabelType.Thermal;
+
+                case LabelType.None:
+                    return Pos.LabelType.None;
+
+                case LabelType.Item:
+                    return Pos.LabelType.Item;
+
+                case LabelType.Summary:
+                    return Pos.LabelType.Summary;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -839,6 +1092,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case LaneStyle.MainDriveSplitBuild:
                     return Pos.LaneStyleType.MainDriveSplitBuild;
+
+                case LaneStyle.Flat:
+                    return Pos.LaneStyleType.Flat;
+
+                case LaneStyle.Gradient:
+                    return Pos.LaneStyleType.Gradient;
+
+                case LaneStyle.Shaded:
+                    return Pos.LaneStyleType.Shaded;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -865,6 +1127,18 @@ namespace Pos.Settings.Translation.Settings
                 case FutureOrderingThresholdType.PerItem:
                     return Pos.LeadTimeThresholdType.PerItem;
 
+                case FutureOrderingThresholdType.ItemCount:
+                    return Pos.LeadTimeThresholdType.ItemCount;
+
+                case FutureOrderingThresholdType.OrderAmount:
+                    return Pos.LeadTimeThresholdType.OrderAmount;
+
+                case FutureOrderingThresholdType.ContainsItem:
+                    return Pos.LeadTimeThresholdType.ContainsItem;
+
+                case FutureOrderingThresholdType.ContainsItemInGroup:
+                    return Pos.LeadTimeThresholdType.ContainsItemInGroup;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -880,6 +1154,12 @@ namespace Pos.Settings.Translation.Settings
                 case LocationType.RetailUnit:
                     return Pos.LocationType.RetailUnit;
 
+                case LocationType.QuickService:
+                    return Pos.LocationType.QuickService;
+
+                case LocationType.TableService:
+                    return Pos.LocationType.TableService;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -894,6 +1174,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case LoyaltyBalanceType.CARD:
                     return Pos.LoyaltyBalanceType.CARD;
+
+                case LoyaltyBalanceType.TotalValue:
+                    return Pos.LoyaltyBalanceType.TotalValue;
+
+                case LoyaltyBalanceType.NetValue:
+                    return Pos.LoyaltyBalanceType.NetValue;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -917,6 +1203,12 @@ namespace Pos.Settings.Translation.Settings
                 case LoyaltyEventCustomerRegistrationStatus.NotRegistered:
                     return Pos.CustomerRegistrationStatus.NotRegistered;
 
+                case LoyaltyEventCustomerRegistrationStatus.Any:
+                    return Pos.CustomerRegistrationStatus.Any;
+
+                case LoyaltyEventCustomerRegistrationStatus.UnRegistered:
+                    return Pos.CustomerRegistrationStatus.UnRegistered;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -931,6 +1223,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case LoyaltyEventOffsetType.MidnightBased:
                     return Pos.LoyaltyEventOffsetType.MidnightBased;
+
+                case LoyaltyEventOffsetType.Minutes:
+                    return Pos.LoyaltyEventOffsetType.Minutes;
+
+                case LoyaltyEventOffsetType.Days:
+                    return Pos.LoyaltyEventOffsetType.Days;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -951,6 +1249,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case LoyaltyEventTrigger.Tender:
                     return Pos.LoyaltyEventTriggerType.Tender;
+
+                case LoyaltyEventTrigger.CustomerCreated:
+                    return Pos.LoyaltyEventTriggerType.CustomerCreated;
+
+                case LoyaltyEventTrigger.CustomerRegistered:
+                    return Pos.LoyaltyEventTriggerType.CustomerRegistered;
+
+                case LoyaltyEventTrigger.CustomerBirthday:
+                    return Pos.LoyaltyEventTriggerType.CustomerBirthday;
+
+                case LoyaltyEventTrigger.CustomerOrdered:
+                    return Pos.LoyaltyEventTriggerType.CustomerOrdered;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -976,6 +1286,18 @@ namespace Pos.Settings.Translation.Settings
 
                 case LoyaltyPlanRewardType.SalesItem:
                    return Pos.Loyalty.LoyaltyPlanRewardType.SalesItem;
+
+                case LoyaltyPlanRewardType.Lottery:
+                    return Pos.Loyalty.LoyaltyPlanRewardType.Lottery;
+
+                case LoyaltyPlanRewardType.OneTime:
+                    return Pos.Loyalty.LoyaltyPlanRewardType.OneTime;
+
+                case LoyaltyPlanRewardType.Repeated:
+                    return Pos.Loyalty.LoyaltyPlanRewardType.Repeated;
+
+                case LoyaltyPlanRewardType.Tiered:
+                    return Pos.Loyalty.LoyaltyPlanRewardType.Tiered;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1005,6 +1327,18 @@ namespace Pos.Settings.Translation.Settings
                 case MagStripeReaderType.KeyboardWedgeSyntheticEmulation:
                     return Syrator.Hardware.MagStripeType.KeyboardWedgeSyntheticEmulation;
 
+                case MagStripeReaderType.Serial:
+                    return Syrator.Hardware.MagStripeType.Serial;
+
+                case MagStripeReaderType.Wedge:
+                    return Syrator.Hardware.MagStripeType.Wedge;
+
+                case MagStripeReaderType.OPOS:
+                    return Syrator.Hardware.MagStripeType.OPOS;
+
+                case MagStripeReaderType.HID:
+                    return Syrator.Hardware.MagStripeType.HID;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -1020,6 +1354,12 @@ namespace Pos.Settings.Translation.Settings
                 case MenuDisplayMode.Group:
                     return Pos.MenuDisplayMode.Group;
 
+                case MenuDisplayMode.Sorted:
+                    return Pos.MenuDisplayMode.Sorted;
+
+                case MenuDisplayMode.Literal:
+                    return Pos.MenuDisplayMode.Literal;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -1033,11 +1373,11 @@ namespace Pos.Settings.Translation.Settings
         {
             switch (value)
             {
-                case MenuItemModifierMethod.MenuLevel:
-                    return Pos.MenuModifierMethod.MenuLevel;
+                case MenuItemModifierMethod.Menu:
+                    return Pos.MenuModifierMethod.MenuModifiers;
 
-                case MenuItemModifierMethod.ItemLevel:
-                    return Pos.MenuModifierMethod.ItemLevel;
+                case MenuItemModifierMethod.Item:
+                    return Pos.MenuModifierMethod.ItemModifiers;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1051,11 +1391,11 @@ namespace Pos.Settings.Translation.Settings
         {
             switch (value)
             {
-                case MenuItemPriceMethod.MenuLevel:
-                    return Pos.MenuPriceMethod.MenuLevel;
+                case MenuItemPriceMethod.Menu:
+                    return Pos.MenuPriceMethod.MenuPrice;
 
-                case MenuItemPriceMethod.ItemLevel:
-                    return Pos.MenuPriceMethod.ItemLevel;
+                case MenuItemPriceMethod.Item:
+                    return Pos.MenuPriceMethod.ItemPrice;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1080,6 +1420,16 @@ namespace Pos.Settings.Translation.Settings
                     return Pos.ModCodeChargeType.IncludedInPrice;
                 case ModifierCodeChargeType.PerXUnits:
                     return Pos.ModCodeChargeType.PerXUnits;
+                case ModifierCodeChargeType.Undefined:
+                    return Pos.ModCodeChargeType.Undefined;
+                case ModifierCodeChargeType.Always:
+                    return Pos.ModCodeChargeType.Always;
+                case ModifierCodeChargeType.ChargeForNonIngredients:
+                    return Pos.ModCodeChargeType.ChargeForNonIngredients;
+                case ModifierCodeChargeType.Never:
+                    return Pos.ModCodeChargeType.Never;
+                case ModifierCodeChargeType.UseModifierTiers:
+                    return Pos.ModCodeChargeType.UseModifierTiers;
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -1095,6 +1445,12 @@ namespace Pos.Settings.Translation.Settings
                 case ModifierCodePosition.AfterItemName:
                     return Pos.ModifierCodePosition.AfterItemName;
 
+                case ModifierCodePosition.BeforeModifier:
+                    return Pos.ModifierCodePosition.BeforeModifier;
+
+                case ModifierCodePosition.AfterModifier:
+                    return Pos.ModifierCodePosition.AfterModifier;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
@@ -1109,6 +1465,12 @@ namespace Pos.Settings.Translation.Settings
 
                 case NumberingMethod.ByNode:
                     return Pos.NumberingMethod.ByNode;
+
+                case NumberingMethod.SequenceOrdered:
+                    return Pos.NumberingMethod.SequenceOrdered;
+
+                case NumberingMethod.KitchenPrintPriority:
+                    return Pos.NumberingMethod.KitchenPrintPriority;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1134,6 +1496,15 @@ namespace Pos.Settings.Translation.Settings
 
                 case null:
                     return null;
+
+                case OnPremisePagingHandshake.XOnXOff:
+                    return Pos.OnPremisePagingHandshake.XOnXOff;
+
+                case OnPremisePagingHandshake.RequestToSend:
+                    return Pos.OnPremisePagingHandshake.RequestToSend;
+
+                case OnPremisePagingHandshake.RequestToSendXOnXOff:
+                    return Pos.OnPremisePagingHandshake.RequestToSendXOnXOff;
 
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);

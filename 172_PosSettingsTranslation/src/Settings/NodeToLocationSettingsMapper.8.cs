@@ -27,6 +27,9 @@ namespace Pos.Settings.Translation.Settings
 				case OnPremisePagingInterfaceType.USB:
 					return Pos.OnPremisePagingInterfaceType.USB;
 
+				case OnPremisePagingInterfaceType.Ethernet:
+					return Pos.OnPremisePagingInterfaceType.Ethernet;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -47,6 +50,12 @@ namespace Pos.Settings.Translation.Settings
 					return Pos.OnPremisePagingType.FastPOS;
 				case OnPremisePagingType.XPressTrans:
 					return Pos.OnPremisePagingType.XPressTrans;
+				case OnPremisePagingType.None:
+					return Pos.OnPremisePagingType.None;
+				case OnPremisePagingType.Hme:
+					return Pos.OnPremisePagingType.Hme;
+				case OnPremisePagingType.Lrs:
+					return Pos.OnPremisePagingType.Lrs;
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -75,6 +84,9 @@ namespace Pos.Settings.Translation.Settings
 				case OnPremisePagingParity.None:
 					return Pos.OnPremisePagingParity.None;
 
+				case OnPremisePagingParity.Odd:
+					return Pos.OnPremisePagingParity.Odd;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -89,6 +101,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case OnlineOrderingAlternateMenuTimeType.Duration:
 					return Pos.OnlineOrderingAlternateMenuTimeType.Duration;
+
+				case OnlineOrderingAlternateMenuTimeType.RequestedTime:
+					return Pos.OnlineOrderingAlternateMenuTimeType.RequestedTime;
+
+				case OnlineOrderingAlternateMenuTimeType.CalculatedSendTime:
+					return Pos.OnlineOrderingAlternateMenuTimeType.CalculatedSendTime;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -107,6 +125,9 @@ namespace Pos.Settings.Translation.Settings
 
 				case OrderConfirmationDisplayInterfaceType.USB:
 					return Pos.OrderConfirmationDisplayInterfaceType.USB;
+
+				case OrderConfirmationDisplayInterfaceType.None:
+					return Pos.OrderConfirmationDisplayInterfaceType.None;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -132,6 +153,18 @@ namespace Pos.Settings.Translation.Settings
 				case OrderConfirmationDisplayModel.BA65002120US:
 					return Pos.OrderConfirmationDisplayModel.BA65002120US;
 
+				case OrderConfirmationDisplayModel.Delphi:
+					return Pos.OrderConfirmationDisplayModel.Delphi;
+
+				case OrderConfirmationDisplayModel.Sicom:
+					return Pos.OrderConfirmationDisplayModel.Sicom;
+
+				case OrderConfirmationDisplayModel.Hyperactive:
+					return Pos.OrderConfirmationDisplayModel.Hyperactive;
+
+				case OrderConfirmationDisplayModel.TexasDigital:
+					return Pos.OrderConfirmationDisplayModel.TexasDigital;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -147,6 +180,12 @@ namespace Pos.Settings.Translation.Settings
 				case DriveThruTimerInterfaceType.DigitalIO:
 					return Pos.DriveThruTimerInterfaceType.DigitalIO;
 
+				case DriveThruTimerInterfaceType.None:
+					return Pos.DriveThruTimerInterfaceType.None;
+
+				case DriveThruTimerInterfaceType.Ethernet:
+					return Pos.DriveThruTimerInterfaceType.Ethernet;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -161,6 +200,9 @@ namespace Pos.Settings.Translation.Settings
 
 				case DriveThruTimerModel.CentroidAce:
 					return Pos.DriveThruTimerModel.CentroidAce;
+
+				case DriveThruTimerModel.Hyperactive:
+					return Pos.DriveThruTimerModel.Hyperactive;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -206,6 +248,12 @@ namespace Pos.Settings.Translation.Settings
 					return Pos.OrderEntryMethod.Clipboard;
 				case OrderEntryMethod.None:
 					return Pos.OrderEntryMethod.None;
+				case OrderEntryMethod.Screen:
+					return Pos.OrderEntryMethod.Screen;
+				case OrderEntryMethod.Menu:
+					return Pos.OrderEntryMethod.Menu;
+				case OrderEntryMethod.Last:
+					return Pos.OrderEntryMethod.Last;
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -220,6 +268,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case OrderingStyle.Categories:
 					return Pos.OrderingStyle.Categories;
+
+				case OrderingStyle.ButtonBased:
+					return Pos.OrderingStyle.ButtonBased;
+
+				case OrderingStyle.MenuBased:
+					return Pos.OrderingStyle.MenuBased;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -246,6 +300,18 @@ namespace Pos.Settings.Translation.Settings
 				case OrderListStyle.FullText:
 					return Pos.OrderListStyleType.FullText;
 
+				case OrderListStyle.Flat:
+					return Pos.OrderListStyleType.Flat;
+
+				case OrderListStyle.Gradient:
+					return Pos.OrderListStyleType.Gradient;
+
+				case OrderListStyle.SemiShaded:
+					return Pos.OrderListStyleType.SemiShaded;
+
+				case OrderListStyle.Shaded:
+					return Pos.OrderListStyleType.Shaded;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -264,6 +330,12 @@ namespace Pos.Settings.Translation.Settings
 				case OrderPrepaymentType.Required:
 					return Pos.OrderPrePaymentType.Required;
 
+				case OrderPrepaymentType.Allowed:
+					return Pos.OrderPrePaymentType.Allowed;
+
+				case OrderPrepaymentType.NotAllowed:
+					return Pos.OrderPrePaymentType.NotAllowed;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -281,6 +353,16 @@ namespace Pos.Settings.Translation.Settings
 					return Pos.OrderReductionType.Void;
 				case OrderReductionType.None:
 					return Pos.OrderReductionType.None;
+				case OrderReductionType.Percentage:
+					return Pos.OrderReductionType.Percentage;
+				case OrderReductionType.Amount:
+					return Pos.OrderReductionType.Amount;
+				case OrderReductionType.NewPrice:
+					return Pos.OrderReductionType.NewPrice;
+				case OrderReductionType.NewIndividualPrice:
+					return Pos.OrderReductionType.NewIndividualPrice;
+				case OrderReductionType.NewTotalPrice:
+					return Pos.OrderReductionType.NewTotalPrice;
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -302,6 +384,18 @@ namespace Pos.Settings.Translation.Settings
 				case OvertimeRuleType.DoubleTimes:
 					return Pos.OvertimeRuleType.DoubleTimes;
 
+				case OvertimeRuleType.DayHours:
+					return Pos.OvertimeRuleType.DayHours;
+
+				case OvertimeRuleType.WeekHours:
+					return Pos.OvertimeRuleType.WeekHours;
+
+				case OvertimeRuleType.DayInWeek:
+					return Pos.OvertimeRuleType.DayInWeek;
+
+				case OvertimeRuleType.ShiftHours:
+					return Pos.OvertimeRuleType.ShiftHours;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -315,6 +409,10 @@ namespace Pos.Settings.Translation.Settings
 					return Pos.PanelType.KeyboardPanel;
 				case PanelType.ItemPanel:
 					return Pos.PanelType.ItemPanel;
+				case PanelType.User:
+					return Pos.PanelType.User;
+				case PanelType.System:
+					return Pos.PanelType.System;
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -370,6 +468,15 @@ namespace Pos.Settings.Translation.Settings
 				case GetCustomerInformationType.Both:
 					return Pos.GetCustomerInformationType.Both;
 
+				case GetCustomerInformationType.None:
+					return Pos.GetCustomerInformationType.None;
+
+				case GetCustomerInformationType.EmailAddress:
+					return Pos.GetCustomerInformationType.EmailAddress;
+
+				case GetCustomerInformationType.PhoneNumber:
+					return Pos.GetCustomerInformationType.PhoneNumber;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -412,6 +519,33 @@ namespace Pos.Settings.Translation.Settings
 
 				case PaymentDeviceModel.None:
 					return Pos.PaymentDeviceModel.None;
+
+				case PaymentDeviceModel.VeriFonePoint:
+					return Pos.PaymentDeviceModel.VeriFonePoint;
+
+				case PaymentDeviceModel.DatacapPdcx:
+					return Pos.PaymentDeviceModel.DatacapPdcx;
+
+				case PaymentDeviceModel.DatacapCanadianEmv:
+					return Pos.PaymentDeviceModel.DatacapCanadianEmv;
+
+				case PaymentDeviceModel.DatacapUSEmv:
+					return Pos.PaymentDeviceModel.DatacapUSEmv;
+
+				case PaymentDeviceModel.PaxPosLink:
+					return Pos.PaymentDeviceModel.PaxPosLink;
+
+				case PaymentDeviceModel.TenderRetail:
+					return Pos.PaymentDeviceModel.TenderRetail;
+
+				case PaymentDeviceModel.BraraVo:
+					return Pos.PaymentDeviceModel.BraraVo;
+
+				case PaymentDeviceModel.Elavon:
+					return Pos.PaymentDeviceModel.Elavon;
+
+				case PaymentDeviceModel.FreedomPay:
+					return Pos.PaymentDeviceModel.FreedomPay;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -459,6 +593,32 @@ namespace Pos.Settings.Translation.Settings
 				case PaymentDeviceProcessorType.Other:
 					return Pos.PaymentDeviceProcessorType.Other;
 
+				case PaymentDeviceProcessorType.None:
+					return Pos.PaymentDeviceProcessorType.None;
+				case PaymentDeviceProcessorType.ChasePaymentech:
+					return Pos.PaymentDeviceProcessorType.ChasePaymentech;
+				case PaymentDeviceProcessorType.GlobalPaymentsInc:
+					return Pos.PaymentDeviceProcessorType.GlobalPaymentsInc;
+				case PaymentDeviceProcessorType.MercuryPaymentSystems:
+					return Pos.PaymentDeviceProcessorType.MercuryPaymentSystems;
+				case PaymentDeviceProcessorType.MonerisSolutions:
+					return Pos.PaymentDeviceProcessorType.MonerisSolutions;
+				case PaymentDeviceProcessorType.DrameMexRapidConnect:
+					return Pos.PaymentDeviceProcessorType.DrameMexRapidConnect;
+				case PaymentDeviceProcessorType.HeartlandPaymentSystems:
+					return Pos.PaymentDeviceProcessorType.HeartlandPaymentSystems;
+				case PaymentDeviceProcessorType.Tsys:
+					return Pos.PaymentDeviceProcessorType.Tsys;
+				case PaymentDeviceProcessorType.Vantiv:
+					return Pos.PaymentDeviceProcessorType.Vantiv;
+				case PaymentDeviceProcessorType.Worldpay:
+					return Pos.PaymentDeviceProcessorType.Worldpay;
+				case PaymentDeviceProcessorType.BluePay:
+					return Pos.PaymentDeviceProcessorType.BluePay;
+				case PaymentDeviceProcessorType.Elavon:
+					return Pos.PaymentDeviceProcessorType.Elavon;
+				case PaymentDeviceProcessorType.Monetary:
+					return Pos.PaymentDeviceProcessorType.Monetary;
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -496,6 +656,9 @@ namespace Pos.Settings.Translation.Settings
 				case PayPeriodType.SemiMonthly:
 					return Pos.Labor.PayPeriodType.SemiMonthly;
 
+				case PayPeriodType.Monthly:
+					return Pos.Labor.PayPeriodType.Monthly;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -510,6 +673,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case PrepaidItemProcessor.ChipDNA:
 					return Pos.PrepaidItemProcessor.ChipDNA;
+
+				case PrepaidItemProcessor.None:
+					return Pos.PrepaidItemProcessor.None;
+
+				case PrepaidItemProcessor.InComm:
+					return Pos.PrepaidItemProcessor.InComm;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -538,6 +707,15 @@ namespace Pos.Settings.Translation.Settings
 				case PrepaidItemType.GiftCard:
 					return Pos.PrepaidItemType.GiftCard;
 
+				case PrepaidItemType.Code:
+					return Pos.PrepaidItemType.Code;
+
+				case PrepaidItemType.CodeOnReceipt:
+					return Pos.PrepaidItemType.CodeOnReceipt;
+
+				case PrepaidItemType.PinOnReceipt:
+					return Pos.PrepaidItemType.PinOnReceipt;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -562,6 +740,18 @@ namespace Pos.Settings.Translation.Settings
 
 				case FutureOrderingThresholdType.High:
 					return Pos.PrepTimeThresholdType.High;
+
+				case FutureOrderingThresholdType.ItemCount:
+					return Pos.PrepTimeThresholdType.ItemCount;
+
+				case FutureOrderingThresholdType.OrderAmount:
+					return Pos.PrepTimeThresholdType.OrderAmount;
+
+				case FutureOrderingThresholdType.ContainsItem:
+					return Pos.PrepTimeThresholdType.ContainsItem;
+
+				case FutureOrderingThresholdType.ContainsItemInGroup:
+					return Pos.PrepTimeThresholdType.ContainsItemInGroup;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -593,6 +783,12 @@ namespace Pos.Settings.Translation.Settings
 				case PrinterHandshake.RtsAndXOnXOff:
 					return Pos.PrinterHandshake.RtsAndXOnXOff;
 
+				case PrinterHandshake.RequestToSend:
+					return Pos.PrinterHandshake.RequestToSend;
+
+				case PrinterHandshake.RequestToSendXOnXOff:
+					return Pos.PrinterHandshake.RequestToSendXOnXOff;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -622,6 +818,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case PrinterInterface.NamedPipe:
 					return Pos.InterfaceType.NamedPipe;
+
+				case PrinterInterface.None:
+					return Pos.InterfaceType.None;
+
+				case PrinterInterface.Windows:
+					return Pos.InterfaceType.Windows;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -676,6 +878,39 @@ namespace Pos.Settings.Translation.Settings
 
 				case PrinterModel.EpsonTMM30:
 					return Pos.PrinterModel.EpsonTMM30;
+
+				case PrinterModel.EpsonTmt88:
+					return Pos.PrinterModel.Epson_TM_T88;
+
+				case PrinterModel.EpsonTmu200:
+					return Pos.PrinterModel.Epson_TM_U200;
+
+				case PrinterModel.PartnerRP320:
+					return Pos.PrinterModel.Partner_RP_320;
+
+				case PrinterModel.ZebraTtp2000:
+					return Pos.PrinterModel.Zebra_TTP2000;
+
+				case PrinterModel.StarTsp100:
+					return Pos.PrinterModel.Star_TSP100;
+
+				case PrinterModel.Fenvivia7197:
+					return Pos.PrinterModel.FENVIVIA_7197;
+
+				case PrinterModel.EpsonTmt88Restick:
+					return Pos.PrinterModel.Epson_TM_T88_RESTICK;
+
+				case PrinterModel.ParM3876:
+					return Pos.PrinterModel.PAR_M3876;
+
+				case PrinterModel.EpsonTml90:
+					return Pos.PrinterModel.Epson_TM_L90;
+
+				case PrinterModel.Opos:
+					return Pos.PrinterModel.OPOS;
+
+				case PrinterModel.PosForDotNet:
+					return Pos.PrinterModel.PosForDotNet;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -757,6 +992,10 @@ namespace Pos.Settings.Translation.Settings
 					return Pos.QualificationType.Normal;
 				case QualificationType.Modified:
 					return Pos.QualificationType.Modified;
+				case QualificationType.ItemQuantity:
+					return Pos.QualificationType.ItemQuantity;
+				case QualificationType.ItemAmount:
+					return Pos.QualificationType.ItemAmount;
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -771,6 +1010,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case PayAtTableType.Push:
 					return Pos.PayAtTableType.Push;
+
+				case PayAtTableType.None:
+					return Pos.PayAtTableType.None;
+
+				case PayAtTableType.BraraVo:
+					return Pos.PayAtTableType.BraraVo;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -835,6 +1080,18 @@ namespace Pos.Settings.Translation.Settings
 				case RewardRedemptionOptions.GiveOneClick:
 					return Pos.Loyalty.RewardRedemptionOptions.GiveOneClick;
 
+				case RewardRedemptionOptions.None:
+					return Pos.Loyalty.RewardRedemptionOptions.None;
+
+				case RewardRedemptionOptions.Required:
+					return Pos.Loyalty.RewardRedemptionOptions.Required;
+
+				case RewardRedemptionOptions.Multiple:
+					return Pos.Loyalty.RewardRedemptionOptions.Multiple;
+
+				case RewardRedemptionOptions.Undefined:
+					return Pos.Loyalty.RewardRedemptionOptions.Undefined;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);						
 			}
@@ -859,6 +1116,18 @@ namespace Pos.Settings.Translation.Settings
 
 				case RoundingMethod.CashOnly:
 					return Pos.RoundingMethod.CashOnly;
+
+				case RoundingMethod.AwayFromZero:
+					return Pos.RoundingMethod.AwayFromZero;
+
+				case RoundingMethod.TowardZero:
+					return Pos.RoundingMethod.TowardZero;
+
+				case RoundingMethod.Nearest:
+					return Pos.RoundingMethod.Nearest;
+
+				case RoundingMethod.Bracket:
+					return Pos.RoundingMethod.Bracket;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -903,6 +1172,12 @@ namespace Pos.Settings.Translation.Settings
 				case ScaleHandshake.RtsAndXOnXOff:
 					return Pos.ScaleHandshake.RtsAndXOnXOff;
 
+				case ScaleHandshake.RequestToSend:
+					return Pos.ScaleHandshake.RequestToSend;
+
+				case ScaleHandshake.RequestToSendXOnXOff:
+					return Pos.ScaleHandshake.RequestToSendXOnXOff;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -932,6 +1207,12 @@ namespace Pos.Settings.Translation.Settings
 				case ScaleInterface.NamedPipe:
 					return Pos.InterfaceType.NamedPipe;
 
+				case ScaleInterface.None:
+					return Pos.InterfaceType.None;
+
+				case ScaleInterface.Windows:
+					return Pos.InterfaceType.Windows;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -955,6 +1236,9 @@ namespace Pos.Settings.Translation.Settings
 
 				case ScaleModel.Digi:
 					return Pos.ScaleModel.Digi;
+
+				case ScaleModel.MettlerToledo:
+					return Pos.ScaleModel.Mettler_Toldeo;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -997,6 +1281,9 @@ namespace Pos.Settings.Translation.Settings
 				case ScalePricePer.Kilogram:
 					return Pos.ScalePricePer.Kilogram;
 
+				case ScalePricePer.Ounce:
+					return Pos.ScalePricePer.Ounce;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -1011,6 +1298,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case SendTime.Tendering:
 					return Pos.SendTime.Tendering;
+
+				case SendTime.Immediate:
+					return Pos.SendTime.Immediate;
+
+				case SendTime.PrepTime:
+					return Pos.SendTime.PrepTime;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1028,6 +1321,8 @@ namespace Pos.Settings.Translation.Settings
 
 				case SplitViewOrientationType.Customized:
 					return Pos.SplitViewOrientationType.Customized;
+				case SplitViewOrientationType.None:
+					return Pos.SplitViewOrientationType.None;
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -1059,6 +1354,12 @@ namespace Pos.Settings.Translation.Settings
 				case TableShape.Octagon:
 					return Pos.TableShapes.Octagon;
 
+				case TableShape.Circle:
+					return Pos.TableShapes.Circle;
+
+				case TableShape.Rectangle:
+					return Pos.TableShapes.Rectangle;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -1077,6 +1378,15 @@ namespace Pos.Settings.Translation.Settings
 				case OrderTotalType.Order:
 					return Pos.OrderTotalType.Order;
 
+				case OrderTotalType.None:
+					return Pos.OrderTotalType.None;
+
+				case OrderTotalType.OrderTotal:
+					return Pos.OrderTotalType.OrderTotal;
+
+				case OrderTotalType.OrderSubTotal:
+					return Pos.OrderTotalType.OrderSubTotal;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -1093,10 +1403,16 @@ namespace Pos.Settings.Translation.Settings
 					return Pos.TaxType.Inclusive;
 
 				case TaxType.None:
-					return Pos.TaxType.None;
+					return Pos.TaxType.Undefined;
 
 				case TaxType.Exclusive:
 					return Pos.TaxType.Exclusive;
+
+				case TaxType.Percentage:
+					return Pos.TaxType.Percentage;
+
+				case TaxType.FlatFee:
+					return Pos.TaxType.FlatFee;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -1113,6 +1429,9 @@ namespace Pos.Settings.Translation.Settings
 				case TipType.Amount:
 					return Pos.TipType.Amount;
 
+				case TipType.FixedAmount:
+					return Pos.TipType.FixedAmount;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -1127,6 +1446,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case TriggerPromptType.BeginningOfTeaching:
 					return Pos.TriggerPromptType.BeginningOfTeaching;
+
+				case TriggerPromptType.Always:
+					return Pos.TriggerPromptType.Always;
+
+				case TriggerPromptType.EmptyDisplaysOnly:
+					return Pos.TriggerPromptType.EmptyDisplaysOnly;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);

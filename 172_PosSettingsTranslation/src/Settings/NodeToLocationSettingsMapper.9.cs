@@ -19,7 +19,7 @@ namespace Pos.Settings.Translation.Settings
             switch (value)
             {
                 case VerticalAlignment.Bottom: return VerticalTextAlignmentType.Bottom;
-                case VerticalAlignment.Middle: return VerticalTextAlignmentType.Middle;
+                case VerticalAlignment.Center: return VerticalTextAlignmentType.Center;
                 case VerticalAlignment.Top: return VerticalTextAlignmentType.Top;
                 default: throw MapperUtilities.CreateInvalidEnumValueException<VerticalAlignment>(value);
             }

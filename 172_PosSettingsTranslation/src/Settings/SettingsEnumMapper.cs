@@ -53,6 +53,18 @@ namespace Pos.Settings.Translation.Settings
 				case CashDrawerType.OneDrawerPerEmployeeCOM2:
 					return Pos.DrawerType.OneDrawerPerEmployeeCOM2;
 
+				case CashDrawerType.PrinterInterface:
+					return Pos.DrawerType.PrinterInterface;
+
+				case CashDrawerType.Opos:
+					return Pos.DrawerType.OPOS;
+
+				case CashDrawerType.Serial:
+					return Pos.DrawerType.Serial;
+
+				case CashDrawerType.PosForDotNet:
+					return Pos.DrawerType.PosForDotNet;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -117,6 +129,12 @@ namespace Pos.Settings.Translation.Settings
 				case DiscountGranularity.Subtotal:
 					return Pos.DiscountGranularity.Subtotal;
 
+				case DiscountGranularity.Order:
+					return Pos.DiscountGranularity.Order;
+
+				case DiscountGranularity.Items:
+					return Pos.DiscountGranularity.Items;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -167,6 +185,15 @@ namespace Pos.Settings.Translation.Settings
 					case Settings.GiftCardItemType.RecipientIssueGiftCards:
 						return Pos.GiftCardItemType.RecipientIssueGiftCards;
 
+					case Settings.GiftCardItemType.CashOut:
+						return Pos.GiftCardItemType.CashOut;
+
+					case Settings.GiftCardItemType.Issue:
+						return Pos.GiftCardItemType.Issue;
+
+					case Settings.GiftCardItemType.Reload:
+						return Pos.GiftCardItemType.Reload;
+
 					default:
 						// Only values outside the listed cases reach here; None leaves the switch
 						// through break.
@@ -208,6 +235,24 @@ namespace Pos.Settings.Translation.Settings
 
 				case Settings.GLExportOtherAccountType.StoreCredit:
 					return Pos.GLExportOtherAccountType.StoreCredit;
+
+				case Settings.GLExportOtherAccountType.None:
+					return Pos.GLExportOtherAccountType.None;
+
+				case Settings.GLExportOtherAccountType.BankDeposits:
+					return Pos.GLExportOtherAccountType.BankDeposits;
+
+				case Settings.GLExportOtherAccountType.CashOverShort:
+					return Pos.GLExportOtherAccountType.CashOverShort;
+
+				case Settings.GLExportOtherAccountType.DepositsAccepted:
+					return Pos.GLExportOtherAccountType.DepositsAccepted;
+
+				case Settings.GLExportOtherAccountType.DepositsRedeemed:
+					return Pos.GLExportOtherAccountType.DepositsRedeemed;
+
+				case Settings.GLExportOtherAccountType.Tips:
+					return Pos.GLExportOtherAccountType.Tips;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -252,6 +297,27 @@ namespace Pos.Settings.Translation.Settings
 
 				case Settings.ItemType.StandardItem:
 					return Pos.ItemType.StandardItem;
+
+				case Settings.ItemType.Normal:
+					return Pos.ItemType.Normal;
+
+				case Settings.ItemType.Pizza:
+					return Pos.ItemType.Pizza;
+
+				case Settings.ItemType.Chicken:
+					return Pos.ItemType.Chicken;
+
+				case Settings.ItemType.GiftCard:
+					return Pos.ItemType.GiftCard;
+
+				case Settings.ItemType.LoyaltyItem:
+					return Pos.ItemType.LoyaltyItem;
+
+				case Settings.ItemType.Prepaid:
+					return Pos.ItemType.Prepaid;
+
+				case Settings.ItemType.CompCard:
+					return Pos.ItemType.CompCard;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -298,6 +364,15 @@ namespace Pos.Settings.Translation.Settings
 				case ModifierCodeIngredientType.SubstitutionIngredient:
 					return ModCodeIngredientType.SubstitutionIngredient;
 
+				case ModifierCodeIngredientType.Ingredients:
+					return ModCodeIngredientType.Ingredients;
+
+				case ModifierCodeIngredientType.NonIngredients:
+					return ModCodeIngredientType.NonIngredients;
+
+				case ModifierCodeIngredientType.Both:
+					return ModCodeIngredientType.Both;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -333,6 +408,21 @@ namespace Pos.Settings.Translation.Settings
 				case Settings.ModifierCodeType.PreModifier:
 					return Pos.ModCodeType.ModifierSpecial;
 
+				case Settings.ModifierCodeType.Normal:
+					return Pos.ModCodeType.Normal;
+
+				case Settings.ModifierCodeType.No:
+					return Pos.ModCodeType.No;
+
+				case Settings.ModifierCodeType.For:
+					return Pos.ModCodeType.For;
+
+				case Settings.ModifierCodeType.Sub:
+					return Pos.ModCodeType.Sub;
+
+				case Settings.ModifierCodeType.OnSide:
+					return Pos.ModCodeType.OnSide;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -365,6 +455,18 @@ namespace Pos.Settings.Translation.Settings
 				case Settings.ModifierRoutingOptions.AddToParentPrintQueue:
 					return Pos.ModifierRoutingOptions.AddToParentPrintQueue;
 
+				case Settings.ModifierRoutingOptions.FollowParentItem:
+					return Pos.ModifierRoutingOptions.FollowParentItem;
+
+				case Settings.ModifierRoutingOptions.RouteSeparately:
+					return Pos.ModifierRoutingOptions.RouteSeparately;
+
+				case Settings.ModifierRoutingOptions.ParentItemAlsoFollowsModifier:
+					return Pos.ModifierRoutingOptions.ParentItemAlsoFollowsModifier;
+
+				case Settings.ModifierRoutingOptions.ParentItemOnlyFollowsModifier:
+					return Pos.ModifierRoutingOptions.ParentItemOnlyFollowsModifier;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -389,6 +491,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Settings.PettyAccountType.OtherIncome:
 					return Pos.PettyAccountType.Income;
+
+				case Settings.PettyAccountType.CashIn:
+					return Pos.PettyAccountType.CashIn;
+
+				case Settings.PettyAccountType.CashOut:
+					return Pos.PettyAccountType.CashOut;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -415,6 +523,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case ModifierPriceMethod.Quantity:
 					return Pos.ModifierPriceMethod.Quantity;
+
+				case ModifierPriceMethod.ItemPrice:
+					return Pos.ModifierPriceMethod.ItemPrice;
+
+				case ModifierPriceMethod.ModifierPrice:
+					return Pos.ModifierPriceMethod.ModifierPrice;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -469,6 +583,24 @@ namespace Pos.Settings.Translation.Settings
 				case Settings.PromotionType.UnitPriceAmountOff:
 					return Pos.PromotionType.UnitPriceAmountOff;
 
+				case Settings.PromotionType.None:
+					return Pos.PromotionType.None;
+
+				case Settings.PromotionType.Bogo:
+					return Pos.PromotionType.Bogo;
+
+				case Settings.PromotionType.OrderReduction:
+					return Pos.PromotionType.OrderReduction;
+
+				case Settings.PromotionType.Coupon:
+					return Pos.PromotionType.Coupon;
+
+				case Settings.PromotionType.GiftCard:
+					return Pos.PromotionType.GiftCard;
+
+				case Settings.PromotionType.Combo:
+					return Pos.PromotionType.Combo;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -493,6 +625,12 @@ namespace Pos.Settings.Translation.Settings
 
 				case Settings.ReconciliationMethod.StandardReconciliation:
 					return Pos.ReconciliationMethod.StandardReconciliation;
+
+				case Settings.ReconciliationMethod.Details:
+					return Pos.ReconciliationMethod.Details;
+
+				case Settings.ReconciliationMethod.Totals:
+					return Pos.ReconciliationMethod.Totals;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -526,6 +664,15 @@ namespace Pos.Settings.Translation.Settings
 				case LoyaltyRewardType.Discount:
 					return Pos.RewardType.Discount;
 
+				case LoyaltyRewardType.Promotion:
+					return Pos.RewardType.Promotion;
+
+				case LoyaltyRewardType.GiftCard:
+					return Pos.RewardType.GiftCard;
+
+				case LoyaltyRewardType.Voucher:
+					return Pos.RewardType.Voucher;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -558,6 +705,18 @@ namespace Pos.Settings.Translation.Settings
 				case Settings.SurchargeMethod.ItemizeRaisePriceOnly:
 					return Pos.SurchargeMethod.ItemizeRaisePriceOnly;
 
+				case Settings.SurchargeMethod.Fixed:
+					return Pos.SurchargeMethod.Fixed;
+
+				case Settings.SurchargeMethod.Percentage:
+					return Pos.SurchargeMethod.Percentage;
+
+				case Settings.SurchargeMethod.FixedPerItem:
+					return Pos.SurchargeMethod.FixedPerItem;
+
+				case Settings.SurchargeMethod.PercentagePerItem:
+					return Pos.SurchargeMethod.PercentagePerItem;
+
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
 			}
@@ -585,6 +744,15 @@ namespace Pos.Settings.Translation.Settings
 
 				case Settings.SurchargeType.Percent:
 					return Pos.SurchargeType.Percent;
+
+				case Settings.SurchargeType.ServiceCharge:
+					return Pos.SurchargeType.ServiceCharge;
+
+				case Settings.SurchargeType.Gratuity:
+					return Pos.SurchargeType.Gratuity;
+
+				case Settings.SurchargeType.NonCashAdjustment:
+					return Pos.SurchargeType.NonCashAdjustment;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -635,6 +803,27 @@ namespace Pos.Settings.Translation.Settings
 
 				case Settings.TenderType.Other:
 					return Pos.TenderType.Other;
+
+				case Settings.TenderType.None:
+					return Pos.TenderType.None;
+
+				case Settings.TenderType.CreditCard:
+					return Pos.TenderType.CreditCard;
+
+				case Settings.TenderType.Check:
+					return Pos.TenderType.Check;
+
+				case Settings.TenderType.HouseAccount:
+					return Pos.TenderType.HouseAccount;
+
+				case Settings.TenderType.External:
+					return Pos.TenderType.External;
+
+				case Settings.TenderType.Debit:
+					return Pos.TenderType.Debit;
+
+				case Settings.TenderType.Ebt:
+					return Pos.TenderType.Ebt;
 
 				default:
 					throw MapperUtilities.CreateInvalidEnumValueException(value);
