@@ -363,7 +363,7 @@ namespace Pos.Settings.Translation.Settings
                     // instead of the invalid-enum error.
                     translatedProcessorOptions = this.CreateLevelUpExternalPaymentOptions((Pos.LevelUpExternalOptions)setting.ProcessorOptions);
                     break;
-                case Pos.ExternalProcessorType.FenletecPayments:
+                case Pos.ExternalProcessorType.Fenletec:
                     translatedProcessorOptions = CreateFenletecPaymentsExternalOptions((Pos.FenletecExternalPaymentOptions)setting.ProcessorOptions);
                     break;
                 case Pos.ExternalProcessorType.None:

@@ -361,7 +361,7 @@ namespace Pos.Settings.Translation.Settings
                     panelControlToReturn = CreateNamedSettingsObject<Button>(setting);
                     SetButtonProperties((Button)panelControlToReturn, (Pos.PanelButton)setting);
                     break;
-                case Pos.PanelControlType.CategoryList:
+                case Pos.PanelControlType.CategoryNavigator:
                     panelControlToReturn = CreateNamedSettingsObject<MenuCategoryList>(setting);
                     SetMenuCategoryListProperties((MenuCategoryList)panelControlToReturn, (Pos.PanelMenuCategoryNavigator)setting);
                     break;
@@ -369,7 +369,7 @@ namespace Pos.Settings.Translation.Settings
                     panelControlToReturn = CreateNamedSettingsObject<Clock>(setting);
                     SetClockProperties((Clock)panelControlToReturn, (Pos.PanelClock)setting);
                     break;
-                case Pos.PanelControlType.Decoration:
+                case Pos.PanelControlType.GroupDecoration:
                     panelControlToReturn = CreateNamedSettingsObject<GroupDecoration>(setting);
                     SetGroupDecorationProperties((GroupDecoration)panelControlToReturn, (Pos.GroupDecoration)setting);
                     break;
@@ -377,11 +377,11 @@ namespace Pos.Settings.Translation.Settings
                     panelControlToReturn = CreateNamedSettingsObject<ImageControl>(setting);
                     SetImageControlProperties((ImageControl)panelControlToReturn, (Pos.PanelImage)setting);
                     break;
-                case Pos.PanelControlType.ItemList:
+                case Pos.PanelControlType.ItemGroupNavigator:
                     panelControlToReturn = CreateNamedSettingsObject<ItemGroupItemList>(setting);
                     SetItemGroupItemListProperties((ItemGroupItemList)panelControlToReturn, (Pos.PanelItemGroupNavigator)setting);
                     break;
-                case Pos.PanelControlType.KeyIngredientSummaryControl:
+                case Pos.PanelControlType.KeyIngredientSummary:
                     panelControlToReturn = CreateNamedSettingsObject<KeyIngredientSummaryControl>(setting);
                     SetKeyIngredientSummaryControlProperties((KeyIngredientSummaryControl)panelControlToReturn, (Pos.KeyIngredientSummaryControl)setting);
                     break;
@@ -397,30 +397,30 @@ namespace Pos.Settings.Translation.Settings
                     panelControlToReturn = CreateNamedSettingsObject<LanePreview>(setting);
                     SetLanePreviewProperties((LanePreview)panelControlToReturn, (Pos.LanePreview)setting);
                     break;
-                case Pos.PanelControlType.MenuItemList:
+                case Pos.PanelControlType.MenuItemNavigator:
                     panelControlToReturn = CreateNamedSettingsObject<MenuItemList>(setting);
                     SetMenuItemListProperties((MenuItemList)panelControlToReturn, (Pos.PanelMenuItemNavigator)setting);
                     break;
-                case Pos.PanelControlType.ModifierGroupList:
+                case Pos.PanelControlType.ModGroup:
                     panelControlToReturn = CreateNamedSettingsObject<ModifierGroupList>(setting);
                     SetModifierGroupListProperties((ModifierGroupList)panelControlToReturn, (Pos.PanelModGroup)setting);
                     break;
-                case Pos.PanelControlType.ModifierGroupItemList:
+                case Pos.PanelControlType.ModItemNavigator:
                     panelControlToReturn = CreateNamedSettingsObject<ModifierGroupItemList>(setting);
                     SetModifierGroupItemListProperties((ModifierGroupItemList)panelControlToReturn, (Pos.PanelModItemNavigator)setting);
                     break;
-                case Pos.PanelControlType.ModifierOrderList:
+                case Pos.PanelControlType.ModOrder:
                     panelControlToReturn = CreateNamedSettingsObject<ModifierOrderList>(setting);
                     // ModifierOrderList and the standard OrderList case both go through
                     // SetOrderListProperties. They are cast to the shared OrderList base, so that
                     // setter must handle either source type.
                     SetOrderListProperties((OrderList)panelControlToReturn, (Pos.PanelModOrder)setting);
                     break;
-                case Pos.PanelControlType.NumericPad:
+                case Pos.PanelControlType.NumPad:
                     panelControlToReturn = CreateNamedSettingsObject<NumericPad>(setting);
                     SetNumericPadProperties((NumericPad)panelControlToReturn, (Pos.PanelNumPad)setting);
                     break;
-                case Pos.PanelControlType.OrderList:
+                case Pos.PanelControlType.Order:
                     panelControlToReturn = CreateNamedSettingsObject<StandardOrderList>(setting);
                     SetOrderListProperties((OrderList)panelControlToReturn, (Pos.PanelOrder)setting);
                     break;
@@ -428,7 +428,7 @@ namespace Pos.Settings.Translation.Settings
                     panelControlToReturn = CreateNamedSettingsObject<PartyList>(setting);
                     SetPartyListProperties((PartyList)panelControlToReturn, (Pos.PartyListControl)setting);
                     break;
-                case Pos.PanelControlType.PivotSeatControl:
+                case Pos.PanelControlType.PivotSeat:
                     panelControlToReturn = CreateNamedSettingsObject<PivotSeatControl>(setting);
                     SetPivotSeatControlProperties((PivotSeatControl)panelControlToReturn, (Pos.PivotSeatControl)setting);
                     break;
@@ -436,15 +436,15 @@ namespace Pos.Settings.Translation.Settings
                     panelControlToReturn = CreateNamedSettingsObject<Separator>(setting);
                     SetSeparatorProperties((Separator)panelControlToReturn, (Pos.PanelSeparator)setting);
                     break;
-                case Pos.PanelControlType.TableControl:
+                case Pos.PanelControlType.Table:
                     panelControlToReturn = CreateNamedSettingsObject<TableControl>(setting);
                     SetTableControlProperties((TableControl)panelControlToReturn, (Pos.PanelTable)setting);
                     break;
-                case Pos.PanelControlType.TenderControl:
+                case Pos.PanelControlType.Tenders:
                     panelControlToReturn = CreateNamedSettingsObject<TenderControl>(setting);
                     SetTenderControlProperties((TenderControl)panelControlToReturn, (Pos.TenderControl)setting);
                     break;
-                case Pos.PanelControlType.TippablePaymentsControl:
+                case Pos.PanelControlType.TippablePayments:
                     panelControlToReturn = CreateNamedSettingsObject<TippablePaymentsControl>(setting);
                     SetTippablePaymentsControlProperties((TippablePaymentsControl)panelControlToReturn, (Pos.TippablePayments)setting);
                     break;
@@ -454,7 +454,7 @@ namespace Pos.Settings.Translation.Settings
                     // switch only breaks and falls through to that call.
                     panelControlToReturn = CreateNamedSettingsObject<WaitList>(setting);
                     break;
-                case Pos.PanelControlType.RefundableTendersControl:
+                case Pos.PanelControlType.RefundablePayments:
                     panelControlToReturn = CreateNamedSettingsObject<RefundablePaymentsControl>(setting);
                     SetRefundablePaymentsControlProperties((RefundablePaymentsControl)panelControlToReturn, (Pos.RefundablePayments)setting);
                     break;

@@ -771,12 +771,12 @@ namespace Pos.Settings.Translation.Settings
 
             switch (terminal.TerminalType)
             {
-                case Pos.Clients.TerminalType.KDS:
+                case Pos.Clients.TerminalType.Kitchen:
                     result = CreateNamedSettingsObject<KitchenTerminal>(terminal);
                     SetKitchenTerminalProperties((KitchenTerminal)result, (Pos.Clients.KitchenTerminal)terminal);
                     break;
 
-                case Pos.Clients.TerminalType.POS:
+                case Pos.Clients.TerminalType.Register:
                     result = CreateNamedSettingsObject<RegisterTerminal>(terminal);
                     // Register terminals also receive this mapper, which the setter can use for
                     // nested conversions.
@@ -784,7 +784,7 @@ namespace Pos.Settings.Translation.Settings
                     break;
 
                 default:
-                    // Terminal types other than KDS and POS are rejected.
+                    // Terminal types other than Kitchen and Register are rejected.
                     throw MapperUtilities.CreateInvalidEnumValueException(terminal.TerminalType);
             }
 

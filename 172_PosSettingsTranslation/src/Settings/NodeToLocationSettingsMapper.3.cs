@@ -447,9 +447,9 @@ namespace Pos.Settings.Translation.Settings
 		{
 			LoyaltyPlan settingsObject;
 
-			// The plan type picks the concrete class. Item and Points plans also need their
+			// The plan type picks the concrete class. Item and Point plans also need their
 			// subtype fields, and the casts below throw InvalidCastException if the setting's
-			// runtime type does not match its Type value. For example, a setting with Type Points
+			// runtime type does not match its Type value. For example, a setting with Type Point
 			// that is not a Settings.PointPlan fails here.
 			switch (setting.Type)
 			{
@@ -463,7 +463,7 @@ namespace Pos.Settings.Translation.Settings
 					settingsObject = CreateSettingsObjectBase<ItemPlan>(setting);
 					SetItemPlanProperties((ItemPlan)settingsObject, (Settings.ItemPlan)setting);
 					break;
-				case Settings.LoyaltyPlanType.Points:
+				case Settings.LoyaltyPlanType.Point:
 					settingsObject = CreateSettingsObjectBase<PointPlan>(setting);
 					SetPointPlanProperties((PointPlan)settingsObject, (Settings.PointPlan)setting);
 					break;

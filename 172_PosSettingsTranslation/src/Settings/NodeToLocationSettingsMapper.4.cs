@@ -426,11 +426,11 @@ namespace Pos.Settings.Translation.Settings
 					newControl = CreateSettingsObjectBase<Pos.GroupDecoration>(setting);
 					SetGroupDecorationProperties((Pos.GroupDecoration)newControl, (GroupDecoration)setting);
 					break;
-				case PanelControlType.Image:
+				case PanelControlType.ImageControl:
 					newControl = CreateSettingsObjectBase<Pos.PanelImage>(setting);
 					SetPanelImageProperties((Pos.PanelImage)newControl, (ImageControl)setting);
 					break;
-				case PanelControlType.ItemGroupNavigator:
+				case PanelControlType.ItemGroupItemList:
 					newControl = CreateSettingsObjectBase<Pos.PanelItemGroupNavigator>(setting);
 					SetPanelItemGroupNavigatorProperties((Pos.PanelItemGroupNavigator)newControl, (ItemGroupItemList)setting);
 					break;
@@ -438,11 +438,11 @@ namespace Pos.Settings.Translation.Settings
 					newControl = CreateSettingsObjectBase<Pos.KeyIngredientSummaryControl>(setting);
 					SetKeyIngredientSummaryControlProperties((Pos.KeyIngredientSummaryControl)newControl, (KeyIngredientSummaryControl)setting);
 					break;
-				case PanelControlType.Label:
+				case PanelControlType.LabelControl:
 					newControl = CreateSettingsObjectBase<Pos.LabelControl>(setting);
 					SetLabelControlProperties((Pos.LabelControl)newControl, (LabelControl)setting);
 					break;
-				case PanelControlType.Lane:
+				case PanelControlType.LaneControl:
 					newControl = CreateSettingsObjectBase<Pos.LaneControl>(setting);
 					SetLaneControlProperties((Pos.LaneControl)newControl, (LaneControl)setting);
 					break;
@@ -450,29 +450,29 @@ namespace Pos.Settings.Translation.Settings
 					newControl = CreateSettingsObjectBase<Pos.LanePreview>(setting);
 					SetLanePreviewProperties((Pos.LanePreview)newControl, (LanePreview)setting);
 					break;
-				case PanelControlType.MenuCategoryNavigator:
+				case PanelControlType.MenuCategoryList:
 					newControl = CreateSettingsObjectBase<Pos.PanelMenuCategoryNavigator>(setting);
 					SetPanelMenuCategoryNavigatorProperties((Pos.PanelMenuCategoryNavigator)newControl, (MenuCategoryList)setting);
 					break;
-				case PanelControlType.MenuItemNavigator:
+				case PanelControlType.MenuItemList:
 					newControl = CreateSettingsObjectBase<Pos.PanelMenuItemNavigator>(setting);
 					SetPanelMenuItemNavigatorProperties((Pos.PanelMenuItemNavigator)newControl, (MenuItemList)setting);
 					break;
-				case PanelControlType.ModItemNavigator:
+				case PanelControlType.ModifierGroupItemList:
 					newControl = CreateSettingsObjectBase<Pos.PanelModItemNavigator>(setting);
 					SetPanelModItemNavigatorProperties((Pos.PanelModItemNavigator)newControl, (ModifierGroupItemList)setting);
 					break;
-				case PanelControlType.ModList:
+				case PanelControlType.ModifierGroupList:
 					newControl = CreateSettingsObjectBase<Pos.PanelModGroup>(setting);
 					SetPanelModGroupProperties((Pos.PanelModGroup)newControl, (ModifierGroupList)setting);
 					break;
 				// ModOrder and Order both read from an OrderList record and share
 				// SetPanelOrderProperties. They differ only in the runtime type created.
-				case PanelControlType.ModOrder:
+				case PanelControlType.ModifierOrderList:
 					newControl = CreateSettingsObjectBase<Pos.PanelModOrder>(setting);
 					SetPanelOrderProperties((Pos.PanelModOrder)newControl, (OrderList)setting);
 					break;
-				case PanelControlType.NumPad:
+				case PanelControlType.NumericPad:
 					newControl = CreateSettingsObjectBase<Pos.PanelNumPad>(setting);
 					SetPanelNumPadProperties((Pos.PanelNumPad)newControl, (NumericPad)setting);
 					break;
@@ -480,7 +480,7 @@ namespace Pos.Settings.Translation.Settings
 					newControl = CreateSettingsObjectBase<Pos.PartyListControl>(setting);
 					SetPartyListControlProperties((Pos.PartyListControl)newControl, (PartyList)setting);
 					break;
-				case PanelControlType.PivotSeat:
+				case PanelControlType.PivotSeatControl:
 					newControl = CreateSettingsObjectBase<Pos.PivotSeatControl>(setting);
 					SetPivotSeatControlProperties((Pos.PivotSeatControl)newControl, (PivotSeatControl)setting);
 					break;
@@ -488,19 +488,19 @@ namespace Pos.Settings.Translation.Settings
 					newControl = CreateSettingsObjectBase<Pos.PanelSeparator>(setting);
 					SetPanelSeparatorProperties((Pos.PanelSeparator)newControl, (Separator)setting);
 					break;
-				case PanelControlType.Order:
+				case PanelControlType.StandardOrderList:
 					newControl = CreateSettingsObjectBase<Pos.PanelOrder>(setting);
 					SetPanelOrderProperties((Pos.PanelOrder)newControl, (OrderList)setting);
 					break;
-				case PanelControlType.Table:
+				case PanelControlType.TableControl:
 					newControl = CreateSettingsObjectBase<Pos.PanelTable>(setting);
 					SetPanelTableProperties((Pos.PanelTable)newControl, (TableControl)setting);
 					break;
-				case PanelControlType.Tender:
+				case PanelControlType.TenderControl:
 					newControl = CreateSettingsObjectBase<Pos.TenderControl>(setting);
 					SetTenderControlProperties((Pos.TenderControl)newControl, (TenderControl)setting);
 					break;
-				case PanelControlType.TippablePaymentsList:
+				case PanelControlType.TippablePaymentsControl:
 					newControl = CreateSettingsObjectBase<Pos.TippablePayments>(setting);
 					SetTippablePaymentsProperties((Pos.TippablePayments)newControl, (TippablePaymentsControl)setting);
 					break;
@@ -509,7 +509,7 @@ namespace Pos.Settings.Translation.Settings
 				case PanelControlType.WaitList:
 					newControl = CreateSettingsObjectBase<Pos.PanelWaitList>(setting);
 					break;
-				case PanelControlType.RefundablePaymentsList:
+				case PanelControlType.RefundablePaymentsControl:
 					newControl = CreateSettingsObjectBase<Pos.RefundablePayments>(setting);
 					SetRefundablePaymentsProperties((Pos.RefundablePayments)newControl, (RefundablePaymentsControl)setting);
 					break;

@@ -130,7 +130,7 @@ namespace Pos.Settings.Translation.Settings
             // matches its Type value; a mismatch throws InvalidCastException.
             switch (setting.Type)
             {
-                case Settings.PromotionType.BuyOneGetOne:
+                case Settings.PromotionType.Bogo:
                     settingObject = CreateSettingsObjectBase<BogoPromotion>(setting);
                     SetBogoPromotionProperties((BogoPromotion)settingObject, (Settings.BogoPromotion)setting);
                     break;

@@ -116,18 +116,18 @@ namespace Pos.Settings.Translation.Settings
         /// <summary>
         /// Builds the concrete core terminal that matches setting.Type, fills its type-specific
         /// fields, then the fields every terminal shares. The casts of setting assume that its
-        /// runtime class agrees with its Type: a KitchenDisplaySystem terminal must be a
+        /// runtime class agrees with its Type: a Kitchen terminal must be a
         /// KitchenTerminal and a Register terminal a RegisterTerminal, or the cast throws
         /// InvalidCastException before any field is copied.
         /// </summary>
         public static Pos.Clients.Terminal CreateTerminal(Terminal setting)
         {
             Pos.Clients.Terminal terminal;
-            // Any Type other than KitchenDisplaySystem or Register throws, so a new terminal kind
+            // Any Type other than Kitchen or Register throws, so a new terminal kind
             // needs its own case here and its own property setter.
             switch (setting.Type)
             {
-                case TerminalType.KitchenDisplaySystem:
+                case TerminalType.Kitchen:
                     // The base fields must be created on the derived core type, because the object
                     // is later cast back to that type to receive the kitchen-specific properties.
                     terminal = CreateSettingsObjectBase<Pos.Clients.KitchenTerminal>(setting);
