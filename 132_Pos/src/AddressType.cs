@@ -19,5 +19,7 @@ namespace Pos
         /// The customer's Alternate address
         /// </summary>
         Other = 2,
+        OwnLocation = 3,
+        OtherLocation = 4,
     }
 }

@@ -7,6 +7,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pos.Register.Alerting;
 using Pos.Register.Data.DataAccess;
+using Pos.Register.DataPublisher;
 using Pos.Register.InStoreApi;
 using Pos.Register.Interfaces.DataAccess;
 using Pos.Register.StateSynchronization;
@@ -66,6 +67,7 @@ namespace Pos.Register
             services.AddSingleton<IDataAccess>(_ => new SqlCeDataAccess(configuration.GetConnectionString("Register")));
             services.AddRegisterAlertingServices();
             services.AddDalneTo();
+            services.AddRegisterPublisherServices();
             services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
             return services;

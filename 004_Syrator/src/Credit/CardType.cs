@@ -31,5 +31,10 @@ namespace Syrator.Credit
         CashBenefit = 9,
         FoodBenefit = 10,
         VisaDebit = Visa,
+        Check = 11,
+        LoyaltyCard = 12,
+        SAResident = 13,
+        SANonResident = 14,
+        InstaPayment = 15,
     }
 }

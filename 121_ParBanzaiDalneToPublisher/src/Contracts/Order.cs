@@ -13,7 +13,7 @@ namespace Par.Banzai.DalneTo.Contracts
         public decimal Balance { get; set; }
         public int ClosedByEmployeeId { get; set; }
         public DateTime CloseTime { get; set; }
-        public int CoverCount { get; set; }
+        public decimal CoverCount { get; set; }
         public Guid CustomerId { get; set; }
         public OrderDeliveryDetail Delivery { get; set; }
         public List<OrderDeposit> Deposits { get; set; } = new List<OrderDeposit>();
@@ -69,7 +69,7 @@ namespace Par.Banzai.DalneTo.Contracts
     public class OrderDeliveryDetail
     {
         public CustomerAddress Address { get; set; }
-        public GeoCoordinate AddressCoordinate { get; set; }
+        public GeoCoordinate GeoCoordinate { get; set; }
     }
 
     public class CustomerAddress

@@ -7,7 +7,15 @@ namespace Par.Banzai.DalneTo.Contracts
     {
         public List<NameValuePair> AdditionalData { get; set; } = new List<NameValuePair>();
         public DateTime BusinessDate { get; set; }
+        public string CardHolderName { get; set; }
+        /// <summary>
+        /// The masked card number.
+        /// </summary>
+        public string CardNumber { get; set; }
+        public OrderPaymentCardType CardType { get; set; }
+        public string CheckNumber { get; set; }
         public List<OrderPaymentDetail> Details { get; set; } = new List<OrderPaymentDetail>();
+        public int HouseAccountId { get; set; }
         public int Id { get; set; }
         public bool IsDeleted { get; set; }
         public OrderPaymentSource Source { get; set; }
@@ -16,6 +24,7 @@ namespace Par.Banzai.DalneTo.Contracts
         /// The payment type's name.
         /// </summary>
         public string TenderName { get; set; }
+        public bool WasCardPresent { get; set; }
     }
 
     public class OrderPaymentDetail

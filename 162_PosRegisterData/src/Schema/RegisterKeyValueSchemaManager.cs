@@ -57,6 +57,7 @@ namespace Pos.Register.Data.Schema
 
             AddTableDefinition<Guid, KitchenOrder24HourZalnenorModel>("KitchenOrders", additionalColumns);
             AddTableDefinition<Guid, RegisterOrder24HourZalnenorModel>("RegisterOrders", additionalColumns);
+            AddTableDefinition<Guid, Pos.Register.DataPublisher.Data.Models.OrderPackageModel>("OrderPackages", additionalColumns);
             AddTableDefinition<string, RegisterConfiguration<string>>("RegisterConfigurations");
             AddTableDefinition<string, InStoreSettings<string>>("InStoreSettings");
             // Several entity types share the InStoreSettings table; rows are distinguished by key,

@@ -691,7 +691,7 @@ namespace Pos.Register.DataPublisher.Mapping
         {
             switch (orderEntryType)
             {
-                case OrderEntryType.Modifier:
+                case OrderEntryType.ModifierItem:
                     return OrderItemType.Modifier;
                 case OrderEntryType.Item:
                     return OrderItemType.OrderItem;
@@ -875,7 +875,7 @@ namespace Pos.Register.DataPublisher.Mapping
         {
             switch (paymentSource)
             {
-                case PaymentSource.Manual:
+                case PaymentSource.ManualEntry:
                     return OrderPaymentSource.Manual;
                 case PaymentSource.Integrated:
                     return OrderPaymentSource.Manual;

@@ -282,7 +282,7 @@ namespace Pos.Register.DataPublisher.Services
             {
                 foreach (var orderEventType in orderEventTypes)
                 {
-                    orderEventEntries.Add(new OrderEventEntryModel(eventId: order.Id, eventOrderItemIds: orderItemIds, eventAction: Enum.GetName(typeof(OrderEventTypes), orderEventType)));
+                    orderEventEntries.Add(new OrderEventEntryModel(orderId: order.Id, orderItemIds: orderItemIds, eventType: Enum.GetName(typeof(OrderEventTypes), orderEventType)));
                 }
             }
 
@@ -290,7 +290,7 @@ namespace Pos.Register.DataPublisher.Services
 
             if (foundPackage == null)
             {
-                foundPackage = new OrderPackageModel(orderPackageGuid: order.Guid, orderDataEntry: orderDataEntry, orderEventEntries: orderEventEntries);
+                foundPackage = new OrderPackageModel(orderId: order.Guid, orderDataEntry: orderDataEntry, orderEventEntries: orderEventEntries);
 
                 OrderPackages.Add(foundPackage);
             }
@@ -325,7 +325,7 @@ namespace Pos.Register.DataPublisher.Services
             {
                 foreach (var orderEventType in orderEventTypes)
                 {
-                    orderEventEntries.Add(new OrderEventEntryModel(eventId: order.Id, eventAction: Enum.GetName(typeof(OrderEventTypes), orderEventType)));
+                    orderEventEntries.Add(new OrderEventEntryModel(orderId: order.Id, eventType: Enum.GetName(typeof(OrderEventTypes), orderEventType)));
                 }
             }
 
@@ -333,7 +333,7 @@ namespace Pos.Register.DataPublisher.Services
 
             if (foundPackage == null)
             {
-                foundPackage = new OrderPackageModel(orderPackageGuid: order.Guid, orderDataEntry: orderDataEntry, orderEventEntries: orderEventEntries);
+                foundPackage = new OrderPackageModel(orderId: order.Guid, orderDataEntry: orderDataEntry, orderEventEntries: orderEventEntries);
 
                 OrderPackages.Add(foundPackage);
             }
@@ -369,7 +369,7 @@ namespace Pos.Register.DataPublisher.Services
             }
             else
             {
-                foundPackage = new OrderPackageModel(orderPackageGuid: order.Guid, orderDataEntry: orderDataEntry);
+                foundPackage = new OrderPackageModel(orderId: order.Guid, orderDataEntry: orderDataEntry);
 
                 OrderPackages.Add(foundPackage);
             }

@@ -202,5 +202,21 @@ namespace Pos.State.Events
         DeleteLoyaltyActivityForOrder = 181,
         SetCashier = 182,
         WorkshiftClose = 183,
+        // events of another state model that 164's order data feed does not count as order updates; none is raised here
+        OrderCheckCalculated = 184,
+        OrderRemovedByState = 185,
+        DiningOptionChanged = 186,
+        OrderTypeChanged = 187,
+        OrderReceiptSuppressed = 188,
+        TransactionVoided = 189,
+        TransactionVoidRefund = 190,
+        TenderMediaVoided = 191,
+        TenderMediaVoidRefund = 192,
+        OrderCompleted = 193,
+        AccountLinked = 194,
+        AccountUnlinked = 195,
+        TicketExchanged = 196,
+        QuantityChanged = 197,
+        DiscountDiscretionaryValueChanged = 198,
     }
 }

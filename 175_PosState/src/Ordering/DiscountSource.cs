@@ -12,5 +12,8 @@ namespace Pos.State.Ordering
         RelevantLoyalty = 4,
         LoyaltyProgram = 5,
         Loyalty,
+        Basket = 7,
+        Item = 8,
+        System = 9,
     }
 }

@@ -7,7 +7,7 @@ namespace Pos.State.Ordering
     /// assigned.
     /// </summary>
     [Flags]
-    public enum OrderItemState : short
+    public enum OrderItemState : int
     {
         Default = 0,
         Sent = 0x0001,
@@ -21,6 +21,16 @@ namespace Pos.State.Ordering
         Selected = 0x0200,
         Refunded = 0x0400,
         VoidPrinted = 0x0800,
-        Modifier = 0x1000
+        Modifier = 0x1000,
+        Cancelled = 0x2000,
+        AwaitingReview = 0x4000,
+        AwaitingPreparation = 0x8000,
+        AwaitingDispatch = 0x10000,
+        Dispatched = 0x20000,
+        Served = 0x40000,
+        Prepared = 0x80000,
+        Paid = 0x100000,
+        Reviewed = 0x200000,
+        Entered = 0x400000
     }
 }

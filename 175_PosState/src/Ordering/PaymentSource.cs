@@ -10,5 +10,6 @@ namespace Pos.State.Ordering
         PayAtTable = 2,
         ManualEntry = 3,
         ExternalDevice = 4,
+        Integrated = 5,
     }
 }

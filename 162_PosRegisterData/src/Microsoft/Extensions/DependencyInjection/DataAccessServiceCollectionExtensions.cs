@@ -1,3 +1,4 @@
+using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Pos.Register.Data.DataAccess;
 using Pos.Register.Data.Schema;
@@ -16,7 +17,15 @@ namespace Microsoft.Extensions.DependencyInjection
                 .AddOptions()
                 .AddTransient<IJournalEventLogConnectionFactory, JournalEventLogConnectionFactory>()
                 .AddTransient<IJournalEventLogSchemaManager, JournalEventLogSchemaManager>()
-                .AddTransient<IJournalEventLogRepository, JournalEventLogRepository>();
+                .AddTransient<IJournalEventLogRepository, JournalEventLogRepository>()
+                // the register's key-value store (PosRegister.db), its tables created once
+                .AddSingleton<IRegisterKeyValueSchemaManager>(provider =>
+                {
+                    var schemaManager = new RegisterKeyValueSchemaManager(provider.GetRequiredService<ILogger<IKeyValueSchemaManager>>());
+                    schemaManager.Initialize();
+                    return schemaManager;
+                })
+                .AddTransient(typeof(IRegisterKeyValueRepository<>), typeof(RegisterKeyValueRepository<>));
         }
     }
 }
