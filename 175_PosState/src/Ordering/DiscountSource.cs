@@ -15,5 +15,8 @@ namespace Pos.State.Ordering
         External,
         Internal,
         PaymentDevice,
+        Basket = 10,
+        Item = 11,
+        System = 12,
     }
 }
