@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using InStoreFrontendService.TerminalClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -15,9 +16,11 @@ using Pos.Kitchen.Models;
 using Pos.Kitchen.ViewModel;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Logging;
 using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.Extensions.Logging.Legacy;
+using Syrator.InStore.Logging.ErrorReporting;
 
 namespace Pos.Kitchen
 {
@@ -60,8 +63,14 @@ namespace Pos.Kitchen
             services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
             services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
             services.AddSingleton<IApplicationValidator, ApplicationValidator>();
+            services.AddSingleton<ISyratorApplication>(_ => (ISyratorApplication)Current);
             services.AddSingleton<IApplicationUtility, ApplicationUtility>();
             services.AddInStoreErrorReporting();
+            // Critical errors go to the in-store frontend service once the terminal's client has
+            // registered it; until then they stay in the error-report database.
+            services.AddSingleton<IRemoteErrorReportingClient>(provider => new RemoteErrorReportingClient(
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<ITerminalInStoreFrontendService>(false),
+                provider.GetRequiredService<ILogger<RemoteErrorReportingClient>>()));
 
             // The kitchen state and the factories the screens create their parts with.
             services.AddSingleton<IKitchenStateRepository, KitchenStateRepository>();
