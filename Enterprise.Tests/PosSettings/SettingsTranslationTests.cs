@@ -40,6 +40,7 @@ namespace Enterprise.Tests.PosSettings
             var locationId = Guid.NewGuid();
             var settings = new LocationSettings { LocationId = locationId };
             settings.Options.Payment.Rounding.RoundingMethod = RoundingMethod.Nearest;
+            settings.Options.Payment.CreditCard.RequireZipForManualEntryTerminalTypes = ValidTerminalType.Register | ValidTerminalType.Kiosk;
 
             var node = new LocationToNodeSettingsConverter(locationId, settings).Execute();
 
@@ -48,6 +49,7 @@ namespace Enterprise.Tests.PosSettings
             var back = new NodeToLocationSettingsConverter(node, locationId).Execute();
 
             Assert.Equal(RoundingMethod.Nearest, back.Options.Payment.Rounding.RoundingMethod);
+            Assert.Equal(ValidTerminalType.Register | ValidTerminalType.Kiosk, back.Options.Payment.CreditCard.RequireZipForManualEntryTerminalTypes);
         }
 
         [Fact]

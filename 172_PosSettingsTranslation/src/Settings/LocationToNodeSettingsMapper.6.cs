@@ -1943,6 +1943,31 @@ namespace Pos.Settings.Translation.Settings
                 discountFilters = discountFilters | DiscountFilters.Coupons;
             }
 
+            if (value.HasFlag(Pos.DiscountFilters.ItemGroup))
+            {
+                discountFilters = discountFilters | DiscountFilters.ItemGroup;
+            }
+
+            if (value.HasFlag(Pos.DiscountFilters.ItemId))
+            {
+                discountFilters = discountFilters | DiscountFilters.ItemId;
+            }
+
+            if (value.HasFlag(Pos.DiscountFilters.DateRange))
+            {
+                discountFilters = discountFilters | DiscountFilters.DateRange;
+            }
+
+            if (value.HasFlag(Pos.DiscountFilters.TimeRange))
+            {
+                discountFilters = discountFilters | DiscountFilters.TimeRange;
+            }
+
+            if (value.HasFlag(Pos.DiscountFilters.Days))
+            {
+                discountFilters = discountFilters | DiscountFilters.Days;
+            }
+
             return discountFilters;
         }
 

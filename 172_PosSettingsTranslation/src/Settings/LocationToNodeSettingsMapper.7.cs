@@ -171,14 +171,14 @@ namespace Pos.Settings.Translation.Settings
 		}
 
 		/// <summary>
-		/// Copies only the TenderGiftCard and SellGiftCard bits. Any other bit set in the source is
-		/// dropped silently rather than rejected. For example, TenderGiftCard | SellGiftCard maps
-		/// to both target flags, and a value with neither bit maps to None.
+		/// Copies only the bits tested below. Any other bit set in the source is dropped silently
+		/// rather than rejected. For example, TenderGiftCard | SellGiftCard maps to both target
+		/// flags, and a value with none of the bits maps to None.
 		/// </summary>
 		private static GiftCardFilterType GetGiftCardFilterType(Pos.GiftCardFilterType value)
 		{
-			// The result starts at None and is built up with OR, so the two checks below are
-			// independent and can run in either order.
+			// The result starts at None and is built up with OR, so the checks below are
+			// independent and can run in any order.
 			var newValue = GiftCardFilterType.None;
 
 			if (value.HasFlag(Pos.GiftCardFilterType.TenderGiftCard))
@@ -186,6 +186,12 @@ namespace Pos.Settings.Translation.Settings
 
 			if (value.HasFlag(Pos.GiftCardFilterType.SellGiftCard))
 				newValue |= GiftCardFilterType.SellGiftCard;
+
+			if (value.HasFlag(Pos.GiftCardFilterType.Locations))
+				newValue |= GiftCardFilterType.Locations;
+
+			if (value.HasFlag(Pos.GiftCardFilterType.DateRange))
+				newValue |= GiftCardFilterType.DateRange;
 
 			return newValue;
 		}
@@ -1029,7 +1035,7 @@ namespace Pos.Settings.Translation.Settings
 		}
 
 		/// <summary>
-		/// Copies the seven listed bonus-event filter bits one by one. Bits not listed are dropped.
+		/// Copies the listed bonus-event filter bits one by one. Bits not listed are dropped.
 		/// For example, AndItems | Quantity maps to LoyaltyPlanBonusEventFilters.AndItems |
 		/// Quantity, and a source with none of these bits maps to None.
 		/// </summary>
@@ -1058,6 +1064,27 @@ namespace Pos.Settings.Translation.Settings
 
 			if (value.HasFlag(Pos.BonusEventFilters.OrderType))
 				i |= LoyaltyPlanBonusEventFilters.OrderType;
+
+			if (value.HasFlag(Pos.BonusEventFilters.DateRange))
+				i |= LoyaltyPlanBonusEventFilters.DateRange;
+
+			if (value.HasFlag(Pos.BonusEventFilters.Locations))
+				i |= LoyaltyPlanBonusEventFilters.Locations;
+
+			if (value.HasFlag(Pos.BonusEventFilters.TerminalType))
+				i |= LoyaltyPlanBonusEventFilters.TerminalType;
+
+			if (value.HasFlag(Pos.BonusEventFilters.ContainsItem))
+				i |= LoyaltyPlanBonusEventFilters.ContainsItem;
+
+			if (value.HasFlag(Pos.BonusEventFilters.ItemGroup))
+				i |= LoyaltyPlanBonusEventFilters.ItemGroup;
+
+			if (value.HasFlag(Pos.BonusEventFilters.Days))
+				i |= LoyaltyPlanBonusEventFilters.Days;
+
+			if (value.HasFlag(Pos.BonusEventFilters.TimeRange))
+				i |= LoyaltyPlanBonusEventFilters.TimeRange;
 
 			return i;
 		}

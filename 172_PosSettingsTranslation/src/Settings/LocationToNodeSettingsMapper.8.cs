@@ -117,10 +117,10 @@ namespace Pos.Settings.Translation.Settings
         {
             // Null, not ValidTerminalTypes.None, is the result for Pos.ValidTerminalType.None.
             // Callers can therefore tell "no restriction set" apart from a flag set that happens
-            // to match none of the five tested terminal types.
+            // to match none of the tested terminal types.
             ValidTerminalTypes? types = null;
 
-            // If the source has only bits outside the five mapped flags, this branch still runs
+            // If the source has only bits outside the mapped flags, this branch still runs
             // and the result is ValidTerminalTypes.None rather than null.
             if (value != Pos.ValidTerminalType.None)
             {
@@ -129,7 +129,7 @@ namespace Pos.Settings.Translation.Settings
 
                 // The lambda closes over both the outer value and types, so each call ORs into the
                 // same accumulator. Each call tests one source flag and sets the matching target
-                // flag. Any source bit other than these five is dropped. For example, Standard |
+                // flag. Any source bit other than these is dropped. For example, Standard |
                 // Kitchen in gives ValidTerminalTypes.Standard | ValidTerminalTypes.Kitchen out.
                 Action<Pos.ValidTerminalType, ValidTerminalTypes> test = (Pos.ValidTerminalType value1, ValidTerminalTypes value2) =>
                 {
@@ -144,6 +144,12 @@ namespace Pos.Settings.Translation.Settings
                 test(Pos.ValidTerminalType.Mobile, ValidTerminalTypes.Mobile);
                 test(Pos.ValidTerminalType.Kitchen, ValidTerminalTypes.Kitchen);
                 test(Pos.ValidTerminalType.LaneDisplay, ValidTerminalTypes.LaneDisplay);
+                test(Pos.ValidTerminalType.Register, ValidTerminalTypes.Register);
+                test(Pos.ValidTerminalType.CustomerPortal, ValidTerminalTypes.CustomerPortal);
+                test(Pos.ValidTerminalType.Kiosk, ValidTerminalTypes.Kiosk);
+                test(Pos.ValidTerminalType.CustomerPortalMobile, ValidTerminalTypes.CustomerPortalMobile);
+                test(Pos.ValidTerminalType.WebService, ValidTerminalTypes.WebService);
+                test(Pos.ValidTerminalType.MobileApp, ValidTerminalTypes.MobileApp);
             }
 
             return types;

@@ -308,10 +308,10 @@ namespace Pos.Settings.Translation.Settings
         /// </summary>
         private static OrderReminderType GetOrderReminderType(Pos.OrderReminderType value)
         {
-            // Starts from Off and adds only the Employee and Manager bits that are set on the
-            // input, so any other bit in the stored value is dropped silently instead of raising
-            // an error. A value with neither bit set maps to Off.
-            var result = OrderReminderType.Off;
+            // Starts from None and adds only the bits tested below that are set on the input, so
+            // any other bit in the stored value is dropped silently instead of raising an error.
+            // A value with none of them set maps to None.
+            var result = OrderReminderType.None;
 
             // Each flag is tested on its own because several may be set at once. A value holding
             // both Employee and Manager yields both bits in the result.
@@ -320,6 +320,12 @@ namespace Pos.Settings.Translation.Settings
 
             if (value.HasFlag(Pos.OrderReminderType.Manager))
                 result |= OrderReminderType.Manager;
+
+            if (value.HasFlag(Pos.OrderReminderType.Email))
+                result |= OrderReminderType.Email;
+
+            if (value.HasFlag(Pos.OrderReminderType.Text))
+                result |= OrderReminderType.Text;
 
             return result;
         }
@@ -383,10 +389,9 @@ namespace Pos.Settings.Translation.Settings
         private static CardInputMethod GetPaymentDeviceCardInputMethod(Pos.CardInputMethod value)
         {
             // Starts from Undefined and ORs in each recognised input method, so a device that
-            // supports several methods keeps all of them. Bits other than these three are
-            // discarded without an error, and an input with none of them set comes back as
-            // Undefined.
-            var result = CardInputMethod.Undefined;
+            // supports several methods keeps all of them. Bits other than these are
+            // discarded without an error, and an input with none of them set comes back as None.
+            var result = CardInputMethod.None;
 
             // The checks are independent and their order does not matter. Each one only adds its
             // own bit to the result.
@@ -398,6 +403,12 @@ namespace Pos.Settings.Translation.Settings
 
             if (value.HasFlag(Pos.CardInputMethod.Chip))
                 result |= CardInputMethod.Chip;
+
+            if (value.HasFlag(Pos.CardInputMethod.Tap))
+                result |= CardInputMethod.Tap;
+
+            if (value.HasFlag(Pos.CardInputMethod.Insert))
+                result |= CardInputMethod.Insert;
 
             return result;
         }

@@ -472,6 +472,41 @@ namespace Pos.Settings.Translation.Settings
                 setting |= Pos.BonusEventFilters.ShareableBonusesEnabled;
             }
 
+            if (value.HasFlag(LoyaltyPlanBonusEventFilters.DateRange))
+            {
+                setting |= Pos.BonusEventFilters.DateRange;
+            }
+
+            if (value.HasFlag(LoyaltyPlanBonusEventFilters.Locations))
+            {
+                setting |= Pos.BonusEventFilters.Locations;
+            }
+
+            if (value.HasFlag(LoyaltyPlanBonusEventFilters.TerminalType))
+            {
+                setting |= Pos.BonusEventFilters.TerminalType;
+            }
+
+            if (value.HasFlag(LoyaltyPlanBonusEventFilters.ContainsItem))
+            {
+                setting |= Pos.BonusEventFilters.ContainsItem;
+            }
+
+            if (value.HasFlag(LoyaltyPlanBonusEventFilters.ItemGroup))
+            {
+                setting |= Pos.BonusEventFilters.ItemGroup;
+            }
+
+            if (value.HasFlag(LoyaltyPlanBonusEventFilters.Days))
+            {
+                setting |= Pos.BonusEventFilters.Days;
+            }
+
+            if (value.HasFlag(LoyaltyPlanBonusEventFilters.TimeRange))
+            {
+                setting |= Pos.BonusEventFilters.TimeRange;
+            }
+
             return setting;
         }
 

@@ -349,6 +349,31 @@ namespace Pos.Settings.Translation.Settings
             {
                 retValue |= Pos.DiscountFilters.SpecialEvent;
             }
+
+            if (value.HasFlag(DiscountFilters.ItemGroup))
+            {
+                retValue |= Pos.DiscountFilters.ItemGroup;
+            }
+
+            if (value.HasFlag(DiscountFilters.ItemId))
+            {
+                retValue |= Pos.DiscountFilters.ItemId;
+            }
+
+            if (value.HasFlag(DiscountFilters.DateRange))
+            {
+                retValue |= Pos.DiscountFilters.DateRange;
+            }
+
+            if (value.HasFlag(DiscountFilters.TimeRange))
+            {
+                retValue |= Pos.DiscountFilters.TimeRange;
+            }
+
+            if (value.HasFlag(DiscountFilters.Days))
+            {
+                retValue |= Pos.DiscountFilters.Days;
+            }
    
             return retValue;
         }
@@ -428,7 +453,7 @@ namespace Pos.Settings.Translation.Settings
             }
         }
         /// <summary>
-        /// The flags are copied by name, one at a time. Bits other than CustomerName and Address
+        /// The flags are copied by name, one at a time. Bits other than those tested below
         /// are dropped without an error, and zero maps to zero.
         /// </summary>
         private static Pos.GiftCardFilterType GetGiftCardFilterType(GiftCardFilterType value)
@@ -442,6 +467,16 @@ namespace Pos.Settings.Translation.Settings
             if (value.HasFlag(GiftCardFilterType.Address))
             {
                 retValue |= Pos.GiftCardFilterType.Address;
+            }
+
+            if (value.HasFlag(GiftCardFilterType.Locations))
+            {
+                retValue |= Pos.GiftCardFilterType.Locations;
+            }
+
+            if (value.HasFlag(GiftCardFilterType.DateRange))
+            {
+                retValue |= Pos.GiftCardFilterType.DateRange;
             }
 
             return retValue;

@@ -210,14 +210,14 @@ namespace Pos.Settings.Translation.Settings
 		}
 
 		/// <summary>
-		/// Rebuilds the flags bit by bit instead of casting, so the terminal value holds only Low
-		/// and High. Any other bit in the source is silently dropped rather than rejected. Example:
-		/// Low|High gives Pos Low|High, and zero gives Never.
+		/// Rebuilds the flags bit by bit instead of casting, so the terminal value holds only the
+		/// flags tested below. Any other bit in the source is silently dropped rather than rejected.
+		/// Example: Low|High gives Pos Low|High, and zero gives None.
 		/// </summary>
 		private static Pos.OrderReminderType GetOrderReminderType(OrderReminderType value)
 		{
-			// Never is the starting value, so input with neither flag set maps to Never.
-			Pos.OrderReminderType reminderType = Pos.OrderReminderType.Never;			
+			// None is the starting value, so input with none of the flags set maps to None.
+			Pos.OrderReminderType reminderType = Pos.OrderReminderType.None;			
 
 			if (value.HasFlag(OrderReminderType.Low))
 			{
@@ -227,6 +227,16 @@ namespace Pos.Settings.Translation.Settings
 			if (value.HasFlag(OrderReminderType.High))
 			{
 				reminderType |= Pos.OrderReminderType.High;
+			}
+
+			if (value.HasFlag(OrderReminderType.Email))
+			{
+				reminderType |= Pos.OrderReminderType.Email;
+			}
+
+			if (value.HasFlag(OrderReminderType.Text))
+			{
+				reminderType |= Pos.OrderReminderType.Text;
 			}
 
 			return reminderType;
@@ -419,8 +429,8 @@ namespace Pos.Settings.Translation.Settings
 		}
 
 		/// <summary>
-		/// Rebuilds the card input flags one bit at a time, so any combination of Swiped, Chip and
-		/// Keyed survives. Other source bits are dropped without an error. Example: Swiped|Keyed
+		/// Rebuilds the card input flags one bit at a time, so any combination of the methods
+		/// tested below survives. Other source bits are dropped without an error. Example: Swiped|Keyed
 		/// maps to Pos Swiped|Keyed, and no flags maps to None.
 		/// </summary>
 		private static Pos.CardInputMethod GetPaymentDeviceCardInputMethod(CardInputMethod value)
@@ -441,6 +451,21 @@ namespace Pos.Settings.Translation.Settings
 			if (value.HasFlag(CardInputMethod.Keyed))
 			{
 				inputMethod |= Pos.CardInputMethod.Keyed;
+			}
+
+			if (value.HasFlag(CardInputMethod.Swipe))
+			{
+				inputMethod |= Pos.CardInputMethod.Swipe;
+			}
+
+			if (value.HasFlag(CardInputMethod.Tap))
+			{
+				inputMethod |= Pos.CardInputMethod.Tap;
+			}
+
+			if (value.HasFlag(CardInputMethod.Insert))
+			{
+				inputMethod |= Pos.CardInputMethod.Insert;
 			}
 
 			return inputMethod;

@@ -855,13 +855,19 @@ namespace Pos.Settings.Translation.Settings
 						types |= value2;
 					}
 				};
-				// Only these five flags are translated; any other bit in the input is dropped
+				// Only these flags are translated; any other bit in the input is dropped
 				// without an error.
 				convert(Settings.ValidTerminalTypes.Checkout, Pos.ValidTerminalType.Checkout);
 				convert(Settings.ValidTerminalTypes.MobileKitchen, Pos.ValidTerminalType.MobileKitchen);
 				convert(Settings.ValidTerminalTypes.Remote, Pos.ValidTerminalType.Remote);
 				convert(Settings.ValidTerminalTypes.Waste, Pos.ValidTerminalType.Waste);
 				convert(Settings.ValidTerminalTypes.WebKitchen, Pos.ValidTerminalType.WebKitchen);
+				convert(Settings.ValidTerminalTypes.Register, Pos.ValidTerminalType.Register);
+				convert(Settings.ValidTerminalTypes.CustomerPortal, Pos.ValidTerminalType.CustomerPortal);
+				convert(Settings.ValidTerminalTypes.Kiosk, Pos.ValidTerminalType.Kiosk);
+				convert(Settings.ValidTerminalTypes.CustomerPortalMobile, Pos.ValidTerminalType.CustomerPortalMobile);
+				convert(Settings.ValidTerminalTypes.WebService, Pos.ValidTerminalType.WebService);
+				convert(Settings.ValidTerminalTypes.MobileApp, Pos.ValidTerminalType.MobileApp);
 			}
 
 			return types;
