@@ -63,13 +63,13 @@ namespace Pos.Settings.Translation.Changesets
 			list.Add(new NodeNameConversion("$", "VideoGroups", "KitchenVideoGroups"));
 
 			// Renames are paired with a value mapping on Type; the value mapping converts the
-			// per-store enum's name for a fiscal printer drawer to the central enum's name, which
+			// per-store enum's name for an OPOS drawer to the central enum's name, which
 			// only matters if the two enums spell that member differently.
 			list.Add(new ConversionSet("$/CashDrawers", new ChangesetConversion[] {
 				new PropertyNameConversion("LogicalName", "Path"),
 				new PropertyNameConversion("PortNumber", "ComPort"),
 				new PropertyNameConversion("Public", "IsPublic"),
-				new PropertyValueConversion("Type", Pos_DrawerType.FiscalPrinterCashDrawer.ToString(), CashDrawerType.FiscalPrinterCashDrawer.ToString())
+				new PropertyValueConversion("Type", Pos_DrawerType.OPOS.ToString(), CashDrawerType.Opos.ToString())
 			}));
 
 			// The id list becomes a child node list: per-store "ItemIds" is reshaped into a node
@@ -194,10 +194,10 @@ namespace Pos.Settings.Translation.Changesets
 			// Two entries may share one property name; each maps a single value, and a value
 			// matching neither is left as it is.
 			list.Add(new ConversionSet("$/MenuItems", new ChangesetConversion[] {
-				new PropertyValueConversion("ModifierMethod", Pos_MenuModifierMethod.RunChoiceEngine.ToString(), MenuItemModifierMethod.RunChoiceEngine.ToString()),
-				new PropertyValueConversion("ModifierMethod", Pos_MenuModifierMethod.RunQuickComboEngine.ToString(), MenuItemModifierMethod.RunQuickComboEngine.ToString()),
-				new PropertyValueConversion("PriceMethod", Pos_MenuPriceMethod.FixedPrice.ToString(), MenuItemPriceMethod.FixedPrice.ToString()),
-				new PropertyValueConversion("PriceMethod", Pos_MenuPriceMethod.QuickComboPrice.ToString(), MenuItemPriceMethod.QuickComboPrice.ToString())
+				new PropertyValueConversion("ModifierMethod", Pos_MenuModifierMethod.MenuModifiers.ToString(), MenuItemModifierMethod.Menu.ToString()),
+				new PropertyValueConversion("ModifierMethod", Pos_MenuModifierMethod.ItemModifiers.ToString(), MenuItemModifierMethod.Item.ToString()),
+				new PropertyValueConversion("PriceMethod", Pos_MenuPriceMethod.MenuPrice.ToString(), MenuItemPriceMethod.Menu.ToString()),
+				new PropertyValueConversion("PriceMethod", Pos_MenuPriceMethod.ItemPrice.ToString(), MenuItemPriceMethod.Item.ToString())
 			}));
 
 			list.Add(new PropertyNameConversion("$/ModifierCodes", "Active", "IsActive"));
@@ -268,8 +268,8 @@ namespace Pos.Settings.Translation.Changesets
 			list.Add(new PropertyNameConversion("$/Options/OnlineOrdering/InStoreDestinations", "Default", "IsDefault"));
 
 			list.Add(new ConversionSet("$/Options/Ordering/Prompts", new ChangesetConversion[] {
-				new PropertyValueConversion("Type", Pos_ItemPromptType.Destination.ToString(), ItemPromptType.Destination.ToString()),
-				new PropertyValueConversion("Type", Pos_ItemPromptType.Note.ToString(), ItemPromptType.Note.ToString())
+				new PropertyValueConversion("Type", Pos_ItemPromptType.Ok.ToString(), ItemPromptType.OK.ToString()),
+				new PropertyValueConversion("Type", Pos_ItemPromptType.OkCancel.ToString(), ItemPromptType.OKCancel.ToString())
 			}));
 
 			list.Add(new PropertyNameConversion("$/Options/Payment/CreditCard", "ProcessorType", "Processor"));
@@ -306,7 +306,7 @@ namespace Pos.Settings.Translation.Changesets
 			// unmapped.
 			list.Add(new ConversionSet("$/Options/System/ExternalKitchen", new ChangesetConversion[] {
 				new PropertyNameConversion("IPPort", "Port"),
-				new PropertyValueConversion("ExternalKitchenType", Pos_ExternalKitchenType.Video.ToString(), ExternalKitchenType.Video.ToString()),
+				new PropertyValueConversion("ExternalKitchenType", Pos_ExternalKitchenType.ZENMEREXAutomations.ToString(), ExternalKitchenType.ZenmerexAutomations.ToString()),
 				new PropertyNameConversion("ExternalKitchenType", "Type")
 			}));
 
@@ -348,16 +348,16 @@ namespace Pos.Settings.Translation.Changesets
 			list.Add(new ConversionSet("$/Printers", new ChangesetConversion[] {
 				new PropertyNameConversion("InterfaceType", "Interface"),
 				new PropertyNameConversion("Kitchen", "IsKitchen"),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TMT83.ToString(), PrinterModel.TMT83.ToString()),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TM300C.ToString(), PrinterModel.TM300C.ToString()),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TM88IV.ToString(), PrinterModel.TM88IV.ToString()),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TM200D.ToString(), PrinterModel.TM200D.ToString()),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TM88V.ToString(), PrinterModel.TM88V.ToString()),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TM300D.ToString(), PrinterModel.TM300D.ToString()),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TM300N.ToString(), PrinterModel.TM300N.ToString()),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TM88HE.ToString(), PrinterModel.TM88HE.ToString()),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TM300P.ToString(), PrinterModel.TM300P.ToString()),
-				new PropertyValueConversion("Model", Pos_PrinterModel.TM300S.ToString(), PrinterModel.TM300S.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.OPOS.ToString(), PrinterModel.Opos.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.Epson_TM_T88.ToString(), PrinterModel.EpsonTmt88.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.Epson_TM_U200.ToString(), PrinterModel.EpsonTmu200.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.Partner_RP_320.ToString(), PrinterModel.PartnerRP320.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.Zebra_TTP2000.ToString(), PrinterModel.ZebraTtp2000.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.Star_TSP100.ToString(), PrinterModel.StarTsp100.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.FENVIVIA_7197.ToString(), PrinterModel.Fenvivia7197.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.Epson_TM_T88_RESTICK.ToString(), PrinterModel.EpsonTmt88Restick.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.PAR_M3876.ToString(), PrinterModel.ParM3876.ToString()),
+				new PropertyValueConversion("Model", Pos_PrinterModel.Epson_TM_L90.ToString(), PrinterModel.EpsonTml90.ToString()),
 				new PrinterPathConversion(false)
 			}));
 
@@ -393,7 +393,7 @@ namespace Pos.Settings.Translation.Changesets
 
 			list.Add(new ConversionSet("$/Scales", new ChangesetConversion[] {
 				new PropertyNameConversion("InterfaceType", "Interface"),
-				new PropertyValueConversion("Model", Pos_ScaleModel.OHaus.ToString(), ScaleModel.OHaus.ToString())
+				new PropertyValueConversion("Model", Pos_ScaleModel.Mettler_Toldeo.ToString(), ScaleModel.MettlerToledo.ToString())
 			}));
 
 			list.Add(new ConversionSet("$/ScheduledEvents", new ChangesetConversion[] {
@@ -504,7 +504,7 @@ namespace Pos.Settings.Translation.Changesets
 				new NullableEnumValueConversion("OpenStatusPhase", Pos_OpenStatusPhase.Closed.ToString()),
 				new PropertyNameConversion("Path", "LogicalName"),
 				new NullableNumberValueConversion("PrinterId"),
-				new PropertyValueConversion("Type", CashDrawerType.FiscalPrinterCashDrawer.ToString(), Pos_DrawerType.FiscalPrinterCashDrawer.ToString())
+				new PropertyValueConversion("Type", CashDrawerType.Opos.ToString(), Pos_DrawerType.OPOS.ToString())
 			}));
 
 			// An empty "Days" becomes the enum name "None" here, whereas discounts and items use
@@ -717,11 +717,11 @@ namespace Pos.Settings.Translation.Changesets
 
 			list.Add(new ConversionSet("$/MenuItems", new ChangesetConversion[] {
 				new NullableNumberValueConversion("ImageId"),
-				new PropertyValueConversion("ModifierMethod", MenuItemModifierMethod.RunChoiceEngine.ToString(), Pos_MenuModifierMethod.RunChoiceEngine.ToString()),
-				new PropertyValueConversion("ModifierMethod", MenuItemModifierMethod.RunQuickComboEngine.ToString(), Pos_MenuModifierMethod.RunQuickComboEngine.ToString()),
+				new PropertyValueConversion("ModifierMethod", MenuItemModifierMethod.Menu.ToString(), Pos_MenuModifierMethod.MenuModifiers.ToString()),
+				new PropertyValueConversion("ModifierMethod", MenuItemModifierMethod.Item.ToString(), Pos_MenuModifierMethod.ItemModifiers.ToString()),
 				new NullableNumberValueConversion("Price"),
-				new PropertyValueConversion("PriceMethod", MenuItemPriceMethod.FixedPrice.ToString(), Pos_MenuPriceMethod.FixedPrice.ToString()),
-				new PropertyValueConversion("PriceMethod", MenuItemPriceMethod.QuickComboPrice.ToString(), Pos_MenuPriceMethod.QuickComboPrice.ToString())
+				new PropertyValueConversion("PriceMethod", MenuItemPriceMethod.Menu.ToString(), Pos_MenuPriceMethod.MenuPrice.ToString()),
+				new PropertyValueConversion("PriceMethod", MenuItemPriceMethod.Item.ToString(), Pos_MenuPriceMethod.ItemPrice.ToString())
 			}));
 
 			list.Add(new PropertyNameConversion("$/ModifierCodes", "IsActive", "Active"));
@@ -769,7 +769,7 @@ namespace Pos.Settings.Translation.Changesets
 
 			list.Add(new ConversionSet("$/Options/Kitchen/ExternalKitchen", new ChangesetConversion[] {
 				new PropertyNameConversion("Port", "IPPort"),
-				new PropertyValueConversion("Type", ExternalKitchenType.Video.ToString(), Pos_ExternalKitchenType.Video.ToString()),
+				new PropertyValueConversion("Type", ExternalKitchenType.ZenmerexAutomations.ToString(), Pos_ExternalKitchenType.ZENMEREXAutomations.ToString()),
 				new PropertyNameConversion("Type", "ExternalKitchenType")
 			}));
 
@@ -830,8 +830,8 @@ namespace Pos.Settings.Translation.Changesets
 			list.Add(new NullableNumberValueConversion("$/Options/Ordering/IdealOrderItems", "CustomerDisplayImageId"));
 
 			list.Add(new ConversionSet("$/Options/Ordering/Prompts", new ChangesetConversion[] {
-				new PropertyValueConversion("Type", ItemPromptType.Destination.ToString(), Pos_ItemPromptType.Destination.ToString()),
-				new PropertyValueConversion("Type", ItemPromptType.Note.ToString(), Pos_ItemPromptType.Note.ToString())
+				new PropertyValueConversion("Type", ItemPromptType.OK.ToString(), Pos_ItemPromptType.Ok.ToString()),
+				new PropertyValueConversion("Type", ItemPromptType.OKCancel.ToString(), Pos_ItemPromptType.OkCancel.ToString())
 			}));
 
 			list.Add(new ConversionSet("$/Options/Payment/CreditCard", new ChangesetConversion[] {
@@ -937,16 +937,16 @@ namespace Pos.Settings.Translation.Changesets
 				new PropertyNameConversion("Interface", "InterfaceType"),
 				new PropertyNameConversion("IsKitchen", "Kitchen"),
 				new NullableEnumValueConversion("Model", "None"),
-				new PropertyValueConversion("Model", PrinterModel.TMT83.ToString(), Pos_PrinterModel.TMT83.ToString()),
-				new PropertyValueConversion("Model", PrinterModel.TM300C.ToString(), Pos_PrinterModel.TM300C.ToString()),
-				new PropertyValueConversion("Model", PrinterModel.TM88IV.ToString(), Pos_PrinterModel.TM88IV.ToString()),
-				new PropertyValueConversion("Model", PrinterModel.TM200D.ToString(), Pos_PrinterModel.TM200D.ToString()),
-				new PropertyValueConversion("Model", PrinterModel.TM88V.ToString(), Pos_PrinterModel.TM88V.ToString()),
-				new PropertyValueConversion("Model", PrinterModel.TM300D.ToString(), Pos_PrinterModel.TM300D.ToString()),
-				new PropertyValueConversion("Model", PrinterModel.TM300N.ToString(), Pos_PrinterModel.TM300N.ToString()),
-				new PropertyValueConversion("Model", PrinterModel.TM88HE.ToString(), Pos_PrinterModel.TM88HE.ToString()),
-				new PropertyValueConversion("Model", PrinterModel.TM300P.ToString(), Pos_PrinterModel.TM300P.ToString()),
-				new PropertyValueConversion("Model", PrinterModel.TM300S.ToString(), Pos_PrinterModel.TM300S.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.Opos.ToString(), Pos_PrinterModel.OPOS.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.EpsonTmt88.ToString(), Pos_PrinterModel.Epson_TM_T88.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.EpsonTmu200.ToString(), Pos_PrinterModel.Epson_TM_U200.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.PartnerRP320.ToString(), Pos_PrinterModel.Partner_RP_320.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.ZebraTtp2000.ToString(), Pos_PrinterModel.Zebra_TTP2000.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.StarTsp100.ToString(), Pos_PrinterModel.Star_TSP100.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.Fenvivia7197.ToString(), Pos_PrinterModel.FENVIVIA_7197.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.EpsonTmt88Restick.ToString(), Pos_PrinterModel.Epson_TM_T88_RESTICK.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.ParM3876.ToString(), Pos_PrinterModel.PAR_M3876.ToString()),
+				new PropertyValueConversion("Model", PrinterModel.EpsonTml90.ToString(), Pos_PrinterModel.Epson_TM_L90.ToString()),
 				new NullableEnumValueConversion("Parity", "None"),
 				new PrinterPathConversion(true),
 				new NullableBooleanValueConversion("PrintAllItems"),
@@ -1006,7 +1006,7 @@ namespace Pos.Settings.Translation.Changesets
 				new NullableEnumValueConversion("Interface", "None"),
 				new PropertyNameConversion("Interface", "InterfaceType"),
 				new NullableEnumValueConversion("Model", "None"),
-				new PropertyValueConversion("Model", ScaleModel.OHaus.ToString(), Pos_ScaleModel.OHaus.ToString()),
+				new PropertyValueConversion("Model", ScaleModel.MettlerToledo.ToString(), Pos_ScaleModel.Mettler_Toldeo.ToString()),
 				new NullableEnumValueConversion("Parity", "None"),
 				new NullableNumberValueConversion("TerminalId")
 			}));
