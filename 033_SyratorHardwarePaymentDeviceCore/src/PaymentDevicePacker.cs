@@ -228,13 +228,13 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
         }
 
-        public static void SetAvailableBalance(Syrator.NameValuePairs additionalData, decimal availableBalance)
+        public static void SetAvailableBalance(this Syrator.NameValuePairs additionalData, decimal availableBalance)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             additionalData.Add(AvailableBalanceName, availableBalance.ToString());
         }
 
-        public static void SetCardholder(Syrator.NameValuePairs additionalData, string cardholder)
+        public static void SetCardholder(this Syrator.NameValuePairs additionalData, string cardholder)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             additionalData.Add(CardholderName, cardholder);
@@ -246,7 +246,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
             additionalData.Add(CardTypeName, cardType.ToString());
         }
 
-        public static void SetExpirationDate(Syrator.NameValuePairs additionalData, string expirationDate)
+        public static void SetExpirationDate(this Syrator.NameValuePairs additionalData, string expirationDate)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             additionalData.Add(ExpirationDateName, expirationDate);

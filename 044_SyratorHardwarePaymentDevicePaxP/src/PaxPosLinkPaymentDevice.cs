@@ -142,6 +142,28 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
         }
 
         /// <summary>
+        /// Adjusts the tip of an earlier sale: the tip, in cents like Sale's amount, is sent as an
+        /// adjust of the transaction number the client read from the stored payment.
+        /// </summary>
+        public override PaymentDeviceResult Adjust(IDictionary<string, object> propertyBag)
+        {
+            LogDictionaryData(propertyBag, "PaxPosLink Adjust: Request, ");
+
+            var packager = new PaymentDevicePackager(propertyBag);
+            var tip = (packager.Unpack<decimal>(PaymentDeviceField.TipAmount) * 100).ToString("f0");
+
+            _client.PaymentRequest(
+                tip,
+                packager.Unpack<string>(PaymentDeviceField.InvoiceNumber),
+                false,
+                GetTenderType(packager.Unpack<PaymentDevicePaymentType>(PaymentDeviceField.PaymentType)),
+                PaymentTransactionType.Adjust,
+                packager.Unpack<string>(PaymentDeviceField.TransactionNumber));
+
+            return ProcessPaymentResponse(PaymentTransactionType.Adjust);
+        }
+
+        /// <summary>
         /// Stored offline payments are uploaded before the close request, so they are sent ahead of
         /// the batch being closed. A failed upload does not stop the close.
         /// </summary>
@@ -325,7 +347,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
         {
             if (string.IsNullOrEmpty(cardTypeText))
             {
-                return PaymentDevicePaymentType.Undefined;
+                return PaymentDevicePaymentType.None;
             }
 
             switch (cardTypeText.ToUpper())
@@ -344,7 +366,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
                     return PaymentDevicePaymentType.Debit;
 
                 default:
-                    return PaymentDevicePaymentType.Undefined;
+                    return PaymentDevicePaymentType.None;
             }
         }
 
@@ -427,6 +449,23 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
             _client.ManageResponse();
 
             LogInformation("PaxPosLink Manage: Response, Successful");
+        }
+
+        /// <summary>
+        /// Points the POSLink client at the terminal the client's settings name, keeps the tip
+        /// prompt for sales and sends the terminal its Init.
+        /// </summary>
+        public override PaymentDeviceResult Initialize(IDictionary<string, object> propertyBag)
+        {
+            LogDictionaryData(propertyBag, "PaxPosLink Initialize: Request, ");
+
+            var packager = new PaymentDevicePackager(propertyBag);
+            _promptForTip = packager.Unpack<bool>(PaymentDeviceField.PromptForTip);
+            _client.Initialize(packager.Unpack<string>(PaymentDeviceField.TcpIpAddress), packager.Unpack<ushort>(PaymentDeviceField.Port));
+
+            InitializePosLinkTransaction();
+
+            return new PaymentDeviceResult(PaymentDeviceResultCode.Success);
         }
 
         private void LogDictionaryData(IDictionary<string, object> data, string header, string extendedData = "")
@@ -555,7 +594,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
 
             var invoiceNumber = extData.GetElementsByTagName("ECRRefNum")?[0]?.InnerText;
 
-            var accountNumber = CardHelper.AddMaskToNumber(paymentResponse.BogusAccountNum);
+            var accountNumber = CardHelper.MaskNumber(paymentResponse.BogusAccountNum);
 
             var paymentType = GetPaymentType(cardTypeText);
 
@@ -645,7 +684,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
             }
 
             leftString = "Account:";
-            rightString = CardHelper.AddMaskToNumber(paymentResponse.BogusAccountNum);
+            rightString = CardHelper.MaskNumber(paymentResponse.BogusAccountNum);
             lines.Add(CreatePaddedLineForReceipt(leftString, rightString));
 
             // The timestamp variable is reused here and below to hold other raw response values.

@@ -1,7 +1,6 @@
 namespace Syrator.Hardware.PaymentDevice.PaxPosLink
 {
     using Syrator.Hardware.PaymentDevice.Core;
-    using Syrator.Integration.Abstractions;
     using Microsoft.Extensions.Logging;
     using Pos.Core;
     using Pos.State;

@@ -1,17 +1,10 @@
-using Syrator.Abstractions.Payment;
 using Syrator.Credit;
 using Syrator.Extensions;
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Integration;
-using Syrator.Payment;
-using Common;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Payment.Common;
-using Pos.Core.HostContracts.Integrations.Payment;
-using Pos.Core.HostContracts.Integrations.Payment.CreditCard.EdcResponse.Pax;
-using Pos.Core.HostContracts.Services.Agents.Payment;
-using Pos.State.Contracts.Services.Transaction;
 using System.Xml.Serialization;
 
 namespace Syrator.Hardware.PaymentDevice.PaxPosLink

@@ -1,15 +1,11 @@
 using System;
 using System.Runtime.InteropServices;
-using Syrator.SyratorDom;
 using Syrator.Core;
 using Syrator.Credit.Core;
 using Syrator.Hardware.PaymentDevice.Core;
-using Syrator.Integration.Abstractions;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
-using Pos.Core.DTO.Payment.Models;
 using Pos.Windows.Interfaces;
-using paxclient.windows;
 
 namespace Syrator.Hardware.PaymentDevice.PaxPosLink
 {

@@ -11,7 +11,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
         private const string CommTypeValue = "TCP";
         private const string TimeOutValue = "-1";
 
-        private object _posLink;
+        private dynamic _posLink;
         
         public PaxPosLinkPaymentDeviceHardwareClient(ILogger logger) : base(logger)
         {

@@ -31,5 +31,7 @@ namespace Syrator.Credit
         CashBenefit = 9,
         FoodBenefit = 10,
         VisaDebit = Visa,
+        // named by 044's PAX driver (the terminal's card type text)
+        RevolutionCard = 11,
     }
 }
