@@ -78,7 +78,7 @@ namespace Payment.Common
             SetTransactionInfo(transactionInfo, processor);
             // The inquiry is audited with no order and a zero amount; card presence is taken from
             // whether track data exists.
-            var audit = auditTransaction ? CreateAudit(null, card.Number, MerchantAccountType.Invalid, GiftCardAuditEventType.Inquiry, 0.0m, transactionInfo, card.HasTrackData()) : null;
+            var audit = auditTransaction ? CreateAudit(null, card.Number, MerchantAccountType.Invalid, GiftCardAuditEventType.GetBalance, 0.0m, transactionInfo, card.HasTrackData()) : null;
             decimal newBalance;
             try
             {

@@ -13,6 +13,8 @@ namespace Pos.Auditing
     {
         public MerchantAccountType AccountType { get; set; }
         public decimal Amount { get; set; }
+        // what the processor approved (the payment services set it when the transaction completes)
+        public decimal ApprovedAmount { get; set; }
         public string CardNumber { get; set; }
         public bool CardPresent { get; set; }
         public decimal NonCashAdjustmentAmount { get; set; }
@@ -27,6 +29,7 @@ namespace Pos.Auditing
             CardPresent = reader.ReadBoolean();
             NonCashAdjustmentAmount = reader.ReadDecimal();
             OrderId = reader.ReadInt64();
+            ApprovedAmount = reader.ReadDecimal();
         }
 
         protected override void Write(IWriter writer)
@@ -38,6 +41,7 @@ namespace Pos.Auditing
             writer.WriteBoolean(CardPresent);
             writer.WriteDecimal(NonCashAdjustmentAmount);
             writer.WriteInt64(OrderId);
+            writer.WriteDecimal(ApprovedAmount);
         }
     }
 }
