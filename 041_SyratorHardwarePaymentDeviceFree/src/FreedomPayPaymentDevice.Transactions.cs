@@ -190,7 +190,8 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
         /// Sends one gift card request built from the card number and amount in the bag and packs
         /// the balance and approval the FCC client returns.
         /// </summary>
-        private PaymentDeviceResult GiftRequest(IDictionary<string, object> propertyBag, string name, Func<string, decimal, FreedomPayBaseRequest> create)
+        private PaymentDeviceResult GiftRequest<TRequest>(IDictionary<string, object> propertyBag, string name, Func<string, decimal, TRequest> create)
+            where TRequest : FreedomPayBaseRequest
         {
             var orderId = OrderIdOf(propertyBag);
             try
@@ -205,7 +206,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                 request.RegisterNumber = _laneId;
                 request.MerchantReferenceCode = GenerateUniqueReferenceCode(orderId);
                 request.InvoiceNumber = orderId;
-                var response = _client.ProcessRequest<FreedomPayBaseRequest, FreedomPayGiftResponse>(request, "", orderId);
+                var response = _client.ProcessRequest<TRequest, FreedomPayGiftResponse>(request, "", orderId);
                 if (response.Decision != "A")
                 {
                     return ProcessFailedRequest(response.Decision, response);

@@ -72,6 +72,49 @@ namespace Enterprise.Tests.PaymentDevices
             }
         }
 
+        [Fact]
+        public void AGiftCardBalanceIsAskedOfTheTerminalThroughTheDriver()
+        {
+            var port = FreePort();
+            string received = null;
+            using (var terminal = new HttpListener())
+            {
+                terminal.Prefixes.Add($"http://127.0.0.1:{port}/");
+                terminal.Start();
+                var answer = Task.Run(() =>
+                {
+                    var context = terminal.GetContext();
+                    received = new StreamReader(context.Request.InputStream).ReadToEnd();
+                    var bytes = System.Text.Encoding.UTF8.GetBytes("<POSResponse><Decision>A</Decision><AccountBalance>37.25</AccountBalance>" +
+                        "<MaskedCardNumber>XXXX7890</MaskedCardNumber><ApprovalCode>G1</ApprovalCode><ErrorCode>0</ErrorCode></POSResponse>");
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                });
+
+                var factory = typeof(IPaymentDevice).Assembly.GetType("Syrator.Hardware.PaymentDevice.Core.PaymentDeviceFactory");
+                var device = (IGiftCardPaymentDevice)factory.GetMethod("CreatePaymentDevice")
+                    .Invoke(null, new object[] { "FreedomPay", NullLoggerFactory.Instance, null });
+                ((IPaymentDevice)device).Initialize(new Dictionary<string, object>
+                {
+                    { "Hostname", "http://127.0.0.1" }, { "Port", (ushort)port }, { "SecondaryPort", (ushort)port }, { "Timeout", 10 }
+                });
+                var bag = new PaymentDevicePackager()
+                    .Pack(PaymentDeviceField.MerchantId, "STORE1")
+                    .Pack(PaymentDeviceField.TerminalId, "TERM1")
+                    .Pack(PaymentDeviceField.GiftCardNumber, "6006491234567890")
+                    .PropertyBag;
+                bag.Add("OrderId", 42L);
+
+                var balance = device.GiftCardCheckBalance(bag);
+
+                Assert.True(answer.Wait(TimeSpan.FromSeconds(10)));
+                Assert.Equal(PaymentDeviceResultCode.Success, balance.ResultCode);
+                Assert.Equal(37.25m, new PaymentDevicePackager(balance.ResultData).Unpack<decimal>(PaymentDeviceField.AvailableBalance));
+                Assert.Contains("<RequestType>Inquiry</RequestType>", received);
+                Assert.Contains("<CardNumber>6006491234567890</CardNumber>", received);
+            }
+        }
+
         private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
