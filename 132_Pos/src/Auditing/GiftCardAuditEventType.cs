@@ -25,7 +25,10 @@ namespace Pos.Auditing {
 		VoidReload,
 		VoidCashOut,
 		Adjust,
-		VoidAdjust
+		VoidAdjust,
+		// named by 128's AdjustTask and 033's PaymentDeviceService (a gift card amount raised or lowered)
+		Activation,
+		Deactivation
 	}
 
 	#endregion
