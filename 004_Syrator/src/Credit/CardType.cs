@@ -36,5 +36,7 @@ namespace Syrator.Credit
         SAResident = 13,
         SANonResident = 14,
         InstaPayment = 15,
+        // named by 044's PAX driver (the terminal's card type text)
+        RevolutionCard = 16,
     }
 }
