@@ -9,6 +9,9 @@ using System.Runtime.CompilerServices;
 
 namespace Pos.Hardware.Devices
 {
+	using Resources = Syrator.Hardware.Properties.Resources;
+	using ServiceProvider = Syrator.Services.ServiceProvider;
+
 	public static class CallerIdManager
 	{
 		private static CallerIdDevice _callerIdDevice;
@@ -41,14 +44,14 @@ namespace Pos.Hardware.Devices
 					// An unmatched model leaves the type as None.
 					switch (posCallerId.Model)
 					{
-						case CallerIdModel.CidCw:
-							callerIdType = CallerIdType.CidCw;
+						case CallerIdModel.Emulator:
+							callerIdType = CallerIdType.Emulator;
 							break;
-						case CallerIdModel.UsrHch:
-							callerIdType = CallerIdType.UsrHwc;
+						case CallerIdModel.Rochelle2045:
+							callerIdType = CallerIdType.Rochelle2045;
 							break;
-						case CallerIdModel.UsbEmulation:
-							callerIdType = CallerIdType.UsbEmulation;
+						case CallerIdModel.Rochelle2050:
+							callerIdType = CallerIdType.Rochelle2050;
 							break;
 					}
 
@@ -116,8 +119,8 @@ namespace Pos.Hardware.Devices
 			{
 				// Only name/number events and ringing line status are handled. All others are
 				// ignored.
-				if (data.EventType == CallerIdEventType.NumberAndName ||
-					(data.EventType == CallerIdEventType.LineStatus && data.Status == PhoneLineStatusCode.Ringing))
+				if (data.EventType == CallerIdEventType.CallerIdData ||
+					(data.EventType == CallerIdEventType.StatusUpdated && data.Status == PhoneLineStatusCode.Ringing))
 				{
 					var phoneNumber = data.PhoneNumber;
 
