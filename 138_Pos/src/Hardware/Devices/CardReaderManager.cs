@@ -9,6 +9,8 @@ using Pos.Windows;
 
 namespace Pos.Hardware.Devices
 {
+	using ServiceProvider = Syrator.Services.ServiceProvider;
+
 		/// <summary>
 		/// Static class that will manage the creation and interaction with a Card Reader
 		/// </summary>
@@ -43,23 +45,23 @@ namespace Pos.Hardware.Devices
 						MagStripeSettings settings = new MagStripeSettings();
 						switch (type)
 						{
-							case MagStripeType.KeyboardWedge:
-								msr.SetType(MagStripeType.KeyboardWedge, MagStripeModel.Unknown);
+							case MagStripeType.Wedge:
+								msr.SetType(MagStripeType.Wedge, MagStripeModel.Unknown);
 								// Keyboard wedge data reaches DeviceManager through KeyboardMsr,
 								// which raises mag stripe events itself and tracks the current
 								// subscriber's element.
 								DeviceManager.HookKeyboardMSR();
 								break;
-							case MagStripeType.SerialPort:
+							case MagStripeType.Serial:
 								msr.SetType(type, MagStripeModel.SwipeSense);
 								settings.Port = (uint)orderingTerminal.MagStripeReaderPort;
 								break;
-							case MagStripeType.OposDevice:
-								msr.SetType(MagStripeType.OposDevice, MagStripeModel.Unknown);
+							case MagStripeType.OPOS:
+								msr.SetType(MagStripeType.OPOS, MagStripeModel.Unknown);
 								settings.OposName = orderingTerminal.MagStripeReaderName;
 								break;
-							case MagStripeType.PersonalSystemTwo:
-								msr.SetType(MagStripeType.PersonalSystemTwo, MagStripeModel.Unknown);
+							case MagStripeType.HID:
+								msr.SetType(MagStripeType.HID, MagStripeModel.Unknown);
 								break;
 						}
 
