@@ -205,14 +205,15 @@ namespace Pos.Windows
                 }
             }
 
-            if (isTopLevel && pageMap.SubItemRowMappings.Count > 0)
-            {
-                pageMap.SubItemRowMappings[item] = Enumerable.Range(firstRow, ownRowsEnd - firstRow).ToList();
-            }
-
+            int prepaidFirstRow = row;
             if (isPrepaid)
             {
                 AppendPrepaidItemDataToRenderMap(item, pageMap, ref row);
+            }
+
+            if (isTopLevel && pageMap.SubItemRowMappings.Count > 0)
+            {
+                pageMap.SubItemRowMappings[item] = Enumerable.Range(firstRow, ownRowsEnd - firstRow).Concat(Enumerable.Range(prepaidFirstRow, row - prepaidFirstRow)).ToList();
             }
         }
 
