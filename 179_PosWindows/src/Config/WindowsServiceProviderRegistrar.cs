@@ -19,6 +19,8 @@ using PosWindowsClient = Pos.Windows.PosWindowsClient;
 
 namespace Pos.Windows.Config
 {
+    using ServiceProvider = Syrator.Services.ServiceProvider;
+
     /// <summary>
     /// The register's purpose is to register application services for
     /// both a POS or pos errorreporting window, removing duplicate code from each.
@@ -131,7 +133,7 @@ namespace Pos.Windows.Config
         protected virtual void RegisterApplicationServices()
         {
             var serviceProvider = Syrator.Services.ServiceProvider.Instance;
-            serviceProvider.RegisterInstance<ISessionManager>(SessionManager.Instance, AlreadyRegisteredBehaviors.DoNothing);
+            serviceProvider.RegisterInstance<ISessionManager>(SessionManager.Instance, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             var publisher = serviceProvider.ResolveInstance<IClientSynchronizationTaskStatusPublisher>();
             // Resolved without requiring a registration, so it may be null here; the build block
@@ -146,7 +148,7 @@ namespace Pos.Windows.Config
             {
                 var roleAssignment = new TerminalRoleAssignmentService(_client, serviceProvider.GetService<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(),
                     serviceProvider.GetService<IInStoreTopologyService>(), serviceProvider.GetService<IClientSettingsService>(), _loggerFactory.CreateLogger<TerminalRoleAssignmentService>());
-                serviceProvider.RegisterService<ITerminalRoleAssignmentService>(roleAssignment, AlreadyRegisteredBehaviors.DoNothing);
+                serviceProvider.RegisterService<ITerminalRoleAssignmentService>(roleAssignment, AlreadyRegisteredBehaviors.IgnoreIfExists);
             }
 
             if (!serviceProvider.HasAlreadyBeenRegistered<IConnectionManager>())
@@ -155,10 +157,10 @@ namespace Pos.Windows.Config
                 // The same ConnectionDetails instance is passed for two constructor parameters, so
                 // both roles share one object.
                 _connectionManager = new ConnectionManager(details, details, _client);
-                serviceProvider.RegisterInstance(_connectionManager, AlreadyRegisteredBehaviors.DoNothing);
+                serviceProvider.RegisterInstance(_connectionManager, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
                 var eventProcessor = new EventProcessor(_client, publisher, _loggerFactory.CreateLogger<EventProcessor>());
-                serviceProvider.RegisterInstance<IEventProcessor>(eventProcessor, AlreadyRegisteredBehaviors.DoNothing);
+                serviceProvider.RegisterInstance<IEventProcessor>(eventProcessor, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
                 var globalSettingsService = new GlobalSettingsService(_connectionManager, _clientInterface, publisher, _loggerFactory.CreateLogger<GlobalSettingsService>(), UpgradeService);
                 var groupSettingsService = new GroupSettingsService(_connectionManager, _clientInterface, publisher, _loggerFactory.CreateLogger<GroupSettingsService>(), UpgradeService);
@@ -167,7 +169,7 @@ namespace Pos.Windows.Config
                     ConnectionPreference.ServerConnection);
 
                 var simpleStateService = new SimpleStateService(_clientInterface, _connectionManager);
-                serviceProvider.RegisterInstance<ISimpleStateService>(simpleStateService, AlreadyRegisteredBehaviors.DoNothing);
+                serviceProvider.RegisterInstance<ISimpleStateService>(simpleStateService, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
                 // These four tasks are what the synchronisation manager schedules against the
                 // server connection, retrying at the configured interval.
@@ -175,7 +177,7 @@ namespace Pos.Windows.Config
                 var manager = new ClientSynchronizationManager(tasks, _connectionManager, ConnectionPreference.ServerConnection,
                     _client, new RetryingScheduledTaskManager(_configurationRepository.RetryInterval),
                     _loggerFactory, () => true, ignoreTasksOnStartUpCompleted: false);
-                serviceProvider.RegisterInstance<IServerClientSynchronizationManager>(manager, AlreadyRegisteredBehaviors.DoNothing);
+                serviceProvider.RegisterInstance<IServerClientSynchronizationManager>(manager, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
                 // Note: These service instances must persist even for POS towers.  This is because POS towers
                 // have a promotion scenario where the tower may become the master.  Certain features, such as
@@ -188,14 +190,14 @@ namespace Pos.Windows.Config
                     globalSettingsService,
                     groupSettingsService,
                     simpleStateService
-                }, AlreadyRegisteredBehaviors.Overwrite);
+                }, AlreadyRegisteredBehaviors.OverwriteIfExists);
 
                 // Registered with Overwrite so a later call replaces any earlier remote event task
                 // in the initialization list.
                 serviceProvider.RegisterInstances((INeedInitialization[])new INeedInitialization[]
                 {
                     remoteEventTask
-                }, AlreadyRegisteredBehaviors.Overwrite);
+                }, AlreadyRegisteredBehaviors.OverwriteIfExists);
 
                 var featureFlagService = serviceProvider.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>();
 
@@ -203,7 +205,7 @@ namespace Pos.Windows.Config
                 // below wraps the status service created here.
                 statusService = new TerminalStatusService(_connectionManager, featureFlagService, _clientInterface, _clientInterface, null,
                     SessionManager.Instance, _client, _loggerFactory.CreateLogger<TerminalStatusService>());
-                serviceProvider.RegisterInstance(statusService, AlreadyRegisteredBehaviors.DoNothing);
+                serviceProvider.RegisterInstance(statusService, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
                 // BMS client and upgrade task are resolved optionally; RegisterCoreDependencies
                 // must run first for them to be present.
@@ -212,7 +214,7 @@ namespace Pos.Windows.Config
                     Syrator.Services.ServiceProvider.Instance.ResolveInstance<BmsClient>(false),
                     Syrator.Services.ServiceProvider.Instance.ResolveInstance<UpgradeBmsTask>(false),
                     Syrator.Services.ServiceProvider.Instance, this.Client);
-                serviceProvider.RegisterService<IServiceManager>(serviceManager, AlreadyRegisteredBehaviors.DoNothing);
+                serviceProvider.RegisterService<IServiceManager>(serviceManager, AlreadyRegisteredBehaviors.IgnoreIfExists);
             }
 
             // Covers the case where the build block was skipped because a connection manager
@@ -224,7 +226,7 @@ namespace Pos.Windows.Config
 
             _statusService = new InStoreStatusService(statusService, _connectionManager, _client);
 
-            serviceProvider.RegisterInstance(_statusService, AlreadyRegisteredBehaviors.DoNothing);
+            serviceProvider.RegisterInstance(_statusService, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             // Must run before the subscription manager is built, because it assigns
             // _interprocessTerminalMonitor, which that constructor receives.
@@ -239,7 +241,7 @@ namespace Pos.Windows.Config
                 _statusService, _interprocessTerminalMonitor, _loggerFactory.CreateLogger<WindowsInternalEventSubscriptionManager>());
             // Overwrite lets a later registration, such as the one on master promotion, replace
             // the current subscription manager.
-            serviceProvider.RegisterInstance<IWindowSubscriptionManager>(subscriberManager, AlreadyRegisteredBehaviors.Overwrite);
+            serviceProvider.RegisterInstance<IWindowSubscriptionManager>(subscriberManager, AlreadyRegisteredBehaviors.OverwriteIfExists);
         }
 
         /// <summary>
@@ -251,7 +253,7 @@ namespace Pos.Windows.Config
             // Keeps an existing registration unless it is the same singleton, so the client
             // resolved on the next line may differ from PosWindowsClient.Instance.
             syratorServiceProvider.RegisterInstance<IPosWindowsClient>(
-                PosWindowsClient.Instance, AlreadyRegisteredBehaviors.DoNothingUnlessInstanceIsSame);
+                PosWindowsClient.Instance, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             var client = syratorServiceProvider.ResolveInstance<IPosWindowsClient>();
             var featureFlagService = syratorServiceProvider.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>();
@@ -279,36 +281,36 @@ namespace Pos.Windows.Config
 
         private void RegisterCoreDependencies()
         {
-            ServiceProvider.Instance.RegisterInstance(_client, AlreadyRegisteredBehaviors.DoNothing);
-            ServiceProvider.Instance.RegisterInstance(_clientInterface, AlreadyRegisteredBehaviors.DoNothing);
-            ServiceProvider.Instance.RegisterInstance(_stateProcessor, AlreadyRegisteredBehaviors.DoNothing);
+            ServiceProvider.Instance.RegisterInstance(_client, AlreadyRegisteredBehaviors.IgnoreIfExists);
+            ServiceProvider.Instance.RegisterInstance(_clientInterface, AlreadyRegisteredBehaviors.IgnoreIfExists);
+            ServiceProvider.Instance.RegisterInstance(_stateProcessor, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             var publisher = new ClientSynchronizationTaskStatusPublisher();
-            ServiceProvider.Instance.RegisterInstance<IClientSynchronizationTaskStatusPublisher>(publisher, AlreadyRegisteredBehaviors.DoNothing);
-            ServiceProvider.Instance.RegisterInstance(new HttpClient(), AlreadyRegisteredBehaviors.DoNothing);
+            ServiceProvider.Instance.RegisterInstance<IClientSynchronizationTaskStatusPublisher>(publisher, AlreadyRegisteredBehaviors.IgnoreIfExists);
+            ServiceProvider.Instance.RegisterInstance(new HttpClient(), AlreadyRegisteredBehaviors.IgnoreIfExists);
             // Each factory is invoked once and its result registered as a single shared instance.
             Func<DownloadFileTask> downloadFileTaskFactory = () => new DownloadFileTask(LoggerFactory);
-            ServiceProvider.Instance.RegisterInstance(downloadFileTaskFactory(), AlreadyRegisteredBehaviors.DoNothing);
-            ServiceProvider.Instance.RegisterInstance<FileSystem.IFileSystem>(new FileSystem.FileSystemWrapper(), AlreadyRegisteredBehaviors.DoNothing);
-            ServiceProvider.Instance.RegisterInstance<FileSystem.IFileVersionInfo>(new FileSystem.FileVersionInfoWrapper(), AlreadyRegisteredBehaviors.DoNothing);
-            ServiceProvider.Instance.RegisterInstance<Processes.IStartProcess>(new Processes.ProcessManager(LoggerFactory.CreateLogger<Processes.ProcessManager>()), AlreadyRegisteredBehaviors.DoNothing);
-            ServiceProvider.Instance.RegisterInstance<AssemblyWrapper.IAssembly>(new AssemblyWrapper.AssemblyWrapper(), AlreadyRegisteredBehaviors.DoNothing);
+            ServiceProvider.Instance.RegisterInstance(downloadFileTaskFactory(), AlreadyRegisteredBehaviors.IgnoreIfExists);
+            ServiceProvider.Instance.RegisterInstance<FileSystem.IFileSystem>(new FileSystem.FileSystemWrapper(), AlreadyRegisteredBehaviors.IgnoreIfExists);
+            ServiceProvider.Instance.RegisterInstance<FileSystem.IFileVersionInfo>(new FileSystem.FileVersionInfoWrapper(), AlreadyRegisteredBehaviors.IgnoreIfExists);
+            ServiceProvider.Instance.RegisterInstance<Processes.IStartProcess>(new Processes.ProcessManager(LoggerFactory.CreateLogger<Processes.ProcessManager>()), AlreadyRegisteredBehaviors.IgnoreIfExists);
+            ServiceProvider.Instance.RegisterInstance<AssemblyWrapper.IAssembly>(new AssemblyWrapper.AssemblyWrapper(), AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             // Resolves file system and version info at call time, so those registrations above
             // must come first.
             Func<BmsClient> bmsClientFactory = () => new BmsClient(ServiceProvider.Instance.ResolveInstance<FileSystem.IFileSystem>(), ServiceProvider.Instance.ResolveInstance<FileSystem.IFileVersionInfo>(),
                 ServiceProvider.Instance.ResolveInstance<ILoggerFactory>().CreateLogger<BmsClient>());
-            ServiceProvider.Instance.RegisterInstance(bmsClientFactory(), AlreadyRegisteredBehaviors.DoNothing);
+            ServiceProvider.Instance.RegisterInstance(bmsClientFactory(), AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             // Depends on BmsClient, DownloadFileTask, the process starter and HttpClient, all
             // registered above it.
             Func<UpgradeBmsTask> upgradeBmsTaskFactory = () => new UpgradeBmsTask(ServiceProvider.Instance.ResolveInstance<BmsClient>(), ServiceProvider.Instance.ResolveInstance<ILoggerFactory>().CreateLogger<UpgradeBmsTask>(),
                 ServiceProvider.Instance.ResolveInstance<FileSystem.IFileSystem>(), ServiceProvider.Instance.ResolveInstance<FileSystem.IFileVersionInfo>(), ServiceProvider.Instance.ResolveInstance<DownloadFileTask>(),
                 ServiceProvider.Instance.ResolveInstance<Processes.IStartProcess>(), ServiceProvider.Instance.ResolveInstance<HttpClient>());
-            ServiceProvider.Instance.RegisterInstance(upgradeBmsTaskFactory(), AlreadyRegisteredBehaviors.DoNothing);
+            ServiceProvider.Instance.RegisterInstance(upgradeBmsTaskFactory(), AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             ServiceProvider.Instance.RegisterInstance<IPosConsentBoxService>(
-                new PosConsentBoxService(), AlreadyRegisteredBehaviors.DoNothing);
+                new PosConsentBoxService(), AlreadyRegisteredBehaviors.IgnoreIfExists);
         }
 
         /// <summary>
@@ -359,7 +361,7 @@ namespace Pos.Windows.Config
                     ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceOptionsProvider>(false),
                     ServiceProvider.Instance.ResolveInstance<ILoggerFactory>()
                         .CreateLogger<SecurityTokenProvider>())
-                , AlreadyRegisteredBehaviors.DoNothing);
+                , AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             var patchAvailabilityCheckService = new PatchAvailabilityCheckService(new InterprocessCommunicator(_loggerFactory.CreateLogger<InterprocessCommunicator>()), _loggerFactory.CreateLogger<PatchAvailabilityCheckService>());
             ServiceProvider.Instance.RegisterInstance<IPatchAvailabilityCheckService>(patchAvailabilityCheckService);
