@@ -1,13 +1,12 @@
 using System;
-using Microsoft.Extensions.Logging;
 using Pos.Settings;
 using Pos.State;
 
 namespace Pos.Windows
 {
     /// <summary>
-    /// Base of the terminal's main window (the ordering screen): the client, settings and logging
-    /// it works with, and each state event the client processes, handed to IntegrationEventCapture.
+    /// Base of the terminal's main window (the ordering screen): the client and settings it works
+    /// with, and each state event the client processes, handed to IntegrationEventCapture.
     /// </summary>
     public class PosMainWindow : PosBaseWindow
     {
@@ -15,8 +14,6 @@ namespace Pos.Windows
 
         public PosMainWindow()
         {
-            LoggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true);
-            Logger = LoggerFactory.CreateLogger(GetType());
             _client = PosWindowsClient.Instance;
             if (_client != null)
             {
@@ -24,10 +21,6 @@ namespace Pos.Windows
                 Closed += (sender, e) => _client.EventProcessed -= OnClientEventProcessed;
             }
         }
-
-        protected ILoggerFactory LoggerFactory { get; }
-
-        protected ILogger Logger { get; }
 
         protected ClientInterface ClientInterface => PosWindowsClient.ClientInterface;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 
 namespace Pos.Windows.Service
 {
@@ -28,6 +29,31 @@ namespace Pos.Windows.Service
             }
 
             Customer customer = PosWindowsClient.ClientInterface.GetCustomerById(customerId, wrapServerExceptions);
+
+            if (customer != null)
+            {
+                AddToCache(customer);
+            }
+
+            return customer;
+        }
+
+        /// <summary>
+        /// The customer holding the account number: a cached one unless <paramref name="forceCentral"/>
+        /// is set, else the server's (null when offline or not found).
+        /// </summary>
+        public static Customer GetByAccountNumber(string accountNumber, bool forceCentral)
+        {
+            if (!forceCentral)
+            {
+                var cached = Cache.Values.FirstOrDefault(c => !string.IsNullOrEmpty(accountNumber) && c.AccountNumber == accountNumber);
+                if (cached != null)
+                {
+                    return cached;
+                }
+            }
+
+            Customer customer = PosWindowsClient.ClientInterface.GetCustomerByAccountNumber(accountNumber);
 
             if (customer != null)
             {
