@@ -172,6 +172,11 @@ namespace Pos.Windows
 
         public DataSet DataSet => this;
 
+        /// <summary>
+        /// The state and settings the screens read (this client's own data set).
+        /// </summary>
+        public DataSet RootObjectProvider => this;
+
         public Deposits GetDeposits()
         {
             // The range starts and ends on this.BusinessDate, so only deposits for the current

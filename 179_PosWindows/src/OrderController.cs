@@ -234,7 +234,7 @@ namespace Pos.Windows
             OrderManager.OnLaneTextChanged();
         }
 
-        public static bool SetCurrent(Order order, bool isLoggingInOrOut)
+        public static bool SetCurrent(Order order, bool isLoggingInOrOut = false)
         {
             return SetCurrent(order, false, isLoggingInOrOut);
         }

@@ -193,7 +193,7 @@ namespace Pos.Windows
         /// <returns>
         /// The created panel.
         /// </returns>
-        public static UIPanel Create(Panel sourceControl, IControlClickHandler handler, int screenId = 0, Menu menu = null, Pos.State.Order order = null)
+        public static UIPanel Create(Panel sourceControl, IControlClickHandler handler = null, int screenId = 0, Menu menu = null, Pos.State.Order order = null)
         {
             // Negative ids select a dedicated panel subclass; any other id, including other
             // negative ones, gets a plain UIPanel.
