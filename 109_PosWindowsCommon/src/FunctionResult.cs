@@ -21,6 +21,10 @@ namespace Pos.Windows.Common
         Failed = Failure,
         Error = Failure,
         CANCELLED = Cancelled,
-        Aborted = ScriptAbort
+        Aborted = ScriptAbort,
+        UNKNOWN_ERROR = UNKNOWN,
+        eContinue,
+        eContinueFailure,
+        eReturnToPrevious
     }
 }

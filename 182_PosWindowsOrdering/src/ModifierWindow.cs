@@ -160,7 +160,7 @@ namespace Pos.Windows.Ordering
 			var weight = 1;
 			// A current quantity of zero is treated as one, so the entry check never multiplies
 			// down to nothing.
-			var menuItemQuantity = OrderManager.CurrentQuantity == 0 ? 1 : OrderManager.CurrentQuantity;
+			var menuItemQuantity = OrderController.OrderManager.CurrentQuantity == 0 ? 1 : OrderController.OrderManager.CurrentQuantity;
 			var numOfEntriesAfterModifierAdded = _order?.GetSumOfOrderEntries(_workingOrderItem);
 			// Each accepted modifier is counted as its own quantity plus its weight plus every
 			// modifier already on the item, all multiplied by the menu item quantity, so a large

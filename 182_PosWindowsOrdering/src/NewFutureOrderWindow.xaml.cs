@@ -317,7 +317,7 @@ namespace Pos.Windows.Ordering
 
         private bool CanChangePickupTime(DateTime newPickupTime)
         {
-            var order = OrderManager.CurrentOrder;
+            var order = OrderController.OrderManager.CurrentOrder;
             // Moving a pickup time onto a future date is refused while the order has any
             // non-deleted payment. The user must remove the payments first.
             if (_state.IsOrderPickupTimeForFutureDate(newPickupTime, true))
@@ -440,7 +440,7 @@ namespace Pos.Windows.Ordering
         {
             var dataSet = _clientInterface.GetDataSet();
 
-            var order = OrderManager.CurrentOrder;
+            var order = OrderController.OrderManager.CurrentOrder;
             int lead;
             // With a current order, lead and prep minutes come from that order. Without one, the
             // configured defaults are used.
@@ -525,7 +525,7 @@ namespace Pos.Windows.Ordering
 
         private int GetPrepMinutes()
         {
-            var order = OrderManager.CurrentOrder;
+            var order = OrderController.OrderManager.CurrentOrder;
 
             var minPrepMinutes = 0;
             if (order != null)
@@ -733,7 +733,7 @@ namespace Pos.Windows.Ordering
                     Id = SelectedCustomer == null ? 0 : (_customerPhoneCombo.SelectedItem as CustomerPhoneNumber).Id,
                     Number = _customerPhoneTextBox.Text
                 };
-                Order order = OrderManager.CurrentOrder;
+                Order order = OrderController.OrderManager.CurrentOrder;
                 try
                 {
                     _clientInterface.SetDeliveryOrder(order.Id, address.Id, address, coordinates, phoneNumber.Id,
@@ -944,7 +944,7 @@ namespace Pos.Windows.Ordering
                 return;
             }
 
-            var order = OrderManager.CurrentOrder;
+            var order = OrderController.OrderManager.CurrentOrder;
 
             // This is checked again at save time because the date may have moved to a future day
             // after payments were taken.
@@ -1183,7 +1183,7 @@ namespace Pos.Windows.Ordering
 
             var currentDate = _settings.Options.Location.GetCurrentTime();
 
-            Order order = OrderManager.CurrentOrder;
+            Order order = OrderController.OrderManager.CurrentOrder;
 
             DateTime asap = GetASAPTime();
 
@@ -1591,7 +1591,7 @@ namespace Pos.Windows.Ordering
                 return;
             }
 
-            Order order = OrderManager.CurrentOrder;
+            Order order = OrderController.OrderManager.CurrentOrder;
 
             if (sender is Button && (sender as Button).DataContext is CustomerOrder)
             {
@@ -1869,7 +1869,7 @@ namespace Pos.Windows.Ordering
         private bool SetOrderDestination()
         {
             var destinationId = Destination.Id;
-            var order = OrderManager.CurrentOrder;
+            var order = OrderController.OrderManager.CurrentOrder;
 
             // No server call is made when the order already has this destination.
             if (destinationId == order.DestinationId)

@@ -1,3 +1,4 @@
+using Pos.Windows.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -266,7 +267,7 @@ namespace Pos.Windows.Ordering
                     {
                         // After a service error, the order item fields are not reset and the
                         // buttons are not refreshed.
-                        PosClientMessageBox.Show(ex.Message, MessageBoxType.ReplyOk);
+                        PosClientMessageBox.Show(ex.Message, MessageBoxButtonType.OK);
                         return;
                     }
                 }
@@ -341,13 +342,13 @@ namespace Pos.Windows.Ordering
 
                 if (_order.Closed)
                 {
-                    PosClientMessageBox.Show(UserMessages.ModifyClosedOrders, MessageBoxType.ReplyOk);
+                    PosClientMessageBox.Show(UserMessages.ModifyClosedOrders, MessageBoxButtonType.OK);
                     return false;
                 }
 
                 if (Window.GetSelectedGiftCardItems().Count > 0)
                 {
-                    PosClientMessageBox.Show(UserMessages.CannotModifyGiftCard, MessageBoxType.ReplyOk);
+                    PosClientMessageBox.Show(UserMessages.CannotModifyGiftCard, MessageBoxButtonType.OK);
                     return false;
                 }
 
@@ -360,7 +361,7 @@ namespace Pos.Windows.Ordering
 
                 if (_orderItems.Count == 0)
                 {
-                    PosClientMessageBox.Show(UserMessages.SelectItemToModify, MessageBoxType.ReplyOk);
+                    PosClientMessageBox.Show(UserMessages.SelectItemToModify, MessageBoxButtonType.OK);
                     return false;
                 }
 
@@ -374,7 +375,7 @@ namespace Pos.Windows.Ordering
                 // A current code id of 0 means no modifier code has been chosen.
                 if (Settings.Options.Ordering.ForceModifierCode && Window._currentModifierCodeId == 0)
                 {
-                    PosClientMessageBox.Show(UserMessages.SelectModifierCode, MessageBoxType.ReplyOk);
+                    PosClientMessageBox.Show(UserMessages.SelectModifierCode, MessageBoxButtonType.OK);
                     return false;
                 }
 
@@ -382,13 +383,13 @@ namespace Pos.Windows.Ordering
                 {
                     if (orderItem.Deleted)
                     {
-                        PosClientMessageBox.Show(orderItem.Description + " " + UserMessages.IsDeleted, MessageBoxType.ReplyOk);
+                        PosClientMessageBox.Show(orderItem.Description + " " + UserMessages.IsDeleted, MessageBoxButtonType.OK);
                         return false;
                     }
 
                     if (orderItem.Voided)
                     {
-                        PosClientMessageBox.Show(UserMessages.CannotEditVoidedItems, MessageBoxType.ReplyOk);
+                        PosClientMessageBox.Show(UserMessages.CannotEditVoidedItems, MessageBoxButtonType.OK);
                         return false;
                     }
 
@@ -398,7 +399,7 @@ namespace Pos.Windows.Ordering
                     // id that is not found yields null and passes this check.
                     if ((item?.ItemType == ItemType.Combo) && !Settings.Options.Ordering.EnableModifierQuickSubstitution)
                     {
-                        PosClientMessageBox.Show(UserMessages.ModifiersCannotBeAppliedToCombos, MessageBoxType.ReplyOk);
+                        PosClientMessageBox.Show(UserMessages.ModifiersCannotBeAppliedToCombos, MessageBoxButtonType.OK);
                         return false;
                     }
                 }
@@ -511,12 +512,12 @@ namespace Pos.Windows.Ordering
                 // modifierGroupId == -1 means max number of selected modifier are reached
                 if (modifierGroupId == 0)
                 {
-                    PosClientMessageBox.Show(string.Format(UserMessages.ModifierInvalidForItem, _modifierItem.Name, orderItem.Description), MessageBoxType.ReplyOk);
+                    PosClientMessageBox.Show(string.Format(UserMessages.ModifierInvalidForItem, _modifierItem.Name, orderItem.Description), MessageBoxButtonType.OK);
                     return;
                 }
                 else if (modifierGroupId == -1)
                 {
-                    PosClientMessageBox.Show(string.Format(UserMessages.NoMoreModifierSelectionsAllowed, _modifierItem.Name, orderItem.Description), MessageBoxType.ReplyOk);
+                    PosClientMessageBox.Show(string.Format(UserMessages.NoMoreModifierSelectionsAllowed, _modifierItem.Name, orderItem.Description), MessageBoxButtonType.OK);
                     return;
                 }
 
@@ -602,7 +603,7 @@ namespace Pos.Windows.Ordering
                 {
                     PosClientMessageBox.Show(
                         string.Format(UserMessages.ModifierInvalidForItem, _modifierItem.Name, parentOrderItem.Description),
-                        MessageBoxType.ReplyOk);
+                        MessageBoxButtonType.OK);
 
                     return false;
                 }
@@ -650,7 +651,7 @@ namespace Pos.Windows.Ordering
                     }
                     catch (ClientException ex)
                     {
-                        PosClientMessageBox.Show(ex.Message, MessageBoxType.ReplyOk);
+                        PosClientMessageBox.Show(ex.Message, MessageBoxButtonType.OK);
                         return false;
                     }
                 }

@@ -1,3 +1,4 @@
+using Pos.Windows.Enums;
 #pragma warning disable 108
 
 using System;
@@ -233,7 +234,7 @@ namespace Pos.Windows.Ordering
 
                 if (EnsureCurrentOrder() == false)
                 {
-                    PosClientMessageBox.Show(UserMessages.NoCurrentOrder, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.NoCurrentOrder, MessageBoxIconType.Error);
                     return;
                 }
 
@@ -249,7 +250,7 @@ namespace Pos.Windows.Ordering
                 }
                 catch (ClientException clientException)
                 {
-                    PosClientMessageBox.Show(clientException.Message, MessageBoxType.Error);
+                    PosClientMessageBox.Show(clientException.Message, MessageBoxIconType.Error);
                 }
             }
 
@@ -265,14 +266,14 @@ namespace Pos.Windows.Ordering
 
                 if (!selectedItemIds.Any())
                 {
-                    PosClientMessageBox.Show(UserMessages.NoComboSelected, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.NoComboSelected, MessageBoxIconType.Error);
                     return false;
                 }
 
                 // Items from more than one combo can't be broken at once.
                 if (selectedItemIds.Length > 1)
                 {
-                    PosClientMessageBox.Show(UserMessages.SelectSingleCombo, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.SelectSingleCombo, MessageBoxIconType.Error);
                     return false;
                 }
 
@@ -281,7 +282,7 @@ namespace Pos.Windows.Ordering
                 // A combo already sent can't be broken.
                 if (comboItem.Sent)
                 {
-                    PosClientMessageBox.Show(UserMessages.SelectedComboAlreadySent, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.SelectedComboAlreadySent, MessageBoxIconType.Error);
                     return false;
                 }
 
@@ -289,13 +290,13 @@ namespace Pos.Windows.Ordering
                 if (posItem == null)
                 {
                     Logger.LogError($"A combo item was not found with the id of {comboItem.ItemId}");
-                    PosClientMessageBox.Show(UserMessages.ItemNotInDatabase, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.ItemNotInDatabase, MessageBoxIconType.Error);
                     return false;
                 }
 
                 if (!ItemComboHelper.IsComboItemBreakable(posItem))
                 {
-                    PosClientMessageBox.Show(UserMessages.UnableToBreakCombo, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.UnableToBreakCombo, MessageBoxIconType.Error);
                     return false;
                 }
 
@@ -334,7 +335,7 @@ namespace Pos.Windows.Ordering
 
                 if (EnsureCurrentOrder() == false)
                 {
-                    PosClientMessageBox.Show(UserMessages.NoCurrentOrder, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.NoCurrentOrder, MessageBoxIconType.Error);
                     return;
                 }
 
@@ -367,7 +368,7 @@ namespace Pos.Windows.Ordering
                 }
                 catch (ClientException clientException)
                 {
-                    PosClientMessageBox.Show(clientException.Message, MessageBoxType.Error);
+                    PosClientMessageBox.Show(clientException.Message, MessageBoxIconType.Error);
                 }
             }
 
@@ -375,21 +376,21 @@ namespace Pos.Windows.Ordering
             {
                 if (_selectedItems.Count == 0)
                 {
-                    PosClientMessageBox.Show(UserMessages.NoSelectedItems, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.NoSelectedItems, MessageBoxIconType.Error);
                     return false;
                 }
 
                 // Lines being edited are rejected with the ItemSent message.
                 if (_selectedItems.Any(i => i.IsEditing))
                 {
-                    PosClientMessageBox.Show(UserMessages.ItemSent, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.ItemSent, MessageBoxIconType.Error);
                     return false;
                 }
 
                 // Items that are already a combo or part of one can't go into another.
                 if (_selectedItems.Any(i => i.CompositeOrderItemId > 0 || Settings.Items[i.ItemId].ItemType == ItemType.CompositeItem))
                 {
-                    PosClientMessageBox.Show(UserMessages.SelectedItemsAreAlreadyPartOfCombo, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.SelectedItemsAreAlreadyPartOfCombo, MessageBoxIconType.Error);
                     return false;
                 }
 
@@ -431,7 +432,7 @@ namespace Pos.Windows.Ordering
 
                 if (_potentialCombos.Count == 0)
                 {
-                    PosClientMessageBox.Show(UserMessages.NoAvailableCombosFoundForSelectedItems, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.NoAvailableCombosFoundForSelectedItems, MessageBoxIconType.Error);
                     SetLastFunctionResult(FunctionResult.Failure);
                     return false;
                 }
@@ -695,13 +696,13 @@ namespace Pos.Windows.Ordering
 
                 if (_order.Closed)
                 {
-                    PosClientMessageBox.Show(UserMessages.OrderClosed, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.OrderClosed, MessageBoxIconType.Error);
                     return false;
                 }
 
                 if (_order.Training)
                 {
-                    PosClientMessageBox.Show(UserMessages.NoLoyaltyWhenTraining, MessageBoxType.Error);
+                    PosClientMessageBox.Show(UserMessages.NoLoyaltyWhenTraining, MessageBoxIconType.Error);
                     return false;
                 }
 
@@ -790,7 +791,7 @@ namespace Pos.Windows.Ordering
                 }
                 catch (LoyaltyException ex)
                 {
-                    PosClientMessageBox.Show(ex.Message, MessageBoxType.Error);
+                    PosClientMessageBox.Show(ex.Message, MessageBoxIconType.Error);
                     SetLastFunctionResult(FunctionResult.Failure);
                 }
             }

@@ -448,7 +448,7 @@ namespace Pos.Windows.Ordering
                 switch (Processor)
                 {
                     case PrepaidItemProcessor.None:
-                        PosClientMessageBox.Show(UserMessages.NoPrepaidItemProcessorConfigured, MessageBoxButtonType.OK, MessageBoxIconType.Warning);
+                        PosClientMessageBox.Show(UserMessages.NoPrepaidItemProcessorConfigured, MessageBoxButtonType.OK, MessageBoxIconType.Alert);
                         return false;
                     case PrepaidItemProcessor.InComm:
                         return CanExecuteInComm();

@@ -631,7 +631,7 @@ namespace Pos.Windows.Ordering
 
 					if (panel == null)
 					{
-						PosClientMessageBox.Show(String.Format(Resources.UserMessages.PanelIdNotValid, pId.ToString()));
+						PosClientMessageBox.Show(String.Format(Pos.Windows.Ordering.Resources.UserMessages.PanelIdNotValid, pId.ToString()));
 						// An unknown panel id stops the loop at that point. Panels added before it
 						// stay on screen, and the updates at the end are skipped.
 						return;

@@ -47,7 +47,7 @@ public partial class OrderingMainView :
     MenuItem selectedItem = PosWindowsClient.ClientInterface.MenuItems.GetById(orderItemParameters.ItemId);
     if (selectedItem == null)
     {
-      PosClientMessageBox.Show(Resources.UserMessages.MenuItemNotFound);
+      PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.MenuItemNotFound);
       _lastFunctionResult = FunctionResult.Failed;
       return;
     }

@@ -1,3 +1,4 @@
+using UserMessages = Pos.Windows.Ordering.Resources.UserMessages;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

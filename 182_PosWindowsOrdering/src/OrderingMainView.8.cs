@@ -31,7 +31,7 @@ namespace Pos.Windows.Ordering
 
             if (order.Closed)
             {
-                PosClientMessageBox.Show(Resources.UserMessages.OrderClosed);
+                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.OrderClosed);
                 return false;
             }
 
@@ -39,7 +39,7 @@ namespace Pos.Windows.Ordering
             // order keeps its current customer.
             if (customer.IsDisabled)
             {
-                PosClientMessageBox.Show(Resources.UserMessages.CustomerAccountDisabled);
+                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CustomerAccountDisabled);
                 return false;
             }
             // Guid.Empty means no customer is assigned yet. Assigning the same customer again is
@@ -49,7 +49,7 @@ namespace Pos.Windows.Ordering
             {
                 if (order.CustomerId == customer.Id)
                 {
-                    PosClientMessageBox.Show(customer.FullName + " " + Resources.UserMessages.AlreadyAssigned);
+                    PosClientMessageBox.Show(customer.FullName + " " + Pos.Windows.Ordering.Resources.UserMessages.AlreadyAssigned);
                     return false;
                 }
                 else
@@ -78,9 +78,9 @@ namespace Pos.Windows.Ordering
                 if (syratorLoyaltyOptions.EnforceDailyCardUseLimit && clientInterface.Orders.GetOrderCountByCustomer(customer.Id) >= syratorLoyaltyOptions.DailyCardUseLimit)
                 {
                     int userId = -1;
-                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveIncreasedLoyaltyUsesPerDay, Resources.UserMessages.EnterManagerPINToAapprove, out userId) != CheckForPermissionResult.Success)
+                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveIncreasedLoyaltyUsesPerDay, Pos.Windows.Ordering.Resources.UserMessages.EnterManagerPINToAapprove, out userId) != CheckForPermissionResult.Success)
                     {
-                        PosClientMessageBox.Show(Resources.UserMessages.CustomerCouldNotBeAssignedToOrder);
+                        PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CustomerCouldNotBeAssignedToOrder);
                         return false;
                     }
                 }
@@ -89,7 +89,7 @@ namespace Pos.Windows.Ordering
                 // non-deleted card type exists to enroll into.
                 if (customer.LoyaltyCardId == 0 && clientInterface.LoyaltyCards.Values.Any(i => !i.IsDeleted))
                 {
-                    if (PosClientMessageBox.Show(Resources.UserMessages.NoLoyaltyCard, Enums.MessageBoxButtonType.YesNo) == MessageBoxResult.Yes)
+                    if (PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.NoLoyaltyCard, Enums.MessageBoxButtonType.YesNo) == MessageBoxResult.Yes)
                     {
                         EnrollNewCardWindow enrollNewCardWindow = new EnrollNewCardWindow();
                         enrollNewCardWindow.Owner = this;
@@ -118,7 +118,7 @@ namespace Pos.Windows.Ordering
                             }
                             if (existingCustomer != null)
                             {
-                                PosClientMessageBox.Show(Resources.UserMessages.CardAssignedToAnotherCustomer);
+                                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CardAssignedToAnotherCustomer);
                                 return false;
                             }
 
@@ -129,7 +129,7 @@ namespace Pos.Windows.Ordering
                             LoyaltyCard loyaltyCard = clientInterface.LoyaltyCards.GetLoyaltyCardFromAccountNumber(customer.AccountNumber);
                             if (loyaltyCard == null)
                             {
-                                PosClientMessageBox.Show(Resources.UserMessages.InvalidCard);
+                                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.InvalidCard);
                                 return false;
                             }
 
@@ -161,22 +161,22 @@ namespace Pos.Windows.Ordering
 
                 if (card == null)
                 {
-                    PosClientMessageBox.Show(Resources.UserMessages.InvalidCard);
+                    PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.InvalidCard);
                     return false;
                 }
                 // Cards that require a swipe cannot be attached by picking the customer by hand.
                 if (card.RequireSwipeToAssociateAccount && !cardSwiped)
                 {
-                    PosClientMessageBox.Show(Resources.UserMessages.SwipeCard);
+                    PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.SwipeCard);
                     return false;
                 }
 
                 if (card.ApprovalNeeded)
                 {
                     int userId = -1;
-                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveLoyaltyCard, Resources.UserMessages.EnterManagerPINForLoyaltyCard, out userId) != CheckForPermissionResult.Success)
+                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveLoyaltyCard, Pos.Windows.Ordering.Resources.UserMessages.EnterManagerPINForLoyaltyCard, out userId) != CheckForPermissionResult.Success)
                     {
-                        PosClientMessageBox.Show(Resources.UserMessages.CustomerCouldNotBeAssignedToOrder);
+                        PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CustomerCouldNotBeAssignedToOrder);
                         return false;
                     }
                 }
@@ -192,14 +192,14 @@ namespace Pos.Windows.Ordering
                     if (Loyalty.LoyaltyHelper.IsCardEnrolled(card, customer))
                     {
                         itemId = card.RenewCardItemId;
-                        feeMessage = Resources.UserMessages.HasRenewalFee;
-                        noBenefitsMessage = Resources.UserMessages.NoBenefitsUntilRenewed;
+                        feeMessage = Pos.Windows.Ordering.Resources.UserMessages.HasRenewalFee;
+                        noBenefitsMessage = Pos.Windows.Ordering.Resources.UserMessages.NoBenefitsUntilRenewed;
                     }
                     else
                     {
                         itemId = card.EnrollCardItemId;
-                        feeMessage = Resources.UserMessages.HasEnrollmentFee;
-                        noBenefitsMessage = Resources.UserMessages.NoBenefitsUntilEnrolled;
+                        feeMessage = Pos.Windows.Ordering.Resources.UserMessages.HasEnrollmentFee;
+                        noBenefitsMessage = Pos.Windows.Ordering.Resources.UserMessages.NoBenefitsUntilEnrolled;
                     }
 
                     Item item = clientInterface.Items.GetById(itemId);
@@ -208,7 +208,7 @@ namespace Pos.Windows.Ordering
                     // assignment goes ahead.
                     if (item != null)
                     {
-                        if (PosClientMessageBox.Show(string.Format(feeMessage, item.Price.ToString("C")) + "\n\n" + Resources.UserMessages.WishToContinue, Enums.MessageBoxButtonType.YesNo) == MessageBoxResult.Yes)
+                        if (PosClientMessageBox.Show(string.Format(feeMessage, item.Price.ToString("C")) + "\n\n" + Pos.Windows.Ordering.Resources.UserMessages.WishToContinue, Enums.MessageBoxButtonType.YesNo) == MessageBoxResult.Yes)
                         {
                             int orderItemId = 0;
                             try
@@ -288,9 +288,9 @@ namespace Pos.Windows.Ordering
                             int userId = -1;
                             // userId stays -1 unless a manager approved the discount, and this
                             // value is passed to ApplyDiscount as the approving user.
-                            if (discount.ApprovalNeeded && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.MiscellaneousDiscount, Resources.UserMessages.EnterManagerPINForLoyaltyCard, out userId) != CheckForPermissionResult.Success)
+                            if (discount.ApprovalNeeded && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.MiscellaneousDiscount, Pos.Windows.Ordering.Resources.UserMessages.EnterManagerPINForLoyaltyCard, out userId) != CheckForPermissionResult.Success)
                             {
-                                PosClientMessageBox.Show(Resources.UserMessages.LoyaltyCardDiscountNotApplied);
+                                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.LoyaltyCardDiscountNotApplied);
                                 return false;
                             }
 
@@ -367,7 +367,7 @@ namespace Pos.Windows.Ordering
             // connection to the master.
             if (!OrderingClient.Instance.IsMaster && !OrderingClient.Instance.PrimaryConnection.IsConnectedToMaster)
             {
-                PosClientMessageBox.Show(Resources.UserMessages.NoConnectivityToMasterFunctionUnavailable);
+                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.NoConnectivityToMasterFunctionUnavailable);
                 _lastFunctionResult = FunctionResult.Failure;
                 return false;
             }
@@ -381,7 +381,7 @@ namespace Pos.Windows.Ordering
             // healthy.
             if (!CheckInternetConnection() || (Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Service.ITerminalStatusService>(true).CurrentStatus == Clients.ClientStatus.Offline && !CheckIsfsAccessForFunctions(functionFlags)))
             {
-                PosClientMessageBox.Show(Resources.UserMessages.RegisterOffline);
+                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.RegisterOffline);
                 _lastFunctionResult = FunctionResult.Failure;
                 return false;
             }
@@ -501,7 +501,7 @@ namespace Pos.Windows.Ordering
                 if (itemState.QuantityAvailable != -1 && itemState.QuantityAvailable != 0
                     && order.GetOrderedItemQuantities(orderItem.ItemId).Unsent > orderItem.Quantity)
                 {
-                    PosClientMessageBox.Show(item.Name + " " + Resources.UserMessages.IsNotAvailable);
+                    PosClientMessageBox.Show(item.Name + " " + Pos.Windows.Ordering.Resources.UserMessages.IsNotAvailable);
                     return false;
                 }
             }
@@ -533,7 +533,7 @@ namespace Pos.Windows.Ordering
             // Prevent prompting OCD selection screen if the terminal has no order
             if (client.Orders.Where(e => e.Value is State.Order).All(e => ((State.Order)e.Value).Complete))
             {
-                PosClientMessageBox.Show(Resources.UserMessages.CannotClaimOCDWithoutOpenOrder);
+                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CannotClaimOCDWithoutOpenOrder);
                 return;
             }
 
@@ -599,7 +599,7 @@ namespace Pos.Windows.Ordering
             buttonChooserDlg.SelectionRequired = true;
             buttonChooserDlg.ShowOKButton = true;
 
-            buttonChooserDlg.Title = Resources.UserMessages.SelectOcd;
+            buttonChooserDlg.Title = Pos.Windows.Ordering.Resources.UserMessages.SelectOcd;
             // A display is in range only when it is unclaimed and this terminal is both eligible
             // for and able to claim it.
             var orderConfirmationDisplaysInrange = clientInterface.GetOrderConfirmationDisplays()
@@ -784,7 +784,7 @@ namespace Pos.Windows.Ordering
         {
             if (OrderList.GetSelectedModifiers().Count > 0)
             {
-                PosClientMessageBox.Show(Resources.UserMessages.ButtonBehaviorIsNotSupportedForModifiers);
+                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.ButtonBehaviorIsNotSupportedForModifiers);
                 return true;
             }
 
@@ -795,7 +795,7 @@ namespace Pos.Windows.Ordering
         {
             if(OrderList.HasDeferredModifiersOnOrder())
             {
-                PosClientMessageBox.Show(Resources.UserMessages.OrderContainsDeferredItems);
+                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.OrderContainsDeferredItems);
                 return true;
             }
 
@@ -806,7 +806,7 @@ namespace Pos.Windows.Ordering
         {
             if (OrderList.HasDeferredModifiers(selectedItems))
             {
-                PosClientMessageBox.Show(Resources.UserMessages.OrderContainsDeferredItems);
+                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.OrderContainsDeferredItems);
                 // The deferred items flow starts after the message, and the caller still gets true
                 // and must stop its own action.
                 this.RunDeferredOrderItemsFlow();

@@ -65,7 +65,7 @@ namespace Pos.Windows.Ordering.Helper
                 {
                     if (ex.InnerException is TimeoutException)
                     {
-                        DispatcherService.BeginInvoke(() => PosClientMessageBox.Show(Resources.UserMessages.OrderConfirmationDisplayIsOffline));
+                        DispatcherService.BeginInvoke(() => PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.OrderConfirmationDisplayIsOffline));
                     }
                     else if (ex.InnerException != null)
                     {

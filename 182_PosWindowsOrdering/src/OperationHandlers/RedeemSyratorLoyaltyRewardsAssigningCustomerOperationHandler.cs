@@ -157,7 +157,7 @@ namespace Pos.Windows.Ordering.OperationHandlers
             if (syratorLoyaltyOptions.PromptToRedeemRewards)
             {
                 var answer = PosClientMessageBox.Show(UserMessages.PromptToRedeemRewardsNow, MessageBoxButtonType.YesNo,
-                    MessageBoxIconType.Warning);
+                    MessageBoxIconType.Alert);
 
                 if (answer == MessageBoxResult.No)
                 {
@@ -196,7 +196,7 @@ namespace Pos.Windows.Ordering.OperationHandlers
                             award.ValidFromDate, award.ExpirationDate, award.RewardTime);
 
                         if (PosClientMessageBox.Show(promptForRedemptionText, MessageBoxButtonType.YesNo,
-                            MessageBoxIconType.Warning) == MessageBoxResult.No)
+                            MessageBoxIconType.Alert) == MessageBoxResult.No)
                         {
                             alreadyAskedRewardIds.Add(award.RewardId);
                         }

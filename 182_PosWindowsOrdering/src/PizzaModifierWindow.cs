@@ -1,0 +1,30 @@
+#pragma warning disable 1591
+namespace Pos.Windows.Ordering
+{
+	using Pos.Settings;
+	using Pos.State;
+	using Pos.State.Ordering;
+	using Pos.State.Validation;
+
+	/// <summary>
+	///     The modifier dialog of a pizza item: the modifier window over the item's modifier groups,
+	///     with the terminal's deferred-modifier option.
+	/// </summary>
+	public class PizzaModifierWindow : ModifierWindow
+	{
+		/// <summary>
+		///     Opens at the modifier group of <paramref name="modifier"/> for the order item.
+		/// </summary>
+		public PizzaModifierWindow(Order order, OrderItemBase orderItem, OrderItemModifier modifier, Item item)
+			: base(order, orderItem, orderItem, item, modifier, PosWindowsClient.ClientInterface.Options.Ordering.AllowDeferredModifiers,
+				new ModifierSubstitutionValidator(), PosWindowsClient.ClientInterface)
+		{
+		}
+
+		public PizzaModifierWindow(Order order, OrderItemBase parentOrderItem, OrderItemBase orderItem, Item item)
+			: base(order, parentOrderItem, orderItem, item, null, PosWindowsClient.ClientInterface.Options.Ordering.AllowDeferredModifiers,
+				new ModifierSubstitutionValidator(), PosWindowsClient.ClientInterface)
+		{
+		}
+	}
+}
