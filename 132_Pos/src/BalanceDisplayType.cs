@@ -19,5 +19,6 @@ namespace Pos
         /// Balance is both printed and displayed
         /// </summary>
         Both = 2,
+        Details = 3,
     }
 }

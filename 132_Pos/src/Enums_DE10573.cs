@@ -840,6 +840,9 @@ namespace Pos {
 		None,
 		GiftCertificate,
 		GiftCard,
+		Activation,
+		Reload,
+		Time,
 	}
 
 	#endregion

@@ -14,5 +14,6 @@ namespace Pos
         /// The button price.
         /// </summary>
         ButtonPrice = 1,
+        Specific = 2,
     }
 }

@@ -173,7 +173,7 @@ namespace Pos.Windows.Ordering
             // enabled.
             List<TenderType> cardTypes = new List<TenderType>
             {
-                TenderType.Gift
+                TenderType.GiftCard
             };
             // Resolved with a required registration, so a missing settings factory fails here at
             // construction.
@@ -589,7 +589,7 @@ namespace Pos.Windows.Ordering
                 return;
             }
 
-            if (((TenderType)_cardType.SelectedItem == TenderType.Gift) && (cardType != CardType.Unknown))
+            if (((TenderType)_cardType.SelectedItem == TenderType.GiftCard) && (cardType != CardType.Unknown))
             {
                 PosClientMessageBox.Show(UserMessages.GiftCardNotValid);
                 return;

@@ -20,7 +20,7 @@ namespace Pos.Windows.Ordering
             // modifiers that use it can still be matched against the non-food filter.
             if (!modifierCodes.Any(i => i.Id == 0))
             {
-                modifierCodes.Add(ModifierCode.Default);
+                modifierCodes.Add(Pos.ModifierCode.Default);
             }
 
             // Ids of live non-food modifier codes; modifiers under these codes never count as

@@ -64,7 +64,7 @@ namespace Pos.Windows.Ordering
             // The provider name is compared with the lowercase enum name. The Syrator provider takes
             // its fields from its own options. Otherwise the future-ordering settings apply when
             // Syrator customers are allowed, and failing both, the empty default options stay.
-            if (_loyaltyService?.LoyaltyProviderName == LoyaltyProvider.syrator.ToString().ToLower())
+            if (_loyaltyService?.LoyaltyProviderName == LoyaltyProvider.Syrator.ToString().ToLower())
             {
                 var providerOptions = (SyratorLoyaltyOptions)settings.Options.Loyalty.ProviderOptions;
                 VisibleFields = providerOptions.CustomerDisplayFields;
@@ -258,7 +258,7 @@ namespace Pos.Windows.Ordering
             }
 
             var visibility = System.Windows.Visibility.Collapsed;
-            if (_loyaltyService?.LoyaltyProviderName == LoyaltyProvider.syrator.ToString().ToLower() ||
+            if (_loyaltyService?.LoyaltyProviderName == LoyaltyProvider.Syrator.ToString().ToLower() ||
                 (_loyaltyService?.AllowSyratorCustomerUsage ?? false))
             {
                 visibility = System.Windows.Visibility.Visible;

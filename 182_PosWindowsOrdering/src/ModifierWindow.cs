@@ -201,7 +201,7 @@ namespace Pos.Windows.Ordering
 								// The default code is not looked up in the code settings, so it is
 								// resolved directly; an unknown code id resolves to null and is
 								// treated as None.
-								var modifierCode = m.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : _settings.ModifierCodes.GetById(m.ModifierCodeId);
+								var modifierCode = m.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : _settings.ModifierCodes.GetById(m.ModifierCodeId);
 								if (modifierCode != null)
 								{
 									modifierCodeType = modifierCode.Type;
@@ -510,7 +510,7 @@ namespace Pos.Windows.Ordering
 				return;
 			}
 
-			if (_settings.Options.Ordering.ForceModifierCode && this.CurrentModifierCodeId == ModifierCode.Default.Id)
+			if (_settings.Options.Ordering.ForceModifierCode && this.CurrentModifierCodeId == Pos.ModifierCode.Default.Id)
 			{
 				PosClientMessageBox.Show(UserMessages.SelectModifierCode);
 
@@ -520,12 +520,12 @@ namespace Pos.Windows.Ordering
 			var modifierCode = _settings.ModifierCodes.GetById(this.CurrentModifierCodeId);
 			// Null when nothing has been picked since the last reset; the default code is resolved
 			// without a lookup.
-			var lastModifierCode = _lastModifier != null ? _lastModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : _settings.ModifierCodes.GetById(_lastModifier.ModifierCodeId) : null;
+			var lastModifierCode = _lastModifier != null ? _lastModifier.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : _settings.ModifierCodes.GetById(_lastModifier.ModifierCodeId) : null;
 
-			if (modifierCode != null && modifierCode.Type == ModCodeType.SubModifier)
+			if (modifierCode != null && modifierCode.Type == ModCodeType.Sub)
 			{
 				// A sub modifier is only accepted directly after a for modifier.
-				if ((lastModifierCode != null && (lastModifierCode.Type != ModCodeType.ForModifier)) || lastModifierCode == null)
+				if ((lastModifierCode != null && (lastModifierCode.Type != ModCodeType.For)) || lastModifierCode == null)
 				{
 					// in order to continue, for modifier must be selected
 					PosClientMessageBox.Show(UserMessages.SelectSubModifier);
@@ -535,7 +535,7 @@ namespace Pos.Windows.Ordering
 			}
 
 			// Once a for modifier is picked, only a sub modifier may follow it.
-			if (modifierCode != null && modifierCode.Type != ModCodeType.SubModifier && lastModifierCode != null && lastModifierCode.Type == ModCodeType.ForModifier)
+			if (modifierCode != null && modifierCode.Type != ModCodeType.Sub && lastModifierCode != null && lastModifierCode.Type == ModCodeType.For)
 			{
 				// in order to continue, for modifier must be selected
 				PosClientMessageBox.Show(UserMessages.SelectForModifier);
@@ -699,8 +699,8 @@ namespace Pos.Windows.Ordering
 		{
 			if (_lastModifier != null)
 			{
-				var lastModifierCode = _lastModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : _settings.ModifierCodes.GetById(_lastModifier.ModifierCodeId);
-				if (lastModifierCode != null && lastModifierCode.Type == ModCodeType.ForModifier)
+				var lastModifierCode = _lastModifier.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : _settings.ModifierCodes.GetById(_lastModifier.ModifierCodeId);
+				if (lastModifierCode != null && lastModifierCode.Type == ModCodeType.For)
 				{
 					return true;
 				}
@@ -848,7 +848,7 @@ namespace Pos.Windows.Ordering
 
 		private void RemoveModifierSelection()
 		{
-			this.CurrentModifierCodeId = ModifierCode.Default.Id;
+			this.CurrentModifierCodeId = Pos.ModifierCode.Default.Id;
 
 			// update the control state
 			foreach (UserDefinedButtonControl control in _uiPanel.UIControls.OfType<UserDefinedButtonControl>())

@@ -264,7 +264,7 @@ namespace Pos.Windows.Ordering
                 var name = modifier.Description;
 
                 // Non-default modifier codes are shown as a prefix to the modifier's description.
-                if (modifier.ModifierCodeId != ModifierCode.Default.Id)
+                if (modifier.ModifierCodeId != Pos.ModifierCode.Default.Id)
                 {
                     name = _settings.ModifierCodes.GetById(modifier.ModifierCodeId).Name + ' ' + name;
                 }

@@ -479,7 +479,7 @@ namespace Pos.Windows.Ordering
             parentItem = parentItem ?? Settings.Items[parentOrderItem.ItemId];
             item = item ?? Settings.Items[orderItemModifier.ItemId];
             modifierGroup = modifierGroup ?? Settings.ModifierGroups[orderItemModifier.ModifierGroupId];
-            modifierCode = modifierCode ?? (orderItemModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : Settings.ModifierCodes[orderItemModifier.ModifierCodeId]);
+            modifierCode = modifierCode ?? (orderItemModifier.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : Settings.ModifierCodes[orderItemModifier.ModifierCodeId]);
 
             decimal? adjustedModifierPrice = null;
             
@@ -502,7 +502,7 @@ namespace Pos.Windows.Ordering
                     var lastModifier = parentOrderItem.Modifiers.Last();
                     if (lastModifier != null)
                     {
-                        var lastModifierCode = lastModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : Settings.ModifierCodes.GetById(lastModifier.ModifierCodeId);
+                        var lastModifierCode = lastModifier.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : Settings.ModifierCodes.GetById(lastModifier.ModifierCodeId);
                         if (lastModifierCode != null && lastModifierCode.Type == ModCodeType.Sub)
                         {
                             var itemSub = Settings.Items.GetById(lastModifier.ItemId);
@@ -599,7 +599,7 @@ namespace Pos.Windows.Ordering
 
                     foreach (var otherModifier in otherModifiers)
                     {
-                        var otherModifierCode = otherModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : Settings.ModifierCodes.GetById(otherModifier.ModifierCodeId);
+                        var otherModifierCode = otherModifier.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : Settings.ModifierCodes.GetById(otherModifier.ModifierCodeId);
 
                                 if (otherModifierCode.Type != ModCodeType.Sub
                                     && otherModifierCode.Type != ModCodeType.AddOn)
@@ -667,7 +667,7 @@ namespace Pos.Windows.Ordering
                     //calcualte weight by traversing .Modifer children...
                         foreach (var includedModifier in CollectionHelper.Traverse(parentOrderItem.Modifiers, x => x.Modifiers))
                         {
-                            var includedModifierCode = includedModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : Settings.ModifierCodes.GetById(includedModifier.ModifierCodeId);
+                            var includedModifierCode = includedModifier.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : Settings.ModifierCodes.GetById(includedModifier.ModifierCodeId);
                             if (includedModifierCode.Type == ModCodeType.No)
                             {
                                 if (includedModifierCounts.ContainsKey(includedModifier.ItemId))
@@ -1081,7 +1081,7 @@ namespace Pos.Windows.Ordering
             //
             // Get the modifier code
             //
-            var modCode = modCodeId == ModifierCode.Default.Id ? ModifierCode.Default : Settings.ModifierCodes.GetById(modCodeId);
+            var modCode = modCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : Settings.ModifierCodes.GetById(modCodeId);
             if (modCode == null)
             {
                 PosClientMessageBox.Show(UserMessages.ModifierCodeNotValid);
@@ -1172,7 +1172,7 @@ namespace Pos.Windows.Ordering
             //
             // Get the modifier code
             //
-            var modCode = modCodeId == ModifierCode.Default.Id ? ModifierCode.Default : Settings.ModifierCodes.GetById(modCodeId);
+            var modCode = modCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : Settings.ModifierCodes.GetById(modCodeId);
             if (modCode == null)
             {
                 PosClientMessageBox.Show(UserMessages.ModifierCodeNotValid);
@@ -2547,7 +2547,7 @@ namespace Pos.Windows.Ordering
                     // Work out dependency for item to remove when the following are removed:
                     // Substitution should remove preceding AddOn
                     // AddOn should remove proceding Substitution
-                    var modifierCode = orderModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : locationSettings.ModifierCodes.GetById(orderModifier.ModifierCodeId);
+                    var modifierCode = orderModifier.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : locationSettings.ModifierCodes.GetById(orderModifier.ModifierCodeId);
                     if (modifierCode != null)
                     {
                         // Substitution and AddOn come as a pair stored next to each other.
@@ -2564,7 +2564,7 @@ namespace Pos.Windows.Ordering
 
                                 if (previousOrderModifier != null)
                                 {
-                                    var modifierCodeForItemMod = previousOrderModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : locationSettings.ModifierCodes.GetById(previousOrderModifier.ModifierCodeId);
+                                    var modifierCodeForItemMod = previousOrderModifier.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : locationSettings.ModifierCodes.GetById(previousOrderModifier.ModifierCodeId);
                                     if (modifierCodeForItemMod != null && modifierCodeForItemMod.Type == ModCodeType.AddOn && !revisedModifiersToRemove.Contains(previousOrderModifier))
                                     {
                                         revisedModifiersToRemove.Add(previousOrderModifier);
@@ -2581,7 +2581,7 @@ namespace Pos.Windows.Ordering
 
                             if (nextOrderModifier != null)
                             {
-                                var modifierCodeForItemMod = nextOrderModifier.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default : locationSettings.ModifierCodes.GetById(nextOrderModifier.ModifierCodeId);
+                                var modifierCodeForItemMod = nextOrderModifier.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : locationSettings.ModifierCodes.GetById(nextOrderModifier.ModifierCodeId);
                                 if (modifierCodeForItemMod != null && modifierCodeForItemMod.Type == ModCodeType.Sub && !revisedModifiersToRemove.Contains(nextOrderModifier))
                                 {
                                     revisedModifiersToRemove.Add(nextOrderModifier);
@@ -2615,7 +2615,7 @@ namespace Pos.Windows.Ordering
                     if (itemPrice.GetValueOrDefault() != 0m && orderModifierToRemove.Price == 0m)
                     {
                         
-                        var modifierCodeChargeType = orderModifierToRemove.ModifierCodeId == ModifierCode.Default.Id ? ModifierCode.Default.ChargeType : locationSettings.ModifierCodes.GetById(orderModifierToRemove.ModifierCodeId).ChargeType;
+                        var modifierCodeChargeType = orderModifierToRemove.ModifierCodeId == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default.ChargeType : locationSettings.ModifierCodes.GetById(orderModifierToRemove.ModifierCodeId).ChargeType;
                     
                         var ingredientIsInBaseItem = parentItem.HasIngredient(itemToRemove.Id);
                         if (modifierCodeChargeType == ModCodeChargeType.ChargeForNonIngredients && ingredientIsInBaseItem && !ingredientIdsProcessed.Contains(itemToRemove.Id))
@@ -2688,8 +2688,8 @@ namespace Pos.Windows.Ordering
 
                         if (!(itemPrice.GetValueOrDefault() == 0m) && !(orderItemModifier.Price == 0m))
                         {
-                            var modifierCodeForItemMod = orderItemModifier.ModifierCodeId == ModifierCode.Default.Id
-                                ? ModifierCode.Default
+                            var modifierCodeForItemMod = orderItemModifier.ModifierCodeId == Pos.ModifierCode.Default.Id
+                                ? Pos.ModifierCode.Default
                                 : locationSettings.ModifierCodes.GetById(orderItemModifier.ModifierCodeId);
                             var ingredientIsInBaseItem = parentItem.HasIngredient(itemForKeptMod.Id);
                             // A kept, charged Minimal modifier for the same base ingredient

@@ -397,7 +397,7 @@ namespace Pos.Windows.Ordering
 
                     // Combo items can be modified only when quick substitution is enabled. An item
                     // id that is not found yields null and passes this check.
-                    if ((item?.ItemType == ItemType.Combo) && !Settings.Options.Ordering.EnableModifierQuickSubstitution)
+                    if ((item?.ItemType == ItemType.ComboMeal) && !Settings.Options.Ordering.EnableModifierQuickSubstitution)
                     {
                         PosClientMessageBox.Show(UserMessages.ModifiersCannotBeAppliedToCombos, MessageBoxButtonType.OK);
                         return false;
@@ -633,7 +633,7 @@ namespace Pos.Windows.Ordering
                 // - If that item is subsequently removed by pressing the Default modifier code button (), then that existing  with the Default code will subsequently be removed.
                 // - If the same item is subsequently either added or removed with a modifier code of Add or Remove (or any other type other than Default), then ultimately 
                 //   the final state of the modifier will be governed by that final modifier code.
-                if (existingModifierCodeId == ModifierCode.Default.Id || selectedModifierCodeId == ModifierCode.Default.Id || (existingModifierCodeId != selectedModifierCodeId))
+                if (existingModifierCodeId == Pos.ModifierCode.Default.Id || selectedModifierCodeId == Pos.ModifierCode.Default.Id || (existingModifierCodeId != selectedModifierCodeId))
                 {
                     List<OrderItemModifier> updatedOrderItemModifiers;
                     // The removal is sent to the service right away, but the replacement is only

@@ -352,7 +352,7 @@ namespace Pos.Windows.Ordering
             }
             this._smartSelectController = new SmartSelectController(this.PanelContainer);
             DeviceManager.SubscribeCashDrawerStatusChanges(this, new Action<ICashDrawerStatusChange>(this.OnCashDrawerStatusChange));
-            Windows.Ordering.Helper.PaymentDeviceListenerConfigFileHelper.UpdatePayAtTableConfigFile(this.Logger, this.ClientInterface);
+            Pos.Windows.Ordering.Helper.PaymentDeviceListenerConfigFileHelper.UpdatePayAtTableConfigFile(this.Logger, this.ClientInterface);
             PaymentDeviceService?.Initialize(this, Printing.OrderingPrintHelper.ServiceInstance, this._screenTimeoutSeconds);
             PaymentDeviceListenerService?.Initialize();
             this.InitializeGeoCodingProvider();
@@ -622,7 +622,7 @@ namespace Pos.Windows.Ordering
             }
             this.Logger.LogInformation("Checking if barcode is a Customer.");
             string loyaltyProviderName = this.LoyaltyService?.LoyaltyProviderName?.ToLower();
-            LoyaltyProvider syratorLoyalty = LoyaltyProvider.SyratorLoyalty;
+            LoyaltyProvider syratorLoyalty = LoyaltyProvider.Syrator;
             // A GUID is treated as a customer id only when the loyalty provider name matches
             // SyratorLoyalty, ignoring case.
             if (loyaltyProviderName == syratorLoyalty.ToString().ToLower() && Guid.TryParse(data, out var guid))

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -352,7 +353,7 @@ namespace Pos.Windows.Ordering
             {
                 _currentModifierCodeId = ClientInterface.Options.Ordering.DefaultModifierCodeId;
                 ClearStickyModifierCodeButtonSelections();
-                if (_currentModifierCodeId != ModifierCode.Default.Id)
+                if (_currentModifierCodeId != Pos.ModifierCode.Default.Id)
                 {
                     var newlySelectedCurrentModifierCodeButtons = GetButtonsByModifierCodeId(_currentModifierCodeId);
                     foreach (UserDefinedButtonControl button in newlySelectedCurrentModifierCodeButtons)

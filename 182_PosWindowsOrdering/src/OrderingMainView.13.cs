@@ -44,8 +44,8 @@ namespace Pos.Windows.Ordering
             {
                 // The default code is resolved without a lookup; any other id goes through
                 // ModifierCodes, which can yield null and leave the default type.
-                ModifierCode orderItemModifierCode = orderItemModifier.ModifierCodeId == ModifierCode.Default.Id
-                    ? ModifierCode.Default
+                ModifierCode orderItemModifierCode = orderItemModifier.ModifierCodeId == Pos.ModifierCode.Default.Id
+                    ? Pos.ModifierCode.Default
                     : client.ModifierCodes.GetById(orderItemModifier.ModifierCodeId);
 
                 if (orderItemModifierCode != null)

@@ -648,8 +648,8 @@ namespace Pos.Windows.Ordering
 
             internal LookupCustomerTask(OrderingMainView window, ILoyaltyService loyaltyService, IPaymentDeviceService paymentDeviceService, ILogger<LookupCustomerTask> logger) : base(window, logger)
             {
-                _loyaltyService = Guard.ArgumentNotNull(loyaltyService, nameof(loyaltyService));
-                _paymentDeviceService = Guard.ArgumentNotNull(paymentDeviceService, nameof(paymentDeviceService));
+                _loyaltyService = Pos.Utilities.Guard.ArgumentNotNull(loyaltyService, nameof(loyaltyService));
+                _paymentDeviceService = Pos.Utilities.Guard.ArgumentNotNull(paymentDeviceService, nameof(paymentDeviceService));
             }
 
             /// <summary>

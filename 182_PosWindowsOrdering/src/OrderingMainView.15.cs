@@ -282,7 +282,7 @@ namespace Pos.Windows.Ordering
                         }
 
                         var modifierCodes = Settings.ModifierCodes;
-                        var orderModifierModifierCode = modifierCode == ModifierCode.Default.Id ? ModifierCode.Default : modifierCodes.GetById(modifierCode);
+                        var orderModifierModifierCode = modifierCode == Pos.ModifierCode.Default.Id ? Pos.ModifierCode.Default : modifierCodes.GetById(modifierCode);
                         var newModifierPrice = orderItemModifier.Price;
                         if (orderModifierModifierCode?.Type == ModCodeType.Double)
                         {
@@ -291,7 +291,7 @@ namespace Pos.Windows.Ordering
                             // price is kept.
                             var lastExistingModifierForDouble = orderItem.Modifiers
                                 .Where(i => !i.Deleted).OrderBy(i => i.Id)
-                                .LastOrDefault(i => modifierCodes.GetById(i.ModifierCodeId)?.Type == ModCodeType.Add);
+                                .LastOrDefault(i => modifierCodes.GetById(i.ModifierCodeId)?.Type == ModCodeType.AddOn);
                             if (lastExistingModifierForDouble != null)
                             {
                                 newModifierPrice = lastExistingModifierForDouble.Price;

@@ -781,7 +781,7 @@ namespace Pos.Windows.Ordering
                         //Only the server is authorized to update the order
                         try
                         {
-                            PosWindowsClient.ClientInterface.AssignCustomer(_order.Id, _accountData, CustomerIdentificationMethod.Scan);
+                            PosWindowsClient.ClientInterface.AssignCustomer(_order.Id, _accountData, CustomerIdentificationMethod.ScannedBarcode);
                         }
                         catch (ClientException ex)
                         {

@@ -442,7 +442,7 @@ namespace Pos.Windows.Ordering
                     // edited.
                     if (orderItem is OrderItem item && item.Sent && !item.IsEditing)
                     {
-                        PosClientMessageBox.Show(Windows.Resources.UserMessages.CannotVoidModifiers);
+                        PosClientMessageBox.Show(Pos.Windows.Resources.UserMessages.CannotVoidModifiers);
                        return false;
                     }
 

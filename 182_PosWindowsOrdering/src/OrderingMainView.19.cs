@@ -235,7 +235,7 @@ namespace Pos.Windows.Ordering
 						message = UserMessages.UnableToIncreaseItemSize;
 						break;
 					// Cycle uses the same message as Up.
-					case ChangeItemSizeDirection.Cycle:
+					case ChangeItemSizeDirection.Max:
 						message = UserMessages.UnableToIncreaseItemSize;
 						break;
 					default:

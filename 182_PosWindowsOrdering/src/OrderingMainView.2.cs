@@ -818,7 +818,7 @@ namespace Pos.Windows.Ordering
             }
 
             // Ensure the new combo does not completely prevent the automatic combos from being created
-            var allCombos = this.Settings.Items.Values.Where(i => i.ItemType == ItemType.Combo &&
+            var allCombos = this.Settings.Items.Values.Where(i => i.ItemType == ItemType.ComboMeal &&
                                                                   i.Active &&
                                                                   !i.IsDeleted &&
                                                                   i.AllowAutoCombo == true).ToArray();

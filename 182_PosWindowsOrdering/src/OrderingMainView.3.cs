@@ -142,7 +142,7 @@ namespace Pos.Windows.Ordering
 					// Reset modifier code to default:
 					_currentModifierCodeId = ClientInterface.Options.Ordering.DefaultModifierCodeId;
 					ClearStickyModifierCodeButtonSelections();
-					if (_currentModifierCodeId != ModifierCode.Default.Id)
+					if (_currentModifierCodeId != Pos.ModifierCode.Default.Id)
 					{
 						foreach (UserDefinedButtonControl control in GetButtonsByModifierCodeId(_currentModifierCodeId))
 						{
@@ -347,7 +347,7 @@ namespace Pos.Windows.Ordering
 				var clientInterface = PosWindowsClient.ClientInterface;
 				// Enrolling a customer here works only with that loyalty provider, and it is
 				// compared against the lower-case provider name.
-				if (LoyaltyService?.LoyaltyProviderName != LoyaltyProvider.SyratorLoyalty.ToString().ToLower())
+				if (LoyaltyService?.LoyaltyProviderName != LoyaltyProvider.Syrator.ToString().ToLower())
 				{
 					PosClientMessageBox.Show(UserMessages.BehaviorOnlyValidWithSyratorLoyalty);
 					return;

@@ -232,7 +232,7 @@ public partial class OrderingMainView :
               item.Id,
               name,
               string.Empty,
-              MoneyHelper.Round(weightForOrderingAfterConversion * itemPrice, RoundingMethod.HalfEven), 
+              MoneyHelper.Round(weightForOrderingAfterConversion * itemPrice, RoundingMethod.ToEven), 
               1,
               weightForOrderingAfterConversion,
               1,
@@ -669,7 +669,7 @@ public partial class OrderingMainView :
         return false;
       }
 
-      foreach (var modifierEntry in orderItem?.Modifiers.Where(mod => mod.Type == OrderEntryType.Modifier))
+      foreach (var modifierEntry in orderItem?.Modifiers.Where(mod => mod.Type == OrderEntryType.ModifierItem))
       {
         if (_userSelectedToOverrideExistingPromo)
         {

@@ -366,7 +366,7 @@ namespace Pos.Windows.Ordering
 
             string orderName = ci.GetOrderName(order);
 
-            int terminalNumber = TerminalHelper.GetNumber(order.TerminalId, ci);
+            int terminalNumber = Pos.State.TerminalHelper.GetNumber(order.TerminalId, ci);
 
             ExternalKitchenManager.TotalOrder(ci, order, sendItems, (int)order.SendCount, order.OwnerId, orderName, terminalNumber);
             _lastFunctionResult = FunctionResult.Success;
@@ -486,7 +486,7 @@ namespace Pos.Windows.Ordering
                     {
                         string orderName = ci.GetOrderName(order);
 
-                        int terminalNumber = TerminalHelper.GetNumber(order.TerminalId, ci);
+                        int terminalNumber = Pos.State.TerminalHelper.GetNumber(order.TerminalId, ci);
 
                         ExternalKitchenManager.TotalOrder(ci, order, sendItems, (int)order.SendCount, order.OwnerId, orderName, terminalNumber);
                     }
@@ -624,7 +624,7 @@ namespace Pos.Windows.Ordering
 
             string orderName = ci.GetOrderName(order);
 
-            int terminalNumber = TerminalHelper.GetNumber(order.TerminalId, ci);
+            int terminalNumber = Pos.State.TerminalHelper.GetNumber(order.TerminalId, ci);
 
             ExternalKitchenManager.TotalOrder(ci, order, sendItems, (int)order.SendCount, order.OwnerId, orderName, terminalNumber);
             _lastFunctionResult = FunctionResult.Success;

@@ -149,7 +149,7 @@ namespace Pos.Windows.Ordering
 
         private CompositeComponent GetComponentByPosition(Item item, byte position)
         {
-            if (item?.ItemType != ItemType.CompositeParent)
+            if (item?.ItemType != ItemType.Composite)
             {
                 return null;
             }
@@ -311,7 +311,7 @@ namespace Pos.Windows.Ordering
             Item selectedItem = Settings.Items.GetById(selectedOrderItems[0].ItemId);
             // A CompositeParent with selection panels is treated as an entree: the new item is
             // placed into the first component whose allowed item ids include itemId.
-            if (selectedItem.ItemType == ItemType.CompositeParent && selectedItem.SelectionPanels.Count > 0)  // Entree
+            if (selectedItem.ItemType == ItemType.Composite && selectedItem.SelectionPanels.Count > 0)  // Entree
             {
                 // Keeps the parent id already found in the two-line case; otherwise the selected
                 // line itself is the combo parent.

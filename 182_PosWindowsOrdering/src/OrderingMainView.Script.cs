@@ -1,3 +1,4 @@
+using PaymentSource = Pos.State.Ordering.PaymentSource;
 using Syrator;
 using Pos.DataStructures;
 using Pos.Historical;

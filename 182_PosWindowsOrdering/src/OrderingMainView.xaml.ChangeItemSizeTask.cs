@@ -124,7 +124,7 @@ namespace Pos.Windows.Ordering
                 // for each of the combo order item ids get the components from the order and
                 // then see if there is a combo that matches
                 var itemCombos = Settings.Items.Values.Where(i =>
-                    i.Active && !i.IsDeleted && i.ItemType == ItemType.Combo && i.Components.Count > 0).ToArray();
+                    i.Active && !i.IsDeleted && i.ItemType == ItemType.ComboMeal && i.Components.Count > 0).ToArray();
                 foreach (var kvPair in comboOrderItemIds)
                 {
                     // The parent is looked up again for each group. Its ItemId is used below to
@@ -213,7 +213,7 @@ namespace Pos.Windows.Ordering
                         {
                             // The indexer throws if the order item's ItemId is not in settings.
                             var item = Settings.Items[j.ItemId];
-                            if (item.ItemType == ItemType.Combo)
+                            if (item.ItemType == ItemType.ComboMeal)
                             {
                                 foreach (
                                     OrderItemReplacement k in GetOrderItemReplacementsForComboOrderItem(j, item))

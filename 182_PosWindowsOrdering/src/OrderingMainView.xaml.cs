@@ -527,7 +527,7 @@ namespace Pos.Windows.Ordering
                 var item = clientInterface.Items.GetById(orderItem.ItemId);
                 var itemsToVerify = new List<Item> { item };
 
-                if (item.ItemType == ItemType.PrepaidItem)
+                if (item.ItemType == ItemType.Prepaid)
                 {
                     if (item.PrepaidItemType == PrepaidItemType.VirtualProductCard)
                     {

@@ -108,7 +108,7 @@ namespace Pos.Windows.Ordering
     public static void OnDeactivatePrepaidItemsTaskFailed(DeactivatePrepaidItemsTask task)
     {
       // Only valid for a failed task; calling it after success is a programming error.
-      Guard.ArgumentNotNull(task, nameof(task));
+      Pos.Utilities.Guard.ArgumentNotNull(task, nameof(task));
 
       if (task.Success)
       {

@@ -12,5 +12,6 @@ namespace Pos.State.Ordering
         RelevantLoyalty = 4,
         LoyaltyProgram = 5,
         Loyalty,
+        Quantity,
     }
 }

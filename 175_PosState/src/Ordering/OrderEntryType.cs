@@ -9,5 +9,6 @@ namespace Pos.State.Ordering
         ModifierItem = 1,
         GiftCardItem = 2,
         CompositeItem,
+        ComboGroup,
     }
 }

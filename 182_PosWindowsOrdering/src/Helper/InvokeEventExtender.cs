@@ -22,8 +22,8 @@ namespace Pos.Windows.Ordering.Helper
 
         public void AddCustomOrderListUpdate(Predicate<EventBase> eventPredicate, Action<UIOrderList> updateAction)
         {
-            Guard.ArgumentNotNull(eventPredicate, nameof(eventPredicate));
-            Guard.ArgumentNotNull(updateAction, nameof(updateAction));
+            Pos.Utilities.Guard.ArgumentNotNull(eventPredicate, nameof(eventPredicate));
+            Pos.Utilities.Guard.ArgumentNotNull(updateAction, nameof(updateAction));
 
             lock (_customOrderListUpdateLock)
             {
@@ -64,7 +64,7 @@ namespace Pos.Windows.Ordering.Helper
         /// <param name="eventPredicate"></param>
         public void IgnoreEvent(Predicate<EventBase> eventPredicate)
         {
-            Guard.ArgumentNotNull(eventPredicate, nameof(eventPredicate));
+            Pos.Utilities.Guard.ArgumentNotNull(eventPredicate, nameof(eventPredicate));
 
             lock (_ignoredEventsLock)
             {

@@ -26,7 +26,7 @@ namespace Pos.Windows.Ordering.Helper
         {
             // A missing settings object fails here at construction rather than at the first
             // lookup.
-            _settings = Guard.ArgumentNotNull(settings, nameof(settings));
+            _settings = Pos.Utilities.Guard.ArgumentNotNull(settings, nameof(settings));
         }
 
         /// <summary>

@@ -208,7 +208,7 @@ namespace Pos.Windows.Ordering.PosActions
                 PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.InvalidTender);
                 return false;
             }
-            if (!PaymentHelper.SupportsAdjustments(_payment.Type, _tender))
+            if (!Pos.State.Ordering.PaymentHelper.SupportsAdjustments(_payment.Type, _tender))
             {
                 PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.PaymentTypeDoesNotSupportAdjustments);
                 return false;
@@ -300,7 +300,7 @@ namespace Pos.Windows.Ordering.PosActions
                 case TenderType.GiftCard:
                     return PromptForGiftCardAmounts();
 
-                case TenderType.Account:
+                case TenderType.HouseAccount:
                     return false;
 
                 default:

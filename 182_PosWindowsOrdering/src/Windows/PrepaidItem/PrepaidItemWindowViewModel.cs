@@ -44,9 +44,9 @@ namespace Pos.Windows.Ordering.Windows.PrepaidItem
 
         public PrepaidItemWindowViewModel(PrepaidItemWindow window, PrepaidItemProcessor processor, IPrepaidItemProcessor prepaidItemProcessor, ISet<string> validSkus)
         {
-            _window = Guard.ArgumentNotNull(window, nameof(window));
+            _window = Pos.Utilities.Guard.ArgumentNotNull(window, nameof(window));
             Processor = processor;
-            _prepaidItemProcessor = Guard.ArgumentNotNull(prepaidItemProcessor, nameof(prepaidItemProcessor));
+            _prepaidItemProcessor = Pos.Utilities.Guard.ArgumentNotNull(prepaidItemProcessor, nameof(prepaidItemProcessor));
             _validSkus = validSkus;
 
             _cancelCommand = new DelegateCommand(OnExecuteCancelCommand, CanExecuteCancelCommand);
