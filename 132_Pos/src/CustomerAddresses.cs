@@ -10,6 +10,19 @@ namespace Pos
     [Serializable]
     public class CustomerAddresses : List<CustomerAddress>, ISerialize, IXmlSerialize
     {
+        /// <summary>
+        /// The customer's entry for the same address (street lines, city, state, postal code and
+        /// country, case ignored), or null.
+        /// </summary>
+        public CustomerAddress GetByAddress(CustomerAddress address)
+        {
+            if (address == null)
+                return null;
+            bool Same(string a, string b) => string.Equals(a ?? string.Empty, b ?? string.Empty, StringComparison.OrdinalIgnoreCase);
+            return Find(i => Same(i.Address1, address.Address1) && Same(i.Address2, address.Address2) && Same(i.City, address.City)
+                && Same(i.State, address.State) && Same(i.PostalCode, address.PostalCode) && Same(i.Country, address.Country));
+        }
+
         void ISerialize.Read(IReader reader)
         {
             int count = reader.ReadInt32();

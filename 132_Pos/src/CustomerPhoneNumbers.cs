@@ -10,6 +10,16 @@ namespace Pos
     [Serializable]
     public class CustomerPhoneNumbers : List<CustomerPhoneNumber>, ISerialize, IXmlSerialize
     {
+        /// <summary>
+        /// The customer's entry for the same number (area code, number and extension), or null.
+        /// </summary>
+        public CustomerPhoneNumber GetByPhoneNumber(CustomerPhoneNumber phoneNumber)
+        {
+            if (phoneNumber == null)
+                return null;
+            return Find(i => i.AreaCode == phoneNumber.AreaCode && i.Number == phoneNumber.Number && i.Extension == phoneNumber.Extension);
+        }
+
         void ISerialize.Read(IReader reader)
         {
             int count = reader.ReadInt32();

@@ -39,7 +39,7 @@ namespace Pos.Windows.Ordering
             // order keeps its current customer.
             if (customer.IsDisabled)
             {
-                PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CustomerAccountDisabled);
+                PosClientMessageBox.Show(Pos.Windows.Resources.UserMessages.CustomerAccountDisabled);
                 return false;
             }
             // Guid.Empty means no customer is assigned yet. Assigning the same customer again is

@@ -36,5 +36,30 @@ namespace Pos.Windows.Service
 
             return customer;
         }
+
+        /// <summary>
+        /// The customer holding the account number: from the cache when <paramref name="useCache"/>
+        /// is set and one is held there, otherwise from the server (null when offline or not found).
+        /// </summary>
+        public static Customer GetByAccountNumber(string accountNumber, bool useCache)
+        {
+            if (useCache)
+            {
+                foreach (var cached in Cache.Values)
+                {
+                    if (cached.AccountNumber == accountNumber)
+                        return cached;
+                }
+            }
+
+            Customer customer = PosWindowsClient.ClientInterface.GetCustomerByAccountNumber(accountNumber);
+
+            if (customer != null)
+            {
+                AddToCache(customer);
+            }
+
+            return customer;
+        }
     }
 }

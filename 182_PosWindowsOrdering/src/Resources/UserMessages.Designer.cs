@@ -3058,5 +3058,120 @@ namespace Pos.Windows.Ordering.Resources {
                 return ResourceManager.GetString("YourCurrentJobCannotProcessCashTransactions", resourceCulture);
             }
         }
+    
+
+        public static string CardNotEnrolled2 {
+            get {
+                return ResourceManager.GetString("CardNotEnrolled2", resourceCulture);
+            }
+        }
+
+        public static string RegisterOfflineNoSearchForCustomers {
+            get {
+                return ResourceManager.GetString("RegisterOfflineNoSearchForCustomers", resourceCulture);
+            }
+        }
+
+        public static string RepeatOrderItemsSkipped {
+            get {
+                return ResourceManager.GetString("RepeatOrderItemsSkipped", resourceCulture);
+            }
+        }
+
+        public static string PanelIdNotValid {
+            get {
+                return ResourceManager.GetString("PanelIdNotValid", resourceCulture);
+            }
+        }
+
+        public static string SwipeCard {
+            get {
+                return ResourceManager.GetString("SwipeCard", resourceCulture);
+            }
+        }
+
+        public static string EnterManagerPINForLoyaltyCard {
+            get {
+                return ResourceManager.GetString("EnterManagerPINForLoyaltyCard", resourceCulture);
+            }
+        }
+
+        public static string CustomerCouldNotBeAssignedToOrder {
+            get {
+                return ResourceManager.GetString("CustomerCouldNotBeAssignedToOrder", resourceCulture);
+            }
+        }
+
+        public static string HasRenewalFee {
+            get {
+                return ResourceManager.GetString("HasRenewalFee", resourceCulture);
+            }
+        }
+
+        public static string NoBenefitsUntilRenewed {
+            get {
+                return ResourceManager.GetString("NoBenefitsUntilRenewed", resourceCulture);
+            }
+        }
+
+        public static string HasEnrollmentFee {
+            get {
+                return ResourceManager.GetString("HasEnrollmentFee", resourceCulture);
+            }
+        }
+
+        public static string NoBenefitsUntilEnrolled {
+            get {
+                return ResourceManager.GetString("NoBenefitsUntilEnrolled", resourceCulture);
+            }
+        }
+
+        public static string WishToContinue {
+            get {
+                return ResourceManager.GetString("WishToContinue", resourceCulture);
+            }
+        }
+
+        public static string LoyaltyCardDiscountNotApplied {
+            get {
+                return ResourceManager.GetString("LoyaltyCardDiscountNotApplied", resourceCulture);
+            }
+        }
+
+        public static string NoConnectivityToMasterFunctionUnavailable {
+            get {
+                return ResourceManager.GetString("NoConnectivityToMasterFunctionUnavailable", resourceCulture);
+            }
+        }
+
+        public static string RegisterOffline {
+            get {
+                return ResourceManager.GetString("RegisterOffline", resourceCulture);
+            }
+        }
+
+        public static string SelectOcd {
+            get {
+                return ResourceManager.GetString("SelectOcd", resourceCulture);
+            }
+        }
+
+        public static string ButtonBehaviorIsNotSupportedForModifiers {
+            get {
+                return ResourceManager.GetString("ButtonBehaviorIsNotSupportedForModifiers", resourceCulture);
+            }
+        }
+
+        public static string EnterManagerPINToAapprove {
+            get {
+                return ResourceManager.GetString("EnterManagerPINToAapprove", resourceCulture);
+            }
+        }
+
+        public static string NoLoyaltyCard {
+            get {
+                return ResourceManager.GetString("NoLoyaltyCard", resourceCulture);
+            }
+        }
     }
 }
