@@ -19,5 +19,6 @@ namespace Pos
         /// The customer's Alternate address
         /// </summary>
         Other = 2,
+        Person = 3,
     }
 }

@@ -776,7 +776,8 @@ namespace Pos {
 		Business,
 		Mobile,
 		Fax,
-		Home
+		Home,
+		Cell
 	}
 
 	#endregion

@@ -156,15 +156,15 @@ namespace Pos.Windows.Ordering
 
             _addressType.ItemsSource = new List<AddressType>
             {
-                AddressType.Home,
+                AddressType.Person,
                 AddressType.Business,
-                AddressType.Person
+                AddressType.Home
             };
 
             _phoneType.ItemsSource = new List<PhoneNumberType>
             {
-                PhoneNumberType.Mobile,
                 PhoneNumberType.Cell,
+                PhoneNumberType.Mobile,
                 PhoneNumberType.Home,
                 PhoneNumberType.Business
             };
@@ -1133,7 +1133,7 @@ namespace Pos.Windows.Ordering
                                 break;
                             }
                             
-                            if (option.CustomerAttribute.Type == CustomerAttributeType.TextField &&
+                            if (option.CustomerAttribute.Type == CustomerAttributeType.Text &&
                                 !string.IsNullOrEmpty(option.CustomerAttribute.ValidationExpression))
                             {
                                 if (!(new Regex(option.CustomerAttribute.ValidationExpression).IsMatch(attributeValue.Value)))
@@ -1251,7 +1251,7 @@ namespace Pos.Windows.Ordering
                     Gender =
                     _genderMale.IsChecked.HasValue && _genderMale.IsChecked == true ?
                        Gender.Male : _genderFemale.IsChecked.HasValue && _genderFemale.IsChecked == true ?
-                       Gender.Female : Gender.Unspecified,
+                       Gender.Female : Gender.None,
                     EmailAddress = _txtEmail.Text,
                     LastName = _txtLastName.Text,
                     LoyaltyCardId = clientInterface.LoyaltyCards.GetLoyaltyCardIdFromAccountNumber(
@@ -1259,7 +1259,7 @@ namespace Pos.Windows.Ordering
                         syratorLoyaltyOptions?.DefaultLoyaltyCardId ?? 0),
                     PreferredLocationId = clientInterface.LocationId,
                     SignupLocationId = clientInterface.LocationId,
-                    SignupSource = CustomerSource.InStore,
+                    SignupSource = CustomerSource.Register,
                     SignupEmployeeId = PosWindowsClient.ClientInterface.CurrentEmployeeId
                 };
 

@@ -346,5 +346,12 @@ namespace Pos.Windows.Ordering.Resources {
                 return ResourceManager.GetString("Value", resourceCulture);
             }
         }
+    
+
+        public static string CustomerLookup {
+            get {
+                return ResourceManager.GetString("CustomerLookup", resourceCulture);
+            }
+        }
     }
 }
