@@ -411,7 +411,7 @@ namespace Pos.Windows.Ordering
 
             foreach (Order order in party.Orders.Values)
             {
-                if (!VerifyAllCombosAreFulfilled(order, showError: true))
+                if (!VerifyAllCombosAreFulfilled(order, showErrorMessage: true))
                 {
                     return;
                 }
@@ -548,7 +548,7 @@ namespace Pos.Windows.Ordering
                 return;
             }
 
-            if (!VerifyAllCombosAreFulfilled(showError: true))
+            if (!VerifyAllCombosAreFulfilled(showErrorMessage: true))
             {
                 return;
             }

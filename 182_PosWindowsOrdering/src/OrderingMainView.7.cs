@@ -331,7 +331,7 @@ namespace Pos.Windows.Ordering
             var terminal = settings.CurrentTerminal as RegisterTerminal;
             // No prompt is shown on terminals that are not register terminals or whose dialog
             // placement is NotApplicable.
-            if (terminal != null && terminal.DialogPlacementType != DialogPlacementType.NotApplicable)
+            if (terminal != null && terminal.DialogPlacementType != DialogPlacementType.None)
             {
                 // Only the most recent active credit or debit payment is considered. Orders
                 // without one get no prompt.
@@ -363,7 +363,7 @@ namespace Pos.Windows.Ordering
                     // customer side. Otherwise it stays on the active window.
                     if (settings.Options.CustomerDisplay.Graphical.Enabled && 
                         !DisableVideoDisplaySupport &&
-                        terminal.DialogPlacementType == DialogPlacementType.Customer)
+                        terminal.DialogPlacementType == DialogPlacementType.CustomerDisplay)
                     {
                         messageBoxWindow = _customerDisplayWindow;
                         messageBoxWindow.Activate();
@@ -448,7 +448,7 @@ namespace Pos.Windows.Ordering
                     timeoutSeconds = orderingTerminal == null ? 0 : orderingTerminal.ScreenTimeoutSeconds;
                     // When dialogs are placed on the customer display, the completion message is
                     // not shown.
-                    if (terminal.DialogPlacementType != DialogPlacementType.Customer)
+                    if (terminal.DialogPlacementType != DialogPlacementType.CustomerDisplay)
                     {
                         PosClientMessageBox.Show(messageBoxWindow, EditorCaptions.TipAndSigaturePromptOrderCompleteMsg, timeoutSeconds);
                     }

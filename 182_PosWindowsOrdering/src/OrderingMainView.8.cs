@@ -109,7 +109,7 @@ namespace Pos.Windows.Ordering
                                 // The lookup is forced to the central service so that a card held
                                 // by a customer unknown to this store is still found before it is
                                 // reused.
-                                existingCustomer = Service.CustomerService.GetByAccountNumber(enrollNewCardWindow.AccountNumber, forceCentral: true);
+                                existingCustomer = Pos.Windows.Service.CustomerService.GetByAccountNumber(enrollNewCardWindow.AccountNumber, forceCentral: true);
                             }
                             catch (Exceptions.ClientException ex)
                             {

@@ -58,7 +58,7 @@ namespace Pos.Windows.Ordering
                 foreach (var item in items)
                 {
                     Promotion promotion = Settings.Promotions.GetById(item.PromotionId);
-                    if (item.TypeForSelection == SelectedPromotionItemType.OrderLevel)
+                    if (item.TypeForSelection == SelectedPromotionItemType.OrderPromotion)
                     {
                         var orderPromotion = (OrderPromotion) item;
 
@@ -93,7 +93,7 @@ namespace Pos.Windows.Ordering
 
                         idList.Add(orderPromotion.Id);
                     }
-                    else if (item.TypeForSelection == SelectedPromotionItemType.OrderItemLevel)
+                    else if (item.TypeForSelection == SelectedPromotionItemType.OrderItemPromotion)
                     {
                         // item-level promotion; ok to remove
                         var itemPromotion = (OrderItemPromotion) item;

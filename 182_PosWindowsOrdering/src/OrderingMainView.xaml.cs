@@ -390,12 +390,12 @@ namespace Pos.Windows.Ordering
                 var promotion = clientInterface.Promotions.GetById(selectedPromotion.PromotionId);
                 if (promotion != null && promotion.Type == PromotionType.Combo)
                 {
-                    if (selectedPromotion.TypeForSelection == SelectedPromotionItemType.Order)
+                    if (selectedPromotion.TypeForSelection == SelectedPromotionItemType.OrderPromotion)
                     {
                         selectedRepeatablePromotions.Add(((OrderPromotion)selectedPromotion));
                     }
 
-                    else if (selectedPromotion.TypeForSelection == SelectedPromotionItemType.OrderItem)
+                    else if (selectedPromotion.TypeForSelection == SelectedPromotionItemType.OrderItemPromotion)
                     {
                         selectedRepeatablePromotions.Add(((OrderItemPromotion)selectedPromotion));
                     }
@@ -407,7 +407,7 @@ namespace Pos.Windows.Ordering
                 var orderPromotionIdsToRepeat = new IdList();
                 foreach (var selectedPromotion in selectedRepeatablePromotions)
                 {
-                    if (selectedPromotion.TypeForSelection == SelectedPromotionItemType.Order)
+                    if (selectedPromotion.TypeForSelection == SelectedPromotionItemType.OrderPromotion)
                     {
                         var orderPromo = (OrderPromotion)selectedPromotion;
                         // One system-applied combo in the selection aborts the whole combo repeat,
@@ -424,7 +424,7 @@ namespace Pos.Windows.Ordering
                             orderPromotionIdsToRepeat.Add(((OrderPromotion)selectedPromotion).Id);
                         }
                     }
-                    else if (selectedPromotion.TypeForSelection == SelectedPromotionItemType.OrderItem)
+                    else if (selectedPromotion.TypeForSelection == SelectedPromotionItemType.OrderItemPromotion)
                     {
                         // Item-level combo selections are checked through their single order entry
                         // but repeated by their order promotion id.
@@ -765,7 +765,7 @@ namespace Pos.Windows.Ordering
                     // Errors other than client errors are logged as critical and then shown with
                     // an error icon.
                     Logger.LogCritical(e.Error, message);
-                    PosClientMessageBox.Show(e.Error.Message, MessageBoxButtonType.eOK, MessageBoxIconType.eERROR);
+                    PosClientMessageBox.Show(e.Error.Message, MessageBoxButtonType.OK, MessageBoxIconType.Error);
                     return;
                 }
 
