@@ -21,5 +21,6 @@ namespace Pos
         Other = 2,
         OwnLocation = 3,
         OtherLocation = 4,
+        Person = 5,
     }
 }

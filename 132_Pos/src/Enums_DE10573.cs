@@ -776,7 +776,8 @@ namespace Pos {
 		Business,
 		Mobile,
 		Fax,
-		Home
+		Home,
+		Cell
 	}
 
 	#endregion
@@ -840,6 +841,9 @@ namespace Pos {
 		None,
 		GiftCertificate,
 		GiftCard,
+		Activation,
+		Reload,
+		Time,
 	}
 
 	#endregion

@@ -142,7 +142,7 @@ namespace Pos.Windows.Ordering
 					// Reset modifier code to default:
 					_currentModifierCodeId = ClientInterface.Options.Ordering.DefaultModifierCodeId;
 					ClearStickyModifierCodeButtonSelections();
-					if (_currentModifierCodeId != ModifierCode.Default.Id)
+					if (_currentModifierCodeId != Pos.ModifierCode.Default.Id)
 					{
 						foreach (UserDefinedButtonControl control in GetButtonsByModifierCodeId(_currentModifierCodeId))
 						{
@@ -347,7 +347,7 @@ namespace Pos.Windows.Ordering
 				var clientInterface = PosWindowsClient.ClientInterface;
 				// Enrolling a customer here works only with that loyalty provider, and it is
 				// compared against the lower-case provider name.
-				if (LoyaltyService?.LoyaltyProviderName != LoyaltyProvider.SyratorLoyalty.ToString().ToLower())
+				if (LoyaltyService?.LoyaltyProviderName != LoyaltyProvider.Syrator.ToString().ToLower())
 				{
 					PosClientMessageBox.Show(UserMessages.BehaviorOnlyValidWithSyratorLoyalty);
 					return;
@@ -631,7 +631,7 @@ namespace Pos.Windows.Ordering
 
 					if (panel == null)
 					{
-						PosClientMessageBox.Show(String.Format(Resources.UserMessages.PanelIdNotValid, pId.ToString()));
+						PosClientMessageBox.Show(String.Format(Pos.Windows.Ordering.Resources.UserMessages.PanelIdNotValid, pId.ToString()));
 						// An unknown panel id stops the loop at that point. Panels added before it
 						// stay on screen, and the updates at the end are skipped.
 						return;

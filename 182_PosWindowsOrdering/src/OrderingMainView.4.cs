@@ -47,7 +47,7 @@ public partial class OrderingMainView :
     MenuItem selectedItem = PosWindowsClient.ClientInterface.MenuItems.GetById(orderItemParameters.ItemId);
     if (selectedItem == null)
     {
-      PosClientMessageBox.Show(Resources.UserMessages.MenuItemNotFound);
+      PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.MenuItemNotFound);
       _lastFunctionResult = FunctionResult.Failed;
       return;
     }
@@ -232,7 +232,7 @@ public partial class OrderingMainView :
               item.Id,
               name,
               string.Empty,
-              MoneyHelper.Round(weightForOrderingAfterConversion * itemPrice, RoundingMethod.HalfEven), 
+              MoneyHelper.Round(weightForOrderingAfterConversion * itemPrice, RoundingMethod.ToEven), 
               1,
               weightForOrderingAfterConversion,
               1,
@@ -669,7 +669,7 @@ public partial class OrderingMainView :
         return false;
       }
 
-      foreach (var modifierEntry in orderItem?.Modifiers.Where(mod => mod.Type == OrderEntryType.Modifier))
+      foreach (var modifierEntry in orderItem?.Modifiers.Where(mod => mod.Type == OrderEntryType.ModifierItem))
       {
         if (_userSelectedToOverrideExistingPromo)
         {

@@ -366,7 +366,7 @@ namespace Pos.Windows.Ordering
 
             string orderName = ci.GetOrderName(order);
 
-            int terminalNumber = TerminalHelper.GetNumber(order.TerminalId, ci);
+            int terminalNumber = Pos.State.TerminalHelper.GetNumber(order.TerminalId, ci);
 
             ExternalKitchenManager.TotalOrder(ci, order, sendItems, (int)order.SendCount, order.OwnerId, orderName, terminalNumber);
             _lastFunctionResult = FunctionResult.Success;
@@ -411,7 +411,7 @@ namespace Pos.Windows.Ordering
 
             foreach (Order order in party.Orders.Values)
             {
-                if (!VerifyAllCombosAreFulfilled(order, showError: true))
+                if (!VerifyAllCombosAreFulfilled(order, showErrorMessage: true))
                 {
                     return;
                 }
@@ -486,7 +486,7 @@ namespace Pos.Windows.Ordering
                     {
                         string orderName = ci.GetOrderName(order);
 
-                        int terminalNumber = TerminalHelper.GetNumber(order.TerminalId, ci);
+                        int terminalNumber = Pos.State.TerminalHelper.GetNumber(order.TerminalId, ci);
 
                         ExternalKitchenManager.TotalOrder(ci, order, sendItems, (int)order.SendCount, order.OwnerId, orderName, terminalNumber);
                     }
@@ -548,7 +548,7 @@ namespace Pos.Windows.Ordering
                 return;
             }
 
-            if (!VerifyAllCombosAreFulfilled(showError: true))
+            if (!VerifyAllCombosAreFulfilled(showErrorMessage: true))
             {
                 return;
             }
@@ -624,7 +624,7 @@ namespace Pos.Windows.Ordering
 
             string orderName = ci.GetOrderName(order);
 
-            int terminalNumber = TerminalHelper.GetNumber(order.TerminalId, ci);
+            int terminalNumber = Pos.State.TerminalHelper.GetNumber(order.TerminalId, ci);
 
             ExternalKitchenManager.TotalOrder(ci, order, sendItems, (int)order.SendCount, order.OwnerId, orderName, terminalNumber);
             _lastFunctionResult = FunctionResult.Success;

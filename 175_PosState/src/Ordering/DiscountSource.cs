@@ -18,5 +18,6 @@ namespace Pos.State.Ordering
         Basket = 10,
         Item = 11,
         System = 12,
+        Quantity,
     }
 }

@@ -10,5 +10,6 @@ namespace Pos.State.Ordering
         GiftCardItem = 2,
         CompositeItem,
         RoundEntry = 4,
+        ComboGroup = 5,
     }
 }
