@@ -56,7 +56,7 @@ namespace Pos.Register
                 if (!table.IsDeleted)
                 {
                     var tableState = clientInterface.GetTableState(table.Id);
-                    if (tableState.Status != TableStatus.TableOpen)
+                    if (tableState.Status != TableStatus.Opened)
                     {
                         ButtonChoices.Add(table);
                     }

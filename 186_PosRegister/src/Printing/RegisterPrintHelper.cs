@@ -162,6 +162,25 @@ namespace Pos.Register.Printing
             return EndReport(job);
         }
 
+        /// <summary>
+        /// The items sold, by revenue center: quantity and value of each, and the totals.
+        /// </summary>
+        public static PrintJob CreateProductMixReport(int terminalId, int printerId, ProductMixData data)
+        {
+            var job = StartReport(terminalId, printerId, "Product Mix");
+            foreach (var revenueCenter in data.Details.GroupBy(d => d.RevenueCenterName))
+            {
+                job.AddLine(revenueCenter.Key);
+                foreach (var detail in revenueCenter)
+                {
+                    job.AddLeftCenterRightLine(detail.ItemName, detail.TotalQuantity.ToString(), detail.TotalValue.ToString("C"));
+                }
+            }
+            job.AddFilledLine('-');
+            job.AddLeftCenterRightLine(ReportContent.Total, data.Details.Sum(d => d.TotalQuantity).ToString(), data.Details.Sum(d => d.TotalValue).ToString("C"));
+            return EndReport(job);
+        }
+
         public static PrintJob CreateSectionSalesAndLabor(int terminalId, int printerId, HourlySalesAndLaborBySectionData data)
         {
             var job = StartReport(terminalId, printerId, "Sales and Labor by Section");
