@@ -32,9 +32,8 @@ namespace Pos.Register
 
         public override string ApplicationName { get; set; } = "Register";
 
-        // Named, not referenced: 179's ApplicationUtility and 186's MainView are out of Enterprise
-        // until their gaps close; the start takes them as soon as they build.
-        internal const string ApplicationUtilityTypeName = "Pos.Windows.Utilities.ApplicationUtility, Enterprise";
+        // Named, not referenced: 186's MainView is out of Enterprise until its gaps close; the start
+        // takes it as soon as it builds.
         internal const string MainViewTypeName = "Pos.Register.Views.MainView, Enterprise";
 
         [STAThread]
@@ -60,7 +59,8 @@ namespace Pos.Register
             services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
             services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
             services.AddSingleton<IApplicationValidator, ApplicationValidator>();
-            services.AddSingleton(typeof(IApplicationUtility), Type.GetType(ApplicationUtilityTypeName, throwOnError: true));
+            services.AddSingleton<ISyratorApplication>(_ => (ISyratorApplication)Application.Current);
+            services.AddSingleton<IApplicationUtility, ApplicationUtility>();
             services.AddInStoreErrorReporting();
             services.AddDataAccessServices();
             services.AddSingleton<IDataAccess>(_ => new SqlCeDataAccess(configuration.GetConnectionString("Register")));
