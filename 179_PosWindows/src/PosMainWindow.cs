@@ -2,6 +2,7 @@ using System;
 using Microsoft.Extensions.Logging;
 using Pos.Settings;
 using Pos.State;
+using Pos.State.Ordering;
 
 namespace Pos.Windows
 {
@@ -47,5 +48,10 @@ namespace Pos.Windows
         {
             IntegrationEventCapture(e);
         }
+
+        /// <summary>
+        /// The order items selected on the window's order list; none on a window without one.
+        /// </summary>
+        public virtual OrderItems GetSelectedItems() => new OrderItems();
     }
 }

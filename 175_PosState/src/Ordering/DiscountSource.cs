@@ -12,5 +12,11 @@ namespace Pos.State.Ordering
         RelevantLoyalty = 4,
         LoyaltyProgram = 5,
         Loyalty,
+        External,
+        Internal,
+        PaymentDevice,
+        Basket = 10,
+        Item = 11,
+        System = 12,
     }
 }

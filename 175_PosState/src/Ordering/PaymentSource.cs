@@ -14,5 +14,6 @@ namespace Pos.State.Ordering
         Driver = 6,
         Register = 7,
         Credit = 8,
+        Integrated = 9,
     }
 }
