@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Windows;
+using InStoreFrontendService.TerminalClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -13,9 +14,11 @@ using Pos.Register.Interfaces.DataAccess;
 using Pos.Register.StateSynchronization;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Logging;
 using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.Extensions.Logging.Legacy;
+using Syrator.InStore.Logging.ErrorReporting;
 
 namespace Pos.Register
 {
@@ -63,6 +66,11 @@ namespace Pos.Register
             services.AddSingleton<ISyratorApplication>(_ => (ISyratorApplication)Application.Current);
             services.AddSingleton<IApplicationUtility, ApplicationUtility>();
             services.AddInStoreErrorReporting();
+            // Critical errors go to the in-store frontend service once the terminal's client has
+            // registered it; until then they stay in the error-report database.
+            services.AddSingleton<IRemoteErrorReportingClient>(provider => new RemoteErrorReportingClient(
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<ITerminalInStoreFrontendService>(false),
+                provider.GetRequiredService<ILogger<RemoteErrorReportingClient>>()));
             services.AddDataAccessServices();
             services.AddSingleton<IDataAccess>(_ => new SqlCeDataAccess(configuration.GetConnectionString("Register")));
             services.AddRegisterAlertingServices();
