@@ -58,6 +58,15 @@ namespace Payment.Common
         public bool ShowSecurityCode { get; set; }
 
         /// <summary>
+        /// Names the payment in the window's title in place of the gift card (a loyalty card, say).
+        /// </summary>
+        public string PaymentTypeTextOverride
+        {
+            get { return Title; }
+            set { Title = value; }
+        }
+
+        /// <summary>
         /// A value set during validation takes precedence; while it is null the base class rule
         /// applies.
         /// </summary>

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Syrator.Credit;
-//TMPusing Syrator.Gift.Enums;
 using Syrator.Gift.Paytronix;
 using Syrator.Gift.Paytronix.Messages;
 using Syrator.Gift.Paytronix.Messages.Guest;
@@ -13,8 +12,6 @@ using Syrator.Integration.Settings;
 using Syrator.Services;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
-//TMPusing Pos.Core.Logger;
-//TMPusing Pos.Core.Models;
 using Pos.Hardware.Devices;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.Core.Models;
@@ -27,9 +24,7 @@ using Pos.Loyalty.Paytronix.Logger;
 using Pos.Loyalty.Paytronix.Messages;
 using Pos.Loyalty.Paytronix.Properties;
 using Pos.Ordering;
-//TMPusing Pos.Payment.Abstractions;
 using Pos.Settings;
-//TMPusing Pos.Settings.Enums;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.Utilities;
@@ -37,7 +32,6 @@ using Pos.Windows;
 using Pos.Windows.Common;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Interfaces;
-//TMPusing Discount = Pos.Settings.Discount;
 
 namespace Pos.Loyalty.Paytronix
 {
@@ -125,7 +119,7 @@ namespace Pos.Loyalty.Paytronix
             _paytronixExternalLoyaltyGuestAccounts = new PaytronixExternalLoyaltyGuestAccounts(_connectionProperties, _logger, _paytronixProcessor, _paytronixLoyaltyWindowController);
             _paytronixExternalLoyaltyTransactionAccounts = new PaytronixExternalLoyaltyTransactionAccounts(_logger, _paytronixLoyaltyCaller, _paytronixLoyaltyWindowController);
             _paytronixExternalLoyaltyTransactionRedeem = new PaytronixExternalLoyaltyTransactionRedeem(_clientInterface, _logger, _paytronixLoyaltyCaller, _paytronixLoyaltyWindowController, _paytronixLoyaltyMessageBox);
-            _paytronixExternalLoyaltyGiftCard = new PaytronixExternalLoyaltyGiftCard(_logger, _clientInterface, ServiceProvider.Instance.ResolveInstance<IGiftCardService>(), PrinterHelper.Instance);
+            _paytronixExternalLoyaltyGiftCard = new PaytronixExternalLoyaltyGiftCard(_logger, _clientInterface, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IGiftCardService>(), PrinterHelper.Instance);
             // The customer handler takes the redeem, gift card, guest account and transaction
             // account handlers, so those must be built before it.
             _paytronixExternalLoyaltyTransactionCustomer = new PaytronixExternalLoyaltyTransactionCustomer(_logger, _clientInterface, _paytronixProcessor, _paytronixLoyaltyCaller, _paytronixLoyaltyWindowController, _connectionProperties, _paytronixSettings, _paytronixExternalLoyaltyTransactionRedeem, _paytronixExternalLoyaltyGiftCard, _paytronixExternalLoyaltyGuestAccounts, _paytronixExternalLoyaltyTransactionAccounts);
@@ -188,7 +182,7 @@ namespace Pos.Loyalty.Paytronix
                     storeAndForward = false
                 };
 
-                WindowController.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                WindowController.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                 {
                     // CheckResult turns any non-2xx response code into an exception, which the
                     // outer catch passes to HandleException.
@@ -233,7 +227,7 @@ namespace Pos.Loyalty.Paytronix
 
             try
             {
-                WindowController.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                WindowController.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                 {
                     balanceInquiryResponse = _paytronixProcessor.Process<BalanceInquiryRequest, BalanceInquiryResponse>(balanceInquiryRequest, _connectionProperties, "identifyCustomer", "transaction");
                     CheckResult(balanceInquiryResponse);
@@ -338,7 +332,7 @@ namespace Pos.Loyalty.Paytronix
 
                     try
                     {
-                        WindowController.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                        WindowController.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                         {
                             CheckResult(_paytronixProcessor.Process<AddRedeemRequest, AddRedeemResponse>(addRedeemRequest, _connectionProperties, "addRedeem", "transaction"));
                         });
@@ -623,7 +617,7 @@ namespace Pos.Loyalty.Paytronix
 
                     try
                     {
-                        WindowController.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                        WindowController.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                         {
                             balanceInquiryResponse = _paytronixProcessor.Process<BalanceInquiryRequest, BalanceInquiryResponse>(balanceInquiryRequest, _connectionProperties, "balanceInquiry", "transaction");
                             CheckResult(balanceInquiryResponse);
@@ -760,7 +754,7 @@ namespace Pos.Loyalty.Paytronix
                 {
                     // This goes through the injected wrapper rather than the static
                     // WindowController, so the test constructor can replace the wait dialog.
-                    _windowControllerWrapper.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                    _windowControllerWrapper.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                     {
                         loadMapResponse = _paytronixProcessor.Process<LoadMapRequest, LoadMapResponse>(loadMapRequest, _connectionProperties, "loadMap", "transaction");
                         CheckResult(loadMapResponse);
@@ -1057,7 +1051,7 @@ namespace Pos.Loyalty.Paytronix
 
                 try
                 {
-                    WindowController.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                    WindowController.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                     {
                         balanceInquiryResponse = _paytronixProcessor.Process<BalanceInquiryRequest, BalanceInquiryResponse>(balanceInquiryRequest, _connectionProperties, "balanceInquiry", "transaction");
                         CheckResult(balanceInquiryResponse);
@@ -1116,7 +1110,7 @@ namespace Pos.Loyalty.Paytronix
 
                 if (rewards.Count == 0)
                 {
-                    PosClientMessageBox.Show(Resources.NoRewardsOnCard);
+                    PosClientMessageBox.Show(Properties.Resources.NoRewardsOnCard);
                     return;
                 }
 
@@ -1146,14 +1140,14 @@ namespace Pos.Loyalty.Paytronix
 
                     if (wallet == null)
                     {
-                        PosClientMessageBox.Show($"{Resources.InvalidWalletCode} {rewardPoint.walletCode}");
+                        PosClientMessageBox.Show($"{Properties.Resources.InvalidWalletCode} {rewardPoint.walletCode}");
                         return;
                     }
 
                     var discount = LocationSettings.Discounts.Values.FirstOrDefault(i => i.ExternalId == wallet.discountObjectNumber.ToString());
                     if (discount == null)
                     {
-                        PosClientMessageBox.Show($"{Resources.InvalidDiscount2} {wallet.discountObjectNumber}");
+                        PosClientMessageBox.Show($"{Properties.Resources.InvalidDiscount2} {wallet.discountObjectNumber}");
                         return;
                     }
 
@@ -1161,7 +1155,7 @@ namespace Pos.Loyalty.Paytronix
                     // specific order items.
                     if (discount.Granularity != DiscountGranularity.Item)
                     {
-                        PosClientMessageBox.Show(string.Format(Resources.NotItemLevelDiscount, discount.Name));
+                        PosClientMessageBox.Show(string.Format(Properties.Resources.NotItemLevelDiscount, discount.Name));
                         return;
                     }
 
@@ -1194,7 +1188,7 @@ namespace Pos.Loyalty.Paytronix
 
                     try
                     {
-                        WindowController.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                        WindowController.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                         {
                             addRedeemResponse = _paytronixProcessor.Process<AddRedeemRequest, AddRedeemResponse>(addRedeemRequest, _connectionProperties, "addRedeem", "transaction");
                             CheckResult(addRedeemResponse);
@@ -1261,7 +1255,7 @@ namespace Pos.Loyalty.Paytronix
                                     continue;
                                 }
 
-                                if (item.GetDiscountableValue(discount.Type != DiscountType.Dollar) == 0M)
+                                if (item.GetDiscountableValue(discount.Type != DiscountType.Amount) == 0M)
                                 {
                                     continue;
                                 }
@@ -1296,7 +1290,7 @@ namespace Pos.Loyalty.Paytronix
                                         continue;
                                     }
 
-                                    if (item.GetDiscountableValue(discount.Type != DiscountType.Dollar) == 0M)
+                                    if (item.GetDiscountableValue(discount.Type != DiscountType.Amount) == 0M)
                                     {
                                         continue;
                                     }
@@ -1309,7 +1303,7 @@ namespace Pos.Loyalty.Paytronix
                                     // The summed discountable value is the amount only until the
                                     // reward-type switch below, which overwrites it for rewardType
                                     // 1 with valueType 2 and for rewardType 2 with valueType 2.
-                                    amount += item.GetDiscountableValue(discount.Type != DiscountType.Dollar);
+                                    amount += item.GetDiscountableValue(discount.Type != DiscountType.Amount);
                                     orderItemIds.Add(item.Id);
                                     // For rewardType 1 only the highest-priced eligible item in
                                     // the group is taken.
@@ -1336,12 +1330,12 @@ namespace Pos.Loyalty.Paytronix
                                     continue;
                                 }
 
-                                if (item.GetDiscountableValue(discount.Type != DiscountType.Dollar) == 0M)
+                                if (item.GetDiscountableValue(discount.Type != DiscountType.Amount) == 0M)
                                 {
                                     continue;
                                 }
 
-                                amount += item.GetDiscountableValue(discount.Type != DiscountType.Dollar);
+                                amount += item.GetDiscountableValue(discount.Type != DiscountType.Amount);
                                 orderItemIds.Add(item.Id);
                             }
 
@@ -1398,7 +1392,7 @@ namespace Pos.Loyalty.Paytronix
                     var hasError = false;
                     if (orderItemIds.Count == 0)
                     {
-                        PosClientMessageBox.Show(Resources.NoItemEligibleForReward);
+                        PosClientMessageBox.Show(Properties.Resources.NoItemEligibleForReward);
                         hasError = true;
                     }
                     else
@@ -1511,7 +1505,7 @@ namespace Pos.Loyalty.Paytronix
 
                 try
                 {
-                    WindowController.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                    WindowController.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                     {
                         CheckResult(_paytronixProcessor.Process<ExchangeCardRequest, ExchangeCardResponse>(exchangeCardRequest, _connectionProperties, "exchange", "transaction"));
                     });
@@ -1574,7 +1568,7 @@ namespace Pos.Loyalty.Paytronix
 
                 try
                 {
-                    WindowController.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                    WindowController.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                     {
                         CheckResult(_paytronixProcessor.Process<VoidActivateRequest, VoidActivateResponse>(voidActivateRequest, _connectionProperties, "voidActivate", "transaction"));
                     });
@@ -1631,7 +1625,7 @@ namespace Pos.Loyalty.Paytronix
 
             try
             {
-                _windowControllerWrapper.PerformWaitAction(Resources.ContactingLoyaltyProcessor, () =>
+                _windowControllerWrapper.PerformWaitAction(Properties.Resources.ContactingLoyaltyProcessor, () =>
                 {
                     CheckResult(_paytronixProcessor.Process<VoidAddRedeemRequest, VoidAddRedeemResponse>(voidAddRedeemRequest, _connectionProperties, "voidAddRedeem", "transaction"));
                 });
@@ -1670,7 +1664,7 @@ namespace Pos.Loyalty.Paytronix
                     var discount = order.Discounts.GetById(discountId);
                     if (discount == null)
                     {
-                        ShowMessage(Resources.InvalidDiscount);
+                        ShowMessage(Properties.Resources.InvalidDiscount);
                         return;
                     }
 

@@ -17,6 +17,9 @@ namespace Syrator.Gift.Paytronix.Messages
         public bool storeAndForward { get; set; }
 
         [DataMember]
+        public bool autoActivateCard { get; set; }
+
+        [DataMember]
         public List<walletContent> addWalletContents { get; set; } = new List<walletContent>();
 
         [DataMember]

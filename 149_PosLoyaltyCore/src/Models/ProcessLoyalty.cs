@@ -8,5 +8,6 @@ namespace Pos.Loyalty.Core.Models
 		Success,
 		DoesNotImplement,
 		Failure,
+		Abort,
 	}
 }

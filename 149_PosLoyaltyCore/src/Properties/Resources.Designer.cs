@@ -64,5 +64,14 @@ namespace Pos.Loyalty.Core.Properties {
                 return ResourceManager.GetString("SwipeScanOrEnterCardNumber", resourceCulture);
             }
         }
+            
+        /// <summary>
+        ///   Looks up a localized string similar to Loyalty Card.
+        /// </summary>
+        public static string LoyaltyCard {
+            get {
+                return ResourceManager.GetString("LoyaltyCard", resourceCulture);
+            }
+        }
     }
 }

@@ -172,7 +172,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                     var rewardBinders = BuildRewardBinders(balanceInquiryResponse);
                     if (rewardBinders.Count == 0)
                     {
-                        PosClientMessageBox.Show(Resources.NoRewardsOnCard);
+                        PosClientMessageBox.Show(Properties.Resources.NoRewardsOnCard);
                         return RedeemRewardsEnum.Failure;
                     }
 
@@ -332,7 +332,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                         }
 
                         _paytronixLoyaltyMessageBox?.Show(
-                            $"{Resources.InvalidWalletCode} {rewardPoint.walletCode} : {rewardPoint.pointName}");
+                            $"{Properties.Resources.InvalidWalletCode} {rewardPoint.walletCode} : {rewardPoint.pointName}");
                         return ProcessRewardsEnum.InvalidWallet;
                     }
 
@@ -351,7 +351,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                         }
 
                         _paytronixLoyaltyMessageBox?.Show(
-                            $"{Resources.InvalidDiscount2} {currentWallet.discountObjectNumber} : {rewardPoint.pointName}");
+                            $"{Properties.Resources.InvalidDiscount2} {currentWallet.discountObjectNumber} : {rewardPoint.pointName}");
                         return ProcessRewardsEnum.InvalidDiscount;
                     }
 
@@ -366,7 +366,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                         }
 
                         _paytronixLoyaltyMessageBox?.Show(
-                            string.Format(Resources.NotItemLevelDiscount, discount.Name));
+                            string.Format(Properties.Resources.NotItemLevelDiscount, discount.Name));
                         return ProcessRewardsEnum.NotItemLevelDiscount;
                     }
 
