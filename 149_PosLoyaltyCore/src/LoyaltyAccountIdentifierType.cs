@@ -9,6 +9,7 @@ namespace Pos.Loyalty.Core
 		CardData,
 		EmailAddress,
 		PhoneNumber,
-		QRCode
+		QRCode,
+		CardNumber
 	}
 }

@@ -1,3 +1,4 @@
+using FenletecKeyGenerator = Pos.Loyalty.Fenletec.Client.FenletecKeyGenerator;
 using Syrator.Credit;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.Fenletec2.Client;
@@ -103,7 +104,7 @@ namespace Pos.Loyalty.Fenletec2
             _fenletec2Client = client ?? new Fenletec2Client(_settings, Logger);
             _fenletecRequestQueue = fenletecRequestQueue ?? new FenletecRequestQueue();
 
-            _messageBox = messagebox ?? new MessageBox();
+            _messageBox = messagebox ?? new Pos.Windows.Common.MessageBox();
             _customerLookupHandler = customerLookupHandler ?? new CustomerLookupHandler(ownerWindow);
             _createUserWindowHandler = createUserWindowHandler ?? new CreateUserWindowHandler(ownerWindow);
             _discountWindowHandler = discountWindowHandler ?? new DiscountWindowHandler(ownerWindow);
@@ -263,7 +264,7 @@ namespace Pos.Loyalty.Fenletec2
                         }
                     }
 
-                    if (CheckAssignedUser(order) == Fenletec2UserType.Unassigned)
+                    if (CheckAssignedUser(order) == Fenletec2UserType.None)
                     {
                         // Rebuilds the identifier from the "<letter>:<value>" account number. A
                         // null result leaves phone, email and QR fields unset in the check-in.
@@ -275,26 +276,26 @@ namespace Pos.Loyalty.Fenletec2
                             MenuItems = menuItems,
                             ExternalUid = order.Id.ToString(),
                             Payable = Convert.ToDouble(order.Total),
-                            POSType = Resources.PosType,
+                            POSType = Properties.Resources.PosType,
                             POSVersion = _posVersionGenerator.GetPosVersion(),
                             FenletecKey = Guid.NewGuid().ToString(),
                             ReceiptDateTime = openTime.ToString("O"),
-                            ReceiptAmount = order.SubTotal.ToDouble(),
+                            ReceiptAmount = decimal.ToDouble(order.SubTotal),
                             RevenueCode = destination?.Name,
                             RevenueId = destination?.Id.ToString(),
-                            SubTotalAmount = order.SubTotal.ToDouble(),
+                            SubTotalAmount = decimal.ToDouble(order.SubTotal),
                             TransactionNo = order.Id.ToString(),
                             Phone = userLookupTuple?.Mode == UserLookupMode.PhoneNumber ? userLookupTuple.Text : null,
                             Email = userLookupTuple?.Mode == UserLookupMode.EmailAddress ? userLookupTuple.Text : null,
                             UserAsQRcode = userLookupTuple?.Mode == UserLookupMode.QRCode ? userLookupTuple.Text : null,
-                            Channel = Resources.POSChannel,
+                            Channel = Properties.Resources.POSChannel,
                             EmployeeId = employee.Id.ToString(),
                             EmployeeName = employee.FullName,
                             CCLast4 = last4
                         };
                         // The check-in is queued, not sent inline, so closing the order does not
                         // wait on the service.
-                        _fenletecRequestQueue?.AddRequestJob(requestName: nameof(CheckinRequest), userId: userId, () => { _fenletec2Client.Checkin(checkInRequest); });
+                        _fenletecRequestQueue?.AddRequestJob(nameof(CheckinRequest), userId, () => { _fenletec2Client.Checkin(checkInRequest); });
                     }
                 }
 
@@ -303,15 +304,15 @@ namespace Pos.Loyalty.Fenletec2
                 var receiptDetailsRequest = new ReceiptDetailRequest
                 {
                     MenuItems = menuItems,
-                    ReceiptAmount = order.SubTotal.ToDouble(),
+                    ReceiptAmount = decimal.ToDouble(order.SubTotal),
                     Payable = Convert.ToDouble(order.Total),
-                    POSType = Resources.PosType,
+                    POSType = Properties.Resources.PosType,
                     PosVersion = _posVersionGenerator.GetPosVersion(),
                     FenletecKey = Guid.NewGuid().ToString(),
                     ReceiptDateTime = order.OpenTime.ToUniversalTime().ToString("O"),
                     RevenueCode = destination?.Name,
                     RevenueId = destination?.Id.ToString(),
-                    SubtotalAmount = order.SubTotal.ToDouble(),
+                    SubtotalAmount = decimal.ToDouble(order.SubTotal),
                     TransactionNo = order.Id.ToString(),
                     EmployeeId = employee.Id.ToString(),
                     EmployeeName = employee.FullName,
@@ -320,7 +321,7 @@ namespace Pos.Loyalty.Fenletec2
                 };
                 // The receipt is queued for every closed order, including orders with no loyalty
                 // user, in which case userId stays empty.
-                _fenletecRequestQueue?.AddRequestJob(requestName: nameof(ReceiptDetailRequest), userId: userId, () => { _fenletec2Client.ReceiptDataSink(receiptDetailsRequest); });
+                _fenletecRequestQueue?.AddRequestJob(nameof(ReceiptDetailRequest), userId, () => { _fenletec2Client.ReceiptDataSink(receiptDetailsRequest); });
 
                 try
                 {
@@ -331,7 +332,7 @@ namespace Pos.Loyalty.Fenletec2
                 catch (LoyaltyException ex)
                 {
                     Logger?.LogError($"Fenletec2LoyaltyProvider.CloseOrder: exception in UpdatePayment, exiting: for OrderId: {LoyaltyProviderHelper.GetOrderIds(order)}{ex.Message}", ex);
-                    PosClientMessageBox.Show(Resources.Fenletec2_UpdatePaymentError);
+                    PosClientMessageBox.Show(Properties.Resources.Fenletec2_UpdatePaymentError);
                 }
 
                 if (!redemptionProcessed)
@@ -509,17 +510,17 @@ namespace Pos.Loyalty.Fenletec2
                 var redeemedCodes = GetRedeemedCodes(order);
                 if (redeemedCodes.Count == 1)
                 {
-                    printJob.AddLine(string.Format(Resources.Receipt_RedemptionCode, redeemedCodes.Single()));
+                    printJob.AddLine(string.Format(Properties.Resources.Receipt_RedemptionCode, redeemedCodes.Single()));
                 }
                 else if (redeemedCodes.Count > 1)
                 {
-                    printJob.AddLine(string.Format(Resources.Receipt_RedemptionCodes, string.Join(", ", redeemedCodes)));
+                    printJob.AddLine(string.Format(Properties.Resources.Receipt_RedemptionCodes, string.Join(", ", redeemedCodes)));
                 }
 
                 var transactionId = GetPaymentByField(order, GetFieldName(Fenletec2Field.PaymentTransactionId))?.AdditionalData?.GetValue(GetFieldName(Fenletec2Field.PaymentTransactionId));
                 if (!string.IsNullOrEmpty(transactionId))
                 {
-                    printJob.AddLine(string.Format(Resources.Receipt_PaymentTransactionId, transactionId));
+                    printJob.AddLine(string.Format(Properties.Resources.Receipt_PaymentTransactionId, transactionId));
                 }
 
                 var destination = GetDestination(order);
@@ -539,7 +540,7 @@ namespace Pos.Loyalty.Fenletec2
                     [
                         new PrintJob.LineFeed(),
                         new PrintJob.FilledLine('*'),
-                        new PrintJob.CenteredLine(Resources.Receipt_LoyaltySummary),
+                        new PrintJob.CenteredLine(Properties.Resources.Receipt_LoyaltySummary),
                         new PrintJob.LineFeed(),
                     ]);
 
@@ -652,7 +653,7 @@ namespace Pos.Loyalty.Fenletec2
                             break;
 
                         default:
-                            _messageBox.Show(Resources.InvalidQrCode);
+                            _messageBox.Show(Properties.Resources.InvalidQrCode);
                             return false;
                     }
                     // Pipe-separated record: payment mode, code, tip, email and card, in that
@@ -679,7 +680,7 @@ namespace Pos.Loyalty.Fenletec2
                     return false;
                 }
                 HandleException(exception);
-                if (_messageBox.Show(Resources.UserNotFoundCreateAccount, MessageBoxButtonType.YesNo) == MessageBoxResult.Yes)
+                if (_messageBox.Show(Properties.Resources.UserNotFoundCreateAccount, MessageBoxButtonType.YesNo) == MessageBoxResult.Yes)
                 {
                     var userInfo = _createUserWindowHandler.PromptForUserCreateInfo(accountInfo);
                     if (userInfo != null)
@@ -711,7 +712,7 @@ namespace Pos.Loyalty.Fenletec2
             {
                 if (userFindResponse.ExternalUid != order.Id.ToString())
                 {
-                    _messageBox.Show(Resources.CustomerAlreadyAssignedToAnotherOrder);
+                    _messageBox.Show(Properties.Resources.CustomerAlreadyAssignedToAnotherOrder);
                     return false;
                 }
             }
@@ -750,7 +751,7 @@ namespace Pos.Loyalty.Fenletec2
                 switch (assignedUser)
                 {
                     case Fenletec2UserType.FenletecCustomer:
-                        _messageBox.Show(Resources.CustomerAlreadyAssigned);
+                        _messageBox.Show(Properties.Resources.CustomerAlreadyAssigned);
                         return false;
 
                     // An anonymous coupon user is replaced by the real customer, so the coupon
@@ -825,7 +826,7 @@ namespace Pos.Loyalty.Fenletec2
 
                 if (CheckAssignedUser(order) == Fenletec2UserType.FenletecCustomer)
                 {
-                    _messageBox.Show(Resources.CustomerAlreadyAssigned);
+                    _messageBox.Show(Properties.Resources.CustomerAlreadyAssigned);
                     return false;
                 }
 
@@ -952,13 +953,13 @@ namespace Pos.Loyalty.Fenletec2
 
             if (CheckAssignedUser(order) == Fenletec2UserType.None)
             {
-                _messageBox.Show(Resources.NoCustomerAssigned);
+                _messageBox.Show(Properties.Resources.NoCustomerAssigned);
                 return false;
             }
 
             if (order.GetActiveItems().Count() == 0)
             {
-                _messageBox.Show(Resources.RedemptionCannotBeProcessedForEmptyOrder);
+                _messageBox.Show(Properties.Resources.RedemptionCannotBeProcessedForEmptyOrder);
                 return false;
             }
 
@@ -1091,7 +1092,7 @@ namespace Pos.Loyalty.Fenletec2
 
                     // Uses the first returned basket item id. An empty response throws here after
                     // the credit has already been added to the service basket.
-                    _clientInterface.ApplyDiscount(order.Id, _settings.DefaultDiscountId, rewardAmount, 0.0M, new IdList(), Resources.BankedRewardsDiscountText, Guid.Empty, 0, 0, addBankedRewardsToBasket.Data.DiscountBasketItems.First().DiscountBasketItemId, DiscountSource.External, order.CustomerAccountNumber);
+                    _clientInterface.ApplyDiscount(order.Id, _settings.DefaultDiscountId, rewardAmount, 0.0M, new IdList(), Properties.Resources.BankedRewardsDiscountText, Guid.Empty, 0, 0, addBankedRewardsToBasket.Data.DiscountBasketItems.First().DiscountBasketItemId, DiscountSource.External, order.CustomerAccountNumber);
                 }
             }
 
@@ -1125,7 +1126,7 @@ namespace Pos.Loyalty.Fenletec2
                 }
                 if (order.IsEmpty())
                 {
-                    _messageBox.Show(Resources.RedemptionCannotBeProcessedForEmptyOrder);
+                    _messageBox.Show(Properties.Resources.RedemptionCannotBeProcessedForEmptyOrder);
                     return;
                 }
 
@@ -1160,7 +1161,7 @@ namespace Pos.Loyalty.Fenletec2
         private bool AddCouponToOrder(Order order, string couponCode)
         {
             var redemptionUserFindRequest = new UserFindRequest();
-            redemptionUserFindRequest.LookupField = LookupField.DefaultToken;
+            redemptionUserFindRequest.LookupField = LookupField.user_token;
             redemptionUserFindRequest.LookupValue = "anonymous";
             redemptionUserFindRequest.ExternalUid = order.Id.ToString();
 
@@ -1200,7 +1201,7 @@ namespace Pos.Loyalty.Fenletec2
         private string? PromptForRedemptionCode()
         {
             // An empty entry is treated the same as a cancel.
-            var success = OrderingFunctionHelper.GetKeyboardText(Resources.ScanOrEnterARedemptionCode, null, 0, true, Resources.ScanOrEnterARedemptionCode, false, out var code);
+            var success = OrderingFunctionHelper.GetKeyboardText(Properties.Resources.ScanOrEnterARedemptionCode, null, 0, true, Properties.Resources.ScanOrEnterARedemptionCode, false, out var code);
 
             return success && !string.IsNullOrEmpty(code) ? code : null;
         }
@@ -1330,7 +1331,7 @@ namespace Pos.Loyalty.Fenletec2
                     updatePaymentRequest.UserAsQRCode = userAsQRCode;
                 }
 
-                _fenletecRequestQueue?.AddRequestJob(requestName: nameof(PaymentUpdateRequest), userId: GetUserIdFromOrder(order).ToString(), () => { _fenletec2Client.UpdatePayment(updatePaymentRequest); });
+                _fenletecRequestQueue?.AddRequestJob(nameof(PaymentUpdateRequest), GetUserIdFromOrder(order).ToString(), () => { _fenletec2Client.UpdatePayment(updatePaymentRequest); });
             }
         }
 
@@ -1476,7 +1477,7 @@ namespace Pos.Loyalty.Fenletec2
         {
             // The banked credit discount is recognised by its display name, so changing that
             // resource text breaks the match.
-            return GetActiveLoyaltyDiscounts(order).FirstOrDefault(x => x.Name == Resources.BankedRewardsDiscountText)?.Amount ?? 0.00M;
+            return GetActiveLoyaltyDiscounts(order).FirstOrDefault(x => x.Name == Properties.Resources.BankedRewardsDiscountText)?.Amount ?? 0.00M;
         }
 
         private void LogInfo(Order order, string message, params object?[] args)
@@ -1507,13 +1508,13 @@ namespace Pos.Loyalty.Fenletec2
             switch (accountInfo.IdentifierType)
             {
                 case LoyaltyAccountIdentifierType.EmailAddress:
-                    return new UserFindRequest { LookupField = LookupField.Email, LookupValue = accountInfo.EmailAddress };
+                    return new UserFindRequest { LookupField = LookupField.email, LookupValue = accountInfo.EmailAddress };
 
                 case LoyaltyAccountIdentifierType.PhoneNumber:
-                    return new UserFindRequest { LookupField = LookupField.PhoneNumber, LookupValue = accountInfo.PhoneNumber };
+                    return new UserFindRequest { LookupField = LookupField.phone, LookupValue = accountInfo.PhoneNumber };
 
                 case LoyaltyAccountIdentifierType.QRCode:
-                    return new UserFindRequest { LookupField = LookupField.UserAsQRCode, LookupValue = accountInfo.QRCodeData };
+                    return new UserFindRequest { LookupField = LookupField.user_as_qrcode, LookupValue = accountInfo.QRCodeData };
 
                 default:
                     throw new NotSupportedException();

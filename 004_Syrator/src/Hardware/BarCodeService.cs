@@ -21,7 +21,7 @@ namespace Syrator.Hardware
         VirtualCOMPortWedge = 15,
     }
 
-    public enum BarcodeSymbology { Code39, Ean13, UPCA };
+    public enum BarcodeSymbology { Code39, Ean13, UPCA, Code128CharSetAuto };
 
     public enum CallerIdType
     {
