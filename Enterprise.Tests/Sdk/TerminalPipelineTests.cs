@@ -78,6 +78,24 @@ namespace Enterprise.Tests.Sdk
 
         private static PayloadJsonRequest Unused;
 
+        /// <summary>
+        /// The POS side's connection to the SDK's listener, once its thread listens.
+        /// </summary>
+        private static TcpClient ConnectToListener()
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    return new TcpClient("127.0.0.1", AesdkConfig.PORT_NO);
+                }
+                catch (SocketException) when (attempt < 50)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
         private static JObject Answer(string name, JObject request)
         {
             if (name != "TransRequest")
@@ -127,7 +145,7 @@ namespace Enterprise.Tests.Sdk
         public void SaleOverTheTcpListenerIsAnsweredOnTheSameConnection()
         {
             string response;
-            using (var pos = new TcpClient("127.0.0.1", AesdkConfig.PORT_NO))
+            using (var pos = ConnectToListener())
             {
                 var stream = pos.GetStream();
                 byte[] request = Encoding.UTF8.GetBytes(Sale("01", "7.25"));
