@@ -529,7 +529,7 @@ namespace Pos.Loyalty.Givex
                 {
                     // The full number and a masked copy are both stored on the order. Receipts and
                     // labels use only the masked copy.
-                    _clientInterface.AssignCustomer(order.Id, accountNumber, Syrator.Credit.CardHelper.MaskGiftCardNumber(accountNumber));
+                    _clientInterface.AssignCustomer(order.Id, accountNumber, Syrator.Credit.CardHelper.MaskGiftCardNumber(accountNumber), CustomerIdentificationMethod.Query);
                     orderWithCustomerLinked = order;
                 }
                 catch (ClientException e)
@@ -786,7 +786,7 @@ namespace Pos.Loyalty.Givex
 
             accountNumber = accountLookupWindow.ViewModel.LookupText;
 
-            if (!IsCardValid(_givexSettings, accountNumber))
+            if (!Validations.IsCardValid(_givexSettings, accountNumber))
             {
                 PosClientMessageBox.Show(Properties.Resources.InvalidLoyaltyCard, (int)DialogButtons.OK);
                 return false;

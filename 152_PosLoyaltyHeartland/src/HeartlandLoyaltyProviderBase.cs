@@ -96,7 +96,7 @@ namespace Pos.Loyalty.Heartland
             {
                 // The customer is stored with the full number and also with a masked copy for
                 // display.
-                _clientInterface.AssignCustomer(orderId, accountNumber, accountNumber.MaskGiftCardNumber());
+                _clientInterface.AssignCustomer(orderId, accountNumber, CardHelper.MaskGiftCardNumber(accountNumber), CustomerIdentificationMethod.Query);
                 return true;
             }
             catch (ClientException ex)
@@ -373,7 +373,7 @@ namespace Pos.Loyalty.Heartland
             var customerIsAssigned = IsCustomerAssignedToOrder(order, false);
             if (customerIsAssigned)
                 printJob.AddLine(string.Format(Resources.Receipt_CardNumber,
-                    order.CustomerAccountNumber.MaskGiftCardNumber()));
+                    CardHelper.MaskGiftCardNumber(order.CustomerAccountNumber)));
             if (redemptionTotals.Count > 0)
             {
                 // A single line is printed only when the one redeeming account is the assigned

@@ -91,7 +91,7 @@ namespace Pos.Loyalty.Heartland
         {
             if (showWaitDialog)
             {
-                WindowController.PerformWaitAction(Resources.ContactingHeartland, delegate
+                WindowController.PerformWaitAction(Properties.Resources.ContactingHeartland, delegate
                 {
                     // Simulate waiting for the heartland terminal.
                     Thread.Sleep(RequestDelayMilliseconds);

@@ -858,7 +858,7 @@ p.Value.Type == TenderType.ExternalPayment);
                     {
                         var paymentStatusRequest = new Dictionary<Fenletec.PosLib.Common.Enums.PaymentLookupParameter, string>
                                                     {
-                                                        { Fenletec.PosLib.Common.Enums.PaymentLookupParameter.Date, existingRequest.PaymentDate.ToString() }
+                                                        { Fenletec.PosLib.Common.Enums.PaymentLookupParameter.PAYMENT_DATE, existingRequest.PaymentDate.ToString() }
                                                     };
 
                         var paymentResponse = _windowControllerWrapper.PerformWaitAction(Pos.Loyalty.Fenletec2.Properties.Resources.ContactingFenletec, () => _fenletec2PaymentProvider.Fenletec2Client.GetPaymentStatus(paymentStatusRequest));

@@ -50,7 +50,7 @@ namespace Pos.ExternalPayments.Fenletec2
                 {
                     var parameterDictionary = new Dictionary<PaymentLookupParameter, string>()
                     {
-                        { PaymentLookupParameter.referenceID, paymentReferenceId }
+                        { PaymentLookupParameter.PAYMENT_REFERENCE_ID, paymentReferenceId }
                     };
 
                     
