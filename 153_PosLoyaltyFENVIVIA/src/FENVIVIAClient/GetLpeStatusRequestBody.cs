@@ -1,0 +1,7 @@
+namespace Pos.Loyalty.FENVIVIA.FENVIVIAClient
+{
+    [System.Runtime.Serialization.DataContractAttribute()]
+    public class GetLpeStatusRequestBody
+    {
+    }
+}
