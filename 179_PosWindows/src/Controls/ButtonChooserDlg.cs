@@ -8,7 +8,8 @@ namespace Pos.Windows.Controls
     /// <summary>
     /// Modal dialog of the POS screens that offers one button per choice. Without the OK button a
     /// tap on a choice closes the dialog with that choice; with it, a tap selects and OK confirms.
-    /// SelectedItem is the Tag of the chosen button.
+    /// SelectedItem is the Tag of the chosen button. With AllowMultipleSelection a tap toggles a
+    /// choice (while AreSelectionsValidDelegate accepts the selection) and OK confirms SelectedItems.
     /// </summary>
     public class ButtonChooserDlg : PosBaseWindow
     {
@@ -28,7 +29,33 @@ namespace Pos.Windows.Controls
             ButtonChoices.AddRange(buttonChoices);
         }
 
+        public ButtonChooserDlg(string title, ButtonChooser.ButtonDialogStyle style, IEnumerable<ButtonChoice> buttonChoices)
+            : this(title, buttonChoices)
+        {
+            Style = style;
+        }
+
         public List<ButtonChoice> ButtonChoices { get; } = new List<ButtonChoice>();
+
+        public ButtonChooser.ButtonDialogStyle Style { get; set; } = ButtonChooser.ButtonDialogStyle.OkCancel;
+
+        public bool AllowMultipleSelection { get; set; }
+
+        /// <summary>
+        /// Asked with the choices that would be selected after a tap; false keeps the tap from
+        /// taking effect.
+        /// </summary>
+        public System.Func<IEnumerable<ButtonChoice>, bool> AreSelectionsValidDelegate { get; set; }
+
+        /// <summary>
+        /// The choices are shown under the names of their groups (GroupName).
+        /// </summary>
+        public bool HasGroupDescription { get; set; }
+
+        /// <summary>
+        /// The Tags of the confirmed choices when several may be selected.
+        /// </summary>
+        public List<object> SelectedItems { get; } = new List<object>();
 
         public object SelectedItem { get; private set; }
 
@@ -46,42 +73,41 @@ namespace Pos.Windows.Controls
         public new bool Show()
         {
             var confirmed = false;
-            var choicesPanel = new WrapPanel { MaxWidth = 800, Margin = new Thickness(10) };
-            foreach (var choice in ButtonChoices)
+            var choicesPanel = new StackPanel { Margin = new Thickness(10) };
+            var choices = Style == ButtonChooser.ButtonDialogStyle.AlphaSort ? ButtonChoices.OrderBy(c => c.Label).ToList()
+                : Style == ButtonChooser.ButtonDialogStyle.SelectedFirst ? ButtonChoices.OrderBy(c => !c.IsSelected).ToList()
+                : ButtonChoices;
+            var groups = HasGroupDescription ? choices.GroupBy(c => c.GroupName) : choices.GroupBy(c => (string)null);
+            foreach (var group in groups)
             {
-                var button = new Button
+                if (!string.IsNullOrEmpty(group.Key))
                 {
-                    Content = choice.Label,
-                    MinWidth = 150,
-                    MinHeight = 70,
-                    Margin = new Thickness(5),
-                    IsEnabled = choice.IsEnabled && !choice.IsReadOnly
-                };
-                var current = choice;
-                button.Click += (s, e) =>
+                    choicesPanel.Children.Add(new TextBlock { Text = group.Key, FontWeight = FontWeights.Bold, Margin = new Thickness(5) });
+                }
+
+                var groupPanel = new WrapPanel { MaxWidth = 800 };
+                choicesPanel.Children.Add(groupPanel);
+                foreach (var choice in group)
                 {
-                    ButtonChoices.ForEach(c => c.IsSelected = c == current);
-                    SelectedItem = current.Tag;
-                    if (!ShowOKButton)
+                    groupPanel.Children.Add(CreateChoiceButton(choice, () =>
                     {
                         confirmed = true;
                         Close();
-                    }
-                };
-                choicesPanel.Children.Add(button);
+                    }));
+                }
             }
 
             var content = new StackPanel();
             content.Children.Add(choicesPanel);
-            if (ShowOKButton || !SelectionRequired)
+            if (ShowOKButton || AllowMultipleSelection || !SelectionRequired)
             {
                 var commands = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Center, Margin = new Thickness(10) };
-                if (ShowOKButton)
+                if (ShowOKButton || AllowMultipleSelection)
                 {
                     var ok = new Button { Content = "OK", MinWidth = 100, MinHeight = 50, Margin = new Thickness(5) };
                     ok.Click += (s, e) =>
                     {
-                        if (SelectionRequired && SelectedItem == null)
+                        if (SelectionRequired && SelectedItem == null && !ButtonChoices.Any(c => c.IsSelected))
                         {
                             return;
                         }
@@ -111,12 +137,53 @@ namespace Pos.Windows.Controls
             }
 
             ShowDialog();
+            SelectedItems.Clear();
             if (!confirmed)
             {
                 SelectedItem = null;
             }
+            else if (AllowMultipleSelection)
+            {
+                SelectedItems.AddRange(ButtonChoices.Where(c => c.IsSelected).Select(c => c.Tag));
+            }
 
             return confirmed;
+        }
+
+        private Button CreateChoiceButton(ButtonChoice choice, System.Action confirm)
+        {
+            var button = new Button
+            {
+                Content = choice.Label,
+                MinWidth = 150,
+                MinHeight = 70,
+                Margin = new Thickness(5),
+                IsEnabled = choice.IsEnabled && !choice.IsReadOnly
+            };
+            var current = choice;
+            button.Click += (s, e) =>
+            {
+                if (AllowMultipleSelection)
+                {
+                    var selections = ButtonChoices.Where(c => c == current ? !c.IsSelected : c.IsSelected).ToList();
+                    if (AreSelectionsValidDelegate == null || AreSelectionsValidDelegate(selections))
+                    {
+                        current.IsSelected = !current.IsSelected;
+                        button.FontWeight = current.IsSelected ? FontWeights.Bold : FontWeights.Normal;
+                    }
+
+                    return;
+                }
+
+                ButtonChoices.ForEach(c => c.IsSelected = c == current);
+                SelectedItem = current.Tag;
+                if (!ShowOKButton)
+                {
+                    confirm();
+                }
+            };
+            button.FontWeight = AllowMultipleSelection && choice.IsSelected ? FontWeights.Bold : FontWeights.Normal;
+            return button;
         }
     }
 }
