@@ -176,7 +176,7 @@ namespace Pos.Windows.Config
                 var tasks = new IClientSynchronizationTask[] { globalSettingsService, groupSettingsService, remoteEventTask, simpleStateService };
                 var manager = new ClientSynchronizationManager(tasks, _connectionManager, ConnectionPreference.ServerConnection,
                     _client, new RetryingScheduledTaskManager(_configurationRepository.RetryInterval),
-                    _loggerFactory, () => true, ignoreTasksOnStartUpCompleted: false);
+                    _loggerFactory, () => true, shouldOnlySyncWhenMaster: false);
                 serviceProvider.RegisterInstance<IServerClientSynchronizationManager>(manager, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
                 // Note: These service instances must persist even for POS towers.  This is because POS towers
@@ -235,7 +235,7 @@ namespace Pos.Windows.Config
             subscriberManager = new WindowsInternalEventSubscriptionManager(_stateProcessor, _client,
                 serviceProvider.ResolveInstance<IApplicationService>(), serviceProvider.ResolveInstance<IServiceManager>(),
                 serviceProvider.ResolveInstance<IConnectionManager>(), _connectivityViewModel, publisher,
-                serviceProvider.ResolveInstance<IServerClientSynchronizationManager>(false),
+                serviceProvider.ResolveInstance<IServerClientSynchronizationManager>(false) as IClientSynchronizationManager,
                 serviceProvider.ResolveInstance<IEventProcessor>(), serviceProvider.ResolveInstance<ITerminalStatusService>(),
                 serviceProvider.ResolveInstance<ISimpleStateService>(), ClientInterface,
                 _statusService, _interprocessTerminalMonitor, _loggerFactory.CreateLogger<WindowsInternalEventSubscriptionManager>());
@@ -341,7 +341,7 @@ namespace Pos.Windows.Config
                 ServiceProvider.Instance.ResolveInstance<IConnectionManager>(),
                 _connectivityViewModel,
                 ServiceProvider.Instance.ResolveInstance<IClientSynchronizationTaskStatusPublisher>(),
-                ServiceProvider.Instance.ResolveInstance<IServerClientSynchronizationManager>(false),
+                ServiceProvider.Instance.ResolveInstance<IServerClientSynchronizationManager>(false) as IClientSynchronizationManager,
                 ServiceProvider.Instance.ResolveInstance<IEventProcessor>(),
                 ServiceProvider.Instance.ResolveInstance<ITerminalStatusService>(),
                 ServiceProvider.Instance.ResolveInstance<ISimpleStateService>(), ClientInterface, _statusService,
