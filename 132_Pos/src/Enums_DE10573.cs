@@ -57,7 +57,8 @@ namespace Pos {
 		Recipe,
 		// the code of food modifiers, which count as sub-items (read by the ordering layer, 182)
 		Food,
-		AddOn
+		AddOn,
+		Double
 	}
 
 	#endregion
@@ -1316,7 +1317,12 @@ namespace Pos {
 		// read only by the client core (179) when a till or drawer belongs to another terminal
 		AccessOtherTerminal,
 		AllowUserToSignInFromAnyAssignedRegister,
-		CanGrantManualTakeoverOfCashDrawer
+		CanGrantManualTakeoverOfCashDrawer,
+		// named by the ordering screens (182)
+		CloseSomeoneElsesOrder,
+		FutureOrderProcessing,
+		PrivilegedDiscount,
+		Void
 	}
 
 	#endregion
@@ -1674,7 +1680,15 @@ namespace Pos {
 		StoreCredit,
 		Voucher,
 		// a tab tender, offered for tip adjustment by the client core (179)
-		Tab
+		Tab,
+		// named by the ordering screens (182)
+		PreAuth,
+		HCCPreAuth,
+		PinPad,
+		Deposit,
+		DepositRefund,
+		NonRedeemGiftCertificate,
+		DustyBag
 	}
 
 	#endregion

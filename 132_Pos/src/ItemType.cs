@@ -59,5 +59,6 @@ namespace Pos
         ModifierSpecial = 20,
         Recipe = 21,
         StandardItem = 22,
+        CompositeItem = 23,
     }
 }

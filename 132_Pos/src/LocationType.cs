@@ -23,5 +23,8 @@ namespace Pos
         LettersOnly = 3,
         RetailLocation = 4,
         RetailUnit = 5,
+        Normal = 6,
+        Lane = 7,
+        FOHServer = 8,
     }
 }

@@ -101,7 +101,7 @@ namespace Pos.Windows.Ordering
                             smartItemButtons.Add(panelButton);
                             break;
 
-                        case ButtonBehavior.Macro:
+                        case ButtonBehavior.ExecuteMacro:
                             macroButtons.Add(panelButton);
                             break;
                     }

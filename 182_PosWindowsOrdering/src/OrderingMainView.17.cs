@@ -293,7 +293,7 @@ namespace Pos.Windows.Ordering
                     return false;
                 }
 
-                if (ClientInterface.CurrentLocationType == LocationType.NoLocation && _order.IsNewOrder)
+                if (ClientInterface.CurrentLocationType == LocationType.None && _order.IsNewOrder)
                 {
                     PosClientMessageBox.Show(UserMessages.CannotCloseNewOrder, MessageBoxButtonType.Ok);
                     return false;

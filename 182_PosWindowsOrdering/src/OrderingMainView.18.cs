@@ -279,7 +279,7 @@ namespace Pos.Windows.Ordering
 
                 // A successful check stores the approving employee in _approverEmployeeId,
                 // replacing the current employee.
-                if(OrderingFunctionHelper.CheckForPermission(SecurityLevelType.RemovePayment, out _approverEmployeeId) != CheckForPermissionResult.Success)
+                if(OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeletePayments, out _approverEmployeeId) != CheckForPermissionResult.Success)
                 {
                     return false;
                 }
@@ -316,7 +316,7 @@ namespace Pos.Windows.Ordering
                     return false;
                 }
 
-                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.RemoveDiscount, out _approverEmployeeId) != CheckForPermissionResult.Success)
+                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeleteDiscounts, out _approverEmployeeId) != CheckForPermissionResult.Success)
                 {
                     return false;
                 }
@@ -394,7 +394,7 @@ namespace Pos.Windows.Ordering
                     return false;
                 }
 
-                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.RemoveDonation, out _approverEmployeeId) != CheckForPermissionResult.Success)
+                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeleteDonations, out _approverEmployeeId) != CheckForPermissionResult.Success)
                 {
                     return false;
                 }
@@ -626,7 +626,7 @@ namespace Pos.Windows.Ordering
                 {
                     // A void needs manager permission and a reason; cancelling either leaves the
                     // order untouched.
-                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.VoidItem, out _approverEmployeeId) != CheckForPermissionResult.Success)
+                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.VoidItems, out _approverEmployeeId) != CheckForPermissionResult.Success)
                     {
                         return false;
                     }

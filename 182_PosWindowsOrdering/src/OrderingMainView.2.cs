@@ -176,7 +176,7 @@ namespace Pos.Windows.Ordering
             int overrideEmployeeId = 0;
             // Only AuthorizedNoOverride continues. A result that needed an override, or one that
             // was denied, fails the command, so overrideEmployeeId is passed on as returned.
-            if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.Charity, out overrideEmployeeId) != CheckForPermissionResult.AuthorizedNoOverride)
+            if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.AssignCharity, out overrideEmployeeId) != CheckForPermissionResult.AuthorizedNoOverride)
             {
                 this.LastFunctionResult = FunctionResult.Failure;
                 return;

@@ -78,7 +78,7 @@ namespace Pos.Windows.Ordering
                 if (syratorLoyaltyOptions.EnforceDailyCardUseLimit && clientInterface.Orders.GetOrderCountByCustomer(customer.Id) >= syratorLoyaltyOptions.DailyCardUseLimit)
                 {
                     int userId = -1;
-                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveIncreasedLoyaltyUsesPerDay, Pos.Windows.Ordering.Resources.UserMessages.EnterManagerPINToAapprove, out userId) != CheckForPermissionResult.Success)
+                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.OverrideDailyLoyaltyCardLimit, Pos.Windows.Ordering.Resources.UserMessages.EnterManagerPINToAapprove, out userId) != CheckForPermissionResult.Success)
                     {
                         PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CustomerCouldNotBeAssignedToOrder);
                         return false;
@@ -174,7 +174,7 @@ namespace Pos.Windows.Ordering
                 if (card.ApprovalNeeded)
                 {
                     int userId = -1;
-                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveLoyaltyCard, Pos.Windows.Ordering.Resources.UserMessages.EnterManagerPINForLoyaltyCard, out userId) != CheckForPermissionResult.Success)
+                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveLoyaltyCards, Pos.Windows.Ordering.Resources.UserMessages.EnterManagerPINForLoyaltyCard, out userId) != CheckForPermissionResult.Success)
                     {
                         PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CustomerCouldNotBeAssignedToOrder);
                         return false;
@@ -288,7 +288,7 @@ namespace Pos.Windows.Ordering
                             int userId = -1;
                             // userId stays -1 unless a manager approved the discount, and this
                             // value is passed to ApplyDiscount as the approving user.
-                            if (discount.ApprovalNeeded && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.MiscellaneousDiscount, Pos.Windows.Ordering.Resources.UserMessages.EnterManagerPINForLoyaltyCard, out userId) != CheckForPermissionResult.Success)
+                            if (discount.ApprovalNeeded && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveDiscounts, Pos.Windows.Ordering.Resources.UserMessages.EnterManagerPINForLoyaltyCard, out userId) != CheckForPermissionResult.Success)
                             {
                                 PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.LoyaltyCardDiscountNotApplied);
                                 return false;

@@ -228,7 +228,7 @@ namespace Pos.Windows.Ordering
                 case ButtonBehavior.OrderComboItem:
                 case ButtonBehavior.ClaimOrderConfirmationDisplay:
                 case ButtonBehavior.OverrideOrderConfirmationDisplay:
-                case ButtonBehavior.ShowOrderConfirmationDisplayConfigurationView:
+                case ButtonBehavior.ShowOrderConfirmationDisplayConfigScreen:
                 case ButtonBehavior.ShowOpenOrdersScreen:
                 case ButtonBehavior.EnableAggregateOrders:
                 case ButtonBehavior.DisableAggregateOrders:
@@ -543,7 +543,7 @@ namespace Pos.Windows.Ordering
                         ShowOpenOrdersScreen();
                     }
                     break;
-                case ButtonBehavior.ShowOrderConfirmationDisplayConfigurationView: {
+                case ButtonBehavior.ShowOrderConfirmationDisplayConfigScreen: {
                         ShowOrderConfirmationDisplayConfigurationView();
                     }
                     break;

@@ -47,7 +47,7 @@ namespace Pos.Windows.Ordering
                 }
 
                 // check for permission
-                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.RemovePromotion,
+                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeletePromotions,
                     out _approverEmployeeId) != CheckForPermissionResult.Succeeded)
                 {
                     return false;
@@ -140,7 +140,7 @@ namespace Pos.Windows.Ordering
                 }
 
                 // check for permission
-                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.RemoveSurcharge,
+                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeleteSurcharges,
                     out _approverEmployeeId) != CheckForPermissionResult.Succeeded)
                 {
                     return false;

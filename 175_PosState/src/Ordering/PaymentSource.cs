@@ -14,5 +14,7 @@ namespace Pos.State.Ordering
         Driver = 6,
         Register = 7,
         Credit = 8,
+        PaymentController = 9,
+        WinePos = 10,
     }
 }

@@ -222,7 +222,7 @@ public class PaymentService : IPaymentService
 		int employeeId = PosWindowsClient.ClientInterface.CurrentEmployeeId;
 		// A nonzero result means permission was not granted. The out value replaces employeeId
 		// with whoever authorized the removal.
-		if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeleteBusinessDayDepositPayments, out employeeId) != 0)
+		if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeleteDeposits, out employeeId) != 0)
 		{
 			return false;
 		}
