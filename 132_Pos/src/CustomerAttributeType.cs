@@ -31,5 +31,6 @@ namespace Pos
         Occupation = 13,
         Demographics = 14,
         Terms = 15,
+        OptionGroup = 16,
     }
 }

@@ -72,5 +72,6 @@ namespace Pos
         CheddarUp = 17,
         External = 18,
         SyratorLoyaltyV2 = 19,
+        GiftCard = 20,
     }
 }

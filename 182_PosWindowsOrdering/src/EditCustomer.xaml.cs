@@ -67,7 +67,7 @@ namespace Pos.Windows.Ordering
             // Settings and loyalty service are resolved without requiring registration; if the
             // loyalty service is absent, neither branch runs and VisibleFields and RequiredFields
             // keep their empty defaults.
-            var settings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<Settings.ILocationSettings>(false);
+            var settings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Settings.ILocationSettings>(false);
             var loyaltyService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<Loyalty.Core.ILoyaltyService>(false);
             // The provider name is compared in lower case, so the Syrator enum name must lower-case
             // to exactly the provider string for Syrator loyalty field lists to apply.

@@ -28,6 +28,7 @@ namespace Pos.Windows.Ordering
     using Pos.PrepaidItems;
     using Pos.Security;
     using Pos.State.Data;
+    using Pos.Windows.Controls;
     using Pos.State.Ordering;
     using Pos.Windows.Common;
     using Pos.Windows.Exceptions;
@@ -327,7 +328,7 @@ namespace Pos.Windows.Ordering
                     // System-generated discounts are refused, with quantity discounts the only
                     // system source the cashier may remove. One such discount in the selection
                     // cancels the whole removal.
-                    if (DiscountHelper.IsSystemSource(discount.Source) && discount.Source != DiscountSource.Quantity)
+                    if (Pos.State.DiscountHelper.IsSystemSource(discount.Source) && discount.Source != DiscountSource.Quantity)
                     {
                         PosClientMessageBox.Show(UserMessages.RemoveSystemGeneratedDiscount);
                         return false;

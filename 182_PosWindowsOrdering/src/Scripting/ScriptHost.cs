@@ -95,7 +95,7 @@ namespace Pos.Windows.Ordering.Scripting
             // Prefer the exception recorded inside a host object over the wrapping COMException.
             var exceptionToLog = LastException == null ? exception : LastException;
             
-            Windows.PosClientMessageBox.Show(displayedMessage, Windows.Enums.MessageBoxButtonType.OK, Windows.Enums.MessageBoxIconType.Error);
+            Pos.Windows.PosClientMessageBox.Show(displayedMessage, Pos.Windows.Enums.MessageBoxButtonType.OK, Pos.Windows.Enums.MessageBoxIconType.Error);
             _logger.LogError(exceptionToLog, loggedMessage);
         }
 
