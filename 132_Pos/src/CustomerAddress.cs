@@ -35,6 +35,12 @@ namespace Pos
 
         public string FullAddress => (Address1 + " " + Address2 + " " + City + " " + State + " " + PostalCode).Trim();
 
+        /// <summary>A copy of this entry (its values; the coordinate object is shared).</summary>
+        public CustomerAddress Clone()
+        {
+            return (CustomerAddress)MemberwiseClone();
+        }
+
         public CustomerAddress()
         {
             AddressCoordinate = new Pos.GeoCoding.GeoCoordinate();

@@ -23,6 +23,12 @@ namespace Pos
                 && Same(i.State, address.State) && Same(i.PostalCode, address.PostalCode) && Same(i.Country, address.Country));
         }
 
+        /// <summary>The entry with the id, or null.</summary>
+        public CustomerAddress GetById(int id)
+        {
+            return Find(i => i.Id == id);
+        }
+
         void ISerialize.Read(IReader reader)
         {
             int count = reader.ReadInt32();

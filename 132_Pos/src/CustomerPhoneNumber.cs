@@ -52,6 +52,12 @@ namespace Pos
             Number != null && Number.Length == 7 && Number.All(char.IsDigit) &&
             (string.IsNullOrEmpty(AreaCode) || (AreaCode.Length == 3 && AreaCode.All(char.IsDigit)));
 
+        /// <summary>A copy of this entry (its values; the coordinate object is shared).</summary>
+        public CustomerPhoneNumber Clone()
+        {
+            return (CustomerPhoneNumber)MemberwiseClone();
+        }
+
         public CustomerPhoneNumber()
         {
         }

@@ -20,6 +20,12 @@ namespace Pos
             return Find(i => i.AreaCode == phoneNumber.AreaCode && i.Number == phoneNumber.Number && i.Extension == phoneNumber.Extension);
         }
 
+        /// <summary>The entry with the id, or null.</summary>
+        public CustomerPhoneNumber GetById(int id)
+        {
+            return Find(i => i.Id == id);
+        }
+
         void ISerialize.Read(IReader reader)
         {
             int count = reader.ReadInt32();

@@ -26,7 +26,7 @@ namespace Pos.State.Ordering
         /// till and employee.
         /// </summary>
         public CashPayment(System.Int32 id, System.Int32 tenderId, System.Int32 tillNumber, System.Decimal amount, System.Decimal tipAmount,
-            System.DateTime businessDate, System.DateTime paymentTime, System.Int32 employeeId, NameValuePairs additionalData) : base(PaymentType.Cash, id, tenderId, businessDate, additionalData, PaymentSource.Default)
+            System.DateTime businessDate, System.DateTime paymentTime, System.Int32 employeeId, NameValuePairs additionalData = null) : base(PaymentType.Cash, id, tenderId, businessDate, additionalData, PaymentSource.Default)
         {
             this.AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Initial, this.GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, true));
         }

@@ -29,7 +29,7 @@ namespace Pos.State.Ordering
         public CheckPayment() : base(PaymentType.Check, null, PaymentSource.Default) { }
 
         public CheckPayment(System.Int32 id, System.Int32 tenderId, System.Int32 tillNumber, System.Decimal amount, System.Decimal tipAmount,
-            System.String checkNumber, System.DateTime businessDate, System.DateTime paymentTime, System.Int32 employeeId, NameValuePairs additionalData) : base(PaymentType.Check, id, tenderId, businessDate, additionalData, PaymentSource.Default)
+            System.String checkNumber, System.DateTime businessDate, System.DateTime paymentTime, System.Int32 employeeId, NameValuePairs additionalData = null) : base(PaymentType.Check, id, tenderId, businessDate, additionalData, PaymentSource.Default)
         {
             this._checkNumber = checkNumber;
             this.AddDetail(new PaymentDetail(PaymentDetailAdjustmentType.Initial, this.GetNextDetailId(), amount, employeeId, paymentTime, tillNumber, tipAmount, true));

@@ -17,7 +17,7 @@ namespace Pos.State.Ordering
         }
 
         public GiftCertificatePayment(Int32 id, Int32 tenderId, Int32 tillNumber, Decimal amount, Decimal tipAmount, DateTime businessDate,
-                                      DateTime paymentTime, Int32 employeeId, NameValuePairs additionalData)
+                                      DateTime paymentTime, Int32 employeeId, NameValuePairs additionalData = null)
             : base(PaymentType.GiftCertificate, id, tenderId, businessDate, additionalData)
         {
             // The first detail always carries the opening amount and tip. An empty list gives it

@@ -62,7 +62,7 @@ namespace Pos.Windows.Ordering.OperationHandlers
                 var discountResult =
                     client.ApplyDiscount(this.Order.Id, discountReward.DiscountId,
                         award.DiscountRemaining, 0.0m, new IdList(), string.Empty, this.Customer.Id, employeeId, 0, award.Id,
-                        DiscountSource.Loyalty, string.Empty);
+                        Pos.State.Ordering.DiscountSource.Loyalty, string.Empty);
 
                 return discountResult != 0;
             }
@@ -142,7 +142,7 @@ namespace Pos.Windows.Ordering.OperationHandlers
 
                 switch (reward.Type)
                 {
-                    case RewardType.DiscountReward:
+                    case RewardType.Discount:
                         if (ApplyDiscount(award, reward as DiscountReward) == false)
                         {
                             continue;
@@ -150,11 +150,11 @@ namespace Pos.Windows.Ordering.OperationHandlers
 
                         shouldShowNotification = true;
                         break;
-                    case RewardType.AddValueReward:
+                    case RewardType.GiftCard:
                         isCreditSuccessful = ReloadOrCreateGiftCard(reward as AddValueReward);
                         shouldShowNotification = isCreditSuccessful;
                         break;
-                    case RewardType.ItemReward:
+                    case RewardType.FreeItem:
                         isCreditSuccessful = true;
                         shouldShowNotification = true;
                         break;
@@ -239,7 +239,7 @@ namespace Pos.Windows.Ordering.OperationHandlers
             }
 
             //check if award is pending redemption for customer in current order
-            if (LoyaltyHelper.IsAwardRedemptionPending(award.Id, this.Customer.Id, client, this.Order.Id))
+            if (Pos.State.LoyaltyHelper.IsAwardRedemptionPending(award.Id, this.Customer.Id, client, this.Order.Id))
             {
                 return false;
             }
