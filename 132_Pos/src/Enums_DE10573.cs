@@ -437,7 +437,8 @@ namespace Pos {
 		/// The byte base has room for only two more single-bit flags (64 and 128).
 		/// </summary>
 		MobileApp = 32,
-		Karaoke = 64
+		Karaoke = 64,
+		PosBackOffice = 128
 	}
 
 	#endregion
@@ -1571,6 +1572,7 @@ namespace Pos {
 		Both,
 		FreeForm,
 		Percent,
+		OpenAmount
 	}
 
 	#endregion

@@ -850,7 +850,7 @@ namespace Pos.Windows.Ordering
 				}
 				else if (item.IsGiftCard)
 				{
-					if ((item.GiftCardItemType == Pos.GiftCardItemType.Issuance)
+					if ((item.GiftCardItemType == Pos.GiftCardItemType.Issue)
 						|| item.GiftCardItemType == GiftCardItemType.Reload)
 					{
 						if (order.Refund)

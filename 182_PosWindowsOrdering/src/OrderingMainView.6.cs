@@ -348,7 +348,7 @@ namespace Pos.Windows.Ordering
                 numPad.Title = UserMessages.EnterAmount;
                 // Percent surcharges take whole numbers from 0 to 100, for example 15 for 15%.
                 // Fixed amounts take two decimals up to 999.99.
-                if (surcharge.Method == SurchargeMethod.Percent)
+                if (surcharge.Method == SurchargeMethod.Percentage)
                 {
                     numPad.NumericPad.DecimalPrecision = 0;
                     numPad.NumericPad.MinRange = 0.0;

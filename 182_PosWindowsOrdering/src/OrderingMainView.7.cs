@@ -337,7 +337,7 @@ namespace Pos.Windows.Ordering
                 // without one get no prompt.
                 var lastPayment = order.GetActivePayments()
                                        .Where(x => x.Type == PaymentType.CreditCard ||
-                                                   x.Type == PaymentType.DebitCard)
+                                                   x.Type == PaymentType.Debit)
                                        .LastOrDefault();
 
                 if (lastPayment != null)

@@ -248,7 +248,7 @@ namespace Pos.Windows.Ordering
             {
                 // The identification method records whether the customer came from a card swipe or
                 // was picked manually.
-                var identificationMethod = cardSwiped ? Pos.State.Ordering.CustomerIdentificationMethod.CardSwiped : Pos.State.Ordering.CustomerIdentificationMethod.CustomerManuallySelected;
+                var identificationMethod = cardSwiped ? Pos.State.Ordering.CustomerIdentificationMethod.MagneticCard : Pos.State.Ordering.CustomerIdentificationMethod.Manual;
                 PosWindowsClient.ClientInterface.AssignCustomer(OrderController.GetCurrent().Id, customer.Id, customer.AccountNumber, identificationMethod);
 
                 // A customer lookup still pending on the payment device is cancelled once a
