@@ -19,6 +19,8 @@ namespace Pos
         /// The customer's Alternate address
         /// </summary>
         Other = 2,
-        Person = 3,
+        OwnLocation = 3,
+        OtherLocation = 4,
+        Person = 5,
     }
 }

@@ -2,19 +2,23 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Windows;
+using InStoreFrontendService.TerminalClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pos.Register.Alerting;
 using Pos.Register.Data.DataAccess;
+using Pos.Register.DataPublisher;
 using Pos.Register.InStoreApi;
 using Pos.Register.Interfaces.DataAccess;
 using Pos.Register.StateSynchronization;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Logging;
 using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.Extensions.Logging.Legacy;
+using Syrator.InStore.Logging.ErrorReporting;
 
 namespace Pos.Register
 {
@@ -32,9 +36,8 @@ namespace Pos.Register
 
         public override string ApplicationName { get; set; } = "Register";
 
-        // Named, not referenced: 179's ApplicationUtility and 186's MainView are out of Enterprise
-        // until their gaps close; the start takes them as soon as they build.
-        internal const string ApplicationUtilityTypeName = "Pos.Windows.Utilities.ApplicationUtility, Enterprise";
+        // Named, not referenced: 186's MainView is out of Enterprise until its gaps close; the start
+        // takes it as soon as it builds.
         internal const string MainViewTypeName = "Pos.Register.Views.MainView, Enterprise";
 
         [STAThread]
@@ -60,12 +63,19 @@ namespace Pos.Register
             services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
             services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
             services.AddSingleton<IApplicationValidator, ApplicationValidator>();
-            services.AddSingleton(typeof(IApplicationUtility), Type.GetType(ApplicationUtilityTypeName, throwOnError: true));
+            services.AddSingleton<ISyratorApplication>(_ => (ISyratorApplication)Application.Current);
+            services.AddSingleton<IApplicationUtility, ApplicationUtility>();
             services.AddInStoreErrorReporting();
+            // Critical errors go to the in-store frontend service once the terminal's client has
+            // registered it; until then they stay in the error-report database.
+            services.AddSingleton<IRemoteErrorReportingClient>(provider => new RemoteErrorReportingClient(
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<ITerminalInStoreFrontendService>(false),
+                provider.GetRequiredService<ILogger<RemoteErrorReportingClient>>()));
             services.AddDataAccessServices();
             services.AddSingleton<IDataAccess>(_ => new SqlCeDataAccess(configuration.GetConnectionString("Register")));
             services.AddRegisterAlertingServices();
             services.AddDalneTo();
+            services.AddRegisterPublisherServices();
             services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
             return services;

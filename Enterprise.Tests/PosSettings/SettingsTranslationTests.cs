@@ -35,6 +35,24 @@ namespace Enterprise.Tests.PosSettings
         }
 
         [Fact]
+        public void ADefaultLocationWithItsOptionsComesBackFromItsNodeForm()
+        {
+            var locationId = Guid.NewGuid();
+            var settings = new LocationSettings { LocationId = locationId };
+            settings.Options.Payment.Rounding.RoundingMethod = RoundingMethod.Nearest;
+            settings.Options.Payment.CreditCard.RequireZipForManualEntryTerminalTypes = ValidTerminalType.Register | ValidTerminalType.Kiosk;
+
+            var node = new LocationToNodeSettingsConverter(locationId, settings).Execute();
+
+            Assert.Equal(Pos.Settings.RoundingMethod.Nearest, node.Options.Payment.Rounding.RoundingMethod);
+
+            var back = new NodeToLocationSettingsConverter(node, locationId).Execute();
+
+            Assert.Equal(RoundingMethod.Nearest, back.Options.Payment.Rounding.RoundingMethod);
+            Assert.Equal(ValidTerminalType.Register | ValidTerminalType.Kiosk, back.Options.Payment.CreditCard.RequireZipForManualEntryTerminalTypes);
+        }
+
+        [Fact]
         public void AChangesetTakesTheNodeNamesAndComesBack()
         {
             var discount = new EditItem();

@@ -31,5 +31,12 @@ namespace Syrator.Credit
         CashBenefit = 9,
         FoodBenefit = 10,
         VisaDebit = Visa,
+        Check = 11,
+        LoyaltyCard = 12,
+        SAResident = 13,
+        SANonResident = 14,
+        InstaPayment = 15,
+        // named by 044's PAX driver (the terminal's card type text)
+        RevolutionCard = 16,
     }
 }

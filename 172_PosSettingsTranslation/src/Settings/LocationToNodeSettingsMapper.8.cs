@@ -39,6 +39,20 @@ namespace Pos.Settings.Translation.Settings
                     return TenderType.House;
                 case Pos.TenderType.Other:
                     return TenderType.Other;
+                case Pos.TenderType.None:
+                    return TenderType.None;
+                case Pos.TenderType.CreditCard:
+                    return TenderType.CreditCard;
+                case Pos.TenderType.GiftCertificate:
+                    return TenderType.GiftCertificate;
+                case Pos.TenderType.HouseAccount:
+                    return TenderType.HouseAccount;
+                case Pos.TenderType.External:
+                    return TenderType.External;
+                case Pos.TenderType.Debit:
+                    return TenderType.Debit;
+                case Pos.TenderType.Ebt:
+                    return TenderType.Ebt;
                 // Any source value without a case, including a member added to Pos.TenderType
                 // later, throws here. A new tender type therefore needs a matching case before it
                 // can be mapped.
@@ -60,6 +74,10 @@ namespace Pos.Settings.Translation.Settings
                     return TipType.FlatAmount;
                 case Pos.TipType.PercentOfSubtal:
                     return TipType.PercentOfSubtal;
+                case Pos.TipType.Percent:
+                    return TipType.Percent;
+                case Pos.TipType.FixedAmount:
+                    return TipType.FixedAmount;
                 // Unmapped tip types throw rather than default. The member name PercentOfSubtal is
                 // used exactly as both enums define it.
                 default:
@@ -80,6 +98,10 @@ namespace Pos.Settings.Translation.Settings
                     return TriggerPromptType.HasOrdered;
                 case Pos.TriggerPromptType.Spend:
                     return TriggerPromptType.Spend;
+                case Pos.TriggerPromptType.Always:
+                    return TriggerPromptType.Always;
+                case Pos.TriggerPromptType.EmptyDisplaysOnly:
+                    return TriggerPromptType.EmptyDisplaysOnly;
                 // Unmapped prompt types throw, so a new source member needs a case here.
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
@@ -95,10 +117,10 @@ namespace Pos.Settings.Translation.Settings
         {
             // Null, not ValidTerminalTypes.None, is the result for Pos.ValidTerminalType.None.
             // Callers can therefore tell "no restriction set" apart from a flag set that happens
-            // to match none of the five tested terminal types.
+            // to match none of the tested terminal types.
             ValidTerminalTypes? types = null;
 
-            // If the source has only bits outside the five mapped flags, this branch still runs
+            // If the source has only bits outside the mapped flags, this branch still runs
             // and the result is ValidTerminalTypes.None rather than null.
             if (value != Pos.ValidTerminalType.None)
             {
@@ -107,7 +129,7 @@ namespace Pos.Settings.Translation.Settings
 
                 // The lambda closes over both the outer value and types, so each call ORs into the
                 // same accumulator. Each call tests one source flag and sets the matching target
-                // flag. Any source bit other than these five is dropped. For example, Standard |
+                // flag. Any source bit other than these is dropped. For example, Standard |
                 // Kitchen in gives ValidTerminalTypes.Standard | ValidTerminalTypes.Kitchen out.
                 Action<Pos.ValidTerminalType, ValidTerminalTypes> test = (Pos.ValidTerminalType value1, ValidTerminalTypes value2) =>
                 {
@@ -122,6 +144,12 @@ namespace Pos.Settings.Translation.Settings
                 test(Pos.ValidTerminalType.Mobile, ValidTerminalTypes.Mobile);
                 test(Pos.ValidTerminalType.Kitchen, ValidTerminalTypes.Kitchen);
                 test(Pos.ValidTerminalType.LaneDisplay, ValidTerminalTypes.LaneDisplay);
+                test(Pos.ValidTerminalType.Register, ValidTerminalTypes.Register);
+                test(Pos.ValidTerminalType.CustomerPortal, ValidTerminalTypes.CustomerPortal);
+                test(Pos.ValidTerminalType.Kiosk, ValidTerminalTypes.Kiosk);
+                test(Pos.ValidTerminalType.CustomerPortalMobile, ValidTerminalTypes.CustomerPortalMobile);
+                test(Pos.ValidTerminalType.WebService, ValidTerminalTypes.WebService);
+                test(Pos.ValidTerminalType.MobileApp, ValidTerminalTypes.MobileApp);
             }
 
             return types;
@@ -138,9 +166,7 @@ namespace Pos.Settings.Translation.Settings
             {
                 case Pos.VerticalAlignmentType.Bottom:
                     return VerticalAlignment.Bottom;
-                case Pos.VerticalAlignmentType.Middle:
-                    // The source's Middle maps to Center in the target enum, because the names
-                    // differ.
+                case Pos.VerticalAlignmentType.Center:
                     return VerticalAlignment.Center;
                 case Pos.VerticalAlignmentType.Top:
                     return VerticalAlignment.Top;
@@ -161,9 +187,7 @@ namespace Pos.Settings.Translation.Settings
             {
                 case Pos.VerticalTextAlignmentType.Bottom:
                     return VerticalAlignment.Bottom;
-                case Pos.VerticalTextAlignmentType.Middle:
-                    // The source's Middle maps to Center in the target enum, as in the other
-                    // overload.
+                case Pos.VerticalTextAlignmentType.Center:
                     return VerticalAlignment.Center;
                 case Pos.VerticalTextAlignmentType.Top:
                     return VerticalAlignment.Top;

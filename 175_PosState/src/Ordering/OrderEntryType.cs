@@ -9,6 +9,7 @@ namespace Pos.State.Ordering
         ModifierItem = 1,
         GiftCardItem = 2,
         CompositeItem,
-        ComboGroup,
+        RoundEntry = 4,
+        ComboGroup = 5,
     }
 }

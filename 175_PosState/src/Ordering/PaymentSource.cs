@@ -14,7 +14,8 @@ namespace Pos.State.Ordering
         Driver = 6,
         Register = 7,
         Credit = 8,
-        PaymentController = 9,
-        WinePos = 10,
+        Integrated = 9,
+        PaymentController = 10,
+        WinePos = 11,
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 
 namespace Pos.Windows.Service
 {
@@ -38,17 +39,17 @@ namespace Pos.Windows.Service
         }
 
         /// <summary>
-        /// The customer holding the account number: from the cache when <paramref name="useCache"/>
-        /// is set and one is held there, otherwise from the server (null when offline or not found).
+        /// The customer holding the account number: a cached one unless <paramref name="forceCentral"/>
+        /// is set, else the server's (null when offline or not found).
         /// </summary>
-        public static Customer GetByAccountNumber(string accountNumber, bool useCache)
+        public static Customer GetByAccountNumber(string accountNumber, bool forceCentral)
         {
-            if (useCache)
+            if (!forceCentral)
             {
-                foreach (var cached in Cache.Values)
+                var cached = Cache.Values.FirstOrDefault(c => !string.IsNullOrEmpty(accountNumber) && c.AccountNumber == accountNumber);
+                if (cached != null)
                 {
-                    if (cached.AccountNumber == accountNumber)
-                        return cached;
+                    return cached;
                 }
             }
 
