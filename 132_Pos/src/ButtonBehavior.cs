@@ -1270,5 +1270,6 @@ namespace Pos
         Unused = 536,
         VehicleID = 537,
         VerifyAllCombosAreFulfilled = 538,
+        Discount2 = 539,
     }
 }

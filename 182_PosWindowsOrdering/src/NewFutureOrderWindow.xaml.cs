@@ -40,7 +40,8 @@ namespace Pos.Windows.Ordering
         {
             Cancel,
             EditOrder,
-            SaveOrder
+            SaveOrder,
+            None
         }
         #endregion
 

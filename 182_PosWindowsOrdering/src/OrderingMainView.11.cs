@@ -738,7 +738,7 @@ namespace Pos.Windows.Ordering
                     window.CustomerFullName = customer.FullName;
                     // A customer with no preferred phone fills the field with an empty string, not
                     // null.
-                    window.CustomerPhone = customer.PreferredPhoneNumber == null ? string.Empty : customer.PreferredPhoneNumber.FormattedPhoneNumber;
+                    window.CustomerPhone = customer.PreferredPhoneNumber == null ? string.Empty : customer.PreferredPhoneNumber.FormattedPhoneNumberWithExtension;
                 }
             }
 

@@ -726,7 +726,7 @@ namespace Pos.Windows.Ordering
             decimal orderBalanceDue = order.Balance;
             // Truncating means the per-payment amounts never add up to more than the balance. For
             // example, 10.00 over 3 gives 3.33.
-            decimal equalPaymentAmount = MoneyHelper.Round(orderBalanceDue / payments, Pos.RoundingMethod.Truncate);
+            decimal equalPaymentAmount = MoneyHelper.Round(orderBalanceDue / payments, Pos.RoundingMethod.TowardZero);
 
             for (int i = 1; i <= payments; i++)
             {

@@ -7,5 +7,6 @@ namespace Pos.Ordering
     {
         None = 0,
         CloseTime = 1,
+        TimeAscending = 2,
     }
 }

@@ -19,5 +19,6 @@ namespace Pos.State.Ordering
         Item = 11,
         System = 12,
         Quantity,
+        Function,
     }
 }
