@@ -28,6 +28,7 @@ namespace Pos.Windows.Ordering
     using Pos.PrepaidItems;
     using Pos.Security;
     using Pos.State.Data;
+    using Pos.Windows.Controls;
     using Pos.State.Ordering;
     using Pos.Windows.Common;
     using Pos.Windows.Exceptions;
@@ -279,7 +280,7 @@ namespace Pos.Windows.Ordering
 
                 // A successful check stores the approving employee in _approverEmployeeId,
                 // replacing the current employee.
-                if(OrderingFunctionHelper.CheckForPermission(SecurityLevelType.RemovePayment, out _approverEmployeeId) != CheckForPermissionResult.Success)
+                if(OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeletePayments, out _approverEmployeeId) != CheckForPermissionResult.Success)
                 {
                     return false;
                 }
@@ -316,7 +317,7 @@ namespace Pos.Windows.Ordering
                     return false;
                 }
 
-                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.RemoveDiscount, out _approverEmployeeId) != CheckForPermissionResult.Success)
+                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeleteDiscounts, out _approverEmployeeId) != CheckForPermissionResult.Success)
                 {
                     return false;
                 }
@@ -327,7 +328,7 @@ namespace Pos.Windows.Ordering
                     // System-generated discounts are refused, with quantity discounts the only
                     // system source the cashier may remove. One such discount in the selection
                     // cancels the whole removal.
-                    if (DiscountHelper.IsSystemSource(discount.Source) && discount.Source != DiscountSource.Quantity)
+                    if (Pos.State.DiscountHelper.IsSystemSource(discount.Source) && discount.Source != DiscountSource.Quantity)
                     {
                         PosClientMessageBox.Show(UserMessages.RemoveSystemGeneratedDiscount);
                         return false;
@@ -394,7 +395,7 @@ namespace Pos.Windows.Ordering
                     return false;
                 }
 
-                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.RemoveDonation, out _approverEmployeeId) != CheckForPermissionResult.Success)
+                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.DeleteDonations, out _approverEmployeeId) != CheckForPermissionResult.Success)
                 {
                     return false;
                 }
@@ -626,7 +627,7 @@ namespace Pos.Windows.Ordering
                 {
                     // A void needs manager permission and a reason; cancelling either leaves the
                     // order untouched.
-                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.VoidItem, out _approverEmployeeId) != CheckForPermissionResult.Success)
+                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.VoidItems, out _approverEmployeeId) != CheckForPermissionResult.Success)
                     {
                         return false;
                     }

@@ -15,5 +15,7 @@ namespace Pos.State.Ordering
         Register = 7,
         Credit = 8,
         Integrated = 9,
+        PaymentController = 10,
+        WinePos = 11,
     }
 }
