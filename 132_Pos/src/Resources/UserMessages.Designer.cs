@@ -171,5 +171,11 @@ namespace Pos.Resources {
                 return ResourceManager.GetString("OnlyMaxNumberAllowedPerOrder", resourceCulture);
             }
         }
+        
+        public static string CustomerAlreadyAssigned {
+            get {
+                return ResourceManager.GetString("CustomerAlreadyAssigned", resourceCulture);
+            }
+        }
     }
 }

@@ -1,14 +1,17 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 
 namespace Pos.Windows.Controls
 {
     /// <summary>
     /// Modal dialog of the POS screens that offers one button per choice. Without the OK button a
     /// tap on a choice closes the dialog with that choice; with it, a tap selects and OK confirms.
-    /// SelectedItem is the Tag of the chosen button.
+    /// SelectedItem is the Tag of the chosen button. With AllowMultipleSelection a tap toggles a
+    /// choice and SelectedItems holds the Tags of all selected choices once OK is pressed.
     /// </summary>
     public class ButtonChooserDlg : PosBaseWindow
     {
@@ -27,6 +30,23 @@ namespace Pos.Windows.Controls
             Title = title;
             ButtonChoices.AddRange(buttonChoices);
         }
+
+        public ButtonChooserDlg(string title, ButtonChooser.ButtonDialogStyle style, IEnumerable<ButtonChoice> buttonChoices)
+            : this(title, buttonChoices)
+        {
+            _style = style;
+        }
+
+        private readonly ButtonChooser.ButtonDialogStyle _style = ButtonChooser.ButtonDialogStyle.Catalog;
+
+        public bool AllowMultipleSelection { get; set; }
+
+        /// <summary>
+        /// Asked with the selected choices when OK is pressed; false keeps the dialog open.
+        /// </summary>
+        public Func<IEnumerable<ButtonChoice>, bool> AreSelectionsValidDelegate { get; set; }
+
+        public List<object> SelectedItems { get; private set; } = new List<object>();
 
         public List<ButtonChoice> ButtonChoices { get; } = new List<ButtonChoice>();
 
@@ -47,19 +67,26 @@ namespace Pos.Windows.Controls
         {
             var confirmed = false;
             var choicesPanel = new WrapPanel { MaxWidth = 800, Margin = new Thickness(10) };
-            foreach (var choice in ButtonChoices)
+            var choices = _style == ButtonChooser.ButtonDialogStyle.SelectedFirst ? ButtonChoices.OrderBy(c => !c.IsSelected)
+                : _style == ButtonChooser.ButtonDialogStyle.AlphaSort ? ButtonChoices.OrderBy(c => c.Label)
+                : ButtonChoices.AsEnumerable();
+            foreach (var choice in choices.ToList())
             {
-                var button = new Button
-                {
-                    Content = choice.Label,
-                    MinWidth = 150,
-                    MinHeight = 70,
-                    Margin = new Thickness(5),
-                    IsEnabled = choice.IsEnabled && !choice.IsReadOnly
-                };
+                ButtonBase button = AllowMultipleSelection ? new ToggleButton { IsChecked = choice.IsSelected } : (ButtonBase)new Button();
+                button.Content = choice.Label;
+                button.MinWidth = 150;
+                button.MinHeight = 70;
+                button.Margin = new Thickness(5);
+                button.IsEnabled = choice.IsEnabled && !choice.IsReadOnly;
                 var current = choice;
                 button.Click += (s, e) =>
                 {
+                    if (AllowMultipleSelection)
+                    {
+                        current.IsSelected = ((ToggleButton)button).IsChecked == true;
+                        return;
+                    }
+
                     ButtonChoices.ForEach(c => c.IsSelected = c == current);
                     SelectedItem = current.Tag;
                     if (!ShowOKButton)
@@ -81,7 +108,13 @@ namespace Pos.Windows.Controls
                     var ok = new Button { Content = "OK", MinWidth = 100, MinHeight = 50, Margin = new Thickness(5) };
                     ok.Click += (s, e) =>
                     {
-                        if (SelectionRequired && SelectedItem == null)
+                        var selections = ButtonChoices.Where(c => c.IsSelected).ToList();
+                        if (SelectionRequired && (AllowMultipleSelection ? selections.Count == 0 : SelectedItem == null))
+                        {
+                            return;
+                        }
+
+                        if (AreSelectionsValidDelegate != null && !AreSelectionsValidDelegate(selections))
                         {
                             return;
                         }
@@ -115,6 +148,8 @@ namespace Pos.Windows.Controls
             {
                 SelectedItem = null;
             }
+
+            SelectedItems = confirmed ? ButtonChoices.Where(c => c.IsSelected).Select(c => c.Tag).ToList() : new List<object>();
 
             return confirmed;
         }
