@@ -37,5 +37,6 @@ namespace Pos
         FenletecPayments = 6,
         Internal = 7,
         PayPal = 8,
+        NoDevice = 9,
     }
 }

@@ -5,7 +5,7 @@ using Pos.Global.Settings;
 using Pos.Groups;
 using Syrator;
 using Syrator.Foundation;
-using Pos.ExternalPayments.LevelUp.Core.Model.Request;
+using Pos.ExternalPayments.LevelUp.Messages.MessageValues;
 using Pos.State.Ordering;
 using Pos.Windows;
 using Microsoft.Extensions.Logging;
@@ -53,8 +53,8 @@ namespace Pos.ExternalPayments.LevelUp
             _logger = loggerFactory.CreateLogger<LevelUpExternalPaymentProvider>();
             // These two helpers come from the shared service locator rather than the constructor,
             // so they must already be registered when the provider is built.
-            _orderingFunctionHelper = ServiceProvider.Instance.ResolveInstance<IOrderingFunctionHelper>();
-            _orderingValidationHelper = ServiceProvider.Instance.ResolveInstance<IOrderingValidationHelper>();
+            _orderingFunctionHelper = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IOrderingFunctionHelper>();
+            _orderingValidationHelper = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IOrderingValidationHelper>();
             // A null wrapper falls back to the real window controller, so the refund wait dialog
             // always has a controller.
             _windowControllerWrapper = windowControllerWrapper ?? new WindowControllerWrapper();
@@ -357,7 +357,7 @@ namespace Pos.ExternalPayments.LevelUp
             string lookupString = externalPaymentSaleParameters.order.CustomerAccountNumber ?? externalPaymentSaleParameters.order.AdditionalData?.GetValue(_customerAccountNumber);
             // A stored account number skips the scan dialog. The stored value is cleared right
             // after lookup whether or not it succeeded, so it is used only once.
-            var lookupResult = string.IsNullOrEmpty(lookupString) ? LookupCustomer(externalPaymentSaleParameters.order,externalPaymentSaleParameters.isFutureDateOrder) : LookupByCustomerId(externalPaymentSaleParameters.order, CustomerIdentificationMethod.ManualEntryOfCardNumber, lookupString);
+            var lookupResult = string.IsNullOrEmpty(lookupString) ? LookupCustomer(externalPaymentSaleParameters.order,externalPaymentSaleParameters.isFutureDateOrder) : LookupByCustomerId(externalPaymentSaleParameters.order, CustomerIdentificationMethod.Manual, lookupString);
             externalPaymentSaleParameters.order.AdditionalData?.RemoveAll(x => x.Name == _customerAccountNumber);
 
             if (lookupResult == null)
