@@ -1,6 +1,7 @@
 // Stand-in for the Heartland Portico gateway (an outside server) that Syrator.Credit.Heartland and
 // Syrator.Gift.Heartland call over HTTPS (SOAP, one DoTransaction operation): credit sale (the
-// card's available amount caps it: a partial approval) and gift card balance and sale. A header
+// card's available amount caps it: a partial approval) and gift card balance and sale (in dollars,
+// or in loyalty points from the Points ledger when the sale's Currency is POINTS). A header
 // with another user name or password gets gateway code -2 (authentication error).
 using System.Globalization;
 using System.Linq;
@@ -23,6 +24,8 @@ namespace Stubs.CardHosts
         }
 
         public CardLedger Ledger { get; } = new CardLedger();
+
+        public CardLedger Points { get; } = new CardLedger();
 
         protected override string Handle(string path, string soapAction, string body, out string contentType)
         {
@@ -53,20 +56,23 @@ namespace Stubs.CardHosts
                 }
                 case "GiftCardBalance":
                 {
-                    var balance = Ledger.GetAvailable((string)Child(Child(block1, "CardData"), "CardNbr"));
-                    return Reply(request, transactionId, 0, G("GiftCardBalance", balance.HasValue
-                        ? new object[] { G("RspCode", 0), G("BalanceAmt", F(balance.Value)) }
+                    var card = (string)Child(Child(block1, "CardData"), "CardNbr");
+                    var balance = Ledger.GetAvailable(card);
+                    var points = Points.GetAvailable(card);
+                    return Reply(request, transactionId, 0, G("GiftCardBalance", balance.HasValue || points.HasValue
+                        ? new object[] { G("RspCode", 0), balance.HasValue ? G("BalanceAmt", F(balance.Value)) : null, points.HasValue ? G("PointsBalanceAmt", F(points.Value)) : null }
                         : new object[] { G("RspCode", 8), G("RspText", "Inactive card") }));
                 }
                 case "GiftCardSale":
                 {
                     var card = (string)Child(Child(block1, "CardData"), "CardNbr");
-                    var authorization = Ledger.GetAvailable(card).HasValue ? Ledger.Authorize(card, null, amount, out _) : null;
+                    var ledger = (string)Child(block1, "Currency") == "POINTS" ? Points : Ledger;
+                    var authorization = ledger.GetAvailable(card).HasValue ? ledger.Authorize(card, null, amount, out _) : null;
                     if (authorization == null)
                         return Reply(request, transactionId, 0, G("GiftCardSale", new object[] { G("RspCode", 5), G("RspText", "Insufficient funds") }));
                     return Reply(request, int.Parse(authorization.Reference), 0, G("GiftCardSale", new object[] {
                         G("RspCode", authorization.Amount < amount ? 13 : 0), G("AuthCode", authorization.AuthCode),
-                        G("BalanceAmt", F(Ledger.GetAvailable(card).Value)), G("SplitTenderBalanceDueAmt", F(amount - authorization.Amount)) }));
+                        G("BalanceAmt", F(ledger.GetAvailable(card).Value)), G("SplitTenderBalanceDueAmt", F(amount - authorization.Amount)) }));
                 }
                 default:
                     return Reply(request, transactionId, 1, null);
