@@ -16,6 +16,7 @@ using Pos.Kitchen.Models;
 using Pos.Kitchen.ViewModel;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Interfaces.Models;
 using Pos.Windows.Logging;
 using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
@@ -80,10 +81,20 @@ namespace Pos.Kitchen
             services.AddSingleton<IOrderCardFactory, OrderCardFactory>();
             services.AddSingleton<ISummaryFactory, SummaryFactory>();
 
-            // One of each for the screen. Not registered: the view models whose models no part has
-            // (keyboard, application state and bump bar: IRecallOrderViewModel; summary display:
-            // ISummaryDisplayModel), with the main, display, order card and connectivity ones.
+            // One of each for the screen.
+            services.AddSingleton<IMainModel, MainModel>();
+            services.AddSingleton<IMainViewModel, MainViewModel>();
+            services.AddSingleton<ConnectivityModel>();
+            services.AddSingleton<IConnectivityModel>(provider => provider.GetRequiredService<ConnectivityModel>());
+            services.AddSingleton<IBaseConnectivityModel>(provider => provider.GetRequiredService<ConnectivityModel>());
+            services.AddSingleton<IConnectivityViewModel, ConnectivityViewModel>();
             services.AddSingleton<IApplicationStateModel, ApplicationStateModel>();
+            services.AddSingleton<IApplicationStateViewModel, ApplicationStateViewModel>();
+            services.AddSingleton<IKeyboardViewModel, KeyboardViewModel>();
+            services.AddSingleton<IRecallOrderModel, RecallOrderModel>();
+            services.AddSingleton<IRecallOrderViewModel, RecallOrderViewModel>();
+            services.AddSingleton<ISummaryDisplayModel, SummaryDisplayModel>();
+            services.AddSingleton<ISummaryDisplayViewModel, SummaryDisplayViewModel>();
             services.AddSingleton<IDialogModel, DialogModel>();
             services.AddSingleton<IDialogViewModel, DialogViewModel>();
             services.AddSingleton<IDisplayStatusBarModel, DisplayStatusBarModel>();
@@ -98,6 +109,13 @@ namespace Pos.Kitchen
             services.AddTransient<IBumpModel, BumpModel>();
             services.AddTransient<IBumpViewModel, BumpViewModel>();
             services.AddTransient<IBumpBarModel, BumpBarModel>();
+            services.AddTransient<IBumpBarViewModel, BumpBarViewModel>();
+            services.AddTransient<IOrderCardDisplayViewModel, OrderCardDisplayViewModel>();
+            services.AddTransient<IOrderCardModel, OrderCardModel>();
+            services.AddTransient<IOrderCardViewModel, OrderCardViewModel>();
+            services.AddTransient<IOrderCardRowModel, OrderCardRowModel>();
+            services.AddTransient<IOrderCardRowViewModel, OrderCardRowViewModel>();
+            services.AddTransient<ISummaryItemModel, SummaryItemModel>();
             services.AddTransient<IViewStatusBarModel, ViewStatusBarModel>();
             services.AddTransient<IViewStatusBarViewModel, ViewStatusBarViewModel>();
             services.AddTransient<IOrderCardDisplayModel, OrderCardDisplayModel>();
