@@ -1,11 +1,9 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using InStoreFrontendService.TerminalClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using Pos.Kitchen.CustomControls;
 using Pos.Kitchen.DataAccess;
 using Pos.Kitchen.Factories;
 using Pos.Kitchen.Interfaces.DataAccess;
@@ -28,8 +26,8 @@ namespace Pos.Kitchen
     /// <summary>
     /// The kitchen display program (Kitchen.exe, the process the maintenance service watches): PosApp in
     /// kitchen mode with the kitchen's models, view models and factories (120), which they resolve
-    /// through PosApp.ServiceProvider, started single-instance, with Kitchen.cfg beside it. The first
-    /// commit has no kitchen main view or main view model, so its window holds the display status bar.
+    /// through PosApp.ServiceProvider, started single-instance, with Kitchen.cfg beside it, showing
+    /// the kitchen's main view.
     /// </summary>
     public class KitchenApp : PosApp
     {
@@ -120,6 +118,8 @@ namespace Pos.Kitchen
             services.AddTransient<IViewStatusBarViewModel, ViewStatusBarViewModel>();
             services.AddTransient<IOrderCardDisplayModel, OrderCardDisplayModel>();
             services.AddTransient<IItemDisplayModel, ItemDisplayModel>();
+            services.AddTransient<IItemDisplayViewModel, ItemDisplayViewModel>();
+            services.AddTransient<IItemModel, ItemModel>();
             services.AddScoped<IItemViewModel, ItemViewModel>();
             services.AddTransient<IItemModifierModel, ItemModifierModel>();
             services.AddTransient<IItemModifierViewModel, ItemModifierViewModel>();
@@ -145,17 +145,11 @@ namespace Pos.Kitchen
             Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/Enterprise;component/Themes/Generic.xaml") });
 
             var settings = ConfigurationsProvider<KitchenClientSettings>.Instance.Load();
-            MainWindow = new Window
+            MainWindow = new MainView(ServiceProvider.GetRequiredService<IMainViewModel>(), ServiceProvider.GetRequiredService<IConnectivityViewModel>())
             {
                 Title = ApplicationName,
-                WindowStyle = WindowStyle.None,
                 WindowState = settings?.OverrideCustomSize == true ? WindowState.Normal : WindowState.Maximized,
                 Topmost = settings?.DisableTopMost != true,
-                Content = new DockPanel
-                {
-                    LastChildFill = false,
-                    Children = { new DisplayStatusBarControl { DataContext = ServiceProvider.GetRequiredService<IDisplayStatusBarViewModel>() } },
-                },
             };
             if (settings?.OverrideCustomSize == true)
             {
@@ -163,7 +157,9 @@ namespace Pos.Kitchen
                 MainWindow.Height = settings.CustomHeight;
             }
 
-            DockPanel.SetDock((UIElement)((DockPanel)MainWindow.Content).Children[0], Dock.Bottom);
+            // Once the kitchen state is read, the window is kept in front as the terminal is set up.
+            var applicationState = ServiceProvider.GetRequiredService<IApplicationStateViewModel>();
+            ServiceProvider.GetRequiredService<IMainModel>().Initialized += (sender, args) => Dispatcher.Invoke(applicationState.UpdateProperties);
             MainWindow.Show();
             SuccessfulLaunch = true;
         }

@@ -151,6 +151,34 @@ namespace Pos.Kitchen.CustomControls
 		}
 
 		/// <summary>
+		/// Takes the grid of the template and the item display view model of the DataContext: its
+		/// requests for the next and previous items page the grid, and it is told when a page is built.
+		/// </summary>
+		public override void OnApplyTemplate()
+		{
+			base.OnApplyTemplate();
+			_mainGrid = (Grid)Template.FindName("PART_MainGrid", this);
+			_itemDisplayViewModel = DataContext as IItemDisplayViewModel;
+			if (_itemDisplayViewModel != null)
+			{
+				_itemDisplayViewModel.NextItemSetRequested -= DisplayNextSetOfItems;
+				_itemDisplayViewModel.NextItemSetRequested += DisplayNextSetOfItems;
+				_itemDisplayViewModel.PreviousItemSetRequested -= DisplayPreviousSetOfItems;
+				_itemDisplayViewModel.PreviousItemSetRequested += DisplayPreviousSetOfItems;
+				PagesConstructed -= _itemDisplayViewModel.OnItemsDisplayBuilt;
+				PagesConstructed += _itemDisplayViewModel.OnItemsDisplayBuilt;
+			}
+
+			SizeChanged -= OnSizeChanged;
+			SizeChanged += OnSizeChanged;
+			_refreshPageOnHeightChanged = true;
+			if (ItemSource != null)
+			{
+				RefreshPage(true, ItemSource.Skip(ItemIndexToDisplay));
+			}
+		}
+
+		/// <summary>
 		/// Called when the item source property changes
 		/// </summary>
 		private static void ItemSourcePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)

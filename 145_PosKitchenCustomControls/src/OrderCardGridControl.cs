@@ -367,6 +367,28 @@ namespace Pos.Kitchen.CustomControls
             _initialized = true;
         }
 
+        /// <summary>
+        /// Takes the grid of the template and the display view model of the DataContext: its page
+        /// changes redraw the grid, and it is told when the pages are built.
+        /// </summary>
+        public override void OnApplyTemplate ()
+        {
+            base.OnApplyTemplate ();
+            _mainGrid = (Grid) Template.FindName ("PART_MainGrid", this);
+            _orderCardDisplayViewModel = DataContext as IOrderCardDisplayViewModel;
+            if (_orderCardDisplayViewModel != null)
+            {
+                _orderCardDisplayViewModel.PropertyChanged -= OrderCardDisplayViewModelOnPropertyChanged;
+                _orderCardDisplayViewModel.PropertyChanged += OrderCardDisplayViewModelOnPropertyChanged;
+                PagesConstructed -= _orderCardDisplayViewModel.OnOrderCardPagesBuilt;
+                PagesConstructed += _orderCardDisplayViewModel.OnOrderCardPagesBuilt;
+            }
+
+            SizeChanged -= OnSizeChanged;
+            SizeChanged += OnSizeChanged;
+            RefreshPages ();
+        }
+
         private static void ItemsSourcePropertyChanged (DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = (OrderCardGridControl) d;

@@ -72,18 +72,20 @@ namespace Pos.Kitchen.ViewModel
                 CustomWidth = _model.CustomWidth > 0 ? _model.CustomWidth : (double?)null;
                 OnPropertyChanged(nameof(IsTouchScreenEnabled));
 
-                if (PrimaryDisplayViewModel != null)
+                // The views are created once; on a later connection they read their settings again.
+                if (PrimaryDisplayViewModel == null)
                 {
-                    PrimaryDisplayViewModel.PropertyChanged -= PrimaryDisplayViewModelOnPropertyChanged;
-                    PrimaryDisplayViewModel.Dispose();
+                    PrimaryDisplayViewModel = CreateDisplayViewModel(true, _model.IsPrimaryViewLineItemMode);
+                    PrimaryDisplayViewModel.PropertyChanged += PrimaryDisplayViewModelOnPropertyChanged;
+                    SecondaryDisplayViewModel = _model.IsSplitScreenEnabled ? CreateDisplayViewModel(false, _model.IsSecondaryViewLineItemMode) : null;
+                    KeyboardViewModel.UpdateProperties(PrimaryDisplayViewModel, SecondaryDisplayViewModel);
+                }
+                else
+                {
+                    PrimaryDisplayViewModel.UpdateProperties();
+                    SecondaryDisplayViewModel?.UpdateProperties();
                 }
 
-                SecondaryDisplayViewModel?.Dispose();
-                PrimaryDisplayViewModel = CreateDisplayViewModel(true, _model.IsPrimaryViewLineItemMode);
-                PrimaryDisplayViewModel.PropertyChanged += PrimaryDisplayViewModelOnPropertyChanged;
-                SecondaryDisplayViewModel = _model.IsSplitScreenEnabled ? CreateDisplayViewModel(false, _model.IsSecondaryViewLineItemMode) : null;
-
-                KeyboardViewModel.UpdateProperties(PrimaryDisplayViewModel, SecondaryDisplayViewModel);
                 KeyIngredientSummaryViewModel.UpdateProperties();
                 StatusBarViewModel.UpdateProperties();
                 SummaryViewModel.UpdateProperties();

@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Input;
+using Pos.Kitchen.Interfaces.ViewModels;
+
+namespace Pos.Kitchen
+{
+    /// <summary>
+    /// The kitchen screen: the primary and secondary views, the display status bar, the recall
+    /// list and the order summary of the main view model; the keys pressed go to its keyboard.
+    /// </summary>
+    public partial class MainView : Window
+    {
+        public MainView(IMainViewModel mainViewModel, IConnectivityViewModel connectivityViewModel)
+        {
+            ConnectivityViewModel = connectivityViewModel;
+            InitializeComponent();
+            DataContext = mainViewModel;
+        }
+
+        /// <summary>
+        /// The connection status shown until the kitchen state has been read.
+        /// </summary>
+        public IConnectivityViewModel ConnectivityViewModel { get; }
+
+        private void OnPreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            ((IMainViewModel)DataContext).KeyboardViewModel.KeyDownCommand.Execute(e);
+        }
+    }
+}
