@@ -5,8 +5,9 @@ using Pos.Kitchen.Interfaces.ViewModels;
 namespace Pos.Kitchen
 {
     /// <summary>
-    /// The kitchen screen: the primary and secondary views, the display status bar, the recall
-    /// list and the order summary of the main view model; the keys pressed go to its keyboard.
+    /// The kitchen screen: the primary and secondary views, their bump bars on a touch screen, the
+    /// display status bar, the recall list and the order summary of the main view model; the keys
+    /// pressed go to its keyboard.
     /// </summary>
     public partial class MainView : Window
     {
