@@ -61,7 +61,16 @@ namespace Pos.Kitchen.ViewModel
         public int CurrentPageIndex { get => _currentPageIndex; private set => SetProperty(ref _currentPageIndex, value); }
         public DisplayViewType DisplayingViewType { get => _displayingViewType; set => SetProperty(ref _displayingViewType, value); }
         public int FirstItemPosition { get => _firstItemPosition; private set => SetProperty(ref _firstItemPosition, value); }
-        public bool IsActive { get => _isActive; set => SetProperty(ref _isActive, value); }
+        public bool IsActive
+        {
+            get => _isActive;
+            set
+            {
+                SetProperty(ref _isActive, value);
+                ViewStatusBarViewModel.IsViewActive = value;
+            }
+        }
+
         public bool IsItemModeEnabled => true;
         public bool IsPrimaryView { get; private set; }
         public bool IsSplitScreenEnabled { get => _isSplitScreenEnabled; private set => SetProperty(ref _isSplitScreenEnabled, value); }
@@ -83,6 +92,7 @@ namespace Pos.Kitchen.ViewModel
             IsPrimaryView = isPrimary;
             Orientation = orientation;
             IsActive = isPrimary;
+            ViewStatusBarViewModel.Initialize(isPrimary, orientation);
             DisplayingViewType = DisplayViewType.ItemView;
             UpdateProperties();
             Show = isPrimary || IsSplitScreenEnabled;
@@ -92,7 +102,6 @@ namespace Pos.Kitchen.ViewModel
             BumpBarViewModel.PropertyChanged += BumpBarViewModelOnPropertyChanged;
             BumpBarViewModel.NextPageRequested += BumpBarViewModelOnNextPageRequested;
             BumpBarViewModel.PreviousPageRequested += BumpBarViewModelOnPreviousPageRequested;
-            ViewStatusBarViewModel.Initialize(isPrimary, orientation);
         }
 
         /// <summary>
