@@ -6,8 +6,8 @@ namespace Pos.Kitchen
 {
     /// <summary>
     /// The kitchen screen: the primary and secondary views, their bump bars on a touch screen, the
-    /// display status bar, the recall list, the order summary and the dialog of the main view
-    /// model; the keys pressed go to its keyboard.
+    /// display status bar, the key-ingredient summary, the recall list, the order summary and the
+    /// dialog of the main view model; the keys pressed go to its keyboard.
     /// </summary>
     public partial class MainView : Window
     {
