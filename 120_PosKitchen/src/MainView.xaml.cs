@@ -25,7 +25,12 @@ namespace Pos.Kitchen
 
         private void OnPreviewKeyDown(object sender, KeyEventArgs e)
         {
-            ((IMainViewModel)DataContext).KeyboardViewModel.KeyDownCommand.Execute(e);
+            // The keys are set up with the views, once the kitchen state has been read.
+            var mainViewModel = (IMainViewModel)DataContext;
+            if (mainViewModel.PrimaryDisplayViewModel != null)
+            {
+                mainViewModel.KeyboardViewModel.KeyDownCommand.Execute(e);
+            }
         }
     }
 }
