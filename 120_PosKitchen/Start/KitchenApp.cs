@@ -1,11 +1,9 @@
 using System;
 using System.Windows;
-using System.Windows.Controls;
 using InStoreFrontendService.TerminalClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using Pos.Kitchen.CustomControls;
 using Pos.Kitchen.DataAccess;
 using Pos.Kitchen.Factories;
 using Pos.Kitchen.Interfaces.DataAccess;
@@ -16,6 +14,7 @@ using Pos.Kitchen.Models;
 using Pos.Kitchen.ViewModel;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Interfaces.Models;
 using Pos.Windows.Logging;
 using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
@@ -27,8 +26,8 @@ namespace Pos.Kitchen
     /// <summary>
     /// The kitchen display program (Kitchen.exe, the process the maintenance service watches): PosApp in
     /// kitchen mode with the kitchen's models, view models and factories (120), which they resolve
-    /// through PosApp.ServiceProvider, started single-instance, with Kitchen.cfg beside it. The first
-    /// commit has no kitchen main view or main view model, so its window holds the display status bar.
+    /// through PosApp.ServiceProvider, started single-instance, with Kitchen.cfg beside it, showing
+    /// the kitchen's main view.
     /// </summary>
     public class KitchenApp : PosApp
     {
@@ -80,10 +79,20 @@ namespace Pos.Kitchen
             services.AddSingleton<IOrderCardFactory, OrderCardFactory>();
             services.AddSingleton<ISummaryFactory, SummaryFactory>();
 
-            // One of each for the screen. Not registered: the view models whose models no part has
-            // (keyboard, application state and bump bar: IRecallOrderViewModel; summary display:
-            // ISummaryDisplayModel), with the main, display, order card and connectivity ones.
+            // One of each for the screen.
+            services.AddSingleton<IMainModel, MainModel>();
+            services.AddSingleton<IMainViewModel, MainViewModel>();
+            services.AddSingleton<ConnectivityModel>();
+            services.AddSingleton<IConnectivityModel>(provider => provider.GetRequiredService<ConnectivityModel>());
+            services.AddSingleton<IBaseConnectivityModel>(provider => provider.GetRequiredService<ConnectivityModel>());
+            services.AddSingleton<IConnectivityViewModel, ConnectivityViewModel>();
             services.AddSingleton<IApplicationStateModel, ApplicationStateModel>();
+            services.AddSingleton<IApplicationStateViewModel, ApplicationStateViewModel>();
+            services.AddSingleton<IKeyboardViewModel, KeyboardViewModel>();
+            services.AddSingleton<IRecallOrderModel, RecallOrderModel>();
+            services.AddSingleton<IRecallOrderViewModel, RecallOrderViewModel>();
+            services.AddSingleton<ISummaryDisplayModel, SummaryDisplayModel>();
+            services.AddSingleton<ISummaryDisplayViewModel, SummaryDisplayViewModel>();
             services.AddSingleton<IDialogModel, DialogModel>();
             services.AddSingleton<IDialogViewModel, DialogViewModel>();
             services.AddSingleton<IDisplayStatusBarModel, DisplayStatusBarModel>();
@@ -98,10 +107,19 @@ namespace Pos.Kitchen
             services.AddTransient<IBumpModel, BumpModel>();
             services.AddTransient<IBumpViewModel, BumpViewModel>();
             services.AddTransient<IBumpBarModel, BumpBarModel>();
+            services.AddTransient<IBumpBarViewModel, BumpBarViewModel>();
+            services.AddTransient<IOrderCardDisplayViewModel, OrderCardDisplayViewModel>();
+            services.AddTransient<IOrderCardModel, OrderCardModel>();
+            services.AddTransient<IOrderCardViewModel, OrderCardViewModel>();
+            services.AddTransient<IOrderCardRowModel, OrderCardRowModel>();
+            services.AddTransient<IOrderCardRowViewModel, OrderCardRowViewModel>();
+            services.AddTransient<ISummaryItemModel, SummaryItemModel>();
             services.AddTransient<IViewStatusBarModel, ViewStatusBarModel>();
             services.AddTransient<IViewStatusBarViewModel, ViewStatusBarViewModel>();
             services.AddTransient<IOrderCardDisplayModel, OrderCardDisplayModel>();
             services.AddTransient<IItemDisplayModel, ItemDisplayModel>();
+            services.AddTransient<IItemDisplayViewModel, ItemDisplayViewModel>();
+            services.AddTransient<IItemModel, ItemModel>();
             services.AddScoped<IItemViewModel, ItemViewModel>();
             services.AddTransient<IItemModifierModel, ItemModifierModel>();
             services.AddTransient<IItemModifierViewModel, ItemModifierViewModel>();
@@ -127,17 +145,11 @@ namespace Pos.Kitchen
             Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/Enterprise;component/Themes/Generic.xaml") });
 
             var settings = ConfigurationsProvider<KitchenClientSettings>.Instance.Load();
-            MainWindow = new Window
+            MainWindow = new MainView(ServiceProvider.GetRequiredService<IMainViewModel>(), ServiceProvider.GetRequiredService<IConnectivityViewModel>())
             {
                 Title = ApplicationName,
-                WindowStyle = WindowStyle.None,
                 WindowState = settings?.OverrideCustomSize == true ? WindowState.Normal : WindowState.Maximized,
                 Topmost = settings?.DisableTopMost != true,
-                Content = new DockPanel
-                {
-                    LastChildFill = false,
-                    Children = { new DisplayStatusBarControl { DataContext = ServiceProvider.GetRequiredService<IDisplayStatusBarViewModel>() } },
-                },
             };
             if (settings?.OverrideCustomSize == true)
             {
@@ -145,7 +157,9 @@ namespace Pos.Kitchen
                 MainWindow.Height = settings.CustomHeight;
             }
 
-            DockPanel.SetDock((UIElement)((DockPanel)MainWindow.Content).Children[0], Dock.Bottom);
+            // Once the kitchen state is read, the window is kept in front as the terminal is set up.
+            var applicationState = ServiceProvider.GetRequiredService<IApplicationStateViewModel>();
+            ServiceProvider.GetRequiredService<IMainModel>().Initialized += (sender, args) => Dispatcher.Invoke(applicationState.UpdateProperties);
             MainWindow.Show();
             SuccessfulLaunch = true;
         }
