@@ -340,6 +340,21 @@ namespace Pos.Windows
         }
 
         /// <summary>
+        /// Retrieves the group settings for a given version; null when the request did not complete.
+        /// </summary>
+        public Pos.InStoreClientService.Data.GroupSettings GetGroupSettings(int version)
+        {
+            Pos.InStoreClientService.Data.GroupSettings groupSettings = null;
+            this.ExceptionProtect(() =>
+            {
+                groupSettings = MakeRequest<GetGroupSettingsRequest, Pos.InStoreClientService.Data.GroupSettings>(
+                    r => PosService.GetGroupSettings(r, 60000), new GetGroupSettingsRequest(version)); // 1 min
+            });
+
+            return groupSettings;
+        }
+
+        /// <summary>
         /// Gets the group domain from the cloud.
         /// </summary>
         /// <param name="domainTerminalId">The domain terminal id.</param>
