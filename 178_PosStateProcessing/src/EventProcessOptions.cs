@@ -13,6 +13,8 @@ namespace Pos.State.Processing
         FromLoad = 1 << 0,
         FromSync = 1 << 1,
         StatusChanged = 1 << 2,
-        Reprocessing = 1 << 3
+        Reprocessing = 1 << 3,
+        // events replayed by an import; the window application service skips settings reloads for them
+        Importing = 1 << 4
     }
 }

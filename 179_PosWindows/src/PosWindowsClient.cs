@@ -54,6 +54,16 @@ namespace Pos.Windows
 
         public event EventHandler OnGroupSettingsChanged;
 
+        /// <summary>
+        /// Raised when the location's settings were published.
+        /// </summary>
+        public event EventHandler SettingsChanged;
+
+        /// <summary>
+        /// Raised with a published changeset and whether it came from another source than the data server.
+        /// </summary>
+        public event Action<Pos.Settings.Changes.Changeset, bool> ChangesetPublished;
+
         public IBaseConnectivityModel ConnectivityViewModel { get; }
 
         public object ConnectionLock { get; } = new object();
@@ -97,6 +107,16 @@ namespace Pos.Windows
         public void PublishStateEvent(EventBase evt, EventProcessOptions options, IState preModifiedState)
         {
             EventProcessed?.Invoke(this, new PosEventArgs(evt, options, preModifiedState));
+        }
+
+        public virtual void OnSettingsChanged()
+        {
+            SettingsChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void OnChangesetPublished(Pos.Settings.Changes.Changeset changeset, bool notFromDataServer)
+        {
+            ChangesetPublished?.Invoke(changeset, notFromDataServer);
         }
 
         public void RaiseGroupSettingsChanged()

@@ -8,6 +8,7 @@ using Syrator;
 using Syrator.Services;
 using Pos.State;
 using Pos.State.Events;
+using Pos.InStoreClientService.Data;
 using Pos.State.Processing;
 using Pos.Windows.Interfaces;
 using Microsoft.Extensions.DependencyInjection;
@@ -43,8 +44,8 @@ namespace Pos.Windows.Service
                 // The event time is trusted only when the event came from the primary connection's
                 // own server type. Because && binds tighter than ||, the CurrentTerminalId check
                 // applies only to the InStore case.
-                if (primaryServerType == ServerType.Data && evt.Source == EventSource.Data ||
-                    primaryServerType == ServerType.InStore && evt.Source == EventSource.InStore
+                if (primaryServerType == ServerType.Service && evt.Source == EventSource.Data ||
+                    primaryServerType == ServerType.InStoreApi && evt.Source == EventSource.InStore
                                                                   && ClientInterface.CurrentTerminalId != evt.Source)
                 {
                     ProcessServerTime(evt.Created);
@@ -53,10 +54,10 @@ namespace Pos.Windows.Service
 
             switch (evt.Type)
             {
-                case Event.EODStarted:
+                case Event.EodBegun:
                     PosApp.ServiceProvider.GetService<IEndOfDayService>().OnStarted(evt.TerminalId);
                     break;
-                case Event.EODCompleted:
+                case Event.EodCompleted:
                     var endOfDayService = PosApp.ServiceProvider.GetService<IEndOfDayService>();
                     if (evt is EODCompleteEvent eodCompleteEvent && eodCompleteEvent.Succeeded)
                     {
@@ -72,7 +73,7 @@ namespace Pos.Windows.Service
                         endOfDayService.OnFailed(evt.TerminalId);
                     }
                     break;
-                case Event.SettingsChanged:
+                case Event.SettingsPublished:
                     // Settings and changeset events replayed during an import do not trigger
                     // reloads.
                     if (!options.HasFlag(EventProcessOptions.Importing))
@@ -89,7 +90,7 @@ namespace Pos.Windows.Service
                         Client.OnChangesetPublished(changesetPublishedEvent.Changeset, changesetPublishedEvent.Source != EventSource.Data);
                     }
                     break;
-                case Event.RestartTerminals:
+                case Event.TerminalsRestarted:
                     var restartTerminalsEvent = (RestartTerminalsEvent)evt;
                     // A null or empty terminal list means every terminal restarts.
                     if (restartTerminalsEvent.TerminalIds.IsNullOrEmpty() ||
@@ -110,7 +111,7 @@ namespace Pos.Windows.Service
                     }
 
                     break;
-                case Event.ChangeServerEndpoint:
+                case Event.ServerEndpointChanged:
                     var serverEndpointChangeEvent = (ChangeServerEndpointEvent)evt;
                     // The master register does not change its own server endpoint.
                     if (!Client.IsMaster)
