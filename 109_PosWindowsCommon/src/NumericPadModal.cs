@@ -67,6 +67,9 @@ namespace Pos.Windows.Common
 
         public bool AllowMsr { get; set; }
 
+        /// <summary>Accepts only an amount that the location's payment rounding leaves unchanged.</summary>
+        public bool EnforceRounding { get; set; }
+
         /// <summary>The fingerprint read while the pad was open, if any.</summary>
         public byte[] Sample { get; private set; }
 
@@ -129,10 +132,20 @@ namespace Pos.Windows.Common
         private void Accept()
         {
             // An entry outside MinRange..MaxRange keeps the pad open.
-            if (NumericPad.IsInRange)
+            if (NumericPad.IsInRange && (!EnforceRounding || IsRounded()))
             {
                 DialogResult = true;
             }
+        }
+
+        private bool IsRounded()
+        {
+            decimal value;
+            if (!decimal.TryParse(NumericPad.Value, out value))
+            {
+                return true;
+            }
+            return Pos.State.Ordering.PaymentHelper.RoundValue(value, PosWindowsClient.ClientInterface.Settings.Options.Payment.Rounding) == value;
         }
     }
 }
