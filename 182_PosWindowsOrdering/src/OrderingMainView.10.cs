@@ -299,8 +299,8 @@ namespace Pos.Windows.Ordering
             // once the window is loaded. That is why this runs in OnLoaded and not in the
             // constructor.
             System.Windows.Interop.HwndSource hwndSourceFromHwnd = System.Windows.Interop.HwndSource.FromHwnd((new System.Windows.Interop.WindowInteropHelper(this)).Handle);
-            hwndSourceFromHwnd.AddHook(new System.Windows.Interop.HwndSourceHook(base.WndProc));
-            base.RegisterHandle(hwndSourceFromHwnd.Handle);
+            hwndSourceFromHwnd.AddHook(new System.Windows.Interop.HwndSourceHook(this.WndProc));
+            this.RegisterHandle(hwndSourceFromHwnd.Handle);
             CallerIdManager.Initialize();
             this.InitializeCardReader();
             this.InitializeBarCodeReader();
@@ -331,13 +331,13 @@ namespace Pos.Windows.Ordering
                 // alive for as long as the client instance holds the handler.
                 PosWindowsClient.Instance.OnGroupSettingsChanged += new EventHandler((object a, EventArgs c) => this.InitializeTokenization());
             }
-            base.StartInactivityTimer();
+            this.StartInactivityTimer();
             // _needsInitialization must be set before RefreshUI so that this first refresh does
             // the full setup. The timer is restarted afterwards because a slow refresh may already
             // have used up part of the inactivity window.
             this._needsInitialization = true;
             this.RefreshUI();
-            base.StartInactivityTimer();
+            this.StartInactivityTimer();
             if (clientInterface.Options.CustomerDisplay.Graphical.Enabled && !this.DisableVideoDisplaySupport)
             {
                 this._customerDisplayWindow = new CustomerDisplayWindow(clientInterface);
@@ -399,7 +399,7 @@ namespace Pos.Windows.Ordering
 
         private void OnMainWindowClosed(object sender, EventArgs e)
         {
-            base.StopInactivityTimer(true);
+            this.StopInactivityTimer(true);
             // This unsubscribes the close-order handler so that a payment event arriving after the
             // window closes can't call CloseOrder.
             this._paymentDeviceEventListener.OnPaymentSuccessEventReceived -= new EventHandler<string>(this.PaymentDeviceEventListener_CloseOrderEventReceived);
@@ -447,7 +447,7 @@ namespace Pos.Windows.Ordering
             // The timer is stopped before the drawer check. If the close-drawer prompt is up, the
             // timer stays stopped and ProcessCashDrawerStatus restarts it once the prompt is
             // dismissed.
-            base.StopInactivityTimer(false);
+            this.StopInactivityTimer(false);
             if (this.IsCloseDrawerWindowVisible())
             {
                 this.Logger.LogDebug("Inactivity: CloseDrawerWindow is visible stop inactivity timer and stop closing child windows");
@@ -677,17 +677,17 @@ namespace Pos.Windows.Ordering
         private void ProcessCashDrawerStatus(ICashDrawerStatusChange data)
         {
             // Only a compulsory drawer reporting Closed shows the prompt.
-            if (data.IsCompulsory && data.Status == DrawerStatus.Closed)
+            if (data.IsCompulsory && data.Status == (int)Syrator.Hardware.CashDrawerStatus.Closed)
             {
                 // The inactivity timer is paused while the modal prompt is open, so the
                 // screensaver never covers a pending close-drawer request.
-                base.StopInactivityTimer(true);
+                this.StopInactivityTimer(true);
                 (new CloseDrawerWindow()
                 {
                     Owner = this,
                     Message = UserMessages.CloseCashDrawer
                 }).ShowDialog();
-                base.StartInactivityTimer();
+                this.StartInactivityTimer();
             }
         }
 

@@ -22,6 +22,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
+using Pos.Windows.Ordering.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;

@@ -336,7 +336,7 @@ namespace Pos.Windows.Ordering
                 if (!order.Training)
                 {
                     Till till;
-                    if (!OrderingFunctionHelper.GetEmployeeTill(Enums.EmployeeTillOptions.CreateIfNecessary, out till)) return;
+                    if (!OrderingFunctionHelper.GetEmployeeTill(Enums.EmployeeTillOptions.CreateTillIfNeeded, out till)) return;
                     tillNumber = till.Number;
 
                     var job = clientInterface.CurrentEmployeeCurrentJob;

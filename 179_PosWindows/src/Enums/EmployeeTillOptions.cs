@@ -48,6 +48,12 @@ namespace Pos.Windows.Enums
         CannotBeAssignedToAnotherCashDrawer = 256,
         CannotBeAssignedToAnotherTill = 512,
         DoNotUseCashDrawerForTillValidation = 1024,
-        AllowTillNumberAndUseTillAdapter = 2048
+        AllowTillNumberAndUseTillAdapter = 2048,
+        Change = 4096,
+        Credit = 8192,
+        CurrentOnly = 16384,
+        OnlyIfEmployeeTillsAreNotUsed = 32768,
+        ScreenCaption = 65536,
+        VerifyAll = 131072
     }
 }

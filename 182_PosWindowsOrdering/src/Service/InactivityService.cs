@@ -14,6 +14,6 @@ internal class InactivityService : IInactivityService
 
 	public void StopTimer()
 	{
-		OrderingMainView.Instance?.StopInactivityTimer(resetForegroundWindow: true);
+		OrderingMainView.Instance?.StopInactivityTimer(unhookActivity: true);
 	}
 }
