@@ -184,17 +184,18 @@ namespace Pos
         [XmlSerializeDefault("false")]
         public bool IndicateTrainingModeOnKitchenChits { get; set; }
 
-        public int GetCurrentScreenId (bool preferDefaultScreen = false)
+        public int GetCurrentScreenId (bool preferDefaultScreen = false, bool allowDefaultScreenId = true)
         {
             var scheduledScreen = DefaultScreenScheduleItemHelper.GetScheduledScreen(this.DefaultScreenScheduleItems);
             // The first non-zero of three candidates wins: a scheduled screen, then the preferred
             // of DefaultScreenId and OrderScreenId, then the other. With no schedule match,
             // OrderScreenId 12 and DefaultScreenId 5, the result is 12, or 5 when
-            // preferDefaultScreen is true. If all three are zero the result is 0.
+            // preferDefaultScreen is true. If all three are zero the result is 0. Without
+            // allowDefaultScreenId, DefaultScreenId is never the fallback.
             return new int[] {
                 scheduledScreen?.DefaultScreenId ?? 0,
                 preferDefaultScreen ? DefaultScreenId : OrderScreenId,
-                preferDefaultScreen ? OrderScreenId : DefaultScreenId
+                preferDefaultScreen ? OrderScreenId : (allowDefaultScreenId ? DefaultScreenId : 0)
             }.FirstOrDefault(x => x != 0);
         }
 

@@ -13,6 +13,9 @@ namespace Pos
         [XmlSerializeDefault("true")]
         public bool IsActive { get; set; }
 
+        /// <summary>Picked on the terminal's table screen; not part of the settings data.</summary>
+        public bool Selected { get; set; }
+
         [XmlSerializeDefault("0")]
         public int Capacity { get; set; }
 

@@ -733,7 +733,7 @@ namespace Pos.Windows
         }
 
         /// <inheritdoc cref="IClientInterface"/>
-        public long NewTab(string name, int guestCount)
+        public long NewTab(string name = "", int guestCount = 0)
         {
             NewTabReply reply = null;
             long partyId = 0;

@@ -131,9 +131,9 @@ namespace Pos.Windows
             sbyte person,
             OrderItemModifiers modifiers,
             DeferredModifiers defferedModifiers,
-            int compositeOrderItemId,
-            int compositeComponentId,
-            string cardNumber,
+            int compositeOrderItemId = 0,
+            int compositeComponentId = 0,
+            string cardNumber = "",
             int menuItemId = 0,
             NameValuePairs additionalData = null)
         {
@@ -373,7 +373,7 @@ namespace Pos.Windows
         }
 
         [JobDependentOption(JobType.Authorized)]
-        public void ReleaseItems(int invokedByEmployeeId, long orderId, bool allItems, bool sendOnRelease)
+        public void ReleaseItems(int invokedByEmployeeId, long orderId, bool allItems, bool sendOnRelease = false)
         {
             var request = new ReleaseItemsRequest(invokedByEmployeeId, orderId, allItems, sendOnRelease);
             ExceptionProtect(() => MakeRequest(r => PosService.ReleaseItems(r, 60000), request));

@@ -129,7 +129,7 @@ namespace Pos.Windows.Ordering
                 // Deleted and inactive tables are excluded. Buttons are grouped by section name
                 // when the section exists.
                 foreach (Table sortedTable in TableHelper.SortTables((from t in ((Pos.Settings.LocationSettings)clientInterface).Tables.Values
-                                                                      where !t.IsDeleted && t.Active
+                                                                      where !t.IsDeleted && t.IsActive
                                                                       select t).ToList()))
                 {
                     ButtonChoice buttonChoice = new ButtonChoice();
@@ -391,7 +391,7 @@ namespace Pos.Windows.Ordering
             foreach (OrderConfirmationDisplayOptions orderConfirmationDisplayOption in orderConfirmationDisplaySettings)
             {
                 Syrator.Hardware.Interfaces.IOrderConfirmationDisplay orderConfirmationDisplay = Syrator.Hardware.OrderConfirmationDisplayFactory.GetOrderConfirmationDisplay(base.Settings, orderConfirmationDisplayOption);
-                this.OrderingClient.OrderConfirmationDisplayDevices.Add(orderConfirmationDisplay);
+                OrderingClient.OrderConfirmationDisplayDevices.Add(orderConfirmationDisplay);
                 InStoreOrderConfirmationDisplay inStoreOrderConfirmationDisplay = new InStoreOrderConfirmationDisplay(PosWindowsClient.ClientInterface, orderConfirmationDisplay);
                 this.InStoreOrderConfirmationDisplays.Add(inStoreOrderConfirmationDisplay);
             }

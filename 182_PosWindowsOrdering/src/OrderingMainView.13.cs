@@ -674,7 +674,7 @@ namespace Pos.Windows.Ordering
             return true;
         }
 
-        public bool VerifyCurrentOrder(bool createNew = false)
+        public bool VerifyCurrentOrder(bool createNew = false, bool showMessageWithoutOrder = true)
         {
             // With createNew, a missing order is replaced by a new one and true is returned
             // without re-checking that creation worked.
@@ -686,7 +686,10 @@ namespace Pos.Windows.Ordering
                 }
                 else
                 {
-                    PosClientMessageBox.Show(Pos.Windows.Resources.UserMessages.NoCurrentOrder);
+                    if (showMessageWithoutOrder)
+                    {
+                        PosClientMessageBox.Show(Pos.Windows.Resources.UserMessages.NoCurrentOrder);
+                    }
                     return false;
                 }
             }

@@ -821,7 +821,7 @@ namespace Pos.Windows.Ordering
         /// close. IsOrderClosing is true only while CloseOrderTask runs, and the finally block
         /// resets it even if the task throws.
         /// </summary>
-        public void CloseOrder(bool promptReceipt, bool printReceipt, bool electronicReceipt, bool showChangeDue)
+        public void CloseOrder(bool promptReceipt, bool printReceipt, bool electronicReceipt, bool showChangeDue = false)
         {
             if (OrderController.GetCurrent() == null)
             {

@@ -424,7 +424,7 @@ namespace Pos.Windows.Ordering
 
 				// Quantity and person are reset only after the new order has actually been
 				// created.
-				if (OrderController.CreateNew(supressErrorMessage: supressErrorMessage, isLoggingIn: isLoggingIn))
+				if (OrderController.CreateNew(supressErrorMessage, isLoggingIn: isLoggingIn))
 				{
 					TryClaimingOnlyOrderConfirmationDisplay();
 

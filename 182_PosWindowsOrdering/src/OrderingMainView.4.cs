@@ -329,7 +329,7 @@ public partial class OrderingMainView :
     TryClaimingOnlyOrderConfirmationDisplay();
   }
 
-  private void PaymentDevice(string parametersText, decimal? amount)
+  private void PaymentDevice(string parametersText, decimal? amount = null)
   {
     if (HasDeferredOrderItems)
     {

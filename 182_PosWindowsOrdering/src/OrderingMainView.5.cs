@@ -119,7 +119,7 @@ namespace Pos.Windows.Ordering
                 // selection moves up to the whole combo.
                 OrderItem orderItem = currentOrder.GetOrderItemById(parentItem.CompositeOrderItemId, 50.0160m);
                 OrderList.DeselectOrderItem(parentItem);
-                OrderList.SelectOrderItem(orderItem, select: true);
+                OrderList.SelectOrderItem(orderItem, true);
             }
             _lastFunctionResult = FunctionResult.Success;
         }

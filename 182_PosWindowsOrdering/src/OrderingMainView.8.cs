@@ -676,7 +676,7 @@ namespace Pos.Windows.Ordering
                 // answers given then decide the print and email receipts.
                 if (_isPromptedForReceipt)
                 {
-                    this.CloseOrder(printReceipt: false, printReceiptOnClose: _printReceiptOnClose, electronicReceiptOnClose: _electronicReceiptOnClose, lane.ShowChangeDueOnClose);
+                    this.CloseOrder(false, _printReceiptOnClose, _electronicReceiptOnClose, lane.ShowChangeDueOnClose);
                 }
                 else
                 {
