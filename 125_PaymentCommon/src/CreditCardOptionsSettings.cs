@@ -11,6 +11,7 @@ namespace Payment.Common
         public bool EnableStoredCreditCards { get; set; }
         public bool FailTransactionsOnCvvMismatch { get; set; }
         public bool FailTransactionsOnZipMismatch { get; set; }
+        public bool AllowUnsolicitedSwipes { get; set; }
         public bool ShowCardWindowOnUnsolicitedSwipe { get; set; }
         public decimal SignatureRequiredCeiling { get; set; }
     }

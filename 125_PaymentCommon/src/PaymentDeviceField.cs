@@ -471,6 +471,8 @@ namespace Payment.Common
         VendorId,
         VerificationMethod,
         VoidAmount,
-        VoidCount
+        VoidCount,
+        RetailLineItemRefundQuantities,
+        PaymentLoyaltyPointsAvailableBeforeClose
     }
 }

@@ -846,6 +846,7 @@ namespace Pos {
 		Activation,
 		Reload,
 		Time,
+		VirtualProductCard,
 	}
 
 	#endregion

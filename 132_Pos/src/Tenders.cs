@@ -36,6 +36,19 @@ namespace Pos
             return GetCashTender()?.Id ?? 0;
         }
 
+        /// <summary>
+        /// The first active, not deleted tender of the card type; null when there is none.
+        /// </summary>
+        public Tender GetByCardType(Syrator.Credit.CardType cardType)
+        {
+            foreach (Tender tender in Values)
+            {
+                if (tender.CardType == cardType && tender.Active && !tender.IsDeleted)
+                    return tender;
+            }
+            return null;
+        }
+
         void ISerialize.Read(IReader reader)
         {
             int count = reader.ReadInt32();

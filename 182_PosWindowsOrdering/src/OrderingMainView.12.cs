@@ -218,7 +218,7 @@ namespace Pos.Windows.Ordering
             // ShouldInterceptTenderForExternalPayment excludes them.
             if (ShouldInterceptTenderForExternalPayment(order, TenderType.CreditCard))
             {
-                var result = PosClientMessageBox.Show(UserMessages.RedirectingToTenderWithLevelUp, MessageBoxButtonType.OKCancelHelp);
+                var result = PosClientMessageBox.Show(UserMessages.RedirectingToTenderWithLevelUp, MessageBoxButtonType.OKCancel);
                 if (result == MessageBoxResult.OK)
                 {
                     Tender(tender.Id, order.Balance, true);

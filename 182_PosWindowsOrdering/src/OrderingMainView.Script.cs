@@ -653,7 +653,7 @@ namespace Pos.Windows.Ordering
             {
                 // Only LoyaltyException is handled here. Success is never set explicitly, so
                 // _lastFunctionResult keeps whatever ProcessLoyaltyCard leaves.
-                ProcessLoyaltyCard(barcodeEntry, order, true, CustomerIdentificationMethod.None);
+                ProcessLoyaltyCard(barcodeEntry, order, true, CustomerIdentificationMethod.Unknown);
             }
             catch (Loyalty.Core.LoyaltyException ex)
             {

@@ -342,7 +342,7 @@ namespace Pos.Windows.Ordering
                                         nextItemSize.ItemId);
                                 }
                             }
-                            else if (_direction == ChangeItemSizeDirection.MakeLarger && i < itemSizes.Length - 1)
+                            else if (_direction == ChangeItemSizeDirection.Up && i < itemSizes.Length - 1)
                             {
                                 // go to the largest size
                                 var nextItemSize = itemSizes[itemSizes.Length - 1];

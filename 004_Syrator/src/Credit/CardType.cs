@@ -38,5 +38,6 @@ namespace Syrator.Credit
         InstaPayment = 15,
         // named by 044's PAX driver (the terminal's card type text)
         RevolutionCard = 16,
+        FutureOrderDeposit = 17,
     }
 }

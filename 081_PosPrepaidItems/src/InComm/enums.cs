@@ -24,6 +24,7 @@ namespace Pos.PrepaidItems.InComm
         TransactionId,
         Upc,
         // carried from a preauthorization's request into its result by the prepaid item window (182)
-        CrrKeyPin
+        CrrKeyPin,
+        Description
     };
 }

@@ -46,6 +46,8 @@ namespace Pos.Settings.Layout.Buttons.Parameters
     /// <summary>
     /// Get a gift card tender.
     /// </summary>
-    GetGiftCardTender
+    GetGiftCardTender,
+    UpdateOrder,
+    DisplayItems
   }
 }
