@@ -101,7 +101,7 @@ namespace Pos
 			}
 		}
 
-		public static Decimal Round(Decimal value, RoundingMethod method = RoundingMethod.Nearest, Int32 scale = 2)
+		public static Decimal Round(this Decimal value, RoundingMethod method = RoundingMethod.Nearest, Int32 scale = 2)
 		{
 			// If the value is zero then no point continuing, and the result will be zero anyway so quit early.
 			if (value == 0M)

@@ -28,6 +28,13 @@ namespace Pos
         [XmlSerializeIgnore]
         public Panels Panels { get; } = new Panels();
 
+        /// <summary>
+        /// The screen's background picture, drawn behind its panels; the stored screen data holds
+        /// none, so it stays null unless a caller sets it.
+        /// </summary>
+        [XmlSerializeIgnore]
+        public BitmapInfo BackgroundImage { get; set; }
+
         public Screen()
         {
             BackgroundColor = new ColorInfo();
@@ -38,6 +45,15 @@ namespace Pos
         public void AddPanel(Panel panel)
         {
             Panels.Add(panel.Id, panel);
+        }
+
+        /// <summary>
+        /// The panel of that id among the screen's panels; null when the screen holds none.
+        /// </summary>
+        public Panel GetPanelByUid(int panelId)
+        {
+            Panel panel;
+            return Panels.TryGetValue(panelId, out panel) ? panel : null;
         }
 
         protected override void Read(IReader reader)

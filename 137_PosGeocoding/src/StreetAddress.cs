@@ -12,5 +12,20 @@ namespace Pos.Geocoding
         public string StateProvince { get; set; }
 
         public string PostalCode { get; set; }
+
+        /// <summary>
+        /// A customer's address as the ordering screens hand it to the provider (182 passes
+        /// CustomerAddress): both street lines, city, state and postal code.
+        /// </summary>
+        public static implicit operator StreetAddress(Pos.CustomerAddress address)
+        {
+            return address == null ? null : new StreetAddress
+            {
+                Address = ((address.Address1 ?? string.Empty) + " " + (address.Address2 ?? string.Empty)).Trim(),
+                City = address.City,
+                StateProvince = address.State,
+                PostalCode = address.PostalCode
+            };
+        }
     }
 }

@@ -715,6 +715,12 @@ namespace Pos.Windows
         /// <param name="source">          Identifies the <see cref="DiscountSource" />.</param>
         /// <param name="externalLoyaltyAccount">The external loyalty account.</param>
         /// <returns>OrderDiscount instance.</returns>
+        /// <summary>A discount for no particular employee, with no loyalty award or external account.</summary>
+        public int ApplyDiscount(long orderId, int discountId, decimal amount, decimal percent, IdList orderItemIds, string name, Guid customerId, int approverEmployeeId, DiscountSource discountSource)
+        {
+            return ApplyDiscount(orderId, discountId, amount, percent, orderItemIds, name, customerId, approverEmployeeId, 0, 0, discountSource, null);
+        }
+
         public int ApplyDiscount(long orderId, int discountId, decimal amount, decimal percent, IdList orderItemIds, string name, Guid customerId, int approverEmployeeId, int forEmployeeId, int loyaltyAwardId, DiscountSource source, string externalLoyaltyAccount)
         {
             ApplyDiscountReply reply = null;

@@ -54,7 +54,7 @@ namespace Pos.Windows.Ordering
         /// Initializes a new instance of the <see cref="EditCustomer"/> class.
         /// </summary>
         /// <param name="customer">The customer.</param>
-        public EditCustomer(Customer customer)
+        public EditCustomer(Customer customer = null)
         {
             // The window owns one tokenization service and one customer-display controller for its
             // lifetime; stored credit cards are tokenized and deleted through the same service

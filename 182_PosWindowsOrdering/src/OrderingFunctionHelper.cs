@@ -1785,7 +1785,7 @@ namespace Pos.Windows.Ordering
             return false;
         }
 
-        internal static bool ModifyOrderItem(Order order, int orderItemId, int modifierId, bool allowDeferredModifiers)
+        internal static bool ModifyOrderItem(Order order, int orderItemId, int modifierId, bool allowDeferredModifiers = false)
         {
             var result = false;
             var clientInterface = PosWindowsClient.ClientInterface;

@@ -280,7 +280,7 @@ namespace Pos.Windows.Ordering
                 SetLastFunctionResult(FunctionResult.Success);
             }
 
-            private bool AddSelectedModifierToModifierDetails(OrderItem selectedOrderItem, int modifierCodeId, bool includedOnly, int? modifierGroupId = null, Item modifierItem = null)
+            private bool AddSelectedModifierToModifierDetails(OrderItem selectedOrderItem, int modifierCodeId, bool includedOnly = false, int? modifierGroupId = null, Item modifierItem = null)
             {
                 modifierItem = modifierItem ?? _modifierItem;
 
@@ -411,7 +411,7 @@ namespace Pos.Windows.Ordering
             {
                 // A modifier whose code type is No counts as a removal already on the item. Its
                 // presence makes this method return false.
-                var doesOrderItemHasExistingModifiersWithCodeTypeNo = selectedOrderItem.Modifiers.Where(x => x.ModifierCodeType == ModCodeType.No).Any();
+                var doesOrderItemHasExistingModifiersWithCodeTypeNo = selectedOrderItem.Modifiers.Where(x => Settings.ModifierCodes.GetById(x.ModifierCodeId)?.Type == ModCodeType.No).Any();
                 var client = PosWindowsClient.ClientInterface;
                 var containsPlainModifier = selectedOrderItem.Modifiers.Select(x => Settings.Items.GetById(x.ItemId)).Any(x => x?.ClearsAllOtherModifiers ?? false);
                 var orderItemParentItem = Settings.Items.GetById(selectedOrderItem.ItemId);

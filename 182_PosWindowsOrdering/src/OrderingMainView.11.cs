@@ -27,6 +27,7 @@ using Pos.Windows.Ordering.Windows;
 using Pos.Windows.Service;
 using Pos.Windows.Controls;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Interfaces.ViewModels;
 using Destination = Pos.Destination;
 using Employee = Pos.Employee;
 using Pos.Windows.Ordering.Resources;

@@ -262,7 +262,7 @@ namespace Pos.Windows.Ordering
                             return;
                         }
 
-                        var modifierGroupId = Settings.GetContainingModifierGroupForItem(_modifierItem, orderItemItem, applycheckIncludedForItemContainingModifierGroup: false);
+                        var modifierGroupId = Settings.GetContainingModifierGroupForItem(_modifierItem, orderItemItem);
 
                         // ValidateModifierCounts has already told the cashier why the request
                         // failed, so this returns without another message.

@@ -442,7 +442,7 @@ namespace Pos.Windows.Ordering
                                         // before the cash payment is applied. The rounded figure
                                         // is what is paid out and is later used for the dispense
                                         // and drawer message.
-                                        changeDue = (changeDue + PaymentHelper.CalculateRoundingAmount(changeDue, Settings.Options.Payment.Rounding));
+                                        changeDue = (changeDue + Pos.State.Ordering.PaymentHelper.CalculateRoundingAmount(changeDue, Settings.Options.Payment.Rounding));
                                         ClientInterface.ApplyPayment(_order.Id, tenderId, changeDue, Decimal.Zero, tillNumber, null, PaymentSource.ManualEntry, false);
                                     }
                                     catch (ClientException ex)

@@ -443,11 +443,11 @@ namespace Pos.Windows.Ordering
                     // edited.
                     if (orderItem is OrderItem item && item.Sent && !item.IsEditing)
                     {
-                        PosClientMessageBox.Show(Pos.Windows.Resources.UserMessages.CannotVoidModifiers);
+                        PosClientMessageBox.Show(Pos.Windows.Resources.UserMessages.CantRemoveModifiersForSentOrder);
                        return false;
                     }
 
-                    var remainingModifiers = orderItem.RemoveOrderItemModifiers(selectedModifiers, Settings, out var removedModifiers);
+                    var remainingModifiers = OrderingFunctionHelper.RemoveOrderItemModifiers(orderItem, selectedModifiers, Settings, out var removedModifiers);
                     // Whatever is no longer among the remaining modifiers is queued, and
                     // already-queued ones are skipped so shared modifiers are not sent twice.
                     modifiersToRemove.AddRange(orderItem.Modifiers.Where(x => !remainingModifiers.Contains(x) && !modifiersToRemove.Contains(x)));

@@ -46,7 +46,7 @@ namespace Pos.Windows.Ordering
 				public OrderItem OrderItem { get; }
 				public OrderItemType OrderItemType { get; }
 
-				public OrderItemReplacement(OrderItem orderItem, OrderItemType orderItemType, int? itemId)
+				public OrderItemReplacement(OrderItem orderItem, OrderItemType orderItemType, int? itemId = null)
 				{
 					OrderItem = orderItem;
 					OrderItemType = orderItemType;

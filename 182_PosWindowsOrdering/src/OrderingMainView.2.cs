@@ -810,7 +810,7 @@ namespace Pos.Windows.Ordering
                 // here, so ids stay unique within the order. Level 1 marks the line as a combo
                 // component, and every item is placed in seat 1 and course 1 with a quantity of
                 // one.
-                var newItem = new OrderItem(order.NextUniqueId++, order.Id, item.Id, seatNumber: 1, item.Price, voidCode: 0, item.Name, string.Empty, 1, DateTime.UtcNow, 0, item.RevenueCenterId, order.DestinationId, 0, string.Empty, new OrderItemModifiers(), new DeferredModifiers(), item.NonRevenueItem, courseNumber: 1)
+                var newItem = new OrderItem(order.NextUniqueId++, order.Id, item.Id, 1, item.Price, 0, item.Name, string.Empty, 1, DateTime.UtcNow, 0, item.RevenueCenterId, order.DestinationId, 0, string.Empty, new OrderItemModifiers(), new DeferredModifiers(), item.NonRevenueItem, 1)
                 {
                     Level = 1, // This is part of a combo
                 };

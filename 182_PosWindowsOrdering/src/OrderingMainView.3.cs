@@ -802,7 +802,7 @@ namespace Pos.Windows.Ordering
 						return false;
 					}
 
-					if (Syrator.DecimalHelper.GetPlaceCount(buttonPrice.Value) > 2)
+					if (MathHelper.GetPlaceCount(buttonPrice.Value) > 2)
 					{
 						PosClientMessageBox.Show(UserMessages.ItemMaxDecimalPlacesExceeded);
 						return false;

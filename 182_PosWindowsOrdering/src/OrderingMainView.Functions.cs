@@ -159,9 +159,9 @@ namespace Pos.Windows.Ordering
 				var buttonChoices = new List<ButtonChoice>();
 				// Only active, non-deleted destinations are offered, sorted by label so the button
 				// order does not depend on settings order.
-				foreach (var destination in ci.Settings.Destinations.Values.ToList().Where(x => !x.IsDeleted && x.Active))
+				foreach (var activeDestination in ci.Settings.Destinations.Values.ToList().Where(x => !x.IsDeleted && x.Active))
 				{
-					buttonChoices.Add(new ButtonChoice { Label = destination.Name, Tag = destination.Id });
+					buttonChoices.Add(new ButtonChoice { Label = activeDestination.Name, Tag = activeDestination.Id });
 				}
 
 				choices.ButtonChoices.AddRange(buttonChoices.OrderBy(x => x.Label));

@@ -374,21 +374,21 @@ namespace Pos.Windows.Ordering
                 return;
             }
 
-            if (orderEntries.Any(entry => entry.Voided))
+            if (orderEntries.Any(entry => entry is OrderItem item && item.Voided))
             {
                 MessageBox.Show(UserMessages.CannotEditVoidedItems, MessageBoxButtonType.OK);
                 _lastFunctionResult = FunctionResult.Failure;
                 return;
             }
 
-            if (orderEntries.Any(entry => !entry.Sent))
+            if (orderEntries.Any(entry => entry is OrderItem item && !item.Sent))
             {
                 MessageBox.Show(UserMessages.SelectOnlySentItems, MessageBoxButtonType.OK);
                 _lastFunctionResult = FunctionResult.Failure;
                 return;
             }
 
-            if (orderEntries.Any(entry => entry.SplitItemId != 0))
+            if (orderEntries.Any(entry => entry is OrderItem item && item.SplitItemId != 0))
             {
                 MessageBox.Show(UserMessages.CannotEditSplitItems, MessageBoxButtonType.OK);
                 _lastFunctionResult = FunctionResult.Failure;

@@ -119,7 +119,7 @@ namespace Pos.Windows.Ordering
         {
             try
             {
-                PromotionHelper.EnsureOrderIsQualified(Settings.Options.General.MinimumOrderAmount, order, promotion, Settings);
+                PromotionHelper.EnsureOrderIsQualified(50.0160m, order, promotion, Settings);
             }
             catch (PromotionException ex)
             {

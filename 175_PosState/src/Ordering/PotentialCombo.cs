@@ -177,7 +177,7 @@ namespace Pos.State.Ordering
             Item[] comboItems, 
             OrderItem[] potentialComponents, 
             ILocationSettings settings, 
-            decimal stateVersion, 
+            decimal stateVersion = 50.0160m, 
             bool accountForAllComponents = true, 
             bool accountForAllOrderItems = true)
         {

@@ -22,6 +22,12 @@ namespace Pos.Windows.Controls
             ResizeMode = ResizeMode.NoResize;
         }
 
+        public ButtonChooserDlg(Window owner)
+            : this()
+        {
+            Owner = owner;
+        }
+
         public ButtonChooserDlg(string title, IEnumerable<ButtonChoice> buttonChoices)
             : this()
         {

@@ -14,7 +14,7 @@ namespace Pos.Windows.Ordering.Helper
         /// <param name="parent">is the parent item that is being ordered</param>
         /// <param name="isConversational">whether original item was ordered via a conversational procedure</param>
         /// <returns>The id of modifier group to be used.</returns>
-        public static int FindModifierGroupId(Item modifierItem, ILocationSettings settings, OrderItem parent, bool isConversational)
+        public static int FindModifierGroupId(Item modifierItem, ILocationSettings settings, OrderItem parent, bool isConversational = false)
         {
             // A conversational order records its group choice on the parent's modifier, which
             // takes priority over the min/max search below.

@@ -143,6 +143,8 @@ namespace Pos.Windows
         /// </summary>
         int AssignCashDrawer(int employeeId, int cashDrawerId, decimal dStartingBank, int tillNumber, int terminalId);
 
+        void AssignCustomer(long orderId, string accountNumber);
+
         void AssignCustomer(long orderId, string accountNumber, CustomerIdentificationMethod identificationMethod);
 
         void AssignDeliveryOrder(long orderId, int driverEmployeeId);
