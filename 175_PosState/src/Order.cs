@@ -364,6 +364,15 @@ namespace Pos.State
                 .Sum(i => i.Quantity * (1 + CountModifiers(i.Modifiers)));
         }
 
+        /// <summary>
+        /// The number of modifiers that ordering the item adds by itself: its included modifiers
+        /// flagged AutomaticallyAdd.
+        /// </summary>
+        public int GetCountOfAutoAddModifiers(ILocationSettings settings, Pos.Item item)
+        {
+            return item?.IncludedModifiers.Count(m => m.AutomaticallyAdd) ?? 0;
+        }
+
         private static int CountModifiers(IEnumerable<OrderItemModifier> modifiers)
         {
             return modifiers.Sum(m => 1 + CountModifiers(m.Modifiers));

@@ -496,7 +496,7 @@ namespace Pos.Windows.Ordering
 			{
 				if (_uiOrderList.IsOrderItemOnCurrentPage(orderItem2))
 				{
-					_uiOrderList.SelectOrderItem(orderItem2, ensureVisible: true);
+					_uiOrderList.SelectOrderItem(orderItem2, true);
 				}
 			}
 			// Items not in the selection are deselected, but only on the current page.

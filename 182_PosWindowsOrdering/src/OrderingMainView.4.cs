@@ -424,7 +424,7 @@ public partial class OrderingMainView :
       return;
     }
 
-    PaymentMethod? paymentMethod = PaymentMethod.Cash;
+    PaymentMethod? paymentMethod = PaymentMethod.None;
     bool? paymentResult = PaymentServiceRedirector?.PaymentDeviceButtonBehavior(order, till, amount, parametersText, out paymentMethod);
 
     if (paymentResult.HasValue && !paymentResult.Value)

@@ -31,6 +31,18 @@ namespace Syrator.Credit
         /// <summary>
         /// True when the value is all digits and its Luhn check digit is right.
         /// </summary>
+        /// <summary>
+        /// True when an MMYY expiration date lies before the current month; a card is good through
+        /// the end of its expiration month, so "0926" expires on 1 October 2026.
+        /// </summary>
+        public static bool IsCardExpired(string expirationDate)
+        {
+            int month = int.Parse(expirationDate.Substring(0, 2));
+            int year = 2000 + int.Parse(expirationDate.Substring(2, 2));
+            var now = System.DateTime.Now;
+            return year < now.Year || (year == now.Year && month < now.Month);
+        }
+
         public static bool PassesLUHN(string number)
         {
             if (string.IsNullOrEmpty(number) || !number.All(char.IsDigit))

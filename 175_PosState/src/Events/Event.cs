@@ -218,5 +218,13 @@ namespace Pos.State.Events
         TicketExchanged = 196,
         QuantityChanged = 197,
         DiscountDiscretionaryValueChanged = 198,
+        // Listened for by 182's CustomerDisplayWindow; no state event raises them yet.
+        OrderItemsUpdated = 199,
+        CargoItemDeparted = 200,
+        ItemCooked = 201,
+        ItemWasted = 202,
+        OrderStateChanged = 203,
+        ExpoDisplayRefreshed = 204,
+        PrepTimerChanged = 205,
     }
 }
