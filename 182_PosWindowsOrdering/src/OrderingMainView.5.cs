@@ -269,6 +269,94 @@ namespace Pos.Windows.Ordering
             SendOrder(order, suppressErrorMessage);
         }
 
+        /// <summary>
+        /// Sends one order's items: the checks and steps of SendParty and SendOrderItems for a
+        /// single order. No order, or nothing left to send, counts as Success.
+        /// </summary>
+        public void SendOrder(Order order, bool suppressErrorMessage)
+        {
+            _lastFunctionResult = FunctionResult.Error;
+            ClientInterface ci = PosWindowsClient.ClientInterface;
+
+            if (order == null)
+            {
+                _lastFunctionResult = FunctionResult.Success;
+                return;
+            }
+
+            if (order.Closed && !suppressErrorMessage)
+            {
+                PosClientMessageBox.Show(UserMessages.CannotSendClosedOrder);
+                return;
+            }
+
+            if (!VerifyAllCombosAreFulfilled(order, showErrorMessage: true))
+            {
+                return;
+            }
+
+            if (order.FutureOrder != null && order.FutureOrder.IsBeingEdited)
+            {
+                PosClientMessageBox.Show(UserMessages.CannotSendFutureOrdersBeingEdited);
+                return;
+            }
+
+            if (order.IsFutureOrder && !order.IsFired)
+            {
+                try
+                {
+                    ci.ReleaseItems(ci.CurrentEmployeeId, order.Id, true);
+                }
+                catch (ClientException ce)
+                {
+                    if (!suppressErrorMessage)
+                    {
+                        PosClientMessageBox.Show(ce.Message);
+                        return;
+                    }
+                }
+            }
+
+            if (ci.OrderHasDeferredOrderItems(order, true))
+            {
+                PosClientMessageBox.Show(UserMessages.OrderContainsDeferredItems);
+                return;
+            }
+
+            if (!order.HasSendableAndNotHeldItems(50.0160m))
+            {
+                _lastFunctionResult = FunctionResult.Success;
+                return;
+            }
+
+            OrderItems sendItems = new OrderItems();
+            foreach (OrderItem orderItem in order.Entries.Items)
+            {
+                if (orderItem.CanSend(50.0160m))
+                {
+                    sendItems.Add(orderItem);
+                }
+            }
+
+            try
+            {
+                ci.SendOrder(ci.CurrentEmployeeId, order.Id);
+
+                string orderName = ci.GetOrderName(order);
+                int terminalNumber = Pos.State.TerminalHelper.GetNumber(order.TerminalId, ci);
+                ExternalKitchenManager.TotalOrder(ci, order, sendItems, (int)order.SendCount, order.OwnerId, orderName, terminalNumber);
+            }
+            catch (ClientException ce)
+            {
+                if (!suppressErrorMessage)
+                {
+                    PosClientMessageBox.Show(ce.Message);
+                    return;
+                }
+            }
+            _lastFunctionResult = FunctionResult.Success;
+        }
+
         public void SendOrderItems()
         {
             OrderEntries selectedEntries = GetSelectedEntries();
