@@ -424,7 +424,7 @@ namespace Pos.Windows.Ordering
 
 				// Quantity and person are reset only after the new order has actually been
 				// created.
-				if (OrderController.CreateNew(supressErrorMessage: supressErrorMessage, isLoggingIn: isLoggingIn))
+				if (OrderController.CreateNew(supressErrorMessage, isLoggingIn: isLoggingIn))
 				{
 					TryClaimingOnlyOrderConfirmationDisplay();
 
@@ -802,7 +802,7 @@ namespace Pos.Windows.Ordering
 						return false;
 					}
 
-					if (Syrator.DecimalHelper.GetPlaceCount(buttonPrice.Value) > 2)
+					if (MathHelper.GetPlaceCount(buttonPrice.Value) > 2)
 					{
 						PosClientMessageBox.Show(UserMessages.ItemMaxDecimalPlacesExceeded);
 						return false;

@@ -22,6 +22,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
+using Pos.Windows.Ordering.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -373,21 +374,21 @@ namespace Pos.Windows.Ordering
                 return;
             }
 
-            if (orderEntries.Any(entry => entry.Voided))
+            if (orderEntries.Any(entry => entry is OrderItem item && item.Voided))
             {
                 MessageBox.Show(UserMessages.CannotEditVoidedItems, MessageBoxButtonType.OK);
                 _lastFunctionResult = FunctionResult.Failure;
                 return;
             }
 
-            if (orderEntries.Any(entry => !entry.Sent))
+            if (orderEntries.Any(entry => entry is OrderItem item && !item.Sent))
             {
                 MessageBox.Show(UserMessages.SelectOnlySentItems, MessageBoxButtonType.OK);
                 _lastFunctionResult = FunctionResult.Failure;
                 return;
             }
 
-            if (orderEntries.Any(entry => entry.SplitItemId != 0))
+            if (orderEntries.Any(entry => entry is OrderItem item && item.SplitItemId != 0))
             {
                 MessageBox.Show(UserMessages.CannotEditSplitItems, MessageBoxButtonType.OK);
                 _lastFunctionResult = FunctionResult.Failure;
@@ -652,7 +653,7 @@ namespace Pos.Windows.Ordering
             {
                 // Only LoyaltyException is handled here. Success is never set explicitly, so
                 // _lastFunctionResult keeps whatever ProcessLoyaltyCard leaves.
-                ProcessLoyaltyCard(barcodeEntry, order, true, CustomerIdentificationMethod.None);
+                ProcessLoyaltyCard(barcodeEntry, order, true, CustomerIdentificationMethod.Unknown);
             }
             catch (Loyalty.Core.LoyaltyException ex)
             {
