@@ -31,6 +31,7 @@ namespace Enterprise.Tests.PosWindows
     /// Jobs of the terminal client core (179, 138) that run without WPF: the clock-in check, the
     /// terminal's cash drawers set up, and the status line shown to the staff.
     /// </summary>
+    [Collection("The register's client")]
     public class TerminalJobsTests
     {
         private class Answer : IInterceptor
