@@ -495,7 +495,7 @@ namespace Payment.Common
 
                 try
                 {
-                    ClientInterface.AssignCustomer(order.Id, data, CustomerIdentificationMethod.Scanned);
+                    ClientInterface.AssignCustomer(order.Id, data, CustomerIdentificationMethod.BarCode);
                 }
                 catch (ClientException clientException)
                 {
@@ -647,8 +647,8 @@ namespace Payment.Common
             // already equal their rounded values, or the user is told the round-to amount.
             if (this._isCashTender && roundingOptions.IsEnabled)
             {
-                if (this.PaymentAmount != PaymentHelper.RoundValue(this.PaymentAmount, roundingOptions)
-                    || this.TipAmount != PaymentHelper.RoundValue(this.TipAmount, roundingOptions))
+                if (this.PaymentAmount != Pos.State.Ordering.PaymentHelper.RoundValue(this.PaymentAmount, roundingOptions)
+                    || this.TipAmount != Pos.State.Ordering.PaymentHelper.RoundValue(this.TipAmount, roundingOptions))
                 {
                     string message = string.Format(Properties.Resources.RoundToNearest,
                         roundingOptions.RoundToValue.GetValueOrDefault().ToString("C"));

@@ -38,5 +38,6 @@ namespace Pos
         Internal = 7,
         PayPal = 8,
         NoDevice = 9,
+        Edc = 10,
     }
 }
