@@ -28,7 +28,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         #region Member Variables
 
         /// <summary>
-        /// Not referenced in the shown code.
+        /// Rows asked of the customer search: two tell a single match from several.
         /// </summary>
         private const int MaximumCustomerCount = 2;
 
@@ -121,17 +121,17 @@ namespace Syrator.Hardware.PaymentDevice.Core
                         }
                         
                         return _completedTask;
-                    case PaymentDeviceActionType.EndSale:
+                    case PaymentDeviceActionType.EndSaleSession:
                         return ExecuteEndSale();
                     case PaymentDeviceActionType.HideCustomerInformationRequest:
                         return ExecuteHideCustomerInformationRequest();
-                    case PaymentDeviceActionType.ShowOrderLineItems:
+                    case PaymentDeviceActionType.DisplayItems:
                         if (!ShowOrderLineItems())
                         {
                             return _completedTask;
                         }
                         
-                        // ShowOrderLineItems needs the order id boxed as a long in the execution
+                        // DisplayItems needs the order id boxed as a long in the execution
                         // data; any other type throws InvalidCastException and the catch yields
                         // null.
                         long orderId = (long)_executionData;
@@ -199,7 +199,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
             // A customer already on the order is never replaced by a device lookup.
             if (_currentOrder.CustomerId != Guid.Empty)
             {
-                PosClientMessageBox.Show(UserMessages.CustomerAlreadyAssigned);
+                PosClientMessageBox.Show(Pos.Resources.UserMessages.CustomerAlreadyAssigned);
                 return _completedTask;
             }
 
@@ -219,7 +219,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         {
             if (_currentOrder.CustomerId != Guid.Empty)
             {
-                PosClientMessageBox.Show(UserMessages.CustomerAlreadyAssigned);
+                PosClientMessageBox.Show(Pos.Resources.UserMessages.CustomerAlreadyAssigned);
                 return _completedTask;
             }
 
@@ -391,8 +391,8 @@ namespace Syrator.Hardware.PaymentDevice.Core
             }
             else
             {
-                // Searches by phone number even when the search string is an e-mail address.
-                CustomerDictionary customers = PosWindowsClient.ClientInterface.LookupCustomer(searchString, CustomerLookupBy.PhoneNumber);
+                // The phone number or e-mail address goes to the store's customer search as it is.
+                CustomerDictionary customers = PosWindowsClient.ClientInterface.LookupCustomer(searchString, MaximumCustomerCount);
 
                 // Only an exact single match is assigned; zero or several matches show "not
                 // found".
@@ -400,7 +400,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
                 {
                     Customer customer = customers.Values.First();
 
-                    if (_window.AssignCustomer(_currentOrder, customer))
+                    if (_window.AssignCustomer(_currentOrder, customer, false))
                     {
                         return;
                     }
