@@ -68,11 +68,11 @@ namespace Payment.Common.Services.RefundWithoutCard
                 if (buttonChooserDialog.Show() && buttonChooserDialog.SelectedItem != null
                     && buttonChooserDialog.SelectedItem is int)
                 {
-                    // A tag of 1 maps to VoidTransaction. Any other selected tag maps to
-                    // RefundTransaction.
+                    // A tag of 1 maps to Void. Any other selected tag maps to
+                    // Refund.
                     var refundType = ((int)buttonChooserDialog.SelectedItem == 1)
-                        ? RefundVoidTransactionType.VoidTransaction
-                        : RefundVoidTransactionType.RefundTransaction;
+                        ? RefundVoidTransactionType.Void
+                        : RefundVoidTransactionType.Refund;
 
                     return refundType;
                 }
