@@ -77,6 +77,10 @@ namespace Hardware.OrderConfirmationDisplay.Delphi
 		/// <summary>Open connection to the OCB device</summary>
 		private void OpenInternal()
 		{
+			if (!_port.IsOpen)
+			{
+				_port.Open();
+			}
 		}
 
 		public override void SendData(byte[] data, bool now)
