@@ -3,6 +3,7 @@ using Pos;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Ordering;
+using Pos.Windows.Interfaces;
 
 namespace Payment
 {
@@ -31,5 +32,7 @@ namespace Payment
         bool RefundThroughPaymentDevice(Order order, int tillNumber, Window parentWindow);
 
         bool VoidPayment(Order order, Tender tender, IPayment payment, int tillNumber);
+
+        bool GiftCardSale(Tender tender, Order order, IOrderingMainView orderingMainView, decimal amount, string giftCardTrack2Data, decimal calculatedPaymentAmount, int tillNumber);
     }
 }

@@ -257,6 +257,14 @@ namespace Pos.State
             return GetActivePayments().Where(p => p.Type != paymentType);
         }
 
+        /// <summary>
+        /// True when a tender of an active payment on the order opens the cash drawer.
+        /// </summary>
+        public bool CashDrawerIsHandledByTender(Tenders tenders)
+        {
+            return GetActivePayments().Any(p => tenders.GetById(p.TenderId)?.OpenDrawer == true);
+        }
+
         public string GetIdFormatted(GroupClientSettings groupClientSettings)
         {
             return OrderIdHelper.ToString(Id, groupClientSettings);

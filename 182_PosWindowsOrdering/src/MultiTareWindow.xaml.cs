@@ -14,7 +14,7 @@ namespace Pos.Windows.Ordering
         /// <summary>
         /// A null itemIds shows an empty picker instead of failing.
         /// </summary>
-        public MultiTareWindow(Pos.State.Order order, IdList itemIds) : base((int)CommandContextType.OrderView)
+        public MultiTareWindow(Pos.State.Order order, IdList itemIds) : base(SystemPanelId.MultiTare)
         {
             this.InitializeComponent();
 

@@ -363,7 +363,7 @@ namespace Pos.Windows.Ordering
             {
                 // The drawer only opens when a tender on the order calls for it, for example cash.
                 // A compulsory drawer does not get the extra message box.
-                if (order.CashDrawerIsHandledByTender())
+                if (order.CashDrawerIsHandledByTender(lc.Settings.Tenders))
                 {
                     OrderingClient.Instance.OpenCashDrawer(closeDrawerMessage);
                     if (!string.IsNullOrEmpty(closeDrawerMessage))

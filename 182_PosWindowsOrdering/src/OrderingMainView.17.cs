@@ -549,6 +549,80 @@ namespace Pos.Windows.Ordering
             }
 
             /// <summary>
+            /// Closes a sale with no balance left: an overpaid balance is paid back in cash, prepaid
+            /// items are activated, the order is closed on the client, and the receipt, change due
+            /// and cash drawer follow, as for a refund.
+            /// </summary>
+            private bool CloseOrder(int tillNumber)
+            {
+                if (_order.Balance > decimal.Zero)
+                {
+                    PosClientMessageBox.Show(string.Format(UserMessages.OrderHasBalanceDue, _order.Balance.ToString("C")), MessageBoxButtonType.Ok);
+                    return false;
+                }
+
+                decimal changeDue = _order.Balance < decimal.Zero ? -_order.Balance : _order.Change;
+                try
+                {
+                    if (_order.Balance < decimal.Zero)
+                    {
+                        AddCashPaymentForChangeDue(_order.Balance, tillNumber);
+                    }
+                }
+                catch (ClientException ex)
+                {
+                    PosClientMessageBox.Show(ex.Message, MessageBoxButtonType.Ok);
+                    return false;
+                }
+
+                var activationResults = ActivatePrepaidItems();
+                var failedActivation = activationResults.FirstOrDefault(r => r.ProcessorResult.ResultCode != PrepaidItemProcessorResultCode.Success);
+                if (failedActivation != null)
+                {
+                    PosClientMessageBox.Show(PrepaidItemHelper.GetUserErrorMessage(Settings.Options.PrepaidItem.Processor, failedActivation.ProcessorResult), MessageBoxButtonType.Ok);
+                    return false;
+                }
+
+                VerifyReceiptOptions();
+                if (Settings.Options.Printing.ElectronicReceipt.Enabled && _electronicReceipt)
+                {
+                    Window.ElectronicReceipt();
+                }
+
+                try
+                {
+                    ClientInterface.CloseOrder(State.CurrentEmployeeId, _order.Id, tillNumber, _approvingEmployeeId, null, GetOrderItemAdditionalDataChanges(activationResults));
+                }
+                catch (ClientException ex)
+                {
+                    PosClientMessageBox.Show(ex.Message, MessageBoxButtonType.Ok);
+                    return false;
+                }
+
+                _externalKitchenManager?.CloseOrder(_order);
+
+                if (_printReceipt && OrderingUIHelper.CheckLocalPrinter())
+                {
+                    OrderingPrintHelper.PrintReceipt(_order);
+                }
+
+                string closeDrawerMessage = new EmployeeHelper(State, Settings).IsEmployeeSelfBanking(ClientInterface.CurrentEmployeeId) ? String.Empty : UserMessages.CloseCashDrawer;
+                if (_showChangeDue && changeDue > decimal.Zero)
+                {
+                    closeDrawerMessage = string.Format("{0} {1:C}", EditorCaptions.ChangeDue2, changeDue);
+                }
+
+                if (!Window.OpenCashDrawerOnClose(_order, closeDrawerMessage, tillNumber))
+                {
+                    Window.StartInactivityTimer();
+                    return false;
+                }
+
+                Window.UpdateOrderControllerForOrderClose(_order);
+                return true;
+            }
+
+            /// <summary>
             /// Returns true when no valid comp card service exists. Any exception is logged and
             /// treated as a failure.
             /// </summary>

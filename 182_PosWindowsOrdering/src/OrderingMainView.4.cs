@@ -612,6 +612,38 @@ public partial class OrderingMainView :
     }
   }
 
+  public bool Promotion(Promotion promotion)
+  {
+    return Promotion(promotion, null, SingleUsePromotionProcessor.None, null);
+  }
+
+  /// <summary>
+  /// Applies the promotion to the current order once the order qualifies for it. A code and
+  /// processor are passed for single-use codes.
+  /// </summary>
+  public bool Promotion(Promotion promotion, string code, SingleUsePromotionProcessor processor, int? externalId)
+  {
+    Order order = OrderController.GetCurrent();
+    if (order == null || !isPromotionQualified(order, promotion, Settings))
+    {
+      return false;
+    }
+
+    if (!OrderingFunctionHelper.VerifyEmployeeTillToApplyTender(EmployeeTillOptions.VerifyAll, order, out int tillNumber))
+    {
+      return false;
+    }
+
+    try
+    {
+      return OrderingFunctionHelper.ApplyPromotion(order, promotion, decimal.Zero, new List<IdList>(), code, processor, externalId, tillNumber) != null;
+    }
+    catch (ClientException ex)
+    {
+      return HandleExceptionWithWarnings(ex);
+    }
+  }
+
   private bool DisplayPromoOverrideOnGiftCardOrCouponPromoIfNeeded(Promotion promotion, OrderItemPromotion orderItemPromotion, string promptToOverrideExistingPromosMessage, bool shouldPromptToOverride)
   {
     Promotion orderItemPromo = Settings.Promotions.GetById(orderItemPromotion.PromotionId);

@@ -412,6 +412,79 @@ namespace Pos.Windows.Ordering
             return Tender(tenderId, amount, false, track2Data);
         }
         /// <summary>
+        /// Tenders the amount on the current order; a zero amount takes the tender's default. A
+        /// null tender id is a credit card whose tender the card window works out. Credit cards go
+        /// through the credit card service, gift cards through the payment redirector, any other
+        /// tender is applied as a manual payment. The order is closed when the payment allows it.
+        /// </summary>
+        public bool Tender(int? tenderId, decimal amount, bool determineCreditCardTenderType, string track2Data = null)
+        {
+            Order order = OrderController.GetCurrent();
+            if (!VerifyCurrentOrder(false) || !VerifyAllCombosAreFulfilled(order, true))
+            {
+                _lastFunctionResult = FunctionResult.Failure;
+                return false;
+            }
+
+            Pos.Tender tender = null;
+            if (tenderId.HasValue)
+            {
+                tender = Settings.Tenders.GetById(tenderId.Value);
+                if (tender == null)
+                {
+                    PosClientMessageBox.Show(UserMessages.TenderNotValid, MessageBoxButtonType.OK);
+                    _lastFunctionResult = FunctionResult.Failure;
+                    return false;
+                }
+            }
+
+            if (!OrderingFunctionHelper.VerifyEmployeeTillToApplyTender(EmployeeTillOptions.VerifyAll, order, out int tillNumber))
+            {
+                _lastFunctionResult = FunctionResult.Failure;
+                return false;
+            }
+
+            if (amount == decimal.Zero && tender != null)
+            {
+                amount = PaymentHelper.GetDefaultPaymentAmount(tender, order);
+            }
+
+            bool success;
+            try
+            {
+                switch (tender?.Type ?? TenderType.CreditCard)
+                {
+                    case TenderType.CreditCard:
+                        success = CreditCardService?.Tender(order, this, amount, tender != null, tillNumber, determineCreditCardTenderType, ref tender, out _) == true;
+                        break;
+                    case TenderType.GiftCard:
+                        success = PaymentServiceRedirector?.GiftCardSale(tender, order, this, amount, track2Data, PaymentHelper.GetDefaultPaymentAmount(tender, order), tillNumber) == true;
+                        break;
+                    default:
+                        success = OrderingFunctionHelper.ValidatePaymentAmount(amount);
+                        if (success)
+                        {
+                            ClientInterface.ApplyPayment(order.Id, tender.Id, amount, decimal.Zero, tillNumber, null, Pos.State.Ordering.PaymentSource.ManualEntry);
+                        }
+                        break;
+                }
+            }
+            catch (ClientException ex)
+            {
+                PosClientMessageBox.Show(ex.Message);
+                success = false;
+            }
+
+            _lastFunctionResult = success ? FunctionResult.Success : FunctionResult.Failure;
+            if (success)
+            {
+                CloseOrderIfPossible(OrderController.GetCurrent());
+            }
+
+            return success;
+        }
+
+        /// <summary>
         /// A null tender with the flag set to true tenders against a card type that is not yet
         /// known, with a zero amount.
         /// </summary>

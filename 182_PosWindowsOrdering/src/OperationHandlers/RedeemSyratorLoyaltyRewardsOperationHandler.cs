@@ -233,7 +233,7 @@ namespace Pos.Windows.Ordering.OperationHandlers
             var client = PosWindowsClient.ClientInterface;
             var plan = client.LoyaltyPlans.GetById(award.PlanId);
 
-            if (!client.IsAwardAvailable(this.Customer, plan, award, this.Order, ((PosClient)PosWindowsClient.Instance).TerminalType))
+            if (!client.IsAwardAvailable(this.Customer, plan, award, this.Order, PosWindowsClient.Instance.TerminalType))
             {
                 return false;
             }
