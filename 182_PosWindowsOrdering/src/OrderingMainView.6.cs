@@ -460,6 +460,9 @@ namespace Pos.Windows.Ordering
                     case TenderType.GiftCard:
                         success = PaymentServiceRedirector?.GiftCardSale(tender, order, this, amount, track2Data, PaymentHelper.GetDefaultPaymentAmount(tender, order), tillNumber) == true;
                         break;
+                    case TenderType.HouseAccount:
+                        success = TenderHouseAccount(order, tender, amount, tillNumber);
+                        break;
                     default:
                         success = OrderingFunctionHelper.ValidatePaymentAmount(amount);
                         if (success)
@@ -482,6 +485,44 @@ namespace Pos.Windows.Ordering
             }
 
             return success;
+        }
+
+        /// <summary>
+        /// The account number is read in the house account window and the sale is charged to the
+        /// account before the payment goes on the order; when the payment fails, the sale is
+        /// taken off the account again.
+        /// </summary>
+        private bool TenderHouseAccount(Order order, Pos.Tender tender, decimal amount, int tillNumber)
+        {
+            var window = new HouseAccountWindow(Helper.OrderingFunctionHelperProxy.Instance, Helper.OrderingValidationHelper.Instance)
+            {
+                OrderTotal = order.Total,
+                OrderBalance = order.Balance,
+                Owner = this,
+                PaymentAmount = amount
+            };
+            if (window.ShowDialog() != true || window.PaymentAmount == decimal.Zero)
+            {
+                return false;
+            }
+
+            HouseAccount account = HouseAccountService.GetByNumber(window.CardNumber);
+            if (account == null || !HouseAccountService.Tender(account, order, window.PaymentAmount))
+            {
+                return false;
+            }
+
+            try
+            {
+                ClientInterface.ApplyPayment(order.Id, tender.Id, window.PaymentAmount, decimal.Zero, tillNumber, null, Pos.State.Ordering.PaymentSource.ManualEntry);
+            }
+            catch (Exception ex)
+            {
+                RemoveHouseAccountSale(order, new AggregateException(ex));
+                return false;
+            }
+
+            return true;
         }
 
         /// <summary>
