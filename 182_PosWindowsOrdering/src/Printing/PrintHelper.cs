@@ -101,9 +101,9 @@ namespace Pos.Windows.Ordering.Printing
             {
                 BaudRate = printer.BaudRate,
                 ComPort = (int)printer.ComPort,
-                Handshake = printer.Handshake,
+                Handshake = (System.IO.Ports.Handshake)printer.Handshake,
                 Location = GetLocation(printer),
-                Parity = printer.Parity,
+                Parity = (System.IO.Ports.Parity)printer.Parity,
             };
 
             // Unsupported models or interface types throw NotSupportedException here, which
@@ -140,8 +140,8 @@ namespace Pos.Windows.Ordering.Printing
                 case Pos.JustificationType.Right:
                     type = Syrator.Hardware.JustificationType.Right;
                     break;
-                case Pos.JustificationType.Full:
-                    type = Syrator.Hardware.JustificationType.Full;
+                case Pos.JustificationType.None:
+                    type = Syrator.Hardware.JustificationType.None;
                     break;
                 default:
                     // A Pos value added later without a case here fails at runtime instead of
@@ -159,19 +159,19 @@ namespace Pos.Windows.Ordering.Printing
         /// <returns>Printer LabelOrientation value.</returns>
         public static Syrator.Hardware.LabelOrientation GetLabelOrientation(Pos.LabelOrientation value)
         {
-            // The same rule as GetJustificationType applies: the default branch throws, so Normal
+            // The same rule as GetJustificationType applies: the default branch throws, so None
             // is only an initial value.
-            Syrator.Hardware.LabelOrientation returnValue = Syrator.Hardware.LabelOrientation.Normal;
+            Syrator.Hardware.LabelOrientation returnValue = Syrator.Hardware.LabelOrientation.None;
             switch (value)
             {
-                case Pos.LabelOrientation.Upside:
-                    returnValue = Syrator.Hardware.LabelOrientation.Upside;
+                case Pos.LabelOrientation.None:
+                    returnValue = Syrator.Hardware.LabelOrientation.None;
                     break;
-                case Pos.LabelOrientation.Normal:
-                    returnValue = Syrator.Hardware.LabelOrientation.Normal;
+                case Pos.LabelOrientation.Horizontal:
+                    returnValue = Syrator.Hardware.LabelOrientation.Horizontal;
                     break;
-                case Pos.LabelOrientation.LabelUp:
-                    returnValue = Syrator.Hardware.LabelOrientation.LabelUp;
+                case Pos.LabelOrientation.Vertical:
+                    returnValue = Syrator.Hardware.LabelOrientation.Vertical;
                     break;
                 default:
                     throw new System.NotSupportedException();
@@ -221,20 +221,19 @@ namespace Pos.Windows.Ordering.Printing
         #region Private Methods
 
         /// <summary>
-        /// Returns null for models not listed here, and for the listed Epson/Micros models on
-        /// serial or parallel interfaces.
+        /// Returns null for models not listed here, and for the listed Epson models on serial
+        /// interfaces.
         /// </summary>
         private static string GetLocation(Printer printer)
         {
             string location = null;
             switch (printer.Model)
             {
-                case PrinterModel.MICROS_TM_H6000IV:
-                case PrinterModel.EPSON_TM_H6000:
-                case PrinterModel.EPSON_TM_T88:
-                case PrinterModel.EPSON_TM_T88_JE:
-                    // These models are addressed by IP on TCP/IP and by spooler name on Windows.
-                    if (printer.InterfaceType == InterfaceType.TcpIp)
+                case PrinterModel.Epson_TM_T88:
+                case PrinterModel.Epson_TM_T88_RESTICK:
+                case PrinterModel.Epson_TM_U200:
+                    // These models are addressed by IP on Ethernet and by spooler name on Windows.
+                    if (printer.InterfaceType == InterfaceType.Ethernet)
                     {
                         location = printer.TcpIpAddress;
                     }
@@ -242,11 +241,6 @@ namespace Pos.Windows.Ordering.Printing
                     {
                         location = printer.WindowsName;
                     }
-                    break;
-                case PrinterModel.EPSON_TM_U220:
-                case PrinterModel.LABEL_SINOMARC_SM6102:
-                    // These models always use PrinterPath, whatever their interface type.
-                    location = printer.PrinterPath;
                     break;
             }
 
@@ -259,10 +253,8 @@ namespace Pos.Windows.Ordering.Printing
             {
                 case InterfaceType.Serial:
                     return PrinterServerInterfaceType.Serial;
-                case InterfaceType.Parallel:
-                    return PrinterServerInterfaceType.Parallel;
-                case InterfaceType.TcpIp:
-                    return PrinterServerInterfaceType.TcpIp;
+                case InterfaceType.Ethernet:
+                    return PrinterServerInterfaceType.Ethernet;
                 case InterfaceType.Windows:
                     return PrinterServerInterfaceType.Windows;
             }
@@ -280,30 +272,28 @@ namespace Pos.Windows.Ordering.Printing
         {
             switch (printerModel)
             {
-                case PrinterModel.MICROS_TM_H6000IV:
-                    return PrinterServerType.MicrosTmH6000IV;
-                case PrinterModel.EPSON_TM_H6000:
-                    return PrinterServerType.EpsonTmH6000;
-                case PrinterModel.EPSON_TM_T88:
-                    return PrinterServerType.EpsonTmT88;
-                case PrinterModel.EPSON_TM_T88_JE:
-                    return PrinterServerType.EpsonTmT88JE;
-                case PrinterModel.JUNE_FORTH_TG200:
-                    return PrinterServerType.JuneForthTg200;
-                case PrinterModel.SPEEDY_65_HP:
-                    return PrinterServerType.Speedy65HP;
-                case PrinterModel.EPSON_TM_U220:
-                    return PrinterServerType.EpsonTmU220;
-                case PrinterModel.STAR_TSP_700II:
-                    return PrinterServerType.StarTsp700II;
-                case PrinterModel.LABEL_CITIZEN_1000:
-                    return PrinterServerType.LabelCitizen1000;
-                case PrinterModel.LABEL_SINOMARC_SM6102:
-                    return PrinterServerType.LabelSinomarcSm6102;
-                case PrinterModel.MICROS_TM_T500II:
-                    return PrinterServerType.MicrosTmT500II;
-                case PrinterModel.SPECIAL:
-                    return PrinterServerType.Special;
+                case PrinterModel.Epson_TM_T88:
+                    return PrinterServerType.Epson_TM_T88;
+                case PrinterModel.Epson_TM_T88_RESTICK:
+                    return PrinterServerType.Epson_TM_T88_RESTICK;
+                case PrinterModel.Epson_TM_U200:
+                    return PrinterServerType.Epson_TM_U200;
+                case PrinterModel.FENVIVIA_7197:
+                    return PrinterServerType.FENVIVIA_7197;
+                case PrinterModel.OPOS:
+                    return PrinterServerType.OPOS;
+                case PrinterModel.PAR_M3876:
+                    return PrinterServerType.PAR_M3876;
+                case PrinterModel.Partner_RP_320:
+                    return PrinterServerType.Partner_RP_320;
+                case PrinterModel.PosForDotNet:
+                    return PrinterServerType.PosForDotNet;
+                case PrinterModel.Star_TSP100:
+                    return PrinterServerType.Star_TSP100;
+                case PrinterModel.Zebra_TTP2000:
+                    return PrinterServerType.Zebra_TTP2000;
+                case PrinterModel.Epson_TM_L90:
+                    return PrinterServerType.Epson_TM_L90;
                 default:
                     throw new System.NotSupportedException();
             }
