@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Microsoft.Extensions.Logging.Abstractions;
+using Pos;
+using Pos.Register;
+using Pos.Windows;
+using Pos.Windows.Ordering.Printing;
+using Xunit;
+
+namespace Enterprise.Tests.Register
+{
+    /// <summary>
+    /// A receipt printed at the register: the ordering layer hands the job to the register's client,
+    /// whose print queue sends it through the print helper to the terminal's network Epson printer
+    /// (a loopback listener on the printer port, answering its status requests).
+    /// </summary>
+    [Collection("Short connect timeouts")]
+    public class ReceiptPrintingTests
+    {
+        [Fact]
+        public void AReceiptJobPrintsThroughTheQueueOnTheNetworkPrinter()
+        {
+            ThreadPool.GetMinThreads(out var workers, out var io);
+            ThreadPool.SetMinThreads(Math.Max(workers, 64), Math.Max(io, 64));
+            var clientInterface = new ClientInterface { CurrentTerminalId = 1 };
+            clientInterface.Printers.Add(9, new Printer { Id = 9, Name = "Front", Model = PrinterModel.Epson_TM_T88, InterfaceType = InterfaceType.Ethernet, TcpIpAddress = "127.0.0.1", Width = 42 });
+            new RegisterClient(Guid.NewGuid(), "Register", null, null, NullLoggerFactory.Instance, clientInterface);
+            var listener = new TcpListener(IPAddress.Loopback, 9100);
+            listener.Start();
+            var received = new List<byte>();
+            var printer = new Thread(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                using (var stream = client.GetStream())
+                {
+                    for (int b; (b = stream.ReadByte()) >= 0;)
+                    {
+                        received.Add((byte)b);
+                        var n = received.Count;
+                        if (n >= 3 && received[n - 3] == 0x10 && received[n - 2] == 0x04)
+                        {
+                            stream.WriteByte(0x12);
+                        }
+                    }
+                }
+            });
+            printer.Start();
+            try
+            {
+                var job = new PrintJob(1, 9);
+                job.AddCenteredLine("Receipt");
+                job.AddLeftAndRightLine("Total", "9.99");
+                job.AddCut();
+                new OrderingPrintService(null).PrintJob(job, DateTime.Now.AddMinutes(1));
+                Assert.True(printer.Join(10000));
+            }
+            finally
+            {
+                listener.Stop();
+            }
+
+            var text = Encoding.ASCII.GetString(received.ToArray());
+            Assert.Contains("Receipt\n", text);
+            Assert.Contains("Total" + new string(' ', 33) + "9.99\n", text);
+        }
+    }
+}
