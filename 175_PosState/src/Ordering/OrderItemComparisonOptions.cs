@@ -20,6 +20,7 @@ namespace Pos.State.Ordering
         ComboComponentsIgnoreAutoNumber = 0x0080,
         IgnorePrice = 0x0100,
         IgnoreComboComponentState = 0x0200,
-        IgnoreComboComponentParentOrderItemId = 0x0400
+        IgnoreComboComponentParentOrderItemId = 0x0400,
+        IgnoreQuantity = 0x0800
     }
 }

@@ -209,6 +209,18 @@ namespace Pos.Register.Printing
             return EndReport(job);
         }
 
+        /// <summary>
+        /// The chits of the items sent to the kitchen, or of the items voided, on their printers.
+        /// </summary>
+        public static void PrintChits(Pos.State.Order order, IList<Pos.State.Ordering.OrderItem> itemsToPrint, int destinationId, int terminalId, bool isVoid, Microsoft.Extensions.Logging.ILoggerFactory loggerFactory)
+        {
+            var clientInterface = PosWindowsClient.ClientInterface;
+            ChitPrintTask task = isVoid
+                ? new VoidItemChitPrintTask(clientInterface, order, itemsToPrint, destinationId, terminalId, loggerFactory)
+                : (ChitPrintTask)new SendOrderChitPrintTask(clientInterface, order, itemsToPrint, destinationId, terminalId, loggerFactory);
+            task.Print();
+        }
+
         private static void AddAmount(PrintJob job, string caption, decimal amount)
         {
             job.AddLeftAndRightLine(caption, amount.ToString("C"));

@@ -63,7 +63,7 @@ namespace Pos.Register.Printing
         internal IEnumerable<OrderItem> GetPreviousOrderItemsToPrint(List<int> alreadyPrintedItems)
         {
             return CurrentOrder.Entries.Items.Where(i =>
-                    i.Type == OrderEntryType.MenuItem &&
+                    i.Type == OrderEntryType.Item &&
                     !alreadyPrintedItems.Contains(i.Id) &&
                     CanPrintPreviousItem(i))
                 .OrderBy(l => l.AutoNumber)
