@@ -25,6 +25,8 @@ namespace Pos.Register
         public RegisterClient(Guid id, string name, IApplicationUtility applicationUtility, IBaseConnectivityModel connectivityViewModel, ILoggerFactory loggerFactory, IClientInterface clientInterface)
             : base(id, name, TerminalType.Register, applicationUtility, connectivityViewModel, loggerFactory, clientInterface)
         {
+            // The terminal's state prints the chits of the items it sends or voids.
+            ((Pos.State.DataSet)clientInterface).PrintHost = Printing.PrintController.Instance;
         }
 
         /// <summary>
