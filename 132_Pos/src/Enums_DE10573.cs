@@ -729,10 +729,10 @@ namespace Pos {
 	#region PaymentMethod
 
 	/// <summary>
-	/// Flags: uses all eight bits of the byte, so no further methods fit without widening the type.
+	/// Flags: the first eight keep their byte values (PaymentDevice writes them as one byte).
 	/// </summary>
 	[Flags]
-	public enum PaymentMethod : byte {
+	public enum PaymentMethod : int {
 		None = 0,
 		CreditCard = 1,
 		GiftCard = 2,
@@ -741,7 +741,8 @@ namespace Pos {
 		EBT = 16,
 		EBTCash = 32,
 		EBTFood = 64,
-		PreAuth = 128
+		PreAuth = 128,
+		PaymentViaCreditCompCardPurchaseApproveReject = 256
 	}
 
 	#endregion

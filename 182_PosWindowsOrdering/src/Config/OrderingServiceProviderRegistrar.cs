@@ -10,6 +10,7 @@ using Payment.ExternalProcessor;
 using Pos.CompCard.Core;
 using Pos.Loyalty.Core;
 using Pos.Windows.Config;
+using Pos.Windows.Common;
 using Pos.Windows.Connectivity;
 using Pos.Windows.Eventing;
 using Pos.Windows.Interfaces;
@@ -85,8 +86,8 @@ namespace Pos.Windows.Ordering.Config
         /// </summary>
         protected override void RegisterApplicationDependencies()
         {
-            // With Skip, an IPaymentHelper registered earlier is kept and this one is ignored.
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentHelper>(_paymentHelper, AlreadyRegisteredBehaviors.Skip);
+            // With IgnoreIfExists, an IPaymentHelper registered earlier is kept and this one is ignored.
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentHelper>(_paymentHelper, AlreadyRegisteredBehaviors.IgnoreIfExists);
         }
 
         /// <summary>
@@ -94,13 +95,13 @@ namespace Pos.Windows.Ordering.Config
         /// </summary>
         protected override void RegisterApplicationServices()
         {
-            // Base registrations run first, so the Skip registrations below keep any instance the
+            // Base registrations run first, so the IgnoreIfExists registrations below keep any instance the
             // base already registered.
             base.RegisterApplicationServices();
 
-            // Replace, unlike the Skip calls, overrides any inactivity service the base may have
+            // OverwriteIfExists, unlike the IgnoreIfExists calls, overrides any inactivity service the base may have
             // registered.
-            Syrator.Services.ServiceProvider.Instance.RegisterService<IInactivityService>(new InactivityService(), AlreadyRegisteredBehaviors.Replace);
+            Syrator.Services.ServiceProvider.Instance.RegisterService<IInactivityService>(new InactivityService(), AlreadyRegisteredBehaviors.OverwriteIfExists);
 
             ILoggerFactory loggerFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>();
 
@@ -108,10 +109,10 @@ namespace Pos.Windows.Ordering.Config
             // must be registered there before this point.
             ISurveyCodeService surveyCodeService = (ISurveyCodeService)PosApp.ServiceProvider.GetService(typeof(ISurveyCodeService));
             var printing = new OrderingPrintService(ClientInterface, loggerFactory.CreateLogger<OrderingPrintService>(), surveyCodeService);
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingPrintService>(printing, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingPrintService>(printing, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             var externalPaymentService = new ExternalPaymentService(loggerFactory);
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IExternalPaymentService>(externalPaymentService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IExternalPaymentService>(externalPaymentService, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             // The gift card service is created before the loyalty, redirector and payment
             // services, which all take this same instance.
@@ -119,7 +120,7 @@ namespace Pos.Windows.Ordering.Config
                 loggerFactory,
                 PaymentPrintHelper.Instance,
                 Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>());
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IGiftCardService>(giftCardService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IGiftCardService>(giftCardService, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             // Not registered; it is used only inside the credit card service.
             var tokenizationService = new TokenizationService(loggerFactory.CreateLogger<TokenizationService>());
@@ -132,18 +133,18 @@ namespace Pos.Windows.Ordering.Config
                 PaymentPrintHelper.Instance,
                 tokenizationService,
                 Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>());
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICreditCardService>(creditCardService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICreditCardService>(creditCardService, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             var paymentDeviceService = new PaymentDeviceService(loggerFactory);
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentDeviceService>(paymentDeviceService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentDeviceService>(paymentDeviceService, AlreadyRegisteredBehaviors.IgnoreIfExists);
             var paymentDeviceListenerService = new PaymentDeviceListenerService(loggerFactory);
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentDeviceListenerService>(paymentDeviceListenerService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentDeviceListenerService>(paymentDeviceListenerService, AlreadyRegisteredBehaviors.IgnoreIfExists);
             // Loyalty uses this gift card instance and device service directly, not whatever is
             // registered under their interfaces.
             var loyaltyService = new LoyaltyService(loggerFactory, giftCardService, OrderingFunctionHelperProxy.Instance, OrderingValidationHelper.Instance, paymentDeviceService);
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoyaltyService>(loyaltyService, AlreadyRegisteredBehaviors.Skip);
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IIntegrationsUIHelper>(new IntegrationsUIHelper(loyaltyService), AlreadyRegisteredBehaviors.Skip);
-            // The redirector receives the concrete instances built above, so if Skip kept other
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoyaltyService>(loyaltyService, AlreadyRegisteredBehaviors.IgnoreIfExists);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IIntegrationsUIHelper>(new IntegrationsUIHelper(loyaltyService), AlreadyRegisteredBehaviors.IgnoreIfExists);
+            // The redirector receives the concrete instances built above, so if IgnoreIfExists kept other
             // registered instances, it does not use those.
             IPaymentServiceRedirector redirectorService =
                 new PaymentServiceRedirector(
@@ -158,12 +159,12 @@ namespace Pos.Windows.Ordering.Config
                 );
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentServiceRedirector>(
                 redirectorService,
-                AlreadyRegisteredBehaviors.Skip
+                AlreadyRegisteredBehaviors.IgnoreIfExists
             );
             IContactlessPaymentService contactlessPaymentService = new ContactlessPaymentService(loggerFactory);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<IContactlessPaymentService>(
                 contactlessPaymentService,
-                AlreadyRegisteredBehaviors.Skip
+                AlreadyRegisteredBehaviors.IgnoreIfExists
             );
 
             // PaymentService must come after the redirector and the card services because it is
@@ -176,22 +177,22 @@ namespace Pos.Windows.Ordering.Config
                     creditCardService,
                     externalPaymentService,
                     loggerFactory);
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentService>(paymentService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentService>(paymentService, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             ICompCardService compCardService = new CompCardService(loggerFactory);
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICompCardService>(compCardService, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICompCardService>(compCardService, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             IPaymentDeviceEventListener paymentDeviceEventListener = new PaymentDeviceEventListener();
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentDeviceEventListener>(
                 paymentDeviceEventListener,
-                AlreadyRegisteredBehaviors.Skip
+                AlreadyRegisteredBehaviors.IgnoreIfExists
             );
             // The shared helper singletons are registered last, although the services above
             // already hold direct references to them.
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingFunctionHelper>(OrderingFunctionHelperProxy.Instance, AlreadyRegisteredBehaviors.Skip);
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingValidationHelper>(OrderingValidationHelper.Instance, AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingFunctionHelper>(OrderingFunctionHelperProxy.Instance, AlreadyRegisteredBehaviors.IgnoreIfExists);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingValidationHelper>(OrderingValidationHelper.Instance, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingFlowValidator>(new OrderingFlowValidator(), AlreadyRegisteredBehaviors.Skip);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingFlowValidator>(new OrderingFlowValidator(), AlreadyRegisteredBehaviors.IgnoreIfExists);
         }
         #endregion
     }
