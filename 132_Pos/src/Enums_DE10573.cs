@@ -729,10 +729,10 @@ namespace Pos {
 	#region PaymentMethod
 
 	/// <summary>
-	/// Flags: the first eight keep their byte values (PaymentDevice writes them as one byte).
+	/// Flags: uses all eight bits of the byte, so no further methods fit without widening the type.
 	/// </summary>
 	[Flags]
-	public enum PaymentMethod : int {
+	public enum PaymentMethod : byte {
 		None = 0,
 		CreditCard = 1,
 		GiftCard = 2,
@@ -741,8 +741,7 @@ namespace Pos {
 		EBT = 16,
 		EBTCash = 32,
 		EBTFood = 64,
-		PreAuth = 128,
-		PaymentViaCreditCompCardPurchaseApproveReject = 256
+		PreAuth = 128
 	}
 
 	#endregion
