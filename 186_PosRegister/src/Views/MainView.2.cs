@@ -1,9 +1,7 @@
-using Syrator.Foundation.Core;
 using Syrator.Messaging;
 using Syrator.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Pos.Core.Extensions;
-using Pos.Core.Reporting.PrintService;
 using Pos.Register.Data;
 using Pos.Register.Resources;
 using Pos.Register.ViewModels;
@@ -18,15 +16,11 @@ using Pos.Windows.Enums;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Ordering;
-using PosTransactCommon.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows;
-using CommonResources = Pos.Register.Resources.CommonResources;
-using ErrorReportResources = Pos.Register.Resources.ErrorReportResources;
-using StationResources = Pos.Register.Resources.StationResources;
 using UserMessages = Pos.Register.Resources.UserMessages;
 
 namespace Pos.Register.Views

@@ -15,14 +15,9 @@ using Pos.Settings;
 using Pos.Settings.Layout;
 using Pos.Settings.Layout.Buttons.Parameters;
 using Pos.State;
-using Pos.State.CheckParty;
-using Pos.State.CheckParty.Request;
-using Pos.State.Common;
-using Pos.State.CustomReceipt;
 using Pos.State.Data;
 using Pos.State.Historical;
 using Pos.State.Labor;
-using Pos.State.LoyaltyCard;
 using Pos.State.Ordering;
 using Pos.Windows;
 using Pos.Windows.Controls;
@@ -44,9 +39,7 @@ using System.Windows;
 using static System.Windows.Application;
 using MessageBoxImage = Pos.Windows.Enums.MessageBoxIconType;
 using MessageBoxOptions = Pos.Windows.Enums.MessageBoxButtonType;
-using ComboBox = Pos.Windows.Controls.AutoCompleteComboBox;
 using MenuItem = System.Windows.Controls.MenuItem;
-using TextBox = Pos.Windows.Controls.BarcodeTextBox;
 using UIElement = System.Windows.UIElement;
 using Pos.Hardware;
 using Syrator.Core;
@@ -72,13 +65,13 @@ namespace Pos.Register.Views
                 // the preset login type.
                 if (_employee == null) return;
 
-                if (_type == SetLoginType.ShowSelectionList)
+                if (_type == SetLoginType.Prompt)
                 {
                     GetSetLoginType();
 
                     // Still unresolved means the employee has no login types or the chooser was
                     // cancelled, so nothing is opened.
-                    if (_type == SetLoginType.ShowSelectionList) return;
+                    if (_type == SetLoginType.Prompt) return;
                 }
 
                 switch (_type)
@@ -139,7 +132,7 @@ namespace Pos.Register.Views
 
                 // When the caller preset a login type, only employees who may use that type are
                 // listed, so the manager is not offered someone the editor cannot serve.
-                if (_type != SetLoginType.ShowSelectionList)
+                if (_type != SetLoginType.Prompt)
                 {
                     var loginType = GetLoginType(_type);
 

@@ -16,7 +16,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Pos.Windows.Ordering.Printing;
 using Pos.Register.Views;
-using PrintJob = Pos.Hardware.PrintJob;
 using Pos.Reports;
 
 namespace Pos.Register.Views
