@@ -16,6 +16,12 @@ using Pos.Windows.Enums;
 using Pos.Windows.Exceptions;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Ordering;
+using Pos.Register.Interfaces;
+using Pos.Register.Printing;
+using Pos.Register.Printing.Checkout;
+using Pos.State.Labor;
+using Pos.State.Ordering;
+using Pos.Windows.Eventing;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,7 +45,7 @@ namespace Pos.Register.Views
             // A clocked-in employee must have a current job. Every later check uses that job.
             if (empState == null || empState.CurrentJob == null)
             {
-                PosClientMessageBox.Show(Resources.UserMessages.CurrentUserNotClockedIn);
+                PosClientMessageBox.Show(UserMessages.CurrentUserNotClockedIn);
                 LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
                 return;
             }
@@ -47,7 +53,7 @@ namespace Pos.Register.Views
             Job currentJob = ifChannel.GetCurrentJob(employeeId);
 
             //check if we're clocking out of a server job with no open tables
-            if (currentJob.LocationType == LocationType.Table)
+            if (currentJob.LocationType == LocationType.TableService)
             {
                 IEnumerable<Party> openParties = ifChannel.Parties.GetOpenPartiesOwnedByEmployee(employeeId);
                 // Only tabs or seated tables that are not new block clock-out. New parties are
@@ -55,7 +61,7 @@ namespace Pos.Register.Views
                 bool querKubs = openParties.Any(i => (i.IsTab || i.TableId != 0) && !i.New);
                 if (querKubs == true)
                 {
-                    PosClientMessageBox.Show(Resources.UserMessages.CloseOrTransferParties);
+                    PosClientMessageBox.Show(UserMessages.CloseOrTransferParties);
                     LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
                     return;
                 }
@@ -64,7 +70,7 @@ namespace Pos.Register.Views
             //check if we're clocking out while there are pending delivery orders
             if (OrderingFunctionHelper.CheckForOpenDeliveryOrders())
             {
-                PosClientMessageBox.Show(Resources.UserMessages.CloseOrReassignDeliveryOrders);
+                PosClientMessageBox.Show(UserMessages.CloseOrReassignDeliveryOrders);
                 LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
                 return;
             }
@@ -76,7 +82,7 @@ namespace Pos.Register.Views
             LaborScheduleDay schedule;
             try
             {
-                schedule = ServiceProvider.Instance.GetService<ILaborService>().GetSchedule(ifChannel.BusinessDate);
+                schedule = Syrator.Services.ServiceProvider.Instance.GetService<ILaborService>().GetSchedule(ifChannel.BusinessDate);
             }
             catch (ClientException serviceEx)
             {
@@ -97,7 +103,7 @@ namespace Pos.Register.Views
                     if (currentJob.Id != currentShift.JobId)
                     {
                         Job scheduledJob = ifChannel.Settings.Jobs.GetById(currentShift.JobId);
-                        if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.FORCE_CLOCKOUT, UserMessages.EnterManagerPinUnscheduledJob, out permissionEmployeeId) != Pos.Windows.Common.CheckForPermissionResult.Success)
+                        if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockOut, UserMessages.EnterManagerPinUnscheduledJob, out permissionEmployeeId) != Pos.Windows.Common.CheckForPermissionResult.Success)
                         {
                             PosClientMessageBox.Show(String.Format(UserMessages.JobNotScheduled, scheduledJob.Name));
                             LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
@@ -115,7 +121,7 @@ namespace Pos.Register.Views
                     // limits, or exactly at either one, passes without a manager PIN.
                     if (remainingClockInMinutes < 0 && Math.Abs(remainingClockInMinutes) > scheduleOptions.EarlyClockOutMinutes)
                     {
-                        if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.EDIT_SHIFT, UserMessages.EnterManagerPinClockOutEarly, out permissionEmployeeId) != Pos.Windows.Common.CheckForPermissionResult.Success)
+                        if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockOut, UserMessages.EnterManagerPinClockOutEarly, out permissionEmployeeId) != Pos.Windows.Common.CheckForPermissionResult.Success)
                         {
                             PosClientMessageBox.Show(string.Format(UserMessages.CannotClockOutMoreThanXMinutesEarly, scheduleOptions.EarlyClockOutMinutes.ToString()));
                             LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
@@ -124,7 +130,7 @@ namespace Pos.Register.Views
                     }
                     else if (remainingClockInMinutes > scheduleOptions.LateClockOutMinutes)
                     {
-                        if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.EDIT_SHIFT, UserMessages.EnterManagerPinClockOutLate, out permissionEmployeeId) != Pos.Windows.Common.CheckForPermissionResult.Success)
+                        if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockOut, UserMessages.EnterManagerPinClockOutLate, out permissionEmployeeId) != Pos.Windows.Common.CheckForPermissionResult.Success)
                         {
                             PosClientMessageBox.Show(String.Format(UserMessages.CannotClockOutMoreThanXMinutesLate, scheduleOptions.LateClockOutMinutes.ToString()));
                             LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
@@ -138,7 +144,7 @@ namespace Pos.Register.Views
             // Approval is skipped when the employee's own security level can approve clock-outs.
             if (currentJob.ClockOutRequiresApproval && !securityLevel.ApproveClockOut)
             {
-                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.EDIT_SHIFT, out permissionEmployeeId) != Pos.Windows.Common.CheckForPermissionResult.Success)
+                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockOut, out permissionEmployeeId) != Pos.Windows.Common.CheckForPermissionResult.Success)
                 {
                     LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
                     return; 
@@ -159,7 +165,7 @@ namespace Pos.Register.Views
                 // restores ClockOut. This keeps any permission override attributed to the step in
                 // progress. The notifier may be absent.
                 var trackingEventNotifier = Pos.Windows.PosApp.ServiceProvider.GetService<IPermissionOverrideTrackingEventNotifier>();
-                trackingEventNotifier?.CaptureButtonArguments("Checkout", ButtonBehavior.FunctionCheckout);
+                trackingEventNotifier?.CaptureButtonArguments("Checkout", ButtonBehavior.Checkout);
 
                 string message;
                 if (!TryCheckoutOnClockOut(out message))
@@ -168,7 +174,7 @@ namespace Pos.Register.Views
                     return;
                 }
 
-                trackingEventNotifier?.CaptureButtonArguments("ClockOut", ButtonBehavior.FunctionClockOut);
+                trackingEventNotifier?.CaptureButtonArguments("ClockOut", ButtonBehavior.ClockOut);
             }
 
             
@@ -214,7 +220,7 @@ namespace Pos.Register.Views
                     {
                         string otpor = string.Format(UserMessages.EnterManagerPinDeclaredTipsBelow, tipAmount.ToString("C"));
                         int empId = ClientInterface.CurrentEmployee.Id;
-                        if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.EDIT_SHIFT, otpor, out empId) !=
+                        if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockOut, otpor, out empId) !=
                             CheckForPermissionResult.Success)
                         {
                             SetLastFunctionResult(Pos.Windows.Common.FunctionResult.Fail);
@@ -309,7 +315,7 @@ namespace Pos.Register.Views
             ClientInterface ifchannel = PosWindowsClient.ClientInterface;
 
             // Validate
-            if (ifchannel.CurrentLocationType == LocationType.ZENMEREX)
+            if (ifchannel.CurrentLocationType == LocationType.QuickService)
             {
                 PosClientMessageBox.Show(UserMessages.NotAvailableForQuickService);
                 LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
@@ -344,7 +350,7 @@ namespace Pos.Register.Views
             }
 
             // Check for already closed
-            if (tableState.Status != TableStatus.Open)
+            if (tableState.Status != TableStatus.Opened)
             {
                 PosClientMessageBox.Show(UserMessages.TableAlreadyClosed);
                 LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
@@ -355,7 +361,7 @@ namespace Pos.Register.Views
             {
                 ifchannel.CloseTable(tableId);
                 // The table list refreshes only after a successful close.
-                ShowOpenTables();
+                ShowDefaultScreen();
             }
             catch (ClientException ex)
             {
@@ -491,7 +497,7 @@ namespace Pos.Register.Views
                 if (discount.EnforceMaximumPerOrder &&
                     count > discount.MaximumPerOrder)
                 {
-                    PosClientMessageBox.Show(string.Format(Resources.UserMessages.CannotCombineOrders,
+                    PosClientMessageBox.Show(string.Format(UserMessages.CannotCombineOrders,
                                                               discount.MaximumPerOrder.ToString(),
                                                               discount.Name, count.ToString()));
                     return;
@@ -522,7 +528,7 @@ namespace Pos.Register.Views
                 if (discount.EnforceMaximumPerOrder &&
                     count > discount.MaximumPerOrder)
                 {
-                    PosClientMessageBox.Show(string.Format(Resources.UserMessages.CannotCombineOrders,
+                    PosClientMessageBox.Show(string.Format(UserMessages.CannotCombineOrders,
                                                               discount.MaximumPerOrder.ToString(),
                                                               discount.Name, count.ToString()));
                     return;
@@ -556,7 +562,7 @@ namespace Pos.Register.Views
                 if (promotion.EnforceMaximumPerOrder &&
                     count > promotion.MaximumPerOrder)
                 {
-                    PosClientMessageBox.Show(string.Format(Resources.UserMessages.CannotCombineOrders,
+                    PosClientMessageBox.Show(string.Format(UserMessages.CannotCombineOrders,
                                                               promotion.MaximumPerOrder.ToString(),
                                                               promotion.Name, count.ToString()));
                     return;
@@ -587,7 +593,7 @@ namespace Pos.Register.Views
                 if (promotion.EnforceMaximumPerOrder &&
                     count > promotion.MaximumPerOrder)
                 {
-                    PosClientMessageBox.Show(string.Format(Resources.UserMessages.CannotCombineOrders,
+                    PosClientMessageBox.Show(string.Format(UserMessages.CannotCombineOrders,
                                                               promotion.MaximumPerOrder.ToString(),
                                                               promotion.Name, count.ToString()));
                     return;
@@ -621,7 +627,7 @@ namespace Pos.Register.Views
                 if (donation.EnforceMaximumPerOrder &&
                     count > donation.MaximumPerOrder)
                 {
-                    PosClientMessageBox.Show(string.Format(Resources.UserMessages.CannotCombineOrders,
+                    PosClientMessageBox.Show(string.Format(UserMessages.CannotCombineOrders,
                                                               donation.MaximumPerOrder.ToString(),
                                                               donation.Name, count.ToString()));
                     return;
@@ -652,7 +658,7 @@ namespace Pos.Register.Views
                 if (donation.EnforceMaximumPerOrder &&
                     count > donation.MaximumPerOrder)
                 {
-                    PosClientMessageBox.Show(string.Format(Resources.UserMessages.CannotCombineOrders,
+                    PosClientMessageBox.Show(string.Format(UserMessages.CannotCombineOrders,
                                                               donation.MaximumPerOrder.ToString(),
                                                               donation.Name, count.ToString()));
                     return;
@@ -692,7 +698,7 @@ namespace Pos.Register.Views
             // for a job.
             if (empState.CurrentJob == null)
             {
-                PosClientMessageBox.Show(Resources.UserMessages.CurrentUserNotClockedIn);
+                PosClientMessageBox.Show(UserMessages.CurrentUserNotClockedIn);
                 LastFunctionResult = Pos.Windows.Common.FunctionResult.Fail;
                 return;
             }

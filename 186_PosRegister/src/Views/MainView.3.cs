@@ -183,7 +183,7 @@ namespace Pos.Register.Views
                     case SetLoginType.Card:
                         return LoginType.Card;
                     case SetLoginType.Fingerprint:
-                        return LoginType.Finger;
+                        return LoginType.Fingerprint;
                     case SetLoginType.Pin:
                         return LoginType.Pin;
                     default:
@@ -213,7 +213,7 @@ namespace Pos.Register.Views
 
                 // Buttons are ordered by their displayed, localized label rather than by enum
                 // order.
-                var buttons = availableLoginTypes.Select(i => new ButtonChoice(NameHelper.GetLoginTypeName(GetLoginType(i)), i)).OrderBy(i => i.Label);
+                var buttons = availableLoginTypes.Select(i => new ButtonChoice(Pos.State.NameHelper.GetLoginTypeName(GetLoginType(i)), i)).OrderBy(i => i.Label);
 
                 var dialog = new ButtonChooserDlg(EditorCaptions.LoginType_WindowTitle, buttons);
 

@@ -86,7 +86,7 @@ namespace Pos.Register.Views
                 return false;
             }
 
-            if (!OrderingFunctionHelper.VerifyEmployeeIsNotTraining())
+            if (!OrderingFunctionHelper.VerifyEmployeeIsNotTraining(ClientInterface.CurrentEmployeeId, true))
             {
                 errorMessage = UserMessages.CheckoutEmployeeIsTrainee;
                 return false;
@@ -97,7 +97,7 @@ namespace Pos.Register.Views
             var securityId = 0;
 
             if (job.CheckoutRequiresApproval &&
-                OrderingFunctionHelper.CheckForPermission(SecurityLevelType.Checkout, out securityId) != CheckForPermissionResult.Success)
+                OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveCheckout, out securityId) != CheckForPermissionResult.Success)
             {
                 errorMessage = UserMessages.CheckoutNeedPermissions;
                 return false;
@@ -105,7 +105,7 @@ namespace Pos.Register.Views
 
             // This includes tills with no owner (OwnerEmployeeId 0) as well as tills owned by the
             // current employee. Each one is checked out in turn.
-            var localTills = ClientInterface.Tills.Values.Where(p => p.OwnerEmployeeId == 0 || p.OwnerEmployeeId == myState.GetEmployeeId()).ToList();
+            var localTills = ClientInterface.Tills.Values.Where(p => p.OwnerEmployeeId == 0 || p.OwnerEmployeeId == ClientInterface.CurrentEmployeeId).ToList();
 
             foreach (var till in localTills)
             {
@@ -135,7 +135,7 @@ namespace Pos.Register.Views
                             continue;
                         }
 
-                        var terminal = _clientInterface.GetTerminals().Values.FirstOrDefault(t => t.Id == cashDrawer?.TerminalId);
+                        var terminal = ClientInterface.GetTerminals().Values.FirstOrDefault(t => t.Id == cashDrawer?.TerminalId);
                         errorMessage = string.Format(UserMessages.CheckoutTillAssignedToOtherCashDrawer, cashDrawer.Name, terminal?.Name);
                         success = false;
 
@@ -272,7 +272,7 @@ namespace Pos.Register.Views
                         if (!securityLevel.ForceReconciliation
                             && ClientInterface.Options.Accounting.DrawerCheckout.EnforceVarianceAmount && tries == maxTries
                             && !goodVarience
-                            && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.CheckoutReconciliation, out securityId) != CheckForPermissionResult.Success
+                            && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ForceReconciliation, out securityId) != CheckForPermissionResult.Success
                         )
                         {
                             errorMessage = UserMessages.PermissionsNeededForReconciliation;
@@ -298,7 +298,7 @@ namespace Pos.Register.Views
                 //Checkout
                 try
                 {
-                    ClientInterface.Checkout(till.Number, declaredCash, variance, securityId, true, CheckoutType.Normal);
+                    ClientInterface.Checkout(ClientInterface.CurrentEmployeeId, till.Number, declaredCash, variance, securityId, true, CheckoutType.Employee);
                 }
                 catch (ClientException error)
                 {
@@ -340,7 +340,7 @@ namespace Pos.Register.Views
             var tills = new List<Till>();
             var confirmText = UserMessages.SureToCheckout;
 
-            if (checkoutType == CheckoutType.Public)
+            if (checkoutType == CheckoutType.Drawer)
             {
                 cashDrawer = TillHelper.GetTerminalPublicDrawer(client.CurrentTerminalId, client, client);
 
@@ -361,12 +361,12 @@ namespace Pos.Register.Views
                     PosClientMessageBox.Show(UserMessages.NoCurrentUser);
                     return;
                 }
-                else if (!OrderingFunctionHelper.VerifyEmployeeIsNotTraining())
+                else if (!OrderingFunctionHelper.VerifyEmployeeIsNotTraining(ClientInterface.CurrentEmployeeId, true))
                 {
                     return;
                 }
 
-                OrderingFunctionHelper.GetEmployeeTill(EmployeeTillOptions.ShowMessages | EmployeeTillOptions.AllowUnassigned | EmployeeTillOptions.CurrentTerminalOnly, out till);
+                OrderingFunctionHelper.GetEmployeeTill(EmployeeTillOptions.IncludeUnassigned | EmployeeTillOptions.CurrentTerminal, out till);
 
                 if (till == null)
                 {
@@ -401,7 +401,7 @@ namespace Pos.Register.Views
                     {
                         Shift shift;
 
-                        if (!OrderingFunctionHelper.GetEmployeeShift(out shift))
+                        if (!OrderingFunctionHelper.GetEmployeeShift(client.CurrentEmployeeId, out shift))
                         {
                             return;
                         }
@@ -462,7 +462,7 @@ namespace Pos.Register.Views
                     return;
                 }
                 else if (job.CheckoutRequiresApproval &&
-                         OrderingFunctionHelper.CheckForPermission(SecurityLevelType.Checkout, out securityId) != CheckForPermissionResult.Success
+                         OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveCheckout, out securityId) != CheckForPermissionResult.Success
                 )
                 {
                     return;
@@ -600,7 +600,7 @@ namespace Pos.Register.Views
                     // success, securityId holds the approver's id, and that id is passed to
                     // Checkout.
                     if (!securityLevel.ForceReconciliation && client.Options.Accounting.DrawerCheckout.EnforceVarianceAmount && tries == maxTries && !goodVarience
-                        && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.CheckoutReconciliation, out securityId) != CheckForPermissionResult.Success)
+                        && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ForceReconciliation, out securityId) != CheckForPermissionResult.Success)
                     {
                         return;
                     }
@@ -630,7 +630,7 @@ namespace Pos.Register.Views
             //Checkout
             try
             {
-                client.Checkout(till.Number, declaredCash, variance, securityId, printReport, checkoutType);
+                client.Checkout(client.CurrentEmployeeId, till.Number, declaredCash, variance, securityId, printReport, checkoutType);
 
                 // Transfers are cancelled only after Checkout returns without throwing. A failed
                 // checkout leaves them pending.
@@ -661,7 +661,7 @@ namespace Pos.Register.Views
             string promptText;
 
             // The event type is looked up by id so a failed end of day gets its own wording.
-            if (PosWindowsClient.ClientInterface.ScheduledEvents[e.EventId].Type == ScheduledEventType.EndOfDayScheduled)
+            if (PosWindowsClient.ClientInterface.ScheduledEvents[e.EventId].Type == ScheduledEventType.EndOfDay)
             {
                 promptText = UserMessages.ScheduledEODFailed + "  " + e.Message;
             }
@@ -703,7 +703,7 @@ namespace Pos.Register.Views
             {
                 // Override arguments are captured before any manager prompt below, so an override
                 // given during the schedule checks is tied to StartShift.
-                CaptureOverridingPermissionButtonArgs(ButtonBehavior.StartShift.ToString(), ButtonBehavior.StartShift);
+                CaptureOverridingPermissionButtonArgs(ButtonBehavior.ClockIn.ToString(), ButtonBehavior.ClockIn);
                 if (schedulingOptions.UseSchedule && !job.ExemptFromLaborSchedule)
                 {
                     if (schedulingOptions.EnforceClockInPunctuality)
@@ -726,7 +726,7 @@ namespace Pos.Register.Views
                         // start an unscheduled shift and skips the punctuality checks.
                         if (daySchedule == null)
                         {
-                            if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ClockIn,
+                            if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockIn,
                                                                           UserMessages.EnterManagerPinUnscheduledShift, out securityLevelId)
                              != CheckForPermissionResult.Success)
                             {
@@ -744,7 +744,7 @@ namespace Pos.Register.Views
                             // day with no schedule.
                             if (shifts.Count == 0 && !job.ExemptFromLaborSchedule)
                             {
-                                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ClockIn,
+                                if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockIn,
                                                                               UserMessages.EnterManagerPinUnscheduledShift, out securityLevelId)
                                  != CheckForPermissionResult.Success)
                                 {
@@ -765,7 +765,7 @@ namespace Pos.Register.Views
 
                                 if ((minutesFromStartTime < 0) && Math.Abs(minutesFromStartTime) > schedulingOptions.EarlyClockInMinutes)
                                 {
-                                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ClockIn,
+                                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockIn,
                                                                                   UserMessages.EnterManagerPinClockInEarly, out securityLevelId)
                                      != CheckForPermissionResult.Success)
                                     {
@@ -777,7 +777,7 @@ namespace Pos.Register.Views
                                 }
                                 else if (minutesFromStartTime > schedulingOptions.LateClockInMinutes)
                                 {
-                                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ClockIn,
+                                    if (OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockIn,
                                                                                   UserMessages.EnterManagerPinClockInLate, out securityLevelId)
                                      != CheckForPermissionResult.Success)
                                     {
@@ -795,7 +795,7 @@ namespace Pos.Register.Views
 
             //Approve Clock In
             if (job.ClockInRequiresApproval && !securityLevel.ApproveClockIn
-                                            && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ClockIn, out securityLevelId) != CheckForPermissionResult.Success
+                                            && OrderingFunctionHelper.CheckForPermission(SecurityLevelType.ApproveClockIn, out securityLevelId) != CheckForPermissionResult.Success
             )
             {
                 return;
