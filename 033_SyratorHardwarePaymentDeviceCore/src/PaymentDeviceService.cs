@@ -183,7 +183,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 						// terminal's first integration is used.
 						var paymentDeviceIntegration = Settings?.Integrations?.Values?.FirstOrDefault(x => x.IntegrationType == paymentDeviceIntegrationType
 							&& x.Id == integrationId.Value && !x.IsDeleted);
-						var settingsHelper           = new SettingsHelperSdk(ClientInterface, paymentDeviceIntegration.Configuration, _integrationSettingsFactory);
+						var settingsHelper           = new SettingsHelperSdk(ClientInterface, paymentDeviceIntegration.Configuration);
 						var printerHelper            = new PrinterHelperSdk(_orderingPrintService, ClientInterface);
 						_paymentDeviceSdk = new PaymentDeviceHelperSdk().CreatePaymentDevice(currentPaymentDeviceSettings.Model, printerHelper, _loggerFactory);
 
@@ -262,7 +262,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					if (eventBase is LogoutEvent)
 					{
 						// On logout the session is ended before the batch is closed.
-						ExecutePaymentDeviceAction(PaymentDeviceActionType.EndSession, window).ContinueWith(x =>
+						ExecutePaymentDeviceAction(PaymentDeviceActionType.EndSaleSession, window).ContinueWith(x =>
 						{
 							ExecutePaymentDeviceAction(PaymentDeviceActionType.CloseBatch, window);
 						});
@@ -325,10 +325,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					var requiredPaymentTypeSdk = PaymentDevicePaymentTypeSdk.None;
 					switch (selectedPaymentMethod)
 					{
-						case PaymentMethod.Credit:
+						case PaymentMethod.CreditCard:
 							requiredPaymentTypeSdk = PaymentDevicePaymentTypeSdk.Credit;
 							break;
-						case PaymentMethod.Debit:
+						case PaymentMethod.DebitCard:
 							requiredPaymentTypeSdk = PaymentDevicePaymentTypeSdk.Debit;
 							break;
 						case PaymentMethod.GiftCard:
@@ -352,10 +352,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					var requiredPaymentType = PaymentDevicePaymentType.None;
 					switch (selectedPaymentMethod)
 					{
-						case PaymentMethod.Credit:
+						case PaymentMethod.CreditCard:
 							requiredPaymentType = PaymentDevicePaymentType.Credit;
 							break;
-						case PaymentMethod.Debit:
+						case PaymentMethod.DebitCard:
 							requiredPaymentType = PaymentDevicePaymentType.Debit;
 							break;
 						case PaymentMethod.GiftCard:
@@ -427,7 +427,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 		private PaymentMethod GetPaymentMethods(string parametersText)
 		{
 			// EBT is left out of the defaults, so EBT appears only when the parameters enable it.
-			var defaultPaymentMethods = PaymentMethod.Credit | PaymentMethod.GiftCard | PaymentMethod.Debit | PaymentMethod.ManualCreditCard | PaymentMethod.PreAuth;
+			var defaultPaymentMethods = PaymentMethod.CreditCard | PaymentMethod.GiftCard | PaymentMethod.DebitCard | PaymentMethod.ManualCreditCard | PaymentMethod.PreAuth;
 
 			if (string.IsNullOrWhiteSpace(parametersText))
 			{
@@ -1044,7 +1044,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
 			var payment = new CreditCardPayment(0, tender.Id, tillNumber, amount, tipAmount, authorizationCode, referenceNumber, null, null, ClientInterface.BusinessDate, DateTime.UtcNow, ClientInterface.CurrentEmployeeId,
 				MerchantAccountType.Primary, true, tender.CardType, cardholder,
-				0, null, false, null, cardToken, expirationDate, additionalData, maskedAccountNumber, signatureBytes, signatureMimeType, PaymentSource.Ordering, isPreAuthTransaction);
+				0, null, false, null, cardToken, expirationDate, additionalData, maskedAccountNumber, signatureBytes, signatureMimeType, PaymentSource.PaymentDevice, isPreAuthTransaction);
 
 			return payment;
 		}
@@ -1074,7 +1074,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
 			var payment = new EbtCardPayment(0, tender.Id, tillNumber, amount, tipAmount, authorizationCode, referenceNumber, null, ClientInterface.BusinessDate, DateTime.UtcNow, ClientInterface.CurrentEmployeeId,
 				MerchantAccountType.Primary, true, tender.CardType, cardholder,
-				0, null, false, null, cardToken, expirationDate, additionalData, maskedAccountNumber, signatureBytes, signatureMimeType, PaymentSource.Ordering);
+				0, null, false, null, cardToken, expirationDate, additionalData, maskedAccountNumber, signatureBytes, signatureMimeType, PaymentSource.PaymentDevice);
 
 			return payment;
 		}
@@ -1098,7 +1098,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 			var maskedAccountNumber = CardHelper.MaskNumber(accountNumber);
 
 			var payment = new DebitPayment(0, tender.Id, tillNumber, amount, tipAmount, authorizationCode, ClientInterface.BusinessDate, DateTime.UtcNow,
-				ClientInterface.CurrentEmployeeId, true, cardholder, expirationDate, additionalData, maskedAccountNumber, cardToken, PaymentSource.Ordering);
+				ClientInterface.CurrentEmployeeId, true, cardholder, expirationDate, additionalData, maskedAccountNumber, cardToken, PaymentSource.PaymentDevice);
 
 			return payment;
 		}
@@ -1142,7 +1142,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				null,
 				null,
 				null,
-				PaymentSource.Ordering);
+				PaymentSource.PaymentDevice);
 
 			return payment;
 		}
@@ -1169,7 +1169,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				case TenderType.GiftCard:
 					return CreateGiftCardPayment(tender, tillNumber, amount, tipAmount, additionalData);
 
-				case TenderType.EbtCard:
+				case TenderType.Ebt:
 					return CreateEbtCardPayment(tender, tillNumber, amount, tipAmount, additionalData);
 
 				default:
@@ -1446,13 +1446,13 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				}
 
 				// Default to all payment types set.  Then take away values that the filter has disabled.
-				paymentMethods = PaymentMethod.Credit | PaymentMethod.GiftCard | PaymentMethod.Debit | PaymentMethod.ManualCreditCard |
+				paymentMethods = PaymentMethod.CreditCard | PaymentMethod.GiftCard | PaymentMethod.DebitCard | PaymentMethod.ManualCreditCard |
 					PaymentMethod.EBTCash | PaymentMethod.EBTFood | PaymentMethod.PreAuth;
 
 				// Each disabled flag clears its bit. For example, with debit and EBT food turned
 				// off, the result is Credit, GiftCard, ManualCreditCard, EBTCash and PreAuth.
-				paymentMethods = paymentFilterModel.CreditCard       ? paymentMethods : paymentMethods & ~PaymentMethod.Credit;
-				paymentMethods = paymentFilterModel.DebitCard        ? paymentMethods : paymentMethods & ~PaymentMethod.Debit;
+				paymentMethods = paymentFilterModel.CreditCard       ? paymentMethods : paymentMethods & ~PaymentMethod.CreditCard;
+				paymentMethods = paymentFilterModel.DebitCard        ? paymentMethods : paymentMethods & ~PaymentMethod.DebitCard;
 				paymentMethods = paymentFilterModel.GiftCard         ? paymentMethods : paymentMethods & ~PaymentMethod.GiftCard;
 				paymentMethods = paymentFilterModel.ManualCreditCard ? paymentMethods : paymentMethods & ~PaymentMethod.ManualCreditCard;
 				paymentMethods = paymentFilterModel.EBTCash          ? paymentMethods : paymentMethods & ~PaymentMethod.EBTCash;
@@ -1477,11 +1477,11 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				switch (paymentMethod)
 				{
 					// Manual entry and pre-auth both settle as credit payments.
-					case PaymentMethod.Credit:
+					case PaymentMethod.CreditCard:
 					case PaymentMethod.ManualCreditCard:
 						paymentType = PaymentType.CreditCard;
 						break;
-					case PaymentMethod.Debit:
+					case PaymentMethod.DebitCard:
 						paymentType = PaymentType.Debit;
 						break;
 					case PaymentMethod.GiftCard:
@@ -1582,7 +1582,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				case PaymentType.Ebt:
 					{
 						var cardType = PaymentDevicePacker.GetCardType(additionalData);
-						tender = availableTenders.FirstOrDefault(i => i.Type == TenderType.EbtCard && i.CardType == cardType);
+						tender = availableTenders.FirstOrDefault(i => i.Type == TenderType.Ebt && i.CardType == cardType);
 						break;
 					}
 			}
@@ -1745,8 +1745,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 		{
 			if (CanPrintDraft(paymentType))
 			{
-				// Drafts printed here are marked as reprints.
-				paymentPrintHelper.PrintDraft(order, paymentId, isReprint: true);
+				paymentPrintHelper.PrintDraft(order, paymentId, true);
 			}
 		}
 
@@ -1919,8 +1918,8 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				{
 					var refundPaymentType = _paymentDeviceSdkAdapter.GetPaymentDevicePaymentTypeSdk(paymentType);
 					var order = new OrderSdk { Id = orderId, OrderIdForLogs = OrderIdHelper.ToString(orderId, new GroupSettings { EncodeOrderIds = true }) };
-					var paymentDeviceRefundRequest = new PaymentDeviceRefundRequestSdk(order, amount, refundPaymentType);
-					refundResultSdk = _paymentDeviceSdk.Refund(paymentDeviceRefundRequest);
+					var paymentDeviceRefundRequestSdk = new PaymentDeviceRefundRequestSdk(order, amount, refundPaymentType);
+					refundResultSdk = _paymentDeviceSdk.Refund(paymentDeviceRefundRequestSdk);
 					return;
 				}
 
@@ -2656,7 +2655,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
 			var result = PosClientMessageBox.Show(
 				string.Format(CommonResources.PostAuthMessage, new object[] { preAuthAmount, nonCashMessage, amount, balanceToBeCollected }),
-				MessageBoxButtonType.OkCancel);
+				MessageBoxButtonType.OKCancel);
 
 			if (result != MessageBoxResult.OK)
 			{
@@ -2701,7 +2700,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				lock (_lockObject)
 				{
 					CreditCardAudit audit = null;
-					var auditEventType = isRefund ? CreditCardAuditEventType.RefundVoid : CreditCardAuditEventType.Void;
+					var auditEventType = isRefund ? CreditCardAuditEventType.VoidRefund : CreditCardAuditEventType.VoidSale;
 					var isUnregistered = false;
 					string message = null;
 					var processAudit = false;
@@ -3995,7 +3994,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				transactionInfo.ReferenceNumber = PaymentDevicePacker.GetReferenceNumber(saleResult.AdditionalData);
 
 				var audit = _creditCardServiceHelper?.CreateAudit(order, cardType, accountNumber, cardholder, MerchantAccountType.Primary,
-					CreditCardAuditEventType.PreAuthVoid, amount, transactionInfo);
+					CreditCardAuditEventType.CancelAuthorization, amount, transactionInfo);
 				_creditCardServiceHelper?.FinalizeAudit(audit, transactionInfo);
 			}
 

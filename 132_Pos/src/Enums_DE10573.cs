@@ -670,7 +670,9 @@ namespace Pos {
 		MX8Series = 29,
 		EMV = 30,
 		ML30 = 31,
-		TourMate
+		TourMate,
+		DatacapDesktop,
+		MxMerchant
 	}
 
 	#endregion
@@ -732,7 +734,7 @@ namespace Pos {
 	/// Flags: uses all eight bits of the byte, so no further methods fit without widening the type.
 	/// </summary>
 	[Flags]
-	public enum PaymentMethod : byte {
+	public enum PaymentMethod : ushort {
 		None = 0,
 		CreditCard = 1,
 		GiftCard = 2,
@@ -741,7 +743,10 @@ namespace Pos {
 		EBT = 16,
 		EBTCash = 32,
 		EBTFood = 64,
-		PreAuth = 128
+		PreAuth = 128,
+		// named by 124's redirector and 125's non-cash adjustment (beyond the byte the device settings store)
+		Online = 256,
+		CTLSCreditCard = 512
 	}
 
 	#endregion

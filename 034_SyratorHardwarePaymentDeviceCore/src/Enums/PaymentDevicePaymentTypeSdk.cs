@@ -9,6 +9,7 @@ namespace Syrator.Hardware.PaymentDevice.CoreSdk.Enums
         Credit,
         Debit,
         Gift,
-        ManualCreditCard
+        ManualCreditCard,
+        Ebt
     }
 }

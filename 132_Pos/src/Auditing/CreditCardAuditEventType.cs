@@ -18,7 +18,8 @@ namespace Pos.Auditing {
 		CloseBatch,
 		CancelAuthorization,
 		ForceCapture,
-		VoidPostTransaction
+		VoidPostTransaction,
+		VoiceAuthorization
 	}
 
 	#endregion

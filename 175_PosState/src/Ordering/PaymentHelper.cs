@@ -193,7 +193,7 @@ namespace Pos.State.Ordering
 			}
 		}
 
-		public static TenderType? GetTenderType(PaymentType? paymentType)
+		public static TenderType? GetTenderType(this PaymentType? paymentType)
 		{
 			if (paymentType.HasValue == false)
 			{

@@ -119,8 +119,8 @@ namespace Payment.Common.Services.NonCashAdjustment
                     {
                         // For example, paying 108 at a 3% rate gives an applicable amount of about
                         // 100.00 and an adjustment of 3.00.
-                        nonCashAdjustmentAmount = MoneyHelper.Round(nonCashAdjustmentAmount, RoundingMethod.XP99, 2);
-                        nonCashApplicableAmount = MoneyHelper.Round(nonCashApplicableAmount, RoundingMethod.XP99, 2);
+                        nonCashAdjustmentAmount = MoneyHelper.Round(nonCashAdjustmentAmount, RoundingMethod.Nearest, 2);
+                        nonCashApplicableAmount = MoneyHelper.Round(nonCashApplicableAmount, RoundingMethod.Nearest, 2);
                     }
                 }
             }
@@ -351,7 +351,7 @@ namespace Payment.Common.Services.NonCashAdjustment
             }
             
             // Convert the Non Cash Adjustment Amount to positive number in case of Voiding
-            if (auditEventType == CreditCardAuditEventType.Void)
+            if (auditEventType == CreditCardAuditEventType.VoidSale)
             {
                 nonCashAdjustmentDetail = GetNonCashAdjustmentDetail(nonCashAdjustmentDetail);
             }
@@ -368,7 +368,7 @@ namespace Payment.Common.Services.NonCashAdjustment
             }
             
             // Convert the Non Cash Adjustment Amount to positive number in case of Voiding
-            if (auditEventType == GiftCardAuditEventType.Void)
+            if (auditEventType == GiftCardAuditEventType.VoidSale)
             {
                 nonCashAdjustmentDetail = GetNonCashAdjustmentDetail(nonCashAdjustmentDetail);
             }

@@ -221,7 +221,7 @@ namespace Payment.Common.Services.RefundWithoutCard
                 var transactionId = payment.AdditionalData?.GetValue(PaymentDeviceField.TransactionId.ToString());
                 // Negative amounts are taken as refunds. IsValidTenderType is evaluated for each
                 // payment that passes the cheaper filters before it.
-                var charges = order?.Payments?.Where(p => !p.Deleted && p.Source == PaymentSource.Tender &&
+                var charges = order?.Payments?.Where(p => !p.Deleted && p.Source == PaymentSource.PaymentDevice &&
                                                           _refundWithoutCardHelper.IsValidTenderType(p.TenderId, order.Id) && p.Amount < 0).ToList();
             
                 if (!string.IsNullOrWhiteSpace(transactionId) && charges?.Count > 0)

@@ -48,6 +48,8 @@ namespace Pos.Settings.Layout.Buttons.Parameters
     /// </summary>
     GetGiftCardTender,
     UpdateOrder,
-    DisplayItems
+    DisplayItems,
+    BeginNewSession,
+    CloseBatch
   }
 }
