@@ -190,7 +190,7 @@ namespace Payment
 
             switch (payment.Source)
             {
-                case PaymentSource.External:
+                case PaymentSource.ExternalProcessor:
                     // External adjust runs only for tenders that need authorisation and payments
                     // already settled. Otherwise the new values pass through unchanged and the
                     // method reports success.
@@ -222,7 +222,7 @@ namespace Payment
                     }
                     break;
 
-                case PaymentSource.DeviceListener:
+                case PaymentSource.PayAtTable:
                     {
                         // The payload needs a non-null collection, so one is created and kept on
                         // the payment.
@@ -262,7 +262,7 @@ namespace Payment
 
             switch (payment.Source)
             {
-                case PaymentSource.External:
+                case PaymentSource.ExternalProcessor:
                     if (tender.RequiresAuthorization)
                     {
                         // Example: amount 20 plus tip 5 sends 25 to the processor.
@@ -304,7 +304,7 @@ namespace Payment
                     }
                     break;
 
-                case PaymentSource.DeviceListener:
+                case PaymentSource.PayAtTable:
                     {
                         var adjustPayload = new AdjustPayload(payment, amount, tip, order.Id, giftCardPayment.AdditionalData);
                         var result = _paymentDeviceListenerService.AdjustTip(adjustPayload);
@@ -428,13 +428,28 @@ namespace Payment
                 {
                     // A failed compensating void is only logged. The operator has already seen the
                     // error box, and the card may stay charged.
-                    _giftPaymentDeviceService.GiftCardVoid(orderId, paymentDeviceResult.Amount, GiftCardAuditEventType.Void, paymentDeviceResult.AdditionalData);
+                    _giftPaymentDeviceService.GiftCardVoid(orderId, paymentDeviceResult.Amount, GiftCardAuditEventType.VoidSale, paymentDeviceResult.AdditionalData);
                 }
                 catch (Exception ex)
                 {
                     _logger.LogCritical(ex, ex.Message);
                 }
             }
+        }
+
+        /// <summary>
+        /// A gift card sale the order did not take (no payment id) leaves no non-cash adjustment
+        /// behind: the surcharge line named in the device's data is removed.
+        /// </summary>
+        private void RemoveNonCashAdjustmentFromOrder(int paymentId, PaymentDeviceGiftCardResult paymentDeviceResult, long orderId)
+        {
+            if (paymentId > 0)
+            {
+                return;
+            }
+
+            var orderSurchargeId = _nonCashAdjustmentService.GetOrderSurchargeId(paymentDeviceResult.AdditionalData);
+            _nonCashAdjustmentService.RemoveNonCashAdjustment(orderId, orderSurchargeId);
         }
 
         /// <summary>
@@ -445,7 +460,7 @@ namespace Payment
         {
             try
             {
-                _retryHelper.Execute(() => PosWindowsClient.ClientInterface.ApplyPayment(order.Id, tender.Id, authorizedAmount, 0, tillNumber, additionalInfo, PaymentSource.External), Properties.Resources.UpdatingRefundOnTheOrder);
+                _retryHelper.Execute(() => PosWindowsClient.ClientInterface.ApplyPayment(order.Id, tender.Id, authorizedAmount, 0, tillNumber, additionalInfo, PaymentSource.ExternalProcessor), Properties.Resources.UpdatingRefundOnTheOrder);
             }
             catch (AggregateException applyPaymentAggEx)
             {
@@ -495,7 +510,7 @@ namespace Payment
                 if (string.Equals(loyaltyProvider, LoyaltyProvider.Fenletec.ToString(), StringComparison.OrdinalIgnoreCase) && order.CustomerAssigned && order.CustomerAccountNumber != null)
                 {
                     var uiTuple = FenletecHelper.GetUserLookupTuple(order.CustomerAccountNumber);
-                    if (uiTuple.Mode == UserLookupMode.GiftCard)
+                    if (uiTuple.Mode == UserLookupMode.SingleScanToken)
                     {
                         cardNumber = FenletecHelper.GetGiftCardNumberFromUserLookupTuple(uiTuple);
                     }
@@ -554,12 +569,13 @@ namespace Payment
                         {
                             var applyGiftCardPaymentInfo = new ApplyGiftCardPaymentInfo(
                                 merchantAccountType: MerchantAccountType.Credit,
-                                accountNumber: paymentDeviceResult.AccountNumber,
-                                isSwiped: true,
+                                cardNumber: paymentDeviceResult.AccountNumber,
+                                cardPresent: true,
                                 authorizationCode: paymentDeviceResult.AuthorizationCode,
                                 referenceNumber: string.Empty,
                                 additionalData: paymentDeviceResult.AdditionalData,
-                                cardBalance: paymentDeviceResult.NewBalance);
+                                balance: paymentDeviceResult.NewBalance,
+                                terminalTransactionNumber: 0, processTime: 0, cvv: null, expirationDate: null, securityCode: null);
 
                             ApplyGiftCardPaymentToOrder(order.Id, tender.Id, tillNumber, paymentDeviceResult, applyGiftCardPaymentInfo);
                         }
@@ -609,11 +625,11 @@ namespace Payment
                     var giftCardEventType = GiftCardAuditEventType.None;
                     switch (item.GiftCardItemType)
                     {
-                        case GiftCardItemType.Issued: giftCardEventType = GiftCardAuditEventType.GiftCardRefundAmount; break;
+                        case GiftCardItemType.Issue: giftCardEventType = GiftCardAuditEventType.VoidIssue; break;
 
-                        case GiftCardItemType.Reload: giftCardEventType = GiftCardAuditEventType.GiftCardReload; break;
+                        case GiftCardItemType.Reload: giftCardEventType = GiftCardAuditEventType.VoidReload; break;
 
-                        case GiftCardItemType.CashOut: giftCardEventType = GiftCardAuditEventType.GiftCardCashOutAmount; break;
+                        case GiftCardItemType.CashOut: giftCardEventType = GiftCardAuditEventType.VoidCashOut; break;
                     }
 
                     if (!_giftPaymentDeviceService.GiftCardVoid(order.Id, giftCard.Price, giftCardEventType, giftCard.AdditionalData))
@@ -650,7 +666,7 @@ namespace Payment
                     return false;
                 }
 
-                if (balanceDisplayType == BalanceDisplayType.ReceiptPrinter || balanceDisplayType == BalanceDisplayType.ReceiptAndDialogBox)
+                if (balanceDisplayType == BalanceDisplayType.Print || balanceDisplayType == BalanceDisplayType.Both)
                 {
                     if (!PrinterHelper.Instance.CheckLocalPrinter())
                     {
@@ -765,16 +781,16 @@ namespace Payment
 
                 switch (balanceDisplayType)
                 {
-                    case BalanceDisplayType.ReceiptPrinter:
+                    case BalanceDisplayType.Print:
                         new PrintGiftCardBalanceTask(_paymentPrintHelper, _giftCardService, giftCard.Number, balance, serializedData).Execute();
                         break;
 
-                    case BalanceDisplayType.DialogBox:
+                    case BalanceDisplayType.Display:
                         // "C" formats with the current culture's currency.
                         PosClientMessageBox.Show(string.Format(Properties.Resources.GiftCardBalance, balance.ToString("C")), MessageBoxButton.OK);
                         break;
 
-                    case BalanceDisplayType.ReceiptAndDialogBox:
+                    case BalanceDisplayType.Both:
                         new PrintGiftCardBalanceTask(_paymentPrintHelper, _giftCardService, giftCard.Number, balance, serializedData).Execute();
                         PosClientMessageBox.Show(string.Format(Properties.Resources.GiftCardBalance, balance.ToString("C")), MessageBoxButton.OK);
                         break;
@@ -798,9 +814,9 @@ namespace Payment
             if (paymentDeviceModel.PaymentMethods == PaymentMethod.CreditCard ||
                 paymentDeviceModel.PaymentMethods == PaymentMethod.DebitCard ||
                 paymentDeviceModel.PaymentMethods == PaymentMethod.CashCard ||
-                paymentDeviceModel.PaymentMethods == PaymentMethod.EbtFoodstamp ||
-                paymentDeviceModel.PaymentMethods == PaymentMethod.EbtCash ||
-                paymentDeviceModel.PaymentMethods == PaymentMethod.GCN ||
+                paymentDeviceModel.PaymentMethods == PaymentMethod.EBTFood ||
+                paymentDeviceModel.PaymentMethods == PaymentMethod.EBTCash ||
+                paymentDeviceModel.PaymentMethods == PaymentMethod.GiftCard ||
                 paymentDeviceModel.PaymentMethods == PaymentMethod.CTLSCreditCard ||
                 paymentDeviceModel.PaymentMethods == PaymentMethod.PreAuth)
             {
@@ -873,7 +889,7 @@ namespace Payment
 
                             break;
 
-                        case GiftCardItemType.Issued:
+                        case GiftCardItemType.Issue:
                             //if the payment device is configured, then there is no capture of the card details.  We have to get amount and balance from the PD.
                             if (currentPaymentDeviceSettings != null && currentPaymentDeviceSettings.GiftCardProcessingMode == GiftCardProcessingMode.PaymentDevice)
                             {
@@ -972,7 +988,7 @@ namespace Payment
                     var preAuthStatusValue = order.AdditionalData?.GetValue(PaymentDeviceField.PreAuthStatus.ToString());
                     // An order already pre-authorised is always charged as credit, and the method
                     // prompt is skipped.
-                    selectedPaymentMethod = preAuthStatusValue == PreAuthStatus.Processed.ToString() ? PaymentMethod.CreditCard : GetSelectedPaymentMethod(paymentDeviceModel);
+                    selectedPaymentMethod = preAuthStatusValue == PreAuthStatus.PreAuthCaptured.ToString() ? PaymentMethod.CreditCard : GetSelectedPaymentMethod(paymentDeviceModel);
 
                     if (selectedPaymentMethod == null || selectedPaymentMethod == PaymentMethod.None)
                     {
@@ -993,7 +1009,7 @@ namespace Payment
                     }
                 }
 
-                if (selectedPaymentMethod == PaymentMethod.GCN && _paymentDeviceHelperWrapper.PaymentDeviceSettings?.GiftCardProcessingMode == GiftCardProcessingMode.PaymentDevice)
+                if (selectedPaymentMethod == PaymentMethod.GiftCard && _paymentDeviceHelperWrapper.PaymentDeviceSettings?.GiftCardProcessingMode == GiftCardProcessingMode.PaymentDevice)
                 {
                     string seed = string.Empty;
 
@@ -1002,7 +1018,7 @@ namespace Payment
                     if (loyaltyProvider == LoyaltyProvider.Fenletec.ToString().ToLower())
                     {
                         var uiTuple = FenletecHelper.GetUserLookupTuple(order.CustomerAccountNumber);
-                        if (uiTuple != null && uiTuple.Mode == UserLookupMode.GiftCard)
+                        if (uiTuple != null && uiTuple.Mode == UserLookupMode.SingleScanToken)
                         {
                             seed = FenletecHelper.GetGiftCardNumberFromUserLookupTuple(uiTuple); //this value is already in AdditionalData.  But for fenletec we need to check the 2nd part of the tuple to see if there's a fenletec GC number to use instead.
                         }
@@ -1036,7 +1052,7 @@ namespace Payment
                         // Not wrapping this in a RetryHelper, as it may cause a null reference exception.
                         try
                         {
-                            _giftPaymentDeviceService.GiftCardVoid(order.Id, paymentDeviceResult.Amount, GiftCardAuditEventType.Void, paymentDeviceResult.AdditionalData);
+                            _giftPaymentDeviceService.GiftCardVoid(order.Id, paymentDeviceResult.Amount, GiftCardAuditEventType.VoidSale, paymentDeviceResult.AdditionalData);
                         }
                         catch (Exception ex)
                         {
@@ -1050,12 +1066,13 @@ namespace Payment
                     {
                         var applyGiftCardPaymentInfo = new ApplyGiftCardPaymentInfo(
                             merchantAccountType: MerchantAccountType.Credit,
-                            accountNumber: paymentDeviceResult.AccountNumber,
-                            isSwiped: true,
+                            cardNumber: paymentDeviceResult.AccountNumber,
+                            cardPresent: true,
                             authorizationCode: paymentDeviceResult.AuthorizationCode,
                             referenceNumber: string.Empty,
                             additionalData: paymentDeviceResult.AdditionalData,
-                            cardBalance: paymentDeviceResult.NewBalance);
+                            balance: paymentDeviceResult.NewBalance,
+                            terminalTransactionNumber: 0, processTime: 0, cvv: null, expirationDate: null, securityCode: null);
 
                         ApplyGiftCardPaymentToOrder(order.Id, giftCardTender.Id, till.Number, paymentDeviceResult, applyGiftCardPaymentInfo);
                     } 
@@ -1077,7 +1094,7 @@ namespace Payment
 
                     // The VAS loyalty step runs only before a first charge. An order with a
                     // processed pre-auth skips it.
-                    if (_paymentDeviceService.IsImplementAppleVas  && savedPreAuthStatus != PreAuthStatus.Processed.ToString())
+                    if (_paymentDeviceService.IsImplementAppleVas  && savedPreAuthStatus != PreAuthStatus.PreAuthCaptured.ToString())
                     {
                         if (!AppleVasFlow(order))
                         {
@@ -1099,7 +1116,7 @@ namespace Payment
                             // result.
                             _appleVAS?.ClearTokens(order);
 
-                            if (result.SaleRequestStatus == PaymentDeviceSaleRequestStatus.Failed)
+                            if (result.SaleRequestStatus == PaymentDeviceSaleRequestStatus.Failure)
                             {
                                 _logger?.LogWarning("payment trans request failed");
 
@@ -1110,7 +1127,7 @@ namespace Payment
                             // The card was read as credit but must be tendered as a gift card. It
                             // is accepted only when the device reports no card type and the track
                             // 2 data parses.
-                            if (result.SaleRequestStatus == PaymentDeviceSaleRequestStatus.CreditPayment)
+                            if (result.SaleRequestStatus == PaymentDeviceSaleRequestStatus.CardDataCapture)
                             {
                                 if (result.Tender?.CardType != CardType.None)
                                 {
@@ -1132,19 +1149,20 @@ namespace Payment
                                     return null;
                                 }
                             }
-                            else if (result.SaleRequestStatus == PaymentDeviceSaleRequestStatus.GiftCard)
+                            else if (result.SaleRequestStatus == PaymentDeviceSaleRequestStatus.GiftCardProcessed)
                             {
                                 // No null check is made. If no gift card tender exists, the apply
                                 // call throws and the catch returns false.
                                 var giftCardTender = PosWindowsClient.ClientInterface.Tenders.Where(x => x.Value.Type == TenderType.GiftCard).Select(x => x.Value).FirstOrDefault();
                                 var applyGiftCardPaymentInfo = new ApplyGiftCardPaymentInfo(
                                     merchantAccountType: MerchantAccountType.Credit,
-                                    accountNumber: result.GiftCardResult.AccountNumber,
-                                    isSwiped: true,
+                                    cardNumber: result.GiftCardResult.AccountNumber,
+                                    cardPresent: true,
                                     authorizationCode: result.GiftCardResult.AuthorizationCode,
                                     referenceNumber: string.Empty,
                                     additionalData: result.GiftCardResult.AdditionalData,
-                                    cardBalance: result.GiftCardResult.NewBalance);
+                                    balance: result.GiftCardResult.NewBalance,
+                                    terminalTransactionNumber: 0, processTime: 0, cvv: null, expirationDate: null, securityCode: null);
 
                                 ApplyGiftCardPaymentToOrder(order.Id, giftCardTender.Id, till.Number, result.GiftCardResult, applyGiftCardPaymentInfo);
                             }
@@ -1184,7 +1202,7 @@ namespace Payment
                 {
                     // The marker makes the next button press charge as credit and skip the VAS
                     // step.
-                    PosWindowsClient.ClientInterface.SetOrderAdditionalData(order.Id, PaymentDeviceField.PreAuthStatus.ToString(), PreAuthStatus.Processed.ToString());
+                    PosWindowsClient.ClientInterface.SetOrderAdditionalData(order.Id, PaymentDeviceField.PreAuthStatus.ToString(), PreAuthStatus.PreAuthCaptured.ToString());
                 }
 
                 return preAuthResult?.ResultCode == PaymentDeviceResultCode.Success;
@@ -1278,12 +1296,13 @@ namespace Payment
                             authorizedAmount = paymentDeviceResult.Amount > 0 ? -paymentDeviceResult.Amount : paymentDeviceResult.Amount;  //forcing this to negative.  Not sure if the PD will always do it.
                             paymentInfo = new ApplyGiftCardPaymentInfo(
                                 merchantAccountType: MerchantAccountType.Credit,
-                                accountNumber: paymentDeviceResult.AccountNumber,
-                                isSwiped: true,
+                                cardNumber: paymentDeviceResult.AccountNumber,
+                                cardPresent: true,
                                 authorizationCode: paymentDeviceResult.AuthorizationCode,
                                 referenceNumber: string.Empty,
                                 additionalData: paymentDeviceResult.AdditionalData,
-                                cardBalance: paymentDeviceResult.NewBalance);
+                                balance: paymentDeviceResult.NewBalance,
+                                terminalTransactionNumber: 0, processTime: 0, cvv: null, expirationDate: null, securityCode: null);
 
                             return ApplyGiftCardRefundOnOrder(order, tender, tillNumber, sw, paymentInfo, authorizedAmount,
                                 () => 
@@ -1335,26 +1354,26 @@ namespace Payment
                         {   
                             //void the gift card in the payment service db.
                             var payment = new GiftCardPayment(
-                                    transactionId: 0,
-                                    tenderTypeId: tender.Id,
+                                    id: 0,
+                                    tenderId: tender.Id,
                                     tillNumber: tillNumber,
                                     amount: giftCardRefundResult.AuthorizedAmount,
                                     tipAmount: 0M,
                                     authorizationCode: giftCardRefundResult.AuthorizationCode,
                                     referenceNumber: giftCardRefundResult.ReferenceNumber,
                                     businessDate: PosWindowsClient.ClientInterface.BusinessDate,
-                                    timestamp: DateTime.UtcNow,
+                                    paymentTime: DateTime.UtcNow,
                                     cardNumber: card.Number,
-                                    balance: giftCardRefundResult.Balance,
+                                    balanceRemaining: giftCardRefundResult.Balance,
                                     employeeId: PosWindowsClient.ClientInterface.CurrentEmployeeId,
-                                    merchantAccountType: MerchantAccountType.Credit,
-                                    isCardSwiped: card.HasTrackData(),
-                                    elapsedMilliseconds: (int)sw.ElapsedMilliseconds,
+                                    accountType: MerchantAccountType.Credit,
+                                    cardPresent: card.HasTrackData(),
+                                    processTime: (int)sw.ElapsedMilliseconds,
                                     additionalData: giftCardRefundResult.AdditionalData,
-                                    cvvData: card.CVVData,
-                                    expiration: card.Expiration,
+                                    cvv: card.CVVData,
+                                    expirationDate: card.Expiration,
                                     securityCode: card.SecurityCode,
-                                    source: PaymentSource.External
+                                    source: PaymentSource.ExternalProcessor
                                     );
 
                             _giftCardService?.Void(payment, order, tillNumber);
@@ -1396,7 +1415,7 @@ namespace Payment
                 // Checks if the gift card must be processed through PAX
                 PaymentMethod? selectedPaymentMethod = PaymentMethod.None;
                 // Only PAX devices prompt for a method here, including gift cards.
-                if (currentPaymentDeviceSettings?.Model == PaymentDeviceModel.PAX.ToString() && currentPaymentDeviceSettings != null && currentPaymentDeviceSettings.PaymentMethods > 0)
+                if (currentPaymentDeviceSettings?.Model == PaymentDeviceModel.PaxPosLink.ToString() && currentPaymentDeviceSettings != null && currentPaymentDeviceSettings.PaymentMethods > 0)
                 {
                     selectedPaymentMethod = GetSelectedPaymentMethod(currentPaymentDeviceSettings);
 
@@ -1452,7 +1471,7 @@ namespace Payment
                     var creditCardPayment = (CreditCardPayment)payment;
                     switch (payment.Source)
                     {
-                        case PaymentSource.External:
+                        case PaymentSource.ExternalProcessor:
                             // Unlike the other paths, _creditCardService is used here without ?..
                             if (tender.RequiresAuthorization && _creditCardService.Void(creditCardPayment, order) == false)
                             {
@@ -1503,7 +1522,7 @@ namespace Payment
                             }
                             break;
 
-                        case PaymentSource.DeviceListener:
+                        case PaymentSource.PayAtTable:
                             var deviceListenerAuthorizationType = CheckTransactionOptions(order, payment);
                             if (deviceListenerAuthorizationType == RefundVoidTransactionType.Failure)
                             {
@@ -1556,7 +1575,7 @@ namespace Payment
                     }
                 }
 
-                if (tender.Type == TenderType.PurchaseCard)
+                if (tender.Type == TenderType.Debit)
                 {
                     var debitPayment = (DebitPayment)payment;
                     switch (payment.Source)
@@ -1570,7 +1589,7 @@ namespace Payment
                             }
                             break;
 
-                        case PaymentSource.DeviceListener:
+                        case PaymentSource.PayAtTable:
                             if (debitPayment.AdditionalData == null)
                             {
                                 debitPayment.AdditionalData = new NameValuePairs();
@@ -1592,7 +1611,7 @@ namespace Payment
                     var giftCardPayment = (GiftCardPayment)payment;
                     switch (payment.Source)
                     {
-                        case PaymentSource.External:
+                        case PaymentSource.ExternalProcessor:
                             if (tender.RequiresAuthorization && _giftCardService?.Void(giftCardPayment, order, tillNumber) == false)
                             {
                                 return false;
@@ -1603,15 +1622,15 @@ namespace Payment
                         case PaymentSource.PaymentDevice:
                             // Gift card voids through the device use the payment's amount and no
                             // tip.
-                            if (_giftPaymentDeviceService.GiftCardVoid(order.Id, payment.Amount, GiftCardAuditEventType.Void, payment.AdditionalData) == false)
+                            if (_giftPaymentDeviceService.GiftCardVoid(order.Id, payment.Amount, GiftCardAuditEventType.VoidSale, payment.AdditionalData) == false)
                             {
                                 return false;
                             }
 
                             break;
 
-                        case PaymentSource.DeviceListener:
-                            if (_giftPaymentDeviceService.GiftCardVoid(order.Id, payment.Amount, GiftCardAuditEventType.Void, payment.AdditionalData) == false)
+                        case PaymentSource.PayAtTable:
+                            if (_giftPaymentDeviceService.GiftCardVoid(order.Id, payment.Amount, GiftCardAuditEventType.VoidSale, payment.AdditionalData) == false)
                             {
                                 return false;
                             }
@@ -1623,7 +1642,7 @@ namespace Payment
                     }
                 }
 
-                if (tender.Type == TenderType.EBT)
+                if (tender.Type == TenderType.Ebt)
                 {
                     var ebtCardPayment = (EbtCardPayment)payment;
                     if (_paymentDeviceService.Void(order.Id, order.Refund, payment.Amount, payment.TipAmount, payment.Type, ebtCardPayment.AdditionalData) == false)

@@ -58,6 +58,15 @@ namespace Payment.Common
         public bool ShowSecurityCode { get; set; }
 
         /// <summary>
+        /// The text the card number field shows.
+        /// </summary>
+        public string DisplayCardNumber
+        {
+            get { return _textCardNumber.Text; }
+            set { _textCardNumber.Text = value; }
+        }
+
+        /// <summary>
         /// Names the payment in the window's title in place of the gift card (a loyalty card, say).
         /// </summary>
         public string PaymentTypeTextOverride

@@ -746,7 +746,8 @@ namespace Pos {
 		PreAuth = 128,
 		// named by 124's redirector and 125's non-cash adjustment (beyond the byte the device settings store)
 		Online = 256,
-		CTLSCreditCard = 512
+		CTLSCreditCard = 512,
+		CashCard = 1024
 	}
 
 	#endregion

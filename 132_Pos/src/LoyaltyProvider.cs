@@ -73,5 +73,7 @@ namespace Pos
         External = 18,
         SyratorLoyaltyV2 = 19,
         GiftCard = 20,
+        OpiColeman = 21,
+        OpiGalaxy = 22,
     }
 }

@@ -15,7 +15,7 @@ namespace Pos.Utilies
         /// </summary>
         /// <param name="input"></param>
         /// <returns></returns>
-        public static IEnumerable<Enum> GetFlags(Enum input)
+        public static IEnumerable<Enum> GetFlags(this Enum input)
         {
             foreach (Enum value in Enum.GetValues(input.GetType()))
                 if (input.HasFlag(value))

@@ -30,6 +30,7 @@ namespace Payment.Common.Services.RefundWithoutCard
     {
         Void,
         Refund,
-        None
+        None,
+        Failure
     }
 }
