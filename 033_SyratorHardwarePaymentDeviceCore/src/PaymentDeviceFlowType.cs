@@ -9,6 +9,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         New,
         // the flows a device names for itself (FreedomPay: Remote; PaymentDeviceUIHelper checks Semi)
         Semi,
-        Remote
+        Remote,
+        Hybrid
     }
 }

@@ -15,6 +15,8 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
         Connected,
 
-        Disabled
+        Disabled,
+
+        StandByMajor
     }
 }

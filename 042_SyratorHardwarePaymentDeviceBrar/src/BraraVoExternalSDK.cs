@@ -1,6 +1,5 @@
 using ADSDK;
 using Syrator.Core;
-using Syrator.Credit.Core.Events;
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Hardware.PaymentDevice.BraraVo.Interfaces;
 using Syrator.Hardware.PaymentDevice.BraraVo.PaymentExectionStrategy;
@@ -257,7 +256,7 @@ public class BraraVoExternalSDK : IBraraVoExternalSDK, IDisposable
         var resStr = "";
         try
         {
-            var reqStr = _serializer.SerializeRequest(request, includeEmptyElements: true);
+            var reqStr = _serializer.SerializeRequest(request);
             _logger.LogInformation("Sending BraraVo Exit request:" + Environment.NewLine + reqStr);
             resStr = SafeXMLFormat(ExitADSDK(reqStr));
             _logger.LogInformation("Received BraraVo Exit response:" + Environment.NewLine + resStr);
@@ -311,7 +310,7 @@ public class BraraVoExternalSDK : IBraraVoExternalSDK, IDisposable
 
         try
         {
-            var reqStr = _serializer.SerializeRequest(request, includeEmptyElements: true);
+            var reqStr = _serializer.SerializeRequest(request);
 
             _logger.LogInformation("Sending BraraVo Initialization request:" + Environment.NewLine + reqStr);
             var resStr = SafeXMLFormat(InitADSDK(reqStr));
@@ -562,7 +561,7 @@ public class BraraVoExternalSDK : IBraraVoExternalSDK, IDisposable
 
         try
         {
-            reqStr = _serializer.SerializeRequest(request, includeEmptyElements: true);
+            reqStr = _serializer.SerializeRequest(request);
             reqStr = AddPaymentTypeNodeIfSimulatorIsOn(reqStr, request, sdkName);
             _logger.LogInformation("Sending BraraVo-" + sdkName + " " + reqTypeName + " request:" + nl + reqStr);
             resStr = SafeXMLFormat(ProcessRequest(reqStr, typeof(T1).Name, out long elapsedMilliseconds, out syratorTimeoutOccurred));

@@ -35,7 +35,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             _braraVoExternalSdk = new BraraVoExternalSDK(_serializer, loggerFactory, requestPolicyProvider, extraData?.ToString());
             Logger = loggerFactory.CreateLogger<BraraVoPaymentDevice>();
 
-            Services.ServiceProvider.Instance.RegisterInstance(_braraVoExternalSdk, AlreadyRegisteredBehaviors.Replace);
+            Services.ServiceProvider.Instance.RegisterInstance(_braraVoExternalSdk, AlreadyRegisteredBehaviors.OverwriteIfExists);
         }
 
         ~BraraVoPaymentDevice()
@@ -66,6 +66,8 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
 
         public IPaymentDeviceManager Manager { get; }
 
+        public IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes { get; }
+
         public PaymentDeviceFlowType FlowType => PaymentDeviceFlowType.Hybrid;
 
         public PaymentDeviceResult Adjust(IDictionary<string, object> propertyBag)
@@ -80,7 +82,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
 
         public PaymentDeviceResult BeginSession(IDictionary<string, object> propertyBag)
         {
-            return new PaymentDeviceResult();
+            return new PaymentDeviceResult(Payment.Common.PaymentDeviceResultCode.Success);
         }
 
         public PaymentDeviceResult Cancel(IDictionary<string, object> propertyBag)
@@ -93,7 +95,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 CloseReasonCode = emvData == null ? "" : emvData.ToString()
             };
             CloseTransaction(closeTransactionRequest);
-            return new PaymentDeviceResult();
+            return new PaymentDeviceResult(Payment.Common.PaymentDeviceResultCode.Success);
         }
 
         public PaymentDeviceResult CancelGetCustomerInformation(IDictionary<string, object> propertyBag)
@@ -131,7 +133,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
 
         public PaymentDeviceResult EndSession(IDictionary<string, object> propertyBag)
         {
-            return new PaymentDeviceResult();
+            return new PaymentDeviceResult(Payment.Common.PaymentDeviceResultCode.Success);
         }
 
         public string ExtractEMVData(Syrator.NameValuePairs emvData)

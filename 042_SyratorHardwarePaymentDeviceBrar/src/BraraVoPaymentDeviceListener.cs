@@ -110,17 +110,17 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 }
 
                 _logger.LogError("PaymentDeviceListener communication error, _braraVoExternalSdk is", _braraVoExternalSdk);
-                return new PaymentDeviceListenerResult(PaymentDeviceListenerResultCode.Error, null, new Exception(Messages.CommunicationErrorOnBraraVo));
+                return new PaymentDeviceListenerResult(PaymentDeviceListenerResultCode.Failed, null, new Exception(Messages.CommunicationErrorOnBraraVo));
             }
             catch (SocketException ex)
             {
                 _logger.LogError(ex, "PaymentDeviceListener communication error. " + ex.Message);
-                return new PaymentDeviceListenerResult(PaymentDeviceListenerResultCode.Error, null, ex);
+                return new PaymentDeviceListenerResult(PaymentDeviceListenerResultCode.Failed, null, ex);
             }
             catch (Exception ex)
             {
                 _logger.LogError(ex, "PaymentDeviceListener unhandled error. " + ex.Message);
-                return new PaymentDeviceListenerResult(PaymentDeviceListenerResultCode.Error, null, ex);
+                return new PaymentDeviceListenerResult(PaymentDeviceListenerResultCode.Failed, null, ex);
             }
         }
 

@@ -1,10 +1,5 @@
 using Syrator.Hardware.PaymentDevice.BraraVo.Constants;
 using Microsoft.Extensions.Logging.Abstractions;
-using Syrator.Credit.Core.Data;
-using Po.PADS.Components.Payment.Common.Errors;
-using Po.PADS.Components.Payment.Common.Model.PaymentAuthorization;
-using Po.PADS.PaymentServices;
-using Syrator.Hardware.PaymentDevice.BraraVo.CustomerDisplay;
 
 namespace Syrator.Hardware.PaymentDevice.BraraVo
 {

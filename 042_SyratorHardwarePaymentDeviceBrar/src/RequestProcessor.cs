@@ -19,6 +19,7 @@ using Microsoft.Extensions.Logging;
 using Payment.Common.Structures.PaymentDevice;
 using GetCheckDetailResult = Syrator.Hardware.PaymentDevice.Core.PaymentDeviceListenerClients.Result.GetCheckDetailResult;
 using ILoginResponse = Syrator.TableService.Dto.PayAtTable.BraraVo.Interfaces.ILoginResponse;
+using PaymentDeviceListenerResultCode = Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode;
 
 namespace Syrator.Hardware.PaymentDevice.BraraVo
 {
@@ -219,7 +220,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             var checkDetailResult = PaymentDeviceListenerHelper.GetCheckDetailData(request);
 
             //Process the result.
-            var result = new Syrator.TableService.Dto.EXTERNALSOURCEDONTUSE.GetCheckDetailResult(checkDetailResult.ResultCode, checkDetailResult.ErrorMessage);
+            var result = new Syrator.TableService.Dto.EXTERNALSOURCEDONTUSE.GetCheckDetailResult((Syrator.TableService.Dto.EXTERNALSOURCEDONTUSE.PaymentDeviceListenerResultCode)checkDetailResult.ResultCode, checkDetailResult.ErrorMessage);
             // Each matching order keeps its key, and regular items are listed before gift card
             // items, so one order produces items plus gift cards entries.
             foreach (var matchingOrder in checkDetailResult.MatchingOrders)
@@ -272,8 +273,8 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 Configuration =
                 {
                     TipEligible = result.PromptForTip
-                        ? TipEligibleTypes.TipEligible.AsString(EnumFormat.UnderlyingValue)
-                        : TipEligibleTypes.NonTipEligible.AsString(EnumFormat.UnderlyingValue)
+                        ? TipEligibleTypes.Prompt.AsString(EnumFormat.UnderlyingValue)
+                        : TipEligibleTypes.NoPrompt.AsString(EnumFormat.UnderlyingValue)
                 },
                 ResponseCode = "00000",
                 ResponseText = Messages.PromptApprovedText,
