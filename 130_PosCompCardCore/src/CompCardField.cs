@@ -11,6 +11,9 @@ namespace Pos.CompCard.Core
         CardNumber,
         CardBalances,
         AmountToAdd,
-        RemainingBalance
+        RemainingBalance,
+        CardNumberMasked,
+        RewardInfo,
+        Balance
     }
 }

@@ -3,7 +3,7 @@ namespace Pos.CompCard.Paytronix
     using Syrator.Gift.Paytronix.Messages;
     using Syrator.Gift.Paytronix.Messages.Guest;
     using Syrator.Gift.Paytronix.Structures;
-    using Pos.CompCard.Paytronix.Messages;
+    using Pos.Loyalty.Paytronix.Messages;
 
     /// <summary>
     /// Enables abstraction of how paytronix calls are made

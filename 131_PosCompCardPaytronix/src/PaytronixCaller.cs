@@ -2,7 +2,7 @@ using Syrator.Gift.Paytronix;
 using Syrator.Gift.Paytronix.Messages;
 using Syrator.Gift.Paytronix.Messages.Guest;
 using Syrator.Gift.Paytronix.Structures;
-using Pos.CompCard.Paytronix.Messages;
+using Pos.Loyalty.Paytronix.Messages;
 
 namespace Pos.CompCard.Paytronix
 {

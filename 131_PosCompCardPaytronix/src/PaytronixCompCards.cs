@@ -9,7 +9,8 @@ using Syrator.Gift.Paytronix.Structures;
 using Pos.CompCard.Core;
 using Pos.CompCard.Paytronix.Handlers.Lookup;
 using Pos.CompCard.Paytronix.Handlers.Redeem;
-using Pos.CompCard.Paytronix.Handlers.Result;
+using Pos.Loyalty.Paytronix;
+using Pos.Loyalty.Paytronix.Handlers.Response;
 using Pos.CompCard.Paytronix.Properties;
 using Pos.Groups;
 using Pos.Ordering;
@@ -106,7 +107,7 @@ namespace Pos.CompCard.Paytronix
                 // lookup runs.
                 if (order.Total <= 0)
                 {
-                    _messageBox.Show(Resources.CompCardNegativeBalance);
+                    _messageBox.Show(Properties.Resources.CompCardNegativeBalance);
                     return;
                 }
 
@@ -166,7 +167,7 @@ namespace Pos.CompCard.Paytronix
                 {
                     // Runs the call behind a wait window. CheckResult is inside the action, so a
                     // failed result raises before the response is used.
-                    Windows.WindowController.PerformWaitAction(Resources.ContactingCompCardsProcessor, () =>
+                    Windows.WindowController.PerformWaitAction(Properties.Resources.ContactingCompCardsProcessor, () =>
                     {
                         response = _paytronixProcessor.Process<LoadMapRequest, LoadMapResponse>(request, _connectionProperties, "loadMap", "transaction");
                         ResultHandler.CheckResult(response);
@@ -294,7 +295,7 @@ namespace Pos.CompCard.Paytronix
                         {
                             result = true;
 
-                            var amount = orderItem?.AdditionalData?.GetValue(CompCardField.Amount.ToString());
+                            var amount = orderItem?.AdditionalData?.GetValue(CompCardField.RemainingBalance.ToString());
                             var printableCardNumber = orderItem?.AdditionalData?.GetValue(CompCardField.CardNumber.ToString());
                             if (!string.IsNullOrEmpty(amount) && !string.IsNullOrEmpty(printableCardNumber))
                             {
@@ -388,7 +389,7 @@ namespace Pos.CompCard.Paytronix
         {
             if (!string.IsNullOrEmpty(message))
             {
-                Windows.PosClientMessageBox.Show(message, WindowCommands.OK);
+                Windows.PosClientMessageBox.Show(message, Windows.Enums.MessageBoxButtonType.OK);
             }
         }
 

@@ -6,6 +6,7 @@ namespace Pos.CompCard.Paytronix.Handlers.Lookup
     using Syrator.Gift.Paytronix.Structures;
     using Microsoft.Extensions.Logging;
     using Pos.CompCard.Paytronix.Handlers.Redeem;
+    using Pos.Loyalty.Paytronix;
     using Pos.Windows;
     using Pos.Windows.Common;
 
@@ -52,7 +53,7 @@ namespace Pos.CompCard.Paytronix.Handlers.Lookup
         /// <param name="wallets">The wallets.</param>
         public void Lookup(IOrder order, int currentEmployeeId, int currentTerminalId, List<wallet> wallets)
         {
-            AccountLookupWindow accountLookupWindow = new AccountLookupWindow(_connectionProperties, _clientInterface, _paytronixProcessor, _messageBox, _logger);
+            AccountLookupWindow accountLookupWindow = new AccountLookupWindow(_connectionProperties, null, _paytronixProcessor);
             // Both a cancel (false) and a null dialog result stop here. Only an explicit false
             // returns early.
             if (accountLookupWindow.ShowDialog() == false)

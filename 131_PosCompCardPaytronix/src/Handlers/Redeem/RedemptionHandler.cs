@@ -8,7 +8,8 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
     using Syrator.Gift.Paytronix.Messages;
     using Syrator.Gift.Paytronix.Structures;
     using Microsoft.Extensions.Logging;
-    using Pos.CompCard.Paytronix.Handlers.Result;
+    using Pos.Loyalty.Paytronix;
+    using Pos.Loyalty.Paytronix.Handlers.Response;
     using Pos.Windows;
     using Pos.Windows.Common;
     using Pos.Windows.Exceptions;
@@ -205,18 +206,18 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
             // percent. The reward type switch below may then overwrite it.
             switch ((ProductType)productType)
             {
-                case ProductType.MENUITEM:
+                case ProductType.MenuItem:
                     ProcessProductTypeMenuItem(order, discount, productId, rewardPoint, ref orderItemIds);
                     break;
 
-                case ProductType.MAJORGROUP:
-                case ProductType.MINORGROUP:
+                case ProductType.MajorGroup:
+                case ProductType.MinorGroup:
                     // percent is passed by ref here and sums the discountable value of the matched
                     // items.
                     ProcessProductTypeMajorMinorGroup(order, discount, productId, rewardPoint, wallet, ref orderItemIds, ref percent);
                     break;
 
-                case ProductType.ENTIRECHECK:
+                case ProductType.WholeCheck:
                     ProcessProductTypeWholeCheck(order, discount, ref orderItemIds, ref percent);
                     break;
 
@@ -286,7 +287,7 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
                     // Only ClientException is caught; any other exception from ApplyDiscount
                     // reaches the caller.
                     _clientInterface.ApplyDiscount(order.Id, discount.Id, percent, value,
-                            orderItemIds, string.Empty, Guid.Empty, -1, 0, wallet.walletCode, Pos.State.Ordering.DiscountSource.External, accountNumber);
+                            orderItemIds, string.Empty, Guid.Empty, -1, 0, wallet.walletCode, Pos.State.Ordering.DiscountSource.CompCard, accountNumber);
                 }
                 catch (ClientException ex)
                 {

@@ -10,7 +10,8 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
     using Syrator.Gift.Paytronix.Structures;
     using Microsoft.Extensions.Logging;
     using Pos.CompCard.Core;
-    using Pos.CompCard.Paytronix.Handlers.Result;
+    using Pos.Loyalty.Paytronix;
+    using Pos.Loyalty.Paytronix.Handlers.Response;
     using Pos.CompCard.Paytronix.Properties;
     using Pos.Ordering;
     using Pos.Settings;
@@ -203,7 +204,7 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
 
                     // Only discounts created from a card redemption are reversed; others in the
                     // list are skipped silently.
-                    if (orderDiscount.Source != DiscountSource.GiftPayment)
+                    if (orderDiscount.Source != DiscountSource.CompCard)
                     {
                         continue;
                     }
