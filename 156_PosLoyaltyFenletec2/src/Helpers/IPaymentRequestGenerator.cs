@@ -4,6 +4,8 @@ using Fenletec.PosLib.Common.Models;
 
 namespace Pos.Loyalty.Fenletec2.Helpers
 {
+    using MenuItem = global::Fenletec.PosLib.Common.Models.MenuItem;
+
     /// <summary>
     /// Builds the payment/create request from the order.
     /// </summary>

@@ -1,0 +1,15 @@
+using System.Reflection;
+
+namespace Pos.Loyalty.Fenletec2.Helpers
+{
+    /// <summary>
+    /// The version of the running POS program (the entry assembly, else this plug-in).
+    /// </summary>
+    public class PosVersionGenerator : IPosVersionGenerator
+    {
+        public string GetPosVersion()
+        {
+            return (Assembly.GetEntryAssembly() ?? GetType().Assembly).GetName().Version.ToString();
+        }
+    }
+}
