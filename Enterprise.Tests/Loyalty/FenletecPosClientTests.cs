@@ -14,6 +14,7 @@ using Xunit;
 namespace Enterprise.Tests.Loyalty
 {
     /// <summary>The Fenletec client library's calls against a loopback loyalty service.</summary>
+    [Collection("Fenletec client library")] // its base URL is static, shared by every client
     public class FenletecPosClientTests : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();

@@ -1,8 +1,10 @@
 // Stand-in for the Fenletec loyalty web service that the Fenletec loyalty plug-in's client (155,
-// FenletecClient) calls: user search, check-in, payment and payment status. A small HTTP server on
-// loopback (HttpListener) that checks the location key and holds its users, check-ins and payments
-// in memory; a payment stays "processing" until the customer approves it (Approve). Only the
-// endpoints and fields the client uses are served.
+// FenletecClient) calls: user search, check-in, payment and payment status; and, for the Fenletec
+// client library (183) under the Fenletec2 plug-in (156), the location configuration, program meta,
+// user find, the discount basket (select, lookup) and batch redemptions. A small HTTP server on
+// loopback (HttpListener) that checks the location key and holds its users, rewards, baskets,
+// check-ins and payments in memory; a payment stays "processing" until the customer approves it
+// (Approve). Only the endpoints and fields the clients use are served.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +22,9 @@ namespace Stubs.Fenletec
         private readonly List<JObject> _users = new List<JObject>();
         private readonly Dictionary<string, decimal> _points = new Dictionary<string, decimal>();
         private readonly Dictionary<string, JObject> _payments = new Dictionary<string, JObject>();
+        private readonly Dictionary<string, List<JObject>> _rewards = new Dictionary<string, List<JObject>>();
+        private readonly Dictionary<string, List<JObject>> _baskets = new Dictionary<string, List<JObject>>();
+        private int _nextBasketItemId;
         private readonly HttpListener _listener = new HttpListener();
         private readonly string _locationKey;
 
@@ -42,6 +47,22 @@ namespace Stubs.Fenletec
         public void AddUser(int id, string phone, string firstName)
         {
             lock (_users) _users.Add(new JObject { ["id"] = id, ["phone"] = phone, ["first_name"] = firstName });
+        }
+
+        /// <summary>A reward of a fixed amount off the user's basket, which the user can redeem once.</summary>
+        public void AddReward(int userId, string discountId, string name, decimal amount)
+        {
+            lock (_users) Rewards(userId.ToString()).Add(new JObject
+            {
+                ["discount_id"] = discountId, ["discount_type"] = "reward", ["discount_value"] = amount,
+                ["discount_details"] = new JObject { ["name"] = name, ["description"] = name }
+            });
+        }
+
+        /// <summary>The ids of the rewards the user has not redeemed yet.</summary>
+        public IList<string> RewardsOf(int userId)
+        {
+            lock (_users) return Rewards(userId.ToString()).Select(r => (string)r["discount_id"]).ToList();
         }
 
         /// <summary>The points the user's check-ins earned (one a whole currency unit of the receipt).</summary>
@@ -83,7 +104,14 @@ namespace Stubs.Fenletec
 
                 int status;
                 JToken answer;
-                lock (_users) status = Handle(context.Request, out answer);
+                try
+                {
+                    lock (_users) status = Handle(context.Request, out answer);
+                }
+                catch (Exception exception)
+                {
+                    status = Error(400, exception.Message, out answer);
+                }
                 var bytes = Encoding.UTF8.GetBytes(answer.ToString());
                 context.Response.StatusCode = status;
                 context.Response.ContentType = "application/json";
@@ -105,12 +133,12 @@ namespace Stubs.Fenletec
             var path = request.Url.AbsolutePath.TrimEnd('/');
             var key = request.QueryString["location_key"] ?? (string)body["location_key"];
             var token = request.Headers["Authorization"];
-            if (key != _locationKey && token != $"Token token={_locationKey}")
+            if (key != _locationKey && token != $"Token token={_locationKey}" && token?.StartsWith($"Token token={_locationKey},") != true)
                 return Error(401, "Invalid location key", out answer);
 
             if (request.HttpMethod == "GET" && path.EndsWith("/users/search"))
             {
-                var user = Find(request.QueryString["phone"]);
+                var user = Find(request.QueryString["phone"]) ?? _users.FirstOrDefault(u => request.QueryString["email"] != null && (string)u["email"] == request.QueryString["email"]);
                 if (user == null)
                     return Error(404, "User not found", out answer);
                 answer = user;
@@ -150,7 +178,102 @@ namespace Stubs.Fenletec
                 return 200;
             }
 
+            if (request.HttpMethod == "GET" && path.EndsWith("/locations/configuration"))
+            {
+                answer = new JObject { ["short_key"] = _locationKey, ["multiple_redemption_on_location"] = true };
+                return 200;
+            }
+
+            if (request.HttpMethod == "GET" && path.EndsWith("/meta"))
+            {
+                answer = new JObject { ["auto_redemption"] = false };
+                return 200;
+            }
+
+            if (request.HttpMethod == "GET" && path.EndsWith("/users/find"))
+            {
+                var value = request.QueryString["lookup_value"];
+                var user = _users.FirstOrDefault(u => (string)u[request.QueryString["lookup_field"] ?? "phone"] == value);
+                if (user == null)
+                    return Error(404, "User not found", out answer);
+                answer = new JObject { ["user_id"] = user["id"], ["first_name"] = user["first_name"], ["is_basket_locked"] = true, ["external_uid"] = request.QueryString["external_uid"] };
+                return 200;
+            }
+
+            if (request.HttpMethod == "POST" && path.EndsWith("/discounts/select"))
+            {
+                var userId = (string)body["user_id"];
+                foreach (var attribute in body["discount_basket_items_attributes"] ?? new JArray())
+                {
+                    var reward = Rewards(userId).FirstOrDefault(r => (string)r["discount_id"] == (string)attribute["discount_id"]);
+                    if (reward == null)
+                        return Error(422, "Unknown discount " + attribute["discount_id"], out answer);
+                    var item = (JObject)reward.DeepClone();
+                    item["discount_basket_item_id"] = ++_nextBasketItemId;
+                    Basket(userId).Add(item);
+                }
+                answer = new JObject { ["discount_basket_items"] = new JArray(Basket(userId)) };
+                return 200;
+            }
+
+            if (request.HttpMethod == "POST" && path.EndsWith("/discounts/lookup"))
+            {
+                var userId = (string)body["user_id"];
+                var lines = (JArray)body["line_items"] ?? new JArray();
+                var basketIds = Basket(userId).Select(b => (string)b["discount_id"]).ToList();
+                answer = new JObject
+                {
+                    ["selected_discounts"] = new JArray(Basket(userId).Select(b => Qualify(b, lines))),
+                    ["unselected_discounts"] = new JArray(Rewards(userId).Where(r => !basketIds.Contains((string)r["discount_id"])).Select(r => Qualify(r, lines)))
+                };
+                return 200;
+            }
+
+            if (request.HttpMethod == "POST" && path.EndsWith("/batch_redemptions"))
+            {
+                var userId = (string)body["user_id"];
+                var lines = (JArray)body["line_items"] ?? new JArray();
+                var checkedItems = Basket(userId).Select(b => Qualify(b, lines)).ToList();
+                var failures = checkedItems.Where(b => !(bool)b["qualified"]).ToList();
+                var result = new JObject { ["success"] = new JArray(checkedItems.Where(b => (bool)b["qualified"])), ["failures"] = new JArray(failures) };
+                if ((bool?)body["query"] != true)
+                {
+                    if (failures.Any())
+                        return Error(422, "Discounts do not qualify", out answer);
+                    var redeemed = Basket(userId).Select(b => (string)b["discount_id"]).ToList();
+                    Rewards(userId).RemoveAll(r => redeemed.Contains((string)r["discount_id"]));
+                    Basket(userId).Clear();
+                    result["redemption_ref"] = "r-" + userId + "-" + (++_nextBasketItemId);
+                }
+                answer = result;
+                return 200;
+            }
+
             return Error(404, "Unknown request " + path, out answer);
+        }
+
+        private List<JObject> Rewards(string userId) => _rewards.TryGetValue(userId, out var list) ? list : _rewards[userId] = new List<JObject>();
+
+        private List<JObject> Basket(string userId) => _baskets.TryGetValue(userId, out var list) ? list : _baskets[userId] = new List<JObject>();
+
+        /// <summary>
+        /// A reward qualifies when one line of the basket is worth at least its value; it is then
+        /// taken off that line (an "R" item under the line's serial number, "3.05" read as "3.5").
+        /// </summary>
+        private static JObject Qualify(JObject reward, JArray lines)
+        {
+            var item = (JObject)reward.DeepClone();
+            var value = (decimal?)reward["discount_value"] ?? 0m;
+            var line = lines.Where(l => ((decimal?)l["amount"] ?? 0m) >= value).OrderByDescending(l => (decimal?)l["amount"]).FirstOrDefault();
+            item["qualified"] = line != null;
+            item["discount_amount"] = value;
+            item["qualified_items"] = new JArray();
+            if (line != null)
+            {
+                var serial = ((string)line["serial_number"] ?? "0.0").Split('.');
+                item["qualified_items"] = new JArray(new JObject { ["item_type"] = "R", ["serial_number"] = serial[0] + "." + int.Parse(serial.Length > 1 ? serial[1] : "0"), ["amount"] = -value });
+            }
+            return item;
         }
 
         private JObject Find(string phone) => phone == null ? null : _users.FirstOrDefault(u => (string)u["phone"] == phone);
