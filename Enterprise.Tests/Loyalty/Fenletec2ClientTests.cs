@@ -29,6 +29,30 @@ namespace Enterprise.Tests.Loyalty
             return new Fenletec2Client(settings, new LoggerBase(NullLogger.Instance, "Fenletec2"));
         }
 
+        /// <summary>The external payment plug-in's (136) status poll, with the customer approving the payment while the terminal waits.</summary>
+        private class ApprovedWhileWaiting : Pos.ExternalPayments.Fenletec2.PaymentStatusRetryHelper
+        {
+            private readonly Action _approve;
+
+            public ApprovedWhileWaiting(IFenletec2Client client, Action approve) : base(client, NullLoggerFactory.Instance) => _approve = approve;
+
+            protected override void Wait(int durationMS) => _approve();
+        }
+
+        [Fact]
+        public void PaysAndPollsUntilTheCustomerApproves()
+        {
+            var client = Client();
+            var payment = client.CreatePayment(new PaymentCreateRequest { ReceiptAmount = 9.5, TransactionNo = "42", PaymentType = "PaypalCI" }).Data;
+            Assert.Equal("processing", payment.Status);
+            Assert.Equal(9.5m, _service.PaymentAmount(payment.PaymentReferenceId));
+
+            var status = new ApprovedWhileWaiting(client, () => _service.Approve(payment.PaymentReferenceId))
+                .GetPaymentStatus(payment.PaymentReferenceId, new LocalRequestInfo("42"), "completed", "failed");
+            Assert.Equal("completed", status.Status);
+            Assert.Equal("t-" + payment.PaymentReferenceId, status.PaymentTransactionId);
+        }
+
         [Fact]
         public void LooksUpAUserAndRedeemsAReward()
         {

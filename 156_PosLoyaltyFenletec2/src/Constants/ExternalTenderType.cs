@@ -7,6 +7,7 @@ namespace Pos.Loyalty.Fenletec2.Constants
     {
         CreditCard,
         Venmo,
-        Paypal
+        Paypal,
+        Fenletec
     }
 }

@@ -24,6 +24,7 @@ namespace Pos.Loyalty.Fenletec2.Constants
         RedemptionData,
         UserAsQRCode,
         UserEmail,
-        MembershipLevel
+        MembershipLevel,
+        SaveOrderTransactionDetails
     }
 }

@@ -8,6 +8,9 @@ namespace Pos.Loyalty.Fenletec2.Entities
         PaypalBA,
         CreditCard,
         GiftCard,
-        Recurring
+        Recurring,
+        Native,
+        Gift,
+        Fenletec
     }
 }

@@ -111,6 +111,15 @@ namespace Pos.Loyalty.Fenletec2.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Contacting fenletec.
+        /// </summary>
+        public static string ContactingFenletec {
+            get {
+                return ResourceManager.GetString("ContactingFenletec", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Invalid qr code.
         /// </summary>
         public static string InvalidQrCode {

@@ -33,6 +33,8 @@ using FenletecModels = Fenletec.PosLib.Common.Models;
 
 namespace Pos.ExternalPayments.Fenletec2
 {
+    using Resources = Pos.ExternalPayments.Fenletec2.Properties.Resources;
+
     public class Fenletec2ExternalPaymentProvider : IExternalPaymentProvider
     {
         public static ILogger<Fenletec2ExternalPaymentProvider> Logger { get; set; }
@@ -51,7 +53,7 @@ namespace Pos.ExternalPayments.Fenletec2
         public Fenletec2ExternalPaymentProvider(GroupClientSettings groupSettings, ExternalPaymentOptions externalPaymentOptions,
             ExternalProcessorSettings externalProcessorSettings, IExternalPaymentLocationSettings locationSettings, ILoggerFactory loggerFactory)
             : this(groupSettings, externalPaymentOptions, externalProcessorSettings, locationSettings, null, null,
-                PosWindowsClient.ClientInterface, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(), new Pos.Windows.Common.MessageBox(), new WindowControllerWrapper(), loggerFactory, null)
+                PosWindowsClient.ClientInterface, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(), new Pos.Windows.Common.MessageBox(), new WindowControllerWrapper(), loggerFactory, null)
         {
         }
 
@@ -70,13 +72,13 @@ namespace Pos.ExternalPayments.Fenletec2
             _windowControllerWrapper = windowControllerWrapper;
             _fenletec2PaymentProvider = fenletec2PaymentProvider ?? GetPunchPaymentProvider(loggerFactory);
             _paymentStatusRetryHelper = paymentStatusRetryHelper ?? new PaymentStatusRetryHelper(_fenletec2PaymentProvider.Fenletec2Client, loggerFactory);
-            _fenletec2ExternalGiftCard = fenletec2ExternalGiftCard ?? new Fenletec2ExternalGiftCardProvider(clientInterface, ServiceProvider.Instance.ResolveInstance<IGiftCardService>(false),
+            _fenletec2ExternalGiftCard = fenletec2ExternalGiftCard ?? new Fenletec2ExternalGiftCardProvider(clientInterface, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IGiftCardService>(false),
                                                                        PrinterHelper.Instance, Logger, integrationSettingsFactory);
         }
 
         private IFenletec2PaymentProvider GetPunchPaymentProvider(ILoggerFactory loggerFactory)
         {
-            var orderingFunctionHelper = ServiceProvider.Instance.ResolveInstance<IOrderingFunctionHelper>();
+            var orderingFunctionHelper = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IOrderingFunctionHelper>();
             return new Fenletec2LoyaltyProvider(new LoyaltyConstructorParameters
             {
                 ClientInterface = PosWindowsClient.ClientInterface,
@@ -84,7 +86,7 @@ namespace Pos.ExternalPayments.Fenletec2
                 OrderingFunctionHelper = orderingFunctionHelper,
                 OwnerWindow = WindowHelper.ActiveWindow<PosMainWindow>(),
                 IntegrationSettingsFactory = _integrationSettingsFactory,
-                OrderingPrintService = ServiceProvider.Instance.ResolveInstance<IOrderingPrintService>()
+                OrderingPrintService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IOrderingPrintService>()
             });
         }
 
@@ -185,7 +187,7 @@ namespace Pos.ExternalPayments.Fenletec2
                     return result;
                 }
 
-                if (qrCodeType == QRCodeType.Payment_Qr || qrCodeType == QRCodeType.SingleScanCode_Payment)
+                if (qrCodeType == QRCodeType.Customer || qrCodeType == QRCodeType.SingleScanCode)
                 {
 
                     if (HasFenletecPayment(order, ref itemDescription))
@@ -207,17 +209,17 @@ namespace Pos.ExternalPayments.Fenletec2
                 }
                 catch (Fenletec2Exception ex)
                 {
-                    if (qrCodeType == QRCodeType.Payment_Qr)
+                    if (qrCodeType == QRCodeType.Customer)
                     {
                         isSuccess = !string.IsNullOrEmpty(Fenletec2Helper.GetSingleScanTokenValuesInTuple(customerId).Item1);
                     }
-                    else if (qrCodeType == QRCodeType.SingleScanCode_Payment)
+                    else if (qrCodeType == QRCodeType.SingleScanCode)
                     {
-                        isSuccess = !string.IsNullOrEmpty(Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode_AdditionalInfo).Split('|').First());
+                        isSuccess = !string.IsNullOrEmpty(Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode).Split('|').First());
                     }
-                    if ((qrCodeType == QRCodeType.Payment_Qr || qrCodeType == QRCodeType.SingleScanCode_Payment) && isSuccess && order.Balance > 0)
+                    if ((qrCodeType == QRCodeType.Customer || qrCodeType == QRCodeType.SingleScanCode) && isSuccess && order.Balance > 0)
                     {
-                        if (_messageBox.Show(ex.Message + Environment.NewLine + Environment.NewLine + Resources.ContinueWithPayment, MessageBoxButtonType.Yes_No) == MessageBoxResult.No)
+                        if (_messageBox.Show(ex.Message + Environment.NewLine + Environment.NewLine + Resources.ContinueWithPayment, MessageBoxButtonType.YesNo) == MessageBoxResult.No)
                         {
                             isSuccess = false;
                         }
@@ -230,10 +232,10 @@ namespace Pos.ExternalPayments.Fenletec2
                 }
                 if (result && order.Balance >= 0 && isSuccess)
                 {
-                    if (qrCodeType == QRCodeType.SingleScanCode_Payment)
+                    if (qrCodeType == QRCodeType.SingleScanCode)
                     {
                         // Apply the single scan payment if the order balance is not 0
-                        var singleScanCodeAdditionalValues = Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode_AdditionalInfo);
+                        var singleScanCodeAdditionalValues = Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode);
 
                         if (!string.IsNullOrEmpty(singleScanCodeAdditionalValues))
                         {
@@ -265,7 +267,7 @@ namespace Pos.ExternalPayments.Fenletec2
                                 if (_fenletec2ExternalGiftCard.IsGiftProcessorConfigured(order.Id))
                                 {
                                     Fenletec2GiftCardResponse giftCardResponse = _fenletec2ExternalGiftCard.ApplyGiftCard(order, giftCard, order.Balance, tipAmount);
-                                    if (giftCardResponse == Fenletec2GiftCardResponse.Sucessful)
+                                    if (giftCardResponse == Fenletec2GiftCardResponse.Success)
                                     {
                                         if (Logger != null)
                                             Logger.LogInformation($"{nameof(Fenletec2ExternalPaymentProvider)}.{nameof(Lookup)} OrderId:{LoyaltyProviderHelper.GetOrderIds(order)} Fenletec gift card payment  proceessed with gift card number {fenletecGiftCartNumber} and tip amount {tipAmount}");
@@ -291,7 +293,7 @@ namespace Pos.ExternalPayments.Fenletec2
                             }
                         }
                     }
-                    else if (qrCodeType == QRCodeType.Payment_Qr && order.Balance > 0)
+                    else if (qrCodeType == QRCodeType.Customer && order.Balance > 0)
                     {
                         ApplyPayment(order, customerId, qrCodeType);
                     }
@@ -299,7 +301,7 @@ namespace Pos.ExternalPayments.Fenletec2
             }
             catch (Exception exception)
             {
-                if (qrCodeType == QRCodeType.SingleScanCode_Payment)
+                if (qrCodeType == QRCodeType.SingleScanCode)
                 {
                     if ((!string.IsNullOrEmpty(exception.InnerException?.Message)) && exception.InnerException.Message.Contains("Invalid or Expired Single Scan Code"))
                     {
@@ -323,19 +325,19 @@ namespace Pos.ExternalPayments.Fenletec2
                     int till = _clientInterface.GetCurrentEmployeeTillNumber();
                     NameValuePairs paymentAdditionalValues = new NameValuePairs();
                     paymentAdditionalValues.Add(new NameValuePair(Fenletec2Helper.GetFieldName(Fenletec2Field.PaymentReferenceId), paymentResult.PaymentReferenceId));
-                    paymentAdditionalValues.Add(new NameValuePair(Fenletec2Helper.GetFieldName(Fenletec2Field.PaymentTransactionID), paymentResult.PaymentTransactionId));
-                    paymentAdditionalValues.Add(new NameValuePair(Fenletec2Helper.GetFieldName(Fenletec2Field.UserEmailId), paymentResult.UserEmail));
+                    paymentAdditionalValues.Add(new NameValuePair(Fenletec2Helper.GetFieldName(Fenletec2Field.PaymentTransactionId), paymentResult.PaymentTransactionId));
+                    paymentAdditionalValues.Add(new NameValuePair(Fenletec2Helper.GetFieldName(Fenletec2Field.UserEmail), paymentResult.UserEmail));
                     paymentAdditionalValues.Add(new NameValuePair(_orderIdKey, LoyaltyProviderHelper.GetOrderIds(order)));
                     ApplyExternalPaymentInfo applyExternalPaymentInfo = new ApplyExternalPaymentInfo(paymentAdditionalValues);
                     // Gift transaction number (send in the payment post/delete api)
-                    string singleScanCodeAdditionalValues = Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode_AdditionalInfo);
+                    string singleScanCodeAdditionalValues = Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode);
                     if (!string.IsNullOrEmpty(singleScanCodeAdditionalValues))
                     {
                         LogInfo(order, $"Single Scan Code Additional Values: {singleScanCodeAdditionalValues}");
-                        applyExternalPaymentInfo.AdditionalData.Add(new NameValuePair(Fenletec2Helper.GetFieldName(Fenletec2Field.SingleScanCode_AdditionalInfo), singleScanCodeAdditionalValues));
+                        applyExternalPaymentInfo.AdditionalData.Add(new NameValuePair(Fenletec2Helper.GetFieldName(Fenletec2Field.SingleScanCode), singleScanCodeAdditionalValues));
                     }
                     else
-                        applyExternalPaymentInfo.AdditionalData.Add(new NameValuePair(Fenletec2Helper.GetFieldName(Fenletec2Field.CustomerQRCode), paymentResult.UserAsQRCode));
+                        applyExternalPaymentInfo.AdditionalData.Add(new NameValuePair(Fenletec2Helper.GetFieldName(Fenletec2Field.UserAsQRCode), paymentResult.UserAsQRCode));
 
                     if (IsNativePaymentQrCode(qrCodeType))
                     {
@@ -346,7 +348,7 @@ namespace Pos.ExternalPayments.Fenletec2
                                   paymentResult.TipAmount, till, applyExternalPaymentInfo);
                     if (externalPaymentId > 0)
                     {
-                        _clientInterface.SetOrderAdditionalData(order.Id, PaymentDeviceField.PaymentIdentifier.ToString(), externalPaymentId.ToString());
+                        _clientInterface.SetOrderAdditionalData(order.Id, PaymentDeviceField.ExternalPaymentId.ToString(), externalPaymentId.ToString());
                     }
                 }
                 else
@@ -404,7 +406,7 @@ namespace Pos.ExternalPayments.Fenletec2
         private int GetExternalPaymentTenderId(string tenderType, int tenderId)
         {
             var tenderInSetting = _clientInterface.Settings.Tenders.FirstOrDefault(p => p.Value.Name.ToLower().Replace(" ", string.Empty) == tenderType.ToLower() &&
-p.Value.Type == TenderType.ExternalPayment);
+p.Value.Type == TenderType.External);
             if (!tenderInSetting.Equals(new KeyValuePair<int, Tender>()))
             {
                 tenderId = tenderInSetting.Key;
@@ -420,11 +422,11 @@ p.Value.Type == TenderType.ExternalPayment);
         private int GetFenletecPaymentTenderIdForNativePayment(QRCodeType qRCodeType)
         {
             int tenderId = _fenletec2Settings?.PayPalTenderId ?? 0;
-            if (qRCodeType == QRCodeType.Paypal_Qr)
+            if (qRCodeType == QRCodeType.PaypalCI)
             {
-                return GetExternalPaymentTenderId(ExternalTenderType.PayPal.ToString(), tenderId);
+                return GetExternalPaymentTenderId(ExternalTenderType.Paypal.ToString(), tenderId);
             }
-            else if (qRCodeType == QRCodeType.Venmo_Qr)
+            else if (qRCodeType == QRCodeType.VenmoCI)
             {
                 return GetExternalPaymentTenderId(ExternalTenderType.Venmo.ToString(), tenderId);
             }
@@ -440,23 +442,23 @@ p.Value.Type == TenderType.ExternalPayment);
         {
             bool hasAnyPunchPayment = false;
             QRCodeType qRCodeType = default(QRCodeType);
-            string singleScanCodeAdditionalValues = Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode_AdditionalInfo);
+            string singleScanCodeAdditionalValues = Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode);
             if (string.IsNullOrEmpty(singleScanCodeAdditionalValues))
             {
                 foreach (var payment in order?.Payments)
                 {
                     Enum.TryParse(payment?.AdditionalData?.GetValue(Fenletec2Helper.GetFieldName(Fenletec2Field.PaymentType)), out qRCodeType);
-                    if (QRCodeType.Venmo_Qr == qRCodeType)
+                    if (QRCodeType.VenmoCI == qRCodeType)
                         break;
 
-                    if (QRCodeType.Paypal_Qr == qRCodeType)
+                    if (QRCodeType.PaypalCI == qRCodeType)
                         break;
 
                 }
             }
             else
             {
-                qRCodeType = QRCodeType.SingleScanCode_Payment;
+                qRCodeType = QRCodeType.SingleScanCode;
             }
             var existingPayment = order?.Payments?.Where(p => !p.Deleted && p.TenderId == GetFenletecPaymentTenderId(singleScanCodeAdditionalValues, qRCodeType))?.FirstOrDefault();
             if (existingPayment != null)
@@ -488,12 +490,12 @@ p.Value.Type == TenderType.ExternalPayment);
 
                 switch (qRCodeType)
                 {
-                    case QRCodeType.Venmo_Qr:
-                        userLookupTuple = new UserLookupTuple(UserLookupMode.VenmoQrCode, customerId);
+                    case QRCodeType.VenmoCI:
+                        userLookupTuple = new UserLookupTuple(UserLookupMode.VenmoCI, customerId);
                         paymentResult = ApplyPaymentInternal(order, userLookupTuple);
                         break;
-                    case QRCodeType.Paypal_Qr:
-                        userLookupTuple = new UserLookupTuple(UserLookupMode.Paypal1ConnectToken, customerId);
+                    case QRCodeType.PaypalCI:
+                        userLookupTuple = new UserLookupTuple(UserLookupMode.PaypalCI, customerId);
                         paymentResult = ApplyPaymentInternal(order, userLookupTuple);
                         break;
                 }
@@ -520,12 +522,12 @@ p.Value.Type == TenderType.ExternalPayment);
                     var loyaltyLookupInfo = LoyaltyAccountInfo.FromQRCode(customerId);
                     QRCodeType qrCodeType = FenletecQRCodeHelper.GetQRCodeType(loyaltyLookupInfo.QRCodeData);
 
-                    if (qrCodeType == QRCodeType.Payment_Qr)
+                    if (qrCodeType == QRCodeType.Customer)
                     {
-                        UserLookupTuple userLookupTuple = new UserLookupTuple(UserLookupMode.CustomerQRCode, loyaltyLookupInfo.QRCodeData);
+                        UserLookupTuple userLookupTuple = new UserLookupTuple(UserLookupMode.QRCode, loyaltyLookupInfo.QRCodeData);
                         processPaymentResult = ApplyPaymentInternal(order, userLookupTuple);
                     }
-                    else if (qrCodeType == QRCodeType.SingleScanCode_Payment)
+                    else if (qrCodeType == QRCodeType.SingleScanCode)
                     {
                         LogInfo(order, "Start ProcessPayment call");
                         UserLookupTuple userLookupTuple = new UserLookupTuple(UserLookupMode.SingleScanCode, loyaltyLookupInfo.QRCodeData);
@@ -546,7 +548,7 @@ p.Value.Type == TenderType.ExternalPayment);
             string paymentReferenceId;
             try
             {
-                string qrCodeAdditionalValues = payment?.AdditionalData?.GetValue(Fenletec2Helper.GetFieldName(Fenletec2Field.SingleScanCode_AdditionalInfo));
+                string qrCodeAdditionalValues = payment?.AdditionalData?.GetValue(Fenletec2Helper.GetFieldName(Fenletec2Field.SingleScanCode));
                 QRCodeType qrCodeType;
                 if (string.IsNullOrEmpty(qrCodeAdditionalValues))
                 {
@@ -554,7 +556,7 @@ p.Value.Type == TenderType.ExternalPayment);
                 }
                 else
                 {
-                    qrCodeType = QRCodeType.SingleScanCode_Payment;
+                    qrCodeType = QRCodeType.SingleScanCode;
                 }
                 if (payment?.TenderId != GetFenletecPaymentTenderId(qrCodeAdditionalValues, qrCodeType))
                 {
@@ -658,7 +660,7 @@ p.Value.Type == TenderType.ExternalPayment);
 
         public IPayment RemoveDeposit(ExternalPayment payment, Tender tender, int tillNumber)
         {
-            string qrCodeAdditionalValues = payment?.AdditionalData?.GetValue(Fenletec2Helper.GetFieldName(Fenletec2Field.SingleScanCode_AdditionalInfo));
+            string qrCodeAdditionalValues = payment?.AdditionalData?.GetValue(Fenletec2Helper.GetFieldName(Fenletec2Field.SingleScanCode));
             QRCodeType qrCodeType;
             if (string.IsNullOrEmpty(qrCodeAdditionalValues))
             {
@@ -666,7 +668,7 @@ p.Value.Type == TenderType.ExternalPayment);
             }
             else
             {
-                qrCodeType = QRCodeType.SingleScanCode_Payment;
+                qrCodeType = QRCodeType.SingleScanCode;
             }
             if (payment?.TenderId != GetFenletecPaymentTenderId(qrCodeAdditionalValues, qrCodeType))
             {
@@ -708,7 +710,7 @@ p.Value.Type == TenderType.ExternalPayment);
             bool clearOrderTransactionDetails = false;
             switch (userLookupTuple.Mode)
             {
-                case UserLookupMode.CustomerQRCode:
+                case UserLookupMode.QRCode:
                     string[] singleUsetokenValues = userLookupTuple.Text.Split('|');
                     paymentType = singleUsetokenValues[0];
                     qrCode = singleUsetokenValues[1];
@@ -722,19 +724,19 @@ p.Value.Type == TenderType.ExternalPayment);
                     }
                     break;
                 case UserLookupMode.SingleScanCode:
-                    string[] singleScanTokenValues = Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode_AdditionalInfo).Split('|');
+                    string[] singleScanTokenValues = Fenletec2Helper.GetOrderAdditionalDataValue<string>(order, Fenletec2Field.SingleScanCode).Split('|');
                     paymentType = singleScanTokenValues[0];
                     LogInfo(order, $"ApplyPaymentInternal: payment mode/type is: {paymentType}");
                     qrCode = userLookupTuple.Text;
                     decimal.TryParse(singleScanTokenValues[2], out tipAmount);
                     break;
-                case UserLookupMode.VenmoQrCode:
-                    paymentType = Fenletec2PaymentType.Venmo_QR.ToString();
+                case UserLookupMode.VenmoCI:
+                    paymentType = Fenletec2PaymentType.VenmoCI.ToString();
                     qrCode = userLookupTuple.Text;
                     isNativePayment = true;
                     break;
-                case UserLookupMode.Paypal1ConnectToken:
-                    paymentType = Fenletec2PaymentType.Paypal.ToString();
+                case UserLookupMode.PaypalCI:
+                    paymentType = Fenletec2PaymentType.PaypalCI.ToString();
                     qrCode = userLookupTuple.Text;
                     isNativePayment = true;
                     break;
@@ -937,7 +939,7 @@ p.Value.Type == TenderType.ExternalPayment);
         private bool IsNativePaymentType(Fenletec2PaymentType paymentType)
         {
             var isNativePayment = false;
-            if (paymentType == Fenletec2PaymentType.Paypal || paymentType == Fenletec2PaymentType.Venmo_QR)
+            if (paymentType == Fenletec2PaymentType.PaypalCI || paymentType == Fenletec2PaymentType.VenmoCI)
             {
                 isNativePayment = true;
             }
@@ -947,7 +949,7 @@ p.Value.Type == TenderType.ExternalPayment);
         private bool IsNativePaymentQrCode(QRCodeType qRCode)
         {
             var isNativePayment = false;
-            if (qRCode == QRCodeType.Paypal_Qr || qRCode == QRCodeType.Venmo_Qr)
+            if (qRCode == QRCodeType.PaypalCI || qRCode == QRCodeType.VenmoCI)
             {
                 isNativePayment = true;
             }
@@ -1001,7 +1003,7 @@ p.Value.Type == TenderType.ExternalPayment);
 
         private void ClearExternalPaymentIdFromOrder(long orderId)
         {
-            _clientInterface.ClearOrderAdditionalData(orderId, PaymentDeviceField.PaymentIdentifier.ToString());
+            _clientInterface.ClearOrderAdditionalData(orderId, PaymentDeviceField.ExternalPaymentId.ToString());
         }
 
         private void LogInfo(Order order, string message, params object[] args)

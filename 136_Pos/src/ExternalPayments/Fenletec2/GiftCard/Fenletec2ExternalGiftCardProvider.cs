@@ -13,6 +13,8 @@ using Pos.Ordering;
 
 namespace Pos.ExternalPayments.Fenletec2.GiftCard
 {
+    using Resources = Pos.ExternalPayments.Fenletec2.Properties.Resources;
+
     public class Fenletec2ExternalGiftCardProvider : IFenletec2ExternalGiftCardProvider
     {
         private readonly IClientInterface _clientInterface;
