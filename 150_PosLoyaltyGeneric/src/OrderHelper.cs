@@ -92,7 +92,7 @@ namespace Pos.Loyalty.Generic
         {
             try
             {
-                ((_clientInterface as ClientInterface)).AssignCustomer(order.Id, user.Id, user.MemberDetail);
+                ((_clientInterface as ClientInterface)).AssignCustomer(order.Id, user.Id, user.MemberDetail, CustomerIdentificationMethod.Query);
                 order.SetAdditionalDataValue(Constants.CustomerName, user.Name);
 
                 return true;

@@ -73,5 +73,14 @@ namespace Pos.Loyalty.Generic.Properties {
                 return ResourceManager.GetString("ScanOrEnterRewardCode", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No loyalty member or reward was found.
+        /// </summary>
+        public static string NoMemberFound {
+            get {
+                return ResourceManager.GetString("NoMemberFound", resourceCulture);
+            }
+        }
     }
 }
