@@ -7,14 +7,19 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pos.Register.Alerting;
+using Pos.Register.Alerting.Interfaces;
+using Pos.Register.DalneTo;
 using Pos.Register.Data.DataAccess;
 using Pos.Register.DataPublisher;
+using Pos.Register.DataPublisher.Interfaces.Order;
 using Pos.Register.InStoreApi;
+using Pos.Register.InStoreApi.Services;
 using Pos.Register.Interfaces.DataAccess;
 using Pos.Register.StateSynchronization;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Logging;
+using Pos.Windows.Service;
 using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.Extensions.Logging.Legacy;
@@ -60,6 +65,8 @@ namespace Pos.Register
 
             var services = new ServiceCollection();
             services.AddSingleton<IConfiguration>(configuration);
+            // The register's client holds the client interface (created before the client, handed in).
+            services.AddSingleton<IClientInterface>(_ => PosWindowsClient.ClientInterface);
             services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
             services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
             services.AddSingleton<IApplicationValidator, ApplicationValidator>();
@@ -90,9 +97,25 @@ namespace Pos.Register
             ApplicationUtility.HandleSingleInstanceCommandLineArgument(e.Args);
             ApplicationUtility.SetHardwareAccelerationSettings();
 
+            StartClientServices(ServiceProvider, PosWindowsClient.Instance);
             MainWindow = (Window)Activator.CreateInstance(Type.GetType(MainViewTypeName, throwOnError: true));
             MainWindow.Show();
             SuccessfulLaunch = true;
+        }
+
+        /// <summary>
+        /// Starts the register's services that follow the client's state events and the in-store
+        /// feature flags: alerting (160), the data feeds (161, 164) and the in-store API monitoring
+        /// (167). Runs with the register's client, before the main view (which reads the client as
+        /// it loads).
+        /// </summary>
+        internal static void StartClientServices(IServiceProvider services, IPosWindowsClient client)
+        {
+            var featureFlags = (InStoreFeatureFlagsService)Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>();
+            services.GetRequiredService<IAlertService>().Initialize(client, featureFlags);
+            services.GetRequiredService<IOrderDataFeedClient>().Initialize(client, featureFlags);
+            services.GetRequiredService<IRegisterDataFeedController>().Initialize();
+            services.GetRequiredService<IInStoreApiMonitoringService>().Initialize(featureFlags, client);
         }
 
         /// <summary>

@@ -25,7 +25,8 @@ namespace Microsoft.Extensions.DependencyInjection
                     schemaManager.Initialize();
                     return schemaManager;
                 })
-                .AddTransient(typeof(IRegisterKeyValueRepository<>), typeof(RegisterKeyValueRepository<>));
+                .AddTransient(typeof(IRegisterKeyValueRepository<>), typeof(RegisterKeyValueRepository<>))
+                .AddTransient<IPersistenceCommandsRepository, PersistenceCommandsRepository>();
         }
     }
 }
