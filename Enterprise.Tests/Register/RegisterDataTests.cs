@@ -45,5 +45,25 @@ namespace Enterprise.Tests.Register
             }
             Assert.NotEqual("SQLite format 3", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(_database), 0, 15));
         }
+
+        [Fact]
+        public void TheStateJournalKeepsTheLastBusinessDayAndItsUnprocessedEvents()
+        {
+            var schema = new RegisterKeyValueSchemaManager(Microsoft.Extensions.Logging.Abstractions.NullLogger<IKeyValueSchemaManager>.Instance, Path.GetFileNameWithoutExtension(_database));
+            schema.Initialize();
+            var journal = new Pos.Register.Data.DataAccess.Repositories.JournalRepository(schema, Guid.NewGuid(), Microsoft.Extensions.Logging.Abstractions.NullLogger<Pos.Common.Data.DataAccess.IRepository<int, string>>.Instance);
+
+            journal.InsertJournal(new SkimCashEvent(5, 2, DateTime.Now, 80m, 7) { BusinessDate = DateTime.Today.AddDays(-1), Source = 3, Sequence = 9 }, JournalEntryStatus.Processed);
+            journal.InsertJournal(new SkimCashEvent(5, 2, DateTime.Now, 120m, 7) { BusinessDate = DateTime.Today, Source = 3, Sequence = 41 }, JournalEntryStatus.UnProcessed);
+            Assert.True(journal.HasUnprocessedEvents());
+            journal.ClearPreviousBusinessDateEvents();
+
+            var entry = Assert.Single(journal.GetJournal());
+            Assert.Equal(120m, ((SkimCashEvent)entry.Event).Amount);
+            Assert.Equal(1, journal.UpdateJournalEntryStatus(DateTime.Today, 3, 41, JournalEntryStatus.Processed));
+            Assert.False(journal.HasUnprocessedEvents());
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            File.Delete(schema.GetDatabaseFilePath());
+        }
     }
 }
