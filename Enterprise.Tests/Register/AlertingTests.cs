@@ -13,6 +13,7 @@ using Xunit;
 namespace Enterprise.Tests.Register
 {
     /// <summary>The register's alerting (160): a clock-out state event checked against the auto clock-out alert rules.</summary>
+    [Collection("Run apart")] // a register client of its own
     public class AlertingTests
     {
         private class Answer : IInterceptor
@@ -97,7 +98,13 @@ namespace Enterprise.Tests.Register
                 proxies.CreateInterfaceProxyWithoutTarget<Pos.Register.Alerting.Interfaces.IOvertimeMonitor>(new Answer(i => null)),
                 proxies.CreateInterfaceProxyWithoutTarget<Pos.Register.Alerting.Interfaces.IShiftExceedsMonitor>(new Answer(i => null)));
 
-            service.OnStateEventProcessedAsync(this, new PosEventArgs(new ClockOutEvent { ClockOutEmployeeId = 12, IsAutoClockOut = true, BusinessDate = DateTime.Today }, default));
+            // Started as the register's start does, with the alert generation flag on; the client raises the event.
+            var registerClient = (PosWindowsClient)proxies.CreateClassProxy(typeof(PosWindowsClient), new object[] { Guid.NewGuid(), "Register", default(Pos.Clients.TerminalType), null, null, NullLoggerFactory.Instance, new ClientInterface() }, new Answer(i => null));
+            var flags = (Pos.Windows.Service.InStoreFeatureFlagsService)proxies.CreateClassProxy(typeof(Pos.Windows.Service.InStoreFeatureFlagsService),
+                new object[] { proxies.CreateInterfaceProxyWithoutTarget<Pos.Windows.Interfaces.IFeatureFlagRepository>(new Answer(i => new List<Pos.InStoreClientService.Data.FeatureFlag>())), client, Guid.Empty, null, null, null, null },
+                new Answer(i => i.Method.Name == "GetValue" ? (object)((string)i.Arguments[0] == "Register.PrimaryAlertGeneration") : null));
+            service.Initialize(registerClient, flags);
+            registerClient.PublishStateEvent(new ClockOutEvent { ClockOutEmployeeId = 12, IsAutoClockOut = true, BusinessDate = DateTime.Today }, Pos.State.Processing.EventProcessOptions.None, null);
 
             Assert.True(sent.TryTake(out var request, TimeSpan.FromSeconds(20)));
             var notification = request.Notifications.Single();
