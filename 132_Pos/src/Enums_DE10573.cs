@@ -747,7 +747,8 @@ namespace Pos {
 		// named by 124's redirector and 125's non-cash adjustment (beyond the byte the device settings store)
 		Online = 256,
 		CTLSCreditCard = 512,
-		CashCard = 1024
+		CashCard = 1024,
+		PaymentViaCreditCompCardPurchaseApproveReject = 2048 // named by 182's OrderingMainView (no tip adjustment after it)
 	}
 
 	#endregion
