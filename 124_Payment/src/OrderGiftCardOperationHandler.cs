@@ -20,6 +20,7 @@ using GiftCard = Pos.State.Ordering.GiftCard;
 using IPaymentDeviceSettings = Syrator.Integration.Settings.IPaymentDeviceSettings;
 using LocationSettings = Pos.Settings.LocationSettings;
 using Order = Pos.State.Order;
+using GiftProcessorOptions = Syrator.Credit.GiftProcessorOptions;
 
 namespace Payment
 {
@@ -56,7 +57,7 @@ namespace Payment
             _quantity = quantity;
             _currentPerson = person;
             _giftCardService = giftCardService ?? throw new ArgumentNullException(nameof(giftCardService));
-            _integrationSettingsFactory = ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false);
+            _integrationSettingsFactory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false);
             _orderingFunctionHelper = orderingFunctionHelper;
             _orderingValidationHelper = orderingValidationHelper;
             _paymentDeviceService = paymentDeviceService ?? throw new ArgumentNullException(nameof(paymentDeviceService));
@@ -64,7 +65,7 @@ namespace Payment
             _logger = SetLogging();
 
             //this set amounts based on the gift card button item selected and the quantity of gift cards wanted
-            if ((_quantity == 0) || (item.GiftCardItemType != GiftCardItemType.SingleUseAmountRange))
+            if ((_quantity == 0) || (item.GiftCardItemType != GiftCardItemType.Issue))
             {
                 _quantity = 1;
             }
@@ -121,7 +122,7 @@ namespace Payment
 
                     var giftCardOptions =
                         _integrationSettingsFactory.GetGiftCardOptionSettings<GiftCardOptionsSettings>((Pos.Settings.ILocationSettings)Settings);
-                    if ((_item.GiftCardItemType == GiftCardItemType.GiftCardCashOut) &&
+                    if ((_item.GiftCardItemType == GiftCardItemType.CashOut) &&
                         !giftCardOptions.PromptForCashoutAmount)
                     {
                         _giftCardWindow?.HideAllAmounts();
@@ -147,7 +148,7 @@ namespace Payment
                         && loyaltyProvider != LoyaltyProvider.online.ToString().ToLower()
                         )
                     {
-                        if (loyaltyProvider == LoyaltyProvider.fenletec.ToString().ToLower())
+                        if (loyaltyProvider == LoyaltyProvider.Fenletec.ToString().ToLower())
                         {
                             SetCardNumber(GetFenletecGiftCardNumberFromAccountNumber(_order.CustomerAccountNumber));
                         }
@@ -179,7 +180,7 @@ namespace Payment
 
                     switch (_item.GiftCardItemType)
                     {
-                        case GiftCardItemType.GiftCardCashOut:
+                        case GiftCardItemType.CashOut:
                             // If the service is null the ?? yields false, so cash-out is allowed.
                             // It is refused only when the processor lacks CashOut and the mode is
                             // not ProcessorCentricAutomatic.
@@ -193,7 +194,7 @@ namespace Payment
                             }
                             break;
 
-                        case GiftCardItemType.SingleUseAmountRange:
+                        case GiftCardItemType.Issue:
 
                             // With several cards, a zero amount or a duplicate only skips this
                             // attempt and re-prompts; with one card it ends the whole operation.
@@ -223,7 +224,7 @@ namespace Payment
                             }
                             break;
 
-                        case GiftCardItemType.GiftCardReload:
+                        case GiftCardItemType.Reload:
 
                             if (_giftCardWindow?.PaymentAmount <= 0.0m)
                             {
@@ -256,7 +257,7 @@ namespace Payment
                     catch (ClientException ex)
                     {
                         ShowMessageBox(ex.Message);
-                        if ((_item.GiftCardItemType == GiftCardItemType.SingleUseAmountRange) && (_quantity > 1))
+                        if ((_item.GiftCardItemType == GiftCardItemType.Issue) && (_quantity > 1))
                         {
                             continue;
                         }
@@ -267,7 +268,7 @@ namespace Payment
                     // lastOrderItemId ends up holding the id from the last card that succeeded.
                     if (lastGiftCardOrderItemId == -1)
                     {
-                        if ((_item.GiftCardItemType == GiftCardItemType.SingleUseAmountRange) && (_quantity > 1))
+                        if ((_item.GiftCardItemType == GiftCardItemType.Issue) && (_quantity > 1))
                         {
                             continue;
                         }
@@ -352,7 +353,7 @@ namespace Payment
 
         protected virtual ILogger SetLogging()
         {
-            return ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger(typeof(OrderGiftCardOperationHandler));
+            return Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true).CreateLogger(typeof(OrderGiftCardOperationHandler));
         }
 
         protected virtual GiftCardWindow GiftCardWindow()

@@ -46,7 +46,7 @@ namespace Payment.Common
         /// <summary>
         /// Update and complete an audit entry.
         /// </summary>
-        public void FinalizeAudit(GiftCardAudit audit, GiftCardTransactionInfo transactionInfo, Exception exception = null)
+        public void FinalizeAudit(GiftCardAudit audit, GiftCardTransactionInfo transactionInfo = null, Exception exception = null)
         {
             GiftCardAuditHelper.FinalizeAudit(audit, exception, transactionInfo, OrderingPaymentClient.Instance.ProcessAudit);
         }

@@ -9,6 +9,7 @@ namespace Payment.Common
     {
         public bool AllowGiftCardMaximumCashout { get; set; }
         public bool DisplayCvvForManualEntry { get; set; }
+        public bool PromptForCashoutAmount { get; set; }
         public bool DisplaySecurityCodeForManualEntry { get; set; }
         public decimal GiftCardMaximumCashoutAmount { get; set; }
         public bool RequireCvvForManualEntry { get; set; }

@@ -17,7 +17,7 @@ namespace Payment.Common
 
         GiftCardResult CreateResult(decimal amount, GiftCardTransactionInfo transactionInfo);
 
-        void FinalizeAudit(GiftCardAudit audit, GiftCardTransactionInfo transactionInfo, Exception exception = null);
+        void FinalizeAudit(GiftCardAudit audit, GiftCardTransactionInfo transactionInfo = null, Exception exception = null);
 
         /// <summary>
         /// Splits the processor's custom display text into printable lines.

@@ -120,7 +120,7 @@ namespace Payment.ExternalProcessor
                     // to DateTime.MinValue means the order was not cancelled.
                     foreach ( Order order in _state.Orders.Values.Where( i => i.FutureOrder == null || i.FutureOrder.CancelledTime == DateTime.MinValue ) )
                     {
-                        using ( IEnumerator<CreditCardPayment> enumerator = order.Payments.OfType<CreditCardPayment>().Where( i => !i.Deleted && !i.IsSettled && i.CardType != CardType.None && i.BusinessDate == ( DateTime? ) _state.BusinessDate && i.Source == PaymentSource.UI ).GetEnumerator() )
+                        using ( IEnumerator<CreditCardPayment> enumerator = order.Payments.OfType<CreditCardPayment>().Where( i => !i.Deleted && !i.IsSettled && i.CardType != CardType.None && i.BusinessDate == ( DateTime? ) _state.BusinessDate && i.Source == PaymentSource.Default ).GetEnumerator() )
                             while ( enumerator.MoveNext() )
                             {
                                 CreditCardPayment payment = enumerator.Current;
@@ -136,7 +136,7 @@ namespace Payment.ExternalProcessor
                         // Deposits carry their own payment. When the payment is captured as a
                         // deposit, its deposit Id is recorded in the BatchCloseCapture instead of
                         // the payment Id.
-                        foreach ( OrderDeposit deposit in order.Deposits.Where( i => !i.Deleted && !i.Applied && !i.IsReversal && i.Payment is CreditCardPayment && i.Payment.BusinessDate == _state.BusinessDate && i.Payment.Source == PaymentSource.UI ) )
+                        foreach ( OrderDeposit deposit in order.Deposits.Where( i => !i.Deleted && !i.Applied && !i.IsReversal && i.Payment is CreditCardPayment && i.Payment.BusinessDate == _state.BusinessDate && i.Payment.Source == PaymentSource.Default ) )
                         {
                             CreditCardPayment payment = ( CreditCardPayment ) deposit.Payment;
                             if ( !payment.IsSettled )
@@ -237,8 +237,8 @@ namespace Payment.ExternalProcessor
                 if ( flag1 )
                 {
                     str = "Location " + _locationName + ", All Batch Amounts and Totals are ZERO. No settlement will be performed.";
-                    ILogger<CreditBatchCloseTask> logger1 = _logger;
-                    logger1?.LogInformation( str );
+                    ILogger<CreditBatchCloseTask> logger3 = _logger;
+                    logger3?.LogInformation( str );
                     LogCloseCreditBatch( _locationId, merchantAccountType, true, "All Batch Amounts and Totals are ZERO. No settlement will be performed.");
                 }
                 else
@@ -269,7 +269,7 @@ namespace Payment.ExternalProcessor
         {
             Tender tender = _state.Tenders[payment.TenderId];
             decimal amount = payment.Amount + payment.TipAmount;
-            return CreditCardAuditHelper.CreateAudit( "Server", "System", order, tender.CardType, payment.MaskedCardNumber, payment.CardHolderName, payment.AccountType, CreditCardAuditEventType.Settle, amount, transactionInfo, cardPresent: payment.CardPresent );
+            return CreditCardAuditHelper.CreateAudit( "Server", "System", order, tender.CardType, payment.MaskedCardNumber, payment.CardHolderName, payment.AccountType, CreditCardAuditEventType.Settle, amount, transactionInfo, null, cardPresent: payment.CardPresent );
         }
 
         /// <summary>
@@ -443,8 +443,8 @@ namespace Payment.ExternalProcessor
             { 
                 AccountType = accountType, 
                 Details = details, 
-                EventType = CreditCardAuditEventType.CloseCreditBatch, 
-                Result = success ? CreditCardAuditResult.Success : CreditCardAuditResult.Failed,
+                EventType = CreditCardAuditEventType.CloseBatch, 
+                Result = success ? CreditCardAuditResult.Success : CreditCardAuditResult.Fail,
                 Terminal = "Server", 
                 Time = DateTime.UtcNow, 
                 User = "System" 
@@ -469,7 +469,7 @@ namespace Payment.ExternalProcessor
             {
                 HashSet<int> depositPaymentIds = new HashSet<int>();
                 // Assumes every deposit has a Payment. A null Payment throws here.
-                foreach (OrderDeposit deposit in order.Deposits.Cast<OrderDeposit>().Where(i => i.BusinessDateAccepted == businessDate && i.Payment.Source == PaymentSource.UI))
+                foreach (OrderDeposit deposit in order.Deposits.Cast<OrderDeposit>().Where(i => i.BusinessDateAccepted == businessDate && i.Payment.Source == PaymentSource.Default))
                 {
                     OrderDeposit orderDeposit = deposit;
                     Tender tender = _state.Tenders.GetById( orderDeposit.TenderId );
@@ -505,7 +505,7 @@ namespace Payment.ExternalProcessor
                 }
                 foreach (CreditCardPayment payment in order.Payments.OfType<CreditCardPayment>()
                     .Where(i => i.BusinessDate == (DateTime?) businessDate &&
-                                !depositPaymentIds.Contains(i.Id) && i.Source == PaymentSource.UI))
+                                !depositPaymentIds.Contains(i.Id) && i.Source == PaymentSource.Default))
                 {
                     CreditBatchCloseTask.PaymentData paymentDatum = new CreditBatchCloseTask.PaymentData()
                     {
@@ -566,7 +566,7 @@ namespace Payment.ExternalProcessor
                 case OrderSource.CustomerPortal:
                     groupDomain = _customerPortalDomain;
                     break;
-                case OrderSource.Mobile:
+                case OrderSource.CustomerPortalMobile:
                     groupDomain = _mobileDomain;
                     break;
                 }

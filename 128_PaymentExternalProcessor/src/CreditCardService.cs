@@ -1778,7 +1778,7 @@ namespace Payment.ExternalProcessor
                 }
                 else
                 {
-                    audit = _creditCardServiceHelper?.CreateAudit(order, payment.TenderId, payment.MaskedCardNumber, payment.CardHolderName, payment.AccountType, CreditCardAuditEventType.CancelAuth, amount, transactionInfo, null, payment.CardPresent);
+                    audit = _creditCardServiceHelper?.CreateAudit(order, payment.TenderId, payment.MaskedCardNumber, payment.CardHolderName, payment.AccountType, CreditCardAuditEventType.CancelAuthorization, amount, transactionInfo, null, payment.CardPresent);
                     _creditProcessor?.CancelAuthorization(payment.AccountType, _connectionProperties, invoiceNumber, transactionInfo);
                 }
 

@@ -7,6 +7,7 @@ using Payment.ExternalProcessor.Properties;
 using Pos;
 using Pos.Auditing;
 using Pos.Exceptions;
+using Pos.Groups;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Ordering;
@@ -683,7 +684,7 @@ namespace Payment.ExternalProcessor
                     order,
                     card.Number,
                     MerchantAccountType.Default,
-                    GiftCardAuditEventType.Return,
+                    GiftCardAuditEventType.Refund,
                     amount,
                     transactionInfo,
                     card.HasTrackData());
@@ -987,7 +988,7 @@ namespace Payment.ExternalProcessor
                         // The processor may approve less than paymentAmount + tipAmount; the
                         // approved total is split back into payment and tip so the recorded
                         // payment matches what was actually taken from the card.
-                        PaymentHelper.SplitAuthorizedAmount(result.AuthorizedAmount, paymentAmount, tipAmount, out paymentAmount, out tipAmount);
+                        Pos.State.Ordering.PaymentHelper.SplitAuthorizedAmount(result.AuthorizedAmount, paymentAmount, tipAmount, out paymentAmount, out tipAmount);
                         giftCardPayment = new GiftCardPayment(
                             paymentId,
                             tender.Id,

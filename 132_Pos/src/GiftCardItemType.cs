@@ -34,6 +34,8 @@ namespace Pos
         All = 8,
         ChangeIssueGiftCards = 9,
         RecipientIssueGiftCards = 10,
+        // named by 128's GiftCardService (a card sold as a purchase item may tender)
+        Purchase = 11,
 
     }
 }

@@ -75,5 +75,8 @@ namespace Pos
         GiftCard = 20,
         OpiColeman = 21,
         OpiGalaxy = 22,
+        // named (in lower case) by 124's gift card handler
+        mamapncproxy = 23,
+        online = 24,
     }
 }

@@ -35,6 +35,8 @@ namespace Payment.ExternalProcessor.Properties
 
         public static string CvvMismatch => ResourceManager.GetString("CvvMismatch", Culture);
 
+        public static string Declined => ResourceManager.GetString("Declined", Culture);
+
         public static string EnterAmount => ResourceManager.GetString("EnterAmount", Culture);
 
         public static string ExternalPaymentProcessingNotWorking => ResourceManager.GetString("ExternalPaymentProcessingNotWorking", Culture);

@@ -19,7 +19,8 @@ namespace Pos.Auditing {
 		CancelAuthorization,
 		ForceCapture,
 		VoidPostTransaction,
-		VoiceAuthorization
+		VoiceAuthorization,
+		Settle
 	}
 
 	#endregion
