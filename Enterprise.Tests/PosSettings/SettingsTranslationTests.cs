@@ -20,6 +20,7 @@ namespace Enterprise.Tests.PosSettings
             settings.Brands.Add(1, new Brand { Id = 1, Name = "House" });
             settings.Sections.Add(4, new Section { Id = 4, Name = "Patio", OverrideTaxes = true });
             settings.Sections.Add(5, new Section { Id = 5, Name = "Gone", IsDeleted = true });
+            settings.Printers.Add(9, new Printer { Id = 9, Name = "Front", Model = PrinterModel.Epson_TM_T88, InterfaceType = InterfaceType.Ethernet, TcpIpAddress = "127.0.0.1" });
 
             var node = new LocationToNodeSettingsConverter(locationId, settings) { IgnoreOptions = true }.Execute();
 
@@ -32,6 +33,7 @@ namespace Enterprise.Tests.PosSettings
             Assert.Equal("House", back.Brands[1].Name);
             Assert.Equal("Patio", back.Sections[4].Name);
             Assert.True(back.Sections[4].OverrideTaxes);
+            Assert.Equal("127.0.0.1", back.Printers[9].TcpIpAddress);
         }
 
         [Fact]

@@ -661,7 +661,7 @@ namespace Pos.Settings.Translation.Settings
             value.Parity = GetPrinterParity(setting.Parity);
 
             //Assign to the proper path string:
-            if (setting.InterfaceType == Pos.InterfaceType.TcpIP)
+            if (setting.InterfaceType == Pos.InterfaceType.Ethernet)
             {
                 value.Path = setting.TcpIpAddress;
             }

@@ -36,7 +36,7 @@ namespace Pos.Settings.Translation.Settings
             // precedence, then Windows, then the model check. A path whose interface is neither
             // and whose model is not Epson or Star is dropped, leaving all three path fields at
             // their defaults.
-            if (setting.Interface == Settings.PrinterInterface.Tcpip)
+            if (setting.Interface == Settings.PrinterInterface.Ethernet)
                 printer.TcpIpAddress = setting.Path;
             else if (setting.Interface == Settings.PrinterInterface.Windows)
                 printer.WindowsName = setting.Path;
