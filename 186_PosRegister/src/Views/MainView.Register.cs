@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pos.Register.Interfaces.Views;
@@ -6,10 +8,14 @@ using Pos.Register.Service;
 using Pos.Reporting;
 using Pos.Settings.Layout.Buttons;
 using Pos.Settings.Layout.Buttons.Parameters;
+using Pos.State;
+using Pos.State.TillManagement;
 using Pos.Windows;
+using Pos.Windows.Controls;
 using Pos.Windows.Eventing;
 using Pos.Windows.Interfaces.OrderConfirmationDisplay;
 using Pos.Windows.Ordering;
+using UserMessages = Pos.Register.Resources.UserMessages;
 
 namespace Pos.Register.Views
 {
@@ -48,6 +54,16 @@ namespace Pos.Register.Views
         {
             var trackingEventNotifier = PosApp.ServiceProvider.GetService<IPermissionOverrideTrackingEventNotifier>();
             trackingEventNotifier?.CaptureButtonArguments(buttonLabel, buttonBehavior);
+        }
+
+        /// <summary>
+        /// Lets the employee pick one of the tills; false when the choice is cancelled.
+        /// </summary>
+        private bool TryPromptForTill(List<Till> tills, out Till till)
+        {
+            var dialog = new ButtonChooserDlg(UserMessages.SelectTill, tills.Select(t => new ButtonChoice(TillHelper.GetDisplayableTillNumber(t.Number), t)));
+            till = dialog.Show() ? dialog.SelectedItem as Till : null;
+            return till != null;
         }
 
         /// <summary>
