@@ -1,3 +1,4 @@
+using Microsoft.Extensions.Logging;
 using Pos.Windows;
 
 namespace Pos.Register
@@ -18,6 +19,18 @@ namespace Pos.Register
                 ? Employee.ParseTrack1Data(magStripeData.Track1, out cardNumber, out name, out expirationDate)
                 : Employee.ParseTrack2Data(magStripeData.Track2, out cardNumber, out expirationDate);
             return valid ? cardNumber : null;
+        }
+    
+        /// <summary>
+        /// Follows a clock in of the current employee on this register: it goes to the register's
+        /// log with the job clocked in to.
+        /// </summary>
+        public static void OnClockIn()
+        {
+            var client = PosWindowsClient.ClientInterface;
+            var job = client.GetCurrentJob(client.CurrentEmployeeId);
+            PosWindowsClient.Instance.LoggerFactory.CreateLogger(typeof(RegisterEmployeeHelper))
+                .LogInformation($"Employee {client.CurrentEmployeeId} clocked in to job {job?.Name} on terminal {client.CurrentTerminalId}.");
         }
     }
 }

@@ -76,6 +76,28 @@ namespace Pos.Windows.Controls
         /// Shows the dialog and waits; true when a choice was made (or OK pressed without one when
         /// none is required).
         /// </summary>
+        /// <summary>
+        /// A panel shown above the choices that narrows them through FilterChoices.
+        /// </summary>
+        public void SetFilterPanel(FrameworkElement filterPanel)
+        {
+            _filterPanel = filterPanel;
+        }
+
+        /// <summary>
+        /// Shows only the choices the filter keeps.
+        /// </summary>
+        public void FilterChoices(System.Func<ButtonChoice, bool> keep)
+        {
+            foreach (var pair in _choiceButtons)
+            {
+                pair.Value.Visibility = keep(pair.Key) ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        private FrameworkElement _filterPanel;
+        private readonly Dictionary<ButtonChoice, Button> _choiceButtons = new Dictionary<ButtonChoice, Button>();
+
         public new bool Show()
         {
             var confirmed = false;
@@ -104,6 +126,11 @@ namespace Pos.Windows.Controls
             }
 
             var content = new StackPanel();
+            if (_filterPanel != null)
+            {
+                content.Children.Add(_filterPanel);
+            }
+
             content.Children.Add(choicesPanel);
             if (ShowOKButton || AllowMultipleSelection || !SelectionRequired)
             {
@@ -189,6 +216,7 @@ namespace Pos.Windows.Controls
                 }
             };
             button.FontWeight = AllowMultipleSelection && choice.IsSelected ? FontWeights.Bold : FontWeights.Normal;
+            _choiceButtons[choice] = button;
             return button;
         }
     }

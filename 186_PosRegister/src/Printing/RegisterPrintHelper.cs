@@ -221,6 +221,35 @@ namespace Pos.Register.Printing
             task.Print();
         }
 
+        /// <summary>
+        /// The slip of an employee's clock in, on this terminal's local printer.
+        /// </summary>
+        public static void PrintClockIn(Pos.State.Labor.Shift shift)
+        {
+            PrintShiftSlip(PrintCaptions.EmployeeClockIn, shift, shift.StartTime);
+        }
+
+        /// <summary>
+        /// The slip of an employee's clock out, on this terminal's local printer.
+        /// </summary>
+        public static void PrintClockOut(Pos.State.Labor.Shift shift)
+        {
+            PrintShiftSlip(PrintCaptions.EmployeeClockOut, shift, shift.EndTime);
+        }
+
+        private static void PrintShiftSlip(string title, Pos.State.Labor.Shift shift, DateTime time)
+        {
+            var client = PosWindowsClient.ClientInterface;
+            var terminal = (Pos.Clients.RegisterTerminal)client.Terminals.GetById(client.CurrentTerminalId);
+            var job = new PrintJob(terminal.Id, terminal.LocalPrinterId);
+            job.AddCenteredLine(title);
+            job.AddFilledLine('=');
+            job.AddLine(client.Settings.Employees.GetById(shift.EmployeeId)?.FullName);
+            job.AddLine(client.Settings.Jobs.GetById(shift.JobId)?.Name);
+            job.AddLine(time.ToString("g"));
+            PrintingService.AddJob(EndReport(job), DateTime.Now.AddMinutes(Pos.Windows.Ordering.Printing.OrderingPrintHelper.PrintJobExpireShortTime));
+        }
+
         private static void AddAmount(PrintJob job, string caption, decimal amount)
         {
             job.AddLeftAndRightLine(caption, amount.ToString("C"));
