@@ -10,6 +10,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         // the flows a device names for itself (FreedomPay: Remote; PaymentDeviceUIHelper checks Semi)
         Semi,
         Remote,
-        Hybrid
+        Hybrid,
+        Immediate
     }
 }

@@ -20,6 +20,9 @@ namespace Syrator.Hardware.PaymentDevice.Core
         Unknown = 7,
         Swipe = 8,
         // named by 038's fields helper (a gift card or unknown transaction qualifier)
-        Other = 9
+        Other = 9,
+        // named by 043's receipt (a card the device reports as MXX)
+        Loyalty,
+        PaymentCard
     }
 }

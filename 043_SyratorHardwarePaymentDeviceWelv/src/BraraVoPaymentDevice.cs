@@ -8,7 +8,7 @@ using Syrator.Hardware.PaymentDevice.WelvaVio.Print.Interfaces;
 using Microsoft.Extensions.Logging;
 using Syrator.Services;
 using Syrator.Settings;
-using Pos.Data;
+using Payment.Common;
 using Pos.Settings;
 using Pos.Utilities;
 using Pos.Windows.Interfaces;
@@ -87,6 +87,8 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio
         /// Reads the provider on each access, so a null provider throws here.
         /// </summary>
         public IPaymentDeviceManager Manager => _braraVoProvider.Manager;
+
+        public IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes { get; }
 
         public PaymentDeviceFlowType FlowType
         {

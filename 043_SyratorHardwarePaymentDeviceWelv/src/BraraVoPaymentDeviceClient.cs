@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
-using Pos.Core.Service;
 using Pos.Settings;
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Services;
@@ -93,7 +92,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio
             {
                 // A non-empty message is shown with the error icon even though the result code was
                 // Success.
-                Pos.Windows.PosClientMessageBox.Show(message, Pos.Resource.R.Shell.MessageBoxIconError);
+                Pos.Windows.PosClientMessageBox.Show(message, Pos.Windows.Enums.MessageBoxIconType.Error);
             }
 
             return result;

@@ -4,8 +4,8 @@ using Syrator.Integration.Settings;
 using Syrator.Services;
 using Syrator.Settings;
 using Pos.Core;
-using Pos.Core.Service;
 using Pos.Settings;
+using Pos.Windows;
 using Pos.Windows.Interfaces;
 
 namespace Syrator.Hardware.PaymentDevice.WelvaVio
@@ -29,9 +29,9 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio
         {
             // Any dependency not passed in is resolved from the service provider with exceptions
             // enabled.
-            _clientInterface = clientInterface ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>(suppressException: false);
-            _locationSettings = locationSettings ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettings>(suppressException: false);
-            _integrationSettingsFactory = integrationSettingsFactory ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(suppressException: false);
+            _clientInterface = clientInterface ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<IClientInterface>(errorIfNotExists: true);
+            _locationSettings = locationSettings ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettings>(errorIfNotExists: true);
+            _integrationSettingsFactory = integrationSettingsFactory ?? Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(errorIfNotExists: true);
             // With no settings factory and no explicit settings, _welvaVioSettings stays null and
             // GetProvider throws on its first line.
             _welvaVioSettings = welvaVioSettings ?? _integrationSettingsFactory?.GetPaymentDeviceSettings<WelvaVioPaymentDeviceSettings>(_locationSettings, _clientInterface.CurrentTerminalId);

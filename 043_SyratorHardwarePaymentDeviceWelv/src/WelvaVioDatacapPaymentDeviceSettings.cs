@@ -4,13 +4,8 @@ using Syrator.Settings;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
 using Pos.Core;
-using Pos.Core.Utility;
-using Pos.Data;
-using Pos.Data.Table;
-using Pos.ObjectStore;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
-using Pos.Windows.Util;
 
 namespace Syrator.Hardware.PaymentDevice.WelvaVio
 {

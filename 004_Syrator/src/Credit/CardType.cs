@@ -39,5 +39,7 @@ namespace Syrator.Credit
         // named by 044's PAX driver (the terminal's card type text)
         RevolutionCard = 16,
         FutureOrderDeposit = 17,
+        // named by 043's receipt (a card type the device reports)
+        MXX,
     }
 }

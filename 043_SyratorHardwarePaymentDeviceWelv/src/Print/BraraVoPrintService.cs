@@ -6,6 +6,7 @@ using Syrator.Hardware.PaymentDevice.WelvaVio.Utility;
 using Syrator.Services;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
+using Pos.Loyalty.Core.Tasks;
 using Pos.Settings;
 using Pos.Windows;
 using System.Collections.Generic;

@@ -145,9 +145,9 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.Print
                 { "SuggestedTipPercent1_Value", suggestedTip.SuggestedTipPercent1?.ToString() },
                 { "SuggestedTipPercent2_Value", suggestedTip.SuggestedTipPercent2?.ToString() },
                 { "SuggestedTipPercent3_Value", suggestedTip.SuggestedTipPercent3?.ToString() },
-                { "Tip1_Value", suggestedTip.TipValue1.ToString().AddCurrencyForReceipt() },
-                { "Tip2_Value", suggestedTip.TipValue2.ToString().AddCurrencyForReceipt() },
-                { "Tip3_Value", suggestedTip.TipValue3.ToString().AddCurrencyForReceipt() }
+                { "Tip1_Value", PrintUtility.AddCurrencyForReceipt(suggestedTip.TipValue1.ToString()) },
+                { "Tip2_Value", PrintUtility.AddCurrencyForReceipt(suggestedTip.TipValue2.ToString()) },
+                { "Tip3_Value", PrintUtility.AddCurrencyForReceipt(suggestedTip.TipValue3.ToString()) }
             };
             return printModel;
         }

@@ -1,5 +1,5 @@
 using Syrator.Hardware.PaymentDevice.WelvaVio.Utility;
-using static Syrator.StringHelper;
+using Syrator.Hardware.PaymentDevice.WelvaVio.Extensions;
 using System.Collections.Generic;
 
 namespace Syrator.Hardware.PaymentDevice.WelvaVio.Print

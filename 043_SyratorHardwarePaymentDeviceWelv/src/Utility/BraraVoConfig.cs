@@ -97,7 +97,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.Utility
             }
             catch (Exception ex)
             {
-                Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(suppressException: true).CreateLogger(typeof(BraraVoConfig)).LogError(ex, "Error in BraraVoConfig");
+                Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(errorIfNotExists: false).CreateLogger(typeof(BraraVoConfig)).LogError(ex, "Error in BraraVoConfig");
             }
         }
 

@@ -1,8 +1,6 @@
 using Syrator.Credit;
 using Syrator.Credit.Core;
-using Syrator.DataStreams;
 using Syrator.Hardware.PaymentDevice.Core;
-using Syrator.Hardware.PaymentDevice.Core.Extensions;
 using Syrator.Hardware.PaymentDevice.Core.Resources;
 using Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.Enums;
 using Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.Request;
@@ -17,12 +15,12 @@ using Syrator.Hardware.PaymentDevice.WelvaVio.Properties;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Payment.Common;
-using Payment.Common.PaymentDevice;
 using Pos;
-using Pos.Prefs;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.Utilities;
+using Pos.Settings;
+using Syrator.Integration.Settings;
 using Pos.Windows;
 using Pos.Windows.Controls;
 using System;
@@ -32,6 +30,7 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using ClientInterface = Pos.Windows.ClientInterface;
+using Messages = Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.Resources.Messages;
 
 namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
 {
@@ -146,7 +145,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
                 var orderId = PaymentDevicePacker.GetOrderId(transRequest.AdditionalData);
 
                 // The order is used only for the tax amount. When it is not found, Tax stays null.
-                var order = ClientInterface?.GetOrder(Convert.ToInt64(orderId));
+                var order = ClientInterface?.GetOrder(Convert.ToInt64(orderId), false);
                 var invoiceNumber = GenerateInvoiceNumber(orderId);
                 var isManualEntry = PaymentDevicePacker.GetUseManualEntry(transRequest.AdditionalData);
 
@@ -319,7 +318,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
             {
                 message = string.Empty;
 
-                if (paymentType != PaymentType.CreditCard && paymentType != PaymentType.DebitCard && paymentType != null)
+                if (paymentType != PaymentType.CreditCard && paymentType != PaymentType.Debit && paymentType != null)
                 {
                     message = $"{paymentType} {Messages.PaymentTypeErrorMessage}";
                     return false;
@@ -353,19 +352,19 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
                 var calculatedGratuitySuggestions = new StringBuilder();
                 if (tipAndSignatureOptions.TipType == TipType.Percent)
                 {
-                    var tipAmount1 = MoneyHelper.Round((tipAndSignatureOptions.TipAmount1 * purchaseAmount / 100), RoundingMethod.Mathematical, 2);
-                    var tipAmount2 = MoneyHelper.Round((tipAndSignatureOptions.TipAmount2 * purchaseAmount / 100), RoundingMethod.Mathematical, 2);
-                    var tipAmount3 = MoneyHelper.Round((tipAndSignatureOptions.TipAmount3 * purchaseAmount / 100), RoundingMethod.Mathematical, 2);
+                    var tipAmount1 = MoneyHelper.Round((tipAndSignatureOptions.TipAmount1 * purchaseAmount / 100), RoundingMethod.Nearest, 2);
+                    var tipAmount2 = MoneyHelper.Round((tipAndSignatureOptions.TipAmount2 * purchaseAmount / 100), RoundingMethod.Nearest, 2);
+                    var tipAmount3 = MoneyHelper.Round((tipAndSignatureOptions.TipAmount3 * purchaseAmount / 100), RoundingMethod.Nearest, 2);
                     calculatedGratuitySuggestions.Append(string.Format("{0}% - ${1} : {2}", tipAndSignatureOptions.TipAmount1, tipAmount1, tipAmount1));
                     calculatedGratuitySuggestions.Append(string.Format(",{0}% - ${1} : {2}", tipAndSignatureOptions.TipAmount2, tipAmount2, tipAmount2));
                     calculatedGratuitySuggestions.Append(string.Format(",{0}% - ${1} : {2}", tipAndSignatureOptions.TipAmount3, tipAmount3, tipAmount3));
                     calculatedGratuitySuggestions.Append(",0% - $0:0.00");
                 }
-                else if (tipAndSignatureOptions.TipType == TipType.Dollar)
+                else if (tipAndSignatureOptions.TipType == TipType.FixedAmount)
                 {
-                    calculatedGratuitySuggestions.Append(string.Format("${0} : {1}", tipAndSignatureOptions.TipAmount1, MoneyHelper.Round(tipAndSignatureOptions.TipAmount1, RoundingMethod.Mathematical, 2)));
-                    calculatedGratuitySuggestions.Append(string.Format(",${0} : {1}", tipAndSignatureOptions.TipAmount2, MoneyHelper.Round(tipAndSignatureOptions.TipAmount2, RoundingMethod.Mathematical, 2)));
-                    calculatedGratuitySuggestions.Append(string.Format(",${0} : {1}", tipAndSignatureOptions.TipAmount3, MoneyHelper.Round(tipAndSignatureOptions.TipAmount3, RoundingMethod.Mathematical, 2)));
+                    calculatedGratuitySuggestions.Append(string.Format("${0} : {1}", tipAndSignatureOptions.TipAmount1, MoneyHelper.Round(tipAndSignatureOptions.TipAmount1, RoundingMethod.Nearest, 2)));
+                    calculatedGratuitySuggestions.Append(string.Format(",${0} : {1}", tipAndSignatureOptions.TipAmount2, MoneyHelper.Round(tipAndSignatureOptions.TipAmount2, RoundingMethod.Nearest, 2)));
+                    calculatedGratuitySuggestions.Append(string.Format(",${0} : {1}", tipAndSignatureOptions.TipAmount3, MoneyHelper.Round(tipAndSignatureOptions.TipAmount3, RoundingMethod.Nearest, 2)));
                     calculatedGratuitySuggestions.Append(",$0:0.00");
                 }
 
@@ -815,7 +814,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
             TaskScheduler.FromCurrentSynchronizationContext());
 
             ProgressBarWindow.ShowDialog(WindowController.GetOwnerWindow(),
-                    Resources.ContactingPaymentDevice,
+                    Properties.Resources.ContactingPaymentDevice,
                     null,
                     false,
                     ProgressBarWindow.ProgressBarWindowType.Progressive);
@@ -873,7 +872,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
                 case PaymentType.CreditCard:
                     tranType = PaymentPrcocessingCardType.Credit.ToString();
                     break;
-                case PaymentType.DebitCard:
+                case PaymentType.Debit:
                     tranType = PaymentPrcocessingCardType.Debit.ToString();
                     break;
                 default:
@@ -1017,7 +1016,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
                 string messageToLog = string.Empty;
                 string method = nameof(PaymentDeviceVoidRequest);
                 var paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
-                if (paymentType != PaymentType.CreditCard && paymentType != PaymentType.DebitCard)
+                if (paymentType != PaymentType.CreditCard && paymentType != PaymentType.Debit)
                 {
                     messageToLog = $"{paymentType} {Messages.PaymentTypeErrorMessage}";
                     _logger.LogWarning($"{method} : {messageToLog}");
@@ -1104,7 +1103,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
             {
                 int serialNumber = 0;
                 var clint = _clientInterface as ClientInterface;
-                var order = clint.GetOrder(Convert.ToInt64(orderId));
+                var order = clint.GetOrder(Convert.ToInt64(orderId), false);
                 invoiceNumber = order?.GetAdditionalDataValue(PaymentDeviceField.OriginalTransactionId.ToString());
                 int originalSerialNumber = ((order?.Payments?.Count > 0) ? GetLastSerialNumberFromPayments(order.Payments) : 0);
 
@@ -1193,7 +1192,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
                 string messageToLog = string.Empty;
                 string method = nameof(PaymentDeviceAdjustRequest);
                 var paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
-                if (paymentType != PaymentType.CreditCard && paymentType != PaymentType.DebitCard)
+                if (paymentType != PaymentType.CreditCard && paymentType != PaymentType.Debit)
                 {
                     messageToLog = $"{paymentType} {Messages.PaymentTypeErrorMessage}";
                     _logger.LogWarning($"{method} : {messageToLog}");
@@ -1282,7 +1281,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
             try
             {
                 var clint = _clientInterface as ClientInterface;
-                var order = clint.GetOrder(Convert.ToInt64(orderId));
+                var order = clint.GetOrder(Convert.ToInt64(orderId), false);
                 var transactionDetailsData = order?.GetAdditionalDataValue(PaymentDeviceField.LastTransactionDetail.ToString());
 
                 if (!String.IsNullOrWhiteSpace(transactionDetailsData))
@@ -1316,7 +1315,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
             try
             {
                 var clint = _clientInterface as ClientInterface;
-                var order = clint.GetOrder(Convert.ToInt64(orderId));
+                var order = clint.GetOrder(Convert.ToInt64(orderId), false);
                 var transactionDetailsData = order?.GetAdditionalDataValue(PaymentDeviceField.LastTransactionDetail.ToString());
                 var isNewTransactionData = false;
                 List<TransactionDetail> transactionDetails;
@@ -1405,6 +1404,34 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
             }
 
             return cardType;
+        }
+
+        /// <summary>
+        /// Maps the card type the device answers with (DCDirect.Constants.CardTypeConstants) to the
+        /// card brand and payment types; an unknown or undetermined card has none.
+        /// </summary>
+        private void GetCardType(string responseCardType, out CardType cardType, out PaymentDevicePaymentType paymentDeviceType, out PaymentType? paymentType)
+        {
+            cardType = CardType.None;
+            paymentDeviceType = PaymentDevicePaymentType.Credit;
+            paymentType = PaymentType.CreditCard;
+            switch (responseCardType?.Trim().ToUpperInvariant())
+            {
+                case Constants.CardTypeConstants.AMEX: cardType = CardType.AmericanExpress; break;
+                case Constants.CardTypeConstants.VISA: cardType = CardType.Visa; break;
+                case Constants.CardTypeConstants.MASTERCARD: cardType = CardType.MasterCard; break;
+                case Constants.CardTypeConstants.DCLB: cardType = CardType.Diners; break;
+                case Constants.CardTypeConstants.DCVR: cardType = CardType.Discover; break;
+                case Constants.CardTypeConstants.JCB: cardType = CardType.JCB; break;
+                case Constants.CardTypeConstants.DEBIT:
+                    paymentDeviceType = PaymentDevicePaymentType.Debit;
+                    paymentType = PaymentType.Debit;
+                    break;
+                default:
+                    paymentDeviceType = PaymentDevicePaymentType.None;
+                    paymentType = null;
+                    break;
+            }
         }
         #endregion
 

@@ -9,12 +9,10 @@ using Syrator.Services;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
 using Pos;
-using Pos.Core.Database;
-using Pos.Interfaces.SettingsService;
-using Pos.Server;
 using Pos.State;
 using Pos.Windows;
 using System;
+using Syrator.Hardware.PaymentDevice.WelvaVio.Extensions;
 using System.Collections.Generic;
 
 namespace Syrator.Hardware.PaymentDevice.WelvaVio.Print.DCDirect

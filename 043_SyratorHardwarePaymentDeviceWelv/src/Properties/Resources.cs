@@ -1,0 +1,24 @@
+namespace Syrator.Hardware.PaymentDevice.WelvaVio.Properties
+{
+    /// <summary>
+    /// The driver's own strings (Properties/Resources.resx).
+    /// </summary>
+    internal class Resources
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (resourceMan == null)
+                {
+                    resourceMan = new global::System.Resources.ResourceManager("Syrator.Hardware.PaymentDevice.WelvaVio.Properties.Resources", typeof(Resources).Assembly);
+                }
+                return resourceMan;
+            }
+        }
+
+        internal static string ContactingPaymentDevice => ResourceManager.GetString("ContactingPaymentDevice");
+    }
+}
