@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Syrator.Credit;
+using Syrator.Integration.Settings;
 using Microsoft.Extensions.Logging;
 using Payment.Common;
 using Pos.Loyalty.Core.Interfaces;
@@ -8,6 +9,7 @@ using Pos.Loyalty.Core.Models;
 using Pos.Loyalty.Core.Tasks;
 using Pos.State;
 using Pos.State.Ordering;
+using Pos.Windows;
 using Pos.Windows.Common;
 
 namespace Pos.Loyalty.Core
@@ -55,7 +57,9 @@ namespace Pos.Loyalty.Core
 		public void Initialize()
 		{
 			LoyaltyProviderName = ExternalLoyaltyProviderFactory.GetLoyaltyProviderName();
-			AllowSyratorCustomerUsage = ExternalLoyaltyProviderFactory.GetAllowSyratorCustomerUsage(LoyaltyProviderName);
+			// Asked with the settings' own spelling: the migrated loyalty types match case by case.
+			AllowSyratorCustomerUsage = ExternalLoyaltyProviderFactory.GetAllowSyratorCustomerUsage(
+				Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>().GetLoyaltyProviderName(PosWindowsClient.ClientInterface));
 			_provider = ExternalLoyaltyProviderFactory.CreateExternalLoyaltyProvider(_orderingFunctionHelper);
 			_logger?.LogInformation("Loyalty provider '" + LoyaltyProviderName + "': " + (_provider?.GetType().FullName ?? "no outside provider"));
 		}
