@@ -15,7 +15,7 @@ namespace Pos.Windows.Service
    /// Keeps the feature flag set in memory and in the repository, refreshed on each session start
    /// and every five minutes after that.
    /// </summary>
-   public class InStoreFeatureFlagsService : IInStoreFeatureFlagsService
+   public class InStoreFeatureFlagsService : IInStoreFeatureFlagsService, Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService
    {
       /// <summary>
       /// 300000 ms is five minutes, used as both the first delay and the period once the timer is
