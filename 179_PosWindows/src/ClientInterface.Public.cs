@@ -203,6 +203,20 @@ namespace Pos.Windows
             return reply.Report;
         }
 
+        /// <summary>
+        /// Whether the time falls in the location's business hours of the current business date
+        /// (hours past midnight run into the next day).
+        /// </summary>
+        public bool IsWithinBusinessHours(DateTime time)
+        {
+            if (!LocationHelper.GetBusinessHoursForDate(Settings, BusinessDate, out var hours))
+            {
+                return false;
+            }
+
+            return hours.Any(h => time >= BusinessDate + h.Start && time < BusinessDate + (h.End > h.Start ? h.End : h.End + TimeSpan.FromDays(1)));
+        }
+
         public void ReportCardTransactionProcessed(bool succeeded, bool isCredit, MerchantAccountType merchantAccountType, short terminalTransactionNumber)
         {
             var request = new CardTransactionProcessedRequest(succeeded, merchantAccountType, terminalTransactionNumber, isCredit);

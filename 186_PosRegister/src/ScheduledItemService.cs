@@ -125,7 +125,7 @@ namespace Pos.Register
                 // started one, a completion event is raised to clear it.
                 if (registerClient.EndOfDayRunning && _endOfDayService.Status == EndOfDayStatus.NotStarted)
                 {
-                    ((_endOfDayService as RegisterEndOfDayService).GenerateEODCompleteEvent(false, null, null, null));
+                    (_endOfDayService as RegisterEndOfDayService).GenerateEODCompleteEvent(false, null, null, null);
                 }
             }
         }
@@ -226,7 +226,7 @@ namespace Pos.Register
                             }
 
 
-                            var endOfDayPrerequisitesMonitor = ServiceProvider.Instance.ResolveInstance<IEndOfDayPrerequisitesMonitor>();
+                            var endOfDayPrerequisitesMonitor = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IEndOfDayPrerequisitesMonitor>();
                             var currentClient = PosWindowsClient.ClientInterface;
                             // Outside 24-hour operation, end of day waits during business hours
                             // until the store is quiet.
@@ -266,7 +266,7 @@ namespace Pos.Register
                                 continue;
                             }
 
-                            if (status != EndOfDayPrerequisiteStatus.None)
+                            if (status != EndOfDayPrerequisiteStatus.ReadyToRunEndOfDay)
                             {
                                 _logger.Value.LogDebug(String.Format(UserMessages.CannotRunEod, status));
                                 continue;
@@ -274,7 +274,7 @@ namespace Pos.Register
 
                             if (IgnoreCardBatchCloseFailures(now, endOfDayTime))
                             {
-                                runOptions |= InStoreClientServiceData.ScheduledItemRunOptions.AllowCardPaymentBatchCloseFailure;
+                                runOptions |= InStoreClientServiceData.ScheduledItemRunOptions.IgnoreCardBatchCloseFailures;
                             }
 
                             _logger.Value.LogDebug(
@@ -330,7 +330,7 @@ namespace Pos.Register
                             // counts as executed.
                             if (scheduledItem.Type == ScheduledEventType.EndOfDay)
                             {
-                                var ignoreCardFailures = runOptions.HasFlag(InStoreClientServiceData.ScheduledItemRunOptions.AllowCardPaymentBatchCloseFailure);
+                                var ignoreCardFailures = runOptions.HasFlag(InStoreClientServiceData.ScheduledItemRunOptions.IgnoreCardBatchCloseFailures);
 
                                 (_endOfDayService as RegisterEndOfDayService).RunCore(ignoreCardFailures, false, scheduledItem.Id);
                             }
@@ -365,7 +365,7 @@ namespace Pos.Register
                         if (scheduledItemExecuted && (scheduledItem.Type != ScheduledEventType.EndOfDay) )
                         {
                             client.GenerateEvent(new RunScheduledItemEvent(scheduledItem.Id));
-                            ServiceProvider.Instance.GetService<IStateEventsPublisher>().Flush();
+                            Syrator.Services.ServiceProvider.Instance.GetService<IStateEventsPublisher>().Flush();
                         }
 
                         if (failureMessage != null)
@@ -443,7 +443,7 @@ namespace Pos.Register
             = new ManualResetEvent(true);
 
         private static Lazy<ILogger> _logger = new Lazy<ILogger>(()
-            => ServiceProvider.Instance.ResolveInstance<ILoggerFactory>().CreateLogger(typeof(ScheduledItemService)));
+            => Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>().CreateLogger(typeof(ScheduledItemService)));
 
         private static IEndOfDayService _endOfDayService;
 

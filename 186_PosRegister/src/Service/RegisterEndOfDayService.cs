@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using Microsoft.Extensions.Logging;
+using Pos.Exceptions;
+using Pos.State.Data;
+using Pos.State.Events;
+using Pos.State.Events.Data;
+using Pos.State.Processing;
+using Pos.Windows;
+using Pos.Windows.Enums;
+using Pos.Windows.Ordering.Service;
+using Pos.Windows.Service;
+
+namespace Pos.Register.Service
+{
+    /// <summary>
+    /// The register's end of day: the master register runs it (the scheduled end-of-day item, or a
+    /// request) and ends the business date with the store's end-of-day completed event, which its
+    /// state processor applies.
+    /// </summary>
+    public class RegisterEndOfDayService : OrderingEndOfDayService
+    {
+        public RegisterEndOfDayService(ILogger<IEndOfDayService> logger)
+            : base(logger)
+        {
+        }
+
+        public override void Run(bool ignoreCardBatchCloseFailures, bool ignoreBusinessDateValidation, int scheduledEventId = 0)
+        {
+            RunCore(ignoreCardBatchCloseFailures, ignoreBusinessDateValidation, scheduledEventId);
+        }
+
+        /// <summary>
+        /// Ends the business date: refused (OpenOrdersAtEodException) while orders are open, else
+        /// the next business date starts.
+        /// </summary>
+        public void RunCore(bool ignoreCardBatchCloseFailures, bool ignoreBusinessDateValidation, int scheduledEventId)
+        {
+            var client = PosWindowsClient.ClientInterface;
+            OnStarted(client.CurrentTerminalId);
+            if (client.State.HasOpenOrder())
+            {
+                OnFailed(client.CurrentTerminalId);
+                throw new OpenOrdersAtEodException();
+            }
+
+            Logger?.LogInformation($"End of day of {client.BusinessDate:d} (scheduled event {scheduledEventId}, ignoring card batch close failures: {ignoreCardBatchCloseFailures}).");
+            GenerateEODCompleteEvent(true, null, null, null);
+        }
+
+        /// <summary>
+        /// Applies the end-of-day completed event; a failed one (succeeded false) clears an end of
+        /// day left running without starting a new business date.
+        /// </summary>
+        public void GenerateEODCompleteEvent(bool succeeded, MerchantAccountTransactionNumbers merchantAccountTransactionNumbers,
+            List<BatchCloseCapture> batchCloseCaptures, NewBusinessDateDetails newBusinessDateDetails)
+        {
+            var client = PosWindowsClient.ClientInterface;
+            var newBusinessDate = succeeded ? client.BusinessDate.AddDays(1) : client.BusinessDate;
+            var endOfDayEvent = new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails);
+
+            Syrator.Services.ServiceProvider.Instance.ResolveInstance<StateProcessor>()
+                .ProcessEvent(endOfDayEvent, EventProcessOptions.None, JournalEntryStatus.UnProcessed);
+            Status = EndOfDayStatus.Idle;
+        }
+    }
+}
