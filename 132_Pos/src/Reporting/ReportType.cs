@@ -174,5 +174,15 @@ namespace Pos.Reporting
         /// </summary>
         SkimDetail                                  = 147,
         RegisterHourlyNetSalesPerLaborHour          = 148,
+        // the register's own report screens (186 MainView.ReportTasks)
+        SystemSummary                               = 149,
+        WorkstationSummary                          = 150,
+        EmployeeSummary                             = 151,
+        PayPeriodEmployeeTimecard                   = 152,
+        EmployeeSalesByHalfHour                     = 153,
+        FinishTimes                                 = 154,
+        TenderTotals                                = 155,
+        TillTenderTotals                            = 156,
+        RegisterSummary                             = 157,
     }
 }

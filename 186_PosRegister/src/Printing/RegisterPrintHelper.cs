@@ -181,6 +181,19 @@ namespace Pos.Register.Printing
             return EndReport(job);
         }
 
+        /// <summary>
+        /// The register's sales summary: its totals in the order the reports show them.
+        /// </summary>
+        public static PrintJob CreateSalesSummary(int terminalId, int printerId, RegisterSalesData data)
+        {
+            var job = StartReport(terminalId, printerId, "Sales Summary");
+            foreach (var item in ReportHelper.GetOrderedSummary(data.Summaries, PosWindowsClient.ClientInterface.Options.Accounting.Reporting))
+            {
+                job.AddLeftAndRightLine(item.Name, item.Total.ToString(item.Format));
+            }
+            return EndReport(job);
+        }
+
         public static PrintJob CreateSectionSalesAndLabor(int terminalId, int printerId, HourlySalesAndLaborBySectionData data)
         {
             var job = StartReport(terminalId, printerId, "Sales and Labor by Section");
