@@ -123,6 +123,11 @@ namespace Syrator.Hardware.PaymentDevice.Core
                         return _completedTask;
                     case PaymentDeviceActionType.EndSaleSession:
                         return ExecuteEndSale();
+                    case PaymentDeviceActionType.BeginNewSession:
+                        // The swipe ahead that the service runs after it opens the device session for the order.
+                        return _completedTask;
+                    case PaymentDeviceActionType.CloseBatch:
+                        return Task.Factory.StartNew(_paymentDeviceService.CloseBatch);
                     case PaymentDeviceActionType.HideCustomerInformationRequest:
                         return ExecuteHideCustomerInformationRequest();
                     case PaymentDeviceActionType.DisplayItems:
