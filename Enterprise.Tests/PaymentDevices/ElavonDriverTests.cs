@@ -14,6 +14,7 @@ using Xunit;
 
 namespace Enterprise.Tests.PaymentDevices
 {
+    [Collection("Run apart")] // registers the process-wide terminal settings, as the WelvaVio test does
     public class ElavonDriverTests
     {
         private class Answer : IInterceptor
