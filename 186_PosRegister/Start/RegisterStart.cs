@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using InStoreFrontendService.TerminalClient;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Pos.Clients;
+using Pos.Hardware.Devices;
+using Pos.Register.Alerting;
+using Pos.Register.Alerting.Interfaces;
+using Pos.Register.DalneTo;
+using Pos.Register.Data.DataAccess;
+using Pos.Register.DataPublisher;
+using Pos.Register.DataPublisher.Interfaces.Order;
+using Pos.Register.InStoreApi;
+using Pos.Register.InStoreApi.Services;
+using Pos.Register.Interfaces.DataAccess;
+using Pos.Register.StateSynchronization;
+using Pos.Register.ViewModels;
+using Pos.State.Processing;
+using Pos.State.Validation.Operations;
+using Pos.Windows;
+using Pos.Windows.Interfaces;
+using Pos.Windows.Logging;
+using Pos.Windows.Ordering.Printing;
+using Pos.Windows.Service;
+using Pos.Windows.Utilities;
+using Syrator.Extensions.DependencyInjection;
+using Syrator.Extensions.Logging.Legacy;
+using Syrator.Hardware;
+using Syrator.InStore.Logging.ErrorReporting;
+
+namespace Pos.Register
+{
+    /// <summary>
+    /// The register's start, as RegisterApp runs it: the services, the register's client and the
+    /// services that follow it, and the terminal's cash drawers.
+    /// </summary>
+    internal static class RegisterStart
+    {
+        /// <summary>
+        /// The services the register's parts register, with the settings of app.config
+        /// ("pos.logging") and appsettings.json beside the program.
+        /// </summary>
+        internal static IServiceCollection CreateServices()
+        {
+            var configuration = new Microsoft.Extensions.Configuration.ConfigurationBuilder()
+                .SetBasePath(AppDomain.CurrentDomain.BaseDirectory)
+                .AddJsonFile("appsettings.json", optional: true)
+                .Build();
+            var logging = (LoggingConfiguration)System.Configuration.ConfigurationManager.GetSection("pos.logging");
+
+            var services = new ServiceCollection();
+            services.AddSingleton<IConfiguration>(configuration);
+            // The register's client holds the client interface (created before the client, handed in).
+            services.AddSingleton<IClientInterface>(_ => PosWindowsClient.ClientInterface);
+            services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
+            services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
+            services.AddSingleton<IApplicationValidator, ApplicationValidator>();
+            services.AddSingleton<ISyratorApplication>(_ => (ISyratorApplication)Application.Current);
+            services.AddSingleton<IApplicationUtility, ApplicationUtility>();
+            services.AddInStoreErrorReporting();
+            // Critical errors go to the in-store frontend service once the terminal's client has
+            // registered it; until then they stay in the error-report database.
+            services.AddSingleton<IRemoteErrorReportingClient>(provider => new RemoteErrorReportingClient(
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<ITerminalInStoreFrontendService>(false),
+                provider.GetRequiredService<ILogger<RemoteErrorReportingClient>>()));
+            services.AddDataAccessServices();
+            services.AddSingleton<IDataAccess>(_ => new SqlCeDataAccess(configuration.GetConnectionString("Register")));
+            services.AddRegisterAlertingServices();
+            services.AddDalneTo();
+            services.AddRegisterPublisherServices();
+            services.AddRegisterStateSynchronizationServices();
+            services.AddInStoreApiServices();
+            return services;
+        }
+
+        /// <summary>
+        /// The register's client (Register.cfg) over a new client interface, which holds the
+        /// terminal's state, with the state processor that runs that state (its chits printed by
+        /// the client's PrintController), registered where the event processor resolves it.
+        /// </summary>
+        internal static RegisterClient CreateClient(IApplicationUtility applicationUtility, ILoggerFactory loggerFactory)
+        {
+            var state = new ClientInterface();
+            var client = new RegisterClient(ClientId.Register, "Register", applicationUtility, new ConnectivityViewModel(), loggerFactory, state);
+            var stateProcessor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => loggerFactory);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance(stateProcessor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return client;
+        }
+
+        /// <summary>
+        /// Starts the register's services that follow the client's state events and the in-store
+        /// feature flags: alerting (160), the data feeds (161, 164) and the in-store API monitoring
+        /// (167). Runs with the register's client, before the main view (which reads the client as
+        /// it loads).
+        /// </summary>
+        internal static void StartClientServices(IServiceProvider services, IPosWindowsClient client)
+        {
+            var featureFlags = (InStoreFeatureFlagsService)Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>();
+            services.GetRequiredService<IAlertService>().Initialize(client, featureFlags);
+            services.GetRequiredService<IOrderDataFeedClient>().Initialize(client, featureFlags);
+            services.GetRequiredService<IRegisterDataFeedController>().Initialize();
+            services.GetRequiredService<IInStoreApiMonitoringService>().Initialize(featureFlags, client);
+        }
+
+
+        /// <summary>
+        /// Sets up the terminal's cash drawers: those driven through a printer get that printer
+        /// (opened; one left out when it cannot be opened), through which DrawerManager opens them
+        /// and watches the compulsory ones.
+        /// </summary>
+        internal static void InitializeCashDrawers(ILoggerFactory loggerFactory)
+        {
+            var state = PosWindowsClient.ClientInterface;
+            var printers = new Dictionary<int, IClientPrinter>();
+            foreach (var drawer in state.CashDrawers.Values.Where(i => !i.IsDeleted && i.TerminalId == state.CurrentTerminalId && i.Type == DrawerType.PrinterInterface))
+            {
+                if (!printers.ContainsKey(drawer.PrinterId) && state.Printers.TryGetValue(drawer.PrinterId, out var printer))
+                {
+                    try
+                    {
+                        var clientPrinter = PrintHelper.GetClientPrinter(printer, loggerFactory, out var settings);
+                        clientPrinter.Initialize(settings);
+                        clientPrinter.Open();
+                        printers.Add(drawer.PrinterId, clientPrinter);
+                    }
+                    catch (PrinterException)
+                    {
+                    }
+                }
+            }
+
+            DrawerManager.Initialize(printers);
+        }
+
+        /// <summary>
+        /// The logger factory the register's parts resolve as ITerminalLoggerFactory.
+        /// </summary>
+        private sealed class TerminalLoggerFactory : ITerminalLoggerFactory
+        {
+            private readonly ILoggerFactory _loggerFactory;
+
+            public TerminalLoggerFactory(ILoggerFactory loggerFactory)
+            {
+                _loggerFactory = loggerFactory;
+            }
+
+            public void AddProvider(ILoggerProvider provider) => _loggerFactory.AddProvider(provider);
+
+            public ILogger CreateLogger(string categoryName) => _loggerFactory.CreateLogger(categoryName);
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}
