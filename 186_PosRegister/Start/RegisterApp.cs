@@ -68,7 +68,6 @@ namespace Pos.Register
             }
 
             RegisterStart.StartClientServices(ServiceProvider, client);
-            RegisterStart.InitializeCashDrawers(LoggerFactory);
             MainWindow = (Window)Activator.CreateInstance(Type.GetType(MainViewTypeName, throwOnError: true));
             MainWindow.Show();
             SuccessfulLaunch = true;

@@ -80,7 +80,8 @@ namespace Pos.Register
         /// <summary>
         /// The register's client (Register.cfg) over a new client interface, which holds the
         /// terminal's state, with the state processor that runs that state (its chits printed by
-        /// the client's PrintController), registered where the event processor resolves it.
+        /// the client's PrintController), registered where the event processor resolves it; the
+        /// terminal's cash drawers are set up when the client's first session begins.
         /// </summary>
         internal static RegisterClient CreateClient(IApplicationUtility applicationUtility, ILoggerFactory loggerFactory)
         {
@@ -88,6 +89,14 @@ namespace Pos.Register
             var client = new RegisterClient(ClientId.Register, "Register", applicationUtility, new ConnectivityViewModel(), loggerFactory, state);
             var stateProcessor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => loggerFactory);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(stateProcessor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The terminal's cash drawers are known once its first session has begun.
+            EventHandler<SessionBegunEventArgs> sessionBegun = null;
+            sessionBegun = (sender, e) =>
+            {
+                state.SessionBegun -= sessionBegun;
+                InitializeCashDrawers(loggerFactory);
+            };
+            state.SessionBegun += sessionBegun;
             return client;
         }
 
