@@ -1,29 +1,8 @@
 using System;
-using System.Configuration;
-using System.IO;
 using System.Windows;
-using InStoreFrontendService.TerminalClient;
-using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Logging;
-using Pos.Register.Alerting;
-using Pos.Register.Alerting.Interfaces;
-using Pos.Register.DalneTo;
-using Pos.Register.Data.DataAccess;
-using Pos.Register.DataPublisher;
-using Pos.Register.DataPublisher.Interfaces.Order;
-using Pos.Register.InStoreApi;
-using Pos.Register.InStoreApi.Services;
-using Pos.Register.Interfaces.DataAccess;
-using Pos.Register.StateSynchronization;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
-using Pos.Windows.Logging;
-using Pos.Windows.Service;
-using Pos.Windows.Utilities;
-using Syrator.Extensions.DependencyInjection;
-using Syrator.Extensions.Logging.Legacy;
-using Syrator.InStore.Logging.ErrorReporting;
 
 namespace Pos.Register
 {

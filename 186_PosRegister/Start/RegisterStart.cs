@@ -115,7 +115,6 @@ namespace Pos.Register
             services.GetRequiredService<IInStoreApiMonitoringService>().Initialize(featureFlags, client);
         }
 
-
         /// <summary>
         /// Sets up the terminal's cash drawers: those driven through a printer get that printer
         /// (opened; one left out when it cannot be opened), through which DrawerManager opens them
