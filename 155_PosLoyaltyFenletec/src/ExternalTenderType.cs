@@ -11,5 +11,6 @@ namespace Pos.Loyalty.Fenletec
         CreditCard,
         Venmo,
         Paypal,
+        ApplePay,
     }
 }

@@ -58,5 +58,9 @@ namespace Pos.Loyalty.Fenletec
         /// CI followed by 7-31 randomly generated alphanumeric characters. Pay pal CheckIn
         /// </summary>
         PaypalCI,
+        /// <summary>
+        /// Apple Pay (named by the external payment provider, 135)
+        /// </summary>
+        ApplePay,
     }
 }

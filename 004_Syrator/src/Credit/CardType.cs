@@ -41,5 +41,7 @@ namespace Syrator.Credit
         FutureOrderDeposit = 17,
         // named by 043's receipt (a card type the device reports)
         MXX,
+        // named by 135's card codes (NVC)
+        Novus,
     }
 }

@@ -7,6 +7,7 @@ namespace Pos.Loyalty.Fenletec.Entity
     {
         PaypalBA,
         PaypalCI,
-        VenmoCI
+        VenmoCI,
+        ApplePay
     }
 }

@@ -6,6 +6,8 @@ namespace Pos.Loyalty.Fenletec.Entity
     public enum SingleScanCodeTenderKeyPrefix
     {
         SSF,
-        SingleScanCode
+        SingleScanCode,
+        EMVchip,
+        MagicStrip
     }
 }

@@ -8,6 +8,7 @@ namespace Pos.Loyalty.Fenletec.Entity
         PaypalBA,
         CreditCard,
         GiftCard,
-        Recurring
+        Recurring,
+        ExternalPayment
     }
 }

@@ -84,6 +84,15 @@ namespace Pos.Loyalty.Fenletec.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Contacting fenletec.
+        /// </summary>
+        public static string ContactingFenletec {
+            get {
+                return ResourceManager.GetString("ContactingFenletec", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Fenletec unavailable.
         /// </summary>
         public static string Fenletec_Unavailable {

@@ -54,6 +54,9 @@ namespace Pos.Windows.Enums
         CurrentOnly = 16384,
         OnlyIfEmployeeTillsAreNotUsed = 32768,
         ScreenCaption = 65536,
-        VerifyAll = 131072
+        VerifyAll = 131072,
+        // named by the Fenletec external payment provider (135)
+        PromptForTill = 262144,
+        TillRequiredForDatecs = 524288
     }
 }

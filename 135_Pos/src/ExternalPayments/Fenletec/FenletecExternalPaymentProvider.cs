@@ -15,7 +15,6 @@ using Pos.Loyalty.Core;
 using Pos.Loyalty.Fenletec;
 using Pos.Loyalty.Fenletec.Client;
 using Pos.Loyalty.Fenletec.Entity;
-using Pos.Loyalty.Fenletec.Handlers;
 using Pos.Loyalty.Fenletec.Helpers;
 using Pos.Loyalty.Fenletec.Interfaces;
 using Pos.State;
@@ -34,6 +33,8 @@ using System.Windows;
 
 namespace Pos.ExternalPayments.Fenletec
 {
+	using Resources = Pos.ExternalPayments.Fenletec.Properties.Resources;
+
 	public class FenletecExternalPaymentProvider : IExternalPaymentProvider
 	{
 		private const string _orderIdKey = "OrderId";
@@ -63,7 +64,7 @@ namespace Pos.ExternalPayments.Fenletec
 		/// running POS client and the service locator.
 		/// </summary>
 		public FenletecExternalPaymentProvider(GroupClientSettings groupSettings, ExternalPaymentOptions externalPaymentOptions, ExternalProcessorSettings externalProcessorSettings, IExternalPaymentLocationSettings locationSettings, ILoggerFactory loggerFactory)
-			: this(groupSettings, externalPaymentOptions, externalProcessorSettings, locationSettings, (IFenletecPaymentProvider)null, (IPaymentStatusRetryHelper)null, (IClientInterface)PosWindowsClient.ClientInterface, ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false), (IMessageBox)new Pos.Windows.Common.MessageBox(), (IWindowControllerWrapper)new WindowControllerWrapper(), loggerFactory, (IFenletecExternalGiftCardProvider)null)
+			: this(groupSettings, externalPaymentOptions, externalProcessorSettings, locationSettings, (IFenletecPaymentProvider)null, (IPaymentStatusRetryHelper)null, (IClientInterface)PosWindowsClient.ClientInterface, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(false), (IMessageBox)new Pos.Windows.Common.MessageBox(), (IWindowControllerWrapper)new WindowControllerWrapper(), loggerFactory, (IFenletecExternalGiftCardProvider)null)
 		{
 		}
 
@@ -80,12 +81,12 @@ namespace Pos.ExternalPayments.Fenletec
 			// use the integration settings factory field.
 			_fenletecPaymentProvider = fenletecPaymentProvider ?? GetPunchPaymentProvider(loggerFactory);
 			_paymentStatusRetryHelper = paymentStatusRetryHelper ?? new PaymentStatusRetryHelper(_fenletecPaymentProvider.FenletecClient, loggerFactory);
-			_punchExternalGiftCard = fenletecExternalGiftCard ?? new FenletecExternalGiftCardProvider(_clientInterface, ServiceProvider.Instance.ResolveInstance<IGiftCardService>(false), PrinterHelper.Instance, Logger, _integrationSettingsFactory);
+			_punchExternalGiftCard = fenletecExternalGiftCard ?? new FenletecExternalGiftCardProvider(_clientInterface, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IGiftCardService>(false), PrinterHelper.Instance, Logger, _integrationSettingsFactory);
 		}
 
 		private IFenletecPaymentProvider GetPunchPaymentProvider(ILoggerFactory loggerFactory)
 		{
-			IOrderingFunctionHelper orderingHelper = ServiceProvider.Instance.ResolveInstance<IOrderingFunctionHelper>(false);
+			IOrderingFunctionHelper orderingHelper = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IOrderingFunctionHelper>(false);
 			return new FenletecLoyaltyProvider(new LoyaltyConstructorParameters
 			{
 				ClientInterface = (IClientInterface)PosWindowsClient.ClientInterface,
@@ -193,7 +194,7 @@ namespace Pos.ExternalPayments.Fenletec
 					successfulLookup = ApplyNativePayment(order, customerId, qrCodeType);
 					return successfulLookup;
 				}
-				if (qrCodeType == QRCodeType.SingleScan || qrCodeType == QRCodeType.SingleScanCode)
+				if (qrCodeType == QRCodeType.SingleScanToken || qrCodeType == QRCodeType.SingleScanCode)
 				{
 					if (HasFenletecPayment(order, ref message))
 					{
@@ -212,15 +213,15 @@ namespace Pos.ExternalPayments.Fenletec
 				}
 				catch (FenletecLoyaltyException privateLabelException)
 				{
-					if (qrCodeType == QRCodeType.SingleScan)
+					if (qrCodeType == QRCodeType.SingleScanToken)
 					{
 						applyPayment = !string.IsNullOrEmpty(FenletecHelper.GetSingleScanTokenValuesInTuple(customerId).Item1);
 					}
 					else if (qrCodeType == QRCodeType.SingleScanCode)
 					{
-						applyPayment = !string.IsNullOrEmpty(FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCodeAdditionalValues, (string)null).Split('|')[0]);
+						applyPayment = !string.IsNullOrEmpty(FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCode, (string)null).Split('|')[0]);
 					}
-					if ((qrCodeType == QRCodeType.SingleScan || qrCodeType == QRCodeType.SingleScanCode) && applyPayment && order.Balance > 0m)
+					if ((qrCodeType == QRCodeType.SingleScanToken || qrCodeType == QRCodeType.SingleScanCode) && applyPayment && order.Balance > 0m)
 					{
 						if (_messageBox.Show(privateLabelException.Message + Environment.NewLine + Environment.NewLine + Resources.ContinueWithPayment, MessageBoxButtonType.YesNo) == MessageBoxResult.No)
 						{
@@ -239,7 +240,7 @@ namespace Pos.ExternalPayments.Fenletec
 				{
 					if (qrCodeType == QRCodeType.SingleScanCode)
 					{
-						string singleScanCodeAdditionalValues = FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCodeAdditionalValues, (string)null);
+						string singleScanCodeAdditionalValues = FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCode, (string)null);
 						if (!string.IsNullOrEmpty(singleScanCodeAdditionalValues))
 						{
 							ILogger<FenletecExternalPaymentProvider> logger = Logger;
@@ -286,7 +287,7 @@ namespace Pos.ExternalPayments.Fenletec
 										// the same flag that ApplyPayment sets from the client's
 										// result.
 										int externalPaymentAppliedStatus = 1;
-										_clientInterface.SetOrderAdditionalData(order.Id, PaymentDeviceField.ExternalPaymentAppliedStatus.ToString(), externalPaymentAppliedStatus.ToString());
+										_clientInterface.SetOrderAdditionalData(order.Id, PaymentDeviceField.ExternalPaymentId.ToString(), externalPaymentAppliedStatus.ToString());
 										ILogger<FenletecExternalPaymentProvider> logger3 = Logger;
 										if (logger3 != null)
 										{
@@ -317,7 +318,7 @@ namespace Pos.ExternalPayments.Fenletec
 							}
 						}
 					}
-					else if (qrCodeType == QRCodeType.SingleScan && order.Balance > 0m)
+					else if (qrCodeType == QRCodeType.SingleScanToken && order.Balance > 0m)
 					{
 						ApplyPayment(order, customerId, qrCodeType);
 					}
@@ -363,27 +364,27 @@ namespace Pos.ExternalPayments.Fenletec
 				NameValuePairs optionalData = new NameValuePairs();
 				((List<NameValuePair>)(object)optionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.PaymentReferenceId), paymentResult.PaymentReferenceId));
 				((List<NameValuePair>)(object)optionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.PaymentTransactionId), paymentResult.PaymentTransactionId));
-				((List<NameValuePair>)(object)optionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.PaymentToEmailAddress), paymentResult.UserEmail));
+				((List<NameValuePair>)(object)optionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.UserEmail), paymentResult.UserEmail));
 				((List<NameValuePair>)(object)optionalData).Add(new NameValuePair("OrderId", LoyaltyProviderHelper.GetOrderIds(order)));
 				ApplyExternalPaymentInfo data = new ApplyExternalPaymentInfo(optionalData);
-				string singleScanCodeAdditionalValues = FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCodeAdditionalValues, (string)null);
+				string singleScanCodeAdditionalValues = FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCode, (string)null);
 				if (!string.IsNullOrEmpty(singleScanCodeAdditionalValues))
 				{
-					if (paymentResult.PaymentType == SingleScanCodeType.ExternalPayment.ToString() && paymentResult.CardType != Syrator.Credit.CardType.Other)
+					if (paymentResult.PaymentType == SingleScanCodeType.ExternalPayment.ToString() && paymentResult.CardType != Syrator.Credit.CardType.Unknown)
 					{
 						// Appends the card type as a new pipe field after an empty one, so the
 						// value can be read back from the payment for the tender lookup. Example:
 						// "ExternalPayment|x|0|y|z" becomes "ExternalPayment|x|0|y|z||Visa",
 						// putting the card type at index 6.
 						singleScanCodeAdditionalValues = singleScanCodeAdditionalValues + "||" + paymentResult.CardType;
-						order.SetAdditionalDataValue(FenletecHelper.GetFieldName(FenletecField.SingleScanCodeAdditionalValues), singleScanCodeAdditionalValues);
+						order.SetAdditionalDataValue(FenletecHelper.GetFieldName(FenletecField.SingleScanCode), singleScanCodeAdditionalValues);
 					}
 					ILogger<FenletecExternalPaymentProvider> logger = Logger;
 					if (logger != null)
 					{
 						LoggerExtension.LogInformationWithOrderId((ILogger)(object)logger, order, "Single Scan Code Additional Values: " + singleScanCodeAdditionalValues, Array.Empty<object>());
 					}
-					((List<NameValuePair>)(object)data.AdditionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.SingleScanCodeAdditionalValues), singleScanCodeAdditionalValues));
+					((List<NameValuePair>)(object)data.AdditionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.SingleScanCode), singleScanCodeAdditionalValues));
 				}
 				else
 				{
@@ -391,7 +392,7 @@ namespace Pos.ExternalPayments.Fenletec
 				}
 				if (IsNativePaymentQrCode(qrCodeType))
 				{
-					((List<NameValuePair>)(object)data.AdditionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.NativePaymentType), paymentResult.PaymentType));
+					((List<NameValuePair>)(object)data.AdditionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.PaymentType), paymentResult.PaymentType));
 				}
 				// Stays 0 when applying throws, so the applied-status flag is written only for a
 				// payment that was actually recorded.
@@ -426,7 +427,7 @@ namespace Pos.ExternalPayments.Fenletec
 				{
 					if (externalPaymentAppliedStatus > 0)
 					{
-						_clientInterface.SetOrderAdditionalData(order.Id, PaymentDeviceField.ExternalPaymentAppliedStatus.ToString(), externalPaymentAppliedStatus.ToString());
+						_clientInterface.SetOrderAdditionalData(order.Id, PaymentDeviceField.ExternalPaymentId.ToString(), externalPaymentAppliedStatus.ToString());
 					}
 				}
 			}
@@ -469,13 +470,13 @@ namespace Pos.ExternalPayments.Fenletec
 			int paypalTenderId = _fenletecSettings?.PayPalTenderId ?? 0;
 			string[] splittedValues = singleScanCodeAdditionalValues.Split('|');
 			string scanCodeType = splittedValues[0];
-			if (scanCodeType == SingleScanCodeType.PayPal.ToString())
+			if (scanCodeType == SingleScanCodeType.PaypalBA.ToString())
 			{
-				return GetExternalPaymentTenderId(ExternalTenderType.PayPal.ToString(), paypalTenderId, (string)null);
+				return GetExternalPaymentTenderId(ExternalTenderType.Paypal.ToString(), paypalTenderId, (string)null);
 			}
 			if (scanCodeType == SingleScanCodeType.ExternalPayment.ToString() || scanCodeType.ToLower() == SingleScanCodeType.CreditCard.ToString().ToLower())
 			{
-				return GetExternalPaymentTenderId(ExternalTenderType.CreditCardExternal.ToString(), paypalTenderId, splittedValues.ElementAtOrDefault(5));
+				return GetExternalPaymentTenderId(ExternalTenderType.CreditCard.ToString(), paypalTenderId, splittedValues.ElementAtOrDefault(5));
 			}
 			return paypalTenderId;
 		}
@@ -494,7 +495,7 @@ namespace Pos.ExternalPayments.Fenletec
 			}
 			try
 			{
-				KeyValuePair<int, Tender> tenderForSingleScanCodeCardType = _clientInterface.Settings.Tenders.Where((KeyValuePair<int, Tender> t) => !t.Value.IsDeleted && t.Value.Active).FirstOrDefault((KeyValuePair<int, Tender> p) => p.Value.Type == TenderType.PaymentCard && p.Value.Name.ToLower().Replace(" ", string.Empty).Contains(cardType.ToLower()) && (p.Value.Name.ToLower().Replace(" ", string.Empty).Contains(SingleScanCodeTenderKeyPrefix.EMVchip.ToString().ToLower()) || p.Value.Name.ToLower().Replace(" ", string.Empty).Contains(SingleScanCodeTenderKeyPrefix.MagicStrip.ToString().ToLower())));
+				KeyValuePair<int, Tender> tenderForSingleScanCodeCardType = _clientInterface.Settings.Tenders.Where((KeyValuePair<int, Tender> t) => !t.Value.IsDeleted && t.Value.Active).FirstOrDefault((KeyValuePair<int, Tender> p) => p.Value.Type == TenderType.CreditCard && p.Value.Name.ToLower().Replace(" ", string.Empty).Contains(cardType.ToLower()) && (p.Value.Name.ToLower().Replace(" ", string.Empty).Contains(SingleScanCodeTenderKeyPrefix.EMVchip.ToString().ToLower()) || p.Value.Name.ToLower().Replace(" ", string.Empty).Contains(SingleScanCodeTenderKeyPrefix.MagicStrip.ToString().ToLower())));
 				if (!tenderForSingleScanCodeCardType.Equals(default(KeyValuePair<int, Tender>)))
 				{
 					cardTypeTenderId = tenderForSingleScanCodeCardType.Key;
@@ -520,7 +521,7 @@ namespace Pos.ExternalPayments.Fenletec
 			{
 				return cardTypeTenderId;
 			}
-			KeyValuePair<int, Tender> tenderForSingleScanCodeTenderType = _clientInterface.Settings.Tenders.Where((KeyValuePair<int, Tender> t) => !t.Value.IsDeleted && t.Value.Active).FirstOrDefault((KeyValuePair<int, Tender> p) => p.Value.Type == TenderType.PaymentCard && p.Value.Name.ToLower().Replace(" ", string.Empty) == tenderType.ToLower());
+			KeyValuePair<int, Tender> tenderForSingleScanCodeTenderType = _clientInterface.Settings.Tenders.Where((KeyValuePair<int, Tender> t) => !t.Value.IsDeleted && t.Value.Active).FirstOrDefault((KeyValuePair<int, Tender> p) => p.Value.Type == TenderType.CreditCard && p.Value.Name.ToLower().Replace(" ", string.Empty) == tenderType.ToLower());
 			if (!tenderForSingleScanCodeTenderType.Equals(default(KeyValuePair<int, Tender>)))
 			{
 				tenderId = tenderForSingleScanCodeTenderType.Key;
@@ -535,9 +536,9 @@ namespace Pos.ExternalPayments.Fenletec
 			{
 				return GetExternalPaymentTenderId(ExternalTenderType.ApplePay.ToString(), paypalTenderId);
 			}
-			if (qRCodeType == QRCodeType.Paypal)
+			if (qRCodeType == QRCodeType.PaypalCI)
 			{
-				return GetExternalPaymentTenderId(ExternalTenderType.PayPal.ToString(), paypalTenderId);
+				return GetExternalPaymentTenderId(ExternalTenderType.Paypal.ToString(), paypalTenderId);
 			}
 			return paypalTenderId;
 		}
@@ -557,7 +558,7 @@ namespace Pos.ExternalPayments.Fenletec
 		private bool HasFenletecPayment(Order order, ref string message)
 		{
 			bool paymentExists = false;
-			string singleScanCodeAdditionalValues = FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCodeAdditionalValues, (string)null);
+			string singleScanCodeAdditionalValues = FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCode, (string)null);
 			QRCodeType nativePaymentType = default(QRCodeType);
 			if (string.IsNullOrEmpty(singleScanCodeAdditionalValues))
 			{
@@ -565,8 +566,8 @@ namespace Pos.ExternalPayments.Fenletec
 				// a null source.
 				foreach (IPayment payment in order?.Payments)
 				{
-					Enum.TryParse<QRCodeType>(payment?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.NativePaymentType)), out nativePaymentType);
-					if (QRCodeType.Paypal == nativePaymentType)
+					Enum.TryParse<QRCodeType>(payment?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.PaymentType)), out nativePaymentType);
+					if (QRCodeType.PaypalCI == nativePaymentType)
 					{
 						break;
 					}
@@ -584,7 +585,7 @@ namespace Pos.ExternalPayments.Fenletec
 			{
 				paymentExists = true;
 				FenletecPaymentType paymentType;
-				string paymentTypeAsString = order?.Payments?.Where((IPayment p) => !p.Deleted && p.TenderId == GetFenletecPaymentTenderId(singleScanCodeAdditionalValues, nativePaymentType))?.FirstOrDefault()?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.NativePaymentType));
+				string paymentTypeAsString = order?.Payments?.Where((IPayment p) => !p.Deleted && p.TenderId == GetFenletecPaymentTenderId(singleScanCodeAdditionalValues, nativePaymentType))?.FirstOrDefault()?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.PaymentType));
 				if (!string.IsNullOrEmpty(paymentTypeAsString))
 				{
 					Enum.TryParse<FenletecPaymentType>(paymentTypeAsString, out paymentType);
@@ -612,9 +613,9 @@ namespace Pos.ExternalPayments.Fenletec
 			try
 			{
 				((ILogger)Logger).LogInformation($"OrderId: {order.Id}  payment using {qRCodeType} has been Started. " + "QRCode for this transaction is " + customerId, Array.Empty<object>());
-				if (qRCodeType == QRCodeType.Paypal)
+				if (qRCodeType == QRCodeType.PaypalCI)
 				{
-					userLookupOptions = new UserLookupTuple(UserLookupMode.PayPal, customerId);
+					userLookupOptions = new UserLookupTuple(UserLookupMode.PaypalCI, customerId);
 					result = ApplyPaymentInternal(order, userLookupOptions);
 				}
 				else if (qRCodeType == QRCodeType.ApplePay)
@@ -645,9 +646,9 @@ namespace Pos.ExternalPayments.Fenletec
 					return ProcessNativePayment(order, customerId, qRCodeType);
 				}
 				LoyaltyAccountInfo loyaltyAccountInfo = LoyaltyAccountInfo.FromQRCode(customerId);
-				if (FenletecQRCodeHelper.GetQRCodeType(loyaltyAccountInfo.QRCodeData) == QRCodeType.SingleScan)
+				if (FenletecQRCodeHelper.GetQRCodeType(loyaltyAccountInfo.QRCodeData) == QRCodeType.SingleScanToken)
 				{
-					UserLookupTuple userLookupOptions = new UserLookupTuple(UserLookupMode.SingleScan, loyaltyAccountInfo.QRCodeData);
+					UserLookupTuple userLookupOptions = new UserLookupTuple(UserLookupMode.SingleScanToken, loyaltyAccountInfo.QRCodeData);
 					result = ApplyPaymentInternal(order, userLookupOptions);
 				}
 				else if (FenletecQRCodeHelper.GetQRCodeType(loyaltyAccountInfo.QRCodeData) == QRCodeType.SingleScanCode)
@@ -677,11 +678,11 @@ namespace Pos.ExternalPayments.Fenletec
 		{
 			try
 			{
-				string singleScanCodeAdditionalValues = ((Payment<PaymentDetail>)(object)payment)?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.SingleScanCodeAdditionalValues));
+				string singleScanCodeAdditionalValues = ((Payment<PaymentDetail>)(object)payment)?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.SingleScanCode));
 				QRCodeType nativePaymentType;
 				if (string.IsNullOrEmpty(singleScanCodeAdditionalValues))
 				{
-					Enum.TryParse<QRCodeType>(((Payment<PaymentDetail>)(object)payment)?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.NativePaymentType)), out nativePaymentType);
+					Enum.TryParse<QRCodeType>(((Payment<PaymentDetail>)(object)payment)?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.PaymentType)), out nativePaymentType);
 				}
 				else
 				{
@@ -770,11 +771,11 @@ namespace Pos.ExternalPayments.Fenletec
 		/// </summary>
 		public IPayment RemoveDeposit(ExternalPayment payment, Tender tender, int tillNumber)
 		{
-			string singleScanCodeAdditionalValues = ((Payment<PaymentDetail>)(object)payment)?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.SingleScanCodeAdditionalValues));
+			string singleScanCodeAdditionalValues = ((Payment<PaymentDetail>)(object)payment)?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.SingleScanCode));
 			QRCodeType nativePaymentType;
 			if (string.IsNullOrEmpty(singleScanCodeAdditionalValues))
 			{
-				Enum.TryParse<QRCodeType>(((Payment<PaymentDetail>)(object)payment)?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.NativePaymentType)), out nativePaymentType);
+				Enum.TryParse<QRCodeType>(((Payment<PaymentDetail>)(object)payment)?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.PaymentType)), out nativePaymentType);
 			}
 			else
 			{
@@ -830,7 +831,7 @@ namespace Pos.ExternalPayments.Fenletec
 			bool isNativePayment = false;
 			switch (userLookupTuple.Mode)
 			{
-			case UserLookupMode.SingleScan:
+			case UserLookupMode.SingleScanToken:
 			{
 				// Single-scan text is pipe-separated: field 0 is the payment type and field 1 the
 				// code. The tip is read from field 3 if it starts with "tip_amount:", otherwise
@@ -855,7 +856,7 @@ namespace Pos.ExternalPayments.Fenletec
 				// Single-scan-code values come from the order's additional data, not from the
 				// scanned text. Field 2 is the tip amount, so the value needs at least three
 				// fields.
-				string[] splittedValues = FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCodeAdditionalValues, (string)null).Split('|');
+				string[] splittedValues = FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.SingleScanCode, (string)null).Split('|');
 				paymentType = splittedValues[0];
 				ILogger<FenletecExternalPaymentProvider> logger = Logger;
 				if (logger != null)
@@ -866,8 +867,8 @@ namespace Pos.ExternalPayments.Fenletec
 				decimal.TryParse(splittedValues[2], out tipAmount);
 				break;
 			}
-			case UserLookupMode.PayPal:
-				paymentType = FenletecPaymentType.Paypal.ToString();
+			case UserLookupMode.PaypalCI:
+				paymentType = FenletecPaymentType.PaypalCI.ToString();
 				qrCode = userLookupTuple.Text;
 				isNativePayment = true;
 				break;
@@ -984,7 +985,7 @@ namespace Pos.ExternalPayments.Fenletec
 		/// </summary>
 		private Syrator.Credit.CardType GetCardType(string cardTypeText)
 		{
-			Syrator.Credit.CardType cardType = Syrator.Credit.CardType.Other;
+			Syrator.Credit.CardType cardType = Syrator.Credit.CardType.Unknown;
 			if (string.IsNullOrWhiteSpace(cardTypeText))
 			{
 				return cardType;
@@ -1013,7 +1014,7 @@ namespace Pos.ExternalPayments.Fenletec
 				cardType = Syrator.Credit.CardType.JCB;
 				break;
 			default:
-				cardType = Syrator.Credit.CardType.Other;
+				cardType = Syrator.Credit.CardType.Unknown;
 				break;
 			}
 			return cardType;
@@ -1048,7 +1049,7 @@ namespace Pos.ExternalPayments.Fenletec
 		{
 			try
 			{
-				string additionalData = order?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.OrderTransactionData));
+				string additionalData = order?.AdditionalData?.GetValue(FenletecHelper.GetFieldName(FenletecField.ExistingPayRequest));
 				if (!string.IsNullOrEmpty(additionalData))
 				{
 					FenletecPaymentData existingRequest = JsonConvert.DeserializeObject<FenletecPaymentData>(additionalData);
@@ -1118,14 +1119,14 @@ namespace Pos.ExternalPayments.Fenletec
 			ILogger<FenletecExternalPaymentProvider> logger = Logger;
 			if (logger != null)
 			{
-				Microsoft.Extensions.Logging.LoggerExtensions.LogError(logger, exception, "Fenletec payment error in " + callingMethod, Array.Empty<object>());
+				logger.LogError(exception, "Fenletec payment error in " + callingMethod, Array.Empty<object>());
 			}
 		}
 
 		private bool IsNativePaymentType(FenletecPaymentType paymentType)
 		{
 			bool isPaymentTypeNative = false;
-			if (paymentType == FenletecPaymentType.ApplePay || paymentType == FenletecPaymentType.Paypal)
+			if (paymentType == FenletecPaymentType.ApplePay || paymentType == FenletecPaymentType.PaypalCI)
 			{
 				isPaymentTypeNative = true;
 			}
@@ -1135,7 +1136,7 @@ namespace Pos.ExternalPayments.Fenletec
 		private bool IsNativePaymentQrCode(QRCodeType qRCode)
 		{
 			bool isPaymentQRCodeNative = false;
-			if (qRCode == QRCodeType.ApplePay || qRCode == QRCodeType.Paypal)
+			if (qRCode == QRCodeType.ApplePay || qRCode == QRCodeType.PaypalCI)
 			{
 				isPaymentQRCodeNative = true;
 			}
@@ -1160,8 +1161,8 @@ namespace Pos.ExternalPayments.Fenletec
 					PaymentDate = DateTime.UtcNow
 				};
 				string serializedPaymentData = JsonConvert.SerializeObject((object)paymentData);
-				_clientInterface.SetOrderAdditionalData(order.Id, FenletecHelper.GetFieldName(FenletecField.OrderTransactionData), serializedPaymentData);
-				((List<NameValuePair>)(object)order.AdditionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.OrderTransactionData), serializedPaymentData));
+				_clientInterface.SetOrderAdditionalData(order.Id, FenletecHelper.GetFieldName(FenletecField.ExistingPayRequest), serializedPaymentData);
+				((List<NameValuePair>)(object)order.AdditionalData).Add(new NameValuePair(FenletecHelper.GetFieldName(FenletecField.ExistingPayRequest), serializedPaymentData));
 				((ILogger)Logger).LogInformation($"OrderId: {order.Id} Transaction details have been Saved for QRCode {qrCode.ToString()}. " + "TransactionNumber for this transaction is " + transactionNnumber, Array.Empty<object>());
 			}
 			catch (Exception ex)
@@ -1179,18 +1180,18 @@ namespace Pos.ExternalPayments.Fenletec
 		{
 			try
 			{
-				order.ClearAdditionalDataValue(FenletecHelper.GetFieldName(FenletecField.OrderTransactionData));
+				order.ClearAdditionalDataValue(FenletecHelper.GetFieldName(FenletecField.ExistingPayRequest));
 				if (isBackground)
 				{
 					Task.Run(delegate
 					{
-						_clientInterface.ClearOrderAdditionalData(order.Id, FenletecHelper.GetFieldName(FenletecField.OrderTransactionData));
+						_clientInterface.ClearOrderAdditionalData(order.Id, FenletecHelper.GetFieldName(FenletecField.ExistingPayRequest));
 						((ILogger)Logger).LogInformation($"ClearOrderTransactionDetails() method Executed for Order ID= {order.Id} .", Array.Empty<object>());
 					});
 				}
 				else
 				{
-					_clientInterface.ClearOrderAdditionalData(order.Id, FenletecHelper.GetFieldName(FenletecField.OrderTransactionData));
+					_clientInterface.ClearOrderAdditionalData(order.Id, FenletecHelper.GetFieldName(FenletecField.ExistingPayRequest));
 				}
 			}
 			catch (Exception ex)
@@ -1201,7 +1202,7 @@ namespace Pos.ExternalPayments.Fenletec
 
 		private void ClearExternalPaymentIdFromOrder(long orderId)
 		{
-			_clientInterface.ClearOrderAdditionalData(orderId, PaymentDeviceField.ExternalPaymentAppliedStatus.ToString());
+			_clientInterface.ClearOrderAdditionalData(orderId, PaymentDeviceField.ExternalPaymentId.ToString());
 		}
 	}
 }

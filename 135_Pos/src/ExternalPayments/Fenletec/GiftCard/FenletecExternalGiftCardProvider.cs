@@ -114,7 +114,7 @@ namespace Pos.ExternalPayments.Fenletec.GiftCard
                         return FenletecGiftCardResponse.TipsNotEnabledForTender;
                     }
 
-                    if (!_fenletecGiftCardService.Tender(order, tender.Value, giftCard, paymentAmount, tipAmount, till.Number, _printerHelper))
+                    if (!_fenletecGiftCardService.Tender(order, tender.Value, giftCard, paymentAmount, tipAmount, till.Number, _printerHelper, null))
                     {
                         _logger?.LogInformation(order?.Id.ToString(), string.Empty,
                                                        "Failed to apply Gift Card tender in ApplyGiftCard");

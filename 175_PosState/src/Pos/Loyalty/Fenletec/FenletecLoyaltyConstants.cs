@@ -123,6 +123,8 @@ namespace Pos.Loyalty.Fenletec
         ByUserQrCode = QRCode,
         BySingleScan = SingleScanToken,
         ByAppleNfcData = AppleNfcData,
-        ByCheckInCode = 10
+        ByCheckInCode = 10,
+        // the Apple Pay payment of the external payment provider (135)
+        ApplePay
     }
 }
