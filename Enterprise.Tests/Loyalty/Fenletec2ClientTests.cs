@@ -48,8 +48,8 @@ namespace Enterprise.Tests.Loyalty
             Assert.Equal(9.5m, _service.PaymentAmount(payment.PaymentReferenceId));
 
             var status = new ApprovedWhileWaiting(client, () => _service.Approve(payment.PaymentReferenceId))
-                .GetPaymentStatus(payment.PaymentReferenceId, new LocalRequestInfo("42"), "completed", "failed");
-            Assert.Equal("completed", status.Status);
+                .GetPaymentStatus(payment.PaymentReferenceId, new LocalRequestInfo("42"), "success", "unable_to_process");
+            Assert.Equal("success", status.Status);
             Assert.Equal("t-" + payment.PaymentReferenceId, status.PaymentTransactionId);
         }
 

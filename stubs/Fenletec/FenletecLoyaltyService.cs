@@ -83,7 +83,7 @@ namespace Stubs.Fenletec
             lock (_users)
             {
                 var payment = _payments[paymentReferenceId];
-                payment["status"] = "completed";
+                payment["status"] = "success";
                 payment["payment_transaction_id"] = "t-" + paymentReferenceId;
             }
         }
