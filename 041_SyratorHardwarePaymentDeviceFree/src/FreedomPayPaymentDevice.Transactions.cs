@@ -217,7 +217,10 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                     .Pack(PaymentDeviceField.Amount, response.ApprovedAmount)
                     .Pack(PaymentDeviceField.AvailableBalance, response.AccountBalance)
                     .Pack(PaymentDeviceField.AuthorizationCode, response.ApprovalCode)
+                    .Pack(PaymentDeviceField.CardholderDataEntryMethod, response.EntryMode)
+                    .Pack(PaymentDeviceField.GatewayAmount, response.ApprovedAmount)
                     .Pack(PaymentDeviceField.GatewayReferenceNumber, response.TransactionId)
+                    .Pack(PaymentDeviceField.CardToken, response.TransactionId)
                     .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.GiftCard)
                     .Pack(PaymentDeviceField.ReceiptText, response.ReceiptText)
                     .PropertyBag;
