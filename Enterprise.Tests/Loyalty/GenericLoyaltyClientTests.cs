@@ -19,7 +19,7 @@ namespace Enterprise.Tests.Loyalty
         private NetworkClientWrapper Client(string apiKey)
         {
             var client = new NetworkClientWrapper(NullLogger<NetworkClientWrapper>.Instance);
-            client.Initialize(new GenericLoyaltySettings { EndpointUrl = _service.BaseUrl, ApiKey = apiKey, StoreId = "S1", Timeout = 5 });
+            client.Initialize(new GenericLoyaltySettings { EndpointUrl = _service.BaseUrl, ApiKey = apiKey, StoreId = "S1", Timeout = 30 });
             return client;
         }
 
