@@ -372,7 +372,7 @@ namespace Pos.Register
 			if(shiftBreak != null)
 			{
 				if (PosClientMessageBox.Show(UserMessages.DoYouWantToDeleteThisBreak,
-					 MessageBoxButtonType.YesNo, MessageBoxIconType.Warning) ==
+					 MessageBoxButtonType.YesNo, MessageBoxIconType.Alert) ==
 					 MessageBoxResult.Yes)
 				{
 					IsDirty = true;
@@ -481,19 +481,19 @@ namespace Pos.Register
 			Guid shiftId;
 			switch (e.EventData.Type)
 			{
-				case Pos.State.Events.Event.Delete_Shift:
+				case Pos.State.Events.Event.ShiftDeleted:
 					{
 						var ev = e.EventData as DeleteShiftEvent;
 						shiftId = ev.ShiftId;
 					}
 					break;
-				case Pos.State.Events.Event.Update_Shift:
+				case Pos.State.Events.Event.ShiftUpdated:
 					{
 						var ev = e.EventData as UpdateShiftEvent;
 						shiftId = ev.EmployeeInformation.Shift.Id;
 					}
 					break;
-				case Pos.State.Events.Event.ClockOut:
+				case Pos.State.Events.Event.ClockedOut:
 					{
 						var ev = e.EventData as ClockOutEvent;
 						var employeeState = _state.GetEmployeeState(ev.ClockOutEmployeeId);
@@ -501,14 +501,14 @@ namespace Pos.Register
 						shiftId = shift.Id;
 					}
 					break;
-				case Pos.State.Events.Event.EndBreak:
+				case Pos.State.Events.Event.BreakEnded:
 					{
 						var ev = e.EventData as EndBreakEvent;
 						var employeeState = _state.GetEmployeeState(ev.TargetEmployeeId);
 						shiftId = employeeState.Shifts.CurrentShift.Id;
 					}
 					break;
-				case Pos.State.Events.Event.StartBreak:
+				case Pos.State.Events.Event.BreakStarted:
 					{
 						var ev = e.EventData as StartBreakEvent;
 						var employeeState = _state.GetEmployeeState(ev.EmployeeId);

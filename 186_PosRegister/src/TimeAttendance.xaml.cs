@@ -201,9 +201,8 @@ namespace Pos.Register
             if (eventType == Event.ShiftAdded ||
                 eventType == Event.ShiftUpdated ||
                 eventType == Event.ShiftDeleted ||
-                (eventType == Event.JobsAssigned) ||
-                (eventType == Event.JobUnassigned) ||
-                (eventType == Event.BusinessDayStarted) ||
+                (eventType == Event.EmployeeSettingChanged) ||
+                (eventType == Event.BusinessDateSet) ||
                 (eventType == Event.ClockedOut))
             {
                 Pos.Common.Mvvm.Dispatcher.DispatcherService.BeginInvoke(this.RefreshShifts);

@@ -250,6 +250,26 @@ namespace Pos.Register.Printing
             PrintShiftSlip(PrintCaptions.EmployeeClockOut, shift, shift.EndTime);
         }
 
+        /// <summary>
+        /// The slip of a shift edit: who edited it, and the shift's times before and after.
+        /// </summary>
+        public static void PrintShiftEdit(int editedByEmployeeId, Pos.State.Labor.Shift before, Pos.State.Labor.Shift after)
+        {
+            var client = PosWindowsClient.ClientInterface;
+            var terminal = (Pos.Clients.RegisterTerminal)client.Terminals.GetById(client.CurrentTerminalId);
+            var job = new PrintJob(terminal.Id, terminal.LocalPrinterId);
+            job.AddCenteredLine(PrintCaptions.ShiftEditedOn + " " + DateTime.Now.ToString("g"));
+            job.AddFilledLine('=');
+            job.AddLine(client.Settings.Employees.GetById(after.EmployeeId)?.FullName);
+            if (before != null)
+            {
+                job.AddLeftAndRightLine(before.StartTime.ToString("g"), before.EndTime == DateTime.MinValue ? string.Empty : before.EndTime.ToString("g"));
+            }
+            job.AddLeftAndRightLine(after.StartTime.ToString("g"), after.EndTime == DateTime.MinValue ? string.Empty : after.EndTime.ToString("g"));
+            job.AddLine(PrintCaptions.EditedBy + " " + client.Settings.Employees.GetById(editedByEmployeeId)?.FullName);
+            PrintingService.AddJob(EndReport(job), DateTime.Now.AddMinutes(Pos.Windows.Ordering.Printing.OrderingPrintHelper.PrintJobExpireShortTime));
+        }
+
         private static void PrintShiftSlip(string title, Pos.State.Labor.Shift shift, DateTime time)
         {
             var client = PosWindowsClient.ClientInterface;
