@@ -56,10 +56,22 @@ namespace Pos.Register.Service
         {
             var client = PosWindowsClient.ClientInterface;
             var newBusinessDate = succeeded ? client.BusinessDate.AddDays(1) : client.BusinessDate;
-            var endOfDayEvent = new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails);
+            var endOfDayEvent = new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails)
+            {
+                LocationId = client.LocationId,
+                BusinessDate = client.BusinessDate,
+                TerminalId = client.CurrentTerminalId,
+                EmployeeId = client.CurrentEmployeeId,
+                Version = EventBase.CurrentFormatVersion
+            };
 
-            Syrator.Services.ServiceProvider.Instance.ResolveInstance<StateProcessor>()
+            var result = Syrator.Services.ServiceProvider.Instance.ResolveInstance<StateProcessor>()
                 .ProcessEvent(endOfDayEvent, EventProcessOptions.None, JournalEntryStatus.UnProcessed);
+            if (result.Status != ProcessEventStatus.Success)
+            {
+                Logger?.LogWarning($"The end-of-day completed event was not processed: {result.Status}.");
+            }
+
             Status = EndOfDayStatus.Idle;
         }
     }
