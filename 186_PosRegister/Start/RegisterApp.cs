@@ -13,12 +13,15 @@ using Pos.Register.Data.DataAccess;
 using Pos.Register.DataPublisher;
 using Pos.Register.DataPublisher.Interfaces.Order;
 using Pos.Register.InStoreApi;
+using Pos.Register.Interfaces.Views;
+using Pos.Register.Service;
 using Pos.Register.InStoreApi.Services;
 using Pos.Register.Interfaces.DataAccess;
 using Pos.Register.StateSynchronization;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Logging;
+using Pos.Windows.Service;
 using Pos.Windows.Service;
 using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
@@ -85,6 +88,7 @@ namespace Pos.Register
             services.AddRegisterPublisherServices();
             services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
+            services.AddSingleton<IEndOfDayService, RegisterEndOfDayService>();
             return services;
         }
 
@@ -99,6 +103,7 @@ namespace Pos.Register
 
             StartClientServices(ServiceProvider, PosWindowsClient.Instance);
             MainWindow = (Window)Activator.CreateInstance(Type.GetType(MainViewTypeName, throwOnError: true));
+            ((IMainView)MainWindow).InitializeMainView();
             MainWindow.Show();
             SuccessfulLaunch = true;
         }

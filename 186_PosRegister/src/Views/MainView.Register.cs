@@ -15,6 +15,7 @@ using Pos.Windows.Controls;
 using Pos.Windows.Eventing;
 using Pos.Windows.Interfaces.OrderConfirmationDisplay;
 using Pos.Windows.Ordering;
+using Pos.Windows.Service;
 using UserMessages = Pos.Register.Resources.UserMessages;
 
 namespace Pos.Register.Views
@@ -33,6 +34,19 @@ namespace Pos.Register.Views
         public MainView()
         {
             Closed += (sender, e) => IsDisposed = true;
+        }
+
+        /// <summary>
+        /// The ordering view's start, then the register's scheduled items (end of day among them),
+        /// whose failures the register shows; they stop with the window.
+        /// </summary>
+        public override void InitializeMainView()
+        {
+            base.InitializeMainView();
+            ScheduledItemService.ScheduledEventFailed += Client_ScheduledEventFailed;
+            ScheduledItemService.Initialize(PosApp.ServiceProvider.GetService<IEndOfDayService>());
+            ScheduledItemService.Enable();
+            Closed += (sender, e) => ScheduledItemService.Terminate();
         }
 
         public override void Report(ReportType reportType)
