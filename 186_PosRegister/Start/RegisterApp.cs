@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using Microsoft.Extensions.DependencyInjection;
-using Pos.Register.Interfaces.Views;
+using Pos.Register.Views;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
 
@@ -20,10 +20,6 @@ namespace Pos.Register
         }
 
         public override string ApplicationName { get; set; } = "Register";
-
-        // Named, not referenced: 186's MainView is out of Enterprise until its gaps close; the start
-        // takes it as soon as it builds.
-        internal const string MainViewTypeName = "Pos.Register.Views.MainView, Enterprise";
 
         [STAThread]
         public static int Main(string[] args)
@@ -48,8 +44,9 @@ namespace Pos.Register
             }
 
             RegisterStart.StartClientServices(ServiceProvider, client);
-            MainWindow = (Window)Activator.CreateInstance(Type.GetType(MainViewTypeName, throwOnError: true));
-            ((IMainView)MainWindow).InitializeMainView();
+            var mainView = new MainView();
+            mainView.InitializeMainView();
+            MainWindow = mainView;
             MainWindow.Show();
             SuccessfulLaunch = true;
         }
