@@ -31,17 +31,18 @@ namespace Pos.Register.Service
 
         /// <summary>
         /// Ends the business date: refused (OpenOrdersAtEodException) while orders are open, else
-        /// the next business date starts.
+        /// the next business date starts. The store's end-of-day events (begun, completed) move
+        /// Status on every terminal through OnStarted/OnCompleted/OnFailed.
         /// </summary>
         public void RunCore(bool ignoreCardBatchCloseFailures, bool ignoreBusinessDateValidation, int scheduledEventId)
         {
             var client = PosWindowsClient.ClientInterface;
-            OnStarted(client.CurrentTerminalId);
             if (client.State.HasOpenOrder())
             {
-                OnFailed(client.CurrentTerminalId);
                 throw new OpenOrdersAtEodException();
             }
+
+            Status = EndOfDayStatus.Running;
 
             Logger?.LogInformation($"End of day of {client.BusinessDate:d} (scheduled event {scheduledEventId}, ignoring card batch close failures: {ignoreCardBatchCloseFailures}).");
             GenerateEODCompleteEvent(true, null, null, null);
