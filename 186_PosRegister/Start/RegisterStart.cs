@@ -74,6 +74,7 @@ namespace Pos.Register
             services.AddRegisterPublisherServices();
             services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
+            services.AddSingleton<IEndOfDayService, Pos.Register.Service.RegisterEndOfDayService>();
             return services;
         }
 

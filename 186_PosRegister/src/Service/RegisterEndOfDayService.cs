@@ -31,17 +31,18 @@ namespace Pos.Register.Service
 
         /// <summary>
         /// Ends the business date: refused (OpenOrdersAtEodException) while orders are open, else
-        /// the next business date starts.
+        /// the next business date starts. The store's end-of-day events (begun, completed) move
+        /// Status on every terminal through OnStarted/OnCompleted/OnFailed.
         /// </summary>
         public void RunCore(bool ignoreCardBatchCloseFailures, bool ignoreBusinessDateValidation, int scheduledEventId)
         {
             var client = PosWindowsClient.ClientInterface;
-            OnStarted(client.CurrentTerminalId);
             if (client.State.HasOpenOrder())
             {
-                OnFailed(client.CurrentTerminalId);
                 throw new OpenOrdersAtEodException();
             }
+
+            Status = EndOfDayStatus.Running;
 
             Logger?.LogInformation($"End of day of {client.BusinessDate:d} (scheduled event {scheduledEventId}, ignoring card batch close failures: {ignoreCardBatchCloseFailures}).");
             GenerateEODCompleteEvent(true, null, null, null);
@@ -56,10 +57,22 @@ namespace Pos.Register.Service
         {
             var client = PosWindowsClient.ClientInterface;
             var newBusinessDate = succeeded ? client.BusinessDate.AddDays(1) : client.BusinessDate;
-            var endOfDayEvent = new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails);
+            var endOfDayEvent = new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails)
+            {
+                LocationId = client.LocationId,
+                BusinessDate = client.BusinessDate,
+                TerminalId = client.CurrentTerminalId,
+                EmployeeId = client.CurrentEmployeeId,
+                Version = EventBase.CurrentFormatVersion
+            };
 
-            Syrator.Services.ServiceProvider.Instance.ResolveInstance<StateProcessor>()
+            var result = Syrator.Services.ServiceProvider.Instance.ResolveInstance<StateProcessor>()
                 .ProcessEvent(endOfDayEvent, EventProcessOptions.None, JournalEntryStatus.UnProcessed);
+            if (result.Status != ProcessEventStatus.Success)
+            {
+                Logger?.LogWarning($"The end-of-day completed event was not processed: {result.Status}.");
+            }
+
             Status = EndOfDayStatus.Idle;
         }
     }
