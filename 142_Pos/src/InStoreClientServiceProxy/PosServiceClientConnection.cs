@@ -22,6 +22,14 @@ namespace Pos.InStoreClientServiceProxy
         protected override void CreateProxies()
         {
             base.CreateProxies();
+            CreatePosServiceProxy();
+        }
+
+        /// <summary>
+        /// Creates the proxy to the POS service (a terminal's connection may create its own kind).
+        /// </summary>
+        protected virtual void CreatePosServiceProxy()
+        {
             PosService = CreateProxy<PosServiceProxy>();
         }
 

@@ -121,6 +121,11 @@ namespace Pos.Windows.Connectivity
 		public ServerType ServerType { get; private set; }
 		public bool UseVirtual { get; private set; }
 
+		/// <summary>
+		/// Whether requests may go to the in-store frontend service instead (the register's connection says).
+		/// </summary>
+		public virtual bool CanRouteRequestsToInStoreFrontendService => false;
+
 		public PosWindowsClientConnection(
 			ILoggerFactory loggerFactory,
 			ConnectionSettings settings,

@@ -15,7 +15,7 @@ namespace Pos.Windows.Service
     /// with a <see cref="TerminalInstallMessage"/>; the progress the host reports is kept for the
     /// pending version.
     /// </summary>
-    public class UpgradeService
+    public class UpgradeService : IUpgradeService
     {
         private readonly object _lock = new object();
 
@@ -29,7 +29,7 @@ namespace Pos.Windows.Service
         public Uri UpgradeUrl { get; private set; }
 
         /// <summary>The host's last reported status for the pending version.</summary>
-        public UpgradeStatus HostStatus { get; private set; }
+        public UpgradeStatus Status { get; private set; }
 
         /// <summary>
         /// Records the upgrade and hands its install to the maintenance service, in the background.
@@ -86,7 +86,7 @@ namespace Pos.Windows.Service
             {
                 if (PendingUpgrade != null && PendingUpgrade.Version == version)
                 {
-                    HostStatus = status;
+                    Status = status;
                 }
             }
         }
@@ -98,7 +98,7 @@ namespace Pos.Windows.Service
                 PendingUpgrade = upgradeInfo;
                 ServerType = serverType;
                 UpgradeUrl = upgradeUrl;
-                HostStatus = upgradeInfo.HostStatus;
+                Status = upgradeInfo.HostStatus;
             }
         }
 
