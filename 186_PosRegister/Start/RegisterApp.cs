@@ -40,12 +40,14 @@ namespace Pos.Register
             ApplicationUtility.SetHardwareAccelerationSettings();
 
             var client = RegisterStart.CreateClient(ApplicationUtility, LoggerFactory);
+            RegisterStart.RegisterInStoreFrontendServices(ServiceProvider, PosWindowsClient.ClientInterface);
             if (!ApplicationUtility.TryInitializeClient(client))
             {
                 ApplicationUtility.ShutdownApplication();
                 return;
             }
 
+            RegisterStart.RegisterOrderingServices(ServiceProvider, client, ApplicationUtility);
             RegisterStart.StartClientServices(ServiceProvider, client);
             MainWindow = (Window)Activator.CreateInstance(Type.GetType(MainViewTypeName, throwOnError: true));
             MainWindow.Show();

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using InStoreFrontendService.Client.Services;
 using InStoreFrontendService.TerminalClient;
+using InStoreFrontendService.TerminalClient.Services;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -11,11 +13,15 @@ using Pos.Hardware.Devices;
 using Pos.Register.Alerting;
 using Pos.Register.Alerting.Interfaces;
 using Pos.Register.DalneTo;
+using Pos.Common.Data.DataAccess;
 using Pos.Register.Data.DataAccess;
+using Pos.Register.Data.Models;
+using Pos.Register.Data.Schema;
 using Pos.Register.DataPublisher;
 using Pos.Register.DataPublisher.Interfaces.Order;
 using Pos.Register.InStoreApi;
 using Pos.Register.InStoreApi.Services;
+using Pos.Register.Service;
 using Pos.Register.Interfaces.DataAccess;
 using Pos.Register.StateSynchronization;
 using Pos.Register.ViewModels;
@@ -23,7 +29,11 @@ using Pos.State.Processing;
 using Pos.State.Validation.Operations;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Config;
 using Pos.Windows.Logging;
+using Pos.Windows.Ordering.Config;
+using Pos.Windows.Ordering.Model;
+using Pos.Windows.Ordering.Service;
 using Pos.Windows.Ordering.Printing;
 using Pos.Windows.Service;
 using Pos.Windows.Utilities;
@@ -98,6 +108,69 @@ namespace Pos.Register
             };
             state.SessionBegun += sessionBegun;
             return client;
+        }
+
+        /// <summary>
+        /// The register's parts of the in-store frontend service (179), registered where the
+        /// register's services and its connection resolve them: the terminal's settings
+        /// (Register.cfg), its access key and authorization token (kept in a file beside the
+        /// program), the frontend service factory, and the feature flags (kept in the register's
+        /// key-value store), as IInStoreFeatureFlagsService and IFeatureFlagValueService. Runs before
+        /// the client is initialized, so that its first session hands them the flags and the token.
+        /// </summary>
+        internal static InStoreFeatureFlagsService RegisterInStoreFrontendServices(IServiceProvider services, IClientInterface clientInterface)
+        {
+            var loggerFactory = services.GetRequiredService<ILoggerFactory>();
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var directory = AppDomain.CurrentDomain.BaseDirectory;
+            var settingsProvider = new RegisterClientSettingsProvider(Syrator.Foundation.Settings.GetFileName(directory, "Register"), loggerFactory.CreateLogger<RegisterClientSettingsProvider>());
+            var settings = settingsProvider.GetSettings();
+            var accessKeyStorage = new AccessKeyLocalStorage(settings.LocationId, settings.TerminalNumber, loggerFactory.CreateLogger<AccessKeyLocalStorage>());
+            IInStoreFrontendServiceOptionsProvider optionsProvider = null;
+            var tokenProvider = new AuthorizationTokenProvider(
+                new AuthorizationTokenRepository(System.IO.Path.Combine(directory, "AuthorizationToken.dat")),
+                () => new InStoreFrontendServiceAuthenticatorFactory(accessKeyStorage, optionsProvider,
+                    new HmacRequestSigner(AccessKeyLocalStorage.ClientId(settings.LocationId, settings.TerminalNumber), loggerFactory.CreateLogger<HmacRequestSigner>()),
+                    loggerFactory.CreateLogger<InStoreFrontendServiceAuthenticatorFactory>()),
+                clientInterface, new SystemClock(), loggerFactory.CreateLogger<AuthorizationTokenProvider>());
+            optionsProvider = new InStoreFrontendServiceOptionsProvider(tokenProvider, settingsProvider, clientInterface);
+            var isfsFactory = new InStoreFrontendServiceFactory(optionsProvider, tokenProvider, loggerFactory, isAuthorizationEnabled: true);
+            var transitionService = new InStoreFrontendServiceTransitionService(accessKeyStorage, isfsFactory, settingsProvider, loggerFactory.CreateLogger<InStoreFrontendServiceTransitionService>());
+            var repository = new FeatureFlagRepository(new KeyValueRepository<string, FeatureFlagModel, IRegisterKeyValueSchemaManager>(
+                services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<string, FeatureFlagModel>>()));
+            var featureFlags = new InStoreFeatureFlagsService(repository, clientInterface, settings.LocationId, loggerFactory.CreateLogger<InStoreFeatureFlagsService>(),
+                isfsFactory, transitionService, tokenProvider);
+
+            locator.RegisterInstance<IPosClientSettingsProvider>(settingsProvider, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            locator.RegisterInstance<IAuthorizationTokenProvider>(tokenProvider, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            locator.RegisterInstance(optionsProvider, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            locator.RegisterInstance<IInStoreFrontendServiceFactory>(isfsFactory, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            locator.RegisterInstance<IInStoreFeatureFlagsService>(featureFlags, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            locator.RegisterInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(featureFlags, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return featureFlags;
+        }
+
+        /// <summary>
+        /// The register's ordering services (182's OrderingServiceProviderRegistrar over the
+        /// initialized client: its connection as the event processor, its payment helper, the
+        /// registered state processor, 179's UpgradeService), and the employee verification that
+        /// 182's verification dialog resolves.
+        /// </summary>
+        internal static void RegisterOrderingServices(IServiceProvider services, RegisterClient client, IApplicationUtility applicationUtility)
+        {
+            var loggerFactory = services.GetRequiredService<ILoggerFactory>();
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var state = PosWindowsClient.ClientInterface;
+            new OrderingServiceProviderRegistrar(client, state, applicationUtility, client.PrimaryConnection, client.ConnectivityViewModel,
+                client.PaymentHelper, locator.ResolveInstance<StateProcessor>(), loggerFactory, new WindowsServiceConfigurationRepository(),
+                UpgradeService.Instance).RegisterServices();
+
+            var outbox = new IsfsOutboxRepository(new KeyValueRepository<string, IsfsOutboxModel, IRegisterKeyValueSchemaManager>(
+                services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<string, IsfsOutboxModel>>()), state);
+            locator.RegisterInstance<IEmployeeVerification>(new EmployeeVerificationModel(loggerFactory.CreateLogger<IEmployeeVerification>(), state, client, outbox,
+                locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>()), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            locator.RegisterInstance<IDeviceManagerService>(new DeviceManagerService(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            locator.RegisterInstance<IEmployeeVerificationDialogService>(new EmployeeVerificationDialogService(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
         }
 
         /// <summary>

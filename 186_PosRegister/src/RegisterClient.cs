@@ -11,6 +11,7 @@ using Pos.Windows;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Interfaces.Models;
 using Pos.Windows.Ordering;
+using Pos.Windows.Service;
 using Syrator.Hardware;
 
 namespace Pos.Register
@@ -69,6 +70,24 @@ namespace Pos.Register
         public bool OpenDrawer(byte drawerNumber, string message)
         {
             return DrawerManager.OpenDrawer(Application.Current?.MainWindow as PosMainWindow, drawerNumber, message);
+        }
+
+        /// <summary>
+        /// The register's connection to the service host; the services it hands its proxy are
+        /// resolved when asked for, once the start has registered them.
+        /// </summary>
+        protected override Syrator.Foundation.Clients.ClientConnection CreateConnection(Syrator.Foundation.ConnectionSettings settings, Guid groupId)
+        {
+            var services = Syrator.Services.ServiceProvider.Instance;
+            return new Connectivity.RegisterClientConnection(GetLoggerFactory(), settings, false, groupId, this,
+                () => services.ResolveInstance<ITerminalStatusService>(),
+                () => services.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(),
+                () => services.ResolveInstance<Pos.Windows.Connectivity.IConnectionManager>(),
+                () => services.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(),
+                () => services.ResolveInstance<ITerminalRoleAssignmentService>(),
+                () => services.ResolveInstance<IHeartbeatService>(),
+                () => new Pos.Windows.Utilities.InterprocessCommunicator(LoggerFactory.CreateLogger<Pos.Windows.Utilities.InterprocessCommunicator>()),
+                ClientInstanceId);
         }
 
         protected override Syrator.Foundation.Settings LoadSettings()
