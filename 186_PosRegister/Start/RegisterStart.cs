@@ -153,7 +153,8 @@ namespace Pos.Register
         /// <summary>
         /// The register's ordering services (182's OrderingServiceProviderRegistrar over the
         /// initialized client: its connection as the event processor, its payment helper, the
-        /// registered state processor, 179's UpgradeService), and the employee verification that
+        /// registered state processor, 179's UpgradeService; 179's WindowsApplicationService as the
+        /// application service it resolves), and the employee verification that
         /// 182's verification dialog resolves.
         /// </summary>
         internal static void RegisterOrderingServices(IServiceProvider services, RegisterClient client, IApplicationUtility applicationUtility)
@@ -161,6 +162,9 @@ namespace Pos.Register
             var loggerFactory = services.GetRequiredService<ILoggerFactory>();
             var locator = Syrator.Services.ServiceProvider.Instance;
             var state = PosWindowsClient.ClientInterface;
+            // The application service the registrar's subscription manager resolves (179).
+            locator.RegisterInstance<IApplicationService>(new WindowsApplicationService(applicationUtility, client, state, loggerFactory.CreateLogger<WindowsApplicationService>()),
+                Syrator.Services.AlreadyRegisteredBehaviors.IgnoreIfExists);
             new OrderingServiceProviderRegistrar(client, state, applicationUtility, client.PrimaryConnection, client.ConnectivityViewModel,
                 client.PaymentHelper, locator.ResolveInstance<StateProcessor>(), loggerFactory, new WindowsServiceConfigurationRepository(),
                 UpgradeService.Instance).RegisterServices();
