@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using Microsoft.Extensions.DependencyInjection;
+using Pos.Register.Views;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
 
@@ -19,10 +20,6 @@ namespace Pos.Register
         }
 
         public override string ApplicationName { get; set; } = "Register";
-
-        // Named, not referenced: 186's MainView is out of Enterprise until its gaps close; the start
-        // takes it as soon as it builds.
-        internal const string MainViewTypeName = "Pos.Register.Views.MainView, Enterprise";
 
         [STAThread]
         public static int Main(string[] args)
@@ -49,7 +46,9 @@ namespace Pos.Register
 
             RegisterStart.RegisterOrderingServices(ServiceProvider, client, ApplicationUtility);
             RegisterStart.StartClientServices(ServiceProvider, client);
-            MainWindow = (Window)Activator.CreateInstance(Type.GetType(MainViewTypeName, throwOnError: true));
+            var mainView = new MainView();
+            mainView.InitializeMainView();
+            MainWindow = mainView;
             MainWindow.Show();
             SuccessfulLaunch = true;
         }
