@@ -45,6 +45,9 @@ namespace Enterprise.Tests.Register
             var cfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Register.cfg");
             var shipped = File.ReadAllText(cfg);
             File.WriteAllText(cfg, shipped.Replace(Guid.Empty.ToString(), Guid.NewGuid().ToString()));
+            // The start's registrations stay in a locator of their own.
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
             try
             {
                 var schema = new RegisterKeyValueSchemaManager(NullLogger<IKeyValueSchemaManager>.Instance, "start" + Guid.NewGuid().ToString("N"));
@@ -65,6 +68,7 @@ namespace Enterprise.Tests.Register
             }
             finally
             {
+                Syrator.Services.ServiceProvider.Instance = locator;
                 File.WriteAllText(cfg, shipped);
             }
         }
