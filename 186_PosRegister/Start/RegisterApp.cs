@@ -37,12 +37,14 @@ namespace Pos.Register
             ApplicationUtility.SetHardwareAccelerationSettings();
 
             var client = RegisterStart.CreateClient(ApplicationUtility, LoggerFactory);
+            RegisterStart.RegisterInStoreFrontendServices(ServiceProvider, PosWindowsClient.ClientInterface);
             if (!ApplicationUtility.TryInitializeClient(client))
             {
                 ApplicationUtility.ShutdownApplication();
                 return;
             }
 
+            RegisterStart.RegisterOrderingServices(ServiceProvider, client, ApplicationUtility);
             RegisterStart.StartClientServices(ServiceProvider, client);
             var mainView = new MainView();
             mainView.InitializeMainView();
