@@ -14,5 +14,15 @@ namespace Syrator.InStoreFrontendService.Contracts
 		/// Gets or sets port number of the web proxy.
 		/// </summary>
 		public int Port { get; set; }
+
+		/// <summary>
+		/// Gets or sets user name of the web proxy.
+		/// </summary>
+		public string Username { get; set; }
+
+		/// <summary>
+		/// Gets or sets password of the web proxy.
+		/// </summary>
+		public string Password { get; set; }
 	}
 }

@@ -106,6 +106,20 @@ namespace Pos.Windows.Service
             }
         }
 
+        public void Synchronize()
+        {
+            if (!CanRunSynchronization())
+            {
+                return;
+            }
+
+            if (!SynchronizeCore(synchProcess => synchProcess.ExecuteAll()))
+            {
+                // sync failed
+                SetSychronizationLost();
+            }
+        }
+
         #endregion
 
         #region Private Functions

@@ -63,5 +63,11 @@ namespace Pos.Windows.Service
         /// <param name="synchronizationType">The type of synchronization to be performed.</param>
 
         void Synchronize(SynchronizationType synchronizationType);
+
+        /// <summary>
+        /// Synchronizes the entire POS platform: every task, whatever it depends on.
+        /// </summary>
+
+        void Synchronize();
     }
 }

@@ -5,8 +5,6 @@ using System.Net;
 using System.Net.Http;
 using Syrator.Messaging.Sqs;
 using InStoreFrontendService.Client;
-using InStoreFrontendService.TerminalClient.Data;
-using InStoreFrontendService.TerminalClient.Hardware;
 using Microsoft.Extensions.DependencyInjection;
 using Pos.Register.Connectivity;
 using Pos.Register.Data;
@@ -22,26 +20,17 @@ using Pos.Windows.Eventing;
 using Pos.Windows.Interfaces.DegradedStandalone;
 using Pos.Windows.Service;
 using Enum = System.Enum;
-using PaymentReceiptExportType = Pos.Windows.Ordering.Data.PaymentReceiptExportType;
-using PosPaymentAdapter = Payment.PosPaymentAdapter;
-using IInStorePaymentProcessor = Pos.Register.Interfaces.IPosPayment;
+using Guard = Pos.Utilities.Guard;
 using Pos.Historical;
 using Pos.Windows.Ordering;
 using Pos.Register.StateSynchronization.Interfaces;
-using InStoreFrontendService.Credentials.Client;
-using InStoreFrontendService.Credentials.Data.Model;
-using InStoreFrontendService.Credentials.Interfaces;
 using Microsoft.Extensions.Logging;
 using Pos.State.Persistence;
 using Syrator.FeatureFlags.Abstractions;
 using Microsoft.Extensions.Options;
-using Pos.State.Processing.FiscalListener;
 using Newtonsoft.Json;
-using ChangesetService.Events;
 using ChangesetService.Contracts;
 using InStore.SignalR;
-using InStore.Headers;
-using InStoreChannel.Data.Model;
 using Pos.Utilities;
 
 namespace Pos.Register.Eventing
@@ -330,7 +319,7 @@ namespace Pos.Register.Eventing
         /// Returns either both a client and a proxy, or (null, null). Host, a positive port,
         /// username and password must all be non-empty.
         /// </summary>
-        private (HttpClient httpClient, WebProxy webProxy) GetProxyInformation(Service.InStoreClientConfiguration inStoreClientConfiguration)
+        private (HttpClient httpClient, WebProxy webProxy) GetProxyInformation(Syrator.InStoreFrontendService.Contracts.InStoreClientConfiguration inStoreClientConfiguration)
         {
             var host = inStoreClientConfiguration?.AwsClientProxy?.Host;
             var port = inStoreClientConfiguration?.AwsClientProxy?.Port;
