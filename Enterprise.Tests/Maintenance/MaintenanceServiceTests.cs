@@ -153,6 +153,9 @@ namespace Enterprise.Tests.Maintenance
                 {
                     // The first check runs 31 s after the start.
                     for (var i = 0; i < 900 && !(File.Exists(downloaded) && new FileInfo(downloaded).Length == installer.Length); i++) Thread.Sleep(100);
+                    // The check then fetches the installer of the version in use, from an address not served here, and
+                    // reports that it failed; stopping the service before that check has ended would dispose its timer under it.
+                    for (var i = 0; i < 300 && !EventLogText().Contains("\"Status\":\"Download failed\""); i++) Thread.Sleep(100);
                     StopService(service);
                 }
 
