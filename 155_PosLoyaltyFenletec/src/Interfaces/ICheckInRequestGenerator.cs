@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 namespace Pos.Loyalty.Fenletec.Interfaces
 {
+    using MenuItem = Pos.Loyalty.Fenletec.Client.MenuItem;
+
     /// <summary>
     /// Interface for Check-In request generator
     /// </summary>

@@ -127,5 +127,50 @@ namespace Pos.Loyalty.Fenletec.Properties {
                 return ResourceManager.GetString("ScanOrEnterARedemptionCode", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Banked rewards.
+        /// </summary>
+        public static string BankedRewardsDiscountText {
+            get {
+                return ResourceManager.GetString("BankedRewardsDiscountText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reward card.
+        /// </summary>
+        public static string CardCompletionDiscountText {
+            get {
+                return ResourceManager.GetString("CardCompletionDiscountText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Loyalty summary.
+        /// </summary>
+        public static string Receipt_LoyaltySummary {
+            get {
+                return ResourceManager.GetString("Receipt_LoyaltySummary", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Redemption codes: {0}.
+        /// </summary>
+        public static string Receipt_RedemptionCodes {
+            get {
+                return ResourceManager.GetString("Receipt_RedemptionCodes", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Redemption cannot be processed for an empty order.
+        /// </summary>
+        public static string RedemptionCannotBeProcessedForEmptyOrder {
+            get {
+                return ResourceManager.GetString("RedemptionCannotBeProcessedForEmptyOrder", resourceCulture);
+            }
+        }
     }
 }
