@@ -105,7 +105,7 @@ namespace Pos.Loyalty.Fenletec
             _queueClient = queueClient ?? fenletecClient;
             _requestQueue = requestQueue ?? new FenletecRequestQueue(logger);
             _orderingFunctionHelper = orderingFunctionHelper;
-            _configurationVerifier = new FenletecConfigurationVerifier(_configuration, _queueClient, _requestQueue, logger);
+            _configurationVerifier = new FenletecConfigurationVerifier(_configuration, _fenletecClient, _requestQueue, logger);
             _checkInRequestGenerator = new CheckInRequestGenerator(_posVersionGenerator);
             _storeReceiptDetailsRequestGenerator = new StoreReceiptDetailsRequestGenerator(_posVersionGenerator, () => _clientInterface.Settings);
             _paymentRequestGenerator = new PaymentRequestGenerator(_posVersionGenerator);
@@ -640,14 +640,24 @@ namespace Pos.Loyalty.Fenletec
         /// <summary>
         /// The order's Fenletec key (made once, from the location's short key, with the barcode
         /// that is the key and its GTIN check digit); the configuration is read first when it has
-        /// expired.
+        /// expired. Empty when the configuration can't be read.
         /// </summary>
         private string EnsureOrderHasFenletecKey(Order order)
         {
             var fenletecKey = FenletecHelper.GetOrderAdditionalDataValue<string>(order, FenletecField.FenletecKey);
             if (string.IsNullOrEmpty(fenletecKey))
             {
-                _configurationVerifier.EnsureConfigurationIsCurrent(order);
+                try
+                {
+                    _configurationVerifier.EnsureConfigurationIsCurrent(order);
+                }
+                catch (LoyaltyException exception)
+                {
+                    // Without the location's short key no key is made; the order's requests go
+                    // without one, and the next receipt or close tries again.
+                    _logger?.LogError(exception, $"Fenletec configuration for order {LoyaltyProviderHelper.GetOrderIds(order)} unavailable");
+                    return string.Empty;
+                }
                 fenletecKey = FenletecKeyGenerator.GenerateKey(_configuration.ShortKey, order.Id).ToString();
                 _clientInterface.SetOrderAdditionalData(order.Id, FenletecHelper.GetFieldName(FenletecField.FenletecKey), fenletecKey);
                 _clientInterface.SetOrderAdditionalData(order.Id, FenletecHelper.GetFieldName(FenletecField.Barcode), fenletecKey + Pos.Windows.Utilities.BarcodeHelper.GetGtinCheckDigit(fenletecKey));

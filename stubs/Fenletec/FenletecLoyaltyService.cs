@@ -1,5 +1,6 @@
 // Stand-in for the Fenletec loyalty web service that the Fenletec loyalty plug-in's client (155,
-// FenletecClient) calls: user search, check-in, payment and payment status; and, for the Fenletec
+// FenletecClient) calls: user search, check-in, payment and payment status, the location
+// configuration, redemption codes (validate, redeem, void) and receipt details; and, for the Fenletec
 // client library (183) under the Fenletec2 plug-in (156), the location configuration, program meta,
 // user find, the discount basket (select, lookup) and batch redemptions. A small HTTP server on
 // loopback (HttpListener) that checks the location key and holds its users, rewards, baskets,
@@ -25,6 +26,8 @@ namespace Stubs.Fenletec
         private readonly Dictionary<string, List<JObject>> _rewards = new Dictionary<string, List<JObject>>();
         private readonly Dictionary<string, List<JObject>> _baskets = new Dictionary<string, List<JObject>>();
         private int _nextBasketItemId;
+        private readonly Dictionary<string, JObject> _redemptionCodes = new Dictionary<string, JObject>();
+        private readonly List<JObject> _receipts = new List<JObject>();
         private readonly HttpListener _listener = new HttpListener();
         private readonly string _locationKey;
 
@@ -57,6 +60,24 @@ namespace Stubs.Fenletec
                 ["discount_id"] = discountId, ["discount_type"] = "reward", ["discount_value"] = amount,
                 ["discount_details"] = new JObject { ["name"] = name, ["description"] = name }
             });
+        }
+
+        /// <summary>A redemption code worth this amount off a receipt, which can be redeemed once.</summary>
+        public void AddRedemptionCode(string code, decimal amount)
+        {
+            lock (_users) _redemptionCodes[code] = new JObject { ["amount"] = amount, ["redemption_id"] = null };
+        }
+
+        /// <summary>The id of the code's redemption, null while it is not redeemed.</summary>
+        public string RedemptionOf(string code)
+        {
+            lock (_users) return (string)_redemptionCodes[code]["redemption_id"];
+        }
+
+        /// <summary>The receipt details received (their fields as sent), in the order they came.</summary>
+        public IList<JObject> Receipts
+        {
+            get { lock (_users) return _receipts.ToList(); }
         }
 
         /// <summary>The ids of the rewards the user has not redeemed yet.</summary>
@@ -113,11 +134,19 @@ namespace Stubs.Fenletec
                     status = Error(400, exception.Message, out answer);
                 }
                 var bytes = Encoding.UTF8.GetBytes(answer.ToString());
-                context.Response.StatusCode = status;
-                context.Response.ContentType = "application/json";
-                context.Response.ContentLength64 = bytes.Length;
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                try
+                {
+                    context.Response.StatusCode = status;
+                    context.Response.ContentType = "application/json";
+                    context.Response.ContentLength64 = bytes.Length;
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+                catch (ObjectDisposedException)
+                {
+                    // Mono's listener may have closed the connection of a POST without a body;
+                    // the service goes on serving.
+                }
             }
         }
 
@@ -180,7 +209,44 @@ namespace Stubs.Fenletec
 
             if (request.HttpMethod == "GET" && path.EndsWith("/locations/configuration"))
             {
-                answer = new JObject { ["short_key"] = _locationKey, ["multiple_redemption_on_location"] = true };
+                answer = new JObject { ["short_key"] = 4242, ["print_barcodes"] = 1, ["update_interval"] = 30, ["header"] = "Scan to earn", ["trailer_1"] = "Thank you", ["multiple_redemption_on_location"] = true };
+                return 200;
+            }
+
+            if (request.HttpMethod == "POST" && path.EndsWith("/redemptions/possible"))
+            {
+                if (!_redemptionCodes.TryGetValue((string)body["redemption_code"] ?? string.Empty, out var code) || (string)code["redemption_id"] != null)
+                    return Error(404, "Invalid redemption", out answer);
+                answer = new JObject { ["status"] = "success", ["redemption_amount"] = code["amount"] };
+                return 200;
+            }
+
+            if (request.HttpMethod == "POST" && path.EndsWith("/redemptions"))
+            {
+                if (!_redemptionCodes.TryGetValue((string)body["redemption_code"] ?? string.Empty, out var code) || (string)code["redemption_id"] != null || (bool?)body["process"] != true)
+                    return Error(422, "Invalid redemption", out answer);
+                code["redemption_id"] = "rd-" + (++_nextBasketItemId);
+                answer = new JObject { ["status"] = "success", ["redemption_amount"] = code["amount"], ["redemption_id"] = code["redemption_id"] };
+                return 200;
+            }
+
+            if (request.HttpMethod == "DELETE" && path.EndsWith("/redemptions"))
+            {
+                var code = _redemptionCodes.Values.FirstOrDefault(c => (string)c["redemption_id"] != null && (string)c["redemption_id"] == (string)body["redemption_id"]);
+                if (code == null)
+                    return Error(422, "Redemption not found", out answer);
+                code["redemption_id"] = null;
+                answer = new JObject();
+                return 200;
+            }
+
+            if (request.HttpMethod == "POST" && path.EndsWith("/receipt_details"))
+            {
+                var receipt = new JObject();
+                foreach (string name in request.QueryString)
+                    receipt[name] = request.QueryString[name];
+                _receipts.Add(receipt);
+                answer = new JObject();
                 return 200;
             }
 

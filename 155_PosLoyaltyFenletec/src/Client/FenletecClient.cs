@@ -317,11 +317,12 @@ namespace Pos.Loyalty.Fenletec.Client
                 }
 
                 var result = list.ToArray();
-                // The property list for these two request types is rebuilt on every call and never
+                // The property list for these request types is rebuilt on every call and never
                 // cached, because whether a property is included depends on this object's values:
                 // a property whose JSON attribute ignores nulls is left out when it is null here,
-                // so a cached list would carry one instance's null pattern over to the next.
-                if (requestType != typeof(ValidateRedemptionRequest) && requestType != typeof(CreateRedemptionRequest))
+                // so a cached list would carry one instance's null pattern over to the next (a
+                // receipt's void status after a receipt sent without one).
+                if (requestType != typeof(ValidateRedemptionRequest) && requestType != typeof(CreateRedemptionRequest) && requestType != typeof(StoreReceiptDetailsRequest))
                 {
                     _requestPropertyLookup.GetOrAdd(requestType, result);
                 }
