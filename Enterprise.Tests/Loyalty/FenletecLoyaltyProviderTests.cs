@@ -57,12 +57,14 @@ namespace Enterprise.Tests.Loyalty
             Assert.True(done());
         }
 
-        /// <summary>Closing a guest's order checks the guest in and sends the receipt (both queued); reopening it voids the
-        /// receipt, and closing it again sends the receipt again but no second check-in.</summary>
+        /// <summary>An unknown guest is reported as such; closing a guest's order checks the guest in and sends the receipt
+        /// (both queued); reopening it voids the receipt, and closing it again sends the receipt again but no second check-in.</summary>
         [Fact]
         public void ClosingChecksTheGuestInOnceAndReopeningVoidsTheReceipt()
         {
             _service.AddUser(7, "5551234567", "Ann");
+            Assert.Equal(Pos.Loyalty.Fenletec.Properties.Resources.LoyaltyAccountNotFound, Assert.Throws<Pos.Loyalty.Core.LoyaltyException>(
+                () => _provider.LookupCustomer(_order, Pos.Loyalty.Core.LoyaltyAccountInfo.FromPhoneNumber("5550000000"))).Message);
             Assert.True(_provider.LookupCustomer(_order, Pos.Loyalty.Core.LoyaltyAccountInfo.FromPhoneNumber("5551234567")));
             Assert.Equal("Ann", _provider.GetOrderLabel(_order));
 

@@ -124,7 +124,7 @@ namespace Pos.Loyalty.Fenletec.Client
             {
                 return fenletecRequest.GetResponse<UpdatePaymentResponse>();
             }
-            catch (WebException we) when (Is404WebException(we))
+            catch (FenletecWebException we) when (Is404WebException(we))
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
                 throw new LoyaltyException(Properties.Resources.PaymentNotFound);
@@ -156,16 +156,15 @@ namespace Pos.Loyalty.Fenletec.Client
                 .GetResponse<System.Collections.Generic.List<GetPaymentStatusResponse>>();
         }
 
-        private bool Is404WebException(WebException exception)
+        // FenletecRequest turns the service's error replies into FenletecWebException.
+        private bool Is404WebException(FenletecWebException exception)
         {
-            var response = exception.Response as HttpWebResponse;
-            return response?.StatusCode == HttpStatusCode.NotFound;
+            return exception.HttpCode == (int)HttpStatusCode.NotFound;
         }
 
-        bool Is422WebException(WebException exception)
+        bool Is422WebException(FenletecWebException exception)
         {
-            return exception.Response is HttpWebResponse response &&
-                   response.StatusCode == (HttpStatusCode)422;
+            return exception.HttpCode == 422;
         }
 
         public ProgramMetaInfoResponse GetProgramMetaInfo(LocalRequestInfo info)
@@ -189,7 +188,7 @@ namespace Pos.Loyalty.Fenletec.Client
                      ? fenletecRequest.GetResponse<SingleScanCodeUserInfoResponse>()
                      : fenletecRequest.GetResponse<UserInfoResponse>();
             }
-            catch (WebException we) when (Is404WebException(we))
+            catch (FenletecWebException we) when (Is404WebException(we))
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
                 throw new LoyaltyException(Properties.Resources.LoyaltyAccountNotFound);
@@ -211,7 +210,7 @@ namespace Pos.Loyalty.Fenletec.Client
 
                 return fenletecRequest.GetResponse<UserInfoResponse>();
             }
-            catch (WebException we)
+            catch (FenletecWebException we)
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
                 throw new LoyaltyException(Properties.Resources.Fenletec_CustomerSignupError);
@@ -360,12 +359,12 @@ namespace Pos.Loyalty.Fenletec.Client
                 var fenletecRequest = new FenletecRequest(_posUrl, "redemptions/possible", request, _log, _timeoutSeconds, info);
                 return fenletecRequest.GetResponse<RedemptionResponse>();
             }
-            catch (WebException we) when (Is404WebException(we))
+            catch (FenletecWebException we) when (Is404WebException(we))
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
                 throw new LoyaltyException(Properties.Resources.Fenletec_InvalidRedemption);
             }
-            catch (WebException we) when (Is422WebException(we))
+            catch (FenletecWebException we) when (Is422WebException(we))
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
                 throw new LoyaltyException(GetWebExceptionResponseText(we));
@@ -384,7 +383,7 @@ namespace Pos.Loyalty.Fenletec.Client
 
         public void VoidRedemption(VoidRedemptionRequest request, LocalRequestInfo info)
         {
-            string parseResponse(WebException ex)
+            string parseResponse(FenletecWebException ex)
             {
                 var text = GetWebExceptionResponseText(ex);
                 var errorMessage = text;
@@ -410,7 +409,7 @@ namespace Pos.Loyalty.Fenletec.Client
                 fenletecRequest.SetMethod("DELETE").GetResponse();
             }
 
-            catch (WebException we) when (Is422WebException(we))
+            catch (FenletecWebException we) when (Is422WebException(we))
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
                 throw new LoyaltyException((string)parseResponse(we));
@@ -421,24 +420,10 @@ namespace Pos.Loyalty.Fenletec.Client
             }
         }
 
-        string GetWebExceptionResponseText(WebException e)
+        string GetWebExceptionResponseText(FenletecWebException e)
         {
-            var returnValue = "";
-
-            try
-            {
-                // The body is read as ASCII, so any non-ASCII characters are replaced; a missing
-                // response or any read error gives an empty string.
-                using (var reader = new System.IO.StreamReader((e.Response as HttpWebResponse)?.GetResponseStream(), System.Text.Encoding.ASCII))
-                {
-                    returnValue = reader.ReadToEnd();
-                }
-            }
-            catch (Exception ex)
-            {
-                _log?.LogError("FenletecClient loyalty error: ", ex);
-            }
-            return returnValue;
+            // The exception's message is the reply's body.
+            return e.Message ?? "";
         }
 
         PostPaymentResponse ParsePostPaymentExceptionMessage(string message) {
