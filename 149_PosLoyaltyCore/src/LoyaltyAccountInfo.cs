@@ -20,6 +20,29 @@ namespace Pos.Loyalty.Core
 
         public string QRCodeData { get; private set; }
 
+        /// <summary>
+        /// The value of the property IdentifierType names; empty for card data.
+        /// </summary>
+        public string ApplicableAccountInfo
+        {
+            get
+            {
+                switch (IdentifierType)
+                {
+                    case LoyaltyAccountIdentifierType.AccountNumber:
+                        return AccountNumber;
+                    case LoyaltyAccountIdentifierType.EmailAddress:
+                        return EmailAddress;
+                    case LoyaltyAccountIdentifierType.PhoneNumber:
+                        return PhoneNumber;
+                    case LoyaltyAccountIdentifierType.QRCode:
+                        return QRCodeData;
+                    default:
+                        return "";
+                }
+            }
+        }
+
         public LoyaltyAccountInfo()
         {
         }

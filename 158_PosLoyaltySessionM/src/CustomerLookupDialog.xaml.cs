@@ -1,5 +1,3 @@
-using Pos.Common.Controls;
-using Pos.Common.Extensions;
 using Pos.Hardware.Devices;
 using Pos.Windows;
 using System;

@@ -1,5 +1,4 @@
 using Pos.Common.Mvvm.Base;
-using Pos.Common.Resources;
 using Pos.Windows;
 using Pos.Windows.ViewModels;
 using System.IO.Ports;

@@ -1,4 +1,3 @@
-using Pos.Loyalty.Models;
 
 namespace Pos.Loyalty.SessionM.Models
 {

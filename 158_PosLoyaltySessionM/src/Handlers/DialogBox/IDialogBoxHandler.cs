@@ -6,6 +6,8 @@ using System.Collections.Generic;
 
 namespace Pos.Loyalty.SessionM.Handlers.DialogBox
 {
+  using Discount = Pos.Loyalty.SessionM.Client.Discount;
+
   /// <summary>
   /// User prompts used during loyalty flows.
   /// </summary>

@@ -47,7 +47,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Redeem
                 // customer, the reward list is still shown so offers can be viewed or removed.
                 if ((_orderHelper?.OrderHasNoActiveItems(order) ?? false) && !order.CustomerAssigned)
                 {
-                    _dialogBoxHandler?.Show(Resources.RedemptionCannotBeProcessedForEmptyOrder);
+                    _dialogBoxHandler?.Show(Properties.Resources.RedemptionCannotBeProcessedForEmptyOrder);
                     return;
                 }
 
@@ -65,7 +65,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Redeem
                     try
                     {
                         var info = LoyaltyAccountInfo.FromAccountNumber(order.CustomerAccountNumber);
-                        user = _lookupCustomerToSessionM?.LookupCustomerInternal(info, order);
+                        user = _lookupCustomerToSessionM?.LookupCustomerInternal(info, order, null);
                     }
                     catch(LoyaltyUnreachableException)
                     {
@@ -77,7 +77,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Redeem
 
                     if (user == null)
                     {
-                        _dialogBoxHandler?.Show(Resources.SessionM_LookupUserNotFound);
+                        _dialogBoxHandler?.Show(Properties.Resources.SessionM_LookupUserNotFound);
                         return;
                     }
 
@@ -93,7 +93,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Redeem
                         // for orders with a customer assigned.
                         if (_orderHelper?.OrderHasNoActiveItems(order) ?? false)
                         {
-                            _dialogBoxHandler?.Show(Resources.RedemptionCannotBeProcessedForEmptyOrder);
+                            _dialogBoxHandler?.Show(Properties.Resources.RedemptionCannotBeProcessedForEmptyOrder);
                             return;
                         }
                     }
@@ -122,7 +122,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Redeem
         private string PromptForOfferCode()
         {
             string input;
-            bool result = _orderingFunctionHelper.GetKeyboardText(Resources.ScanOrEnterARedemptionCode, null, 0, true, Resources.ScanOrEnterARedemptionCode, false, out input);
+            bool result = _orderingFunctionHelper.GetKeyboardText(Properties.Resources.ScanOrEnterARedemptionCode, null, 0, true, Properties.Resources.ScanOrEnterARedemptionCode, false, out input);
             // A cancelled prompt and an empty entry both yield null.
             if (!result || string.IsNullOrEmpty(input))
             {

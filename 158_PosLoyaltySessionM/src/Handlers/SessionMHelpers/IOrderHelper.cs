@@ -5,6 +5,8 @@ using System.Collections.Generic;
 
 namespace Pos.Loyalty.SessionM.Handlers.SessionMHelpers
 {
+  using Discount = Pos.Loyalty.SessionM.Client.Discount;
+
   /// <summary>
   /// Reads and changes the loyalty offers and customer held on a POS order.
   /// </summary>

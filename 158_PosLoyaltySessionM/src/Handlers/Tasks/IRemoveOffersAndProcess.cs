@@ -5,6 +5,8 @@ using System.Collections.Generic;
 
 namespace Pos.Loyalty.SessionM.Handlers.Tasks
 {
+  using Discount = Pos.Loyalty.SessionM.Client.Discount;
+
   /// <summary>
   /// Removes offers from an order and releases them with the service.
   /// </summary>

@@ -7,6 +7,8 @@ using System.Runtime.CompilerServices;
 
 namespace Pos.Loyalty.SessionM.Handlers.Tasks
 {
+  using Discount = Pos.Loyalty.SessionM.Client.Discount;
+
   /// <summary>
   /// Checks offers with the service before they are put on an order.
   /// </summary>

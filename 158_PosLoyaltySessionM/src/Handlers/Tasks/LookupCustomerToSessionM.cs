@@ -54,7 +54,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Tasks
             {
                 response = _sessionMWindowController?.PerformWaitAction(() => {
                     return this._sessionMClient.LookupUser(userLookupInfo.EmailAddress, userLookupInfo.PhoneNumber, userLookupInfo.AccountNumber, transaction, this._orderHelper?.GetLocalInfo(order));
-                }, Resources.ContactingLoyaltyProvider);
+                }, Properties.Resources.ContactingLoyaltyProvider);
             }
             else
             {

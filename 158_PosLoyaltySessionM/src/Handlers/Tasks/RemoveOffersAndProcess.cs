@@ -13,6 +13,8 @@ using Pos.State.Ordering;
 
 namespace Pos.Loyalty.SessionM.Handlers.Tasks
 {
+    using Discount = Pos.Loyalty.SessionM.Client.Discount;
+
     /// <summary>
     /// Releases loyalty offers with the service and removes them from the order once the service
     /// accepts.
@@ -66,7 +68,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Tasks
         public void SoftRemoveOfferFromOrder(Order order, Discount offer)
         {           
             if (offer == null) return;
-            var sessionMDiscounts = order.GetActiveDiscounts().Where(discount => discount.Source == DiscountSource.SessionMOffer).ToList();
+            var sessionMDiscounts = order.GetActiveDiscounts().Where(discount => discount.Source == DiscountSource.External).ToList();
                          
             if (sessionMDiscounts?.Count == 0) return;
 

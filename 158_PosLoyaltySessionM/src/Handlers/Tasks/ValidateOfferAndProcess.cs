@@ -75,7 +75,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Tasks
             {
                 if (_orderHelper?.OrderHasNoActiveItems(order) == true)
                 {
-                    _dialogBoxHandler?.Show(Resources.RedemptionCannotBeProcessedForEmptyOrder);
+                    _dialogBoxHandler?.Show(Properties.Resources.RedemptionCannotBeProcessedForEmptyOrder);
                     return false;
                 }
             }
@@ -122,7 +122,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Tasks
             {
                 if(showErrorMessage)
                 {
-                    _dialogBoxHandler?.Show(Resources.SessionM_OfferWithoutNameCannotBeApplied);
+                    _dialogBoxHandler?.Show(Properties.Resources.SessionM_OfferWithoutNameCannotBeApplied);
                 }
                
                 return false;
@@ -229,7 +229,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Tasks
                     }
                     catch (Exception ex)
                     {
-                        _dialogBoxHandler?.Show(offer.display_name + " " + Resources.SessionM_OfferCannotBeApplied);
+                        _dialogBoxHandler?.Show(offer.display_name + " " + Properties.Resources.SessionM_OfferCannotBeApplied);
                         // On any other lock error the offer is shown as not applied but is still
                         // put back on the order.
                         _orderHelper?.AddOrUpdateOfferToOrder(order, offer);

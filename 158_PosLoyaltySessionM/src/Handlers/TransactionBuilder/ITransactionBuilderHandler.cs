@@ -3,6 +3,8 @@ using Pos.State;
 
 namespace Pos.Loyalty.SessionM.Handlers.TransactionBuilder
 {
+  using Discount = Pos.Loyalty.SessionM.Client.Discount;
+
   /// <summary>
   /// Converts a POS order into a loyalty Transaction.
   /// </summary>

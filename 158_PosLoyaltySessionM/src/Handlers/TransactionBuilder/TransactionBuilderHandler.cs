@@ -1,5 +1,4 @@
 using Pos.State;
-using Pos.State.Extensions;
 using Pos.State.Ordering;
 using Pos.Loyalty.SessionM.Client;
 using System;
@@ -10,6 +9,8 @@ using Pos.Ordering;
 
 namespace Pos.Loyalty.SessionM.Handlers.TransactionBuilder
 {
+    using Discount = Pos.Loyalty.SessionM.Client.Discount;
+
     /// <summary>
     /// Builds the transaction payload sent to the loyalty service from an order's active items,
     /// modifiers and payments.

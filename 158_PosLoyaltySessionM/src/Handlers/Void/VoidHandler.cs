@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Microsoft.Extensions.Logging;
-using Pos.Loyalty.Providers.Contracts;
 using Pos.Loyalty.SessionM.Handlers.Exceptions;
 using Pos.Loyalty.SessionM.Handlers.SessionMHelpers;
 using Pos.Loyalty.SessionM.Handlers.Tasks;
