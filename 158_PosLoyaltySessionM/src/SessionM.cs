@@ -148,9 +148,9 @@ namespace Pos.Loyalty.SessionM
             try
             {
                 _transactionBuilderHandler = new TransactionBuilderHandler();
+                _orderHelper = new OrderHelper(_logger, _clientInterface, _offlineDiscountId, _defaultDiscountId);
                 _exceptionHandler = new ExceptionHandler(_logger, _clientInterface, _offlineDiscountMessage, _offlineDiscountId, _orderHelper);
                 _sessionMWindowController = new SessionMWindowController();
-                _orderHelper = new OrderHelper(_logger, _clientInterface, _offlineDiscountId, _defaultDiscountId);
                 _dialogBoxHandler = new DialogBoxHandler(_orderHelper, _orderingFunctionHelper, _ownerWindow);
                 _webResponseHandler = new WebResponseHandler(_logger, _dialogBoxHandler);
                 _removeOffersAndProcess = new RemoveOffersAndProcess(_logger, _clientInterface, _exceptionHandler, _sessionMClient,_sessionMWindowController,_orderHelper);
