@@ -42,7 +42,7 @@ namespace Pos.Loyalty.FENVIVIA
             // This only warns; the dialog still opens and the burn buttons stay usable.
             if (_viewModel.PointBalance == 0)
             {
-                PosClientMessageBox.Show(Resources.NoRewards);
+                PosClientMessageBox.Show(Properties.Resources.NoRewards);
             }
         }
 
@@ -73,7 +73,7 @@ namespace Pos.Loyalty.FENVIVIA
 
             if (!isSuccess)
             {
-                PosClientMessageBox.Show(Resources.InvalidAmount);
+                PosClientMessageBox.Show(Properties.Resources.InvalidAmount);
             }
         }
 
@@ -99,7 +99,7 @@ namespace Pos.Loyalty.FENVIVIA
             // BurnPoints rejects amounts above the balance or below zero; the earlier burn stays
             // reverted.
             if (!isSuccess)
-                PosClientMessageBox.Show(Resources.InvalidAmount);
+                PosClientMessageBox.Show(Properties.Resources.InvalidAmount);
         }
 
         private void OnViewSummaryClick(object sender, RoutedEventArgs e)

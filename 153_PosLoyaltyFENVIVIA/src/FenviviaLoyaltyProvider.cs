@@ -210,22 +210,22 @@ namespace Pos.Loyalty.FENVIVIA
                 order.GetAdditionalDataValue(GetFieldName(FenviviaField.BalanceData.ToString()))
                     .XmlDeserializeFromString<FenviviaBalancePromotionDataResponse>();
             printJob.AddNewLine();
-            printJob.AddCenteredLine(Resources.MyRewards);
+            printJob.AddCenteredLine(Properties.Resources.MyRewards);
             printJob.AddNewLine();
-            printJob.AddLine($@"{Resources.ReceiptTitle} {order.GetAdditionalDataValue(GetFieldName(FenviviaField.CustomerTitle.ToString()))}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptPointsBalance, $@"{balanceData.PointsBalance}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptPointsRedeemed, $@"{balanceData.PointsRedeemed}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptPointsEarned,
+            printJob.AddLine($@"{Properties.Resources.ReceiptTitle} {order.GetAdditionalDataValue(GetFieldName(FenviviaField.CustomerTitle.ToString()))}");
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptPointsBalance, $@"{balanceData.PointsBalance}");
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptPointsRedeemed, $@"{balanceData.PointsRedeemed}");
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptPointsEarned,
                 $@"{balanceData.PointsEarned}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptDrinkRefillCredits, $@"{balanceData.DrinkCredits}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptShowerCredits, $@"{balanceData.ShowerCredits}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptTirePassCredits, $@"{balanceData.TirePassCredits}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptLoyaltyStatus, $@"{balanceData.LoyaltyStatus ?? ""}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptGalsToGold,
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptDrinkRefillCredits, $@"{balanceData.DrinkCredits}");
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptShowerCredits, $@"{balanceData.ShowerCredits}");
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptTirePassCredits, $@"{balanceData.TirePassCredits}");
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptLoyaltyStatus, $@"{balanceData.LoyaltyStatus ?? ""}");
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptGalsToGold,
                 $@"{balanceData.GalsToGold}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptGalsToPlatinum,
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptGalsToPlatinum,
                 $@"{balanceData.GalsToPlatinum}");
-            printJob.AddLeftAndRightLine(Resources.ReceiptGalsToDiamond,
+            printJob.AddLeftAndRightLine(Properties.Resources.ReceiptGalsToDiamond,
                 $@"{balanceData.GalsToDiamond}");
             printJob.AddNewLine();
 
@@ -248,7 +248,7 @@ namespace Pos.Loyalty.FENVIVIA
                 }
                 if (IsFenviviaCustomerAssigned(order))
                 {
-                    ShowMessageDialog(Resources.CustomerAlreadyAssigned);
+                    ShowMessageDialog(Properties.Resources.CustomerAlreadyAssigned);
                     return false;
                 }
 
@@ -282,7 +282,7 @@ namespace Pos.Loyalty.FENVIVIA
 
                 if (IsFenviviaCustomerAssigned(order))
                 {
-                    ShowMessageDialog(Resources.CustomerAlreadyAssigned);
+                    ShowMessageDialog(Properties.Resources.CustomerAlreadyAssigned);
                     return false;
                 }
 
@@ -391,7 +391,7 @@ namespace Pos.Loyalty.FENVIVIA
             {
                 if (IsFenviviaCustomerAssigned(order))
                 {
-                    ShowMessageDialog(Resources.CustomerAlreadyAssigned);
+                    ShowMessageDialog(Properties.Resources.CustomerAlreadyAssigned);
                     return false;
                 }
 
@@ -418,13 +418,13 @@ namespace Pos.Loyalty.FENVIVIA
 
                 if (order.IsEmpty())
                 {
-                    ShowMessageDialog(Resources.RedemptionCannotBeProcessedForEmptyOrder);
+                    ShowMessageDialog(Properties.Resources.RedemptionCannotBeProcessedForEmptyOrder);
                     return;
                 }
 
                 if (!order.CustomerAssigned)
                 {
-                    ShowMessageDialog(Resources.RedemptionCannotBeProcessedForUnassignedCustomer);
+                    ShowMessageDialog(Properties.Resources.RedemptionCannotBeProcessedForUnassignedCustomer);
                     return;
                 }
 
@@ -624,7 +624,7 @@ namespace Pos.Loyalty.FENVIVIA
         protected virtual void AssignCustomerToOrderInternal(Order order, string accountNumber, string maskedAccountNumber)
         {
             ClientInterface.AssignCustomer(order.Id, accountNumber, maskedAccountNumber,
-                CustomerIdentificationMethod.LoyaltyCard);
+                CustomerIdentificationMethod.LoyaltyId);
         }
 
         /// <summary>
@@ -659,7 +659,7 @@ namespace Pos.Loyalty.FENVIVIA
                 // redemption prompt are skipped.
                 if (order.IsEmpty())
                 {
-                    ShowMessageDialog(Resources.RedemptionCannotBeProcessedForEmptyOrder);
+                    ShowMessageDialog(Properties.Resources.RedemptionCannotBeProcessedForEmptyOrder);
                     return AssignCustomerToOrder(order, accountInfo.AccountNumber, customerName);
                 }
 
@@ -712,8 +712,8 @@ namespace Pos.Loyalty.FENVIVIA
                 // A different message is shown depending on whether this is the first points
                 // discount on the order or an addition to earlier ones.
                 ShowMessageDialog(orderPointsDiscountAmount == decimal.Zero ?
-                    string.Format(Resources.CustomerRedemptionReached, redeemAmount.ToString("C")) :
-                    string.Format(Resources.CustomerMaxRedemptionReached, redeemAmount.ToString("C")));
+                    string.Format(Properties.Resources.CustomerRedemptionReached, redeemAmount.ToString("C")) :
+                    string.Format(Properties.Resources.CustomerMaxRedemptionReached, redeemAmount.ToString("C")));
             }
 
             ApplyDiscount(order, redeemAmount);
@@ -866,8 +866,8 @@ namespace Pos.Loyalty.FENVIVIA
         private void HandleUnsuccessfulResponse(FenviviaResponseStatus responseStatus)
         {
             var errorMessage = responseStatus == FenviviaResponseStatus.InvalidCard
-                ? Resources.InvalidCard
-                : Resources.ErrorContactingLoyaltyService;
+                ? Properties.Resources.InvalidCard
+                : Properties.Resources.ErrorContactingLoyaltyService;
             if (responseStatus != FenviviaResponseStatus.Success) Logger?.LogInformation($@"FENVIVIA {nameof(HandleUnsuccessfulResponse)} method returned unsuccessful status {responseStatus}");
             if (errorMessage != null)
             {
@@ -1016,18 +1016,18 @@ namespace Pos.Loyalty.FENVIVIA
         /// </summary>
         private void HandleFenviviaException(System.Exception exception)
         {
-            string message = Resources.UnexpectedLoyaltyError;
+            string message = Properties.Resources.UnexpectedLoyaltyError;
             if (exception is FenviviaCustomerAssignOfflineException)
             {
-                message = Resources.AssignCustomerOfflineError;
+                message = Properties.Resources.AssignCustomerOfflineError;
             }
             else if (exception is FenviviaRedeemRewardsOfflineException)
             {
-                message = Resources.RedeemRewardsOfflineError;
+                message = Properties.Resources.RedeemRewardsOfflineError;
             }
             else if (exception is FenviviaOfflineException)
             {
-                message = Resources.RequestFailedOffline;
+                message = Properties.Resources.RequestFailedOffline;
             }
             else if (exception is EndpointNotFoundException endpointNotFoundException)
             {
@@ -1036,11 +1036,11 @@ namespace Pos.Loyalty.FENVIVIA
                     if (webException.Status == WebExceptionStatus.NameResolutionFailure ||
                         webException.Status == WebExceptionStatus.ProtocolError)
                     {
-                        message = Resources.NotConnectedToFENVIVIA;
+                        message = Properties.Resources.NotConnectedToFENVIVIA;
                     }
                     else if (webException.Status == WebExceptionStatus.ConnectFailure)
                     {
-                        message = Resources.NotConnectedToFENVIVIA;
+                        message = Properties.Resources.NotConnectedToFENVIVIA;
                         LogInfo("Register cannot connect to FENVIVIA due to possible vpn issues");
                     }
 

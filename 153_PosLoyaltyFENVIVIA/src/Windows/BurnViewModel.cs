@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Payment.Common;
 using Pos.Common.Mvvm.Base;
-using Pos.Loyalty.Core.Model;
+using Pos.Loyalty.Core.Models;
 using Pos.Loyalty.Core.Tasks;
 using Pos.Loyalty.FENVIVIA.Properties;
 using Pos.Loyalty.FENVIVIA.Response;
@@ -149,15 +149,15 @@ namespace Pos.Loyalty.FENVIVIA.Windows
             var receiptSummaryData = new List<string>
             {
                 DateTime.Now.ToString(),
-                Resources.ReceiptTitle + " " + CustomerName,
-                $"{Resources.ReceiptPointsBalance} {Points}",
-                $"{Resources.ReceiptDrinkRefillCredits} {AllPoints.DrinkCredits}",
-                $"{Resources.ReceiptShowerCredits} {AllPoints.ShowerCredits}",
-                $"{Resources.ReceiptTirePassCredits} {AllPoints.TirePassCredits}",
-                Resources.ReceiptLoyaltyStatus + " " + AllPoints.LoyaltyStatus,
-                $"{Resources.ReceiptGalsToGold} {AllPoints.GalsToGold}",
-                $"{Resources.ReceiptGalsToPlatinum} {AllPoints.GalsToPlatinum}",
-                $"{Resources.ReceiptGalsToDiamond} {AllPoints.GalsToDiamond}"
+                Properties.Resources.ReceiptTitle + " " + CustomerName,
+                $"{Properties.Resources.ReceiptPointsBalance} {Points}",
+                $"{Properties.Resources.ReceiptDrinkRefillCredits} {AllPoints.DrinkCredits}",
+                $"{Properties.Resources.ReceiptShowerCredits} {AllPoints.ShowerCredits}",
+                $"{Properties.Resources.ReceiptTirePassCredits} {AllPoints.TirePassCredits}",
+                Properties.Resources.ReceiptLoyaltyStatus + " " + AllPoints.LoyaltyStatus,
+                $"{Properties.Resources.ReceiptGalsToGold} {AllPoints.GalsToGold}",
+                $"{Properties.Resources.ReceiptGalsToPlatinum} {AllPoints.GalsToPlatinum}",
+                $"{Properties.Resources.ReceiptGalsToDiamond} {AllPoints.GalsToDiamond}"
             };
             return receiptSummaryData;
         }

@@ -20,5 +20,6 @@ namespace Pos.State.Ordering
         System = 12,
         Quantity,
         Function,
+        ZalnenorPortal,
     }
 }

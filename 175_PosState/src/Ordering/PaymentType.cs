@@ -20,6 +20,8 @@ namespace Pos.State.Ordering
         StoreValue = 11,
         MoneyTransfer = 12,
         Voucher = 13,
-        Prepaid = 14
+        Prepaid = 14,
+        StoreCoupon,
+        PayPal
     }
 }
