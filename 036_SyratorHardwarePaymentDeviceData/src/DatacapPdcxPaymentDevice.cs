@@ -22,8 +22,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
 
         private readonly DatacapPdcxPaymentDeviceHardwareClient _client;
         /// <summary>
-        /// This field is never assigned in the code shown, so every request sends its default
-        /// value, 0, as ComPort.
+        /// Set by Initialize from the settings; 0 when no port is configured.
         /// </summary>
         private byte _comPort;
         private string _merchantId;
@@ -64,6 +63,8 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
         /// </summary>
         public override IPaymentDeviceManager Manager => null;
 
+        public override IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes => new[] { PaymentDevicePaymentType.Credit, PaymentDevicePaymentType.Debit, PaymentDevicePaymentType.Gift };
+
         /// <summary>
         /// Starts a new invoice by advancing InvoiceNumber. ProcessResponse walks the counter back
         /// when a request times out.
@@ -75,6 +76,19 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             // the invoice to be unique.
             InvoiceNumber.Value++;
             return new PaymentDeviceResult(Payment.Common.PaymentDeviceResultCode.Success, null, null);
+        }
+
+        public override PaymentDeviceResult Adjust(IDictionary<string, object> propertyBag)
+        {
+            var parameters = UnpackParameters(propertyBag, Payment.Common.PaymentDeviceField.AcquirerReferenceData, Payment.Common.PaymentDeviceField.AuthorizationCode, Payment.Common.PaymentDeviceField.Invoice, Payment.Common.PaymentDeviceField.PaymentType, Payment.Common.PaymentDeviceField.RecordNumber, Payment.Common.PaymentDeviceField.ReferenceNumber, Payment.Common.PaymentDeviceField.TipAmount, Payment.Common.PaymentDeviceField.TransactionAmount);
+            var requestDocument = CreateAdjustRequest(parameters.AcquirerReferenceData, parameters.AuthorizationCode, parameters.Invoice, parameters.PaymentType, null, parameters.RecordNumber, parameters.ReferenceNumber, parameters.TipAmount, parameters.TransactionAmount);
+            var responseDocument = _client.SendRequest(requestDocument);
+            var result = ProcessResponse(responseDocument, Result.Approved);
+            if (result.ResultCode == Payment.Common.PaymentDeviceResultCode.Success)
+            {
+                ProcessAdjustResponse(responseDocument, result);
+            }
+            return result;
         }
 
         public override PaymentDeviceResult Cancel(IDictionary<string, object> propertyBag)
@@ -90,6 +104,15 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             throw new NotSupportedException();
         }
 
+        public override PaymentDeviceResult CloseBatch(IDictionary<string, object> propertyBag)
+        {
+            // The totals are the ones SummarizeBatch returned, sent back unchanged.
+            var parameters = UnpackParameters(propertyBag, Payment.Common.PaymentDeviceField.BatchNumber, Payment.Common.PaymentDeviceField.CreditRefundAmount, Payment.Common.PaymentDeviceField.CreditRefundCount, Payment.Common.PaymentDeviceField.CreditSaleAmount, Payment.Common.PaymentDeviceField.CreditSaleCount, Payment.Common.PaymentDeviceField.DebitRefundAmount, Payment.Common.PaymentDeviceField.DebitRefundCount, Payment.Common.PaymentDeviceField.DebitSaleAmount, Payment.Common.PaymentDeviceField.DebitSaleCount, Payment.Common.PaymentDeviceField.TransactionAmount, Payment.Common.PaymentDeviceField.TransactionCount);
+            var requestDocument = CreateCloseBatchRequest(parameters.BatchNumber, parameters.CreditRefundAmount, parameters.CreditRefundCount, parameters.CreditSaleAmount, parameters.CreditSaleCount, parameters.DebitRefundAmount, parameters.DebitRefundCount, parameters.DebitSaleAmount, parameters.DebitSaleCount, parameters.TransactionAmount, parameters.TransactionCount);
+            var responseDocument = _client.SendRequest(requestDocument);
+            return ProcessResponse(responseDocument, Result.Success);
+        }
+
         public override PaymentDeviceResult GetCustomerEmailAddress(IDictionary<string, object> propertyBag)
         {
             throw new NotSupportedException();
@@ -98,6 +121,25 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
         public override PaymentDeviceResult GetCustomerPhoneNumber(IDictionary<string, object> propertyBag)
         {
             throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Takes the settings DatacapPdcxPaymentDeviceClient packs, points the control at the host
+        /// list and then initializes the secure pad.
+        /// </summary>
+        public override PaymentDeviceResult Initialize(IDictionary<string, object> propertyBag)
+        {
+            var packager = new PaymentDevicePackager(propertyBag);
+            _comPort = packager.Unpack<byte?>(Payment.Common.PaymentDeviceField.ComPort).GetValueOrDefault();
+            var hostname = packager.Unpack<string>(Payment.Common.PaymentDeviceField.HostList);
+            _merchantId = packager.Unpack<string>(Payment.Common.PaymentDeviceField.MerchantId);
+            _terminalId = packager.Unpack<string>(Payment.Common.PaymentDeviceField.TerminalId);
+            var result = ProcessResponse(_client.Initialize(hostname), Result.Success);
+            if (result.ResultCode != Payment.Common.PaymentDeviceResultCode.Success)
+            {
+                return result;
+            }
+            return ProcessResponse(_client.SendRequest(CreateInitializeRequest()), Result.Success);
         }
 
         public override PaymentDeviceResult Refund(IDictionary<string, object> propertyBag)
@@ -118,6 +160,19 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
         public override PaymentDeviceResult Register(IDictionary<string, object> propertyBag)
         {
             return new PaymentDeviceResult(Payment.Common.PaymentDeviceResultCode.Success, null, null);
+        }
+
+        public override PaymentDeviceResult Sale(IDictionary<string, object> propertyBag)
+        {
+            var parameters = UnpackParameters(propertyBag, Payment.Common.PaymentDeviceField.AccountNumber, Payment.Common.PaymentDeviceField.PaymentType, Payment.Common.PaymentDeviceField.TransactionAmount);
+            var requestDocument = CreateSaleRequest(parameters.AccountNumber, parameters.PaymentType, parameters.TransactionAmount);
+            var responseDocument = _client.SendRequest(requestDocument);
+            var result = ProcessResponse(responseDocument, Result.Approved);
+            if (result.ResultCode == Payment.Common.PaymentDeviceResultCode.Success)
+            {
+                ProcessSaleResponse(responseDocument, result);
+            }
+            return result;
         }
 
         public override PaymentDeviceResult SummarizeBatch(IDictionary<string, object> propertyBag)
@@ -143,6 +198,19 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             return new PaymentDeviceResult(Payment.Common.PaymentDeviceResultCode.Success, null, null);
         }
 
+        public override PaymentDeviceResult Void(IDictionary<string, object> propertyBag)
+        {
+            var parameters = UnpackParameters(propertyBag, Payment.Common.PaymentDeviceField.AccountNumber, Payment.Common.PaymentDeviceField.AcquirerReferenceData, Payment.Common.PaymentDeviceField.AuthorizationCode, Payment.Common.PaymentDeviceField.Invoice, Payment.Common.PaymentDeviceField.IsRefund, Payment.Common.PaymentDeviceField.PaymentType, Payment.Common.PaymentDeviceField.RecordNumber, Payment.Common.PaymentDeviceField.ReferenceNumber, Payment.Common.PaymentDeviceField.TransactionAmount);
+            var requestDocument = CreateVoidRequest(parameters.AccountNumber, parameters.AcquirerReferenceData, parameters.AuthorizationCode, parameters.Invoice, parameters.IsRefund, parameters.PaymentType, null, parameters.RecordNumber, parameters.ReferenceNumber, parameters.TransactionAmount);
+            var responseDocument = _client.SendRequest(requestDocument);
+            var result = ProcessResponse(responseDocument, Result.Approved);
+            if (result.ResultCode == Payment.Common.PaymentDeviceResultCode.Success)
+            {
+                ProcessVoidResponse(responseDocument, result);
+            }
+            return result;
+        }
+
         private XDocument CreateAdjustRequest(string acquirerReferenceData, string authorizationCode, string invoice, PaymentDevicePaymentType paymentType, string processData, string recordNumber, string referenceNumber, decimal tipAmount, decimal transactionAmount)
         {
             var elements = new NameValuePairs();
@@ -158,7 +226,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             elements.Add(AccountNumberValue, SecureDeviceValue);
             // Adjust and void send back the RecordNo from the earlier reply. Prepaid requests
             // carry none, so both the record number and Frequency are left out for them.
-            if (paymentType != PaymentDevicePaymentType.PrePaid)
+            if (paymentType != PaymentDevicePaymentType.Gift)
             {
                 elements.Add("Frequency", FrequencyValue);
                 elements.Add("RecordNo", recordNumber);
@@ -185,7 +253,6 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
 
         /// <summary>
         /// Each amount is formatted with two decimals, and counts are written as plain integers.
-        /// Nothing shown here calls this method.
         /// </summary>
         private XDocument CreateCloseBatchRequest(uint batchNumber, decimal creditRefundAmount, uint creditRefundCount, decimal creditSaleAmount, uint creditSaleCount, decimal debitRefundAmount, uint debitRefundCount, decimal debitSaleAmount, uint debitSaleCount, decimal transactionAmount, ulong transactionCount)
         {
@@ -216,8 +283,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
         }
 
         /// <summary>
-        /// Builds the SecureDeviceInit setup request for the pad type on _comPort. Nothing shown
-        /// here calls this method.
+        /// Builds the SecureDeviceInit setup request for the pad type on _comPort.
         /// </summary>
         private XDocument CreateInitializeRequest()
         {
@@ -247,7 +313,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             elements.Add(AccountNumberValue, SecureDeviceValue);
             // RecordNo is sent as the literal request word, not as a stored token, so the reply's
             // RecordNo can be saved for a later void or adjust.
-            if (paymentType != PaymentDevicePaymentType.PrePaid)
+            if (paymentType != PaymentDevicePaymentType.Gift)
             {
                 elements.Add("Frequency", FrequencyValue);
                 elements.Add("RecordNo", RecordNumberValue);
@@ -327,7 +393,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             elements.Add(AccountNumberValue, SecureDeviceValue);
             // The prepaid requests leave out Frequency, PartialAuth and RecordNo. Only the credit
             // and debit paths ask for partial authorization and a record number token.
-            if (paymentType != PaymentDevicePaymentType.PrePaid)
+            if (paymentType != PaymentDevicePaymentType.Gift)
             {
                 elements.Add("Frequency", FrequencyValue);
                 elements.Add("PartialAuth", PartialAuthorizationValue);
@@ -336,7 +402,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
 
             // Only prepaid sales send the caller's account number. Credit and debit fall back to
             // the SecureDevice placeholder in WriteAccount, and the reader supplies the card.
-            var effectiveAccountNumber = paymentType == PaymentDevicePaymentType.PrePaid ? accountNumber : null;
+            var effectiveAccountNumber = paymentType == PaymentDevicePaymentType.Gift ? accountNumber : null;
             var transactionCode = GetSaleTransactionCode(paymentType);
             var transactionType = GetTransactionTypeByPaymentDevicePaymentType(paymentType);
             var requestDocument = CreateRequest(
@@ -376,7 +442,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             elements.Add("MerchantID", _merchantId);
             elements.Add("RefNo", referenceNumber);
             elements.Add(AccountNumberValue, SecureDeviceValue);
-            if (paymentType != PaymentDevicePaymentType.PrePaid)
+            if (paymentType != PaymentDevicePaymentType.Gift)
             {
                 elements.Add("Frequency", FrequencyValue);
                 elements.Add("RecordNo", recordNumber);
@@ -384,7 +450,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
 
             // This follows the same rule as the sale request: prepaid sends the real account
             // number, and everything else sends the SecureDevice placeholder.
-            var effectiveAccountNumber = paymentType == PaymentDevicePaymentType.PrePaid ? accountNumber : null;
+            var effectiveAccountNumber = paymentType == PaymentDevicePaymentType.Gift ? accountNumber : null;
             var transactionCode = GetVoidTransactionCode(paymentType, isRefund);
             var transactionType = GetTransactionTypeByPaymentDevicePaymentType(paymentType);
             var requestDocument = CreateRequest(
@@ -446,7 +512,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
         /// </summary>
         private string GetSaleTransactionCode(PaymentDevicePaymentType paymentType)
         {
-            return paymentType == PaymentDevicePaymentType.PrePaid ? TransactionCode.NoNSFSale : TransactionCode.Sale;
+            return paymentType == PaymentDevicePaymentType.Gift ? TransactionCode.NoNSFSale : TransactionCode.Sale;
         }
 
         /// <summary>
@@ -464,7 +530,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
                 case PaymentDevicePaymentType.Debit:
                     transactionType = TransactionType.Debit;
                     break;
-                case PaymentDevicePaymentType.PrePaid:
+                case PaymentDevicePaymentType.Gift:
                     transactionType = TransactionType.PrePaid;
                     break;
             }
@@ -478,7 +544,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
         private string GetVoidTransactionCode(PaymentDevicePaymentType paymentType, bool isRefund)
         {
             string transactionCode;
-            if (paymentType == PaymentDevicePaymentType.PrePaid)
+            if (paymentType == PaymentDevicePaymentType.Gift)
             {
                 transactionCode = isRefund ? TransactionCode.VoidReturn : TransactionCode.VoidSale;
             }

@@ -120,9 +120,9 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             Enum.TryParse<PaymentDevicePaymentType>(value6, out result);
             // AccountNumber and ExpirationDate are not sent to the device here. They are copied
             // from the request into the returned fields further down.
-            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AcqRefData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.InvoiceNumber, value5).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.DatacapRecord, value8).Pack(PaymentDeviceField.TransactionID, value9)
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AcquirerReferenceData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.Invoice, value5).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.RecordNumber, value8).Pack(PaymentDeviceField.ReferenceNumber, value9)
                 .Pack(PaymentDeviceField.TipAmount, request.TipAmount)
-                .Pack(PaymentDeviceField.AmountOriginalDemanded, request.Amount)
+                .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .PropertyBag;
             IPaymentDevice paymentDevice = request.PaymentDevice;
             PaymentDeviceResult paymentDeviceResult = paymentDevice.Adjust(inputData);
@@ -131,15 +131,16 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
                 return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceAdjustResult(i, j, null), true);
             }
             PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
-            value2 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcqRefData);
-            decimal num = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountAuthorized);
+            value2 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcquirerReferenceData);
+            decimal num = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
             value3 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
-            decimal num2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
+            decimal num2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
             CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
             value5 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
-            value7 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.CustomerReceiptText);
-            value8 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.DatacapRecord);
-            value9 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.TransactionID);
+            // The PDCX reply carries no receipt text, so the one stored with the payment is kept.
+            value7 = paymentDeviceResult.ResultData.TryGetValue(PaymentDeviceField.CustomerReceiptText.ToString(), out var receiptText) ? (string)receiptText : value7;
+            value8 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.RecordNumber);
+            value9 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ReferenceNumber);
             decimal num3 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.TipAmount);
             // The device reports the total authorized including tip, so the base is recovered by
             // subtraction. For example, 30.00 authorized with a 5.00 tip gives 25.00.
@@ -189,7 +190,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             {
                 return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceBeginSessionResult(i, j), true);
             }
-            return new PaymentDeviceBeginSessionResult(paymentDeviceResult.ResultCode, null);
+            return new PaymentDeviceBeginSessionResult(paymentDeviceResult.ResultCode, (string)null);
         }
 
         public override PaymentDeviceCancelResult Cancel(PaymentDeviceCancelRequest request)
@@ -204,7 +205,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             {
                 return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceCancelResult(i, j), true);
             }
-            return new PaymentDeviceCancelResult(paymentDeviceResult.ResultCode, null);
+            return new PaymentDeviceCancelResult(paymentDeviceResult.ResultCode, (string)null);
         }
 
         public override PaymentDeviceCloseBatchResult CloseBatch(PaymentDeviceCloseBatchRequest request)
@@ -224,13 +225,13 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             uint value9 = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.DebitRefundCount);
             decimal value10 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountOriginalDemanded);
             ulong value11 = this.GetValue<ulong>(request.AdditionalData, PaymentDeviceField.NumberOfTransactionsInBatch);
-            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.BatchNumber, value).Pack(PaymentDeviceField.DebitNetBatchTotal, value2).Pack(PaymentDeviceField.CreditSaleCount, value3).Pack(PaymentDeviceField.CreditSaleAmount, value4).Pack(PaymentDeviceField.CreditRefundCount, value5).Pack(PaymentDeviceField.CreditRefundAmount, value6).Pack(PaymentDeviceField.DebitSaleCount, value7).Pack(PaymentDeviceField.DebitSaleAmount, value8).Pack(PaymentDeviceField.DebitRefundCount, value9).Pack(PaymentDeviceField.AmountOriginalDemanded, value10)
-                .Pack(PaymentDeviceField.NumberOfTransactionsInBatch, value11)
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.BatchNumber, value).Pack(PaymentDeviceField.DebitRefundAmount, value2).Pack(PaymentDeviceField.CreditSaleCount, value3).Pack(PaymentDeviceField.CreditSaleAmount, value4).Pack(PaymentDeviceField.CreditRefundCount, value5).Pack(PaymentDeviceField.CreditRefundAmount, value6).Pack(PaymentDeviceField.DebitSaleCount, value7).Pack(PaymentDeviceField.DebitSaleAmount, value8).Pack(PaymentDeviceField.DebitRefundCount, value9).Pack(PaymentDeviceField.TransactionAmount, value10)
+                .Pack(PaymentDeviceField.TransactionCount, value11)
                 .PropertyBag;
             // There is no separate failure branch here. The device's result code is returned as
             // is, with no message.
             PaymentDeviceResult result = request.PaymentDevice.CloseBatch(inputData);
-            return new PaymentDeviceCloseBatchResult(result.ResultCode, null);
+            return new PaymentDeviceCloseBatchResult(result.ResultCode, (string)null);
         }
 
         public override PaymentDeviceGetCustomerEmailAddressResult GetCustomerEmailAddress(PaymentDeviceGetCustomerEmailAddressRequest request)
@@ -265,7 +266,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             {
                 return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceInitializeResult(i, j), true);
             }
-            return new PaymentDeviceInitializeResult(paymentDeviceResult.ResultCode, null);
+            return new PaymentDeviceInitializeResult(paymentDeviceResult.ResultCode, (string)null);
         }
 
         public override PaymentDeviceManageResult Manage(PaymentDeviceManageRequest request)
@@ -284,7 +285,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             PaymentDevicePaymentType paymentDevicePaymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(paymentType);
             // Only the payment type and amount are sent. The card details come from the device's
             // answer.
-            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.AmountOriginalDemanded, request.Amount).PropertyBag;
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.TransactionAmount, request.Amount).PropertyBag;
             IPaymentDevice paymentDevice = request.PaymentDevice;
             PaymentDeviceResult paymentDeviceResult = paymentDevice.Refund(inputData);
             if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
@@ -293,16 +294,16 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             }
             PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
             string accountNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AccountNumber);
-            string acqRefData = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcqRefData);
-            decimal amountAuthorized = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountAuthorized);
+            string acqRefData = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcquirerReferenceData);
+            decimal amountAuthorized = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
             string authorizationCode = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
-            decimal availableBalance = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
+            decimal availableBalance = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
             CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
             string expirationDate = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
             string invoiceNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
-            string customerReceiptText = paymentDevicePackager.Unpack<string>(PaymentDeviceField.CustomerReceiptText);
-            string datacapRecord = paymentDevicePackager.Unpack<string>(PaymentDeviceField.DatacapRecord);
-            string transactionID = paymentDevicePackager.Unpack<string>(PaymentDeviceField.TransactionID);
+            string customerReceiptText = paymentDeviceResult.ResultData.TryGetValue(PaymentDeviceField.CustomerReceiptText.ToString(), out var receiptText) ? (string)receiptText : null;
+            string datacapRecord = paymentDevicePackager.Unpack<string>(PaymentDeviceField.RecordNumber);
+            string transactionID = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ReferenceNumber);
             NameValuePairs nameValuePairs = new NameValuePairs();
             nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), accountNumber);
             nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), acqRefData);
@@ -336,7 +337,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             // Register and VerifyRegistration send an empty property bag and only pass the
             // device's result code through.
             IDictionary<string, object> inputData = new PaymentDevicePackager().PropertyBag;
-            return new PaymentDeviceRegisterResult(request.PaymentDevice.Register(inputData).ResultCode, null);
+            return new PaymentDeviceRegisterResult(request.PaymentDevice.Register(inputData).ResultCode, (string)null);
         }
 
         public override PaymentDeviceSaleResult Sale(PaymentDeviceSaleRequest request)
@@ -348,7 +349,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             string value = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
             PaymentType? paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
             PaymentDevicePaymentType paymentDevicePaymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(paymentType);
-            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, value).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.AmountOriginalDemanded, request.Amount).PropertyBag;
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, value).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.TransactionAmount, request.Amount).PropertyBag;
             IPaymentDevice paymentDevice = request.PaymentDevice;
             PaymentDeviceResult paymentDeviceResult = paymentDevice.Sale(inputData);
             if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
@@ -357,16 +358,16 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             }
             PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
             string accountNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AccountNumber);
-            string acqRefData = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcqRefData);
-            decimal amountAuthorized = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountAuthorized);
+            string acqRefData = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcquirerReferenceData);
+            decimal amountAuthorized = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
             string authorizationCode = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
-            decimal availableBalance = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
+            decimal availableBalance = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
             CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
             string expirationDate = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
             string invoiceNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
-            string customerReceiptText = paymentDevicePackager.Unpack<string>(PaymentDeviceField.CustomerReceiptText);
-            string datacapRecord = paymentDevicePackager.Unpack<string>(PaymentDeviceField.DatacapRecord);
-            string transactionID = paymentDevicePackager.Unpack<string>(PaymentDeviceField.TransactionID);
+            string customerReceiptText = paymentDeviceResult.ResultData.TryGetValue(PaymentDeviceField.CustomerReceiptText.ToString(), out var receiptText) ? (string)receiptText : null;
+            string datacapRecord = paymentDevicePackager.Unpack<string>(PaymentDeviceField.RecordNumber);
+            string transactionID = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ReferenceNumber);
             NameValuePairs nameValuePairs = new NameValuePairs();
             nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), accountNumber);
             nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), acqRefData);
@@ -406,7 +407,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             // Every batch field is unpacked into the pair set so that CloseBatch can read the same
             // names back later.
             uint value = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.BatchNumber);
-            decimal value2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.DebitNetBatchTotal);
+            decimal value2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.DebitRefundAmount);
             uint value3 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.CreditSaleCount);
             decimal value4 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.CreditSaleAmount);
             uint value5 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.CreditRefundCount);
@@ -414,8 +415,8 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             uint value7 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.DebitSaleCount);
             decimal value8 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.DebitSaleAmount);
             uint value9 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.DebitRefundCount);
-            decimal value10 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountOriginalDemanded);
-            ulong value11 = paymentDevicePackager.Unpack<ulong>(PaymentDeviceField.NumberOfTransactionsInBatch);
+            decimal value10 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.TransactionAmount);
+            ulong value11 = paymentDevicePackager.Unpack<ulong>(PaymentDeviceField.TransactionCount);
             NameValuePairs nameValuePairs = new NameValuePairs();
             nameValuePairs.Add(PaymentDeviceField.BatchNumber.ToString(), value.ToString());
             nameValuePairs.Add(PaymentDeviceField.DebitNetBatchTotal.ToString(), value2.ToString());
@@ -492,12 +493,12 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             // An unparsable PaymentType leaves the enum's default value, as in AdjustInternal.
             Enum.TryParse<PaymentDevicePaymentType>(value6, out result);
             // The void is sized as base plus tip. For example, 25.00 plus 5.00 sends 30.00 as
-            // AmountOriginalDemanded.
+            // TransactionAmount.
             decimal num = request.Amount + request.TipAmount;
             // IsRefund tells the device whether the record being voided was a refund or a sale.
-            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, value).Pack(PaymentDeviceField.AcqRefData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.InvoiceNumber, value5).Pack(PaymentDeviceField.IsRefund, request.IsRefund).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.DatacapRecord, value8)
-                .Pack(PaymentDeviceField.TransactionID, value9)
-                .Pack(PaymentDeviceField.AmountOriginalDemanded, num)
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, value).Pack(PaymentDeviceField.AcquirerReferenceData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.Invoice, value5).Pack(PaymentDeviceField.IsRefund, request.IsRefund).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.RecordNumber, value8)
+                .Pack(PaymentDeviceField.ReferenceNumber, value9)
+                .Pack(PaymentDeviceField.TransactionAmount, num)
                 .PropertyBag;
             IPaymentDevice paymentDevice = request.PaymentDevice;
             PaymentDeviceResult paymentDeviceResult = paymentDevice.Void(inputData);
@@ -506,14 +507,14 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
                 return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceVoidResult(i, j, null, null), true);
             }
             PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
-            value2 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcqRefData);
-            decimal num2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AmountAuthorized);
+            value2 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcquirerReferenceData);
+            decimal num2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
             value3 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
-            decimal num3 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
+            decimal num3 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
             CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
             value5 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
-            value8 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.DatacapRecord);
-            value9 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.TransactionID);
+            value8 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.RecordNumber);
+            value9 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ReferenceNumber);
             // CustomerReceiptText is sent to the device but is not included in the returned
             // fields.
             NameValuePairs nameValuePairs = new NameValuePairs();
