@@ -50,24 +50,24 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
         /// Only these exact labels, compared case-insensitively, are recognized. Anything else maps
         /// to Unknown.
         /// </summary>
-        internal CardType GetCardType(string cardTypeText)
+        internal Syrator.Credit.CardType GetCardType(string cardTypeText)
         {
             if (string.IsNullOrEmpty(cardTypeText))
             {
-                return CardType.Unknown;
+                return Syrator.Credit.CardType.Unknown;
             }
 
             switch (cardTypeText.ToUpper())
             {
-                case "AMERICAN EXPRESS [51]":return CardType.Amex;
-                case "DISCOVER [52]":return CardType.Discover;
-                case "ENROUTE/DINERS [54]":return CardType.Diners;
-                case "JCB [55]":return CardType.JCB;
-                case "MASTER CARD [49]":return CardType.MasterCard;
-                case "VISA [50]":return CardType.Visa;
+                case "AMERICAN EXPRESS [51]":return Syrator.Credit.CardType.Amex;
+                case "DISCOVER [52]":return Syrator.Credit.CardType.Discover;
+                case "ENROUTE/DINERS [54]":return Syrator.Credit.CardType.Diners;
+                case "JCB [55]":return Syrator.Credit.CardType.JCB;
+                case "MASTER CARD [49]":return Syrator.Credit.CardType.MasterCard;
+                case "VISA [50]":return Syrator.Credit.CardType.Visa;
             }
 
-            return CardType.Unknown;
+            return Syrator.Credit.CardType.Unknown;
         }
 
         internal PaymentDevicePaymentType GetPaymentType(string cardTypeText)

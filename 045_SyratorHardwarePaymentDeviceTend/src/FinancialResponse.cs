@@ -113,7 +113,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             // Each field is read from the text after its tag up to the next CRLF, so every tag
             // lookup depends on the reply using "\r\n" line ends. The card number is masked here,
             // at parse time, so later code and the till only ever see the masked form.
-            AccountNumber = CardHelper.AddMaskToNumber(GetValueFromResponse(response, "CRN:", "\r\n"));
+            AccountNumber = CardHelper.MaskNumber(GetValueFromResponse(response, "CRN:", "\r\n"));
             Aid = GetValueFromResponse(response, "AID:", "\r\n");
             decimal approvedAmount;
             // A missing or unparsable TAT value leaves the approved amount at 0 rather than

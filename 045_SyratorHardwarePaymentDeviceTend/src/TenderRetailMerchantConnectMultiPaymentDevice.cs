@@ -120,6 +120,15 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
         public override IPaymentDeviceManager Manager => _manager;
 
         /// <summary>
+        /// Gets the payment types the terminal reads: credit and debit cards, and gift cards
+        /// through the gift card operations.
+        /// </summary>
+        public override IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes => new[]
+        {
+            PaymentDevicePaymentType.CreditCard, PaymentDevicePaymentType.Debit, PaymentDevicePaymentType.GiftCard
+        };
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="TenderRetailMerchantConnectMultiPaymentDevice"/> class.
         /// </summary>
         /// <param name="loggerFactory">The logger factory.</param>
@@ -484,19 +493,21 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                 // A balance that is missing or not numeric is packed as 0.
                 decimal.TryParse(financialResponse.Balance, out resultBalance);
                 new PaymentDevicePackager(result.ResultData)
-                    .Pack(PaymentDeviceField.AccountNumberMask, financialResponse.AccountNumber)
-                    .Pack(PaymentDeviceField.ApprovedAmount, financialResponse.ApprovedAmount)
-                    .Pack(PaymentDeviceField.ApprovalCode, financialResponse.AuthorizationCode)
-                    .Pack(PaymentDeviceField.Balance, resultBalance)
-                    .Pack(PaymentDeviceField.CardHolderName, financialResponse.CardHolder)
-                    .Pack(PaymentDeviceField.CardData, financialResponse.Track2)
+                    .Pack(PaymentDeviceField.AccountNumber, financialResponse.AccountNumber)
+                    .Pack(PaymentDeviceField.Amount, financialResponse.ApprovedAmount)
+                    .Pack(PaymentDeviceField.AuthorizationCode, financialResponse.AuthorizationCode)
+                    .Pack(PaymentDeviceField.AvailableBalance, resultBalance)
+                    .Pack(PaymentDeviceField.Cardholder, financialResponse.CardHolder)
+                    .Pack(PaymentDeviceField.CardNumber, financialResponse.Track2)
+                    .Pack(PaymentDeviceField.CardAccountNumber, financialResponse.Track2)
                     .Pack(PaymentDeviceField.CardType, financialResponse.CardType)
                     .Pack(PaymentDeviceField.Invoice, _invoiceNumber)
                     .Pack(PaymentDeviceField.PaymentType, financialResponse.PaymentType)
                     .Pack(PaymentDeviceField.RecordNumber, financialResponse.TokenRecordNumber)
-                    .Pack(PaymentDeviceField.ReferenceNumber, financialResponse.ReferenceNumber)
+                    .Pack(PaymentDeviceField.RetrievalReferenceNumber, financialResponse.ReferenceNumber)
+                    .Pack(PaymentDeviceField.PromptResponse, null)
                     .Pack(PaymentDeviceField.TipAmount, financialResponse.TipAmount)
-                    .Pack(PaymentDeviceField.PrintData, financialResponse.DraftContents);
+                    .Pack(PaymentDeviceField.JournalPrint, financialResponse.DraftContents);
             }
             else
             {
@@ -568,7 +579,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             titleKey = "Account:";
             // AccountNumber is already masked when it is parsed; here the mask is applied a second
             // time.
-            resultKeyString = CardHelper.AddMaskToNumber(paymentResponse.AccountNumber);
+            resultKeyString = CardHelper.MaskNumber(paymentResponse.AccountNumber);
             printData.Add(CreatePaddedLineForReceipt(titleKey, resultKeyString));
 
             // Entry Type
@@ -701,7 +712,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             IDictionary<string, object> failureResult = packer
                 .Pack(PaymentDeviceField.ClientMessage, clientMessageCompleteString)
                 .Pack(PaymentDeviceField.ErrorString, errorString)
-                .Pack(PaymentDeviceField.PrintData, response.DraftContents)
+                .Pack(PaymentDeviceField.JournalPrint, response.DraftContents)
                 .Pack(PaymentDeviceField.CardInputMethod, response.CardInputMethod)
                 .PropertyBag;
 
@@ -720,7 +731,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             PaymentDevicePackager packer = new PaymentDevicePackager();
             // The account and card identifiers are packed before the shared exception fields, so
             // the failure result still names the card that was used.
-            packer.Pack(PaymentDeviceField.AccountNumberMask, response.AccountNumber)
+            packer.Pack(PaymentDeviceField.AccountNumber, response.AccountNumber)
                 .Pack(PaymentDeviceField.Invoice, response.Invoice)
                 .Pack(PaymentDeviceField.MaskCardNumber, response.MaskedCardNumber);
             return ProcessResponseExceptionResult(response, packer);
@@ -811,17 +822,20 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             if (this._client.IsRequestSuccessful(giftCardSaleResponse.StatusValue))
             {
                 new PaymentDevicePackager(result.ResultData)
-                    .Pack(PaymentDeviceField.AccountNumberMask, giftCardSaleResponse.AccountNumber)
-                    .Pack(PaymentDeviceField.ApprovedAmount, giftCardSaleResponse.Amount)
-                    .Pack(PaymentDeviceField.ApprovalCode, giftCardSaleResponse.AuthorizationNumber)
-                    .Pack(PaymentDeviceField.Balance, giftCardSaleResponse.NewBalance)
+                    .Pack(PaymentDeviceField.AccountNumber, giftCardSaleResponse.AccountNumber)
+                    .Pack(PaymentDeviceField.Amount, giftCardSaleResponse.Amount)
+                    .Pack(PaymentDeviceField.AuthorizationCode, giftCardSaleResponse.AuthorizationNumber)
+                    .Pack(PaymentDeviceField.AvailableBalance, giftCardSaleResponse.NewBalance)
+                    .Pack(PaymentDeviceField.GiftCardBalance, giftCardSaleResponse.NewBalance.ToString(CultureInfo.InvariantCulture))
+                    .Pack(PaymentDeviceField.LastFour, giftCardSaleResponse.MaskedCardNumber.Length < 4 ? giftCardSaleResponse.MaskedCardNumber : giftCardSaleResponse.MaskedCardNumber.Substring(giftCardSaleResponse.MaskedCardNumber.Length - 4))
+                    .Pack(PaymentDeviceField.ShowAmount, giftCardSaleResponse.Amount)
                     .Pack(PaymentDeviceField.CardInputMethod, giftCardSaleResponse.CardInputMethod)
                     .Pack(PaymentDeviceField.CardData, giftCardSaleResponse.Track2)
                     .Pack(PaymentDeviceField.Invoice, _invoiceNumber)
                     .Pack(PaymentDeviceField.MaskCardNumber, giftCardSaleResponse.MaskedCardNumber)
                     .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.GiftCard)
                     .Pack(PaymentDeviceField.PreviousBalance, giftCardSaleResponse.PreviousBalance)
-                    .Pack(PaymentDeviceField.PrintData, giftCardSaleResponse.DraftContents)
+                    .Pack(PaymentDeviceField.JournalPrint, giftCardSaleResponse.DraftContents)
                     .Pack(PaymentDeviceField.TipAmount, giftCardSaleResponse.TipAmount)
                     .Pack(PaymentDeviceField.TransactionType, giftCardSaleResponse.TransactionType)
                     .Pack(PaymentDeviceField.TerminalId, giftCardSaleResponse.TerminalId)
@@ -835,6 +849,190 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Adjustments are not offered on this terminal (see IsAdjustBaseAmountSupported and
+        /// IsAdjustTipAmountSupported).
+        /// </summary>
+        public override PaymentDeviceResult Adjust(IDictionary<string, object> propertyBag)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Points the hardware client at the terminal of the device settings. Nothing is sent to
+        /// the terminal here; each request opens its own connection.
+        /// </summary>
+        /// <param name="propertyBag">The dictionary containing the IPAddress, Port and TerminalId.</param>
+        /// <returns>The PaymentDeviceResult indicating Success.</returns>
+        public override PaymentDeviceResult Initialize(IDictionary<string, object> propertyBag)
+        {
+            PaymentDevicePackager packager = new PaymentDevicePackager(propertyBag);
+
+            // A port left unset is packed as null and falls back to the client's default port.
+            _client.Initialize(
+                packager.Unpack<string>(PaymentDeviceField.IPAddress),
+                packager.Unpack<ushort?>(PaymentDeviceField.Port) ?? 0,
+                packager.Unpack<string>(PaymentDeviceField.TerminalId));
+
+            return new PaymentDeviceResult(PaymentDeviceResultCode.Success);
+        }
+
+        /// <summary>
+        /// Sends a card sale of the transaction amount. Without a credit or debit payment type
+        /// (the gift card read sends none) the terminal prompts for the card.
+        /// </summary>
+        /// <param name="propertyBag">The dictionary containing the TerminalId, TransactionAmount and, optionally, PaymentType and ManualEntry.</param>
+        /// <returns>The financial result of the sale.</returns>
+        public override PaymentDeviceResult Sale(IDictionary<string, object> propertyBag)
+        {
+            Parameters parameters = UnpackParameters(propertyBag,
+                PaymentDeviceField.TerminalId,
+                PaymentDeviceField.TransactionAmount);
+            PaymentDevicePackager packager = new PaymentDevicePackager(propertyBag);
+            PaymentDevicePaymentType paymentType = propertyBag.ContainsKey(PaymentDeviceField.PaymentType.ToString())
+                ? packager.Unpack<PaymentDevicePaymentType>(PaymentDeviceField.PaymentType)
+                : PaymentDevicePaymentType.None;
+
+            CardSale saleCommand = new CardSale
+            {
+                Amount = parameters.TransactionAmount,
+                Invoice = _invoiceNumber ?? string.Empty,
+                PaymentType = paymentType,
+                PromptUserForPaymentType = paymentType != PaymentDevicePaymentType.CreditCard && paymentType != PaymentDevicePaymentType.Debit,
+                TerminalId = parameters.TerminalId,
+                UseManualEntry = propertyBag.ContainsKey(PaymentDeviceField.ManualEntry.ToString()) && packager.Unpack<bool>(PaymentDeviceField.ManualEntry)
+            };
+
+            FinancialResponse saleResponse = new FinancialResponse(GetResponse(saleCommand.ToString(), "Sale"));
+            return ProcessFinancialResult(saleResponse, PaymentTransactionType.Sale);
+        }
+
+        /// <summary>
+        /// Sends a card refund of the transaction amount for the original invoice.
+        /// </summary>
+        /// <param name="propertyBag">The dictionary containing the Invoice, PaymentType, TerminalId and TransactionAmount.</param>
+        /// <returns>The financial result of the refund.</returns>
+        public override PaymentDeviceResult Refund(IDictionary<string, object> propertyBag)
+        {
+            Parameters parameters = UnpackParameters(propertyBag,
+                PaymentDeviceField.Invoice,
+                PaymentDeviceField.PaymentType,
+                PaymentDeviceField.TerminalId,
+                PaymentDeviceField.TransactionAmount);
+
+            CardRefund refundCommand = new CardRefund
+            {
+                Amount = parameters.TransactionAmount,
+                Invoice = parameters.Invoice,
+                PaymentType = parameters.PaymentType,
+                PromptUserForPaymentType = parameters.PaymentType != PaymentDevicePaymentType.CreditCard && parameters.PaymentType != PaymentDevicePaymentType.Debit,
+                TerminalId = parameters.TerminalId
+            };
+
+            FinancialResponse refundResponse = new FinancialResponse(GetResponse(refundCommand.ToString(), "Refund"));
+            return ProcessFinancialResult(refundResponse, PaymentTransactionType.Refund);
+        }
+
+        /// <summary>
+        /// Voids the sale (or, with IsRefund, the refund) of the original invoice and authorization.
+        /// </summary>
+        /// <param name="propertyBag">The dictionary containing the AuthorizationCode, Invoice, IsRefund, PaymentType, TerminalId and TransactionAmount.</param>
+        /// <returns>The financial result of the void.</returns>
+        public override PaymentDeviceResult Void(IDictionary<string, object> propertyBag)
+        {
+            Parameters parameters = UnpackParameters(propertyBag,
+                PaymentDeviceField.AuthorizationCode,
+                PaymentDeviceField.Invoice,
+                PaymentDeviceField.IsRefund,
+                PaymentDeviceField.PaymentType,
+                PaymentDeviceField.TerminalId,
+                PaymentDeviceField.TransactionAmount);
+
+            CardVoid voidCommand = new CardVoid
+            {
+                Amount = parameters.TransactionAmount,
+                AuthorizationNumber = parameters.AuthorizationCode,
+                Invoice = parameters.Invoice,
+                IsRefund = parameters.IsRefund,
+                PaymentType = parameters.PaymentType,
+                TerminalId = parameters.TerminalId
+            };
+
+            FinancialResponse voidResponse = new FinancialResponse(GetResponse(voidCommand.ToString(), "Void"));
+            return ProcessFinancialResult(voidResponse, PaymentTransactionType.Void);
+        }
+
+        public PaymentDeviceResult GiftCardActivate(IDictionary<string, object> propertyBag)
+        {
+            return SendGiftCardRequest(new ValueLinkGiftCardActivateRequest(), propertyBag, "GiftCardActivate");
+        }
+
+        /// <summary>
+        /// Gift card adjustments are not offered on this terminal.
+        /// </summary>
+        public PaymentDeviceResult GiftCardAdjust(IDictionary<string, object> propertyBag)
+        {
+            throw new NotSupportedException();
+        }
+
+        public PaymentDeviceResult GiftCardCashOut(IDictionary<string, object> propertyBag)
+        {
+            return SendGiftCardRequest(new ValueLinkGiftCardCashOutRequest(), propertyBag, "GiftCardCashOut");
+        }
+
+        public PaymentDeviceResult GiftCardCheckBalance(IDictionary<string, object> propertyBag)
+        {
+            return SendGiftCardRequest(new ValueLinkGiftCardCheckBalanceRequest(), propertyBag, "GiftCardCheckBalance");
+        }
+
+        public PaymentDeviceResult GiftCardRefund(IDictionary<string, object> propertyBag)
+        {
+            return SendGiftCardRequest(new ValueLinkGiftCardRefundRequest(), propertyBag, "GiftCardRefund");
+        }
+
+        public PaymentDeviceResult GiftCardReload(IDictionary<string, object> propertyBag)
+        {
+            return SendGiftCardRequest(new ValueLinkGiftCardReloadRequest(), propertyBag, "GiftCardReload");
+        }
+
+        public PaymentDeviceResult GiftCardSale(IDictionary<string, object> propertyBag)
+        {
+            return SendGiftCardRequest(new ValueLinkGiftCardSaleRequest(), propertyBag, "GiftCardSale");
+        }
+
+        public PaymentDeviceResult GiftCardVoid(IDictionary<string, object> propertyBag)
+        {
+            ValueLinkGiftCardVoidRequest voidCommand = new ValueLinkGiftCardVoidRequest
+            {
+                OriginalTransactionType = new PaymentDevicePackager(propertyBag).Unpack<string>(PaymentDeviceField.OriginalTransactionType)
+            };
+
+            return SendGiftCardRequest(voidCommand, propertyBag, "GiftCardVoid");
+        }
+
+        /// <summary>
+        /// Fills the gift card request from the property bag (the amount only where one is given:
+        /// cash out and balance checks carry none), sends it and handles the gift card result.
+        /// </summary>
+        private PaymentDeviceResult SendGiftCardRequest(BaseValueLinkRequest giftCardCommand, IDictionary<string, object> propertyBag, string transactionName)
+        {
+            Parameters parameters = UnpackParameters(propertyBag,
+                PaymentDeviceField.AccountNumber,
+                PaymentDeviceField.Invoice,
+                PaymentDeviceField.TerminalId);
+
+            giftCardCommand.GiftCardNumber = parameters.AccountNumber;
+            giftCardCommand.InvoiceNumber = parameters.Invoice;
+            giftCardCommand.TerminalId = parameters.TerminalId;
+            if (propertyBag.ContainsKey(PaymentDeviceField.TransactionAmount.ToString()))
+            {
+                giftCardCommand.Amount = new PaymentDevicePackager(propertyBag).Unpack<decimal>(PaymentDeviceField.TransactionAmount);
+            }
+
+            string rawResponse = GetResponse(giftCardCommand.ToString(), transactionName);
+            return ProcessGiftCardResult(new BaseValueLinkResponse(rawResponse));
         }
 
         #endregion

@@ -74,7 +74,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             Guard.ArgumentNotNull(request, "request");
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
 
-            var packager = new PaymentDevicePackager().Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId);
+            var packager = new PaymentDevicePackager().Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId);
 
             var paymentDevice = request.PaymentDevice;
             var result = paymentDevice.Cancel(packager.PropertyBag);
@@ -96,7 +96,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
             var paymentDevice = request.PaymentDevice;
 
-            var captureCardDataPackager = new PaymentDevicePackager().Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId);
+            var captureCardDataPackager = new PaymentDevicePackager().Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId);
             var captureCardDataResult = paymentDevice.CaptureCardData(captureCardDataPackager.PropertyBag);
             var captureCardDataResultDataPackager = new PaymentDevicePackager(captureCardDataResult.ResultData);
 
@@ -124,7 +124,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             // card account number from the terminal.
             var saleRequestPackager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.TransactionAmount, 0m)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.Prompt, Resources.GiftCardTender);
 
             var saleRequestResult = paymentDevice.Sale(saleRequestPackager.PropertyBag);
@@ -156,7 +156,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             Guard.ArgumentNotNull(request, "request");
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
 
-            var packager = new PaymentDevicePackager().Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId);
+            var packager = new PaymentDevicePackager().Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId);
 
             // Only the result code is returned. Batch closing carries no additional data.
             return new PaymentDeviceCloseBatchResult(request.PaymentDevice.CloseBatch(packager.PropertyBag).ResultCode);
@@ -229,7 +229,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.IPAddress, _tenderRetailSettings.TcpIpAddress)
                 .Pack(PaymentDeviceField.Port, _tenderRetailSettings.Port)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId);
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId);
 
             var paymentDevice = request.PaymentDevice;
             var result = paymentDevice.Initialize(packager.PropertyBag);
@@ -339,7 +339,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.Invoice, invoice)
                 .Pack(PaymentDeviceField.PaymentType, paymentType)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount);
 
             var paymentDevice = request.PaymentDevice;
@@ -383,7 +383,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.PaymentType, paymentType)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .Pack(PaymentDeviceField.ManualEntry, manualEntry);
 
@@ -421,7 +421,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             Guard.ArgumentNotNull(request, "request");
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
 
-            var packager = new PaymentDevicePackager().Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId);
+            var packager = new PaymentDevicePackager().Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId);
 
             var paymentDevice = request.PaymentDevice;
             var result = paymentDevice.SummarizeBatch(packager.PropertyBag);
@@ -469,7 +469,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             var amount = resultDataPackager.Unpack<decimal>(PaymentDeviceField.Amount);
             var authorizationCode = resultDataPackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
             var availableBalance = resultDataPackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
-            var cardType = resultDataPackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            var cardType = resultDataPackager.Unpack<Syrator.Credit.CardType>(PaymentDeviceField.CardType);
             var invoice = resultDataPackager.Unpack<string>(PaymentDeviceField.Invoice);
             var paymentDevicePaymentType = resultDataPackager.Unpack<PaymentDevicePaymentType>(PaymentDeviceField.PaymentType);
             var promptResponse = resultDataPackager.Unpack<string>(PaymentDeviceField.PromptResponse);
@@ -573,7 +573,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                 .Pack(PaymentDeviceField.Invoice, invoice)
                 .Pack(PaymentDeviceField.IsRefund, request.IsRefund)
                 .Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.PromptResponse, promptResponse)
                 .Pack(PaymentDeviceField.TransactionAmount, paymentType == PaymentType.CreditCard ? request.Amount + request.TipAmount : request.Amount);
 
@@ -591,7 +591,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             var resultAmount = resultDataPackager.Unpack<decimal>(PaymentDeviceField.Amount);
             var resultAvailableBalance = resultDataPackager.Unpack<decimal>(PaymentDeviceField.AvailableBalance);
             var resultCardholder = resultDataPackager.Unpack<string>(PaymentDeviceField.Cardholder);
-            var resultCardType = resultDataPackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            var resultCardType = resultDataPackager.Unpack<Syrator.Credit.CardType>(PaymentDeviceField.CardType);
             var resultAuthCode = resultDataPackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
             var resultRetrievalReferenceNumber = resultDataPackager.Unpack<string>(PaymentDeviceField.RetrievalReferenceNumber);
             // These overwrite the values read from the request, so the result reports what the
@@ -630,7 +630,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.AccountNumber, request.GiftCardNumber)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .Pack(PaymentDeviceField.Invoice, request.Invoice);
 
@@ -667,7 +667,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.AccountNumber, request.GiftCardNumber)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.Invoice, request.Invoice);
 
             var pdResult = request.GiftPaymentDevice.GiftCardCashOut(packager.PropertyBag);
@@ -691,7 +691,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.AccountNumber, request.GiftCardNumber)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.Invoice, request.Invoice);
 
             var pdResult = request.GiftPaymentDevice.GiftCardCheckBalance(packager.PropertyBag);
@@ -754,7 +754,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.AccountNumber, request.GiftCardNumber)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .Pack(PaymentDeviceField.Invoice, request.Invoice);
 
@@ -779,7 +779,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.AccountNumber, request.GiftCardNumber)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .Pack(PaymentDeviceField.Invoice, request.Invoice);
 
@@ -804,7 +804,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.AccountNumber, request.GiftCardNumber)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .Pack(PaymentDeviceField.Invoice, request.Invoice);
 
@@ -851,7 +851,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.AccountNumber, request.GiftCardNumber)
-                .Pack(PaymentDeviceField.TerminalID, _tenderRetailSettings.TerminalId)
+                .Pack(PaymentDeviceField.TerminalId, _tenderRetailSettings.TerminalId)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .Pack(PaymentDeviceField.Invoice, request.Invoice)
                 .Pack(PaymentDeviceField.OriginalTransactionType, GetOriginalTransactionTypeCode(request.AdditionalData));
