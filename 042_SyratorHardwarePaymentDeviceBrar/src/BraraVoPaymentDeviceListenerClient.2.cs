@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Hardware.PaymentDevice.Core.PaymentDeviceListenerClients;
 using Syrator.Hardware.PaymentDevice.Core.PaymentDeviceListenerClients.Request;
-using Pos.InStoreClientService.Core;
-using Pos.InStoreClientService.Core.Contracts;
 using Syrator.TableService.Dto.PayAtTable.Requests;
 using Payment.Common;
 using Syrator.TableService.Dto.PayAtTable.BraraVo.Request.Model;
-using Syrator.Hardware.PaymentDevice.BraraVo.Request.Model;
 using Syrator.TableService.Dto.PayAtTable.BraraVo.Interfaces;
-using Syrator.Hardware.PaymentDevice.BraraVo.Response.Model;
 using Syrator.Hardware.PaymentDevice.Core.Interfaces;
 using Pos.Windows;
 using Pos.Utilities;
@@ -265,7 +261,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 result = PaymentDeviceResultCode.Decline;
             }
 
-            return new PaymentDeviceVoidResult(result, respMsg: response.ResponseText, data: additionalData);
+            return new PaymentDeviceVoidResult(result, message: response.ResponseText, additionalData: additionalData);
         }
 
         public override void PrintTransactionReceipt(PrintPayload printPayload)

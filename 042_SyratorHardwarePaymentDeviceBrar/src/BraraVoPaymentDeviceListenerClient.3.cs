@@ -61,7 +61,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 msgObject.CCTID = response.CCTID;
                 msgObject.ReceiptType = receiptType;
                 msgObject.CardName = $"CARD NAME: {transDetail.CustomerName}";
-                msgObject.CardType = cardType == CardType.Other ? paymentDevicePaymentType.ToString() : cardType.ToString();
+                msgObject.CardType = cardType == CardType.None ? paymentDevicePaymentType.ToString() : cardType.ToString();
                 msgObject.CardNum = transDetail.CardNumber;
                 msgObject.CardEntryMode = GetCardEntryMethod(transDetail.CardEntryMode, country);
                 msgObject.RespDate = eMVValues["RESPDATE"];
@@ -131,7 +131,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                     var suggestedTipPercent2 = creditReceiptSettings?.SuggestedTipPercent2;
                     var suggestedTipPercent3 = creditReceiptSettings?.SuggestedTipPercent3;
 
-                    if (string.IsNullOrEmpty(msgObject.TipAmount))
+                    if (string.IsNullOrEmpty(tipAmount))
                     {
                         decimal.TryParse(msgObject.TotalApprovedAmount.ToString(), out decimal total);
 

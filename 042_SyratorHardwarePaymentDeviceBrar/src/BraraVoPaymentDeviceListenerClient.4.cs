@@ -9,6 +9,7 @@ using Pos.State.Ordering;
 using Pos.Windows;
 using Pos.Windows.Common;
 using Pos.Windows.Interfaces;
+using Pos.Loyalty.Core.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -231,6 +232,44 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                     return "Referred transaction Record";
                 default:
                     return "";
+            }
+        }
+
+        /// <summary>
+        /// Reads the device's three-letter card code (VIC, MCD, GCC, ...): the brand, and credit,
+        /// debit or gift as the tender is chosen from it. An unknown code has no brand and no type.
+        /// </summary>
+        private void GetCardType(string cardTypeCode, out CardType cardType, out PaymentDevicePaymentType paymentDevicePaymentType, out PaymentType? paymentType)
+        {
+            var code = cardTypeCode?.Trim().ToUpperInvariant() ?? string.Empty;
+            if (!Syrator.TableService.Dto.PayAtTable.BraraVo.Constants.CardTypeCodes.CreditCardCodeToNames.TryGetValue(code, out var name) &&
+                !Syrator.TableService.Dto.PayAtTable.BraraVo.Constants.CardTypeCodes.DebitCardCodeToNames.TryGetValue(code, out name))
+            {
+                name = code == "JBC" || code == "JBD" ? "JCB" : code;
+            }
+            if (!Enum.TryParse(name, out cardType))
+            {
+                cardType = CardType.None;
+            }
+
+            switch (GetTenderTypeFromCardType(code))
+            {
+                case Syrator.TableService.Dto.PayAtTable.Enums.TenderType.CreditCard:
+                    paymentDevicePaymentType = PaymentDevicePaymentType.Credit;
+                    paymentType = PaymentType.CreditCard;
+                    break;
+                case Syrator.TableService.Dto.PayAtTable.Enums.TenderType.DebitCard:
+                    paymentDevicePaymentType = PaymentDevicePaymentType.Debit;
+                    paymentType = PaymentType.Debit;
+                    break;
+                case Syrator.TableService.Dto.PayAtTable.Enums.TenderType.GiftCard:
+                    paymentDevicePaymentType = PaymentDevicePaymentType.Gift;
+                    paymentType = PaymentType.GiftCard;
+                    break;
+                default:
+                    paymentDevicePaymentType = PaymentDevicePaymentType.None;
+                    paymentType = null;
+                    break;
             }
         }
 

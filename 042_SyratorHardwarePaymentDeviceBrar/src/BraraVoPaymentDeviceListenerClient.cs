@@ -87,7 +87,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         {
             if (request == null)
             {
-                return new CheckConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.InvalidRequestMessage);
+                return new CheckConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.InvalidRequestMessage);
             }
 
             try
@@ -95,7 +95,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 var stateValidResult = IsStateValidForRequest(request);
                 if (stateValidResult.Item1 == false)
                 {
-                    return new CheckConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, stateValidResult.Item2);
+                    return new CheckConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, stateValidResult.Item2);
                 }
 
                 // State validation guarantees order exists
@@ -105,7 +105,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 var deferredOrderItems = ((DataSet)_clientInterface).GetDeferredOrderItems(order);
                 if (deferredOrderItems != null && deferredOrderItems.Any())
                 {
-                    return new CheckConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.OrderHasDeferredModifiers);
+                    return new CheckConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.OrderHasDeferredModifiers);
                 }
 
                 return new CheckConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Success, Messages.Approved);
@@ -115,7 +115,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 // The exception is turned into a Failure result so the terminal always gets an
                 // answer instead of a dropped request.
                 _logger.LogError($"Unexpected exception occurred: {exc}");
-                return new CheckConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.UnexpectedException);
+                return new CheckConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.UnexpectedException);
             }
         }
         private Dictionary<string, object> CreatePaymentConfirmationLoggingScope(IPaymentConfirmationRequest request, TenderRequest tenderRequest, ITransactionDetailData paymentRequest)
@@ -158,7 +158,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 var cachedRequest = SessionCacheContainer.Get<CheckConfirmationRequest>(request.BeltetraId);
                 if (cachedRequest == null)
                 {
-                    return new CloseCheckResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.TerminalCacheNotFound);
+                    return new CloseCheckResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.TerminalCacheNotFound);
                 }
 
                 try
@@ -179,7 +179,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 };             
             }
 
-            return new CloseCheckResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure);
+            return new CloseCheckResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed);
         }
         /// <summary>
         /// Retrieves config for device
@@ -190,7 +190,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         {
             if (request == null)
             {
-                return new GetConfigResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, "IGetConfigRequest was null");
+                return new GetConfigResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, "IGetConfigRequest was null");
             }
 
             var cTID = _clientInterface.CurrentTerminalId;
@@ -214,7 +214,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         {
             if (request == null)
             {
-                return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, "ILoginRequest was null");
+                return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, "ILoginRequest was null");
             }
 
             try
@@ -228,9 +228,9 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 {
                     if (loginResult != null && loginResult.EmployeeId > 0 && loginResult.Status == LoginStatus.Terminated)
                     {
-                        return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.EmployeeTerminated);
+                        return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.EmployeeTerminated);
                     }
-                    return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.EmployeeNotFound);
+                    return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.EmployeeNotFound);
                 }
 
                 // A valid PIN is not enough on its own. The employee must also pass the
@@ -238,7 +238,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 var employeeCheckResult = ValidateEmployeeCanProcessPayment(loginResult.EmployeeId);
                 if (!employeeCheckResult.Item1)
                 {
-                    return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, employeeCheckResult.Item2);
+                    return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, employeeCheckResult.Item2);
                 }
 
                 return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Success, loginResult.EmployeeId);
@@ -246,7 +246,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             catch (Exception exc)
             {
                 _logger.LogError($"Unexpected exception occurred: {exc}");
-                return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.UnexpectedException);
+                return new LoginResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.UnexpectedException);
             }
         }
         /// <summary>
@@ -258,11 +258,11 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         {
             if (request == null)
             {
-                return new InitializationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, "request was null");
+                return new InitializationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, "request was null");
             }
             if (request.PaymentDeviceListener == null)
             {
-                return new InitializationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, "PaymentDeviceListener was null");
+                return new InitializationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, "PaymentDeviceListener was null");
             }
             var result = ((BraraVoPaymentDeviceListener)request.PaymentDeviceListener).Initialize();
             // A failure whose exception message is empty falls through and is returned with no
@@ -350,13 +350,13 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             if (request == null)
             {
                 _logger.LogError("request invalid Request");
-                return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.InvalidRequestMessage);
+                return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.InvalidRequestMessage);
             }
 
             if (string.IsNullOrWhiteSpace(request.BeltetraId))
             {
                 _logger.LogError("request invalid Request");
-                return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.InvalidRequestMessage);
+                return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.InvalidRequestMessage);
             }
 
             try
@@ -368,7 +368,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 if (cachedRequest == null)
                 {
                     _logger.LogError("request terminal cache cleared, restart session");
-                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.TerminalCacheNotFound);
+                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.TerminalCacheNotFound);
                 }
 
                 // State is checked again here because the order may have been closed, emptied or
@@ -377,21 +377,21 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 if (!stateValidResult.Item1)
                 {
                     _logger.LogError("request state validation is not valid");
-                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, stateValidResult.Item2);
+                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, stateValidResult.Item2);
                 }
 
                 var order = ((DataSet)_clientInterface).Orders.GetById(cachedRequest.CheckNumber);
                 if (order == null)
                 {
                     _logger.LogError("request order can not be found");
-                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.OrderNotFound);
+                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.OrderNotFound);
                 }
 
                 var deferredOrderItems = ((DataSet)_clientInterface).GetDeferredOrderItems(order);
                 if (deferredOrderItems != null && deferredOrderItems.Any())
                 {
                     _logger.LogError("request order has deferred modifiers");
-                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.OrderHasDeferredModifiers);
+                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.OrderHasDeferredModifiers);
                 }
 
                 // Every detail amount must parse before any tender is applied, so a single
@@ -399,13 +399,13 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 if (!TryGetTotalPayment(request.TransDetailsData.Details, out var totalPayment))
                 {
                     _logger.LogError("request payment value for transaction was invalid");
-                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, string.Format(Messages.InvalidPaymentMessage, request.GaldeNoTicketNum));
+                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, string.Format(Messages.InvalidPaymentMessage, request.GaldeNoTicketNum));
                 }
                 // check if amount is overpayment
                 if (IsOverPayment(order.Balance, totalPayment))
                 {
                     _logger.LogError("request payment amount must be equal to or less than the balance due");
-                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.OverPaymentMessage);
+                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.OverPaymentMessage);
                 }
                 var tenderResponseList = new List<TenderResponse>();
 
@@ -452,7 +452,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 if (tenderResponseList.Any(r => r.Successful == false))
                 {
                     _logger.LogError("request payment could not be applied");
-                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.OneOrMorePaymentsFailedToBeApplied);
+                    return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.OneOrMorePaymentsFailedToBeApplied);
                 }
 
                 return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Success, string.Empty);
@@ -460,7 +460,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             catch (Exception exc)
             {
                 _logger.LogError(exc, "Unexpected exception occurred: " + exc.Message);
-                return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failure, Messages.UnexpectedException);
+                return new PaymentConfirmationResult(Payment.Common.Structures.PaymentDevice.PaymentDeviceListenerResultCode.Failed, Messages.UnexpectedException);
             }
         }
         /// <summary>
@@ -468,13 +468,12 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         /// </summary>
         /// <param name="cardTypeText">Card type text</param>
         /// <returns>Tender type</returns>
-        private TenderType GetTenderTypeFromCardType(string cardTypeText)
+        private Syrator.TableService.Dto.PayAtTable.Enums.TenderType GetTenderTypeFromCardType(string cardTypeText)
         {
-            // A blank or unknown card type falls back to SalesTender instead of failing the
-            // payment.
+            // A blank or unknown card type maps to no tender, which the client interface refuses.
             if (string.IsNullOrWhiteSpace(cardTypeText))
             {
-                return TenderType.SalesTender;
+                return Syrator.TableService.Dto.PayAtTable.Enums.TenderType.None;
             }
 
             // common card types
@@ -488,15 +487,15 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 case "JCB": //JCB Credit
                 case "JBC": //JCB Credit
                 case "JBD": //JCB Debit
-                    return TenderType.Visa;
+                    return Syrator.TableService.Dto.PayAtTable.Enums.TenderType.CreditCard;
                 case "VID": //VISA Debit
                 case "MCD": //Mastercard Debit
                 case "NVD": //Novus Debit
-                    return TenderType.PinDebit;
+                    return Syrator.TableService.Dto.PayAtTable.Enums.TenderType.DebitCard;
                 case "GCC": //Gift Credit
-                    return TenderType.Gift;
+                    return Syrator.TableService.Dto.PayAtTable.Enums.TenderType.GiftCard;
                 default:
-                    return TenderType.SalesTender;
+                    return Syrator.TableService.Dto.PayAtTable.Enums.TenderType.None;
             }
         }
         private void SetAdditionalDataForCreditCard(NameValuePairs additionalData, TenderRequest tenderRequest, IPaymentConfirmationRequest paymentConfirmationRequest)

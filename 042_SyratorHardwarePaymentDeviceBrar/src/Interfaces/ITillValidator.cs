@@ -1,5 +1,4 @@
 using Syrator.TableService.Dto.PayAtTable.BraraVo.Enums;
-using Pos.State.Attributes;
 using System.Collections.Generic;
 
 namespace Syrator.Hardware.PaymentDevice.BraraVo.Interfaces

@@ -20,5 +20,11 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo.Properties
         }
 
         internal static string TransactionError => ResourceManager.GetString("TransactionError");
+
+        internal static string UnableToAdjustTipAmount => ResourceManager.GetString("UnableToAdjustTipAmount");
+
+        internal static string CannotAdjustPayment => ResourceManager.GetString("CannotAdjustPayment");
+
+        internal static string TransactionReceipt => ResourceManager.GetString("TransactionReceipt");
     }
 }

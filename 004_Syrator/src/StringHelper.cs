@@ -1,0 +1,18 @@
+namespace Syrator
+{
+    /// <summary>
+    /// Text layout for fixed-width receipts.
+    /// </summary>
+    public static class StringHelper
+    {
+        /// <summary>
+        /// Centres the text in totalWidth characters; an odd gap puts the extra character on the
+        /// right. Text as wide as totalWidth or wider comes back unchanged.
+        /// </summary>
+        public static string PadCenter(this string text, int totalWidth, char paddingChar = ' ')
+        {
+            text = text ?? string.Empty;
+            return text.PadLeft((totalWidth - text.Length) / 2 + text.Length, paddingChar).PadRight(totalWidth, paddingChar);
+        }
+    }
+}
