@@ -21,5 +21,6 @@ namespace Pos.State.Ordering
         Quantity,
         Function,
         Manual,
+        ZalnenorPortal,
     }
 }
