@@ -6,6 +6,7 @@ using Pos.Loyalty.FENVIVIA.Client;
 using Pos.Loyalty.FENVIVIA.Constants;
 using Pos.Loyalty.FENVIVIA.Entity;
 using Pos.Loyalty.FENVIVIA.Request;
+using Pos.State;
 using Stubs.Fenvivia;
 using Xunit;
 
@@ -19,7 +20,7 @@ namespace Enterprise.Tests.Loyalty
         public void Dispose() => _service.Dispose();
 
         [Fact]
-        public void BalanceInquiryThenCompletedRedemption()
+        public void BalanceInquiryRedemptionAndVoid()
         {
             _service.AddMember("7770001", "Ann", "Lee", 1250, new[] { FenviviaConstants.LoyaltyStatusGold }, (FenviviaConstants.BalanceInquiryShowerMemberId1, 2));
             _service.AddPromotion("101", "786980", "Free refill", 2, 150);
@@ -40,6 +41,15 @@ namespace Enterprise.Tests.Loyalty
             Assert.Equal(500, closed.PointsRedeemed);
             Assert.Equal(15, closed.PointsEarned);
             Assert.Equal(1250 - 500 + 15, _service.PointsOf("7770001"));
+
+            // The void names the completed transaction by what the provider saved on the order.
+            var order = new Order();
+            order.SetAdditionalDataValue("FENVIVIA_" + FenviviaField.OriginalStoreId, "12");
+            order.SetAdditionalDataValue("FENVIVIA_" + FenviviaField.OriginalPosId, "3");
+            var voiding = new FenviviaVoidTransactionRequest(order, "R1", "12", 3, 5, "1001", DateTime.Now);
+            Assert.Equal(FenviviaResponseStatus.Success, client.VoidTransaction(voiding));
+            Assert.Equal(1250, _service.PointsOf("7770001"));
+            Assert.Equal(FenviviaResponseStatus.Unknown, client.VoidTransaction(voiding));
 
             Assert.Equal(FenviviaResponseStatus.InvalidCard, client.GetBalanceInquiry(new FenviviaBalanceInquiryRequest("9", "R1", "12", 3, 5, "1002", "0000", items, DateTime.Now, 20.00m)).status);
         }
