@@ -410,7 +410,7 @@ namespace Pos.Loyalty.Fenletec
 
         /// <summary>
         /// Redeems the order's validated redemptions, then queues the guest's check-in (once per
-        /// order) and the receipt details.
+        /// order), the receipt details and the completion of the order's Fenletec payment.
         /// </summary>
         public void CloseOrder(Order order)
         {
@@ -438,6 +438,8 @@ namespace Pos.Loyalty.Fenletec
                     QueueReceiptDetails(order, destination, fenletecKey, false);
                     _clientInterface.SetOrderAdditionalData(order.Id, FenletecHelper.GetReceiptDetailsProcessedFieldName(), bool.TrueString);
                 }
+
+                QueueUpdatePayment(order);
             }
             catch (LoyaltyException exception)
             {
@@ -463,6 +465,40 @@ namespace Pos.Loyalty.Fenletec
             var request = _storeReceiptDetailsRequestGenerator.GenerateStoreReceiptDetailsRequest(order, destination, fenletecKey, toVoid);
             var info = GetLocalInfo(order);
             _requestQueue.AddRequestJob(nameof(IFenletecClient.StoreReceiptDetails), GetQueueAccountNumber(order), () => _queueClient.StoreReceiptDetails(request, info));
+        }
+
+        /// <summary>
+        /// The Fenletec payment the external payment provider (135) took on the order (the payment
+        /// holding its reference id) is reported completed, with the single scan code or the
+        /// guest's QR code it was paid with.
+        /// </summary>
+        private void QueueUpdatePayment(Order order)
+        {
+            var referenceIdField = FenletecHelper.GetFieldName(FenletecField.PaymentReferenceId);
+            var payment = order.Payments.FirstOrDefault(x => !x.Deleted && x.AdditionalData?.Any(y => y.Name == referenceIdField) == true);
+            if (payment == null)
+            {
+                return;
+            }
+            var paymentData = payment.AdditionalData;
+            var singleScanCode = paymentData.GetValue(FenletecHelper.GetFieldName(FenletecField.SingleScanCode));
+            var request = new UpdatePaymentRequest
+            {
+                PaymentType = paymentData.GetValue(FenletecHelper.GetFieldName(FenletecField.PaymentType)) ?? singleScanCode?.Split('|')[(int)SingleScanCodeToken.PaymentType],
+                Email = paymentData.GetValue(FenletecHelper.GetFieldName(FenletecField.UserEmail)),
+                Status = "completed",
+            };
+            if (!string.IsNullOrEmpty(singleScanCode))
+            {
+                request.SingleScanCode = FenletecHelper.GeSingleScanCodeFromAdditionalData(singleScanCode);
+            }
+            else
+            {
+                request.UserAsQRCode = paymentData.GetValue(FenletecHelper.GetFieldName(FenletecField.UserAsQRCode));
+            }
+            var paymentReferenceId = paymentData.GetValue(referenceIdField);
+            var info = GetLocalInfo(order);
+            _requestQueue.AddRequestJob(nameof(IFenletecClient.UpdatePayment), GetQueueAccountNumber(order), () => _queueClient.UpdatePayment(request, paymentReferenceId, info));
         }
 
         private void ProcessRedemptions(Order order, List<MenuItem> menuItems, string fenletecKey)

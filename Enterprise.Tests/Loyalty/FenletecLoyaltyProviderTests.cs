@@ -57,19 +57,26 @@ namespace Enterprise.Tests.Loyalty
             Assert.True(done());
         }
 
-        /// <summary>An unknown guest is reported as such; closing a guest's order checks the guest in and sends the receipt
-        /// (both queued); reopening it voids the receipt, and closing it again sends the receipt again but no second check-in.</summary>
+        /// <summary>An unknown guest is reported as such; closing a guest's order checks the guest in, sends the receipt and
+        /// completes the guest's payment (all queued); reopening it voids the receipt, and closing it again sends the receipt
+        /// again but no second check-in.</summary>
         [Fact]
-        public void ClosingChecksTheGuestInOnceAndReopeningVoidsTheReceipt()
+        public void ClosingChecksTheGuestInOnceCompletesThePaymentAndReopeningVoidsTheReceipt()
         {
             _service.AddUser(7, "5551234567", "Ann");
             Assert.Equal(Pos.Loyalty.Fenletec.Properties.Resources.LoyaltyAccountNotFound, Assert.Throws<Pos.Loyalty.Core.LoyaltyException>(
                 () => _provider.LookupCustomer(_order, Pos.Loyalty.Core.LoyaltyAccountInfo.FromPhoneNumber("5550000000"))).Message);
             Assert.True(_provider.LookupCustomer(_order, Pos.Loyalty.Core.LoyaltyAccountInfo.FromPhoneNumber("5551234567")));
             Assert.Equal("Ann", _provider.GetOrderLabel(_order));
+            // The guest pays through the external payment provider (135), which keeps the payment's reference on it.
+            var payment = _provider.FenletecClient.PostPayment(_provider.CreatePostPaymentRequest(_order, "PaypalBA", "q1", 0m), new Pos.Loyalty.Core.LocalRequestInfo("42"));
+            _order.Payments.Add(new ExternalPayment(1, 5, 1, 10.50m, 0m, System.DateTime.Today, System.DateTime.Now, 1, new Syrator.NameValuePairs
+            {
+                new Syrator.NameValuePair("Fenletec_PaymentReferenceId", payment.PaymentReferenceId), new Syrator.NameValuePair("Fenletec_UserAsQRCode", "q1")
+            }));
 
             _provider.CloseOrder(_order);
-            WaitFor(() => _service.PointsOf("5551234567") == 10m && _service.Receipts.Count == 1);
+            WaitFor(() => _service.PointsOf("5551234567") == 10m && _service.Receipts.Count == 1 && _service.PaymentStatus(payment.PaymentReferenceId) == "completed");
             var receipt = _service.Receipts[0];
             Assert.Equal("42", (string)receipt["transaction_no"]);
             Assert.Equal(_order.GetAdditionalDataValue("Fenletec_FenletecKey"), (string)receipt["fenletec_key"]);

@@ -1,6 +1,7 @@
 // Stand-in for the Fenletec loyalty web service that the Fenletec loyalty plug-in's client (155,
 // FenletecClient) calls: user search, check-in, payment and payment status, the location
-// configuration, redemption codes (validate, redeem, void) and receipt details; and, for the Fenletec
+// configuration, redemption codes (validate, redeem, void), receipt details and the payment's
+// update; and, for the Fenletec
 // client library (183) under the Fenletec2 plug-in (156), the location configuration, program meta,
 // user find, the discount basket (select, lookup) and batch redemptions. A small HTTP server on
 // loopback (HttpListener) that checks the location key and holds its users, rewards, baskets,
@@ -96,6 +97,12 @@ namespace Stubs.Fenletec
         public decimal? PaymentAmount(string paymentReferenceId)
         {
             lock (_users) return _payments.TryGetValue(paymentReferenceId, out var payment) ? (decimal?)payment["amount"] : null;
+        }
+
+        /// <summary>The status of the payment with this reference id (processing, success, or as the POS last updated it).</summary>
+        public string PaymentStatus(string paymentReferenceId)
+        {
+            lock (_users) return (string)_payments[paymentReferenceId]["status"];
         }
 
         /// <summary>The customer approves the payment (on their own device): it completes with a transaction id.</summary>
@@ -197,6 +204,15 @@ namespace Stubs.Fenletec
                     ["amount"] = (decimal?)body["amount"] ?? 0m,
                     ["status"] = "processing"
                 };
+                return 200;
+            }
+
+            if (request.HttpMethod == "PUT" && path.EndsWith("/payments"))
+            {
+                if (!_payments.TryGetValue(request.QueryString["payment_reference_id"] ?? string.Empty, out var payment))
+                    return Error(404, "Payment not found", out answer);
+                payment["status"] = body["status"];
+                answer = payment;
                 return 200;
             }
 
