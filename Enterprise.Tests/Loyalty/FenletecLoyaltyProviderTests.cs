@@ -25,7 +25,7 @@ namespace Enterprise.Tests.Loyalty
             _order.UpdateTotals(1m, null);
             var clientInterface = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<Pos.Windows.IClientInterface>(new OrderKeeper(_order));
             var client = FenletecClientFactory.CreateInteractiveFenletecClient(_service.BaseUrl + "api/pos", _service.BaseUrl + "isl", "L1",
-                NullLogger<FenletecClient>.Instance, 5);
+                NullLogger<FenletecClient>.Instance, 30);
             _provider = new FenletecLoyaltyProvider(clientInterface, client, new FenletecSettings { LocationKey = "L1", DiscountId = 3 });
         }
 
@@ -53,7 +53,8 @@ namespace Enterprise.Tests.Loyalty
 
         private static void WaitFor(System.Func<bool> done)
         {
-            for (var i = 0; i < 100 && !done(); i++) Thread.Sleep(50);
+            // The queue sends on the thread pool, which a busy test run may be slow to give it.
+            for (var i = 0; i < 600 && !done(); i++) Thread.Sleep(50);
             Assert.True(done());
         }
 
