@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using Castle.DynamicProxy;
+using Microsoft.Extensions.Logging.Abstractions;
+using Payment.Common;
+using Pos.State.Ordering;
+using Stubs.CardHosts;
+using Syrator;
+using Syrator.Hardware.PaymentDevice.Core;
+using Syrator.Integration.Settings;
+using Xunit;
+
+namespace Enterprise.Tests.PaymentDevices
+{
+    [Collection("Run apart")] // registers the process-wide integration settings, as the Elavon test does
+    public class TenderRetailDriverTests
+    {
+        private class Answer : IInterceptor
+        {
+            private readonly Func<IInvocation, object> _answer;
+            public Answer(Func<IInvocation, object> answer) { _answer = answer; }
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = _answer(invocation);
+        }
+
+        [Fact]
+        public void FactoryLoadsTenderRetailByModelAndRunsASaleThroughItsClientAgainstTheTerminal()
+        {
+            using (var terminal = new TenderRetailTerminal("TERM1"))
+            {
+                terminal.PresentCard("4111111111111111", "VISA [50]");
+                var proxies = new ProxyGenerator();
+                var deviceSettings = new Syrator.Hardware.PaymentDevice.TenderRetail.TenderRetailPaymentDeviceSettings
+                {
+                    TcpIpAddress = "127.0.0.1", Port = (ushort)terminal.Port, TerminalId = "TERM1"
+                };
+                var integrationSettings = proxies.CreateInterfaceProxyWithoutTarget<IIntegrationSettingsFactory>(new Answer(i =>
+                    i.Method.Name == "GetPaymentDeviceSettings" ? deviceSettings : null));
+                Syrator.Services.ServiceProvider.Instance.RegisterInstance(integrationSettings, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+                var clientInterface = proxies.CreateInterfaceProxyWithoutTarget<Pos.Windows.IClientInterface>(new Answer(i =>
+                    i.Method.Name == "get_CurrentTerminalId" ? (object)1 : null));
+
+                // The program's loaders (033 PaymentDeviceFactory, internal; PaymentDeviceClientFactory asks it for the
+                // client type and creates it with the client interface, the location settings and the print service).
+                var factory = typeof(IPaymentDevice).Assembly.GetType("Syrator.Hardware.PaymentDevice.Core.PaymentDeviceFactory");
+                var device = (IPaymentDevice)factory.GetMethod("CreatePaymentDevice")
+                    .Invoke(null, new object[] { "TenderRetail", NullLoggerFactory.Instance, null });
+                Assert.NotNull(device);
+                var clientType = (Type)factory.GetMethod("GetTypeProvider")
+                    .Invoke(null, new object[] { typeof(IPaymentDeviceClient), "TenderRetail", NullLoggerFactory.Instance });
+                var client = (IPaymentDeviceClient)Activator.CreateInstance(clientType, clientInterface,
+                    proxies.CreateInterfaceProxyWithoutTarget<Pos.Settings.ILocationSettings>(new Answer(i => null)),
+                    proxies.CreateInterfaceProxyWithoutTarget<IOrderingPrintService>(new Answer(i => null)));
+
+                Assert.Equal(PaymentDeviceResultCode.Success, client.Initialize(new PaymentDeviceInitializeRequest(device)).ResultCode);
+                Assert.Equal(PaymentDeviceResultCode.Success, client.BeginSession(new PaymentDeviceBeginSessionRequest(device, "INV42", false)).ResultCode);
+                var additionalData = new NameValuePairs();
+                PaymentDevicePacker.SetPaymentType(additionalData, PaymentType.CreditCard);
+
+                var sale = client.Sale(new PaymentDeviceSaleRequest(device, 12.5m, additionalData));
+
+                Assert.Equal(PaymentDeviceResultCode.Success, sale.ResultCode);
+                Assert.Equal(12.5m, sale.Amount);
+                var authorization = terminal.Ledger.Authorizations.Single();
+                Assert.Equal(12.5m, authorization.Amount);
+                Assert.Equal(authorization.AuthCode, PaymentDevicePacker.GetAuthorizationCode(sale.AdditionalData));
+                Assert.Equal("************1111", PaymentDevicePacker.GetAccountNumber(sale.AdditionalData));
+                Assert.Equal(Syrator.Credit.CardType.Visa, PaymentDevicePacker.GetCardType(sale.AdditionalData));
+                // A credit card sale (sale 0, credit 0, extended sub-type 8) of 12.5 for the session's invoice at column 47, then the terminal id.
+                var request = terminal.Requests.Single();
+                Assert.StartsWith("008", request);
+                Assert.Equal("12.5      INV42       TERM1       ", request.Substring(47, 34));
+            }
+        }
+    }
+}
