@@ -462,11 +462,15 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             {
                 new PaymentDevicePackager(result.ResultData)
                     .Pack(PaymentDeviceField.BatchId, batchSummary.BatchNumber)
-                    .Pack(PaymentDeviceField.BatchTotalRefundAmount, batchSummary.RefundAmount)
-                    .Pack(PaymentDeviceField.BatchTotalRefundCount, batchSummary.RefundCount)
-                    .Pack(PaymentDeviceField.BatchTotalSaleAmount, batchSummary.SalesAmount)
+                    .Pack(PaymentDeviceField.RefundAmount, batchSummary.RefundAmount)
+                    .Pack(PaymentDeviceField.RefundCount, batchSummary.RefundCount)
+                    .Pack(PaymentDeviceField.SaleAmount, batchSummary.SalesAmount)
                     .Pack(PaymentDeviceField.BatchTotalSaleCount, batchSummary.SalesCount)
-                    .Pack(PaymentDeviceField.BatchTotalTransactionCount, batchSummary.TransactionCount);
+                    .Pack(PaymentDeviceField.BatchTotalTransactionCount, batchSummary.TransactionCount)
+                    // The terminal's summary gives sales and refunds only: no declined or voided totals.
+                    .Pack(PaymentDeviceField.DeclinedCount, 0u)
+                    .Pack(PaymentDeviceField.VoidCount, 0u)
+                    .Pack(PaymentDeviceField.VoidAmount, 0ul);
             }
             else
             {
@@ -925,7 +929,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             CardRefund refundCommand = new CardRefund
             {
                 Amount = parameters.TransactionAmount,
-                Invoice = parameters.Invoice,
+                Invoice = parameters.Invoice ?? string.Empty,
                 PaymentType = parameters.PaymentType,
                 PromptUserForPaymentType = parameters.PaymentType != PaymentDevicePaymentType.CreditCard && parameters.PaymentType != PaymentDevicePaymentType.Debit,
                 TerminalId = parameters.TerminalId
@@ -954,7 +958,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             {
                 Amount = parameters.TransactionAmount,
                 AuthorizationNumber = parameters.AuthorizationCode,
-                Invoice = parameters.Invoice,
+                Invoice = parameters.Invoice ?? string.Empty,
                 IsRefund = parameters.IsRefund,
                 PaymentType = parameters.PaymentType,
                 TerminalId = parameters.TerminalId
