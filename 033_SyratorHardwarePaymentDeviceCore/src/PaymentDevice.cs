@@ -292,6 +292,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
                         case PaymentDeviceField.IsRefund:
                             parameters.IsRefund = packager.Unpack<bool>(field);
                             break;
+                        case PaymentDeviceField.SwipeAheadEnabled:
                         case PaymentDeviceField.IsSwipeAheadEnabled:
                             parameters.IsSwipeAheadEnabled = packager.Unpack<bool>(field);
                             break;

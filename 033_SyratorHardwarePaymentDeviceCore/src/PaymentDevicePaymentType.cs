@@ -23,6 +23,9 @@ namespace Syrator.Hardware.PaymentDevice.Core
         Other = 9,
         // named by 043's receipt (a card the device reports as MXX)
         Loyalty,
-        PaymentCard
+        PaymentCard,
+        // named by 046's client (a cash payment sent to the device; an EMV card payment)
+        Cash,
+        Emv
     }
 }

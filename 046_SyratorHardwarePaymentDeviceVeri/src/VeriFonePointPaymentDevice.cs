@@ -16,6 +16,8 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
     using System.Text;
     using System.Xml;
     using System.Xml.Linq;
+    using CardInputMethod = Syrator.Hardware.PaymentDevice.Core.CardInputMethod;
+    using PaymentDevice = Syrator.Hardware.PaymentDevice.Core.PaymentDevice;
 
     public partial class VeriFonePointPaymentDevice : PaymentDevice, IDonationRoundUpPaymentDevice, IGiftCardPaymentDevice
     {
@@ -686,7 +688,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                 elementsToProcess.Add(ElementName.PaymentType, paymentType.ToString());
             }
 
-            if (paymentType == PaymentDevicePaymentType.EBT)
+            if (paymentType == PaymentDevicePaymentType.Ebt)
             {
                 // The full amount is marked SNAP-eligible for EBT captures.
                 elementsToProcess.Add("EBTSNAP_ELIGIBLE", transactionAmount.ToString("F2"));
@@ -1109,7 +1111,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
         {
             if (string.IsNullOrEmpty(paymentMedia))
             {
-                return CardType.NONE;
+                return CardType.None;
             }
 
             CardType cardType;
@@ -1117,18 +1119,18 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             // and unknown media give NONE.
             switch (paymentMedia.ToUpper())
             {
-                case PaymentMedia.AmericanExpress:  cardType = CardType.AMEX;           break;
-                case PaymentMedia.Discover:         cardType = CardType.DISCOVER;       break;
+                case PaymentMedia.AmericanExpress:  cardType = CardType.AmericanExpress;           break;
+                case PaymentMedia.Discover:         cardType = CardType.Discover;       break;
                 case PaymentMedia.Unionpay:    
-                case PaymentMedia.Discover2:        cardType = CardType.DISCOVER;       break;
+                case PaymentMedia.Discover2:        cardType = CardType.Discover;       break;
                 case PaymentMedia.EBT:              cardType = CardType.EBT;            break;
-                case PaymentMedia.enRoute:          cardType = CardType.EN_ROUTE;       break;
+                case PaymentMedia.enRoute:          cardType = CardType.EnRoute;       break;
                 case PaymentMedia.JCB:              cardType = CardType.JCB;            break;
                 case PaymentMedia.MasterCard:
-                case PaymentMedia.MasterCard2:      cardType = CardType.MASTERCARD;     break;
-                case PaymentMedia.Visa:             cardType = CardType.VISA;           break;
-                case PaymentMedia.Diners:           cardType = CardType.DINERS_CLUB;    break;
-                default:                            cardType = CardType.NONE;           break;
+                case PaymentMedia.MasterCard2:      cardType = CardType.MasterCard;     break;
+                case PaymentMedia.Visa:             cardType = CardType.Visa;           break;
+                case PaymentMedia.Diners:           cardType = CardType.Diners;    break;
+                default:                            cardType = CardType.None;           break;
             }
 
             return cardType;
@@ -1220,7 +1222,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             {
                 case PaymentType.Credit:    paymentType = PaymentDevicePaymentType.Credit;      break;
                 case PaymentType.Debit:     paymentType = PaymentDevicePaymentType.Debit;       break;
-                case PaymentType.Ebt:       paymentType = PaymentDevicePaymentType.EBT;         break;
+                case PaymentType.Ebt:       paymentType = PaymentDevicePaymentType.Ebt;         break;
                 case PaymentType.Gift:      paymentType = PaymentDevicePaymentType.Gift;        break;
                 default:                    paymentType = PaymentDevicePaymentType.None;        break;
             }
@@ -1297,13 +1299,13 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             paymentType = ReconcileCardTypePaymentType(cardType, paymentType);
 
             var packager = new PaymentDevicePackager(result.ResultData);
-            packager.Pack(PaymentDeviceField.ApprovedAmount, approvedAmount)
+            packager.Pack(PaymentDeviceField.AmountApproved, approvedAmount)
                     .Pack(PaymentDeviceField.AuthorizationCode, authorizationCode)
                     .Pack(PaymentDeviceField.AvailableBalance, availableBalance)
                     .Pack(PaymentDeviceField.CardType, cardType)
                     .Pack(PaymentDeviceField.PaymentType, paymentType)
                     .Pack(PaymentDeviceField.TipAmount, tipAmount)
-                    .Pack(PaymentDeviceField.TransactionId, clientTransactionIdentifier);
+                    .Pack(PaymentDeviceField.TransactionNumber, clientTransactionIdentifier);
         }
 
         private void ProcessCaptureResponse(XDocument document, PaymentDeviceResult result, bool checkTransactionAmount = false)
@@ -1343,7 +1345,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             var cardType = GetCardTypeByPaymentMedia(paymentMedia);
             // The card type is inferred from the number only when PAYMENT_MEDIA was missing or
             // unrecognised. The account number is preferred over the tender data.
-            if (cardType == CardType.NONE)
+            if (cardType == CardType.None)
             {
                 var cardNumberToChecking = accountNumber ?? posTender1Data;
                 // Track cards may return with track 2 at the end of the number, this should remove before checking card type
@@ -1359,7 +1361,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
                 var cardTypeFromNumber = CardHelper.GetTypeFromNumber(input);
 
-                if (cardTypeFromNumber != CardType.NONE)
+                if (cardTypeFromNumber != CardType.None)
                 {
                     cardType = cardTypeFromNumber;
                 }
@@ -1368,7 +1370,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
             // Card data that arrives only through the POS tender field, with no recognisable card
             // type, is treated as Gift. Otherwise the terminal's PAYMENT_TYPE text decides.
-            var paymentType = string.IsNullOrWhiteSpace(posTender1Data) || cardType != CardType.NONE ? GetPaymentDevicePaymentTypeByPaymentTypeText(paymentTypeText) : PaymentDevicePaymentType.Gift;
+            var paymentType = string.IsNullOrWhiteSpace(posTender1Data) || cardType != CardType.None ? GetPaymentDevicePaymentTypeByPaymentTypeText(paymentTypeText) : PaymentDevicePaymentType.Gift;
             // A recognised card brand with no payment type reported is treated as Credit.
             paymentType = ReconcileCardTypePaymentType(cardType, paymentType);
 
@@ -1378,7 +1380,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             var packager = new PaymentDevicePackager(result.ResultData);
             packager.Pack(PaymentDeviceField.AccountNumber, accountNumber)
                     .Pack(PaymentDeviceField.AdditionalTender, posTender1Data)
-                    .Pack(PaymentDeviceField.ApprovedAmount, approvedAmount)
+                    .Pack(PaymentDeviceField.AmountApproved, approvedAmount)
                     .Pack(PaymentDeviceField.AuthorizationCode, authorizationCode)
                     .Pack(PaymentDeviceField.AvailableBalance, availableBalance)
                     .Pack(PaymentDeviceField.Cardholder, cardholder)
@@ -1389,7 +1391,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                     .Pack(PaymentDeviceField.PaymentType, paymentType)
                     .Pack(PaymentDeviceField.DeviceResult, result2)
                     .Pack(PaymentDeviceField.TipAmount, tipAmount)
-                    .Pack(PaymentDeviceField.TransactionId, transactionId)
+                    .Pack(PaymentDeviceField.TransactionNumber, transactionId)
                     .Pack(PaymentDeviceField.SignatureData, signatureData)
                     .Pack(PaymentDeviceField.SignatureMimeType, signatureMimeType)
                     .Pack(PaymentDeviceField.EMVData, AID)
@@ -1429,20 +1431,20 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
             var packager = new PaymentDevicePackager(result.ResultData);
             packager.Pack(PaymentDeviceField.AccountNumber, accountNumber)
-                    .Pack(PaymentDeviceField.ApprovedAmount, approvedAmount)
+                    .Pack(PaymentDeviceField.AmountApproved, approvedAmount)
                     .Pack(PaymentDeviceField.AvailableBalance, availableBalance)
                     .Pack(PaymentDeviceField.Cardholder, cardholder)
                     .Pack(PaymentDeviceField.CardType, cardType)
                     .Pack(PaymentDeviceField.ExpirationDate, expirationDate)
                     .Pack(PaymentDeviceField.PaymentType, paymentType)
-                    .Pack(PaymentDeviceField.TransactionId, transactionId);
+                    .Pack(PaymentDeviceField.TransactionNumber, transactionId);
         }
 
         private void ProcessEmailCaptureResponse(XDocument document, PaymentDeviceResult result)
         {
             var emailData = GetElementValue<string>(document, ElementName.EmailData);
             var packager = new PaymentDevicePackager(result.ResultData);
-            packager.Pack(PaymentDeviceField.EmailAddress, emailData);
+            packager.Pack(PaymentDeviceField.CustomerEmailAddress, emailData);
         }
 
         private void ProcessGetCardData(XDocument document, PaymentDeviceResult result)
@@ -1489,14 +1491,14 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                     .Pack(PaymentDeviceField.AuthorizationCode, authorizationCode)
                     .Pack(PaymentDeviceField.AvailableBalance, availableBalance)
                     .Pack(PaymentDeviceField.PaymentType, paymentType)
-                    .Pack(PaymentDeviceField.TransactionId, transactionId);
+                    .Pack(PaymentDeviceField.TransactionNumber, transactionId);
         }
 
         private void ProcessLoyaltyCaptureResponse(XDocument document, PaymentDeviceResult result)
         {
             var loyaltyData = GetElementValue<string>(document, ElementName.LoyaltyData);
             var packager = new PaymentDevicePackager(result.ResultData);
-            packager.Pack(PaymentDeviceField.LoyaltyInformation, loyaltyData);
+            packager.Pack(PaymentDeviceField.CustomerPhoneNumber, loyaltyData);
         }
 
         private void ProcessPresettlementResponse(XDocument document, PaymentDeviceResult result)
@@ -1510,7 +1512,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
         {
             var receiptDataList = GetPrintData(document);
             var packager = new PaymentDevicePackager(result.ResultData);
-            packager.Pack(PaymentDeviceField.ReceiptList, receiptDataList);
+            packager.Pack(PaymentDeviceField.PrintData, receiptDataList);
         }
 
         private PaymentDeviceResult ProcessResponse(XDocument document, int expectedResultCode = ResultCode.Success, Func<XDocument, bool> validationAction = null)
@@ -1537,7 +1539,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                 var terminationStatusValue = GetElementValue<string>(document, ElementName.TerminationStatus);
 
                 var resultData = new PaymentDevicePackager();
-                resultData.Pack(PaymentDeviceField.DeviceResponseText, responseText);
+                resultData.Pack(PaymentDeviceField.AdditionalText, responseText);
                 resultData.Pack(PaymentDeviceField.DeviceResult, result);
                 resultData.Pack(PaymentDeviceField.DeviceResultCode, resultCode);
                 resultData.Pack(PaymentDeviceField.DeviceTerminationStatus, terminationStatusValue);
@@ -1582,12 +1584,12 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             paymentType = ReconcileCardTypePaymentType(cardType, paymentType);
 
             var packager = new PaymentDevicePackager(result.ResultData);
-            packager.Pack(PaymentDeviceField.ApprovedAmount, approvedAmount)
+            packager.Pack(PaymentDeviceField.AmountApproved, approvedAmount)
                     .Pack(PaymentDeviceField.AuthorizationCode, authorizationCode)
                     .Pack(PaymentDeviceField.AvailableBalance, availableBalance)
                     .Pack(PaymentDeviceField.CardType, cardType)
                     .Pack(PaymentDeviceField.PaymentType, paymentType)
-                    .Pack(PaymentDeviceField.TransactionId, transactionId);
+                    .Pack(PaymentDeviceField.TransactionNumber, transactionId);
         }
 
         private XDocument QueryForLastTransaction(PaymentDevice.Parameters parameters)
@@ -1616,7 +1618,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
         {
             // This only fills a missing type. An explicit type reported by the terminal is never
             // overridden.
-            if (cardType != CardType.NONE && paymentType == PaymentDevicePaymentType.None)
+            if (cardType != CardType.None && paymentType == PaymentDevicePaymentType.None)
             {
                 paymentType = PaymentDevicePaymentType.Credit;
             }
@@ -1946,7 +1948,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                 // the MAC test retried a single time.
                 if (testMacResult.ResultCode == PaymentDeviceResultCode.Busy)
                 {
-                    base.EndSession(null, forceClose: true);
+                    base.EndSession(null, forceEndSession: true);
                     testMacResult = TestMac();
                 }
 
@@ -2001,7 +2003,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             var responseDocument = _client.SendRequest(requestDocument);
             // The session is closed before the response is evaluated, so it is closed even when
             // the balance check failed.
-            base.EndSession(parameters.PropertyBag, forceClose: false);
+            base.EndSession(parameters.PropertyBag, forceEndSession: false);
             // Gift balance replies may report Captured, Approved or Completed (10), and each
             // counts as success.
             var result = ProcessResponse(responseDocument, new int[] { ResultCode.Captured, ResultCode.Approved, ResultCode.Completed });

@@ -10,7 +10,6 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
     using Payment.Common;
     using Payment.Common.Structures.GiftProcessor;
     using Pos.State.Ordering;
-    using Pos.Structures;
     using Pos.Windows;
     using System;
     using System.Collections.Generic;
@@ -119,7 +118,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                 .Pack(PaymentDeviceField.PaymentType, parsedPaymentType)
                 .Pack(PaymentDeviceField.TipAmount, request.TipAmount)
                 .Pack(PaymentDeviceField.TransactionAmount, amount)
-                .Pack(PaymentDeviceField.TransactionNumber, transactionNumber)
+                .Pack(PaymentDeviceField.TransactionId, transactionNumber)
                 .PropertyBag;
 
             var paymentDevice = request.PaymentDevice;
@@ -187,8 +186,8 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             Guard.ArgumentNotDefault(request.InvoiceNumber, "request.InvoiceNumber");
 
             var data = new PaymentDevicePackager()
-                .Pack(PaymentDeviceField.InvoiceNumber, request.InvoiceNumber)
-                .Pack(PaymentDeviceField.IsSwipeAheadEnabled, request.IsSwipeAheadEnabled)
+                .Pack(PaymentDeviceField.Invoice, request.InvoiceNumber)
+                .Pack(PaymentDeviceField.SwipeAheadEnabled, request.IsSwipeAheadEnabled)
                 .PropertyBag;
 
             var paymentDevice = request.PaymentDevice;
@@ -348,7 +347,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             // Closing the batch includes pre-authorization transactions only when pre-auth is
             // enabled in the settings. The device result code is returned as-is, and failures are
             // not passed through ProcessUnsuccessfulResult.
-            var data = new PaymentDevicePackager().Pack(PaymentDeviceField.IncludePreAuthorizationTransactions, this._verifonePointSettings.PreAuthEnabled).PropertyBag;
+            var data = new PaymentDevicePackager().Pack(PaymentDeviceField.CompletePreAuthTransactions, this._verifonePointSettings.PreAuthEnabled).PropertyBag;
             return new PaymentDeviceCloseBatchResult(request.PaymentDevice.CloseBatch(data).ResultCode);
         }
 
@@ -580,7 +579,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             // out unreferenced.
             if (posPaymentType == PaymentType.Manual)
             {
-                data.Pack(PaymentDeviceField.TransactionNumber, originalTransactionNumber);
+                data.Pack(PaymentDeviceField.TransactionId, originalTransactionNumber);
             }
 
             var paymentDevice = request.PaymentDevice;
@@ -640,7 +639,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
 
             var entryCode = GetValue<ushort>(request.AdditionalData, PaymentDeviceField.RegistrationEntryCode);
-            var data = new PaymentDevicePackager().Pack(PaymentDeviceField.RegistrationEntryCode, entryCode).PropertyBag;
+            var data = new PaymentDevicePackager().Pack(PaymentDeviceField.EntryCode, entryCode).PropertyBag;
 
             var paymentDevice = request.PaymentDevice;
             var result = paymentDevice.Register(data);
@@ -723,7 +722,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             try
             {
                 // Not all payment transactions will return AID value.
-                aid = packager.Unpack<string>(PaymentDeviceField.ApplicationId);
+                aid = packager.Unpack<string>(PaymentDeviceField.EMVData);
             }
             catch (KeyNotFoundException NfEx)
             {
@@ -769,7 +768,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             { PaymentDeviceField.SignatureRequired.ToString(), singatureRequired },
             { PaymentDeviceField.TipAmount.ToString(), tipApproved.ToString() },
             { PaymentDeviceField.TransactionNumber.ToString(), transactionNumber.ToString() },
-            { PaymentDeviceField.ApplicationId.ToString(), aid },
+            { PaymentDeviceField.EMVData.ToString(), aid },
             };
 
             // Convert the payment type to its POS enum type.
@@ -814,7 +813,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             // until the message box is dismissed.
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                PosClientMessageBox.Show("Payment processed in SAF mode, advise your Supervisor/Manager", this.ClientInterface.ClientDialogDefault);
+                PosClientMessageBox.Show("Payment processed in SAF mode, advise your Supervisor/Manager");
             }));
         }
 
@@ -832,7 +831,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             }
 
             // Only the batch closing time is read from the summary response.
-            var batchSummaryList = new PaymentDevicePackager(result.ResultData).Unpack<ulong>(PaymentDeviceField.BatchClosingTime);
+            var batchSummaryList = new PaymentDevicePackager(result.ResultData).Unpack<ulong>(PaymentDeviceField.RecordCount);
 
             return new PaymentDeviceSummarizeBatchResult(result.ResultCode, batchSummaryList);
         }
@@ -849,7 +848,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
             var data = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.OrderDetails, request.OrderedDetails)
-                .Pack(PaymentDeviceField.IsSwipeAheadEnabled, this._verifonePointSettings.IsSwipeAheadEnabled ?? false)
+                .Pack(PaymentDeviceField.SwipeAheadEnabled, this._verifonePointSettings.IsSwipeAheadEnabled ?? false)
                 .PropertyBag;
 
             var paymentDevice = request.PaymentDevice;
@@ -938,7 +937,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             // Send the information to the device client
             var data = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.PaymentType, devicePaymentType)
-                .Pack(PaymentDeviceField.TransactionNumber, transactionNumber)
+                .Pack(PaymentDeviceField.TransactionId, transactionNumber)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount + request.TipAmount)
                 .PropertyBag;
 
@@ -1211,7 +1210,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             // Send the information to the device client
             var data = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.PaymentType, devicePaymentType)
-                .Pack(PaymentDeviceField.TransactionNumber, transactionNumber)
+                .Pack(PaymentDeviceField.TransactionId, transactionNumber)
                 .PropertyBag;
 
             var result = request.GiftPaymentDevice.GiftCardVoid(data);

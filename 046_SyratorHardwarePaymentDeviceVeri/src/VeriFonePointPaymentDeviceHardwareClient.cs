@@ -152,9 +152,9 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
         /// <summary>
         /// If sending or receiving fails and getLastTransaction returns a document, that document
         /// is returned in place of the reply; otherwise the original exception is rethrown. Connect
-        /// timeouts are thrown before this fallback and are never recovered.
+        /// timeouts are thrown before this fallback and are never recovered; swallowPortTimeoutException returns an empty document for them instead.
         /// </summary>
-        public XDocument SendRequest(XDocument document, CommunicationPortType portType, bool useReceiveTimeout = false, Func<XDocument> getLastTransaction = null)
+        public XDocument SendRequest(XDocument document, CommunicationPortType portType, bool useReceiveTimeout = false, Func<XDocument> getLastTransaction = null, bool swallowPortTimeoutException = false)
         {
             var pdocument = new XDocument();
             LogInformation("Verifone - Request:" + Environment.NewLine + document);
@@ -183,6 +183,8 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                     {
                         LogInformation($"Verifone - Timeout {_connectTimeout}ms while connecting to payment device {_hostname}:{portNumber}");
                         _connectTimeout = TransactionConnectTimeout;
+                        // A swallowed timeout answers with an empty document, which the device reads as a failure.
+                        if (swallowPortTimeoutException) return pdocument;
                         throw new TimeoutException();
                     }
 

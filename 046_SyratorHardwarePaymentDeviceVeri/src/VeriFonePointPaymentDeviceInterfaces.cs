@@ -39,9 +39,10 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
         XDocument SendRequest(
                 XDocument                  document,
-                CommunicationPortType      portType,
+                CommunicationPortType      portType             = CommunicationPortType.Primary,
                 bool                       useReceiveTimeout    = false,
-                Func<XDocument> getLastTransaction = null);
+                Func<XDocument> getLastTransaction = null,
+                bool                       swallowPortTimeoutException = false);
 
         #endregion
     }

@@ -43,5 +43,7 @@ namespace Syrator.Credit
         MXX,
         // named by 135's card codes (NVC)
         Novus,
+        // named by 046's VeriFone driver (the terminal's EBT payment media)
+        EBT,
     }
 }

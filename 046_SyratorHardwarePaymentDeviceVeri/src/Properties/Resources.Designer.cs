@@ -72,6 +72,15 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Error retrieving the payment device settings..
+        /// </summary>
+        internal static string MessageErrorRetrievingSettings {
+            get {
+                return ResourceManager.GetString("MessageErrorRetrievingSettings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to CLERK:.
         /// </summary>
         internal static string PaymentDeviceEntryCodePrompt {

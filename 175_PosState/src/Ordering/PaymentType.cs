@@ -20,6 +20,8 @@ namespace Pos.State.Ordering
         StoreValue = 11,
         MoneyTransfer = 12,
         Voucher = 13,
-        Prepaid = 14
+        Prepaid = 14,
+        // named by 046's VeriFone client (a manual payment reversed as a refund)
+        Manual = 15
     }
 }
