@@ -1,0 +1,81 @@
+using System;
+using System.Linq;
+using Castle.DynamicProxy;
+using Microsoft.Extensions.Logging.Abstractions;
+using Payment.Common;
+using Pos.State.Ordering;
+using Stubs.CardHosts;
+using Syrator.Hardware.PaymentDevice.Core;
+using Syrator.Hardware.PaymentDevice.VeriFonePoint;
+using Syrator.Integration.Settings;
+using Xunit;
+
+namespace Enterprise.Tests.PaymentDevices
+{
+    [Collection("Run apart")] // registers the process-wide terminal settings, as the Elavon test does
+    public class VeriFonePointDriverTests
+    {
+        private class Answer : IInterceptor
+        {
+            private readonly Func<IInvocation, object> _answer;
+            public Answer(Func<IInvocation, object> answer) { _answer = answer; }
+            public void Intercept(IInvocation invocation) => invocation.ReturnValue = _answer(invocation);
+        }
+
+        /// <summary>The register pairs with the terminal (entry code, MAC key), opens the order's session and
+        /// charges the card presented there; every request after pairing is signed, or the terminal refuses it.</summary>
+        [Fact]
+        public void FactoryLoadsVeriFonePointByModelAndRunsASaleAgainstTheTerminal()
+        {
+            using (var terminal = new VeriFonePointTerminal { KeyedEntryCode = 1234 })
+            {
+                terminal.PresentCard("4111111111111111", "1230");
+                var proxies = new ProxyGenerator();
+                var deviceSettings = new VerifonePointPaymentDeviceSettings { TcpIpAddress = "127.0.0.1", Port = terminal.Port };
+                var integrationSettings = proxies.CreateInterfaceProxyWithoutTarget<IIntegrationSettingsFactory>(new Answer(i =>
+                    i.Method.Name == "GetPaymentDeviceSettings" ? deviceSettings :
+                    i.Method.Name == "GetCreditCardOptionSettings" ? (object)new CreditCardOptionsSettings() : null));
+                Syrator.Services.ServiceProvider.Instance.RegisterInstance(integrationSettings, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+                Syrator.Services.ServiceProvider.Instance.RegisterInstance<Microsoft.Extensions.Logging.ILoggerFactory>(NullLoggerFactory.Instance, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+                var order = new Pos.State.Order { Id = 42 };
+                var client = new VeriFonePointPaymentDeviceClient(
+                    proxies.CreateInterfaceProxyWithoutTarget<Pos.Windows.IClientInterface>(new Answer(i => i.Method.Name == "get_CurrentTerminalId" ? (object)1 : null)),
+                    proxies.CreateInterfaceProxyWithoutTarget<Pos.Settings.ILocationSettings>(new Answer(i => i.Method.Name == "get_Options" ? new Pos.Options() : null)),
+                    proxies.CreateInterfaceProxyWithoutTarget<IOrderingPrintService>(new Answer(i => null)),
+                    proxies.CreateInterfaceProxyWithoutTarget<ICurrentOrderRetriever>(new Answer(i => order)));
+
+                // The program's loader (033 PaymentDeviceFactory, internal) finds the driver beside Enterprise.dll.
+                var factory = typeof(IPaymentDevice).Assembly.GetType("Syrator.Hardware.PaymentDevice.Core.PaymentDeviceFactory");
+                var device = (IPaymentDevice)factory.GetMethod("CreatePaymentDevice").Invoke(null, new object[] { "VeriFonePoint", NullLoggerFactory.Instance, null });
+                Assert.NotNull(device);
+                try
+                {
+                    Assert.Equal(PaymentDeviceResultCode.Success, client.Initialize(new PaymentDeviceInitializeRequest(device)).ResultCode);
+                    var pairing = new Syrator.NameValuePairs { { PaymentDeviceField.RegistrationEntryCode.ToString(), "1234" } };
+                    Assert.Equal(PaymentDeviceResultCode.Success, client.Register(new PaymentDeviceRegisterRequest(device, pairing)).ResultCode);
+                    Assert.Equal(PaymentDeviceResultCode.Success, client.BeginSession(new PaymentDeviceBeginSessionRequest(device, "42", false)).ResultCode);
+
+                    var payment = new Syrator.NameValuePairs();
+                    PaymentDevicePacker.SetPaymentType(payment, PaymentType.CreditCard);
+                    var sale = client.Sale(new PaymentDeviceSaleRequest(device, 12.5m, payment));
+
+                    Assert.Equal(PaymentDeviceResultCode.Success, sale.ResultCode);
+                    Assert.Equal(12.5m, sale.Amount);
+                    var authorization = terminal.Ledger.Authorizations.Single();
+                    Assert.Equal(12.5m, authorization.Amount);
+                    Assert.Equal(authorization.AuthCode, PaymentDevicePacker.GetAuthorizationCode(sale.AdditionalData));
+                    Assert.Equal(authorization.Reference, sale.AdditionalData.GetValue(PaymentDeviceField.TransactionNumber.ToString()));
+                    Assert.Equal("************1111", PaymentDevicePacker.GetAccountNumber(sale.AdditionalData));
+                    var capture = terminal.Requests.Last();
+                    Assert.Equal("CAPTURE", (string)capture.Element("COMMAND"));
+                    Assert.Equal("12.50", (string)capture.Element("TRANS_AMOUNT"));
+                    Assert.True(terminal.SessionOpen);
+                }
+                finally
+                {
+                    device.Unregister(null); // drops the pairing the driver keeps in the registry
+                }
+            }
+        }
+    }
+}
