@@ -21,7 +21,9 @@ namespace Pos.State.Ordering
         MoneyTransfer = 12,
         Voucher = 13,
         Prepaid = 14,
+        StoreCoupon,
+        PayPal,
         // named by 046's VeriFone client (a manual payment reversed as a refund)
-        Manual = 15
+        Manual
     }
 }
