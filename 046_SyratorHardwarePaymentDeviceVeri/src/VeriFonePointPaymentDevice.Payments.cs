@@ -85,10 +85,11 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
             var document = CreateVoidRequest(unpackedParameters.PaymentType, unpackedParameters.TransactionId, unpackedParameters.TransactionAmount);
             var responseDocument = _client.SendRequest(document);
-            var result = ProcessResponse(responseDocument, new int[] { ResultCode.Voided, ResultCode.Captured, ResultCode.Approved });
+            var result = ProcessResponse(responseDocument, ResultCode.Voided);
             if (result.ResultCode == PaymentDeviceResultCode.Success)
             {
                 ProcessVoidResponse(responseDocument, result);
+                new PaymentDevicePackager(result.ResultData).Pack(PaymentDeviceField.Cardholder, GetElementValue<string>(responseDocument, ElementName.Cardholder));
             }
 
             ProcessPrintDataResponse(responseDocument, result);
