@@ -22,6 +22,8 @@ namespace Pos.State.Ordering
         Voucher = 13,
         Prepaid = 14,
         StoreCoupon,
-        PayPal
+        PayPal,
+        // named by 046's VeriFone client (a manual payment reversed as a refund)
+        Manual
     }
 }
