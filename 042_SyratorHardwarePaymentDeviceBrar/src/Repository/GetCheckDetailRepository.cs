@@ -13,7 +13,7 @@ using Payment.Common.Structures.PaymentDevice;
 using Pos.Ordering;
 using Pos.State;
 using Pos.Windows;
-using Pos.Windows.Interfaces;
+using Pos.Settings;
 
 namespace Syrator.Hardware.PaymentDevice.BraraVo.Repository
 {
@@ -25,13 +25,13 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo.Repository
     {
         private readonly ClientInterface _clientInterface;
         private readonly ITillValidator _tillValidator;
-        private readonly IOrderValidationService _orderValidationService;
+        private readonly ILocationSettings _locationSettings;
 
-        public GetCheckDetailRepository(ClientInterface clientInterface, ITillValidator tillValidator, IOrderValidationService orderValidationService)
+        public GetCheckDetailRepository(ClientInterface clientInterface, ITillValidator tillValidator, ILocationSettings locationSettings)
         {
             _clientInterface = clientInterface;
             _tillValidator = tillValidator;
-            _orderValidationService = orderValidationService;
+            _locationSettings = locationSettings;
         }
 
         public GetCheckDetailResult GetCheckDetailData(IGetCheckDetailRequest request)
@@ -52,7 +52,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo.Repository
                 return new GetCheckDetailResult(PaymentDeviceListenerResultCode.Failed, Messages.NotClockedIn);
             }
 
-            if (!_clientInterface.Settings.Jobs.TryGetValue(employeeState.CurrentJob.JobId, out var job))
+            if (!_locationSettings.Jobs.TryGetValue(employeeState.CurrentJob.JobId, out var job))
             {
                 return new GetCheckDetailResult(PaymentDeviceListenerResultCode.Failed, Messages.NoValidJob);
             }
@@ -76,7 +76,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo.Repository
 
             var errors = new List<OrderValidationErrorTypes>();
             var result = new GetCheckDetailResult(PaymentDeviceListenerResultCode.Success);
-            foreach (var order in _clientInterface.Orders.Values.Where(o => !o.Training && !o.IsEmpty() && _orderValidationService.VerifyOrderCanReceivePayment(o, false)))
+            foreach (var order in _clientInterface.Orders.Values.Where(o => !o.Closed && !o.Training && !o.IsEmpty() && !o.Refund))
             {
                 if (!_clientInterface.Parties.TryGetValue(order.PartyId, out var party) || !matches(order, party))
                 {
