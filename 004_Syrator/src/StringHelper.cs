@@ -6,6 +6,14 @@ namespace Syrator
     public static class StringHelper
     {
         /// <summary>
+        /// The last <paramref name="length"/> characters, or the whole string when it is shorter.
+        /// </summary>
+        public static string Right(string value, int length)
+        {
+            return value.Length <= length ? value : value.Substring(value.Length - length);
+        }
+
+        /// <summary>
         /// Centres the text in totalWidth characters; an odd gap puts the extra character on the
         /// right. Text as wide as totalWidth or wider comes back unchanged.
         /// </summary>
