@@ -38,7 +38,7 @@ namespace Enterprise.Tests.PaymentDevices
         }
 
         [Fact]
-        public void TheTerminalFindsTheOpenCheckOfATable()
+        public void TheTerminalFindsAndConfirmsTheOpenCheckOfATable()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
@@ -67,6 +67,7 @@ namespace Enterprise.Tests.PaymentDevices
 
             // Server 8, clocked in and self-banking, holds till 5; table 12 is his, with one open check.
             state.Jobs.Add(1, new Job { Id = 1 });
+            state.Employees.Add(8, new Employee { Id = 8 });
             var server = state.GetEmployeeState(8);
             server.CurrentJob = new EmployeeJob { JobId = 1 };
             var shift = new Shift { Id = Guid.NewGuid(), EmployeeId = 8, JobId = 1, StartTime = DateTime.Now, SelfBanking = true };
@@ -99,6 +100,11 @@ namespace Enterprise.Tests.PaymentDevices
                 "<ClerkID>8</ClerkID><OptionID>3</OptionID><OptionValue>14</OptionValue></GetCheckDetailRequest>")).Root.Element("CheckDetails");
             Assert.Equal("30008", otherTable.Element("ResponseCode")?.Value);
             Assert.Equal("No open or partial orders to apply payment to", otherTable.Element("ResponseText")?.Value);
+
+            // The terminal then confirms the check it will take the payment for.
+            var confirmed = XDocument.Parse(Send(port, "<CheckConfirmationRequest><POSID>3</POSID><APPID>1</APPID><CCTID>3</CCTID><SessionId>S1</SessionId>" +
+                "<ClerkID>8</ClerkID><CheckNumber>900</CheckNumber><CheckAmount>12.50</CheckAmount><TableNumber>12</TableNumber></CheckConfirmationRequest>")).Root;
+            Assert.Equal("00000", confirmed.Element("ResponseCode")?.Value);
         }
 
         private static string Send(int port, string request)
