@@ -38,7 +38,7 @@ namespace Enterprise.Tests.PaymentDevices
         }
 
         [Fact]
-        public void TheTerminalFindsAndConfirmsTheOpenCheckOfATable()
+        public void TheTerminalFindsConfirmsAndClosesTheOpenCheckOfATable()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
@@ -105,6 +105,16 @@ namespace Enterprise.Tests.PaymentDevices
             var confirmed = XDocument.Parse(Send(port, "<CheckConfirmationRequest><POSID>3</POSID><APPID>1</APPID><CCTID>3</CCTID><SessionId>S1</SessionId>" +
                 "<ClerkID>8</ClerkID><CheckNumber>900</CheckNumber><CheckAmount>12.50</CheckAmount><TableNumber>12</TableNumber></CheckConfirmationRequest>")).Root;
             Assert.Equal("00000", confirmed.Element("ResponseCode")?.Value);
+
+            // Once paid, the terminal closes the check: the register's ordering screen is told to close the order.
+            var screen = new Pos.Windows.Eventing.PaymentDeviceEventListener();
+            string closedOrder = null;
+            screen.OnPaymentSuccessEventReceived += (sender, orderNumber) => closedOrder = orderNumber;
+            services.RegisterInstance<Pos.Windows.Eventing.IPaymentDeviceEventListener>(screen, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            var closed = XDocument.Parse(Send(port, "<CloseCheckRequest><POSID>3</POSID><APPID>1</APPID><CCTID>3</CCTID><SessionId>S1</SessionId>" +
+                "<CloseReasonCode>TRANSACTION COMPLETED</CloseReasonCode></CloseCheckRequest>")).Root;
+            Assert.Equal("00000", closed.Element("ResponseCode")?.Value);
+            Assert.Equal("900", closedOrder);
         }
 
         private static string Send(int port, string request)
