@@ -7,6 +7,9 @@ namespace Syrator.Messaging.Sqs
     {
         Success,
         InternalError,
-        InvalidMessage
+        InvalidMessage,
+        Filtered,
+        Defer,
+        NotSupported
     }
 }

@@ -6,6 +6,7 @@ using Microsoft.Extensions.Logging;
 using Pos.Auditing;
 using Pos.Clients;
 using Pos.Hardware.Devices;
+using Pos.Register.Interfaces;
 using Pos.Register.Service;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
@@ -21,7 +22,7 @@ namespace Pos.Register
     /// register's print queue, its audits to the service host, and it opens the terminal's cash
     /// drawers. Its settings are Register.cfg.
     /// </summary>
-    public class RegisterClient : OrderingClient
+    public class RegisterClient : OrderingClient, IRegisterClient
     {
         public RegisterClient(Guid id, string name, IApplicationUtility applicationUtility, IBaseConnectivityModel connectivityViewModel, ILoggerFactory loggerFactory, IClientInterface clientInterface)
             : base(id, name, TerminalType.Register, applicationUtility, connectivityViewModel, loggerFactory, clientInterface)
@@ -41,6 +42,14 @@ namespace Pos.Register
         public bool IsHosting => Settings.Hosting != null;
 
         public new RegisterClientSettings Settings => (RegisterClientSettings)base.Settings;
+
+        /// <summary>
+        /// A changeset published to this location through its publish request (not from the data server).
+        /// </summary>
+        public void HandleChangesetPublish(Pos.Settings.Changes.Changeset changeset)
+        {
+            OnChangesetPublished(changeset, true);
+        }
 
         /// <summary>
         /// The employee whose enrolled fingerprint matches the scanned one, or null.

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
+using MessageEnvelope = Pos.Register.Messaging.Contracts.MessageEnvelope;
 
 namespace Pos.Register.Messaging.Handlers
 {
@@ -92,7 +93,7 @@ namespace Pos.Register.Messaging.Handlers
                 // The state event is reported before the outbox entry is written. If the outbox
                 // insert throws, the catch block still queues a Critical status, even though the
                 // event has already been reported.
-                _state.ReportEvent(stateEvent, JournalEntryStatus.Completed);
+                _state.ReportEvent(stateEvent, JournalEntryStatus.Processed);
                 PublishSuccessResultToIsfsOutbox();
                 return await Task.Run(() => new MessageReplyBody(ResultCode.Success, null)).ConfigureAwait(false);
             }
@@ -105,11 +106,11 @@ namespace Pos.Register.Messaging.Handlers
                 if (_messageBody is null && !TryParseForOutbox())
                 {
                     _logger.LogCritical(e, "Failed to process employee setting message");
-                    return await Task.Run(() => new MessageReplyBody(ResultCode.Error, null)).ConfigureAwait(false);
+                    return await Task.Run(() => new MessageReplyBody(ResultCode.InternalError, null)).ConfigureAwait(false);
                 }
 
                 PublishCriticalResultToIsfsOutbox(e.Message);
-                return await Task.Run(() => new MessageReplyBody(ResultCode.Error, null)).ConfigureAwait(false);
+                return await Task.Run(() => new MessageReplyBody(ResultCode.InternalError, null)).ConfigureAwait(false);
             }
         }
         private EmployeeSettingChangedEvent BuildStateEvent()
@@ -314,7 +315,7 @@ namespace Pos.Register.Messaging.Handlers
                     errorMessage,
                     null);
 
-            _isfsOutboxRepository.InsertOutboxMessage(_messageBody.Id, IsfsOutboxCommandType.UpdateEmployeeSyncStatus, updateEmployeeSyncStatusRequest);
+            _isfsOutboxRepository.InsertOutboxMessage(_messageBody.Id, IsfsOutboxCommandType.EmployeeSettingChangeProcessed, updateEmployeeSyncStatusRequest);
         }
 
         /// <summary>
@@ -342,7 +343,7 @@ namespace Pos.Register.Messaging.Handlers
                     errorMessage,
                     _overwrittenCredentials);
 
-            _isfsOutboxRepository.InsertOutboxMessage(_messageBody.Id, IsfsOutboxCommandType.UpdateEmployeeSyncStatus, updateEmployeeSyncStatusRequest);
+            _isfsOutboxRepository.InsertOutboxMessage(_messageBody.Id, IsfsOutboxCommandType.EmployeeSettingChangeProcessed, updateEmployeeSyncStatusRequest);
         }
 
         /// <summary>

@@ -20,6 +20,7 @@ using Pos.Settings;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Events;
+using MessageEnvelope = Pos.Register.Messaging.Contracts.MessageEnvelope;
 
 namespace Pos.Register.Messaging.Handlers
 {
@@ -106,7 +107,7 @@ namespace Pos.Register.Messaging.Handlers
 					return await Task.Run(() => new MessageReplyBody(resultCode)).ConfigureAwait(false);
 				}
 				EmployeeSettingChangedEvent stateEvent = BuildStateEvent();
-				_state.ReportEvent(stateEvent, JournalEntryStatus.Complete);
+				_state.ReportEvent(stateEvent, JournalEntryStatus.Processed);
 
 				PublishSuccessResultToIsfsOutbox();
 
@@ -125,13 +126,13 @@ namespace Pos.Register.Messaging.Handlers
 						// is the failure logged, and no outbox entry is written.
 						_logger.LogCritical(ex, "Failed to process employee setting message");
 
-						return await Task.Run(() => new MessageReplyBody(ResultCode.Fail)).ConfigureAwait(false);
+						return await Task.Run(() => new MessageReplyBody(ResultCode.InternalError)).ConfigureAwait(false);
 					}
 				}
 
 				PublishCriticalResultToIsfsOutbox(ex.Message);
 
-				return await Task.Run(() => new MessageReplyBody(ResultCode.Fail)).ConfigureAwait(false);
+				return await Task.Run(() => new MessageReplyBody(ResultCode.InternalError)).ConfigureAwait(false);
 			}
 		}
 		#endregion
@@ -151,14 +152,14 @@ namespace Pos.Register.Messaging.Handlers
 			var request = new UpdateEmployeeSyncStatusRequest(
 				entityId: _messageBody.EntityId,
 				messageType: _envelope.MessageType,
-				lastUpdated: _messageBody.LastUpdated,
-				terminalSyncDate: DateTimeOffset.UtcNow,
+				started: _messageBody.LastUpdated,
+				completed: DateTimeOffset.UtcNow,
 				status: "Critical",
 				correlationId: _envelope.CorrelationId,
-				message: errorMessage);
+				validationError: errorMessage);
 			// Each outbox entry is keyed by the message body Id, so every status report refers to
 			// the employee id.
-			_isfsOutboxRepository.InsertOutboxMessage<UpdateEmployeeSyncStatusRequest>(_messageBody.Id, IsfsOutboxCommandType.UpdateEmployeeSyncStatus, request);
+			_isfsOutboxRepository.InsertOutboxMessage<UpdateEmployeeSyncStatusRequest>(_messageBody.Id, IsfsOutboxCommandType.EmployeeSettingChangeProcessed, request);
 		}
 
 		private void PublishFailResultToIsfsOutbox()
@@ -166,12 +167,12 @@ namespace Pos.Register.Messaging.Handlers
 			var request = new UpdateEmployeeSyncStatusRequest(
 				entityId: _messageBody.EntityId,
 				messageType: _envelope.MessageType,
-				lastUpdated: _messageBody.LastUpdated,
-				terminalSyncDate: DateTimeOffset.UtcNow,
+				started: _messageBody.LastUpdated,
+				completed: DateTimeOffset.UtcNow,
 				status: "Fail",
 				correlationId: _envelope.CorrelationId,
-				message: "Employee clocked-in");
-			_isfsOutboxRepository.InsertOutboxMessage<UpdateEmployeeSyncStatusRequest>(_messageBody.Id, IsfsOutboxCommandType.UpdateEmployeeSyncStatus, request);
+				validationError: "Employee clocked-in");
+			_isfsOutboxRepository.InsertOutboxMessage<UpdateEmployeeSyncStatusRequest>(_messageBody.Id, IsfsOutboxCommandType.EmployeeSettingChangeProcessed, request);
 		}
 
 		private void PublishSuccessResultToIsfsOutbox()
@@ -179,11 +180,11 @@ namespace Pos.Register.Messaging.Handlers
 			var request = new UpdateEmployeeSyncStatusRequest(
 				entityId: _messageBody.EntityId,
 				messageType: _envelope.MessageType,
-				lastUpdated: _messageBody.LastUpdated,
-				terminalSyncDate: DateTimeOffset.UtcNow,
+				started: _messageBody.LastUpdated,
+				completed: DateTimeOffset.UtcNow,
 				status: "Success",
 				correlationId: _envelope.CorrelationId);
-			_isfsOutboxRepository.InsertOutboxMessage<UpdateEmployeeSyncStatusRequest>(_messageBody.Id, IsfsOutboxCommandType.UpdateEmployeeSyncStatus, request);
+			_isfsOutboxRepository.InsertOutboxMessage<UpdateEmployeeSyncStatusRequest>(_messageBody.Id, IsfsOutboxCommandType.EmployeeSettingChangeProcessed, request);
 		}
 
 		private bool TryParseForOutbox()

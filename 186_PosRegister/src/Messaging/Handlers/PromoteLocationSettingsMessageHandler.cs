@@ -20,6 +20,8 @@ namespace Pos.Register.Messaging.Handlers
             InStoreMessageType.PromoteLocationSettings
         };
 
+        private readonly ILocationSettingsService _locationSettingsService;
+
         public PromoteLocationSettingsMessageHandler(ILoggerFactory loggerFactory, IMessageHandlerContext context)
             : base(loggerFactory, context, false)
         {
@@ -53,7 +55,7 @@ namespace Pos.Register.Messaging.Handlers
                 // promotion never announces a publish.
                 State.GenerateEvent(new SettingsPublishedEvent(Message.LocationSettingsId));
             }
-            catch (NotFoundException e)
+            catch (NoSettingsException e)
             {
                 var details = $"Failed to process message of type '{nameof(PromoteLocationSettingsMessage)}' due to missing location settings '{Message.LocationSettingsId}'";
                 Logger.LogError(e, details);
@@ -62,7 +64,7 @@ namespace Pos.Register.Messaging.Handlers
                     .WithDetails(details)
                     .WithResultCode(1);
             }
-            catch (PosValidationException e)
+            catch (InvalidSettingsException e)
             {
                 var details = $"Failed to process message of type '{nameof(PromoteLocationSettingsMessage)}' due to invalid settings";
                 Logger.LogError(e, details);
@@ -73,7 +75,7 @@ namespace Pos.Register.Messaging.Handlers
             }
             catch (System.Exception e)
             {
-                throw new MessageHandlerFaultException($"Failed to process message of type '{nameof(PromoteLocationSettingsMessage)}' retrying...'", e, retry: true);
+                throw new MessageHandlerFaultException($"Failed to process message of type '{nameof(PromoteLocationSettingsMessage)}' retrying...'", e, shouldRetry: true);
             }
 
             return response;

@@ -18,6 +18,8 @@ namespace Pos.Register.Messaging.Handlers
     using Pos.State.Events;
     using Pos.Utilities;
     using Pos.Windows;
+    using Pos.InStore.Messages;
+    using PublishChangesetRequest = ChangesetService.Contracts.Requests.PublishChangesetRequest;
     using ChangesetApplyError = Pos.InStore.Messages.ChangesetApplyError;
     using ChangesetApplyErrorItem = Pos.InStore.Messages.ChangesetApplyErrorItem;
     using ChangesetApplyErrorItemProperty = Pos.InStore.Messages.ChangesetApplyErrorItemProperty;
@@ -63,9 +65,9 @@ namespace Pos.Register.Messaging.Handlers
             ILoggerFactory loggerFactory)
             : base(loggerFactory, context, false)
         {
-            validationProcessor = validationProcessor.ArgumentNotNull();
-            posWindowsClient = posWindowsClient.ArgumentNotNull();
-            registerClient = registerClient.ArgumentNotNull();
+            validationProcessor = validationProcessor.ArgumentNotNull(nameof(validationProcessor));
+            posWindowsClient = posWindowsClient.ArgumentNotNull(nameof(posWindowsClient));
+            registerClient = registerClient.ArgumentNotNull(nameof(registerClient));
 
             _validationProcessor = validationProcessor;
             _posWindowsClient = posWindowsClient;
@@ -206,7 +208,7 @@ namespace Pos.Register.Messaging.Handlers
             {
                 Logger.LogWarning("Currently running end of day.");
                 await SendResponseAsync(CreateResponse(106)).ConfigureAwait(false);
-                return new MessageReplyBody(ResultCode.Error);
+                return new MessageReplyBody(ResultCode.InternalError);
             }
 
             // This check runs before waiting on the semaphore. A request that arrives while
@@ -216,7 +218,7 @@ namespace Pos.Register.Messaging.Handlers
             {
                 Logger.LogWarning("Currently processing another publish changeset request.");
                 await SendResponseAsync(CreateResponse(PublishChangesetResultCode.AlreadyProcessingRequest)).ConfigureAwait(false);
-                return new MessageReplyBody(ResultCode.Error);
+                return new MessageReplyBody(ResultCode.InternalError);
             }
 
             // The semaphore is static with a count of one, so all handler instances share it. Only
@@ -229,7 +231,7 @@ namespace Pos.Register.Messaging.Handlers
                 {
                     Logger.LogWarning("Currently processing another publish changeset request.");
                     await SendResponseAsync(CreateResponse(PublishChangesetResultCode.AlreadyProcessingRequest));
-                    return new MessageReplyBody(ResultCode.Error);
+                    return new MessageReplyBody(ResultCode.InternalError);
                 }
 
                 // The scope is empty unless a different changeset id is still recorded as being
@@ -265,7 +267,7 @@ namespace Pos.Register.Messaging.Handlers
                 {
                     Logger.LogCritical(e, "Unexpected error in ExecuteCore.");
                     await SendResponseAsync(CreateResponse(1, "Unexpected error.")).ConfigureAwait(false);
-                    return new MessageReplyBody(ResultCode.Error);
+                    return new MessageReplyBody(ResultCode.InternalError);
                 }
                 finally
                 {
