@@ -68,6 +68,7 @@ namespace ChangesetService.Contracts.ChangesetPackage
 		StateValidationFailed = 227,
 		ApplyFailed = 228,
 		ValidationFailed = 229,
+		ValidatedWithErrors,
 	}
 
 	/// <summary>

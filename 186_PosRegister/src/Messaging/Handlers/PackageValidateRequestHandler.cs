@@ -113,7 +113,7 @@ namespace Pos.Register.Messaging.Handlers
             }
 
             Logger.LogInformation("-PackageValidateRequestHandler.HandleCoreAsync()");
-            return new MessageReplyBody(ResultCode.Ok);
+            return new MessageReplyBody(ResultCode.Success);
         }
 
         #endregion
@@ -130,7 +130,7 @@ namespace Pos.Register.Messaging.Handlers
         /// changeset ids already processed are passed on, and the settings and state left by a
         /// successful validation are used as the base for the next package.
         /// </summary>
-        private void ExecuteCore(PackageValidateResponse response, IEnumerable<ChangesetPackage> pendingPackages)
+        private void ExecuteCore(LocationValidatePackageResponse response, IEnumerable<ChangesetPackage> pendingPackages)
         {
             var processedChangesetIds = new HashSet<int>();
             foreach (var package in pendingPackages)
@@ -181,7 +181,7 @@ namespace Pos.Register.Messaging.Handlers
             {
                 ApplyErrors = new List<ChangesetApplyError>(),
                 ChangesetsStatus = new Dictionary<int, ChangesetPublishStatus>(),
-                ErrorCode = ChangesetLocationPublishErrorCode.ApplyError,
+                ErrorCode = ChangesetLocationPublishErrorCode.Apply,
                 Message = message,
                 ValidationWarnings = new List<string>(),
                 ValidationErrors = new List<string>()
@@ -192,9 +192,9 @@ namespace Pos.Register.Messaging.Handlers
             return packageStatusDetails;
         }
 
-        private PackageValidateResponse CreatePackageValidateResponse()
+        private LocationValidatePackageResponse CreatePackageValidateResponse()
         {
-            var response = new PackageValidateResponse
+            var response = new LocationValidatePackageResponse
             {
                 Context = new CommonContext
                 {
