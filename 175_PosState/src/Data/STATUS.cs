@@ -31,11 +31,7 @@ namespace Pos.State.Data
         /// <summary>
         /// The journal entry's event was sent to the other terminals (the register's terminal role, 186).
         /// </summary>
-        Sent,
-        /// <summary>
-        /// The journal entry's event is recorded, ready to be sent, and not applied to the state (a published changeset, 186).
-        /// </summary>
-        Ready
+        Sent
     }
 
     /// <summary />

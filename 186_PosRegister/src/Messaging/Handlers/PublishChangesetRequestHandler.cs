@@ -193,7 +193,7 @@ namespace Pos.Register.Messaging.Handlers
             Logger.LogDebug("Reporting changeset published event.");
             // The event is reported before the response is built and sent, so it is already
             // recorded when the reply goes out.
-            State.ReportEvent(new ChangesetPublishedEvent(_changeset), JournalEntryStatus.Ready);
+            State.ReportEvent(new ChangesetPublishedEvent(_changeset), JournalEntryStatus.Processed);
             Logger.LogInformation("Changeset published successfully.");
 
             return CreateResponse(PublishChangesetResultCode.Success);
