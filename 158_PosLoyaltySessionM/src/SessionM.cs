@@ -1,21 +1,11 @@
 using Syrator.Foundation;
-using Syrator.Integration.Abstractions;
-using Syrator.Integration.Events;
 using Syrator.Windows;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Pos.Common.Logging;
-using Pos.Core.Services.Models.Offers;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.Core.Interfaces;
 using Pos.Loyalty.SessionM.Client;
-using Pos.Loyalty.SessionM.Client.Models;
-using Pos.Loyalty.SessionM.Client.Models.Data;
-using Pos.Loyalty.SessionM.Client.Models.ErrorResponse;
-using Pos.Loyalty.SessionM.Client.Models.Offers;
-using Pos.Loyalty.SessionM.Client.Models.Transaction;
-using Pos.Loyalty.SessionM.Client.Utility;
 using Pos.Loyalty.SessionM.Handlers;
 using Pos.Loyalty.SessionM.Handlers.DialogBox;
 using Pos.Loyalty.SessionM.Handlers.Exceptions;
@@ -28,7 +18,6 @@ using Pos.Loyalty.SessionM.Handlers.Tasks;
 using Pos.Loyalty.SessionM.Handlers.TransactionBuilder;
 using Pos.Loyalty.SessionM.Handlers.Void;
 using Pos.Loyalty.SessionM.Models;
-using Pos.PrintJobDocuments;
 using Pos.Settings;
 using Pos.State;
 using Pos.Utilities;
@@ -159,9 +148,9 @@ namespace Pos.Loyalty.SessionM
             try
             {
                 _transactionBuilderHandler = new TransactionBuilderHandler();
+                _orderHelper = new OrderHelper(_logger, _clientInterface, _offlineDiscountId, _defaultDiscountId);
                 _exceptionHandler = new ExceptionHandler(_logger, _clientInterface, _offlineDiscountMessage, _offlineDiscountId, _orderHelper);
                 _sessionMWindowController = new SessionMWindowController();
-                _orderHelper = new OrderHelper(_logger, _clientInterface, _offlineDiscountId, _defaultDiscountId);
                 _dialogBoxHandler = new DialogBoxHandler(_orderHelper, _orderingFunctionHelper, _ownerWindow);
                 _webResponseHandler = new WebResponseHandler(_logger, _dialogBoxHandler);
                 _removeOffersAndProcess = new RemoveOffersAndProcess(_logger, _clientInterface, _exceptionHandler, _sessionMClient,_sessionMWindowController,_orderHelper);

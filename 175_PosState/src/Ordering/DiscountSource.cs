@@ -20,5 +20,7 @@ namespace Pos.State.Ordering
         System = 12,
         Quantity,
         Function,
+        Manual,
+        ZalnenorPortal,
     }
 }
