@@ -41,18 +41,25 @@ namespace Enterprise.Tests.Register
             public int TerminalId => 1;
         }
 
-        [Fact]
-        public async Task AnEmployeeCreatedMessageAddsTheEmployeeAndQueuesItsSyncStatus()
+        /// <summary>The register's state (applying its events through the state processor) and its ISFS outbox.</summary>
+        private static (DataSet, IsfsOutboxRepository) Register(LocationSettings settings)
         {
             var state = new DataSet();
-            state.Assign(new LocationSettings { LocationId = Guid.NewGuid() });
+            settings.LocationId = Guid.NewGuid();
+            state.Assign(settings);
             state.BusinessDate = DateTime.Today;
             state.Context = new Terminal1();
             state.Host = new PosHostDataSet(1, new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => NullLoggerFactory.Instance));
             var schema = new RegisterKeyValueSchemaManager(NullLogger<IKeyValueSchemaManager>.Instance, "employees" + Guid.NewGuid().ToString("N"));
             schema.Initialize();
-            var outbox = new IsfsOutboxRepository(new KeyValueRepository<string, IsfsOutboxModel, IRegisterKeyValueSchemaManager>(schema,
-                NullLogger<Pos.Common.Data.DataAccess.IRepository<string, IsfsOutboxModel>>.Instance), state);
+            return (state, new IsfsOutboxRepository(new KeyValueRepository<string, IsfsOutboxModel, IRegisterKeyValueSchemaManager>(schema,
+                NullLogger<Pos.Common.Data.DataAccess.IRepository<string, IsfsOutboxModel>>.Instance), state));
+        }
+
+        [Fact]
+        public async Task AnEmployeeCreatedMessageAddsTheEmployeeAndQueuesItsSyncStatus()
+        {
+            var (state, outbox) = Register(new LocationSettings());
             var body = new InboundEmployeeCreated { Id = 12, EntityId = Guid.NewGuid(), FirstName = "Sam", LastUpdated = DateTimeOffset.UtcNow, Pin = Convert.ToBase64String(new byte[] { 1, 2 }), PinSalt = "not base64" };
             var envelope = new MessageEnvelope { MessageType = InboundMessageTypes.EmployeeCreated, MessageVersion = 1, CorrelationId = "c1", Message = JsonConvert.SerializeObject(body) };
 
@@ -67,6 +74,24 @@ namespace Enterprise.Tests.Register
             Assert.Equal(12, status.UpdatedEntityId);
             Assert.Contains("PartialSuccess", status.Payload);
             Assert.Contains("Invalid pin salt", status.Payload);
+        }
+
+        [Fact]
+        public async Task AnEmployeeDeletedMessageMarksTheEmployeeDeleted()
+        {
+            var settings = new LocationSettings();
+            settings.Employees.Add(12, new Pos.Employee { Id = 12, FirstName = "Sam", LastUpdated = DateTime.UtcNow.AddMinutes(-30) });
+            var (state, outbox) = Register(settings);
+            var body = new InboundEmployeeDeleted { Id = 12, EntityId = Guid.NewGuid(), LastUpdated = DateTimeOffset.UtcNow };
+            var envelope = new MessageEnvelope { MessageType = InboundMessageTypes.EmployeeDeleted, MessageVersion = 1, CorrelationId = "c2", Message = JsonConvert.SerializeObject(body) };
+
+            var reply = (MessageReplyBody)await new EmployeeDeletedMessageHandler(new Flags(), state, NullLoggerFactory.Instance, state, envelope, new SnapshotDate(), outbox).HandleAsync();
+
+            Assert.Equal((int)ResultCode.Success, reply.ResultCode);
+            Assert.True(state.Employees[12].IsDeleted);
+            // Applied by the state processor (which marks the state changed), not only set on the stored employee.
+            Assert.True(state.HasChanges);
+            Assert.Contains("\"Status\":\"Success\"", outbox.GetOutboxMessages().Single().Payload);
         }
     }
 }
