@@ -23,9 +23,10 @@ namespace Enterprise.Tests.PaymentDevices
         }
 
         /// <summary>The register pairs with the terminal (entry code, MAC key), opens the order's session and
-        /// charges the card presented there; every request after pairing is signed, or the terminal refuses it.</summary>
+        /// charges the card presented there, then adds a tip to that charge; every request after pairing is
+        /// signed, or the terminal refuses it.</summary>
         [Fact]
-        public void FactoryLoadsVeriFonePointByModelAndRunsASaleAgainstTheTerminal()
+        public void FactoryLoadsVeriFonePointByModelAndRunsASaleAndATipAdjustAgainstTheTerminal()
         {
             using (var terminal = new VeriFonePointTerminal { KeyedEntryCode = 1234 })
             {
@@ -70,6 +71,16 @@ namespace Enterprise.Tests.PaymentDevices
                     Assert.Equal("CAPTURE", (string)capture.Element("COMMAND"));
                     Assert.Equal("12.50", (string)capture.Element("TRANS_AMOUNT"));
                     Assert.True(terminal.SessionOpen);
+
+                    // 033's PaymentDeviceService hands the adjust on with the payment's data from the sale.
+                    var adjust = client.Adjust(new PaymentDeviceAdjustRequest(device, 12.5m, 2.5m, sale.AdditionalData));
+
+                    Assert.Equal(PaymentDeviceResultCode.Success, adjust.ResultCode);
+                    Assert.Equal(2.5m, authorization.Tip);
+                    Assert.Equal(15m, authorization.Amount);
+                    Assert.Equal(2.5m, adjust.TipAmount);
+                    Assert.Equal(12.5m, adjust.Amount);
+                    Assert.Equal(authorization.Reference, adjust.ReferenceNumber);
                 }
                 finally
                 {

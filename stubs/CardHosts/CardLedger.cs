@@ -19,6 +19,7 @@ namespace Stubs.CardHosts
             public string AuthCode { get; set; }
             public string CardNumber { get; set; }
             public decimal Amount { get; set; }
+            public decimal Tip { get; set; }
             public bool Voided { get; set; }
         }
 

@@ -3,8 +3,9 @@
 // port after it. It pairs with the register (REGISTER: a random MAC key, encrypted with the
 // register's RSA key, for the entry code keyed on the terminal), then refuses every request not
 // signed with that key (HMAC-SHA256 of a rising COUNTER). Payments are charged to the card
-// presented on the terminal through a CardLedger; receipts, last transaction, voids and sessions
-// are kept; other commands answer "not supported".
+// presented on the terminal through a CardLedger; receipts, last transaction, voids, tip adjusts
+// (a CAPTURE naming an earlier one's CTROUTD) and sessions are kept; other commands answer "not
+// supported".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -164,6 +165,8 @@ namespace Stubs.CardHosts
                 case "SESSION/FINISH":
                     SessionOpen = false;
                     return Reply(Success, "SESSION FINISHED");
+                case "PAYMENT/CAPTURE" when request.Element("CTROUTD") != null:
+                    return Adjust(request);
                 case "PAYMENT/CAPTURE":
                 case "PAYMENT/AUTH":
                     return Charge(request, command == "CAPTURE");
@@ -259,6 +262,26 @@ namespace Stubs.CardHosts
             _lastTransaction.Element("RESULT_CODE").Remove();
             _lastTransaction.Add(new XElement("STATUS_CODE", code));
             return reply;
+        }
+
+        /// <summary>
+        /// A tip added to an earlier charge: its total becomes TRANS_AMOUNT (base and tip).
+        /// </summary>
+        private XElement Adjust(XElement request)
+        {
+            var authorization = Ledger.Find((string)request.Element("CTROUTD"));
+            if (authorization == null || authorization.Voided)
+                return Reply(Declined, "TRANSACTION NOT FOUND");
+
+            authorization.Tip = decimal.Parse((string)request.Element("TIP_AMOUNT"), CultureInfo.InvariantCulture);
+            authorization.Amount = decimal.Parse((string)request.Element("TRANS_AMOUNT"), CultureInfo.InvariantCulture);
+            return Reply(Captured, "CAPTURED",
+                new XElement("APPROVED_AMOUNT", authorization.Amount.ToString("F2", CultureInfo.InvariantCulture)),
+                new XElement("TIP_AMOUNT", authorization.Tip.ToString("F2", CultureInfo.InvariantCulture)),
+                new XElement("AUTH_CODE", authorization.AuthCode),
+                new XElement("CTROUTD", authorization.Reference),
+                new XElement("PAYMENT_MEDIA", Media(authorization.CardNumber)),
+                new XElement("PAYMENT_TYPE", "CREDIT"));
         }
 
         private static string Media(string number)
