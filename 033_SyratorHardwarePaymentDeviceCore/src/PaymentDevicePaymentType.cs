@@ -12,11 +12,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         ManualCreditCard,
         Ebt,
         PreAuth,
-        // The drivers' longer names for the first three.
-        CreditCard = Credit,
-        DebitCard = Debit,
-        GiftCard = Gift,
-        // named by 037's client (given values: the names above repeat 1-3)
+        // named by 037's client
         Unknown = 7,
         Swipe = 8,
         // named by 038's fields helper (a gift card or unknown transaction qualifier)

@@ -287,7 +287,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
             }
         }
 
-        public override IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes => new[] { PaymentDevicePaymentType.CreditCard, PaymentDevicePaymentType.Debit };
+        public override IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes => new[] { PaymentDevicePaymentType.Credit, PaymentDevicePaymentType.Debit };
 
         /// <summary>
         /// Takes the connection settings that DatacapUSEmvPaymentDeviceClient packs.
@@ -581,7 +581,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
                 case CardType.Visa:
                 case CardType.JCB:
                 case CardType.MasterCard:
-                    return PaymentDevicePaymentType.CreditCard;
+                    return PaymentDevicePaymentType.Credit;
 
                 case PaymentType.Debit:
                     return PaymentDevicePaymentType.Debit;

@@ -95,7 +95,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
             var cardholderDataEntryMethod = resultMessageService.Unpack<string>(PaymentDeviceField.CardholderDataEntryMethod);
             var gatewayAmount = resultMessageService.Unpack<decimal>(PaymentDeviceField.GatewayAmount);
             // Always gift card, whatever the result data holds.
-            var paymentType = PaymentDevicePaymentType.GiftCard;
+            var paymentType = PaymentDevicePaymentType.Gift;
             resultMessageService.PropertyBag.TryGetValue(AdditionalDataFields.RequestId, out var requestId);
             var cardToken = resultMessageService.Unpack<string>(PaymentDeviceField.CardToken);
 

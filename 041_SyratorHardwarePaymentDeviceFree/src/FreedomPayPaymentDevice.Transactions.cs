@@ -17,7 +17,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
     {
         public override IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes => new[]
         {
-            PaymentDevicePaymentType.CreditCard, PaymentDevicePaymentType.DebitCard, PaymentDevicePaymentType.GiftCard
+            PaymentDevicePaymentType.Credit, PaymentDevicePaymentType.Debit, PaymentDevicePaymentType.Gift
         };
 
         public override PaymentDeviceResult Sale(IDictionary<string, object> propertyBag)
@@ -221,7 +221,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                     .Pack(PaymentDeviceField.GatewayAmount, response.ApprovedAmount)
                     .Pack(PaymentDeviceField.GatewayReferenceNumber, response.TransactionId)
                     .Pack(PaymentDeviceField.CardToken, response.TransactionId)
-                    .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.GiftCard)
+                    .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.Gift)
                     .Pack(PaymentDeviceField.ReceiptText, response.ReceiptText)
                     .PropertyBag;
                 result[AdditionalDataFields.RequestId] = response.RequestId;

@@ -198,7 +198,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                     .Pack(PaymentDeviceField.Track1Data, response.Track1)
                     .Pack(PaymentDeviceField.Track2Data, response.Track2)
                     .Pack(PaymentDeviceField.CardReadType, response.EntryMode)
-                    .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.GiftCard)
+                    .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.Gift)
                     .Pack(PaymentDeviceField.EMVData, response.RawResponse)
                     .PropertyBag;
 
@@ -260,9 +260,9 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 
             switch (cardTypeText.ToLower())
             {
-                case "credit": return PaymentDevicePaymentType.CreditCard;
-                case "debit": return PaymentDevicePaymentType.DebitCard;
-                case "gc": return PaymentDevicePaymentType.GiftCard;
+                case "credit": return PaymentDevicePaymentType.Credit;
+                case "debit": return PaymentDevicePaymentType.Debit;
+                case "gc": return PaymentDevicePaymentType.Gift;
                 default: return PaymentDevicePaymentType.None;
             }
         }
@@ -304,9 +304,9 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
         {
             switch (paymentType)
             {
-                case PaymentDevicePaymentType.CreditCard: return "credit";
-                case PaymentDevicePaymentType.DebitCard: return "debit";
-                case PaymentDevicePaymentType.GiftCard: return "gc";
+                case PaymentDevicePaymentType.Credit: return "credit";
+                case PaymentDevicePaymentType.Debit: return "debit";
+                case PaymentDevicePaymentType.Gift: return "gc";
                 default: return "";
             }
         }

@@ -329,7 +329,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 			// The branch follows the payment type the terminal reports after the sale, not the
 			// type in the request. A gift card presented for a credit sale comes back as a gift
 			// card result.
-			if ((PaymentDevicePaymentType)result.ResultData[PaymentDeviceField.PaymentType.ToString()] == PaymentDevicePaymentType.GiftCard)
+			if ((PaymentDevicePaymentType)result.ResultData[PaymentDeviceField.PaymentType.ToString()] == PaymentDevicePaymentType.Gift)
 			{
 				NameValuePairs giftCardAdditionalData = this._additionalDataBuilder.GetAdditionalDataForGiftCard(result);
 				return new PaymentDeviceGiftCardResult(result.ResultCode, string.Empty, giftCardAdditionalData);

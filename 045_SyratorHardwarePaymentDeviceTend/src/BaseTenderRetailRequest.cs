@@ -151,7 +151,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                 return SaleTransactionType + UnknownPaymentTypeFlag; // Prompt for payment type and swipe.
             if (PaymentType == PaymentDevicePaymentType.Debit)
                 return SaleTransactionType + DebitCardPaymentTypeFlag;
-            if (PaymentType == PaymentDevicePaymentType.CreditCard && UseManualEntry)
+            if (PaymentType == PaymentDevicePaymentType.Credit && UseManualEntry)
                 return ManualPaymentTypeFlag + SaleTransactionType;
 
             return SaleTransactionType + CreditCardPaymentTypeFlag;

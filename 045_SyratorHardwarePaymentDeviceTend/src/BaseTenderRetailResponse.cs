@@ -85,7 +85,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                 case "JCB [55]":
                 case "MASTER CARD [49]":
                 case "VISA [50]":
-                    return PaymentDevicePaymentType.CreditCard;
+                    return PaymentDevicePaymentType.Credit;
                 case "DEBIT [60]":
                 case "VISA DEBIT [68]":
                     return PaymentDevicePaymentType.Debit;

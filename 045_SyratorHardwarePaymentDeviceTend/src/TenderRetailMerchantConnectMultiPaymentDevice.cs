@@ -125,7 +125,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
         /// </summary>
         public override IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes => new[]
         {
-            PaymentDevicePaymentType.CreditCard, PaymentDevicePaymentType.Debit, PaymentDevicePaymentType.GiftCard
+            PaymentDevicePaymentType.Credit, PaymentDevicePaymentType.Debit, PaymentDevicePaymentType.Gift
         };
 
         /// <summary>
@@ -673,7 +673,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             }
 
             // Adding a place for the signature
-            if (paymentResponse.PaymentType == PaymentDevicePaymentType.CreditCard)
+            if (paymentResponse.PaymentType == PaymentDevicePaymentType.Credit)
             {
                 printData.Add("\n");
                 printData.Add("X...................................\n");
@@ -837,7 +837,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                     .Pack(PaymentDeviceField.CardData, giftCardSaleResponse.Track2)
                     .Pack(PaymentDeviceField.Invoice, _invoiceNumber)
                     .Pack(PaymentDeviceField.MaskCardNumber, giftCardSaleResponse.MaskedCardNumber)
-                    .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.GiftCard)
+                    .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.Gift)
                     .Pack(PaymentDeviceField.PreviousBalance, giftCardSaleResponse.PreviousBalance)
                     .Pack(PaymentDeviceField.JournalPrint, giftCardSaleResponse.DraftContents)
                     .Pack(PaymentDeviceField.TipAmount, giftCardSaleResponse.TipAmount)
@@ -904,7 +904,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                 Amount = parameters.TransactionAmount,
                 Invoice = _invoiceNumber ?? string.Empty,
                 PaymentType = paymentType,
-                PromptUserForPaymentType = paymentType != PaymentDevicePaymentType.CreditCard && paymentType != PaymentDevicePaymentType.Debit,
+                PromptUserForPaymentType = paymentType != PaymentDevicePaymentType.Credit && paymentType != PaymentDevicePaymentType.Debit,
                 TerminalId = parameters.TerminalId,
                 UseManualEntry = propertyBag.ContainsKey(PaymentDeviceField.ManualEntry.ToString()) && packager.Unpack<bool>(PaymentDeviceField.ManualEntry)
             };
@@ -931,7 +931,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                 Amount = parameters.TransactionAmount,
                 Invoice = parameters.Invoice ?? string.Empty,
                 PaymentType = parameters.PaymentType,
-                PromptUserForPaymentType = parameters.PaymentType != PaymentDevicePaymentType.CreditCard && parameters.PaymentType != PaymentDevicePaymentType.Debit,
+                PromptUserForPaymentType = parameters.PaymentType != PaymentDevicePaymentType.Credit && parameters.PaymentType != PaymentDevicePaymentType.Debit,
                 TerminalId = parameters.TerminalId
             };
 
