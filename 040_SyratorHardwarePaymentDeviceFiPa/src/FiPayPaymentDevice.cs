@@ -1,3 +1,4 @@
+using Payment.Common;
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Hardware.PaymentDevice.FiPay.Enums;
 using Syrator.Hardware.PaymentDevice.FiPay.Errors;
@@ -91,7 +92,6 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             try
             {
                 var p = UnpackParameters(propertyBag,
-                    PaymentDeviceField.MerchantId,
                     PaymentDeviceField.TerminalId);
 
                 // OrderId is optional. It is only used to tag log entries, and it becomes "" when
@@ -103,7 +103,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
                 var request = new FiPayCaptureCardRequest()
                 {
                     Command = 107,
-                    StoreNumber = Convert.ToInt32(p.MerchantId),
+                    StoreNumber = Convert.ToInt32(new PaymentDevicePackager(propertyBag).Unpack<string>(PaymentDeviceField.MerchantNumber)),
                     TerminalNumber = Convert.ToInt32(p.TerminalId),
                     TimeOut = _timeout,
                 };
@@ -159,7 +159,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             {
                 var p = UnpackParameters(propertyBag,
                     PaymentDeviceField.Port,
-                    PaymentDeviceField.IpAddress);
+                    PaymentDeviceField.Hostname);
 
                 propertyBag.TryGetValue("OrderId", out var oid);
                 propertyBag.TryGetValue("Timeout", out var timeout);
@@ -297,14 +297,13 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
         {
             var keys = new[]
             {
-                PaymentDeviceField.MerchantId,
                 PaymentDeviceField.TerminalId
             };
             var parameters = UnpackParameters(propertyBag, keys);
             // The merchant and terminal ids are cached here because EndSessionInternal gets its
             // own property bag but clears the screen with these stored values. If this has not
             // run, both are null and Convert.ToInt32 turns them into 0.
-            _merchantId = parameters?.MerchantId;
+            _merchantId = new PaymentDevicePackager(propertyBag).Unpack<string>(PaymentDeviceField.MerchantNumber);
             _terminalNumber = parameters?.TerminalId;
             return new PaymentDeviceResult(PaymentDeviceResultCode.Success);
         }

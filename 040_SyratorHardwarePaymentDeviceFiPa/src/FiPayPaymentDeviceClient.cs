@@ -306,9 +306,9 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             var giftPackager = new PaymentDevicePackager(giftResponse.ResultData);
             if (giftResponse.ResultCode == PaymentDeviceResultCode.Success)
             {
-                // The BatchNumber field carries the captured gift card number, which is returned
+                // Track 2's account part is the captured gift card number, which is returned
                 // under GiftCardNumber.
-                var batchNumber = giftPackager.Unpack<string>(PaymentDeviceField.BatchNumber);
+                var batchNumber = giftPackager.Unpack<string>(PaymentDeviceField.Track2)?.Split('=')[0];
                 NameValuePairs nameValuePairs = new NameValuePairs
                 {
                     { PaymentDeviceField.GiftCardNumber.ToString(), batchNumber }
@@ -421,7 +421,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
 
             var _logSettings = GetLogSettingsUsed(this._fiPaySettings);
             var initRequest = new PaymentDevicePackager()
-                .Pack(PaymentDeviceField.IpAddress, _fiPaySettings.TcpIpAddress)
+                .Pack(PaymentDeviceField.Hostname, _fiPaySettings.TcpIpAddress)
                 .Pack(PaymentDeviceField.Port, _fiPaySettings.Port)
                 .PropertyBag;
 
