@@ -29,7 +29,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
 
         public override IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes => new[]
         {
-            PaymentDevicePaymentType.Credit, PaymentDevicePaymentType.Debit, PaymentDevicePaymentType.GiftCard
+            PaymentDevicePaymentType.Credit, PaymentDevicePaymentType.Debit, PaymentDevicePaymentType.Gift
         };
 
         public override PaymentDeviceResult Sale(IDictionary<string, object> propertyBag)

@@ -133,7 +133,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
                             .Pack(PaymentDeviceField.Track1, responseFiPay.Track1)
                             .Pack(PaymentDeviceField.Track2, responseFiPay.Track2)
                             .Pack(PaymentDeviceField.InputMethod, responseFiPay.InputMethod)
-                            .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.GiftCard)
+                            .Pack(PaymentDeviceField.PaymentType, PaymentDevicePaymentType.Gift)
                             .Pack(PaymentDeviceField.CustomData, response)
                             .PropertyBag;
 
@@ -471,7 +471,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             {
                 case FiPayTenderTypeResponse.Credit: return PaymentDevicePaymentType.Credit;
                 case FiPayTenderTypeResponse.Debit: return PaymentDevicePaymentType.Debit;
-                case FiPayTenderTypeResponse.Giftcard: return PaymentDevicePaymentType.GiftCard;
+                case FiPayTenderTypeResponse.Giftcard: return PaymentDevicePaymentType.Gift;
                 // Tender types with no match map to Unknown instead of throwing.
                 default: return PaymentDevicePaymentType.Unknown;
             }

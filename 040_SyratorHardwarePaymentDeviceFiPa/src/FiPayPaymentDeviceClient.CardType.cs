@@ -17,7 +17,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             if (string.Equals(cardTypeText, FiPayCardType.Giftcard, StringComparison.OrdinalIgnoreCase))
             {
                 cardType = CardType.Unknown;
-                paymentType = PaymentDevicePaymentType.GiftCard;
+                paymentType = PaymentDevicePaymentType.Gift;
                 return;
             }
 

@@ -86,7 +86,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             decimal amount = responsePackager.Unpack<decimal>(PaymentDeviceField.TransactionAmount);
             string authorizationNumber = responsePackager.Unpack<string>(PaymentDeviceField.AuthorizationNumber);
             // The payment type is always GiftCard here, whatever the terminal returned.
-            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.GiftCard;
+            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.Gift;
             string cardType = responsePackager.Unpack<string>(PaymentDeviceField.CardType);
             string expDate = responsePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
             string entryMethod = responsePackager.Unpack<string>(PaymentDeviceField.CardEntryMethod);
@@ -150,7 +150,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             string tokenizedAccountNumber = responsePackager.Unpack<string>(PaymentDeviceField.TokenizedAccountNumber);
             decimal amount = responsePackager.Unpack<decimal>(PaymentDeviceField.TransactionAmount);
             string authorizationNumber = responsePackager.Unpack<string>(PaymentDeviceField.AuthorizationNumber);
-            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.GiftCard;
+            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.Gift;
             string cardType = responsePackager.Unpack<string>(PaymentDeviceField.CardType);
             string expDate = responsePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
             string entryMethod = responsePackager.Unpack<string>(PaymentDeviceField.CardEntryMethod);
@@ -254,7 +254,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             string tokenizedAccountNumber = responsePackager.Unpack<string>(PaymentDeviceField.TokenizedAccountNumber);
             decimal amount = responsePackager.Unpack<decimal>(PaymentDeviceField.TransactionAmount);
             string authorizationNumber = responsePackager.Unpack<string>(PaymentDeviceField.AuthorizationNumber);
-            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.GiftCard;
+            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.Gift;
             string cardType = responsePackager.Unpack<string>(PaymentDeviceField.CardType);
             string expDate = responsePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
             string entryMethod = responsePackager.Unpack<string>(PaymentDeviceField.CardEntryMethod);
@@ -357,7 +357,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             decimal amount = responsePackager.Unpack<decimal>(PaymentDeviceField.TransactionAmount);
             decimal balance = responsePackager.Unpack<decimal>(PaymentDeviceField.CurrentBalance);
             string authorizationNumber = responsePackager.Unpack<string>(PaymentDeviceField.AuthorizationNumber);
-            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.GiftCard;
+            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.Gift;
             string cardType = responsePackager.Unpack<string>(PaymentDeviceField.CardType);           
            
             NameValuePairs gcData = new NameValuePairs
@@ -565,7 +565,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             string tokenizedAccountNumber = responsePackager.Unpack<string>(PaymentDeviceField.TokenizedAccountNumber);
             decimal amount = responsePackager.Unpack<decimal>(PaymentDeviceField.TransactionAmount);
             string authorizationNumber = responsePackager.Unpack<string>(PaymentDeviceField.AuthorizationNumber);
-            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.GiftCard;
+            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.Gift;
             string cardType = responsePackager.Unpack<string>(PaymentDeviceField.CardType);
             string expDate = responsePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
             string entryMethod = responsePackager.Unpack<string>(PaymentDeviceField.CardEntryMethod);
@@ -784,7 +784,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             string tokenizedAccountNumber = responsePackager.Unpack<string>(PaymentDeviceField.TokenizedAccountNumber);
             decimal amount = responsePackager.Unpack<decimal>(PaymentDeviceField.TransactionAmount);
             string authorizationNumber = responsePackager.Unpack<string>(PaymentDeviceField.AuthorizationNumber);
-            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.GiftCard;
+            PaymentDevicePaymentType paymentDevicePaymentType = PaymentDevicePaymentType.Gift;
             string cardType = responsePackager.Unpack<string>(PaymentDeviceField.CardType);
             string expDate = responsePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
             string entryMethod = responsePackager.Unpack<string>(PaymentDeviceField.CardEntryMethod);
@@ -969,7 +969,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
                 torr.RespTime = transTime;
                 torr.ReceiptType = receiptType;
                 // Gift cards print "GiftCard" instead of the card brand that GetCardType resolved.
-                torr.CardType = paymentDevicePaymentType != PaymentDevicePaymentType.GiftCard ? cardType.ToString() : paymentDevicePaymentType.ToString();
+                torr.CardType = paymentDevicePaymentType != PaymentDevicePaymentType.Gift ? cardType.ToString() : paymentDevicePaymentType.ToString();
                 torr.CardNum = cardNum;
                 torr.CardEntryMode = this.GetCardEntryMethod(cardEntryMode);
                 torr.Invoice = invoice;
