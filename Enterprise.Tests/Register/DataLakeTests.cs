@@ -12,7 +12,6 @@ using Xunit;
 namespace Enterprise.Tests.Register
 {
     /// <summary>The register's in-store data snapshot (163) over its own AutoMapper profiles.</summary>
-    [Collection("Run apart")] // AutoMapper scans Enterprise's types: under Mono that fails WPF-typed classes for the rest of the run (SessionMLookupTests needs its provider's)
     public class DataLakeTests
     {
         private sealed class Host : IDataSetProvider, ISkimExcessCashAuditProvider, IPermissionOverrideTrackerProvider
