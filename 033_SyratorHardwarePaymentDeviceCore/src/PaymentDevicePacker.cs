@@ -40,7 +40,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
         private const string GiftCardSecurityCode            = "GiftCardSecurityCode";
         
 
-        public static string GetAccountNumber(Syrator.NameValuePairs additionalData)
+        public static string GetAccountNumber(this Syrator.NameValuePairs additionalData)
         {
             Guard.ArgumentNotNull(additionalData, nameof(additionalData));
             return additionalData.GetValue(AccountNumberName);

@@ -4,8 +4,6 @@ using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Hardware.PaymentDevice.Core.Interfaces;
 using Syrator.Hardware.PaymentDevice.BraraVo.Enums;
 using Syrator.Hardware.PaymentDevice.BraraVo.Helper;
-using Syrator.Hardware.PaymentDevice.BraraVo.Requests;
-using Syrator.Hardware.PaymentDevice.BraraVo.Responses;
 using Pos;
 using Pos.State;
 using Pos.State.Ordering;
@@ -194,7 +192,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                     {
                         if (showTipLine == true && suggestTips == true)
                         {
-                            fill.TipLines = GetSuggestedTipAndTotalLines((decimal)fill.SubTotal, fill, suggestedTipPercent1, suggestedTipPercent2, suggestedTipPercent3);
+                            fill.TipLines = GetTipPromptText((decimal)fill.SubTotal, fill, suggestedTipPercent1, suggestedTipPercent2, suggestedTipPercent3);
                         }
                         else if (suggestTips == true)
                         {

@@ -9,8 +9,6 @@ using Payment.Common;
 using Pos.State;
 using Pos.State.Ordering;
 using Pos.Windows;
-using Pos.Windows.WPF.Common;
-using Pos.State.StoreFunction;
 
 namespace Syrator.Hardware.PaymentDevice.BraraVo
 {

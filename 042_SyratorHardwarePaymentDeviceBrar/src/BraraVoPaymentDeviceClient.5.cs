@@ -13,36 +13,24 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
     using System.Drawing;
     using Polly.CircuitBreaker;
     using Polly;
-    using Pos.Devices.Printing.Documents.Structures;
     using Payment.Common.Models;
     using static Syrator.Hardware.PaymentDevice.BraraVo.BraraVoPaymentDevice;
     using Pos;
     using Pos.Settings;
     using Pos.State.Ordering;
-    using Syrator.Hardware.PaymentDevice.BraraVo.Cache.Cachers;
-    using Pos.Logging;
     using Pos.Windows.Common;
     using Pos.Windows;
-    using Pos.Windows.PosWindowsClient.Plugins.PaymentDevice;
     using System;
     using System.Threading;
     using System.Threading.Tasks;
     using Pos.Utilities;
-    using Syrator.Hardware.PaymentDevice.BraraVo.Builders;
     using ADSDK;
-    using POSSDK5;
-    using Pos.Forms;
     using Syrator.TableService.Dto;
     using Newtonsoft.Json;
     using Syrator;
-    using PaymentDevice = Pos.InStoreClientService.Core.PaymentDevice;
     using PreAuthStatus = Syrator.Hardware.PaymentDevice.Core.Structures.Enums.PreAuthStatus;
-    using Syrator.TableBiz;
-    using Totang.Enums;
     using System.Windows;
-    using Syrator.Hardware.PaymentDevice.BraraVo.CloseTransaction;
     using Microsoft.Extensions.Logging;
-    using Syrator.Hardware.PaymentDevice.BraraVo.Request.Batch;
 
     public partial class BraraVoPaymentDeviceClient : PaymentDeviceClient, IGiftCardPaymentDeviceClient, IAppleVASPaymentDevice, INonCashAdjustmentSettings, IRefundWithoutCardPaymentDevice, IPreAuthorizationSupportedDevice {
         /// <summary>
@@ -51,7 +39,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
         /// </summary>
         private string GetNonCashAdjustmentName() {
             var manualCardSurcharge = (this.ClientInterface as ClientInterface).Surcharges;
-            return manualCardSurcharge?.FirstOrDefault(s => s.Value.Type == SurchargeType.ManualCard && !s.Value.IsDeleted).Value?.Name?.ToUpper();
+            return manualCardSurcharge?.FirstOrDefault(s => s.Value.Type == SurchargeType.NonCashAdjustment && !s.Value.IsDeleted).Value?.Name?.ToUpper();
         }
         /// <summary>
         /// Each tip line is the percent of the approved total, rounded to two places, e.g. 18% of
@@ -146,7 +134,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
             // CardType is set to null.
             if (cardType == CardType.Unknown) {
                 var origPayment = (this.ClientInterface as ClientInterface)
-                    .GetOrder(Convert.ToInt64(orderId))
+                    .GetOrder(Convert.ToInt64(orderId), false)
                     ?.Payments
                     ?.FirstOrDefault(payment => payment?.AdditionalData?.GetValue(PaymentDeviceField.TransactionId.ToString()) == origTransactionId);
 
@@ -217,9 +205,9 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
             // An order marked Authorized is completed as a post-auth against the first payment
             // whose authorization succeeded. If no such payment exists, payment is null and the
             // lookups below throw.
-            bool isPostAuth = order?.AdditionalData?.GetValue("PreAuthStatus") ==PreAuthStatus.Authorized.ToString();
+            bool isPostAuth = order?.AdditionalData?.GetValue("PreAuthStatus") ==PreAuthStatus.PreAuthCaptured.ToString();
             if (isPostAuth) {
-                var payment = order.Payments.FirstOrDefault(p => PaymentDeviceResult.GetPaymentDeviceResult(p.AdditionalData).AuthSuccess);
+                var payment = order.Payments.FirstOrDefault(p => PaymentDevicePacker.GetIsPreAuthTransaction(p.AdditionalData));
                 saleReq.TransactionType = PostAuthTransactionType;
                 saleReq.OrigGaldeNoTicketNum = GetValue(payment.AdditionalData, PaymentDeviceField.PaymentDeviceTicket);
                 saleReq.OrigTransactionIdentifier = GetValue(payment.AdditionalData, PaymentDeviceField.TransactionId);
@@ -272,7 +260,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
             decimal.TryParse(response.TransDetailsData?.TransDetailData?.TransactionAmount, out decimal totalApprovedAmount);
 
             var additionalData = new Syrator.NameValuePairs();
-            SetAdditionalDataForCreditCard(additionalData, response, saleReq.ReferenceNumber, "", isPostAuth ? PreAuthStatus.PostAuthorized : PreAuthStatus.None);
+            SetAdditionalDataForCreditCard(additionalData, response, saleReq.ReferenceNumber, "", isPostAuth ? PreAuthStatus.PostAuthExecuted : PreAuthStatus.None);
 
             string cardType = ExtractCardType(response);
 
@@ -291,7 +279,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
             // An EBT food sale makes the order tax exempt; Void clears the exemption when an EBT
             // food sale is voided.
             if (IsEBTFoodSale(response)) {
-                PosWindowsClient.ClientInterface.SetTaxExempt(order.Id, true);
+                PosWindowsClient.ClientInterface.SetTaxExempt(order.Id, true, null);
             }
             var resultCode = PaymentDeviceResultCode.Success;
             decimal nonCashAdjustmentAmount = PaymentDevicePacker.GetNonCashAdjustmentAmount(request.AdditionalData);
@@ -431,8 +419,10 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
             additionalData.Add(PaymentDeviceField.POSInstallation.ToString(), response.CCTID);
             additionalData.Add(PaymentDeviceField.VerificationMethod.ToString(), GetCardEntryMethod(transDetails.CardEntryMode, country));
             additionalData.Add(PaymentDeviceField.SignatureReceiptFlag.ToString(), transDetails.SignatureReceiptFlag);
-            if (preAuth == PreAuthStatus.PostAuthorized) {
+            if (preAuth == PreAuthStatus.PostAuthExecuted) {
                 PaymentDevicePacker.SetIsPostAuthTransaction(additionalData, true);
+            } else if (preAuth == PreAuthStatus.PreAuthCaptured) {
+                PaymentDevicePacker.SetIsPreAuthTransaction(additionalData, true);
             }
 
             // A non-empty original transaction id marks this record as a refund without card and
@@ -533,7 +523,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
             // Voiding an EBT food sale removes the tax exemption that the sale set on the order;
             // the order id must parse as a number.
             if (IsEBTFoodSale(response)) {
-                PosWindowsClient.ClientInterface.SetTaxExempt(long.Parse(orderIdString), false);
+                PosWindowsClient.ClientInterface.SetTaxExempt(long.Parse(orderIdString), false, null);
             }
             
             SetAdditionalDataForCreditCard(additionalData, response, voidReq.ReferenceNumber);

@@ -6,10 +6,10 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
     using System.Threading.Tasks;
 
     using Syrator.Core;
+    using Syrator.Credit;
     using Syrator.Credit.Core;
     using Syrator.Hardware.PaymentDevice.Core;
     using Syrator.Hardware.PaymentDevice.Core.Interfaces;
-    using Syrator.Hardware.PaymentDevice.Core.Logging;
     using Syrator.Hardware.PaymentDevice.Core.Structures.Enums;
     using Syrator.Hardware.PaymentDevice.BraraVo.Enums;
     using Syrator.Hardware.PaymentDevice.BraraVo.Models;
@@ -17,21 +17,17 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
     using Pos.Core;
     using Pos.Core.Extensions;
     using Pos.Utilities;
-    using Pos.Enum;
 
     using Payment.Common;
-    using Payment.Common.Exceptions;
     using Payment.Common.Models;
     using Payment.Common.Services.NonCashAdjustment;
 
     using Polly;
 
-    using Pos.Transaction;
     using Pos.Windows;
 
     using Newtonsoft.Json;
     using System.ServiceProcess;
-    using Pos.Windows.Common.Enums;
     using Microsoft.Extensions.Logging;
 
     public partial class BraraVoPaymentDeviceClient : PaymentDeviceClient, IGiftCardPaymentDeviceClient, IAppleVASPaymentDevice, INonCashAdjustmentSettings, IRefundWithoutCardPaymentDevice, IPreAuthorizationSupportedDevice
@@ -70,7 +66,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                                                                CardNumber = request.GiftCardNumber ?? "",
                                                                EntrySource = string.IsNullOrWhiteSpace(request.GiftCardNumber) ? "": "K"
                                                            };
-            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GIFTCARD;
+            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GiftCard;
 
             BraraVoTransResponse transactionResponse = paymentDevice.GiftCardActivate(transactionRequest);
 
@@ -112,7 +108,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                                                      EntrySource = string.IsNullOrWhiteSpace(request.GiftCardNumber) ? "" : "K",
                                                      ReferenceNumber = request.Invoice
                                                  };
-            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GIFTCARD;
+            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GiftCard;
             BraraVoTransResponse transactionResponse = paymentDevice.GiftCardCashOut(transactionRequest);
 
             CardType cardType;
@@ -158,7 +154,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                                                      ReferenceNumber = request.Invoice,
                                                      EntrySource = string.IsNullOrWhiteSpace(request.GiftCardNumber) ? "" : "K"
                                                  };
-            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GIFTCARD;
+            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GiftCard;
             BraraVoTransResponse transactionResponse = paymentDevice.GiftCardCheckBalance(transactionRequest);
 
             NameValuePairs paymentAdditionalData = new NameValuePairs();
@@ -244,7 +240,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                                                      CardNumber = request.GiftCardNumber ?? "",
                                                      EntrySource = string.IsNullOrWhiteSpace(request.GiftCardNumber) ? "" : "K"
                                                  };
-            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GIFTCARD;
+            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GiftCard;
 
             BraraVoTransResponse transactionResponse = paymentDevice.GiftCardReload(transactionRequest);
 
@@ -294,7 +290,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                                                      EntrySource = string.IsNullOrWhiteSpace(request.GiftCardNumber) ? "" : "K",
                                                      ReferenceNumber = request.Invoice
                                                  };
-            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GIFTCARD;
+            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GiftCard;
 
             BraraVoTransResponse transactionResponse = paymentDevice.GiftCardSale(transactionRequest);
 
@@ -376,7 +372,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             }
             else if (transactionAmount == decimal.Zero)
             {
-                return new PaymentDeviceGiftCardResult(PaymentDeviceResultCode.Failed, Resources.ZeroDollarApproval, paymentAdditionalData);
+                return new PaymentDeviceGiftCardResult(PaymentDeviceResultCode.Failed, Properties.Resources.ZeroDollarApproval, paymentAdditionalData);
             }
 
             return new PaymentDeviceGiftCardResult(resultCode, transactionResponse.ResponseText, transactionAmount, paymentAdditionalData);
@@ -418,7 +414,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                                                      OrigTransactionIdentifier = GetValue(request.AdditionalData, PaymentDeviceField.OriginalTransactionIdentifier),
                                                      TransAmountDetails_TipAmount = tipAmount
                                                  };
-            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GIFTCARD;
+            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GiftCard;
 
             BraraVoTransResponse transactionResponse = paymentDevice.Void(transactionRequest);
 
@@ -473,18 +469,18 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
 
         /// <summary>
         /// Returns null if the original payment is not found on the order. In either case the
-        /// order's TIPAMOUNT and ORIGINALPAYMENTID entries are cleared afterwards, so a second call
-        /// finds no original payment. The refund total is the stored tip amount.
+        /// order's RefundAmount and RefundPaymentId entries are cleared afterwards, so a second call
+        /// finds no original payment. The refund total is the stored refund amount.
         /// </summary>
         private BraraVoRefundRequest CreateRefundRequestForRefundWithoutCard(string orderId, out string origTransactionId)
         {
             BraraVoRefundRequest transactionRequest = null;
             origTransactionId = string.Empty;
-            // A missing order, or a missing ORIGINALPAYMENTID, converts to id 0, and no payment is
+            // A missing order, or a missing RefundPaymentId, converts to id 0, and no payment is
             // expected to match that.
-            Pos.State.Order order = ((ClientInterface as ClientInterface)?.GetOrder(Convert.ToInt64(orderId)));
-            int refundPaymentId = Convert.ToInt32(order?.AdditionalData?.GetValue(TenderPaymentField.ORIGINALPAYMENTID.ToString()));
-            decimal tipAmount = Convert.ToDecimal(order?.AdditionalData?.GetValue(TenderPaymentField.TIPAMOUNT.ToString()));
+            Pos.State.Order order = ((ClientInterface as ClientInterface)?.GetOrder(Convert.ToInt64(orderId), false));
+            int refundPaymentId = Convert.ToInt32(order?.AdditionalData?.GetValue(PaymentDeviceField.RefundPaymentId.ToString()));
+            decimal tipAmount = Convert.ToDecimal(order?.AdditionalData?.GetValue(PaymentDeviceField.RefundAmount.ToString()));
 
             var refundPayment = order?.Payments?.FirstOrDefault(p => p.Id == refundPaymentId);
             if (refundPayment != null)
@@ -501,8 +497,8 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 };
             }
 
-            order?.ClearAdditionalDataValue(TenderPaymentField.TIPAMOUNT.ToString());
-            order?.ClearAdditionalDataValue(TenderPaymentField.ORIGINALPAYMENTID.ToString());
+            order?.ClearAdditionalDataValue(PaymentDeviceField.RefundAmount.ToString());
+            order?.ClearAdditionalDataValue(PaymentDeviceField.RefundPaymentId.ToString());
             return transactionRequest;
         }
 
@@ -515,7 +511,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             // enabled.
             if (_braraVoPaymentDeviceModel?.IsPreAuthEnabled != true)
             {
-                string failureMessage = Resources.PreAuthEnableValidation;
+                string failureMessage = Properties.Resources.PreAuthEnableValidation;
                 return new PaymentDeviceSaleResult(PaymentDeviceResultCode.Failed, failureMessage);
             }
             // A null or zero minimum disables the check. Otherwise the amount must be at least the
@@ -526,7 +522,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 // Only a US location, or no country setting at all, shows "$". Every other country
                 // shows "CAD$".
                 string currencyCode = (Settings?.Options?.Location?.Country ?? "US").ToUpperInvariant() == "US" ? "$" : "CAD$";
-                string failureMessage = string.Format(Resources.PreAuthMinAmuntValidation, currencyCode, _braraVoPaymentDeviceModel.MinimumPreAuthAmount);
+                string failureMessage = string.Format(Properties.Resources.PreAuthMinAmuntValidation, currencyCode, _braraVoPaymentDeviceModel.MinimumPreAuthAmount);
                 return new PaymentDeviceSaleResult(PaymentDeviceResultCode.Failed, failureMessage);
             }
             BraraVoTransRequest transactionRequest = new BraraVoTransRequest()
@@ -546,7 +542,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
 
             // The response data is recorded as Authorized before the response code is checked. On
             // failure this data is dropped, because only the failure message is returned.
-            SetAdditionalDataForCreditCard(paymentAdditionalData, transactionResponse, transactionRequest.ReferenceNumber, string.Empty, PreAuthStatus.Authorized, string.Empty);
+            SetAdditionalDataForCreditCard(paymentAdditionalData, transactionResponse, transactionRequest.ReferenceNumber, string.Empty, PreAuthStatus.PreAuthCaptured, string.Empty);
             PaymentDevicePacker.SetIsPreAuthTransaction(paymentAdditionalData, true);
 
             PaymentDeviceResultCode resultCode = PaymentDeviceResultCode.Successful;

@@ -1,9 +1,7 @@
 using Syrator.Credit;
 using Syrator.Credit.Core;
-using Syrator.Credit.Data;
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Hardware.PaymentDevice.Core.Interfaces;
-using Syrator.Hardware.PaymentDevice.Core.Properties;
 using Syrator.Hardware.PaymentDevice.Core.Structures.Enums;
 using Syrator.Hardware.PaymentDevice.BraraVo.Models;
 using Syrator.Hardware.PaymentDevice.BraraVo.Properties;
@@ -13,21 +11,7 @@ using NameValuePairs = Syrator.NameValuePairs;
 using Syrator.Services;
 using Payment.Common;
 
-using Payment.Common.Services.DeviceGiftCard.Adjust;
-using Payment.Common.Services.DeviceGiftCard.BeginActivationSession;
-using Payment.Common.Services.DeviceGiftCard.BeginLoadSession;
-using Payment.Common.Services.DeviceGiftCard.BeginReloadSession;
-using Payment.Common.Services.DeviceGiftCard.BeginRequestSession;
-using Payment.Common.Services.DeviceGiftCard.BeginVoidSession;
-using Payment.Common.Services.DeviceGiftCard.CancelGiftCardTransaction;
-using Payment.Common.Services.DeviceGiftCard.CheckBalance;
-using Payment.Common.Services.DeviceGiftCard.CompleteActivation;
-using Payment.Common.Services.DeviceGiftCard.CompleteLoad;
-using Payment.Common.Services.DeviceGiftCard.CompleteReload;
-using Payment.Common.Services.DeviceGiftCard.CompleteRequest;
-using Payment.Common.Services.DeviceGiftCard.CompleteVoid;
 using Payment.Common.Services.NonCashAdjustment;
-using Payment.Common.Services.Refund;
 
 using Pos.Ordering;
 using Pos.Settings;
@@ -89,7 +73,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             IsRefundWithoutCardSupported = enabled && country.Equals("US");
         }
 
-        public BraraVoPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService) : this(clientInterface, locationSettings, orderingPrintService, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(optional: false))
+        public BraraVoPaymentDeviceClient(IClientInterface clientInterface, ILocationSettings locationSettings, IOrderingPrintService orderingPrintService) : this(clientInterface, locationSettings, orderingPrintService, Syrator.Services.ServiceProvider.Instance.ResolveInstance<IIntegrationSettingsFactory>(errorIfNotExists: true))
         {
 
         }
@@ -554,7 +538,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         public override PaymentDeviceInitializeResult Initialize(PaymentDeviceInitializeRequest request)
         {
             var device = (BraraVoPaymentDevice)request.PaymentDevice;
-            var result = device.Initialize();
+            var result = device.Initialize(new PaymentDevicePackager().PropertyBag);
             // The device exception message is returned only for a failed initialize; otherwise the
             // message is null whatever the result code.
             if (result.ResultCode != PaymentDeviceResultCode.Success
@@ -562,7 +546,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             {
                 return new PaymentDeviceInitializeResult(result.ResultCode, result.Exception.Message);
             }
-            return new PaymentDeviceInitializeResult(result.ResultCode, null);
+            return new PaymentDeviceInitializeResult(result.ResultCode, (string)null);
         }
 
         private bool IsGiftCardSale(BraraVoTransResponse saleResponse)

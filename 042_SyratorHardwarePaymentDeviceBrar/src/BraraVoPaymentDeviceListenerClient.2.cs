@@ -204,7 +204,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             // A total approved amount that does not parse leaves paymentApprovedAmount at 0
             // instead of declining.
             decimal.TryParse(response.TransDetailsData?.TransDetailData?.TotalApprovedAmount, out var paymentApprovedAmount);
-            this.GetCardType(response.TransDetailsData.TransDetailData.CardType, out var cardType, out var paymentType,
+            GetCardType(response.TransDetailsData.TransDetailData.CardType, out var cardType, out var paymentType,
                 out var posPaymentType);
             var additionalData = new NameValuePairs();
             this.SetAdditionalDataForCreditCard(additionalData, response, adjTipReq.ReferenceNumber);
@@ -246,7 +246,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             };
             var response = listener.Void(voidReq);
 
-            this.GetCardType(response.TransDetailsData.TransDetailData.CardType, out var cardType, out var paymentType,
+            GetCardType(response.TransDetailsData.TransDetailData.CardType, out var cardType, out var paymentType,
                 out var posPaymentType);
             var additionalData = new NameValuePairs();
             // ReferenceNumber is never set on voidReq, so the value passed here is whatever its

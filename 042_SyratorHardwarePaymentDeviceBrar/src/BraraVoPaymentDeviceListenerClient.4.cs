@@ -239,7 +239,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         /// Reads the device's three-letter card code (VIC, MCD, GCC, ...): the brand, and credit,
         /// debit or gift as the tender is chosen from it. An unknown code has no brand and no type.
         /// </summary>
-        private void GetCardType(string cardTypeCode, out CardType cardType, out PaymentDevicePaymentType paymentDevicePaymentType, out PaymentType? paymentType)
+        internal static void GetCardType(string cardTypeCode, out CardType cardType, out PaymentDevicePaymentType paymentDevicePaymentType, out PaymentType? paymentType)
         {
             var code = cardTypeCode?.Trim().ToUpperInvariant() ?? string.Empty;
             if (!Syrator.TableService.Dto.PayAtTable.BraraVo.Constants.CardTypeCodes.CreditCardCodeToNames.TryGetValue(code, out var name) &&

@@ -468,7 +468,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         /// </summary>
         /// <param name="cardTypeText">Card type text</param>
         /// <returns>Tender type</returns>
-        private Syrator.TableService.Dto.PayAtTable.Enums.TenderType GetTenderTypeFromCardType(string cardTypeText)
+        private static Syrator.TableService.Dto.PayAtTable.Enums.TenderType GetTenderTypeFromCardType(string cardTypeText)
         {
             // A blank or unknown card type maps to no tender, which the client interface refuses.
             if (string.IsNullOrWhiteSpace(cardTypeText))

@@ -26,5 +26,15 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo.Properties
         internal static string CannotAdjustPayment => ResourceManager.GetString("CannotAdjustPayment");
 
         internal static string TransactionReceipt => ResourceManager.GetString("TransactionReceipt");
+
+        internal static string ResponseTimeout => ResourceManager.GetString("ResponseTimeout");
+
+        internal static string TransactionCancelled => ResourceManager.GetString("TransactionCancelled");
+
+        internal static string ZeroDollarApproval => ResourceManager.GetString("ZeroDollarApproval");
+
+        internal static string PreAuthEnableValidation => ResourceManager.GetString("PreAuthEnableValidation");
+
+        internal static string PreAuthMinAmuntValidation => ResourceManager.GetString("PreAuthMinAmuntValidation");
     }
 }
