@@ -401,13 +401,11 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
             additionalData.Add(PaymentDeviceField.ExpressFlag.ToString(), string.Empty);
             additionalData.Add(PaymentDeviceField.ReferenceNumber.ToString(), referenceNumber);
 
-            string AID_EMV_Key = PaymentDeviceField.AID_EMV_Parameter.ToString();
-            string TVR_EMV_Key = PaymentDeviceField.TVR_EMV_Parameter.ToString();
-            string IAD_EMV_Key = PaymentDeviceField.IAD_EMV_Parameter.ToString();
-
-            // The app name key is the field name upper-cased with underscores turned to spaces,
-            // unlike the other EMV keys, which use the field name as is.
-            string AppName = PaymentDeviceField.AppName_EMV_Parameter.ToString().ToUpper().Replace("_", " ");
+            // The keys are the tags GetEMVValues reads from the device's EMV data.
+            string AID_EMV_Key = "AID";
+            string TVR_EMV_Key = "TVR";
+            string IAD_EMV_Key = "IAD";
+            string AppName = "APP LABEL";
 
             additionalData.Add(PaymentDeviceField.AID_EMV_Parameter.ToString(), emvValues[AID_EMV_Key]);
             additionalData.Add(PaymentDeviceField.IAD_EMV_Parameter.ToString(), emvValues[IAD_EMV_Key]);
