@@ -45,16 +45,12 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             additionalData.Add(PaymentDeviceField.ResponseReceiptMessage.ToString(), string.Empty);
             // The reference number is stored as the unique key; AdjustTip reads it back from here.
             additionalData.Add(PaymentDeviceField.ResponseUniqueKey.ToString(), (paymentData.ReferenceNumber));
-            // The EMV lookups use the indexer, so a tag missing from the parsed EMV data throws
-            // rather than storing an empty value.
-            additionalData.Add(PaymentDeviceField.ResponseAID.ToString(), (emvValues[PaymentDeviceField.ResponseAID.ToString()]));
-            additionalData.Add(PaymentDeviceField.ResponseTVR.ToString(), (emvValues[PaymentDeviceField.ResponseTVR.ToString()]));
-            additionalData.Add(PaymentDeviceField.ResponseIAD.ToString(), (emvValues[PaymentDeviceField.ResponseIAD.ToString()]));
-            // The application name is looked up by the field name upper-cased with underscores
-            // turned into spaces, for example "Response_AIDName" becomes "RESPONSE AIDNAME"; other
-            // EMV tags use the field name as is.
-            var emvAppNameKey = PaymentDeviceField.ResponseAIDName.ToString().ToUpper().Replace("_", " ");
-            additionalData.Add(PaymentDeviceField.ResponseAIDName.ToString(), (emvValues[emvAppNameKey]));
+            // The EMV values are keyed by the device's upper-cased tags (GetEMVValues seeds AID, TVR,
+            // IAD and APP LABEL), so the fields are read under those tags.
+            additionalData.Add(PaymentDeviceField.ResponseAID.ToString(), (emvValues["AID"]));
+            additionalData.Add(PaymentDeviceField.ResponseTVR.ToString(), (emvValues["TVR"]));
+            additionalData.Add(PaymentDeviceField.ResponseIAD.ToString(), (emvValues["IAD"]));
+            additionalData.Add(PaymentDeviceField.ResponseAIDName.ToString(), (emvValues["APP LABEL"]));
             additionalData.Add(PaymentDeviceField.ResponseAuthorization.ToString(), (paymentData.ApprovalCode));
             additionalData.Add(PaymentDeviceField.ResponseCardHolderName.ToString(), (paymentData.CustomerName));
             additionalData.Add(PaymentDeviceField.ResponsePOSID.ToString(), paymentConfirmationRequest.PosId);
