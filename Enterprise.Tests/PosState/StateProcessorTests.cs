@@ -13,6 +13,7 @@ using Pos.State.Events;
 using Pos.State.Ordering;
 using Pos.State.Persistence;
 using Pos.State.Processing;
+using Pos.State.Processing.CustomExceptions;
 using Pos.State.Validation.Operations;
 using Syrator.Foundation;
 using Xunit;
@@ -91,6 +92,35 @@ namespace Enterprise.Tests.PosState
             Assert.Equal(-0.50m, change.Amount);
             Assert.Equal(1, change.TillNumber);
             Assert.Equal(9, change.EmployeeId);
+        }
+
+        [Fact]
+        public void RefusedEventsReportTheirMessages()
+        {
+            var settings = Settings();
+            var processor = (StateProcessor)new StateProcessorFactory(NullLoggerFactory.Instance).CreateFromSettings(settings);
+            var life = OrderLife(settings, DateTime.Today);
+            foreach (var evt in life)
+                processor.ProcessEvent(evt, EventProcessOptions.None, JournalEntryStatus.Processed);
+
+            // Paying the closed order: the validator's code, shown to staff as its text.
+            var payment = life[5];
+            var refused = Assert.Throws<StateProcessingException>(() => processor.ProcessEvent(payment, EventProcessOptions.None, JournalEntryStatus.Processed));
+            var code = Assert.IsType<Pos.State.Validation.StateValidationException>(refused.InnerException).ErrorCode;
+            Assert.Equal("The order is closed.", Pos.State.Validation.StateValidationUserMessage.Get(code));
+
+            // An event of another location is refused before the lock, with its own text.
+            payment.LocationId = Guid.NewGuid();
+            refused = Assert.Throws<StateProcessingException>(() => processor.ProcessEvent(payment, EventProcessOptions.None, JournalEntryStatus.Processed));
+            Assert.Equal("Unable to execute LocationIdTask, setting locationId to LocationId", refused.Message);
+
+            // Out of sequence: not applied, the expected sequence handed back.
+            var early = life[2];
+            early.Source = 3;
+            early.Sequence = 5;
+            var result = processor.ProcessEvent(early, EventProcessOptions.None, JournalEntryStatus.Processed);
+            Assert.Equal(ProcessEventStatus.OutOfSequence, result.Status);
+            Assert.Equal(1, result.ExpectedEventId);
         }
 
         [Fact]

@@ -1,15 +1,21 @@
 using System;
 using System.Linq;
 using Castle.DynamicProxy;
+using Microsoft.Extensions.Logging.Abstractions;
 using Pos;
+using Pos.Clients;
 using Pos.Historical;
 using Pos.Register.Reports;
+using Pos.Register.Service;
+using Pos.Reporting;
 using Pos.Reports;
+using Pos.Windows;
 using Xunit;
 
 namespace Enterprise.Tests.Register
 {
-    /// <summary>The register's reports (168): the sales and product-mix reports of the day's orders.</summary>
+    /// <summary>The register's reports (168): the sales and product-mix reports of the day's orders, and the printed summary (186).</summary>
+    [Collection("The register's client")]
     public class ReportsTests
     {
         private class Facade : IInterceptor
@@ -62,6 +68,16 @@ namespace Enterprise.Tests.Register
             Assert.Equal(42m, sales.Summaries[SummaryType.TotalSales].Total);
             Assert.Equal(36m, sales.Summaries[SummaryType.NetSales].Total);
             Assert.Equal(18m, sales.Summaries[SummaryType.OrderAverage].Total);
+
+            // The register prints the summary on its local printer, each total under its caption.
+            var state = new ClientInterface { CurrentTerminalId = 2 };
+            new ProxyGenerator().CreateClassProxy(typeof(PosWindowsClient), new object[] { Guid.NewGuid(), "Register", default(TerminalType), null, null, NullLoggerFactory.Instance, state }, new StandardInterceptor());
+            state.Terminals = new Terminals { [2] = new RegisterTerminal { Id = 2, LocalPrinterId = 7 } };
+            var job = ReportingService.GetReportPrintJob(sales, ReportType.RegisterSummary);
+            var captions = job.Items.OfType<PrintJob.LeftAndRightLine>().Select(l => l.Left).Where(c => c != null).ToList();
+            Assert.Equal(new[] { "Total sales", "Gift card issue reload", "Gift card promotions", "Refunds" }, captions.Take(4));
+            Assert.Contains(" + Taxes", captions);
+            Assert.Equal("Order average", captions.Last());
         }
     }
 }
