@@ -848,9 +848,9 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
 
             var order = this.GetCurrentOrder();
             var orderId = order?.Id ?? 0;
-            // The authorization number from the original transaction identifies what to void. A
-            // gift card void reads it the same way.
-            var authCode = base.GetValue<string>(request.AdditionalData, PaymentDeviceField.AuthorizationNumber);
+            // The authorization number of the original sale or refund (its invoice) identifies
+            // what to void; those results keep it as the packed authorization code.
+            var authCode = PaymentDevicePacker.GetAuthorizationCode(request.AdditionalData);
             var paymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(PaymentDevicePacker.GetPaymentType(request.AdditionalData));
 
             var voidRequest = new PaymentDevicePackager()

@@ -32,11 +32,12 @@ namespace Enterprise.Tests.PaymentDevices
         }
 
         [Fact]
-        public void FactoryLoadsFiPayByModelAndRunsASaleThroughItsClientAgainstTheTerminal()
+        public void FactoryLoadsFiPayByModelAndRunsASaleAndItsVoidThroughItsClientAgainstTheTerminal()
         {
             using (var terminal = new FiPayTerminal("1234", "7"))
             {
                 terminal.PresentCard("4111111111111111", "VISA");
+                terminal.Ledger.SetAvailable("4111111111111111", 100m);
                 var proxies = new ProxyGenerator();
                 var deviceSettings = new Syrator.Hardware.PaymentDevice.FiPay.Models.FiPayPaymentDeviceSettings
                 {
@@ -77,6 +78,18 @@ namespace Enterprise.Tests.PaymentDevices
                 var request = terminal.Requests.Single().Split(',');
                 Assert.Equal(new[] { "100", "Credit", "1234", "7", "BinLookUp", "1250" },
                     new[] { request[0], request[5], request[7], request[8], request[9], request[15] });
+
+                // 033's PaymentDeviceService hands the void on with the payment's data from the sale:
+                // the terminal voids the invoice it names and gives the amount back to the card.
+                var @void = client.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 0m, sale.AdditionalData));
+
+                Assert.Equal(PaymentDeviceResultCode.Success, @void.ResultCode);
+                Assert.Equal(100m, terminal.Ledger.GetAvailable("4111111111111111"));
+                var unknown = new NameValuePairs();
+                PaymentDevicePacker.SetPaymentType(unknown, PaymentType.CreditCard);
+                PaymentDevicePacker.SetAuthorizationCode(unknown, "INV-NONE");
+                Assert.NotEqual(PaymentDeviceResultCode.Success, client.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 0m, unknown)).ResultCode);
+                Assert.Equal(100m, terminal.Ledger.GetAvailable("4111111111111111"));
             }
         }
     }
