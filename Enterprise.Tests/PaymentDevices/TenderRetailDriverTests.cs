@@ -23,11 +23,12 @@ namespace Enterprise.Tests.PaymentDevices
         }
 
         [Fact]
-        public void FactoryLoadsTenderRetailByModelAndRunsASaleThroughItsClientAgainstTheTerminal()
+        public void FactoryLoadsTenderRetailByModelAndRunsASaleAndItsVoidThroughItsClientAgainstTheTerminal()
         {
             using (var terminal = new TenderRetailTerminal("TERM1"))
             {
                 terminal.PresentCard("4111111111111111", "VISA [50]");
+                terminal.Ledger.SetAvailable("4111111111111111", 100m);
                 var proxies = new ProxyGenerator();
                 var deviceSettings = new Syrator.Hardware.PaymentDevice.TenderRetail.TenderRetailPaymentDeviceSettings
                 {
@@ -69,6 +70,18 @@ namespace Enterprise.Tests.PaymentDevices
                 var request = terminal.Requests.Single();
                 Assert.StartsWith("008", request);
                 Assert.Equal("12.5      INV42       TERM1       ", request.Substring(47, 34));
+
+                // 033's PaymentDeviceService hands the void on with the payment's data from the sale: a void
+                // of a sale (30) naming its invoice and authorization number gives the amount back to the card.
+                var @void = client.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 0m, sale.AdditionalData));
+
+                Assert.Equal(PaymentDeviceResultCode.Success, @void.ResultCode);
+                Assert.Equal(100m, terminal.Ledger.GetAvailable("4111111111111111"));
+                Assert.StartsWith("301", terminal.Requests.Last());
+                var unknown = new NameValuePairs { { PaymentDeviceField.Invoice.ToString(), "INV42" }, { PaymentDeviceField.AuthorizationCode.ToString(), "A999" } };
+                PaymentDevicePacker.SetPaymentType(unknown, PaymentType.CreditCard);
+                Assert.NotEqual(PaymentDeviceResultCode.Success, client.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 0m, unknown)).ResultCode);
+                Assert.Equal(100m, terminal.Ledger.GetAvailable("4111111111111111"));
             }
         }
     }
