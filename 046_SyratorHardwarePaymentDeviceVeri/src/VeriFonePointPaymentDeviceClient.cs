@@ -279,7 +279,8 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                     // Remembering Mx means every later call takes the capture path without probing
                     // the reader again.
                     this._deviceType = VeriFoneDeviceType.Mx;
-                    var cardDataValue = mxPackager.Unpack<string>(PaymentDeviceField.CardData);
+                    // The card data is the track 2 the terminal read.
+                    var cardDataValue = mxPackager.Unpack<string>(PaymentDeviceField.Track2Data);
 
                     var additionalData =
                         new NameValuePairs
@@ -301,7 +302,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                 if (mxResult.ResultCode == PaymentDeviceResultCode.Failure)
                 {
                     // Determine whether the device is not MX.
-                    if (mxPackager.Unpack<int>(PaymentDeviceField.HostResultCode) == (int)PaymentDeviceResultCode.VeriFonePointNotMxReader)
+                    if (mxPackager.Unpack<int>(PaymentDeviceField.DeviceResultCode) == (int)PaymentDeviceResultCode.VeriFonePointNotMxReader)
                     {
                         this._deviceType = VeriFoneDeviceType.NotMx;
                     }
@@ -328,7 +329,8 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
             // Unpack the data.
             var packager = new PaymentDevicePackager(result.ResultData);
-            var cardData = packager.Unpack<string>(PaymentDeviceField.CardData);
+            // The card data comes back as the POS tender's data (POS_TENDER1_DATA).
+            var cardData = packager.Unpack<string>(PaymentDeviceField.AdditionalTender);
 
             var responseData =
                 new NameValuePairs

@@ -23,14 +23,15 @@ namespace Enterprise.Tests.PaymentDevices
         }
 
         /// <summary>The register pairs with the terminal (entry code, MAC key), opens the order's session and
-        /// charges the card presented there, then adds a tip to that charge; every request after pairing is
-        /// signed, or the terminal refuses it.</summary>
+        /// charges the card presented there, adds a tip to that charge, voids it and reads a card for the gift
+        /// card service; every request after pairing is signed, or the terminal refuses it.</summary>
         [Fact]
-        public void FactoryLoadsVeriFonePointByModelAndRunsASaleAndATipAdjustAgainstTheTerminal()
+        public void FactoryLoadsVeriFonePointByModelAndRunsASaleATipAdjustItsVoidAndACardReadAgainstTheTerminal()
         {
             using (var terminal = new VeriFonePointTerminal { KeyedEntryCode = 1234 })
             {
                 terminal.PresentCard("4111111111111111", "1230");
+                terminal.Ledger.SetAvailable("4111111111111111", 100m);
                 var proxies = new ProxyGenerator();
                 var deviceSettings = new VerifonePointPaymentDeviceSettings { TcpIpAddress = "127.0.0.1", Port = terminal.Port };
                 var integrationSettings = proxies.CreateInterfaceProxyWithoutTarget<IIntegrationSettingsFactory>(new Answer(i =>
@@ -39,8 +40,9 @@ namespace Enterprise.Tests.PaymentDevices
                 Syrator.Services.ServiceProvider.Instance.RegisterInstance(integrationSettings, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
                 Syrator.Services.ServiceProvider.Instance.RegisterInstance<Microsoft.Extensions.Logging.ILoggerFactory>(NullLoggerFactory.Instance, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
                 var order = new Pos.State.Order { Id = 42 };
-                var client = new VeriFonePointPaymentDeviceClient(
-                    proxies.CreateInterfaceProxyWithoutTarget<Pos.Windows.IClientInterface>(new Answer(i => i.Method.Name == "get_CurrentTerminalId" ? (object)1 : null)),
+                var client = new VeriFonePointPaymentDeviceClient( // the card read takes the client interface as the location settings
+                    (Pos.Windows.IClientInterface)proxies.CreateInterfaceProxyWithoutTarget(typeof(Pos.Windows.IClientInterface), new[] { typeof(Pos.Settings.ILocationSettings) },
+                        new Answer(i => i.Method.Name == "get_CurrentTerminalId" ? (object)1 : null)),
                     proxies.CreateInterfaceProxyWithoutTarget<Pos.Settings.ILocationSettings>(new Answer(i => i.Method.Name == "get_Options" ? new Pos.Options() : null)),
                     proxies.CreateInterfaceProxyWithoutTarget<IOrderingPrintService>(new Answer(i => null)),
                     proxies.CreateInterfaceProxyWithoutTarget<ICurrentOrderRetriever>(new Answer(i => order)));
@@ -81,6 +83,18 @@ namespace Enterprise.Tests.PaymentDevices
                     Assert.Equal(2.5m, adjust.TipAmount);
                     Assert.Equal(12.5m, adjust.Amount);
                     Assert.Equal(authorization.Reference, adjust.ReferenceNumber);
+                    Assert.Equal(85m, terminal.Ledger.GetAvailable("4111111111111111"));
+
+                    // The void of the payment gives the charge and its tip back to the card; one naming no charge is refused.
+                    Assert.Equal(PaymentDeviceResultCode.Success, client.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 2.5m, sale.AdditionalData)).ResultCode);
+                    Assert.Equal(100m, terminal.Ledger.GetAvailable("4111111111111111"));
+                    var unknown = new Syrator.NameValuePairs { { PaymentDeviceField.TransactionNumber.ToString(), "999" } };
+                    Assert.NotEqual(PaymentDeviceResultCode.Success, client.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 0m, unknown)).ResultCode);
+
+                    // A card read (GET_CARD_DATA) hands the register the card's track 2.
+                    var read = client.CaptureCardData(new PaymentDeviceCaptureCardDataRequest(device));
+                    Assert.Equal(PaymentDeviceResultCode.Success, read.ResultCode);
+                    Assert.Equal("4111111111111111=3012101", read.Track2Data);
                 }
                 finally
                 {

@@ -4,8 +4,8 @@
 // register's RSA key, for the entry code keyed on the terminal), then refuses every request not
 // signed with that key (HMAC-SHA256 of a rising COUNTER). Payments are charged to the card
 // presented on the terminal through a CardLedger; receipts, last transaction, voids, tip adjusts
-// (a CAPTURE naming an earlier one's CTROUTD) and sessions are kept; other commands answer "not
-// supported".
+// (a CAPTURE naming an earlier one's CTROUTD) and sessions are kept; GET_CARD_DATA reads the
+// presented card (number, track 2, expiry); other commands answer "not supported".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -175,6 +175,10 @@ namespace Stubs.CardHosts
                     return Ledger.Void(reference)
                         ? Reply(Voided, "VOIDED", new XElement("CTROUTD", reference), new XElement("APPROVED_AMOUNT", Ledger.Find(reference).Amount.ToString("F2", CultureInfo.InvariantCulture)))
                         : Reply(Declined, "CANNOT VOID");
+                case "DEVICE/GET_CARD_DATA":
+                    return Reply(Success, "CARD DATA CAPTURED", new XElement("ACCT_NUM", _cardNumber),
+                        new XElement("CARD_TRACK2", _cardNumber + "=" + _cardExpiry.Substring(2, 2) + _cardExpiry.Substring(0, 2) + "101"),
+                        new XElement("CARD_EXP_MONTH", _cardExpiry.Substring(0, 2)), new XElement("CARD_EXP_YEAR", _cardExpiry.Substring(2, 2)));
                 case "REPORT/LAST_TRAN":
                     return _lastTransaction != null ? new XElement(_lastTransaction) : Reply(Success, "NO TRANSACTION");
                 case "SECONDARYPORT/CANCEL":
@@ -274,7 +278,10 @@ namespace Stubs.CardHosts
                 return Reply(Declined, "TRANSACTION NOT FOUND");
 
             authorization.Tip = decimal.Parse((string)request.Element("TIP_AMOUNT"), CultureInfo.InvariantCulture);
-            authorization.Amount = decimal.Parse((string)request.Element("TRANS_AMOUNT"), CultureInfo.InvariantCulture);
+            var total = decimal.Parse((string)request.Element("TRANS_AMOUNT"), CultureInfo.InvariantCulture);
+            if (Ledger.GetAvailable(authorization.CardNumber) != null)
+                Ledger.Load(authorization.CardNumber, authorization.Amount - total); // the card pays the difference
+            authorization.Amount = total;
             return Reply(Captured, "CAPTURED",
                 new XElement("APPROVED_AMOUNT", authorization.Amount.ToString("F2", CultureInfo.InvariantCulture)),
                 new XElement("TIP_AMOUNT", authorization.Tip.ToString("F2", CultureInfo.InvariantCulture)),
