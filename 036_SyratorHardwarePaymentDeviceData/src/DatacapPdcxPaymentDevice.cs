@@ -80,8 +80,8 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
 
         public override PaymentDeviceResult Adjust(IDictionary<string, object> propertyBag)
         {
-            var parameters = UnpackParameters(propertyBag, Payment.Common.PaymentDeviceField.AcquirerReferenceData, Payment.Common.PaymentDeviceField.AuthorizationCode, Payment.Common.PaymentDeviceField.Invoice, Payment.Common.PaymentDeviceField.PaymentType, Payment.Common.PaymentDeviceField.RecordNumber, Payment.Common.PaymentDeviceField.ReferenceNumber, Payment.Common.PaymentDeviceField.TipAmount, Payment.Common.PaymentDeviceField.TransactionAmount);
-            var requestDocument = CreateAdjustRequest(parameters.AcquirerReferenceData, parameters.AuthorizationCode, parameters.Invoice, parameters.PaymentType, null, parameters.RecordNumber, parameters.ReferenceNumber, parameters.TipAmount, parameters.TransactionAmount);
+            var parameters = UnpackParameters(propertyBag, Payment.Common.PaymentDeviceField.AcquirerReferenceData, Payment.Common.PaymentDeviceField.AuthorizationCode, Payment.Common.PaymentDeviceField.Invoice, Payment.Common.PaymentDeviceField.PaymentType, Payment.Common.PaymentDeviceField.ProcessData, Payment.Common.PaymentDeviceField.RecordNumber, Payment.Common.PaymentDeviceField.ReferenceNumber, Payment.Common.PaymentDeviceField.TipAmount, Payment.Common.PaymentDeviceField.TransactionAmount);
+            var requestDocument = CreateAdjustRequest(parameters.AcquirerReferenceData, parameters.AuthorizationCode, parameters.Invoice, parameters.PaymentType, parameters.ProcessData, parameters.RecordNumber, parameters.ReferenceNumber, parameters.TipAmount, parameters.TransactionAmount);
             var responseDocument = _client.SendRequest(requestDocument);
             var result = ProcessResponse(responseDocument, Result.Approved);
             if (result.ResultCode == Payment.Common.PaymentDeviceResultCode.Success)
@@ -200,8 +200,8 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
 
         public override PaymentDeviceResult Void(IDictionary<string, object> propertyBag)
         {
-            var parameters = UnpackParameters(propertyBag, Payment.Common.PaymentDeviceField.AccountNumber, Payment.Common.PaymentDeviceField.AcquirerReferenceData, Payment.Common.PaymentDeviceField.AuthorizationCode, Payment.Common.PaymentDeviceField.Invoice, Payment.Common.PaymentDeviceField.IsRefund, Payment.Common.PaymentDeviceField.PaymentType, Payment.Common.PaymentDeviceField.RecordNumber, Payment.Common.PaymentDeviceField.ReferenceNumber, Payment.Common.PaymentDeviceField.TransactionAmount);
-            var requestDocument = CreateVoidRequest(parameters.AccountNumber, parameters.AcquirerReferenceData, parameters.AuthorizationCode, parameters.Invoice, parameters.IsRefund, parameters.PaymentType, null, parameters.RecordNumber, parameters.ReferenceNumber, parameters.TransactionAmount);
+            var parameters = UnpackParameters(propertyBag, Payment.Common.PaymentDeviceField.AccountNumber, Payment.Common.PaymentDeviceField.AcquirerReferenceData, Payment.Common.PaymentDeviceField.AuthorizationCode, Payment.Common.PaymentDeviceField.Invoice, Payment.Common.PaymentDeviceField.IsRefund, Payment.Common.PaymentDeviceField.PaymentType, Payment.Common.PaymentDeviceField.ProcessData, Payment.Common.PaymentDeviceField.RecordNumber, Payment.Common.PaymentDeviceField.ReferenceNumber, Payment.Common.PaymentDeviceField.TransactionAmount);
+            var requestDocument = CreateVoidRequest(parameters.AccountNumber, parameters.AcquirerReferenceData, parameters.AuthorizationCode, parameters.Invoice, parameters.IsRefund, parameters.PaymentType, parameters.ProcessData, parameters.RecordNumber, parameters.ReferenceNumber, parameters.TransactionAmount);
             var responseDocument = _client.SendRequest(requestDocument);
             var result = ProcessResponse(responseDocument, Result.Approved);
             if (result.ResultCode == Payment.Common.PaymentDeviceResultCode.Success)
@@ -462,7 +462,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
                 {
                     WriteAccount(xmlWriter, effectiveAccountNumber);
                     WriteAmount(xmlWriter, transactionAmount);
-                    WriteTransactionInformation(xmlWriter, authorizationCode);
+                    WriteTransactionInformation(xmlWriter, authorizationCode, acquirerReferenceData, processData);
                 });
             return requestDocument;
         }

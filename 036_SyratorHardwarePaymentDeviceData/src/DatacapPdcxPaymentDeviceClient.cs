@@ -113,6 +113,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             string value7 = this.GetValue(request.AdditionalData, PaymentDeviceField.CustomerReceiptText);
             string value8 = this.GetValue(request.AdditionalData, PaymentDeviceField.DatacapRecord);
             string value9 = this.GetValue(request.AdditionalData, PaymentDeviceField.TransactionID);
+            string processData = this.GetValue(request.AdditionalData, PaymentDeviceField.ProcessData);
             PaymentDevicePaymentType result;
             // If the stored PaymentType text does not parse, the result is ignored and result
             // keeps the enum's default value. That default is then sent to the device and written
@@ -121,6 +122,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             // AccountNumber and ExpirationDate are not sent to the device here. They are copied
             // from the request into the returned fields further down.
             IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AcquirerReferenceData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.Invoice, value5).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.RecordNumber, value8).Pack(PaymentDeviceField.ReferenceNumber, value9)
+                .Pack(PaymentDeviceField.ProcessData, processData)
                 .Pack(PaymentDeviceField.TipAmount, request.TipAmount)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .PropertyBag;
@@ -161,6 +163,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), value8);
             nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), value9);
             nameValuePairs.Add(PaymentDeviceField.TipAmount.ToString(), num3.ToString());
+            nameValuePairs.Add(PaymentDeviceField.ProcessData.ToString(), paymentDevicePackager.Unpack<string>(PaymentDeviceField.ProcessData));
             // The generic payment type is derived from the parsed device payment type, not read
             // back from the device's answer.
             PaymentType? paymentType = PaymentDeviceClient.GetPaymentType(result);
@@ -317,6 +320,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             nameValuePairs.Add(PaymentDeviceField.CustomerReceiptText.ToString(), customerReceiptText);
             nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), datacapRecord);
             nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), transactionID);
+            nameValuePairs.Add(PaymentDeviceField.ProcessData.ToString(), paymentDevicePackager.Unpack<string>(PaymentDeviceField.ProcessData));
             // The generic type is recomputed from the device type so that it matches what was
             // sent.
             paymentType = PaymentDeviceClient.GetPaymentType(paymentDevicePaymentType);
@@ -381,6 +385,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             nameValuePairs.Add(PaymentDeviceField.CustomerReceiptText.ToString(), customerReceiptText);
             nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), datacapRecord);
             nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), transactionID);
+            nameValuePairs.Add(PaymentDeviceField.ProcessData.ToString(), paymentDevicePackager.Unpack<string>(PaymentDeviceField.ProcessData));
             paymentType = PaymentDeviceClient.GetPaymentType(paymentDevicePaymentType);
             PaymentDevicePacker.SetAccountNumber(nameValuePairs, accountNumber);
             PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, authorizationCode);
@@ -489,6 +494,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             string value7 = this.GetValue(request.AdditionalData, PaymentDeviceField.CustomerReceiptText);
             string value8 = this.GetValue(request.AdditionalData, PaymentDeviceField.DatacapRecord);
             string value9 = this.GetValue(request.AdditionalData, PaymentDeviceField.TransactionID);
+            string processData = this.GetValue(request.AdditionalData, PaymentDeviceField.ProcessData);
             PaymentDevicePaymentType result;
             // An unparsable PaymentType leaves the enum's default value, as in AdjustInternal.
             Enum.TryParse<PaymentDevicePaymentType>(value6, out result);
@@ -498,6 +504,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             // IsRefund tells the device whether the record being voided was a refund or a sale.
             IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, value).Pack(PaymentDeviceField.AcquirerReferenceData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.Invoice, value5).Pack(PaymentDeviceField.IsRefund, request.IsRefund).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.RecordNumber, value8)
                 .Pack(PaymentDeviceField.ReferenceNumber, value9)
+                .Pack(PaymentDeviceField.ProcessData, processData)
                 .Pack(PaymentDeviceField.TransactionAmount, num)
                 .PropertyBag;
             IPaymentDevice paymentDevice = request.PaymentDevice;
