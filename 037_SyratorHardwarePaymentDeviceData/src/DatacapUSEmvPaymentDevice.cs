@@ -731,14 +731,17 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
                 .Pack(PaymentDeviceField.BackendReference, recordNumber)
                 .Pack(PaymentDeviceField.ReturnBackendReference, referenceNumber)
                 .Pack(PaymentDeviceField.TipAmount, tipAmount)
-                .Pack(PaymentDeviceField.EMVData, aid);
+                .Pack(PaymentDeviceField.EMVData, aid)
+                .Pack(PaymentDeviceField.Track2, null) // an EMV reply carries neither; the client keeps both with the payment
+                .Pack(PaymentDeviceField.ExpiryDate, null);
         }
 
         public override PaymentDeviceResult Refund(IDictionary<string, object> propertyBag)
         {
             return SendRequest(() =>
             {
-                var parameters = UnpackParameters(propertyBag, PaymentDeviceField.TransactionAmount, PaymentDeviceField.TipAmount, PaymentDeviceField.UseManualEntry);
+                // A refund carries no tip, so none is read.
+                var parameters = UnpackParameters(propertyBag, PaymentDeviceField.TransactionAmount, PaymentDeviceField.UseManualEntry);
 
                 // A refund uses the EMV adjustment set, so AcqRefData, AuthCode and ProcessData
                 // from the original sale are included when they are present, but PartialAuth and
@@ -974,7 +977,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
         {
             return SendRequest(() =>
             {
-                var parameters = UnpackParameters(propertyBag, PaymentDeviceField.Invoice, PaymentDeviceField.BackendReference, PaymentDeviceField.ReturnBackendReference);
+                var parameters = UnpackParameters(propertyBag, PaymentDeviceField.Invoice, PaymentDeviceField.BackendReference, PaymentDeviceField.ReturnBackendReference, PaymentDeviceField.TransactionAmount, PaymentDeviceField.TipAmount);
                 decimal transactionAmount = parameters.TransactionAmount;
                 // A null tip leaves out Gratuity; a tip that is present is echoed with the
                 // purchase amount.

@@ -75,7 +75,8 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
                 .Pack(PaymentDeviceField.ExpiryDate, expiryDate)
                 .Pack(PaymentDeviceField.RecordNumber, recordNumber)
                 .Pack(PaymentDeviceField.TipAmount, request.TipAmount)
-                .Pack(PaymentDeviceField.Amount, request.Amount);
+                .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
+                .Pack(PaymentDeviceField.UseManualEntry, PaymentDevicePacker.GetUseManualEntry(request.AdditionalData));
 
             var offline = _datacapUSSettings.ForceOffline;
             // When the offline limits are not configured, 0 and 0.00 are sent to the device in
@@ -386,7 +387,8 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
 
             var packager = new PaymentDevicePackager()
-                .Pack(PaymentDeviceField.Amount, request.Amount);
+                .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
+                .Pack(PaymentDeviceField.UseManualEntry, PaymentDevicePacker.GetUseManualEntry(request.AdditionalData));
 
             
             var offline = _datacapUSSettings.ForceOffline;
@@ -443,7 +445,8 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
 
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType)
-                .Pack(PaymentDeviceField.Amount, request.Amount)
+                .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
+                .Pack(PaymentDeviceField.UseManualEntry, PaymentDevicePacker.GetUseManualEntry(request.AdditionalData))
                 .Pack(PaymentDeviceField.TipAdded, tipAdded);
 
             var offline = _datacapUSSettings.ForceOffline;
@@ -661,21 +664,22 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
 
             var accountNumber = unpackager.Unpack<string>(PaymentDeviceField.AccountNumber);
             var acqRefData = unpackager.Unpack<string>(PaymentDeviceField.AcqRefData);
-            var balance = unpackager.Unpack<decimal>(PaymentDeviceField.Balance);
+            var balance = unpackager.Unpack<decimal>(PaymentDeviceField.Authorized);
             var authorizationCode = unpackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
             var cardType = unpackager.Unpack<CardType>(PaymentDeviceField.CardType);
-            var invoiceNumber = unpackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
+            var invoiceNumber = unpackager.Unpack<string>(PaymentDeviceField.Invoice);
             var paymentType = unpackager.Unpack<PaymentDevicePaymentType>(PaymentDeviceField.PaymentType);
             var track2 = unpackager.Unpack<string>(PaymentDeviceField.Track2);
             var expiryDate = unpackager.Unpack<string>(PaymentDeviceField.ExpiryDate);
-            var recordNumber = unpackager.Unpack<string>(PaymentDeviceField.RecordNumber);
+            var recordNumber = unpackager.Unpack<string>(PaymentDeviceField.BackendReference);
+            var referenceNumber = unpackager.Unpack<string>(PaymentDeviceField.ReturnBackendReference);
             var tipAmount = unpackager.Unpack<decimal>(PaymentDeviceField.TipAmount);
             // The application identifier is optional in the device reply. When it is absent, the
             // error is logged and an empty string is stored in its place.
             string applicationIdentifier = "";
             try
             {
-                applicationIdentifier = unpackager.Unpack<string>(PaymentDeviceField.ApplicationIdentifier);
+                applicationIdentifier = unpackager.Unpack<string>(PaymentDeviceField.EMVData);
             } catch(System.Collections.Generic.KeyNotFoundException ex)
             {
                 // _logger can be null when no service provider or logger factory is registered, so
@@ -696,8 +700,9 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
             tempresultdata.Add(PaymentDeviceField.Track2.ToString(), track2);
             tempresultdata.Add(PaymentDeviceField.ExpiryDate.ToString(), expiryDate);
             tempresultdata.Add(PaymentDeviceField.RecordNumber.ToString(), recordNumber);
+            tempresultdata.Add(PaymentDeviceField.ReferenceNumber.ToString(), referenceNumber);
             tempresultdata.Add(PaymentDeviceField.TipAmount.ToString(), tipAmount.ToString());
-            tempresultdata.Add(PaymentDeviceField.ApplicationIdentifier.ToString(), applicationIdentifier);
+            tempresultdata.Add(PaymentDeviceField.EMVData.ToString(), applicationIdentifier);
 
             // The device-level payment type is mapped back to the POS payment type for the typed
             // setter.
@@ -753,6 +758,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
             var track2 = GetValue(request.AdditionalData, PaymentDeviceField.Track2);
             var expiryDate = GetValue(request.AdditionalData, PaymentDeviceField.ExpiryDate);
             var recordNumber = GetValue(request.AdditionalData, PaymentDeviceField.RecordNumber);
+            var referenceNumber = GetValue(request.AdditionalData, PaymentDeviceField.ReferenceNumber);
             PaymentDevicePaymentType paymentType;
             // If PaymentType is missing or does not parse, TryParse leaves the enum at its default
             // value, and that default is sent to the device.
@@ -761,14 +767,15 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
             var packager = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.AcqRefData, acqRefData)
                 .Pack(PaymentDeviceField.AuthorizationCode, authorizationCode)
-                .Pack(PaymentDeviceField.InvoiceNumber, invoiceNumber)
+                .Pack(PaymentDeviceField.Invoice, invoiceNumber)
                 .Pack(PaymentDeviceField.IsRefund, request.IsRefund)
                 .Pack(PaymentDeviceField.PaymentType, paymentType)
                 .Pack(PaymentDeviceField.Track2, track2)
                 .Pack(PaymentDeviceField.ExpiryDate, expiryDate)
-                .Pack(PaymentDeviceField.RecordNumber, recordNumber)
+                .Pack(PaymentDeviceField.BackendReference, recordNumber)
+                .Pack(PaymentDeviceField.ReturnBackendReference, referenceNumber)
                 .Pack(PaymentDeviceField.TipAmount, request.TipAmount)
-                .Pack(PaymentDeviceField.Amount, request.Amount);
+                .Pack(PaymentDeviceField.TransactionAmount, request.Amount);
 
             var offline = _datacapUSSettings.ForceOffline;
             // When the offline limits are not configured, 0 and 0.00 are sent to the device in

@@ -589,7 +589,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
             }
 
             // The AuthCode field receives the host code text, while the terminal's authorisation
-            // code goes into AuthorizationNumber.
+            // code goes into AuthorizationCode.
             var hostInfo = $"HostCode: {paymentResponse.HostCode}";
 
             var invoiceNumber = extData.GetElementsByTagName("ECRRefNum")?[0]?.InnerText;
@@ -604,18 +604,18 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
             var aid = extData.GetElementsByTagName("AID")?[0]?.InnerText;
 
             var packager = new PaymentDevicePackager(result.ResultData)
-                .Pack(PaymentDeviceField.AccountNumber, accountNumber)
-                .Pack(PaymentDeviceField.ApprovedAmount, amount)
+                .Pack(PaymentDeviceField.Account, accountNumber)
+                .Pack(PaymentDeviceField.Amount, amount)
                 .Pack(PaymentDeviceField.AuthCode, hostInfo)
-                .Pack(PaymentDeviceField.AuthorizationNumber, paymentResponse.AuthCode)
-                .Pack(PaymentDeviceField.Balance, balance)
+                .Pack(PaymentDeviceField.AuthorizationCode, paymentResponse.AuthCode)
+                .Pack(PaymentDeviceField.AvailableBalance, balance)
                 .Pack(PaymentDeviceField.BatchNumber, batchNumString)
-                .Pack(PaymentDeviceField.CardHolderName, cardHolder)
+                .Pack(PaymentDeviceField.Cardholder, cardHolder)
                 .Pack(PaymentDeviceField.CardType, cardType)
-                .Pack(PaymentDeviceField.Invoice, invoiceNumber)
+                .Pack(PaymentDeviceField.InvoiceNumber, invoiceNumber)
                 .Pack(PaymentDeviceField.PaymentType, paymentType)
-                .Pack(PaymentDeviceField.ReferenceNumber, paymentResponse.RefNum)
-                .Pack(PaymentDeviceField.TipTransactionAmount, tipAmount)
+                .Pack(PaymentDeviceField.TransactionNumber, paymentResponse.RefNum)
+                .Pack(PaymentDeviceField.TipAmount, tipAmount)
                 .Pack(PaymentDeviceField.ApplicationIdentifier, aid);
 
             LogDictionaryData(result.ResultData, "PaxPosLink Payment: Response,", extData.OuterXml);
@@ -637,8 +637,8 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
         }
 
         /// <summary>
-        /// Builds printable receipt lines and stores them under SignatureData. Nothing is added
-        /// unless the reply's result code is OK.
+        /// Builds printable receipt lines and stores them under PrintData, which the client
+        /// prints. Nothing is added unless the reply's result code is OK.
         /// </summary>
         private void ProcessPrintData(PaxPosLinkPaymentResponse paymentResponse, XmlDocument extData, int transactionType,
             object paymentType, PaymentDeviceResult result)
@@ -771,7 +771,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
 
             lines.Add("\n");
 
-            new PaymentDevicePackager(result.ResultData).Pack(PaymentDeviceField.SignatureData, lines);
+            new PaymentDevicePackager(result.ResultData).Pack(PaymentDeviceField.PrintData, lines);
         }
 
         private PaymentDeviceResult ProcessReportResponse(uint batchNumber = 0)

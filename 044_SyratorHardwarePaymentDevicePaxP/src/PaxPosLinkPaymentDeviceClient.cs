@@ -305,7 +305,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
             IDictionary<string, object> propertyBag = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.InvoiceNumber, externalReferenceOrder)
                 .Pack(PaymentDeviceField.PaymentType, paymentType)
-                .Pack(PaymentDeviceField.RequestedAmount, request.Amount)
+                .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .PropertyBag;
             IPaymentDevice paymentDevice = request.PaymentDevice;
             PaymentDeviceResult paymentDeviceResult
@@ -368,7 +368,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
 
             IDictionary<string, object> propertyBag = new PaymentDevicePackager()
                 .Pack(PaymentDeviceField.PaymentType, paymentType)
-                .Pack(PaymentDeviceField.RequestedAmount, request.Amount)
+                .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
                 .PropertyBag;
             IPaymentDevice paymentDevice = request.PaymentDevice;
             PaymentDeviceResult paymentDeviceResult
@@ -488,7 +488,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
             string applicationID = "";
             try
             {
-                applicationID = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ApplicationType);
+                applicationID = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ApplicationIdentifier);
             }
             catch (KeyNotFoundException exception)
             {
@@ -509,7 +509,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
                     { PaymentDeviceField.PaymentType.ToString(), paymentType.ToString()},
                     { PaymentDeviceField.TransactionNumber.ToString(), externalTransaction},
                     { PaymentDeviceField.TipAmount.ToString(), tipadjustAmount.ToString()},
-                    { PaymentDeviceField.ApplicationType.ToString(), applicationID}
+                    { PaymentDeviceField.ApplicationIdentifier.ToString(), applicationID}
                 };
             // The device payment type is mapped to the register's PaymentType, which may be null.
             // The register-side setters below are filled in addition to the raw name/value
@@ -567,7 +567,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
 
             IDictionary<string, object> propertyBag = new PaymentDevicePackager()
                                                                                 .Pack(PaymentDeviceField.PaymentType, paxEnum)
-                                                                                .Pack(PaymentDeviceField.TransactionNumber, transactionNumber.ToString())
+                                                                                .Pack(PaymentDeviceField.ReferenceNumber, transactionNumber.ToString())
                                                                                 .PropertyBag;
             PaymentDeviceResult paymentDeviceResult =
                 request.PaymentDevice.Void(propertyBag);
