@@ -692,8 +692,8 @@ namespace Pos.Register.Views
                 return;
             }
 
-            var job = client.Settings.Jobs.GetById(state.CurrentJob.JobId);
-            var securityLevel = client.Settings.SecurityLevels.GetById(state.CurrentJob.SecurityLevelId);
+            var job = client.Settings.Jobs.GetById(client.CurrentEmployee.Jobs[0].JobId);
+            var securityLevel = client.Settings.SecurityLevels.GetById(client.CurrentEmployee.Jobs[0].SecurityLevelId);
             var schedulingOptions = client.Options.Labor.Scheduling;
             var securityLevelId = 0;
 
