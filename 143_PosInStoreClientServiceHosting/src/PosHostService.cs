@@ -110,6 +110,11 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.HoldItems:
                         _requestProcessor.HoldItems(Read<HoldItemsRequest>(requestData));
                         return null;
+                    case Request.Login:
+                        return new ReplyData(_requestProcessor.Login(Read<LoginRequest>(requestData), _requestProcessor.GetLoggedInTerminalId));
+                    case Request.LogOut:
+                        _requestProcessor.Logout(Read<LogoutRequest>(requestData));
+                        return null;
                     case Request.MakeCashDrawerPublic:
                         _requestProcessor.MakeCashDrawerPublic(Read<MakeCashDrawerPublicRequest>(requestData));
                         return null;

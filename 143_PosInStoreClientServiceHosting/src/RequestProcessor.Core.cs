@@ -81,6 +81,15 @@ namespace Pos.InStoreClientService.Hosting
         }
 
         /// <summary>
+        /// The register an employee is logged in at, as the login and logout events record it; 0
+        /// when none.
+        /// </summary>
+        internal int GetLoggedInTerminalId(int employeeId)
+        {
+            return _state.GetTerminalStates().FirstOrDefault(i => (i.Value as RegisterTerminalState)?.LoggedInEmployeeId == employeeId).Key;
+        }
+
+        /// <summary>
         /// Stamps the event with the terminal and employee the request was made for.
         /// </summary>
         private static void SetEventContext(EventBase evt, RequestBase request)
