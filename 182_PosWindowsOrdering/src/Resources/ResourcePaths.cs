@@ -13,6 +13,6 @@ namespace Pos.Windows.Ordering.Resources
         /// <summary>
         /// Verbatim string keeps the backslash in the path exactly as written.
         /// </summary>
-        public const string PointCursor = @"pack://application:,,,/Pos.Windows.Ordering;component/Resources\PointCursor.cur";
+        public const string PointCursor = @"pack://application:,,,/Enterprise;component/Resources\PointCursor.cur";
     }
 }
