@@ -148,6 +148,17 @@ namespace Pos.Windows
             return true;
         }
 
+        /// <summary>
+        /// Creates the client's connection without connecting it: its handshake resolves the
+        /// services the start registers after the client (the terminal status service, the
+        /// synchronization publisher), so the start connects it once they are registered.
+        /// </summary>
+        protected override void InitializeConnection()
+        {
+            Settings.Connection.InitialConnect = false;
+            base.InitializeConnection();
+        }
+
         protected override ILoggerFactory GetLoggerFactory()
         {
             return LoggerFactory;

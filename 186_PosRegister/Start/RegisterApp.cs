@@ -1,15 +1,20 @@
 using System;
 using System.Windows;
 using Microsoft.Extensions.DependencyInjection;
+using Pos.Register.Service;
 using Pos.Register.Views;
 using Pos.Windows;
+using Pos.Windows.Eventing;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Ordering.Resources;
+using Syrator.Integration.OrderEvents.Interfaces;
 
 namespace Pos.Register
 {
     /// <summary>
-    /// The register program: PosApp with the register's services, started single-instance, showing
-    /// the main register window (MainView).
+    /// The register program: PosApp with the register's services, started single-instance,
+    /// connecting to the service host and showing the main register window (MainView) once the
+    /// terminal's state is loaded.
     /// </summary>
     public class RegisterApp : PosApp
     {
@@ -46,10 +51,37 @@ namespace Pos.Register
 
             RegisterStart.RegisterOrderingServices(ServiceProvider, client, ApplicationUtility);
             RegisterStart.StartClientServices(ServiceProvider, client);
+            // The report grids' styles (GridUtility reads them from the application's resources).
+            Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri(ResourcePaths.GridReports) });
+
+            // The main view once the terminal's state is loaded: the first synchronization after
+            // the connection (GetCurrentState), which the subscription manager reports.
+            var connectionEvents = ServiceProvider.GetRequiredService<IConnectionEventService>();
+            EventHandler stateInitialized = null;
+            stateInitialized = (sender, args) =>
+            {
+                connectionEvents.StateInitialized -= stateInitialized;
+                Dispatcher.BeginInvoke(new Action(ShowMainView));
+            };
+            connectionEvents.StateInitialized += stateInitialized;
+            // The state load, the end-of-day events and the connectivity model follow the connection.
+            Syrator.Services.ServiceProvider.Instance.ResolveInstance<IWindowSubscriptionManager>(true).Subscribe();
+            RegisterStart.Connect(client, LoggerFactory);
+        }
+
+        /// <summary>
+        /// The main view over the loaded state, with the order status events set up from the
+        /// location's settings; end of day may run once it is up.
+        /// </summary>
+        private void ShowMainView()
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            locator.ResolveInstance<IOrderStatusEventProcessor>(true).Initialize(PosWindowsClient.ClientInterface);
             var mainView = new MainView();
             mainView.InitializeMainView();
             MainWindow = mainView;
             MainWindow.Show();
+            locator.ResolveInstance<IEndOfDayPrerequisitesMonitor>(true).SetRegisterDoneLoading(true);
             SuccessfulLaunch = true;
         }
     }

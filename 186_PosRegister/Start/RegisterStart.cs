@@ -11,11 +11,13 @@ using Microsoft.Extensions.Logging;
 using Pos.Clients;
 using Pos.Hardware.Devices;
 using Pos.Register.Alerting;
+using Pos.Register.Connectivity;
 using Pos.Register.Alerting.Interfaces;
 using Pos.Register.DalneTo;
 using Pos.Common.Data.DataAccess;
 using Pos.Register.Data.DataAccess;
 using Pos.Register.Data.Models;
+using Pos.Common.Data.Models;
 using Pos.Register.Data.Schema;
 using Pos.Register.DataPublisher;
 using Pos.Register.DataPublisher.Interfaces.Order;
@@ -30,6 +32,7 @@ using Pos.State.Validation.Operations;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Config;
+using Pos.Windows.Connectivity;
 using Pos.Windows.Logging;
 using Pos.Windows.Ordering.Config;
 using Pos.Windows.Ordering.Model;
@@ -40,6 +43,7 @@ using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.Extensions.Logging.Legacy;
 using Syrator.Hardware;
+using Syrator.Integration.Queue;
 using Syrator.InStore.Logging.ErrorReporting;
 
 namespace Pos.Register
@@ -85,6 +89,14 @@ namespace Pos.Register
             services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
             services.AddSingleton<IEndOfDayService, Pos.Register.Service.RegisterEndOfDayService>();
+            // The connection's events as the subscription manager (179) raises them: the main view
+            // waits for StateInitialized.
+            services.AddSingleton<IConnectionEventService, ConnectionEventService>();
+            // The web-call queue (056) the main view starts and the Chef integration fills, and the
+            // location's integration settings (kept in PosRegister.db) the registrar reads.
+            services.AddIntegrationQueueServices();
+            services.AddSingleton<IRepository<string, InStoreSettings<string>>>(provider => new KeyValueRepository<string, InStoreSettings<string>, IRegisterKeyValueSchemaManager>(
+                provider.GetRequiredService<IRegisterKeyValueSchemaManager>(), provider.GetRequiredService<ILogger<IRepository<string, InStoreSettings<string>>>>()));
             return services;
         }
 
@@ -155,8 +167,9 @@ namespace Pos.Register
         /// The register's ordering services (182's OrderingServiceProviderRegistrar over the
         /// initialized client: its connection as the event processor, its payment helper, the
         /// registered state processor, 179's UpgradeService; 179's WindowsApplicationService as the
-        /// application service it resolves), and the employee verification that
-        /// 182's verification dialog resolves.
+        /// application service it resolves), the employee verification that
+        /// 182's verification dialog resolves, and the end-of-day prerequisites the register's
+        /// scheduled end of day reads (over the registrar's connection manager).
         /// </summary>
         internal static void RegisterOrderingServices(IServiceProvider services, RegisterClient client, IApplicationUtility applicationUtility)
         {
@@ -176,6 +189,23 @@ namespace Pos.Register
                 locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>()), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IDeviceManagerService>(new DeviceManagerService(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IEmployeeVerificationDialogService>(new EmployeeVerificationDialogService(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            locator.RegisterInstance<IEndOfDayPrerequisitesMonitor>(new EndOfDayPrerequisitesMonitor(client, locator.ResolveInstance<IConnectionManager>(true)),
+                Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+        }
+
+        /// <summary>
+        /// Connects the register through 186's RegisterConnectionsInitializationManager, over the
+        /// connections the registrar's connection manager holds, once the services the connection
+        /// resolves are registered: a communication failure (the service host down) is logged and
+        /// raises ConnectionAttemptToPrimaryFailed, and the connection keeps reconnecting; its
+        /// Connected raises RegisterConnectionsInitializationCompleted.
+        /// </summary>
+        internal static RegisterConnectionsInitializationManager Connect(IPosWindowsClient client, ILoggerFactory loggerFactory)
+        {
+            var connections = new RegisterConnectionsInitializationManager(Syrator.Services.ServiceProvider.Instance.ResolveInstance<IConnectionManager>(true),
+                client, UpgradeService.Instance, loggerFactory.CreateLogger<RegisterConnectionsInitializationManager>());
+            connections.Connect();
+            return connections;
         }
 
         /// <summary>

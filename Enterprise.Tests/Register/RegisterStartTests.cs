@@ -1,17 +1,27 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
+using Pos;
+using Pos.InStoreClientServiceProxy;
 using Pos.InStoreClientService.Data;
 using Pos.Register;
 using Pos.Register.Data.DataAccess;
 using Pos.Register.Data.Models;
 using Pos.Register.Data.Schema;
+using Pos.Register.Service;
 using Pos.State.Processing;
 using Pos.Windows;
+using Pos.Windows.Connectivity;
+using Pos.Windows.Enums;
+using Pos.Windows.Eventing;
 using Pos.Windows.Service;
+using Syrator.Foundation;
 using Xunit;
 
 namespace Enterprise.Tests.Register
@@ -21,8 +31,12 @@ namespace Enterprise.Tests.Register
     /// client, running the terminal's state over its client interface. Its initialization cannot
     /// run under Mono: the register's connection (179's PosWindowsClientConnection) reaches the WPF
     /// app (PosApp) as it is created; nor can the start's services: the in-store API's MediatR
-    /// scan of Enterprise meets its WPF types. The in-store frontend services the start registers
-    /// before the client initializes run here.
+    /// scan of Enterprise meets its WPF types; nor the registrar, whose subscription manager (the
+    /// state load) reads PosApp's provider. The in-store frontend services the start registers
+    /// before the client initializes run here, and so do its connect (186's connections manager
+    /// over the connection manager the registrar registers) and the scheduled end of day through
+    /// the prerequisites monitor, with the register's link to the service host standing in for its
+    /// connection.
     /// </summary>
     [Collection("Run apart")] // the static service host and the running register client
     public class RegisterStartTests
@@ -70,6 +84,163 @@ namespace Enterprise.Tests.Register
             {
                 Syrator.Services.ServiceProvider.Instance = locator;
                 File.WriteAllText(cfg, shipped);
+            }
+        }
+
+        [Fact]
+        public void TheStartSurvivesTheServiceHostDownAndCompletesItsConnectOnceTheHostIsUp()
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
+            var unused = new TcpListener(IPAddress.Loopback, 0);
+            unused.Start();
+            var port = ((IPEndPoint)unused.LocalEndpoint).Port;
+            unused.Stop();
+            var host = new TcpListener(IPAddress.Loopback, port);
+            try
+            {
+                var client = CreateInitializedClient();
+                var link = new ServiceHostLink(port);
+                RegisterConnectionManager(client, link);
+
+                // Nothing listens on the service host's end point: the start goes on.
+                var connections = RegisterStart.Connect(client, NullLoggerFactory.Instance);
+                Assert.False(connections.RegisterConnectionsInitializationComplete);
+
+                // The host comes up and the connection's reconnect gets through.
+                host.Start();
+                link.Connect();
+                Assert.True(connections.RegisterConnectionsInitializationComplete);
+            }
+            finally
+            {
+                host.Stop();
+                Syrator.Services.ServiceProvider.Instance = locator;
+            }
+        }
+
+        [Fact]
+        public void TheScheduledEndOfDayWaitsWhileTheServiceHostIsNotConnected()
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
+            try
+            {
+                Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
+                var client = CreateInitializedClient();
+                client.IsMaster = true;
+                var state = PosWindowsClient.ClientInterface;
+                var yesterday = DateTime.Today.AddDays(-1);
+                state.BusinessDate = yesterday;
+                state.ScheduledEvents.Add(1, new EndOfDayEvent { Id = 1, Active = true, ScheduledTime = yesterday.AddHours(22) });
+                // The monitor the start registers over the registrar's connection manager.
+                var monitor = new EndOfDayPrerequisitesMonitor(client, RegisterConnectionManager(client, new ServiceHostLink(1)));
+                monitor.SetRegisterDoneLoading(true);
+                Syrator.Services.ServiceProvider.Instance.RegisterInstance<IEndOfDayPrerequisitesMonitor>(monitor);
+                var endOfDay = new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance);
+
+                // As the main view starts the scheduled items and their timer runs them.
+                var scheduledItems = typeof(EndOfDayPrerequisitesMonitor).Assembly.GetType("Pos.Register.ScheduledItemService");
+                scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { endOfDay });
+                scheduledItems.GetMethod("ProcessScheduledEvents", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+
+                Assert.Equal(EndOfDayPrerequisiteStatus.NotConnectedToServiceHost | EndOfDayPrerequisiteStatus.NotConnectedToInternet
+                    | EndOfDayPrerequisiteStatus.NotAllEventSourcesConnected, monitor.GetEndOfDayPrerequisitesStatus());
+                Assert.Equal(yesterday, state.BusinessDate);
+                Assert.Equal(EndOfDayStatus.NotStarted, endOfDay.Status);
+            }
+            finally
+            {
+                Syrator.Services.ServiceProvider.Instance = locator;
+            }
+        }
+
+        /// <summary>
+        /// The register's client with the settings its Initialize loads (the rest of Initialize
+        /// creates its connection, which reaches WPF).
+        /// </summary>
+        private static RegisterClient CreateInitializedClient()
+        {
+            var client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
+            typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(client, new RegisterClientSettings());
+            return client;
+        }
+
+        /// <summary>
+        /// The connection manager the registrar registers, over the client's one connection.
+        /// </summary>
+        private static IConnectionManager RegisterConnectionManager(IPosWindowsClient client, ServiceHostLink link)
+        {
+            var details = new ConnectionDetails(link);
+            var connectionManager = new ConnectionManager(details, details, client);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IConnectionManager>(connectionManager);
+            return connectionManager;
+        }
+
+        /// <summary>
+        /// The register's link to the service host where its connection (179's
+        /// PosWindowsClientConnection, which reaches the WPF app as it is created) would be: it
+        /// connects over TCP to the host's end point on this machine and fails as the connection
+        /// does (ConnectException) when nothing listens there.
+        /// </summary>
+        private sealed class ServiceHostLink : IBoundEventProcessor, IExecuteConnectionRequests
+        {
+            private readonly int _port;
+
+            public ServiceHostLink(int port)
+            {
+                _port = port;
+            }
+
+            public event EventHandler Connected;
+            public event EventHandler Disconnected;
+            public event EventHandler ReconnectFailed;
+            public event EventHandler<ConnectionFailedEventArgs> ConnectionFailed;
+            public event EventHandler ServerStatusChanged;
+
+            public IExecuteConnectionRequests Connection => this;
+            public IEventReceiver EventReceiver => null;
+            public PosServiceProxy EventRouter => null;
+            public bool ListenToAllTopics => true;
+            public IPosService PosRepository => null;
+            public bool IsConnected { get; private set; }
+            public bool IsConnectedToDataCenter => false;
+            public bool IsConnectedToMaster => false;
+            public bool IsConnectedToServiceHost => IsConnected;
+
+            public void Connect()
+            {
+                try
+                {
+                    using (var tcp = new TcpClient())
+                    {
+                        tcp.Connect(IPAddress.Loopback, _port);
+                    }
+                }
+                catch (SocketException e)
+                {
+                    throw new ConnectException("127.0.0.1:" + _port, e);
+                }
+
+                IsConnected = true;
+                Connected?.Invoke(this, EventArgs.Empty);
+            }
+
+            public bool ExecuteAndHandleConnectionErrors(Action requestAction)
+            {
+                if (!IsConnected)
+                {
+                    return false;
+                }
+
+                requestAction();
+                return true;
+            }
+
+            public void ExecuteOnThisConnection(Action requestedAction) => requestedAction();
+
+            public void UpdateServerStatus(bool online)
+            {
             }
         }
     }

@@ -21,10 +21,14 @@ using Pos.Windows.Ordering.Service;
 using Pos.Windows.Service;
 using System;
 using Syrator.Integration.OrderEvents;
+using Syrator.Integration.OrderEvents.Interfaces;
 using Syrator.Integration.Queue;
 using Pos.InStoreClientService.Hosting;
 using Pos.State.Processing;
 using Pos.Windows.Interfaces.SurveyCode;
+using Pos.Common.Data.DataAccess;
+using Pos.Common.Data.Models;
+using Syrator.FeatureFlags.Abstractions;
 
 namespace Pos.Windows.Ordering.Config
 {
@@ -88,6 +92,16 @@ namespace Pos.Windows.Ordering.Config
         {
             // With IgnoreIfExists, an IPaymentHelper registered earlier is kept and this one is ignored.
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<IPaymentHelper>(_paymentHelper, AlreadyRegisteredBehaviors.IgnoreIfExists);
+
+            // The location's integration settings (057), over the settings store the start adds to
+            // PosApp's provider, which the payment services below and the main view read; and the
+            // external kitchen (027) the main view sends its orders to.
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>(new Syrator.Integration.Settings.IntegrationSettingsFactory(
+                LoggerFactory.CreateLogger<Syrator.Integration.Settings.IntegrationSettingsFactory>(),
+                (IRepository<string, InStoreSettings<string>>)PosApp.ServiceProvider.GetService(typeof(IRepository<string, InStoreSettings<string>>)),
+                Syrator.Services.ServiceProvider.Instance.ResolveInstance<IFeatureFlagValueService>()), AlreadyRegisteredBehaviors.IgnoreIfExists);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IExternalKitchenManager>(new Syrator.Hardware.Kitchen.External.ExternalKitchenManager(
+                Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.Integration.Settings.IIntegrationSettingsFactory>()), AlreadyRegisteredBehaviors.IgnoreIfExists);
         }
 
         /// <summary>
@@ -193,6 +207,9 @@ namespace Pos.Windows.Ordering.Config
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingValidationHelper>(OrderingValidationHelper.Instance, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderingFlowValidator>(new OrderingFlowValidator(), AlreadyRegisteredBehaviors.IgnoreIfExists);
+
+            // The order status events (055) the main view hands the state's events to.
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IOrderStatusEventProcessor>(new OrderStatusEventProcessor(loggerFactory.CreateLogger<OrderStatusEventProcessor>()), AlreadyRegisteredBehaviors.IgnoreIfExists);
         }
         #endregion
     }
