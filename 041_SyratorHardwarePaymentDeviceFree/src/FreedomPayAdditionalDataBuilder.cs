@@ -39,6 +39,9 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
             var expirationDate = resultMessageService.Unpack<string>(PaymentDeviceField.ExpirationDate);
             var cardToken = resultMessageService.Unpack<string>(PaymentDeviceField.CardToken);
             var cardholder = resultMessageService.Unpack<string>(PaymentDeviceField.Cardholder);
+            // The total (tip included) and the tip, which the client's sale and refund read.
+            var totalAmount = resultMessageService.Unpack<decimal>(PaymentDeviceField.TotalAmount);
+            var tipAmount = resultMessageService.Unpack<decimal>(PaymentDeviceField.TipAmount);
 
             // Maintain order when comparing changes to the existing plugin, any new field can be added below.
             var additionalDataKeyValuePairs = new NameValuePairs()
@@ -58,6 +61,8 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                                                     { PaymentDeviceField.DebitApplicationLabel.ToString(), string.Empty },
                                                     { PaymentDeviceField.DebitApplicationPreferredName.ToString(), string.Empty },
                                                     { PaymentDeviceField.DebitApplicationIdentifier.ToString(), string.Empty },
+                                                    { PaymentDeviceField.TotalAmount.ToString(), totalAmount.ToString() },
+                                                    { PaymentDeviceField.TipAmount.ToString(), tipAmount.ToString() },
                                                 };
 
             // Maps the device payment type to the type the packer expects, which is applied after
@@ -104,7 +109,8 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                                                 {
                                                     { PaymentDeviceField.AccountNumber.ToString(), maskedAccountNumber },
                                                     { PaymentDeviceField.GiftCardNumber.ToString(), giftCardNumber },
-                                                    { PaymentDeviceField.Amount.ToString(), amount.ToString() },
+                                                    // ApprovedAmount: the name PaymentDeviceGiftCardResult reads the amount under.
+                                                    { PaymentDeviceField.ApprovedAmount.ToString(), amount.ToString() },
                                                     { PaymentDeviceField.AuthorizationCode.ToString(), authorizationCode },
                                                     { PaymentDeviceField.CardholderDataEntryMethod.ToString(), cardholderDataEntryMethod },
                                                     { PaymentDeviceField.PaymentType.ToString(), paymentType.ToString() },

@@ -126,10 +126,14 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                 {
                     return ProcessFailedRequest(response.Decision, response);
                 }
+                // The fields the client's additional-data builder reads for a void.
                 var result = new PaymentDevicePackager()
                     .Pack(PaymentDeviceField.AuthorizationCode, response.ApprovalCode)
-                    .Pack(PaymentDeviceField.TransactionAmount, response.ApprovedAmount)
+                    .Pack(PaymentDeviceField.Amount, response.ApprovedAmount)
                     .Pack(PaymentDeviceField.GatewayReferenceNumber, response.TransactionId)
+                    .Pack(PaymentDeviceField.CardholderDataEntryMethod, response.EntryMode)
+                    .Pack(PaymentDeviceField.TenderNumber, response.MerchantReferenceCode)
+                    .Pack(PaymentDeviceField.CardToken, response.TransactionId)
                     .PropertyBag;
                 result[AdditionalDataFields.RequestId] = response.RequestId;
                 return new PaymentDeviceResult(PaymentDeviceResultCode.Success, result, null);

@@ -488,7 +488,8 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 			string value2 = base.GetValue(request.AdditionalData, PaymentDeviceField.AltToken);
 			var requestId = request.AdditionalData.GetValue("RequestId");
 			PaymentDevicePaymentType paymentDevicePaymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(paymentType);
-			IDictionary<string, object> propertyBag = new PaymentDevicePackager().Pack(PaymentDeviceField.MerchantId, _freedomPaySettings.MerchantId).Pack(PaymentDeviceField.SubmissionType, value)
+			// The merchant goes under MerchantAccountId, as the device's void reads it (and its card type mismatch reversal packs it).
+			IDictionary<string, object> propertyBag = new PaymentDevicePackager().Pack(PaymentDeviceField.MerchantAccountId, _freedomPaySettings.MerchantId).Pack(PaymentDeviceField.SubmissionType, value)
 				.Pack(PaymentDeviceField.IsOrigPosted, request.IsRefund).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.TerminalId, _freedomPaySettings.TerminalId)
 				.Pack(PaymentDeviceField.AltToken, value2).PropertyBag;
 			propertyBag.Add("OrderId", valueOrDefault);
