@@ -255,7 +255,8 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             var paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
             var accountNumber = PaymentDevicePacker.GetAccountNumber(request.AdditionalData);
             var expirationDate = PaymentDevicePacker.GetExpirationDate(request.AdditionalData);
-            var referenceNumber = PaymentDevicePacker.GetReferenceNumber(request.AdditionalData);
+            // The sale's reference (field 7), which the additional-data builder keeps under PartialCardNumber.
+            var referenceNumber = request.AdditionalData.GetValue(PaymentDeviceField.PartialCardNumber.ToString());
             var retrievalReferenceNumber = request.AdditionalData.GetValue(PaymentDeviceField.RetrievalRefNum.ToString());
 
             PaymentDeviceVoidResult result = null;
