@@ -2728,6 +2728,9 @@ namespace Syrator.Hardware.PaymentDevice.Core
 						{
 							var invoicePaymentTypeSdk = _paymentDeviceSdkAdapter.GetPaymentDevicePaymentTypeSdk(paymentType);
 							var additionalDataSdk     = new Syrator.Hardware.PaymentDevice.CoreSdk.AdditionalData();
+							// The payment's data from its sale, by which the driver names the sale it voids.
+							foreach (var pair in additionalData)
+								additionalDataSdk[pair.Name] = additionalData.GetValue(pair.Name);
 							var order                 = new OrderSdk { Id = orderId, Tax = 0, OrderIdForLogs = OrderIdHelper.ToString(orderId, new GroupSettings { EncodeOrderIds = true }) };
 							// Refund amounts are held as negatives on the order, but the device
 							// expects positive values. For example, a refund of -12.50 with a tip

@@ -812,7 +812,8 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
                 {
                     ClientEnvironment = _clientEnvironment,
                     RequestType = "Void",
-                    RequestId = "",
+                    // The sale's RequestId, kept with the payment and handed back in the void's data.
+                    RequestId = request.AdditionalData.GetValue("RequestId")?.ToString(),
                     StoreId = _fakePaySettings.MerchantId,
                     TerminalId = _fakePaySettings.TerminalId,
                     RegisterNumber = _laneId,

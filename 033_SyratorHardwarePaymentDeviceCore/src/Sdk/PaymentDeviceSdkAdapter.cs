@@ -27,6 +27,8 @@ namespace Syrator.Hardware.PaymentDevice.Core.Sdk
             saleData.Add(new NameValuePair("AuthorizationCode_Packed", sdkResult.AuthorizationCode));
             saleData.Add(new NameValuePair("ReferenceNumber", sdkResult.ReferenceNumber));
             saleData.Add(new NameValuePair("CardToken", sdkResult.CardToken));
+            // The terminal's id of the sale, by which a void names it (FakePay's RequestId).
+            saleData.Add(new NameValuePair("RequestId", sdkResult.RequestId));
             // ExpirationDate is stored in its default string form; consumers of
             // "ExpirationDate_Packed" depend on that format.
             saleData.Add(new NameValuePair("ExpirationDate_Packed", sdkResult.ExpirationDate.ToString()));
