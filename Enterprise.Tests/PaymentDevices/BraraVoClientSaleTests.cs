@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Linq;
 using Castle.DynamicProxy;
 using Microsoft.Extensions.Logging.Abstractions;
 using Payment.Common;
 using Pos.State.Ordering;
+using Stubs.CardHosts;
 using Syrator;
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Integration.Settings;
@@ -32,7 +34,7 @@ namespace Enterprise.Tests.PaymentDevices
         }
 
         [Fact]
-        public void FactoryLoadsTheBraraVoClientAndASaleGoesThroughItToTheSdk()
+        public void FactoryLoadsTheBraraVoClientAndItsVoidGivesBackTheSaleItNames()
         {
             var proxies = new ProxyGenerator();
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(proxies.CreateInterfaceProxyWithoutTarget<IIntegrationSettingsFactory>(new Answer(i => null)),
@@ -42,22 +44,21 @@ namespace Enterprise.Tests.PaymentDevices
 
             // The program's loader (033 PaymentDeviceFactory, internal) gives the device and client types of
             // PaymentDevice\BraraVo. The SDK wrapper needs WPF, so the device talks to a terminal that
-            // answers each request with its reply XML, read by the driver's own serializer.
+            // charges and voids a card ledger from each request, serialized both ways by the driver's own serializer.
             var factory = typeof(IPaymentDevice).Assembly.GetType("Syrator.Hardware.PaymentDevice.Core.PaymentDeviceFactory");
             Type TypeOf(Type service) => (Type)factory.GetMethod("GetTypeProvider").Invoke(null, new object[] { service, "BraraVo", NullLoggerFactory.Instance });
             var deviceType = TypeOf(typeof(IPaymentDevice));
             var plugin = deviceType.Assembly;
             object serializer = Activator.CreateInstance(plugin.GetType("Syrator.Hardware.PaymentDevice.BraraVo.BraraVoRequestResponseXMLSerializer"));
             var sent = new List<string>();
-            const string reply = "<TransResponse><TransDetailsData><TransDetailData><CardNumber>************1111</CardNumber><CardType>VIC</CardType>" +
-                "<TransactionAmount>12.50</TransactionAmount><TipAmount>0.00</TipAmount><TransactionIdentifier>T77</TransactionIdentifier>" +
-                "<ResponseCode>00000</ResponseCode><TransactionResponseText>APPROVED</TransactionResponseText><ApprovalCode>A12345</ApprovalCode>" +
-                "</TransDetailData></TransDetailsData><BatchNumber>9</BatchNumber></TransResponse>";
+            var terminal = new BraraVoTerminal();
+            terminal.PresentCard("4111111111111111", "VIC");
+            terminal.Ledger.SetAvailable("4111111111111111", 100m);
             var sdk = proxies.CreateInterfaceProxyWithoutTarget(plugin.GetType("Syrator.Hardware.PaymentDevice.BraraVo.IBraraVoExternalSDK"), new Answer(i =>
             {
                 if (i.Method.Name != "ProcessRequest") return null;
                 sent.Add((string)serializer.GetType().GetMethod("SerializeRequest").MakeGenericMethod(i.GenericArguments[0]).Invoke(serializer, new[] { i.Arguments[0], false }));
-                return serializer.GetType().GetMethod("DeserializeResponse").MakeGenericMethod(i.GenericArguments[1]).Invoke(serializer, new object[] { reply });
+                return serializer.GetType().GetMethod("DeserializeResponse").MakeGenericMethod(i.GenericArguments[1]).Invoke(serializer, new object[] { terminal.Answer(sent.Last()) });
             }));
             var device = (IPaymentDevice)Activator.CreateInstance(deviceType, sdk, NullLogger.Instance);
             // The client as the program's PaymentDeviceClientFactory creates it, its order the one open on the register.
@@ -72,13 +73,27 @@ namespace Enterprise.Tests.PaymentDevices
 
             Assert.Equal(PaymentDeviceResultCode.Success, sale.ResultCode);
             Assert.Equal(12.5m, sale.Amount);
-            Assert.Equal("A12345", PaymentDevicePacker.GetAuthorizationCode(sale.AdditionalData));
+            Assert.Equal(terminal.Ledger.Authorizations.Single().AuthCode, PaymentDevicePacker.GetAuthorizationCode(sale.AdditionalData));
             Assert.Equal("************1111", PaymentDevicePacker.GetAccountNumber(sale.AdditionalData));
             Assert.Equal(Syrator.Credit.CardType.Visa, PaymentDevicePacker.GetCardType(sale.AdditionalData));
+            Assert.Equal(87.5m, terminal.Ledger.GetAvailable("4111111111111111"));
             var request = XDocument.Parse(Assert.Single(sent)).Root;
             Assert.Equal("TransRequest", request.Name.LocalName);
             Assert.Equal("3", request.Element("POSID")?.Value);
             Assert.Equal("12.50~12.50", request.Element("TransAmountDetails")?.Element("TransactionTotal")?.Value);
+
+            // 033 PaymentDeviceService.Void: the payment's data, its type and order; the void names the sale's transaction.
+            PaymentDevicePacker.SetPaymentType(sale.AdditionalData, PaymentType.CreditCard);
+            PaymentDevicePacker.SetOrderId(sale.AdditionalData, "42");
+            Assert.Equal(PaymentDeviceResultCode.Success, client.Void(new PaymentDeviceVoidRequest(device, false, sale.Amount, sale.TipAmount, sale.AdditionalData)).ResultCode);
+            Assert.Equal(100m, terminal.Ledger.GetAvailable("4111111111111111"));
+            Assert.Equal(sale.AdditionalData.GetValue(PaymentDeviceField.TransactionId.ToString()), XDocument.Parse(sent.Last()).Root.Element("OrigTransactionIdentifier")?.Value);
+
+            // A void naming a transaction the terminal never made is refused there.
+            var unknown = new NameValuePairs { { PaymentDeviceField.TransactionId.ToString(), "999" } };
+            PaymentDevicePacker.SetOrderId(unknown, "42");
+            Assert.Equal(PaymentDeviceResultCode.Failed, client.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 0m, unknown)).ResultCode);
+            Assert.Equal(100m, terminal.Ledger.GetAvailable("4111111111111111"));
         }
     }
 }

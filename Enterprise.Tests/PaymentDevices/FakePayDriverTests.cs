@@ -1,12 +1,9 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text.RegularExpressions;
-using System.Threading.Tasks;
+using System.Xml.Linq;
 using Microsoft.Extensions.Logging.Abstractions;
 using Payment.Common;
 using Pos.State.Ordering;
+using Stubs.CardHosts;
 using Syrator.Hardware.PaymentDevice.Core;
 using Syrator.Hardware.PaymentDevice.Core.Sdk;
 using Syrator.Hardware.PaymentDevice.CoreSdk;
@@ -20,117 +17,84 @@ namespace Enterprise.Tests.PaymentDevices
 {
     public class FakePayDriverTests
     {
+        private const string Card = "4111111111111111";
+
         [Fact]
-        public void SdkLoadsFakePayByModelAndRunsASaleAgainstTheTerminal()
+        public void SdkLoadsFakePayByModelAndItsVoidGivesBackTheSaleItNames()
         {
-            var port = FreePort();
-            string received = null;
-            using (var terminal = new HttpListener())
+            WithTerminal((terminal, device, order) =>
             {
-                terminal.Prefixes.Add($"http://127.0.0.1:{port}/");
-                terminal.Start();
-                var answer = Task.Run(() =>
-                {
-                    var context = terminal.GetContext();
-                    received = new StreamReader(context.Request.InputStream).ReadToEnd();
-                    var reference = Regex.Match(received, "<MerchantReferenceCode>(.*?)</MerchantReferenceCode>").Groups[1].Value;
-                    var reply = "<POSResponse><Decision>A</Decision><ApprovedAmount>12.5</ApprovedAmount><ApprovalCode>OK1234</ApprovalCode>" +
-                        $"<IssuerName>VISA</IssuerName><CardType>credit</CardType><MaskedCardNumber>XXXX1111</MaskedCardNumber><MerchantReferenceCode>{reference}</MerchantReferenceCode>" +
-                        "<TransactionId>T-77</TransactionId><TipAmount>0</TipAmount><ErrorCode>0</ErrorCode></POSResponse>";
-                    var bytes = System.Text.Encoding.UTF8.GetBytes(reply);
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                });
+                var adapter = new PaymentDeviceSdkAdapter();
+                var sale = device.Sale(new PaymentDeviceSaleRequestSdk(new OrderSdk { Id = 42, Tax = 1.5m, OrderIdForLogs = "42" }, 12.5m, PaymentDevicePaymentTypeSdk.Credit, false));
 
-                var device = new PaymentDeviceHelperSdk().CreatePaymentDevice("FakePay", null, NullLoggerFactory.Instance);
-                Assert.NotNull(device);
-                var settings = "{\"UriAddress\":\"http://127.0.0.1\",\"Port\":" + port + ",\"SecondaryPort\":" + port +
-                    ",\"Timeout\":10,\"MerchantId\":\"STORE1\",\"TerminalId\":\"TERM1\",\"PromptForTip\":false,\"ShowLineItems\":false}";
-                var order = new OrderSdk { Id = 42, Tax = 1.5m, OrderIdForLogs = "42" };
-                device.Initialize(new PaymentDeviceInitializeRequestSdk(order, new SettingsSdk(new Syrator.Hardware.PaymentDevice.CoreSdk.RegisterSettingsSdk { RegisterNumber = "3" }, settings)));
-
-                var sale = device.Sale(new PaymentDeviceSaleRequestSdk(order, 12.5m, PaymentDevicePaymentTypeSdk.Credit, false));
-
-                Assert.True(answer.Wait(TimeSpan.FromSeconds(10)));
                 Assert.Equal(PaymentDeviceResultCodeSdk.Success, sale.ResultCode);
-                Assert.Equal("OK1234", sale.AuthorizationCode);
+                Assert.Equal(12.5m, sale.ApprovedAmount);
                 Assert.Equal(CardTypeSdk.Visa, sale.CardType);
                 Assert.Equal(PaymentDevicePaymentTypeSdk.Credit, sale.PaymentType);
-                Assert.Contains("<ChargeAmount>12.5</ChargeAmount>", received);
-                Assert.Contains("<StoreId>STORE1</StoreId>", received);
-                Assert.Contains("<TaxAmount>1.50</TaxAmount>", received);
-            }
+                Assert.Equal(87.5m, terminal.Ledger.GetAvailable(Card));
+                var request = Last(terminal);
+                Assert.Contains("<ChargeAmount>12.5</ChargeAmount>", request);
+                Assert.Contains("<StoreId>STORE1</StoreId>", request);
+                Assert.Contains("<TaxAmount>1.50</TaxAmount>", request);
+
+                // 033 keeps the adapted sale's data with the payment and, on the SDK path of
+                // PaymentDeviceService.Void, hands it to the driver's void (a sale, not a refund).
+                var payment = adapter.TransformSaleResult(sale);
+                var data = new AdditionalData();
+                foreach (var pair in payment.AdditionalData)
+                    data[pair.Name] = payment.AdditionalData.GetValue(pair.Name);
+                var voided = device.Void(new PaymentDeviceVoidRequestSdk(order, false, 12.5m, 0m, adapter.GetPaymentDevicePaymentTypeSdk(PaymentType.CreditCard), data));
+
+                Assert.Equal(PaymentDeviceResultCodeSdk.Success, voided.ResultCode);
+                Assert.Equal(12.5m, voided.ApprovedAmount);
+                Assert.Equal(100m, terminal.Ledger.GetAvailable(Card));
+                var voidRequest = XElement.Parse(Last(terminal));
+                Assert.Equal("Void", voidRequest.Element("RequestType")?.Value);
+                Assert.Equal(sale.RequestId, voidRequest.Element("RequestId")?.Value);
+
+                // A void naming a sale the terminal never made is refused there.
+                var unknown = device.Void(new PaymentDeviceVoidRequestSdk(order, false, 12.5m, 0m, PaymentDevicePaymentTypeSdk.Credit, new AdditionalData { { "RequestId", "999" } }));
+                Assert.Equal(PaymentDeviceResultCodeSdk.Error, unknown.ResultCode);
+                Assert.Equal("NO SUCH TRANSACTION", unknown.Message);
+                Assert.Equal(100m, terminal.Ledger.GetAvailable(Card));
+            });
         }
 
         [Fact]
         public void ARefundAsThePaymentDeviceServiceSendsItComesBackAsItsRefundResult()
         {
-            string received = null;
-            var result = WithTerminal(r => received = r, "<ApprovedAmount>12.5</ApprovedAmount><ApprovalCode>RF99</ApprovalCode><CardType>credit</CardType>", (device, order) =>
+            WithTerminal((terminal, device, order) =>
             {
                 // 033 PaymentDeviceService.RefundInternal, on the SDK path: the request and the result it returns.
                 var adapter = new PaymentDeviceSdkAdapter();
-                var refund = device.Refund(new PaymentDeviceRefundRequestSdk(order, -12.5m, adapter.GetPaymentDevicePaymentTypeSdk(PaymentType.CreditCard)));
-                return adapter.TransformRefundResult(refund);
+                var result = adapter.TransformRefundResult(device.Refund(new PaymentDeviceRefundRequestSdk(order, -12.5m, adapter.GetPaymentDevicePaymentTypeSdk(PaymentType.CreditCard))));
+
+                Assert.Equal(PaymentDeviceResultCode.Success, result.ResultCode);
+                Assert.Equal(12.5m, result.Amount);
+                Assert.Equal("RF1", PaymentDevicePacker.GetAuthorizationCode(result.AdditionalData));
+                Assert.Equal(112.5m, terminal.Ledger.GetAvailable(Card));
+                Assert.Contains("<RequestType>Refund</RequestType>", Last(terminal));
+                Assert.Contains("<ChargeAmount>12.5</ChargeAmount>", Last(terminal));
             });
-
-            Assert.Equal(PaymentDeviceResultCode.Success, result.ResultCode);
-            Assert.Equal(12.5m, result.Amount);
-            Assert.Equal("RF99", PaymentDevicePacker.GetAuthorizationCode(result.AdditionalData));
-            Assert.Contains("<RequestType>Refund</RequestType>", received);
-            Assert.Contains("<ChargeAmount>12.5</ChargeAmount>", received);
         }
 
-        [Fact]
-        public void AVoidAsThePaymentDeviceServiceSendsItIsApprovedByTheTerminal()
+        /// <summary>FakePay loaded by 034's helper and initialized for its loopback terminal, where a Visa card with 100 available is presented.</summary>
+        private static void WithTerminal(Action<FreedomPayTerminal, IPaymentDeviceSdk, OrderSdk> job)
         {
-            string received = null;
-            var result = WithTerminal(r => received = r, "<ApprovedAmount>12.5</ApprovedAmount>", (device, order) =>
-                // 033 PaymentDeviceService.Void, on the SDK path (a sale, not a refund).
-                device.Void(new PaymentDeviceVoidRequestSdk(order, false, 12.5m, 0m, new PaymentDeviceSdkAdapter().GetPaymentDevicePaymentTypeSdk(PaymentType.CreditCard), new AdditionalData())));
-
-            Assert.Equal(PaymentDeviceResultCodeSdk.Success, result.ResultCode);
-            Assert.Equal(12.5m, result.ApprovedAmount);
-            Assert.Contains("<RequestType>Void</RequestType>", received);
-            Assert.Contains("<StoreId>STORE1</StoreId>", received);
-        }
-
-        /// <summary>FakePay loaded by 034's helper, its terminal on loopback approving the one request with the given fields.</summary>
-        private static T WithTerminal<T>(Action<string> receive, string fields, Func<IPaymentDeviceSdk, OrderSdk, T> job)
-        {
-            var port = FreePort();
-            using (var terminal = new HttpListener())
+            using (var terminal = new FreedomPayTerminal("STORE1", "TERM1"))
             {
-                terminal.Prefixes.Add($"http://127.0.0.1:{port}/");
-                terminal.Start();
-                var answer = Task.Run(() =>
-                {
-                    var context = terminal.GetContext();
-                    var received = new StreamReader(context.Request.InputStream).ReadToEnd();
-                    receive(received);
-                    var reference = Regex.Match(received, "<MerchantReferenceCode>(.*?)</MerchantReferenceCode>").Groups[1].Value;
-                    var bytes = System.Text.Encoding.UTF8.GetBytes($"<POSResponse><Decision>A</Decision>{fields}<MerchantReferenceCode>{reference}</MerchantReferenceCode><ErrorCode>0</ErrorCode></POSResponse>");
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                });
+                terminal.PresentCard(Card, "VISA", DateTime.Today.AddYears(2));
+                terminal.Ledger.SetAvailable(Card, 100m);
                 var device = new PaymentDeviceHelperSdk().CreatePaymentDevice("FakePay", null, NullLoggerFactory.Instance);
-                var settings = "{\"UriAddress\":\"http://127.0.0.1\",\"Port\":" + port + ",\"SecondaryPort\":" + port +
+                Assert.NotNull(device);
+                var settings = "{\"UriAddress\":\"http://127.0.0.1\",\"Port\":" + terminal.Port + ",\"SecondaryPort\":" + terminal.Port +
                     ",\"Timeout\":10,\"MerchantId\":\"STORE1\",\"TerminalId\":\"TERM1\",\"PromptForTip\":false,\"ShowLineItems\":false}";
                 var order = new OrderSdk { Id = 42, OrderIdForLogs = "42" };
                 device.Initialize(new PaymentDeviceInitializeRequestSdk(order, new SettingsSdk(new Syrator.Hardware.PaymentDevice.CoreSdk.RegisterSettingsSdk { RegisterNumber = "3" }, settings)));
-                var result = job(device, order);
-                Assert.True(answer.Wait(TimeSpan.FromSeconds(10)));
-                return result;
+                job(terminal, device, order);
             }
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
+        private static string Last(FreedomPayTerminal terminal) => terminal.Requests.ToArray()[terminal.Requests.Count - 1];
     }
 }
