@@ -7,10 +7,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
     {
         Legacy,
         New,
-        // the flows a device names for itself (FreedomPay: Remote; PaymentDeviceUIHelper checks Semi)
-        Semi,
-        Remote,
-        Hybrid,
-        Immediate
+        // PaymentDeviceUIHelper checks it; no device of this version names it
+        Semi
     }
 }

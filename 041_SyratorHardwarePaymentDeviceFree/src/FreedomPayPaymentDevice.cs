@@ -76,7 +76,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 
         #region  Property Overrides
 
-        PaymentDeviceFlowType IPaymentDevice.FlowType => PaymentDeviceFlowType.Remote;
+        PaymentDeviceFlowType IPaymentDevice.FlowType => PaymentDeviceFlowType.New;
         /// <summary>
         /// These flags say which operations the device supports. The unsupported
         /// customer-information methods below throw NotSupportedException.

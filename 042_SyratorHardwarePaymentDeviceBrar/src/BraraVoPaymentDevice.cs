@@ -68,7 +68,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
 
         public IEnumerable<PaymentDevicePaymentType> SupportedPaymentTypes { get; }
 
-        public PaymentDeviceFlowType FlowType => PaymentDeviceFlowType.Hybrid;
+        public PaymentDeviceFlowType FlowType => PaymentDeviceFlowType.New;
 
         public PaymentDeviceResult Adjust(IDictionary<string, object> propertyBag)
         {

@@ -92,8 +92,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio
 
         public PaymentDeviceFlowType FlowType
         {
-            // Immediate flow: each request is sent to the provider and answered in the same call.
-            get { return PaymentDeviceFlowType.Immediate; }
+            get { return PaymentDeviceFlowType.New; }
         }
 
         #endregion
