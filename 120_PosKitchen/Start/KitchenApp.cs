@@ -1,9 +1,12 @@
 using System;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using InStoreFrontendService.TerminalClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using Pos.InStoreClientService.Utilities;
 using Pos.Kitchen.DataAccess;
 using Pos.Kitchen.Factories;
 using Pos.Kitchen.Interfaces.DataAccess;
@@ -12,13 +15,18 @@ using Pos.Kitchen.Interfaces.Models;
 using Pos.Kitchen.Interfaces.ViewModels;
 using Pos.Kitchen.Models;
 using Pos.Kitchen.ViewModel;
+using Pos.State.Processing;
 using Pos.Windows;
+using Pos.Windows.Config;
+using Pos.Windows.Eventing;
 using Pos.Windows.Interfaces;
 using Pos.Windows.Interfaces.Models;
 using Pos.Windows.Logging;
+using Pos.Windows.Service;
 using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.Extensions.Logging.Legacy;
+using Syrator.FeatureFlags.Abstractions;
 using Syrator.InStore.Logging.ErrorReporting;
 
 namespace Pos.Kitchen
@@ -27,7 +35,7 @@ namespace Pos.Kitchen
     /// The kitchen display program (Kitchen.exe, the process the maintenance service watches): PosApp in
     /// kitchen mode with the kitchen's models, view models and factories (120), which they resolve
     /// through PosApp.ServiceProvider, started single-instance, with Kitchen.cfg beside it, showing
-    /// the kitchen's main view.
+    /// the kitchen's main view, with the kitchen's client connected to the service host.
     /// </summary>
     public class KitchenApp : PosApp
     {
@@ -64,6 +72,9 @@ namespace Pos.Kitchen
             services.AddSingleton<IApplicationValidator, ApplicationValidator>();
             services.AddSingleton<ISyratorApplication>(_ => (ISyratorApplication)Current);
             services.AddSingleton<IApplicationUtility, ApplicationUtility>();
+            // What the client's subscription manager and application service resolve.
+            services.AddSingleton<IConnectionEventService, ConnectionEventService>();
+            services.AddSingleton<IEndOfDayService, EndOfDayService>();
             services.AddInStoreErrorReporting();
             // Critical errors go to the in-store frontend service once the terminal's client has
             // registered it; until then they stay in the error-report database.
@@ -141,6 +152,22 @@ namespace Pos.Kitchen
             ApplicationUtility.HandleSingleInstanceCommandLineArgument(e.Args);
             ApplicationUtility.SetHardwareAccelerationSettings();
 
+            // The kitchen's client (Kitchen.cfg) and the services of every terminal that its
+            // connection and state run with (179); the events of the location go to its state once
+            // the connection has subscribed to them, on each connection.
+            var client = KitchenClient.Create(ApplicationUtility, ServiceProvider.GetRequiredService<IBaseConnectivityModel>(), LoggerFactory);
+            if (!ApplicationUtility.TryInitializeClient(client))
+            {
+                ApplicationUtility.ShutdownApplication();
+                return;
+            }
+
+            new KitchenServiceProviderRegistrar(client, ApplicationUtility, LoggerFactory).RegisterServices();
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            locator.ResolveInstance<IServiceManager>().Initialize();
+            locator.ResolveInstance<IWindowSubscriptionManager>().Subscribe();
+            client.PrimaryConnection.Connected += (sender, args) => client.PrimaryConnection.ExecuteAndHandleConnectionErrors(PosWindowsClient.ClientInterface.ProcessEventSubscriptions);
+
             // The kitchen controls' templates (145), which no theme attribute points WPF at.
             Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/Enterprise;component/Themes/Generic.xaml") });
 
@@ -162,6 +189,57 @@ namespace Pos.Kitchen
             ServiceProvider.GetRequiredService<IMainModel>().Initialized += (sender, args) => Dispatcher.Invoke(applicationState.UpdateProperties);
             MainWindow.Show();
             SuccessfulLaunch = true;
+
+            // Connects once the window waits for it; the connection tries again after a failed attempt.
+            client.ConnectivityViewModel.Connect();
+            Task.Run(() =>
+            {
+                try
+                {
+                    client.PrimaryConnection.Connect();
+                }
+                catch (Syrator.Foundation.CommunicationException)
+                {
+                }
+            });
+        }
+
+        /// <summary>
+        /// 179's registrar as the kitchen runs it: the application service and the feature flags
+        /// that the services of every terminal resolve.
+        /// </summary>
+        private sealed class KitchenServiceProviderRegistrar : WindowsServiceProviderRegistrar
+        {
+            private readonly IApplicationUtility _applicationUtility;
+
+            public KitchenServiceProviderRegistrar(KitchenClient client, IApplicationUtility applicationUtility, ILoggerFactory loggerFactory)
+                : base(client, PosWindowsClient.ClientInterface, client.PrimaryConnection, client.ConnectivityViewModel,
+                    Syrator.Services.ServiceProvider.Instance.ResolveInstance<StateProcessor>(), loggerFactory, new WindowsServiceConfigurationRepository(),
+                    Pos.Windows.Service.UpgradeService.Instance, applicationUtility)
+            {
+                _applicationUtility = applicationUtility;
+            }
+
+            protected override void RegisterApplicationDependencies()
+            {
+                var locator = Syrator.Services.ServiceProvider.Instance;
+                locator.RegisterInstance<IApplicationService>(new WindowsApplicationService(_applicationUtility, Client, ClientInterface, LoggerFactory.CreateLogger<WindowsApplicationService>()),
+                    Syrator.Services.AlreadyRegisteredBehaviors.IgnoreIfExists);
+                locator.RegisterInstance<IFeatureFlagValueService>(new SessionFeatureFlags(), Syrator.Services.AlreadyRegisteredBehaviors.IgnoreIfExists);
+            }
+        }
+
+        /// <summary>
+        /// The feature flags the kitchen's session brings (the register keeps them in its database,
+        /// the kitchen has none); a flag the session does not name reads as false.
+        /// </summary>
+        private sealed class SessionFeatureFlags : IFeatureFlagValueService
+        {
+            public bool GetValue(string featureFlagName)
+            {
+                var flags = PosWindowsClient.ClientInterface.LastBeginSessionResult?.EnvironmentInfo?.FeatureFlags;
+                return flags != null && flags.Values.Any(x => string.Equals(x.Name, featureFlagName, StringComparison.OrdinalIgnoreCase) && x.ToFeatureFlag().Value);
+            }
         }
 
         /// <summary>
