@@ -14,8 +14,8 @@ namespace Pos.InStoreClientService.Hosting
     /// The in-store POS service the terminals' PosServiceProxy talks to (Define.ServiceId), hosted as
     /// a surrogate in the host the terminals connect to (as the register hosts its POS service): reads
     /// each request the request processor has a method for and hands it on, answering with its
-    /// reply; any other request is unrecognized. A failure the processor reports travels back to
-    /// the terminal as thrown. While a request is processed, its
+    /// reply; any other request is unrecognized. A failure the processor reports (a business rule's
+    /// exception) travels back to the terminal as thrown. While a request is processed, its
     /// terminal and employee are the state's context (DataSet.Context).
     /// </summary>
     public class PosHostService : Surrogate, IDataSetContext
@@ -69,6 +69,11 @@ namespace Pos.InStoreClientService.Hosting
                         return null;
                     case Request.Checkout:
                         _requestProcessor.Checkout(Read<CheckoutRequest>(requestData));
+                        return null;
+                    case Request.ClockIn:
+                        return new ReplyData(_requestProcessor.ClockIn(Read<ClockInRequest>(requestData)));
+                    case Request.ClockOut:
+                        _requestProcessor.ClockOut(Read<ClockOutRequest>(requestData));
                         return null;
                     case Request.CombineOrders:
                         _requestProcessor.CombineOrders(Read<CombineOrdersRequest>(requestData));
@@ -187,7 +192,7 @@ namespace Pos.InStoreClientService.Hosting
                         return new UnrecognizedMessage();
                 }
             }
-            catch (Exception exception) when (exception is ISerialize)
+            catch (Exception exception) when (exception is ISerialize || exception is Pos.Exceptions.PosException)
             {
                 return new ExceptionContainer(exception);
             }

@@ -10,6 +10,7 @@ namespace Pos.InStoreClientService.Hosting
     using Pos.State;
     using Pos.State.Events;
     using Pos.State.Exceptions;
+    using Pos.State.Labor;
     using Pos.State.Ordering;
     using Pos.State.TillManagement;
     using Pos.State.Validation;
@@ -179,6 +180,66 @@ namespace Pos.InStoreClientService.Hosting
 
                 var evt = new CheckoutEvent(request.EmployeeId, request.TillNumber, request.DeclaredCash, request.OverShort, request.ApproverEmployeeId,
                     request.PrintReport, request.CheckoutType, request.EndOfDayTriggered, new List<CheckoutTipPayout>());
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+            }
+        }
+
+        /// <summary>
+        /// Clocks the requested employee in to one of their own jobs: a new shift, numbered after
+        /// their earlier ones, whose number is returned.
+        /// </summary>
+        public ClockInReply ClockIn(ClockInRequest request)
+        {
+            int employeeId = request.RequestedEmployeeId;
+
+            lock (_state.LockObject)
+            {
+                // Ensure the employee exists and is not clocked in yet.
+                _state.GetEmployee(employeeId);
+                EmployeeState employeeState = _state.GetEmployeeState(employeeId);
+                if (employeeState.IsClockedIn)
+                {
+                    throw new AlreadyClockedInException();
+                }
+
+                // The job must be one of the employee's own and exist in the settings.
+                var employeeInformation = EmployeeInformationProviderFactory.CreateEmployeeInformationProvider(employeeId, request.EmployeeJob?.JobId ?? 0, _settings);
+                _operationValidatorFactory.CreateClockInValidator(employeeInformation).Execute();
+
+                byte shiftNumber = ShiftHelper.GetNextShiftNumber(employeeState.Shifts);
+                var evt = new ClockInEvent(employeeId, Guid.NewGuid(), shiftNumber, employeeInformation.GetEmployeeJob(), request.SelfBankingJob);
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+                return new ClockInReply(shiftNumber);
+            }
+        }
+
+        /// <summary>
+        /// Clocks an employee out of their current shift and job, with the tips they declare.
+        /// </summary>
+        public void ClockOut(ClockOutRequest request)
+        {
+            int employeeId = request.ClockOutEmployeeId;
+
+            lock (_state.LockObject)
+            {
+                // Ensure the employee exists and is clocked in.
+                _state.GetEmployee(employeeId);
+                EmployeeState employeeState = _state.GetEmployeeState(employeeId);
+                if (!employeeState.IsClockedIn)
+                {
+                    throw new NotClockedInException();
+                }
+
+                int jobId = employeeState.CurrentJob.JobId;
+                var employeeInformation = EmployeeInformationProviderFactory.CreateEmployeeInformationProvider(employeeId, jobId, _settings);
+                // The registers the employee is logged in at, as the login and logout events record them.
+                var loggedInTerminalIds = _state.GetTerminalStates().Where(i => (i.Value as RegisterTerminalState)?.LoggedInEmployeeId == employeeId).Select(i => i.Key).ToList();
+                _operationValidatorFactory.CreateClockOutValidator(employeeId, employeeInformation, request.TerminalId, loggedInTerminalIds, request.IsAutoClockOut).Execute();
+
+                var evt = new ClockOutEvent(employeeId, employeeInformation.EmployeeInformation, jobId, employeeState.Shifts.CurrentShift.Number, request.DeclaredTips,
+                    loggedInTerminalIds, request.IsAutoClockOut);
                 SetEventContext(evt, request);
                 _state.ReportEvent(evt);
             }

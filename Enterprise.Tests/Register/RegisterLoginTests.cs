@@ -8,10 +8,12 @@ using Pos.InStoreClientServiceProxy;
 using Pos.Settings;
 using Pos.State;
 using Pos.State.Data;
+using Pos.State.Exceptions;
 using Pos.State.Processing;
 using Pos.State.Validation.Operations;
 using Pos.Windows;
 using Pos.Windows.Connectivity;
+using Pos.Windows.Exceptions;
 using Syrator.Foundation;
 using Syrator.Foundation.Hosting;
 using Syrator.Foundation.Services;
@@ -24,9 +26,10 @@ using RegisterTerminal = Pos.Clients.RegisterTerminal;
 namespace Enterprise.Tests.Register
 {
     /// <summary>
-    /// The register's login and logout (MainView.Login/Logout): the register's client interface
-    /// sends them to the in-store POS service (over 019's messaging on loopback), which checks the
-    /// PIN against the store's staff and records who is logged in at which register.
+    /// The register's login and logout (MainView.Login/Logout) and clock in and out
+    /// (MainView.ClockIn/ClockOut): the register's client interface sends them to the in-store POS
+    /// service (over 019's messaging on loopback), which checks the PIN against the store's staff,
+    /// records who is logged in at which register and starts and ends the employee's shifts.
     /// </summary>
     [Collection("Short connect timeouts")]
     public class RegisterLoginTests
@@ -39,7 +42,7 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void APinLogsTheEmployeeInAtOneRegisterOnlyAndLogoutEndsIt()
+        public void APinLogsTheEmployeeInAtOneRegisterOnlyWhereTheyClockInAndOutAndLogoutEndsIt()
         {
             var settings = new LocationSettings { LocationId = Guid.NewGuid() };
             settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Name = "Register 4", Active = true });
@@ -81,6 +84,8 @@ namespace Enterprise.Tests.Register
                 var logger = typeof(ClientInterface).GetField("_logger", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 logger.SetValue(register, new Lazy<Microsoft.Extensions.Logging.ILogger<ClientInterface>>(() => NullLogger<ClientInterface>.Instance));
                 logger.SetValue(otherRegister, logger.GetValue(register));
+                // The register's settings, as its state load gives them.
+                register.Assign(settings);
 
                 Assert.Equal(LoginStatus.Failed, register.Login(LoginType.Pin, "9999").Status);
                 Assert.Equal(0, register.CurrentEmployeeId);
@@ -95,6 +100,23 @@ namespace Enterprise.Tests.Register
                 var elsewhere = otherRegister.Login(LoginType.Pin, "1234");
                 Assert.Equal(LoginStatus.AlreadyLoggedIn, elsewhere.Status);
                 Assert.Equal(0, otherRegister.CurrentEmployeeId);
+
+                // Not on the clock yet, Pat can't clock out; clocked in as cashier, the shift and
+                // the job are Pat's until the clock-out ends the shift with the declared tips.
+                // (The host sends the register no state events: the register's own waits expire.
+                // ClockIn(job), which names WPF's message box, can't be compiled under Mono: the
+                // overload it hands the logged-in employee to is called.)
+                var refused = Assert.Throws<ClientException>(() => register.ClockOut(9, 0m));
+                Assert.IsType<NotClockedInException>(refused.OriginalException);
+                Assert.Equal(1, register.ClockIn(register.CurrentEmployeeId, 2));
+                var pat = state.GetEmployeeState(9);
+                Assert.Equal(2, pat.CurrentJob.JobId);
+                Assert.Equal(2, pat.Shifts.CurrentShift.JobId);
+                Assert.Equal(1, pat.Shifts.CurrentShift.Number);
+                register.ClockOut(9, 5m);
+                Assert.Null(pat.CurrentJob);
+                Assert.False(pat.IsClockedIn);
+                Assert.Equal(5m, pat.Shifts.GetByNumber(1).DeclaredTips);
 
                 register.LogoutUser(register.CurrentEmployeeId);
                 Assert.Equal(0, register.CurrentEmployeeId);
