@@ -81,7 +81,7 @@ namespace Pos.Loyalty.Relevant
                 // Client errors become LoyaltyException so HandleException rethrows them rather
                 // than only logging.
                 discountId = _clientInterface.ApplyDiscount(order.Id, _relevantDiscountId, Math.Abs(discount), 0, idList,
-                    string.Empty, Guid.Empty, -1, 0, 0, DiscountSource.RelevantLoyalty, string.Empty);
+                    string.Empty, Guid.Empty, -1, 0, 0, DiscountSource.LoyaltyAward, string.Empty);
             }
             catch (ClientException exception)
             {

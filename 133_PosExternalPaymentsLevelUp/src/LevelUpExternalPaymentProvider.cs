@@ -266,7 +266,7 @@ namespace Pos.ExternalPayments.LevelUp
                     // charge that was already approved is refunded to avoid charging the customer
                     // with nothing recorded.
                     _retryHelper.Execute(() =>
-                        client.ApplyPayment(order.Id, payment.TenderId, payment.Amount, payment.TipAmount, tillNumber, additionalInfo, PaymentSource.Register, false), Payment.Common.Properties.Resources.UpdatingPaymentOnTheOrder);
+                        client.ApplyPayment(order.Id, payment.TenderId, payment.Amount, payment.TipAmount, tillNumber, additionalInfo, PaymentSource.Default, false), Payment.Common.Properties.Resources.UpdatingPaymentOnTheOrder);
                 }
                 catch(AggregateException ae)
                 {
@@ -377,7 +377,7 @@ namespace Pos.ExternalPayments.LevelUp
                 {
                     client.RemoveDiscounts(externalPaymentSaleParameters.order.Id, new IdList() { discount.Id });
                 }
-                _orderingFunctionHelper.ApplyDiscount(externalPaymentSaleParameters.order, client.Discounts.GetById(lookupResult.DiscountId), lookupResult.DiscountAmount, new IdList(), client.CurrentEmployeeId, State.Ordering.DiscountSource.External);
+                _orderingFunctionHelper.ApplyDiscount(externalPaymentSaleParameters.order, client.Discounts.GetById(lookupResult.DiscountId), lookupResult.DiscountAmount, new IdList(), client.CurrentEmployeeId, State.Ordering.DiscountSource.LoyaltyAward);
             }
             // The amount is worked out after the discount is applied, so it reflects the
             // discounted balance, or the required deposit percent for a future-date order.
@@ -481,7 +481,7 @@ namespace Pos.ExternalPayments.LevelUp
                 {
                     var additionalInfo = new State.Data.ApplyExternalPaymentInfo(payment.AdditionalData);
                     paymentId = _retryHelper.Execute(() =>
-                        client.ApplyPayment(externalPaymentSaleParameters.order.Id, payment.TenderId, payment.Amount, payment.TipAmount, externalPaymentSaleParameters.tillNumber, additionalInfo, PaymentSource.Register, false), Payment.Common.Properties.Resources.UpdatingPaymentOnTheOrder);
+                        client.ApplyPayment(externalPaymentSaleParameters.order.Id, payment.TenderId, payment.Amount, payment.TipAmount, externalPaymentSaleParameters.tillNumber, additionalInfo, PaymentSource.Default, false), Payment.Common.Properties.Resources.UpdatingPaymentOnTheOrder);
                 }
      
             }

@@ -685,9 +685,9 @@ namespace Pos.InStoreClientService.Hosting
                     if (orderDiscount == null)
                         throw new OrderDiscountNotFoundException();
 
-                    // System-sourced discounts cannot be removed by hand. Loyalty program
-                    // discounts are the one exception among system sources.
-                    if (DiscountHelper.IsSystemSource(orderDiscount.Source) && orderDiscount.Source != DiscountSource.LoyaltyProgram)
+                    // System-sourced discounts cannot be removed by hand. Loyalty award
+                    // discounts, which the loyalty providers remove, are the one exception.
+                    if (DiscountHelper.IsSystemSource(orderDiscount.Source) && orderDiscount.Source != DiscountSource.LoyaltyAward)
                         throw new CannotRemoveSystemDiscountException();
 
                     // The discount definition must still exist in location settings.

@@ -436,7 +436,7 @@ namespace Pos.Loyalty.Beanstalk
                         discountItemIdsList = new IdList(_orderingMainWindow?.GetSelectedItems().Select(x=>x.Id));  
                     }
 
-                    _clientInterface.ApplyDiscount(order.Id, discount.Id, 0, 0, discountItemIdsList, string.Empty, Guid.Empty, -1, 0, 0, DiscountSource.Loyalty, order.CustomerAccountNumber);
+                    _clientInterface.ApplyDiscount(order.Id, discount.Id, 0, 0, discountItemIdsList, string.Empty, Guid.Empty, -1, 0, 0, DiscountSource.LoyaltyAward, order.CustomerAccountNumber);
                 }
                 catch (ClientException ex)
                 {

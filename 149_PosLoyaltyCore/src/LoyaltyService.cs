@@ -151,7 +151,7 @@ namespace Pos.Loyalty.Core
 			}
 
 			var discountIds = new IdList();
-			foreach (var discount in order.Discounts.Where(d => !d.Deleted && d.Source == DiscountSource.Loyalty))
+			foreach (var discount in order.Discounts.Where(d => !d.Deleted && d.Source == DiscountSource.LoyaltyAward))
 			{
 				discountIds.Add(discount.Id);
 			}

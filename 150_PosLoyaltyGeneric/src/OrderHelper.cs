@@ -49,7 +49,7 @@ namespace Pos.Loyalty.Generic
             var rewardsInOrder = new List<Reward>();
             // Only loyalty discounts with reward JSON that parses are returned; others are skipped
             // without notice.
-            foreach (var orderDiscount in order.GetActiveDiscounts().Where(x => x.Source == DiscountSource.Loyalty && !string.IsNullOrEmpty(x.ExternalLoyaltyAccount)))
+            foreach (var orderDiscount in order.GetActiveDiscounts().Where(x => x.Source == DiscountSource.LoyaltyAward && !string.IsNullOrEmpty(x.ExternalLoyaltyAccount)))
             {
                 if (Reward.FromString(orderDiscount.ExternalLoyaltyAccount, out Reward reward))
                 {
@@ -71,7 +71,7 @@ namespace Pos.Loyalty.Generic
             var rewardsInOrder = new List<Reward>();
             // Same filter as GetAllRewardsInOrder, limited to the given discount ids; ids not
             // found are ignored.
-            foreach (var orderDiscount in order.GetActiveDiscounts().Where(x => orderDiscountIds.Contains(x.Id) && x.Source == DiscountSource.Loyalty && !string.IsNullOrEmpty(x.ExternalLoyaltyAccount)))
+            foreach (var orderDiscount in order.GetActiveDiscounts().Where(x => orderDiscountIds.Contains(x.Id) && x.Source == DiscountSource.LoyaltyAward && !string.IsNullOrEmpty(x.ExternalLoyaltyAccount)))
             {
                 if (Reward.FromString(orderDiscount.ExternalLoyaltyAccount, out Reward reward))
                 {
@@ -149,7 +149,7 @@ namespace Pos.Loyalty.Generic
                                 offer.Name,
                                 Guid.Empty,
                                 -1, 0, 0,
-                                DiscountSource.Loyalty,
+                                DiscountSource.LoyaltyAward,
                                 JsonConvert.SerializeObject(offer, _serializerSettings));
 
                             ReCalculateOrderTotal(order);
@@ -204,7 +204,7 @@ namespace Pos.Loyalty.Generic
         /// </summary>
         private int GetOrderDiscountIdFromOrder(State.Order order, Reward offer)
         {
-            var ordDiscounts = order.GetActiveDiscounts().Where(x => x.Source == DiscountSource.Loyalty && !string.IsNullOrEmpty(x.ExternalLoyaltyAccount));
+            var ordDiscounts = order.GetActiveDiscounts().Where(x => x.Source == DiscountSource.LoyaltyAward && !string.IsNullOrEmpty(x.ExternalLoyaltyAccount));
             foreach (var orderDiscount in ordDiscounts)
             {
                 if (Reward.FromString(orderDiscount.ExternalLoyaltyAccount, out Reward reward))

@@ -105,7 +105,7 @@ namespace Pos.Loyalty.Generic
                 SerializedLoyaltyReward = x.ExternalLoyaltyAccount,
                 Id = x.Id,
                 Name = x.Name,
-                IsLoyaltyDiscount = x.Source == DiscountSource.Loyalty,
+                IsLoyaltyDiscount = x.Source == DiscountSource.LoyaltyAward,
             })?.ToArray();
 
             return orderDiscounts;

@@ -391,7 +391,7 @@ namespace Pos.Loyalty.Givex
         private IEnumerable<OrderDiscount> GetOrderGivexDiscounts(Order order)
         {
             return order.Discounts
-                .Where(x => !x.Deleted && x.Source == DiscountSource.Loyalty && _loyaltyDiscountsByDiscountId.ContainsKey(x.DiscountId) && x.Amount > 0)
+                .Where(x => !x.Deleted && x.Source == DiscountSource.LoyaltyAward && _loyaltyDiscountsByDiscountId.ContainsKey(x.DiscountId) && x.Amount > 0)
                 .OrderBy(x => x.CreatedTime);
         }
 
@@ -641,7 +641,7 @@ namespace Pos.Loyalty.Givex
                 {
                     itemIds.AddRange(_ownerWindow.GetSelectedItems().Select(x => x.Id));
                 }
-                _orderingFunctionHelper.ApplyDiscount(orderToApplyDiscount, String.Format(Properties.Resources.EnterDiscountAmountNotExceedingAccountBalance, monetaryBalance), selectedDiscount, 0, monetaryBalance, itemIds, (int)DialogButtons.OK, DiscountSource.Loyalty, orderToApplyDiscount.CustomerAccountNumber);
+                _orderingFunctionHelper.ApplyDiscount(orderToApplyDiscount, String.Format(Properties.Resources.EnterDiscountAmountNotExceedingAccountBalance, monetaryBalance), selectedDiscount, 0, monetaryBalance, itemIds, (int)DialogButtons.OK, DiscountSource.LoyaltyAward, orderToApplyDiscount.CustomerAccountNumber);
             }
             catch (ClientException e)
             {
@@ -695,7 +695,7 @@ namespace Pos.Loyalty.Givex
                     {
                         itemIds = new IdList(_ownerWindow.GetSelectedItems().Select(x => x.Id));
                     }
-                    _orderingFunctionHelper.ApplyDiscount(orderToApplyDiscount, Properties.Resources.EnterDiscountAmount, discount, 0, null, itemIds, (int)DialogButtons.OK, DiscountSource.Loyalty, orderToApplyDiscount.CustomerAccountNumber);
+                    _orderingFunctionHelper.ApplyDiscount(orderToApplyDiscount, Properties.Resources.EnterDiscountAmount, discount, 0, null, itemIds, (int)DialogButtons.OK, DiscountSource.LoyaltyAward, orderToApplyDiscount.CustomerAccountNumber);
                 }
                 catch (ClientException e)
                 {

@@ -110,7 +110,7 @@ namespace Pos.Loyalty.Heartland
     public IEnumerable<OrderDiscount> GetRelevantOrderDiscounts(Pos.State.Order order)
     {
       // Only live, externally sourced discounts whose id is configured count, in creation order.
-      return order.Discounts.Where(i => !i.Deleted && i.Source == DiscountSource.External && _loyaltyDiscountsByDiscountId.ContainsKey(i.DiscountId)).OrderBy(i => i.CreatedTime);
+      return order.Discounts.Where(i => !i.Deleted && i.Source == DiscountSource.LoyaltyAward && _loyaltyDiscountsByDiscountId.ContainsKey(i.DiscountId)).OrderBy(i => i.CreatedTime);
     }
 
     public static void SetNameValuePairValue(Pos.State.Order order, HeartlandField field, string value, int? id = null)

@@ -82,7 +82,7 @@ namespace Pos.Loyalty.Heartland
                 if (LocationSettings.Discounts[selection.DiscountId].Granularity == DiscountGranularity.Item)
                     appliesToItems = new IdList(_ownerWindow.GetSelectedItems().Select(i => i.Id));
                 _clientInterface.ApplyDiscount(order.Id, selection.DiscountId, 0, 0, appliesToItems ?? new IdList(),
-                    string.Empty, Guid.Empty, -1, 0, 0, DiscountSource.PaymentDevice, accountNumber);
+                    string.Empty, Guid.Empty, -1, 0, 0, DiscountSource.LoyaltyAward, accountNumber);
             }
             catch (ClientException ex)
             {

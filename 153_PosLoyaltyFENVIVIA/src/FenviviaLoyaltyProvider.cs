@@ -981,7 +981,7 @@ namespace Pos.Loyalty.FENVIVIA
         protected virtual int ApplyDiscountInternal(Order order, decimal amount, string description)
         {
             return ClientInterface.ApplyDiscount(order.Id, _settings.DefaultDiscountId, amount, decimal.Zero,
-                new IdList(), description, Guid.Empty, -1, 0, 0, DiscountSource.ZalnenorPortal, order.CustomerAccountNumber);
+                new IdList(), description, Guid.Empty, -1, 0, 0, DiscountSource.LoyaltyAward, order.CustomerAccountNumber);
         }
 
         protected virtual void RemoveDiscounts(Order order, IdList discountIds)

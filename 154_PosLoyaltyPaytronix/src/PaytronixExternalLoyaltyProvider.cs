@@ -1399,7 +1399,7 @@ namespace Pos.Loyalty.Paytronix
                     {
                         try
                         {
-                            _clientInterface.ApplyDiscount(order.Id, discount.Id, amount, units, orderItemIds, string.Empty, Guid.Empty, -1, 0, wallet.walletCode, DiscountSource.Loyalty, accountInfo.AccountNumber);
+                            _clientInterface.ApplyDiscount(order.Id, discount.Id, amount, units, orderItemIds, string.Empty, Guid.Empty, -1, 0, wallet.walletCode, DiscountSource.LoyaltyAward, accountInfo.AccountNumber);
                         }
                         catch (ClientException ex)
                         {
@@ -1438,7 +1438,7 @@ namespace Pos.Loyalty.Paytronix
 
             try
             {
-                var discountIds = order.Discounts.Where(x => x.Source == DiscountSource.Loyalty && !x.Deleted).Select(x => x.Id).ToList();
+                var discountIds = order.Discounts.Where(x => x.Source == DiscountSource.LoyaltyAward && !x.Deleted).Select(x => x.Id).ToList();
 
                 if (discountIds.Count == 0)
                 {
@@ -1668,7 +1668,7 @@ namespace Pos.Loyalty.Paytronix
                         return;
                     }
 
-                    if (discount.Source == DiscountSource.Loyalty)
+                    if (discount.Source == DiscountSource.LoyaltyAward)
                     {
                         if (!discountsByCard.TryGetValue(discount.ExternalLoyaltyAccount, out var value))
                         {

@@ -404,7 +404,7 @@ namespace Pos.Loyalty.Fenletec
             }
 
             var orderDiscountId = _clientInterface.ApplyDiscount(order.Id, _settings.DiscountId, response.RedemptionAmount, 0m, new IdList(), discountName,
-                Guid.Empty, 0, 0, 0, DiscountSource.External, externalLoyaltyAccount);
+                Guid.Empty, 0, 0, 0, DiscountSource.LoyaltyAward, externalLoyaltyAccount);
             SetRedemptionData(order, orderDiscountId, new FenletecRedemptionData { DiscountType = discountType, RedemptionInfo = redemptionInfo });
         }
 

@@ -935,7 +935,7 @@ namespace Pos.Loyalty.Fenletec2
             // the order.
             if (order.Discounts.Count > 0)
             {
-                _clientInterface.RemoveDiscounts(order.Id, new IdList(order.GetActiveDiscounts().Where(x => x.Source == DiscountSource.External).Select(x => x.Id)));
+                _clientInterface.RemoveDiscounts(order.Id, new IdList(order.GetActiveDiscounts().Where(x => x.Source == DiscountSource.LoyaltyAward).Select(x => x.Id)));
             }
         }
 
@@ -1092,7 +1092,7 @@ namespace Pos.Loyalty.Fenletec2
 
                     // Uses the first returned basket item id. An empty response throws here after
                     // the credit has already been added to the service basket.
-                    _clientInterface.ApplyDiscount(order.Id, _settings.DefaultDiscountId, rewardAmount, 0.0M, new IdList(), Properties.Resources.BankedRewardsDiscountText, Guid.Empty, 0, 0, addBankedRewardsToBasket.Data.DiscountBasketItems.First().DiscountBasketItemId, DiscountSource.External, order.CustomerAccountNumber);
+                    _clientInterface.ApplyDiscount(order.Id, _settings.DefaultDiscountId, rewardAmount, 0.0M, new IdList(), Properties.Resources.BankedRewardsDiscountText, Guid.Empty, 0, 0, addBankedRewardsToBasket.Data.DiscountBasketItems.First().DiscountBasketItemId, DiscountSource.LoyaltyAward, order.CustomerAccountNumber);
                 }
             }
 
@@ -1103,7 +1103,7 @@ namespace Pos.Loyalty.Fenletec2
                     // A missing discount amount is applied as 0.
                     var toDisplay = Convert.ToDecimal(discountBasketItem.DiscountAmount.GetValueOrDefault());
 
-                    _clientInterface.ApplyDiscount(order.Id, _settings.DefaultDiscountId, toDisplay, 0.0M, new IdList(), discountBasketItem.DiscountDetails.Name, Guid.Empty, 0, 0, discountBasketItem.DiscountBasketItemId, DiscountSource.External, order.CustomerAccountNumber);
+                    _clientInterface.ApplyDiscount(order.Id, _settings.DefaultDiscountId, toDisplay, 0.0M, new IdList(), discountBasketItem.DiscountDetails.Name, Guid.Empty, 0, 0, discountBasketItem.DiscountBasketItemId, DiscountSource.LoyaltyAward, order.CustomerAccountNumber);
                 }
             }
             return true;

@@ -25,7 +25,7 @@ namespace Pos.Windows.Ordering
         {
             // Appends to the existing list, so the loyalty discounts are added after anything
             // already in it.
-            Discounts.AddRange(discounts.Where(i => i.Source == Pos.State.Ordering.DiscountSource.Loyalty).Select(i => new LoyaltyDiscount
+            Discounts.AddRange(discounts.Where(i => i.Source is Pos.State.Ordering.DiscountSource.LoyaltyAward or Pos.State.Ordering.DiscountSource.LoyaltyCard).Select(i => new LoyaltyDiscount
             {
                 Amount = i.Amount,
                 ExternalLoyaltyAccount = i.ExternalLoyaltyAccount,

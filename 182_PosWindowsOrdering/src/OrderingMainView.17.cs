@@ -204,7 +204,7 @@ namespace Pos.Windows.Ordering
             {
                 int cashTenderId = Settings.Tenders.GetCashTenderId();
 
-                ClientInterface.ApplyPayment(_order.Id, cashTenderId, changeDue, Decimal.Zero, tillNumber, null, PaymentSource.ManualEntry, false);
+                ClientInterface.ApplyPayment(_order.Id, cashTenderId, changeDue, Decimal.Zero, tillNumber, null, PaymentSource.Default, false);
             }
 
             /// <summary>
@@ -386,7 +386,7 @@ namespace Pos.Windows.Ordering
                 // selection and goes straight to the receipt and close steps.
                 if (changeDue < 0.0m)
                 {
-                    PaymentSource paymentSource = PaymentSource.ManualEntry;
+                    PaymentSource paymentSource = PaymentSource.Default;
                     int tenderId = 0;
 
                     // A refund order lets the user pick from active, non-deleted tenders of the
@@ -415,7 +415,7 @@ namespace Pos.Windows.Ordering
                     // the payment device refund. Any other payment source throws.
                     switch (paymentSource)
                     {
-                        case PaymentSource.ManualEntry:
+                        case PaymentSource.Default:
                             if (tenderId == 0)
                             {
                                 return false;
@@ -443,7 +443,7 @@ namespace Pos.Windows.Ordering
                                         // is what is paid out and is later used for the dispense
                                         // and drawer message.
                                         changeDue = (changeDue + Pos.State.Ordering.PaymentHelper.CalculateRoundingAmount(changeDue, Settings.Options.Payment.Rounding));
-                                        ClientInterface.ApplyPayment(_order.Id, tenderId, changeDue, Decimal.Zero, tillNumber, null, PaymentSource.ManualEntry, false);
+                                        ClientInterface.ApplyPayment(_order.Id, tenderId, changeDue, Decimal.Zero, tillNumber, null, PaymentSource.Default, false);
                                     }
                                     catch (ClientException ex)
                                     {
@@ -473,7 +473,7 @@ namespace Pos.Windows.Ordering
                                     return false;
                             }
                             break;
-                        case PaymentSource.ExternalDevice: // Handle Refund on PinPad
+                        case PaymentSource.PaymentDevice: // Handle Refund on PinPad
 
                             if (_paymentServiceRedirector?.RefundThroughPaymentDevice(_order, tillNumber, Window) == false)
                             {

@@ -467,7 +467,7 @@ namespace Pos.Windows.Ordering
                         success = OrderingFunctionHelper.ValidatePaymentAmount(amount);
                         if (success)
                         {
-                            ClientInterface.ApplyPayment(order.Id, tender.Id, amount, decimal.Zero, tillNumber, null, Pos.State.Ordering.PaymentSource.ManualEntry);
+                            ClientInterface.ApplyPayment(order.Id, tender.Id, amount, decimal.Zero, tillNumber, null, Pos.State.Ordering.PaymentSource.Default);
                         }
                         break;
                 }
@@ -514,7 +514,7 @@ namespace Pos.Windows.Ordering
 
             try
             {
-                ClientInterface.ApplyPayment(order.Id, tender.Id, window.PaymentAmount, decimal.Zero, tillNumber, null, Pos.State.Ordering.PaymentSource.ManualEntry);
+                ClientInterface.ApplyPayment(order.Id, tender.Id, window.PaymentAmount, decimal.Zero, tillNumber, null, Pos.State.Ordering.PaymentSource.Default);
             }
             catch (Exception ex)
             {

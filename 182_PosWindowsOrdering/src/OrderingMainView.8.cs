@@ -303,7 +303,7 @@ namespace Pos.Windows.Ordering
                                 card.Name,
                                 customer.Id,
                                 userId,
-                                discountSource: Pos.State.Ordering.DiscountSource.Loyalty);
+                                discountSource: Pos.State.Ordering.DiscountSource.LoyaltyCard);
                         }
                         catch (Exceptions.ClientException ex)
                         {

@@ -427,7 +427,7 @@ namespace Pos.Windows.Ordering
 				}
 			}
 
-			this.Discount(order, discountId, 0, DiscountSource.Function);
+			this.Discount(order, discountId, 0, DiscountSource.Other);
 		}
 
 		/// <summary>

@@ -757,7 +757,7 @@ namespace Pos.Windows.Ordering
                 // the loop still moves on.
                 switch (paymentSource)
                 {
-                    case PaymentSource.ManualEntry:
+                    case PaymentSource.Default:
                         if (tenderId == 0)
                         {
                             _lastFunctionResult = FunctionResult.Failure;
@@ -781,7 +781,7 @@ namespace Pos.Windows.Ordering
                         // checked after the switch.
                         Tender(parameters.ToXml());
                         break;
-                    case PaymentSource.ExternalDevice:
+                    case PaymentSource.PaymentDevice:
                         PaymentDevice(null, equalPaymentAmount);
                         break;
                 }

@@ -201,6 +201,10 @@ namespace Enterprise.Tests.PosState
             var order = OrderOf(4.99m, 5.01m);
             order.Closed = true;
             order.CoverCount = 2;
+            // A loyalty plug-in's reward, and a gift card paid through the external processor (as 124's redirector applies it).
+            order.Discounts.Add(new OrderDiscount { Id = 1, DiscountId = 5, Amount = 1m, Source = Pos.State.Ordering.DiscountSource.LoyaltyAward });
+            order.Payments.Add(new GiftCardPayment(1, 3, 1, 9m, 0m, "A1", "R1", new DateTime(2026, 12, 13), DateTime.Now, "6006", 0m, 9, Syrator.Credit.MerchantAccountType.Credit,
+                true, 0, null, null, null, null, Pos.State.Ordering.PaymentSource.ExternalProcessor));
 
             var history = new HistoricalOrders { ReportHelper.ConvertOrderToHistoricalOrder(Guid.Empty, new DateTime(2026, 12, 13), order) };
             var read = BinarySerializer.ReadObject<HistoricalOrders>(BinarySerializer.WriteObject(history)).Single();
@@ -209,6 +213,8 @@ namespace Enterprise.Tests.PosState
             Assert.True(read.Closed);
             Assert.Equal(2, read.GuestCount);
             Assert.Equal(new DateTime(2026, 12, 13), read.BusinessDate);
+            Assert.Equal(Pos.Historical.DiscountSource.LoyaltyAward, read.Discounts.Single().Source);
+            Assert.Equal(Pos.Historical.PaymentSource.Default, read.Payments.Single().Source);
         }
     }
 }

@@ -875,7 +875,7 @@ namespace Pos.Register.DataPublisher.Mapping
         {
             switch (paymentSource)
             {
-                case PaymentSource.ManualEntry:
+                case PaymentSource.Default:
                     return OrderPaymentSource.Manual;
                 case PaymentSource.Integrated:
                     return OrderPaymentSource.Manual;

@@ -70,6 +70,10 @@ namespace Pos.State.Historical
                     return PaymentSource.PaymentDevice;
                 case Ordering.PaymentSource.PayAtTable:
                     return PaymentSource.PayAtTable;
+                // An external processor's payment (LevelUp, Fenletec) was taken at the register,
+                // not on the payment device; the archive has no member of its own for it.
+                case Ordering.PaymentSource.ExternalProcessor:
+                    return PaymentSource.Default;
                 default:
                     throw new NotSupportedException();
             }

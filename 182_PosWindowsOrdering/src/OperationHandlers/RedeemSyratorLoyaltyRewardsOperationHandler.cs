@@ -58,11 +58,11 @@ namespace Pos.Windows.Ordering.OperationHandlers
             try
             {
                 // The discount amount is the award's DiscountRemaining, and the award id is passed
-                // so the discount is linked to this redemption with source Loyalty.
+                // so the discount is linked to this redemption with source LoyaltyAward.
                 var discountResult =
                     client.ApplyDiscount(this.Order.Id, discountReward.DiscountId,
                         award.DiscountRemaining, 0.0m, new IdList(), string.Empty, this.Customer.Id, employeeId, 0, award.Id,
-                        Pos.State.Ordering.DiscountSource.Loyalty, string.Empty);
+                        Pos.State.Ordering.DiscountSource.LoyaltyAward, string.Empty);
 
                 return discountResult != 0;
             }

@@ -36,7 +36,7 @@ namespace Pos.Windows.Ordering.OperationHandlers
             // The helper result is ORed into every discount's test, so it alone can make this
             // check pass when the order has any discounts at all.
             if (_order.Discounts == null || _order.Discounts.Count < 1 || !_order.Discounts.Any(
-                d => d.Source == Pos.State.Ordering.DiscountSource.Loyalty || d.Source == Pos.State.Ordering.DiscountSource.DoubleLoyalty || IsAllowLaterDiscountsEnabledForAnyAvailableDiscounts()))
+                d => d.Source == Pos.State.Ordering.DiscountSource.LoyaltyAward || d.Source == Pos.State.Ordering.DiscountSource.DoubleLoyalty || IsAllowLaterDiscountsEnabledForAnyAvailableDiscounts()))
             {
                 return false;
             }

@@ -41,8 +41,8 @@ namespace Pos.Windows.Ordering.PosActions
         }
 
         /// <summary>
-        /// Whether the card dialog lets the user change the base amount, or only the tip. Driver
-        /// and external-processor payments depend on the device service, and register payments on
+        /// Whether the card dialog lets the user change the base amount, or only the tip. Device
+        /// and external-processor payments depend on the device service, and register (Default) payments on
         /// the tender type. Any other source, or a register tender other than credit or gift card,
         /// throws NotSupportedException.
         /// </summary>
@@ -50,13 +50,13 @@ namespace Pos.Windows.Ordering.PosActions
         {
             switch (_payment.Source)
             {
-                case PaymentSource.Driver:
+                case PaymentSource.PaymentDevice:
                 case PaymentSource.ExternalProcessor:
                     {
                         // A null device service counts as unsupported.
                         return _paymentDeviceService?.IsAdjustBaseAmountSupported == true;
                     }
-                case PaymentSource.Register:
+                case PaymentSource.Default:
                     switch (_tender.Type)
                     {
                         case TenderType.CreditCard:
@@ -217,7 +217,7 @@ namespace Pos.Windows.Ordering.PosActions
             // adjustment unsupported. With a null service both comparisons are false, so the
             // payment is allowed through. Gift card payments on tenders that do not allow tips are
             // always refused.
-            if (((_payment.Source == PaymentSource.Driver) &&
+            if (((_payment.Source == PaymentSource.PaymentDevice) &&
                  (_paymentDeviceService?.IsAdjustTipAmountSupported == false) && 
                  (_paymentDeviceService?.IsAdjustBaseAmountSupported == false)) ||
                 ((_payment.Type == PaymentType.GiftCard) && !_tender.AllowTips))
@@ -255,7 +255,7 @@ namespace Pos.Windows.Ordering.PosActions
                 bool flag;
                 switch (_payment.Source)
                 {
-                    case PaymentSource.Driver:
+                    case PaymentSource.PaymentDevice:
                     case PaymentSource.ExternalProcessor:
                         {
                             // For device payments the device decides whether a draft can be
@@ -263,7 +263,7 @@ namespace Pos.Windows.Ordering.PosActions
                             flag = _paymentDeviceService?.CanPrintDraft(_payment.Type) ?? false;
                             break;
                         }
-                    case PaymentSource.Register:
+                    case PaymentSource.Default:
                         flag = true;
                         break;
                     default:

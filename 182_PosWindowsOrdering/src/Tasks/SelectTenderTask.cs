@@ -41,14 +41,14 @@ namespace Pos.Windows.Ordering.Tasks
         {
             var choices = tenders.Select(i => new ButtonChoice(i.Name, i)).ToList();
             if (_isCreditProcessorInitialized)
-                choices.Add(new ButtonChoice(Pos.Resources.Names.PaymentDevices, PaymentSource.ExternalDevice));
+                choices.Add(new ButtonChoice(Pos.Resources.Names.PaymentDevices, PaymentSource.PaymentDevice));
 
             var chooser = new ButtonChooserDlg(_title, choices);
             if (!chooser.Show() || chooser.SelectedItem == null)
                 return false;
 
             var tender = chooser.SelectedItem as Tender;
-            PaymentSource = tender == null ? PaymentSource.ExternalDevice : PaymentSource.ManualEntry;
+            PaymentSource = tender == null ? PaymentSource.PaymentDevice : PaymentSource.Default;
             TenderId = tender?.Id ?? 0;
             return true;
         }

@@ -213,7 +213,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                     // code and account number link the discount back to the loyalty reward.
                     _clientInterface.ApplyDiscount(order.Id, discount.Id, discountPercent,
                         discountAmount, orderItemIds, string.Empty, Guid.Empty, -1, 0, wallet.walletCode,
-                        DiscountSource.Loyalty, accountNumber);
+                        DiscountSource.LoyaltyAward, accountNumber);
                 }
                 catch (ClientException e)
                 {

@@ -111,7 +111,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Exceptions
             {
                 _clientInterface.ApplyDiscount(order.Id, (int)_offlineDiscountId,
                     offlineDiscount.MaximumAmount, offlineDiscount.Rate, new IdList(),
-                    offlineDiscount.Name, Guid.Empty, -1, 0, 0, DiscountSource.Manual, String.Empty);
+                    offlineDiscount.Name, Guid.Empty, -1, 0, 0, DiscountSource.Other, String.Empty);
             }
             catch (ClientException e)
             {

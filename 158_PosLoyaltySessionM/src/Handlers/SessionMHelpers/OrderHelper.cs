@@ -153,7 +153,7 @@ namespace Pos.Loyalty.SessionM.Handlers.SessionMHelpers
             try
             {
                 _clientInterface.ApplyDiscount(order.Id, syratorDiscountId, offer.amount, 0, itemsToIgnore, offer.display_name, Guid.Empty, -1,
-                    0, 0, DiscountSource.External, fullOfferDetails);
+                    0, 0, DiscountSource.LoyaltyAward, fullOfferDetails);
             }
             catch (ClientException e)
             {
@@ -219,7 +219,7 @@ namespace Pos.Loyalty.SessionM.Handlers.SessionMHelpers
             }
 
             var orderDiscounts = order.GetActiveDiscounts().Where(discount =>
-                discount.Source == DiscountSource.External).ToList();
+                discount.Source == DiscountSource.LoyaltyAward).ToList();
 
             if (orderDiscounts?.Count == 0)
             {

@@ -68,7 +68,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Tasks
         public void SoftRemoveOfferFromOrder(Order order, Discount offer)
         {           
             if (offer == null) return;
-            var sessionMDiscounts = order.GetActiveDiscounts().Where(discount => discount.Source == DiscountSource.External).ToList();
+            var sessionMDiscounts = order.GetActiveDiscounts().Where(discount => discount.Source == DiscountSource.LoyaltyAward).ToList();
                          
             if (sessionMDiscounts?.Count == 0) return;
 
