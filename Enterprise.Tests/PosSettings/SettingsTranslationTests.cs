@@ -21,12 +21,18 @@ namespace Enterprise.Tests.PosSettings
             settings.Sections.Add(4, new Section { Id = 4, Name = "Patio", OverrideTaxes = true });
             settings.Sections.Add(5, new Section { Id = 5, Name = "Gone", IsDeleted = true });
             settings.Printers.Add(9, new Printer { Id = 9, Name = "Front", Model = PrinterModel.Epson_TM_T88, InterfaceType = InterfaceType.Ethernet, TcpIpAddress = "127.0.0.1" });
+            var placements = (DialogPlacementType[])Enum.GetValues(typeof(DialogPlacementType));
+            foreach (var placement in placements)
+                settings.Terminals.Add(10 + (int)placement, new Pos.Clients.RegisterTerminal { Id = 10 + (int)placement, Name = placement.ToString(), Number = (short)(10 + (int)placement), DialogPlacementType = placement });
+            settings.Items.Add(1, new Pos.Item { Id = 1, Name = "Burger", AlternateKitchenName = "BRG" });
+            settings.Items.Add(2, new Pos.Item { Id = 2, Name = "Fries" });
 
             var node = new LocationToNodeSettingsConverter(locationId, settings) { IgnoreOptions = true }.Execute();
 
             Assert.Equal("House", Assert.Single(node.Brands).Name);
             Assert.Equal(2, node.Sections.Count);
             Assert.True(node.Sections.Find(i => i.Id == 4).OverrideTaxes);
+            Assert.Null(node.Items.Find(i => i.Id == 2).AlternateKitchenName);
 
             var back = new NodeToLocationSettingsConverter(node, locationId) { IgnoreOptions = true }.Execute();
 
@@ -34,6 +40,11 @@ namespace Enterprise.Tests.PosSettings
             Assert.Equal("Patio", back.Sections[4].Name);
             Assert.True(back.Sections[4].OverrideTaxes);
             Assert.Equal("127.0.0.1", back.Printers[9].TcpIpAddress);
+            Assert.Equal(placements.Select(i => (int)i), placements.Select(i => (int)((Pos.Clients.RegisterTerminal)back.Terminals[10 + (int)i]).DialogPlacementType));
+            Assert.Equal("BRG", back.Items[1].AlternateKitchenName);
+            // An item without an alternate kitchen name still has none: it follows the item's name.
+            back.Items[2].Name = "Chips";
+            Assert.Equal("Chips", back.Items[2].AlternateKitchenName);
         }
 
         [Fact]

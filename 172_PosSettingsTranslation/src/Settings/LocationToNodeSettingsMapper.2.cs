@@ -262,7 +262,8 @@ namespace Pos.Settings.Translation.Settings
             var item = CreateNamedSettingsObject<Item>(setting);
             item.AllowAutoCombo = setting.AllowAutoCombo;
             item.LimitByDestination = setting.LimitByDestination;
-            item.AlternateKitchenName = setting.AlternateKitchenName;
+            // The item's own alternate name: the location's property gives Name when none is set.
+            item.AlternateKitchenName = setting.AlternateKitchenName == setting.Name ? null : setting.AlternateKitchenName;
             item.AskName = setting.AskName;
             item.AskPrice = setting.AskPrice;
             item.AvailableSelectDates = setting.AvailableSelectDates;

@@ -1860,6 +1860,15 @@ namespace Pos.Settings.Translation.Settings
                 case Pos.DialogPlacementType.CustomerDisplay:
                     return DialogPlacementType.CustomerDisplay;
 
+                case Pos.DialogPlacementType.RelOriginalLocation:
+                    return DialogPlacementType.RelOriginalLocation;
+
+                case Pos.DialogPlacementType.CenterOfScreen:
+                    return DialogPlacementType.CenterOfScreen;
+
+                case Pos.DialogPlacementType.CenterOfHost:
+                    return DialogPlacementType.CenterOfHost;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException<Pos.DialogPlacementType>(value);
             }

@@ -267,6 +267,15 @@ namespace Pos.Settings.Translation.Settings
                 case DialogPlacementType.CustomerDisplay:
                     return Pos.DialogPlacementType.CustomerDisplay;
 
+                case DialogPlacementType.LeftSide:
+                    return Pos.DialogPlacementType.LeftSide;
+
+                case DialogPlacementType.RightSide:
+                    return Pos.DialogPlacementType.RightSide;
+
+                case DialogPlacementType.Both:
+                    return Pos.DialogPlacementType.Both;
+
                 default:
                     throw MapperUtilities.CreateInvalidEnumValueException(value);
             }
