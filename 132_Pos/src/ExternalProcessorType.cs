@@ -21,16 +21,6 @@ namespace Pos
         Fenletec = 2,
 
         /// <summary>
-        /// LegacyFile
-        /// </summary>
-        LegacyFile = 3,
-
-        /// <summary>
-        /// IParsePosLink
-        /// </summary>
-        IParsePosLink = 4,
-
-        /// <summary>
         /// OffSite
         /// </summary>
         OffSite = 5,

@@ -50,8 +50,8 @@ namespace Pos.Library.ExternalPayments
                 // rather than NotSupportedException.
                 case ExternalProcessorType.None:
                     throw new ExternalPaymentProcessorNotConfiguredException();
-                case ExternalProcessorType.LegacyFile:
-                case ExternalProcessorType.IParsePosLink:
+                case ExternalProcessorType.LevelUp:
+                case ExternalProcessorType.Fenletec:
                     var locationSettings = getLocationSettings();
                     // The enum name is the plug-in name, so renaming an enum member changes which
                     // assembly is loaded.
@@ -71,11 +71,11 @@ namespace Pos.Library.ExternalPayments
             GroupClientSettings groupSettings
         )
         {
-            // Case-insensitive match on the IParsePosLink name routes through the
+            // Case-insensitive match on the name of the location's processor routes through the
             // location-settings path, so that processor gets options and location settings. Any
             // other non-empty name is loaded with null options and null location settings, and its
             // constructor must accept those nulls.
-            if (externalPaymentProviderName != null && externalPaymentProviderName.ToUpper().Equals(ExternalProcessorType.IParsePosLink.ToString().ToUpper()))
+            if (externalPaymentProviderName != null && externalPaymentProviderName.ToUpper().Equals(locationSettings?.Options.Payment.ExternalPayment.Processor.ToString().ToUpper()))
             {
                 return GetProcessor(locationSettings, globalExternalProcessorSettings, loggerFactory, groupSettings);
             }
