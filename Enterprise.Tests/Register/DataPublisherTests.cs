@@ -95,10 +95,12 @@ namespace Enterprise.Tests.Register
                 services.GetRequiredService<IOrderDataFeedConfigurationRepository>().Initialize(isfs);
 
                 client.PublishStateEvent(new SendOrderEvent(42L, 7, 0, false, false) { TerminalId = 2 }, Pos.State.Processing.EventProcessOptions.None, null);
+                client.PublishStateEvent(new FireItemEvent(1, 42L, 5) { TerminalId = 2 }, Pos.State.Processing.EventProcessOptions.None, null);
 
                 var stored = outbox.GetAll().Single();
                 Assert.Equal(order.Guid, stored.Id);
-                Assert.Equal("OrderItemsSentToKitchen", stored.OrderEventEntries.Single().EventType);
+                Assert.Equal(new[] { "OrderItemsSentToKitchen", "OrderItemsFired" }, stored.OrderEventEntries.Select(i => i.EventType));
+                Assert.Equal(new[] { 5 }, stored.OrderEventEntries[1].OrderItemIds);
 
                 var record = JObject.Parse(Encoding.UTF8.GetString(kinesis.Streams.GetOrAdd("orders", _ => new System.Collections.Concurrent.BlockingCollection<byte[]>()).Take(new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(30)).Token)));
                 Assert.Equal(order.Guid, (Guid)record["message"]["orderId"]);

@@ -131,10 +131,7 @@ namespace Pos.Register.DataPublisher.Services
                     {
                         var order = clientInterface.State.Orders.GetById(fireItemEvent.OrderId).Clone();
 
-                        // new List<int>(int) uses the value as the list capacity, not as an
-                        // element, so this list is empty. The fired entry therefore carries no
-                        // item ids.
-                        var orderItemIds = new List<int>(fireItemEvent.OrderItemId);
+                        var orderItemIds = new List<int> { fireItemEvent.OrderItemId };
 
                         var orderEventActionTypes = new List<OrderEventTypes> {OrderEventTypes.OrderItemsFired};
 
@@ -148,9 +145,7 @@ namespace Pos.Register.DataPublisher.Services
                     {
                         var order = clientInterface.State.Orders.GetById(bumpItemEvent.OrderId).Clone();
 
-                        // As with fire, the int argument only sets the capacity and the list stays
-                        // empty.
-                        var orderItemIds = new List<int>(bumpItemEvent.OrderItemId);
+                        var orderItemIds = new List<int> { bumpItemEvent.OrderItemId };
 
                         var orderEventActionTypes = new List<OrderEventTypes> { OrderEventTypes.OrderItemsBumped };
 
