@@ -1,11 +1,16 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Threading;
+using InStoreFrontendService.Client;
+using InStoreFrontendService.Client.Services;
+using InStoreFrontendService.TerminalClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
+using Stubs.InStoreFrontendService;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.InStore.Logging.ErrorReporting;
 using Syrator.InStore.Logging.ErrorReporting.Persistence;
@@ -26,20 +31,12 @@ namespace Enterprise.Tests.Integration
             if (File.Exists(_database)) File.Delete(_database);
         }
 
-        private sealed class RemoteClient : IRemoteErrorReportingClient
+        private sealed class RefusingClient : IRemoteErrorReportingClient
         {
-            public bool Accept;
-            public readonly ConcurrentQueue<string> Received = new ConcurrentQueue<string>();
-
-            public bool ReportCriticalErrors(List<string> errors)
-            {
-                if (!Accept) return false;
-                foreach (var e in errors) Received.Enqueue(e);
-                return true;
-            }
+            public bool ReportCriticalErrors(List<string> errors) => false;
         }
 
-        private Microsoft.Extensions.DependencyInjection.ServiceProvider Services(RemoteClient client)
+        private Microsoft.Extensions.DependencyInjection.ServiceProvider Services(IRemoteErrorReportingClient client)
         {
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
             {
@@ -58,30 +55,41 @@ namespace Enterprise.Tests.Integration
         }
 
         [Fact]
-        public void ARecordedErrorIsReportedAndThenRemoved()
+        public void ARecordedErrorIsUploadedToTheFrontendServiceAndThenRemoved()
         {
-            var client = new RemoteClient { Accept = true };
-            using (var services = Services(client))
+            var locationId = Guid.NewGuid();
+            var key = Encoding.UTF8.GetBytes("terminal-3-access-key");
+            using (var frontend = new InStoreFrontendServiceStandIn(locationId, Guid.NewGuid(), "terminal-3", key))
             {
-                services.GetRequiredService<IErrorReportingService>().ReportCriticalErrorAsync("drawer jammed").GetAwaiter().GetResult();
-                Assert.Equal("drawer jammed", Assert.Single(services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result).Error);
+                var options = new HttpInStoreFrontendServiceOptions { BaseUrl = frontend.Url, LocationId = locationId, TerminalId = 3, Timeout = TimeSpan.FromSeconds(30), Version = "1.0" };
+                options.AuthorizationToken = new InStoreFrontendServiceAuthenticator(options, key, new HmacRequestSigner("terminal-3", NullLogger<HmacRequestSigner>.Instance)).Authenticate();
+                // The register's client (RegisterStart) over the terminal's frontend service (119); the
+                // maintenance service's client has the same name, so the register's is taken from its assembly.
+                var terminal = new TerminalHttpInStoreFrontendService(options, NullLoggerFactory.Instance);
+                var registers = typeof(Pos.Windows.PosWindowsClient).Assembly.GetType("Pos.Windows.Logging.RemoteErrorReportingClient");
+                var client = (IRemoteErrorReportingClient)Activator.CreateInstance(registers, new Func<ITerminalInStoreFrontendService>(() => terminal),
+                    Activator.CreateInstance(typeof(NullLogger<>).MakeGenericType(registers)));
+                using (var services = Services(client))
+                {
+                    services.GetRequiredService<IErrorReportingService>().ReportCriticalErrorAsync("drawer jammed").GetAwaiter().GetResult();
+                    Assert.Equal("drawer jammed", Assert.Single(services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result).Error);
 
-                var monitor = services.GetRequiredService<IErrorReportingMonitor>();
-                monitor.Start();
-                for (var i = 0; i < 100 && client.Received.IsEmpty; i++) Thread.Sleep(100);
-                for (var i = 0; i < 50 && services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result.Count > 0; i++) Thread.Sleep(100);
-                monitor.Stop();
+                    var monitor = services.GetRequiredService<IErrorReportingMonitor>();
+                    monitor.Start();
+                    for (var i = 0; i < 100 && frontend.CriticalErrors.IsEmpty; i++) Thread.Sleep(100);
+                    for (var i = 0; i < 50 && services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result.Count > 0; i++) Thread.Sleep(100);
+                    monitor.Stop();
 
-                Assert.Equal(new[] { "drawer jammed" }, client.Received.ToArray());
-                Assert.Empty(services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result);
+                    Assert.Equal(new[] { "drawer jammed" }, frontend.CriticalErrors.ToArray());
+                    Assert.Empty(services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result);
+                }
             }
         }
 
         [Fact]
         public void AnErrorTheRemoteSideRefusesStaysStored()
         {
-            var client = new RemoteClient { Accept = false };
-            using (var services = Services(client))
+            using (var services = Services(new RefusingClient()))
             {
                 services.GetRequiredService<IErrorReportingService>().ReportCriticalErrorAsync("printer offline").GetAwaiter().GetResult();
                 var monitor = services.GetRequiredService<IErrorReportingMonitor>();

@@ -12,7 +12,8 @@
 // 1001 for another client, 1004 for an unknown terminal), keeps the audits posted to audits and
 // serves the location's alerts (Alerts; 404 while it has none) and the location's settings
 // (locationSettings?Version=: the XML it holds when newer than the version asked, else "up to
-// date"; 404 while it has none).
+// date"; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
+// array of strings).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -91,6 +92,9 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>Each audit collection posted (CreditCardAudits, GiftCardAudits), in order.</summary>
         public ConcurrentQueue<JObject> Audits { get; } = new ConcurrentQueue<JObject>();
+
+        /// <summary>Each critical error posted to criticalErrors, in order.</summary>
+        public ConcurrentQueue<string> CriticalErrors { get; } = new ConcurrentQueue<string>();
 
         /// <summary>Terminal id and heartbeat interval of each heartbeat taken, in order.</summary>
         public ConcurrentQueue<KeyValuePair<int, string>> Heartbeats { get; } = new ConcurrentQueue<KeyValuePair<int, string>>();
@@ -256,6 +260,13 @@ namespace Stubs.InStoreFrontendService
             if (resource == "audits" && request.HttpMethod == "POST")
             {
                 Audits.Enqueue(JObject.Parse(body));
+                return 200;
+            }
+
+            if (resource == "criticalErrors" && request.HttpMethod == "POST")
+            {
+                foreach (var error in JArray.Parse(body))
+                    CriticalErrors.Enqueue((string)error);
                 return 200;
             }
 
