@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
 using Syrator.Credit;
 
 namespace Syrator.Payment.Heartland
@@ -24,6 +26,19 @@ namespace Syrator.Payment.Heartland
             ECommerceUsername = eCommerceUsername;
             ECommercePassword = eCommercePassword;
             Addresses = addresses ?? new List<string>();
+        }
+
+        /// <summary>
+        /// Json.NET builds instances through this constructor from the location's HeartlandOptions,
+        /// which name the gateway addresses Address1 and Address2; empty ones are dropped.
+        /// </summary>
+        [JsonConstructor]
+        public HeartlandConnectionProperties(int licenseId, int siteId, int deviceId, string username, string password,
+            int eCommerceLicenseId, int eCommerceSiteId, int eCommerceDeviceId, string eCommerceUsername, string eCommercePassword,
+            string address1, string address2)
+            : this(licenseId, siteId, deviceId, username, password, eCommerceLicenseId, eCommerceSiteId, eCommerceDeviceId, eCommerceUsername,
+                eCommercePassword, new[] { address1, address2 }.Where(i => !string.IsNullOrEmpty(i)).ToList())
+        {
         }
 
         public int LicenseId { get; }
