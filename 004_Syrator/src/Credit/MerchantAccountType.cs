@@ -36,9 +36,11 @@ namespace Syrator.Credit
         Magstripe = ECommerce,
 
         /// <summary>
-        /// Not known; no processor account is picked for it.
+        /// Not told apart: the register runs its card-present transactions under this name, and the
+        /// processors take the store's own account for it (Tsys for default(MerchantAccountType),
+        /// Vantiv for DebitCredit, WorldPay for Credit), so it is the store's account.
         /// </summary>
-        Unknown = 255,
+        Unknown = Primary,
         Invalid = Unknown,
         None = Unknown,
     }
