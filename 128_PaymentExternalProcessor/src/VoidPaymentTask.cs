@@ -45,7 +45,8 @@ namespace Payment.ExternalProcessor
             decimal approvedAmount = 0;
             try
             {
-                _processor?.Refund(_payment.AccountType, _connectionProperties, ClientInterface.BusinessDate, invoiceNumber, amount, giftCard, transactionInfo, out approvedAmount);
+                // Refunds go to the processors negative, as AdjustTask sends them; they negate it.
+                _processor?.Refund(_payment.AccountType, _connectionProperties, ClientInterface.BusinessDate, invoiceNumber, -amount, giftCard, transactionInfo, out approvedAmount);
             }
             catch (Exception ex)
             {
