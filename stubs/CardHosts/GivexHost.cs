@@ -1,6 +1,8 @@
 // Stand-in for the Givex gift card SOAP service (an outside server) that Syrator.Gift.Givex calls
-// over HTTPS: balance (GetBalance) and sale (RedeemForced: the card pays what it holds). A request
-// with another token gets a GivexFaultMessage fault.
+// over HTTPS: balance (GetBalance), sale (RedeemForced: the card pays what it holds) and
+// merchandise credit (MerchandiseCredit: the amount goes onto the card; a negative one takes it
+// off). A card never loaded is not active; a card number failing its check digit is refused as an
+// invalid card. A request with another token gets a GivexFaultMessage fault.
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
@@ -33,6 +35,8 @@ namespace Stubs.CardHosts
                 return Fault("Invalid token");
 
             var balance = Ledger.GetAvailable(card);
+            if (!CardLedger.PassesLuhn(card))
+                return Fault("Invalid card number");
             XElement result;
             switch (call.Name.LocalName)
             {
@@ -47,6 +51,12 @@ namespace Stubs.CardHosts
                         return Fault(balance.HasValue ? "Insufficient funds" : "Card not active");
                     result = new XElement(ns + "RedeemForcedResponse", new XElement("authCode", authorization.AuthCode),
                         new XElement("amount", F(authorization.Amount)), new XElement("certBalance", F(Ledger.GetAvailable(card).Value)));
+                    break;
+                case "MerchandiseCredit":
+                    if (!balance.HasValue)
+                        return Fault("Card not active");
+                    result = new XElement(ns + "MerchandiseCreditResponse", new XElement("authCode", "C" + card.Substring(card.Length - 4)),
+                        new XElement("certBalance", F(Ledger.Load(card, amount))));
                     break;
                 default:
                     return Fault("Not supported");

@@ -1,7 +1,8 @@
 // Stand-in for the MercuryPay web service (an outside server): answers the SOAP calls
 // CreditTransaction and GiftTransaction that Syrator.Payment.Mercury's client posts over HTTPS.
 // The TStream request is run through a CardLedger: credit Sale/PreAuth and gift NoNSFSale
-// authorize (partial approvals answer "PARTIAL AP"), gift Issue/Reload/Return load the card,
+// authorize (partial approvals answer "PARTIAL AP"), credit VoidSaleByRecordNo voids the sale its
+// RecordNo names (an unknown or voided one is declined), gift Issue/Reload/Return load the card,
 // gift Balance reads it. A request whose merchant id and password don't match is declined.
 using System.Globalization;
 using System.Linq;
@@ -59,6 +60,13 @@ namespace Stubs.CardHosts
                     return Response("Approved", authorization.Amount < amount ? "PARTIAL AP" : "AP", new XElement("TranResponse",
                         new XElement("AcctNo", "XXXX" + card.Substring(card.Length - 4)), new XElement("AuthCode", authorization.AuthCode),
                         new XElement("RefNo", authorization.Reference), new XElement("RecordNo", authorization.Reference), amounts));
+                }
+                case "VoidSaleByRecordNo":
+                {
+                    var record = (string)transaction.Element("RecordNo");
+                    return Ledger.Void(record)
+                        ? Response("Approved", "AP", new XElement("TranResponse", new XElement("AuthCode", Ledger.Find(record).AuthCode), new XElement("RecordNo", record)))
+                        : Response("Declined", "NO SUCH RECORD", null);
                 }
                 case "Issue":
                 case "Reload":

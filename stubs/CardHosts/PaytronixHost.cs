@@ -1,6 +1,9 @@
 // Stand-in for the Paytronix REST API (an outside server) that Syrator.Gift.Paytronix calls at
 // .../transaction/{request}.json: the wallet map (loadMap: one stored-value wallet), balance
-// (balanceInquiry) and sale (addRedeem redeeming from that wallet: the card pays what it holds).
+// (balanceInquiry), sale (addRedeem redeeming from that wallet: the card pays what it holds) and
+// its void (voidAddRedeem: the redeem its pxTransactionId names or, without one, the card's latest
+// open redeem of the quantity sent goes back on the card; none is refused). A sale or void for a
+// card number failing its check digit is refused as an invalid card.
 // The guest service's accountInformation (a GET) answers a card's perks and stored-value balance.
 // A request without the account's basic authentication gets response code 401.
 using System;
@@ -61,6 +64,19 @@ namespace Stubs.CardHosts
                     return Reply(200, null, ("wallets", new JArray(new JObject { ["walletCode"] = StoredValueWallet, ["walletType"] = 4 })));
                 case "balanceInquiry.json":
                     return balance.HasValue ? Reply(200, null, ("svCurrentBalance", F(balance.Value))) : Reply(404, "Card not found");
+                case "addRedeem.json" when !CardLedger.PassesLuhn(card):
+                case "voidAddRedeem.json" when !CardLedger.PassesLuhn(card):
+                    return Reply(400, "Invalid card number");
+                case "voidAddRedeem.json":
+                {
+                    var quantity = ((JArray)request["redeemWalletContents"]).Cast<JObject>().FirstOrDefault(i => (int)i["walletCode"] == StoredValueWallet)?["quantity"];
+                    var redeemed = (string)request["pxTransactionId"] is string id && id.Length > 0 ? Ledger.Find(id)
+                        : Ledger.Authorizations.Where(i => i.CardNumber == card && !i.Voided && quantity != null && i.Amount == (decimal)quantity).OrderBy(i => int.Parse(i.Reference)).LastOrDefault();
+                    if (redeemed == null || redeemed.CardNumber != card || !Ledger.Void(redeemed.Reference))
+                        return Reply(400, "Transaction not found");
+                    return Reply(200, null, ("pxTransactionId", int.Parse(redeemed.Reference)), ("pxAuthCode", redeemed.AuthCode),
+                        ("maskedCardNumber", card), ("svCurrentBalance", F(Ledger.GetAvailable(card).Value)), ("svTransactionAmount", F(redeemed.Amount)));
+                }
                 case "addRedeem.json":
                 {
                     var redeem = ((JArray)request["redeemWalletContents"]).Cast<JObject>().FirstOrDefault(i => (int)i["walletCode"] == StoredValueWallet);

@@ -1,8 +1,11 @@
 // Stand-in for the Heartland Portico gateway (an outside server) that Syrator.Credit.Heartland and
 // Syrator.Gift.Heartland call over HTTPS (SOAP, one DoTransaction operation): credit sale (the
-// card's available amount caps it: a partial approval) and gift card balance and sale (in dollars,
-// or in loyalty points from the Points ledger when the sale's Currency is POINTS). A header
-// with another user name or password gets gateway code -2 (authentication error).
+// card's available amount caps it: a partial approval; an expired card is declined), credit void
+// by gateway transaction id (an unknown or voided one gets gateway code 3, invalid original
+// transaction) and gift card balance and sale (in dollars, or in loyalty points from the Points
+// ledger when the sale's Currency is POINTS; a card number failing its check digit gets code 3,
+// invalid card). A header with another user name or password gets gateway code -2
+// (authentication error).
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
@@ -47,13 +50,18 @@ namespace Stubs.CardHosts
                 case "CreditSale":
                 {
                     var manual = Child(Child(block1, "CardData"), "ManualEntry");
-                    var authorization = Ledger.Authorize((string)Child(manual, "CardNbr"), null, amount, out var reason);
+                    var expiry = Child(manual, "ExpYear") != null ? new System.DateTime((int)Child(manual, "ExpYear"), (int)Child(manual, "ExpMonth"), 1) : (System.DateTime?)null;
+                    var authorization = Ledger.Authorize((string)Child(manual, "CardNbr"), expiry, amount, out var reason);
                     if (authorization == null)
                         return Reply(request, transactionId, 0, G("CreditSaleRsp", new object[] { G("RspCode", "51"), G("RspText", reason) }));
                     return Reply(request, int.Parse(authorization.Reference), 0, G("CreditSaleRsp", new object[] {
                         G("RspCode", authorization.Amount < amount ? "10" : "00"), G("RspText", "APPROVAL"), G("AuthCode", authorization.AuthCode),
                         G("AuthAmt", F(authorization.Amount)), G("RefNbr", "R" + authorization.Reference) }));
                 }
+                case "CreditVoid":
+                    return Ledger.Void((string)Child(transaction, "GatewayTxnId"))
+                        ? Reply(request, transactionId, 0, G("CreditVoidRsp", new object[] { G("RspCode", "00"), G("RspText", "APPROVAL") }))
+                        : Reply(request, transactionId, 3, null);
                 case "GiftCardBalance":
                 {
                     var card = (string)Child(Child(block1, "CardData"), "CardNbr");
@@ -67,7 +75,11 @@ namespace Stubs.CardHosts
                 {
                     var card = (string)Child(Child(block1, "CardData"), "CardNbr");
                     var ledger = (string)Child(block1, "Currency") == "POINTS" ? Points : Ledger;
-                    var authorization = ledger.GetAvailable(card).HasValue ? ledger.Authorize(card, null, amount, out _) : null;
+                    if (!CardLedger.PassesLuhn(card))
+                        return Reply(request, transactionId, 0, G("GiftCardSale", new object[] { G("RspCode", 3), G("RspText", "Invalid card") }));
+                    if (!ledger.GetAvailable(card).HasValue)
+                        return Reply(request, transactionId, 0, G("GiftCardSale", new object[] { G("RspCode", 8), G("RspText", "Inactive card") }));
+                    var authorization = ledger.Authorize(card, null, amount, out _);
                     if (authorization == null)
                         return Reply(request, transactionId, 0, G("GiftCardSale", new object[] { G("RspCode", 5), G("RspText", "Insufficient funds") }));
                     return Reply(request, int.Parse(authorization.Reference), 0, G("GiftCardSale", new object[] {

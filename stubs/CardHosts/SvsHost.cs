@@ -1,9 +1,10 @@
 // Stand-in for the SVS gift card host (an outside server) that Syrator.Gift.Svs reaches over TLS
 // on a TCP socket: it reads the length-prefixed binary messages (ASCII message type, 64-bit
-// bit map, BCD and fixed-width fields), runs balance inquiries (100) and redemptions (200)
+// bit map, BCD and fixed-width fields), runs balance inquiries (100), redemptions (200) and
+// merchandise returns (200 with processing code 220000, which put the amount back on the card)
 // against a CardLedger and answers with the amount, the remaining balance, the trace number and
-// the response code (01 approval, 02 inactive card, 05 insufficient funds). Requests for another
-// merchant number are answered "invalid merchant".
+// the response code (01 approval, 02 inactive card, 03 a card number failing its check digit, 05
+// insufficient funds). Requests for another merchant number are answered "invalid merchant".
 using System;
 using System.Net;
 using System.Net.Security;
@@ -85,8 +86,9 @@ namespace Stubs.CardHosts
                 request.Int64();
             string card = null;
             ulong amount = 0, stan = 0, merchant = 0;
+            var processing = "000000";
             if ((bitmap & Pan) != 0) card = request.Variable1();
-            if ((bitmap & Processing) != 0) request.Bcd(6);
+            if ((bitmap & Processing) != 0) processing = request.Bcd(6);
             if ((bitmap & Amount) != 0) amount = ulong.Parse(request.Bcd(12));
             if ((bitmap & Stan) != 0) stan = ulong.Parse(request.Bcd(6));
             if ((bitmap & Time) != 0) request.Bcd(6);
@@ -99,10 +101,18 @@ namespace Stubs.CardHosts
             var balance = card == null ? null : Ledger.GetAvailable(card);
             if (merchant != _merchantNumber)
                 code = 3;
+            else if (!CardLedger.PassesLuhn(card))
+                code = 3;
             else if (balance == null)
                 code = 2;
             else if (type == 100)
                 code = 1;
+            else if (type == 200 && processing == "220000")
+            {
+                granted = amount;
+                balance = Ledger.Load(card, amount / 100m);
+                code = 1;
+            }
             else if (type == 200)
             {
                 var authorization = Ledger.Authorize(card, null, amount / 100m, out _);

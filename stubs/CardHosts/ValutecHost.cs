@@ -1,7 +1,8 @@
 // Stand-in for the Valutec gift card web service (an outside server) that Syrator.Gift.Valutec
-// calls over HTTPS: balance, sale (the card pays what it holds, CardAmountUsed), activation and
-// add value (load the card; a negative amount takes value off), cash out (empties the card) and
-// void. Requests with another client key are refused.
+// calls over HTTPS: balance, sale (the card pays what it holds, CardAmountUsed), activation (loads
+// the card), add value (loads an active card; a negative amount takes value off), cash out
+// (empties the card) and void. A card number failing its check digit is refused as an invalid card.
+// Requests with another client key are refused.
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
@@ -33,6 +34,8 @@ namespace Stubs.CardHosts
             XElement[] result;
             if (Value("ClientKey") != _clientKey)
                 result = Declined(ns, "Invalid client key");
+            else if (!CardLedger.PassesLuhn(card))
+                result = Declined(ns, "Invalid card number");
             else
             {
                 var balance = Ledger.GetAvailable(card);
@@ -49,6 +52,9 @@ namespace Stubs.CardHosts
                             : Approved(ns, authorization.AuthCode, ("Balance", F(Ledger.GetAvailable(card).Value)), ("CardAmountUsed", F(authorization.Amount)));
                         break;
                     }
+                    case "Transaction_AddValue" when !balance.HasValue:
+                        result = Declined(ns, "Card not active");
+                        break;
                     case "Transaction_ActivateCard":
                     case "Transaction_AddValue":
                         result = Approved(ns, "L" + card.Substring(card.Length - 4), ("Balance", F(Ledger.Load(card, amount))));

@@ -3,7 +3,9 @@
 // message). Sales and gift purchases run through a CardLedger; gift activation, reload and
 // refund load the card; a balance inquiry reads it. Approvals carry the authorized amount and
 // balance in the additional amounts records; a decline is an error message (bit map 99). A
-// request whose basic credentials don't match is refused.
+// reversal (0400, which carries no amount) voids the authorization that its original retrieval
+// reference number (group G014) names, when the account it sends is that card's, or, without one
+// (a timed-out request's reversal), the authorization of that card and STAN; any other is refused. A request whose basic credentials don't match is refused.
 using System;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -15,6 +17,7 @@ namespace Stubs.CardHosts
         private const char RecordSeparator = (char)0x1E;
         private const char GroupSeparator = (char)0x1D;
         private readonly string _credentials;
+        private readonly System.Collections.Generic.Dictionary<string, string> _byCardAndStan = new System.Collections.Generic.Dictionary<string, string>();
 
         public VantivHost(string username, string password)
         {
@@ -36,13 +39,28 @@ namespace Stubs.CardHosts
             contentType = "text/plain";
             var message = body.Substring(21);
             var mti = message.Substring(9, 4);
-            var processingCode = message.Substring(15, 6);
-            var amount = int.Parse(message.Substring(21, 9)) / 100m;
-            var stan = message.Substring(40, 6);
             var reply = mti.Substring(0, 2) + (char)(mti[2] + 1) + mti[3];
+            // A reversal has the account number (19) where the others have the processing code
+            // and amount, then the transmission time; the STAN follows.
+            var reversal = mti == "0400";
+            var stan = message.Substring(reversal ? 44 : 40, 6);
 
             if (!string.Equals(LastAuthorization, "basic " + _credentials, StringComparison.OrdinalIgnoreCase))
                 return Error(reply, stan, "INVALID CREDENTIALS");
+
+            if (reversal)
+            {
+                var original = Regex.Match(message, @"G014(\d{9})");
+                var accountSent = message.Substring(15, 19).Trim().TrimStart('X');
+                var reversed = Ledger.Find(original.Success ? int.Parse(original.Groups[1].Value).ToString()
+                    : _byCardAndStan.TryGetValue(accountSent + "/" + stan, out var byStan) ? byStan : null);
+                if (reversed == null || !reversed.CardNumber.EndsWith(accountSent) || !Ledger.Void(reversed.Reference))
+                    return Error(reply, stan, "NO SUCH TRANSACTION");
+                return Approval(reply, message.Substring(13, 2), "000000", stan, reversed.Reference, reversed.AuthCode);
+            }
+
+            var processingCode = message.Substring(15, 6);
+            var amount = int.Parse(message.Substring(21, 9)) / 100m;
 
             var account = Regex.Match(message, @"(\d{12,19})=(\d{4})");
             var card = account.Success ? account.Groups[1].Value : null;
@@ -58,6 +76,7 @@ namespace Stubs.CardHosts
                     var authorization = Ledger.Authorize(card, expiry, amount, out var reason);
                     if (authorization == null)
                         return Error(reply, stan, reason);
+                    _byCardAndStan[card + "/" + stan] = authorization.Reference;
                     var balance = Ledger.GetAvailable(card);
                     var approval = Approval(reply, isGift ? "80" : "22", processingCode, stan, authorization.Reference, authorization.AuthCode);
                     return isGift

@@ -1,7 +1,8 @@
 // Stand-in for the WorldPay Lynk gateway (an outside server): answers the name=value&... form
 // posts of Syrator.Credit.WorldPay and Syrator.Gift.WorldPay. Sales, authorizations and gift
 // redemptions run through a CardLedger (partial approvals flagged with PartialAuthIndicator=1);
-// gift activation and add value load the card; balance reads it; voids give the amount back.
+// gift activation and add value load the card; balance reads it; voids and cancels (by OrderId)
+// give the amount back, and one naming no open order is refused.
 // A request for another merchant id is refused.
 using System;
 using System.Collections.Generic;
@@ -61,7 +62,7 @@ namespace Stubs.CardHosts
                         : Reply(1, ("ErrorCode", "ERROR_GIFTTX_DECLINED"), ("ErrorMsg", "Card not active"));
                 case "GiftVoid":
                 case "GiftVoidSale":
-                case "CancelAuthorization":
+                case "Cancel":
                     return Ledger.Void(Value("OrderId"))
                         ? Reply(0)
                         : Reply(1, ("ErrorCode", "ERROR_ORDER_NOT_FOUND"), ("ErrorMsg", "No such order"));
