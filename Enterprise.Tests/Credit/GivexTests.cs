@@ -9,7 +9,7 @@ using static Enterprise.Tests.Credit.ProcessorTestSupport;
 
 namespace Enterprise.Tests.Credit
 {
-    [Collection("Loopback TLS")] // the certificate check is process-wide
+    [Collection("Run apart")] // the certificate check and the register's client (the gift void) are process-wide
     public class GivexTests : IDisposable
     {
         private readonly GivexHost host = new GivexHost("token");
@@ -30,7 +30,7 @@ namespace Enterprise.Tests.Credit
             new GivexConnectionProperties("user", "secret", "token", new List<string> { host.Url, host.Url });
 
         [Fact]
-        public void Gift_balance_and_partial_sale_through_the_factory()
+        public void Gift_balance_and_partial_sale_through_the_factory_and_its_void_gives_it_back()
         {
             host.Ledger.SetAvailable(VisaNumber, 8m);
             var processor = LoadGift("Givex");
@@ -43,6 +43,16 @@ namespace Enterprise.Tests.Credit
             processor.Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "9002", 10m, new Card(), sale, out var authorized);
             Assert.Equal(8m, authorized);
             Assert.Equal(Assert.Single(host.Ledger.Authorizations).AuthCode, sale.ReferenceNumber);
+
+            VoidGiftPayment(processor, Properties(), authorized);
+            Assert.Equal(8m, host.Ledger.GetAvailable(VisaNumber));
+            // The service refuses with a GivexFaultMessage fault, whose detail Mono's WCF client cannot
+            // read (it reads fault details as data contracts only), so only the refusal is seen here.
+            Assert.ThrowsAny<Exception>(() => VoidGiftPayment(processor, Properties(), 5m, UnknownNumber));
+            Assert.Null(host.Ledger.GetAvailable(UnknownNumber));
+            Assert.ThrowsAny<Exception>(() => processor.Sale(MerchantAccountType.Primary, Properties(),
+                DateTime.Today, "9003", 1m, new Card { Number = BadCheckDigit }, new GiftCardTransactionInfo(), out _));
+            Assert.Single(host.Ledger.Authorizations);
         }
     }
 }

@@ -1,8 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Net;
+using Microsoft.Extensions.Logging.Abstractions;
+using Payment.ExternalProcessor;
 using Stubs.CardHosts;
 using Syrator.Credit;
+using Syrator.Integration.Settings;
 using Syrator.Payment.Heartland;
 using Xunit;
 using static Enterprise.Tests.Credit.ProcessorTestSupport;
@@ -26,22 +28,46 @@ namespace Enterprise.Tests.Credit
             host.Dispose();
         }
 
-        private HeartlandConnectionProperties Properties() =>
-            new HeartlandConnectionProperties(1, 2, 3, "user", "secret", 4, 5, 6, "web-user", "web-secret", new List<string> { host.Url });
+        /// <summary>
+        /// The connection as the register reads it (128 CreditHelper): the location's Heartland options,
+        /// the gateway in Address1.
+        /// </summary>
+        private HeartlandConnectionProperties Properties()
+        {
+            var settings = new Pos.Settings.LocationSettings();
+            settings.Options.Payment.CreditCard.ProcessorType = Pos.ProcessorType.Heartland;
+            settings.Options.Payment.CreditCard.ProcessorOptions = new Pos.HeartlandOptions { LicenseId = 1, SiteId = 2, DeviceId = 3, Username = "user",
+                Password = "secret", ECommerceLicenseId = 4, ECommerceSiteId = 5, ECommerceDeviceId = 6, ECommerceUsername = "web-user",
+                ECommercePassword = "web-secret", Address1 = host.Url };
+            var integrationSettings = new IntegrationSettingsFactory(NullLogger.Instance, new NoStore(), new NoFlags());
+            return (HeartlandConnectionProperties)new CreditHelper().GetProcessorConnectionProperties(settings, integrationSettings,
+                new Pos.Groups.GroupProcessorSettings(), new Pos.Global.Settings.ProcessorSettings());
+        }
 
         [Fact]
-        public void Credit_sale_through_the_factory_is_partially_approved()
+        public void Credit_sale_through_the_factory_is_partially_approved_and_its_void_gives_it_back()
         {
             host.Ledger.SetAvailable(VisaNumber, 30m);
+            var processor = LoadCredit("Heartland");
             var info = new CreditCardTransactionInfo();
 
-            LoadCredit("Heartland").Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "1001", 40m, 6m, new Card(), "123",
+            processor.Sale(MerchantAccountType.Unknown, Properties(), DateTime.Today, "1001", 40m, 6m, new Card(), "123",
                 new CardAddress(), info, out var approved);
 
             var authorization = Assert.Single(host.Ledger.Authorizations);
             Assert.Equal(30m, approved);
             Assert.Equal(authorization.AuthCode, info.AuthorizationCode);
             Assert.Equal(authorization.Reference, info.ReferenceNumber);
+
+            Assert.True(processor.VoidSale(MerchantAccountType.Unknown, Properties(), "1001", approved, Kept(info, approved)));
+            Assert.Equal(30m, host.Ledger.GetAvailable(VisaNumber));
+            var unknown = Assert.Throws<CreditCardException>(() => processor.VoidSale(MerchantAccountType.Unknown, Properties(), "1002", 1m,
+                Kept(new CreditCardTransactionInfo { ReferenceNumber = "4242" }, 1m)));
+            Assert.Equal("Invalid original transaction", unknown.Message);
+
+            var expired = Assert.Throws<CreditCardException>(() => processor.Sale(MerchantAccountType.Unknown, Properties(), DateTime.Today, "1003", 5m, 0m,
+                new Card { Expiration = "0120" }, null, new CardAddress(), new CreditCardTransactionInfo(), out _));
+            Assert.Equal("CARD EXPIRED", expired.Message);
         }
 
         [Fact]

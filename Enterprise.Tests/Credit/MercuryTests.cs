@@ -30,10 +30,12 @@ namespace Enterprise.Tests.Credit
             new MercuryConnectionProperties("595901", "xyz", "595902", "abc", true, new List<string> { host.Url, string.Empty });
 
         [Fact]
-        public void Credit_sale_through_the_factory_is_approved_by_the_web_service()
+        public void Credit_sale_through_the_factory_is_approved_by_the_web_service_and_its_void_gives_it_back()
         {
+            host.Ledger.SetAvailable(VisaNumber, 100m);
+            var processor = LoadCredit("Mercury");
             var info = new CreditCardTransactionInfo();
-            var ok = LoadCredit("Mercury").Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "6001", 18.75m, 0m,
+            var ok = processor.Sale(MerchantAccountType.Unknown, Properties(), DateTime.Today, "6001", 18.75m, 0m,
                 new Card(), null, new CardAddress(), info, out var approved);
 
             Assert.True(ok);
@@ -41,6 +43,12 @@ namespace Enterprise.Tests.Credit
             var authorization = Assert.Single(host.Ledger.Authorizations);
             Assert.Equal(authorization.AuthCode, info.AuthorizationCode);
             Assert.Equal(authorization.Reference, info.RecordNumber);
+
+            Assert.True(processor.VoidSale(MerchantAccountType.Unknown, Properties(), "6001", approved, Kept(info, approved)));
+            Assert.Equal(100m, host.Ledger.GetAvailable(VisaNumber));
+            var unknown = Assert.Throws<CreditCardException>(() => processor.VoidSale(MerchantAccountType.Unknown, Properties(), "6002", 1m,
+                Kept(new CreditCardTransactionInfo { RecordNumber = "4242" }, 1m)));
+            Assert.Equal("NO SUCH RECORD", unknown.Message);
         }
 
         [Fact]

@@ -7,7 +7,7 @@ using static Enterprise.Tests.Credit.ProcessorTestSupport;
 
 namespace Enterprise.Tests.Credit
 {
-    [Collection("Loopback TLS")] // the certificate check is process-wide
+    [Collection("Run apart")] // the certificate check and the register's client (the gift void) are process-wide
     public class SvsTests : IDisposable
     {
         private readonly SvsHost host = new SvsHost(600123);
@@ -27,7 +27,7 @@ namespace Enterprise.Tests.Credit
         private static GiftCardTransactionInfo Info() => new GiftCardTransactionInfo { TerminalId = 3, TransactionLocalTime = DateTime.Now, Country = "US" };
 
         [Fact]
-        public void Gift_balance_and_redemption_through_the_factory()
+        public void Gift_balance_and_redemption_through_the_factory_and_its_void_gives_it_back()
         {
             host.Ledger.SetAvailable(VisaNumber, 30m);
             var processor = LoadGift("Svs");
@@ -40,13 +40,21 @@ namespace Enterprise.Tests.Credit
             processor.Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "100002", 12.34m, new Card(), sale, out var authorized);
             Assert.Equal(12.34m, authorized);
             Assert.Equal(17.66m, sale.Balance);
+
+            // The void is a merchandise return (processing code 220000) of the payment's amount.
+            VoidGiftPayment(processor, Properties(), authorized);
+            Assert.Equal(30m, host.Ledger.GetAvailable(VisaNumber));
+            Assert.Equal("Card is inactive (2)", Assert.Throws<GiftCardException>(() => VoidGiftPayment(processor, Properties(), 5m, UnknownNumber)).Message);
         }
 
         [Fact]
-        public void An_inactive_card_is_refused_with_the_user_message()
+        public void An_inactive_card_and_a_card_failing_its_check_digit_are_refused_with_the_user_message()
         {
             var error = Assert.Throws<GiftCardException>(() => LoadGift("Svs").Balance(MerchantAccountType.Primary, Properties(), "100003", new Card(), Info()));
             Assert.Equal("Card is inactive (2)", error.Message);
+            var invalid = Assert.Throws<GiftCardException>(() => LoadGift("Svs").Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "100004", 1m,
+                new Card { Number = BadCheckDigit }, Info(), out _));
+            Assert.EndsWith("(3)", invalid.Message);
         }
     }
 }

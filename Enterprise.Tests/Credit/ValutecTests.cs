@@ -9,7 +9,7 @@ using static Enterprise.Tests.Credit.ProcessorTestSupport;
 
 namespace Enterprise.Tests.Credit
 {
-    [Collection("Loopback TLS")] // the certificate check is process-wide
+    [Collection("Run apart")] // the certificate check and the register's client (the gift void) are process-wide
     public class ValutecTests : IDisposable
     {
         private readonly ValutecHost host = new ValutecHost("client-key");
@@ -30,7 +30,7 @@ namespace Enterprise.Tests.Credit
             new ValutecConnectionProperties(clientKey, "T1", "T2", new List<string> { host.Url, host.Url });
 
         [Fact]
-        public void Gift_balance_and_partial_sale_through_the_factory()
+        public void Gift_balance_and_partial_sale_through_the_factory_and_its_void_gives_it_back()
         {
             host.Ledger.SetAvailable(VisaNumber, 8m);
             var processor = LoadGift("Valutec");
@@ -43,6 +43,12 @@ namespace Enterprise.Tests.Credit
             processor.Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "9002", 10m, new Card(), sale, out var authorized);
             Assert.Equal(8m, authorized);
             Assert.Equal(Assert.Single(host.Ledger.Authorizations).AuthCode, sale.AuthorizationCode);
+
+            VoidGiftPayment(processor, Properties(), authorized);
+            Assert.Equal(8m, host.Ledger.GetAvailable(VisaNumber));
+            Assert.Equal("Card not active", Assert.Throws<GiftCardException>(() => VoidGiftPayment(processor, Properties(), 5m, UnknownNumber)).Message);
+            Assert.Equal("Invalid card number", Assert.Throws<GiftCardException>(() => processor.Sale(MerchantAccountType.Primary, Properties(),
+                DateTime.Today, "9004", 1m, new Card { Number = BadCheckDigit }, new GiftCardTransactionInfo(), out _)).Message);
         }
 
         [Fact]

@@ -13,14 +13,15 @@ namespace Enterprise.Tests.Credit
             new VantivConnectionProperties("123456", "4445000001", "001", "123456", "4445000002", "002", host.Url, "pos", password);
 
         [Fact]
-        public void Credit_sale_through_the_factory_is_approved_by_the_host()
+        public void Credit_sale_through_the_factory_is_approved_by_the_host_and_its_void_gives_it_back()
         {
             using (var host = new VantivHost("pos", "secret"))
             {
                 host.Ledger.SetAvailable(VisaNumber, 100m);
+                var processor = LoadCredit("Vantiv");
                 var info = new CreditCardTransactionInfo { TerminalId = 1, TerminalTransactionNumber = 7 };
 
-                var ok = LoadCredit("Vantiv").Sale(MerchantAccountType.Primary, Properties(host), DateTime.Today, "4001", 42.10m, 0m,
+                var ok = processor.Sale(MerchantAccountType.Unknown, Properties(host), DateTime.Today, "4001", 42.10m, 0m,
                     new Card(), "123", null, info, out var approved);
 
                 Assert.True(ok);
@@ -29,6 +30,13 @@ namespace Enterprise.Tests.Credit
                 Assert.Equal(authorization.AuthCode, info.AuthorizationCode.Trim());
                 Assert.True(info.IsBalanceValid);
                 Assert.Equal(57.90m, info.Balance);
+
+                // The void is a reversal naming the sale's retrieval reference number.
+                Assert.True(processor.VoidSale(MerchantAccountType.Unknown, Properties(host), "4001", approved, Kept(info, approved)));
+                Assert.Equal(100m, host.Ledger.GetAvailable(VisaNumber));
+                var unknown = Assert.Throws<CreditCardException>(() => processor.VoidSale(MerchantAccountType.Unknown, Properties(host), "4002", 1m,
+                    Kept(new CreditCardTransactionInfo { ReferenceNumber = "4242" }, 1m)));
+                Assert.Equal("NO SUCH TRANSACTION", unknown.Message);
             }
         }
 

@@ -13,12 +13,14 @@ namespace Enterprise.Tests.Credit
             new WorldPayConnectionProperties("WEB1", "T9", "M100", 0, "S1", "T1", host.Url);
 
         [Fact]
-        public void Credit_sale_through_the_factory_is_approved_by_the_host()
+        public void Credit_sale_through_the_factory_is_approved_by_the_host_and_a_cancelled_authorization_gives_it_back()
         {
             using (var host = new WorldPayLynkHost("M100"))
             {
+                host.Ledger.SetAvailable(VisaNumber, 100m);
+                var processor = LoadCredit("WorldPay");
                 var info = new CreditCardTransactionInfo();
-                var ok = LoadCredit("WorldPay").Sale(MerchantAccountType.Credit, Properties(host), DateTime.Today, "2001", 30m, 0m,
+                var ok = processor.Sale(MerchantAccountType.Unknown, Properties(host), DateTime.Today, "2001", 30m, 0m,
                     new Card(), "123", new CardAddress { ZipCode = "30301" }, info, out var approved);
 
                 Assert.True(ok);
@@ -26,6 +28,15 @@ namespace Enterprise.Tests.Credit
                 var authorization = Assert.Single(host.Ledger.Authorizations);
                 Assert.Equal(authorization.AuthCode, info.AuthorizationCode);
                 Assert.Equal(authorization.Reference, info.RecordNumber);
+
+                // An unsettled (pre-authorized) payment is voided by cancelling its authorization.
+                var preAuth = new CreditCardTransactionInfo();
+                processor.PreAuth(MerchantAccountType.Unknown, Properties(host), DateTime.Today, "2003", 20m, 20m, new Card(), null, new CardAddress(), preAuth, out var authorized);
+                Assert.Equal(50m, host.Ledger.GetAvailable(VisaNumber));
+                Assert.True(processor.CancelAuthorization(MerchantAccountType.Unknown, Properties(host), "2003", Kept(preAuth, authorized)));
+                Assert.Equal(70m, host.Ledger.GetAvailable(VisaNumber));
+                Assert.Equal("No such order", Assert.Throws<CreditCardException>(() => processor.CancelAuthorization(MerchantAccountType.Unknown,
+                    Properties(host), "2004", new CreditCardTransactionInfo { RecordNumber = "4242" })).Message);
             }
         }
 
