@@ -154,7 +154,7 @@ namespace Pos.Kitchen
 
             // The kitchen's client (Kitchen.cfg) and the services of every terminal that its
             // connection and state run with (179); the events of the location go to its state once
-            // the connection has subscribed to them, on each connection.
+            // the connection's synchronization has subscribed to them, on each connection.
             var client = KitchenClient.Create(ApplicationUtility, ServiceProvider.GetRequiredService<IBaseConnectivityModel>(), LoggerFactory);
             if (!ApplicationUtility.TryInitializeClient(client))
             {
@@ -166,7 +166,6 @@ namespace Pos.Kitchen
             var locator = Syrator.Services.ServiceProvider.Instance;
             locator.ResolveInstance<IServiceManager>().Initialize();
             locator.ResolveInstance<IWindowSubscriptionManager>().Subscribe();
-            client.PrimaryConnection.Connected += (sender, args) => client.PrimaryConnection.ExecuteAndHandleConnectionErrors(PosWindowsClient.ClientInterface.ProcessEventSubscriptions);
 
             // The kitchen controls' templates (145), which no theme attribute points WPF at.
             Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/Enterprise;component/Themes/Generic.xaml") });

@@ -64,7 +64,9 @@ namespace Pos.Register
                 Dispatcher.BeginInvoke(new Action(ShowMainView));
             };
             connectionEvents.StateInitialized += stateInitialized;
-            // The state load, the end-of-day events and the connectivity model follow the connection.
+            // The state load, the end-of-day events, the connectivity model and the service host's
+            // events (handed to the connection's event controller) follow the connection.
+            Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Service.IServiceManager>(true).Initialize();
             Syrator.Services.ServiceProvider.Instance.ResolveInstance<IWindowSubscriptionManager>(true).Subscribe();
             RegisterStart.Connect(client, LoggerFactory);
         }

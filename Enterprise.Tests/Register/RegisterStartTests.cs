@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Pos;
+using Pos.InStoreClientService;
+using Pos.InStoreClientService.Hosting;
 using Pos.InStoreClientServiceProxy;
 using Pos.InStoreClientService.Data;
 using Pos.Register;
@@ -15,14 +20,27 @@ using Pos.Register.Data.DataAccess;
 using Pos.Register.Data.Models;
 using Pos.Register.Data.Schema;
 using Pos.Register.Service;
+using LocationSettings = Pos.Settings.LocationSettings;
+using Pos.State;
+using Pos.State.Data;
+using Pos.State.Events;
 using Pos.State.Processing;
 using Pos.Windows;
 using Pos.Windows.Connectivity;
 using Pos.Windows.Enums;
 using Pos.Windows.Eventing;
+using Pos.Windows.Interfaces;
 using Pos.Windows.Service;
+using Pos.Windows.Tasks;
 using Syrator.Foundation;
+using Syrator.Foundation.Hosting;
+using Syrator.Foundation.Messages;
+using Syrator.Foundation.Services;
 using Xunit;
+using Employee = Pos.Employee;
+using EmployeeJob = Pos.EmployeeJob;
+using Job = Pos.Job;
+using RegisterTerminal = Pos.Clients.RegisterTerminal;
 
 namespace Enterprise.Tests.Register
 {
@@ -34,9 +52,10 @@ namespace Enterprise.Tests.Register
     /// scan of Enterprise meets its WPF types; nor the registrar, whose subscription manager (the
     /// state load) reads PosApp's provider. The in-store frontend services the start registers
     /// before the client initializes run here, and so do its connect (186's connections manager
-    /// over the connection manager the registrar registers) and the scheduled end of day through
-    /// the prerequisites monitor, with the register's link to the service host standing in for its
-    /// connection.
+    /// over the connection manager the registrar registers), the service host's events reaching the
+    /// register's state once the connection's synchronization has subscribed to them, and the
+    /// scheduled end of day through the prerequisites monitor, with the register's link to the
+    /// service host standing in for its connection.
     /// </summary>
     [Collection("Run apart")] // the static service host and the running register client
     public class RegisterStartTests
@@ -120,6 +139,80 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
+        public void OnceConnectedTheRegistersStateTakesTheServiceHostsEvents()
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
+            var settings = new LocationSettings { LocationId = Guid.NewGuid() };
+            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Name = "Register 4", Active = true });
+            settings.Jobs.Add(2, new Job { Id = 2, Name = "Cashier" });
+            settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat" });
+            var store = new DataSet();
+            store.Assign(settings);
+            var service = new StoreService(new RequestProcessor(store, settings));
+            var unused = new TcpListener(IPAddress.Loopback, 0);
+            unused.Start();
+            var port = ((IPEndPoint)unused.LocalEndpoint).Port;
+            unused.Stop();
+            var hostSettings = new HostSettings { Surrogates = new List<Surrogate> { service } };
+            hostSettings.SetHostEndpoint("127.0.0.1", port, services: new List<byte> { 0, 1 });
+            Host.Initialize(NullLoggerFactory.Instance, hostSettings, new HostCallback());
+            Host.AllowConnections(true);
+            var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = port } }, false, Guid.Empty, Guid.NewGuid());
+            try
+            {
+                connection.Initialize();
+                // As the register's connection creates its proxy (PosWindowsClientConnection.CreateProxies).
+                connection.PosService.QueueEventSubscriptions = true;
+                var registerConnection = (PosWindowsClientConnection)FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
+                ClientInterface.ConnectionOverride = registerConnection;
+                var client = CreateInitializedClient();
+                var state = PosWindowsClient.ClientInterface;
+                state.Assign(settings);
+                state.LocationId = settings.LocationId;
+                state.BusinessDate = DateTime.Today;
+                state.CurrentTerminalId = 4;
+
+                // What the registrar builds over the connection: its remote event task, in the
+                // connection's synchronization and in what the service manager initializes.
+                var link = new ServiceHostLink(port, connection.PosService);
+                var connectionManager = RegisterConnectionManager(client, link);
+                var remoteEvents = new RemoteEventSubscriptionManager(connectionManager, state, client, ConnectionPreference.ServerConnection);
+                Syrator.Services.ServiceProvider.Instance.RegisterInstances(new INeedInitialization[] { remoteEvents });
+                var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[] { remoteEvents }, connectionManager,
+                    ConnectionPreference.ServerConnection, client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
+                // The start initializes the service manager and connects; on each connection the
+                // subscription manager runs the connection's synchronization.
+                new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
+                    Syrator.Services.ServiceProvider.Instance, client).Initialize();
+                link.Connect();
+                synchronization.Synchronize(SynchronizationType.Connection);
+
+                var clockIn = new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false)
+                {
+                    LocationId = settings.LocationId, BusinessDate = DateTime.Today, EmployeeId = 9, TerminalId = 4, Version = EventBase.CurrentFormatVersion
+                };
+                service.Raise(clockIn);
+
+                var waited = Stopwatch.StartNew();
+                while (!state.GetEmployeeState(9).IsClockedIn && waited.ElapsedMilliseconds < 5000)
+                {
+                    Thread.Sleep(10);
+                }
+
+                Assert.Equal(2, state.GetEmployeeState(9).CurrentJob?.JobId);
+            }
+            finally
+            {
+                ClientInterface.ConnectionOverride = null;
+                connection.Terminate();
+                Host.Terminate();
+                Syrator.Services.ServiceProvider.Instance = locator;
+            }
+        }
+
+        [Fact]
         public void TheScheduledEndOfDayWaitsWhileTheServiceHostIsNotConnected()
         {
             var locator = Syrator.Services.ServiceProvider.Instance;
@@ -183,13 +276,16 @@ namespace Enterprise.Tests.Register
         /// connects over TCP to the host's end point on this machine and fails as the connection
         /// does (ConnectException) when nothing listens there.
         /// </summary>
-        private sealed class ServiceHostLink : IBoundEventProcessor, IExecuteConnectionRequests
+        private sealed class ServiceHostLink : IBoundEventProcessor, IExecuteConnectionRequests, IEventReceiver
         {
             private readonly int _port;
+            private readonly PosServiceProxy _eventRouter;
+            private bool _processing;
 
-            public ServiceHostLink(int port)
+            public ServiceHostLink(int port, PosServiceProxy eventRouter = null)
             {
                 _port = port;
+                _eventRouter = eventRouter;
             }
 
             public event EventHandler Connected;
@@ -199,8 +295,8 @@ namespace Enterprise.Tests.Register
             public event EventHandler ServerStatusChanged;
 
             public IExecuteConnectionRequests Connection => this;
-            public IEventReceiver EventReceiver => null;
-            public PosServiceProxy EventRouter => null;
+            public IEventReceiver EventReceiver => this;
+            public PosServiceProxy EventRouter => _eventRouter;
             public bool ListenToAllTopics => true;
             public IPosService PosRepository => null;
             public bool IsConnected { get; private set; }
@@ -240,6 +336,42 @@ namespace Enterprise.Tests.Register
             public void ExecuteOnThisConnection(Action requestedAction) => requestedAction();
 
             public void UpdateServerStatus(bool online)
+            {
+            }
+
+            // As the connection's event controller: once the synchronization lets it process, each
+            // event goes to the registrar's event processor, over the state processor the start registered.
+            public void PauseEventProcessing() => _processing = false;
+
+            public void ResumeEventProcessing() => _processing = true;
+
+            public void Receive(EventBase eventBase)
+            {
+                if (_processing)
+                {
+                    new Pos.Windows.Eventing.EventProcessor(PosWindowsClient.Instance, null, NullLogger<Pos.Windows.Eventing.EventProcessor>.Instance)
+                        .ProcessEvent(eventBase, EventProcessOptions.None, JournalEntryStatus.Processed, "EventController Process Event", ClientSynchronizationTaskFailureReasons.EventProcessingFailure);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The test's service host: the in-store POS service, which raises none of its store's
+        /// events itself, raising one to the sessions subscribed to it as a surrogate does.
+        /// </summary>
+        private sealed class StoreService : PosHostService
+        {
+            public StoreService(RequestProcessor requestProcessor)
+                : base(requestProcessor, NullLoggerFactory.Instance)
+            {
+            }
+
+            public void Raise(EventBase evt) => RaiseEvent((byte)EventHelper.GetEvent(evt.Type), new EventData(evt));
+        }
+
+        private sealed class HostCallback : IHostCallback
+        {
+            public void OnSettingsChanged()
             {
             }
         }

@@ -21,9 +21,10 @@ namespace Pos.Windows.Eventing
 		private bool _isDisposed;
 
 		/// <summary>
-		/// Runs only after database synchronization.
+		/// Runs with each connection's synchronization: the service host sends its events only to a
+		/// session that has subscribed to them.
 		/// </summary>
-		public SynchronizationType[] ClientSynchronizationTaskDependencies => new[] { SynchronizationType.Database };
+		public SynchronizationType[] ClientSynchronizationTaskDependencies => new[] { SynchronizationType.Connection };
 
 		public RemoteEventSubscriptionManager(IConnectionManager connectionManager, IClientInterface clientInterface, IPosWindowsClient client, ConnectionPreference connectionPreference)
 		{
