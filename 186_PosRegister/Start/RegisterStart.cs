@@ -169,7 +169,8 @@ namespace Pos.Register
         /// registered state processor, 179's UpgradeService; 179's WindowsApplicationService as the
         /// application service it resolves), the employee verification that
         /// 182's verification dialog resolves, and the end-of-day prerequisites the register's
-        /// scheduled end of day reads (over the registrar's connection manager).
+        /// scheduled end of day reads (over the registrar's connection manager) and the labor
+        /// schedules that the clock in and out read.
         /// </summary>
         internal static void RegisterOrderingServices(IServiceProvider services, RegisterClient client, IApplicationUtility applicationUtility)
         {
@@ -191,6 +192,9 @@ namespace Pos.Register
             locator.RegisterInstance<IEmployeeVerificationDialogService>(new EmployeeVerificationDialogService(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IEndOfDayPrerequisitesMonitor>(new EndOfDayPrerequisitesMonitor(client, locator.ResolveInstance<IConnectionManager>(true)),
                 Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // Kept in PosRegister.db.
+            locator.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
+                services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<DateTime, LaborScheduleModel>>())), state), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
         }
 
         /// <summary>
