@@ -190,6 +190,8 @@ namespace Pos.Register
                 locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>()), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IDeviceManagerService>(new DeviceManagerService(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IEmployeeVerificationDialogService>(new EmployeeVerificationDialogService(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The location's settings the verification dialog reads (a button's reverification): the terminal's state.
+            locator.RegisterInstance<Pos.Settings.ILocationSettings>(state, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IEndOfDayPrerequisitesMonitor>(new EndOfDayPrerequisitesMonitor(client, locator.ResolveInstance<IConnectionManager>(true)),
                 Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             // Kept in PosRegister.db.
