@@ -169,7 +169,8 @@ namespace Pos.Register
         /// registered state processor, 179's UpgradeService; 179's WindowsApplicationService as the
         /// application service it resolves), the employee verification that
         /// 182's verification dialog resolves, and the end-of-day prerequisites the register's
-        /// scheduled end of day reads (over the registrar's connection manager).
+        /// scheduled end of day reads (over the registrar's connection manager) and the labor
+        /// schedules that the clock in and out read.
         /// </summary>
         internal static void RegisterOrderingServices(IServiceProvider services, RegisterClient client, IApplicationUtility applicationUtility)
         {
@@ -189,8 +190,13 @@ namespace Pos.Register
                 locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>()), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IDeviceManagerService>(new DeviceManagerService(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IEmployeeVerificationDialogService>(new EmployeeVerificationDialogService(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The location's settings the verification dialog reads (a button's reverification): the terminal's state.
+            locator.RegisterInstance<Pos.Settings.ILocationSettings>(state, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IEndOfDayPrerequisitesMonitor>(new EndOfDayPrerequisitesMonitor(client, locator.ResolveInstance<IConnectionManager>(true)),
                 Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // Kept in PosRegister.db.
+            locator.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
+                services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<DateTime, LaborScheduleModel>>())), state), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
         }
 
         /// <summary>
