@@ -13,7 +13,8 @@ namespace Pos.InStoreClientService.Hosting
 
     /// <summary>
     /// The host the store state reports its events to (DataSet.Host): each event the request
-    /// processor reports is applied to the state by the state processor, in the order reported.
+    /// processor reports is applied to the state by the state processor, in the order reported,
+    /// and then handed to EventApplied (the POS service raises it to the location's terminals).
     /// The store database behind the other lookups (customers, future orders, fingerprints,
     /// shift history, party history, SMS) is not held here; those calls are refused.
     /// </summary>
@@ -29,6 +30,8 @@ namespace Pos.InStoreClientService.Hosting
 
         public int SourceId { get; }
 
+        public event Action<EventBase> EventApplied;
+
         public void ReportEvent(IState state, ILocationSettings settings, EventBase evt, bool fromSync, JournalEntryStatus journalEntryStatus)
         {
             var result = _stateProcessor.ProcessEvent(evt, EventProcessOptions.None, journalEntryStatus);
@@ -36,6 +39,8 @@ namespace Pos.InStoreClientService.Hosting
             {
                 throw new InvalidOperationException($"Event {evt.Type} was not applied: {result.Status}");
             }
+
+            EventApplied?.Invoke(evt);
         }
 
         private static NotSupportedException NoStoreDatabase(string name)

@@ -1,7 +1,11 @@
 namespace Pos.InStoreClientService.Hosting
 {
     using System;
+    using System.Linq;
     using Microsoft.Extensions.Logging;
+    using Pos.Exceptions;
+    using Pos.Global.Settings;
+    using Pos.InStoreClientService.Data;
     using Pos.InStoreClientService.Message;
     using Pos.InStoreClientServiceProxy;
     using Pos.State;
@@ -16,7 +20,10 @@ namespace Pos.InStoreClientService.Hosting
     /// each request the request processor has a method for and hands it on, answering with its
     /// reply; any other request is unrecognized. A failure the processor reports (a business rule's
     /// exception) travels back to the terminal as thrown. While a request is processed, its
-    /// terminal and employee are the state's context (DataSet.Context).
+    /// terminal and employee are the state's context (DataSet.Context). Each event the host's
+    /// state applies (PosHostDataSet) is raised to the location's terminals subscribed to it.
+    /// A terminal's connection begins its session here and its synchronization reads the state,
+    /// the server status and the global and group settings.
     /// </summary>
     public class PosHostService : Surrogate, IDataSetContext
     {
@@ -28,7 +35,25 @@ namespace Pos.InStoreClientService.Hosting
         {
             _requestProcessor = requestProcessor ?? throw new ArgumentNullException(nameof(requestProcessor));
             _loggerFactory = loggerFactory;
+            if (requestProcessor.State.Host is PosHostDataSet host)
+            {
+                host.EventApplied += evt => RaiseEvent((byte)EventHelper.GetEvent(evt.Type), evt.LocationId, new EventData(evt));
+            }
         }
+
+        /// <summary>
+        /// The environment each terminal's session is handed (the upgrade service's address, which
+        /// the reply always carries; feature flags, the frontend service), as the host is given it.
+        /// </summary>
+        public EnvironmentInfo EnvironmentInfo { get; set; }
+
+        /// <summary>
+        /// The store's global and group settings the terminals synchronize (each takes them when
+        /// their Version differs from the one it holds); empty ones until the host is given them.
+        /// </summary>
+        public GlobalSettings GlobalSettings { get; set; } = new GlobalSettings();
+
+        public GroupSettings GroupSettings { get; set; } = new GroupSettings();
 
         protected override ILoggerFactory GetLoggerFactory() => _loggerFactory;
 
@@ -48,6 +73,23 @@ namespace Pos.InStoreClientService.Hosting
             return request;
         }
 
+        /// <summary>
+        /// Begins a terminal's session: the active terminal of the request's type and number in the
+        /// location's settings gets its id, this host's time and environment, as from the service
+        /// host (InStoreApi).
+        /// </summary>
+        private BeginSessionResult BeginSession(BeginSessionRequest request)
+        {
+            var terminal = _requestProcessor.Settings.Terminals.Values.FirstOrDefault(t =>
+                !t.IsDeleted && t.TerminalType == request.TerminalType && t.Number == request.TerminalNumber) ?? throw new InvalidTerminalException();
+            if (!terminal.Active)
+            {
+                throw new InactiveTerminalException();
+            }
+
+            return new BeginSessionResult(ServerType.InStoreApi, EnvironmentInfo, DateTime.UtcNow, null, terminal.Id);
+        }
+
         protected override object ProcessRequest(ushort requestId, IReader requestData)
         {
             var outerContext = ClientContext.Current;
@@ -55,6 +97,21 @@ namespace Pos.InStoreClientService.Hosting
             {
                 switch ((Request)requestId)
                 {
+                    case Request.BeginSession:
+                        return new ReplyData(BeginSession(Read<BeginSessionRequest>(requestData)));
+                    case Request.GetServerStatus:
+                        // Offline: the host keeps no link to the data center.
+                        return new ReplyData(new Pos.Connectivity.ServerStatus());
+                    case Request.GetGlobalSettings:
+                        return new ReplyData(new GetGlobalSettingsReply(GlobalSettings));
+                    case Request.GetGroupSettings:
+                        return new ReplyData(GroupSettings);
+                    case Request.GetCurrentState:
+                        Read<CurrentStateRequest>(requestData);
+                        lock (_requestProcessor.State.LockObject)
+                        {
+                            return new ReplyData((DataSet)_requestProcessor.State);
+                        }
                     case Request.NewOrder:
                         return new ReplyData(_requestProcessor.NewOrder(Read<NewOrderRequest>(requestData)));
                     case Request.OrderItems:

@@ -53,6 +53,13 @@ namespace Pos.InStoreClientService.Hosting
         private Lazy<IFeatureFlagServiceFactory> FeatureFlagsServiceFactory { get; }
 
         /// <summary>
+        /// The state the requests are applied to, and the location's settings.
+        /// </summary>
+        internal IState State => _state;
+
+        internal ILocationSettings Settings => _settings;
+
+        /// <summary>
         /// Takes an order placed from outside (the in-store API) into the state.
         /// </summary>
         public void AcceptFutureOrder(AcceptFutureOrderRequest request)

@@ -80,13 +80,20 @@ namespace Pos.Windows
 
         public new PosClientSettings Settings => (PosClientSettings)base.Settings;
 
-        public SystemInformation SystemInformation { get; set; }
+        /// <summary>
+        /// The machine the terminal runs on, sent with each session's begin (its size and address are not read here).
+        /// </summary>
+        public SystemInformation SystemInformation { get; set; } = new SystemInformation(Environment.MachineName, Environment.OSVersion.VersionString,
+            Environment.Version.ToString(), Environment.GetEnvironmentVariable("PROCESSOR_IDENTIFIER") ?? string.Empty, 0, 0, string.Empty);
 
         public short TerminalNumber => Settings.TerminalNumber;
 
         public TerminalType TerminalType { get; }
 
-        public byte[] Token { get; set; }
+        /// <summary>
+        /// The terminal's token, sent with each session's begin: none until one is received.
+        /// </summary>
+        public byte[] Token { get; set; } = new byte[0];
 
         protected IApplicationUtility ApplicationUtility { get; }
 

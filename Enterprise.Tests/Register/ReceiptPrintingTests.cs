@@ -24,31 +24,12 @@ namespace Enterprise.Tests.Register
         [Fact]
         public void AReceiptJobPrintsThroughTheQueueOnTheNetworkPrinter()
         {
-            ThreadPool.GetMinThreads(out var workers, out var io);
-            ThreadPool.SetMinThreads(Math.Max(workers, 64), Math.Max(io, 64));
             var clientInterface = new ClientInterface { CurrentTerminalId = 1 };
             clientInterface.Printers.Add(9, new Printer { Id = 9, Name = "Front", Model = PrinterModel.Epson_TM_T88, InterfaceType = InterfaceType.Ethernet, TcpIpAddress = "127.0.0.1", Width = 42 });
             new RegisterClient(Guid.NewGuid(), "Register", null, null, NullLoggerFactory.Instance, clientInterface);
             var listener = new TcpListener(IPAddress.Loopback, 9100);
-            listener.Start();
             var received = new List<byte>();
-            var printer = new Thread(() =>
-            {
-                using (var client = listener.AcceptTcpClient())
-                using (var stream = client.GetStream())
-                {
-                    for (int b; (b = stream.ReadByte()) >= 0;)
-                    {
-                        received.Add((byte)b);
-                        var n = received.Count;
-                        if (n >= 3 && received[n - 3] == 0x10 && received[n - 2] == 0x04)
-                        {
-                            stream.WriteByte(0x12);
-                        }
-                    }
-                }
-            });
-            printer.Start();
+            var printer = StartPrinter(listener, received);
             try
             {
                 var job = new PrintJob(1, 9);
@@ -66,6 +47,35 @@ namespace Enterprise.Tests.Register
             var text = Encoding.ASCII.GetString(received.ToArray());
             Assert.Contains("Receipt\n", text);
             Assert.Contains("Total" + new string(' ', 33) + "9.99\n", text);
+        }
+
+        /// <summary>
+        /// The network printer: takes one connection on the listener, keeps what it is sent and
+        /// answers each status request (DLE EOT n) as ready.
+        /// </summary>
+        internal static Thread StartPrinter(TcpListener listener, List<byte> received)
+        {
+            ThreadPool.GetMinThreads(out var workers, out var io);
+            ThreadPool.SetMinThreads(Math.Max(workers, 64), Math.Max(io, 64));
+            listener.Start();
+            var printer = new Thread(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                using (var stream = client.GetStream())
+                {
+                    for (int b; (b = stream.ReadByte()) >= 0;)
+                    {
+                        received.Add((byte)b);
+                        var n = received.Count;
+                        if (n >= 3 && received[n - 3] == 0x10 && received[n - 2] == 0x04)
+                        {
+                            stream.WriteByte(0x12);
+                        }
+                    }
+                }
+            });
+            printer.Start();
+            return printer;
         }
     }
 }

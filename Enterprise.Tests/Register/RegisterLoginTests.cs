@@ -47,7 +47,7 @@ namespace Enterprise.Tests.Register
             var settings = new LocationSettings { LocationId = Guid.NewGuid() };
             settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Name = "Register 4", Active = true });
             settings.Terminals.Add(5, new RegisterTerminal { Id = 5, Name = "Register 5", Active = true });
-            settings.Jobs.Add(2, new Job { Id = 2, Name = "Cashier", CanLoginWithPin = true });
+            settings.Jobs.Add(2, new Job { Id = 2, Name = "Cashier", CanLoginWithPin = true, DisplayColor = new ColorInfo(0xff, 0, 0) });
             var salt = Encryptor.GenerateSalt();
             var employee = new Employee { Id = 9, FirstName = "Pat", PinSalt = salt, Pin = Encryptor.Hash("1234", salt) };
             employee.Jobs.Add(new EmployeeJob { JobId = 2 });
@@ -103,7 +103,7 @@ namespace Enterprise.Tests.Register
 
                 // Not on the clock yet, Pat can't clock out; clocked in as cashier, the shift and
                 // the job are Pat's until the clock-out ends the shift with the declared tips.
-                // (The host sends the register no state events: the register's own waits expire.
+                // (This register is subscribed to none of the host's events: its own waits expire.
                 // ClockIn(job), which names WPF's message box, can't be compiled under Mono: the
                 // overload it hands the logged-in employee to is called.)
                 var refused = Assert.Throws<ClientException>(() => register.ClockOut(9, 0m));

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Serialization;
-using System.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -24,7 +22,9 @@ using LocationSettings = Pos.Settings.LocationSettings;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.Events;
+using Pos.State.Ordering;
 using Pos.State.Processing;
+using Pos.State.Validation.Operations;
 using Pos.Windows;
 using Pos.Windows.Connectivity;
 using Pos.Windows.Enums;
@@ -34,13 +34,16 @@ using Pos.Windows.Service;
 using Pos.Windows.Tasks;
 using Syrator.Foundation;
 using Syrator.Foundation.Hosting;
-using Syrator.Foundation.Messages;
 using Syrator.Foundation.Services;
 using Xunit;
 using Employee = Pos.Employee;
 using EmployeeJob = Pos.EmployeeJob;
+using Item = Pos.Item;
 using Job = Pos.Job;
+using Lane = Pos.Lane;
 using RegisterTerminal = Pos.Clients.RegisterTerminal;
+using Tender = Pos.Tender;
+using TenderType = Pos.TenderType;
 
 namespace Enterprise.Tests.Register
 {
@@ -52,8 +55,9 @@ namespace Enterprise.Tests.Register
     /// scan of Enterprise meets its WPF types; nor the registrar, whose subscription manager (the
     /// state load) reads PosApp's provider. The in-store frontend services the start registers
     /// before the client initializes run here, and so do its connect (186's connections manager
-    /// over the connection manager the registrar registers), the service host's events reaching the
-    /// register's state once the connection's synchronization has subscribed to them, and the
+    /// over the connection manager the registrar registers), the session and the connection's
+    /// synchronization against the in-store POS service (143's PosHostService), an order taken,
+    /// sent, paid and closed as the register's state follows the events the service raises, and the
     /// scheduled end of day through the prerequisites monitor, with the register's link to the
     /// service host standing in for its connection.
     /// </summary>
@@ -139,17 +143,40 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void OnceConnectedTheRegistersStateTakesTheServiceHostsEvents()
+        public void OnceConnectedTheRegistersOrderIsSentPaidAndClosedWithItsStateFollowingTheServiceHost()
         {
             var locator = Syrator.Services.ServiceProvider.Instance;
             Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
             var settings = new LocationSettings { LocationId = Guid.NewGuid() };
-            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Name = "Register 4", Active = true });
-            settings.Jobs.Add(2, new Job { Id = 2, Name = "Cashier" });
-            settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat" });
+            settings.Options.Location.Country = "US";
+            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true, LaneId = 3 });
+            settings.Lanes.Add(3, new Lane { Id = 3, Name = "Counter", MinimumOrderNumber = 1, MaximumOrderNumber = 99, MaximumSize = 10 });
+            settings.Jobs.Add(2, new Job { Id = 2, Name = "Cashier", CanLoginWithPin = true, DisplayColor = new ColorInfo(0xff, 0, 0) });
+            var salt = Encryptor.GenerateSalt();
+            settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", PinSalt = salt, Pin = Encryptor.Hash("1234", salt), Jobs = { new EmployeeJob { JobId = 2 } } });
+            settings.Items.Add(1, new Item { Id = 1, Name = "Burger" });
+            settings.Tenders.Add(1, new Tender { Id = 1, Name = "Cash", Type = TenderType.Cash, AllowChange = true, Active = true });
+            settings.Printers.Add(7, new Printer { Id = 7, Name = "Kitchen", Model = PrinterModel.Epson_TM_T88, InterfaceType = InterfaceType.Ethernet, TcpIpAddress = "127.0.0.1", Width = 42, PrintAllItems = true });
+            // The service host's store: Pat is on the clock with till 1 before the register starts.
             var store = new DataSet();
             store.Assign(settings);
-            var service = new StoreService(new RequestProcessor(store, settings));
+            store.LocationId = settings.LocationId;
+            store.BusinessDate = DateTime.Today;
+            var storeProcessor = new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => NullLoggerFactory.Instance);
+            store.Host = new PosHostDataSet(1, storeProcessor);
+            var service = new PosHostService(new RequestProcessor(store, settings), NullLoggerFactory.Instance) { EnvironmentInfo = new EnvironmentInfo { UpgradeUrl = new Uri("http://localhost/upgrade") } };
+            store.Context = service;
+            foreach (var evt in new EventBase[] { new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false), new AssignCashDrawerEvent(1, 9, 0, 100m) })
+            {
+                evt.LocationId = settings.LocationId;
+                evt.BusinessDate = DateTime.Today;
+                evt.EmployeeId = 9;
+                evt.TerminalId = 4;
+                evt.Version = EventBase.CurrentFormatVersion;
+                storeProcessor.ProcessEvent(evt, EventProcessOptions.None, JournalEntryStatus.Processed);
+            }
+
             var unused = new TcpListener(IPAddress.Loopback, 0);
             unused.Start();
             var port = ((IPEndPoint)unused.LocalEndpoint).Port;
@@ -159,6 +186,9 @@ namespace Enterprise.Tests.Register
             Host.Initialize(NullLoggerFactory.Instance, hostSettings, new HostCallback());
             Host.AllowConnections(true);
             var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = port } }, false, Guid.Empty, Guid.NewGuid());
+            var printerListener = new TcpListener(IPAddress.Loopback, 9100);
+            var printed = new List<byte>();
+            var printer = ReceiptPrintingTests.StartPrinter(printerListener, printed);
             try
             {
                 connection.Initialize();
@@ -169,43 +199,61 @@ namespace Enterprise.Tests.Register
                 ClientInterface.ConnectionOverride = registerConnection;
                 var client = CreateInitializedClient();
                 var state = PosWindowsClient.ClientInterface;
-                state.Assign(settings);
+                // What the client interface's Initialize (which reaches WPF) gives it.
+                typeof(ClientInterface).GetField("_logger", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(state, new Lazy<ILogger<ClientInterface>>(() => NullLogger<ClientInterface>.Instance));
+                typeof(ClientInterface).GetField("_orderIdGenerator", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(state, new OrderIdGenerator(state));
                 state.LocationId = settings.LocationId;
-                state.BusinessDate = DateTime.Today;
-                state.CurrentTerminalId = 4;
 
-                // What the registrar builds over the connection: its remote event task, in the
-                // connection's synchronization and in what the service manager initializes.
+                // As the connection's OnConnected: the session (the register's terminal by its
+                // number), then the server status.
+                state.BeginSession(client.Token, client.TerminalType, 4, false, client.SystemInformation);
+                Assert.Equal(4, state.CurrentTerminalId);
+                Assert.False(connection.PosService.GetServerStatus().Online);
+
+                // What the registrar builds over the connection: its synchronization tasks (global
+                // and group settings, the remote event task, the state), in the connection's
+                // synchronization and in what the service manager initializes.
                 var link = new ServiceHostLink(port, connection.PosService);
                 var connectionManager = RegisterConnectionManager(client, link);
                 var remoteEvents = new RemoteEventSubscriptionManager(connectionManager, state, client, ConnectionPreference.ServerConnection);
                 Syrator.Services.ServiceProvider.Instance.RegisterInstances(new INeedInitialization[] { remoteEvents });
-                var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[] { remoteEvents }, connectionManager,
-                    ConnectionPreference.ServerConnection, client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
+                var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[]
+                    {
+                        new GlobalSettingsService(connectionManager, state, null, NullLogger<GlobalSettingsService>.Instance, null),
+                        new GroupSettingsService(connectionManager, state, null, NullLogger<GroupSettingsService>.Instance, null),
+                        remoteEvents, new SimpleStateService(state, connectionManager)
+                    }, connectionManager, ConnectionPreference.ServerConnection, client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
                 // The start initializes the service manager and connects; on each connection the
                 // subscription manager runs the connection's synchronization.
                 new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
                     Syrator.Services.ServiceProvider.Instance, client).Initialize();
                 link.Connect();
                 synchronization.Synchronize(SynchronizationType.Connection);
+                Assert.True(synchronization.IsSynchronized);
+                Assert.NotNull(state.GlobalSettings);
+                Assert.Equal(2, state.GetEmployeeState(9).CurrentJob.JobId);
 
-                var clockIn = new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false)
-                {
-                    LocationId = settings.LocationId, BusinessDate = DateTime.Today, EmployeeId = 9, TerminalId = 4, Version = EventBase.CurrentFormatVersion
-                };
-                service.Raise(clockIn);
+                // Pat logs in, orders a burger, sends it (the chit prints), pays cash and closes
+                // the order: each request waits until the register's state has applied the event
+                // the service host raised.
+                Assert.Equal(LoginStatus.Success, state.Login(LoginType.Pin, "1234").Status);
+                var orderId = state.NewOrder();
+                state.OrderItems(orderId, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+                state.SendOrder(9, orderId);
+                state.ApplyPayment(orderId, 1, 5m, 0m, 1);
+                var order = state.Orders.GetById(orderId);
+                Assert.Equal(0.50m, order.Change);
+                state.CloseOrder(9, orderId, 1, 0, null, null, false);
 
-                var waited = Stopwatch.StartNew();
-                while (!state.GetEmployeeState(9).IsClockedIn && waited.ElapsedMilliseconds < 5000)
-                {
-                    Thread.Sleep(10);
-                }
-
-                Assert.Equal(2, state.GetEmployeeState(9).CurrentJob?.JobId);
+                Assert.True(order.Closed);
+                Assert.True(store.Orders.GetById(orderId).Closed);
+                Assert.True(printer.Join(10000));
+                Assert.Contains("1 Burger\n", System.Text.Encoding.ASCII.GetString(printed.ToArray()));
             }
             finally
             {
                 ClientInterface.ConnectionOverride = null;
+                printerListener.Stop();
                 connection.Terminate();
                 Host.Terminate();
                 Syrator.Services.ServiceProvider.Instance = locator;
@@ -353,20 +401,6 @@ namespace Enterprise.Tests.Register
                         .ProcessEvent(eventBase, EventProcessOptions.None, JournalEntryStatus.Processed, "EventController Process Event", ClientSynchronizationTaskFailureReasons.EventProcessingFailure);
                 }
             }
-        }
-
-        /// <summary>
-        /// The test's service host: the in-store POS service, which raises none of its store's
-        /// events itself, raising one to the sessions subscribed to it as a surrogate does.
-        /// </summary>
-        private sealed class StoreService : PosHostService
-        {
-            public StoreService(RequestProcessor requestProcessor)
-                : base(requestProcessor, NullLoggerFactory.Instance)
-            {
-            }
-
-            public void Raise(EventBase evt) => RaiseEvent((byte)EventHelper.GetEvent(evt.Type), new EventData(evt));
         }
 
         private sealed class HostCallback : IHostCallback
