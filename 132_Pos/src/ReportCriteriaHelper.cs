@@ -375,6 +375,7 @@ namespace Pos
                 case ReportType.RegisterHourlySales:
                 case ReportType.RegisterHourlySalesPerLaborHour:
                 case ReportType.RegisterHourlyNetSalesPerLaborHour:
+                case ReportType.RegisterSummary:
                     criteria = new RegisterHourlySalesCriteria();
                     break;
                 case ReportType.ReopenedOrder:

@@ -18,10 +18,11 @@ namespace Pos.InStoreClientService.Hosting
     /// The in-store POS service the terminals' PosServiceProxy talks to (Define.ServiceId), hosted as
     /// a surrogate in the host the terminals connect to (as the register hosts its POS service): reads
     /// each request the request processor has a method for and hands it on, answering with its
-    /// reply; any other request is unrecognized. A failure the processor reports (a business rule's
-    /// exception) travels back to the terminal as thrown. While a request is processed, its
-    /// terminal and employee are the state's context (DataSet.Context). Each event the host's
-    /// state applies (PosHostDataSet) is raised to the location's terminals subscribed to it.
+    /// reply; a report's data comes from the register's generator of its type (ReportingService);
+    /// any other request, or a report with no generator, is unrecognized. A failure the processor
+    /// reports (a business rule's exception) travels back to the terminal as thrown. While a
+    /// request is processed, its terminal and employee are the state's context (DataSet.Context).
+    /// Each event the host's state applies (PosHostDataSet) is raised to the location's terminals subscribed to it.
     /// A terminal's connection begins its session here and its synchronization reads the state,
     /// the server status and the global and group settings.
     /// </summary>
@@ -245,6 +246,10 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.RemoveDonations:
                         _requestProcessor.RemoveDonations(Read<RemoveDonationsRequest>(requestData));
                         return null;
+                    case Request.Report:
+                        // The generators read the terminal's state: on the register that hosts the service, the store's.
+                        var report = Pos.Register.Service.ReportingService.GenerateReport(Read<ReportRequest>(requestData).Criteria);
+                        return report == null ? new UnrecognizedMessage() : (object)new ReplyData(new ReportReply(report));
                     default:
                         return new UnrecognizedMessage();
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -57,7 +58,8 @@ namespace Enterprise.Tests.Register
     /// before the client initializes run here, and so do its connect (186's connections manager
     /// over the connection manager the registrar registers), the session and the connection's
     /// synchronization against the in-store POS service (143's PosHostService), an order taken,
-    /// sent, paid and closed as the register's state follows the events the service raises, and the
+    /// sent, paid and closed as the register's state follows the events the service raises, its
+    /// sales summary from the service, and the
     /// scheduled end of day through the prerequisites monitor, with the register's link to the
     /// service host standing in for its connection.
     /// </summary>
@@ -249,6 +251,13 @@ namespace Enterprise.Tests.Register
                 Assert.True(store.Orders.GetById(orderId).Closed);
                 Assert.True(printer.Join(10000));
                 Assert.Contains("1 Burger\n", System.Text.Encoding.ASCII.GetString(printed.ToArray()));
+
+                // The register's sales summary: the host's generator of the report type builds it
+                // over the hosting register's state, and the register prints what it receives.
+                var sales = (Pos.Reports.RegisterSalesData)state.Report(Pos.Reporting.ReportType.RegisterSummary);
+                Assert.Equal(4.50m, sales.Summaries[Pos.Reports.SummaryType.TotalSales].Total);
+                var lines = ReportingService.GetReportPrintJob(sales, Pos.Reporting.ReportType.RegisterSummary).Items.OfType<PrintJob.LeftAndRightLine>();
+                Assert.Contains(lines, l => l.Left == "Total sales" && l.Right.EndsWith("4.50"));
             }
             finally
             {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Pos.Clients;
 using Pos.Register.Printing;
@@ -8,32 +9,42 @@ using Pos.Windows;
 namespace Pos.Register.Service
 {
     /// <summary>
-    /// The printed form of a report the register shows: the register's report generator of its
-    /// type prints it; a sales summary (RegisterSalesData) prints its totals; null for any other.
+    /// The register's report generator of each report type: it builds the report's data (the
+    /// service host answers a terminal's report request with it) and prints it; a product mix or
+    /// sales summary (RegisterSalesData) its generator does not print prints its totals; null for
+    /// any other. A generator is created for each report, as the sales generator fills its own data.
     /// </summary>
     public static class ReportingService
     {
-        private static readonly Dictionary<ReportType, IReportGenerator> Generators = new Dictionary<ReportType, IReportGenerator>
+        private static readonly Dictionary<ReportType, Func<IReportGenerator>> Generators = new Dictionary<ReportType, Func<IReportGenerator>>
         {
-            { ReportType.DailyClockInOutSummary, new DailyClockInOutSummaryReportGenerator() },
-            { ReportType.DailySalesSummary, new DailySalesSummaryReportGenerator() },
-            { ReportType.EmployeeTimecard, new EmployeeTimecardReportGenerator() },
-            { ReportType.FohEmployeeSales, new FohEmployeeSalesReportGenerator() },
-            { ReportType.FohItemAvailability, new FohItemAvailabilityReportGenerator() },
-            { ReportType.HourlySalesAndLaborBySection, new HourlySalesAndLaborBySectionReportGenerator() },
-            { ReportType.RegisterEmployeesClockedIn, new RegisterEmployeesClockedInReportGenerator() },
-            { ReportType.RegisterHourly, new RegisterHourlyReportGenerator() },
-            { ReportType.RegisterHourlySales, new RegisterHourlyReportGenerator() },
-            { ReportType.RegisterHourlyLabor, new RegisterHourlyLaborReportGenerator() },
-            { ReportType.RegisterHourlySalesPerLaborHour, new RegisterHourlySalesPerLaborHourReportGenerator() },
-            { ReportType.SpeedOfServiceByHour, new SpeedOfServiceByHourReportGenerator() },
+            { ReportType.DailyClockInOutSummary, () => new DailyClockInOutSummaryReportGenerator() },
+            { ReportType.DailySalesSummary, () => new DailySalesSummaryReportGenerator() },
+            { ReportType.EmployeeTimecard, () => new EmployeeTimecardReportGenerator() },
+            { ReportType.FohEmployeeSales, () => new FohEmployeeSalesReportGenerator() },
+            { ReportType.FohItemAvailability, () => new FohItemAvailabilityReportGenerator() },
+            { ReportType.HourlySalesAndLaborBySection, () => new HourlySalesAndLaborBySectionReportGenerator() },
+            { ReportType.RegisterEmployeesClockedIn, () => new RegisterEmployeesClockedInReportGenerator() },
+            { ReportType.RegisterHourly, () => new RegisterHourlyReportGenerator() },
+            { ReportType.RegisterHourlySales, () => new RegisterHourlyReportGenerator() },
+            { ReportType.RegisterHourlyLabor, () => new RegisterHourlyLaborReportGenerator() },
+            { ReportType.RegisterHourlySalesPerLaborHour, () => new RegisterHourlySalesPerLaborHourReportGenerator() },
+            { ReportType.SpeedOfServiceByHour, () => new SpeedOfServiceByHourReportGenerator() },
+            { ReportType.ProductMix, () => new ProductMixReportGenerator() },
+            { ReportType.RegisterSummary, () => new SalesReportGenerator() },
         };
+
+        /// <summary>
+        /// The report's data from the generator of the criteria's report type; null when it has none.
+        /// </summary>
+        public static ReportData GenerateReport(ReportCriteriaBase criteria) =>
+            Generators.TryGetValue(criteria.ReportType, out var generator) ? generator().GenerateReport(criteria) : null;
 
         public static PrintJob GetReportPrintJob(ReportData reportData, ReportType reportType)
         {
-            if (Generators.TryGetValue(reportType, out var generator))
+            if (Generators.TryGetValue(reportType, out var generator) && generator().GeneratePrintJob(reportData) is PrintJob job)
             {
-                return generator.GeneratePrintJob(reportData);
+                return job;
             }
 
             var client = PosWindowsClient.ClientInterface;
