@@ -34,7 +34,9 @@ namespace Enterprise.Tests.PaymentDevices
         }
 
         [Fact]
-        public void FactoryLoadsTheBraraVoClientAndItsVoidGivesBackTheSaleItNames()
+        public void FactoryLoadsTheBraraVoClientAndItsVoidGivesBackTheSaleItNames() => FreshDomain.Run(SaleThenVoid);
+
+        private static void SaleThenVoid()
         {
             var proxies = new ProxyGenerator();
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(proxies.CreateInterfaceProxyWithoutTarget<IIntegrationSettingsFactory>(new Answer(i => null)),

@@ -14,7 +14,9 @@ namespace Enterprise.Tests.PaymentDevices
     public class BraraVoDriverTests
     {
         [Fact]
-        public void FactoriesLoadBraraVoFromItsFolderAndTheListenerAnswersOnItsPort()
+        public void FactoriesLoadBraraVoFromItsFolderAndTheListenerAnswersOnItsPort() => FreshDomain.Run(LoadAndListen);
+
+        private static void LoadAndListen()
         {
             // The program's loader (033, internal) finds the driver in PaymentDevice\BraraVo. Creating the
             // device needs WPF (its SDK wrapper holds a message box), so the SDK it registers for the

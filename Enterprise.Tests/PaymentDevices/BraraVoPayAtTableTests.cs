@@ -38,7 +38,9 @@ namespace Enterprise.Tests.PaymentDevices
         }
 
         [Fact]
-        public void TheTerminalFindsConfirmsAndClosesTheOpenCheckOfATable()
+        public void TheTerminalFindsConfirmsAndClosesTheOpenCheckOfATable() => FreshDomain.Run(FindConfirmClose);
+
+        private static void FindConfirmClose()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
