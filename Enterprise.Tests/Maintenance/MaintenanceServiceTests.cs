@@ -63,6 +63,8 @@ namespace Enterprise.Tests.Maintenance
             try { Directory.Delete(folder, true); } catch (IOException) { }
         }
 
+        private Task<string> serviceErrors;
+
         // The service as built, copied so that the files it writes beside itself stay in this test's folder.
         private Process StartService(Action<string> beforeStart = null)
         {
@@ -85,6 +87,7 @@ namespace Enterprise.Tests.Maintenance
                 WorkingDirectory = service,
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
+                RedirectStandardError = true,
             };
             info.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(folder, "eventlog");
             var process = Process.Start(info);
@@ -97,16 +100,17 @@ namespace Enterprise.Tests.Maintenance
             Assert.NotNull(line);
             // The rest of what it prints is read off, so it never waits on a full pipe.
             Task.Run(() => process.StandardOutput.ReadToEnd());
+            serviceErrors = process.StandardError.ReadToEndAsync();
             return process;
         }
 
         private string EventLogText() => string.Concat(Directory.GetFiles(Path.Combine(folder, "eventlog"), "*", SearchOption.AllDirectories).Select(File.ReadAllText));
 
-        private static void StopService(Process service)
+        private void StopService(Process service)
         {
             service.StandardInput.WriteLine();
             Assert.True(service.WaitForExit(60000));
-            Assert.Equal(0, service.ExitCode);
+            Assert.True(service.ExitCode == 0, $"exit code {service.ExitCode}: {serviceErrors.Result}");
         }
 
         [Fact]
