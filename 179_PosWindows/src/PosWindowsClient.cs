@@ -142,8 +142,13 @@ namespace Pos.Windows
             ApplicationUtility?.ShutdownApplication();
         }
 
+        /// <summary>
+        /// Initializes the terminal's client interface (its logger and order ids, for this client's
+        /// terminal type), then the client.
+        /// </summary>
         public override bool Initialize()
         {
+            ClientInterface.Initialize(TerminalType);
             return PreApplicationInitialization() && base.Initialize();
         }
 
@@ -158,10 +163,13 @@ namespace Pos.Windows
         /// <summary>
         /// Creates the client's connection without connecting it: its handshake resolves the
         /// services the start registers after the client (the terminal status service, the
-        /// synchronization publisher), so the start connects it once they are registered.
+        /// synchronization publisher), so the start connects it once they are registered. The
+        /// terminal's location is its settings' (its requests carry it; its state applies only
+        /// that location's events).
         /// </summary>
         protected override void InitializeConnection()
         {
+            ClientInterface.LocationId = LocationId;
             Settings.Connection.InitialConnect = false;
             base.InitializeConnection();
         }

@@ -61,6 +61,8 @@ namespace Pos.Register
             stateInitialized = (sender, args) =>
             {
                 connectionEvents.StateInitialized -= stateInitialized;
+                // The terminal's cash drawers and the printers that drive them are in its loaded state.
+                RegisterStart.InitializeCashDrawers(LoggerFactory);
                 Dispatcher.BeginInvoke(new Action(ShowMainView));
             };
             connectionEvents.StateInitialized += stateInitialized;
@@ -68,6 +70,8 @@ namespace Pos.Register
             // events (handed to the connection's event controller) follow the connection.
             Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Service.IServiceManager>(true).Initialize();
             Syrator.Services.ServiceProvider.Instance.ResolveInstance<IWindowSubscriptionManager>(true).Subscribe();
+            // A register with a Hosting section hosts the POS service, then connects to it as every terminal does.
+            RegisterStart.StartHosting(RegisterStart.CreateLocationSettingsService(ServiceProvider), client, LoggerFactory);
             RegisterStart.Connect(client, LoggerFactory);
         }
 

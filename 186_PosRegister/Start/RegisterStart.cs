@@ -21,12 +21,15 @@ using Pos.Common.Data.Models;
 using Pos.Register.Data.Schema;
 using Pos.Register.DataPublisher;
 using Pos.Register.DataPublisher.Interfaces.Order;
+using Pos.Register.Hosting;
 using Pos.Register.InStoreApi;
 using Pos.Register.InStoreApi.Services;
 using Pos.Register.Service;
 using Pos.Register.Interfaces.DataAccess;
 using Pos.Register.StateSynchronization;
 using Pos.Register.ViewModels;
+using Pos.InStoreClientService.Hosting;
+using Pos.State;
 using Pos.State.Processing;
 using Pos.State.Validation.Operations;
 using Pos.Windows;
@@ -41,6 +44,7 @@ using Pos.Windows.Ordering.Printing;
 using Pos.Windows.Service;
 using Pos.Windows.Utilities;
 using Syrator.Extensions.DependencyInjection;
+using Syrator.Foundation.Hosting;
 using Syrator.Extensions.Logging.Legacy;
 using Syrator.Hardware;
 using Syrator.Integration.Queue;
@@ -103,8 +107,7 @@ namespace Pos.Register
         /// <summary>
         /// The register's client (Register.cfg) over a new client interface, which holds the
         /// terminal's state, with the state processor that runs that state (its chits printed by
-        /// the client's PrintController), registered where the event processor resolves it; the
-        /// terminal's cash drawers are set up when the client's first session begins.
+        /// the client's PrintController), registered where the event processor resolves it.
         /// </summary>
         internal static RegisterClient CreateClient(IApplicationUtility applicationUtility, ILoggerFactory loggerFactory)
         {
@@ -112,14 +115,6 @@ namespace Pos.Register
             var client = new RegisterClient(ClientId.Register, "Register", applicationUtility, new ConnectivityViewModel(), loggerFactory, state);
             var stateProcessor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => loggerFactory);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(stateProcessor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
-            // The terminal's cash drawers are known once its first session has begun.
-            EventHandler<SessionBegunEventArgs> sessionBegun = null;
-            sessionBegun = (sender, e) =>
-            {
-                state.SessionBegun -= sessionBegun;
-                InitializeCashDrawers(loggerFactory);
-            };
-            state.SessionBegun += sessionBegun;
             return client;
         }
 
@@ -212,6 +207,50 @@ namespace Pos.Register
                 client, UpgradeService.Instance, loggerFactory.CreateLogger<RegisterConnectionsInitializationManager>());
             connections.Connect();
             return connections;
+        }
+
+        /// <summary>
+        /// A register whose Register.cfg has a Hosting section hosts the in-store POS service that
+        /// the terminals, itself included, connect to: the location's settings (those kept in
+        /// PosRegister.db, or the in-store frontend service's when newer), the store's state for
+        /// them, whose host applies the events the requests report (numbered as this register's
+        /// terminal's), and its PosServiceSurrogate, handed to 019's host as that section's
+        /// surrogate; the host allows connections and the register is the master, whose own state
+        /// reports its events to the store's (DataSetHost). With no settings (none kept and the
+        /// frontend service unreachable) it logs why and hosts nothing: the register goes on as a
+        /// terminal whose host is down. Null when it hosts nothing.
+        /// </summary>
+        internal static PosServiceSurrogate StartHosting(ILocationSettingsService locationSettingsService, RegisterClient client, ILoggerFactory loggerFactory)
+        {
+            var hosting = client.Settings.Hosting;
+            if (hosting == null)
+            {
+                return null;
+            }
+
+            var settings = locationSettingsService.LoadWithChanges();
+            if (settings == null)
+            {
+                loggerFactory.CreateLogger(typeof(RegisterStart)).LogError("The register does not host the POS service: it keeps no location settings and the in-store frontend service gave none.");
+                return null;
+            }
+
+            locationSettingsService.SaveSettingsWithChanges();
+            var store = new DataSet();
+            store.Assign(settings);
+            store.LocationId = settings.LocationId;
+            store.BusinessDate = DateTime.Today;
+            var terminal = settings.Terminals.Values.FirstOrDefault(t => !t.IsDeleted && t.TerminalType == client.TerminalType && t.Number == client.TerminalNumber);
+            store.Host = new PosHostDataSet(terminal?.Id ?? 0, new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => loggerFactory));
+            var surrogate = new PosServiceSurrogate(store, settings, loggerFactory);
+            hosting.Surrogates = new List<Syrator.Foundation.Services.Surrogate> { surrogate };
+            Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));
+            Host.AllowConnections(true);
+            client.IsMaster = true;
+            DataSetHost.Instance.HostedState = store;
+            PosWindowsClient.ClientInterface.Host = DataSetHost.Instance;
+            PosWindowsClient.ClientInterface.Context = surrogate;
+            return surrogate;
         }
 
         /// <summary>

@@ -1,6 +1,10 @@
+using System;
 using System.Diagnostics;
 using Syrator.Foundation;
+using Syrator.Foundation.HostService;
 using Microsoft.Extensions.Logging;
+using Pos.Exceptions;
+using Pos.Global.Settings;
 using Pos.InStoreClientService.Hosting;
 using Pos.Settings;
 using Pos.State;
@@ -26,5 +30,64 @@ namespace Pos.Register.Hosting
         readonly Stopwatch _initStopwatch;
         readonly ILogger<PosServiceSurrogate> _logger;
         ILocationSettings _settingsWithChanges;
+
+        /// <summary>
+        /// The POS service the hosting register hosts over the store's state (whose host applies the
+        /// events the requests report) for the location's settings; the state's context is the
+        /// request being processed.
+        /// </summary>
+        public PosServiceSurrogate(DataSet store, ILocationSettings settingsWithChanges, ILoggerFactory loggerFactory)
+            : base(new RequestProcessor(store, settingsWithChanges, loggerFactory), loggerFactory)
+        {
+            _initStopwatch = Stopwatch.StartNew();
+            _logger = loggerFactory.CreateLogger<PosServiceSurrogate>();
+            _settingsWithChanges = settingsWithChanges;
+            store.Context = this;
+            _instance = this;
+            _logger.LogInformation($"POS service of location {settingsWithChanges.LocationId} (settings version {settingsWithChanges.Version}) ready in {_initStopwatch.ElapsedMilliseconds} ms");
+        }
+
+        /// <summary>
+        /// Ends a terminal's connection through the host.
+        /// </summary>
+        public void DisconnectClient(Guid clientId, ClientDisconnectReason reason)
+        {
+            HostService.DisconnectClient(clientId, reason);
+        }
+
+        /// <summary>
+        /// The store's state, which this register holds for its one location.
+        /// </summary>
+        public DataSet GetCurrentState(Guid locationId, bool loadStateIfNotInCache = true)
+        {
+            GetSettings(locationId);
+            return (DataSet)RequestProcessor.State;
+        }
+
+        /// <summary>
+        /// The hosting register keeps no global settings of its own: empty ones (version 0).
+        /// </summary>
+        public GlobalSettings GetGlobalSettings(int version)
+        {
+            return new GlobalSettings();
+        }
+
+        /// <summary>
+        /// The hosting register keeps no link to the data center.
+        /// </summary>
+        public bool IsConnectedToDataCenter()
+        {
+            return false;
+        }
+
+        public ILocationSettings GetSettings(Guid locationId)
+        {
+            if (locationId != _settingsWithChanges.LocationId)
+            {
+                throw new LocationNotFoundException();
+            }
+
+            return _settingsWithChanges;
+        }
     }
 }

@@ -49,29 +49,16 @@ namespace Pos.Register.Service
         }
 
         /// <summary>
-        /// Applies the end-of-day completed event; a failed one (succeeded false) clears an end of
-        /// day left running without starting a new business date.
+        /// Reports the end-of-day completed event from the master's state to the store's
+        /// (DataSetHost), which applies it and raises it to every terminal; a failed one
+        /// (succeeded false) clears an end of day left running without starting a new business date.
         /// </summary>
         public void GenerateEODCompleteEvent(bool succeeded, MerchantAccountTransactionNumbers merchantAccountTransactionNumbers,
             List<BatchCloseCapture> batchCloseCaptures, NewBusinessDateDetails newBusinessDateDetails)
         {
             var client = PosWindowsClient.ClientInterface;
             var newBusinessDate = succeeded ? client.BusinessDate.AddDays(1) : client.BusinessDate;
-            var endOfDayEvent = new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails)
-            {
-                LocationId = client.LocationId,
-                BusinessDate = client.BusinessDate,
-                TerminalId = client.CurrentTerminalId,
-                EmployeeId = client.CurrentEmployeeId,
-                Version = EventBase.CurrentFormatVersion
-            };
-
-            var result = Syrator.Services.ServiceProvider.Instance.ResolveInstance<StateProcessor>()
-                .ProcessEvent(endOfDayEvent, EventProcessOptions.None, JournalEntryStatus.UnProcessed);
-            if (result.Status != ProcessEventStatus.Success)
-            {
-                Logger?.LogWarning($"The end-of-day completed event was not processed: {result.Status}.");
-            }
+            client.ReportEvent(new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails));
 
             Status = EndOfDayStatus.Idle;
         }

@@ -16,22 +16,24 @@ namespace Pos.InStoreClientService.Hosting
 
     /// <summary>
     /// The in-store POS service the terminals' PosServiceProxy talks to (Define.ServiceId), hosted as
-    /// a surrogate in the host the terminals connect to (as the register hosts its POS service): reads
-    /// each request the request processor has a method for and hands it on, answering with its
-    /// reply; a report's data comes from the register's generator of its type (ReportingService);
-    /// any other request, or a report with no generator, is unrecognized. A failure the processor
-    /// reports (a business rule's exception) travels back to the terminal as thrown. While a
-    /// request is processed, its terminal and employee are the state's context (DataSet.Context).
-    /// Each event the host's state applies (PosHostDataSet) is raised to the location's terminals subscribed to it.
-    /// A terminal's connection begins its session here and its synchronization reads the state,
-    /// the server status and the global and group settings.
+    /// a surrogate in the host the terminals connect to (the register that hosts its POS service,
+    /// PosServiceSurrogate): reads each request the request processor has a method for and hands it
+    /// on, answering with its reply; a report's data comes from the register's generator of its type
+    /// (ReportingService); any other request, or a report with no generator, is unrecognized. A
+    /// failure the processor reports (a business rule's exception) travels back to the terminal as
+    /// thrown. While a request is processed, its terminal and employee are the state's context
+    /// (DataSet.Context). Each event the host's state applies (PosHostDataSet) is raised to the
+    /// location's terminals subscribed to it. A terminal's connection begins its session here and its
+    /// synchronization reads the state, the server status and the global and group settings; the
+    /// state, the location's settings, the global settings and the data-center status are the POS
+    /// host's (IPosHostCallback), which the derived surrogate is.
     /// </summary>
-    public class PosHostService : Surrogate, IDataSetContext
+    public abstract class PosServiceSurrogateBase : Surrogate, IDataSetContext
     {
         private readonly RequestProcessor _requestProcessor;
         private readonly ILoggerFactory _loggerFactory;
 
-        public PosHostService(RequestProcessor requestProcessor, ILoggerFactory loggerFactory)
+        protected PosServiceSurrogateBase(RequestProcessor requestProcessor, ILoggerFactory loggerFactory)
             : base(Define.ServiceId, Define.ServiceName)
         {
             _requestProcessor = requestProcessor ?? throw new ArgumentNullException(nameof(requestProcessor));
@@ -49,12 +51,20 @@ namespace Pos.InStoreClientService.Hosting
         public EnvironmentInfo EnvironmentInfo { get; set; }
 
         /// <summary>
-        /// The store's global and group settings the terminals synchronize (each takes them when
-        /// their Version differs from the one it holds); empty ones until the host is given them.
+        /// The store's group settings the terminals synchronize (each takes them when their Version
+        /// differs from the one it holds); empty ones until the host is given them.
         /// </summary>
-        public GlobalSettings GlobalSettings { get; set; } = new GlobalSettings();
-
         public GroupSettings GroupSettings { get; set; } = new GroupSettings();
+
+        /// <summary>
+        /// The POS host this service asks for the store's state and settings: the surrogate derived from it.
+        /// </summary>
+        private IPosHostCallback HostCallback => (IPosHostCallback)this;
+
+        /// <summary>
+        /// The request processor the requests are handed to, over the store's state.
+        /// </summary>
+        protected RequestProcessor RequestProcessor => _requestProcessor;
 
         protected override ILoggerFactory GetLoggerFactory() => _loggerFactory;
 
@@ -81,7 +91,7 @@ namespace Pos.InStoreClientService.Hosting
         /// </summary>
         private BeginSessionResult BeginSession(BeginSessionRequest request)
         {
-            var terminal = _requestProcessor.Settings.Terminals.Values.FirstOrDefault(t =>
+            var terminal = HostCallback.GetSettings(request.LocationId).Terminals.Values.FirstOrDefault(t =>
                 !t.IsDeleted && t.TerminalType == request.TerminalType && t.Number == request.TerminalNumber) ?? throw new InvalidTerminalException();
             if (!terminal.Active)
             {
@@ -101,17 +111,16 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.BeginSession:
                         return new ReplyData(BeginSession(Read<BeginSessionRequest>(requestData)));
                     case Request.GetServerStatus:
-                        // Offline: the host keeps no link to the data center.
-                        return new ReplyData(new Pos.Connectivity.ServerStatus());
+                        return new ReplyData(new Pos.Connectivity.ServerStatus { Online = HostCallback.IsConnectedToDataCenter() });
                     case Request.GetGlobalSettings:
-                        return new ReplyData(new GetGlobalSettingsReply(GlobalSettings));
+                        return new ReplyData(new GetGlobalSettingsReply(HostCallback.GetGlobalSettings(Read<GetGlobalSettingsRequest>(requestData).Version)));
                     case Request.GetGroupSettings:
                         return new ReplyData(GroupSettings);
                     case Request.GetCurrentState:
-                        Read<CurrentStateRequest>(requestData);
-                        lock (_requestProcessor.State.LockObject)
+                        var state = HostCallback.GetCurrentState(Read<CurrentStateRequest>(requestData).LocationId);
+                        lock (state.LockObject)
                         {
-                            return new ReplyData((DataSet)_requestProcessor.State);
+                            return new ReplyData(state);
                         }
                     case Request.NewOrder:
                         return new ReplyData(_requestProcessor.NewOrder(Read<NewOrderRequest>(requestData)));
