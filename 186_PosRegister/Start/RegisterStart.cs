@@ -228,10 +228,15 @@ namespace Pos.Register
                 return null;
             }
 
+            // The upgrade address each session's reply carries: this register's frontend service (it
+            // offers its terminals no upgrade of its own).
+            var frontendService = client.Settings.InStoreFrontendServiceSettings?.Url;
             var settings = locationSettingsService.LoadWithChanges();
-            if (settings == null)
+            if (settings == null || string.IsNullOrEmpty(frontendService))
             {
-                loggerFactory.CreateLogger(typeof(RegisterStart)).LogError("The register does not host the POS service: it keeps no location settings and the in-store frontend service gave none.");
+                loggerFactory.CreateLogger(typeof(RegisterStart)).LogError(settings == null
+                    ? "The register does not host the POS service: it keeps no location settings and the in-store frontend service gave none."
+                    : "The register does not host the POS service: Register.cfg gives no in-store frontend service address for its terminals' sessions.");
                 return null;
             }
 
@@ -242,7 +247,10 @@ namespace Pos.Register
             store.BusinessDate = DateTime.Today;
             var terminal = settings.Terminals.Values.FirstOrDefault(t => !t.IsDeleted && t.TerminalType == client.TerminalType && t.Number == client.TerminalNumber);
             store.Host = new PosHostDataSet(terminal?.Id ?? 0, new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => loggerFactory));
-            var surrogate = new PosServiceSurrogate(store, settings, loggerFactory);
+            var surrogate = new PosServiceSurrogate(store, settings, loggerFactory)
+            {
+                EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) }
+            };
             hosting.Surrogates = new List<Syrator.Foundation.Services.Surrogate> { surrogate };
             Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));
             Host.AllowConnections(true);
