@@ -16,6 +16,7 @@ using Pos.Register.Alerting.Interfaces;
 using Pos.Register.DalneTo;
 using Pos.Common.Data.DataAccess;
 using Pos.Register.Data.DataAccess;
+using Pos.Register.Data.DataAccess.Repositories;
 using Pos.Register.Data.Models;
 using Pos.Common.Data.Models;
 using Pos.Register.Data.Schema;
@@ -256,6 +257,24 @@ namespace Pos.Register
             }
 
             DrawerManager.Initialize(printers);
+        }
+
+        /// <summary>
+        /// The hosting register's location settings (186's LocationSettingsService): those kept in
+        /// PosRegister.db, replaced by the in-store frontend service's (from the factory the start
+        /// registers) when it has newer ones; registered where 186's message handlers resolve them.
+        /// </summary>
+        internal static ILocationSettingsService CreateLocationSettingsService(IServiceProvider services)
+        {
+            var loggerFactory = services.GetRequiredService<ILoggerFactory>();
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var service = new LocationSettingsService(
+                new LocationSettingsRepository(new KeyValueRepository<string, LocationSettingsModel, IRegisterKeyValueSchemaManager>(
+                    services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<string, LocationSettingsModel>>())),
+                new LocationSettingsRemoteRepository(() => locator.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(), loggerFactory.CreateLogger<LocationSettingsRemoteRepository>()),
+                loggerFactory.CreateLogger<LocationSettingsService>());
+            locator.RegisterInstance<ILocationSettingsService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return service;
         }
 
         /// <summary>
