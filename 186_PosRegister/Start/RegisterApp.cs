@@ -71,7 +71,7 @@ namespace Pos.Register
             Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Service.IServiceManager>(true).Initialize();
             Syrator.Services.ServiceProvider.Instance.ResolveInstance<IWindowSubscriptionManager>(true).Subscribe();
             // A register with a Hosting section hosts the POS service, then connects to it as every terminal does.
-            RegisterStart.StartHosting(RegisterStart.CreateLocationSettingsService(ServiceProvider), client, LoggerFactory);
+            RegisterStart.StartHosting(ServiceProvider, client);
             RegisterStart.Connect(client, LoggerFactory);
         }
 

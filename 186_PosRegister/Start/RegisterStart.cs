@@ -221,13 +221,18 @@ namespace Pos.Register
         /// frontend service unreachable) it logs why and hosts nothing: the register goes on as a
         /// terminal whose host is down. Null when it hosts nothing.
         /// </summary>
-        internal static PosServiceSurrogate StartHosting(ILocationSettingsService locationSettingsService, RegisterClient client, ILoggerFactory loggerFactory)
+        internal static PosServiceSurrogate StartHosting(IServiceProvider services, RegisterClient client)
         {
             var hosting = client.Settings.Hosting;
             if (hosting == null)
             {
                 return null;
             }
+
+            var loggerFactory = services.GetRequiredService<ILoggerFactory>();
+            var frontendServiceSettings = new LocationSettingsRemoteRepository(
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(), loggerFactory.CreateLogger<LocationSettingsRemoteRepository>());
+            var locationSettingsService = CreateLocationSettingsService(services, frontendServiceSettings);
 
             // The upgrade address each session's reply carries: this register's frontend service (it
             // offers its terminals no upgrade of its own).
@@ -248,7 +253,7 @@ namespace Pos.Register
             store.BusinessDate = DateTime.Today;
             var terminal = settings.Terminals.Values.FirstOrDefault(t => !t.IsDeleted && t.TerminalType == client.TerminalType && t.Number == client.TerminalNumber);
             store.Host = new PosHostDataSet(terminal?.Id ?? 0, new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => loggerFactory));
-            var surrogate = new PosServiceSurrogate(store, settings, loggerFactory)
+            var surrogate = new PosServiceSurrogate(store, settings, frontendServiceSettings, loggerFactory)
             {
                 EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) }
             };
@@ -311,16 +316,14 @@ namespace Pos.Register
         /// PosRegister.db, replaced by the in-store frontend service's (from the factory the start
         /// registers) when it has newer ones; registered where 186's message handlers resolve them.
         /// </summary>
-        internal static ILocationSettingsService CreateLocationSettingsService(IServiceProvider services)
+        internal static ILocationSettingsService CreateLocationSettingsService(IServiceProvider services, ILocationSettingsRemoteRepository remoteRepository)
         {
             var loggerFactory = services.GetRequiredService<ILoggerFactory>();
-            var locator = Syrator.Services.ServiceProvider.Instance;
             var service = new LocationSettingsService(
                 new LocationSettingsRepository(new KeyValueRepository<string, LocationSettingsModel, IRegisterKeyValueSchemaManager>(
                     services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<string, LocationSettingsModel>>())),
-                new LocationSettingsRemoteRepository(() => locator.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(), loggerFactory.CreateLogger<LocationSettingsRemoteRepository>()),
-                loggerFactory.CreateLogger<LocationSettingsService>());
-            locator.RegisterInstance<ILocationSettingsService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+                remoteRepository, loggerFactory.CreateLogger<LocationSettingsService>());
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILocationSettingsService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return service;
         }
 

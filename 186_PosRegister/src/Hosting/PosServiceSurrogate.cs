@@ -30,15 +30,18 @@ namespace Pos.Register.Hosting
         readonly Stopwatch _initStopwatch;
         readonly ILogger<PosServiceSurrogate> _logger;
         ILocationSettings _settingsWithChanges;
+        readonly ILocationSettingsRemoteRepository _frontendServiceSettings;
 
         /// <summary>
         /// The POS service the hosting register hosts over the store's state (whose host applies the
         /// events the requests report) for the location's settings; the state's context is the
-        /// request being processed.
+        /// request being processed. The in-store frontend service, which serves the location's
+        /// settings, is this register's link to the data center.
         /// </summary>
-        public PosServiceSurrogate(DataSet store, ILocationSettings settingsWithChanges, ILoggerFactory loggerFactory)
+        public PosServiceSurrogate(DataSet store, ILocationSettings settingsWithChanges, ILocationSettingsRemoteRepository frontendServiceSettings, ILoggerFactory loggerFactory)
             : base(new RequestProcessor(store, settingsWithChanges, loggerFactory), loggerFactory)
         {
+            _frontendServiceSettings = frontendServiceSettings;
             _initStopwatch = Stopwatch.StartNew();
             _logger = loggerFactory.CreateLogger<PosServiceSurrogate>();
             _settingsWithChanges = settingsWithChanges;
@@ -73,11 +76,11 @@ namespace Pos.Register.Hosting
         }
 
         /// <summary>
-        /// The hosting register keeps no link to the data center.
+        /// Whether the in-store frontend service answers for the location's settings.
         /// </summary>
         public bool IsConnectedToDataCenter()
         {
-            return false;
+            return !_frontendServiceSettings.GetNewerVersionIfExists(_settingsWithChanges.Version, null).LocationSettingsResult.ConnectionFailed;
         }
 
         public ILocationSettings GetSettings(Guid locationId)
