@@ -2116,9 +2116,8 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					}
 					else if (_paymentDevice?.FlowType == PaymentDeviceFlowType.New)
 					{
-						// MxMerchant sales go through the unified sale call. If its client does
-						// not implement that interface, saleResult stays null.
-						if (GetCurrentPaymentDeviceSettings()?.Model == PaymentDeviceModel.MxMerchant.ToString())
+						// FreedomPay sales go through the unified sale call, which its client implements.
+						if (GetCurrentPaymentDeviceSettings()?.Model == PaymentDeviceModel.FreedomPay.ToString())
 						{
 							if (_paymentDeviceHelperWrapper.CurrentPaymentDeviceClient is IUnifiedSalePaymentDeviceClient unifiedSalePaymentDeviceClient)
 							{

@@ -671,8 +671,7 @@ namespace Pos {
 		EMV = 30,
 		ML30 = 31,
 		TourMate,
-		DatacapDesktop,
-		MxMerchant
+		DatacapDesktop
 	}
 
 	#endregion

@@ -30,14 +30,21 @@ namespace Enterprise.Tests.PaymentDevices
             public void Intercept(IInvocation invocation) => invocation.ReturnValue = _answer(invocation);
         }
 
-        /// <summary>A sale and its void as 033's PaymentDeviceService makes them: the unified sale of the
-        /// helper wrapper's current client, then the void through the wrapper with the payment's data.</summary>
+        /// <summary>A sale and its void as 033's PaymentDeviceService.Sale and Void make them on the new flow: the configured
+        /// model, which the service reads from the helper wrapper, names PaymentDeviceModel.FreedomPay, so the sale is the unified
+        /// sale of the wrapper's current client (its plain Sale answers null); the void goes to that client with the payment's data.
+        /// The service itself cannot be loaded under Mono (its Initialize takes a PosBaseWindow, a WPF Window, and Mono has no
+        /// PresentationFramework; its device jobs also wait in a WPF ProgressBarWindow), so the test makes the calls it makes.</summary>
         [Fact]
         public void WrapperLoadsFreedomPayByModelAndItsVoidGivesBackTheSaleItNames()
         {
             WithRegister((terminal, wrapper, device) =>
             {
+                Assert.Equal(PaymentDeviceFlowType.New, device.FlowType);
+                Assert.Equal(Pos.PaymentDeviceModel.FreedomPay.ToString(), wrapper.PaymentDeviceSettings.Model);
                 var additionalData = new NameValuePairs();
+                PaymentDevicePacker.SetOrderId(additionalData, "42");
+                PaymentDevicePacker.SetUseManualEntry(additionalData, false);
                 PaymentDevicePacker.SetPaymentType(additionalData, PaymentType.CreditCard);
                 var sale = (PaymentDeviceSaleResult)((IUnifiedSalePaymentDeviceClient)wrapper.CurrentPaymentDeviceClient)
                     .Sale_Unified(new PaymentDeviceSaleRequest(device, 12.5m, additionalData));
@@ -51,7 +58,7 @@ namespace Enterprise.Tests.PaymentDevices
 
                 PaymentDevicePacker.SetPaymentType(sale.AdditionalData, PaymentType.CreditCard);
                 PaymentDevicePacker.SetOrderId(sale.AdditionalData, "42");
-                var voided = wrapper.Void(new PaymentDeviceVoidRequest(device, false, sale.Amount, sale.TipAmount, sale.AdditionalData));
+                var voided = wrapper.CurrentPaymentDeviceClient.Void(new PaymentDeviceVoidRequest(device, false, sale.Amount, sale.TipAmount, sale.AdditionalData));
 
                 Assert.Equal(PaymentDeviceResultCode.Success, voided.ResultCode);
                 Assert.Equal(100m, terminal.Ledger.GetAvailable(Card));
@@ -61,7 +68,7 @@ namespace Enterprise.Tests.PaymentDevices
                 // A void naming a sale the terminal never made is refused there.
                 var unknown = new NameValuePairs { { "RequestId", "999" } };
                 PaymentDevicePacker.SetPaymentType(unknown, PaymentType.CreditCard);
-                Assert.Equal(PaymentDeviceResultCode.Error, wrapper.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 0m, unknown)).ResultCode);
+                Assert.Equal(PaymentDeviceResultCode.Error, wrapper.CurrentPaymentDeviceClient.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 0m, unknown)).ResultCode);
                 Assert.Equal("999", XElement.Parse(terminal.Requests.Last()).Element("RequestId")?.Value);
                 Assert.Equal(100m, terminal.Ledger.GetAvailable(Card));
             });
