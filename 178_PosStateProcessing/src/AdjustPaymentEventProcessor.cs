@@ -287,7 +287,7 @@ namespace Pos.State.Processing
             // Runs after any identifier is generated, so a generated identifier is checked too.
             if (this._payment.Details.Any(i => i.Id == this._paymentDetailId))
             {
-                throw new StateValidationException(StateValidationErrorCode.DuplicatePaymentDetailId);
+                throw new StateValidationException(StateValidationErrorCode.DuplicateId);
             }
         }
 

@@ -304,7 +304,7 @@ namespace Pos.State.Processing
 
             if (_order.GetPaymentById(_id) != null)
             {
-                throw new StateValidationException(StateValidationErrorCode.PaymentAlreadyApplied);
+                throw new StateValidationException(StateValidationErrorCode.DuplicateId);
             }
 
             _tender = _settings.Tenders.GetById(_tenderId);
@@ -352,7 +352,7 @@ namespace Pos.State.Processing
             {
                 if (hashAdditionalInfo.AccountId == 0)
                 {
-                    throw new StateValidationException(StateValidationErrorCode.HouseAccountInvalidAccountId);
+                    throw new StateValidationException(StateValidationErrorCode.HouseAccountNotFound);
                 }
             }
         }

@@ -46,7 +46,7 @@ namespace Pos.State.Processing
 
                 if (orderPaymentDetail == null)
                 {
-                    throw new StateValidationException(StateValidationErrorCode.TipPayoutOrderPaymentNotFound);
+                    throw new StateValidationException(StateValidationErrorCode.PaymentDetailNotFound);
                 }
 
                 return orderPaymentDetail;
@@ -137,7 +137,7 @@ namespace Pos.State.Processing
                 // rejected so the tip is not paid out twice.
                 if (orderPaymentDetail.TipPaidOutTillNumber != null)
                 {
-                    throw new StateValidationException(StateValidationErrorCode.DetailedTipAlreadyPaidOut);
+                    throw new StateValidationException(StateValidationErrorCode.TipAlreadyPaidOut);
                 }
             }
         }

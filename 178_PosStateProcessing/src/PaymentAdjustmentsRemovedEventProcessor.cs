@@ -156,7 +156,7 @@ namespace Pos.State.Processing
             // Rejecting it keeps it from being applied twice.
             if (_payment.Details.Any(i => i.Id == _newPaymentDetailId))
             {
-                throw new StateValidationException(StateValidationErrorCode.DuplicateProcessingEvent);
+                throw new StateValidationException(StateValidationErrorCode.DuplicateId);
             }
         }
     }

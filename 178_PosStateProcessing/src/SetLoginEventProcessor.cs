@@ -71,7 +71,7 @@ namespace Pos.State.Processing
             // salt is rejected.
             if (_state.CurrentStateVersion > 20.0m && _type == LoginType.Pin && CollectionHelper.IsNullOrEmpty(_salt))
             {
-                throw new Validation.StateValidationException(Validation.StateValidationErrorCode.EmptyParameter);
+                throw new Validation.StateValidationException(Validation.StateValidationErrorCode.SaltMissing);
             }
         }
     }

@@ -611,7 +611,7 @@ namespace Pos.State.Processing
             // untouched.
             if (_modifierSubstitutionSubstitutionValidator.ValidateModifierSubstitution(CurrentStateVersion, this.Settings, clonedOrder).IsValid == false)
             {
-                throw new StateValidationException(StateValidationErrorCode.ModifierSubstitutionEntryMissing);
+                throw new StateValidationException(StateValidationErrorCode.InvalidModifierSubstitution);
             }
 
             this.AddFutureOrderToState(clonedOrder);

@@ -369,7 +369,7 @@ namespace Pos.State.Processing
             // with the item changed, so the caller has to roll back or discard the state.
             if (!_modifierSubstitutionSubstitutionValidator.ValidateModifierSubstitution(CurrentStateVersion, Settings, clonedModifiers).IsValid)
             {
-                throw new StateValidationException(StateValidationErrorCode.ModifiersAlreadyInPriceSubstitution);
+                throw new StateValidationException(StateValidationErrorCode.InvalidModifierSubstitution);
             }
 
             // The item and all nested modifiers are flattened, so deferred modifiers can attach at
@@ -487,7 +487,7 @@ namespace Pos.State.Processing
 
             if (!_modifierSubstitutionSubstitutionValidator.ValidateModifierSubstitution(CurrentStateVersion, Settings, clonedModifiers).IsValid)
             {
-                throw new StateValidationException(StateValidationErrorCode.ModifiersAlreadyInPriceSubstitution);
+                throw new StateValidationException(StateValidationErrorCode.InvalidModifierSubstitution);
             }
 
             List<OrderItemBase> orderItems = new List<OrderItemBase> { orderItem };

@@ -447,7 +447,7 @@ namespace Pos.State.Processing
 
 			if (!validationResult.IsValid)
 			{
-				throw new StateValidationException(StateValidationErrorCode.ProductSubstitutionDuplicate);
+				throw new StateValidationException(StateValidationErrorCode.InvalidModifierSubstitution);
 			}
 			
 			foreach (var orderItem in orderItems)

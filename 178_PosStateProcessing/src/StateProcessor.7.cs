@@ -100,7 +100,7 @@ namespace Pos.State.Processing
                     var substitutionValidationResult = _modifierSubstitutionSubstitutionValidator.ValidateModifierSubstitution(CurrentStateVersion, Settings, theItem, mod);
                     if (!substitutionValidationResult.IsValid)
                     {
-                        throw new StateValidationException(StateValidationErrorCode.ForbiddenModifierSubstitution);
+                        throw new StateValidationException(StateValidationErrorCode.InvalidModifierSubstitution);
                     }
                 }
 
@@ -553,7 +553,7 @@ namespace Pos.State.Processing
                
                 if (!_modifierSubstitutionSubstitutionValidator.ValidateModifierSubstitution(CurrentStateVersion, Settings, item.Modifiers).IsValid)
                 {
-                    throw new StateValidationException(StateValidationErrorCode.ForbiddenModifierSubstitution);
+                    throw new StateValidationException(StateValidationErrorCode.InvalidModifierSubstitution);
                 }
 
             }

@@ -197,7 +197,7 @@ namespace Pos.State.Processing
                 {
                     if (TillHelper.IsSelfBankingTillCheckedOut(State, order.TillNumber))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.SelfBankingTillCheckedOut);
+                        throw new StateValidationException(StateValidationErrorCode.TillNotUsableAfterCheckout);
                     }
                 }
                 else

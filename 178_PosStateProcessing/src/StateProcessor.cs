@@ -485,7 +485,7 @@ namespace Pos.State.Processing
 				// throws a validation error; changes handled earlier in the list stay applied.
 				if (!(order.Entries.GetById(change.OrderItemId, stateVersion) is OrderItem orderItem))
 				{
-					throw new StateValidationException(StateValidationErrorCode.InvalidOrderItemId);
+					throw new StateValidationException(StateValidationErrorCode.OrderItemNotFound);
 				}
 
 				// A null AdditionalData clears the item's data; anything else replaces it with a

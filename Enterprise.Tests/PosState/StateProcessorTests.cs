@@ -98,6 +98,7 @@ namespace Enterprise.Tests.PosState
         public void RefusedEventsReportTheirMessages()
         {
             var settings = Settings();
+            settings.Options.Accounting.DrawerCheckout.AllowOpenOrders = false;
             var processor = (StateProcessor)new StateProcessorFactory(NullLoggerFactory.Instance).CreateFromSettings(settings);
             var life = OrderLife(settings, DateTime.Today);
             foreach (var evt in life)
@@ -108,6 +109,31 @@ namespace Enterprise.Tests.PosState
             var refused = Assert.Throws<StateProcessingException>(() => processor.ProcessEvent(payment, EventProcessOptions.None, JournalEntryStatus.Processed));
             var code = Assert.IsType<Pos.State.Validation.StateValidationException>(refused.InnerException).ErrorCode;
             Assert.Equal("The order is closed.", Pos.State.Validation.StateValidationUserMessage.Get(code));
+
+            // A second order, part paid on till 1: closing it with a balance due, then checking out
+            // its till while it is open, each shown as the register shows it.
+            var open = new List<EventBase>
+            {
+                new NewOrderEvent(Guid.NewGuid(), 901L, 3, Guid.Empty, 0),
+                new OrderItemEvent(new OrderItem { Id = 1, OrderId = 901L, ItemId = 1, Quantity = 1, Price = 4.50m }),
+                new SendOrderEvent(901L, 13, 0, false, false),
+                new ApplyPaymentEvent(901L, 1, 1, 1, 2m, 0m, null, PaymentSource.Default),
+                new CloseOrderEvent(901L, 13, 0m, 0, null, null, false, 1, false),
+                new CheckoutEvent(9, 1, 0m, 0m, 0, false, Pos.CheckoutType.Employee, false, null),
+            };
+            var shown = new List<string>();
+            foreach (var evt in open)
+            {
+                evt.LocationId = settings.LocationId;
+                evt.BusinessDate = DateTime.Today;
+                evt.EmployeeId = 9;
+                evt.TerminalId = 4;
+                evt.Version = EventBase.CurrentFormatVersion;
+                try { processor.ProcessEvent(evt, EventProcessOptions.None, JournalEntryStatus.Processed); }
+                catch (StateProcessingException e) when (e.InnerException is Pos.State.Validation.StateValidationException v)
+                { shown.Add(Pos.State.Validation.StateValidationUserMessage.Get(v.ErrorCode)); }
+            }
+            Assert.Equal(new[] { "The order has a balance due.", "Cannot check out with open orders on the till." }, shown);
 
             // An event of another location is refused before the lock, with its own text.
             payment.LocationId = Guid.NewGuid();

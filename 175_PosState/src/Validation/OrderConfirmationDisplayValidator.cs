@@ -35,7 +35,7 @@ namespace Pos.State.Validation
             // display id invalid.
             if (state.GetOrderConfirmationDisplaySettings() == null)
             {
-                throw new StateValidationException(StateValidationErrorCode.ValidateUpdateOrderConfirmationDisplayNullOrderConfirmationDisplaySettings);
+                throw new StateValidationException(StateValidationErrorCode.OrderConfirmationDisplayLoadError);
             }
 
             var validOrderConfirmationDisplays = state
@@ -74,7 +74,7 @@ namespace Pos.State.Validation
             if (!valid)
             {
                 throw new StateValidationException(
-                    StateValidationErrorCode.ValidateUpdateOrderConfirmationDisplayInvalidOrderConfirmationDisplayId);
+                    StateValidationErrorCode.OrderConfirmationDisplayMismatch);
             }
         }
     }

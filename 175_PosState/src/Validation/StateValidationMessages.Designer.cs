@@ -203,15 +203,45 @@ namespace Pos.State.Validation {
             }
         }
         
+        internal static string InvalidEmployeeTillCombination {
+            get {
+                return ResourceManager.GetString("InvalidEmployeeTillCombination", resourceCulture);
+            }
+        }
+        
+        internal static string InvalidItem {
+            get {
+                return ResourceManager.GetString("InvalidItem", resourceCulture);
+            }
+        }
+        
         internal static string InvalidItemType {
             get {
                 return ResourceManager.GetString("InvalidItemType", resourceCulture);
             }
         }
         
+        internal static string InvalidModifierSubstitution {
+            get {
+                return ResourceManager.GetString("InvalidModifierSubstitution", resourceCulture);
+            }
+        }
+        
+        internal static string InvalidOrderItemForSplit {
+            get {
+                return ResourceManager.GetString("InvalidOrderItemForSplit", resourceCulture);
+            }
+        }
+        
         internal static string InvalidPaymentAdjustment {
             get {
                 return ResourceManager.GetString("InvalidPaymentAdjustment", resourceCulture);
+            }
+        }
+        
+        internal static string InvalidSplitDenominator {
+            get {
+                return ResourceManager.GetString("InvalidSplitDenominator", resourceCulture);
             }
         }
         
@@ -269,9 +299,51 @@ namespace Pos.State.Validation {
             }
         }
         
+        internal static string OrderConfirmationDisplayLoadError {
+            get {
+                return ResourceManager.GetString("OrderConfirmationDisplayLoadError", resourceCulture);
+            }
+        }
+        
+        internal static string OrderConfirmationDisplayMismatch {
+            get {
+                return ResourceManager.GetString("OrderConfirmationDisplayMismatch", resourceCulture);
+            }
+        }
+        
+        internal static string OrderHasDeferredModifiers {
+            get {
+                return ResourceManager.GetString("OrderHasDeferredModifiers", resourceCulture);
+            }
+        }
+        
+        internal static string OrderItemAlreadyPartOfCombo {
+            get {
+                return ResourceManager.GetString("OrderItemAlreadyPartOfCombo", resourceCulture);
+            }
+        }
+        
+        internal static string OrderItemDeleted {
+            get {
+                return ResourceManager.GetString("OrderItemDeleted", resourceCulture);
+            }
+        }
+        
+        internal static string OrderItemIsVoided {
+            get {
+                return ResourceManager.GetString("OrderItemIsVoided", resourceCulture);
+            }
+        }
+        
         internal static string OrderItemNotFound {
             get {
                 return ResourceManager.GetString("OrderItemNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string OrderItemNotSent {
+            get {
+                return ResourceManager.GetString("OrderItemNotSent", resourceCulture);
             }
         }
         
@@ -284,6 +356,12 @@ namespace Pos.State.Validation {
         internal static string OrderNotFound {
             get {
                 return ResourceManager.GetString("OrderNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string OrderNotSent {
+            get {
+                return ResourceManager.GetString("OrderNotSent", resourceCulture);
             }
         }
         
@@ -302,6 +380,12 @@ namespace Pos.State.Validation {
         internal static string PaymentCannotBeAdjusted {
             get {
                 return ResourceManager.GetString("PaymentCannotBeAdjusted", resourceCulture);
+            }
+        }
+        
+        internal static string PaymentDetailIdRequired {
+            get {
+                return ResourceManager.GetString("PaymentDetailIdRequired", resourceCulture);
             }
         }
         
@@ -359,6 +443,18 @@ namespace Pos.State.Validation {
             }
         }
         
+        internal static string SplitOrderItemDenominatorMismatch {
+            get {
+                return ResourceManager.GetString("SplitOrderItemDenominatorMismatch", resourceCulture);
+            }
+        }
+        
+        internal static string SplitOrderItemSplitItemIdMismatch {
+            get {
+                return ResourceManager.GetString("SplitOrderItemSplitItemIdMismatch", resourceCulture);
+            }
+        }
+        
         internal static string TenderNotActive {
             get {
                 return ResourceManager.GetString("TenderNotActive", resourceCulture);
@@ -410,6 +506,12 @@ namespace Pos.State.Validation {
         internal static string TillNotOpen {
             get {
                 return ResourceManager.GetString("TillNotOpen", resourceCulture);
+            }
+        }
+        
+        internal static string TillNotUsableAfterCheckout {
+            get {
+                return ResourceManager.GetString("TillNotUsableAfterCheckout", resourceCulture);
             }
         }
         

@@ -57,7 +57,7 @@ namespace Pos.State.Validation.Operations
 
             if (!PaymentHelper.SupportsAdjustments(orderPayment.Type, tender))
             {
-                throw new StateValidationException(StateValidationErrorCode.PaymentTenderDoesNotSupportAdjustmentsError);
+                throw new StateValidationException(StateValidationErrorCode.PaymentCannotBeAdjusted);
             }
 
             if (_tip != 0)
@@ -77,13 +77,13 @@ namespace Pos.State.Validation.Operations
             if (_state.CurrentStateVersion > 14.0m &&
                 orderPayment.Amount == _amount.GetValueOrDefault() && orderPayment.TipAmount == _tip)
             {
-                throw new StateValidationException(StateValidationErrorCode.PaymentAdjustmentNotRequired);
+                throw new StateValidationException(StateValidationErrorCode.InvalidPaymentAdjustment);
             }
             
             // A payment with no details has nothing to adjust.
             if (orderPayment.Details.Count() == 0)
             {
-                throw new StateValidationException(StateValidationErrorCode.PaymentAdjustmentNotRequired);
+                throw new StateValidationException(StateValidationErrorCode.InvalidPaymentAdjustment);
             }
 
             if (_amount != null)
@@ -141,7 +141,7 @@ namespace Pos.State.Validation.Operations
                 case TenderType.GiftCard:
                     if (!(_additionalInfo is AdjustGiftCardPaymentInfo))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.InvalidPaymentData);
+                        throw new StateValidationException(StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                     }
                     break;
                 default:

@@ -78,7 +78,7 @@ namespace Pos.State.Validation.Operations
             // A training order cannot take a payment that comes from a payment device.
             if (order.Training && _paymentSource == PaymentSource.PaymentDevice)
             {
-                throw new StateValidationException(StateValidationErrorCode.TrainingModeForbiddenOperation);
+                throw new StateValidationException(StateValidationErrorCode.TrainingOrderCannotUsePaymentDevice);
             }
 
 
@@ -116,7 +116,7 @@ namespace Pos.State.Validation.Operations
                         break;
                     default:
                         throw new StateValidationException(
-                            StateValidationErrorCode.NegativePaymentNotAllowedForTenderType);
+                            StateValidationErrorCode.RefundNotSupportedByTenderType);
                 }
             }
 
@@ -173,43 +173,43 @@ namespace Pos.State.Validation.Operations
                 case TenderType.Check:
                     if (!(_additionalInfo is ApplyCheckPaymentInfo))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.InvalidPaymentData);
+                        throw new StateValidationException(StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                     }
                     break;
                 case TenderType.CreditCard:
                     if (!(_additionalInfo is ApplyCreditCardPaymentInfo))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.InvalidPaymentData);
+                        throw new StateValidationException(StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                     }
                     break;
                 case TenderType.Debit:
                     if (!(_additionalInfo is ApplyDebitPaymentInfo))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.InvalidPaymentData);
+                        throw new StateValidationException(StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                     }
                     break;
                 case TenderType.External:
                     if (!(_additionalInfo is ApplyExternalPaymentInfo))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.InvalidPaymentData);
+                        throw new StateValidationException(StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                     }
                     break;
                 case TenderType.GiftCard:
                     if (!(_additionalInfo is ApplyGiftCardPaymentInfo))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.InvalidPaymentData);
+                        throw new StateValidationException(StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                     }
                     break;
                 case TenderType.HouseAccount:
                     if (!(_additionalInfo is ApplyHouseAccountPaymentInfo))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.InvalidPaymentData);
+                        throw new StateValidationException(StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                     }
                     break;
                 case TenderType.Ebt:
                     if (!(_additionalInfo is ApplyEbtPaymentInfo))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.InvalidPaymentData);
+                        throw new StateValidationException(StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                     }
                     break;
                 default:

@@ -40,14 +40,14 @@ namespace Pos.State.Validation.Operations
             // throw rather than return a validation error.
             if (_settings.Items[orderItem.ItemId].ItemType != ItemType.Composite)
             {
-                throw new StateValidationException(StateValidationErrorCode.CannotPerformOperationForNonComboItemType);
+                throw new StateValidationException(StateValidationErrorCode.InvalidItemType);
             }
 
             // Checked after the type check, so an item that is both sent and not a combo reports
             // the combo error.
             if (orderItem.Sent)
             {
-                throw new StateValidationException(StateValidationErrorCode.CannotPerformOperationOnAnAlreadySentOrderItem);
+                throw new StateValidationException(StateValidationErrorCode.OrderItemSent);
             }
         }
     }

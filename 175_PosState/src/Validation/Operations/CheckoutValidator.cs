@@ -165,7 +165,7 @@ namespace Pos.State.Validation.Operations
 					// as till 0.
 					if (_state.TillHasOpenOrder(_tillNumber))
 					{
-						throw new StateValidationException(StateValidationErrorCode.TillCannotCheckOutWithOpenOrders);
+						throw new StateValidationException(StateValidationErrorCode.CannotCheckoutWithOpenTillOrders);
 					}
 				}
 
@@ -175,7 +175,7 @@ namespace Pos.State.Validation.Operations
 				// version 15.0 location-wide open orders also count.
 				if ((_state.Tills.GetOpenTillCount() == 1) && _state.HasOpenOrder(null, openOrderValidationMask))
 				{
-					throw new StateValidationException(StateValidationErrorCode.LastTillCannotCheckOutWithOpenOrders).AddData(nameof(_tillNumber), _tillNumber.ToString());
+					throw new StateValidationException(StateValidationErrorCode.CannotCheckoutWithOpenOrders).AddData(nameof(_tillNumber), _tillNumber.ToString());
 				}
 			}
 
@@ -188,13 +188,13 @@ namespace Pos.State.Validation.Operations
 					// till is not null here because _tillNumber != 0 made GetValidTill run above.
 					if (!till.IsAssignedToCashDrawer || till.OwnerEmployeeId != 0)
 					{
-						throw new StateValidationException(StateValidationErrorCode.TillCheckoutTypeNotValidForAssignedness);
+						throw new StateValidationException(StateValidationErrorCode.WrongCheckoutType);
 					}
 				}
 				//a public till cannot be checked out with checkout type honor checkout authorization
 				else if (_checkoutType == CheckoutType.Employee && till.IsPublic)
 				{
-					throw new StateValidationException(StateValidationErrorCode.TillCheckoutTypeNotValidForAssignedness);
+					throw new StateValidationException(StateValidationErrorCode.WrongCheckoutType);
 				}
 			}
 

@@ -64,7 +64,7 @@ namespace Pos.State.Validation.Operations
             // from the current one.
             if (employeeJob.CanLogIntoMultipleRegistersAtTheSameTime && _loggedInTerminalIds.Any(i => i != _currentTerminalId))
             {
-                throw new StateValidationException(StateValidationErrorCode.EmployeeCannotClockOutOnMultipleRegisters);
+                throw new StateValidationException(StateValidationErrorCode.EmployeeStillLoggedIn);
             }
         }
     }

@@ -74,14 +74,14 @@ namespace Pos.State.Validation.Operations
 
 			if (!_modifierSubstitutionValidationResult.IsValid)
 			{
-				throw new StateValidationException(StateValidationErrorCode.OrderModifierMustFindSubstitutionMatch);
+				throw new StateValidationException(StateValidationErrorCode.InvalidModifierSubstitution);
 			}
 		}
 		private void EnsureOrderHasNoDeferredModifiers()
 		{
 			if (_state.GetDeferredOrderItems(_order).Any())
 			{
-				throw new StateValidationException(StateValidationErrorCode.OrderHasUnapprovedReversalItems);
+				throw new StateValidationException(StateValidationErrorCode.OrderHasDeferredModifiers);
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace Pos.State.Validation.Operations
 				return;
 			}
 
-			throw new StateValidationException(StateValidationErrorCode.OrderCannotBeClosed);
+			throw new StateValidationException(StateValidationErrorCode.EmployeeCannotCloseOrder);
 		}
 
 		/// <summary>
@@ -211,7 +211,7 @@ namespace Pos.State.Validation.Operations
 				// unsent not-held items instead.
 				if (!_order.Sent && !_order.Refund && (_order.IsFutureOrder || (_state.CurrentStateVersion >= 38.1020m && _order.HasSendableAndNotHeldItems(_state.CurrentStateVersion)) || (_state.CurrentStateVersion < 38.1020m && _order.HasUnsentNotHeldItems())))
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderHasUnsentItems);
+					throw new StateValidationException(StateValidationErrorCode.OrderNotSent);
 				}
 			}
 
@@ -219,7 +219,7 @@ namespace Pos.State.Validation.Operations
 			if (_order.Refund && _order.Balance < 0)
 			{
 				// Refund orders may close only with a balance of zero or more.
-				throw new StateValidationException(StateValidationErrorCode.RefundOrderBalanceMustBeNegative);
+				throw new StateValidationException(StateValidationErrorCode.RefundDue);
 			}
 
 			//verify the balance is 0 before allowing the close for a "non" refund order
@@ -229,20 +229,20 @@ namespace Pos.State.Validation.Operations
 				// change 5.00 sums to zero.
 				if (_order.Balance + _change != 0)
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderBalanceMustBeZeroToClose);
+					throw new StateValidationException(StateValidationErrorCode.BalanceDue);
 				}
 				// From 20.0 a negative balance must equal the order's own change with the sign
 				// flipped, e.g. balance -5.00 needs Change 5.00.
 				if (_state.CurrentStateVersion > 20.0m && _order.Balance < 0 && -_order.Change != _order.Balance)
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderBalanceMustBeZeroToClose);
+					throw new StateValidationException(StateValidationErrorCode.BalanceDue);
 				}
 			}
 
 			//verify that the change parameter matches the change being tendered.
 			if (_change != _order.Change)
 			{
-				throw new StateValidationException(StateValidationErrorCode.OrderChangeInvalid);
+				throw new StateValidationException(StateValidationErrorCode.OrderChangeMismatch);
 			}
 
 			//Only the order owner can amend the tender.
@@ -255,7 +255,7 @@ namespace Pos.State.Validation.Operations
 					// order auto-closes.
 					if (!_order.Training && ((_employeeId == 0 && _tillNumberUsedByEmployeeClosingOrder != 0) || ((_order.FutureOrder == null || !_order.FutureOrder.AutoClose) && (_employeeId != 0 && _tillNumberUsedByEmployeeClosingOrder == 0))))
 					{
-						throw new StateValidationException(StateValidationErrorCode.MustBeOwnerToModifyTender);
+						throw new StateValidationException(StateValidationErrorCode.InvalidEmployeeTillCombination);
 					}
 				}
 				else
@@ -264,7 +264,7 @@ namespace Pos.State.Validation.Operations
 					// nonzero pass. The product check assumes positive ids.
 					if (!_order.Training && (_employeeId + _tillNumberUsedByEmployeeClosingOrder != 0) && (_employeeId * _tillNumberUsedByEmployeeClosingOrder == 0))
 					{
-						throw new StateValidationException(StateValidationErrorCode.MustBeOwnerToModifyTender);
+						throw new StateValidationException(StateValidationErrorCode.InvalidEmployeeTillCombination);
 					}
 				}
 			}
@@ -278,7 +278,7 @@ namespace Pos.State.Validation.Operations
 					&& _order.TillNumber == 0
 					&& _tillNumberUsedByEmployeeClosingOrder == 0)
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderCannotBeClosed);
+					throw new StateValidationException(StateValidationErrorCode.EmployeeCannotCloseOrder);
 				}
 			}
 
@@ -295,7 +295,7 @@ namespace Pos.State.Validation.Operations
 					{
 						if (_order.Payments.Any(i => !i.Deleted && i.Details.Any(j => j.TillNumber == 0)) && !TillHelper.CanUseTill(_tillNumberUsedByEmployeeClosingOrder, _terminalId, _employeeId, _settings, _state))
 						{
-							throw new StateValidationException(StateValidationErrorCode.OrderHasPaymentsWithoutTill);
+							throw new StateValidationException(StateValidationErrorCode.TillNotValidForPayment);
 						}
 					}
 					else
@@ -319,7 +319,7 @@ namespace Pos.State.Validation.Operations
 					{
 						if (_order.Payments.Any(i => !i.Deleted && i.Details.Any(j => j.TillNumber == 0)) && !TillHelper.CanUseTill(_tillNumberUsedByEmployeeClosingOrder, _terminalId, _employeeId, _settings, _state))
 						{
-							throw new StateValidationException(StateValidationErrorCode.OrderHasPaymentsWithoutTill);
+							throw new StateValidationException(StateValidationErrorCode.TillNotValidForPayment);
 						}
 					}
 					else
@@ -338,7 +338,7 @@ namespace Pos.State.Validation.Operations
 				{
 					if (_order.Payments.Any(i => !i.Deleted && i.Details.Any(j => j.TillNumber == 0)) && !TillHelper.CanUseTill(_tillNumberUsedByEmployeeClosingOrder, _terminalId, _employeeId, _settings, _state))
 					{
-						throw new StateValidationException(StateValidationErrorCode.OrderHasPaymentsWithoutTill);
+						throw new StateValidationException(StateValidationErrorCode.TillNotValidForPayment);
 					}
 				}
 				else if (_order.Payments.Any(i => !i.Deleted && i.Details.Any(j => j.TillNumber == 0)) && _state.GetEmployeeTillNumber(_employeeId, _terminalId, false) == 0)

@@ -60,7 +60,7 @@ namespace Pos.State.Validation.Operations
 			// guards it.
 			if(_selectedOrderItemIds.Count != _denominator)
 			{
-				throw new StateValidationException(StateValidationErrorCode.OrderSplitItemsDoNotMatchDenominator);
+				throw new StateValidationException(StateValidationErrorCode.SplitOrderItemDenominatorMismatch);
 			}
 
 			foreach (var selectedOrderItemId in _selectedOrderItemIds)
@@ -70,12 +70,12 @@ namespace Pos.State.Validation.Operations
 				// that fails stops the check.
 				if (orderItem.Type != OrderEntryType.Item)
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderItemMustBeParentItemType);
+					throw new StateValidationException(StateValidationErrorCode.InvalidItemType);
 				}
 
 				if (orderItem.SplitItemId != _splitItemId)
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderSplitItemsMustHaveTheSameSplitId);
+					throw new StateValidationException(StateValidationErrorCode.SplitOrderItemSplitItemIdMismatch);
 				}
 			}
 		}

@@ -31,29 +31,29 @@ namespace Pos.State.Validation.Operations
             // Only gift card payments qualify, so the later type check can never fail.
             if (_payment.Type != PaymentType.GiftCard)
             {
-                throw new StateValidationException(StateValidationErrorCode.InvalidRemovePaymentAdjustmentOperation);
+                throw new StateValidationException(StateValidationErrorCode.OperationNotSupportedForPaymentType);
             }
 
             // This runs before the null check on the tender, so SupportsAdjustments receives a
             // tender that may still be null.
             if (!PaymentHelper.SupportsAdjustments(_payment.Type, _tender))
             {
-                throw new StateValidationException(StateValidationErrorCode.PaymentTenderDoesNotSupportAdjustmentsError);
+                throw new StateValidationException(StateValidationErrorCode.PaymentCannotBeAdjusted);
             }
 
             if (_payment.Type != PaymentType.GiftCard)
             {
-                throw new StateValidationException(StateValidationErrorCode.InvalidRemovePaymentAdjustmentOperation);
+                throw new StateValidationException(StateValidationErrorCode.OperationNotSupportedForPaymentType);
             }
 
             if (_tender == null || _tender.IsDeleted)
             {
-                throw new StateValidationException(StateValidationErrorCode.InvalidTenderError);
+                throw new StateValidationException(StateValidationErrorCode.TenderNotFound);
             }
 
             if (!_tender.Active)
             {
-                throw new StateValidationException(StateValidationErrorCode.TenderInactiveError);
+                throw new StateValidationException(StateValidationErrorCode.TenderNotActive);
             }
 
             // SingleOrDefault throws if two details share the id, and the member access throws if
@@ -61,7 +61,7 @@ namespace Pos.State.Validation.Operations
             if (_payment.Details.SingleOrDefault(i => i.Id == _paymentDetail.Id)
                 .AdjustmentType != PaymentDetailAdjustmentType.Adjust)
             {
-                throw new StateValidationException(StateValidationErrorCode.PaymentDetailNotAdjustmentTypeForRemoveError);
+                throw new StateValidationException(StateValidationErrorCode.OperationNotSupportedForPaymentDetailAdjustmentType);
             }
         }
     }

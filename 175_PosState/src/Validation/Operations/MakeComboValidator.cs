@@ -45,33 +45,33 @@ namespace Pos.State.Validation.Operations
 			_stateValidator.ValidateEmployeeCanModifyOrder(_employeeId, _orderId);
 			foreach (var component in _componentItems)
 			{
-				// A null item from the settings lookup is reported as ItemInvalid.
+				// A null item from the settings lookup is reported as InvalidItem.
 				var item = _settings.Items[component.ItemId];
 				if (item == null || item.IsDeleted || !item.Active)
 				{
-					throw new StateValidationException(StateValidationErrorCode.ItemInvalid);
+					throw new StateValidationException(StateValidationErrorCode.InvalidItem);
 				}
 
 				if (item.ItemType != ItemType.Normal)
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderItemMustBeParentItemType);
+					throw new StateValidationException(StateValidationErrorCode.InvalidItemType);
 				}
 
 				// An item that is already part of a composite cannot be picked again.
 				if (component.CompositeOrderItemId > 0)
 				{
-					throw new StateValidationException(StateValidationErrorCode.CompositeOrderItemCannotBeSelected);
+					throw new StateValidationException(StateValidationErrorCode.OrderItemAlreadyPartOfCombo);
 				}
 
 				if (component.Deleted)
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderItemCannotBeDeleted);
+					throw new StateValidationException(StateValidationErrorCode.OrderItemDeleted);
 				}
 
 				// Before 35.0060 sent items cannot be combined; later versions allow it.
 				if (_state.CurrentStateVersion < 35.0060m && component.Sent == true)
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderItemMustNotHaveStateBeSet);
+					throw new StateValidationException(StateValidationErrorCode.OrderItemSent);
 				}
 			}
 		}

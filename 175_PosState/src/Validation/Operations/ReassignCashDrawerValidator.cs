@@ -47,12 +47,12 @@ namespace Pos.State.Validation.Operations
 
             if (till.OwnerEmployeeId != _originalEmployeeId)
             {
-                throw new StateValidationException(StateValidationErrorCode.InvalidOwnerEmployee);
+                throw new StateValidationException(StateValidationErrorCode.TillNotValidForEmployee);
             }
             
             if (till.CashDrawerId != _cashDrawerId)
             {
-                throw new StateValidationException(StateValidationErrorCode.InvalidTillNumber);
+                throw new StateValidationException(StateValidationErrorCode.CashDrawerNotAssigned);
             }
 
             // Read before the version branch, but only the branch for versions below 40.0030 uses
@@ -68,13 +68,13 @@ namespace Pos.State.Validation.Operations
                     var cashDrawer = _settings.CashDrawers.GetById(till.CashDrawerId);
                     if (TillHelper.IsEmployeeAssignedCashDrawerOnTerminal(_newEmployeeId, cashDrawer.TerminalId, _state, _settings))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.TillAlreadyAssigned);
+                        throw new StateValidationException(StateValidationErrorCode.EmployeeAlreadyHasCashDrawerOnTerminal);
                     }
                 }   
             }
             else if (employeeState.TillNumbers.Any(tn => tn != 0))
             {
-                throw new StateValidationException(StateValidationErrorCode.AssignAnotherTill);
+                throw new StateValidationException(StateValidationErrorCode.EmployeeAlreadyHasTill);
             }
         }
     }
@@ -113,12 +113,12 @@ namespace Pos.State.Validation.Operations
 
             if (till.OwnerEmployeeId != _employeeId)
             {
-                throw new StateValidationException(StateValidationErrorCode.InvalidOwnerEmployee);
+                throw new StateValidationException(StateValidationErrorCode.TillNotValidForEmployee);
             }
 
             if (till.CashDrawerId != _cashDrawerId)
             {
-                throw new StateValidationException(StateValidationErrorCode.InvalidTillNumber);
+                throw new StateValidationException(StateValidationErrorCode.CashDrawerNotAssigned);
             }
         }
     }

@@ -69,7 +69,7 @@ namespace Pos.State.Validation.Operations
 			// An empty deposit list is rejected, so the operation always has something to remove.
 			if (_deposits.Count == 0)
 			{
-				throw new StateValidationException(StateValidationErrorCode.OrderDepositNotFound);
+				throw new StateValidationException(StateValidationErrorCode.DepositNotFound);
 			}
 
 			foreach (var deposit in _deposits)

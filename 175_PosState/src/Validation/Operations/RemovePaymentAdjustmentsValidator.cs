@@ -68,12 +68,12 @@ namespace Pos.State.Validation.Operations
 			// adjusted reports that error first.
 			if (!Ordering.PaymentHelper.SupportsAdjustments(validatedPayment.Type, validTender))
 			{
-				throw new StateValidationException(StateValidationErrorCode.OrderPaymentCannotBeAdjusted);
+				throw new StateValidationException(StateValidationErrorCode.PaymentCannotBeAdjusted);
 			}
 
 			if (validatedPayment.Type != Ordering.PaymentType.GiftCard)
 			{
-				throw new StateValidationException(StateValidationErrorCode.InvalidPaymentDetailType);
+				throw new StateValidationException(StateValidationErrorCode.OperationNotSupportedForPaymentType);
 			}
 
 			// On a web terminal, till 0 skips till validation; other terminals always validate the
@@ -89,7 +89,7 @@ namespace Pos.State.Validation.Operations
 				var validatedPaymentDetail = _stateValidator.GetValidOrderPaymentDetail(_orderId, _paymentId, _paymentDetailId);
 				if (validatedPaymentDetail.AdjustmentType != Ordering.PaymentDetailAdjustmentType.Adjust)
 				{
-					throw new StateValidationException(StateValidationErrorCode.OrderPaymentDetailIsNotAnAdjustment);
+					throw new StateValidationException(StateValidationErrorCode.OperationNotSupportedForPaymentDetailAdjustmentType);
 				}
 			}
 		}

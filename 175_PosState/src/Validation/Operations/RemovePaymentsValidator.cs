@@ -71,7 +71,7 @@ namespace Pos.State.Validation.Operations
             if (_payments.Count == 0)
             {
                 // An empty list is rejected rather than treated as a no-op.
-                throw new StateValidationException(StateValidationErrorCode.RemovePaymentsNoPayments);
+                throw new StateValidationException(StateValidationErrorCode.NoDetailsSpecified);
             }
 
             foreach (RemovePaymentDetail payment in _payments)

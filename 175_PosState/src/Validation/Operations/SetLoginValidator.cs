@@ -76,7 +76,7 @@ namespace Pos.State.Validation.Operations
                 {
                     if (CollectionHelper.EqualsArray (currentData, _data))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.LoginDataNotUnique);
+                        throw new StateValidationException(StateValidationErrorCode.DuplicateLogin);
                     }
                 }
             }
@@ -127,7 +127,7 @@ namespace Pos.State.Validation.Operations
 
                             if(employee != null)
                             {
-                                throw new StateValidationException(StateValidationErrorCode.LoginDataNotUnique);
+                                throw new StateValidationException(StateValidationErrorCode.DuplicateLogin);
                             }
                         }
                     }

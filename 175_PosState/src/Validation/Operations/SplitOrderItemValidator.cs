@@ -54,7 +54,7 @@ namespace Pos.State.Validation.Operations
 
             if (orderItem.Type != OrderEntryType.Item)
             {
-                throw new StateValidationException (StateValidationErrorCode.InvalidOrderItemType);
+                throw new StateValidationException (StateValidationErrorCode.InvalidItemType);
             }
 
             if (!orderItem.Sent)
@@ -64,21 +64,21 @@ namespace Pos.State.Validation.Operations
 
             if (orderItem.Voided)
             {
-                throw new StateValidationException (StateValidationErrorCode.OrderItemVoided);
+                throw new StateValidationException (StateValidationErrorCode.OrderItemIsVoided);
             }
 
             // An item is already split if it points at a split item or carries a denominator above
             // 1; splitting again is refused.
             if ((orderItem.SplitItemId > 0) || (orderItem.Denominator > 1))
             {
-                throw new StateValidationException (StateValidationErrorCode.OrderItemAlreadySplit);
+                throw new StateValidationException (StateValidationErrorCode.InvalidOrderItemForSplit);
             }
 
             // A split needs at least two parts, so quantity 0 or 1 is rejected; quantity is a byte
             // so it cannot exceed 255.
             if (_quantity < 2)
             {
-                throw new StateValidationException (StateValidationErrorCode.InvalidSplitOrderItemQuantity);
+                throw new StateValidationException (StateValidationErrorCode.InvalidSplitDenominator);
             }
         }
 

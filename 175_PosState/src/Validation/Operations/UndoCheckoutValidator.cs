@@ -49,7 +49,7 @@ namespace Pos.State.Validation.Operations
 
             if (!till.CheckedOut)
             {
-                throw new StateValidationException(StateValidationErrorCode.UndoCheckoutTillAlreadyOpen);
+                throw new StateValidationException(StateValidationErrorCode.TillNotCheckedOut);
             }
 
             // For a private till the owner must be clocked in, and the rule for the owner's other
@@ -68,7 +68,7 @@ namespace Pos.State.Validation.Operations
 
                         if (TillHelper.IsEmployeeAssignedCashDrawerOnTerminal(till.OwnerEmployeeId, _terminalIdForTill, _state, _settings))
                         {
-                            throw new StateValidationException(StateValidationErrorCode.EmployeeIsAssignedCashDrawerOnTerminal);
+                            throw new StateValidationException(StateValidationErrorCode.EmployeeAlreadyHasCashDrawerOnTerminal);
                         }
                     }
                 }
@@ -76,7 +76,7 @@ namespace Pos.State.Validation.Operations
                 {
                     if (till.CashDrawerId != 0 && TillHelper.IsEmployeeAssignedCashDrawerOnTerminal(till.OwnerEmployeeId, _terminalId, _state, _settings))
                     {
-                        throw new StateValidationException(StateValidationErrorCode.EmployeeIsAssignedCashDrawerOnTerminal);
+                        throw new StateValidationException(StateValidationErrorCode.EmployeeAlreadyHasCashDrawerOnTerminal);
                     }
                 }
                 else
@@ -87,7 +87,7 @@ namespace Pos.State.Validation.Operations
                     // Before 40.0030 the owner may not hold any till at all.
                     if (ownerEmployeeState.TillNumbers.Count > 0)
                     {
-                        throw new StateValidationException(StateValidationErrorCode.UndoCheckoutEmployeeHasTillsInUse);
+                        throw new StateValidationException(StateValidationErrorCode.EmployeeAlreadyHasTill);
                     }
                 }
             }
@@ -99,7 +99,7 @@ namespace Pos.State.Validation.Operations
                 // the undo.
                 if (_state.GetCashDrawerState(till.CashDrawerId).TillNumber != 0)
                 {
-                    throw new StateValidationException(StateValidationErrorCode.UndoCheckoutTillIsAssignedToInUseCashDrawer);
+                    throw new StateValidationException(StateValidationErrorCode.CashDrawerAlreadyAssigned);
                 }
             }
         }

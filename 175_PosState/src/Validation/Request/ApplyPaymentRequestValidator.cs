@@ -121,7 +121,7 @@ namespace Pos.State.Validation.Request
             if (_stateValidator.GetValidOrder(_orderId).Training &&
                 _paymentSource == PaymentSource.PaymentDevice)
             {
-                throw new StateValidationException(StateValidationErrorCode.ApplyPaymentCannotApplyCardInTraining);
+                throw new StateValidationException(StateValidationErrorCode.TrainingOrderCannotUsePaymentDevice);
             }
 
             // Runs after the training check, so a device payment on a training order fails on
@@ -150,7 +150,7 @@ namespace Pos.State.Validation.Request
                         break;
                     default:
                         throw new StateValidationException(
-                            StateValidationErrorCode.ApplyPaymentRefundInvalidTenderType);
+                            StateValidationErrorCode.RefundNotSupportedByTenderType);
                 }
             }
 
@@ -191,49 +191,49 @@ namespace Pos.State.Validation.Request
                     // ReSharper disable once ExceptionNotDocumented
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
-                        StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
+                        StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                 case TenderType.CreditCard:
                     if (_additionalInfo is ApplyCreditCardPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
-                        StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
+                        StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                 case TenderType.Debit:
                     if (_additionalInfo is ApplyDebitPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
-                        StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
+                        StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                 case TenderType.External:
                     if (_additionalInfo is ApplyExternalPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
-                        StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
+                        StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                 case TenderType.GiftCard:
                     if (_additionalInfo is ApplyGiftCardPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
-                        StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
+                        StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                 case TenderType.HouseAccount:
                     if (_additionalInfo is ApplyHouseAccountPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
-                        StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
+                        StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                 case TenderType.Ebt:
                     if (_additionalInfo is ApplyEbtPaymentInfo)
                         break;
                     // ReSharper disable once ExceptionNotDocumented
                     // ReSharper disable once ExceptionNotDocumentedOptional
                     throw new StateValidationException(
-                        StateValidationErrorCode.ApplyPaymentPaymentInfoTypeMismatch);
+                        StateValidationErrorCode.PaymentAdditionalInfoMismatch);
                 // Cash and other need no specific info type; any value, including null, is
                 // accepted.
                 case TenderType.Cash:
