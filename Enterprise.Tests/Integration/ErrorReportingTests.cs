@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using InStoreFrontendService.Client;
@@ -10,16 +11,22 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
+using Microsoft.Extensions.Options;
+using Enterprise.Tests.Maintenance;
 using Stubs.InStoreFrontendService;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.InStore.Logging.ErrorReporting;
 using Syrator.InStore.Logging.ErrorReporting.Persistence;
 using Syrator.InStore.Logging.ErrorReporting.ReportingTask;
+using Syrator.Maintenance.WindowsService;
+using Syrator.Maintenance.WindowsService.InStoreFrontendServiceClient;
+using Syrator.Maintenance.WindowsService.Interfaces;
+using Syrator.Maintenance.WindowsService.Models;
 using Xunit;
 
 namespace Enterprise.Tests.Integration
 {
-    /// <summary>Critical errors stored in SQLite and reported by the monitor, as the hosts register it.</summary>
+    /// <summary>Critical errors stored in SQLite and reported by the monitor, as the hosts (the register, the maintenance service) register it.</summary>
     public class ErrorReportingTests : IDisposable
     {
         private readonly string _database = Path.Combine(Path.GetTempPath(), "errors-" + Guid.NewGuid().ToString("N") + ".db");
@@ -54,6 +61,24 @@ namespace Enterprise.Tests.Integration
             return services;
         }
 
+        // Records the error through the host's error reporting, runs its monitor and checks that the
+        // frontend service took the error and that it is no longer stored.
+        private static void RecordAndReport(IServiceProvider services, InStoreFrontendServiceStandIn frontend, string error)
+        {
+            services.GetRequiredService<IErrorReportingService>().ReportCriticalErrorAsync(error).GetAwaiter().GetResult();
+            var repository = services.GetRequiredService<ICriticalErrorRepository>();
+            Assert.Equal(error, Assert.Single(repository.GetLimitedAsync(10).Result).Error);
+
+            var monitor = services.GetRequiredService<IErrorReportingMonitor>();
+            monitor.Start();
+            for (var i = 0; i < 100 && !frontend.CriticalErrors.Contains(error); i++) Thread.Sleep(100);
+            for (var i = 0; i < 50 && repository.GetLimitedAsync(10).Result.Count > 0; i++) Thread.Sleep(100);
+            monitor.Stop();
+
+            Assert.Contains(error, frontend.CriticalErrors);
+            Assert.Empty(repository.GetLimitedAsync(10).Result);
+        }
+
         [Fact]
         public void ARecordedErrorIsUploadedToTheFrontendServiceAndThenRemoved()
         {
@@ -70,19 +95,33 @@ namespace Enterprise.Tests.Integration
                 var client = (IRemoteErrorReportingClient)Activator.CreateInstance(registers, new Func<ITerminalInStoreFrontendService>(() => terminal),
                     Activator.CreateInstance(typeof(NullLogger<>).MakeGenericType(registers)));
                 using (var services = Services(client))
+                    RecordAndReport(services, frontend, "drawer jammed");
+
+                // The maintenance service's errors, stored and reported as it registers them (141
+                // AddBmsLogging, AddPersistence), through its client (141), which carries no token: its
+                // settings and the register's status message give it none.
+                var appConfig = new TestAppConfig
                 {
-                    services.GetRequiredService<IErrorReportingService>().ReportCriticalErrorAsync("drawer jammed").GetAwaiter().GetResult();
-                    Assert.Equal("drawer jammed", Assert.Single(services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result).Error);
-
-                    var monitor = services.GetRequiredService<IErrorReportingMonitor>();
-                    monitor.Start();
-                    for (var i = 0; i < 100 && frontend.CriticalErrors.IsEmpty; i++) Thread.Sleep(100);
-                    for (var i = 0; i < 50 && services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result.Count > 0; i++) Thread.Sleep(100);
-                    monitor.Stop();
-
-                    Assert.Equal(new[] { "drawer jammed" }, frontend.CriticalErrors.ToArray());
-                    Assert.Empty(services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result);
+                    TerminalInformation = new TerminalInformation(3, 3, "Register", locationId, "1.0", Path.GetTempPath(), "Front", false),
+                    ServiceDetails = new ServiceDetails(new Uri("http://127.0.0.1:1/"), new Uri(frontend.Url)),
+                    SqliteConnectionString = "Data Source=" + _database,
+                };
+                var maintenances = typeof(InStoreFrontEndServiceClientProvider).Assembly.GetType("Pos.Windows.Logging.RemoteErrorReportingClient");
+                using (var services = new ServiceCollection()
+                    .AddSingleton<IAppConfig>(appConfig)
+                    .AddSingleton(Options.Create(new ErrorReportingOptions { SqliteConnectionString = appConfig.SqliteConnectionString, TaskMonitoringIntervalSeconds = 1, InitialRetryDelaySeconds = 1 }))
+                    .AddSingleton(typeof(IRemoteErrorReportingClient), maintenances)
+                    .AddLogging()
+                    .AddBmsErrorReporting()
+                    .AddPersistence()
+                    .AddScoped<IInStoreFrontEndServiceClientProvider, InStoreFrontEndServiceClientProvider>()
+                    .BuildServiceProvider())
+                {
+                    services.GetRequiredService<Syrator.Maintenance.WindowsService.Persistence.ISchemaMigrator>().EnsureSchemaIsCurrentAsync().GetAwaiter().GetResult();
+                    RecordAndReport(services, frontend, "upgrade download failed");
                 }
+
+                Assert.Equal(new[] { "drawer jammed", "upgrade download failed" }, frontend.CriticalErrors.ToArray());
             }
         }
 

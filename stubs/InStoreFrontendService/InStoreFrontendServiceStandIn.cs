@@ -1,9 +1,9 @@
 // Stand-in for the In-Store Frontend Service (ISFS), the outside REST server the terminals sync
 // with (117/119), on 127.0.0.1 for the tests. It checks the HMAC signature of
 // POST v1/locations/{location}/authenticate with the terminal's access key and hands out a JWT;
-// every other request must carry that token as "Bearer". It keeps the heartbeats posted to
-// terminals/{id}/heartbeat, answers Configuration/GroupId with the location's group id and
-// redeems the single-use promotion codes it was given once each (singleUsePromotions/redeem:
+// every other request but criticalErrors (below) must carry that token as "Bearer". It keeps the
+// heartbeats posted to terminals/{id}/heartbeat, answers Configuration/GroupId with the location's
+// group id and redeems the single-use promotion codes it was given once each (singleUsePromotions/redeem:
 // result code 1001 with where and when for a code already redeemed, 1002 for an unknown code).
 // It keeps the employee snapshot it was given and answers PUT employees/snapshot (an update,
 // optionally for ?businessDate=) with it, stamped with the time of the update, and serves the
@@ -13,7 +13,8 @@
 // serves the location's alerts (Alerts; 404 while it has none) and the location's settings
 // (locationSettings?Version=: the XML it holds when newer than the version asked, else "up to
 // date"; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
-// array of strings).
+// array of strings) by a terminal with its token or by a caller with none (the maintenance
+// service, 141, whose settings carry no token).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -165,7 +166,9 @@ namespace Stubs.InStoreFrontendService
             }
 
             var authorization = request.Headers["Authorization"] ?? string.Empty;
-            if (!authorization.StartsWith("Bearer ") || !_tokens.ContainsKey(authorization.Substring(7)))
+            // criticalErrors is also served to a caller with no token (the maintenance service).
+            var noToken = authorization.Trim() == string.Empty || authorization.Trim() == "Bearer";
+            if (!(noToken && resource == "criticalErrors") && (!authorization.StartsWith("Bearer ") || !_tokens.ContainsKey(authorization.Substring(7))))
             {
                 message = "Unauthorized";
                 return 401;
