@@ -74,10 +74,14 @@ namespace Enterprise.Tests.Register
             new ProxyGenerator().CreateClassProxy(typeof(PosWindowsClient), new object[] { Guid.NewGuid(), "Register", default(TerminalType), null, null, NullLoggerFactory.Instance, state }, new StandardInterceptor());
             state.Terminals = new Terminals { [2] = new RegisterTerminal { Id = 2, LocalPrinterId = 7 } };
             var job = ReportingService.GetReportPrintJob(sales, ReportType.RegisterSummary);
-            var captions = job.Items.OfType<PrintJob.LeftAndRightLine>().Select(l => l.Left).Where(c => c != null).ToList();
+            var captions = job.Items.OfType<PrintJob.LeftAndRightLine>().Select(l => l.Left).ToList();
             Assert.Equal(new[] { "Total sales", "Gift card issue reload", "Gift card promotions", "Refunds" }, captions.Take(4));
             Assert.Contains(" + Taxes", captions);
             Assert.Equal("Order average", captions.Last());
+            // The summary's separators (one above gross sales) are blank lines, not uncaptioned totals.
+            Assert.DoesNotContain(null, captions);
+            var gross = job.Items.FindIndex(l => (l as PrintJob.LeftAndRightLine)?.Left == "Gross sales");
+            Assert.IsType<PrintJob.LineFeed>(job.Items[gross - 1]);
         }
     }
 }

@@ -189,7 +189,11 @@ namespace Pos.Register.Printing
             var job = StartReport(terminalId, printerId, "Sales Summary");
             foreach (var item in ReportHelper.GetOrderedSummary(data.Summaries, PosWindowsClient.ClientInterface.Options.Accounting.Reporting))
             {
-                job.AddLeftAndRightLine(item.Name, item.Total.ToString(item.Format));
+                // An item with no name is a blank separator line.
+                if (item.Name == null)
+                    job.AddNewLine();
+                else
+                    job.AddLeftAndRightLine(item.Name, item.Total.ToString(item.Format));
             }
             return EndReport(job);
         }
