@@ -38,7 +38,9 @@ namespace Pos.Kitchen
         /// </summary>
         public static KitchenClient Create(IApplicationUtility applicationUtility, IBaseConnectivityModel connectivityModel, ILoggerFactory loggerFactory)
         {
-            var state = new ClientInterface();
+            // The terminal's location is its Kitchen.cfg's: its requests carry it, and its state
+            // applies only that location's events.
+            var state = new ClientInterface { LocationId = ConfigurationsProvider<KitchenClientSettings>.Instance.Load()?.LocationId ?? Guid.Empty };
             var client = new KitchenClient(ClientId.Kitchen, "Kitchen", applicationUtility, connectivityModel, loggerFactory, state);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => loggerFactory),
                 Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);

@@ -163,13 +163,10 @@ namespace Pos.Windows
         /// <summary>
         /// Creates the client's connection without connecting it: its handshake resolves the
         /// services the start registers after the client (the terminal status service, the
-        /// synchronization publisher), so the start connects it once they are registered. The
-        /// terminal's location is its settings' (its requests carry it; its state applies only
-        /// that location's events).
+        /// synchronization publisher), so the start connects it once they are registered.
         /// </summary>
         protected override void InitializeConnection()
         {
-            ClientInterface.LocationId = LocationId;
             Settings.Connection.InitialConnect = false;
             base.InitializeConnection();
         }

@@ -112,7 +112,9 @@ namespace Pos.Register
         /// </summary>
         internal static RegisterClient CreateClient(IApplicationUtility applicationUtility, ILoggerFactory loggerFactory)
         {
-            var state = new ClientInterface();
+            // The terminal's location is its Register.cfg's: its requests carry it, and its state
+            // applies only that location's events.
+            var state = new ClientInterface { LocationId = ConfigurationsProvider<RegisterClientSettings>.Instance.Load()?.LocationId ?? Guid.Empty };
             var client = new RegisterClient(ClientId.Register, "Register", applicationUtility, new ConnectivityViewModel(), loggerFactory, state);
             var stateProcessor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => loggerFactory);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(stateProcessor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);

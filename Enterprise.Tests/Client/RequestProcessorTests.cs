@@ -70,7 +70,7 @@ namespace Enterprise.Tests.Client
             state.BusinessDate = DateTime.Today;
             var stateProcessor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => NullLoggerFactory.Instance);
             state.Host = new PosHostDataSet(1, stateProcessor);
-            var service = new PosHostService(new RequestProcessor(state, settings), NullLoggerFactory.Instance);
+            var service = new Pos.Register.Hosting.PosServiceSurrogate(state, settings, null, NullLoggerFactory.Instance);
             state.Context = service;
 
             // Pat is on the clock with till 1 before the register starts.

@@ -12,6 +12,7 @@ using Pos.Register.Data.DataAccess.Repositories;
 using Pos.Register.Data.Models;
 using Pos.Register.Data.Schema;
 using Pos.Register.Service;
+using Syrator.Foundation.Hosting;
 using Stubs.InStoreFrontendService;
 using Xunit;
 using LocationSettings = Pos.Settings.LocationSettings;
@@ -67,21 +68,28 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void WithNoneStoredAndNoFrontendServiceTheStartsSettingsAreNone()
+        public void WithNoSettingsAndNoFrontendServiceOrWithoutAHostingSectionTheRegisterHostsNothingAndIsNoMaster()
         {
             var locator = Syrator.Services.ServiceProvider.Instance;
             Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
             try
             {
-                // No frontend service factory is registered: the service cannot be reached.
+                // None kept, and no frontend service set up (no token): it cannot be reached.
                 var services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(CreateStore()).BuildServiceProvider();
+                var client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
+                var cfg = new RegisterClientSettings { Hosting = new HostSettings(), InStoreFrontendServiceSettings = new InStoreFrontendServiceSettings { Url = "http://localhost/" } };
+                typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(client, cfg);
 
-                var service = RegisterStart.CreateLocationSettingsService(services);
-
-                Assert.Same(service, Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettingsService>());
+                Assert.Null(RegisterStart.StartHosting(services, client));
+                Assert.False(client.IsMaster);
+                var service = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILocationSettingsService>();
                 Assert.Null(service.LoadWithChanges());
                 Assert.False(service.Initialize());
                 Assert.False(service.Synchronize().WasSuccessful);
+
+                cfg.Hosting = null;
+                Assert.Null(RegisterStart.StartHosting(services, client));
+                Assert.False(client.IsMaster);
             }
             finally
             {

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -43,6 +44,12 @@ using Item = Pos.Item;
 using Job = Pos.Job;
 using Lane = Pos.Lane;
 using RegisterTerminal = Pos.Clients.RegisterTerminal;
+using KitchenTerminal = Pos.Clients.KitchenTerminal;
+using ClientStatus = Pos.Clients.ClientStatus;
+using TerminalType = Pos.Clients.TerminalType;
+using KitchenQueue = Pos.KitchenQueue;
+using KitchenView = Pos.KitchenView;
+using VideoGroup = Pos.VideoGroup;
 using Tender = Pos.Tender;
 using TenderType = Pos.TenderType;
 
@@ -145,127 +152,147 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void OnceConnectedTheRegistersOrderIsSentPaidAndClosedWithItsStateFollowingTheServiceHost()
+        public void TheHostingRegisterAndTheKitchenConnectTheOrderIsBumpedPaidAndClosedAndTheEndOfDayMovesEveryState()
         {
-            var locator = Syrator.Services.ServiceProvider.Instance;
-            Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
-            var settings = new LocationSettings { LocationId = Guid.NewGuid() };
+            var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main", Version = 3 };
             settings.Options.Location.Country = "US";
+            settings.Options.System.Is24HourOperation = true;
             settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true, LaneId = 3 });
+            settings.Terminals.Add(7, new KitchenTerminal { Id = 7, Number = 2, Name = "Grill", Active = true, PrimaryKitchenViewId = 6 });
             settings.Lanes.Add(3, new Lane { Id = 3, Name = "Counter", MinimumOrderNumber = 1, MaximumOrderNumber = 99, MaximumSize = 10 });
             settings.Jobs.Add(2, new Job { Id = 2, Name = "Cashier", CanLoginWithPin = true, DisplayColor = new ColorInfo(0xff, 0, 0) });
             var salt = Encryptor.GenerateSalt();
             settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", PinSalt = salt, Pin = Encryptor.Hash("1234", salt), Jobs = { new EmployeeJob { JobId = 2 } } });
-            settings.Items.Add(1, new Item { Id = 1, Name = "Burger" });
+            settings.KitchenQueues.Add(5, new KitchenQueue { Id = 5, Name = "Grill" });
+            settings.KitchenViews.Add(6, new KitchenView { Id = 6, Name = "Grill", QueueId = 5 });
+            settings.VideoGroups.Add(8, new VideoGroup { Id = 8, Name = "Hot", KitchenQueueIds = new IdList { 5 } });
+            settings.Items.Add(1, new Item { Id = 1, Name = "Burger", VideoGroupId = 8 });
             settings.Tenders.Add(1, new Tender { Id = 1, Name = "Cash", Type = TenderType.Cash, AllowChange = true, Active = true });
             settings.Printers.Add(7, new Printer { Id = 7, Name = "Kitchen", Model = PrinterModel.Epson_TM_T88, InterfaceType = InterfaceType.Ethernet, TcpIpAddress = "127.0.0.1", Width = 42, PrintAllItems = true });
-            // The service host's store: Pat is on the clock with till 1 before the register starts.
-            var store = new DataSet();
-            store.Assign(settings);
-            store.LocationId = settings.LocationId;
-            store.BusinessDate = DateTime.Today;
-            var storeProcessor = new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => NullLoggerFactory.Instance);
-            store.Host = new PosHostDataSet(1, storeProcessor);
-            var service = new PosHostService(new RequestProcessor(store, settings), NullLoggerFactory.Instance) { EnvironmentInfo = new EnvironmentInfo { UpgradeUrl = new Uri("http://localhost/upgrade") } };
-            store.Context = service;
-            foreach (var evt in new EventBase[] { new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false), new AssignCashDrawerEvent(1, 9, 0, 100m) })
-            {
-                evt.LocationId = settings.LocationId;
-                evt.BusinessDate = DateTime.Today;
-                evt.EmployeeId = 9;
-                evt.TerminalId = 4;
-                evt.Version = EventBase.CurrentFormatVersion;
-                storeProcessor.ProcessEvent(evt, EventProcessOptions.None, JournalEntryStatus.Processed);
-            }
-
-            var unused = new TcpListener(IPAddress.Loopback, 0);
-            unused.Start();
-            var port = ((IPEndPoint)unused.LocalEndpoint).Port;
-            unused.Stop();
-            var hostSettings = new HostSettings { Surrogates = new List<Surrogate> { service } };
-            hostSettings.SetHostEndpoint("127.0.0.1", port, services: new List<byte> { 0, 1 });
-            Host.Initialize(NullLoggerFactory.Instance, hostSettings, new HostCallback());
-            Host.AllowConnections(true);
-            var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = port } }, false, Guid.Empty, Guid.NewGuid());
+            var yesterday = DateTime.Today.AddDays(-1);
+            settings.ScheduledEvents.Add(1, new EndOfDayEvent { Id = 1, Active = true, ScheduledTime = yesterday.AddHours(22) });
             var printerListener = new TcpListener(IPAddress.Loopback, 9100);
             var printed = new List<byte>();
             var printer = ReceiptPrintingTests.StartPrinter(printerListener, printed);
-            try
+            using (var register = new HostingRegister(settings, 4))
             {
-                connection.Initialize();
-                // As the register's connection creates its proxy (PosWindowsClientConnection.CreateProxies).
-                connection.PosService.QueueEventSubscriptions = true;
-                var registerConnection = (PosWindowsClientConnection)FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
-                typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
-                ClientInterface.ConnectionOverride = registerConnection;
-                var client = CreateInitializedClient();
-                var state = PosWindowsClient.ClientInterface;
-                // What the client interface's Initialize (which reaches WPF) gives it.
-                typeof(ClientInterface).GetField("_logger", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(state, new Lazy<ILogger<ClientInterface>>(() => NullLogger<ClientInterface>.Instance));
-                typeof(ClientInterface).GetField("_orderIdGenerator", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(state, new OrderIdGenerator(state));
-                state.LocationId = settings.LocationId;
-
-                // As the connection's OnConnected: the session (the register's terminal by its
-                // number), then the server status.
-                state.BeginSession(client.Token, client.TerminalType, 4, false, client.SystemInformation);
-                Assert.Equal(4, state.CurrentTerminalId);
-                Assert.False(connection.PosService.GetServerStatus().Online);
-
-                // What the registrar builds over the connection: its synchronization tasks (global
-                // and group settings, the remote event task, the state), in the connection's
-                // synchronization and in what the service manager initializes.
-                var link = new ServiceHostLink(port, connection.PosService);
-                var connectionManager = RegisterConnectionManager(client, link);
-                var remoteEvents = new RemoteEventSubscriptionManager(connectionManager, state, client, ConnectionPreference.ServerConnection);
-                Syrator.Services.ServiceProvider.Instance.RegisterInstances(new INeedInitialization[] { remoteEvents });
-                var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[]
+                var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
+                try
+                {
+                    // The register hosts the POS service over its kept settings and is the master.
+                    Assert.True(register.Client.IsMaster);
+                    var store = register.Store;
+                    Assert.Equal(3, store.Version);
+                    // The store before the terminals connect: yesterday's business date, Pat on the clock with till 1.
+                    store.BusinessDate = yesterday;
+                    foreach (var evt in new EventBase[] { new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false), new AssignCashDrawerEvent(1, 9, 0, 100m) })
                     {
-                        new GlobalSettingsService(connectionManager, state, null, NullLogger<GlobalSettingsService>.Instance, null),
-                        new GroupSettingsService(connectionManager, state, null, NullLogger<GroupSettingsService>.Instance, null),
-                        remoteEvents, new SimpleStateService(state, connectionManager)
-                    }, connectionManager, ConnectionPreference.ServerConnection, client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
-                // The start initializes the service manager and connects; on each connection the
-                // subscription manager runs the connection's synchronization.
-                new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
-                    Syrator.Services.ServiceProvider.Instance, client).Initialize();
-                link.Connect();
-                synchronization.Synchronize(SynchronizationType.Connection);
-                Assert.True(synchronization.IsSynchronized);
-                Assert.NotNull(state.GlobalSettings);
-                Assert.Equal(2, state.GetEmployeeState(9).CurrentJob.JobId);
+                        evt.LocationId = settings.LocationId;
+                        evt.BusinessDate = yesterday;
+                        evt.EmployeeId = 9;
+                        evt.TerminalId = 4;
+                        evt.Version = EventBase.CurrentFormatVersion;
+                        store.Host.ReportEvent(store, store, evt, false, JournalEntryStatus.Processed);
+                    }
 
-                // Pat logs in, orders a burger, sends it (the chit prints), pays cash and closes
-                // the order: each request waits until the register's state has applied the event
-                // the service host raised.
-                Assert.Equal(LoginStatus.Success, state.Login(LoginType.Pin, "1234").Status);
-                var orderId = state.NewOrder();
-                state.OrderItems(orderId, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
-                state.SendOrder(9, orderId);
-                state.ApplyPayment(orderId, 1, 5m, 0m, 1);
-                var order = state.Orders.GetById(orderId);
-                Assert.Equal(0.50m, order.Change);
-                state.CloseOrder(9, orderId, 1, 0, null, null, false);
+                    connection.Initialize();
+                    // As the register's connection creates its proxy (PosWindowsClientConnection.CreateProxies).
+                    connection.PosService.QueueEventSubscriptions = true;
+                    var registerConnection = (PosWindowsClientConnection)FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                    typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
+                    ClientInterface.ConnectionOverride = registerConnection;
+                    var client = register.Client;
+                    var state = PosWindowsClient.ClientInterface;
 
-                Assert.True(order.Closed);
-                Assert.True(store.Orders.GetById(orderId).Closed);
-                Assert.True(printer.Join(10000));
-                Assert.Contains("1 Burger\n", System.Text.Encoding.ASCII.GetString(printed.ToArray()));
+                    // As the connection's OnConnected: the session (the register's terminal by its
+                    // number), its status, then the server status (the frontend service answers).
+                    state.BeginSession(client.Token, client.TerminalType, 4, false, client.SystemInformation);
+                    Assert.Equal(4, state.CurrentTerminalId);
+                    state.UpdateTerminalStatus(ClientStatus.Online);
+                    var link = new ServiceHostLink(register.Port, connection.PosService) { IsConnectedToDataCenter = connection.PosService.GetServerStatus().Online };
+                    Assert.True(link.IsConnectedToDataCenter);
 
-                // The register's sales summary: the host's generator of the report type builds it
-                // over the hosting register's state, and the register prints what it receives.
-                var sales = (Pos.Reports.RegisterSalesData)state.Report(Pos.Reporting.ReportType.RegisterSummary);
-                Assert.Equal(4.50m, sales.Summaries[Pos.Reports.SummaryType.TotalSales].Total);
-                var lines = ReportingService.GetReportPrintJob(sales, Pos.Reporting.ReportType.RegisterSummary).Items.OfType<PrintJob.LeftAndRightLine>();
-                Assert.Contains(lines, l => l.Left == "Total sales" && l.Right.EndsWith("4.50"));
-            }
-            finally
-            {
-                ClientInterface.ConnectionOverride = null;
-                printerListener.Stop();
-                connection.Terminate();
-                Host.Terminate();
-                Syrator.Services.ServiceProvider.Instance = locator;
+                    // What the registrar builds over the connection: its synchronization tasks (global
+                    // and group settings, the remote event task, the state), in the connection's
+                    // synchronization and in what the service manager initializes.
+                    var connectionManager = RegisterConnectionManager(client, link);
+                    var remoteEvents = new RemoteEventSubscriptionManager(connectionManager, state, client, ConnectionPreference.ServerConnection);
+                    Syrator.Services.ServiceProvider.Instance.RegisterInstances(new INeedInitialization[] { remoteEvents });
+                    var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[]
+                        {
+                            new GlobalSettingsService(connectionManager, state, null, NullLogger<GlobalSettingsService>.Instance, null),
+                            new GroupSettingsService(connectionManager, state, null, NullLogger<GroupSettingsService>.Instance, null),
+                            remoteEvents, new SimpleStateService(state, connectionManager)
+                        }, connectionManager, ConnectionPreference.ServerConnection, client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
+                    // The start initializes the service manager and connects; on each connection the
+                    // subscription manager runs the connection's synchronization.
+                    new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
+                        Syrator.Services.ServiceProvider.Instance, client).Initialize();
+                    link.Connect();
+                    synchronization.Synchronize(SynchronizationType.Connection);
+                    Assert.True(synchronization.IsSynchronized);
+                    Assert.NotNull(state.GlobalSettings);
+                    Assert.Equal(2, state.GetEmployeeState(9).CurrentJob.JobId);
+
+                    // The kitchen (terminal 2) begins its session and loads the state; the host's
+                    // events reach its state as they reach the register's.
+                    var kitchen = new ClientInterface { LocationId = settings.LocationId };
+                    HostingRegister.StandInForInitialize(kitchen);
+                    link.OtherTerminal = new StateProcessor(kitchen, kitchen, new EventProcessorFactory(kitchen, kitchen, new OperationValidatorFactory(kitchen, kitchen)), () => NullLoggerFactory.Instance);
+                    kitchen.BeginSession(client.Token, TerminalType.Kitchen, 2, false, client.SystemInformation);
+                    Assert.Equal(7, kitchen.CurrentTerminalId);
+                    kitchen.GetCurrentState();
+
+                    // Pat logs in, orders a burger and sends it (the chit prints); the kitchen shows
+                    // it and bumps the item and the order; Pat pays cash and closes the order: each
+                    // request waits until the terminal's state has applied the event the host raised.
+                    Assert.Equal(LoginStatus.Success, state.Login(LoginType.Pin, "1234").Status);
+                    var orderId = state.NewOrder();
+                    state.OrderItems(orderId, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+                    state.SendOrder(9, orderId);
+                    var kitchenOrder = Assert.Single(kitchen.GetKitchenQueueState(5).KitchenOrders.Values);
+                    var item = Assert.Single(kitchenOrder.Items);
+                    kitchen.BumpItem(5, kitchenOrder.Id, item.Id);
+                    Assert.True(store.GetKitchenQueueState(5).KitchenOrders[kitchenOrder.Id].Items[0].IsBumped);
+                    kitchen.BumpOrder(5, kitchenOrder.Id);
+                    Assert.Empty(store.GetKitchenQueueState(5).KitchenOrders.Values.Where(o => !o.IsBumped));
+                    state.ApplyPayment(orderId, 1, 5m, 0m, 1);
+                    var order = state.Orders.GetById(orderId);
+                    Assert.Equal(0.50m, order.Change);
+                    state.CloseOrder(9, orderId, 1, 0, null, null, false);
+
+                    Assert.True(order.Closed);
+                    Assert.True(store.Orders.GetById(orderId).Closed);
+                    Assert.True(printer.Join(10000));
+                    Assert.Contains("1 Burger\n", System.Text.Encoding.ASCII.GetString(printed.ToArray()));
+
+                    // The register's sales summary: the host's generator of the report type builds it
+                    // over the hosting register's state, and the register prints what it receives.
+                    var sales = (Pos.Reports.RegisterSalesData)state.Report(Pos.Reporting.ReportType.RegisterSummary);
+                    Assert.Equal(4.50m, sales.Summaries[Pos.Reports.SummaryType.TotalSales].Total);
+                    var lines = ReportingService.GetReportPrintJob(sales, Pos.Reporting.ReportType.RegisterSummary).Items.OfType<PrintJob.LeftAndRightLine>();
+                    Assert.Contains(lines, l => l.Left == "Total sales" && l.Right.EndsWith("4.50"));
+
+                    // Yesterday's end of day, scheduled on the master: its prerequisites hold (the
+                    // host connected, its journal processed, the data center online, the register
+                    // loaded), and the store, the register and the kitchen take the next business date.
+                    var monitor = new EndOfDayPrerequisitesMonitor(client, connectionManager);
+                    monitor.SetRegisterDoneLoading(true);
+                    Syrator.Services.ServiceProvider.Instance.RegisterInstance<IEndOfDayPrerequisitesMonitor>(monitor);
+                    Assert.Equal(EndOfDayPrerequisiteStatus.ReadyToRunEndOfDay, monitor.GetEndOfDayPrerequisitesStatus());
+                    var scheduledItems = typeof(EndOfDayPrerequisitesMonitor).Assembly.GetType("Pos.Register.ScheduledItemService");
+                    scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance) });
+                    scheduledItems.GetMethod("ProcessScheduledEvents", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+
+                    Assert.Equal(DateTime.Today, store.BusinessDate);
+                    Assert.True(SpinWait.SpinUntil(() => state.BusinessDate == DateTime.Today && kitchen.BusinessDate == DateTime.Today, 5000));
+                }
+                finally
+                {
+                    ClientInterface.ConnectionOverride = null;
+                    printerListener.Stop();
+                    connection.Terminate();
+                }
             }
         }
 
@@ -357,7 +384,13 @@ namespace Enterprise.Tests.Register
             public bool ListenToAllTopics => true;
             public IPosService PosRepository => null;
             public bool IsConnected { get; private set; }
-            public bool IsConnectedToDataCenter => false;
+            public bool IsConnectedToDataCenter { get; set; }
+
+            /// <summary>
+            /// Another terminal's state processor (the kitchen's), which the host's events reach as
+            /// its own connection would hand them on.
+            /// </summary>
+            public StateProcessor OtherTerminal { get; set; }
             public bool IsConnectedToMaster => false;
             public bool IsConnectedToServiceHost => IsConnected;
 
@@ -404,6 +437,7 @@ namespace Enterprise.Tests.Register
 
             public void Receive(EventBase eventBase)
             {
+                OtherTerminal?.ProcessEvent(eventBase, EventProcessOptions.None, JournalEntryStatus.Processed);
                 if (_processing)
                 {
                     new Pos.Windows.Eventing.EventProcessor(PosWindowsClient.Instance, null, NullLogger<Pos.Windows.Eventing.EventProcessor>.Instance)

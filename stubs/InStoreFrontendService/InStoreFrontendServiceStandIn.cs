@@ -254,7 +254,7 @@ namespace Stubs.InStoreFrontendService
                 var upToDate = int.Parse(request.QueryString["Version"] ?? "0", CultureInfo.InvariantCulture) >= LocationSettingsVersion;
                 data = new
                 {
-                    Id = _locationId, ParentId = _groupId, GroupLocationName = LocationName, SettingsAreUpToDate = upToDate,
+                    Id = _locationId, ParentId = _groupId, GroupLocationName = LocationName, LocationSystemName = LocationName, SettingsAreUpToDate = upToDate,
                     SettingsXml = upToDate ? null : LocationSettingsXml, Version = LocationSettingsVersion,
                 };
                 return 200;

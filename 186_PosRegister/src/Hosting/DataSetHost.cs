@@ -16,7 +16,8 @@ namespace Pos.Register.Hosting
     /// The data set the master register hosts: the host (DataSet.Host) of the master's own state,
     /// which hands each event that state reports (its end of day, its message handlers' events) to
     /// the store's state of the POS service the register hosts, numbered in the store's sequence of
-    /// its source; the store applies it and raises it to every terminal, the master included.
+    /// its source (an event of sequence 0 keeps it); the store applies it and raises it to every
+    /// terminal, the master included.
     /// Reports each event it processes. The store host's lookups are the store's.
     /// </summary>
     public class DataSetHost : IHostDataSet
@@ -38,7 +39,7 @@ namespace Pos.Register.Hosting
         {
             lock (HostedState.LockObject)
             {
-                if (evt.IsJournaled)
+                if (evt.IsJournaled && evt.Sequence != 0)
                 {
                     evt.Sequence = HostedState.GetSourceNextSequence(evt.Source);
                 }

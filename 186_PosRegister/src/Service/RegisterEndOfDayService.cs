@@ -4,6 +4,7 @@ using Pos.Exceptions;
 using Pos.State.Data;
 using Pos.State.Events;
 using Pos.State.Events.Data;
+using Pos.State.Labor;
 using Pos.State.Processing;
 using Pos.Windows;
 using Pos.Windows.Enums;
@@ -50,15 +51,26 @@ namespace Pos.Register.Service
 
         /// <summary>
         /// Reports the end-of-day completed event from the master's state to the store's
-        /// (DataSetHost), which applies it and raises it to every terminal; a failed one
-        /// (succeeded false) clears an end of day left running without starting a new business date.
+        /// (DataSetHost), which applies it and raises it to every terminal, then the next business
+        /// date (sequence 0: each state applies it whatever its date); a failed one (succeeded
+        /// false) clears an end of day left running without starting a new business date.
         /// </summary>
         public void GenerateEODCompleteEvent(bool succeeded, MerchantAccountTransactionNumbers merchantAccountTransactionNumbers,
             List<BatchCloseCapture> batchCloseCaptures, NewBusinessDateDetails newBusinessDateDetails)
         {
             var client = PosWindowsClient.ClientInterface;
             var newBusinessDate = succeeded ? client.BusinessDate.AddDays(1) : client.BusinessDate;
-            client.ReportEvent(new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails));
+            client.ReportEvent(new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails) { TerminalId = client.CurrentTerminalId });
+            if (succeeded)
+            {
+                var details = newBusinessDateDetails ?? new NewBusinessDateDetails(new List<Shift>(), new RerouteKitchenDisplayDetails(), new RerouteKitchenQueueDetails(),
+                    new List<EmployeeJob>(), new OrderConfirmationDisplayDetails());
+                client.Host.ReportEvent(client, client, new BusinessDateEvent(details.ContinuingShifts, details.RerouteKitchenDisplayDetails, details.RerouteKitchenQueueDetails,
+                    details.EmployeeJobs, details.OrderConfirmationDisplayDetails)
+                {
+                    BusinessDate = newBusinessDate, LocationId = client.LocationId, TerminalId = client.CurrentTerminalId, Version = EventBase.CurrentFormatVersion
+                }, false, JournalEntryStatus.Processed);
+            }
 
             Status = EndOfDayStatus.Idle;
         }

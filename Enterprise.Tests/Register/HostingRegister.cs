@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using InStoreFrontendService.Client;
+using InStoreFrontendService.Client.Services;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
+using Pos.Common.Data.DataAccess;
+using Pos.Register;
+using Pos.Register.Data.DataAccess;
+using Pos.Register.Data.DataAccess.Repositories;
+using Pos.Register.Data.Models;
+using Pos.Register.Data.Schema;
+using Pos.Register.Hosting;
+using Pos.State;
+using Pos.Windows;
+using Stubs.InStoreFrontendService;
+using Syrator.Foundation.Hosting;
+using LocationSettings = Pos.Settings.LocationSettings;
+
+namespace Enterprise.Tests.Register
+{
+    /// <summary>
+    /// The hosting register as its start (RegisterApp.OnStartup) brings it up on this machine: its
+    /// Register.cfg (the location, its terminal number, a Hosting section on a free port of this
+    /// machine and the in-store frontend service's address: the stand-in's, which knows the
+    /// register's access key), the location's settings kept in its PosRegister.db, the start's
+    /// client, its frontend services and its hosting. The client's Initialize (Register.cfg, the
+    /// client interface's Initialize, the connection) reaches WPF, which Mono has
+    /// not: what it gives is given here. Disposing ends the hosting and puts the shipped files back.
+    /// </summary>
+    internal sealed class HostingRegister : IDisposable
+    {
+        private readonly Syrator.Services.ISyratorServiceProvider _locator = Syrator.Services.ServiceProvider.Instance;
+        private readonly string _cfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Register.cfg");
+        private readonly string _token = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AuthorizationToken.dat");
+        private readonly string _shipped;
+        private readonly string _accessKey;
+
+        public HostingRegister(LocationSettings settings, short terminalNumber)
+        {
+            _shipped = File.ReadAllText(_cfg);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var key = Encoding.UTF8.GetBytes("register-access-key");
+            var clientId = AccessKeyLocalStorage.ClientId(settings.LocationId, terminalNumber);
+            FrontendService = new InStoreFrontendServiceStandIn(settings.LocationId, Guid.NewGuid(), clientId, key);
+            FrontendService.LocationSettingsXml = Syrator.Foundation.XmlSerializer.WriteObject("LocationSettings", settings);
+            FrontendService.LocationSettingsVersion = settings.Version;
+            Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
+
+            // What the install and the register's earlier runs left: its Register.cfg, its access key
+            // and authorization token, and its location's settings in PosRegister.db.
+            var cfg = Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg);
+            cfg.LocationId = settings.LocationId;
+            cfg.TerminalNumber = terminalNumber;
+            cfg.Hosting.SetHostEndpoint("127.0.0.1", Port, services: new List<byte> { 0, 1 });
+            cfg.InStoreFrontendServiceSettings.Url = FrontendService.Url;
+            cfg.InStoreFrontendServiceSettings.TimeoutMilliseconds = 10000;
+            cfg.Save();
+            var storage = new AccessKeyLocalStorage(settings.LocationId, terminalNumber, NullLogger<AccessKeyLocalStorage>.Instance);
+            storage.SaveAccessKey(key);
+            _accessKey = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, $"Syrator_{clientId}.dat");
+            var options = new HttpInStoreFrontendServiceOptions { BaseUrl = FrontendService.Url, LocationId = settings.LocationId, TerminalId = 1, Timeout = TimeSpan.FromSeconds(10), Version = "1.0" };
+            File.WriteAllText(_token, new InStoreFrontendServiceAuthenticator(options, key, new HmacRequestSigner(clientId, NullLogger<HmacRequestSigner>.Instance)).Authenticate());
+            var schema = new RegisterKeyValueSchemaManager(NullLogger<IKeyValueSchemaManager>.Instance, "host" + Guid.NewGuid().ToString("N"));
+            schema.Initialize();
+            new LocationSettingsRepository(new KeyValueRepository<string, LocationSettingsModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<IRepository<string, LocationSettingsModel>>.Instance))
+                .UpsertSettings(settings);
+            var services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).BuildServiceProvider();
+
+            Client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
+            typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg));
+            StandInForInitialize(PosWindowsClient.ClientInterface);
+            RegisterStart.RegisterInStoreFrontendServices(services, PosWindowsClient.ClientInterface);
+            Surrogate = RegisterStart.StartHosting(services, Client);
+        }
+
+        public RegisterClient Client { get; }
+
+        public PosServiceSurrogate Surrogate { get; }
+
+        public InStoreFrontendServiceStandIn FrontendService { get; }
+
+        public int Port { get; }
+
+        /// <summary>
+        /// The store's state of the POS service the register hosts.
+        /// </summary>
+        public DataSet Store => Surrogate.GetCurrentState(Client.LocationId);
+
+        /// <summary>
+        /// What ClientInterface.Initialize gives a terminal's state (its logger and order ids): the
+        /// start calls it (PosWindowsClient.Initialize), but Mono cannot compile it, as it reads the
+        /// WPF app's services (PosApp.ServiceProvider).
+        /// </summary>
+        public static void StandInForInitialize(ClientInterface state)
+        {
+            typeof(ClientInterface).GetField("_logger", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(state, new Lazy<ILogger<ClientInterface>>(() => NullLogger<ClientInterface>.Instance));
+            typeof(ClientInterface).GetField("_orderIdGenerator", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(state, new Pos.State.Ordering.OrderIdGenerator(state));
+        }
+
+        public void Dispose()
+        {
+            if (Surrogate != null)
+            {
+                Host.Terminate();
+            }
+
+            FrontendService.Dispose();
+            File.WriteAllText(_cfg, _shipped);
+            File.Delete(_token);
+            File.Delete(_accessKey);
+            Syrator.Services.ServiceProvider.Instance = _locator;
+        }
+    }
+}
