@@ -48,6 +48,8 @@ namespace Pos.State
             MarketingCampaignIds = new IdList();
             RemovedPromotionsIDs = new IdList();
             FirstSendTime = DateTime.MaxValue;
+            // Entry ids start at 1: an id of 0 means no entry (no composite, no item ordered).
+            NextUniqueId = 1;
             Version = CurrentStateVersion;
         }
 

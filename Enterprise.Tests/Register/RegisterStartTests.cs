@@ -251,6 +251,10 @@ namespace Enterprise.Tests.Register
                 Assert.True(store.Orders.GetById(orderId).Closed);
                 Assert.True(printer.Join(10000));
                 Assert.Contains("1 Burger\n", System.Text.Encoding.ASCII.GetString(printed.ToArray()));
+                // The closed order's receipt (182's OrderingPrintHelper.PrintReceipt, as the close
+                // calls it) first rolls combo components' prices onto their combos; its loyalty step
+                // reaches WPF. The burger, the host's first entry, is no component.
+                Assert.Equal(4.50m, new RollUpComboComponentPricesTask(order, state).Execute().Entries.Items.Single().Price);
 
                 // The register's sales summary: the host's generator of the report type builds it
                 // over the hosting register's state, and the register prints what it receives.
