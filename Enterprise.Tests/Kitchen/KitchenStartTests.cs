@@ -139,9 +139,17 @@ namespace Enterprise.Tests.Kitchen
             settings.VideoGroups.Add(8, new VideoGroup { Id = 8, Name = "Hot", KitchenQueueIds = new IdList { 5 } });
             settings.Items.Add(1, new Item { Id = 1, Name = "Burger", VideoGroupId = 8 });
 
+            // The kitchen's Kitchen.cfg beside the program names the location.
+            var shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "120_PosKitchen", "Start", "Kitchen.cfg");
+            var cfg = Syrator.Foundation.Settings.GetFileName(AppDomain.CurrentDomain.BaseDirectory, "Kitchen");
+            File.Copy(shipped, cfg, true);
+            var kitchenSettings = Syrator.Foundation.Settings.Load<KitchenClientSettings>(cfg);
+            kitchenSettings.LocationId = _location = settings.LocationId;
+            kitchenSettings.Save();
             var client = KitchenClient.Create(null, new ConnectivityModel(NullLogger<IConnectivityModel>.Instance), NullLoggerFactory.Instance);
+            File.Delete(cfg);
+            // What the state load (the location's settings) and the session (the terminal's id) give it.
             PosWindowsClient.ClientInterface.Assign(settings);
-            PosWindowsClient.ClientInterface.LocationId = settings.LocationId;
             PosWindowsClient.ClientInterface.CurrentTerminalId = 7;
             return client;
         }
@@ -159,9 +167,14 @@ namespace Enterprise.Tests.Kitchen
             yield return Stamp(new SendOrderEvent(900L, 12, 0, false, false));
         }
 
+        /// <summary>
+        /// The location of the store whose events the kitchen takes.
+        /// </summary>
+        private static Guid _location;
+
         private static EventBase Stamp(EventBase evt)
         {
-            evt.LocationId = PosWindowsClient.ClientInterface.LocationId;
+            evt.LocationId = _location;
             evt.BusinessDate = DateTime.Today;
             evt.EmployeeId = 9;
             evt.TerminalId = evt is BumpOrderEvent || evt is BumpItemEvent || evt is RecallKitchenOrderEvent ? 7 : 4;
