@@ -32,6 +32,12 @@ namespace Pos.InStoreClientService.Hosting
 
         public event Action<EventBase> EventApplied;
 
+        /// <summary>
+        /// The state's signature as its state processor keeps it: its business date and the
+        /// sequences it took, of them those reported as unprocessed or ignored.
+        /// </summary>
+        public StateSignature GetSignature() => _stateProcessor.GetSignature();
+
         public void ReportEvent(IState state, ILocationSettings settings, EventBase evt, bool fromSync, JournalEntryStatus journalEntryStatus)
         {
             var result = _stateProcessor.ProcessEvent(evt, EventProcessOptions.None, journalEntryStatus);

@@ -1,11 +1,10 @@
 namespace Pos.InStoreClientService.Hosting
 {
     using System;
-    using System.Linq;
     using Microsoft.Extensions.Logging;
-    using Pos.Exceptions;
     using Pos.Global.Settings;
     using Pos.InStoreClientService.Data;
+    using Pos.InStoreClientService.Hosting.Sessioning;
     using Pos.InStoreClientService.Message;
     using Pos.InStoreClientServiceProxy;
     using Pos.State;
@@ -23,21 +22,24 @@ namespace Pos.InStoreClientService.Hosting
     /// failure the processor reports (a business rule's exception) travels back to the terminal as
     /// thrown. While a request is processed, its terminal and employee are the state's context
     /// (DataSet.Context). Each event the host's state applies (PosHostDataSet) is raised to the
-    /// location's terminals subscribed to it. A terminal's connection begins its session here and its
-    /// synchronization reads the state, the server status and the global and group settings; the
-    /// state, the location's settings, the global settings and the data-center status are the POS
-    /// host's (IPosHostCallback), which the derived surrogate is.
+    /// location's terminals subscribed to it. The terminals' sessions (begun as each connects) and
+    /// statuses are the host's own part (PosHostService); a terminal's synchronization reads the
+    /// state, the server status and the global and group settings; the state, the location's
+    /// settings, the global settings and the data-center status are the POS host's
+    /// (IPosHostCallback), which the derived surrogate is.
     /// </summary>
     public abstract class PosServiceSurrogateBase : Surrogate, IDataSetContext
     {
         private readonly RequestProcessor _requestProcessor;
         private readonly ILoggerFactory _loggerFactory;
+        private readonly IPosHostService _posHostService;
 
         protected PosServiceSurrogateBase(RequestProcessor requestProcessor, ILoggerFactory loggerFactory)
             : base(Define.ServiceId, Define.ServiceName)
         {
             _requestProcessor = requestProcessor ?? throw new ArgumentNullException(nameof(requestProcessor));
             _loggerFactory = loggerFactory;
+            _posHostService = new PosHostService(HostCallback, SessionManager.Instance);
             if (requestProcessor.State.Host is PosHostDataSet host)
             {
                 host.EventApplied += evt => RaiseEvent((byte)EventHelper.GetEvent(evt.Type), evt.LocationId, new EventData(evt));
@@ -84,23 +86,6 @@ namespace Pos.InStoreClientService.Hosting
             return request;
         }
 
-        /// <summary>
-        /// Begins a terminal's session: the active terminal of the request's type and number in the
-        /// location's settings gets its id, this host's time and environment, as from the service
-        /// host (InStoreApi).
-        /// </summary>
-        private BeginSessionResult BeginSession(BeginSessionRequest request)
-        {
-            var terminal = HostCallback.GetSettings(request.LocationId).Terminals.Values.FirstOrDefault(t =>
-                !t.IsDeleted && t.TerminalType == request.TerminalType && t.Number == request.TerminalNumber) ?? throw new InvalidTerminalException();
-            if (!terminal.Active)
-            {
-                throw new InactiveTerminalException();
-            }
-
-            return new BeginSessionResult(ServerType.InStoreApi, EnvironmentInfo, DateTime.UtcNow, null, terminal.Id);
-        }
-
         protected override object ProcessRequest(ushort requestId, IReader requestData)
         {
             var outerContext = ClientContext.Current;
@@ -109,7 +94,16 @@ namespace Pos.InStoreClientService.Hosting
                 switch ((Request)requestId)
                 {
                     case Request.BeginSession:
-                        return new ReplyData(BeginSession(Read<BeginSessionRequest>(requestData)));
+                        return new ReplyData(_posHostService.BeginSession(Read<BeginSessionRequest>(requestData), EnvironmentInfo, Guid.Empty));
+                    case Request.EndSession:
+                        // The client that sends it, as 019's host knows it by its instance id.
+                        _posHostService.EndSession(Read<EndSessionRequest>(requestData), (MessageSource.Current as Syrator.Foundation.Hosting.IClient)?.ConnectedClientId ?? Guid.Empty);
+                        return null;
+                    case Request.GetTerminalStatuses:
+                        return new ReplyData(new GetTerminalStatusesReply(_posHostService.GetTerminalStatuses(Read<GetTerminalStatusesRequest>(requestData))));
+                    case Request.UpdateTerminalStatus:
+                        _posHostService.UpdateTerminalStatus(Read<UpdateTerminalStatusRequest>(requestData));
+                        return null;
                     case Request.GetServerStatus:
                         return new ReplyData(new Pos.Connectivity.ServerStatus { Online = HostCallback.IsConnectedToDataCenter() });
                     case Request.GetGlobalSettings:
@@ -129,6 +123,14 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.SendOrder:
                         _requestProcessor.SendOrder(Read<SendOrderRequest>(requestData));
                         return null;
+                    case Request.BumpItem:
+                        _requestProcessor.BumpItem(Read<BumpItemRequest>(requestData));
+                        return null;
+                    case Request.BumpOrder:
+                        _requestProcessor.BumpOrder(Read<BumpOrderRequest>(requestData));
+                        return null;
+                    case Request.CheckJournalEntryForUnprocessedEvents:
+                        return new ReplyData(_requestProcessor.CheckJournalEntryForUnprocessedEvents(Read<CheckJournalEntryForUnprocessedEventsRequest>(requestData)));
                     case Request.ApplyPayment:
                         return new ReplyData(new ApplyPaymentReply(_requestProcessor.ApplyPayment(Read<ApplyPaymentRequest>(requestData))));
                     case Request.CloseOrder:

@@ -10,6 +10,7 @@ namespace Pos.InStoreClientService.Hosting
     using Pos.State;
     using Pos.State.Events;
     using Pos.State.Exceptions;
+    using Pos.State.Kitchen;
     using Pos.State.Labor;
     using Pos.State.Ordering;
     using Pos.State.TillManagement;
@@ -173,6 +174,59 @@ namespace Pos.InStoreClientService.Hosting
                 _state.ReportEvent(evt);
                 return paymentId;
             }
+        }
+
+        /// <summary>
+        /// Bumps an item of a kitchen order on its queue (the kitchen's bump); the queue's kitchen
+        /// order gives the order the item is on.
+        /// </summary>
+        public void BumpItem(BumpItemRequest request)
+        {
+            lock (_state.LockObject)
+            {
+                KitchenOrder kitchenOrder = GetKitchenOrder(request.KitchenQueueId, request.KitchenOrderId);
+                var evt = new BumpItemEvent(request.KitchenQueueId, kitchenOrder.Id, kitchenOrder.OrderId, request.OrderItemId);
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+            }
+        }
+
+        /// <summary>
+        /// Bumps a kitchen order, all its items, from its queue (the kitchen's bump).
+        /// </summary>
+        public void BumpOrder(BumpOrderRequest request)
+        {
+            lock (_state.LockObject)
+            {
+                KitchenOrder kitchenOrder = GetKitchenOrder(request.KitchenQueueId, request.KitchenOrderId);
+                var evt = new BumpOrderEvent(request.KitchenQueueId, kitchenOrder.Id, kitchenOrder.OrderId);
+                SetEventContext(evt, request);
+                _state.ReportEvent(evt);
+            }
+        }
+
+        /// <summary>
+        /// The kitchen order of the queue, looked up within that queue as a recall does; an unknown
+        /// queue or kitchen order rejects the request.
+        /// </summary>
+        private KitchenOrder GetKitchenOrder(int kitchenQueueId, int kitchenOrderId)
+        {
+            IKitchenQueueState queueState = _state.GetKitchenQueueState(kitchenQueueId) ?? throw new InvalidKitchenQueueException();
+            return queueState.GetKitchenOrderByKitchenOrderId(kitchenOrderId) ?? throw new InvalidKitchenOrderException(kitchenOrderId);
+        }
+
+        /// <summary>
+        /// Whether an event of the asked business date waits to be processed (the end of day's
+        /// prerequisite). This state has no journal to wait in: it is held in memory and applies
+        /// each event as it is reported, so the only events left unprocessed are those reported
+        /// as unprocessed (JournalEntryStatus.UnProcessed), which its state processor records in
+        /// its signature; and it holds no events of another business date than its own.
+        /// </summary>
+        public CheckJournalEntryForUnprocessedEventsReply CheckJournalEntryForUnprocessedEvents(CheckJournalEntryForUnprocessedEventsRequest request)
+        {
+            var signature = (_state.Host as PosHostDataSet)?.GetSignature();
+            return new CheckJournalEntryForUnprocessedEventsReply(signature != null && signature.BusinessDate == request.BusinessDate
+                && signature.UnprocessedSequences.Count > 0);
         }
 
         /// <summary>
