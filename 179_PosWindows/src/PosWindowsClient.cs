@@ -13,9 +13,10 @@ namespace Pos.Windows
 {
     /// <summary>
     /// The terminal's client process: the one instance the screens reach through Instance, and
-    /// the ClientInterface that holds the terminal's state.
+    /// the ClientInterface that holds the terminal's state, whose context (the terminal and its
+    /// logged-in employee) it is.
     /// </summary>
-    public abstract class PosWindowsClient : Syrator.Foundation.Clients.Client, IPosWindowsClient
+    public abstract class PosWindowsClient : Syrator.Foundation.Clients.Client, IPosWindowsClient, IDataSetContext
     {
         private static PosWindowsClient _instance;
 
@@ -38,6 +39,7 @@ namespace Pos.Windows
             ConnectivityViewModel = connectivityViewModel;
             LoggerFactory = loggerFactory;
             ClientInterface = (ClientInterface)clientInterface;
+            clientInterface.Context = this;
             _instance = this;
         }
 
@@ -49,6 +51,10 @@ namespace Pos.Windows
         public static ClientInterface ClientInterface { get; private set; }
 
         ClientInterface IPosWindowsClient.ClientInterface => ClientInterface;
+
+        int IDataSetContext.EmployeeId => ClientInterface.CurrentEmployeeId;
+
+        int IDataSetContext.TerminalId => ClientInterface.CurrentTerminalId;
 
         public event EventHandler<PosEventArgs> EventProcessed;
 

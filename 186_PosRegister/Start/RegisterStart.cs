@@ -265,7 +265,6 @@ namespace Pos.Register
             client.IsMaster = true;
             DataSetHost.Instance.HostedState = store;
             PosWindowsClient.ClientInterface.Host = DataSetHost.Instance;
-            PosWindowsClient.ClientInterface.Context = surrogate;
             return surrogate;
         }
 

@@ -158,13 +158,16 @@ namespace Enterprise.Tests.Register
             settings.Options.Location.Country = "US";
             settings.Options.System.Is24HourOperation = true;
             settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true, LaneId = 3 });
-            settings.Terminals.Add(7, new KitchenTerminal { Id = 7, Number = 2, Name = "Grill", Active = true, PrimaryKitchenViewId = 6 });
+            var white = new ColorInfo(0xff, 0xff, 0xff);
+            settings.Terminals.Add(7, new KitchenTerminal { Id = 7, Number = 2, Name = "Grill", Active = true, PrimaryKitchenViewId = 6, Resolution = new SizeInfo(1920, 1080), SplitViewDividerColor = white });
             settings.Lanes.Add(3, new Lane { Id = 3, Name = "Counter", MinimumOrderNumber = 1, MaximumOrderNumber = 99, MaximumSize = 10 });
             settings.Jobs.Add(2, new Job { Id = 2, Name = "Cashier", CanLoginWithPin = true, DisplayColor = new ColorInfo(0xff, 0, 0) });
             var salt = Encryptor.GenerateSalt();
             settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", PinSalt = salt, Pin = Encryptor.Hash("1234", salt), Jobs = { new EmployeeJob { JobId = 2 } } });
-            settings.KitchenQueues.Add(5, new KitchenQueue { Id = 5, Name = "Grill" });
-            settings.KitchenViews.Add(6, new KitchenView { Id = 6, Name = "Grill", QueueId = 5 });
+            settings.KitchenQueues.Add(5, new KitchenQueue { Id = 5, Name = "Grill", KeyIngredientSummaryBorderColor = white, KeyIngredientSummaryCountBackgroundColor = white,
+                KeyIngredientSummaryCountColor = white, KeyIngredientSummaryTextBackgroundColor = white, KeyIngredientSummaryTextColor = white });
+            settings.KitchenViews.Add(6, new KitchenView { Id = 6, Name = "Grill", QueueId = 5, OrderCardBackgroundColor = white, OrderCardBorderColor = white, OrderCardRecalledBorderColor = white,
+                BumpNumberColor = white, ModifierItemColor = white, SentItemColor = white, HeldItemColor = white, VoidedItemColor = white, UnsentItemColor = white });
             settings.VideoGroups.Add(8, new VideoGroup { Id = 8, Name = "Hot", KitchenQueueIds = new IdList { 5 } });
             settings.Items.Add(1, new Item { Id = 1, Name = "Burger", VideoGroupId = 8 });
             settings.Tenders.Add(1, new Tender { Id = 1, Name = "Cash", Type = TenderType.Cash, AllowChange = true, Active = true });
@@ -177,6 +180,7 @@ namespace Enterprise.Tests.Register
             using (var register = new HostingRegister(settings, 4))
             {
                 var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
+                var kitchenConnection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
                 try
                 {
                     // The register hosts the POS service over its kept settings and is the master.
@@ -210,6 +214,7 @@ namespace Enterprise.Tests.Register
                     Assert.Equal(4, state.CurrentTerminalId);
                     state.UpdateTerminalStatus(ClientStatus.Online);
                     var link = new ServiceHostLink(register.Port, connection.PosService) { IsConnectedToDataCenter = connection.PosService.GetServerStatus().Online };
+                    Assert.NotNull(Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>().CreateService());
                     Assert.True(link.IsConnectedToDataCenter);
 
                     // What the registrar builds over the connection: its synchronization tasks (global
@@ -234,14 +239,36 @@ namespace Enterprise.Tests.Register
                     Assert.NotNull(state.GlobalSettings);
                     Assert.Equal(2, state.GetEmployeeState(9).CurrentJob.JobId);
 
-                    // The kitchen (terminal 2) begins its session and loads the state; the host's
-                    // events reach its state as they reach the register's.
+                    // The kitchen (terminal 2), over its own connection, begins its session, reports
+                    // its status and loads the state; the host's events reach its state as they
+                    // reach the register's.
+                    kitchenConnection.Initialize();
+                    var kitchenLink = (PosWindowsClientConnection)FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                    typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(kitchenLink, kitchenConnection.PosService);
                     var kitchen = new ClientInterface { LocationId = settings.LocationId };
+                    kitchen.Context = new TerminalContext(kitchen);
                     HostingRegister.StandInForInitialize(kitchen);
                     link.OtherTerminal = new StateProcessor(kitchen, kitchen, new EventProcessorFactory(kitchen, kitchen, new OperationValidatorFactory(kitchen, kitchen)), () => NullLoggerFactory.Instance);
-                    kitchen.BeginSession(client.Token, TerminalType.Kitchen, 2, false, client.SystemInformation);
+                    void AtTheKitchen(Action request)
+                    {
+                        Exception error = null;
+                        var thread = new Thread(() =>
+                        {
+                            ClientInterface.ConnectionOverride = kitchenLink;
+                            try { request(); } catch (Exception e) { error = e; }
+                        });
+                        thread.Start();
+                        thread.Join();
+                        Assert.Null(error);
+                    }
+
+                    AtTheKitchen(() =>
+                    {
+                        kitchen.BeginSession(client.Token, TerminalType.Kitchen, 2, false, client.SystemInformation);
+                        kitchen.UpdateTerminalStatus(ClientStatus.Online);
+                        kitchen.GetCurrentState();
+                    });
                     Assert.Equal(7, kitchen.CurrentTerminalId);
-                    kitchen.GetCurrentState();
 
                     // Pat logs in, orders a burger and sends it (the chit prints); the kitchen shows
                     // it and bumps the item and the order; Pat pays cash and closes the order: each
@@ -252,9 +279,9 @@ namespace Enterprise.Tests.Register
                     state.SendOrder(9, orderId);
                     var kitchenOrder = Assert.Single(kitchen.GetKitchenQueueState(5).KitchenOrders.Values);
                     var item = Assert.Single(kitchenOrder.Items);
-                    kitchen.BumpItem(5, kitchenOrder.Id, item.Id);
+                    AtTheKitchen(() => kitchen.BumpItem(5, kitchenOrder.Id, item.Id));
                     Assert.True(store.GetKitchenQueueState(5).KitchenOrders[kitchenOrder.Id].Items[0].IsBumped);
-                    kitchen.BumpOrder(5, kitchenOrder.Id);
+                    AtTheKitchen(() => kitchen.BumpOrder(5, kitchenOrder.Id));
                     Assert.Empty(store.GetKitchenQueueState(5).KitchenOrders.Values.Where(o => !o.IsBumped));
                     state.ApplyPayment(orderId, 1, 5m, 0m, 1);
                     var order = state.Orders.GetById(orderId);
@@ -289,12 +316,19 @@ namespace Enterprise.Tests.Register
                     scheduledItems.GetMethod("ProcessScheduledEvents", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
 
                     Assert.Equal(DateTime.Today, store.BusinessDate);
-                    Assert.True(SpinWait.SpinUntil(() => state.BusinessDate == DateTime.Today && kitchen.BusinessDate == DateTime.Today, 5000));
+                    var completed = store.GetSourceNextSequence(4);
+                    Assert.True(SpinWait.SpinUntil(() => state.GetSourceNextSequence(4) == completed && kitchen.GetSourceNextSequence(4) == completed, 5000));
+                    // Each terminal's application service hands the completed end of day it applied
+                    // to its end-of-day service (it reads the WPF app's services): the terminal's
+                    // state takes the new business date.
+                    new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance).OnCompleted(4, 9, store.BusinessDate, null, 4);
+                    Assert.Equal(DateTime.Today, state.BusinessDate);
                 }
                 finally
                 {
                     ClientInterface.ConnectionOverride = null;
                     printerListener.Stop();
+                    kitchenConnection.Terminate();
                     connection.Terminate();
                 }
             }
@@ -448,6 +482,20 @@ namespace Enterprise.Tests.Register
                         .ProcessEvent(eventBase, EventProcessOptions.None, JournalEntryStatus.Processed, "EventController Process Event", ClientSynchronizationTaskFailureReasons.EventProcessingFailure);
                 }
             }
+        }
+
+        /// <summary>
+        /// The context of the kitchen's state (its terminal), as its client (PosWindowsClient) gives it.
+        /// </summary>
+        private sealed class TerminalContext : IDataSetContext
+        {
+            private readonly ClientInterface _state;
+
+            public TerminalContext(ClientInterface state) => _state = state;
+
+            public int EmployeeId => _state.CurrentEmployeeId;
+
+            public int TerminalId => _state.CurrentTerminalId;
         }
 
         private sealed class HostCallback : IHostCallback

@@ -8,7 +8,7 @@ namespace Pos.Windows.Service
 {
     /// <summary>
     /// Follows the end of day events of the store on a terminal: Status is Running from the
-    /// started event until the completed or failed event. The register's service derives from it
+    /// started event until the completed or failed event, which starts the terminal's new business date. The register's service derives from it
     /// to run end of day itself.
     /// </summary>
     public class EndOfDayService : IEndOfDayService
@@ -22,9 +22,18 @@ namespace Pos.Windows.Service
 
         public EndOfDayStatus Status { get; protected set; } = EndOfDayStatus.Idle;
 
+        /// <summary>
+        /// The terminal's state takes the new business date (the store's took it with the end of day).
+        /// </summary>
         public virtual Task OnCompleted(int terminalId, int employeeId, DateTime newBusinessDate, NewBusinessDateDetails newBusinessDateDetails, int eventSource)
         {
             Logger?.LogInformation($"End of day completed by terminal {terminalId}; new business date {newBusinessDate:d}.");
+            var state = PosWindowsClient.ClientInterface;
+            lock (state.LockObject)
+            {
+                state.BusinessDate = newBusinessDate;
+            }
+
             Status = EndOfDayStatus.Idle;
             return Task.CompletedTask;
         }
