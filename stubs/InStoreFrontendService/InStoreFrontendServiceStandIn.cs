@@ -12,7 +12,7 @@
 // 1001 for another client, 1004 for an unknown terminal), keeps the audits posted to audits and
 // serves the location's alerts (Alerts; 404 while it has none) and the location's settings
 // (locationSettings?Version=: the XML it holds when newer than the version asked, else "up to
-// date"; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
+// date", with the location's name as its group and system name; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
 // array of strings) by a terminal with its token or by a caller with none (the maintenance
 // service, 141, whose settings carry no token).
 // Replies are the service's envelope {Data, Message, ResultCode}.
