@@ -63,12 +63,12 @@ namespace Enterprise.Tests.Register
     /// scan of Enterprise meets its WPF types; nor the registrar, whose subscription manager (the
     /// state load) reads PosApp's provider. The in-store frontend services the start registers
     /// before the client initializes run here, and so do its connect (186's connections manager
-    /// over the connection manager the registrar registers), the session and the connection's
-    /// synchronization against the in-store POS service (143's PosHostService), an order taken,
-    /// sent, paid and closed as the register's state follows the events the service raises, its
-    /// sales summary from the service, and the
-    /// scheduled end of day through the prerequisites monitor, with the register's link to the
-    /// service host standing in for its connection.
+    /// over the connection manager the registrar registers), its hosting of the in-store POS
+    /// service (186's PosServiceSurrogate), the register's and the kitchen's sessions and the
+    /// connection's synchronization against it, an order taken, sent, bumped in the kitchen, paid
+    /// and closed as the terminals' states follow the events the service raises, its sales summary
+    /// from the service, and the scheduled end of day through the prerequisites monitor, with the
+    /// register's link to the service host standing in for its connection.
     /// </summary>
     [Collection("Run apart")] // the static service host and the running register client
     public class RegisterStartTests
@@ -496,13 +496,6 @@ namespace Enterprise.Tests.Register
             public int EmployeeId => _state.CurrentEmployeeId;
 
             public int TerminalId => _state.CurrentTerminalId;
-        }
-
-        private sealed class HostCallback : IHostCallback
-        {
-            public void OnSettingsChanged()
-            {
-            }
         }
     }
 }
