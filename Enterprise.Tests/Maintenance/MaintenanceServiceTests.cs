@@ -64,6 +64,7 @@ namespace Enterprise.Tests.Maintenance
         }
 
         private Task<string> serviceErrors;
+        private Task<string> serviceOutput;
 
         // The service as built, copied so that the files it writes beside itself stay in this test's folder.
         private Process StartService(Action<string> beforeStart = null)
@@ -99,7 +100,7 @@ namespace Enterprise.Tests.Maintenance
 
             Assert.NotNull(line);
             // The rest of what it prints is read off, so it never waits on a full pipe.
-            Task.Run(() => process.StandardOutput.ReadToEnd());
+            serviceOutput = Task.Run(() => process.StandardOutput.ReadToEnd());
             serviceErrors = process.StandardError.ReadToEndAsync();
             return process;
         }
@@ -110,7 +111,11 @@ namespace Enterprise.Tests.Maintenance
         {
             service.StandardInput.WriteLine();
             Assert.True(service.WaitForExit(60000));
-            Assert.True(service.ExitCode == 0, $"exit code {service.ExitCode}: {serviceErrors.Result}");
+            // Once Main has returned, Mono aborts the thread its WCF named-pipe listener still waits on, and now and
+            // then asserts while making that ThreadAbortException (exit 134): the runtime's end, not the service's.
+            var monoShutdownAbort = service.ExitCode == 134 && serviceOutput.Result.Contains("mono_exception_from_token")
+                && serviceOutput.Result.Contains("type:ThreadAbortException");
+            Assert.True(service.ExitCode == 0 || monoShutdownAbort, $"exit code {service.ExitCode}: {serviceOutput.Result} {serviceErrors.Result}");
         }
 
         [Fact]
