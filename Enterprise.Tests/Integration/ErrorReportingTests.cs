@@ -22,6 +22,7 @@ using Syrator.Maintenance.WindowsService;
 using Syrator.Maintenance.WindowsService.InStoreFrontendServiceClient;
 using Syrator.Maintenance.WindowsService.Interfaces;
 using Syrator.Maintenance.WindowsService.Models;
+using Syrator.Maintenance.WindowsService.SecurityToken;
 using Xunit;
 
 namespace Enterprise.Tests.Integration
@@ -29,13 +30,15 @@ namespace Enterprise.Tests.Integration
     /// <summary>Critical errors stored in SQLite and reported by the monitor, as the hosts (the register, the maintenance service) register it.</summary>
     public class ErrorReportingTests : IDisposable
     {
-        private readonly string _database = Path.Combine(Path.GetTempPath(), "errors-" + Guid.NewGuid().ToString("N") + ".db");
+        private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "errors-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        private string _database => Path.Combine(_folder, "errors.db");
 
         public void Dispose()
         {
             GC.Collect();
             GC.WaitForPendingFinalizers();
-            if (File.Exists(_database)) File.Delete(_database);
+            Directory.Delete(_folder, true);
         }
 
         private sealed class RefusingClient : IRemoteErrorReportingClient
@@ -84,10 +87,11 @@ namespace Enterprise.Tests.Integration
         {
             var locationId = Guid.NewGuid();
             var key = Encoding.UTF8.GetBytes("terminal-3-access-key");
-            using (var frontend = new InStoreFrontendServiceStandIn(locationId, Guid.NewGuid(), "terminal-3", key))
+            var clientId = AccessKeyLocalStorage.ClientId(locationId, 3);
+            using (var frontend = new InStoreFrontendServiceStandIn(locationId, Guid.NewGuid(), clientId, key))
             {
                 var options = new HttpInStoreFrontendServiceOptions { BaseUrl = frontend.Url, LocationId = locationId, TerminalId = 3, Timeout = TimeSpan.FromSeconds(30), Version = "1.0" };
-                options.AuthorizationToken = new InStoreFrontendServiceAuthenticator(options, key, new HmacRequestSigner("terminal-3", NullLogger<HmacRequestSigner>.Instance)).Authenticate();
+                options.AuthorizationToken = new InStoreFrontendServiceAuthenticator(options, key, new HmacRequestSigner(clientId, NullLogger<HmacRequestSigner>.Instance)).Authenticate();
                 // The register's client (RegisterStart) over the terminal's frontend service (119); the
                 // maintenance service's client has the same name, so the register's is taken from its assembly.
                 var terminal = new TerminalHttpInStoreFrontendService(options, NullLoggerFactory.Instance);
@@ -98,10 +102,11 @@ namespace Enterprise.Tests.Integration
                     RecordAndReport(services, frontend, "drawer jammed");
 
                 // The maintenance service's errors, stored and reported as it registers them (141
-                // AddBmsLogging, AddPersistence), through its client (141), which carries no token: its
-                // settings and the register's status message give it none.
+                // AddBmsLogging, AddPersistence), through its client (141), which carries the token it
+                // takes with the terminal's access key in the install folder (Bootstrapper).
                 var appConfig = new TestAppConfig
                 {
+                    DefaultInstallDirectory = _folder,
                     TerminalInformation = new TerminalInformation(3, 3, "Register", locationId, "1.0", Path.GetTempPath(), "Front", false),
                     ServiceDetails = new ServiceDetails(new Uri("http://127.0.0.1:1/"), new Uri(frontend.Url)),
                     SqliteConnectionString = "Data Source=" + _database,
@@ -114,9 +119,13 @@ namespace Enterprise.Tests.Integration
                     .AddLogging()
                     .AddBmsErrorReporting()
                     .AddPersistence()
+                    .AddScoped<IAccessKeyLocalStorageProvider, AccessKeyLocalStorageProvider>()
+                    .AddScoped<IHmacRequestSignerProvider, HmacRequestSignerProvider>()
                     .AddScoped<IInStoreFrontEndServiceClientProvider, InStoreFrontEndServiceClientProvider>()
+                    .AddScoped<ISecurityTokenProviderProvider, SecurityTokenProviderProvider>()
                     .BuildServiceProvider())
                 {
+                    new AccessKeyLocalStorage(locationId, 3, _folder, NullLogger<AccessKeyLocalStorage>.Instance).SaveAccessKey(key);
                     services.GetRequiredService<Syrator.Maintenance.WindowsService.Persistence.ISchemaMigrator>().EnsureSchemaIsCurrentAsync().GetAwaiter().GetResult();
                     RecordAndReport(services, frontend, "upgrade download failed");
                 }

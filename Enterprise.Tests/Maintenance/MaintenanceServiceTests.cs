@@ -12,6 +12,10 @@ using Amazon.Runtime;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System.Data.SQLite;
+using Dapper;
+using Syrator.Maintenance.WindowsService.Encryption;
 using InStoreFrontendService.Client.Services;
 using Stubs.InStoreFrontendService;
 using Stubs.S3;
@@ -66,14 +70,15 @@ namespace Enterprise.Tests.Maintenance
         private Task<string> serviceErrors;
         private Task<string> serviceOutput;
 
-        // The service as built, copied so that the files it writes beside itself stay in this test's folder.
-        private Process StartService(Action<string> beforeStart = null)
+        // The service as built, copied (once) so that the files it writes beside itself stay in this test's folder;
+        // its S3 client is pointed at s3Url with the AWS SDK's own endpoint setting.
+        private Process StartService(Action<string> beforeStart = null, string s3Url = null)
         {
             var config = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/')).Parent.Name;
             var built = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..",
                 "141_SyratorMaintenanceWindowsService", "bin", config, "net48"));
             var service = Path.Combine(folder, "svc");
-            foreach (var file in Directory.GetFiles(built, "*", SearchOption.AllDirectories))
+            foreach (var file in Directory.Exists(service) ? new string[0] : Directory.GetFiles(built, "*", SearchOption.AllDirectories))
             {
                 var target = Path.Combine(service, file.Substring(built.Length + 1));
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
@@ -91,6 +96,7 @@ namespace Enterprise.Tests.Maintenance
                 RedirectStandardError = true,
             };
             info.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(folder, "eventlog");
+            if (s3Url != null) info.EnvironmentVariables["AWS_ENDPOINT_URL_S3"] = s3Url;
             var process = Process.Start(info);
             var line = process.StandardOutput.ReadLine();
             while (line != null && !line.Contains("Press Enter to stop"))
@@ -132,46 +138,89 @@ namespace Enterprise.Tests.Maintenance
         }
 
         [Fact]
-        public void DownloadCheck_FindsTheNewPosVersionAtTheUpgradeServiceAndDownloadsIt()
+        public void Service_DownloadsTheNewPosVersionAndShipsTheLogsWithTheConfigurationItFetchedAndKept()
         {
             var location = Guid.NewGuid();
             var accessKey = Guid.NewGuid().ToByteArray();
             var installer = Enumerable.Range(0, 300000).Select(i => (byte)(i % 251)).ToArray();
-            using (var frontend = new InStoreFrontendServiceStandIn(location, Guid.NewGuid(), AccessKeyLocalStorage.ClientId(location, 3), accessKey))
+            var today = DateTime.Now.ToString("yyyyMMdd");
+            string downloaded = null;
+            string serviceFolder = null;
+            using (var s3 = new S3StandIn())
             using (var upgradeService = new UpgradeServiceStandIn())
             {
-                var pos = new UpgradeRecord("system-1", "2.0.0", true) { TargetDownloadDateTime = DateTimeOffset.UtcNow.AddHours(-1) };
-                pos.Installers.Add(new InstallerRecord(ClientType.Register, upgradeService.Publish("installers/Register_2.0.0.msi", installer)));
-                upgradeService.AllUpdates = JsonConvert.SerializeObject(new LatestUpgradesAndActivePatches { PosUpgrade = pos });
-                string downloaded = null;
-                // Run in the program, where the entry assembly its logging and paths ask for is the service's exe
-                // (under xunit's app domain there is none).
-                using (var service = StartService(svc =>
+                using (var frontend = new InStoreFrontendServiceStandIn(location, Guid.NewGuid(), AccessKeyLocalStorage.ClientId(location, 3), accessKey))
                 {
-                    // What a register's status message leaves for the service (its Windows path "<folder>\appsettings.json"
-                    // is one file name here), and the terminal's access key in the default install folder.
-                    File.WriteAllText(svc + @"\appsettings.json", JsonConvert.SerializeObject(new
+                    var pos = new UpgradeRecord("system-1", "2.0.0", true) { TargetDownloadDateTime = DateTimeOffset.UtcNow.AddHours(-1) };
+                    pos.Installers.Add(new InstallerRecord(ClientType.Register, upgradeService.Publish("installers/Register_2.0.0.msi", installer)));
+                    upgradeService.AllUpdates = JsonConvert.SerializeObject(new LatestUpgradesAndActivePatches { PosUpgrade = pos });
+                    // What the frontend service hands the maintenance service: session credentials for two hours, their
+                    // region, the bucket of the logs.
+                    frontend.MaintenanceServiceConfiguration = JObject.FromObject(new
                     {
-                        LocationId = location, TerminalId = 3, TerminalNumber = 3, TerminalType = "Register", Version = "1.0.0", TerminalName = "Front",
-                        TerminalLogFileFolder = folder, UpgradeServiceUrl = upgradeService.BaseUrl, IsfsUrl = frontend.Url,
-                    }));
-                    var install = Directory.CreateDirectory(Path.Combine(svc, @"C:\Syrator\Pos")).FullName;
-                    new AccessKeyLocalStorage(location, 3, install, loggerFactory.CreateLogger<AccessKeyLocalStorage>()).SaveAccessKey(accessKey);
-                    downloaded = Path.Combine(svc, @"C:\Syrator\Pos", "Upgrade", "Register_2.0.0.msi");
-                }))
+                        AwsClientConfiguration = new { AccessKey = "session-key", SecretKey = "session-secret", SessionToken = "session-token", ExpirationTime = DateTimeOffset.UtcNow.AddHours(2), RegionEndpoint = "us-east-2" },
+                        LoggingS3BucketName = "terminal-logs",
+                    });
+                    File.WriteAllText(Path.Combine(folder, $"Register-{today}-00001.log"), "a register log line");
+                    // Run in the program, where the entry assembly its logging and paths ask for is the service's exe
+                    // (under xunit's app domain there is none).
+                    using (var service = StartService(svc =>
+                    {
+                        // What a register's status message leaves for the service (its Windows path "<folder>\appsettings.json"
+                        // is one file name here), and the terminal's access key in the default install folder.
+                        File.WriteAllText(svc + @"\appsettings.json", JsonConvert.SerializeObject(new
+                        {
+                            LocationId = location, TerminalId = 3, TerminalNumber = 3, TerminalType = "Register", Version = "1.0.0", TerminalName = "Front",
+                            TerminalLogFileFolder = folder, UpgradeServiceUrl = upgradeService.BaseUrl, IsfsUrl = frontend.Url,
+                        }));
+                        var install = Directory.CreateDirectory(Path.Combine(svc, @"C:\Syrator\Pos")).FullName;
+                        new AccessKeyLocalStorage(location, 3, install, loggerFactory.CreateLogger<AccessKeyLocalStorage>()).SaveAccessKey(accessKey);
+                        downloaded = Path.Combine(svc, @"C:\Syrator\Pos", "Upgrade", "Register_2.0.0.msi");
+                        serviceFolder = svc;
+                        // Log folders scanned and new log files uploaded every second; the service's own log folder
+                        // (logs\BMS) is, under Mono, its folder.
+                        var settings = Path.Combine(svc, "Syrator.Maintenance.WindowsService.exe.config");
+                        File.WriteAllText(settings, File.ReadAllText(settings).Replace("UploadingIntervalSeconds\" value=\"30\"", "UploadingIntervalSeconds\" value=\"1\"")
+                            .Replace("MonitoringIntervalSeconds\" value=\"3600\"", "MonitoringIntervalSeconds\" value=\"1\""));
+                        File.WriteAllText(Path.Combine(svc, $"BMS-{today}-00001.log"), "a service log line");
+                    }, s3.ServiceUrl))
+                    {
+                        for (var i = 0; i < 300 && !(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log")); i++) Thread.Sleep(100);
+                        // The first check runs 31 s after the start.
+                        for (var i = 0; i < 900 && !(File.Exists(downloaded) && new FileInfo(downloaded).Length == installer.Length); i++) Thread.Sleep(100);
+                        // The check then fetches the installer of the version in use, from an address not served here, and
+                        // reports that it failed; stopping the service before that check has ended would dispose its timer under it.
+                        for (var i = 0; i < 300 && !EventLogText().Contains("\"Status\":\"Download failed\""); i++) Thread.Sleep(100);
+                        StopService(service);
+                    }
+
+                    Assert.Contains($"GET /v1/locations/{location}/allupdates", upgradeService.Requests);
+                    Assert.Equal(installer, File.ReadAllBytes(downloaded));
+                    Assert.True(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log"), string.Join("\n", s3.Objects.Keys));
+                }
+
+                // The configuration is kept encrypted in bms.db (its Windows path "<folder>\bms.db" is one file name here).
+                using (var database = new SQLiteConnection("Data Source=" + serviceFolder + @"\bms.db"))
                 {
-                    // The first check runs 31 s after the start.
-                    for (var i = 0; i < 900 && !(File.Exists(downloaded) && new FileInfo(downloaded).Length == installer.Length); i++) Thread.Sleep(100);
-                    // The check then fetches the installer of the version in use, from an address not served here, and
-                    // reports that it failed; stopping the service before that check has ended would dispose its timer under it.
-                    for (var i = 0; i < 300 && !EventLogText().Contains("\"Status\":\"Download failed\""); i++) Thread.Sleep(100);
+                    var kept = Assert.Single(database.Query<string>("SELECT Data FROM Configuration"));
+                    Assert.DoesNotContain("terminal-logs", kept);
+                    Assert.Contains("terminal-logs", new DataProtector().Unprotect(kept));
+                }
+
+                // With the frontend service gone, the service ships a new log with the configuration it kept.
+                File.WriteAllText(Path.Combine(folder, $"Register-{today}-00002.log"), "another register log line");
+                using (var service = StartService(s3Url: s3.ServiceUrl))
+                {
+                    for (var i = 0; i < 300 && !Shipped(s3, $"Register-{today}-00002.log"); i++) Thread.Sleep(100);
                     StopService(service);
                 }
 
-                Assert.Contains($"GET /v1/locations/{location}/allupdates", upgradeService.Requests);
-                Assert.Equal(installer, File.ReadAllBytes(downloaded));
+                Assert.True(Shipped(s3, $"Register-{today}-00002.log"), EventLogText());
             }
         }
+
+        // A log file of terminal 3 put into the configuration's bucket.
+        private static bool Shipped(S3StandIn s3, string logFile) => s3.Objects.Keys.Any(k => k.StartsWith("/terminal-logs/") && k.Contains("/3/") && k.Contains(logFile));
 
         [Fact]
         public void RegisterStatusMessage_ReceivedByTheHostedService_MarksTheRegisterConnected()

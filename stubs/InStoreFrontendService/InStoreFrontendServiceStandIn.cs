@@ -1,7 +1,7 @@
 // Stand-in for the In-Store Frontend Service (ISFS), the outside REST server the terminals sync
 // with (117/119), on 127.0.0.1 for the tests. It checks the HMAC signature of
 // POST v1/locations/{location}/authenticate with the terminal's access key and hands out a JWT;
-// every other request but criticalErrors (below) must carry that token as "Bearer". It keeps the
+// every other request must carry that token as "Bearer". It keeps the
 // heartbeats posted to terminals/{id}/heartbeat, answers Configuration/GroupId with the location's
 // group id and redeems the single-use promotion codes it was given once each (singleUsePromotions/redeem:
 // result code 1001 with where and when for a code already redeemed, 1002 for an unknown code).
@@ -13,8 +13,8 @@
 // serves the location's alerts (Alerts; 404 while it has none) and the location's settings
 // (locationSettings?Version=: the XML it holds when newer than the version asked, else "up to
 // date", with the location's name as its group and system name; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
-// array of strings) by a terminal with its token or by a caller with none (the maintenance
-// service, 141, whose settings carry no token).
+// array of strings) and serves the maintenance service's configuration it was given
+// (configuration/maintenanceService; 404 while it has none).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -100,6 +100,13 @@ namespace Stubs.InStoreFrontendService
         /// <summary>Terminal id and heartbeat interval of each heartbeat taken, in order.</summary>
         public ConcurrentQueue<KeyValuePair<int, string>> Heartbeats { get; } = new ConcurrentQueue<KeyValuePair<int, string>>();
 
+        /// <summary>
+        /// The maintenance service's configuration as the service keeps it (AwsClientConfiguration with
+        /// AccessKey, SecretKey, SessionToken, ExpirationTime, RegionEndpoint, ProxyConfiguration;
+        /// LoggingS3BucketName); null for none.
+        /// </summary>
+        public JObject MaintenanceServiceConfiguration { get; set; }
+
         private void Serve()
         {
             while (_listener.IsListening)
@@ -166,9 +173,7 @@ namespace Stubs.InStoreFrontendService
             }
 
             var authorization = request.Headers["Authorization"] ?? string.Empty;
-            // criticalErrors is also served to a caller with no token (the maintenance service).
-            var noToken = authorization.Trim() == string.Empty || authorization.Trim() == "Bearer";
-            if (!(noToken && resource == "criticalErrors") && (!authorization.StartsWith("Bearer ") || !_tokens.ContainsKey(authorization.Substring(7))))
+            if (!authorization.StartsWith("Bearer ") || !_tokens.ContainsKey(authorization.Substring(7)))
             {
                 message = "Unauthorized";
                 return 401;
@@ -277,6 +282,12 @@ namespace Stubs.InStoreFrontendService
             if (image.Success && request.HttpMethod == "GET" && Images.TryGetValue(int.Parse(image.Groups[1].Value), out var found))
             {
                 data = found;
+                return 200;
+            }
+
+            if (resource == "configuration/maintenanceService" && request.HttpMethod == "GET" && MaintenanceServiceConfiguration != null)
+            {
+                data = MaintenanceServiceConfiguration;
                 return 200;
             }
 
