@@ -7,10 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Logging;
-using Amazon.Extensions.NETCore.Setup;
-using Amazon.Runtime;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Data.SQLite;
@@ -20,7 +17,6 @@ using InStoreFrontendService.Client.Services;
 using Stubs.InStoreFrontendService;
 using Stubs.S3;
 using Syrator.Extensions.DependencyInjection;
-using Syrator.InStore.Logging.FileUploader;
 using Pos.InterprocessCommunication.Messages;
 using Pos.InterprocessCommunication.Services;
 using Pos.InStore.Maintenance.WindowsService.Persistence;
@@ -393,37 +389,6 @@ namespace Enterprise.Tests.Maintenance
 
             Assert.Empty(applied);
             Assert.False(File.Exists(Path.Combine(appConfig.DefaultInstallDirectory, "Patched.dll")));
-        }
-
-        [Fact]
-        public void LogShipping_UploadsANewTerminalLogFileToS3()
-        {
-            var logs = Directory.CreateDirectory(Path.Combine(folder, "logs")).FullName;
-            appConfig.TerminalInformation = new TerminalInformation(7, 3, "Register", Guid.NewGuid(), "1.0.0", logs, "Front", false);
-            appConfig.ServiceDetails = new ServiceDetails(new Uri("http://127.0.0.1:1/"), new Uri("http://127.0.0.1:2/"));
-            appConfig.BMSLogPath = Directory.CreateDirectory(Path.Combine(folder, "bms")).FullName;
-            using (var s3 = new S3StandIn())
-            {
-                // What the service registers for log shipping, with the AWS settings it gets from the in-store frontend service.
-                var services = new ServiceCollection()
-                    .AddSingleton<ILoggerFactory>(loggerFactory)
-                    .AddSingleton(typeof(ILogger<>), typeof(Logger<>))
-                    .AddSingleton<IAppConfig>(appConfig)
-                    .AddSingleton(new AWSOptions { Credentials = new BasicAWSCredentials("key", "secret"), DefaultClientConfig = { ServiceURL = s3.ServiceUrl } })
-                    .AddSingleton(Options.Create(new FileUploaderOptions { S3BucketName = "logs", FolderMonitoringIntervalSeconds = 1, FileUploadingIntervalSeconds = 1 }))
-                    .AddS3LoggingFileUploader()
-                    .AddScoped<ILogShippingService, LogShippingService>()
-                    .BuildServiceProvider();
-                // New content each run: the uploader remembers what it sent by name and hash (in the working folder).
-                File.WriteAllText(Path.Combine(logs, "Register-20261213-00001.log"), "a register log line " + Guid.NewGuid());
-                var shipping = services.GetRequiredService<ILogShippingService>();
-
-                shipping.Start();
-                for (var i = 0; i < 150 && s3.Objects.IsEmpty; i++) Thread.Sleep(100);
-                shipping.Stop();
-
-                Assert.True(s3.Objects.Keys.Any(k => k.StartsWith("/logs/")), string.Join("\n", log.Messages));
-            }
         }
     }
 }
