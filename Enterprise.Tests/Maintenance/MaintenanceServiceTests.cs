@@ -140,61 +140,58 @@ namespace Enterprise.Tests.Maintenance
             var accessKey = Guid.NewGuid().ToByteArray();
             var installer = Enumerable.Range(0, 300000).Select(i => (byte)(i % 251)).ToArray();
             var today = DateTime.Now.ToString("yyyyMMdd");
-            string downloaded = null;
-            string serviceFolder = null;
             using (var s3 = new S3StandIn())
+            using (var frontend = new InStoreFrontendServiceStandIn(location, Guid.NewGuid(), AccessKeyLocalStorage.ClientId(location, 3), accessKey))
             using (var upgradeService = new UpgradeServiceStandIn())
             {
-                using (var frontend = new InStoreFrontendServiceStandIn(location, Guid.NewGuid(), AccessKeyLocalStorage.ClientId(location, 3), accessKey))
+                var pos = new UpgradeRecord("system-1", "2.0.0", true) { TargetDownloadDateTime = DateTimeOffset.UtcNow.AddHours(-1) };
+                pos.Installers.Add(new InstallerRecord(ClientType.Register, upgradeService.Publish("installers/Register_2.0.0.msi", installer)));
+                upgradeService.AllUpdates = JsonConvert.SerializeObject(new LatestUpgradesAndActivePatches { PosUpgrade = pos });
+                // What the frontend service hands the maintenance service: session credentials for two hours, their
+                // region, the bucket of the logs.
+                frontend.MaintenanceServiceConfiguration = JObject.FromObject(new
                 {
-                    var pos = new UpgradeRecord("system-1", "2.0.0", true) { TargetDownloadDateTime = DateTimeOffset.UtcNow.AddHours(-1) };
-                    pos.Installers.Add(new InstallerRecord(ClientType.Register, upgradeService.Publish("installers/Register_2.0.0.msi", installer)));
-                    upgradeService.AllUpdates = JsonConvert.SerializeObject(new LatestUpgradesAndActivePatches { PosUpgrade = pos });
-                    // What the frontend service hands the maintenance service: session credentials for two hours, their
-                    // region, the bucket of the logs.
-                    frontend.MaintenanceServiceConfiguration = JObject.FromObject(new
+                    AwsClientConfiguration = new { AccessKey = "session-key", SecretKey = "session-secret", SessionToken = "session-token", ExpirationTime = DateTimeOffset.UtcNow.AddHours(2), RegionEndpoint = "us-east-2" },
+                    LoggingS3BucketName = "terminal-logs",
+                });
+                File.WriteAllText(Path.Combine(folder, $"Register-{today}-00001.log"), "a register log line");
+                string downloaded = null;
+                string serviceFolder = null;
+                // Run in the program, where the entry assembly its logging and paths ask for is the service's exe
+                // (under xunit's app domain there is none).
+                using (var service = StartService(svc =>
+                {
+                    // What a register's status message leaves for the service (its Windows path "<folder>\appsettings.json"
+                    // is one file name here), and the terminal's access key in the default install folder.
+                    File.WriteAllText(svc + @"\appsettings.json", JsonConvert.SerializeObject(new
                     {
-                        AwsClientConfiguration = new { AccessKey = "session-key", SecretKey = "session-secret", SessionToken = "session-token", ExpirationTime = DateTimeOffset.UtcNow.AddHours(2), RegionEndpoint = "us-east-2" },
-                        LoggingS3BucketName = "terminal-logs",
-                    });
-                    File.WriteAllText(Path.Combine(folder, $"Register-{today}-00001.log"), "a register log line");
-                    // Run in the program, where the entry assembly its logging and paths ask for is the service's exe
-                    // (under xunit's app domain there is none).
-                    using (var service = StartService(svc =>
-                    {
-                        // What a register's status message leaves for the service (its Windows path "<folder>\appsettings.json"
-                        // is one file name here), and the terminal's access key in the default install folder.
-                        File.WriteAllText(svc + @"\appsettings.json", JsonConvert.SerializeObject(new
-                        {
-                            LocationId = location, TerminalId = 3, TerminalNumber = 3, TerminalType = "Register", Version = "1.0.0", TerminalName = "Front",
-                            TerminalLogFileFolder = folder, UpgradeServiceUrl = upgradeService.BaseUrl, IsfsUrl = frontend.Url,
-                        }));
-                        var install = Directory.CreateDirectory(Path.Combine(svc, @"C:\Syrator\Pos")).FullName;
-                        new AccessKeyLocalStorage(location, 3, install, loggerFactory.CreateLogger<AccessKeyLocalStorage>()).SaveAccessKey(accessKey);
-                        downloaded = Path.Combine(svc, @"C:\Syrator\Pos", "Upgrade", "Register_2.0.0.msi");
-                        serviceFolder = svc;
-                        // Log folders scanned and new log files uploaded every second; the service's own log folder
-                        // (logs\BMS) is, under Mono, its folder.
-                        var settings = Path.Combine(svc, "Syrator.Maintenance.WindowsService.exe.config");
-                        File.WriteAllText(settings, File.ReadAllText(settings).Replace("UploadingIntervalSeconds\" value=\"30\"", "UploadingIntervalSeconds\" value=\"1\"")
-                            .Replace("MonitoringIntervalSeconds\" value=\"3600\"", "MonitoringIntervalSeconds\" value=\"1\""));
-                        File.WriteAllText(Path.Combine(svc, $"BMS-{today}-00001.log"), "a service log line");
-                    }, s3.ServiceUrl))
-                    {
-                        for (var i = 0; i < 300 && !(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log")); i++) Thread.Sleep(100);
-                        // The first check runs 31 s after the start.
-                        for (var i = 0; i < 900 && !(File.Exists(downloaded) && new FileInfo(downloaded).Length == installer.Length); i++) Thread.Sleep(100);
-                        // The check then fetches the installer of the version in use, from an address not served here, and
-                        // reports that it failed; stopping the service before that check has ended would dispose its timer under it.
-                        for (var i = 0; i < 300 && !EventLogText().Contains("\"Status\":\"Download failed\""); i++) Thread.Sleep(100);
-                        StopService(service);
-                    }
-
-                    Assert.Contains($"GET /v1/locations/{location}/allupdates", upgradeService.Requests);
-                    Assert.Equal(installer, File.ReadAllBytes(downloaded));
-                    Assert.True(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log"), string.Join("\n", s3.Objects.Keys));
+                        LocationId = location, TerminalId = 3, TerminalNumber = 3, TerminalType = "Register", Version = "1.0.0", TerminalName = "Front",
+                        TerminalLogFileFolder = folder, UpgradeServiceUrl = upgradeService.BaseUrl, IsfsUrl = frontend.Url,
+                    }));
+                    var install = Directory.CreateDirectory(Path.Combine(svc, @"C:\Syrator\Pos")).FullName;
+                    new AccessKeyLocalStorage(location, 3, install, loggerFactory.CreateLogger<AccessKeyLocalStorage>()).SaveAccessKey(accessKey);
+                    downloaded = Path.Combine(svc, @"C:\Syrator\Pos", "Upgrade", "Register_2.0.0.msi");
+                    serviceFolder = svc;
+                    // Log folders scanned and new log files uploaded every second; the service's own log folder
+                    // (logs\BMS) is, under Mono, its folder.
+                    var settings = Path.Combine(svc, "Syrator.Maintenance.WindowsService.exe.config");
+                    File.WriteAllText(settings, File.ReadAllText(settings).Replace("UploadingIntervalSeconds\" value=\"30\"", "UploadingIntervalSeconds\" value=\"1\"")
+                        .Replace("MonitoringIntervalSeconds\" value=\"3600\"", "MonitoringIntervalSeconds\" value=\"1\""));
+                    File.WriteAllText(Path.Combine(svc, $"BMS-{today}-00001.log"), "a service log line");
+                }, s3.ServiceUrl))
+                {
+                    for (var i = 0; i < 300 && !(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log")); i++) Thread.Sleep(100);
+                    // The first check runs 31 s after the start.
+                    for (var i = 0; i < 900 && !(File.Exists(downloaded) && new FileInfo(downloaded).Length == installer.Length); i++) Thread.Sleep(100);
+                    // The check then fetches the installer of the version in use, from an address not served here, and
+                    // reports that it failed; stopping the service before that check has ended would dispose its timer under it.
+                    for (var i = 0; i < 300 && !EventLogText().Contains("\"Status\":\"Download failed\""); i++) Thread.Sleep(100);
+                    StopService(service);
                 }
 
+                Assert.Contains($"GET /v1/locations/{location}/allupdates", upgradeService.Requests);
+                Assert.Equal(installer, File.ReadAllBytes(downloaded));
+                Assert.True(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log"), string.Join("\n", s3.Objects.Keys));
                 // The configuration is kept encrypted in bms.db (its Windows path "<folder>\bms.db" is one file name here).
                 using (var database = new SQLiteConnection("Data Source=" + serviceFolder + @"\bms.db"))
                 {
@@ -204,6 +201,7 @@ namespace Enterprise.Tests.Maintenance
                 }
 
                 // With the frontend service gone, the service ships a new log with the configuration it kept.
+                frontend.Dispose();
                 File.WriteAllText(Path.Combine(folder, $"Register-{today}-00002.log"), "another register log line");
                 using (var service = StartService(s3Url: s3.ServiceUrl))
                 {
