@@ -131,8 +131,23 @@ namespace Pos.InStoreClientService.Hosting
                         return null;
                     case Request.CheckJournalEntryForUnprocessedEvents:
                         return new ReplyData(_requestProcessor.CheckJournalEntryForUnprocessedEvents(Read<CheckJournalEntryForUnprocessedEventsRequest>(requestData)));
+                    case Request.AddPreviousDaysKitchenOrder:
+                        _requestProcessor.AddPreviousDaysKitchenOrders(Read<AddPreviousDaysKitchenOrdersRequest>(requestData));
+                        return null;
                     case Request.ApplyPayment:
                         return new ReplyData(new ApplyPaymentReply(_requestProcessor.ApplyPayment(Read<ApplyPaymentRequest>(requestData))));
+                    case Request.BreakCombo:
+                        _requestProcessor.BreakCombo(Read<BreakComboRequest>(requestData));
+                        return null;
+                    case Request.ClearItemNote:
+                        _requestProcessor.ClearItemNote(Read<ClearItemNoteRequest>(requestData));
+                        return null;
+                    case Request.ClearOrder:
+                        _requestProcessor.ClearOrder(Read<ClearOrderRequest>(requestData));
+                        return null;
+                    case Request.ClearSelectedItems:
+                        _requestProcessor.ClearSelectedItems(Read<ClearSelectedItemsRequest>(requestData));
+                        return null;
                     case Request.CloseOrder:
                         _requestProcessor.CloseOrder(Read<CloseOrderRequest>(requestData));
                         return null;
@@ -143,6 +158,9 @@ namespace Pos.InStoreClientService.Hosting
                         return new ReplyData(_requestProcessor.ClockIn(Read<ClockInRequest>(requestData)));
                     case Request.ClockOut:
                         _requestProcessor.ClockOut(Read<ClockOutRequest>(requestData));
+                        return null;
+                    case Request.CloseStations:
+                        _requestProcessor.CloseStations(Read<CloseStationsRequest>(requestData));
                         return null;
                     case Request.CombineOrders:
                         _requestProcessor.CombineOrders(Read<CombineOrdersRequest>(requestData));
@@ -257,15 +275,78 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.RemoveDonations:
                         _requestProcessor.RemoveDonations(Read<RemoveDonationsRequest>(requestData));
                         return null;
+                    case Request.RemoveItems:
+                        _requestProcessor.RemoveItems(Read<RemoveItemsRequest>(requestData));
+                        return null;
+                    case Request.RemoveModifiers:
+                        return new ReplyData(_requestProcessor.RemoveModifiers(Read<RemoveModifiersRequest>(requestData)));
+                    case Request.RepeatCombos:
+                        _requestProcessor.RepeatCombos(Read<RepeatCombosRequest>(requestData));
+                        return null;
+                    case Request.RepeatItems:
+                        _requestProcessor.RepeatItems(Read<RepeatItemsRequest>(requestData));
+                        return null;
+                    case Request.ReplaceItem:
+                        _requestProcessor.ReplaceItem(Read<ReplaceItemRequest>(requestData));
+                        return null;
                     case Request.Report:
                         // The generators read the terminal's state: on the register that hosts the service, the store's.
                         var report = Pos.Register.Service.ReportingService.GenerateReport(Read<ReportRequest>(requestData).Criteria);
                         return report == null ? new UnrecognizedMessage() : (object)new ReplyData(new ReportReply(report));
+                    case Request.RePrintOrderChit:
+                        _requestProcessor.RePrintOrderChit(Read<RePrintOrderChitRequest>(requestData));
+                        return null;
+                    case Request.RerouteKitchenDisplay:
+                        _requestProcessor.RerouteKitchenDisplay(Read<RerouteKitchenDisplayRequest>(requestData));
+                        return null;
+                    case Request.RerouteKitchenQueue:
+                        _requestProcessor.RerouteKitchenQueue(Read<RerouteKitchenQueueRequest>(requestData));
+                        return null;
+                    case Request.ReroutePrinter:
+                        _requestProcessor.ReroutePrinter(Read<ReroutePrinterRequest>(requestData));
+                        return null;
+                    case Request.ReroutePrintJob:
+                        return new ReplyData(_requestProcessor.ReroutePrintJob(Read<ReroutePrintJobRequest>(requestData)));
+                    case Request.RushKitchenOrder:
+                        _requestProcessor.RushKitchenOrder(Read<RushKitchenOrderRequest>(requestData));
+                        return null;
+                    case Request.SaveManualSortOrder:
+                        _requestProcessor.SaveManualExpoSortOrder(Read<SaveManualExpoSortOrderRequest>(requestData));
+                        return null;
+                    case Request.SendOrderItems:
+                        _requestProcessor.SendOrderItems(Read<SendOrderItemsRequest>(requestData));
+                        return null;
+                    case Request.SendWithDestination:
+                        _requestProcessor.SendWithDestination(Read<SendWithDestinationRequest>(requestData));
+                        return null;
+                    case Request.SetItemNote:
+                        _requestProcessor.SetItemNote(Read<SetItemNoteRequest>(requestData));
+                        return null;
+                    case Request.SplitOrderItem:
+                        _requestProcessor.SplitOrderItem(Read<SplitOrderItemRequest>(requestData));
+                        return null;
+                    case Request.SubstituteComboComponent:
+                        _requestProcessor.SubstituteComboComponent(Read<SubstituteComboComponentRequest>(requestData));
+                        return null;
+                    case Request.TransferItems:
+                        _requestProcessor.TransferItems(Read<TransferItemsRequest>(requestData));
+                        return null;
+                    case Request.UnBumpItem:
+                        _requestProcessor.UnBumpItem(Read<UnBumpItemRequest>(requestData));
+                        return null;
+                    case Request.UpdateItemAvailability:
+                        _requestProcessor.UpdateItemAvailability(Read<UpdateItemAvailabilityRequest>(requestData));
+                        return null;
+                    case Request.VoidItems:
+                        _requestProcessor.VoidItems(Read<VoidItemsRequest>(requestData));
+                        return null;
                     default:
                         return new UnrecognizedMessage();
                 }
             }
-            catch (Exception exception) when (exception is ISerialize || exception is Pos.Exceptions.PosException)
+            // The product's own exceptions, those of the state's rules too (OrderPromotionNotFound,
+            // InvalidKitchenQueue, ...), which the terminal's client interface shows; not the runtime's.
+            catch (Exception exception) when (exception is ISerialize || exception is Pos.Exceptions.PosException || exception.GetType().Namespace?.StartsWith("Pos.") == true)
             {
                 return new ExceptionContainer(exception);
             }

@@ -15,6 +15,7 @@
 // date", with the location's name as its group and system name; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
 // array of strings) by a terminal with its token or by a caller with none (the maintenance
 // service, 141, whose settings carry no token).
+// It keeps the kitchen orders rushed to a new position (orders/{id}/rush).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -99,6 +100,9 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>Terminal id and heartbeat interval of each heartbeat taken, in order.</summary>
         public ConcurrentQueue<KeyValuePair<int, string>> Heartbeats { get; } = new ConcurrentQueue<KeyValuePair<int, string>>();
+
+        /// <summary>Order id and new kitchen position of each kitchen order rushed, in order.</summary>
+        public ConcurrentQueue<KeyValuePair<long, int>> RushedOrders { get; } = new ConcurrentQueue<KeyValuePair<long, int>>();
 
         private void Serve()
         {
@@ -277,6 +281,13 @@ namespace Stubs.InStoreFrontendService
             if (image.Success && request.HttpMethod == "GET" && Images.TryGetValue(int.Parse(image.Groups[1].Value), out var found))
             {
                 data = found;
+                return 200;
+            }
+
+            var rush = Regex.Match(resource, @"^orders/(\d+)/rush$");
+            if (rush.Success && request.HttpMethod == "POST")
+            {
+                RushedOrders.Enqueue(new KeyValuePair<long, int>(long.Parse(rush.Groups[1].Value), (int)JObject.Parse(body)["NewPosition"]));
                 return 200;
             }
 

@@ -630,6 +630,13 @@ namespace Pos.InStoreClientService
             proxy.SubscribedEvents.Add(Event.OrderBumped, orderBumped);
             proxy.OrderBumped += orderBumped;
 
+            ReOrderChitPrintedDelegate orderChitReprinted = (RePrintOrderChitEvent e) =>
+            {
+                eventHandler(e);
+            };
+            proxy.SubscribedEvents.Add(Event.OrderChitReprinted, orderChitReprinted);
+            proxy.OrderChitReprinted += orderChitReprinted;
+
             OrderClearedDelegate orderCleared = (ClearOrderEvent e) =>
             {
                 eventHandler(e);

@@ -270,6 +270,9 @@ namespace Pos.InStoreClientServiceProxy {
 				case Event.OrderBumped:
 					OrderBumped -= (OrderBumpedDelegate)_subscribedEvents[eventType];
 					break;
+				case Event.OrderChitReprinted:
+					OrderChitReprinted -= (ReOrderChitPrintedDelegate)_subscribedEvents[eventType];
+					break;
 				case Event.OrderCleared:
 					OrderCleared -= (OrderClearedDelegate)_subscribedEvents[eventType];
 					break;
