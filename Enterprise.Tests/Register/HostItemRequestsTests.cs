@@ -142,7 +142,7 @@ namespace Enterprise.Tests.Register
         /// </summary>
         public sealed class Store : IDisposable
         {
-            private readonly PosServiceClientConnection _connection;
+            private PosServiceClientConnection _connection;
 
             public Store()
             {
@@ -164,6 +164,19 @@ namespace Enterprise.Tests.Register
                 settings.Items.Add(2, new Item { Id = 2, Name = "Fries", VideoGroupId = 8 });
                 settings.Stations.Add(11, new Pos.Station { Id = 11, Name = "Grill" });
                 Host = new HostingRegister(settings, 4);
+                try
+                {
+                    Start(settings);
+                }
+                catch
+                {
+                    Dispose();
+                    throw;
+                }
+            }
+
+            private void Start(LocationSettings settings)
+            {
                 var store = Host.Store;
                 foreach (var evt in new EventBase[] { new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false), new AssignCashDrawerEvent(1, 9, 0, 100m) })
                 {
@@ -200,12 +213,12 @@ namespace Enterprise.Tests.Register
 
             internal HostingRegister Host { get; }
 
-            public ClientInterface Kitchen { get; }
+            public ClientInterface Kitchen { get; private set; }
 
             public void Dispose()
             {
                 ClientInterface.ConnectionOverride = null;
-                _connection.Terminate();
+                _connection?.Terminate();
                 Host.Dispose();
             }
         }

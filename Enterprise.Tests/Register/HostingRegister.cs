@@ -44,7 +44,7 @@ namespace Enterprise.Tests.Register
 
         public HostingRegister(LocationSettings settings, short terminalNumber)
         {
-            _shipped = File.ReadAllText(_cfg);
+            _shipped = WhenUnwatched(() => File.ReadAllText(_cfg));
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             Port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -59,13 +59,13 @@ namespace Enterprise.Tests.Register
 
             // What the install and the register's earlier runs left: its Register.cfg, its access key
             // and authorization token, and its location's settings in PosRegister.db.
-            var cfg = Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg);
+            var cfg = WhenUnwatched(() => Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg));
             cfg.LocationId = settings.LocationId;
             cfg.TerminalNumber = terminalNumber;
             cfg.Hosting.SetHostEndpoint("127.0.0.1", Port, services: new List<byte> { 0, 1 });
             cfg.InStoreFrontendServiceSettings.Url = FrontendService.Url;
             cfg.InStoreFrontendServiceSettings.TimeoutMilliseconds = 10000;
-            cfg.Save();
+            WhenUnwatched(() => { cfg.Save(); return cfg; });
             var storage = new AccessKeyLocalStorage(settings.LocationId, terminalNumber, NullLogger<AccessKeyLocalStorage>.Instance);
             storage.SaveAccessKey(key);
             _accessKey = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, $"Syrator_{clientId}.dat");
@@ -78,7 +78,7 @@ namespace Enterprise.Tests.Register
             var services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).BuildServiceProvider();
 
             Client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
-            typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg));
+            typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, WhenUnwatched(() => Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg)));
             StandInForInitialize(PosWindowsClient.ClientInterface);
             RegisterStart.RegisterInStoreFrontendServices(services, PosWindowsClient.ClientInterface);
             Surrogate = RegisterStart.StartHosting(services, Client);
@@ -109,6 +109,25 @@ namespace Enterprise.Tests.Register
             typeof(ClientInterface).GetField("_orderIdGenerator", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(state, new Pos.State.Ordering.OrderIdGenerator(state));
         }
 
+        /// <summary>
+        /// Reads or writes Register.cfg once the start's watcher of it (PosClientSettingsProvider,
+        /// which opens it unshared as it changes, on its own thread) lets go of it.
+        /// </summary>
+        private static T WhenUnwatched<T>(Func<T> access)
+        {
+            for (var attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    return access();
+                }
+                catch (Exception e) when ((e is IOException || e.InnerException is IOException) && attempt < 100)
+                {
+                    System.Threading.Thread.Sleep(10);
+                }
+            }
+        }
+
         public void Dispose()
         {
             if (Surrogate != null)
@@ -117,7 +136,10 @@ namespace Enterprise.Tests.Register
             }
 
             FrontendService.Dispose();
-            File.WriteAllText(_cfg, _shipped);
+            // The start's watcher of Register.cfg ends with it, so it doesn't hold the file as
+            // another start writes it.
+            (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IPosClientSettingsProvider>() as IDisposable)?.Dispose();
+            WhenUnwatched(() => { File.WriteAllText(_cfg, _shipped); return _shipped; });
             File.Delete(_token);
             File.Delete(_accessKey);
             Syrator.Services.ServiceProvider.Instance = _locator;

@@ -114,6 +114,8 @@ namespace Enterprise.Tests.Register
             }
             finally
             {
+                // The start's watcher of Register.cfg ends with the test.
+                (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IPosClientSettingsProvider>() as IDisposable)?.Dispose();
                 Syrator.Services.ServiceProvider.Instance = locator;
                 File.WriteAllText(cfg, shipped);
             }
