@@ -15,6 +15,7 @@
 // date", with the location's name as its group and system name; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
 // array of strings) and serves the maintenance service's configuration it was given
 // (configuration/maintenanceService; 404 while it has none).
+// It keeps the kitchen orders rushed to a new position (orders/{id}/rush).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -106,6 +107,9 @@ namespace Stubs.InStoreFrontendService
         /// LoggingS3BucketName); null for none.
         /// </summary>
         public JObject MaintenanceServiceConfiguration { get; set; }
+
+        /// <summary>Order id and new kitchen position of each kitchen order rushed, in order.</summary>
+        public ConcurrentQueue<KeyValuePair<long, int>> RushedOrders { get; } = new ConcurrentQueue<KeyValuePair<long, int>>();
 
         private void Serve()
         {
@@ -288,6 +292,13 @@ namespace Stubs.InStoreFrontendService
             if (resource == "configuration/maintenanceService" && request.HttpMethod == "GET" && MaintenanceServiceConfiguration != null)
             {
                 data = MaintenanceServiceConfiguration;
+                return 200;
+            }
+
+            var rush = Regex.Match(resource, @"^orders/(\d+)/rush$");
+            if (rush.Success && request.HttpMethod == "POST")
+            {
+                RushedOrders.Enqueue(new KeyValuePair<long, int>(long.Parse(rush.Groups[1].Value), (int)JObject.Parse(body)["NewPosition"]));
                 return 200;
             }
 
