@@ -15,6 +15,7 @@
 // date", with the location's name as its group and system name; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
 // array of strings) by a terminal with its token or by a caller with none (the maintenance
 // service, 141, whose settings carry no token).
+// Its house accounts, bank deposits and single-use promotion lookups are in the .Payments part.
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -32,7 +33,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Stubs.InStoreFrontendService
 {
-    public class InStoreFrontendServiceStandIn : IDisposable
+    public partial class InStoreFrontendServiceStandIn : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly Guid _locationId;
@@ -278,6 +279,11 @@ namespace Stubs.InStoreFrontendService
             {
                 data = found;
                 return 200;
+            }
+
+            if (HandlePayments(request, resource, body, ref data, ref message, ref resultCode) is int paymentsStatus)
+            {
+                return paymentsStatus;
             }
 
             message = $"No resource {resource}.";

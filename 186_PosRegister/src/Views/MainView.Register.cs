@@ -12,6 +12,7 @@ using Pos.Settings.Layout.Buttons.Parameters;
 using Pos.State;
 using Pos.State.Data;
 using Pos.State.TillManagement;
+using Pos.State.Validation;
 using Pos.Windows;
 using Pos.Windows.Common;
 using Pos.Windows.Controls;
@@ -60,7 +61,7 @@ namespace Pos.Register.Views
         /// </summary>
         private static readonly HashSet<ButtonBehavior> RegisterBehaviors = new HashSet<ButtonBehavior>
         {
-            ButtonBehavior.BankDeposit, ButtonBehavior.Calibrate, ButtonBehavior.Checkout, ButtonBehavior.ClockIn,
+            ButtonBehavior.AssignCashDrawer, ButtonBehavior.BankDeposit, ButtonBehavior.Calibrate, ButtonBehavior.Checkout, ButtonBehavior.ClockIn,
             ButtonBehavior.ClockOut, ButtonBehavior.CloseStation, ButtonBehavior.CloseTable, ButtonBehavior.CombineOrders,
             ButtonBehavior.EditShifts, ButtonBehavior.EndBreak, ButtonBehavior.Login, ButtonBehavior.Logout,
             ButtonBehavior.MoveParty, ButtonBehavior.Report, ButtonBehavior.ReprintAllCreditDrafts, ButtonBehavior.SetLogin
@@ -75,6 +76,7 @@ namespace Pos.Register.Views
         {
             switch (behavior)
             {
+                case ButtonBehavior.AssignCashDrawer: AssignCashDrawer(); break;
                 case ButtonBehavior.BankDeposit: BankDeposit(); break;
                 case ButtonBehavior.Calibrate: Calibrate(); break;
                 case ButtonBehavior.Checkout: Checkout(parametersText); break;
@@ -93,6 +95,48 @@ namespace Pos.Register.Views
                 case ButtonBehavior.SetLogin: SetLogin(parametersText); break;
                 default: base.ProcessCommand(behavior, parametersText); break;
             }
+        }
+
+        /// <summary>
+        /// Assigns the terminal's unassigned drawer to the logged-in employee with the starting
+        /// bank entered on the pad; an employee whose job may not manage cash drawers is refused.
+        /// </summary>
+        public void AssignCashDrawer()
+        {
+            LastFunctionResult = FunctionResult.Failure;
+            var client = PosWindowsClient.ClientInterface;
+            var job = client.GetEmployeeState(client.CurrentEmployeeId)?.CurrentJob;
+            if (job == null || !new StateValidator(client, client).EmployeeHasSecurityLevelType(client.CurrentEmployeeId, job.JobId, SecurityLevelType.ManageCashDrawers))
+            {
+                PosClientMessageBox.Show(UserMessages.NoPermissionToAssignCashDrawer);
+                return;
+            }
+
+            var drawer = TillHelper.GetTerminalAssignableDrawers(client.CurrentTerminalId, client, client).FirstOrDefault();
+            if (drawer == null)
+            {
+                PosClientMessageBox.Show(UserMessages.NoCashDrawersAvailable);
+                return;
+            }
+
+            var numericPad = new NumericPadModal { Title = Pos.Register.Resources.EditorCaptions.EnterStartingBank };
+            numericPad.NumericPad.DecimalPrecision = 2;
+            if (!numericPad.Show() || !decimal.TryParse(numericPad.NumericPad.Value, out var startingBank))
+            {
+                return;
+            }
+
+            try
+            {
+                client.AssignCashDrawer(client.CurrentEmployeeId, drawer.Id, startingBank, 0, client.CurrentTerminalId);
+            }
+            catch (ClientException error)
+            {
+                PosClientMessageBox.Show(error.Message);
+                return;
+            }
+
+            LastFunctionResult = FunctionResult.Success;
         }
 
         /// <summary>
