@@ -144,6 +144,30 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.ClockOut:
                         _requestProcessor.ClockOut(Read<ClockOutRequest>(requestData));
                         return null;
+                    case Request.AddOrderDeposit:
+                        return new ReplyData(_requestProcessor.AddOrderDeposit(Read<AddOrderDepositRequest>(requestData)));
+                    case Request.AddSurcharge:
+                        return new ReplyData(_requestProcessor.AddSurcharge(Read<AddSurchargeRequest>(requestData)));
+                    case Request.AdjustPayment:
+                        return new ReplyData(_requestProcessor.AdjustPayment(Read<AdjustPaymentRequest>(requestData)));
+                    case Request.ApplyDiscount:
+                        return new ReplyData(_requestProcessor.ApplyDiscount(Read<ApplyDiscountRequest>(requestData)));
+                    case Request.ApplyPromotion:
+                        return new ReplyData(_requestProcessor.ApplyPromotion(Read<ApplyPromotionRequest>(requestData)));
+                    case Request.AssignCashDrawer:
+                        return new ReplyData(_requestProcessor.AssignCashDrawer(Read<AssignCashDrawerRequest>(requestData)));
+                    case Request.AssociateCharity:
+                        _requestProcessor.AssociateCharity(Read<AssociateCharityRequest>(requestData));
+                        return null;
+                    case Request.BeginRefund:
+                        _requestProcessor.BeginRefund(Read<BeginRefundRequest>(requestData));
+                        return null;
+                    case Request.CashDrawerPaidInOut:
+                        _requestProcessor.CashDrawerPaidInOut(Read<CashDrawerPaidInOutRequest>(requestData));
+                        return null;
+                    case Request.ChargeHouseAccount:
+                        _requestProcessor.ChargeHouseAccount(Read<ChargeHouseAccountRequest>(requestData));
+                        return null;
                     case Request.CombineOrders:
                         _requestProcessor.CombineOrders(Read<CombineOrdersRequest>(requestData));
                         return null;
@@ -152,6 +176,9 @@ namespace Pos.InStoreClientService.Hosting
                         return null;
                     case Request.ContactParty:
                         _requestProcessor.ContactParty(Read<ContactPartyRequest>(requestData));
+                        return null;
+                    case Request.DeleteDeposits:
+                        _requestProcessor.DeleteDeposits(Read<DeleteDepositsRequest>(requestData));
                         return null;
                     case Request.DeleteShift:
                         _requestProcessor.DeleteShift(Read<DeleteShiftRequest>(requestData));
@@ -171,10 +198,16 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.FireItem:
                         _requestProcessor.FireItem(Read<FireItemRequest>(requestData));
                         return null;
+                    case Request.GetDeposits:
+                        return new ReplyData(_requestProcessor.GetDeposits(Read<GetDepositsRequest>(requestData)));
                     case Request.GetEmployeeFingerprint:
                         return new ReplyData(_requestProcessor.GetEmployeeFingerprint(Read<GetEmployeeFingerprintRequest>(requestData)));
                     case Request.GetFeatureFlags:
                         return new ReplyData(_requestProcessor.GetFeatureFlags(Read<GetFeatureFlagsRequest>(requestData)));
+                    case Request.GetHouseAccountByNumber:
+                        return new ReplyData(_requestProcessor.GetHouseAccountByNumber(Read<GetHouseAccountByNumberRequest>(requestData)));
+                    case Request.GetSingleUsePromotionByCode:
+                        return new ReplyData(_requestProcessor.GetSingleUsePromotionByCode(Read<GetSingleUsePromotionByCodeRequest>(requestData)));
                     case Request.HangupCall:
                         _requestProcessor.HangupCall(Read<HangupCallRequest>(requestData));
                         return null;
@@ -248,6 +281,9 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.RecallKitchenOrder:
                         _requestProcessor.RecallKitchenOrder(Read<RecallKitchenOrderRequest>(requestData));
                         return null;
+                    case Request.RedeemSingleUsePromotionCode:
+                        _requestProcessor.RedeemSingleUsePromotionCode(Read<RedeemSingleUsePromotionCodeRequest>(requestData));
+                        return null;
                     case Request.ReleaseItems:
                         _requestProcessor.ReleaseItems(Read<ReleaseItemsRequest>(requestData));
                         return null;
@@ -257,10 +293,54 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.RemoveDonations:
                         _requestProcessor.RemoveDonations(Read<RemoveDonationsRequest>(requestData));
                         return null;
+                    case Request.RemoveHouseAccountSale:
+                        _requestProcessor.RemoveHouseAccountSale(Read<RemoveHouseAccountSaleRequest>(requestData));
+                        return null;
+                    case Request.RemoveOrderDeposits:
+                        _requestProcessor.RemoveOrderDeposits(Read<RemoveOrderDepositsRequest>(requestData));
+                        return null;
+                    case Request.RemovePaymentAdjustments:
+                        return new ReplyData(_requestProcessor.RemovePaymentAdjustments(Read<RemovePaymentAdjustmentsRequest>(requestData)));
+                    case Request.RemovePayments:
+                        _requestProcessor.RemovePayments(Read<RemovePaymentsRequest>(requestData));
+                        return null;
+                    case Request.RemovePromotions:
+                        _requestProcessor.RemovePromotions(Read<RemovePromotionsRequest>(requestData));
+                        return null;
+                    case Request.RemoveSurcharges:
+                        _requestProcessor.RemoveSurcharges(Read<RemoveSurchargesRequest>(requestData));
+                        return null;
+                    case Request.ReopenOrder:
+                        _requestProcessor.ReopenOrder(Read<ReopenOrderRequest>(requestData));
+                        return null;
                     case Request.Report:
                         // The generators read the terminal's state: on the register that hosts the service, the store's.
                         var report = Pos.Register.Service.ReportingService.GenerateReport(Read<ReportRequest>(requestData).Criteria);
                         return report == null ? new UnrecognizedMessage() : (object)new ReplyData(new ReportReply(report));
+                    case Request.ReportCardTransactionProcessed:
+                        _requestProcessor.ReportCardTransactionProcessed(Read<CardTransactionProcessedRequest>(requestData));
+                        return null;
+                    case Request.ReverseOrderDeposit:
+                        _requestProcessor.ReverseOrderDeposit(Read<ReverseOrderDepositRequest>(requestData));
+                        return null;
+                    case Request.SetTaxExempt:
+                        _requestProcessor.SetTaxExempt(Read<SetTaxExemptRequest>(requestData));
+                        return null;
+                    case Request.SkimCash:
+                        _requestProcessor.SkimCash(Read<SkimCashRequest>(requestData));
+                        return null;
+                    case Request.UnassignCashDrawer:
+                        _requestProcessor.UnassignCashDrawer(Read<UnassignCashDrawerRequest>(requestData));
+                        return null;
+                    case Request.UndoCheckout:
+                        _requestProcessor.UndoCheckout(Read<UndoCheckoutRequest>(requestData));
+                        return null;
+                    case Request.UnredeemSingleUsePromotionCode:
+                        _requestProcessor.UnredeemSingleUsePromotionCode(Read<UnredeemSingleUsePromotionCodeRequest>(requestData));
+                        return null;
+                    case Request.UpsertDeposit:
+                        _requestProcessor.UpsertDeposit(Read<UpsertDepositRequest>(requestData));
+                        return null;
                     default:
                         return new UnrecognizedMessage();
                 }

@@ -1,8 +1,9 @@
 using System;
+using Pos.Exceptions;
 
 namespace Pos.InStoreClientService.Exceptions
 {
-    public class OrderPromotionNotFoundException : Exception
+    public class OrderPromotionNotFoundException : PosException
     {
         /// <summary>
         /// Thrown when the order promotion cannot be found.
