@@ -227,14 +227,14 @@ namespace Pos.InStoreClientService.Hosting
         public void RemoveHouseAccountSale(RemoveHouseAccountSaleRequest request) => GetInStoreFrontendService().RemoveHouseAccountSale(request);
 
         /// <summary>
-        /// Removes deposits of an order, one the state holds or a future order the request carries.
+        /// Removes deposits of an order, one the state holds or (carried by the request) a future
+        /// order it does not.
         /// </summary>
         public void RemoveOrderDeposits(RemoveOrderDepositsRequest request)
         {
             lock (_state.LockObject)
             {
-                Order order = _state.Orders.GetById(request.OrderId) ?? request.Order;
-                new RemoveOrderDepositsValidator(request.TerminalId, request.EmployeeId, request.OrderId, order, request.Entries, _settings, (ILocationState)_state).Execute();
+                new RemoveOrderDepositsValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.Order, request.Entries, _settings, (ILocationState)_state).Execute();
 
                 var evt = new RemoveOrderDepositsEvent(request.OrderId, request.Order, request.Entries);
                 SetEventContext(evt, request);

@@ -99,6 +99,41 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
+        public void AnOrdersDiscountDonationPaymentRefundAndDepositAreTakenAndUndoneAndTheDrawerUnassigned()
+        {
+            Run((register, host, send) =>
+            {
+                var store = register.Store;
+                var till = host.AssignCashDrawer(send.Stamp(new AssignCashDrawerRequest(9, 1, 100m, 0, 4))).TillNumber;
+                var orderId = NewOrder(host, send, till);
+                var discountId = host.ApplyDiscount(send.Stamp(new ApplyDiscountRequest { OrderId = orderId, DiscountId = 1, OrderItemIds = new IdList(), Source = DiscountSource.Other })).OrderDiscountId;
+                Assert.Equal(2.25m, store.Orders.GetById(orderId).Discounts.GetById(discountId).Amount);
+                host.RemoveDiscounts(send.Stamp(new RemoveDiscountsRequest(orderId, new IdList { discountId })));
+                host.AssociateCharity(send.Stamp(new AssociateCharityRequest(orderId, 1, 9)));
+                Assert.Single(store.Orders.GetById(orderId).Donations);
+                var paymentId = host.ApplyPayment(send.Stamp(new ApplyPaymentRequest(orderId, 1, 1m, 0m, null, PaymentSource.Default, till, false)));
+                host.RemovePayments(send.Stamp(new RemovePaymentsRequest(orderId, new System.Collections.Generic.List<RemovePaymentDetail> { new RemovePaymentDetail(paymentId, till) })));
+                Assert.True(store.Orders.GetById(orderId).GetPaymentById(paymentId).Deleted);
+                host.ReportCardTransactionProcessed(send.Stamp(new CardTransactionProcessedRequest(true, Syrator.Credit.MerchantAccountType.Default, 0, true)));
+                var refundId = NewOrder(host, send, till, 4002);
+                host.BeginRefund(send.Stamp(new BeginRefundRequest(refundId, 1)));
+                Assert.True(store.Orders.GetById(refundId).Refund);
+                var depositOrderId = NewOrder(host, send, till, 4003);
+                var depositId = store.Orders.GetById(depositOrderId).NextUniqueId;
+                var payment = new CashPayment(depositId, 1, till, 2m, 0m, store.BusinessDate, DateTime.Now, 9);
+                var deposit = new OrderDeposit { Id = depositId, Amount = 2m, TenderId = 1, EmployeeId = 9, BusinessDateAccepted = store.BusinessDate, DepositTime = DateTime.UtcNow, Payment = payment };
+                Assert.Equal(depositId, host.AddOrderDeposit(send.Stamp(new AddOrderDepositRequest(depositOrderId, deposit, 0, till))).Deposit.Id);
+                Assert.NotNull(store.Orders.GetById(depositOrderId).Deposits.GetById(depositId));
+                host.ReverseOrderDeposit(send.Stamp(new ReverseOrderDepositRequest(depositOrderId, depositId, 2m)));
+                var reversal = new CashPayment(depositId + 1, 1, till, -2m, 0m, store.BusinessDate, DateTime.Now, 9);
+                host.RemoveOrderDeposits(send.Stamp(new RemoveOrderDepositsRequest(depositOrderId, null, new RemoveOrderDepositEntries { new RemoveOrderDepositEntry(depositId, reversal) })));
+                Assert.True(store.Orders.GetById(depositOrderId).Deposits.GetById(depositId).Deleted);
+                host.UnassignCashDrawer(send.Stamp(new UnassignCashDrawerRequest(9, 1, till)));
+                Assert.False(store.Tills.GetByNumber(till).IsAssignedToCashDrawer);
+            });
+        }
+
+        [Fact]
         public void AnUnknownOrTakenDrawerAnUnknownTillOrPettyAccountIsRefused()
         {
             Run((register, host, send) =>
@@ -144,9 +179,9 @@ namespace Enterprise.Tests.Register
         /// <summary>
         /// Orders a 4.50 burger on a new order of the counter lane.
         /// </summary>
-        private static long NewOrder(PosServiceProxy host, Sender send, int till)
+        private static long NewOrder(PosServiceProxy host, Sender send, int till, long localId = 4001)
         {
-            var orderId = host.NewOrder(send.Stamp(new NewOrderRequest(3, Guid.NewGuid(), 4001, false, default, null, null, null))).OrderId;
+            var orderId = host.NewOrder(send.Stamp(new NewOrderRequest(3, Guid.NewGuid(), localId, false, default, null, null, null))).OrderId;
             var items = new OrderItemDetails { new OrderItemDetail(1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers(), 0, 0, "", 0) };
             host.OrderItems(send.Stamp(new OrderItemsRequest(orderId, items, till, false)));
             return orderId;
@@ -171,6 +206,8 @@ namespace Enterprise.Tests.Register
             settings.CashDrawers.Add(1, new CashDrawer { Id = 1, Name = "Drawer 1", TerminalId = 4, DrawerNumber = 1 });
             settings.PettyAccounts.Add(1, new PettyAccount { Id = 1, Name = "Change", Type = PettyAccountType.CashIn });
             settings.Surcharges.Add(1, new Surcharge { Id = 1, Name = "Service", Amount = 1m });
+            settings.Discounts.Add(1, new Discount { Id = 1, Name = "Half", Type = DiscountType.Comp, Granularity = DiscountGranularity.Order, Rate = 0.5m, Active = true });
+            settings.Charities.Add(1, new Charity { Id = 1, Name = "Kids", IsActive = true });
             using (var register = new HostingRegister(settings, 4))
             {
                 var store = register.Store;

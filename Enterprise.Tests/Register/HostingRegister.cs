@@ -117,6 +117,9 @@ namespace Enterprise.Tests.Register
             }
 
             FrontendService.Dispose();
+            // The start's settings provider watches Register.cfg, opening it unshared on each change:
+            // left running, it would hold the file as the next hosting register saves its own.
+            (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IPosClientSettingsProvider>() as Pos.Register.Service.RegisterClientSettingsProvider)?.Dispose();
             File.WriteAllText(_cfg, _shipped);
             File.Delete(_token);
             File.Delete(_accessKey);

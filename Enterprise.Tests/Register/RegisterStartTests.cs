@@ -114,6 +114,8 @@ namespace Enterprise.Tests.Register
             }
             finally
             {
+                // The start's settings provider watches Register.cfg (see HostingRegister.Dispose).
+                (Syrator.Services.ServiceProvider.Instance.GetService<IPosClientSettingsProvider>() as RegisterClientSettingsProvider)?.Dispose();
                 Syrator.Services.ServiceProvider.Instance = locator;
                 File.WriteAllText(cfg, shipped);
             }
