@@ -99,7 +99,7 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void AnOrdersDiscountDonationPaymentRefundAndDepositAreTakenAndUndoneAndTheDrawerUnassigned()
+        public void AnOrdersDiscountDonationPaymentAdjustmentRefundAndDepositAreTakenAndUndoneAndTheDrawerUnassigned()
         {
             Run((register, host, send) =>
             {
@@ -112,6 +112,9 @@ namespace Enterprise.Tests.Register
                 host.AssociateCharity(send.Stamp(new AssociateCharityRequest(orderId, 1, 9)));
                 Assert.Single(store.Orders.GetById(orderId).Donations);
                 var paymentId = host.ApplyPayment(send.Stamp(new ApplyPaymentRequest(orderId, 1, 1m, 0m, null, PaymentSource.Default, till, false)));
+                var detailId = host.AdjustPayment(send.Stamp(new AdjustPaymentRequest(orderId, paymentId, till, 2m, 0m, null, 0, null)));
+                Assert.Contains(store.Orders.GetById(orderId).GetPaymentById(paymentId).Details, d => d.Id == detailId);
+                Assert.Equal(2m, store.Orders.GetById(orderId).GetPaymentById(paymentId).Amount);
                 host.RemovePayments(send.Stamp(new RemovePaymentsRequest(orderId, new System.Collections.Generic.List<RemovePaymentDetail> { new RemovePaymentDetail(paymentId, till) })));
                 Assert.True(store.Orders.GetById(orderId).GetPaymentById(paymentId).Deleted);
                 host.ReportCardTransactionProcessed(send.Stamp(new CardTransactionProcessedRequest(true, Syrator.Credit.MerchantAccountType.Default, 0, true)));
