@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json.Linq;
@@ -44,7 +45,7 @@ namespace Enterprise.Tests.Register
     public class HostPaymentRequestsTests
     {
         [Fact]
-        public void TheDrawerIsAssignedCashTakenSkimmedPaidOutCheckedOutAndBackAndTheFrontendServiceKeepsAccountsDepositsAndCodes()
+        public void TheDrawerIsAssignedCashTakenPaidInSkimmedCheckedOutAndBackAndTheFrontendServiceKeepsAccountsDepositsAndCodes()
         {
             Run((register, host, send) =>
             {
@@ -57,6 +58,7 @@ namespace Enterprise.Tests.Register
                 var surchargeId = host.AddSurcharge(send.Stamp(new AddSurchargeRequest(orderId, 1, 0, 0m))).OrderSurchargeId;
                 Assert.Contains(store.Orders.GetById(orderId).Surcharges, s => s.Id == surchargeId && !s.Deleted);
                 host.RemoveSurcharges(send.Stamp(new RemoveSurchargesRequest(orderId, new IdList { surchargeId })));
+                Assert.DoesNotContain(store.Orders.GetById(orderId).Surcharges, s => s.Id == surchargeId && !s.Deleted);
                 host.SetTaxExempt(send.Stamp(new SetTaxExemptRequest(orderId, true, "T-1")));
                 Assert.True(store.Orders.GetById(orderId).TaxExempt);
                 host.ApplyPayment(send.Stamp(new ApplyPaymentRequest(orderId, 1, 5m, 0m, null, PaymentSource.Default, till, false)));
@@ -115,7 +117,7 @@ namespace Enterprise.Tests.Register
                 var detailId = host.AdjustPayment(send.Stamp(new AdjustPaymentRequest(orderId, paymentId, till, 2m, 0m, null, 0, null)));
                 Assert.Contains(store.Orders.GetById(orderId).GetPaymentById(paymentId).Details, d => d.Id == detailId);
                 Assert.Equal(2m, store.Orders.GetById(orderId).GetPaymentById(paymentId).Amount);
-                host.RemovePayments(send.Stamp(new RemovePaymentsRequest(orderId, new System.Collections.Generic.List<RemovePaymentDetail> { new RemovePaymentDetail(paymentId, till) })));
+                host.RemovePayments(send.Stamp(new RemovePaymentsRequest(orderId, new List<RemovePaymentDetail> { new RemovePaymentDetail(paymentId, till) })));
                 Assert.True(store.Orders.GetById(orderId).GetPaymentById(paymentId).Deleted);
                 host.ReportCardTransactionProcessed(send.Stamp(new CardTransactionProcessedRequest(true, Syrator.Credit.MerchantAccountType.Default, 0, true)));
                 var refundId = NewOrder(host, send, till, 4002);

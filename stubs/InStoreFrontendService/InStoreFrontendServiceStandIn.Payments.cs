@@ -75,7 +75,7 @@ namespace Stubs.InStoreFrontendService
                     lock (HouseAccounts)
                     {
                         var balance = (decimal)found["Balance"] + (decimal)charge["Amount"];
-                        if ((bool)found["EnforceLimit"] && found["Limit"].Type != JTokenType.Null && balance > (decimal)found["Limit"])
+                        if ((bool?)found["EnforceLimit"] == true && (decimal?)found["Limit"] is decimal limit && balance > limit)
                         {
                             resultCode = 1001;
                             message = "House account limit exceeded.";
