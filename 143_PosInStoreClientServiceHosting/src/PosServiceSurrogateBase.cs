@@ -93,14 +93,91 @@ namespace Pos.InStoreClientService.Hosting
             {
                 switch ((Request)requestId)
                 {
+                    case Request.AddOrderDeposit:
+                        return new ReplyData(_requestProcessor.AddOrderDeposit(Read<AddOrderDepositRequest>(requestData)));
+                    case Request.AddSurcharge:
+                        return new ReplyData(_requestProcessor.AddSurcharge(Read<AddSurchargeRequest>(requestData)));
+                    case Request.AdjustPayment:
+                        return new ReplyData(_requestProcessor.AdjustPayment(Read<AdjustPaymentRequest>(requestData)));
+                    case Request.ApplyDiscount:
+                        return new ReplyData(_requestProcessor.ApplyDiscount(Read<ApplyDiscountRequest>(requestData)));
+                    case Request.ApplyPromotion:
+                        return new ReplyData(_requestProcessor.ApplyPromotion(Read<ApplyPromotionRequest>(requestData)));
+                    case Request.AssignCashDrawer:
+                        return new ReplyData(_requestProcessor.AssignCashDrawer(Read<AssignCashDrawerRequest>(requestData)));
+                    case Request.AssociateCharity:
+                        _requestProcessor.AssociateCharity(Read<AssociateCharityRequest>(requestData));
+                        return null;
+                    case Request.BeginRefund:
+                        _requestProcessor.BeginRefund(Read<BeginRefundRequest>(requestData));
+                        return null;
                     case Request.BeginSession:
                         return new ReplyData(_posHostService.BeginSession(Read<BeginSessionRequest>(requestData), EnvironmentInfo, Guid.Empty));
+                    case Request.CashDrawerPaidInOut:
+                        _requestProcessor.CashDrawerPaidInOut(Read<CashDrawerPaidInOutRequest>(requestData));
+                        return null;
+                    case Request.ChargeHouseAccount:
+                        _requestProcessor.ChargeHouseAccount(Read<ChargeHouseAccountRequest>(requestData));
+                        return null;
+                    case Request.DeleteDeposits:
+                        _requestProcessor.DeleteDeposits(Read<DeleteDepositsRequest>(requestData));
+                        return null;
                     case Request.EndSession:
                         // The client that sends it, as 019's host knows it by its instance id.
                         _posHostService.EndSession(Read<EndSessionRequest>(requestData), (MessageSource.Current as Syrator.Foundation.Hosting.IClient)?.ConnectedClientId ?? Guid.Empty);
                         return null;
+                    case Request.GetDeposits:
+                        return new ReplyData(_requestProcessor.GetDeposits(Read<GetDepositsRequest>(requestData)));
+                    case Request.GetHouseAccountByNumber:
+                        return new ReplyData(_requestProcessor.GetHouseAccountByNumber(Read<GetHouseAccountByNumberRequest>(requestData)));
+                    case Request.GetSingleUsePromotionByCode:
+                        return new ReplyData(_requestProcessor.GetSingleUsePromotionByCode(Read<GetSingleUsePromotionByCodeRequest>(requestData)));
                     case Request.GetTerminalStatuses:
                         return new ReplyData(new GetTerminalStatusesReply(_posHostService.GetTerminalStatuses(Read<GetTerminalStatusesRequest>(requestData))));
+                    case Request.RedeemSingleUsePromotionCode:
+                        _requestProcessor.RedeemSingleUsePromotionCode(Read<RedeemSingleUsePromotionCodeRequest>(requestData));
+                        return null;
+                    case Request.RemoveHouseAccountSale:
+                        _requestProcessor.RemoveHouseAccountSale(Read<RemoveHouseAccountSaleRequest>(requestData));
+                        return null;
+                    case Request.RemoveOrderDeposits:
+                        _requestProcessor.RemoveOrderDeposits(Read<RemoveOrderDepositsRequest>(requestData));
+                        return null;
+                    case Request.RemovePaymentAdjustments:
+                        return new ReplyData(_requestProcessor.RemovePaymentAdjustments(Read<RemovePaymentAdjustmentsRequest>(requestData)));
+                    case Request.RemovePayments:
+                        _requestProcessor.RemovePayments(Read<RemovePaymentsRequest>(requestData));
+                        return null;
+                    case Request.RemovePromotions:
+                        _requestProcessor.RemovePromotions(Read<RemovePromotionsRequest>(requestData));
+                        return null;
+                    case Request.RemoveSurcharges:
+                        _requestProcessor.RemoveSurcharges(Read<RemoveSurchargesRequest>(requestData));
+                        return null;
+                    case Request.ReopenOrder:
+                        _requestProcessor.ReopenOrder(Read<ReopenOrderRequest>(requestData));
+                        return null;
+                    case Request.ReportCardTransactionProcessed:
+                        _requestProcessor.ReportCardTransactionProcessed(Read<CardTransactionProcessedRequest>(requestData));
+                        return null;
+                    case Request.ReverseOrderDeposit:
+                        _requestProcessor.ReverseOrderDeposit(Read<ReverseOrderDepositRequest>(requestData));
+                        return null;
+                    case Request.SetTaxExempt:
+                        _requestProcessor.SetTaxExempt(Read<SetTaxExemptRequest>(requestData));
+                        return null;
+                    case Request.SkimCash:
+                        _requestProcessor.SkimCash(Read<SkimCashRequest>(requestData));
+                        return null;
+                    case Request.UnassignCashDrawer:
+                        _requestProcessor.UnassignCashDrawer(Read<UnassignCashDrawerRequest>(requestData));
+                        return null;
+                    case Request.UndoCheckout:
+                        _requestProcessor.UndoCheckout(Read<UndoCheckoutRequest>(requestData));
+                        return null;
+                    case Request.UnredeemSingleUsePromotionCode:
+                        _requestProcessor.UnredeemSingleUsePromotionCode(Read<UnredeemSingleUsePromotionCodeRequest>(requestData));
+                        return null;
                     case Request.UpdateTerminalStatus:
                         _posHostService.UpdateTerminalStatus(Read<UpdateTerminalStatusRequest>(requestData));
                         return null;
@@ -336,6 +413,9 @@ namespace Pos.InStoreClientService.Hosting
                         return null;
                     case Request.UpdateItemAvailability:
                         _requestProcessor.UpdateItemAvailability(Read<UpdateItemAvailabilityRequest>(requestData));
+                        return null;
+                    case Request.UpsertDeposit:
+                        _requestProcessor.UpsertDeposit(Read<UpsertDepositRequest>(requestData));
                         return null;
                     case Request.VoidItems:
                         _requestProcessor.VoidItems(Read<VoidItemsRequest>(requestData));

@@ -362,7 +362,8 @@ namespace Pos.InStoreClientService.Hosting
 
         /// <summary>
         /// Moves an order within the kitchen's sequence: the in-store frontend service keeps the
-        /// sequence, reached as the register that hosts this service reaches it.
+        /// sequence, reached as the register that hosts this service reaches it; the store's state
+        /// then rushes the order to that cell (RushOrderEvent).
         /// </summary>
         public void RushKitchenOrder(RushKitchenOrderRequest request)
         {
@@ -377,6 +378,10 @@ namespace Pos.InStoreClientService.Hosting
                 throw new OfflineUnavailableException();
 
             frontendService.RushKitchenOrder(request);
+            lock (_state.LockObject)
+            {
+                _state.ReportEvent(new RushOrderEvent(request.OrderId, request.NewPosition));
+            }
         }
 
         public void SaveManualExpoSortOrder(SaveManualExpoSortOrderRequest request)

@@ -93,9 +93,11 @@ namespace Enterprise.Tests.Register
             register.RePrintOrderChit(orderId);
             Assert.True(SpinWait.SpinUntil(() => order.ChitPrintCount == 1, 5000));
 
-            // The rush goes to the in-store frontend service, which keeps the kitchen's sequence.
+            // The rush goes to the in-store frontend service, which keeps the kitchen's sequence,
+            // and the kitchen's state rushes the order.
             register.RushKitchenOrder(orderId, 1);
             Assert.Contains(new System.Collections.Generic.KeyValuePair<long, int>(orderId, 1), host.FrontendService.RushedOrders);
+            Assert.True(SpinWait.SpinUntil(() => kitchen.Orders.GetById(orderId)?.OrderRushed == true, 5000));
         }
 
         [Fact]

@@ -16,6 +16,7 @@
 // array of strings) and serves the maintenance service's configuration it was given
 // (configuration/maintenanceService; 404 while it has none).
 // It keeps the kitchen orders rushed to a new position (orders/{id}/rush).
+// Its house accounts, bank deposits and single-use promotion lookups are in the .Payments part.
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -33,7 +34,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Stubs.InStoreFrontendService
 {
-    public class InStoreFrontendServiceStandIn : IDisposable
+    public partial class InStoreFrontendServiceStandIn : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly Guid _locationId;
@@ -300,6 +301,11 @@ namespace Stubs.InStoreFrontendService
             {
                 RushedOrders.Enqueue(new KeyValuePair<long, int>(long.Parse(rush.Groups[1].Value), (int)JObject.Parse(body)["NewPosition"]));
                 return 200;
+            }
+
+            if (HandlePayments(request, resource, body, ref data, ref message, ref resultCode) is int paymentsStatus)
+            {
+                return paymentsStatus;
             }
 
             message = $"No resource {resource}.";
