@@ -15,8 +15,11 @@ namespace Pos.InStoreClientService.Hosting
     /// The host the store state reports its events to (DataSet.Host): each event the request
     /// processor reports is applied to the state by the state processor, in the order reported,
     /// and then handed to EventApplied (the POS service raises it to the location's terminals).
-    /// The store database behind the other lookups (customers, future orders, fingerprints,
-    /// shift history, party history, SMS) is not held here; those calls are refused.
+    /// The shift history is the hosting register's (PosRegister.db: ShiftRepository), kept there
+    /// at each end of day; its labor schedules and journal are read from there too, and what the
+    /// data center keeps is asked of the in-store frontend service. The store database behind
+    /// the other lookups (customers, future orders, fingerprints, party history, SMS) is not held
+    /// here; those calls are refused, as the shifts are while no repository is given.
     /// </summary>
     public class PosHostDataSet : IHostDataSet
     {
@@ -29,6 +32,17 @@ namespace Pos.InStoreClientService.Hosting
         }
 
         public int SourceId { get; }
+
+        /// <summary>
+        /// The stores of the hosting register's PosRegister.db, and its link to the data center.
+        /// </summary>
+        public Pos.Register.Interfaces.DataAccess.IShiftRepository ShiftRepository { get; set; }
+
+        public Pos.Register.Interfaces.DataAccess.ILaborScheduleRepository LaborScheduleRepository { get; set; }
+
+        public Pos.Register.Data.IJournalRepository JournalRepository { get; set; }
+
+        public Func<InStoreFrontendService.TerminalClient.ITerminalInStoreFrontendService> FrontendService { get; set; }
 
         public event Action<EventBase> EventApplied;
 
@@ -49,7 +63,7 @@ namespace Pos.InStoreClientService.Hosting
             EventApplied?.Invoke(evt);
         }
 
-        private static NotSupportedException NoStoreDatabase(string name)
+        internal static NotSupportedException NoStoreDatabase(string name)
         {
             return new NotSupportedException(name + " needs the store database, which this host does not hold.");
         }
@@ -80,10 +94,23 @@ namespace Pos.InStoreClientService.Hosting
 
         public SynchronizationGroups SynchronizeLocalNonStateData(SynchronizationGroups groups) => throw NoStoreDatabase(nameof(SynchronizeLocalNonStateData));
 
-        public Shifts GetShifts(Guid locationId, int employeeId, DateRange dateRange, bool includeDeleted) => throw NoStoreDatabase(nameof(GetShifts));
+        public Shifts GetShifts(Guid locationId, int employeeId, DateRange dateRange, bool includeDeleted) =>
+            (ShiftRepository ?? throw NoStoreDatabase(nameof(GetShifts))).GetShifts(dateRange, employeeId, includeDeleted);
 
-        public void UpdateForEndOfDay(IState state, ILocationSettings locationSettings, EODCompleteEvent endOfDayCompletedEvent) =>
-            throw NoStoreDatabase(nameof(UpdateForEndOfDay));
+        /// <summary>
+        /// Keeps the closed day's shifts, every employee's, in the shift history.
+        /// </summary>
+        public void UpdateForEndOfDay(IState state, ILocationSettings locationSettings, EODCompleteEvent endOfDayCompletedEvent)
+        {
+            var shiftRepository = ShiftRepository ?? throw NoStoreDatabase(nameof(UpdateForEndOfDay));
+            foreach (var employeeState in ((DataSet)state).GetEmployeeState().Values)
+            {
+                foreach (var shift in employeeState.Shifts.Values)
+                {
+                    shiftRepository.UpsertShift(shift);
+                }
+            }
+        }
 
         public void ContactParty(IState state, Party party, string message) => throw NoStoreDatabase(nameof(ContactParty));
 

@@ -131,8 +131,17 @@ namespace Pos.InStoreClientService.Hosting
                         return null;
                     case Request.CheckJournalEntryForUnprocessedEvents:
                         return new ReplyData(_requestProcessor.CheckJournalEntryForUnprocessedEvents(Read<CheckJournalEntryForUnprocessedEventsRequest>(requestData)));
+                    case Request.AddAudits:
+                        _requestProcessor.AddAudits(Read<AddAuditsRequest>(requestData));
+                        return null;
+                    case Request.AddShift:
+                        _requestProcessor.AddShift(Read<AddShiftRequest>(requestData));
+                        return null;
                     case Request.ApplyPayment:
                         return new ReplyData(new ApplyPaymentReply(_requestProcessor.ApplyPayment(Read<ApplyPaymentRequest>(requestData))));
+                    case Request.ChangeLoadBalanceOverride:
+                        _requestProcessor.ChangeLoadBalanceOverride(Read<ChangeLoadBalanceOverrideRequest>(requestData));
+                        return null;
                     case Request.CloseOrder:
                         _requestProcessor.CloseOrder(Read<CloseOrderRequest>(requestData));
                         return null;
@@ -171,10 +180,36 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.FireItem:
                         _requestProcessor.FireItem(Read<FireItemRequest>(requestData));
                         return null;
+                    case Request.GetChangeset:
+                        return new ReplyData(_requestProcessor.GetChangeset(Read<GetChangesetRequest>(requestData)));
                     case Request.GetEmployeeFingerprint:
                         return new ReplyData(_requestProcessor.GetEmployeeFingerprint(Read<GetEmployeeFingerprintRequest>(requestData)));
                     case Request.GetFeatureFlags:
                         return new ReplyData(_requestProcessor.GetFeatureFlags(Read<GetFeatureFlagsRequest>(requestData)));
+                    case Request.GetFile:
+                        return new ReplyData(_requestProcessor.GetFile(Read<GetFileRequest>(requestData)));
+                    case Request.GetGroupDomainByLocation:
+                        return new ReplyData(_requestProcessor.GetGroupDomainByLocation(Read<GetGroupDomainByLocationRequest>(requestData)));
+                    case Request.GetGroupLocationsForLocation:
+                        return new ReplyData(_requestProcessor.GetGroupLocationsForLocation(Read<Pos.InStoreClientService.Message.GetGroupLocationsRequest>(requestData)));
+                    case Request.GetImage:
+                        return new ReplyData(_requestProcessor.GetImage(Read<GetImageRequest>(requestData)));
+                    case Request.GetJournalEntries:
+                        return new ReplyData(_requestProcessor.GetJournalEntries(Read<GetJournalEntriesRequest>(requestData)));
+                    case Request.GetJournalEntrySequences:
+                        return new ReplyData(_requestProcessor.GetJournalEntrySequences(Read<GetJournalEntrySequencesRequest>(requestData)));
+                    case Request.GetLaborSchedule:
+                        return new ReplyData(_requestProcessor.GetLaborSchedule(Read<GetLaborScheduleRequest>(requestData)));
+                    case Request.GetMessagingConfiguration:
+                        return new ReplyData(_requestProcessor.GetMessagingConfiguration(Read<GetMessagingConfigurationRequest>(requestData)));
+                    case Request.GetPendingPublishPackages:
+                        return new ReplyData(_requestProcessor.GetPendingPublishPackages(Read<GetPendingPublishPackagesRequest>(requestData)));
+                    case Request.GetSound:
+                        return new ReplyData(_requestProcessor.GetSound(Read<GetSoundRequest>(requestData)));
+                    case Request.GetStateSignature:
+                        return new ReplyData(_requestProcessor.GetStateSignature(Read<GetStateSignatureRequest>(requestData)));
+                    case Request.GetValidateNodeSettingsContext:
+                        return new ReplyData(_requestProcessor.GetValidateNodeSettingsContext(Read<GetValidateNodeSettingsContextRequest>(requestData)));
                     case Request.HangupCall:
                         _requestProcessor.HangupCall(Read<HangupCallRequest>(requestData));
                         return null;
@@ -248,6 +283,9 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.RecallKitchenOrder:
                         _requestProcessor.RecallKitchenOrder(Read<RecallKitchenOrderRequest>(requestData));
                         return null;
+                    case Request.ReceiveFile:
+                        _requestProcessor.ReceiveFile(Read<ReceiveFileRequest>(requestData));
+                        return null;
                     case Request.ReleaseItems:
                         _requestProcessor.ReleaseItems(Read<ReleaseItemsRequest>(requestData));
                         return null;
@@ -261,6 +299,38 @@ namespace Pos.InStoreClientService.Hosting
                         // The generators read the terminal's state: on the register that hosts the service, the store's.
                         var report = Pos.Register.Service.ReportingService.GenerateReport(Read<ReportRequest>(requestData).Criteria);
                         return report == null ? new UnrecognizedMessage() : (object)new ReplyData(new ReportReply(report));
+                    case Request.ReportMaintenanceServiceError:
+                        _requestProcessor.ReportMaintenanceServiceError(Read<ReportMaintenanceServiceErrorRequest>(requestData));
+                        return null;
+                    case Request.ReportStateError:
+                        _requestProcessor.ReportStateError(Read<ReportStateErrorRequest>(requestData));
+                        return null;
+                    case Request.SetLogin:
+                        _requestProcessor.SetLogin(Read<SetLoginRequest>(requestData));
+                        return null;
+                    case Request.StartBreak:
+                        _requestProcessor.StartBreak(Read<StartBreakRequest>(requestData));
+                        return null;
+                    case Request.SubmitLocationPublishPackageResponse:
+                        return new ReplyData(_requestProcessor.SubmitLocationPublishPackageResponse(Read<SubmitLocationPublishPackageResponseRequest>(requestData)));
+                    case Request.SubmitLocationValidatePackageResponse:
+                        return new ReplyData(_requestProcessor.SubmitLocationValidatePackageResponse(Read<SubmitLocationValidatePackageResponseRequest>(requestData)));
+                    case Request.SynchronizeData:
+                        return new ReplyData(_requestProcessor.SynchronizeData(Read<SynchronizeDataRequest>(requestData)));
+                    case Request.SynchronizeInStoreTopology:
+                        return new ReplyData(_requestProcessor.SynchronizeInStoreTopology(Read<SynchronizeInStoreTopologyRequest>(requestData)));
+                    case Request.SynchronizeState:
+                        _requestProcessor.SynchronizeState(Read<SynchronizeStateRequest>(requestData));
+                        return null;
+                    case Request.UpdateForEndOfDay:
+                        _requestProcessor.UpdateForEndOfDay(Read<UpdateForEndOfDayRequest>(requestData));
+                        return null;
+                    case Request.UpdateShift:
+                        _requestProcessor.UpdateShift(Read<UpdateShiftRequest>(requestData));
+                        return null;
+                    case Request.UpdateTerminalEndpointConnectivityStatus:
+                        _requestProcessor.UpdateTerminalEndpointConnectivityStatus(Read<UpdateTerminalEndpointConnectivityStatusRequest>(requestData));
+                        return null;
                     default:
                         return new UnrecognizedMessage();
                 }

@@ -254,7 +254,16 @@ namespace Pos.Register
             store.LocationId = settings.LocationId;
             store.BusinessDate = DateTime.Today;
             var terminal = settings.Terminals.Values.FirstOrDefault(t => !t.IsDeleted && t.TerminalType == client.TerminalType && t.Number == client.TerminalNumber);
-            store.Host = new PosHostDataSet(terminal?.Id ?? 0, new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => loggerFactory));
+            // Its shift history, labor schedules and journal are kept in PosRegister.db; the data
+            // center's part is its frontend service's.
+            var schema = services.GetRequiredService<IRegisterKeyValueSchemaManager>();
+            store.Host = new PosHostDataSet(terminal?.Id ?? 0, new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => loggerFactory))
+            {
+                ShiftRepository = new ShiftRepository(schema, loggerFactory.CreateLogger<IRepository<Guid, Pos.State.Labor.Shift>>()),
+                LaborScheduleRepository = new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(schema, loggerFactory.CreateLogger<IRepository<DateTime, LaborScheduleModel>>())),
+                JournalRepository = new JournalRepository(schema, settings.LocationId, loggerFactory.CreateLogger<IRepository<int, string>>()),
+                FrontendService = () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(),
+            };
             var surrogate = new PosServiceSurrogate(store, settings, frontendServiceSettings, loggerFactory)
             {
                 EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) }
