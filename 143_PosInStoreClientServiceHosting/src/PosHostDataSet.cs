@@ -54,7 +54,8 @@ namespace Pos.InStoreClientService.Hosting
 
         public void ReportEvent(IState state, ILocationSettings settings, EventBase evt, bool fromSync, JournalEntryStatus journalEntryStatus)
         {
-            var result = _stateProcessor.ProcessEvent(evt, EventProcessOptions.None, journalEntryStatus);
+            // An event the request processor posts to the host is the host's to process.
+            var result = _stateProcessor.ProcessEvent(evt, EventProcessOptions.None, journalEntryStatus == JournalEntryStatus.POSTED ? JournalEntryStatus.Processed : journalEntryStatus);
             if (result.Status != ProcessEventStatus.Success)
             {
                 throw new InvalidOperationException($"Event {evt.Type} was not applied: {result.Status}");

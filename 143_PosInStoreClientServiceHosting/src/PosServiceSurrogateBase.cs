@@ -184,6 +184,8 @@ namespace Pos.InStoreClientService.Hosting
                         return new ReplyData(_requestProcessor.GetChangeset(Read<GetChangesetRequest>(requestData)));
                     case Request.GetEmployeeFingerprint:
                         return new ReplyData(_requestProcessor.GetEmployeeFingerprint(Read<GetEmployeeFingerprintRequest>(requestData)));
+                    case Request.GetEmployeeHoursForWeek:
+                        return new ReplyData(_requestProcessor.GetEmployeeHoursForWeek(Read<GetEmployeeHoursForWeekRequest>(requestData)));
                     case Request.GetFeatureFlags:
                         return new ReplyData(_requestProcessor.GetFeatureFlags(Read<GetFeatureFlagsRequest>(requestData)));
                     case Request.GetFile:

@@ -90,6 +90,36 @@ namespace Pos.InStoreClientService.Hosting
         public GetChangesetReply GetChangeset(GetChangesetRequest request) => FrontendService.GetChangeset(request);
 
         /// <summary>
+        /// The employee's paid minutes of the accounting week holding the date, from the shift
+        /// history and the state's shifts, split by the location's overtime rules as the timecard
+        /// is: factor 1.0 regular, 1.5 overtime, 2.0 extended.
+        /// </summary>
+        public GetEmployeeHoursForWeekReply GetEmployeeHoursForWeek(GetEmployeeHoursForWeekRequest request)
+        {
+            int employeeId = request.TargetEmployeeId;
+            var week = PayrollHelper.GetContainingWeek(request.BusinessWeek, _settings.Options.Accounting.FirstDayOfWeek);
+
+            var shifts = new Shifts();
+            foreach (var shift in _state.Host.GetShifts(request.LocationId, employeeId, week, false).Values)
+            {
+                shifts[shift.Id] = shift;
+            }
+
+            lock (_state.LockObject)
+            {
+                _state.GetEmployee(employeeId);
+                foreach (var shift in _state.GetEmployeeState(employeeId).Shifts.Values.Where(i => !i.Deleted && week.Contains(i.BusinessDate)))
+                {
+                    shifts[shift.Id] = shift.Clone();
+                }
+            }
+
+            PayrollHelper.AllocateLabor(_settings.Options, shifts);
+            int Minutes(decimal factor) => shifts.Values.Sum(i => i.MinutesWorked.MinutesByFactor.TryGetValue(factor, out int minutes) ? minutes : 0);
+            return new GetEmployeeHoursForWeekReply(Minutes(1.0m), Minutes(1.5m), Minutes(2.0m));
+        }
+
+        /// <summary>
         /// The file of the file cache; no data for an id it does not hold.
         /// </summary>
         public GetFileReply GetFile(GetFileRequest request) => new GetFileReply(FileCache.GetFile(request.Id));
@@ -135,7 +165,11 @@ namespace Pos.InStoreClientService.Hosting
 
         public GetSoundReply GetSound(GetSoundRequest request) => new GetSoundReply(FrontendService.GetSound(request));
 
-        public StateSignature GetStateSignature(GetStateSignatureRequest request) => Journal.GetStateSignature(request.BusinessDate);
+        /// <summary>
+        /// The signature of the journal's business date asked for; of its latest when none is asked.
+        /// </summary>
+        public StateSignature GetStateSignature(GetStateSignatureRequest request) =>
+            Journal.GetStateSignature(request.BusinessDate == DateTime.MinValue ? (DateTime?)null : request.BusinessDate);
 
         public GetValidateNodeSettingsContextReply GetValidateNodeSettingsContext(GetValidateNodeSettingsContextRequest request) => FrontendService.GetValidateNodeSettingsContext(request);
 
@@ -252,8 +286,9 @@ namespace Pos.InStoreClientService.Hosting
             lock (_state.LockObject)
             {
                 existingShift = _state.GetEmployeeShift(shift.EmployeeId, shift.Id);
-                overlappingShift = _state.GetEmployeeState(shift.EmployeeId).Shifts.GetOverlappingShift(shift)
-                    ?? new EmployeeHelper(_state, _settings).GetShiftOverlappingWithEmployeeShifts(shift);
+                var otherShifts = new Shifts();
+                _state.GetEmployeeState(shift.EmployeeId).Shifts.Values.Where(i => i.Id != shift.Id).ToList().ForEach(otherShifts.Add);
+                overlappingShift = otherShifts.GetOverlappingShift(shift) ?? new EmployeeHelper(_state, _settings).GetShiftOverlappingWithEmployeeShifts(shift);
             }
 
             if (overlappingShift != null)

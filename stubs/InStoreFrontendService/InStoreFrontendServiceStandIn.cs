@@ -14,7 +14,8 @@
 // (locationSettings?Version=: the XML it holds when newer than the version asked, else "up to
 // date", with the location's name as its group and system name; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
 // array of strings) by a terminal with its token or by a caller with none (the maintenance
-// service, 141, whose settings carry no token).
+// service, 141, whose settings carry no token), and the reports a POS service host hands on
+// (state and maintenance-service errors, the end of day's update, endpoint connectivity).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -96,6 +97,9 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>Each critical error posted to criticalErrors, in order.</summary>
         public ConcurrentQueue<string> CriticalErrors { get; } = new ConcurrentQueue<string>();
+
+        /// <summary>Resource and body of each report a POS service host hands on, in order.</summary>
+        public ConcurrentQueue<KeyValuePair<string, JObject>> Forwarded { get; } = new ConcurrentQueue<KeyValuePair<string, JObject>>();
 
         /// <summary>Terminal id and heartbeat interval of each heartbeat taken, in order.</summary>
         public ConcurrentQueue<KeyValuePair<int, string>> Heartbeats { get; } = new ConcurrentQueue<KeyValuePair<int, string>>();
@@ -277,6 +281,15 @@ namespace Stubs.InStoreFrontendService
             if (image.Success && request.HttpMethod == "GET" && Images.TryGetValue(int.Parse(image.Groups[1].Value), out var found))
             {
                 data = found;
+                return 200;
+            }
+
+            // What a POS service host hands on to the data center: the reports of terminals' errors,
+            // the end of day's update and endpoint connectivity.
+            if (Regex.IsMatch(resource, @"^(state/reportError|state/updateForEndOfDay|terminals/reportMaintenanceServiceError|terminals/\d+/endpointconnectivitystatus)$")
+                && (request.HttpMethod == "POST" || request.HttpMethod == "PUT"))
+            {
+                Forwarded.Enqueue(new KeyValuePair<string, JObject>(resource, JObject.Parse(body)));
                 return 200;
             }
 
