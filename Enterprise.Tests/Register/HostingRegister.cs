@@ -117,6 +117,9 @@ namespace Enterprise.Tests.Register
             }
 
             FrontendService.Dispose();
+            // The register's settings provider watches its Register.cfg: it ends with the register,
+            // before the shipped file is put back.
+            (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IPosClientSettingsProvider>() as IDisposable)?.Dispose();
             File.WriteAllText(_cfg, _shipped);
             File.Delete(_token);
             File.Delete(_accessKey);

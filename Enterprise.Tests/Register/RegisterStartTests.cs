@@ -114,6 +114,8 @@ namespace Enterprise.Tests.Register
             }
             finally
             {
+                // The start's settings provider watches Register.cfg: it ends before the file is put back.
+                (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IPosClientSettingsProvider>() as IDisposable)?.Dispose();
                 Syrator.Services.ServiceProvider.Instance = locator;
                 File.WriteAllText(cfg, shipped);
             }
