@@ -62,8 +62,8 @@ namespace Pos.InStoreClientService.Hosting
                 ShiftHelper.Validate(shift, employeeState.Shifts);
                 employeeInformation.EmployeeInformation.Shift = shift;
 
-                var addShiftEvent = new AddShiftEvent(request.ReasonId, employeeInformation.EmployeeInformation, request.EmployeeId);
-                addShiftEvent.TerminalId = request.TerminalId;
+                var addShiftEvent = new AddShiftEvent(request.ReasonId, employeeInformation.EmployeeInformation);
+                SetEventContext(addShiftEvent, request);
                 _state.ReportEvent(addShiftEvent, JournalEntryStatus.POSTED);
             }
         }
