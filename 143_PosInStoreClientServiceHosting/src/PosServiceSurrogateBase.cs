@@ -93,8 +93,14 @@ namespace Pos.InStoreClientService.Hosting
             {
                 switch ((Request)requestId)
                 {
+                    case Request.AddAudits:
+                        _requestProcessor.AddAudits(Read<AddAuditsRequest>(requestData));
+                        return null;
                     case Request.AddOrderDeposit:
                         return new ReplyData(_requestProcessor.AddOrderDeposit(Read<AddOrderDepositRequest>(requestData)));
+                    case Request.AddShift:
+                        _requestProcessor.AddShift(Read<AddShiftRequest>(requestData));
+                        return null;
                     case Request.AddSurcharge:
                         return new ReplyData(_requestProcessor.AddSurcharge(Read<AddSurchargeRequest>(requestData)));
                     case Request.AdjustPayment:
@@ -116,6 +122,9 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.CashDrawerPaidInOut:
                         _requestProcessor.CashDrawerPaidInOut(Read<CashDrawerPaidInOutRequest>(requestData));
                         return null;
+                    case Request.ChangeLoadBalanceOverride:
+                        _requestProcessor.ChangeLoadBalanceOverride(Read<ChangeLoadBalanceOverrideRequest>(requestData));
+                        return null;
                     case Request.ChargeHouseAccount:
                         _requestProcessor.ChargeHouseAccount(Read<ChargeHouseAccountRequest>(requestData));
                         return null;
@@ -126,14 +135,45 @@ namespace Pos.InStoreClientService.Hosting
                         // The client that sends it, as 019's host knows it by its instance id.
                         _posHostService.EndSession(Read<EndSessionRequest>(requestData), (MessageSource.Current as Syrator.Foundation.Hosting.IClient)?.ConnectedClientId ?? Guid.Empty);
                         return null;
+                    case Request.GetChangeset:
+                        return new ReplyData(_requestProcessor.GetChangeset(Read<GetChangesetRequest>(requestData)));
                     case Request.GetDeposits:
                         return new ReplyData(_requestProcessor.GetDeposits(Read<GetDepositsRequest>(requestData)));
+                    case Request.GetEmployeeHoursForWeek:
+                        return new ReplyData(_requestProcessor.GetEmployeeHoursForWeek(Read<GetEmployeeHoursForWeekRequest>(requestData)));
+                    case Request.GetFile:
+                        return new ReplyData(_requestProcessor.GetFile(Read<GetFileRequest>(requestData)));
+                    case Request.GetGroupDomainByLocation:
+                        return new ReplyData(_requestProcessor.GetGroupDomainByLocation(Read<GetGroupDomainByLocationRequest>(requestData)));
+                    case Request.GetGroupLocationsForLocation:
+                        return new ReplyData(_requestProcessor.GetGroupLocationsForLocation(Read<Pos.InStoreClientService.Message.GetGroupLocationsRequest>(requestData)));
                     case Request.GetHouseAccountByNumber:
                         return new ReplyData(_requestProcessor.GetHouseAccountByNumber(Read<GetHouseAccountByNumberRequest>(requestData)));
+                    case Request.GetImage:
+                        return new ReplyData(_requestProcessor.GetImage(Read<GetImageRequest>(requestData)));
+                    case Request.GetJournalEntries:
+                        return new ReplyData(_requestProcessor.GetJournalEntries(Read<GetJournalEntriesRequest>(requestData)));
+                    case Request.GetJournalEntrySequences:
+                        return new ReplyData(_requestProcessor.GetJournalEntrySequences(Read<GetJournalEntrySequencesRequest>(requestData)));
+                    case Request.GetLaborSchedule:
+                        return new ReplyData(_requestProcessor.GetLaborSchedule(Read<GetLaborScheduleRequest>(requestData)));
+                    case Request.GetMessagingConfiguration:
+                        return new ReplyData(_requestProcessor.GetMessagingConfiguration(Read<GetMessagingConfigurationRequest>(requestData)));
+                    case Request.GetPendingPublishPackages:
+                        return new ReplyData(_requestProcessor.GetPendingPublishPackages(Read<GetPendingPublishPackagesRequest>(requestData)));
                     case Request.GetSingleUsePromotionByCode:
                         return new ReplyData(_requestProcessor.GetSingleUsePromotionByCode(Read<GetSingleUsePromotionByCodeRequest>(requestData)));
+                    case Request.GetSound:
+                        return new ReplyData(_requestProcessor.GetSound(Read<GetSoundRequest>(requestData)));
+                    case Request.GetStateSignature:
+                        return new ReplyData(_requestProcessor.GetStateSignature(Read<GetStateSignatureRequest>(requestData)));
                     case Request.GetTerminalStatuses:
                         return new ReplyData(new GetTerminalStatusesReply(_posHostService.GetTerminalStatuses(Read<GetTerminalStatusesRequest>(requestData))));
+                    case Request.GetValidateNodeSettingsContext:
+                        return new ReplyData(_requestProcessor.GetValidateNodeSettingsContext(Read<GetValidateNodeSettingsContextRequest>(requestData)));
+                    case Request.ReceiveFile:
+                        _requestProcessor.ReceiveFile(Read<ReceiveFileRequest>(requestData));
+                        return null;
                     case Request.RedeemSingleUsePromotionCode:
                         _requestProcessor.RedeemSingleUsePromotionCode(Read<RedeemSingleUsePromotionCodeRequest>(requestData));
                         return null;
@@ -160,14 +200,37 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.ReportCardTransactionProcessed:
                         _requestProcessor.ReportCardTransactionProcessed(Read<CardTransactionProcessedRequest>(requestData));
                         return null;
+                    case Request.ReportMaintenanceServiceError:
+                        _requestProcessor.ReportMaintenanceServiceError(Read<ReportMaintenanceServiceErrorRequest>(requestData));
+                        return null;
+                    case Request.ReportStateError:
+                        _requestProcessor.ReportStateError(Read<ReportStateErrorRequest>(requestData));
+                        return null;
                     case Request.ReverseOrderDeposit:
                         _requestProcessor.ReverseOrderDeposit(Read<ReverseOrderDepositRequest>(requestData));
+                        return null;
+                    case Request.SetLogin:
+                        _requestProcessor.SetLogin(Read<SetLoginRequest>(requestData));
                         return null;
                     case Request.SetTaxExempt:
                         _requestProcessor.SetTaxExempt(Read<SetTaxExemptRequest>(requestData));
                         return null;
                     case Request.SkimCash:
                         _requestProcessor.SkimCash(Read<SkimCashRequest>(requestData));
+                        return null;
+                    case Request.StartBreak:
+                        _requestProcessor.StartBreak(Read<StartBreakRequest>(requestData));
+                        return null;
+                    case Request.SubmitLocationPublishPackageResponse:
+                        return new ReplyData(_requestProcessor.SubmitLocationPublishPackageResponse(Read<SubmitLocationPublishPackageResponseRequest>(requestData)));
+                    case Request.SubmitLocationValidatePackageResponse:
+                        return new ReplyData(_requestProcessor.SubmitLocationValidatePackageResponse(Read<SubmitLocationValidatePackageResponseRequest>(requestData)));
+                    case Request.SynchronizeData:
+                        return new ReplyData(_requestProcessor.SynchronizeData(Read<SynchronizeDataRequest>(requestData)));
+                    case Request.SynchronizeInStoreTopology:
+                        return new ReplyData(_requestProcessor.SynchronizeInStoreTopology(Read<SynchronizeInStoreTopologyRequest>(requestData)));
+                    case Request.SynchronizeState:
+                        _requestProcessor.SynchronizeState(Read<SynchronizeStateRequest>(requestData));
                         return null;
                     case Request.UnassignCashDrawer:
                         _requestProcessor.UnassignCashDrawer(Read<UnassignCashDrawerRequest>(requestData));
@@ -177,6 +240,15 @@ namespace Pos.InStoreClientService.Hosting
                         return null;
                     case Request.UnredeemSingleUsePromotionCode:
                         _requestProcessor.UnredeemSingleUsePromotionCode(Read<UnredeemSingleUsePromotionCodeRequest>(requestData));
+                        return null;
+                    case Request.UpdateForEndOfDay:
+                        _requestProcessor.UpdateForEndOfDay(Read<UpdateForEndOfDayRequest>(requestData));
+                        return null;
+                    case Request.UpdateShift:
+                        _requestProcessor.UpdateShift(Read<UpdateShiftRequest>(requestData));
+                        return null;
+                    case Request.UpdateTerminalEndpointConnectivityStatus:
+                        _requestProcessor.UpdateTerminalEndpointConnectivityStatus(Read<UpdateTerminalEndpointConnectivityStatusRequest>(requestData));
                         return null;
                     case Request.UpdateTerminalStatus:
                         _posHostService.UpdateTerminalStatus(Read<UpdateTerminalStatusRequest>(requestData));

@@ -17,6 +17,8 @@
 // (configuration/maintenanceService; 404 while it has none).
 // It keeps the kitchen orders rushed to a new position (orders/{id}/rush).
 // Its house accounts, bank deposits and single-use promotion lookups are in the .Payments part.
+// It keeps the reports a POS service host hands on (state and maintenance-service errors, the end
+// of day's update, endpoint connectivity).
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -98,6 +100,9 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>Each critical error posted to criticalErrors, in order.</summary>
         public ConcurrentQueue<string> CriticalErrors { get; } = new ConcurrentQueue<string>();
+
+        /// <summary>Resource and body of each report a POS service host hands on, in order.</summary>
+        public ConcurrentQueue<KeyValuePair<string, JObject>> Forwarded { get; } = new ConcurrentQueue<KeyValuePair<string, JObject>>();
 
         /// <summary>Terminal id and heartbeat interval of each heartbeat taken, in order.</summary>
         public ConcurrentQueue<KeyValuePair<int, string>> Heartbeats { get; } = new ConcurrentQueue<KeyValuePair<int, string>>();
@@ -306,6 +311,15 @@ namespace Stubs.InStoreFrontendService
             if (HandlePayments(request, resource, body, ref data, ref message, ref resultCode) is int paymentsStatus)
             {
                 return paymentsStatus;
+            }
+
+            // What a POS service host hands on to the data center: the reports of terminals' errors,
+            // the end of day's update and endpoint connectivity.
+            if (Regex.IsMatch(resource, @"^(state/reportError|state/updateForEndOfDay|terminals/reportMaintenanceServiceError|terminals/\d+/endpointconnectivitystatus)$")
+                && (request.HttpMethod == "POST" || request.HttpMethod == "PUT"))
+            {
+                Forwarded.Enqueue(new KeyValuePair<string, JObject>(resource, JObject.Parse(body)));
+                return 200;
             }
 
             message = $"No resource {resource}.";
