@@ -1,6 +1,8 @@
 using System;
 using Syrator.Foundation.HostService;
+using InStoreFrontendService.TerminalClient;
 using Pos.Global.Settings;
+using Pos.Register.Data;
 using Pos.Settings;
 using Pos.State;
 
@@ -22,5 +24,13 @@ namespace Pos.InStoreClientService.Hosting
         GlobalSettings GetGlobalSettings(int version);
         bool IsConnectedToDataCenter();
         ILocationSettings GetSettings(Guid locationId);
+        /// <summary>
+        /// The store's future-dated orders as the host keeps them; null where it keeps none.
+        /// </summary>
+        IFutureDateOrderRepository FutureDateOrders { get; }
+        /// <summary>
+        /// The in-store frontend service (customers, loyalty, order history); null while there is none.
+        /// </summary>
+        ITerminalInStoreFrontendService GetInStoreFrontendService();
     }
 }

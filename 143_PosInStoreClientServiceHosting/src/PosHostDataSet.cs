@@ -15,8 +15,9 @@ namespace Pos.InStoreClientService.Hosting
     /// The host the store state reports its events to (DataSet.Host): each event the request
     /// processor reports is applied to the state by the state processor, in the order reported,
     /// and then handed to EventApplied (the POS service raises it to the location's terminals).
-    /// The store database behind the other lookups (customers, future orders, fingerprints,
-    /// shift history, party history, SMS) is not held here; those calls are refused.
+    /// The future-dated orders are the POS host's (PosHost); the store database behind the other
+    /// lookups (customers, fingerprints, shift history, party history, SMS) is not held here;
+    /// those calls are refused.
     /// </summary>
     public class PosHostDataSet : IHostDataSet
     {
@@ -60,14 +61,23 @@ namespace Pos.InStoreClientService.Hosting
 
         public Pos.Customer LookupCustomerByAccount(string accountNumber) => throw NoStoreDatabase(nameof(LookupCustomerByAccount));
 
-        public void AddFutureDateOrder(Guid locationId, DateTime createdBusinessDate, Order order) => throw NoStoreDatabase(nameof(AddFutureDateOrder));
+        /// <summary>
+        /// The POS host, which keeps the future-dated orders (IPosHostCallback.FutureDateOrders).
+        /// </summary>
+        public IPosHostCallback PosHost { get; set; }
 
-        public Order GetFutureDateOrder(Guid locationId, long orderId) => throw NoStoreDatabase(nameof(GetFutureDateOrder));
+        private Pos.Register.Data.IFutureDateOrderRepository FutureDateOrders(string name) => PosHost?.FutureDateOrders ?? throw NoStoreDatabase(name);
+
+        public void AddFutureDateOrder(Guid locationId, DateTime createdBusinessDate, Order order) =>
+            FutureDateOrders(nameof(AddFutureDateOrder)).UpsertFutureDateOrder(order, createdBusinessDate, DateTime.Now);
+
+        public Order GetFutureDateOrder(Guid locationId, long orderId) => FutureDateOrders(nameof(GetFutureDateOrder)).GetFutureDateOrder(orderId);
 
         public void UpdateFutureDateOrderStatus(Guid locationId, long orderId, FutureDateOrderStatus status, DateTime modifiedTime) =>
-            throw NoStoreDatabase(nameof(UpdateFutureDateOrderStatus));
+            FutureDateOrders(nameof(UpdateFutureDateOrderStatus)).UpdateFutureDateOrderStatus(orderId, status, modifiedTime);
 
-        public void UpdateFutureDateOrder(Guid locationId, Order order, DateTime modifiedTime) => throw NoStoreDatabase(nameof(UpdateFutureDateOrder));
+        public void UpdateFutureDateOrder(Guid locationId, Order order, DateTime modifiedTime) =>
+            FutureDateOrders(nameof(UpdateFutureDateOrder)).UpsertFutureDateOrder(order, order.FutureOrder.CreatedBusinessDate, modifiedTime);
 
         public bool HasEmployeeLoggedIn(Guid locationId, DateTime businessDate, int employeeId) => throw NoStoreDatabase(nameof(HasEmployeeLoggedIn));
 

@@ -42,6 +42,7 @@ namespace Pos.InStoreClientService.Hosting
             _posHostService = new PosHostService(HostCallback, SessionManager.Instance);
             if (requestProcessor.State.Host is PosHostDataSet host)
             {
+                host.PosHost = HostCallback;
                 host.EventApplied += evt => RaiseEvent((byte)EventHelper.GetEvent(evt.Type), evt.LocationId, new EventData(evt));
             }
         }
@@ -144,6 +145,50 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.ClockOut:
                         _requestProcessor.ClockOut(Read<ClockOutRequest>(requestData));
                         return null;
+                    case Request.AcceptParty:
+                        _requestProcessor.AcceptParty(Read<AcceptPartyRequest>(requestData));
+                        return null;
+                    case Request.AddLoyaltyActivity:
+                        _requestProcessor.AddLoyaltyActivity(Read<AddLoyaltyActivityRequest>(requestData), HostCallback.GetInStoreFrontendService());
+                        return null;
+                    case Request.AddOrder:
+                        _requestProcessor.AddOrder(Read<AddOrderRequest>(requestData));
+                        return null;
+                    case Request.AddPartyToWaitList:
+                        return new ReplyData(_requestProcessor.AddPartyToWaitList(Read<AddPartyToWaitListRequest>(requestData)));
+                    case Request.AnswerCall:
+                        _requestProcessor.AnswerCall(Read<AnswerCallRequest>(requestData));
+                        return null;
+                    case Request.AssignCustomer:
+                        _requestProcessor.AssignCustomer(Read<AssignCustomerRequest>(requestData));
+                        return null;
+                    case Request.AssignDeliveryOrder:
+                        _requestProcessor.AssignDeliveryOrder(Read<AssignDeliveryOrderRequest>(requestData));
+                        return null;
+                    case Request.AssignServer:
+                        _requestProcessor.AssignServer(Read<AssignServerRequest>(requestData));
+                        return null;
+                    case Request.AssignTable:
+                        _requestProcessor.AssignTable(Read<AssignTableRequest>(requestData));
+                        return null;
+                    case Request.AutoSplitOrderBySeat:
+                        _requestProcessor.AutoSplitOrderBySeat(Read<AutoSplitOrderBySeatRequest>(requestData));
+                        return null;
+                    case Request.CancelFutureOrder:
+                        _requestProcessor.CancelFutureOrder(Read<CancelFutureOrderRequest>(requestData));
+                        return null;
+                    case Request.CancelTransferringParties:
+                        _requestProcessor.CancelTransferringParties(Read<CancelTransferringPartiesRequest>(requestData));
+                        return null;
+                    case Request.ChangeLane:
+                        _requestProcessor.ChangeLane(Read<ChangeLaneRequest>(requestData));
+                        return null;
+                    case Request.ChangeOrderLane:
+                        _requestProcessor.ChangeOrderLane(Read<ChangeOrderLaneRequest>(requestData));
+                        return null;
+                    case Request.CloseTable:
+                        _requestProcessor.CloseTable(Read<CloseTableRequest>(requestData));
+                        return null;
                     case Request.CombineOrders:
                         _requestProcessor.CombineOrders(Read<CombineOrdersRequest>(requestData));
                         return null;
@@ -171,10 +216,22 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.FireItem:
                         _requestProcessor.FireItem(Read<FireItemRequest>(requestData));
                         return null;
+                    case Request.GetCustomer:
+                        return new ReplyData(_requestProcessor.GetCustomer(Read<GetCustomerRequest>(requestData), HostCallback.GetInStoreFrontendService()));
+                    case Request.GetCustomerActivity:
+                        return new ReplyData(_requestProcessor.GetCustomerActivity(Read<GetCustomerActivityRequest>(requestData), HostCallback.GetInStoreFrontendService()));
+                    case Request.GetCustomerLoyaltyActivitySummary:
+                        return new ReplyData(_requestProcessor.GetCustomerLoyaltyActivitySummary(Read<GetCustomerLoyaltyActivitySummaryRequest>(requestData), HostCallback.GetInStoreFrontendService()));
                     case Request.GetEmployeeFingerprint:
                         return new ReplyData(_requestProcessor.GetEmployeeFingerprint(Read<GetEmployeeFingerprintRequest>(requestData)));
                     case Request.GetFeatureFlags:
                         return new ReplyData(_requestProcessor.GetFeatureFlags(Read<GetFeatureFlagsRequest>(requestData)));
+                    case Request.GetFutureDateOrders:
+                        return new ReplyData(_requestProcessor.GetFutureDateOrders(Read<GetFutureDateOrdersRequest>(requestData), HostCallback.FutureDateOrders));
+                    case Request.GetHistoricalOrders:
+                        return new ReplyData(_requestProcessor.GetHistoricalOrders(Read<GetHistoricalOrdersRequest>(requestData), HostCallback.GetInStoreFrontendService()));
+                    case Request.GetLoyaltyAwards:
+                        return new ReplyData(_requestProcessor.GetLoyaltyAwards(Read<GetLoyaltyAwardsRequest>(requestData), HostCallback.GetInStoreFrontendService()));
                     case Request.HangupCall:
                         _requestProcessor.HangupCall(Read<HangupCallRequest>(requestData));
                         return null;
@@ -184,11 +241,16 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.HoldItems:
                         _requestProcessor.HoldItems(Read<HoldItemsRequest>(requestData));
                         return null;
+                    case Request.LockParty:
+                        _requestProcessor.LockParty(Read<LockPartyRequest>(requestData));
+                        return null;
                     case Request.Login:
                         return new ReplyData(_requestProcessor.Login(Read<LoginRequest>(requestData), _requestProcessor.GetLoggedInTerminalId));
                     case Request.LogOut:
                         _requestProcessor.Logout(Read<LogoutRequest>(requestData));
                         return null;
+                    case Request.LookupCustomer:
+                        return new ReplyData(_requestProcessor.LookupCustomer(Read<LookupCustomerRequest>(requestData), HostCallback.GetInStoreFrontendService()));
                     case Request.MakeCashDrawerPublic:
                         _requestProcessor.MakeCashDrawerPublic(Read<MakeCashDrawerPublicRequest>(requestData));
                         return null;
@@ -248,6 +310,9 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.RecallKitchenOrder:
                         _requestProcessor.RecallKitchenOrder(Read<RecallKitchenOrderRequest>(requestData));
                         return null;
+                    case Request.RedeemLoyaltyAward:
+                        _requestProcessor.RedeemLoyaltyAward(Read<RedeemLoyaltyAwardRequest>(requestData), HostCallback.GetInStoreFrontendService());
+                        return null;
                     case Request.ReleaseItems:
                         _requestProcessor.ReleaseItems(Read<ReleaseItemsRequest>(requestData));
                         return null;
@@ -257,10 +322,69 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.RemoveDonations:
                         _requestProcessor.RemoveDonations(Read<RemoveDonationsRequest>(requestData));
                         return null;
+                    case Request.RemoveLoyaltyActivity:
+                        _requestProcessor.RemoveLoyaltyActivity(Read<RemoveLoyaltyActivityRequest>(requestData), HostCallback.GetInStoreFrontendService());
+                        return null;
+                    case Request.RemovePartyFromWaitList:
+                        _requestProcessor.RemovePartyFromWaitList(Read<RemovePartyFromWaitListRequest>(requestData));
+                        return null;
                     case Request.Report:
                         // The generators read the terminal's state: on the register that hosts the service, the store's.
                         var report = Pos.Register.Service.ReportingService.GenerateReport(Read<ReportRequest>(requestData).Criteria);
                         return report == null ? new UnrecognizedMessage() : (object)new ReplyData(new ReportReply(report));
+                    case Request.SaveCardToParty:
+                        _requestProcessor.SaveCardToParty(Read<SaveCardToPartyRequest>(requestData));
+                        return null;
+                    case Request.SaveTab:
+                        _requestProcessor.SaveTab(Read<SaveTabRequest>(requestData));
+                        return null;
+                    case Request.SeatParty:
+                        _requestProcessor.SeatParty(Read<SeatPartyRequest>(requestData));
+                        return null;
+                    case Request.SendParty:
+                        _requestProcessor.SendParty(Read<SendPartyRequest>(requestData));
+                        return null;
+                    case Request.SendReminderEmail:
+                        return new ReplyData(_requestProcessor.SendReminderEmail(Read<SendReminderEmailRequest>(requestData)));
+                    case Request.SetDeliveryOrder:
+                        _requestProcessor.SetDeliveryOrder(Read<SetDeliveryOrderRequest>(requestData));
+                        return null;
+                    case Request.SetFutureOrder:
+                        _requestProcessor.SetFutureOrder(Read<SetFutureOrderRequest>(requestData));
+                        return null;
+                    case Request.SetFutureOrderParameters:
+                        _requestProcessor.SetFutureOrderParameters(Read<SetFutureOrderParametersRequest>(requestData));
+                        return null;
+                    case Request.SetGuestCount:
+                        _requestProcessor.SetGuestCount(Read<SetGuestCountRequest>(requestData));
+                        return null;
+                    case Request.SetOrderDestination:
+                        _requestProcessor.SetOrderDestination(Read<SetOrderDestinationRequest>(requestData));
+                        return null;
+                    case Request.SetPartyContactData:
+                        _requestProcessor.SetPartyContactData(Read<SetPartyContactDataRequest>(requestData));
+                        return null;
+                    case Request.SetSection:
+                        _requestProcessor.SetSection(Read<SetSectionRequest>(requestData));
+                        return null;
+                    case Request.TransferParties:
+                        _requestProcessor.TransferParties(Read<TransferPartiesRequest>(requestData));
+                        return null;
+                    case Request.UnassignCustomer:
+                        _requestProcessor.UnassignCustomer(Read<UnassignCustomerRequest>(requestData));
+                        return null;
+                    case Request.UpdateCallerIdStatus:
+                        _requestProcessor.UpdateCallerIdStatus(Read<UpdateCallerIdStatusRequest>(requestData));
+                        return null;
+                    case Request.UpdateCustomer:
+                        _requestProcessor.UpdateCustomer(Read<UpdateCustomerRequest>(requestData), HostCallback.GetInStoreFrontendService());
+                        return null;
+                    case Request.UpdateFutureOrder:
+                        _requestProcessor.UpdateFutureOrder(Read<UpdateFutureOrderRequest>(requestData));
+                        return null;
+                    case Request.UpdateTableStatus:
+                        _requestProcessor.UpdateTableStatus(Read<UpdateTableStatusRequest>(requestData));
+                        return null;
                     default:
                         return new UnrecognizedMessage();
                 }

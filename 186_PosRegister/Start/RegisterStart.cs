@@ -257,7 +257,8 @@ namespace Pos.Register
             store.Host = new PosHostDataSet(terminal?.Id ?? 0, new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => loggerFactory));
             var surrogate = new PosServiceSurrogate(store, settings, frontendServiceSettings, loggerFactory)
             {
-                EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) }
+                EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) },
+                FutureDateOrders = new FutureDateOrderRepository(services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<long, FutureDateOrderModel>>()),
             };
             hosting.Surrogates = new List<Syrator.Foundation.Services.Surrogate> { surrogate };
             Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));

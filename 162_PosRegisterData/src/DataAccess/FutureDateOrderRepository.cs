@@ -39,14 +39,10 @@ namespace Pos.Register.Data.DataAccess
             Delete(orderId);
         }
 
-        /// <summary>
-        /// GetById may return null for an unknown id, and ReadOrderFromModel reads model.OrderXml
-        /// without a null check.
-        /// </summary>
         public Order GetFutureDateOrder(long orderId)
         {
             var futureDateOrderModel = GetById(orderId);
-            return ReadOrderFromModel(futureDateOrderModel);
+            return futureDateOrderModel == null ? null : ReadOrderFromModel(futureDateOrderModel);
         }
 
         public FutureOrderInfo GetFutureDateOrderInfo(long orderId)

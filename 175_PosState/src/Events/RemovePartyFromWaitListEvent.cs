@@ -26,7 +26,7 @@ namespace Pos.State.Events
         /// Initializes a new instance of the <see cref="RemovePartyFromWaitListEvent"/> class.
         /// </summary>
         public RemovePartyFromWaitListEvent()
-            : base(Event.PartyAddedToWaitList, true)
+            : base(Event.PartyRemovedFromWaitList, true)
         {
         }
 

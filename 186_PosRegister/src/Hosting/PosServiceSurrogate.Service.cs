@@ -1,0 +1,25 @@
+using InStoreFrontendService.TerminalClient;
+using Pos.Register.Data;
+using Pos.Windows.Service;
+
+namespace Pos.Register.Hosting
+{
+    /// <summary>
+    /// What the POS service's customer, loyalty and future-order requests reach through the register.
+    /// </summary>
+    public partial class PosServiceSurrogate
+    {
+        /// <summary>
+        /// The store's future-dated orders, kept in the register's PosRegister.db.
+        /// </summary>
+        public IFutureDateOrderRepository FutureDateOrders { get; set; }
+
+        /// <summary>
+        /// The register's in-store frontend service, as its session gives it; null until then.
+        /// </summary>
+        public ITerminalInStoreFrontendService GetInStoreFrontendService()
+        {
+            return Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService();
+        }
+    }
+}
