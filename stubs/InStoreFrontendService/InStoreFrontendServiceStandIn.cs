@@ -14,7 +14,7 @@
 // (locationSettings?Version=: the XML it holds when newer than the version asked, else "up to
 // date", with the location's name as its group and system name; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
 // array of strings) by a terminal with its token or by a caller with none (the maintenance
-// service, 141, whose settings carry no token).
+// service, 141, whose settings carry no token). Customers and loyalty: InStoreFrontendServiceStandIn.Customers.cs.
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -32,7 +32,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Stubs.InStoreFrontendService
 {
-    public class InStoreFrontendServiceStandIn : IDisposable
+    public partial class InStoreFrontendServiceStandIn : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly Guid _locationId;
@@ -278,6 +278,12 @@ namespace Stubs.InStoreFrontendService
             {
                 data = found;
                 return 200;
+            }
+
+            var customers = HandleCustomers(request, resource, body, ref data, ref message, ref resultCode);
+            if (customers != 0)
+            {
+                return customers;
             }
 
             message = $"No resource {resource}.";

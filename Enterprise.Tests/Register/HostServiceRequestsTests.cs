@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Extensions.Logging.Abstractions;
+using Newtonsoft.Json.Linq;
+using Pos;
+using Pos.InStoreClientService.Exceptions;
+using Pos.InStoreClientService.Message;
+using Pos.InStoreClientServiceProxy;
+using Pos.State;
+using Pos.State.Exceptions;
+using Pos.State.Ordering;
+using Pos.State.Partying;
+using Pos.Windows;
+using Pos.Windows.Connectivity;
+using Syrator.Foundation;
+using Syrator.Foundation.Services;
+using Xunit;
+using LocationSettings = Pos.Settings.LocationSettings;
+using RegisterTerminal = Pos.Clients.RegisterTerminal;
+
+namespace Enterprise.Tests.Register
+{
+    /// <summary>
+    /// The service group of the terminals' requests (tables, parties and the wait list, future
+    /// orders, customers) as the hosting register's POS service answers them: the store's state
+    /// applies the events, the future-dated orders are kept in the register's PosRegister.db and
+    /// the customers are the in-store frontend service's (its stand-in); a refusal reaches the
+    /// register as its text.
+    /// </summary>
+    [Collection("Run apart")] // the hosting register's client and its host are the process's
+    public class HostServiceRequestsTests
+    {
+        private static LocationSettings Settings()
+        {
+            var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main", Version = 2 };
+            settings.Options.System.Is24HourOperation = true;
+            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true, LaneId = 3 });
+            settings.Terminals.Add(5, new RegisterTerminal { Id = 5, Number = 5, Name = "Register 5", Active = true, LaneId = 3 });
+            settings.Lanes.Add(3, new Lane { Id = 3, Name = "Counter", MinimumOrderNumber = 1, MaximumOrderNumber = 99, MaximumSize = 10 });
+            settings.Jobs.Add(2, new Job { Id = 2, Name = "Server", CanLoginWithPin = true, DisplayColor = new ColorInfo(0xff, 0, 0) });
+            settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", Jobs = { new EmployeeJob { JobId = 2 } } });
+            settings.Tables.Add(1, new Table { Id = 1, Name = "T1", Capacity = 4 });
+            settings.Tables.Add(2, new Table { Id = 2, Name = "T2", Capacity = 2 });
+            return settings;
+        }
+
+        /// <summary>
+        /// The register's connection to the hosting register's POS service, its session begun.
+        /// </summary>
+        private static PosServiceClientConnection Connect(HostingRegister host)
+        {
+            var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = host.Port } }, false, Guid.Empty, Guid.NewGuid());
+            connection.Initialize();
+            var registerConnection = (PosWindowsClientConnection)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+            typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
+            ClientInterface.ConnectionOverride = registerConnection;
+            PosWindowsClient.ClientInterface.BeginSession(host.Client.Token, host.Client.TerminalType, 4, false, host.Client.SystemInformation);
+            return connection;
+        }
+
+        [Fact]
+        public void APartyWaitsIsSeatedAndCountedAFutureDatedOrderIsKeptListedAndCancelledAndACustomerIsFoundAndAssigned()
+        {
+            var settings = Settings();
+            using (var host = new HostingRegister(settings, 4))
+            {
+                var connection = Connect(host);
+                try
+                {
+                    var store = host.Store;
+                    var service = connection.PosService;
+                    T At4<T>(T request) where T : RequestBase
+                    {
+                        request.LocationId = settings.LocationId;
+                        request.TerminalId = 4;
+                        request.EmployeeId = 9;
+                        return request;
+                    }
+
+                    // A party waits, is seated at table 1 (its order opened) and counts three guests.
+                    service.NewParty(At4(new NewPartyRequest { PartyId = 100, Name = "Lee", GuestCount = 2 }));
+                    var entryId = service.AddPartyToWaitList(At4(new AddPartyToWaitListRequest(100, 10, 15))).EntryId;
+                    Assert.Equal(100, store.WaitList.GetById(entryId).PartyId);
+                    service.SeatParty(At4(new SeatPartyRequest(Guid.NewGuid(), 100, new IdList { 1 })));
+                    var party = store.Parties.GetById(100);
+                    Assert.Equal(PartyStatus.Seated, party.Status);
+                    Assert.Equal(TableStatus.Seated, store.GetTableState(1).Status);
+                    Assert.True(store.Orders.ContainsKey(100));
+                    service.SetGuestCount(At4(new SetGuestCountRequest(100, 3)));
+                    Assert.Equal(3, party.Size);
+
+                    // A take-out order picked up tomorrow is future-dated: the register keeps it,
+                    // lists it among the pending ones, and after its cancel among the cancelled.
+                    var newOrder = At4(new NewOrderRequest(3, Guid.NewGuid(), 200, false, DateTime.MinValue, null, null, null));
+                    newOrder.EmployeeId = 0; // Pat is not on the clock
+                    var orderId = service.NewOrder(newOrder).OrderId;
+                    var pickup = DateTime.Today.AddDays(1).AddHours(12);
+                    service.SetFutureOrder(At4(new SetFutureOrderRequest(orderId, "Kim", "555-0100", "kim@example.com", pickup, 3, false, false)));
+                    Assert.True(store.Orders.GetById(orderId).FutureOrder.FutureDate);
+                    var week = new DateRange(DateTime.Today, DateTime.Today.AddDays(7));
+                    var pending = service.GetFutureDateOrders(At4(new GetFutureDateOrdersRequest(week, new List<FutureDateOrderStatus> { FutureDateOrderStatus.Pending })));
+                    Assert.Equal(pickup, Assert.Single(pending.Values).FutureOrder.PickupTime);
+                    service.CancelFutureOrder(At4(new CancelFutureOrderRequest(orderId, null)));
+                    Assert.True(store.Orders.GetById(orderId).Closed);
+                    Assert.Empty(service.GetFutureDateOrders(At4(new GetFutureDateOrdersRequest(week, new List<FutureDateOrderStatus> { FutureDateOrderStatus.Pending }))).Values);
+                    Assert.Single(service.GetFutureDateOrders(At4(new GetFutureDateOrdersRequest(week, new List<FutureDateOrderStatus> { FutureDateOrderStatus.Cancelled }))).Values);
+
+                    // The frontend service's customer is looked up, read and assigned to the party's order.
+                    var customerId = Guid.NewGuid();
+                    host.FrontendService.Customers[customerId] = JObject.FromObject(new { Id = customerId, FirstName = "Robin", LastName = "Lee", AccountNumber = "7001", EmailAddress = "robin@example.com",
+                        Addresses = new object[0], AttributeValues = new object[0], Payments = new object[0], PhoneNumbers = new object[0] });
+                    var found = service.LookupCustomer(At4(new LookupCustomerRequest("robin", 5))).Customers;
+                    Assert.Equal("Lee", Assert.Single(found.Values).LastName);
+                    Assert.Equal("7001", service.GetCustomer(At4(new GetCustomerRequest(customerId))).Customer.AccountNumber);
+                    service.AssignCustomer(At4(new AssignCustomerRequest(100, customerId, "7001", CustomerIdentificationMethod.AccountNumber)));
+                    Assert.Equal(customerId, store.Orders.GetById(100).CustomerId);
+                }
+                finally
+                {
+                    ClientInterface.ConnectionOverride = null;
+                    connection.Terminate();
+                }
+            }
+        }
+    }
+}
