@@ -4,15 +4,20 @@ using System.Linq;
 using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json.Linq;
 using Pos;
+using Pos.Exceptions;
+using Pos.InStoreClientService.Data;
 using Pos.InStoreClientService.Exceptions;
 using Pos.InStoreClientService.Message;
 using Pos.InStoreClientServiceProxy;
 using Pos.State;
+using Pos.State.Data;
 using Pos.State.Exceptions;
 using Pos.State.Ordering;
 using Pos.State.Partying;
 using Pos.Windows;
 using Pos.Windows.Connectivity;
+using Pos.Windows.Exceptions;
+using UserMessages = Pos.Windows.Resources.UserMessages;
 using Syrator.Foundation;
 using Syrator.Foundation.Services;
 using Xunit;
@@ -39,7 +44,8 @@ namespace Enterprise.Tests.Register
             settings.Terminals.Add(5, new RegisterTerminal { Id = 5, Number = 5, Name = "Register 5", Active = true, LaneId = 3 });
             settings.Lanes.Add(3, new Lane { Id = 3, Name = "Counter", MinimumOrderNumber = 1, MaximumOrderNumber = 99, MaximumSize = 10 });
             settings.Jobs.Add(2, new Job { Id = 2, Name = "Server", CanLoginWithPin = true, DisplayColor = new ColorInfo(0xff, 0, 0) });
-            settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", Jobs = { new EmployeeJob { JobId = 2 } } });
+            var salt = Encryptor.GenerateSalt();
+            settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", PinSalt = salt, Pin = Encryptor.Hash("1234", salt), Jobs = { new EmployeeJob { JobId = 2 } } });
             settings.Tables.Add(1, new Table { Id = 1, Name = "T1", Capacity = 4 });
             settings.Tables.Add(2, new Table { Id = 2, Name = "T2", Capacity = 2 });
             return settings;
@@ -59,6 +65,17 @@ namespace Enterprise.Tests.Register
             return connection;
         }
 
+        /// <summary>
+        /// A request as register 4 sends it for Pat.
+        /// </summary>
+        private static T At4<T>(LocationSettings settings, T request) where T : RequestBase
+        {
+            request.LocationId = settings.LocationId;
+            request.TerminalId = 4;
+            request.EmployeeId = 9;
+            return request;
+        }
+
         [Fact]
         public void APartyWaitsIsSeatedAndCountedAFutureDatedOrderIsKeptListedAndCancelledAndACustomerIsFoundAndAssigned()
         {
@@ -70,13 +87,7 @@ namespace Enterprise.Tests.Register
                 {
                     var store = host.Store;
                     var service = connection.PosService;
-                    T At4<T>(T request) where T : RequestBase
-                    {
-                        request.LocationId = settings.LocationId;
-                        request.TerminalId = 4;
-                        request.EmployeeId = 9;
-                        return request;
-                    }
+                    T At4<T>(T request) where T : RequestBase => HostServiceRequestsTests.At4(settings, request);
 
                     // A party waits, is seated at table 1 (its order opened) and counts three guests.
                     service.NewParty(At4(new NewPartyRequest { PartyId = 100, Name = "Lee", GuestCount = 2 }));
@@ -115,6 +126,91 @@ namespace Enterprise.Tests.Register
                     Assert.Equal("7001", service.GetCustomer(At4(new GetCustomerRequest(customerId))).Customer.AccountNumber);
                     service.AssignCustomer(At4(new AssignCustomerRequest(100, customerId, "7001", CustomerIdentificationMethod.AccountNumber)));
                     Assert.Equal(customerId, store.Orders.GetById(100).CustomerId);
+                }
+                finally
+                {
+                    ClientInterface.ConnectionOverride = null;
+                    connection.Terminate();
+                }
+            }
+        }
+        [Fact]
+        public void TheRegisterIsToldTheTableHasOpenOrdersIsSeatedOrItsPartyIsHeldByAnotherRegister()
+        {
+            var settings = Settings();
+            using (var host = new HostingRegister(settings, 4))
+            {
+                var connection = Connect(host);
+                try
+                {
+                    var service = connection.PosService;
+                    var register = PosWindowsClient.ClientInterface;
+                    register.Assign(settings);
+                    Assert.Equal(LoginStatus.Success, register.Login(LoginType.Pin, "1234").Status);
+                    service.NewParty(At4(settings, new NewPartyRequest { PartyId = 100, Name = "Lee", GuestCount = 2 }));
+                    service.SeatParty(At4(settings, new SeatPartyRequest(Guid.NewGuid(), 100, new IdList { 1 })));
+                    service.NewParty(At4(settings, new NewPartyRequest { PartyId = 101, Name = "Kim", GuestCount = 2 }));
+
+                    // Table 1's party has its order open; another party can't sit there.
+                    var refused = Assert.Throws<ClientException>(() => register.CloseTable(1));
+                    Assert.IsType<TableHasOpenOrdersException>(refused.OriginalException);
+                    Assert.Equal(UserMessages.TableHasOpenOrders, refused.Message);
+                    refused = Assert.Throws<ClientException>(() => register.SeatParty(101, new IdList { 1 }));
+                    Assert.IsType<TableAlreadySeatedException>(refused.OriginalException);
+                    Assert.Equal(UserMessages.TableAlreadySeated, refused.Message);
+                    Assert.Equal(TableStatus.Seated, host.Store.GetTableState(1).Status);
+
+                    // Register 4 holds the party: register 5 is told so until register 4 lets it go.
+                    var otherRegister = new ClientInterface { CurrentTerminalId = 5, LocationId = settings.LocationId };
+                    HostingRegister.StandInForInitialize(otherRegister);
+                    otherRegister.Assign(settings);
+                    register.LockParty(100);
+                    refused = Assert.Throws<ClientException>(() => otherRegister.LockParty(100));
+                    Assert.Equal(4, Assert.IsType<OrderLockedException>(refused.OriginalException).OwningTerminalId);
+                    Assert.Equal(UserMessages.OrderLockedBy + " Register 4.", refused.Message);
+                    register.LockParty(0);
+                    otherRegister.LockParty(100);
+                }
+                finally
+                {
+                    ClientInterface.ConnectionOverride = null;
+                    connection.Terminate();
+                }
+            }
+        }
+
+        [Fact]
+        public void TheRegisterIsToldTheOrderHasNoCustomerIsNoDeliveryOrIsOrIsNotInEditAlready()
+        {
+            var settings = Settings();
+            using (var host = new HostingRegister(settings, 4))
+            {
+                var connection = Connect(host);
+                try
+                {
+                    var service = connection.PosService;
+                    var register = PosWindowsClient.ClientInterface;
+                    var newOrder = At4(settings, new NewOrderRequest(3, Guid.NewGuid(), 200, false, DateTime.MinValue, null, null, null));
+                    newOrder.EmployeeId = 0;
+                    var orderId = service.NewOrder(newOrder).OrderId;
+
+                    var refused = Assert.Throws<ClientException>(() => register.UnassignCustomer(orderId));
+                    Assert.IsType<NoCustomerAssignedException>(refused.OriginalException);
+                    Assert.Equal(UserMessages.NoCustomerIsAssigned, refused.Message);
+                    refused = Assert.Throws<ClientException>(() => register.AssignDeliveryOrder(orderId, 9));
+                    Assert.IsType<NotDeliveryOrderException>(refused.OriginalException);
+
+                    // A future order for later today: taken into edit once, and out of it once.
+                    service.SetFutureOrder(At4(settings, new SetFutureOrderRequest(orderId, "Kim", "555-0100", "kim@example.com", DateTime.Now.AddMinutes(30), 3, false, false)));
+                    var order = host.Store.Orders.GetById(orderId);
+                    refused = Assert.Throws<ClientException>(() => register.UpdateFutureOrder(order, false));
+                    Assert.IsType<FutureOrderNotInEditModeException>(refused.OriginalException);
+                    Assert.Equal(UserMessages.FutureOrderNotInEditMode, refused.Message);
+                    service.UpdateFutureOrder(At4(settings, new UpdateFutureOrderRequest(orderId, null, true)));
+                    Assert.True(order.FutureOrder.IsBeingEdited);
+                    refused = Assert.Throws<ClientException>(() => register.UpdateFutureOrder(order, true));
+                    Assert.IsType<FutureOrderAlreadyInEditModeException>(refused.OriginalException);
+                    Assert.Equal(UserMessages.FutureOrderAlreadyInEditMode, refused.Message);
                 }
                 finally
                 {
