@@ -37,8 +37,8 @@ namespace Pos.InStoreClientService.Hosting
                 if (request.TableId != 0 && _state.GetTableState(request.TableId) == null)
                     throw new InvalidTableException();
 
-                if (party.ToEmployeeId == 0 || _settings.Employees.GetById(party.ToEmployeeId) == null)
-                    throw new InvalidEmployeeException();
+                // The party goes to the employee it is transferred to.
+                _stateValidator.ValidateEmployee(party.ToEmployeeId);
 
                 _state.ReportEvent(new AcceptPartyEvent(request.PartyId, request.TableId));
             }

@@ -48,20 +48,26 @@ namespace Enterprise.Tests.Register
             settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", PinSalt = salt, Pin = Encryptor.Hash("1234", salt), Jobs = { new EmployeeJob { JobId = 2 } } });
             settings.Tables.Add(1, new Table { Id = 1, Name = "T1", Capacity = 4 });
             settings.Tables.Add(2, new Table { Id = 2, Name = "T2", Capacity = 2 });
+            settings.Items.Add(1, new Item { Id = 1, Name = "Burger" });
             return settings;
         }
 
         /// <summary>
-        /// The register's connection to the hosting register's POS service, its session begun.
+        /// The register's connection to the hosting register's POS service; with its session
+        /// begun, the register has its in-store frontend service.
         /// </summary>
-        private static PosServiceClientConnection Connect(HostingRegister host)
+        private static PosServiceClientConnection Connect(HostingRegister host, bool beginSession)
         {
             var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = host.Port } }, false, Guid.Empty, Guid.NewGuid());
             connection.Initialize();
             var registerConnection = (PosWindowsClientConnection)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
             typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
             ClientInterface.ConnectionOverride = registerConnection;
-            PosWindowsClient.ClientInterface.BeginSession(host.Client.Token, host.Client.TerminalType, 4, false, host.Client.SystemInformation);
+            if (beginSession)
+                PosWindowsClient.ClientInterface.BeginSession(host.Client.Token, host.Client.TerminalType, 4, false, host.Client.SystemInformation);
+            else
+                PosWindowsClient.ClientInterface.CurrentTerminalId = 4;
+
             return connection;
         }
 
@@ -77,12 +83,12 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void APartyWaitsIsSeatedAndCountedAFutureDatedOrderIsKeptListedAndCancelledAndACustomerIsFoundAndAssigned()
+        public void APartyWaitsIsSeatedCountedAndSplitBySeatAFutureDatedOrderIsKeptListedAndCancelledAndACustomerIsFoundAndAssigned()
         {
             var settings = Settings();
             using (var host = new HostingRegister(settings, 4))
             {
-                var connection = Connect(host);
+                var connection = Connect(host, true);
                 try
                 {
                     var store = host.Store;
@@ -100,6 +106,17 @@ namespace Enterprise.Tests.Register
                     Assert.True(store.Orders.ContainsKey(100));
                     service.SetGuestCount(At4(new SetGuestCountRequest(100, 3)));
                     Assert.Equal(3, party.Size);
+
+                    // A burger for seat 1 and one for seat 2: split by seat, seat 2's goes to an order of its own.
+                    var burgers = new OrderItemDetails();
+                    foreach (sbyte seat in new sbyte[] { 1, 2 })
+                        burgers.Add(new OrderItemDetail(1, "Burger", null, 4.50m, 1, 1m, seat, new OrderItemModifiers(), new DeferredModifiers(), 0, 0, null));
+                    service.OrderItems(At4(new OrderItemsRequest(100, burgers, 0, false)));
+                    var seat2 = store.Orders.GetById(100).Entries.Items.Single(i => i.Person == 2).Id;
+                    service.AutoSplitOrderBySeat(At4(new AutoSplitOrderBySeatRequest(100, new Dictionary<long, IdList> { [101] = new IdList { seat2 } })));
+                    Assert.Equal(2, party.Orders.Count);
+                    Assert.Equal(2, store.Orders.GetById(101).Entries.Items.Single(i => !i.Deleted).Person);
+                    Assert.Equal(1, store.Orders.GetById(100).Entries.Items.Single(i => !i.Deleted).Person);
 
                     // A take-out order picked up tomorrow is future-dated: the register keeps it,
                     // lists it among the pending ones, and after its cancel among the cancelled.
@@ -134,13 +151,14 @@ namespace Enterprise.Tests.Register
                 }
             }
         }
+
         [Fact]
-        public void TheRegisterIsToldTheTableHasOpenOrdersIsSeatedOrItsPartyIsHeldByAnotherRegister()
+        public void TheRegisterIsToldTheTableHasOpenOrdersIsSeatedThePartyIsHeldElsewhereTheOrderHasNoCustomerIsNoDeliveryOrIsOrIsNotInEditAlready()
         {
             var settings = Settings();
             using (var host = new HostingRegister(settings, 4))
             {
-                var connection = Connect(host);
+                var connection = Connect(host, false);
                 try
                 {
                     var service = connection.PosService;
@@ -170,31 +188,13 @@ namespace Enterprise.Tests.Register
                     Assert.Equal(UserMessages.OrderLockedBy + " Register 4.", refused.Message);
                     register.LockParty(0);
                     otherRegister.LockParty(100);
-                }
-                finally
-                {
-                    ClientInterface.ConnectionOverride = null;
-                    connection.Terminate();
-                }
-            }
-        }
 
-        [Fact]
-        public void TheRegisterIsToldTheOrderHasNoCustomerIsNoDeliveryOrIsOrIsNotInEditAlready()
-        {
-            var settings = Settings();
-            using (var host = new HostingRegister(settings, 4))
-            {
-                var connection = Connect(host);
-                try
-                {
-                    var service = connection.PosService;
-                    var register = PosWindowsClient.ClientInterface;
+                    // Register 4's take-out order has no customer and is no delivery.
                     var newOrder = At4(settings, new NewOrderRequest(3, Guid.NewGuid(), 200, false, DateTime.MinValue, null, null, null));
                     newOrder.EmployeeId = 0;
                     var orderId = service.NewOrder(newOrder).OrderId;
 
-                    var refused = Assert.Throws<ClientException>(() => register.UnassignCustomer(orderId));
+                    refused = Assert.Throws<ClientException>(() => register.UnassignCustomer(orderId));
                     Assert.IsType<NoCustomerAssignedException>(refused.OriginalException);
                     Assert.Equal(UserMessages.NoCustomerIsAssigned, refused.Message);
                     refused = Assert.Throws<ClientException>(() => register.AssignDeliveryOrder(orderId, 9));

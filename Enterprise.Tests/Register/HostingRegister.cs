@@ -117,6 +117,9 @@ namespace Enterprise.Tests.Register
             }
 
             FrontendService.Dispose();
+            // The start's settings provider watches Register.cfg and reloads it as it changes: it
+            // stops before the shipped file is put back.
+            (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IPosClientSettingsProvider>() as IDisposable)?.Dispose();
             File.WriteAllText(_cfg, _shipped);
             File.Delete(_token);
             File.Delete(_accessKey);
