@@ -42,6 +42,7 @@ namespace Pos.InStoreClientService.Hosting
             _posHostService = new PosHostService(HostCallback, SessionManager.Instance);
             if (requestProcessor.State.Host is PosHostDataSet host)
             {
+                host.PosHost = HostCallback;
                 host.EventApplied += evt => RaiseEvent((byte)EventHelper.GetEvent(evt.Type), evt.LocationId, new EventData(evt));
             }
         }
@@ -93,11 +94,22 @@ namespace Pos.InStoreClientService.Hosting
             {
                 switch ((Request)requestId)
                 {
+                    case Request.AcceptParty:
+                        _requestProcessor.AcceptParty(Read<AcceptPartyRequest>(requestData));
+                        return null;
                     case Request.AddAudits:
                         _requestProcessor.AddAudits(Read<AddAuditsRequest>(requestData));
                         return null;
+                    case Request.AddLoyaltyActivity:
+                        _requestProcessor.AddLoyaltyActivity(Read<AddLoyaltyActivityRequest>(requestData), HostCallback.GetInStoreFrontendService());
+                        return null;
+                    case Request.AddOrder:
+                        _requestProcessor.AddOrder(Read<AddOrderRequest>(requestData));
+                        return null;
                     case Request.AddOrderDeposit:
                         return new ReplyData(_requestProcessor.AddOrderDeposit(Read<AddOrderDepositRequest>(requestData)));
+                    case Request.AddPartyToWaitList:
+                        return new ReplyData(_requestProcessor.AddPartyToWaitList(Read<AddPartyToWaitListRequest>(requestData)));
                     case Request.AddShift:
                         _requestProcessor.AddShift(Read<AddShiftRequest>(requestData));
                         return null;
@@ -105,28 +117,61 @@ namespace Pos.InStoreClientService.Hosting
                         return new ReplyData(_requestProcessor.AddSurcharge(Read<AddSurchargeRequest>(requestData)));
                     case Request.AdjustPayment:
                         return new ReplyData(_requestProcessor.AdjustPayment(Read<AdjustPaymentRequest>(requestData)));
+                    case Request.AnswerCall:
+                        _requestProcessor.AnswerCall(Read<AnswerCallRequest>(requestData));
+                        return null;
                     case Request.ApplyDiscount:
                         return new ReplyData(_requestProcessor.ApplyDiscount(Read<ApplyDiscountRequest>(requestData)));
                     case Request.ApplyPromotion:
                         return new ReplyData(_requestProcessor.ApplyPromotion(Read<ApplyPromotionRequest>(requestData)));
                     case Request.AssignCashDrawer:
                         return new ReplyData(_requestProcessor.AssignCashDrawer(Read<AssignCashDrawerRequest>(requestData)));
+                    case Request.AssignCustomer:
+                        _requestProcessor.AssignCustomer(Read<AssignCustomerRequest>(requestData));
+                        return null;
+                    case Request.AssignDeliveryOrder:
+                        _requestProcessor.AssignDeliveryOrder(Read<AssignDeliveryOrderRequest>(requestData));
+                        return null;
+                    case Request.AssignServer:
+                        _requestProcessor.AssignServer(Read<AssignServerRequest>(requestData));
+                        return null;
+                    case Request.AssignTable:
+                        _requestProcessor.AssignTable(Read<AssignTableRequest>(requestData));
+                        return null;
                     case Request.AssociateCharity:
                         _requestProcessor.AssociateCharity(Read<AssociateCharityRequest>(requestData));
+                        return null;
+                    case Request.AutoSplitOrderBySeat:
+                        _requestProcessor.AutoSplitOrderBySeat(Read<AutoSplitOrderBySeatRequest>(requestData));
                         return null;
                     case Request.BeginRefund:
                         _requestProcessor.BeginRefund(Read<BeginRefundRequest>(requestData));
                         return null;
                     case Request.BeginSession:
                         return new ReplyData(_posHostService.BeginSession(Read<BeginSessionRequest>(requestData), EnvironmentInfo, Guid.Empty));
+                    case Request.CancelFutureOrder:
+                        _requestProcessor.CancelFutureOrder(Read<CancelFutureOrderRequest>(requestData));
+                        return null;
+                    case Request.CancelTransferringParties:
+                        _requestProcessor.CancelTransferringParties(Read<CancelTransferringPartiesRequest>(requestData));
+                        return null;
                     case Request.CashDrawerPaidInOut:
                         _requestProcessor.CashDrawerPaidInOut(Read<CashDrawerPaidInOutRequest>(requestData));
+                        return null;
+                    case Request.ChangeLane:
+                        _requestProcessor.ChangeLane(Read<ChangeLaneRequest>(requestData));
                         return null;
                     case Request.ChangeLoadBalanceOverride:
                         _requestProcessor.ChangeLoadBalanceOverride(Read<ChangeLoadBalanceOverrideRequest>(requestData));
                         return null;
+                    case Request.ChangeOrderLane:
+                        _requestProcessor.ChangeOrderLane(Read<ChangeOrderLaneRequest>(requestData));
+                        return null;
                     case Request.ChargeHouseAccount:
                         _requestProcessor.ChargeHouseAccount(Read<ChargeHouseAccountRequest>(requestData));
+                        return null;
+                    case Request.CloseTable:
+                        _requestProcessor.CloseTable(Read<CloseTableRequest>(requestData));
                         return null;
                     case Request.DeleteDeposits:
                         _requestProcessor.DeleteDeposits(Read<DeleteDepositsRequest>(requestData));
@@ -137,16 +182,26 @@ namespace Pos.InStoreClientService.Hosting
                         return null;
                     case Request.GetChangeset:
                         return new ReplyData(_requestProcessor.GetChangeset(Read<GetChangesetRequest>(requestData)));
+                    case Request.GetCustomer:
+                        return new ReplyData(_requestProcessor.GetCustomer(Read<GetCustomerRequest>(requestData), HostCallback.GetInStoreFrontendService()));
+                    case Request.GetCustomerActivity:
+                        return new ReplyData(_requestProcessor.GetCustomerActivity(Read<GetCustomerActivityRequest>(requestData), HostCallback.GetInStoreFrontendService()));
+                    case Request.GetCustomerLoyaltyActivitySummary:
+                        return new ReplyData(_requestProcessor.GetCustomerLoyaltyActivitySummary(Read<GetCustomerLoyaltyActivitySummaryRequest>(requestData), HostCallback.GetInStoreFrontendService()));
                     case Request.GetDeposits:
                         return new ReplyData(_requestProcessor.GetDeposits(Read<GetDepositsRequest>(requestData)));
                     case Request.GetEmployeeHoursForWeek:
                         return new ReplyData(_requestProcessor.GetEmployeeHoursForWeek(Read<GetEmployeeHoursForWeekRequest>(requestData)));
                     case Request.GetFile:
                         return new ReplyData(_requestProcessor.GetFile(Read<GetFileRequest>(requestData)));
+                    case Request.GetFutureDateOrders:
+                        return new ReplyData(_requestProcessor.GetFutureDateOrders(Read<GetFutureDateOrdersRequest>(requestData), HostCallback.FutureDateOrders));
                     case Request.GetGroupDomainByLocation:
                         return new ReplyData(_requestProcessor.GetGroupDomainByLocation(Read<GetGroupDomainByLocationRequest>(requestData)));
                     case Request.GetGroupLocationsForLocation:
                         return new ReplyData(_requestProcessor.GetGroupLocationsForLocation(Read<Pos.InStoreClientService.Message.GetGroupLocationsRequest>(requestData)));
+                    case Request.GetHistoricalOrders:
+                        return new ReplyData(_requestProcessor.GetHistoricalOrders(Read<GetHistoricalOrdersRequest>(requestData), HostCallback.GetInStoreFrontendService()));
                     case Request.GetHouseAccountByNumber:
                         return new ReplyData(_requestProcessor.GetHouseAccountByNumber(Read<GetHouseAccountByNumberRequest>(requestData)));
                     case Request.GetImage:
@@ -157,6 +212,8 @@ namespace Pos.InStoreClientService.Hosting
                         return new ReplyData(_requestProcessor.GetJournalEntrySequences(Read<GetJournalEntrySequencesRequest>(requestData)));
                     case Request.GetLaborSchedule:
                         return new ReplyData(_requestProcessor.GetLaborSchedule(Read<GetLaborScheduleRequest>(requestData)));
+                    case Request.GetLoyaltyAwards:
+                        return new ReplyData(_requestProcessor.GetLoyaltyAwards(Read<GetLoyaltyAwardsRequest>(requestData), HostCallback.GetInStoreFrontendService()));
                     case Request.GetMessagingConfiguration:
                         return new ReplyData(_requestProcessor.GetMessagingConfiguration(Read<GetMessagingConfigurationRequest>(requestData)));
                     case Request.GetPendingPublishPackages:
@@ -171,8 +228,16 @@ namespace Pos.InStoreClientService.Hosting
                         return new ReplyData(new GetTerminalStatusesReply(_posHostService.GetTerminalStatuses(Read<GetTerminalStatusesRequest>(requestData))));
                     case Request.GetValidateNodeSettingsContext:
                         return new ReplyData(_requestProcessor.GetValidateNodeSettingsContext(Read<GetValidateNodeSettingsContextRequest>(requestData)));
+                    case Request.LockParty:
+                        _requestProcessor.LockParty(Read<LockPartyRequest>(requestData));
+                        return null;
+                    case Request.LookupCustomer:
+                        return new ReplyData(_requestProcessor.LookupCustomer(Read<LookupCustomerRequest>(requestData), HostCallback.GetInStoreFrontendService()));
                     case Request.ReceiveFile:
                         _requestProcessor.ReceiveFile(Read<ReceiveFileRequest>(requestData));
+                        return null;
+                    case Request.RedeemLoyaltyAward:
+                        _requestProcessor.RedeemLoyaltyAward(Read<RedeemLoyaltyAwardRequest>(requestData), HostCallback.GetInStoreFrontendService());
                         return null;
                     case Request.RedeemSingleUsePromotionCode:
                         _requestProcessor.RedeemSingleUsePromotionCode(Read<RedeemSingleUsePromotionCodeRequest>(requestData));
@@ -180,8 +245,14 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.RemoveHouseAccountSale:
                         _requestProcessor.RemoveHouseAccountSale(Read<RemoveHouseAccountSaleRequest>(requestData));
                         return null;
+                    case Request.RemoveLoyaltyActivity:
+                        _requestProcessor.RemoveLoyaltyActivity(Read<RemoveLoyaltyActivityRequest>(requestData), HostCallback.GetInStoreFrontendService());
+                        return null;
                     case Request.RemoveOrderDeposits:
                         _requestProcessor.RemoveOrderDeposits(Read<RemoveOrderDepositsRequest>(requestData));
+                        return null;
+                    case Request.RemovePartyFromWaitList:
+                        _requestProcessor.RemovePartyFromWaitList(Read<RemovePartyFromWaitListRequest>(requestData));
                         return null;
                     case Request.RemovePaymentAdjustments:
                         return new ReplyData(_requestProcessor.RemovePaymentAdjustments(Read<RemovePaymentAdjustmentsRequest>(requestData)));
@@ -209,8 +280,43 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.ReverseOrderDeposit:
                         _requestProcessor.ReverseOrderDeposit(Read<ReverseOrderDepositRequest>(requestData));
                         return null;
+                    case Request.SaveCardToParty:
+                        _requestProcessor.SaveCardToParty(Read<SaveCardToPartyRequest>(requestData));
+                        return null;
+                    case Request.SaveTab:
+                        _requestProcessor.SaveTab(Read<SaveTabRequest>(requestData));
+                        return null;
+                    case Request.SeatParty:
+                        _requestProcessor.SeatParty(Read<SeatPartyRequest>(requestData));
+                        return null;
+                    case Request.SendParty:
+                        _requestProcessor.SendParty(Read<SendPartyRequest>(requestData));
+                        return null;
+                    case Request.SendReminderEmail:
+                        return new ReplyData(_requestProcessor.SendReminderEmail(Read<SendReminderEmailRequest>(requestData)));
+                    case Request.SetDeliveryOrder:
+                        _requestProcessor.SetDeliveryOrder(Read<SetDeliveryOrderRequest>(requestData));
+                        return null;
+                    case Request.SetFutureOrder:
+                        _requestProcessor.SetFutureOrder(Read<SetFutureOrderRequest>(requestData));
+                        return null;
+                    case Request.SetFutureOrderParameters:
+                        _requestProcessor.SetFutureOrderParameters(Read<SetFutureOrderParametersRequest>(requestData));
+                        return null;
+                    case Request.SetGuestCount:
+                        _requestProcessor.SetGuestCount(Read<SetGuestCountRequest>(requestData));
+                        return null;
                     case Request.SetLogin:
                         _requestProcessor.SetLogin(Read<SetLoginRequest>(requestData));
+                        return null;
+                    case Request.SetOrderDestination:
+                        _requestProcessor.SetOrderDestination(Read<SetOrderDestinationRequest>(requestData));
+                        return null;
+                    case Request.SetPartyContactData:
+                        _requestProcessor.SetPartyContactData(Read<SetPartyContactDataRequest>(requestData));
+                        return null;
+                    case Request.SetSection:
+                        _requestProcessor.SetSection(Read<SetSectionRequest>(requestData));
                         return null;
                     case Request.SetTaxExempt:
                         _requestProcessor.SetTaxExempt(Read<SetTaxExemptRequest>(requestData));
@@ -232,8 +338,14 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.SynchronizeState:
                         _requestProcessor.SynchronizeState(Read<SynchronizeStateRequest>(requestData));
                         return null;
+                    case Request.TransferParties:
+                        _requestProcessor.TransferParties(Read<TransferPartiesRequest>(requestData));
+                        return null;
                     case Request.UnassignCashDrawer:
                         _requestProcessor.UnassignCashDrawer(Read<UnassignCashDrawerRequest>(requestData));
+                        return null;
+                    case Request.UnassignCustomer:
+                        _requestProcessor.UnassignCustomer(Read<UnassignCustomerRequest>(requestData));
                         return null;
                     case Request.UndoCheckout:
                         _requestProcessor.UndoCheckout(Read<UndoCheckoutRequest>(requestData));
@@ -241,11 +353,23 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.UnredeemSingleUsePromotionCode:
                         _requestProcessor.UnredeemSingleUsePromotionCode(Read<UnredeemSingleUsePromotionCodeRequest>(requestData));
                         return null;
+                    case Request.UpdateCallerIdStatus:
+                        _requestProcessor.UpdateCallerIdStatus(Read<UpdateCallerIdStatusRequest>(requestData));
+                        return null;
+                    case Request.UpdateCustomer:
+                        _requestProcessor.UpdateCustomer(Read<UpdateCustomerRequest>(requestData), HostCallback.GetInStoreFrontendService());
+                        return null;
                     case Request.UpdateForEndOfDay:
                         _requestProcessor.UpdateForEndOfDay(Read<UpdateForEndOfDayRequest>(requestData));
                         return null;
+                    case Request.UpdateFutureOrder:
+                        _requestProcessor.UpdateFutureOrder(Read<UpdateFutureOrderRequest>(requestData));
+                        return null;
                     case Request.UpdateShift:
                         _requestProcessor.UpdateShift(Read<UpdateShiftRequest>(requestData));
+                        return null;
+                    case Request.UpdateTableStatus:
+                        _requestProcessor.UpdateTableStatus(Read<UpdateTableStatusRequest>(requestData));
                         return null;
                     case Request.UpdateTerminalEndpointConnectivityStatus:
                         _requestProcessor.UpdateTerminalEndpointConnectivityStatus(Read<UpdateTerminalEndpointConnectivityStatusRequest>(requestData));

@@ -266,7 +266,8 @@ namespace Pos.Register
             };
             var surrogate = new PosServiceSurrogate(store, settings, frontendServiceSettings, loggerFactory)
             {
-                EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) }
+                EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) },
+                FutureDateOrders = new FutureDateOrderRepository(services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<long, FutureDateOrderModel>>()),
             };
             hosting.Surrogates = new List<Syrator.Foundation.Services.Surrogate> { surrogate };
             Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));

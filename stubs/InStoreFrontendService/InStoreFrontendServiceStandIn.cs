@@ -18,7 +18,7 @@
 // It keeps the kitchen orders rushed to a new position (orders/{id}/rush).
 // Its house accounts, bank deposits and single-use promotion lookups are in the .Payments part.
 // It keeps the reports a POS service host hands on (state and maintenance-service errors, the end
-// of day's update, endpoint connectivity).
+// of day's update, endpoint connectivity). Customers and loyalty: InStoreFrontendServiceStandIn.Customers.cs.
 // Replies are the service's envelope {Data, Message, ResultCode}.
 using System;
 using System.Collections.Concurrent;
@@ -320,6 +320,12 @@ namespace Stubs.InStoreFrontendService
             {
                 Forwarded.Enqueue(new KeyValuePair<string, JObject>(resource, JObject.Parse(body)));
                 return 200;
+            }
+
+            var customers = HandleCustomers(request, resource, body, ref data, ref message, ref resultCode);
+            if (customers != 0)
+            {
+                return customers;
             }
 
             message = $"No resource {resource}.";
