@@ -175,6 +175,7 @@ namespace Pos.Register
             var loggerFactory = services.GetRequiredService<ILoggerFactory>();
             var locator = Syrator.Services.ServiceProvider.Instance;
             var state = PosWindowsClient.ClientInterface;
+            RegisterInStoreTopologyService(services, client);
             // The application service the registrar's subscription manager resolves (179).
             locator.RegisterInstance<IApplicationService>(new WindowsApplicationService(applicationUtility, client, state, loggerFactory.CreateLogger<WindowsApplicationService>()),
                 Syrator.Services.AlreadyRegisteredBehaviors.IgnoreIfExists);
@@ -310,6 +311,30 @@ namespace Pos.Register
             }
 
             DrawerManager.Initialize(printers);
+        }
+
+        /// <summary>
+        /// The register's in-store topology (179's InStoreTopologyService over the terminals, the
+        /// register mode, self-sufficiency and the has-connected date kept in PosRegister.db), with
+        /// the connection manager over the client's connection that it synchronizes through,
+        /// registered before the registrar, whose role assignment and terminal status service take them.
+        /// </summary>
+        internal static IInStoreTopologyService RegisterInStoreTopologyService(IServiceProvider services, RegisterClient client)
+        {
+            var loggerFactory = services.GetRequiredService<ILoggerFactory>();
+            var schema = services.GetRequiredService<IRegisterKeyValueSchemaManager>();
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var details = new ConnectionDetails(client.PrimaryConnection);
+            locator.RegisterInstance<IConnectionManager>(new ConnectionManager(details, details, client), Syrator.Services.AlreadyRegisteredBehaviors.IgnoreIfExists);
+            var repository = new InStoreTopologyRepository(
+                new KeyValueRepository<int, Pos.InStoreTopology.Terminal, IRegisterKeyValueSchemaManager>(schema, loggerFactory.CreateLogger<IRepository<int, Pos.InStoreTopology.Terminal>>()),
+                new KeyValueRepository<string, RegisterConfiguration<string>, IRegisterKeyValueSchemaManager>(schema, loggerFactory.CreateLogger<IRepository<string, RegisterConfiguration<string>>>()),
+                PosWindowsClient.ClientInterface);
+            var service = new InStoreTopologyService(PosWindowsClient.ClientInterface, locator.ResolveInstance<IConnectionManager>(),
+                locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true), repository, client,
+                Pos.InStoreClientService.Hosting.Sessioning.SessionManager.Instance, loggerFactory.CreateLogger<InStoreTopologyService>());
+            locator.RegisterInstance<IInStoreTopologyService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return service;
         }
 
         /// <summary>

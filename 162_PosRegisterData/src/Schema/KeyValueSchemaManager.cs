@@ -201,15 +201,11 @@ namespace Pos.Register.Data.Schema
         }
 
         /// <summary>
-        /// Takes the text after "Data Source=" up to the first ';', e.g. "Data
-        /// Source=C:\\app\\PosRegister.db;Password=x" gives "C:\\app\\PosRegister.db".
+        /// The file the open connection reads (its data source is a URI carrying the key).
         /// </summary>
         public string GetDatabaseFilePath()
         {
-            var path = Connection.ConnectionString?
-                .Replace("Data Source=", string.Empty)?
-                .Split(';')[0];
-            return path;
+            return Connection.DataSource;
         }
 
         private void CreateTable(Type type)
@@ -272,13 +268,14 @@ namespace Pos.Register.Data.Schema
 
         /// <summary>
         /// The database sits beside the executing assembly; ReadWriteCreate creates the file on
-        /// first open.
+        /// first open. Its data source carries the key (EncryptedSqlite), so that a file written
+        /// by an earlier connection opens again.
         /// </summary>
         private string GetConnectionString()
         {
 
             var dbPath = PathHelper.GetPathWithoutVersion(Path.GetDirectoryName(Assembly.GetExecutingAssembly().ManifestModule.FullyQualifiedName) + "\\" + DatabaseFileName);
-            var connectionString = new SqliteConnectionStringBuilder($"Data Source={dbPath};")
+            var connectionString = new SqliteConnectionStringBuilder("Data Source=" + EncryptedSqlite.DataSource(dbPath))
             {
                 Mode = SqliteOpenMode.ReadWriteCreate,
                 Password = Constants.Password,

@@ -79,6 +79,7 @@ namespace Pos.Register.Data.Schema
             AddTableDefinition<DateTime, LaborScheduleModel>("LaborSchedules");
             AddTableDefinition<Guid, LocationSettingsModel>("LocationSettings");
             AddTableDefinition<string, AwsConfigurationsModel>("AwsConfigurations");
+            AddTableDefinition<int, Pos.InStoreTopology.Terminal>("InStoreTopology");
 
             var shiftColumns = new List<IColumn>()
             {

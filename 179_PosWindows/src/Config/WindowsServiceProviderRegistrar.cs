@@ -127,8 +127,9 @@ namespace Pos.Windows.Config
         }
 
         /// <summary>
-        /// Services are built only when no connection manager is registered yet, so a second call
-        /// reuses the existing graph instead of creating a second synchronisation manager.
+        /// Services are built only when no synchronisation manager is registered yet, so a second call
+        /// reuses the existing graph instead of creating a second one. A connection manager
+        /// registered before (the start's, which its in-store topology service uses) is the one they take.
         /// </summary>
         protected virtual void RegisterApplicationServices()
         {
@@ -151,12 +152,12 @@ namespace Pos.Windows.Config
                 serviceProvider.RegisterService<ITerminalRoleAssignmentService>(roleAssignment, AlreadyRegisteredBehaviors.IgnoreIfExists);
             }
 
-            if (!serviceProvider.HasAlreadyBeenRegistered<IConnectionManager>())
+            if (!serviceProvider.HasAlreadyBeenRegistered<IServerClientSynchronizationManager>())
             {
                 var details = new ConnectionDetails(_primaryEventProcessor);
                 // The same ConnectionDetails instance is passed for two constructor parameters, so
                 // both roles share one object.
-                _connectionManager = new ConnectionManager(details, details, _client);
+                _connectionManager = serviceProvider.ResolveInstance<IConnectionManager>() ?? new ConnectionManager(details, details, _client);
                 serviceProvider.RegisterInstance(_connectionManager, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
                 var eventProcessor = new EventProcessor(_client, publisher, _loggerFactory.CreateLogger<EventProcessor>());
@@ -203,7 +204,7 @@ namespace Pos.Windows.Config
 
                 // This assignment replaces the value resolved earlier, so InStoreStatusService
                 // below wraps the status service created here.
-                statusService = new TerminalStatusService(_connectionManager, featureFlagService, _clientInterface, _clientInterface, null,
+                statusService = new TerminalStatusService(_connectionManager, featureFlagService, _clientInterface, _clientInterface, serviceProvider.GetService<IInStoreTopologyService>(),
                     SessionManager.Instance, _client, _loggerFactory.CreateLogger<TerminalStatusService>());
                 serviceProvider.RegisterInstance(statusService, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
