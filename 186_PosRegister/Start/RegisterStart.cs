@@ -234,7 +234,8 @@ namespace Pos.Register
 
             var loggerFactory = services.GetRequiredService<ILoggerFactory>();
             var frontendServiceSettings = new LocationSettingsRemoteRepository(
-                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(), loggerFactory.CreateLogger<LocationSettingsRemoteRepository>());
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(), client.Settings.LocationId,
+                loggerFactory.CreateLogger<LocationSettingsRemoteRepository>());
             var locationSettingsService = CreateLocationSettingsService(services, frontendServiceSettings);
 
             // The upgrade address each session's reply carries: this register's frontend service (it

@@ -11,15 +11,18 @@ namespace Pos.Register
     /// The location's settings as the in-store frontend service keeps them (119's
     /// GetLocationSettings and PromoteLocationSettings), through the frontend service created at
     /// each call: none while the terminal has no service address or token, which counts as the
-    /// service being unreachable.
+    /// service being unreachable. They are the location's the register is bound to (Register.cfg),
+    /// which the service does not name in them.
     /// </summary>
     public class LocationSettingsRemoteRepository : ILocationSettingsRemoteRepository
     {
         private readonly Func<ITerminalInStoreFrontendService> _createService;
+        private readonly Guid _locationId;
         private readonly ILogger<LocationSettingsRemoteRepository> _logger;
 
-        public LocationSettingsRemoteRepository(Func<ITerminalInStoreFrontendService> createService, ILogger<LocationSettingsRemoteRepository> logger)
+        public LocationSettingsRemoteRepository(Func<ITerminalInStoreFrontendService> createService, Guid locationId, ILogger<LocationSettingsRemoteRepository> logger)
         {
+            _locationId = locationId;
             _createService = createService ?? throw new ArgumentNullException(nameof(createService));
             _logger = logger ?? throw new ArgumentNullException(nameof(logger));
         }
@@ -39,6 +42,11 @@ namespace Pos.Register
             try
             {
                 var settings = GetService().GetLocationSettings(new GetLocationSettingsRequest(Guid.Empty, currentVersion));
+                if (settings != null)
+                {
+                    settings.LocationId = _locationId;
+                }
+
                 return new LocationSettingsRemoteResult(new RemoteResult<ILocationSettings>(false, settings), employeeDomainLastUpdated);
             }
             catch (Exception e)

@@ -53,7 +53,8 @@ namespace Enterprise.Tests.Register
             var clientId = AccessKeyLocalStorage.ClientId(settings.LocationId, terminalNumber);
             FrontendService = new InStoreFrontendServiceStandIn(settings.LocationId, Guid.NewGuid(), clientId, key);
             FrontendService.LocationSettingsXml = Syrator.Foundation.XmlSerializer.WriteObject("LocationSettings", settings);
-            FrontendService.LocationSettingsVersion = settings.Version;
+            // Newer than those kept: the register hosts the frontend service's.
+            FrontendService.LocationSettingsVersion = settings.Version + 1;
             Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
 
@@ -75,16 +76,21 @@ namespace Enterprise.Tests.Register
             schema.Initialize();
             new LocationSettingsRepository(new KeyValueRepository<string, LocationSettingsModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<IRepository<string, LocationSettingsModel>>.Instance))
                 .UpsertSettings(settings);
-            var services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).BuildServiceProvider();
+            Services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).BuildServiceProvider();
 
             Client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
             typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg));
             StandInForInitialize(PosWindowsClient.ClientInterface);
-            RegisterStart.RegisterInStoreFrontendServices(services, PosWindowsClient.ClientInterface);
-            Surrogate = RegisterStart.StartHosting(services, Client);
+            RegisterStart.RegisterInStoreFrontendServices(Services, PosWindowsClient.ClientInterface);
+            Surrogate = RegisterStart.StartHosting(Services, Client);
         }
 
         public RegisterClient Client { get; }
+
+        /// <summary>
+        /// The start's services (PosApp's provider): the logging and PosRegister.db.
+        /// </summary>
+        public IServiceProvider Services { get; }
 
         public PosServiceSurrogate Surrogate { get; }
 

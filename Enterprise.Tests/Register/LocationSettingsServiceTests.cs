@@ -48,9 +48,10 @@ namespace Enterprise.Tests.Register
                 frontend.LocationSettingsVersion = 4;
                 var options = new HttpInStoreFrontendServiceOptions { BaseUrl = frontend.Url, LocationId = locationId, TerminalId = 1, Timeout = TimeSpan.FromSeconds(10), Version = "1.0" };
                 options.AuthorizationToken = new InStoreFrontendServiceAuthenticator(options, accessKey, new HmacRequestSigner("terminal-1", NullLogger<HmacRequestSigner>.Instance)).Authenticate();
-                var service = new LocationSettingsService(repository, new LocationSettingsRemoteRepository(
-                    () => new TerminalHttpInStoreFrontendService(options, NullLoggerFactory.Instance), NullLogger<LocationSettingsRemoteRepository>.Instance),
-                    NullLogger<LocationSettingsService>.Instance);
+                // The register's location (Register.cfg), which the frontend service's settings do not carry.
+                var remote = new LocationSettingsRemoteRepository(() => new TerminalHttpInStoreFrontendService(options, NullLoggerFactory.Instance), locationId,
+                    NullLogger<LocationSettingsRemoteRepository>.Instance);
+                var service = new LocationSettingsService(repository, remote, NullLogger<LocationSettingsService>.Instance);
                 var initialized = 0;
                 service.LocationSettingsInitialized += (sender, e) => initialized++;
 
@@ -61,9 +62,15 @@ namespace Enterprise.Tests.Register
                 var newer = service.LoadWithChanges();
                 service.SaveSettingsWithChanges();
 
-                Assert.Equal((locationId, 5), (newer.Id, newer.Version));
+                Assert.Equal((locationId, 5, locationId), (newer.Id, newer.Version, newer.LocationId));
                 Assert.Equal((locationId, 5), (service.LoadFromLocalStore().Id, service.LoadFromLocalStore().Version));
                 Assert.Equal(2, initialized);
+
+                // A register that keeps none stores the frontend service's at its location, for its next start.
+                var first = new LocationSettingsService(new LocationSettingsRepository(new KeyValueRepository<string, LocationSettingsModel, IRegisterKeyValueSchemaManager>(
+                    CreateStore(), NullLogger<IRepository<string, LocationSettingsModel>>.Instance)), remote, NullLogger<LocationSettingsService>.Instance);
+                Assert.True(first.Initialize());
+                Assert.Equal(locationId, first.LoadFromLocalStore().LocationId);
             }
         }
 

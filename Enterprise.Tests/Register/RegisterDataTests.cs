@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Microsoft.Extensions.DependencyInjection;
 using Pos.Register.Data.DataAccess;
+using Pos.Register.Data.Models;
 using Pos.Register.Data.Schema;
 using Pos.State.Data;
 using Pos.State.Events;
@@ -64,6 +65,25 @@ namespace Enterprise.Tests.Register
             Assert.False(journal.HasUnprocessedEvents());
             Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
             File.Delete(schema.GetDatabaseFilePath());
+        }
+
+        [Fact]
+        public void PosRegisterDbOpensAgainInANewConnectionOnceThePoolIsCleared()
+        {
+            var name = Path.GetFileNameWithoutExtension(_database);
+            var schema = new RegisterKeyValueSchemaManager(Microsoft.Extensions.Logging.Abstractions.NullLogger<IKeyValueSchemaManager>.Instance, name);
+            schema.Initialize();
+            new KeyValueRepository<string, RegisterConfiguration<string>, IRegisterKeyValueSchemaManager>(schema, Microsoft.Extensions.Logging.Abstractions.NullLogger<Pos.Common.Data.DataAccess.IRepository<string, RegisterConfiguration<string>>>.Instance)
+                .Insert("Kept", new RegisterConfiguration<string>("value"));
+            schema.GetConnection().Close();
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+
+            // As the register's next start opens it.
+            var next = new RegisterKeyValueSchemaManager(Microsoft.Extensions.Logging.Abstractions.NullLogger<IKeyValueSchemaManager>.Instance, name);
+            next.Initialize();
+            Assert.Equal("value", new KeyValueRepository<string, RegisterConfiguration<string>, IRegisterKeyValueSchemaManager>(next,
+                Microsoft.Extensions.Logging.Abstractions.NullLogger<Pos.Common.Data.DataAccess.IRepository<string, RegisterConfiguration<string>>>.Instance).GetById("Kept").Value);
+            File.Delete(next.GetDatabaseFilePath());
         }
     }
 }

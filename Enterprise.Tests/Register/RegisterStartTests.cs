@@ -183,10 +183,11 @@ namespace Enterprise.Tests.Register
                 var kitchenConnection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
                 try
                 {
-                    // The register hosts the POS service over its kept settings and is the master.
+                    // The register hosts the POS service over the frontend service's newer settings, at
+                    // its own location, and is the master.
                     Assert.True(register.Client.IsMaster);
                     var store = register.Store;
-                    Assert.Equal(3, store.Version);
+                    Assert.Equal((4, settings.LocationId), (store.Version, store.LocationId));
                     // The store before the terminals connect: yesterday's business date, Pat on the clock with till 1.
                     store.BusinessDate = yesterday;
                     foreach (var evt in new EventBase[] { new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false), new AssignCashDrawerEvent(1, 9, 0, 100m) })
@@ -221,6 +222,11 @@ namespace Enterprise.Tests.Register
                     // and group settings, the remote event task, the state), in the connection's
                     // synchronization and in what the service manager initializes.
                     var connectionManager = RegisterConnectionManager(client, link);
+                    // The start's in-store topology (PosRegister.db), which the registrar's terminal status service takes.
+                    var topology = RegisterStart.RegisterInStoreTopologyService(register.Services, client);
+                    var status = new TerminalStatusService(connectionManager, Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(),
+                        state, state, Syrator.Services.ServiceProvider.Instance.GetService<IInStoreTopologyService>(), Pos.InStoreClientService.Hosting.Sessioning.SessionManager.Instance,
+                        client, NullLogger<TerminalStatusService>.Instance);
                     var remoteEvents = new RemoteEventSubscriptionManager(connectionManager, state, client, ConnectionPreference.ServerConnection);
                     Syrator.Services.ServiceProvider.Instance.RegisterInstances(new INeedInitialization[] { remoteEvents });
                     var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[]
@@ -234,6 +240,10 @@ namespace Enterprise.Tests.Register
                     new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
                         Syrator.Services.ServiceProvider.Instance, client).Initialize();
                     link.Connect();
+                    // As the connection's OnConnected: the master is connected to its own service, in
+                    // the master's register mode that its topology keeps.
+                    Assert.True(status.SetConnectedToServer());
+                    Assert.Equal(RegisterMode.Master, topology.GetRegisterMode());
                     synchronization.Synchronize(SynchronizationType.Connection);
                     Assert.True(synchronization.IsSynchronized);
                     Assert.NotNull(state.GlobalSettings);
