@@ -2516,7 +2516,7 @@ namespace Pos.Windows.Ordering
                 return false;
             }
 
-            return result.LoginStatus == LoginStatus.AlternateEmployeeVerified;
+            return result.LoginStatus == LoginStatus.ReverificationSuccess;
         }
 
         internal static OrderItemModifiers RemoveOrderItemModifiers(OrderItemBase orderItem, IEnumerable<OrderItemModifier> orderItemModifiersToRemove, Pos.Settings.ILocationSettings locationSettings, out List<OrderItemModifier> revisedModifiersToRemove)

@@ -52,14 +52,14 @@ namespace Enterprise.Tests.Ordering
             Assert.Equal("1234", Encryptor.Decrypt(verified.Credentials));
 
             var shared = model.ValidateEmployeeByPin("5555");
-            Assert.Equal(LoginStatus.MultipleMatchesFound, shared.LoginStatus);
+            Assert.Equal(LoginStatus.DuplicatedCredentials, shared.LoginStatus);
             Assert.Null(shared.Employee);
             Assert.Null(shared.Credentials);
-            Assert.Equal(LoginStatus.EmployeeIsTerminated, model.ValidateEmployeeByPin("7777").LoginStatus);
-            Assert.Equal(LoginStatus.NoMatchFound, model.ValidateEmployeeByPin("8888").LoginStatus);
+            Assert.Equal(LoginStatus.Terminated, model.ValidateEmployeeByPin("7777").LoginStatus);
+            Assert.Equal(LoginStatus.Failed, model.ValidateEmployeeByPin("8888").LoginStatus);
 
             // The manager who must confirm is the one verified, or the reverification fails.
-            Assert.Equal(LoginStatus.ReverificationWrongUser, model.ReverifyEmployee(model.ValidateEmployeeByPin("1234"), 2).LoginStatus);
+            Assert.Equal(LoginStatus.ReverificationFailed, model.ReverifyEmployee(model.ValidateEmployeeByPin("1234"), 2).LoginStatus);
             Assert.Equal(LoginStatus.ReverificationSuccess, model.ReverifyEmployee(model.ValidateEmployeeByPin("1234"), 1).LoginStatus);
         }
     }

@@ -66,7 +66,10 @@ namespace Enterprise.Tests.Register
                     // The register's settings, as its state load gives them.
                     register.Assign(settings);
 
-                    Assert.Equal(LoginStatus.Failed, register.Login(LoginType.Pin, "9999").Status);
+                    // A wrong PIN: the register shows the invalid-login text (MainView.Login).
+                    var wrong = register.Login(LoginType.Pin, "9999");
+                    Assert.Equal(LoginStatus.Failed, wrong.Status);
+                    Assert.Equal(Pos.Windows.Ordering.Resources.UserMessages.InvalidLogin, Pos.Windows.Ordering.Service.SecurityService.GetLoginError(wrong.Status, wrong.DuplicateTerminalId));
                     Assert.Equal(0, register.CurrentEmployeeId);
 
                     var login = register.Login(LoginType.Pin, "1234");

@@ -138,13 +138,13 @@ namespace Pos.Windows.Ordering.Model
 
             if (matchingEmployees == null || matchingEmployees.Count == 0)
             {
-                loginStatus = LoginStatus.NoMatchFound;
+                loginStatus = LoginStatus.Failed;
                 _logger.LogInformation($"No matching employee found. Login Type: {loginType}, Matching employees: {matchingEmployees}.");
             }
             else if (matchingEmployees.Count > 1)
             {
                 employee = null;
-                loginStatus = LoginStatus.MultipleMatchesFound;
+                loginStatus = LoginStatus.DuplicatedCredentials;
                 _logger.LogInformation($"More than 1 matching employee found. Login Type: {loginType}, Matching Employees Count: {matchingEmployees.Count}.");
                 foreach (var matchingEmployee in matchingEmployees)
                 {
@@ -154,7 +154,7 @@ namespace Pos.Windows.Ordering.Model
             else if (matchingEmployees[0].Terminated)
             {
                 employee = null;
-                loginStatus = LoginStatus.EmployeeIsTerminated;
+                loginStatus = LoginStatus.Terminated;
                 _logger.LogInformation($"Matching employee is terminated. Login Type: {loginType}, " +
                                        $"Matching Employee Id: {matchingEmployees[0].Id}");
             }
@@ -180,7 +180,7 @@ namespace Pos.Windows.Ordering.Model
         {
             if (currentUserResult.Employee.Id != reverificationEmployeeId)
             {
-                currentUserResult.LoginStatus = LoginStatus.ReverificationWrongUser;
+                currentUserResult.LoginStatus = LoginStatus.ReverificationFailed;
                 return currentUserResult;
             }
 

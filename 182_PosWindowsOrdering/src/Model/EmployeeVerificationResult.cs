@@ -8,9 +8,9 @@ namespace Pos.Windows.Ordering.Model
     {
         public Employee Employee { get; set; }
         /// <summary>
-        /// The status defaults to NotAuthorized until verification sets it.
+        /// The status defaults to Failed until verification sets it.
         /// </summary>
-        public LoginStatus LoginStatus { get; set; } = LoginStatus.NotAuthorized;
+        public LoginStatus LoginStatus { get; set; } = LoginStatus.Failed;
         public LoginType LoginType { get; set; }
         public byte[] Credentials { get; set; }
     }

@@ -20,26 +20,26 @@ public static class SecurityService
 			result = string.Format(Pos.Windows.Ordering.Resources.UserMessages.AlreadyLoggedIn, (terminal == null) ? "another terminal" : terminal.Name);
 			break;
 		}
-		case Pos.InStoreClientService.Data.LoginStatus.InvalidLogin:
-		// Deactivated and future-dated employees get the same message as a bad login, so the
+		case Pos.InStoreClientService.Data.LoginStatus.Failed:
+		// Deleted and terminated employees get the same message as a bad login, so the
 		// reason stays hidden.
-		case Pos.InStoreClientService.Data.LoginStatus.DeactivatedEmployee:
-		case Pos.InStoreClientService.Data.LoginStatus.FutureEmploymentDate:
+		case Pos.InStoreClientService.Data.LoginStatus.Deleted:
+		case Pos.InStoreClientService.Data.LoginStatus.Terminated:
 			result = Pos.Windows.Ordering.Resources.UserMessages.InvalidLogin;
 			break;
 		case Pos.InStoreClientService.Data.LoginStatus.DuplicatedCredentials:
 			result = Pos.Windows.Ordering.Resources.UserMessages.DuplicateCredentials;
 			break;
-		case Pos.InStoreClientService.Data.LoginStatus.InvalidCard:
+		case Pos.InStoreClientService.Data.LoginStatus.CardNotAllowed:
 			result = Pos.Windows.Ordering.Resources.UserMessages.CantLoginWithCard;
 			break;
-		case Pos.InStoreClientService.Data.LoginStatus.InvalidFinger:
+		case Pos.InStoreClientService.Data.LoginStatus.FingerprintNotAllowed:
 			result = Pos.Windows.Ordering.Resources.UserMessages.CantLoginWithFinger;
 			break;
-		case Pos.InStoreClientService.Data.LoginStatus.InvalidUsernamePin:
+		case Pos.InStoreClientService.Data.LoginStatus.PINNotAllowed:
 			result = Pos.Windows.Ordering.Resources.UserMessages.CantLoginWithPIN;
 			break;
-		case Pos.InStoreClientService.Data.LoginStatus.NotCurrentLoggedInEmployee:
+		case Pos.InStoreClientService.Data.LoginStatus.ReverificationFailed:
 			result = Pos.Windows.Ordering.Resources.UserMessages.NotCurrentLoggedInEmployee;
 			break;
 		default:

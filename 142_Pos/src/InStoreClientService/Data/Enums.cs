@@ -18,21 +18,7 @@ namespace Pos.InStoreClientService.Data
         DuplicatedCredentials,
         FingerprintNotAllowed,
         ReverificationSuccess,
-        ReverificationFailed,
-        // the ordering layer's (182) employee verification and login messages
-        NoMatchFound,
-        MultipleMatchesFound,
-        EmployeeIsTerminated,
-        ReverificationWrongUser,
-        NotAuthorized,
-        InvalidLogin,
-        DeactivatedEmployee,
-        FutureEmploymentDate,
-        InvalidCard,
-        InvalidFinger,
-        InvalidUsernamePin,
-        NotCurrentLoggedInEmployee,
-        AlternateEmployeeVerified
+        ReverificationFailed
     }
 
     public enum CustomerSearchType : byte
