@@ -235,6 +235,7 @@ namespace Enterprise.Tests.Register
                             new GroupSettingsService(connectionManager, state, null, NullLogger<GroupSettingsService>.Instance, null),
                             remoteEvents, new SimpleStateService(state, connectionManager)
                         }, connectionManager, ConnectionPreference.ServerConnection, client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
+                    Syrator.Services.ServiceProvider.Instance.RegisterInstance<IServerClientSynchronizationManager>(synchronization);
                     // The start initializes the service manager and connects; on each connection the
                     // subscription manager runs the connection's synchronization.
                     new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
@@ -330,9 +331,15 @@ namespace Enterprise.Tests.Register
                     Assert.True(SpinWait.SpinUntil(() => state.GetSourceNextSequence(4) == completed && kitchen.GetSourceNextSequence(4) == completed, 5000));
                     // Each terminal's application service hands the completed end of day it applied
                     // to its end-of-day service (it reads the WPF app's services): the terminal's
-                    // state takes the new business date.
+                    // state takes the new business date, and it synchronizes again, which resumes the
+                    // events its connection ignored since: an order taken now reaches its state and the kitchen.
                     new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance).OnCompleted(4, 9, store.BusinessDate, null, 4);
                     Assert.Equal(DateTime.Today, state.BusinessDate);
+                    AtTheKitchen(() => kitchen.GetCurrentState()); // the kitchen's own synchronization after its end of day
+                    var next = state.NewOrder();
+                    state.OrderItems(next, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+                    state.SendOrder(9, next);
+                    Assert.Contains(kitchen.GetKitchenQueueState(5).KitchenOrders.Values, o => !o.IsBumped);
                 }
                 finally
                 {
@@ -490,6 +497,8 @@ namespace Enterprise.Tests.Register
                 {
                     new Pos.Windows.Eventing.EventProcessor(PosWindowsClient.Instance, null, NullLogger<Pos.Windows.Eventing.EventProcessor>.Instance)
                         .ProcessEvent(eventBase, EventProcessOptions.None, JournalEntryStatus.Processed, "EventController Process Event", ClientSynchronizationTaskFailureReasons.EventProcessingFailure);
+                    // A completed end of day stops them until a synchronization resumes them (EventController.Process).
+                    _processing = !(eventBase is EODCompleteEvent endOfDay && endOfDay.Succeeded);
                 }
             }
         }

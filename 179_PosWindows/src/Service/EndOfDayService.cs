@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Pos.State.Events.Data;
 using Pos.Windows.Enums;
+using Pos.Windows.Tasks;
 
 namespace Pos.Windows.Service
 {
@@ -23,7 +24,10 @@ namespace Pos.Windows.Service
         public EndOfDayStatus Status { get; protected set; } = EndOfDayStatus.Idle;
 
         /// <summary>
-        /// The terminal's state takes the new business date (the store's took it with the end of day).
+        /// The terminal's state takes the new business date (the store's took it with the end of day),
+        /// and the terminal synchronizes again: its event controller ignores the store's events after
+        /// the completed end of day (EventController.Process) until the connection's synchronization,
+        /// which loads the new business date's state and subscribes to the events, resumes them.
         /// </summary>
         public virtual Task OnCompleted(int terminalId, int employeeId, DateTime newBusinessDate, NewBusinessDateDetails newBusinessDateDetails, int eventSource)
         {
@@ -35,6 +39,7 @@ namespace Pos.Windows.Service
             }
 
             Status = EndOfDayStatus.Idle;
+            (Syrator.Services.ServiceProvider.Instance.ResolveInstance<IServerClientSynchronizationManager>() as IClientSynchronizationManager)?.Synchronize(SynchronizationType.Connection);
             return Task.CompletedTask;
         }
 
