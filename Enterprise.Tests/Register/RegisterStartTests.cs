@@ -336,10 +336,12 @@ namespace Enterprise.Tests.Register
                     new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance).OnCompleted(4, 9, store.BusinessDate, null, 4);
                     Assert.Equal(DateTime.Today, state.BusinessDate);
                     AtTheKitchen(() => kitchen.GetCurrentState()); // the kitchen's own synchronization after its end of day
+                    var nextChit = ReceiptPrintingTests.StartPrinter(printerListener, printed);
                     var next = state.NewOrder();
                     state.OrderItems(next, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
                     state.SendOrder(9, next);
                     Assert.Contains(kitchen.GetKitchenQueueState(5).KitchenOrders.Values, o => !o.IsBumped);
+                    Assert.True(nextChit.Join(10000));
                 }
                 finally
                 {
