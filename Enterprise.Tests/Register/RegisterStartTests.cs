@@ -185,10 +185,11 @@ namespace Enterprise.Tests.Register
                 var kitchenConnection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
                 try
                 {
-                    // The register hosts the POS service over its kept settings and is the master.
+                    // The register hosts the POS service over the frontend service's newer settings, at
+                    // its own location, and is the master.
                     Assert.True(register.Client.IsMaster);
                     var store = register.Store;
-                    Assert.Equal(3, store.Version);
+                    Assert.Equal((4, settings.LocationId), (store.Version, store.LocationId));
                     // The store before the terminals connect: yesterday's business date, Pat on the clock with till 1.
                     store.BusinessDate = yesterday;
                     foreach (var evt in new EventBase[] { new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false), new AssignCashDrawerEvent(1, 9, 0, 100m) })
@@ -223,6 +224,11 @@ namespace Enterprise.Tests.Register
                     // and group settings, the remote event task, the state), in the connection's
                     // synchronization and in what the service manager initializes.
                     var connectionManager = RegisterConnectionManager(client, link);
+                    // The start's in-store topology (PosRegister.db), which the registrar's terminal status service takes.
+                    var topology = RegisterStart.RegisterInStoreTopologyService(register.Services, client);
+                    var status = new TerminalStatusService(connectionManager, Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(),
+                        state, state, Syrator.Services.ServiceProvider.Instance.GetService<IInStoreTopologyService>(), Pos.InStoreClientService.Hosting.Sessioning.SessionManager.Instance,
+                        client, NullLogger<TerminalStatusService>.Instance);
                     var remoteEvents = new RemoteEventSubscriptionManager(connectionManager, state, client, ConnectionPreference.ServerConnection);
                     Syrator.Services.ServiceProvider.Instance.RegisterInstances(new INeedInitialization[] { remoteEvents });
                     var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[]
@@ -231,11 +237,16 @@ namespace Enterprise.Tests.Register
                             new GroupSettingsService(connectionManager, state, null, NullLogger<GroupSettingsService>.Instance, null),
                             remoteEvents, new SimpleStateService(state, connectionManager)
                         }, connectionManager, ConnectionPreference.ServerConnection, client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
+                    Syrator.Services.ServiceProvider.Instance.RegisterInstance<IServerClientSynchronizationManager>(synchronization);
                     // The start initializes the service manager and connects; on each connection the
                     // subscription manager runs the connection's synchronization.
                     new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
                         Syrator.Services.ServiceProvider.Instance, client).Initialize();
                     link.Connect();
+                    // As the connection's OnConnected: the master is connected to its own service, in
+                    // the master's register mode that its topology keeps.
+                    Assert.True(status.SetConnectedToServer());
+                    Assert.Equal(RegisterMode.Master, topology.GetRegisterMode());
                     synchronization.Synchronize(SynchronizationType.Connection);
                     Assert.True(synchronization.IsSynchronized);
                     Assert.NotNull(state.GlobalSettings);
@@ -322,9 +333,17 @@ namespace Enterprise.Tests.Register
                     Assert.True(SpinWait.SpinUntil(() => state.GetSourceNextSequence(4) == completed && kitchen.GetSourceNextSequence(4) == completed, 5000));
                     // Each terminal's application service hands the completed end of day it applied
                     // to its end-of-day service (it reads the WPF app's services): the terminal's
-                    // state takes the new business date.
+                    // state takes the new business date, and it synchronizes again, which resumes the
+                    // events its connection ignored since: an order taken now reaches its state and the kitchen.
                     new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance).OnCompleted(4, 9, store.BusinessDate, null, 4);
                     Assert.Equal(DateTime.Today, state.BusinessDate);
+                    AtTheKitchen(() => kitchen.GetCurrentState()); // the kitchen's own synchronization after its end of day
+                    var nextChit = ReceiptPrintingTests.StartPrinter(printerListener, printed);
+                    var next = state.NewOrder();
+                    state.OrderItems(next, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+                    state.SendOrder(9, next);
+                    Assert.Contains(kitchen.GetKitchenQueueState(5).KitchenOrders.Values, o => !o.IsBumped);
+                    Assert.True(nextChit.Join(10000));
                 }
                 finally
                 {
@@ -482,6 +501,8 @@ namespace Enterprise.Tests.Register
                 {
                     new Pos.Windows.Eventing.EventProcessor(PosWindowsClient.Instance, null, NullLogger<Pos.Windows.Eventing.EventProcessor>.Instance)
                         .ProcessEvent(eventBase, EventProcessOptions.None, JournalEntryStatus.Processed, "EventController Process Event", ClientSynchronizationTaskFailureReasons.EventProcessingFailure);
+                    // A completed end of day stops them until a synchronization resumes them (EventController.Process).
+                    _processing = !(eventBase is EODCompleteEvent endOfDay && endOfDay.Succeeded);
                 }
             }
         }
