@@ -70,9 +70,10 @@ namespace Pos.Register
             // events (handed to the connection's event controller) follow the connection.
             Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Service.IServiceManager>(true).Initialize();
             Syrator.Services.ServiceProvider.Instance.ResolveInstance<IWindowSubscriptionManager>(true).Subscribe();
-            // A register with a Hosting section hosts the POS service, then connects to it as every terminal does.
+            // A register with a Hosting section hosts the POS service, then connects to it as every
+            // terminal does, its own subscription manager subscribed beside the registrar's.
             RegisterStart.StartHosting(ServiceProvider, client);
-            RegisterStart.Connect(client, LoggerFactory);
+            RegisterStart.Connect(client, LoggerFactory, connections => RegisterStart.SubscribeRegister(ServiceProvider, client, connections));
         }
 
         /// <summary>

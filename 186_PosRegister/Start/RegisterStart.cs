@@ -22,6 +22,7 @@ using Pos.Common.Data.Models;
 using Pos.Register.Data.Schema;
 using Pos.Register.DataPublisher;
 using Pos.Register.DataPublisher.Interfaces.Order;
+using Pos.Register.Eventing;
 using Pos.Register.Hosting;
 using Pos.Register.InStoreApi;
 using Pos.Register.InStoreApi.Services;
@@ -44,6 +45,8 @@ using Pos.Windows.Ordering.Service;
 using Pos.Windows.Ordering.Printing;
 using Pos.Windows.Service;
 using Pos.Windows.Utilities;
+using Pos.Windows.Tasks;
+using InStore.SignalR;
 using Syrator.Extensions.DependencyInjection;
 using Syrator.Foundation.Hosting;
 using Syrator.Extensions.Logging.Legacy;
@@ -102,6 +105,11 @@ namespace Pos.Register
             services.AddIntegrationQueueServices();
             services.AddSingleton<IRepository<string, InStoreSettings<string>>>(provider => new KeyValueRepository<string, InStoreSettings<string>, IRegisterKeyValueSchemaManager>(
                 provider.GetRequiredService<IRegisterKeyValueSchemaManager>(), provider.GetRequiredService<ILogger<IRepository<string, InStoreSettings<string>>>>()));
+            // The store's state updates go to the in-store SignalR hub (140) at InStoreHub:Url, its
+            // clients' token made with the terminal's location.
+            services.AddSingleton<IStateEventsPublisher>(provider => new StateEventsPublisher(new InStoreHubClientInterface(provider.GetRequiredService<ILogger<InStoreHubClientInterface>>(),
+                new CommunicationHubWindowsServiceController(HubConfigurationValues.HubWindowsServiceName), PosWindowsClient.ClientInterface.LocationId.ToString()),
+                configuration["InStoreHub:Url"], provider.GetRequiredService<ILogger<StateEventsPublisher>>()));
             return services;
         }
 
@@ -205,10 +213,11 @@ namespace Pos.Register
         /// raises ConnectionAttemptToPrimaryFailed, and the connection keeps reconnecting; its
         /// Connected raises RegisterConnectionsInitializationCompleted.
         /// </summary>
-        internal static RegisterConnectionsInitializationManager Connect(IPosWindowsClient client, ILoggerFactory loggerFactory)
+        internal static RegisterConnectionsInitializationManager Connect(IPosWindowsClient client, ILoggerFactory loggerFactory, Action<RegisterConnectionsInitializationManager> subscribe = null)
         {
             var connections = new RegisterConnectionsInitializationManager(Syrator.Services.ServiceProvider.Instance.ResolveInstance<IConnectionManager>(true),
                 client, UpgradeService.Instance, loggerFactory.CreateLogger<RegisterConnectionsInitializationManager>());
+            subscribe?.Invoke(connections);
             connections.Connect();
             return connections;
         }
@@ -217,8 +226,8 @@ namespace Pos.Register
         /// A register whose Register.cfg has a Hosting section hosts the in-store POS service that
         /// the terminals, itself included, connect to: the location's settings (those kept in
         /// PosRegister.db, or the in-store frontend service's when newer), the store's state for
-        /// them, whose host applies the events the requests report (numbered as this register's
-        /// terminal's), and its PosServiceSurrogate, handed to 019's host as that section's
+        /// them (the journaled state service's, its day's journal replayed), whose host applies the
+        /// events the requests report (numbered as this register's terminal's), and its PosServiceSurrogate, handed to 019's host as that section's
         /// surrogate; the host allows connections and the register is the master, whose own state
         /// reports its events to the store's (DataSetHost). With no settings (none kept and the
         /// frontend service unreachable) it logs why and hosts nothing: the register goes on as a
@@ -253,9 +262,26 @@ namespace Pos.Register
             var store = new DataSet();
             store.Assign(settings);
             store.LocationId = settings.LocationId;
-            store.BusinessDate = DateTime.Today;
             var terminal = settings.Terminals.Values.FirstOrDefault(t => !t.IsDeleted && t.TerminalType == client.TerminalType && t.Number == client.TerminalNumber);
-            store.Host = new PosHostDataSet(terminal?.Id ?? 0, new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => loggerFactory));
+            var processor = new StateProcessor(store, store, new EventProcessorFactory(store, store, new OperationValidatorFactory(store, store)), () => loggerFactory);
+            var host = new PosHostDataSet(terminal?.Id ?? 0, processor);
+            store.Host = host;
+            // The store's state is the journaled state service's: the day's journal (its business
+            // date) is replayed before the terminals may connect, and each event the host applies
+            // is journaled and published to the in-store hub.
+            var journaled = (JournaledStateService)new JournaledStateServiceFactory(CreateJournal(services, settings.LocationId), processor, loggerFactory).Create();
+            journaled.Initialize();
+            var publisher = services.GetRequiredService<IStateEventsPublisher>();
+            host.EventApplied += evt =>
+            {
+                if (evt.IsJournaled)
+                {
+                    journaled.AddEvent(evt, Pos.State.Data.JournalEntryStatus.Processed);
+                }
+
+                publisher.Publish(evt);
+            };
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IJournaledStateService>(journaled, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             var surrogate = new PosServiceSurrogate(store, settings, frontendServiceSettings, loggerFactory)
             {
                 EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) }
@@ -267,6 +293,49 @@ namespace Pos.Register
             DataSetHost.Instance.HostedState = store;
             PosWindowsClient.ClientInterface.Host = DataSetHost.Instance;
             return surrogate;
+        }
+
+        /// <summary>
+        /// The register's own subscription manager (186's RegisterInternalEventSubscriptionManager,
+        /// master when it hosts), subscribed beside the registrar's (179) before the register
+        /// connects: the journaled state service's synchronization and initialization (the hosting
+        /// register's store; a register that hosts nothing has one over its own state, which its
+        /// host synchronization, master only, never runs), the store's and the terminals' updates
+        /// to the in-store hub's publisher (registered where the scheduled items flush it), and the
+        /// register connections' initialization (server synchronization, has-connected, the
+        /// maintenance service's upgrade, by feature flag the backup primary).
+        /// </summary>
+        internal static IRegisterSubscriptionManager SubscribeRegister(IServiceProvider services, RegisterClient client, IRegisterConnectionsInitializationManager connections)
+        {
+            var loggerFactory = services.GetRequiredService<ILoggerFactory>();
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var connectionManager = locator.ResolveInstance<IConnectionManager>(true);
+            var publisher = services.GetRequiredService<IStateEventsPublisher>();
+            locator.RegisterInstance(publisher, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            var journaled = locator.ResolveInstance<IJournaledStateService>(false)
+                ?? new JournaledStateServiceFactory(CreateJournal(services, client.LocationId), locator.ResolveInstance<StateProcessor>(true), loggerFactory).Create();
+            var hostSynchronization = new ClientSynchronizationManager(new[] { (IClientSynchronizationTask)journaled }, connectionManager, ConnectionPreference.RegisterConnection, client,
+                new RetryingScheduledTaskManager(60000), loggerFactory, () => true, shouldOnlySyncWhenMaster: true);
+            var manager = new RegisterInternalEventSubscriptionManager(locator.ResolveInstance<ITerminalStatusService>(true) as ITerminalInformationService, PosWindowsClient.ClientInterface,
+                hostSynchronization, (IClientSynchronizationManager)locator.ResolveInstance<IServerClientSynchronizationManager>(true), publisher, journaled,
+                locator.ResolveInstance<IServiceManager>(true), (Pos.Register.Interfaces.ViewModels.IConnectivityViewModel)client.ConnectivityViewModel, connections, connectionManager,
+                locator.ResolveInstance<IInStoreTopologyService>(true), locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true), client.IsMaster,
+                loggerFactory.CreateLogger<RegisterInternalEventSubscriptionManager>(),
+                new InStoreClientConfigurationProvider(() => locator.ResolveInstance<IInStoreFrontendServiceFactory>(false)),
+                new PrimaryConnectionTypeSwitchingService(client, loggerFactory.CreateLogger<PrimaryConnectionTypeSwitchingService>()),
+                services.GetRequiredService<Pos.Register.StateSynchronization.Services.Interfaces.Synchronization.IStateSynchronizationClient>());
+            manager.Subscribe();
+            locator.RegisterInstance<IRegisterSubscriptionManager>(manager, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return manager;
+        }
+
+        /// <summary>
+        /// The store's journal of the location in PosRegister.db (162).
+        /// </summary>
+        private static JournalRepository CreateJournal(IServiceProvider services, Guid locationId)
+        {
+            return new JournalRepository(services.GetRequiredService<IRegisterKeyValueSchemaManager>(), locationId,
+                services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<int, string>>());
         }
 
         /// <summary>

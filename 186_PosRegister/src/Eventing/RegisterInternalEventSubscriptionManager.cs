@@ -17,13 +17,13 @@ using Pos.Windows;
 using Pos.Windows.Connectivity;
 using Pos.Windows.EventArguments;
 using Pos.Windows.Eventing;
-using Pos.Windows.Interfaces.DegradedStandalone;
+using IInStoreTopologyService = Pos.Windows.Interfaces.IInStoreTopologyService;
 using Pos.Windows.Service;
 using Enum = System.Enum;
 using Guard = Pos.Utilities.Guard;
 using Pos.Historical;
 using Pos.Windows.Ordering;
-using Pos.Register.StateSynchronization.Interfaces;
+using Pos.Register.StateSynchronization.Services.Interfaces.Synchronization;
 using Microsoft.Extensions.Logging;
 using Pos.State.Persistence;
 using Syrator.FeatureFlags.Abstractions;
@@ -165,7 +165,7 @@ namespace Pos.Register.Eventing
                     // handler, each time the register connection reports Connected.
                     hostClientSynchronizationManager.Synchronize();
                     // Service is not available in host mode in a multi machine configuration in start up and need to send request in register start
-                    PosApp.ServiceProvider.GetService<IKitchenOrder24HourZalnenorService>().PersistKDSOrdersOnRegisterStart();
+                    PosApp.ServiceProvider.GetService<IKitchenOrder24HourZalnenorService>()?.PersistKDSOrdersOnRegisterStart();
                 };
                 _subscribeActions.Add(() => registerConnection.Connected += clientManagerOnConnected);
                 _unsubscribeActions.Add(() => registerConnection.Connected -= clientManagerOnConnected);
