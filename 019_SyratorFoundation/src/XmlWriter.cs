@@ -107,7 +107,7 @@ namespace Syrator.Foundation
             return true;
         }
 
-        private bool WriteNullOrEmptyCollection(string name, System.Collections.ICollection value)
+        private bool WriteNullOrEmptyCollection(string name, System.Collections.IEnumerable value)
         {
             if (value == null)
             {
@@ -116,7 +116,7 @@ namespace Syrator.Foundation
                 return true;
             }
 
-            if (value.Count == 0 && HasOption(XmlWriteOptions.SuppressEmptyCollections))
+            if (!value.GetEnumerator().MoveNext() && HasOption(XmlWriteOptions.SuppressEmptyCollections))
                 return true;
 
             return false;
@@ -167,7 +167,7 @@ namespace Syrator.Foundation
 
         private void WriteDictionary<TKey, TValue>(string dictionaryName, string itemName, IDictionary<TKey, TValue> value, Action<TValue> writeItemAction)
         {
-            if (WriteNullOrEmptyCollection(dictionaryName, value as System.Collections.ICollection))
+            if (WriteNullOrEmptyCollection(dictionaryName, value))
                 return;
 
             WriteElement(dictionaryName, () =>
@@ -214,7 +214,7 @@ namespace Syrator.Foundation
         /// </summary>
         internal void WriteList<T>(string listName, string itemName, Action<T> writeItemAction, IList<T> value)
         {
-            if (WriteNullOrEmptyCollection(listName, value as System.Collections.ICollection))
+            if (WriteNullOrEmptyCollection(listName, value))
                 return;
 
             WriteElement(listName, () =>

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using InStore.SignalR;
 using InStoreFrontendService.Client;
 using InStoreFrontendService.Client.Services;
 using Microsoft.Extensions.DependencyInjection;
@@ -16,9 +17,11 @@ using Pos.Register.Data.DataAccess;
 using Pos.Register.Data.DataAccess.Repositories;
 using Pos.Register.Data.Models;
 using Pos.Register.Data.Schema;
+using Pos.Register.Eventing;
 using Pos.Register.Hosting;
 using Pos.State;
 using Pos.Windows;
+using Enterprise.Tests.SignalRHub;
 using Stubs.InStoreFrontendService;
 using Syrator.Foundation.Hosting;
 using LocationSettings = Pos.Settings.LocationSettings;
@@ -41,8 +44,9 @@ namespace Enterprise.Tests.Register
         private readonly string _token = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AuthorizationToken.dat");
         private readonly string _shipped;
         private readonly string _accessKey;
+        private readonly InStoreHubClientInterface _hub;
 
-        public HostingRegister(LocationSettings settings, short terminalNumber)
+        public HostingRegister(LocationSettings settings, short terminalNumber, string database = null)
         {
             _shipped = File.ReadAllText(_cfg);
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -71,11 +75,17 @@ namespace Enterprise.Tests.Register
             _accessKey = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, $"Syrator_{clientId}.dat");
             var options = new HttpInStoreFrontendServiceOptions { BaseUrl = FrontendService.Url, LocationId = settings.LocationId, TerminalId = 1, Timeout = TimeSpan.FromSeconds(10), Version = "1.0" };
             File.WriteAllText(_token, new InStoreFrontendServiceAuthenticator(options, key, new HmacRequestSigner(clientId, NullLogger<HmacRequestSigner>.Instance)).Authenticate());
-            var schema = new RegisterKeyValueSchemaManager(NullLogger<IKeyValueSchemaManager>.Instance, "host" + Guid.NewGuid().ToString("N"));
+            Database = database ?? "host" + Guid.NewGuid().ToString("N");
+            var schema = new RegisterKeyValueSchemaManager(NullLogger<IKeyValueSchemaManager>.Instance, Database);
             schema.Initialize();
             new LocationSettingsRepository(new KeyValueRepository<string, LocationSettingsModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<IRepository<string, LocationSettingsModel>>.Instance))
                 .UpsertSettings(settings);
-            var services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).BuildServiceProvider();
+            // The in-store SignalR hub is down (nothing listens on its address): the store's updates wait.
+            probe.Start();
+            _hub = new InStoreHubClientInterface(NullLogger<InStoreHubClientInterface>.Instance, new SignalRHubTests.NoService(), settings.LocationId.ToString());
+            var publisher = new StateEventsPublisher(_hub, $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/", NullLogger<StateEventsPublisher>.Instance);
+            probe.Stop();
+            var services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).AddSingleton<IStateEventsPublisher>(publisher).BuildServiceProvider();
 
             Client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
             typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg));
@@ -85,6 +95,11 @@ namespace Enterprise.Tests.Register
         }
 
         public RegisterClient Client { get; }
+
+        /// <summary>
+        /// The name of its PosRegister.db (beside the tests), which a restart opens again.
+        /// </summary>
+        public string Database { get; }
 
         public PosServiceSurrogate Surrogate { get; }
 
@@ -116,6 +131,9 @@ namespace Enterprise.Tests.Register
                 Host.Terminate();
             }
 
+            _hub.DisconnectFromHub();
+            // Its settings' watcher, which opens Register.cfg alone when the file changes (the process's end ends it).
+            ((Pos.Register.Service.RegisterClientSettingsProvider)Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Service.IPosClientSettingsProvider>()).Dispose();
             FrontendService.Dispose();
             File.WriteAllText(_cfg, _shipped);
             File.Delete(_token);

@@ -65,7 +65,8 @@ namespace Enterprise.Tests.Register
     /// before the client initializes run here, and so do its connect (186's connections manager
     /// over the connection manager the registrar registers), its hosting of the in-store POS
     /// service (186's PosServiceSurrogate), the register's and the kitchen's sessions and the
-    /// connection's synchronization against it, an order taken, sent, bumped in the kitchen, paid
+    /// connection's synchronization against it, an order taken and sent, the hosting register
+    /// restarted over its PosRegister.db (the day's journal replayed), the order bumped in the kitchen, paid
     /// and closed as the terminals' states follow the events the service raises, its sales summary
     /// from the service, and the scheduled end of day through the prerequisites monitor, with the
     /// register's link to the service host standing in for its connection.
@@ -177,10 +178,14 @@ namespace Enterprise.Tests.Register
             var printerListener = new TcpListener(IPAddress.Loopback, 9100);
             var printed = new List<byte>();
             var printer = ReceiptPrintingTests.StartPrinter(printerListener, printed);
-            using (var register = new HostingRegister(settings, 4))
+            var register = new HostingRegister(settings, 4);
             {
-                var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
-                var kitchenConnection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
+                PosServiceClientConnection connection = null, kitchenConnection = null;
+                PosWindowsClientConnection kitchenLink = null;
+                RegisterClient client = null;
+                ClientInterface state = null, kitchen = null;
+                ServiceHostLink link = null;
+                IConnectionManager connectionManager = null;
                 try
                 {
                     // The register hosts the POS service over its kept settings and is the master.
@@ -199,56 +204,70 @@ namespace Enterprise.Tests.Register
                         store.Host.ReportEvent(store, store, evt, false, JournalEntryStatus.Processed);
                     }
 
-                    connection.Initialize();
-                    // As the register's connection creates its proxy (PosWindowsClientConnection.CreateProxies).
-                    connection.PosService.QueueEventSubscriptions = true;
-                    var registerConnection = (PosWindowsClientConnection)FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
-                    typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
-                    ClientInterface.ConnectionOverride = registerConnection;
-                    var client = register.Client;
-                    var state = PosWindowsClient.ClientInterface;
+                    // The terminals connect to the register's service (after each start of it).
+                    void ConnectTerminals()
+                    {
+                        connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
+                        kitchenConnection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
+                        connection.Initialize();
+                        // As the register's connection creates its proxy (PosWindowsClientConnection.CreateProxies).
+                        connection.PosService.QueueEventSubscriptions = true;
+                        var registerConnection = (PosWindowsClientConnection)FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                        typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
+                        ClientInterface.ConnectionOverride = registerConnection;
+                        client = register.Client;
+                        state = PosWindowsClient.ClientInterface;
 
-                    // As the connection's OnConnected: the session (the register's terminal by its
-                    // number), its status, then the server status (the frontend service answers).
-                    state.BeginSession(client.Token, client.TerminalType, 4, false, client.SystemInformation);
-                    Assert.Equal(4, state.CurrentTerminalId);
-                    state.UpdateTerminalStatus(ClientStatus.Online);
-                    var link = new ServiceHostLink(register.Port, connection.PosService) { IsConnectedToDataCenter = connection.PosService.GetServerStatus().Online };
-                    Assert.NotNull(Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>().CreateService());
-                    Assert.True(link.IsConnectedToDataCenter);
+                        // As the connection's OnConnected: the session (the register's terminal by its
+                        // number), its status, then the server status (the frontend service answers).
+                        state.BeginSession(client.Token, client.TerminalType, 4, false, client.SystemInformation);
+                        Assert.Equal(4, state.CurrentTerminalId);
+                        state.UpdateTerminalStatus(ClientStatus.Online);
+                        link = new ServiceHostLink(register.Port, connection.PosService) { IsConnectedToDataCenter = connection.PosService.GetServerStatus().Online };
+                        Assert.NotNull(Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>().CreateService());
+                        Assert.True(link.IsConnectedToDataCenter);
 
-                    // What the registrar builds over the connection: its synchronization tasks (global
-                    // and group settings, the remote event task, the state), in the connection's
-                    // synchronization and in what the service manager initializes.
-                    var connectionManager = RegisterConnectionManager(client, link);
-                    var remoteEvents = new RemoteEventSubscriptionManager(connectionManager, state, client, ConnectionPreference.ServerConnection);
-                    Syrator.Services.ServiceProvider.Instance.RegisterInstances(new INeedInitialization[] { remoteEvents });
-                    var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[]
+                        // What the registrar builds over the connection: its synchronization tasks (global
+                        // and group settings, the remote event task, the state), in the connection's
+                        // synchronization and in what the service manager initializes.
+                        connectionManager = RegisterConnectionManager(client, link);
+                        var remoteEvents = new RemoteEventSubscriptionManager(connectionManager, state, client, ConnectionPreference.ServerConnection);
+                        Syrator.Services.ServiceProvider.Instance.RegisterInstances(new INeedInitialization[] { remoteEvents });
+                        var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[]
+                            {
+                                new GlobalSettingsService(connectionManager, state, null, NullLogger<GlobalSettingsService>.Instance, null),
+                                new GroupSettingsService(connectionManager, state, null, NullLogger<GroupSettingsService>.Instance, null),
+                                remoteEvents, new SimpleStateService(state, connectionManager)
+                            }, connectionManager, ConnectionPreference.ServerConnection, client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
+                        // The start initializes the service manager and connects; on each connection the
+                        // subscription manager runs the connection's synchronization.
+                        new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
+                            Syrator.Services.ServiceProvider.Instance, client).Initialize();
+                        link.Connect();
+                        synchronization.Synchronize(SynchronizationType.Connection);
+                        Assert.True(synchronization.IsSynchronized);
+                        Assert.NotNull(state.GlobalSettings);
+                        Assert.Equal(2, state.GetEmployeeState(9).CurrentJob.JobId);
+
+                        // The kitchen (terminal 2), over its own connection, begins its session, reports
+                        // its status and loads the state; the host's events reach its state as they
+                        // reach the register's.
+                        kitchenConnection.Initialize();
+                        kitchenLink = (PosWindowsClientConnection)FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                        typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(kitchenLink, kitchenConnection.PosService);
+                        kitchen = new ClientInterface { LocationId = settings.LocationId };
+                        kitchen.Context = new TerminalContext(kitchen);
+                        HostingRegister.StandInForInitialize(kitchen);
+                        link.OtherTerminal = new StateProcessor(kitchen, kitchen, new EventProcessorFactory(kitchen, kitchen, new OperationValidatorFactory(kitchen, kitchen)), () => NullLoggerFactory.Instance);
+                        AtTheKitchen(() =>
                         {
-                            new GlobalSettingsService(connectionManager, state, null, NullLogger<GlobalSettingsService>.Instance, null),
-                            new GroupSettingsService(connectionManager, state, null, NullLogger<GroupSettingsService>.Instance, null),
-                            remoteEvents, new SimpleStateService(state, connectionManager)
-                        }, connectionManager, ConnectionPreference.ServerConnection, client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
-                    // The start initializes the service manager and connects; on each connection the
-                    // subscription manager runs the connection's synchronization.
-                    new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
-                        Syrator.Services.ServiceProvider.Instance, client).Initialize();
-                    link.Connect();
-                    synchronization.Synchronize(SynchronizationType.Connection);
-                    Assert.True(synchronization.IsSynchronized);
-                    Assert.NotNull(state.GlobalSettings);
-                    Assert.Equal(2, state.GetEmployeeState(9).CurrentJob.JobId);
+                            kitchen.BeginSession(client.Token, TerminalType.Kitchen, 2, false, client.SystemInformation);
+                            kitchen.UpdateTerminalStatus(ClientStatus.Online);
+                            kitchen.GetCurrentState();
+                        });
+                        Assert.Equal(7, kitchen.CurrentTerminalId);
+                    }
 
-                    // The kitchen (terminal 2), over its own connection, begins its session, reports
-                    // its status and loads the state; the host's events reach its state as they
-                    // reach the register's.
-                    kitchenConnection.Initialize();
-                    var kitchenLink = (PosWindowsClientConnection)FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
-                    typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(kitchenLink, kitchenConnection.PosService);
-                    var kitchen = new ClientInterface { LocationId = settings.LocationId };
-                    kitchen.Context = new TerminalContext(kitchen);
-                    HostingRegister.StandInForInitialize(kitchen);
-                    link.OtherTerminal = new StateProcessor(kitchen, kitchen, new EventProcessorFactory(kitchen, kitchen, new OperationValidatorFactory(kitchen, kitchen)), () => NullLoggerFactory.Instance);
                     void AtTheKitchen(Action request)
                     {
                         Exception error = null;
@@ -262,13 +281,7 @@ namespace Enterprise.Tests.Register
                         Assert.Null(error);
                     }
 
-                    AtTheKitchen(() =>
-                    {
-                        kitchen.BeginSession(client.Token, TerminalType.Kitchen, 2, false, client.SystemInformation);
-                        kitchen.UpdateTerminalStatus(ClientStatus.Online);
-                        kitchen.GetCurrentState();
-                    });
-                    Assert.Equal(7, kitchen.CurrentTerminalId);
+                    ConnectTerminals();
 
                     // Pat logs in, orders a burger and sends it (the chit prints); the kitchen shows
                     // it and bumps the item and the order; Pat pays cash and closes the order: each
@@ -279,6 +292,23 @@ namespace Enterprise.Tests.Register
                     state.SendOrder(9, orderId);
                     var kitchenOrder = Assert.Single(kitchen.GetKitchenQueueState(5).KitchenOrders.Values);
                     var item = Assert.Single(kitchenOrder.Items);
+
+                    // The register restarts during the day: a second start over the same
+                    // PosRegister.db replays the day's journal, with the open order and its item, Pat
+                    // on the clock and the business date; the kitchen sees the order again once it
+                    // reconnects.
+                    kitchenConnection.Terminate();
+                    connection.Terminate();
+                    kitchenConnection = connection = null;
+                    register.Dispose();
+                    register = new HostingRegister(settings, 4, register.Database);
+                    store = register.Store;
+                    Assert.Equal(yesterday, store.BusinessDate);
+                    Assert.False(store.Orders.GetById(orderId).Closed);
+                    Assert.Equal(1, store.Orders.GetById(orderId).Entries.Items.Single().ItemId);
+                    ConnectTerminals();
+                    Assert.Equal(kitchenOrder.Id, Assert.Single(kitchen.GetKitchenQueueState(5).KitchenOrders.Values).Id);
+                    Assert.Equal(LoginStatus.Success, state.Login(LoginType.Pin, "1234").Status);
                     AtTheKitchen(() => kitchen.BumpItem(5, kitchenOrder.Id, item.Id));
                     Assert.True(store.GetKitchenQueueState(5).KitchenOrders[kitchenOrder.Id].Items[0].IsBumped);
                     AtTheKitchen(() => kitchen.BumpOrder(5, kitchenOrder.Id));
@@ -323,13 +353,18 @@ namespace Enterprise.Tests.Register
                     // state takes the new business date.
                     new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance).OnCompleted(4, 9, store.BusinessDate, null, 4);
                     Assert.Equal(DateTime.Today, state.BusinessDate);
+                    // The end of day cleared the journal of the previous business date.
+                    var journal = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IJournaledStateService>();
+                    Assert.Empty(journal.GetJournalEntrySequences(yesterday));
+                    Assert.NotEmpty(journal.GetJournalEntrySequences(DateTime.Today));
                 }
                 finally
                 {
                     ClientInterface.ConnectionOverride = null;
                     printerListener.Stop();
-                    kitchenConnection.Terminate();
-                    connection.Terminate();
+                    kitchenConnection?.Terminate();
+                    connection?.Terminate();
+                    register.Dispose();
                 }
             }
         }
