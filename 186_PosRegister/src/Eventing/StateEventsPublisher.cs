@@ -81,12 +81,13 @@ namespace Pos.Register.Eventing
         {
             lock (_flushLock)
             {
-                _connecting = _connecting ?? _hub.ConnectToHubWithRetry();
+                _connecting = _connecting ?? Task.Run(() => _hub.ConnectToHubWithRetry());
                 while (_pending.TryPeek(out var update))
                 {
                     try
                     {
-                        if (!_hub.Broadcast(new HubReplyData(update)).GetAwaiter().GetResult())
+                        // Off the caller's context (the UI thread's would wait on itself).
+                        if (!Task.Run(() => _hub.Broadcast(new HubReplyData(update))).GetAwaiter().GetResult())
                         {
                             return false;
                         }
@@ -111,7 +112,7 @@ namespace Pos.Register.Eventing
         {
             lock (_flushLock)
             {
-                _connecting = _hub.ConnectToHubWithRetry();
+                _connecting = Task.Run(() => _hub.ConnectToHubWithRetry());
             }
 
             _connecting.Wait(ForceFlushTimeout);
