@@ -621,8 +621,9 @@ namespace Pos.InStoreClientService.Hosting
                 }
             }
             // The product's own exceptions, those of the state's rules too (OrderPromotionNotFound,
-            // InvalidKitchenQueue, ...), which the terminal's client interface shows; not the runtime's.
-            catch (Exception exception) when (exception is ISerialize || exception is Pos.Exceptions.PosException || exception.GetType().Namespace?.StartsWith("Pos.") == true)
+            // InvalidKitchenQueue, ...), which the terminal's client interface shows, where the terminal
+            // can make them again (a parameterless constructor); not the runtime's.
+            catch (Exception exception) when (exception is ISerialize || exception is Pos.Exceptions.PosException || (exception.GetType().Namespace?.StartsWith("Pos.") == true && exception.GetType().GetConstructor(Type.EmptyTypes) != null))
             {
                 return new ExceptionContainer(exception);
             }

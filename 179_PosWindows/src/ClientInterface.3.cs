@@ -687,6 +687,8 @@ namespace Pos.Windows
 			base.Assign(dataSet);
 
 			ProcessAssociations();
+			// The order ids of this terminal go on after those of its orders in the state.
+			_orderIdGenerator?.Initialize(Settings.Terminals.GetById(CurrentTerminalId)?.Number ?? 0);
 		}
 		#endregion //User Actions
 	}
