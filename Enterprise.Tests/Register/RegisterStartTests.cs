@@ -259,6 +259,9 @@ namespace Enterprise.Tests.Register
                         Assert.Equal(RegisterMode.Master, topology.GetRegisterMode());
                         synchronization.Synchronize(SynchronizationType.Connection);
                         Assert.True(synchronization.IsSynchronized);
+                        // Past the first synchronization the master is online in the topology it shares with its service.
+                        Assert.True(status.HandleSynchronizationSuccess());
+                        Assert.Contains(topology.CurrentInStoreTopology.GetTerminals(), t => t.Id == 4 && t.IsMaster);
                         Assert.NotNull(state.GlobalSettings);
                         Assert.Equal(2, state.GetEmployeeState(9).CurrentJob.JobId);
 
