@@ -333,7 +333,7 @@ namespace Pos.Register
                 locator.ResolveInstance<IServiceManager>(true), (Pos.Register.Interfaces.ViewModels.IConnectivityViewModel)client.ConnectivityViewModel, connections, connectionManager,
                 locator.ResolveInstance<IInStoreTopologyService>(true), locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true), client.IsMaster,
                 loggerFactory.CreateLogger<RegisterInternalEventSubscriptionManager>(),
-                new InStoreClientConfigurationProvider(() => locator.ResolveInstance<IInStoreFrontendServiceFactory>(false)),
+                new InStoreClientConfigurationProvider(() => locator.ResolveInstance<IInStoreFrontendServiceFactory>(false), loggerFactory.CreateLogger<InStoreClientConfigurationProvider>()),
                 new PrimaryConnectionTypeSwitchingService(client, loggerFactory.CreateLogger<PrimaryConnectionTypeSwitchingService>()),
                 services.GetRequiredService<Pos.Register.StateSynchronization.Services.Interfaces.Synchronization.IStateSynchronizationClient>());
             manager.Subscribe();

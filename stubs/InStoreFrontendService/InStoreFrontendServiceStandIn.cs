@@ -15,6 +15,8 @@
 // date", with the location's name as its group and system name; 404 while it has none). It keeps the critical errors posted to criticalErrors (a JSON
 // array of strings) and serves the maintenance service's configuration it was given
 // (configuration/maintenanceService; 404 while it has none).
+// It serves the terminals' in-store client configuration it was given (configuration/inStoreClient:
+// the AWS proxy, region, data mesh and SQS queues; 404 while it has none).
 // It keeps the kitchen orders rushed to a new position (orders/{id}/rush).
 // Its house accounts, bank deposits and single-use promotion lookups are in the .Payments part.
 // It keeps the reports a POS service host hands on (state and maintenance-service errors, the end
@@ -113,6 +115,12 @@ namespace Stubs.InStoreFrontendService
         /// LoggingS3BucketName); null for none.
         /// </summary>
         public JObject MaintenanceServiceConfiguration { get; set; }
+
+        /// <summary>
+        /// The terminals' in-store client configuration as the service keeps it (AwsClientProxy with Host,
+        /// Port, Username, Password; RegionEndpoint; DataMesh; Sqs with the queue addresses); null for none.
+        /// </summary>
+        public JObject InStoreClientConfiguration { get; set; }
 
         /// <summary>Order id and new kitchen position of each kitchen order rushed, in order.</summary>
         public ConcurrentQueue<KeyValuePair<long, int>> RushedOrders { get; } = new ConcurrentQueue<KeyValuePair<long, int>>();
@@ -298,6 +306,12 @@ namespace Stubs.InStoreFrontendService
             if (resource == "configuration/maintenanceService" && request.HttpMethod == "GET" && MaintenanceServiceConfiguration != null)
             {
                 data = MaintenanceServiceConfiguration;
+                return 200;
+            }
+
+            if (resource == "configuration/inStoreClient" && request.HttpMethod == "GET" && InStoreClientConfiguration != null)
+            {
+                data = InStoreClientConfiguration;
                 return 200;
             }
 
