@@ -127,6 +127,14 @@ namespace Pos.Register.Connectivity
             bool isConnectionToPrimary,
             bool isConnectionToServer)
         {
+            // A connection already connected (the master's register connection is its server
+            // connection) is not connected again: 019's Connect would tear its session down.
+            if (connection.IsConnected)
+            {
+                InvokeConnectionStatusEvents(isConnectionToServer, isConnectionToPrimary, "completed");
+                return;
+            }
+
             // Handlers are attached before connecting so that a Connected event raised inside
             // Connect() is not missed.
             SubscribeToConnectionStatus(connection, isConnectionToPrimary, isConnectionToServer);
