@@ -48,6 +48,13 @@ namespace Pos.InStoreClientService.Hosting
         public event Action<EventBase> EventApplied;
 
         /// <summary>
+        /// A terminal's status the POS host took into the state (PosHostService.UpdateTerminalStatus).
+        /// </summary>
+        public event Action<Pos.State.Terminal.TerminalStatus> TerminalStatusUpdated;
+
+        public void ReportTerminalStatus(Pos.State.Terminal.TerminalStatus status) => TerminalStatusUpdated?.Invoke(status);
+
+        /// <summary>
         /// The state's signature as its state processor keeps it: its business date and the
         /// sequences it took, of them those reported as unprocessed or ignored.
         /// </summary>

@@ -118,7 +118,7 @@ namespace Pos.InStoreClientService.Hosting
         /// <summary>
         /// The status a terminal reports for itself, or the master for a terminal it holds a session
         /// of, becomes that terminal's (Status.Id) in the store's state; a terminal the state does
-        /// not know is ignored, as on the client (ClientTerminalStatusService).
+        /// not know is ignored, as on the client (ClientTerminalStatusService). The state's host is told.
         /// </summary>
         public void UpdateTerminalStatus(UpdateTerminalStatusRequest request)
         {
@@ -133,6 +133,7 @@ namespace Pos.InStoreClientService.Hosting
                 if (terminalState != null)
                 {
                     terminalState.Status = status;
+                    (state.Host as PosHostDataSet)?.ReportTerminalStatus(status);
                 }
             }
         }

@@ -375,6 +375,8 @@ namespace Pos.Windows.Service
                     // This runs after CurrentStatus is set, so the topology update reads the new
                     // status and the last signed-in employee.
                     UpdateTerminalInformation(_serviceHostRepository.CurrentTerminalId, _employeeId);
+                    // Its host keeps the master's status as every terminal's (the store's record of it).
+                    _connectionManager.SafeExecute(() => _serviceHostRepository.UpdateTerminalStatus(newStatus));
 
                     return true;
                 }

@@ -152,6 +152,20 @@ namespace Pos.Register.Eventing
                 _subscribeActions.Add(() => terminalInformationService.TerminalInformationChanged += terminalInformationChanged);
                 _unsubscribeActions.Add(() => terminalInformationService.TerminalInformationChanged -= terminalInformationChanged);
 
+                // Another terminal's status its host took (a kitchen's): the master's state takes it
+                // and its terminal information service hands it on.
+                EventHandler<Pos.State.Terminal.TerminalStatus> dataSetHostTerminalStatusReported = (sender, status) =>
+                {
+                    var terminalState = status.Id == clientInterface.CurrentTerminalId ? null : (clientInterface as IServiceHostRepository)?.GetTerminalState(status.Id);
+                    if (terminalState != null)
+                    {
+                        terminalState.Status = status;
+                        terminalInformationService.UpdateTerminalInformation(status.Id);
+                    }
+                };
+                _subscribeActions.Add(() => DataSetHost.Instance.TerminalStatusReported += dataSetHostTerminalStatusReported);
+                _unsubscribeActions.Add(() => DataSetHost.Instance.TerminalStatusReported -= dataSetHostTerminalStatusReported);
+
                 EventHandler serverConnectionDisconnectedForConnectivityValue =
                     (sender, posEventArgs) => connectivityViewModel.HandleServicesDisconnected();
                 // This is a second Disconnected handler on the server connection. In host mode it

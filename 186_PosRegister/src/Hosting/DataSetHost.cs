@@ -18,7 +18,8 @@ namespace Pos.Register.Hosting
     /// the store's state of the POS service the register hosts, numbered in the store's sequence of
     /// its source (an event of sequence 0 keeps it); the store applies it and raises it to every
     /// terminal, the master included.
-    /// Reports each event it processes. The store host's lookups are the store's.
+    /// Reports each event the store applies (the master's and the other terminals', a login at
+    /// the register too) and each terminal's status the store takes. The store host's lookups are the store's.
     /// </summary>
     public class DataSetHost : IHostDataSet
     {
@@ -26,10 +27,26 @@ namespace Pos.Register.Hosting
 
         public event EventHandler<PosEventArgs> EventReported;
 
+        public event EventHandler<Pos.State.Terminal.TerminalStatus> TerminalStatusReported;
+
+        private IState _hostedState;
+
         /// <summary>
         /// The store's state of the POS service this register hosts; set when it starts hosting.
         /// </summary>
-        public IState HostedState { get; set; }
+        public IState HostedState
+        {
+            get => _hostedState;
+            set
+            {
+                _hostedState = value;
+                if (value?.Host is Pos.InStoreClientService.Hosting.PosHostDataSet host)
+                {
+                    host.EventApplied += evt => EventReported?.Invoke(this, new PosEventArgs(evt, EventProcessOptions.None));
+                    host.TerminalStatusUpdated += status => TerminalStatusReported?.Invoke(this, status);
+                }
+            }
+        }
 
         private IHostDataSet StoreHost => HostedState.Host;
 
@@ -46,8 +63,6 @@ namespace Pos.Register.Hosting
 
                 StoreHost.ReportEvent(HostedState, (ILocationSettings)HostedState, evt, fromSync, journalEntryStatus);
             }
-
-            EventReported?.Invoke(this, new PosEventArgs(evt, EventProcessOptions.None));
         }
 
         public Customer GetCustomer(Guid customerId) => StoreHost.GetCustomer(customerId);
