@@ -113,7 +113,7 @@ namespace Pos.Register.Data.DataAccess.Repositories
         public void UpsertSettings(ILocationSettings settings)
         {
             // This overload leaves the stored EmployeeDomainLastUpdated as it is. LocationId and
-            // the location numbers are also not refreshed from the new settings.
+            // the location numbers are also not refreshed from the new settings; the name is.
             var dbSettings = _repository.GetById(LocationSettingsXmlName);
 
             if (dbSettings == null)
@@ -127,6 +127,7 @@ namespace Pos.Register.Data.DataAccess.Repositories
             dbSettings.LocationSettingsXml = newXml;
             dbSettings.SettingsId = settings.Id;
             dbSettings.Version = settings.Version;
+            dbSettings.LocationSystemName = settings.LocationSystemName;
             _repository.Update(LocationSettingsXmlName, dbSettings);
         }
 
@@ -149,6 +150,7 @@ namespace Pos.Register.Data.DataAccess.Repositories
             dbSettings.LocationSettingsXml = newXml;
             dbSettings.SettingsId = settings.Id;
             dbSettings.Version = settings.Version;
+            dbSettings.LocationSystemName = settings.LocationSystemName;
             dbSettings.EmployeeDomainLastUpdated = employeeDomainLastUpdated;
             _repository.Update(LocationSettingsXmlName, dbSettings);
         }
