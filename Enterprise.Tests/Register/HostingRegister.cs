@@ -19,6 +19,7 @@ using Pos.Register.Data.Models;
 using Pos.Register.Data.Schema;
 using Pos.Register.Eventing;
 using Pos.Register.Hosting;
+using Pos.Register.StateSynchronization;
 using Pos.State;
 using Pos.Windows;
 using Enterprise.Tests.SignalRHub;
@@ -79,14 +80,19 @@ namespace Enterprise.Tests.Register
             Database = database ?? "host" + Guid.NewGuid().ToString("N");
             var schema = new RegisterKeyValueSchemaManager(NullLogger<IKeyValueSchemaManager>.Instance, Database);
             schema.Initialize();
-            new LocationSettingsRepository(new KeyValueRepository<string, LocationSettingsModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<IRepository<string, LocationSettingsModel>>.Instance))
-                .UpsertSettings(settings);
+            if (database == null)
+            {
+                new LocationSettingsRepository(new KeyValueRepository<string, LocationSettingsModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<IRepository<string, LocationSettingsModel>>.Instance))
+                    .UpsertSettings(settings);
+            }
             // The in-store SignalR hub is down (nothing listens on its address): the store's updates wait.
             probe.Start();
             _hub = new InStoreHubClientInterface(NullLogger<InStoreHubClientInterface>.Instance, new SignalRHubTests.NoService(), settings.LocationId.ToString());
             var publisher = new StateEventsPublisher(_hub, $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/", NullLogger<StateEventsPublisher>.Instance);
             probe.Stop();
-            Services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).AddSingleton<IStateEventsPublisher>(publisher).BuildServiceProvider();
+            Services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).AddSingleton<IStateEventsPublisher>(publisher)
+                .AddSingleton<IClientInterface>(_ => PosWindowsClient.ClientInterface).AddTransient<IPersistenceCommandsRepository, PersistenceCommandsRepository>().AddRegisterStateSynchronizationServices()
+                .BuildServiceProvider();
 
             Client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
             typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, WhenUnwatched(() => Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg)));
@@ -98,7 +104,7 @@ namespace Enterprise.Tests.Register
         public RegisterClient Client { get; }
 
         /// <summary>
-        /// The start's services (PosApp's provider): the logging, PosRegister.db and the hub's publisher.
+        /// The start's services (PosApp's provider): the logging, PosRegister.db, the hub's publisher and the state synchronization.
         /// </summary>
         public IServiceProvider Services { get; }
 

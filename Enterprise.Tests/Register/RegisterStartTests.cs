@@ -146,6 +146,17 @@ namespace Enterprise.Tests.Register
                 host.Start();
                 link.Connect();
                 Assert.True(connections.RegisterConnectionsInitializationComplete);
+
+                // As the master, whose register connection is the server connection it connected:
+                // past its state's initialization it is not connected again (019's Connect would
+                // drop its session), and its connections' initialization completes.
+                var connects = 0;
+                link.Connected += (sender, args) => connects++;
+                client.IsMaster = true;
+                var master = RegisterStart.Connect(client, NullLoggerFactory.Instance);
+                master.StateInitializedSuccessfully();
+                Assert.True(SpinWait.SpinUntil(() => master.RegisterConnectionsInitializationComplete, 5000));
+                Assert.Equal(0, connects);
             }
             finally
             {
@@ -188,6 +199,8 @@ namespace Enterprise.Tests.Register
                 ClientInterface state = null, kitchen = null;
                 ServiceHostLink link = null;
                 IConnectionManager connectionManager = null;
+                Pos.Register.Eventing.IRegisterSubscriptionManager subscriptions = null;
+                var informations = new System.Collections.Concurrent.ConcurrentQueue<Pos.Windows.EventArguments.TerminalInformationEventArgs>();
                 try
                 {
                     // The register hosts the POS service over the frontend service's newer settings, at
@@ -225,8 +238,7 @@ namespace Enterprise.Tests.Register
                         // number), its status, then the server status (the frontend service answers).
                         state.BeginSession(client.Token, client.TerminalType, 4, false, client.SystemInformation);
                         Assert.Equal(4, state.CurrentTerminalId);
-                        state.UpdateTerminalStatus(ClientStatus.Online);
-                        link = new ServiceHostLink(register.Port, connection.PosService) { IsConnectedToDataCenter = connection.PosService.GetServerStatus().Online };
+                        link = new ServiceHostLink(register.Port, connection.PosService) { IsConnectedToDataCenter = connection.PosService.GetServerStatus().Online, RegisterConnection = registerConnection };
                         Assert.NotNull(Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>().CreateService());
                         Assert.True(link.IsConnectedToDataCenter);
 
@@ -250,8 +262,9 @@ namespace Enterprise.Tests.Register
                         Syrator.Services.ServiceProvider.Instance.RegisterInstance<IServerClientSynchronizationManager>(synchronization);
                         // The start initializes the service manager and connects; on each connection the
                         // subscription manager runs the connection's synchronization.
-                        new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
-                            Syrator.Services.ServiceProvider.Instance, client).Initialize();
+                        var serviceManager = new PosWindowsClientServiceManager(connectionManager, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, null, null,
+                            Syrator.Services.ServiceProvider.Instance, client);
+                        serviceManager.Initialize();
                         link.Connect();
                         // As the connection's OnConnected: the master is connected to its own service, in
                         // the master's register mode that its topology keeps.
@@ -264,6 +277,29 @@ namespace Enterprise.Tests.Register
                         Assert.Contains(topology.CurrentInStoreTopology.GetTerminals(), t => t.Id == 4 && t.IsMaster);
                         Assert.NotNull(state.GlobalSettings);
                         Assert.Equal(2, state.GetEmployeeState(9).CurrentJob.JobId);
+                        // The master reported its own status to its host: the store's record of it is online.
+                        Assert.Equal(ClientStatus.Online, store.GetTerminalState(4).Status.ClientStatus);
+
+                        // The register's own subscription manager, as the start subscribes it (here once
+                        // connected: its handler of the register connection's Connected reaches WPF),
+                        // over the registrar's terminal status and service manager: the terminals'
+                        // information goes to the hub's publisher. The master's state is initialized:
+                        // its register connection, the one connected, is not connected again, and its
+                        // connections' initialization completes, the maintenance service's upgrade asking
+                        // the frontend service (the stand-in, which has no in-store client configuration).
+                        Syrator.Services.ServiceProvider.Instance.RegisterInstance<ITerminalStatusService>(status);
+                        Syrator.Services.ServiceProvider.Instance.RegisterInstance<IServiceManager>(serviceManager);
+                        status.TerminalInformationChanged += (sender, args) => informations.Enqueue(args);
+                        var connections = new Pos.Register.Connectivity.RegisterConnectionsInitializationManager(connectionManager, client, UpgradeService.Instance,
+                            NullLogger<Pos.Register.Connectivity.RegisterConnectionsInitializationManager>.Instance);
+                        subscriptions = RegisterStart.SubscribeRegister(register.Services, client, connections);
+                        var initialized = new ManualResetEventSlim();
+                        connections.RegisterConnectionsInitializationCompleted += (sender, args) => initialized.Set();
+                        var connects = 0;
+                        link.Connected += (sender, args) => connects++;
+                        connections.StateInitializedSuccessfully();
+                        Assert.True(initialized.Wait(10000));
+                        Assert.Equal((0, true, RegisterMode.Master), (connects, link.IsConnected, topology.GetRegisterMode()));
 
                         // The kitchen (terminal 2), over its own connection, begins its session, reports
                         // its status and loads the state; the host's events reach its state as they
@@ -282,6 +318,8 @@ namespace Enterprise.Tests.Register
                             kitchen.GetCurrentState();
                         });
                         Assert.Equal(7, kitchen.CurrentTerminalId);
+                        // The kitchen's status reached the publisher through the master's terminal information.
+                        Assert.Contains(informations, i => i.TerminalId == 7 && i.Status == ClientStatus.Online);
                     }
 
                     void AtTheKitchen(Action request)
@@ -303,6 +341,8 @@ namespace Enterprise.Tests.Register
                     // it and bumps the item and the order; Pat pays cash and closes the order: each
                     // request waits until the terminal's state has applied the event the host raised.
                     Assert.Equal(LoginStatus.Success, state.Login(LoginType.Pin, "1234").Status);
+                    // The master's information, with Pat logged in there, goes to the publisher.
+                    Assert.Contains(informations, i => i.TerminalId == 4 && i.EmployeeId == 9 && i.Status == ClientStatus.Online);
                     var orderId = state.NewOrder();
                     state.OrderItems(orderId, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
                     state.SendOrder(9, orderId);
@@ -316,10 +356,13 @@ namespace Enterprise.Tests.Register
                     kitchenConnection.Terminate();
                     connection.Terminate();
                     kitchenConnection = connection = null;
+                    subscriptions.UnSubscribe();
                     register.Dispose();
                     register = new HostingRegister(settings, 4, register.Database);
                     store = register.Store;
                     Assert.Equal(yesterday, store.BusinessDate);
+                    // The location's name is the frontend service's that the first start kept.
+                    Assert.Equal(register.FrontendService.LocationName, store.LocationSystemName);
                     Assert.False(store.Orders.GetById(orderId).Closed);
                     Assert.Equal(1, store.Orders.GetById(orderId).Entries.Items.Single().ItemId);
                     ConnectTerminals();
@@ -385,6 +428,7 @@ namespace Enterprise.Tests.Register
                 finally
                 {
                     ClientInterface.ConnectionOverride = null;
+                    subscriptions?.UnSubscribe();
                     printerListener.Stop();
                     kitchenConnection?.Terminate();
                     connection?.Terminate();
@@ -491,6 +535,11 @@ namespace Enterprise.Tests.Register
             public bool IsConnectedToMaster => false;
             public bool IsConnectedToServiceHost => IsConnected;
 
+            /// <summary>
+            /// The register's connection, on which the link runs its requests, as the connection runs them on itself.
+            /// </summary>
+            public PosWindowsClientConnection RegisterConnection { get; set; }
+
             public void Connect()
             {
                 try
@@ -516,11 +565,23 @@ namespace Enterprise.Tests.Register
                     return false;
                 }
 
-                requestAction();
+                ExecuteOnThisConnection(requestAction);
                 return true;
             }
 
-            public void ExecuteOnThisConnection(Action requestedAction) => requestedAction();
+            public void ExecuteOnThisConnection(Action requestedAction)
+            {
+                var original = ClientInterface.ConnectionOverride;
+                ClientInterface.ConnectionOverride = RegisterConnection ?? original;
+                try
+                {
+                    requestedAction();
+                }
+                finally
+                {
+                    ClientInterface.ConnectionOverride = original;
+                }
+            }
 
             public void UpdateServerStatus(bool online)
             {
