@@ -28,6 +28,7 @@ using Pos.Register.InStoreApi;
 using Pos.Register.InStoreApi.Services;
 using Pos.Register.Service;
 using Pos.Register.Interfaces.DataAccess;
+using Pos.Register.Models;
 using Pos.Register.StateSynchronization;
 using Pos.Register.ViewModels;
 using Pos.InStoreClientService.Hosting;
@@ -36,6 +37,10 @@ using Pos.State.Processing;
 using Pos.State.Validation.Operations;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Interfaces.Models;
+using Pos.Windows.Interfaces.OrderConfirmationDisplay;
+using Pos.Windows.Interfaces.ViewModels;
+using Pos.Windows.ViewModels.OrderConfirmationDisplay;
 using Pos.Windows.Config;
 using Pos.Windows.Connectivity;
 using Pos.Windows.Logging;
@@ -110,6 +115,30 @@ namespace Pos.Register
             services.AddSingleton<IStateEventsPublisher>(provider => new StateEventsPublisher(new InStoreHubClientInterface(provider.GetRequiredService<ILogger<InStoreHubClientInterface>>(),
                 new CommunicationHubWindowsServiceController(HubConfigurationValues.HubWindowsServiceName), PosWindowsClient.ClientInterface.LocationId.ToString()),
                 configuration["InStoreHub:Url"], provider.GetRequiredService<ILogger<StateEventsPublisher>>()));
+            // The user defined buttons of the screens (179's UserDefinedControlFactory): one model and
+            // view model for each button, each with its own tool tip.
+            services.AddTransient<IUserDefinedButtonModel, UserDefinedButtonModel>();
+            services.AddTransient<IUserDefinedButtonViewModel, UserDefinedButtonViewModel>();
+            services.AddTransient<IButtonToolTipViewModel, ButtonToolTipViewModel>();
+            services.AddTransient<IButtonToolTipModel, ButtonToolTipModel>();
+            services.AddTransient<IOrderConfirmationDisplayModel, Pos.Register.Models.OrderConfirmationDisplayModel>();
+            AddOrderConfirmationDisplayConfiguration(services);
+            return services;
+        }
+
+        /// <summary>
+        /// The order confirmation display configuration that the ordering view shows and its view
+        /// reads (one for both), over the displays of the terminal's state, with a view model for
+        /// each display and each of its terminals.
+        /// </summary>
+        internal static IServiceCollection AddOrderConfirmationDisplayConfiguration(IServiceCollection services)
+        {
+            services.AddSingleton<IOrderConfirmationDisplayConfigurationModel, OrderConfirmationDisplayConfigurationModel>();
+            services.AddSingleton<IOrderConfirmationDisplayConfigurationViewModel, OrderConfirmationDisplayConfigurationViewModel>();
+            services.AddTransient<IOrderConfirmationDisplayTerminalsViewModel, OrderConfirmationDisplayTerminalsViewModel>();
+            services.AddTransient<IOrderConfirmationDisplayTerminalViewModel, OrderConfirmationDisplayTerminalViewModel>();
+            services.AddTransient<ReleaseOrderConfirmationDisplayTerminalViewModel>();
+            services.AddTransient<ReleaseOrderConfirmationDisplayTerminalModel>();
             return services;
         }
 
