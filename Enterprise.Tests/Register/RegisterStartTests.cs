@@ -122,6 +122,37 @@ namespace Enterprise.Tests.Register
             }
         }
 
+        /// <summary>
+        /// The order confirmation display configuration the start registers, filled as its view
+        /// model fills it when the ordering view shows it (that step reads PosApp's provider, which
+        /// Mono cannot load): a row for each display of the terminal's state, with the terminals
+        /// eligible to claim it, named and claimable as the state holds them.
+        /// </summary>
+        [Fact]
+        public void TheOrderConfirmationDisplayConfigurationListsTheTerminalsThatMayClaimEachDisplay()
+        {
+            var state = new ClientInterface { Terminals = new Pos.Clients.Terminals { [4] = new RegisterTerminal { Id = 4, Name = "Register 4" }, [5] = new RegisterTerminal { Id = 5, Name = "Register 5" } } };
+            state.Options.System.OrderConfirmationDisplays.Add(new OrderConfirmationDisplayOptions
+            {
+                Id = 1, Name = "Drive thru", Model = OrderConfirmationDisplayModel.Delphi, DefaultTerminalId = 5, LimitRegisters = true,
+                EligibleTerminalIds = new EligibleTerminals { new EligibleTerminal { Id = 4, TerminalId = 4 }, new EligibleTerminal { Id = 5, TerminalId = 5 } },
+            });
+            var services = RegisterStart.AddOrderConfirmationDisplayConfiguration(new ServiceCollection().AddLogging().AddSingleton<IClientInterface>(state)).BuildServiceProvider();
+
+            var configuration = services.GetRequiredService<Pos.Windows.Interfaces.OrderConfirmationDisplay.IOrderConfirmationDisplayConfigurationViewModel>();
+            var displays = configuration.OrderConfirmationDisplayConfigurationModel.GetOrderConfirmationDisplayTerminalsModels().Select(model =>
+            {
+                var display = services.GetRequiredService<Pos.Windows.Interfaces.OrderConfirmationDisplay.IOrderConfirmationDisplayTerminalsViewModel>();
+                display.SetModels(model);
+                return display;
+            });
+
+            var drivethru = Assert.Single(displays);
+            Assert.Equal("Drive thru", drivethru.OrderConfirmationDisplayName);
+            Assert.Equal(1, drivethru.ReleaseOrderConfirmationDisplayTerminalViewModel.OrderConfirmationDisplayId);
+            Assert.Equal(new[] { ("Register 4", false), ("Register 5", true) }, drivethru.OrderConfirmationDisplayTerminalViewModels.Select(t => (t.TerminalName, t.IsTerminalClaimable)));
+        }
+
         [Fact]
         public void TheStartSurvivesTheServiceHostDownAndCompletesItsConnectOnceTheHostIsUp()
         {
