@@ -170,13 +170,15 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void TheFrontendServiceRefusesAChargePastTheAccountsLimit()
+        public void TheFrontendServiceRefusesAChargePastTheAccountsLimitWithTheOverLimitText()
         {
             Run((register, host, send) =>
             {
                 register.FrontendService.HouseAccounts["1001"] = JObject.FromObject(new { Id = 3, Number = "1001", Name = "Acme", IsActive = true, Balance = 40m, EnforceLimit = true, Limit = (decimal?)50m });
                 var refused = Assert.Throws<ValidationException>(() => host.ChargeHouseAccount(send.Stamp(new ChargeHouseAccountRequest("1001", 1, 2, 12.5m, DateTime.Today))));
-                Assert.Equal(ValidationErrorCode.HouseAccountLimitException, refused.ErrorCode);
+                Assert.Equal(ValidationErrorCode.HouseAccountOverLimit, refused.ErrorCode);
+                Assert.Equal(Pos.Windows.Resources.UserMessages.HouseAccountOverLimit,
+                    Assert.Throws<Pos.Windows.Exceptions.ClientException>(() => PosWindowsClient.ClientInterface.ChargeHouseAccount("1001", 12.5m, 1, 2)).Message);
                 Assert.Equal(40m, (decimal)register.FrontendService.HouseAccounts["1001"]["Balance"]);
             });
         }

@@ -36,7 +36,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
             switch (ResponseEnvelope.ResultCode)
             {
                 case HouseAccountChargeResponseCodes.LimitExceeded:
-                    throw SetExceptionData(new ValidationException(ValidationErrorCode.HouseAccountLimitException));
+                    throw SetExceptionData(new ValidationException(ValidationErrorCode.HouseAccountOverLimit));
                 case HouseAccountChargeResponseCodes.AutoCaptureError:
                     throw SetExceptionData(new ValidationException(ValidationErrorCode.HouseAccountAutoCaptureException));
                 case HouseAccountChargeResponseCodes.NotAuthorized:

@@ -8,7 +8,6 @@ namespace Pos.InStoreClientService.Validation
         HouseAccountNotActive,
         HouseAccountNotFound,
         HouseAccountOverLimit,
-        HouseAccountLimitException,
         HouseAccountAutoCaptureException,
         HouseAccountChargeNotAuthorized
     }
