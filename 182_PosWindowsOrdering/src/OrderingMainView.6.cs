@@ -514,7 +514,7 @@ namespace Pos.Windows.Ordering
 
             try
             {
-                ClientInterface.ApplyPayment(order.Id, tender.Id, window.PaymentAmount, decimal.Zero, tillNumber, null, Pos.State.Ordering.PaymentSource.Default);
+                ClientInterface.ApplyPayment(order.Id, tender.Id, window.PaymentAmount, decimal.Zero, tillNumber, new ApplyHouseAccountPaymentInfo(account.Id, account.AccountNumber), Pos.State.Ordering.PaymentSource.Default);
             }
             catch (Exception ex)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using Microsoft.Extensions.Logging.Abstractions;
+using Newtonsoft.Json.Linq;
 using Pos;
 using Pos.Exceptions;
 using Pos.InStoreClientService;
@@ -19,6 +20,7 @@ using Pos.State.Validation.Operations;
 using Pos.Windows;
 using Pos.Windows.Connectivity;
 using Pos.Windows.Exceptions;
+using Pos.Windows.Ordering.Service;
 using Syrator.Foundation;
 using Syrator.Foundation.Services;
 using Xunit;
@@ -31,6 +33,8 @@ using KitchenTerminal = Pos.Clients.KitchenTerminal;
 using KitchenView = Pos.KitchenView;
 using Lane = Pos.Lane;
 using RegisterTerminal = Pos.Clients.RegisterTerminal;
+using Tender = Pos.Tender;
+using TenderType = Pos.TenderType;
 using UserMessages = Pos.Windows.Resources.UserMessages;
 using VideoGroup = Pos.VideoGroup;
 
@@ -136,6 +140,25 @@ namespace Enterprise.Tests.Register
             Assert.Equal(UserMessages.OrderNotFound, Assert.Throws<ClientException>(() => kitchen.RePrintOrderChit(99)).Message);
         }
 
+        [Fact]
+        public void AHouseAccountPaymentAsTheTenderButtonMakesItPaysAndClosesTheOrderAndTheAccountHoldsTheCharge()
+        {
+            host.FrontendService.HouseAccounts["1001"] = JObject.FromObject(new { Id = 3, Number = "1001", Name = "Acme", IsActive = true, Balance = 0m, EnforceLimit = true, Limit = (decimal?)60m });
+            var orderId = register.NewOrder();
+            register.OrderItems(orderId, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+            register.SendOrder(9, orderId);
+
+            // OrderingMainView.TenderHouseAccount's calls: the account (HouseAccountService.GetByNumber),
+            // its charge (HouseAccountService.Tender) and the payment with the account.
+            var account = register.GetHouseAccountByNumber("1001");
+            register.ChargeHouseAccount(account.AccountNumber, 4.50m, orderId, HouseAccountService.GetPotentialPaymentId(register.Orders.GetById(orderId)));
+            register.ApplyPayment(orderId, 3, 4.50m, 0m, 1, new ApplyHouseAccountPaymentInfo(account.Id, account.AccountNumber));
+            register.CloseOrder(9, orderId, 1, 0, null, null, false);
+
+            Assert.True(host.Store.Orders.GetById(orderId).Closed);
+            Assert.Equal(4.50m, (decimal)host.FrontendService.HouseAccounts["1001"]["Balance"]);
+        }
+
         /// <summary>
         /// The hosting register (terminal 4) as its start brings it up, with Pat on the clock with
         /// till 1 and logged in; the register's state, and the kitchen's (terminal 7), loaded from
@@ -165,6 +188,7 @@ namespace Enterprise.Tests.Register
                 settings.Items.Add(1, new Item { Id = 1, Name = "Burger", VideoGroupId = 8 });
                 settings.Items.Add(2, new Item { Id = 2, Name = "Fries", VideoGroupId = 8 });
                 settings.Stations.Add(11, new Pos.Station { Id = 11, Name = "Grill" });
+                settings.Tenders.Add(3, new Tender { Id = 3, Name = "House", Type = TenderType.HouseAccount, Active = true });
                 Host = new HostingRegister(settings, 4);
                 try
                 {

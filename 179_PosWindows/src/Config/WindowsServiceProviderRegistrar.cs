@@ -284,6 +284,8 @@ namespace Pos.Windows.Config
         {
             ServiceProvider.Instance.RegisterInstance(_client, AlreadyRegisteredBehaviors.IgnoreIfExists);
             ServiceProvider.Instance.RegisterInstance(_clientInterface, AlreadyRegisteredBehaviors.IgnoreIfExists);
+            // The ordering services (HouseAccountService, SecurityService) resolve it by its interface.
+            ServiceProvider.Instance.RegisterInstance<IClientInterface>(_clientInterface, AlreadyRegisteredBehaviors.IgnoreIfExists);
             ServiceProvider.Instance.RegisterInstance(_stateProcessor, AlreadyRegisteredBehaviors.IgnoreIfExists);
 
             var publisher = new ClientSynchronizationTaskStatusPublisher();
