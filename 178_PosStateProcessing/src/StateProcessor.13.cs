@@ -52,7 +52,10 @@ namespace Pos.State.Processing
                 laneId = (Settings.Terminals.GetById(terminalId) as RegisterTerminal)?.LaneId ?? 0;
             }
 
-            State.GetLaneState(laneId)?.SetNextOrderNumber(orderNumber + 1);
+            // Only forward, as a later order may hold the next number already (reading the counter
+            // steps it; the set puts it back).
+            var laneState = State.GetLaneState(laneId);
+            laneState?.SetNextOrderNumber(Math.Max(laneState.GetNextOrderNumber(), orderNumber + 1));
         }
 
         /// <summary>

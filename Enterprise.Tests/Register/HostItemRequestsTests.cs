@@ -141,6 +141,25 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
+        public void ThreeOrdersAtTheLaneTheFirstSentBetweenTheOthersFirstItemsEachGetTheirOwnNumberInOrder()
+        {
+            long Ordered()
+            {
+                var id = register.NewOrder();
+                register.OrderItems(id, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+                return id;
+            }
+
+            var x = Ordered();
+            var y = Ordered();
+            register.SendOrder(9, x);
+            var orders = new[] { x, y, Ordered() };
+            var numbers = orders.Select(id => host.Store.Orders.GetById(id).Number).ToList();
+            Assert.Equal(new[] { numbers[0], numbers[0] + 1, numbers[0] + 2 }, numbers);
+            Assert.Equal(numbers, orders.Select(id => register.Orders.GetById(id).Number));
+        }
+
+        [Fact]
         public void AHouseAccountPaymentAsTheTenderButtonMakesItPaysAndClosesTheOrderAndTheAccountHoldsTheCharge()
         {
             host.FrontendService.HouseAccounts["1001"] = JObject.FromObject(new { Id = 3, Number = "1001", Name = "Acme", IsActive = true, Balance = 0m, EnforceLimit = true, Limit = (decimal?)60m });
