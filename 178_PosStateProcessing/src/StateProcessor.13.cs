@@ -73,6 +73,8 @@ namespace Pos.State.Processing
             order.OwnerId = employeeId;
             var employee = employeeId != 0 ? State.GetEmployee(employeeId) : null;
             order.OwnerDisplayName = employee?.DisplayName;
+            // The order goes in its owner's current shift.
+            order.ShiftId = employeeId != 0 ? State.GetEmployeeState(employeeId).Shifts.CurrentShift?.Id ?? Guid.Empty : Guid.Empty;
 
             var till = tillNumber ?? (employeeId != 0 ? State.GetEmployeeTillNumber(employeeId, terminalId) : 0);
             if (till == 0 && usePaymentTillIfNecessary)

@@ -178,6 +178,20 @@ namespace Enterprise.Tests.Register
             Assert.Equal(4.50m, (decimal)host.FrontendService.HouseAccounts["1001"]["Balance"]);
         }
 
+        [Fact]
+        public void ADeliveryDriverIsAssignedInTheDriversShiftAtOnce()
+        {
+            var orderId = register.NewOrder();
+            register.OrderItems(orderId, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+            register.SetOrderDestination(orderId, 12);
+            register.AssignDeliveryOrder(orderId, 10);
+
+            // What the assignment waits for, in place as it returns.
+            var order = register.Orders.GetById(orderId);
+            Assert.Equal(10, order.OwnerId);
+            Assert.Equal(register.GetEmployeeState(10).Shifts.CurrentShift.Id, order.ShiftId);
+        }
+
         /// <summary>
         /// The hosting register (terminal 4) as its start brings it up, with Pat on the clock with
         /// till 1 and logged in; the register's state, and the kitchen's (terminal 7), loaded from
@@ -208,6 +222,9 @@ namespace Enterprise.Tests.Register
                 settings.Items.Add(2, new Item { Id = 2, Name = "Fries", VideoGroupId = 8 });
                 settings.Stations.Add(11, new Pos.Station { Id = 11, Name = "Grill" });
                 settings.Tenders.Add(3, new Tender { Id = 3, Name = "House", Type = TenderType.HouseAccount, Active = true });
+                settings.Destinations.Add(12, new Pos.Destination { Id = 12, Name = "Delivery", IsDelivery = true, Active = true });
+                settings.Jobs.Add(13, new Job { Id = 13, Name = "Driver", IsDeliveryDriver = true, DisplayColor = new ColorInfo(0, 0xff, 0) });
+                settings.Employees.Add(10, new Employee { Id = 10, FirstName = "Sam", Jobs = { new EmployeeJob { JobId = 13 } } });
                 Host = new HostingRegister(settings, 4);
                 try
                 {
@@ -223,7 +240,7 @@ namespace Enterprise.Tests.Register
             private void Start(LocationSettings settings)
             {
                 var store = Host.Store;
-                foreach (var evt in new EventBase[] { new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false), new AssignCashDrawerEvent(1, 9, 0, 100m) })
+                foreach (var evt in new EventBase[] { new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false), new AssignCashDrawerEvent(1, 9, 0, 100m), new ClockInEvent(10, Guid.NewGuid(), 1, new EmployeeJob { JobId = 13 }, false) })
                 {
                     evt.LocationId = settings.LocationId;
                     evt.BusinessDate = store.BusinessDate;
