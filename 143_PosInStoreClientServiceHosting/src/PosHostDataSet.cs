@@ -17,9 +17,9 @@ namespace Pos.InStoreClientService.Hosting
     /// and then handed to EventApplied (the POS service raises it to the location's terminals).
     /// The shift history is the hosting register's (PosRegister.db: ShiftRepository), kept there
     /// at each end of day; its labor schedules and journal are read from there too, and what the
-    /// data center keeps is asked of the in-store frontend service. The store database behind
-    /// the other lookups (customers, fingerprints, party history, SMS) is not held
-    /// here; those calls are refused, as the shifts are while no repository is given. The
+    /// data center keeps is asked of the in-store frontend service; the fingerprints are its
+    /// fingerprint service's. The store database behind the other lookups (customers, party
+    /// history, SMS) is not held here; those calls are refused, as the shifts are while no repository is given. The
     /// future-dated orders are the POS host's (PosHost).
     /// </summary>
     public class PosHostDataSet : IHostDataSet
@@ -96,12 +96,20 @@ namespace Pos.InStoreClientService.Hosting
 
         public bool HasEmployeeLoggedIn(Guid locationId, DateTime businessDate, int employeeId) => throw NoStoreDatabase(nameof(HasEmployeeLoggedIn));
 
-        public Pos.Employee GetEmployeeByFingerprint(Guid locationId, byte[] fingerprint) => throw NoStoreDatabase(nameof(GetEmployeeByFingerprint));
+        /// <summary>
+        /// The employees' fingerprints and consent dates, kept in the hosting register's PosRegister.db.
+        /// </summary>
+        public Pos.Register.Service.IFingerprintService FingerprintService { get; set; }
+
+        private Pos.Register.Service.IFingerprintService Fingerprints(string name) => FingerprintService ?? throw NoStoreDatabase(name);
+
+        public Pos.Employee GetEmployeeByFingerprint(Guid locationId, byte[] fingerprint) => Fingerprints(nameof(GetEmployeeByFingerprint)).GetEmployeeByFingerprint(fingerprint);
 
         public Pos.Synchronization.Fingerprint.FingerprintData GetEmployeeFingerprintData(Guid locationId, int employeeId) =>
-            throw NoStoreDatabase(nameof(GetEmployeeFingerprintData));
+            Fingerprints(nameof(GetEmployeeFingerprintData)).GetFingerprint(employeeId);
 
-        public void SaveFingerprintConsent(Guid locationId, int targetEmployeeId, DateTime consentDate) => throw NoStoreDatabase(nameof(SaveFingerprintConsent));
+        public void SaveFingerprintConsent(Guid locationId, int targetEmployeeId, DateTime consentDate) =>
+            Fingerprints(nameof(SaveFingerprintConsent)).UpdateConsentDate(targetEmployeeId, consentDate, DateTime.Now);
 
         public SynchronizationGroups SynchronizeLocalNonStateData(SynchronizationGroups groups) => throw NoStoreDatabase(nameof(SynchronizeLocalNonStateData));
 

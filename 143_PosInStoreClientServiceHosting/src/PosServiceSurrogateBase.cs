@@ -616,6 +616,12 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.VoidItems:
                         _requestProcessor.VoidItems(Read<VoidItemsRequest>(requestData));
                         return null;
+                    case Request.SetEmployeeCredential:
+                        _requestProcessor.SetEmployeeCredential(Read<SetEmployeeCredentialRequest>(requestData));
+                        return null;
+                    case Request.SaveFingerprintConsent:
+                        _requestProcessor.SaveFingerprintConsent(Read<SaveFingerprintConsentRequest>(requestData));
+                        return null;
                     default:
                         return new UnrecognizedMessage();
                 }

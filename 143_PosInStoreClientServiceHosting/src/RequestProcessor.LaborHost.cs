@@ -315,5 +315,19 @@ namespace Pos.InStoreClientService.Hosting
 
         public void UpdateTerminalEndpointConnectivityStatus(UpdateTerminalEndpointConnectivityStatusRequest request) =>
             FrontendService.UpdateTerminalEndpointConnectivityStatus(request);
+
+        /// <summary>
+        /// An employee's fingerprint enrolled at a terminal (with the consent date given for it),
+        /// kept by the host's fingerprint service.
+        /// </summary>
+        public void SetEmployeeCredential(SetEmployeeCredentialRequest request)
+        {
+            var fingerprints = StoreHost?.FingerprintService ?? throw PosHostDataSet.NoStoreDatabase(nameof(SetEmployeeCredential));
+            var employee = request.Employee;
+            fingerprints.OnFingerprintEnrolled(employee.Id, employee.FingerprintData?.Data, employee.FingerprintData?.ConsentDate, DateTime.Now);
+        }
+
+        public void SaveFingerprintConsent(SaveFingerprintConsentRequest request) =>
+            _state.Host.SaveFingerprintConsent(request.LocationId, request.TargetEmployeeId, request.FingerprintConsentDate);
     }
 }

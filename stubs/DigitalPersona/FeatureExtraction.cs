@@ -1,20 +1,18 @@
 // Stand-in for the DigitalPersona One Touch SDK (DPFP), the fingerprint reader runtime of a
-// Windows register. It is not installed here: its engines fail to start with the SDK's
-// "Failed to initialize" error, which the drivers treat as no reader.
+// Windows register. Its reader (Capture) and enrollment are not installed here; its feature
+// extraction and verification are a plain engine: a sample's features are its bytes (rated
+// Good when it has any), and they verify against a template holding the same bytes.
+using System.Linq;
 using DPFP.Capture;
-using DPFP.Error;
 
 namespace DPFP.Processing
 {
     public class FeatureExtraction
     {
-        public FeatureExtraction()
-        {
-            throw SDKException.NotInstalled();
-        }
-
         public void CreateFeatureSet(Sample sample, DataPurpose purpose, ref CaptureFeedback feedback, ref FeatureSet features)
         {
+            feedback = sample.Bytes.Any() ? CaptureFeedback.Good : CaptureFeedback.None;
+            features.DeSerialize(sample.Bytes);
         }
     }
 }

@@ -119,6 +119,8 @@ namespace Pos.Register.Data.Schema
                 new SQLiteColumn<DateTime>(CreatedTimeColumn, true)
             };
             AddTableDefinition<int, JournalEventLogModel>("JournalEventLogs", "Id", "Event", journalEventLogColumns);
+            // The fingerprint templates and consent dates (186's fingerprint service), by employee id.
+            AddTableDefinition<int, Pos.Synchronization.Fingerprint.FingerprintData>("Fingerprints");
         }
 
         public string GetLastUpdatedColumnName()

@@ -13,7 +13,7 @@ namespace Pos.Register.Service
 {
     using FingerprintData = Pos.Synchronization.Fingerprint.FingerprintData;
 
-    internal class FingerprintService : IFingerprintService
+    public class FingerprintService : IFingerprintService
     {
         /// <summary>
         /// The lock is static, so every FingerprintService instance in the process shares it. One
