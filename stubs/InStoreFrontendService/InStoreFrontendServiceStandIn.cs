@@ -328,6 +328,12 @@ namespace Stubs.InStoreFrontendService
                 return customers;
             }
 
+            var employeeCall = HandleEmployees(request, resource, body, ref message);
+            if (employeeCall != 0)
+            {
+                return employeeCall;
+            }
+
             message = $"No resource {resource}.";
             return 404;
         }
