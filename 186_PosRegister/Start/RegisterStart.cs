@@ -27,6 +27,9 @@ using Pos.Register.Hosting;
 using Pos.Register.InStoreApi;
 using Pos.Register.InStoreApi.Services;
 using Pos.Register.Service;
+using Pos.Register.Service.IsfsOutboxService;
+using Pos.Register.DataTracking.PermissionOverrides;
+using Pos.Windows.Eventing;
 using Pos.Register.Interfaces.DataAccess;
 using Pos.Register.StateSynchronization;
 using Pos.Register.ViewModels;
@@ -110,6 +113,30 @@ namespace Pos.Register
             services.AddSingleton<IStateEventsPublisher>(provider => new StateEventsPublisher(new InStoreHubClientInterface(provider.GetRequiredService<ILogger<InStoreHubClientInterface>>(),
                 new CommunicationHubWindowsServiceController(HubConfigurationValues.HubWindowsServiceName), PosWindowsClient.ClientInterface.LocationId.ToString()),
                 configuration["InStoreHub:Url"], provider.GetRequiredService<ILogger<StateEventsPublisher>>()));
+            AddEmployeeCredentialServices(services);
+            return services;
+        }
+
+        /// <summary>
+        /// What a manager's approval and Set Login resolve (PosApp's provider): the permission
+        /// override notifier (179), each override it raises recorded by 166's tracking service, and
+        /// the employee credential writer (186) over the register's ISFS outbox in PosRegister.db.
+        /// </summary>
+        internal static IServiceCollection AddEmployeeCredentialServices(IServiceCollection services)
+        {
+            services.AddSingleton<IPermissionOverrideTrackingNotificationService>(provider =>
+                new PermissionOverrideTrackingNotificationService(provider.GetRequiredService<ILogger<PermissionOverrideTrackingNotificationService>>()));
+            services.AddSingleton<IPermissionOverrideTrackingEventNotifier>(provider =>
+            {
+                var notifier = new PermissionOverrideTrackingEventNotifier();
+                var tracking = provider.GetRequiredService<IPermissionOverrideTrackingNotificationService>();
+                notifier.PermissionOverrideTrackingRequested += (sender, e) => tracking.SaveOverridePermissionEventLocally(e.PermissionOverride);
+                return notifier;
+            });
+            services.AddSingleton<IIsfsOutboxRepository>(provider => new IsfsOutboxRepository(new KeyValueRepository<string, IsfsOutboxModel, IRegisterKeyValueSchemaManager>(
+                provider.GetRequiredService<IRegisterKeyValueSchemaManager>(), provider.GetRequiredService<ILogger<IRepository<string, IsfsOutboxModel>>>()), PosWindowsClient.ClientInterface));
+            services.AddSingleton<IWriteEmployeeCredentialService>(provider => new WriteEmployeeCredentialService(PosWindowsClient.ClientInterface,
+                provider.GetRequiredService<IIsfsOutboxRepository>(), provider.GetRequiredService<ILogger<WriteEmployeeCredentialService>>()));
             return services;
         }
 
@@ -204,6 +231,24 @@ namespace Pos.Register
             // Kept in PosRegister.db.
             locator.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
                 services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<DateTime, LaborScheduleModel>>())), state), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The outbox the fingerprint enrolment window resolves, and its sender.
+            locator.RegisterInstance<IIsfsOutboxRepository>(outbox, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            StartIsfsOutbox(services, outbox, state);
+        }
+
+        /// <summary>
+        /// Sends the register's ISFS outbox (186's IsfsOutboxService) to the in-store frontend
+        /// service of the factory the start registered, now and each minute; registered as
+        /// IIsfsOutboxService.
+        /// </summary>
+        internal static IIsfsOutboxService StartIsfsOutbox(IServiceProvider services, IIsfsOutboxRepository outbox, IState state)
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var sender = new IsfsOutboxService(outbox, () => locator.ResolveInstance<IInStoreFrontendServiceFactory>(false)?.CreateService(), state,
+                TimeSpan.FromMinutes(1), services.GetRequiredService<ILoggerFactory>().CreateLogger<IsfsOutboxService>());
+            locator.RegisterInstance<IIsfsOutboxService>(sender, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            sender.Enable(false);
+            return sender;
         }
 
         /// <summary>
@@ -277,6 +322,7 @@ namespace Pos.Register
                 FrontendService = () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(),
             };
             store.Host = host;
+            host.FingerprintService = new FingerprintService(new FingerprintRepository(schema, loggerFactory.CreateLogger<IRepository<int, Pos.Synchronization.Fingerprint.FingerprintData>>()), store, loggerFactory);
             // The store's state is the journaled state service's: the day's journal (its business
             // date) is replayed before the terminals may connect, and each event the host applies
             // is journaled and published to the in-store hub.
