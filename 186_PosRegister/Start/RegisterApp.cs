@@ -50,6 +50,7 @@ namespace Pos.Register
             }
 
             RegisterStart.RegisterOrderingServices(ServiceProvider, client, ApplicationUtility);
+            RegisterStart.SubscribeChangesetAnalysis(client);
             RegisterStart.StartClientServices(ServiceProvider, client);
             // The report grids' styles (GridUtility reads them from the application's resources).
             Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri(ResourcePaths.GridReports) });

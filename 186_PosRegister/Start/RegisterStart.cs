@@ -304,6 +304,7 @@ namespace Pos.Register
             client.IsMaster = true;
             DataSetHost.Instance.HostedState = store;
             PosWindowsClient.ClientInterface.Host = DataSetHost.Instance;
+            StartMessaging(services, client, store, surrogate.EnvironmentInfo);
             return surrogate;
         }
 
@@ -432,6 +433,87 @@ namespace Pos.Register
                 remoteRepository, loggerFactory.CreateLogger<LocationSettingsService>());
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILocationSettingsService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return service;
+        }
+
+        /// <summary>
+        /// The hosting register's consumer of the store's inbound messages: the messaging
+        /// configuration from the in-store frontend service (119), kept in PosRegister.db (the kept
+        /// one stands while the service cannot be reached), its queues handed to the terminals in
+        /// each session's environment, and the consumer of its to-store queue, started and
+        /// registered, whose handlers work on the store's state. Null with no to-store queue.
+        /// </summary>
+        internal static Pos.Register.Messaging.RegisterMessageQueueMonitor StartMessaging(IServiceProvider services, RegisterClient client, DataSet store,
+            Pos.InStoreClientService.Data.EnvironmentInfo environment)
+        {
+            var loggerFactory = services.GetRequiredService<ILoggerFactory>();
+            var logger = loggerFactory.CreateLogger(typeof(RegisterStart));
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var schema = services.GetRequiredService<IRegisterKeyValueSchemaManager>();
+            var configurations = new KeyValueRepository<string, RegisterConfiguration<string>, IRegisterKeyValueSchemaManager>(schema,
+                loggerFactory.CreateLogger<IRepository<string, RegisterConfiguration<string>>>());
+            var repository = new MessagingConfigurationRepository(configurations);
+            try
+            {
+                var reply = locator.ResolveInstance<IInStoreFrontendServiceFactory>(true).CreateService()
+                    .GetMessagingConfiguration(new Pos.InStoreClientService.Message.GetMessagingConfigurationRequest());
+                repository.UpdateMessagingConfiguration(new Syrator.InStoreFrontendService.Contracts.Configuration.MessagingConfiguration
+                {
+                    FromStoreQueueConnectionString = reply.FromStoreQueueConnectionString,
+                    ToStoreQueueConnectionString = reply.ToStoreQueueConnectionString,
+                });
+            }
+            catch (Exception e)
+            {
+                logger.LogError(e, "The messaging configuration could not be read from the in-store frontend service: the one kept stands.");
+            }
+
+            locator.RegisterInstance<IMessagingConfigurationRepository>(repository, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            var configuration = repository.GetMessagingConfiguration();
+            environment.FromStoreQueueConnectionString = configuration?.FromStoreQueueConnectionString;
+            environment.ToStoreQueueConnectionString = configuration?.ToStoreQueueConnectionString;
+            if (string.IsNullOrEmpty(configuration?.ToStoreQueueConnectionString))
+            {
+                logger.LogError("The register consumes no store messages: it has no messaging configuration with a to-store queue.");
+                return null;
+            }
+
+            var outbox = new IsfsOutboxRepository(new KeyValueRepository<string, IsfsOutboxModel, IRegisterKeyValueSchemaManager>(schema,
+                loggerFactory.CreateLogger<IRepository<string, IsfsOutboxModel>>()), store);
+            var factory = new Pos.Register.Messaging.Handlers.EventHandlerFactory(loggerFactory, locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true),
+                outbox, new Pos.Register.Service.EmployeeSnapshot.EmployeeSnapshotDateProvider(configurations), client, client,
+                context => new Pos.Register.Messaging.Handlers.PackageValidateRequestHandler(context, new Pos.Register.ChangesetPackages.ChangesetPackageFactory(),
+                    new Pos.Register.ChangesetPackages.ChangesetPackageHandlerApi(), locator.ResolveInstance<ILocationSettingsService>(true), client, loggerFactory));
+            var monitor = new Pos.Register.Messaging.RegisterMessageQueueMonitor(loggerFactory, factory, (receipt, replyQueue) =>
+                new Pos.Register.Messaging.Handlers.MessageHandlerContext(receipt, replyQueue, store, store, PosWindowsClient.ClientInterface, PosWindowsClient.ClientInterface, locator, logger))
+            {
+                MessageQueueConfiguration = Syrator.Messaging.Sqs.Client.MessageQueueConfiguration.FromString(configuration.ToStoreQueueConnectionString),
+            };
+            _ = monitor.Start();
+            locator.RegisterInstance(monitor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return monitor;
+        }
+
+        /// <summary>
+        /// The terminal's reaction to a published changeset (179's AnalyzeChangesetPublishedEventTask
+        /// over its state): a restart, unless the changeset only adds or edits employees; the
+        /// current employee logged out where their own record was edited.
+        /// </summary>
+        internal static void SubscribeChangesetAnalysis(PosWindowsClient client)
+        {
+            client.ChangesetPublished += (changeset, notFromDataServer) =>
+            {
+                var state = PosWindowsClient.ClientInterface;
+                var task = new AnalyzeChangesetPublishedEventTask(changeset, state);
+                task.Execute();
+                if (task.ShouldRestartApplication)
+                {
+                    client.Restart("A published changeset needs the terminal restarted.");
+                }
+                else if (task.ShouldLogoutCurrentEmployee)
+                {
+                    state.LogoutUser(state.CurrentEmployeeId);
+                }
+            };
         }
 
         /// <summary>

@@ -328,6 +328,12 @@ namespace Stubs.InStoreFrontendService
                 return customers;
             }
 
+            var messaging = HandleMessaging(request, resource, body, ref data);
+            if (messaging != 0)
+            {
+                return messaging;
+            }
+
             message = $"No resource {resource}.";
             return 404;
         }
