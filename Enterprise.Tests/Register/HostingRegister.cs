@@ -46,7 +46,7 @@ namespace Enterprise.Tests.Register
         private readonly string _accessKey;
         private readonly InStoreHubClientInterface _hub;
 
-        public HostingRegister(LocationSettings settings, short terminalNumber, string database = null)
+        public HostingRegister(LocationSettings settings, short terminalNumber, string database = null, Action<InStoreFrontendServiceStandIn> frontendService = null)
         {
             _shipped = WhenUnwatched(() => File.ReadAllText(_cfg));
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -59,6 +59,7 @@ namespace Enterprise.Tests.Register
             FrontendService.LocationSettingsXml = Syrator.Foundation.XmlSerializer.WriteObject("LocationSettings", settings);
             // Newer than those kept: the register hosts the frontend service's.
             FrontendService.LocationSettingsVersion = settings.Version + 1;
+            frontendService?.Invoke(FrontendService);
             Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
 
@@ -156,6 +157,8 @@ namespace Enterprise.Tests.Register
                 Host.Terminate();
             }
 
+            // The start's consumer of the store's messages stops receiving.
+            Syrator.Services.ServiceProvider.Instance.GetService<Pos.Register.Messaging.RegisterMessageQueueMonitor>()?.Stop();
             _hub.DisconnectFromHub();
             FrontendService.Dispose();
             // The start's watcher of Register.cfg ends with it, so it doesn't hold the file as
