@@ -348,6 +348,12 @@ namespace Stubs.InStoreFrontendService
                 return employeeCall;
             }
 
+            var messaging = HandleMessaging(request, resource, body, ref data);
+            if (messaging != 0)
+            {
+                return messaging;
+            }
+
             message = $"No resource {resource}.";
             return 404;
         }
