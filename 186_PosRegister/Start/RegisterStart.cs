@@ -527,6 +527,18 @@ namespace Pos.Register
             var configurations = new KeyValueRepository<string, RegisterConfiguration<string>, IRegisterKeyValueSchemaManager>(schema,
                 loggerFactory.CreateLogger<IRepository<string, RegisterConfiguration<string>>>());
             var repository = new MessagingConfigurationRepository(configurations);
+            // The location's feature flags (119's GetFeatureFlags), in each session's environment:
+            // the terminals, this register included, keep them as their sessions begin.
+            try
+            {
+                environment.FeatureFlags = locator.ResolveInstance<IInStoreFrontendServiceFactory>(true).CreateService()
+                    .GetFeatureFlags(new Pos.InStoreClientService.Message.GetFeatureFlagsRequest(store.LocationId)).FeatureFlags;
+            }
+            catch (Exception e)
+            {
+                logger.LogError(e, "The feature flags could not be read from the in-store frontend service: the sessions carry none.");
+            }
+
             try
             {
                 var reply = locator.ResolveInstance<IInStoreFrontendServiceFactory>(true).CreateService()

@@ -6,6 +6,11 @@
 // settings context (validateNodeSettingsContext, 054's GetValidateNodeSettingsContextResponse),
 // 404 for what it does not hold; it keeps the location's publish and validate package responses
 // posted to changesets/submitPublishPackageResponse and changesets/submitValidatePackageResponse.
+// It serves the location's feature flags it was given (Configuration/FeatureFlags; 404 while it
+// has none) and the location settings it holds by id (locationSettings/{id}), which
+// locationSettings/{id}/promote makes the location's current ones (404 for an id it does not
+// hold).
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Net;
@@ -30,6 +35,12 @@ namespace Stubs.InStoreFrontendService
 
         /// <summary>Resource and body of each package response the location submitted, in order.</summary>
         public ConcurrentQueue<KeyValuePair<string, JObject>> PackageResponses { get; } = new ConcurrentQueue<KeyValuePair<string, JObject>>();
+
+        /// <summary>The location's feature flags by name ({Name, Value} each); null for none.</summary>
+        public JObject FeatureFlags { get; set; }
+
+        /// <summary>The location settings the service holds by id: their version and XML (root "LocationSettings").</summary>
+        public ConcurrentDictionary<Guid, KeyValuePair<int, string>> LocationSettingsById { get; } = new ConcurrentDictionary<Guid, KeyValuePair<int, string>>();
 
         private int HandleMessaging(HttpListenerRequest request, string resource, string body, ref object data)
         {
@@ -62,6 +73,33 @@ namespace Stubs.InStoreFrontendService
             {
                 PackageResponses.Enqueue(new KeyValuePair<string, JObject>(resource, JObject.Parse(body)));
                 return 200;
+            }
+
+            if (resource == "Configuration/FeatureFlags" && request.HttpMethod == "GET" && FeatureFlags != null)
+            {
+                data = FeatureFlags;
+                return 200;
+            }
+
+            var settings = Regex.Match(resource, @"^locationSettings/([0-9a-fA-F-]{36})(/promote)?$");
+            if (settings.Success && LocationSettingsById.TryGetValue(Guid.Parse(settings.Groups[1].Value), out var held))
+            {
+                if (settings.Groups[2].Success && request.HttpMethod == "POST")
+                {
+                    LocationSettingsXml = held.Value;
+                    LocationSettingsVersion = held.Key;
+                    return 200;
+                }
+
+                if (!settings.Groups[2].Success && request.HttpMethod == "GET")
+                {
+                    data = new
+                    {
+                        Id = Guid.Parse(settings.Groups[1].Value), ParentId = _groupId, GroupLocationName = LocationName, LocationSystemName = LocationName,
+                        SettingsAreUpToDate = false, SettingsXml = held.Value, Version = held.Key,
+                    };
+                    return 200;
+                }
             }
 
             return 0;

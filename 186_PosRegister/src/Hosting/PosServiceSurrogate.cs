@@ -34,12 +34,12 @@ namespace Pos.Register.Hosting
 
         /// <summary>
         /// The POS service the hosting register hosts over the store's state (whose host applies the
-        /// events the requests report) for the location's settings; the state's context is the
-        /// request being processed. The in-store frontend service, which serves the location's
+        /// events the requests report) and the location's settings it holds, which the events
+        /// change (an employee added); the state's context is the request being processed. The in-store frontend service, which serves the location's
         /// settings, is this register's link to the data center.
         /// </summary>
         public PosServiceSurrogate(DataSet store, ILocationSettings settingsWithChanges, ILocationSettingsRemoteRepository frontendServiceSettings, ILoggerFactory loggerFactory)
-            : base(new RequestProcessor(store, settingsWithChanges, loggerFactory), loggerFactory)
+            : base(new RequestProcessor(store, store, loggerFactory), loggerFactory)
         {
             _frontendServiceSettings = frontendServiceSettings;
             _initStopwatch = Stopwatch.StartNew();
