@@ -270,5 +270,31 @@ namespace Enterprise.Tests.Register
                 WaitFor(() => state.CurrentEmployeeId == 0);
             }
         }
+
+        [Fact]
+        public async Task APackageValidationRequestIsAnsweredOnTheReplyQueueAndItsPendingPackageValidatedAgainstTheSettings()
+        {
+            using (var register = Register())
+            {
+                Connect(register);
+                // The location's pending package, editing Pat, and its node settings' context, as the frontend service holds them.
+                var package = Guid.NewGuid();
+                register.FrontendService.PendingPublishPackages = JObject.Parse($@"{{ ""ChangesetPackages"": [ {{ ""Id"": ""{package}"", ""Name"": ""Staff"", ""IsImmediatePublish"": true,
+                    ""Changesets"": {{ ""7"": {{ ""Id"": 7, ""Name"": ""Pat"", ""Version"": {Changeset.CurrentVersion}, ""Items"": [ {{ ""Type"": ""Target"", ""Name"": ""Employees"", ""Items"": [
+                    {{ ""Type"": ""Edit"", ""Properties"": [ {{ ""Name"": ""Id"", ""Value"": ""9"" }}, {{ ""Name"": ""FirstName"", ""Value"": ""Patricia"" }} ] }} ] }} ] }} }} }} ] }}");
+                register.FrontendService.NodeSettingsContext = JObject.Parse($@"{{ ""GroupId"": ""{Guid.NewGuid()}"", ""ImageIds"": [], ""SoundIds"": [], ""WebContentIds"": [], ""LocationIds"": [] }}");
+
+                await SendAsync(new ChangesetService.Contracts.ChangesetPackage.LocationValidatePackageRequest { CorrelationId = "validate", ContextLocationId = register.Client.LocationId });
+
+                Assert.True((bool)((JObject)(await RepliesUntilAsync<JObject>()).Last())["ack"]);
+                WaitFor(() => register.FrontendService.PackageResponses.Count == 1);
+                var response = register.FrontendService.PackageResponses.Single();
+                Assert.Equal("changesets/submitValidatePackageResponse", response.Key);
+                var status = JObject.Parse((string)response.Value["LocationValidatePackageResponse"])["Status"][package.ToString()];
+                // Applied to the location's settings, the edit leaves Patricia's name wanting: the package's status says so.
+                Assert.Equal((int)ChangesetService.Contracts.ChangesetPackage.PackageLocationStatus.ApplyFailed, (int)status["Status"]);
+                Assert.Contains("Employee 'Patricia':  Employee name property required.", status["ValidationErrors"].Values<string>());
+            }
+        }
     }
 }

@@ -51,7 +51,9 @@ namespace InStoreFrontendService.TerminalClient.Mapping
             CreateMap<ChangesetApplyErrorCode, Syrator.InStoreFrontendService.Contracts.Settings.ChangesetApplyErrorCode>();
 
             CreateMap<Changeset, Syrator.InStoreFrontendService.Contracts.Settings.Changeset>();
-            CreateMap<Syrator.InStoreFrontendService.Contracts.Settings.Changeset, Changeset>();
+            // The service's changeset number is its key in the package (ChangesetCollection sets it
+            // as ChangesetId); the contract's Id is the changeset's Guid, which the service does not send.
+            CreateMap<Syrator.InStoreFrontendService.Contracts.Settings.Changeset, Changeset>().ForMember(x => x.Id, o => o.Ignore());
 
             // Built by hand so that each entry keeps its key and has its value mapped through the
             // configured Changeset map; duplicate keys follow the collection's Add behaviour.
@@ -65,8 +67,9 @@ namespace InStoreFrontendService.TerminalClient.Mapping
                 return result;
             });
 
-            // Reverse of the map above, with the same key-by-key copy.
-            CreateMap<Syrator.InStoreFrontendService.Contracts.Settings.ChangesetCollection, ChangesetCollection>().ConstructUsing((src, context) =>
+            // Reverse of the map above, with the same key-by-key copy: the whole conversion, as a
+            // sorted list's Keys and Values can't be mapped into after it is built.
+            CreateMap<Syrator.InStoreFrontendService.Contracts.Settings.ChangesetCollection, ChangesetCollection>().ConvertUsing((src, dest, context) =>
             {
                 var result = new ChangesetCollection();
                 foreach (var changeset in src)
