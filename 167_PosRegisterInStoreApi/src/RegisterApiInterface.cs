@@ -28,7 +28,7 @@ namespace Pos.Register.InStoreApi
             _facade = facade ?? throw new ArgumentNullException(nameof(facade));
             _logger = logger ?? throw new ArgumentNullException(nameof(logger));
 
-            IRequestProcessorFactory requestProcessorFactory = _facade.GetService<IRequestProcessorFactory>();
+            var requestProcessorFactory = _facade.GetService<Pos.Register.Service.IRequestProcessorFactory>();
             // The factory result is required; a null processor fails construction here rather than
             // on the first order.
             _requestProcessor = requestProcessorFactory.CreateRequestProcessor() ?? throw new ArgumentNullException(nameof(requestProcessorFactory));

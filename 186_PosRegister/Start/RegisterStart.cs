@@ -299,6 +299,8 @@ namespace Pos.Register
                 FutureDateOrders = new FutureDateOrderRepository(schema, loggerFactory.CreateLogger<IRepository<long, FutureDateOrderModel>>()),
             };
             hosting.Surrogates = new List<Syrator.Foundation.Services.Surrogate> { surrogate };
+            // The in-store API's orders go through the POS service's request processor.
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IRequestProcessorFactory>(surrogate, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));
             Host.AllowConnections(true);
             client.IsMaster = true;
@@ -415,6 +417,9 @@ namespace Pos.Register
                 locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true), repository, client,
                 Pos.InStoreClientService.Hosting.Sessioning.SessionManager.Instance, loggerFactory.CreateLogger<InStoreTopologyService>());
             locator.RegisterInstance<IInStoreTopologyService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The register's own settings (PosRegister.db), whose self-sufficient flag the registrar's role assignment sets.
+            locator.RegisterInstance<IClientSettingsService>(new ClientSettingsService(new KeyValueRepository<Guid, ClientSettingsModel, IRegisterKeyValueSchemaManager>(
+                schema, loggerFactory.CreateLogger<IRepository<Guid, ClientSettingsModel>>()), PosWindowsClient.ClientInterface.LocationId), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return service;
         }
 

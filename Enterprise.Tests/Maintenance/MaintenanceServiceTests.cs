@@ -192,6 +192,8 @@ namespace Enterprise.Tests.Maintenance
                 Assert.Contains($"GET /v1/locations/{location}/allupdates", upgradeService.Requests);
                 Assert.Equal(installer, File.ReadAllBytes(downloaded));
                 Assert.True(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log"), string.Join("\n", s3.Objects.Keys));
+                // The unchanged register log was seen at every scan of the ~30 s run and shipped once.
+                Assert.Equal(1, s3.Puts.Where(p => p.Key.Contains($"Register-{today}-00001.log")).Sum(p => p.Value));
                 // The configuration is kept encrypted in bms.db (its Windows path "<folder>\bms.db" is one file name here).
                 using (var database = new SQLiteConnection("Data Source=" + serviceFolder + @"\bms.db"))
                 {

@@ -34,6 +34,9 @@ namespace Stubs.S3
         /// <summary>The stored objects by "/bucket/key".</summary>
         public ConcurrentDictionary<string, byte[]> Objects { get; } = new ConcurrentDictionary<string, byte[]>();
 
+        /// <summary>How many times each "/bucket/key" was put.</summary>
+        public ConcurrentDictionary<string, int> Puts { get; } = new ConcurrentDictionary<string, int>();
+
         private async Task ServeAsync()
         {
             while (_listener.IsListening)
@@ -72,6 +75,7 @@ namespace Stubs.S3
                 request.InputStream.CopyTo(body);
                 var content = request.Headers["x-amz-decoded-content-length"] != null ? Unchunk(body.ToArray()) : body.ToArray();
                 Objects[path] = content;
+                Puts.AddOrUpdate(path, 1, (_, count) => count + 1);
                 using (var md5 = MD5.Create())
                 {
                     response.AddHeader("ETag", "\"" + BitConverter.ToString(md5.ComputeHash(content)).Replace("-", "").ToLowerInvariant() + "\"");

@@ -207,6 +207,10 @@ namespace Pos.Windows.Config
                 statusService = new TerminalStatusService(_connectionManager, featureFlagService, _clientInterface, _clientInterface, serviceProvider.GetService<IInStoreTopologyService>(),
                     SessionManager.Instance, _client, _loggerFactory.CreateLogger<TerminalStatusService>());
                 serviceProvider.RegisterInstance(statusService, AlreadyRegisteredBehaviors.IgnoreIfExists);
+                // The terminal's statuses reported to its host again every 150-449 s while connected
+                // (the service manager starts and stops it with the connection).
+                serviceProvider.RegisterInstance<TerminalStatusReportingService.ITerminalStatusReportingService>(new TerminalStatusReportingService.TerminalStatusReportingService(
+                    _clientInterface, statusService, _connectionManager, _loggerFactory.CreateLogger<TerminalStatusReportingService.TerminalStatusReportingService>()), AlreadyRegisteredBehaviors.IgnoreIfExists);
 
                 // BMS client and upgrade task are resolved optionally; RegisterCoreDependencies
                 // must run first for them to be present.

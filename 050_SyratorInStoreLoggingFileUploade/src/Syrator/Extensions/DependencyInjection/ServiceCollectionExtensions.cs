@@ -16,7 +16,7 @@ namespace Syrator.Extensions.DependencyInjection
             serviceCollection.AddS3LoggingPersistence();
             serviceCollection.AddTransient<IFileService, FileService>();
             serviceCollection.AddTransient<IUploadStatusRepository, UploadStatusRepository>();
-            serviceCollection.AddTransient<IUploadStatusService, UploadStatusService>();
+            serviceCollection.AddSingleton<IUploadStatusService, UploadStatusService>();
             serviceCollection.AddTransient<IUploadTaskFactory, UploadTaskFactory>();
             serviceCollection.AddSingleton<IFileUploadingService, FileUploadingService>();
             serviceCollection.AddTransient<ILogFileMonitorFactory, LogFileMonitorFactory>();
