@@ -102,7 +102,7 @@ namespace Enterprise.Tests.Register
                 new FeatureFlagRepository(new KeyValueRepository<string, FeatureFlagModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<Pos.Common.Data.DataAccess.IRepository<string, FeatureFlagModel>>.Instance))
                     .AddFeatureFlags(new List<FeatureFlag> { new FeatureFlag("Register.SomeFeature", true) });
                 var services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).BuildServiceProvider();
-                RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
+                var client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
 
                 var featureFlags = RegisterStart.RegisterInStoreFrontendServices(services, PosWindowsClient.ClientInterface);
 
@@ -112,6 +112,15 @@ namespace Enterprise.Tests.Register
                 Assert.False(flags.GetValue("Register.OtherFeature"));
                 // No frontend service until the session gives its address.
                 Assert.Null(Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFrontendServiceFactory>().CreateService());
+
+                // The role assignment the registrar builds (over the start's topology and client settings)
+                // makes the register it promotes to backup primary self-sufficient, in PosRegister.db.
+                var topology = RegisterStart.RegisterInStoreTopologyService(services, client);
+                new TerminalRoleAssignmentService(client, flags, topology, Syrator.Services.ServiceProvider.Instance.GetService<IClientSettingsService>(),
+                    NullLogger<TerminalRoleAssignmentService>.Instance).PromoteToBackupPrimary(new Pos.InStoreClientService.Data.BackupEndpointDetails());
+                Assert.True(topology.IsSelfSufficient());
+                Assert.True(new KeyValueRepository<Guid, ClientSettingsModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<Pos.Common.Data.DataAccess.IRepository<Guid, ClientSettingsModel>>.Instance)
+                    .GetById(PosWindowsClient.ClientInterface.LocationId).IsSelfSufficient);
             }
             finally
             {
@@ -282,6 +291,14 @@ namespace Enterprise.Tests.Register
                             kitchen.GetCurrentState();
                         });
                         Assert.Equal(7, kitchen.CurrentTerminalId);
+
+                        // The registrar's status reporting over its status service: at its timer's tick the
+                        // master reports the terminals' statuses to its host again, and a record the host
+                        // lost (the register's) is set again.
+                        store.GetTerminalState(4).Status = new Pos.State.Terminal.TerminalStatus(ClientStatus.Offline) { Id = 4 };
+                        new Pos.Windows.TerminalStatusReportingService.TerminalStatusReportingService(state, status, connectionManager,
+                            NullLogger<Pos.Windows.TerminalStatusReportingService.TerminalStatusReportingService>.Instance).OnTimerTick(null);
+                        Assert.Equal(ClientStatus.Online, store.GetTerminalState(4).Status.ClientStatus);
                     }
 
                     void AtTheKitchen(Action request)

@@ -50,10 +50,9 @@ namespace Syrator.InStore.Logging.FileUploader.UploadTask
             {
                 lock (_lock)
                 {
-                    // Taking and removing under the lock keeps a concurrent scan from queuing the
-                    // same file while it is in flight.
+                    // The file stays queued until its upload has ended (finally), which keeps a
+                    // concurrent scan from queuing the same file while it is in flight.
                     file = _pendingLogFiles.FirstOrDefault();
-                    _pendingLogFiles.Remove(file);
                 }
                 if (file == null)
                     return;
@@ -84,6 +83,11 @@ namespace Syrator.InStore.Logging.FileUploader.UploadTask
             }
             finally
             {
+                lock (_lock)
+                {
+                    _pendingLogFiles?.Remove(file);
+                }
+
                 _logger.LogDebug("Next file upload is scheduled after {Time} seconds", fileUploadFrequency);
                 // Re-armed even when the queue was empty, so the timer polls every
                 // FileUploadingIntervalSeconds while started.
