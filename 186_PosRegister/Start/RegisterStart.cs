@@ -97,6 +97,9 @@ namespace Pos.Register
             services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
             services.AddSingleton<IEndOfDayService, Pos.Register.Service.RegisterEndOfDayService>();
+            // A 24-hour location's open kitchen orders, kept in PosRegister.db's KitchenOrders table
+            // at the end of day and handed back to the store at each register start.
+            services.AddSingleton(CreateKitchenOrder24HourService);
             // The connection's events as the subscription manager (179) raises them: the main view
             // waits for StateInitialized.
             services.AddSingleton<IConnectionEventService, ConnectionEventService>();
@@ -111,6 +114,17 @@ namespace Pos.Register
                 new CommunicationHubWindowsServiceController(HubConfigurationValues.HubWindowsServiceName), PosWindowsClient.ClientInterface.LocationId.ToString()),
                 configuration["InStoreHub:Url"], provider.GetRequiredService<ILogger<StateEventsPublisher>>()));
             return services;
+        }
+
+        /// <summary>
+        /// The kitchen orders a 24-hour location keeps over the register's client, in PosRegister.db.
+        /// </summary>
+        internal static IKitchenOrder24HourZalnenorService CreateKitchenOrder24HourService(IServiceProvider provider)
+        {
+            return new KitchenOrder24HourZalnenorService(PosWindowsClient.ClientInterface,
+                new RegisterKeyValueRepository<KitchenOrder24HourZalnenorModel>(provider.GetRequiredService<IRegisterKeyValueSchemaManager>(),
+                    provider.GetRequiredService<ILogger<IRepository<Guid, KitchenOrder24HourZalnenorModel>>>()),
+                provider.GetRequiredService<ILogger<KitchenOrder24HourZalnenorService>>());
         }
 
         /// <summary>

@@ -367,6 +367,16 @@ namespace Enterprise.Tests.Register
                     var lines = ReportingService.GetReportPrintJob(sales, Pos.Reporting.ReportType.RegisterSummary).Items.OfType<PrintJob.LeftAndRightLine>();
                     Assert.Contains(lines, l => l.Left == "Total sales" && l.Right.EndsWith("4.50"));
 
+                    // A late order, paid and closed while the kitchen still makes it.
+                    var lateChit = ReceiptPrintingTests.StartPrinter(printerListener, printed);
+                    var late = state.NewOrder();
+                    state.OrderItems(late, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+                    state.SendOrder(9, late);
+                    state.ApplyPayment(late, 1, 5m, 0m, 1);
+                    state.CloseOrder(9, late, 1, 0, null, null, false);
+                    Assert.True(lateChit.Join(10000));
+                    var lateKitchenOrder = Assert.Single(store.GetKitchenQueueState(5).KitchenOrders.Values, o => !o.IsBumped);
+
                     // Yesterday's end of day, scheduled on the master: its prerequisites hold (the
                     // host connected, its journal processed, the data center online, the register
                     // loaded), and the store, the register and the kitchen take the next business date.
@@ -375,7 +385,7 @@ namespace Enterprise.Tests.Register
                     Syrator.Services.ServiceProvider.Instance.RegisterInstance<IEndOfDayPrerequisitesMonitor>(monitor);
                     Assert.Equal(EndOfDayPrerequisiteStatus.ReadyToRunEndOfDay, monitor.GetEndOfDayPrerequisitesStatus());
                     var scheduledItems = typeof(EndOfDayPrerequisitesMonitor).Assembly.GetType("Pos.Register.ScheduledItemService");
-                    scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance) });
+                    scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance, RegisterStart.CreateKitchenOrder24HourService(register.Services)) });
                     scheduledItems.GetMethod("ProcessScheduledEvents", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
 
                     Assert.Equal(DateTime.Today, store.BusinessDate);
@@ -398,6 +408,23 @@ namespace Enterprise.Tests.Register
                     var journal = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IJournaledStateService>();
                     Assert.Empty(journal.GetJournalEntrySequences(yesterday));
                     Assert.NotEmpty(journal.GetJournalEntrySequences(DateTime.Today));
+
+                    // At this 24-hour location the late kitchen order, still open at the end of day,
+                    // outlives its business date's journal: after a restart, the register's start
+                    // (its connection's Connected) hands it back to the store.
+                    kitchenConnection.Terminate();
+                    connection.Terminate();
+                    kitchenConnection = connection = null;
+                    register.Dispose();
+                    register = new HostingRegister(settings, 4, register.Database);
+                    store = register.Store;
+                    Assert.DoesNotContain(lateKitchenOrder.Id, store.GetKitchenQueueState(5).KitchenOrders.Keys);
+                    // Pat's shift ended with the business date: Pat clocks in on today's.
+                    store.Host.ReportEvent(store, store, new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false)
+                        { LocationId = settings.LocationId, BusinessDate = DateTime.Today, EmployeeId = 9, TerminalId = 4, Version = EventBase.CurrentFormatVersion }, false, JournalEntryStatus.Processed);
+                    ConnectTerminals();
+                    RegisterStart.CreateKitchenOrder24HourService(register.Services).PersistKDSOrdersOnRegisterStart();
+                    Assert.False(store.GetKitchenQueueState(5).KitchenOrders[lateKitchenOrder.Id].IsBumped);
                 }
                 finally
                 {

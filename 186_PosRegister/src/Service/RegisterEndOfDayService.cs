@@ -20,9 +20,12 @@ namespace Pos.Register.Service
     /// </summary>
     public class RegisterEndOfDayService : OrderingEndOfDayService
     {
-        public RegisterEndOfDayService(ILogger<IEndOfDayService> logger)
+        private readonly IKitchenOrder24HourZalnenorService _kitchenOrders;
+
+        public RegisterEndOfDayService(ILogger<IEndOfDayService> logger, IKitchenOrder24HourZalnenorService kitchenOrders = null)
             : base(logger)
         {
+            _kitchenOrders = kitchenOrders;
         }
 
         public override void Run(bool ignoreCardBatchCloseFailures, bool ignoreBusinessDateValidation, int scheduledEventId = 0)
@@ -46,6 +49,8 @@ namespace Pos.Register.Service
             Status = EndOfDayStatus.Running;
 
             Logger?.LogInformation($"End of day of {client.BusinessDate:d} (scheduled event {scheduledEventId}, ignoring card batch close failures: {ignoreCardBatchCloseFailures}).");
+            // The kitchen orders still open are kept past the business date the journal ends with.
+            _kitchenOrders?.SaveKitchenOrders();
             GenerateEODCompleteEvent(true, null, null, null);
         }
 
