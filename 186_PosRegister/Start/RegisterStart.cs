@@ -105,6 +105,9 @@ namespace Pos.Register
             services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
             services.AddSingleton<IEndOfDayService, Pos.Register.Service.RegisterEndOfDayService>();
+            // A 24-hour location's open kitchen orders, kept in PosRegister.db's KitchenOrders table
+            // at the end of day and handed back to the store at each register start.
+            services.AddSingleton(CreateKitchenOrder24HourService);
             // The connection's events as the subscription manager (179) raises them: the main view
             // waits for StateInitialized.
             services.AddSingleton<IConnectionEventService, ConnectionEventService>();
@@ -167,6 +170,17 @@ namespace Pos.Register
             services.AddSingleton<IWriteEmployeeCredentialService>(provider => new WriteEmployeeCredentialService(PosWindowsClient.ClientInterface,
                 provider.GetRequiredService<IIsfsOutboxRepository>(), provider.GetRequiredService<ILogger<WriteEmployeeCredentialService>>()));
             return services;
+        }
+
+        /// <summary>
+        /// The kitchen orders a 24-hour location keeps over the register's client, in PosRegister.db.
+        /// </summary>
+        internal static IKitchenOrder24HourZalnenorService CreateKitchenOrder24HourService(IServiceProvider provider)
+        {
+            return new KitchenOrder24HourZalnenorService(PosWindowsClient.ClientInterface,
+                new RegisterKeyValueRepository<KitchenOrder24HourZalnenorModel>(provider.GetRequiredService<IRegisterKeyValueSchemaManager>(),
+                    provider.GetRequiredService<ILogger<IRepository<Guid, KitchenOrder24HourZalnenorModel>>>()),
+                provider.GetRequiredService<ILogger<KitchenOrder24HourZalnenorService>>());
         }
 
         /// <summary>
@@ -374,6 +388,8 @@ namespace Pos.Register
                 FutureDateOrders = new FutureDateOrderRepository(schema, loggerFactory.CreateLogger<IRepository<long, FutureDateOrderModel>>()),
             };
             hosting.Surrogates = new List<Syrator.Foundation.Services.Surrogate> { surrogate };
+            // The in-store API's orders go through the POS service's request processor.
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IRequestProcessorFactory>(surrogate, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));
             Host.AllowConnections(true);
             client.IsMaster = true;
@@ -491,6 +507,9 @@ namespace Pos.Register
                 locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true), repository, client,
                 Pos.InStoreClientService.Hosting.Sessioning.SessionManager.Instance, loggerFactory.CreateLogger<InStoreTopologyService>());
             locator.RegisterInstance<IInStoreTopologyService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The register's own settings (PosRegister.db), whose self-sufficient flag the registrar's role assignment sets.
+            locator.RegisterInstance<IClientSettingsService>(new ClientSettingsService(new KeyValueRepository<Guid, ClientSettingsModel, IRegisterKeyValueSchemaManager>(
+                schema, loggerFactory.CreateLogger<IRepository<Guid, ClientSettingsModel>>()), PosWindowsClient.ClientInterface.LocationId), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return service;
         }
 
