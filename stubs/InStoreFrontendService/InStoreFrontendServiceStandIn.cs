@@ -308,6 +308,11 @@ namespace Stubs.InStoreFrontendService
                 return 200;
             }
 
+            if (HandleGroup(request, resource, ref data) is int groupStatus)
+            {
+                return groupStatus;
+            }
+
             if (HandlePayments(request, resource, body, ref data, ref message, ref resultCode) is int paymentsStatus)
             {
                 return paymentsStatus;
