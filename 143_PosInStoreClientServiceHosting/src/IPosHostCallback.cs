@@ -32,5 +32,14 @@ namespace Pos.InStoreClientService.Hosting
         /// The in-store frontend service (customers, loyalty, order history); null while there is none.
         /// </summary>
         ITerminalInStoreFrontendService GetInStoreFrontendService();
+        /// <summary>
+        /// The group's settings for a terminal holding the version given; null while the host has none.
+        /// </summary>
+        Pos.InStoreClientService.Data.GroupSettings GetGroupSettings(int version);
+        /// <summary>
+        /// The host's own authorization token at the in-store frontend service, for a terminal whose
+        /// own sign-in failed; null or empty while it has none.
+        /// </summary>
+        string GetFrontendServiceSecurityToken();
     }
 }

@@ -55,7 +55,8 @@ namespace Pos.InStoreClientService.Hosting
 
         /// <summary>
         /// The store's group settings the terminals synchronize (each takes them when their Version
-        /// differs from the one it holds); empty ones until the host is given them.
+        /// differs from the one it holds) while the POS host has none (IPosHostCallback.GetGroupSettings):
+        /// empty ones until the host is given them.
         /// </summary>
         public GroupSettings GroupSettings { get; set; } = new GroupSettings();
 
@@ -382,7 +383,7 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.GetGlobalSettings:
                         return new ReplyData(new GetGlobalSettingsReply(HostCallback.GetGlobalSettings(Read<GetGlobalSettingsRequest>(requestData).Version)));
                     case Request.GetGroupSettings:
-                        return new ReplyData(GroupSettings);
+                        return new ReplyData(HostCallback.GetGroupSettings(Read<GetGroupSettingsRequest>(requestData).Version) ?? GroupSettings);
                     case Request.GetCurrentState:
                         var state = HostCallback.GetCurrentState(Read<CurrentStateRequest>(requestData).LocationId);
                         lock (state.LockObject)
@@ -616,6 +617,9 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.VoidItems:
                         _requestProcessor.VoidItems(Read<VoidItemsRequest>(requestData));
                         return null;
+                    case Request.GetFrontendServiceSecurityToken:
+                        Read<GetFrontendServiceSecurityTokenRequest>(requestData);
+                        return new ReplyData(new GetFrontendServiceSecurityTokenReply(HostCallback.GetFrontendServiceSecurityToken() ?? string.Empty));
                     default:
                         return new UnrecognizedMessage();
                 }

@@ -3,6 +3,7 @@ namespace Pos.InStoreClientService.Hosting
     using System;
     using System.Linq;
     using InStoreFrontendService.TerminalClient;
+    using Microsoft.Extensions.Logging;
     using Pos.Exceptions;
     using Pos.InStoreClientService.Exceptions;
     using Pos.InStoreClientService.Message;
@@ -154,10 +155,36 @@ namespace Pos.InStoreClientService.Hosting
         public StateSourceSequences GetJournalEntrySequences(GetJournalEntrySequencesRequest request) => Journal.GetJournalEntrySequences(request.BusinessDate);
 
         /// <summary>
-        /// The labor schedule kept for the business date; none when none is kept.
+        /// The labor schedule of the business date: the data center's (its frontend service's), kept
+        /// in the store when it has none of the date or an older one; the kept one while the frontend
+        /// service cannot be reached or gives none; none when none is kept.
         /// </summary>
-        public GetLaborScheduleReply GetLaborSchedule(GetLaborScheduleRequest request) =>
-            new GetLaborScheduleReply((StoreHost?.LaborScheduleRepository ?? throw PosHostDataSet.NoStoreDatabase(nameof(GetLaborSchedule))).GetLaborSchedule(request.BusinessDate));
+        public GetLaborScheduleReply GetLaborSchedule(GetLaborScheduleRequest request)
+        {
+            var repository = StoreHost?.LaborScheduleRepository ?? throw PosHostDataSet.NoStoreDatabase(nameof(GetLaborSchedule));
+            try
+            {
+                var current = FrontendService.GetLaborScheduleWithModifiedTime(request);
+                if (current?.Schedule != null)
+                {
+                    var kept = repository.GetLaborScheduleInfo(request.BusinessDate);
+                    if (kept == null)
+                    {
+                        repository.InsertLaborSchedule(request.BusinessDate, current.Schedule, current.ModifiedTime);
+                    }
+                    else if (current.ModifiedTime > kept.ModifiedTime)
+                    {
+                        repository.UpdateLaborSchedule(request.BusinessDate, current.Schedule, current.ModifiedTime);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                _logger?.LogWarning(e, "The labor schedule of {BusinessDate:d} could not be read from the in-store frontend service; the kept one is served.", request.BusinessDate);
+            }
+
+            return new GetLaborScheduleReply(repository.GetLaborSchedule(request.BusinessDate));
+        }
 
         public GetMessagingConfigurationReply GetMessagingConfiguration(GetMessagingConfigurationRequest request) => FrontendService.GetMessagingConfiguration(request);
 

@@ -297,6 +297,11 @@ namespace Pos.Register
             {
                 EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) },
                 FutureDateOrders = new FutureDateOrderRepository(schema, loggerFactory.CreateLogger<IRepository<long, FutureDateOrderModel>>()),
+                // The group's and the global settings its frontend service gives, kept in PosRegister.db.
+                GroupSettingsRepository = new GroupSettingsRepository(new KeyValueRepository<string, Pos.InStoreClientService.Data.GroupSettings, IRegisterKeyValueSchemaManager>(
+                    schema, loggerFactory.CreateLogger<IRepository<string, Pos.InStoreClientService.Data.GroupSettings>>())),
+                GlobalSettingsRepository = new GlobalSettingsRepository(new KeyValueRepository<string, Pos.Global.Settings.GlobalSettings, IRegisterKeyValueSchemaManager>(
+                    schema, loggerFactory.CreateLogger<IRepository<string, Pos.Global.Settings.GlobalSettings>>())),
             };
             hosting.Surrogates = new List<Syrator.Foundation.Services.Surrogate> { surrogate };
             Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));

@@ -68,11 +68,21 @@ namespace Pos.Register.Hosting
         }
 
         /// <summary>
-        /// The hosting register keeps no global settings of its own: empty ones (version 0).
+        /// The global settings the data center keeps, kept in the register's store (PosRegister.db)
+        /// when newer than the kept ones; the kept ones while the frontend service cannot be reached
+        /// or gives none; empty ones (version 0) when none are kept.
         /// </summary>
         public GlobalSettings GetGlobalSettings(int version)
         {
-            return new GlobalSettings();
+            var kept = GlobalSettingsRepository?.GetGlobalSettings();
+            var current = FromFrontendService(service => service.GetGlobalSettings(new Pos.InStoreClientService.Message.GetGlobalSettingsRequest(kept?.Version ?? 0)), "global settings");
+            if (current != null && (kept == null || current.Version > kept.Version))
+            {
+                GlobalSettingsRepository?.UpsertGlobalSettings(current);
+                kept = current;
+            }
+
+            return kept ?? new GlobalSettings();
         }
 
         /// <summary>
