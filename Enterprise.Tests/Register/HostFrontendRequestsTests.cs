@@ -1,0 +1,171 @@
+using System;
+using System.Linq;
+using System.Net;
+using Microsoft.Extensions.Logging.Abstractions;
+using Newtonsoft.Json.Linq;
+using Payment.ExternalProcessor;
+using Pos;
+using Pos.Global.Settings;
+using Pos.InStoreClientService.Hosting;
+using Pos.InStoreClientServiceProxy;
+using Pos.Windows;
+using Pos.Windows.Connectivity;
+using Stubs.CardHosts;
+using Syrator.Credit;
+using Syrator.Foundation;
+using Syrator.Foundation.Hosting;
+using Syrator.Integration.Settings;
+using Xunit;
+using static Enterprise.Tests.Credit.ProcessorTestSupport;
+using GroupSettings = Pos.InStoreClientService.Data.GroupSettings;
+using LocationSettings = Pos.Settings.LocationSettings;
+using RegisterTerminal = Pos.Clients.RegisterTerminal;
+
+namespace Enterprise.Tests.Register
+{
+    /// <summary>
+    /// What a register of a group takes from the data center through the POS service the hosting
+    /// register hosts: the group's and the global settings, the labor schedule and the group's
+    /// locations, which the host takes from its in-store frontend service (the stand-in) and keeps,
+    /// and the host's token at that service for a terminal whose own sign-in failed.
+    /// </summary>
+    [Collection("Run apart")] // the hosting register's client and its host are the process's
+    public class HostFrontendRequestsTests
+    {
+        private const string Key = "0123456789ABCDEF0123456789ABCDEF";
+
+        private static LocationSettings Settings()
+        {
+            var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main" };
+            settings.Options.Location.Country = "US";
+            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true });
+            settings.Options.Payment.CreditCard.ProcessorType = ProcessorType.Tsys;
+            settings.Options.Payment.CreditCard.ProcessorOptions = new TsysOptions { DeviceId = "88000001", ECommerceDeviceId = "88000002", TransactionKey = Key };
+            return settings;
+        }
+
+        /// <summary>
+        /// Register 4 of the location connected to the hosting register's POS service, as its
+        /// connection's proxy; the data center's group and global settings held by the stand-in.
+        /// </summary>
+        private static void AtRegister(LocationSettings settings, string tsysUrl, Action<HostingRegister, ClientInterface> run)
+        {
+            using (var host = new HostingRegister(settings, 4))
+            {
+                var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = host.Port } }, false, Guid.Empty, Guid.NewGuid());
+                var registerConnection = (PosWindowsClientConnection)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                try
+                {
+                    connection.Initialize();
+                    typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
+                    ClientInterface.ConnectionOverride = registerConnection;
+                    var register = PosWindowsClient.ClientInterface;
+                    register.CurrentTerminalId = 4;
+                    register.Assign(settings);
+                    host.FrontendService.GlobalSettingsXml = Syrator.Foundation.XmlSerializer.WriteObject("GlobalSettings",
+                        new GlobalSettings { Payments = { Processor = { Tsys = new TsysSettings { Url = tsysUrl } } } });
+                    host.FrontendService.GlobalSettingsVersion = 3;
+                    host.FrontendService.GroupSettingsXml = Syrator.Foundation.XmlSerializer.WriteObject("GroupSettings", new GroupSettings { EncodeOrderIds = true });
+                    host.FrontendService.GroupSettingsVersion = 2;
+                    run(host, register);
+                }
+                finally
+                {
+                    ClientInterface.ConnectionOverride = null;
+                    connection.Terminate();
+                }
+            }
+        }
+
+        [Fact]
+        public void AGroupsRegisterTakesTheGlobalAndGroupSettingsThroughItsHostAndItsCardSaleGoesToTheTsysUrlTheyName()
+        {
+            using (var tsys = new TsysHost("88000001", Key))
+            {
+                AtRegister(Settings(), tsys.Url, (host, register) =>
+                {
+                    // As 179's GlobalSettingsService and GroupSettingsService take them.
+                    register.GlobalSettings = register.GetGlobalSettings(0);
+                    register.GroupSettings = register.GetGroupSettings(0);
+                    Assert.Equal((3, 2, true), (register.GlobalSettings.Version, register.GroupSettings.Version, register.GroupSettings.EncodeOrderIds));
+
+                    // As 128's CreditCardService reads them for the sale.
+                    var integrationSettings = new IntegrationSettingsFactory(NullLogger.Instance, new Credit.ProcessorTestSupport.NoStore(), new Credit.ProcessorTestSupport.NoFlags());
+                    var properties = new CreditHelper().GetProcessorConnectionProperties(register.Settings, integrationSettings,
+                        register.GroupSettings.ProcessorSettings, register.GlobalSettings.Payments.Processor);
+                    var processor = LoadCredit(integrationSettings.GetCreditProviderName(register.Settings));
+                    Assert.True(processor.PreAuth(MerchantAccountType.Unknown, properties, DateTime.Today, "1001", 12.50m, 12.50m, new Card(), "123", null,
+                        new CreditCardTransactionInfo { TerminalTransactionNumber = 1, CardType = CardType.Visa }, out var approved));
+                    Assert.Equal(12.50m, approved);
+                    Assert.Single(tsys.Ledger.Authorizations);
+                });
+            }
+        }
+
+        [Fact]
+        public void WithTheFrontendServiceDownTheHostServesTheSettingsAndLaborScheduleItKept()
+        {
+            AtRegister(Settings(), "http://127.0.0.1:1/", (host, register) =>
+            {
+                host.FrontendService.LaborSchedules[DateTime.Today] = LaborSchedule(DateTime.Today);
+                register.GetGlobalSettings(0);
+                register.GetGroupSettings(0);
+                register.GetLaborSchedule(DateTime.Today);
+
+                host.FrontendService.Dispose();
+                var global = register.GetGlobalSettings(0);
+                Assert.Equal((3, "http://127.0.0.1:1/"), (global.Version, global.Payments.Processor.Tsys.Url));
+                Assert.Equal(2, register.GetGroupSettings(0).Version);
+                Assert.Equal(9, register.GetLaborSchedule(DateTime.Today).Shifts.Single().EmployeeId);
+            });
+        }
+
+        [Fact]
+        public void TheLaborScheduleAndTheGroupsLocationsTheFrontendServiceHoldsReachTheRegisterThroughItsHost()
+        {
+            var settings = Settings();
+            AtRegister(settings, "http://127.0.0.1:1/", (host, register) =>
+            {
+                host.FrontendService.LaborSchedules[DateTime.Today] = LaborSchedule(DateTime.Today);
+                var schedule = register.GetLaborSchedule(DateTime.Today);
+                Assert.Equal((DateTime.Today, 9, 2), (schedule.BusinessDate, schedule.Shifts.Single().EmployeeId, schedule.Shifts.Single().JobId));
+                Assert.NotNull(((PosHostDataSet)host.Store.Host).LaborScheduleRepository.GetLaborSchedule(DateTime.Today));
+
+                // The customer summary's locations (UIOrderList → LocationConverter).
+                var other = Guid.NewGuid();
+                host.FrontendService.GroupLocations[settings.LocationId] = "Main Street";
+                host.FrontendService.GroupLocations[other] = "Harbor";
+                var locations = register.GetGroupLocations();
+                Assert.Equal("Harbor", locations.Single(l => l.LocationId == other).Name);
+                Assert.Equal(2, locations.Count);
+            });
+        }
+
+        [Fact]
+        public void ATerminalWithoutATokenOfItsOwnGetsTheHostsAndKeepsItsConnection()
+        {
+            AtRegister(Settings(), "http://127.0.0.1:1/", (host, register) =>
+            {
+                // As 179's AuthorizationTokenProvider falls back when the terminal's sign-in is refused.
+                var token = register.GetFrontendServiceSecurityToken().Token;
+
+                Assert.False(string.IsNullOrEmpty(token));
+                using (var web = new WebClient())
+                {
+                    web.Headers[HttpRequestHeader.Authorization] = "Bearer " + token;
+                    // The frontend service takes it (it refuses a request without a token it gave).
+                    Assert.Contains("\"Data\"", web.DownloadString($"{host.FrontendService.Url}v1/locations/{host.Client.LocationId}/Configuration/GroupId"));
+                }
+
+                Assert.Equal(2, register.GetGroupSettings(0).Version);
+            });
+        }
+
+        private static JObject LaborSchedule(DateTime businessDate) => JObject.FromObject(new
+        {
+            BusinessDate = businessDate,
+            ModifiedTime = DateTime.UtcNow,
+            Schedule = new { BusinessDate = businessDate, Shifts = new[] { new { EmployeeId = 9, JobId = 2, StartTime = businessDate.AddHours(9), EndTime = businessDate.AddHours(17) } } },
+        });
+    }
+}
