@@ -1,6 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text;
+using Castle.DynamicProxy;
+using InStoreFrontendService.Client;
+using InStoreFrontendService.Client.Services;
 using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json.Linq;
 using Payment.ExternalProcessor;
@@ -10,6 +15,7 @@ using Pos.InStoreClientService.Hosting;
 using Pos.InStoreClientServiceProxy;
 using Pos.Windows;
 using Pos.Windows.Connectivity;
+using Pos.Windows.Service;
 using Stubs.CardHosts;
 using Syrator.Credit;
 using Syrator.Foundation;
@@ -142,23 +148,68 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void ATerminalWithoutATokenOfItsOwnGetsTheHostsAndKeepsItsConnection()
+        public void ATerminalWhoseSignInIsRefusedGetsTheHostsTokenAndKeepsItsConnection()
         {
             AtRegister(Settings(), "http://127.0.0.1:1/", (host, register) =>
             {
-                // As 179's AuthorizationTokenProvider falls back when the terminal's sign-in is refused.
-                var token = register.GetFrontendServiceSecurityToken().Token;
-
-                Assert.False(string.IsNullOrEmpty(token));
-                using (var web = new WebClient())
+                // 179's token provider of a terminal whose access key the frontend service refuses,
+                // over the terminal's state, connected to its host.
+                var connected = (IClientInterface)new ProxyGenerator().CreateInterfaceProxyWithTarget(typeof(IClientInterface), register, new Connected());
+                var options = new HttpInStoreFrontendServiceOptions { BaseUrl = host.FrontendService.Url, LocationId = host.Client.LocationId, TerminalId = 1, Timeout = TimeSpan.FromSeconds(10), Version = "1.0" };
+                var tokenFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                using (var provider = new AuthorizationTokenProvider(new AuthorizationTokenRepository(tokenFile), () => new RefusedSignIn(options, AccessKeyLocalStorage.ClientId(host.Client.LocationId, 4)),
+                    connected, new SystemClock(), NullLogger<AuthorizationTokenProvider>.Instance))
                 {
-                    web.Headers[HttpRequestHeader.Authorization] = "Bearer " + token;
-                    // The frontend service takes it (it refuses a request without a token it gave).
-                    Assert.Contains("\"Data\"", web.DownloadString($"{host.FrontendService.Url}v1/locations/{host.Client.LocationId}/Configuration/GroupId"));
+                    var token = provider.RequestNewToken();
+
+                    Assert.False(string.IsNullOrEmpty(token));
+                    using (var web = new WebClient())
+                    {
+                        // The frontend service takes it (it refuses a request without a token it gave).
+                        web.Headers[HttpRequestHeader.Authorization] = "Bearer " + token;
+                        Assert.Contains("\"Data\"", web.DownloadString($"{host.FrontendService.Url}v1/locations/{host.Client.LocationId}/Configuration/GroupId"));
+                    }
+
+                    Assert.Equal(2, register.GetGroupSettings(0).Version);
                 }
 
-                Assert.Equal(2, register.GetGroupSettings(0).Version);
+                File.Delete(tokenFile);
             });
+        }
+
+        /// <summary>
+        /// The terminal's sign-in at the frontend service with an access key it does not know.
+        /// </summary>
+        private sealed class RefusedSignIn : IInStoreFrontendServiceAuthenticatorFactory
+        {
+            private readonly HttpInStoreFrontendServiceOptions _options;
+            private readonly string _clientId;
+
+            public RefusedSignIn(HttpInStoreFrontendServiceOptions options, string clientId)
+            {
+                _options = options;
+                _clientId = clientId;
+            }
+
+            public IInStoreFrontendServiceAuthenticator CreateAuthenticator() =>
+                new InStoreFrontendServiceAuthenticator(_options, Encoding.UTF8.GetBytes("another-access-key"), new HmacRequestSigner(_clientId, NullLogger<HmacRequestSigner>.Instance));
+        }
+
+        /// <summary>
+        /// The terminal's state as connected: its connection here is the test's link to the host.
+        /// </summary>
+        private sealed class Connected : IInterceptor
+        {
+            public void Intercept(IInvocation invocation)
+            {
+                if (invocation.Method.Name == "get_" + nameof(IClientInterface.IsConnected))
+                {
+                    invocation.ReturnValue = true;
+                    return;
+                }
+
+                invocation.Proceed();
+            }
         }
 
         private static JObject LaborSchedule(DateTime businessDate) => JObject.FromObject(new
