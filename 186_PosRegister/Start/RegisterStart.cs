@@ -126,6 +126,11 @@ namespace Pos.Register
             var client = new RegisterClient(ClientId.Register, "Register", applicationUtility, new ConnectivityViewModel(), loggerFactory, state);
             var stateProcessor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => loggerFactory);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(stateProcessor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The skims that processor applies, which the till checkout reads (182), handed on to the data feeds as the data lake's (163).
+            var excessCashAudit = new CashDrawerExcessCashAuditService(state, stateProcessor);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICashDrawerExcessCashAuditService>(excessCashAudit, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.DataLake.ISkimExcessCashAuditProvider>(new Pos.Register.DataLake.SkimExcessCashAuditProvider(excessCashAudit),
+                Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return client;
         }
 
@@ -204,6 +209,7 @@ namespace Pos.Register
             // Kept in PosRegister.db.
             locator.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
                 services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<DateTime, LaborScheduleModel>>())), state), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            RegisterShiftService(services);
         }
 
         /// <summary>
@@ -432,6 +438,19 @@ namespace Pos.Register
                 remoteRepository, loggerFactory.CreateLogger<LocationSettingsService>());
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILocationSettingsService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return service;
+        }
+
+        /// <summary>
+        /// The register's shifts (186's ShiftService): the shift history in PosRegister.db (the
+        /// hosting register keeps each closed day's there) with the open day's of the register's
+        /// state, registered where its reports (on the hosting register) and shift alerts resolve them.
+        /// </summary>
+        internal static Pos.Register.Interfaces.LaborService.IShiftService RegisterShiftService(IServiceProvider services)
+        {
+            var shifts = new ShiftService(new ShiftRepository(services.GetRequiredService<IRegisterKeyValueSchemaManager>(),
+                services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<Guid, Pos.State.Labor.Shift>>()), PosWindowsClient.ClientInterface);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.LaborService.IShiftService>(shifts, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return shifts;
         }
 
         /// <summary>

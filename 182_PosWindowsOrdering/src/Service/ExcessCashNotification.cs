@@ -1,3 +1,5 @@
+using System;
+
 namespace Pos.Windows.Ordering.Service
 {
     /// <summary>
@@ -6,5 +8,12 @@ namespace Pos.Windows.Ordering.Service
     /// </summary>
     public class ExcessCashNotification
     {
+        public int TillNumber { get; set; }
+
+        public int EmployeeId { get; set; }
+
+        public decimal ExcessCashAmount { get; set; }
+
+        public DateTime PromptInitiated { get; set; }
     }
 }

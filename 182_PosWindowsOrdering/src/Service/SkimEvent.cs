@@ -13,5 +13,9 @@ namespace Pos.Windows.Ordering.Service
         public DateTime TransactionTime { get; set; }
 
         public decimal Amount { get; set; }
+
+        public int EmployeeId { get; set; }
+
+        public int TransactionNumber { get; set; }
     }
 }
