@@ -1,0 +1,185 @@
+using System;
+using System.Linq;
+using Microsoft.Extensions.Logging.Abstractions;
+using Pos;
+using Pos.InStoreClientService.Data;
+using Pos.InStoreClientService.Hosting;
+using Pos.InStoreClientService.Message;
+using Pos.InStoreClientServiceProxy;
+using Pos.Register;
+using Pos.Reporting;
+using Pos.Reports;
+using Pos.State;
+using Pos.State.Data;
+using Pos.State.Events;
+using Pos.State.Labor;
+using Pos.State.Ordering;
+using Pos.Windows;
+using Pos.Windows.Connectivity;
+using Syrator.Foundation;
+using Syrator.Foundation.Hosting;
+using Xunit;
+using Employee = Pos.Employee;
+using EmployeeJob = Pos.EmployeeJob;
+using Item = Pos.Item;
+using Job = Pos.Job;
+using Lane = Pos.Lane;
+using LocationSettings = Pos.Settings.LocationSettings;
+using RegisterTerminal = Pos.Clients.RegisterTerminal;
+using Tender = Pos.Tender;
+using TenderType = Pos.TenderType;
+
+namespace Enterprise.Tests.Register
+{
+    /// <summary>
+    /// The register's shift reports (186's generators over its shift service: the shift history
+    /// kept in PosRegister.db and the open day's shifts of its state), as its Report button asks
+    /// the POS service the hosting register hosts for them, and its clock out's count of the tills
+    /// it checked out (the skims its excess cash audit service lists).
+    /// </summary>
+    [Collection("Run apart")] // the hosting register's client and its host are the process's
+    public class ShiftReportsTests
+    {
+        /// <summary>
+        /// Register 4 hosts the POS service over a counter lane, a burger, cash and one drawer;
+        /// the week (and pay period) starts on the business date, and a shift pays 1.5 past six
+        /// hours. Pat (manager, left off the labor reports) is on the clock; Sam cooks at 12.00.
+        /// A register's proxy connects and the register begins its session; the register's start
+        /// registers its shift service. Each request is sent as register 4 and Pat send it.
+        /// </summary>
+        private static void Run(Action<HostingRegister, PosServiceProxy, Func<RequestBase, RequestBase>> test)
+        {
+            var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main", Version = 3 };
+            settings.Options.System.Is24HourOperation = true;
+            settings.Options.Location.TimeZoneId = "UTC";
+            settings.Options.Location.Country = "US";
+            settings.Options.Accounting.FirstDayOfWeek = DateTime.Today.DayOfWeek;
+            settings.Options.Labor.PayPeriodType = Pos.Labor.PayPeriodType.Weekly;
+            settings.Options.Labor.Overtime.Rules.Add(new OvertimeRule { Id = 1, Type = OvertimeRuleType.ShiftHours, Hours = 6, Factor = 1.5m });
+            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true, LaneId = 3 });
+            settings.Lanes.Add(3, new Lane { Id = 3, Name = "Counter", MinimumOrderNumber = 1, MaximumOrderNumber = 99, MaximumSize = 10 });
+            settings.Jobs.Add(2, new Job { Id = 2, Name = "Manager", CanLoginWithPin = true, ExcludeOnSalesAndLaborReports = true, DisplayColor = new ColorInfo(0xff, 0, 0) });
+            settings.Jobs.Add(3, new Job { Id = 3, Name = "Cook", DisplayColor = new ColorInfo(0xff, 0, 0) });
+            settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", Jobs = { new EmployeeJob { JobId = 2 } } });
+            settings.Employees.Add(10, new Employee { Id = 10, FirstName = "Sam", Jobs = { new EmployeeJob { JobId = 3, PayRate = 12m } } });
+            settings.Items.Add(1, new Item { Id = 1, Name = "Burger" });
+            settings.Tenders.Add(1, new Tender { Id = 1, Name = "Cash", Type = TenderType.Cash, AllowChange = true, Active = true });
+            settings.CashDrawers.Add(1, new CashDrawer { Id = 1, Name = "Drawer 1", TerminalId = 4, DrawerNumber = 1 });
+            using (var register = new HostingRegister(settings, 4))
+            {
+                RegisterStart.RegisterShiftService(register.Services);
+                var store = register.Store;
+                var clockIn = new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false)
+                    { LocationId = settings.LocationId, BusinessDate = store.BusinessDate, EmployeeId = 9, TerminalId = 4, Version = EventBase.CurrentFormatVersion };
+                store.Host.ReportEvent(store, store, clockIn, false, JournalEntryStatus.Processed);
+                var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
+                try
+                {
+                    connection.Initialize();
+                    var registerConnection = (PosWindowsClientConnection)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                    typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
+                    ClientInterface.ConnectionOverride = registerConnection;
+                    var client = register.Client;
+                    PosWindowsClient.ClientInterface.BeginSession(client.Token, client.TerminalType, 4, false, client.SystemInformation);
+                    PosWindowsClient.ClientInterface.Assign(settings);
+                    test(register, connection.PosService, request =>
+                    {
+                        request.LocationId = settings.LocationId;
+                        request.TerminalId = 4;
+                        request.EmployeeId = 9;
+                        return request;
+                    });
+                }
+                finally
+                {
+                    ClientInterface.ConnectionOverride = null;
+                    connection.Terminate();
+                }
+            }
+        }
+
+        private static Shift ShiftOf(int employeeId, DateTime businessDate, int startHour, int endHour) => new Shift
+        {
+            Id = Guid.NewGuid(), EmployeeId = employeeId, JobId = 3, Number = 1, BusinessDate = businessDate, PayRate = 12m,
+            StartTime = DateTime.SpecifyKind(businessDate.AddHours(startHour), DateTimeKind.Utc), EndTime = DateTime.SpecifyKind(businessDate.AddHours(endHour), DateTimeKind.Utc),
+        };
+
+        /// <summary>
+        /// Orders a 4.50 burger, pays it with cash (and the tip) and closes it.
+        /// </summary>
+        private static void CloseOrder(PosServiceProxy host, Func<RequestBase, RequestBase> send, int till, long localId, decimal tip = 0m)
+        {
+            var orderId = host.NewOrder((NewOrderRequest)send(new NewOrderRequest(3, Guid.NewGuid(), localId, false, default, null, null, null))).OrderId;
+            var items = new OrderItemDetails { new OrderItemDetail(1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers(), 0, 0, "", 0) };
+            host.OrderItems((OrderItemsRequest)send(new OrderItemsRequest(orderId, items, till, false)));
+            host.ApplyPayment((ApplyPaymentRequest)send(new ApplyPaymentRequest(orderId, 1, 5m, tip, null, PaymentSource.Default, till, false)));
+            host.SendOrder((SendOrderRequest)send(new SendOrderRequest(orderId, false)));
+            host.CloseOrder((CloseOrderRequest)send(new CloseOrderRequest(orderId, till)));
+        }
+
+        [Fact]
+        public void TheDailySalesSummaryShowsTheDaysClosedOrdersAndTheLaborOfItsShifts()
+        {
+            Run((register, host, send) =>
+            {
+                var store = register.Store;
+                var till = host.AssignCashDrawer((AssignCashDrawerRequest)send(new AssignCashDrawerRequest(9, 1, 100m, 0, 4))).TillNumber;
+                CloseOrder(host, send, till, 4001);
+                CloseOrder(host, send, till, 4002);
+                // Sam cooked from 9 to 17 today: 6 hours at 12.00 and 2 at 18.00.
+                host.AddShift((AddShiftRequest)send(new AddShiftRequest(1, ShiftOf(10, store.BusinessDate, 9, 17))));
+                var state = PosWindowsClient.ClientInterface;
+                state.GetCurrentState();
+
+                var summary = (DailySalesData)state.Report(ReportType.DailySalesSummary);
+
+                Assert.Equal((2, 9m), (summary.OrderCount, summary.NetSales));
+                // Pat's open shift is a manager's, left off.
+                Assert.Equal((480, 108m), (summary.LaborMinutes, summary.LaborDollars));
+            });
+        }
+
+        [Fact]
+        public void TheRegisterHourlyLaborPutsTheShiftsMinutesInTheirHours()
+        {
+            Run((register, host, send) =>
+            {
+                host.AddShift((AddShiftRequest)send(new AddShiftRequest(1, ShiftOf(10, register.Store.BusinessDate, 9, 11))));
+                var state = PosWindowsClient.ClientInterface;
+                state.GetCurrentState();
+
+                var hourly = (HourlySalesAndLaborData)state.Report(ReportType.RegisterHourlyLabor);
+
+                Assert.Equal(new[] { 9, 10 }, hourly.Details.Values.Where(d => d.LaborMinutes > 0).Select(d => d.Hour).OrderBy(h => h));
+                Assert.Equal((60, 12m), (hourly.Details[10].LaborMinutes, hourly.Details[10].LaborDollars));
+            });
+        }
+
+        [Fact]
+        public void TheTimecardListsThisAndThePreviousPayPeriodsShiftsAndIsEmptyForAnEmployeeWithNone()
+        {
+            Run((register, host, send) =>
+            {
+                var store = register.Store;
+                // Yesterday's shift was kept at its end of day; today's is the state's.
+                ((PosHostDataSet)store.Host).ShiftRepository.UpsertShift(ShiftOf(10, store.BusinessDate.AddDays(-1), 8, 12));
+                host.AddShift((AddShiftRequest)send(new AddShiftRequest(1, ShiftOf(10, store.BusinessDate, 9, 17))));
+                var state = PosWindowsClient.ClientInterface;
+                state.GetCurrentState();
+                RegisterEmployeeTimecardData Timecard(int employeeId, bool previous) => (RegisterEmployeeTimecardData)state.Report(ReportType.EmployeeTimecard, criteria =>
+                {
+                    ((EmployeeTimecardCriteria)criteria).EmployeeIds.Add(employeeId);
+                    ((EmployeeTimecardCriteria)criteria).PreviousPayPeriod = previous;
+                });
+
+                var today = Assert.Single(Timecard(10, false).Shifts);
+                Assert.Equal((360, 120), (today.RegularHours, today.OvertimeHours));
+                var yesterday = Assert.Single(Timecard(10, true).Shifts);
+                Assert.Equal((240, 0), (yesterday.RegularHours, yesterday.OvertimeHours));
+                // Pat's timecard has the open shift; an employee with no shifts gets an empty one.
+                Assert.True(Assert.Single(Timecard(9, false).Shifts).IsClockedIn);
+                Assert.Empty(Timecard(12, false).Shifts);
+            });
+        }
+    }
+}
