@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Extensions.Logging.Abstractions;
 using Pos;
 using Pos.InStoreClientService.Data;
@@ -58,12 +59,12 @@ namespace Enterprise.Tests.Register
             settings.Options.Labor.Overtime.Rules.Add(new OvertimeRule { Id = 1, Type = OvertimeRuleType.ShiftHours, Hours = 6, Factor = 1.5m });
             settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true, LaneId = 3 });
             settings.Lanes.Add(3, new Lane { Id = 3, Name = "Counter", MinimumOrderNumber = 1, MaximumOrderNumber = 99, MaximumSize = 10 });
-            settings.Jobs.Add(2, new Job { Id = 2, Name = "Manager", CanLoginWithPin = true, ExcludeOnSalesAndLaborReports = true, DisplayColor = new ColorInfo(0xff, 0, 0) });
+            settings.Jobs.Add(2, new Job { Id = 2, Name = "Manager", CanLoginWithPin = true, ExcludeOnSalesAndLaborReports = true, DeclareTips = true, DisplayColor = new ColorInfo(0xff, 0, 0) });
             settings.Jobs.Add(3, new Job { Id = 3, Name = "Cook", DisplayColor = new ColorInfo(0xff, 0, 0) });
             settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", Jobs = { new EmployeeJob { JobId = 2 } } });
             settings.Employees.Add(10, new Employee { Id = 10, FirstName = "Sam", Jobs = { new EmployeeJob { JobId = 3, PayRate = 12m } } });
             settings.Items.Add(1, new Item { Id = 1, Name = "Burger" });
-            settings.Tenders.Add(1, new Tender { Id = 1, Name = "Cash", Type = TenderType.Cash, AllowChange = true, Active = true });
+            settings.Tenders.Add(1, new Tender { Id = 1, Name = "Cash", Type = TenderType.Cash, AllowChange = true, AllowTips = true, Active = true });
             settings.CashDrawers.Add(1, new CashDrawer { Id = 1, Name = "Drawer 1", TerminalId = 4, DrawerNumber = 1 });
             using (var register = new HostingRegister(settings, 4))
             {
@@ -179,6 +180,39 @@ namespace Enterprise.Tests.Register
                 // Pat's timecard has the open shift; an employee with no shifts gets an empty one.
                 Assert.True(Assert.Single(Timecard(9, false).Shifts).IsClockedIn);
                 Assert.Empty(Timecard(12, false).Shifts);
+            });
+        }
+
+        [Fact]
+        public void ClockOutDeclaringTipsSuggestsTheTipsOfTheTillCheckedOutInTheShiftAndCountsItsSkim()
+        {
+            Run((register, host, send) =>
+            {
+                var store = register.Store;
+                var till = host.AssignCashDrawer((AssignCashDrawerRequest)send(new AssignCashDrawerRequest(9, 1, 100m, 0, 4))).TillNumber;
+                var state = PosWindowsClient.ClientInterface;
+                state.GetCurrentState();
+                // From here the register's state applies the host's events, as its connection hands
+                // them to the state processor its start registered.
+                var locator = Syrator.Services.ServiceProvider.Instance;
+                ((PosHostDataSet)store.Host).EventApplied += evt => locator.ResolveInstance<Pos.State.Processing.StateProcessor>().ProcessEvent(evt, Pos.State.Processing.EventProcessOptions.None, JournalEntryStatus.Processed);
+                CloseOrder(host, send, till, 4001, 1m);
+                host.SkimCash((SkimCashRequest)send(new SkimCashRequest(till, 9, DateTime.UtcNow, 3m, 9)));
+                host.Checkout((CheckoutRequest)send(new CheckoutRequest(9, till, 75m, 0m, 9, false, CheckoutType.Employee, false)));
+
+                // Pat's clock out (a job that declares tips) counts the tills Pat checked out in the shift, as the main view does.
+                var shift = state.GetEmployeeState(9).Shifts.Values.First(s => s.IsClockedIn);
+                var checkedOut = Assert.Single(state.State.Tills.Values.Where(t => t.CheckedOut && t.CheckoutRequestedByEmployeeId == 9 && t.CheckoutTime > shift.StartTime && !t.IsPublic));
+                const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                var task = Activator.CreateInstance(typeof(ClientInterface).Assembly.GetType("Pos.Register.Printing.Checkout.GenerateCountDrawerDataTask"), Members, null,
+                    new object[] { state.Settings, state.State, checkedOut }, null);
+                var counted = task.GetType().GetMethod("Execute", Members).Invoke(task, null);
+                decimal Counted(string path) => (decimal)path.Split('.').Aggregate(counted, (o, name) => o.GetType().GetProperty(name, Members).GetValue(o));
+
+                Assert.Equal(1m, Counted("Tips.Received.NonCash") + Counted("Tips.Received.Cash"));
+                Assert.Equal(3m, Counted("CashSkim"));
+                // The data feeds get the skim from the data lake's provider.
+                Assert.Equal(3m, Assert.Single(locator.GetService<Pos.Register.DataLake.ISkimExcessCashAuditProvider>().SkimEvents).SkimAmount);
             });
         }
     }
