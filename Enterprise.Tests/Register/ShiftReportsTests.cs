@@ -195,10 +195,12 @@ namespace Enterprise.Tests.Register
                 // From here the register's state applies the host's events, as its connection hands
                 // them to the state processor its start registered.
                 var locator = Syrator.Services.ServiceProvider.Instance;
-                ((PosHostDataSet)store.Host).EventApplied += evt => locator.ResolveInstance<Pos.State.Processing.StateProcessor>().ProcessEvent(evt, Pos.State.Processing.EventProcessOptions.None, JournalEntryStatus.Processed);
+                Action<EventBase> toRegister = evt => locator.ResolveInstance<Pos.State.Processing.StateProcessor>().ProcessEvent(evt, Pos.State.Processing.EventProcessOptions.None, JournalEntryStatus.Processed);
+                ((PosHostDataSet)store.Host).EventApplied += toRegister;
                 CloseOrder(host, send, till, 4001, 1m);
                 host.SkimCash((SkimCashRequest)send(new SkimCashRequest(till, 9, DateTime.UtcNow, 3m, 9)));
                 host.Checkout((CheckoutRequest)send(new CheckoutRequest(9, till, 75m, 0m, 9, false, CheckoutType.Employee, false)));
+                ((PosHostDataSet)store.Host).EventApplied -= toRegister;
 
                 // Pat's clock out (a job that declares tips) counts the tills Pat checked out in the shift, as the main view does.
                 var shift = state.GetEmployeeState(9).Shifts.Values.First(s => s.IsClockedIn);
