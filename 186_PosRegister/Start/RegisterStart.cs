@@ -196,6 +196,11 @@ namespace Pos.Register
             var client = new RegisterClient(ClientId.Register, "Register", applicationUtility, new ConnectivityViewModel(), loggerFactory, state);
             var stateProcessor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => loggerFactory);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(stateProcessor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The skims that processor applies, which the till checkout reads (182), handed on to the data feeds as the data lake's (163).
+            var excessCashAudit = new CashDrawerExcessCashAuditService(state, stateProcessor);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICashDrawerExcessCashAuditService>(excessCashAudit, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.DataLake.ISkimExcessCashAuditProvider>(new Pos.Register.DataLake.SkimExcessCashAuditProvider(excessCashAudit),
+                Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return client;
         }
 
@@ -277,6 +282,7 @@ namespace Pos.Register
             // The outbox the fingerprint enrolment window resolves, and its sender.
             locator.RegisterInstance<IIsfsOutboxRepository>(outbox, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             StartIsfsOutbox(services, outbox, state);
+            RegisterShiftService(services);
         }
 
         /// <summary>
@@ -613,6 +619,19 @@ namespace Pos.Register
                     state.LogoutUser(state.CurrentEmployeeId);
                 }
             };
+        }
+
+        /// <summary>
+        /// The register's shifts (186's ShiftService): the shift history in PosRegister.db (the
+        /// hosting register keeps each closed day's there) with the open day's of the register's
+        /// state, registered where its reports (on the hosting register) and shift alerts resolve them.
+        /// </summary>
+        internal static Pos.Register.Interfaces.LaborService.IShiftService RegisterShiftService(IServiceProvider services)
+        {
+            var shifts = new ShiftService(new ShiftRepository(services.GetRequiredService<IRegisterKeyValueSchemaManager>(),
+                services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<Guid, Pos.State.Labor.Shift>>()), PosWindowsClient.ClientInterface);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.LaborService.IShiftService>(shifts, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return shifts;
         }
 
         /// <summary>
