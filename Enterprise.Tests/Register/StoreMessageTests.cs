@@ -30,6 +30,7 @@ namespace Enterprise.Tests.Register
     /// consumer the hosting register's start creates from the frontend service's messaging
     /// configuration, and handled into the store's state.
     /// </summary>
+    [Collection("Run apart")] // the hosting register's client and its host are the process's
     public class StoreMessageTests : IDisposable
     {
         private readonly SqsService _sqs;
