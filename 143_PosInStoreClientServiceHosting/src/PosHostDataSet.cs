@@ -60,8 +60,25 @@ namespace Pos.InStoreClientService.Hosting
         /// </summary>
         public StateSignature GetSignature() => _stateProcessor.GetSignature();
 
+        /// <summary>
+        /// A business date event starts the new date's state as a start with no journal of it builds
+        /// one: a new state of the location's settings, which the event gives its date, continuing
+        /// shifts and reroutes (the new date's journal), and which keeps the terminals' statuses.
+        /// </summary>
         public void ReportEvent(IState state, ILocationSettings settings, EventBase evt, bool fromSync, JournalEntryStatus journalEntryStatus)
         {
+            if (evt is BusinessDateEvent && _stateProcessor.State is DataSet store)
+            {
+                var next = new DataSet();
+                next.Assign((ILocationSettings)store);
+                var terminals = store.GetTerminalStates();
+                store.Assign(next);
+                foreach (var terminal in terminals)
+                {
+                    store.GetTerminalState(terminal.Key).Status = terminal.Value.Status;
+                }
+            }
+
             // An event the request processor posts to the host is the host's to process.
             var result = _stateProcessor.ProcessEvent(evt, EventProcessOptions.None, journalEntryStatus == JournalEntryStatus.POSTED ? JournalEntryStatus.Processed : journalEntryStatus);
             if (result.Status != ProcessEventStatus.Success)

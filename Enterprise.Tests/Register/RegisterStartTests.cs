@@ -400,12 +400,13 @@ namespace Enterprise.Tests.Register
                     monitor.SetRegisterDoneLoading(true);
                     Syrator.Services.ServiceProvider.Instance.RegisterInstance<IEndOfDayPrerequisitesMonitor>(monitor);
                     Assert.Equal(EndOfDayPrerequisiteStatus.ReadyToRunEndOfDay, monitor.GetEndOfDayPrerequisitesStatus());
+                    var completed = store.GetSourceNextSequence(4) + 1;
+                    var shift = store.GetEmployeeState(9).Shifts.CurrentShift.Id;
                     var scheduledItems = typeof(EndOfDayPrerequisitesMonitor).Assembly.GetType("Pos.Register.ScheduledItemService");
                     scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance) });
                     scheduledItems.GetMethod("ProcessScheduledEvents", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
 
                     Assert.Equal(DateTime.Today, store.BusinessDate);
-                    var completed = store.GetSourceNextSequence(4);
                     Assert.True(SpinWait.SpinUntil(() => state.GetSourceNextSequence(4) == completed && kitchen.GetSourceNextSequence(4) == completed, 5000));
                     // Each terminal's application service hands the completed end of day it applied
                     // to its end-of-day service (it reads the WPF app's services): the terminal's
@@ -414,6 +415,15 @@ namespace Enterprise.Tests.Register
                     new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance).OnCompleted(4, 9, store.BusinessDate, null, 4);
                     Assert.Equal(DateTime.Today, state.BusinessDate);
                     AtTheKitchen(() => kitchen.GetCurrentState()); // the kitchen's own synchronization after its end of day
+                    // The new date's state, the store's and as the register and the kitchen load it: no
+                    // order or kitchen order of the day before, and Pat, still on the clock, on the
+                    // new date's shifts with the job.
+                    foreach (var day in new DataSet[] { store, state, kitchen })
+                    {
+                        Assert.Equal((DateTime.Today, false, shift, 2), (day.BusinessDate, day.Orders.ContainsKey(orderId), day.GetEmployeeState(9).Shifts.CurrentShift.Id, day.GetEmployeeState(9).CurrentJob.JobId));
+                        Assert.Empty(day.GetKitchenQueueState(5).KitchenOrders);
+                    }
+
                     var nextChit = ReceiptPrintingTests.StartPrinter(printerListener, printed);
                     var next = state.NewOrder();
                     state.OrderItems(next, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
@@ -424,6 +434,18 @@ namespace Enterprise.Tests.Register
                     var journal = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IJournaledStateService>();
                     Assert.Empty(journal.GetJournalEntrySequences(yesterday));
                     Assert.NotEmpty(journal.GetJournalEntrySequences(DateTime.Today));
+
+                    // A restart replays the new date's journal into the same state.
+                    var before = (store.BusinessDate, string.Join(",", store.Orders.Keys), store.GetEmployeeState(9).Shifts.CurrentShift.Id, store.GetKitchenQueueState(5).KitchenOrders.Count);
+                    kitchenConnection.Terminate();
+                    connection.Terminate();
+                    kitchenConnection = connection = null;
+                    subscriptions.UnSubscribe();
+                    subscriptions = null;
+                    register.Dispose();
+                    register = new HostingRegister(settings, 4, register.Database);
+                    store = register.Store;
+                    Assert.Equal(before, (store.BusinessDate, string.Join(",", store.Orders.Keys), store.GetEmployeeState(9).Shifts.CurrentShift.Id, store.GetKitchenQueueState(5).KitchenOrders.Count));
                 }
                 finally
                 {

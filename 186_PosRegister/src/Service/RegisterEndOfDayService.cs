@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Extensions.Logging;
 using Pos.Exceptions;
+using Pos.State;
 using Pos.State.Data;
 using Pos.State.Events;
 using Pos.State.Events.Data;
@@ -52,7 +54,8 @@ namespace Pos.Register.Service
         /// <summary>
         /// Reports the end-of-day completed event from the master's state to the store's
         /// (DataSetHost), which applies it and raises it to every terminal, then the next business
-        /// date (sequence 0: each state applies it whatever its date); a failed one (succeeded
+        /// date (sequence 0: each state applies it whatever its date), which carries the shifts still
+        /// open and the kept reroutes to the store's new state; a failed one (succeeded
         /// false) clears an end of day left running without starting a new business date.
         /// </summary>
         public void GenerateEODCompleteEvent(bool succeeded, MerchantAccountTransactionNumbers merchantAccountTransactionNumbers,
@@ -63,8 +66,7 @@ namespace Pos.Register.Service
             client.ReportEvent(new EODCompleteEvent(succeeded, newBusinessDate, merchantAccountTransactionNumbers, batchCloseCaptures, newBusinessDateDetails) { TerminalId = client.CurrentTerminalId });
             if (succeeded)
             {
-                var details = newBusinessDateDetails ?? new NewBusinessDateDetails(new List<Shift>(), new RerouteKitchenDisplayDetails(), new RerouteKitchenQueueDetails(),
-                    new List<EmployeeJob>(), new OrderConfirmationDisplayDetails());
+                var details = newBusinessDateDetails ?? ContinuingDetails(client);
                 client.Host.ReportEvent(client, client, new BusinessDateEvent(details.ContinuingShifts, details.RerouteKitchenDisplayDetails, details.RerouteKitchenQueueDetails,
                     details.EmployeeJobs, details.OrderConfirmationDisplayDetails)
                 {
@@ -73,6 +75,25 @@ namespace Pos.Register.Service
             }
 
             Status = EndOfDayStatus.Idle;
+        }
+
+        /// <summary>
+        /// What the new business date's state takes from the day that ends: the shifts still open,
+        /// with their employees' current jobs, and the kitchen views' and queues' reroutes kept at end of day.
+        /// </summary>
+        private static NewBusinessDateDetails ContinuingDetails(DataSet state)
+        {
+            var clockedIn = state.GetEmployeeState().Values.Where(e => e.IsClockedIn).ToList();
+            var displays = new RerouteKitchenDisplayDetails();
+            displays.AddRange(state.GetTerminalStates().Select(t => t.Value).OfType<KitchenTerminalState>()
+                .SelectMany(t => new[] { t.PrimaryKitchenViewState, t.SecondaryKitchenViewState })
+                .Where(v => v != null && v.PersistAtEndOfDay && v.QueueIdRerouted != 0).GroupBy(v => v.KitchenViewId)
+                .Select(v => new RerouteKitchenDisplayDetail(v.Key, v.First().QueueIdRerouted)));
+            var queues = new RerouteKitchenQueueDetails();
+            queues.AddRange(state.GetKitchenQueueStates().Select(q => q.Value).Where(q => q.PersistAtEndOfDate && q.RerouteQueueId != 0)
+                .Select(q => new RerouteKitchenQueueDetail(q.Id, q.RerouteQueueId)));
+            return new NewBusinessDateDetails(clockedIn.Select(e => e.Shifts.CurrentShift.Clone()).ToList(), displays, queues,
+                clockedIn.Select(e => e.CurrentJob).ToList(), new OrderConfirmationDisplayDetails());
         }
     }
 }
