@@ -88,7 +88,8 @@ namespace Enterprise.Tests.Register
             // The in-store SignalR hub is down (nothing listens on its address): the store's updates wait.
             probe.Start();
             _hub = new InStoreHubClientInterface(NullLogger<InStoreHubClientInterface>.Instance, new SignalRHubTests.NoService(), settings.LocationId.ToString());
-            var publisher = new StateEventsPublisher(_hub, $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/", NullLogger<StateEventsPublisher>.Instance);
+            HubUrl = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+            var publisher = new StateEventsPublisher(_hub, HubUrl, NullLogger<StateEventsPublisher>.Instance);
             probe.Stop();
             Services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).AddSingleton<IStateEventsPublisher>(publisher)
                 .AddSingleton<IClientInterface>(_ => PosWindowsClient.ClientInterface).AddTransient<IPersistenceCommandsRepository, PersistenceCommandsRepository>().AddRegisterStateSynchronizationServices()
@@ -118,6 +119,11 @@ namespace Enterprise.Tests.Register
         public InStoreFrontendServiceStandIn FrontendService { get; }
 
         public int Port { get; }
+
+        /// <summary>
+        /// The in-store hub's address the register's publisher is given.
+        /// </summary>
+        public string HubUrl { get; }
 
         /// <summary>
         /// The store's state of the POS service the register hosts.

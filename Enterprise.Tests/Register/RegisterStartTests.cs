@@ -337,6 +337,23 @@ namespace Enterprise.Tests.Register
 
                     ConnectTerminals();
 
+                    // The in-store hub comes up: a client of it receives what the register's publisher
+                    // kept for it, the kitchen's status among it.
+                    using (Microsoft.Owin.Hosting.WebApp.Start(new Microsoft.Owin.Hosting.StartOptions(register.HubUrl), app =>
+                        new InStore.SignalR.SignalRStartup(NullLogger<InStore.SignalR.SignalRStartup>.Instance, NullLogger<InStore.SignalR.InStoreHub>.Instance).Configuration(app, settings.LocationId.ToString())))
+                    {
+                        var hubClient = new InStore.SignalR.InStoreHubClientInterface(NullLogger<InStore.SignalR.InStoreHubClientInterface>.Instance, new Enterprise.Tests.SignalRHub.SignalRHubTests.NoService(), settings.LocationId.ToString());
+                        var broadcasts = new System.Collections.Concurrent.ConcurrentQueue<Newtonsoft.Json.Linq.JObject>();
+                        Microsoft.AspNet.SignalR.Client.HubProxyExtensions.On<InStore.SignalR.HubReplyData>(hubClient.InitializeHubConnection(register.HubUrl), "OnBroadcastReceived",
+                            reply => broadcasts.Enqueue(Newtonsoft.Json.Linq.JObject.Parse(reply.Reply)));
+                        hubClient.ConnectToHubWithRetry().Wait();
+                        Assert.True(hubClient.JoinSecondaryGroup().Result);
+                        Assert.True(register.Services.GetRequiredService<Pos.Register.Eventing.IStateEventsPublisher>().ForceFlush());
+                        Assert.True(SpinWait.SpinUntil(() => broadcasts.Any(b => ((string)b["$type"]).Contains("TerminalStatusInfo") && (int)b["Id"] == 7
+                            && (ClientStatus)(int)b["Status"]["ClientStatus"] == ClientStatus.Online), 10000));
+                        hubClient.DisconnectFromHub();
+                    }
+
                     // Pat logs in, orders a burger and sends it (the chit prints); the kitchen shows
                     // it and bumps the item and the order; Pat pays cash and closes the order: each
                     // request waits until the terminal's state has applied the event the host raised.
