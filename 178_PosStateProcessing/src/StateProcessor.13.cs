@@ -52,7 +52,10 @@ namespace Pos.State.Processing
                 laneId = (Settings.Terminals.GetById(terminalId) as RegisterTerminal)?.LaneId ?? 0;
             }
 
-            State.GetLaneState(laneId)?.SetNextOrderNumber(orderNumber + 1);
+            // Only forward, as a later order may hold the next number already (reading the counter
+            // steps it; the set puts it back).
+            var laneState = State.GetLaneState(laneId);
+            laneState?.SetNextOrderNumber(Math.Max(laneState.GetNextOrderNumber(), orderNumber + 1));
         }
 
         /// <summary>
@@ -70,6 +73,8 @@ namespace Pos.State.Processing
             order.OwnerId = employeeId;
             var employee = employeeId != 0 ? State.GetEmployee(employeeId) : null;
             order.OwnerDisplayName = employee?.DisplayName;
+            // The order goes in its owner's current shift.
+            order.ShiftId = employeeId != 0 ? State.GetEmployeeState(employeeId).Shifts.CurrentShift?.Id ?? Guid.Empty : Guid.Empty;
 
             var till = tillNumber ?? (employeeId != 0 ? State.GetEmployeeTillNumber(employeeId, terminalId) : 0);
             if (till == 0 && usePaymentTillIfNecessary)

@@ -27,7 +27,11 @@ using Pos.Register.Hosting;
 using Pos.Register.InStoreApi;
 using Pos.Register.InStoreApi.Services;
 using Pos.Register.Service;
+using Pos.Register.Service.IsfsOutboxService;
+using Pos.Register.DataTracking.PermissionOverrides;
+using Pos.Windows.Eventing;
 using Pos.Register.Interfaces.DataAccess;
+using Pos.Register.Models;
 using Pos.Register.StateSynchronization;
 using Pos.Register.ViewModels;
 using Pos.InStoreClientService.Hosting;
@@ -36,6 +40,10 @@ using Pos.State.Processing;
 using Pos.State.Validation.Operations;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
+using Pos.Windows.Interfaces.Models;
+using Pos.Windows.Interfaces.OrderConfirmationDisplay;
+using Pos.Windows.Interfaces.ViewModels;
+using Pos.Windows.ViewModels.OrderConfirmationDisplay;
 using Pos.Windows.Config;
 using Pos.Windows.Connectivity;
 using Pos.Windows.Logging;
@@ -97,6 +105,9 @@ namespace Pos.Register
             services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
             services.AddSingleton<IEndOfDayService, Pos.Register.Service.RegisterEndOfDayService>();
+            // A 24-hour location's open kitchen orders, kept in PosRegister.db's KitchenOrders table
+            // at the end of day and handed back to the store at each register start.
+            services.AddSingleton(CreateKitchenOrder24HourService);
             // The connection's events as the subscription manager (179) raises them: the main view
             // waits for StateInitialized.
             services.AddSingleton<IConnectionEventService, ConnectionEventService>();
@@ -110,7 +121,66 @@ namespace Pos.Register
             services.AddSingleton<IStateEventsPublisher>(provider => new StateEventsPublisher(new InStoreHubClientInterface(provider.GetRequiredService<ILogger<InStoreHubClientInterface>>(),
                 new CommunicationHubWindowsServiceController(HubConfigurationValues.HubWindowsServiceName), PosWindowsClient.ClientInterface.LocationId.ToString()),
                 configuration["InStoreHub:Url"], provider.GetRequiredService<ILogger<StateEventsPublisher>>()));
+            // The user defined buttons of the screens (179's UserDefinedControlFactory): one model and
+            // view model for each button, each with its own tool tip.
+            services.AddTransient<IUserDefinedButtonModel, UserDefinedButtonModel>();
+            services.AddTransient<IUserDefinedButtonViewModel, UserDefinedButtonViewModel>();
+            services.AddTransient<IButtonToolTipViewModel, ButtonToolTipViewModel>();
+            services.AddTransient<IButtonToolTipModel, ButtonToolTipModel>();
+            services.AddTransient<IOrderConfirmationDisplayModel, Pos.Register.Models.OrderConfirmationDisplayModel>();
+            AddOrderConfirmationDisplayConfiguration(services);
+            AddEmployeeCredentialServices(services);
             return services;
+        }
+
+        /// <summary>
+        /// The order confirmation display configuration that the ordering view shows and its view
+        /// reads (one for both), over the displays of the terminal's state, with a view model for
+        /// each display and each of its terminals.
+        /// </summary>
+        internal static IServiceCollection AddOrderConfirmationDisplayConfiguration(IServiceCollection services)
+        {
+            services.AddSingleton<IOrderConfirmationDisplayConfigurationModel, OrderConfirmationDisplayConfigurationModel>();
+            services.AddSingleton<IOrderConfirmationDisplayConfigurationViewModel, OrderConfirmationDisplayConfigurationViewModel>();
+            services.AddTransient<IOrderConfirmationDisplayTerminalsViewModel, OrderConfirmationDisplayTerminalsViewModel>();
+            services.AddTransient<IOrderConfirmationDisplayTerminalViewModel, OrderConfirmationDisplayTerminalViewModel>();
+            services.AddTransient<ReleaseOrderConfirmationDisplayTerminalViewModel>();
+            services.AddTransient<ReleaseOrderConfirmationDisplayTerminalModel>();
+            return services;
+        }
+
+        /// <summary>
+        /// What a manager's approval and Set Login resolve (PosApp's provider): the permission
+        /// override notifier (179), each override it raises recorded by 166's tracking service, and
+        /// the employee credential writer (186) over the register's ISFS outbox in PosRegister.db.
+        /// </summary>
+        internal static IServiceCollection AddEmployeeCredentialServices(IServiceCollection services)
+        {
+            services.AddSingleton<IPermissionOverrideTrackingNotificationService>(provider =>
+                new PermissionOverrideTrackingNotificationService(provider.GetRequiredService<ILogger<PermissionOverrideTrackingNotificationService>>()));
+            services.AddSingleton<IPermissionOverrideTrackingEventNotifier>(provider =>
+            {
+                var notifier = new PermissionOverrideTrackingEventNotifier();
+                var tracking = provider.GetRequiredService<IPermissionOverrideTrackingNotificationService>();
+                notifier.PermissionOverrideTrackingRequested += (sender, e) => tracking.SaveOverridePermissionEventLocally(e.PermissionOverride);
+                return notifier;
+            });
+            services.AddSingleton<IIsfsOutboxRepository>(provider => new IsfsOutboxRepository(new KeyValueRepository<string, IsfsOutboxModel, IRegisterKeyValueSchemaManager>(
+                provider.GetRequiredService<IRegisterKeyValueSchemaManager>(), provider.GetRequiredService<ILogger<IRepository<string, IsfsOutboxModel>>>()), PosWindowsClient.ClientInterface));
+            services.AddSingleton<IWriteEmployeeCredentialService>(provider => new WriteEmployeeCredentialService(PosWindowsClient.ClientInterface,
+                provider.GetRequiredService<IIsfsOutboxRepository>(), provider.GetRequiredService<ILogger<WriteEmployeeCredentialService>>()));
+            return services;
+        }
+
+        /// <summary>
+        /// The kitchen orders a 24-hour location keeps over the register's client, in PosRegister.db.
+        /// </summary>
+        internal static IKitchenOrder24HourZalnenorService CreateKitchenOrder24HourService(IServiceProvider provider)
+        {
+            return new KitchenOrder24HourZalnenorService(PosWindowsClient.ClientInterface,
+                new RegisterKeyValueRepository<KitchenOrder24HourZalnenorModel>(provider.GetRequiredService<IRegisterKeyValueSchemaManager>(),
+                    provider.GetRequiredService<ILogger<IRepository<Guid, KitchenOrder24HourZalnenorModel>>>()),
+                provider.GetRequiredService<ILogger<KitchenOrder24HourZalnenorService>>());
         }
 
         /// <summary>
@@ -126,6 +196,11 @@ namespace Pos.Register
             var client = new RegisterClient(ClientId.Register, "Register", applicationUtility, new ConnectivityViewModel(), loggerFactory, state);
             var stateProcessor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => loggerFactory);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(stateProcessor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The skims that processor applies, which the till checkout reads (182), handed on to the data feeds as the data lake's (163).
+            var excessCashAudit = new CashDrawerExcessCashAuditService(state, stateProcessor);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICashDrawerExcessCashAuditService>(excessCashAudit, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.DataLake.ISkimExcessCashAuditProvider>(new Pos.Register.DataLake.SkimExcessCashAuditProvider(excessCashAudit),
+                Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return client;
         }
 
@@ -204,6 +279,25 @@ namespace Pos.Register
             // Kept in PosRegister.db.
             locator.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
                 services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<DateTime, LaborScheduleModel>>())), state), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The outbox the fingerprint enrolment window resolves, and its sender.
+            locator.RegisterInstance<IIsfsOutboxRepository>(outbox, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            StartIsfsOutbox(services, outbox, state);
+            RegisterShiftService(services);
+        }
+
+        /// <summary>
+        /// Sends the register's ISFS outbox (186's IsfsOutboxService) to the in-store frontend
+        /// service of the factory the start registered, now and each minute; registered as
+        /// IIsfsOutboxService.
+        /// </summary>
+        internal static IIsfsOutboxService StartIsfsOutbox(IServiceProvider services, IIsfsOutboxRepository outbox, IState state)
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var sender = new IsfsOutboxService(outbox, () => locator.ResolveInstance<IInStoreFrontendServiceFactory>(false)?.CreateService(), state,
+                TimeSpan.FromMinutes(1), services.GetRequiredService<ILoggerFactory>().CreateLogger<IsfsOutboxService>());
+            locator.RegisterInstance<IIsfsOutboxService>(sender, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            sender.Enable(false);
+            return sender;
         }
 
         /// <summary>
@@ -277,6 +371,7 @@ namespace Pos.Register
                 FrontendService = () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(),
             };
             store.Host = host;
+            host.FingerprintService = new FingerprintService(new FingerprintRepository(schema, loggerFactory.CreateLogger<IRepository<int, Pos.Synchronization.Fingerprint.FingerprintData>>()), store, loggerFactory);
             // The store's state is the journaled state service's: the day's journal (its business
             // date) is replayed before the terminals may connect, and each event the host applies
             // is journaled and published to the in-store hub.
@@ -297,13 +392,21 @@ namespace Pos.Register
             {
                 EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) },
                 FutureDateOrders = new FutureDateOrderRepository(schema, loggerFactory.CreateLogger<IRepository<long, FutureDateOrderModel>>()),
+                // The group's and the global settings its frontend service gives, kept in PosRegister.db.
+                GroupSettingsRepository = new GroupSettingsRepository(new KeyValueRepository<string, Pos.InStoreClientService.Data.GroupSettings, IRegisterKeyValueSchemaManager>(
+                    schema, loggerFactory.CreateLogger<IRepository<string, Pos.InStoreClientService.Data.GroupSettings>>())),
+                GlobalSettingsRepository = new GlobalSettingsRepository(new KeyValueRepository<string, Pos.Global.Settings.GlobalSettings, IRegisterKeyValueSchemaManager>(
+                    schema, loggerFactory.CreateLogger<IRepository<string, Pos.Global.Settings.GlobalSettings>>())),
             };
             hosting.Surrogates = new List<Syrator.Foundation.Services.Surrogate> { surrogate };
+            // The in-store API's orders go through the POS service's request processor.
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IRequestProcessorFactory>(surrogate, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));
             Host.AllowConnections(true);
             client.IsMaster = true;
             DataSetHost.Instance.HostedState = store;
             PosWindowsClient.ClientInterface.Host = DataSetHost.Instance;
+            StartMessaging(services, client, store, surrogate.EnvironmentInfo);
             return surrogate;
         }
 
@@ -415,6 +518,9 @@ namespace Pos.Register
                 locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true), repository, client,
                 Pos.InStoreClientService.Hosting.Sessioning.SessionManager.Instance, loggerFactory.CreateLogger<InStoreTopologyService>());
             locator.RegisterInstance<IInStoreTopologyService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The register's own settings (PosRegister.db), whose self-sufficient flag the registrar's role assignment sets.
+            locator.RegisterInstance<IClientSettingsService>(new ClientSettingsService(new KeyValueRepository<Guid, ClientSettingsModel, IRegisterKeyValueSchemaManager>(
+                schema, loggerFactory.CreateLogger<IRepository<Guid, ClientSettingsModel>>()), PosWindowsClient.ClientInterface.LocationId), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return service;
         }
 
@@ -432,6 +538,100 @@ namespace Pos.Register
                 remoteRepository, loggerFactory.CreateLogger<LocationSettingsService>());
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILocationSettingsService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return service;
+        }
+
+        /// <summary>
+        /// The hosting register's consumer of the store's inbound messages: the messaging
+        /// configuration from the in-store frontend service (119), kept in PosRegister.db (the kept
+        /// one stands while the service cannot be reached), its queues handed to the terminals in
+        /// each session's environment, and the consumer of its to-store queue, started and
+        /// registered, whose handlers work on the store's state. Null with no to-store queue.
+        /// </summary>
+        internal static Pos.Register.Messaging.RegisterMessageQueueMonitor StartMessaging(IServiceProvider services, RegisterClient client, DataSet store,
+            Pos.InStoreClientService.Data.EnvironmentInfo environment)
+        {
+            var loggerFactory = services.GetRequiredService<ILoggerFactory>();
+            var logger = loggerFactory.CreateLogger(typeof(RegisterStart));
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var schema = services.GetRequiredService<IRegisterKeyValueSchemaManager>();
+            var configurations = new KeyValueRepository<string, RegisterConfiguration<string>, IRegisterKeyValueSchemaManager>(schema,
+                loggerFactory.CreateLogger<IRepository<string, RegisterConfiguration<string>>>());
+            var repository = new MessagingConfigurationRepository(configurations);
+            try
+            {
+                var reply = locator.ResolveInstance<IInStoreFrontendServiceFactory>(true).CreateService()
+                    .GetMessagingConfiguration(new Pos.InStoreClientService.Message.GetMessagingConfigurationRequest());
+                repository.UpdateMessagingConfiguration(new Syrator.InStoreFrontendService.Contracts.Configuration.MessagingConfiguration
+                {
+                    FromStoreQueueConnectionString = reply.FromStoreQueueConnectionString,
+                    ToStoreQueueConnectionString = reply.ToStoreQueueConnectionString,
+                });
+            }
+            catch (Exception e)
+            {
+                logger.LogError(e, "The messaging configuration could not be read from the in-store frontend service: the one kept stands.");
+            }
+
+            locator.RegisterInstance<IMessagingConfigurationRepository>(repository, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            var configuration = repository.GetMessagingConfiguration();
+            environment.FromStoreQueueConnectionString = configuration?.FromStoreQueueConnectionString;
+            environment.ToStoreQueueConnectionString = configuration?.ToStoreQueueConnectionString;
+            if (string.IsNullOrEmpty(configuration?.ToStoreQueueConnectionString))
+            {
+                logger.LogError("The register consumes no store messages: it has no messaging configuration with a to-store queue.");
+                return null;
+            }
+
+            var outbox = new IsfsOutboxRepository(new KeyValueRepository<string, IsfsOutboxModel, IRegisterKeyValueSchemaManager>(schema,
+                loggerFactory.CreateLogger<IRepository<string, IsfsOutboxModel>>()), store);
+            var factory = new Pos.Register.Messaging.Handlers.EventHandlerFactory(loggerFactory, locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true),
+                outbox, new Pos.Register.Service.EmployeeSnapshot.EmployeeSnapshotDateProvider(configurations), client, client,
+                context => new Pos.Register.Messaging.Handlers.PackageValidateRequestHandler(context, new Pos.Register.ChangesetPackages.ChangesetPackageFactory(),
+                    new Pos.Register.ChangesetPackages.ChangesetPackageHandlerApi(), locator.ResolveInstance<ILocationSettingsService>(true), client, loggerFactory));
+            var monitor = new Pos.Register.Messaging.RegisterMessageQueueMonitor(loggerFactory, factory, (receipt, replyQueue) =>
+                new Pos.Register.Messaging.Handlers.MessageHandlerContext(receipt, replyQueue, store, store, PosWindowsClient.ClientInterface, PosWindowsClient.ClientInterface, locator, logger))
+            {
+                MessageQueueConfiguration = Syrator.Messaging.Sqs.Client.MessageQueueConfiguration.FromString(configuration.ToStoreQueueConnectionString),
+            };
+            _ = monitor.Start();
+            locator.RegisterInstance(monitor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return monitor;
+        }
+
+        /// <summary>
+        /// The terminal's reaction to a published changeset (179's AnalyzeChangesetPublishedEventTask
+        /// over its state): a restart, unless the changeset only adds or edits employees; the
+        /// current employee logged out where their own record was edited.
+        /// </summary>
+        internal static void SubscribeChangesetAnalysis(PosWindowsClient client)
+        {
+            client.ChangesetPublished += (changeset, notFromDataServer) =>
+            {
+                var state = PosWindowsClient.ClientInterface;
+                var task = new AnalyzeChangesetPublishedEventTask(changeset, state);
+                task.Execute();
+                if (task.ShouldRestartApplication)
+                {
+                    client.Restart("A published changeset needs the terminal restarted.");
+                }
+                else if (task.ShouldLogoutCurrentEmployee)
+                {
+                    state.LogoutUser(state.CurrentEmployeeId);
+                }
+            };
+        }
+
+        /// <summary>
+        /// The register's shifts (186's ShiftService): the shift history in PosRegister.db (the
+        /// hosting register keeps each closed day's there) with the open day's of the register's
+        /// state, registered where its reports (on the hosting register) and shift alerts resolve them.
+        /// </summary>
+        internal static Pos.Register.Interfaces.LaborService.IShiftService RegisterShiftService(IServiceProvider services)
+        {
+            var shifts = new ShiftService(new ShiftRepository(services.GetRequiredService<IRegisterKeyValueSchemaManager>(),
+                services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<Guid, Pos.State.Labor.Shift>>()), PosWindowsClient.ClientInterface);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.LaborService.IShiftService>(shifts, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return shifts;
         }
 
         /// <summary>

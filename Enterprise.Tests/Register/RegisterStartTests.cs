@@ -102,7 +102,7 @@ namespace Enterprise.Tests.Register
                 new FeatureFlagRepository(new KeyValueRepository<string, FeatureFlagModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<Pos.Common.Data.DataAccess.IRepository<string, FeatureFlagModel>>.Instance))
                     .AddFeatureFlags(new List<FeatureFlag> { new FeatureFlag("Register.SomeFeature", true) });
                 var services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).BuildServiceProvider();
-                RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
+                var client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
 
                 var featureFlags = RegisterStart.RegisterInStoreFrontendServices(services, PosWindowsClient.ClientInterface);
 
@@ -112,6 +112,15 @@ namespace Enterprise.Tests.Register
                 Assert.False(flags.GetValue("Register.OtherFeature"));
                 // No frontend service until the session gives its address.
                 Assert.Null(Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFrontendServiceFactory>().CreateService());
+
+                // The role assignment the registrar builds (over the start's topology and client settings)
+                // makes the register it promotes to backup primary self-sufficient, in PosRegister.db.
+                var topology = RegisterStart.RegisterInStoreTopologyService(services, client);
+                new TerminalRoleAssignmentService(client, flags, topology, Syrator.Services.ServiceProvider.Instance.GetService<IClientSettingsService>(),
+                    NullLogger<TerminalRoleAssignmentService>.Instance).PromoteToBackupPrimary(new Pos.InStoreClientService.Data.BackupEndpointDetails());
+                Assert.True(topology.IsSelfSufficient());
+                Assert.True(new KeyValueRepository<Guid, ClientSettingsModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<Pos.Common.Data.DataAccess.IRepository<Guid, ClientSettingsModel>>.Instance)
+                    .GetById(PosWindowsClient.ClientInterface.LocationId).IsSelfSufficient);
             }
             finally
             {
@@ -120,6 +129,37 @@ namespace Enterprise.Tests.Register
                 Syrator.Services.ServiceProvider.Instance = locator;
                 File.WriteAllText(cfg, shipped);
             }
+        }
+
+        /// <summary>
+        /// The order confirmation display configuration the start registers, filled as its view
+        /// model fills it when the ordering view shows it (that step reads PosApp's provider, which
+        /// Mono cannot load): a row for each display of the terminal's state, with the terminals
+        /// eligible to claim it, named and claimable as the state holds them.
+        /// </summary>
+        [Fact]
+        public void TheOrderConfirmationDisplayConfigurationListsTheTerminalsThatMayClaimEachDisplay()
+        {
+            var state = new ClientInterface { Terminals = new Pos.Clients.Terminals { [4] = new RegisterTerminal { Id = 4, Name = "Register 4" }, [5] = new RegisterTerminal { Id = 5, Name = "Register 5" } } };
+            state.Options.System.OrderConfirmationDisplays.Add(new OrderConfirmationDisplayOptions
+            {
+                Id = 1, Name = "Drive thru", Model = OrderConfirmationDisplayModel.Delphi, DefaultTerminalId = 5, LimitRegisters = true,
+                EligibleTerminalIds = new EligibleTerminals { new EligibleTerminal { Id = 4, TerminalId = 4 }, new EligibleTerminal { Id = 5, TerminalId = 5 } },
+            });
+            var services = RegisterStart.AddOrderConfirmationDisplayConfiguration(new ServiceCollection().AddLogging().AddSingleton<IClientInterface>(state)).BuildServiceProvider();
+
+            var configuration = services.GetRequiredService<Pos.Windows.Interfaces.OrderConfirmationDisplay.IOrderConfirmationDisplayConfigurationViewModel>();
+            var displays = configuration.OrderConfirmationDisplayConfigurationModel.GetOrderConfirmationDisplayTerminalsModels().Select(model =>
+            {
+                var display = services.GetRequiredService<Pos.Windows.Interfaces.OrderConfirmationDisplay.IOrderConfirmationDisplayTerminalsViewModel>();
+                display.SetModels(model);
+                return display;
+            });
+
+            var drivethru = Assert.Single(displays);
+            Assert.Equal("Drive thru", drivethru.OrderConfirmationDisplayName);
+            Assert.Equal(1, drivethru.ReleaseOrderConfirmationDisplayTerminalViewModel.OrderConfirmationDisplayId);
+            Assert.Equal(new[] { ("Register 4", false), ("Register 5", true) }, drivethru.OrderConfirmationDisplayTerminalViewModels.Select(t => (t.TerminalName, t.IsTerminalClaimable)));
         }
 
         [Fact]
@@ -320,6 +360,14 @@ namespace Enterprise.Tests.Register
                         Assert.Equal(7, kitchen.CurrentTerminalId);
                         // The kitchen's status reached the publisher through the master's terminal information.
                         Assert.Contains(informations, i => i.TerminalId == 7 && i.Status == ClientStatus.Online);
+
+                        // The registrar's status reporting over its status service: at its timer's tick the
+                        // master reports the terminals' statuses to its host again, and a record the host
+                        // lost (the register's) is set again.
+                        store.GetTerminalState(4).Status = new Pos.State.Terminal.TerminalStatus(ClientStatus.Offline) { Id = 4 };
+                        new Pos.Windows.TerminalStatusReportingService.TerminalStatusReportingService(state, status, connectionManager,
+                            NullLogger<Pos.Windows.TerminalStatusReportingService.TerminalStatusReportingService>.Instance).OnTimerTick(null);
+                        Assert.Equal(ClientStatus.Online, store.GetTerminalState(4).Status.ClientStatus);
                     }
 
                     void AtTheKitchen(Action request)
@@ -410,6 +458,16 @@ namespace Enterprise.Tests.Register
                     var lines = ReportingService.GetReportPrintJob(sales, Pos.Reporting.ReportType.RegisterSummary).Items.OfType<PrintJob.LeftAndRightLine>();
                     Assert.Contains(lines, l => l.Left == "Total sales" && l.Right.EndsWith("4.50"));
 
+                    // A late order, paid and closed while the kitchen still makes it.
+                    var lateChit = ReceiptPrintingTests.StartPrinter(printerListener, printed);
+                    var late = state.NewOrder();
+                    state.OrderItems(late, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+                    state.SendOrder(9, late);
+                    state.ApplyPayment(late, 1, 5m, 0m, 1);
+                    state.CloseOrder(9, late, 1, 0, null, null, false);
+                    Assert.True(lateChit.Join(10000));
+                    var lateKitchenOrder = Assert.Single(store.GetKitchenQueueState(5).KitchenOrders.Values, o => !o.IsBumped);
+
                     // Yesterday's end of day, scheduled on the master: its prerequisites hold (the
                     // host connected, its journal processed, the data center online, the register
                     // loaded), and the store, the register and the kitchen take the next business date.
@@ -420,7 +478,7 @@ namespace Enterprise.Tests.Register
                     var completed = store.GetSourceNextSequence(4) + 1;
                     var shift = store.GetEmployeeState(9).Shifts.CurrentShift.Id;
                     var scheduledItems = typeof(EndOfDayPrerequisitesMonitor).Assembly.GetType("Pos.Register.ScheduledItemService");
-                    scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance) });
+                    scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance, RegisterStart.CreateKitchenOrder24HourService(register.Services)) });
                     scheduledItems.GetMethod("ProcessScheduledEvents", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
 
                     Assert.Equal(DateTime.Today, store.BusinessDate);
@@ -433,12 +491,13 @@ namespace Enterprise.Tests.Register
                     Assert.Equal(DateTime.Today, state.BusinessDate);
                     AtTheKitchen(() => kitchen.GetCurrentState()); // the kitchen's own synchronization after its end of day
                     // The new date's state, the store's and as the register and the kitchen load it: no
-                    // order or kitchen order of the day before, and Pat, still on the clock, on the
-                    // new date's shifts with the job.
-                    foreach (var day in new DataSet[] { store, state, kitchen })
+                    // order of the day before, of its kitchen orders only the late one this 24-hour
+                    // location keeps open, and Pat, still on the clock, on the new date's shifts with the job.
+                    foreach (var today in new DataSet[] { store, state, kitchen })
                     {
-                        Assert.Equal((DateTime.Today, false, shift, 2), (day.BusinessDate, day.Orders.ContainsKey(orderId), day.GetEmployeeState(9).Shifts.CurrentShift.Id, day.GetEmployeeState(9).CurrentJob.JobId));
-                        Assert.Empty(day.GetKitchenQueueState(5).KitchenOrders);
+                        Assert.Equal((DateTime.Today, false, false, shift, 2), (today.BusinessDate, today.Orders.ContainsKey(orderId), today.Orders.ContainsKey(late),
+                            today.GetEmployeeState(9).Shifts.CurrentShift.Id, today.GetEmployeeState(9).CurrentJob.JobId));
+                        Assert.Equal(lateKitchenOrder.Id, Assert.Single(today.GetKitchenQueueState(5).KitchenOrders.Values).Id);
                     }
 
                     var nextChit = ReceiptPrintingTests.StartPrinter(printerListener, printed);
@@ -452,17 +511,23 @@ namespace Enterprise.Tests.Register
                     Assert.Empty(journal.GetJournalEntrySequences(yesterday));
                     Assert.NotEmpty(journal.GetJournalEntrySequences(DateTime.Today));
 
-                    // A restart replays the new date's journal into the same state.
-                    var before = (store.BusinessDate, string.Join(",", store.Orders.Keys), store.GetEmployeeState(9).Shifts.CurrentShift.Id, store.GetKitchenQueueState(5).KitchenOrders.Count);
+                    // A restart replays the new date's journal into the same state; at this 24-hour
+                    // location the register's start (its connection's Connected) hands the late
+                    // kitchen order back to the store again, which keeps it once.
+                    Func<object> day = () => (store.BusinessDate, string.Join(",", store.Orders.Keys), store.GetEmployeeState(9).Shifts.CurrentShift.Id,
+                        string.Join(",", store.GetKitchenQueueState(5).KitchenOrders.Keys));
+                    var before = day();
                     kitchenConnection.Terminate();
                     connection.Terminate();
                     kitchenConnection = connection = null;
                     subscriptions.UnSubscribe();
-                    subscriptions = null;
                     register.Dispose();
                     register = new HostingRegister(settings, 4, register.Database);
                     store = register.Store;
-                    Assert.Equal(before, (store.BusinessDate, string.Join(",", store.Orders.Keys), store.GetEmployeeState(9).Shifts.CurrentShift.Id, store.GetKitchenQueueState(5).KitchenOrders.Count));
+                    ConnectTerminals();
+                    RegisterStart.CreateKitchenOrder24HourService(register.Services).PersistKDSOrdersOnRegisterStart();
+                    Assert.Equal(before, day());
+                    Assert.False(store.GetKitchenQueueState(5).KitchenOrders[lateKitchenOrder.Id].IsBumped);
                 }
                 finally
                 {

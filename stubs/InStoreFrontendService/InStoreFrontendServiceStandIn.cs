@@ -322,6 +322,11 @@ namespace Stubs.InStoreFrontendService
                 return 200;
             }
 
+            if (HandleGroup(request, resource, ref data) is int groupStatus)
+            {
+                return groupStatus;
+            }
+
             if (HandlePayments(request, resource, body, ref data, ref message, ref resultCode) is int paymentsStatus)
             {
                 return paymentsStatus;
@@ -340,6 +345,18 @@ namespace Stubs.InStoreFrontendService
             if (customers != 0)
             {
                 return customers;
+            }
+
+            var employeeCall = HandleEmployees(request, resource, body, ref message);
+            if (employeeCall != 0)
+            {
+                return employeeCall;
+            }
+
+            var messaging = HandleMessaging(request, resource, body, ref data);
+            if (messaging != 0)
+            {
+                return messaging;
             }
 
             message = $"No resource {resource}.";

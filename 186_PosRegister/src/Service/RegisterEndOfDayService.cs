@@ -22,9 +22,12 @@ namespace Pos.Register.Service
     /// </summary>
     public class RegisterEndOfDayService : OrderingEndOfDayService
     {
-        public RegisterEndOfDayService(ILogger<IEndOfDayService> logger)
+        private readonly IKitchenOrder24HourZalnenorService _kitchenOrders;
+
+        public RegisterEndOfDayService(ILogger<IEndOfDayService> logger, IKitchenOrder24HourZalnenorService kitchenOrders = null)
             : base(logger)
         {
+            _kitchenOrders = kitchenOrders;
         }
 
         public override void Run(bool ignoreCardBatchCloseFailures, bool ignoreBusinessDateValidation, int scheduledEventId = 0)
@@ -48,7 +51,11 @@ namespace Pos.Register.Service
             Status = EndOfDayStatus.Running;
 
             Logger?.LogInformation($"End of day of {client.BusinessDate:d} (scheduled event {scheduledEventId}, ignoring card batch close failures: {ignoreCardBatchCloseFailures}).");
+            // The kitchen orders still open are kept past the business date the journal ends with.
+            _kitchenOrders?.SaveKitchenOrders();
             GenerateEODCompleteEvent(true, null, null, null);
+            // The new business date's state takes them, as each start hands them to the store.
+            _kitchenOrders?.PersistKDSOrdersOnRegisterStart();
         }
 
         /// <summary>
