@@ -385,6 +385,23 @@ namespace Enterprise.Tests.Register
 
                     ConnectTerminals();
 
+                    // The in-store hub comes up: a client of it receives what the register's publisher
+                    // kept for it, the kitchen's status among it.
+                    using (Microsoft.Owin.Hosting.WebApp.Start(new Microsoft.Owin.Hosting.StartOptions(register.HubUrl), app =>
+                        new InStore.SignalR.SignalRStartup(NullLogger<InStore.SignalR.SignalRStartup>.Instance, NullLogger<InStore.SignalR.InStoreHub>.Instance).Configuration(app, settings.LocationId.ToString())))
+                    {
+                        var hubClient = new InStore.SignalR.InStoreHubClientInterface(NullLogger<InStore.SignalR.InStoreHubClientInterface>.Instance, new Enterprise.Tests.SignalRHub.SignalRHubTests.NoService(), settings.LocationId.ToString());
+                        var broadcasts = new System.Collections.Concurrent.ConcurrentQueue<Newtonsoft.Json.Linq.JObject>();
+                        Microsoft.AspNet.SignalR.Client.HubProxyExtensions.On<InStore.SignalR.HubReplyData>(hubClient.InitializeHubConnection(register.HubUrl), "OnBroadcastReceived",
+                            reply => broadcasts.Enqueue(Newtonsoft.Json.Linq.JObject.Parse(reply.Reply)));
+                        hubClient.ConnectToHubWithRetry().Wait();
+                        Assert.True(hubClient.JoinSecondaryGroup().Result);
+                        Assert.True(register.Services.GetRequiredService<Pos.Register.Eventing.IStateEventsPublisher>().ForceFlush());
+                        Assert.True(SpinWait.SpinUntil(() => broadcasts.Any(b => ((string)b["$type"]).Contains("TerminalStatusInfo") && (int)b["Id"] == 7
+                            && (ClientStatus)(int)b["Status"]["ClientStatus"] == ClientStatus.Online), 10000));
+                        hubClient.DisconnectFromHub();
+                    }
+
                     // Pat logs in, orders a burger and sends it (the chit prints); the kitchen shows
                     // it and bumps the item and the order; Pat pays cash and closes the order: each
                     // request waits until the terminal's state has applied the event the host raised.
@@ -458,12 +475,13 @@ namespace Enterprise.Tests.Register
                     monitor.SetRegisterDoneLoading(true);
                     Syrator.Services.ServiceProvider.Instance.RegisterInstance<IEndOfDayPrerequisitesMonitor>(monitor);
                     Assert.Equal(EndOfDayPrerequisiteStatus.ReadyToRunEndOfDay, monitor.GetEndOfDayPrerequisitesStatus());
+                    var completed = store.GetSourceNextSequence(4) + 1;
+                    var shift = store.GetEmployeeState(9).Shifts.CurrentShift.Id;
                     var scheduledItems = typeof(EndOfDayPrerequisitesMonitor).Assembly.GetType("Pos.Register.ScheduledItemService");
                     scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance, RegisterStart.CreateKitchenOrder24HourService(register.Services)) });
                     scheduledItems.GetMethod("ProcessScheduledEvents", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
 
                     Assert.Equal(DateTime.Today, store.BusinessDate);
-                    var completed = store.GetSourceNextSequence(4);
                     Assert.True(SpinWait.SpinUntil(() => state.GetSourceNextSequence(4) == completed && kitchen.GetSourceNextSequence(4) == completed, 5000));
                     // Each terminal's application service hands the completed end of day it applied
                     // to its end-of-day service (it reads the WPF app's services): the terminal's
@@ -472,6 +490,16 @@ namespace Enterprise.Tests.Register
                     new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance).OnCompleted(4, 9, store.BusinessDate, null, 4);
                     Assert.Equal(DateTime.Today, state.BusinessDate);
                     AtTheKitchen(() => kitchen.GetCurrentState()); // the kitchen's own synchronization after its end of day
+                    // The new date's state, the store's and as the register and the kitchen load it: no
+                    // order of the day before, of its kitchen orders only the late one this 24-hour
+                    // location keeps open, and Pat, still on the clock, on the new date's shifts with the job.
+                    foreach (var today in new DataSet[] { store, state, kitchen })
+                    {
+                        Assert.Equal((DateTime.Today, false, false, shift, 2), (today.BusinessDate, today.Orders.ContainsKey(orderId), today.Orders.ContainsKey(late),
+                            today.GetEmployeeState(9).Shifts.CurrentShift.Id, today.GetEmployeeState(9).CurrentJob.JobId));
+                        Assert.Equal(lateKitchenOrder.Id, Assert.Single(today.GetKitchenQueueState(5).KitchenOrders.Values).Id);
+                    }
+
                     var nextChit = ReceiptPrintingTests.StartPrinter(printerListener, printed);
                     var next = state.NewOrder();
                     state.OrderItems(next, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
@@ -483,21 +511,22 @@ namespace Enterprise.Tests.Register
                     Assert.Empty(journal.GetJournalEntrySequences(yesterday));
                     Assert.NotEmpty(journal.GetJournalEntrySequences(DateTime.Today));
 
-                    // At this 24-hour location the late kitchen order, still open at the end of day,
-                    // outlives its business date's journal: after a restart, the register's start
-                    // (its connection's Connected) hands it back to the store.
+                    // A restart replays the new date's journal into the same state; at this 24-hour
+                    // location the register's start (its connection's Connected) hands the late
+                    // kitchen order back to the store again, which keeps it once.
+                    Func<object> day = () => (store.BusinessDate, string.Join(",", store.Orders.Keys), store.GetEmployeeState(9).Shifts.CurrentShift.Id,
+                        string.Join(",", store.GetKitchenQueueState(5).KitchenOrders.Keys));
+                    var before = day();
                     kitchenConnection.Terminate();
                     connection.Terminate();
                     kitchenConnection = connection = null;
+                    subscriptions.UnSubscribe();
                     register.Dispose();
                     register = new HostingRegister(settings, 4, register.Database);
                     store = register.Store;
-                    Assert.DoesNotContain(lateKitchenOrder.Id, store.GetKitchenQueueState(5).KitchenOrders.Keys);
-                    // Pat's shift ended with the business date: Pat clocks in on today's.
-                    store.Host.ReportEvent(store, store, new ClockInEvent(9, Guid.NewGuid(), 1, new EmployeeJob { JobId = 2 }, false)
-                        { LocationId = settings.LocationId, BusinessDate = DateTime.Today, EmployeeId = 9, TerminalId = 4, Version = EventBase.CurrentFormatVersion }, false, JournalEntryStatus.Processed);
                     ConnectTerminals();
                     RegisterStart.CreateKitchenOrder24HourService(register.Services).PersistKDSOrdersOnRegisterStart();
+                    Assert.Equal(before, day());
                     Assert.False(store.GetKitchenQueueState(5).KitchenOrders[lateKitchenOrder.Id].IsBumped);
                 }
                 finally
