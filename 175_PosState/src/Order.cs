@@ -112,7 +112,7 @@ namespace Pos.State
         public string OwnerDisplayName { get; set; }
         public int OwnerId { get; set; }
         public long PartyId { get; set; }
-        public int PreviousLaneId { get; set; }
+        public int? PreviousLaneId { get; set; }
         public Collection<IPayment> Payments { get; set; }
         public int PrintCount { get; set; }
         public IdList PrintedMessageIds { get; set; }
@@ -733,7 +733,7 @@ namespace Pos.State
             Version = reader.ReadDecimal();
             ChitPrintCount = reader.ReadInt32();
             CustomerIdentificationMethod = (CustomerIdentificationMethod)reader.ReadByte();
-            PreviousLaneId = reader.ReadInt32();
+            PreviousLaneId = reader.ReadInt32Null();
         }
 
         void ISerialize.Write(IWriter writer)
@@ -808,7 +808,7 @@ namespace Pos.State
             writer.WriteDecimal(Version);
             writer.WriteInt32(ChitPrintCount);
             writer.WriteByte((byte)CustomerIdentificationMethod);
-            writer.WriteInt32(PreviousLaneId);
+            writer.WriteInt32Null(PreviousLaneId);
         }
 
         void IXmlSerialize.Read(IXmlReader reader)
@@ -884,7 +884,7 @@ namespace Pos.State
             Version = reader.ReadDecimal("Version", Version);
             ChitPrintCount = reader.ReadInt32("ChitPrintCount", ChitPrintCount);
             CustomerIdentificationMethod = reader.ReadEnum("CustomerIdentificationMethod", CustomerIdentificationMethod);
-            PreviousLaneId = reader.ReadInt32("PreviousLaneId", PreviousLaneId);
+            PreviousLaneId = reader.ReadInt32Null("PreviousLaneId", PreviousLaneId);
         }
 
         void IXmlSerialize.Write(IXmlWriter writer)
@@ -967,7 +967,7 @@ namespace Pos.State
             writer.WriteDecimal("Version", Version);
             writer.WriteInt32("ChitPrintCount", ChitPrintCount);
             writer.WriteEnum("CustomerIdentificationMethod", CustomerIdentificationMethod);
-            writer.WriteInt32("PreviousLaneId", PreviousLaneId);
+            writer.WriteInt32Null("PreviousLaneId", PreviousLaneId);
         }
 
         #endregion

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -14,77 +16,143 @@ using Pos.Register.InStoreApi;
 using Pos.Register.InStoreApi.RequestHandlers;
 using Pos.Register.InStoreApi.RequestHandlers.Orders;
 using Pos.Register.InStoreApi.Services;
+using Pos.InStoreClientService.Data;
+using Pos.Register.Data.DataAccess;
+using Pos.Register.Data.Models;
+using Pos.Register.Data.Schema;
+using Pos.Settings;
+using Pos.Windows.Service;
+using Microsoft.Extensions.Logging.Abstractions;
+using RegisterTerminal = Pos.Clients.RegisterTerminal;
 using Xunit;
 
 namespace Enterprise.Tests.Register
 {
-    /// <summary>The register's in-store API (167): an order posted to the running hub reaches the register over MQTT, is added and answered.</summary>
+    /// <summary>The register's in-store API (167): an order posted to the running hub reaches the hosting register's RegisterApiInterface over MQTT and the store's state.</summary>
     public class InStoreApiTests
     {
-        private class Register : IRegisterApiInterface
+        /// <summary>
+        /// The Windows service control (which Mono has not) over the hub program, installed as the
+        /// in-store API service: the register starts it as the flag comes on.
+        /// </summary>
+        private class HubService : IServiceController
         {
-            public string Order;
-            public long AddOrder(string orderJson) { Order = orderJson; return 7; }
-            public void GetPosInfos() => throw new NotSupportedException();
-            public void SubmitOrder() => throw new NotSupportedException();
-            public void GetOrderById(long orderId) => throw new NotSupportedException();
-            public void GetOrders() => throw new NotSupportedException();
-            public void GetOrders(bool isOpen) => throw new NotSupportedException();
-            public Pos.Settings.ILocationSettings GetSettings() => throw new NotSupportedException();
+            public Process Hub;
+            public int ApiPort;
+            public bool IsServiceInstalled(string serviceName) => serviceName == InStoreApiMonitoringService.InStoreApiServiceName;
+            public bool IsServiceRunning(string serviceName) => Hub != null && !Hub.HasExited;
+            public void StopService(string serviceName) => Hub?.Kill();
+
+            public void StartService(string serviceName)
+            {
+                var hubDll = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../114_InStoreCommunicationHub/bin/Debug/net10.0/InStore.CommunicationHub.dll"));
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                ApiPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                // The register joins the broker on its fixed port (Constants.MqttPort), so the hub serves it there.
+                Hub = Process.Start(new ProcessStartInfo("dotnet", $"\"{hubDll}\" --InstoreApi:Port={ApiPort} --MqttOptions:Port={Pos.Register.InStoreApi.Constants.MqttPort}")
+                    { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Path.GetDirectoryName(hubDll) });
+                Hub.OutputDataReceived += (s, e) => { };
+                Hub.ErrorDataReceived += (s, e) => { };
+                Hub.BeginOutputReadLine();
+                Hub.BeginErrorReadLine();
+            }
         }
 
         [Fact]
-        public async Task AnOrderPostedToTheHubIsAddedByTheRegisterAndAnswered()
+        public async Task AnOrderPostedToTheHubIsInTheStoreWithTheRegistersOrderIdAndAMalformedOneIsRefused()
         {
-            var hubDll = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../114_InStoreCommunicationHub/bin/Debug/net10.0/InStore.CommunicationHub.dll"));
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var apiPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            // The register joins the broker on its fixed port (Constants.MqttPort), so the hub serves it there.
-            var hub = Process.Start(new ProcessStartInfo("dotnet", $"\"{hubDll}\" --InstoreApi:Port={apiPort} --MqttOptions:Port={Constants.MqttPort}")
-                { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Path.GetDirectoryName(hubDll) });
-            hub.OutputDataReceived += (s, e) => { };
-            hub.ErrorDataReceived += (s, e) => { };
-            hub.BeginOutputReadLine();
-            hub.BeginErrorReadLine();
-            var register = new Register();
-            var services = new ServiceCollection().AddLogging()
-                .AddSingleton<IRegisterApiInterface>(register)
-                .AddSingleton<IRequestHandler<ApiRequest<AddOrderPayload>, ApiResponse>, AddOrderHandler>()
-                .AddSingleton<IMediator>(sp => new Mediator(sp.GetService))
-                .AddSingleton<IApiRequestDispatcher, ApiRequestDispatcher>()
-                .AddSingleton<IMqttClientService, MqttClientService>()
-                .BuildServiceProvider();
-            var mqtt = services.GetRequiredService<IMqttClientService>();
-            try
+            var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main" };
+            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true });
+            settings.Items.Add(1, new Pos.Item { Id = 1, Name = "Burger" });
+            var hub = new HubService();
+            using (var register = new HostingRegister(settings, 4))
             {
-                await mqtt.StartAsync();
-                var http = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{apiPort}") };
-                HttpResponseMessage login = null;
-                for (var i = 0; login == null; i++)
+                // The start's in-store API services (AddInStoreApiServices, whose handler scan reads WPF's types).
+                var services = new ServiceCollection().AddLogging()
+                    .AddSingleton(typeof(IRegisterApiInterfaceFacade), typeof(IRegisterApiInterfaceFacade).Assembly.GetType("Pos.Register.InStoreApi.RegisterApiInterfaceFacade"))
+                    .AddSingleton<IRegisterApiInterface, RegisterApiInterface>()
+                    .AddSingleton<IApiRequestDispatcher, ApiRequestDispatcher>()
+                    .AddSingleton<IMqttClientService, MqttClientService>()
+                    .AddSingleton<IInStoreApiMonitoringService, InStoreApiMonitoringService>()
+                    .AddSingleton<IServiceController>(hub)
+                    .AddSingleton<INetCoreRuntimeInstallerService, NetCoreRuntimeInstallerService>()
+                    .AddSingleton<IRequestHandler<ApiRequest<AddOrderPayload>, ApiResponse>, AddOrderHandler>()
+                    .AddSingleton<IMediator>(sp => new Mediator(sp.GetService))
+                    .BuildServiceProvider();
+                var monitor = services.GetRequiredService<IInStoreApiMonitoringService>();
+                try
                 {
-                    try { login = await http.PostAsync("/api/authentication/authenticate", new StringContent("{\"UserName\":\"SuperUser\",\"Password\":\"<API_USER_PASSWORD>\"}", Encoding.UTF8, "application/json")); }
-                    catch (HttpRequestException) when (i < 150) { await Task.Delay(200); }
-                }
-                http.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)JObject.Parse(await login.Content.ReadAsStringAsync())["token"]);
-                http.DefaultRequestHeaders.Add("RequestId", "test");
-                HttpResponseMessage response;
-                // Until the register (503) and the hub's own client (500) have joined the broker the hub refuses.
-                for (var i = 0; (response = await http.PostAsync("/register/v1/order", new StringContent("{\"Items\":[]}", Encoding.UTF8, "application/json"))).StatusCode != HttpStatusCode.OK && i < 30; i++)
-                {
-                    await Task.Delay(500);
-                }
+                    // The flags as the register keeps them (PosRegister.db) once its session gave them: the in-store API's is on.
+                    var repository = new FeatureFlagRepository(new KeyValueRepository<string, FeatureFlagModel, IRegisterKeyValueSchemaManager>(
+                        register.Services.GetRequiredService<IRegisterKeyValueSchemaManager>(), NullLogger<Pos.Common.Data.DataAccess.IRepository<string, FeatureFlagModel>>.Instance));
+                    repository.AddFeatureFlags(new List<FeatureFlag> { new FeatureFlag(InStoreApiMonitoringService.EnableInStoreApiFeatureFlagName, true) });
+                    var featureFlags = new InStoreFeatureFlagsService(repository, Pos.Windows.PosWindowsClient.ClientInterface, settings.LocationId, NullLogger<InStoreFeatureFlagsService>.Instance, null, null, null);
+                    // The terminal's state, as the registrar (179's WindowsServiceProviderRegistrar, which reads WPF) registers it.
+                    Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Windows.IClientInterface>(Pos.Windows.PosWindowsClient.ClientInterface, Syrator.Services.AlreadyRegisteredBehaviors.IgnoreIfExists);
+                    monitor.Initialize(featureFlags, register.Client);
+                    // As the flags come (InStoreFeatureFlagsService.FeatureFlagsUpdated), the register starts the hub's service and joins its broker.
+                    ((InStoreApiMonitoringService)monitor).FeatureFlagsUpdatedHandler(featureFlags, EventArgs.Empty);
+                    Assert.True(hub.IsServiceRunning(InStoreApiMonitoringService.InStoreApiServiceName));
 
-                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-                Assert.Equal("OrderId-7", (string)JObject.Parse(await response.Content.ReadAsStringAsync())["orderId"]);
-                Assert.Equal("{\"Items\":[]}", register.Order);
-            }
-            finally
-            {
-                await mqtt.StopAsync();
-                if (!hub.HasExited) hub.Kill();
+                    var http = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{hub.ApiPort}") };
+                    HttpResponseMessage login = null;
+                    for (var i = 0; login == null; i++)
+                    {
+                        try { login = await http.PostAsync("/api/authentication/authenticate", new StringContent("{\"UserName\":\"SuperUser\",\"Password\":\"<API_USER_PASSWORD>\"}", Encoding.UTF8, "application/json")); }
+                        catch (HttpRequestException) when (i < 150) { await Task.Delay(200); }
+                    }
+                    http.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", (string)JObject.Parse(await login.Content.ReadAsStringAsync())["token"]);
+                    http.DefaultRequestHeaders.Add("RequestId", "test");
+                    async Task<HttpResponseMessage> Post(string order)
+                    {
+                        HttpResponseMessage response;
+                        // Until the register (503) and the hub's own client (500) have joined the broker the hub refuses.
+                        for (var i = 0; (int)(response = await http.PostAsync("/register/v1/order", new StringContent(order, Encoding.UTF8, "application/json"))).StatusCode >= 500 && i < 30; i++)
+                        {
+                            await Task.Delay(500);
+                        }
+
+                        return response;
+                    }
+
+                    // The order as the API documents it (its addOrder example), from register 4, with a burger, to be picked up in an hour.
+                    var guid = Guid.NewGuid();
+                    var posted = await Post(OrderJson.Replace("\"Entries\":[]", "\"Entries\":[{\"Type\":0,\"Id\":1,\"ItemId\":1,\"Quantity\":1,\"Units\":1,\"Price\":2.5,\"Description\":\"Burger\"}]")
+                        .Replace("\"FutureOrder\":null", $"\"FutureOrder\":{{\"PickupTime\":\"{DateTime.Now.AddHours(1):s}\"}}").Replace("00000000-0000-0000-0000-000000000000\",\"HasMovedItems", guid + "\",\"HasMovedItems").Replace("\"TerminalId\":0", "\"TerminalId\":4"));
+                    var body = await posted.Content.ReadAsStringAsync();
+                    Assert.True(posted.StatusCode == HttpStatusCode.OK, body);
+                    var id = long.Parse(((string)JObject.Parse(body)["orderId"]).Substring("OrderId-".Length));
+                    var order = register.Store.Orders.GetById(id);
+                    Assert.Equal((guid, 1), (order.Guid, ((Pos.State.Ordering.OrderItem)order.Entries.Items.Single()).ItemId));
+
+                    // An order that is not one: the API's validation error.
+                    var refused = await Post("{\"Entries\":{}}");
+                    Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
+                    Assert.Equal("JsonException", (string)JObject.Parse(await refused.Content.ReadAsStringAsync())["title"]);
+                }
+                finally
+                {
+                    await services.GetRequiredService<IMqttClientService>().StopAsync();
+                    ((InStoreApiMonitoringService)monitor).Dispose();
+                    if (hub.IsServiceRunning(null)) hub.Hub.Kill();
+                }
             }
         }
+
+        private const string OrderJson = "{\"AdditionalData\":null,\"Balance\":0,\"CellDestination\":0,\"Change\":0,\"Closed\":false,\"ClosedByEmployeeId\":0,\"CloseTime\":\"0001-01-01T00:00:00\",\"CoverCount\":1,"
+            + "\"CustomerAccountNumber\":null,\"CustomerAssigned\":false,\"CustomerAssignedTime\":\"0001-01-01T00:00:00\",\"CustomerId\":\"00000000-0000-0000-0000-000000000000\",\"CustomerIdentificationMethod\":0,"
+            + "\"CustomerMaskedAccountNumber\":null,\"Delivery\":null,\"Deposits\":[],\"DepositTotal\":0.0,\"DestinationId\":0,\"Discounts\":[],\"DiscountTotal\":0.0,\"Donations\":[],\"EditCount\":0,"
+            + "\"EmailAddress\":null,\"Entries\":[],\"ExternalLoyaltyAccount\":null,\"FirstCloseTime\":\"0001-01-01T00:00:00\",\"FirstPaidTime\":null,\"FirstSendTime\":\"0001-01-01T00:00:00\","
+            + "\"ManualSortPriority\":2147483647,\"FutureOrder\":null,\"GiftCardTotal\":0.0,\"GrossSales\":0.0,\"Guid\":\"00000000-0000-0000-0000-000000000000\",\"HasMovedItems\":false,"
+            + "\"HasTaxFreeItems\":false,\"IsEditing\":false,\"IsFired\":false,\"IsFutureOrder\":false,\"IsNewOrder\":true,\"IsLaneOrder\":false,\"ItemSales\":0.0,\"LaneId\":0,"
+            + "\"LastSendTime\":\"0001-01-01T00:00:00\",\"MarketingCampaignIds\":[],\"ModifiedTime\":\"0001-01-01T00:00:00\",\"Name\":\"\",\"NextUniqueId\":0,\"Number\":-1,"
+            + "\"OpenTime\":\"0001-01-01T00:00:00\",\"OrderRushed\":false,\"OrderRushedTime\":null,\"Overpayment\":0,\"OwnerId\":0,\"OwnerDisplayName\":\"\",\"PartyId\":1,\"Payments\":[],"
+            + "\"PersistedOrderTableId\":null,\"PreviousLaneId\":null,\"PrintCount\":0,\"PrintedMessageIds\":null,\"Promotions\":[],\"RemovedPromotionsIDs\":[],\"PromotionTotal\":0.0,"
+            + "\"ReceiptPrintCount\":0,\"ChitPrintCount\":0,\"Refund\":false,\"RefundReasonId\":0,\"Reopened\":false,\"Rounding\":0,\"SectionId\":0,\"SendCount\":0,\"Sent\":false,"
+            + "\"ShiftId\":\"00000000-0000-0000-0000-000000000000\",\"Source\":1,\"State\":0,\"SubTotal\":0,\"Surcharges\":[],\"SurchargeTotal\":0.0,\"Tax\":0,\"TaxExempt\":false,"
+            + "\"TaxExemptId\":null,\"TerminalId\":0,\"TillNumber\":0,\"Total\":0,\"TotalSum\":\"$0.00\",\"TotalTime\":{\"Ticks\":0,\"Days\":0,\"Hours\":0,\"Milliseconds\":0,\"Minutes\":0,"
+            + "\"Seconds\":0,\"TotalDays\":0,\"TotalHours\":0,\"TotalMilliseconds\":0,\"TotalMinutes\":0,\"TotalSeconds\":0},\"Training\":false,\"Version\":0,\"Id\":0}";
     }
 }
