@@ -709,7 +709,7 @@ namespace Pos.State
             PartyId = reader.ReadInt64();
             Payments = reader.ReadIPaymentCollection<Collection<IPayment>>();
             PrintCount = reader.ReadInt32();
-            PrintedMessageIds = reader.ReadObject<IdList>();
+            PrintedMessageIds = reader.ReadObjectNull<IdList>();
             Promotions = reader.ReadObject<OrderPromotions>();
             ReceiptPrintCount = reader.ReadInt32();
             Refund = reader.ReadBoolean();
@@ -784,7 +784,7 @@ namespace Pos.State
             writer.WriteInt64(PartyId);
             writer.WriteIPaymentCollection(Payments);
             writer.WriteInt32(PrintCount);
-            writer.WriteObject(PrintedMessageIds);
+            writer.WriteObjectNull(PrintedMessageIds);
             writer.WriteObject(Promotions);
             writer.WriteInt32(ReceiptPrintCount);
             writer.WriteBoolean(Refund);

@@ -66,6 +66,7 @@ namespace Enterprise.Tests.Register
             var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main" };
             settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true });
             settings.Items.Add(1, new Pos.Item { Id = 1, Name = "Burger" });
+            settings.Employees.Add(9, new Pos.Employee { Id = 9, FirstName = "Pat" });
             var hub = new HubService();
             using (var register = new HostingRegister(settings, 4))
             {
@@ -91,6 +92,8 @@ namespace Enterprise.Tests.Register
                     var featureFlags = new InStoreFeatureFlagsService(repository, Pos.Windows.PosWindowsClient.ClientInterface, settings.LocationId, NullLogger<InStoreFeatureFlagsService>.Instance, null, null, null);
                     // The terminal's state, as the registrar (179's WindowsServiceProviderRegistrar, which reads WPF) registers it.
                     Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Windows.IClientInterface>(Pos.Windows.PosWindowsClient.ClientInterface, Syrator.Services.AlreadyRegisteredBehaviors.IgnoreIfExists);
+                    // Its state's settings, as its first synchronization with its host loads them; the API validates orders against them.
+                    Pos.Windows.PosWindowsClient.ClientInterface.Assign(register.Store);
                     monitor.Initialize(featureFlags, register.Client);
                     // As the flags come (InStoreFeatureFlagsService.FeatureFlagsUpdated), the register starts the hub's service and joins its broker.
                     ((InStoreApiMonitoringService)monitor).FeatureFlagsUpdatedHandler(featureFlags, EventArgs.Empty);
@@ -117,10 +120,10 @@ namespace Enterprise.Tests.Register
                         return response;
                     }
 
-                    // The order as the API documents it (its addOrder example), from register 4, with a burger, to be picked up in an hour.
+                    // The order as the API documents it (its addOrder example), from register 4 for Pat, with a burger, to be picked up in an hour.
                     var guid = Guid.NewGuid();
                     var posted = await Post(OrderJson.Replace("\"Entries\":[]", "\"Entries\":[{\"Type\":0,\"Id\":1,\"ItemId\":1,\"Quantity\":1,\"Units\":1,\"Price\":2.5,\"Description\":\"Burger\"}]")
-                        .Replace("\"FutureOrder\":null", $"\"FutureOrder\":{{\"PickupTime\":\"{DateTime.Now.AddHours(1):s}\"}}").Replace("00000000-0000-0000-0000-000000000000\",\"HasMovedItems", guid + "\",\"HasMovedItems").Replace("\"TerminalId\":0", "\"TerminalId\":4"));
+                        .Replace("\"FutureOrder\":null", $"\"FutureOrder\":{{\"PickupTime\":\"{DateTime.Now.AddHours(1):s}\"}}").Replace("00000000-0000-0000-0000-000000000000\",\"HasMovedItems", guid + "\",\"HasMovedItems").Replace("\"TerminalId\":0", "\"TerminalId\":4").Replace("\"OwnerId\":0", "\"OwnerId\":9"));
                     var body = await posted.Content.ReadAsStringAsync();
                     Assert.True(posted.StatusCode == HttpStatusCode.OK, body);
                     var id = long.Parse(((string)JObject.Parse(body)["orderId"]).Substring("OrderId-".Length));
