@@ -173,6 +173,16 @@ namespace Pos.Register
         }
 
         /// <summary>
+        /// The overrides the tracking service of PosApp's provider records, handed on to the data
+        /// lake (163) and the data feeds (161), which look for its provider in the locator.
+        /// </summary>
+        internal static void RegisterPermissionOverrideTracker(IServiceProvider services)
+        {
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.DataLake.IPermissionOverrideTrackerProvider>(new Pos.Register.DataLake.PermissionOverrideTrackerProvider(
+                services.GetRequiredService<IPermissionOverrideTrackingNotificationService>()), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+        }
+
+        /// <summary>
         /// The kitchen orders a 24-hour location keeps over the register's client, in PosRegister.db.
         /// </summary>
         internal static IKitchenOrder24HourZalnenorService CreateKitchenOrder24HourService(IServiceProvider provider)
@@ -276,9 +286,7 @@ namespace Pos.Register
             locator.RegisterInstance<Pos.Settings.ILocationSettings>(state, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IEndOfDayPrerequisitesMonitor>(new EndOfDayPrerequisitesMonitor(client, locator.ResolveInstance<IConnectionManager>(true)),
                 Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
-            // Kept in PosRegister.db.
-            locator.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
-                services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<DateTime, LaborScheduleModel>>())), state), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            RegisterLaborService(services);
             // The outbox the fingerprint enrolment window resolves, and its sender.
             locator.RegisterInstance<IIsfsOutboxRepository>(outbox, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             StartIsfsOutbox(services, outbox, state);
@@ -462,7 +470,8 @@ namespace Pos.Register
         internal static void StartClientServices(IServiceProvider services, IPosWindowsClient client)
         {
             var featureFlags = (InStoreFeatureFlagsService)Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>();
-            services.GetRequiredService<IAlertService>().Initialize(client, featureFlags);
+            RegisterPermissionOverrideTracker(services);
+            StartAlerting(services, client, featureFlags);
             services.GetRequiredService<IOrderDataFeedClient>().Initialize(client, featureFlags);
             services.GetRequiredService<IRegisterDataFeedController>().Initialize();
             services.GetRequiredService<IInStoreApiMonitoringService>().Initialize(featureFlags, client);
@@ -632,6 +641,28 @@ namespace Pos.Register
                 services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<Guid, Pos.State.Labor.Shift>>()), PosWindowsClient.ClientInterface);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.LaborService.IShiftService>(shifts, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return shifts;
+        }
+
+        /// <summary>
+        /// The labor schedules the clock in and out and the shift alerts read (186's LaborService),
+        /// kept in PosRegister.db.
+        /// </summary>
+        internal static void RegisterLaborService(IServiceProvider services)
+        {
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
+                services.GetRequiredService<IRegisterKeyValueSchemaManager>(), services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<DateTime, LaborScheduleModel>>())),
+                PosWindowsClient.ClientInterface), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+        }
+
+        /// <summary>
+        /// Alerting (160): the location's alert rules from the in-store frontend service of the
+        /// factory the start registered, then the alert service, which listens to the client's
+        /// events and starts the overtime and shift monitors while the flag is on and a rule is active.
+        /// </summary>
+        internal static void StartAlerting(IServiceProvider services, IPosWindowsClient client, InStoreFeatureFlagsService featureFlags)
+        {
+            services.GetRequiredService<IAlertConfigurationService>().Initialize(Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>(false)?.CreateService());
+            services.GetRequiredService<IAlertService>().Initialize(client, featureFlags);
         }
 
         /// <summary>

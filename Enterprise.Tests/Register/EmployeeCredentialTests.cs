@@ -60,7 +60,9 @@ namespace Enterprise.Tests.Register
 
             notifier.RaiseOverrideTrackingEvent(register.Settings.Employees[9], register.Settings.Employees[approval.EmployeeId], register.BusinessDate, register.LocationId, LoginType.Pin);
 
-            var recorded = store.Services.GetRequiredService<IPermissionOverrideTrackingNotificationService>().PermissionOverrides.Single();
+            // As the start registers it, the data lake's provider hands on the recorded override.
+            RegisterStart.RegisterPermissionOverrideTracker(store.Services);
+            var recorded = Syrator.Services.ServiceProvider.Instance.GetService<Pos.Register.DataLake.IPermissionOverrideTrackerProvider>().GetPermissionOverrideTrackingNotificationService().PermissionOverrides.Single();
             Assert.Equal(("Void", ButtonBehavior.Void, 9, 5, LoginType.Pin), (recorded.ButtonName, recorded.ButtonAction, recorded.LegacyLoginUserId, recorded.LegacyApprovalUserId, recorded.ApprovalMethod));
         }
 

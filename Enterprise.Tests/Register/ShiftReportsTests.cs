@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging.Abstractions;
 using Pos;
 using Pos.InStoreClientService.Data;
@@ -8,6 +9,7 @@ using Pos.InStoreClientService.Hosting;
 using Pos.InStoreClientService.Message;
 using Pos.InStoreClientServiceProxy;
 using Pos.Register;
+using Pos.Register.Alerting;
 using Pos.Reporting;
 using Pos.Reports;
 using Pos.State;
@@ -48,7 +50,7 @@ namespace Enterprise.Tests.Register
         /// A register's proxy connects and the register begins its session; the register's start
         /// registers its shift service. Each request is sent as register 4 and Pat send it.
         /// </summary>
-        private static void Run(Action<HostingRegister, PosServiceProxy, Func<RequestBase, RequestBase>> test)
+        private static void Run(Action<HostingRegister, PosServiceProxy, Func<RequestBase, RequestBase>> test, Action<HostingRegister> beforeSession = null)
         {
             var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main", Version = 3 };
             settings.Options.System.Is24HourOperation = true;
@@ -80,6 +82,7 @@ namespace Enterprise.Tests.Register
                     var registerConnection = (PosWindowsClientConnection)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
                     typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
                     ClientInterface.ConnectionOverride = registerConnection;
+                    beforeSession?.Invoke(register);
                     var client = register.Client;
                     PosWindowsClient.ClientInterface.BeginSession(client.Token, client.TerminalType, 4, false, client.SystemInformation);
                     PosWindowsClient.ClientInterface.Assign(settings);
@@ -215,6 +218,67 @@ namespace Enterprise.Tests.Register
                 Assert.Equal(3m, Counted("CashSkim"));
                 // The data feeds get the skim from the data lake's provider.
                 Assert.Equal(3m, Assert.Single(locator.GetService<Pos.Register.DataLake.ISkimExcessCashAuditProvider>().SkimEvents).SkimAmount);
+            });
+        }
+
+        [Fact]
+        public void TheStartsAlertServiceRaisesTheOvertimeAlertAtItsTickAndTheShiftAlertAtAClockOut()
+        {
+            Run((register, host, send) =>
+            {
+                var store = register.Store;
+                // Sam has been on the clock for 6 hours and a minute: a minute into overtime (labor
+                // counts whole clock minutes, so the test starts early in a minute).
+                while (DateTime.Now.Second > 45) System.Threading.Thread.Sleep(1000);
+                var clockIn = new ClockInEvent(10, Guid.NewGuid(), 1, new EmployeeJob { JobId = 3, PayRate = 12m }, false)
+                    { LocationId = store.LocationId, BusinessDate = store.BusinessDate, EmployeeId = 10, TerminalId = 4, Version = EventBase.CurrentFormatVersion, Created = DateTime.Now.AddMinutes(-361) };
+                store.Host.ReportEvent(store, store, clockIn, false, JournalEntryStatus.Processed);
+                // Pat was scheduled for 9 hours, which ended an hour ago.
+                ((PosHostDataSet)store.Host).LaborScheduleRepository.InsertLaborSchedule(store.BusinessDate, new LaborScheduleDay { BusinessDate = store.BusinessDate,
+                    Shifts = { new ScheduledShift { EmployeeId = 9, JobId = 2, StartTime = DateTime.UtcNow.AddHours(-10), EndTime = DateTime.UtcNow.AddHours(-1) } } }, DateTime.Now);
+                register.FrontendService.Alerts = Newtonsoft.Json.Linq.JObject.FromObject(new System.Collections.Generic.Dictionary<int, object>
+                {
+                    [1] = new { Id = 1, Name = "Overtime", type = 7, Active = true, Settings = new { } },
+                    [2] = new { Id = 2, Name = "Short of schedule", type = 9, Active = true, Settings = new { AlertIf = 1, AlertIfVariance = 30 } }
+                });
+                var state = PosWindowsClient.ClientInterface;
+                state.GetCurrentState();
+                // The start's alerting, its labor schedules and the register's state applying and publishing the host's events (as its subscription managers do).
+                var services = new ServiceCollection().AddLogging().AddSingleton(register.Services.GetRequiredService<Pos.Register.Data.Schema.IRegisterKeyValueSchemaManager>())
+                    .AddSingleton<IClientInterface>(_ => PosWindowsClient.ClientInterface).AddTransient(typeof(Pos.Register.Data.DataAccess.IRegisterKeyValueRepository<>), typeof(Pos.Register.Data.DataAccess.RegisterKeyValueRepository<>))
+                    .AddRegisterAlertingServices().BuildServiceProvider();
+                var locator = Syrator.Services.ServiceProvider.Instance;
+                RegisterStart.RegisterLaborService(register.Services);
+                RegisterStart.StartAlerting(services, register.Client, (Pos.Windows.Service.InStoreFeatureFlagsService)locator.GetService<Pos.Windows.Service.IInStoreFeatureFlagsService>());
+                var processor = locator.ResolveInstance<Pos.State.Processing.StateProcessor>();
+                Action<EventBase> toRegister = evt => processor.ProcessEvent(evt, Pos.State.Processing.EventProcessOptions.None, JournalEntryStatus.Processed);
+                EventHandler<Pos.State.Processing.EventProcessedEventArgs> published = (sender, e) => register.Client.PublishStateEvent(e.Event, e.Options, e.PreModifiedState);
+                ((PosHostDataSet)store.Host).EventApplied += toRegister;
+                processor.EventProcessed += published;
+                try
+                {
+                    // The overtime monitor's one-minute tick, then Pat's clock out.
+                    var overtime = services.GetRequiredService<Pos.Register.Alerting.Interfaces.IOvertimeMonitor>();
+                    overtime.GetType().GetMethod("OnOvertimeMonitoringTimerElapsed", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(overtime, new object[] { null, null });
+                    host.ClockOut((ClockOutRequest)send(new ClockOutRequest(9, 0m)));
+
+                    // Both are kept to be sent to the frontend service (whose stand-in takes no notifications).
+                    var kept = services.GetRequiredService<Pos.Register.Alerting.Data.INotificationRepository>();
+                    for (int i = 0; i < 100 && kept.GetAll().Count() < 2; i++) System.Threading.Thread.Sleep(100);
+                    var raised = kept.GetAll().OrderBy(n => n.AlertId).ToList();
+                    Assert.Equal(new[] { 1, 2 }, raised.Select(n => n.AlertId));
+                    Assert.Equal((10, 9), (((Pos.Alerting.OvertimeNotificationDetails)raised[0].Details).EmployeeId, ((Pos.Alerting.ShiftExceedsScheduledNotificationDetails)raised[1].Details).EmployeeId));
+                }
+                finally
+                {
+                    processor.EventProcessed -= published;
+                    ((PosHostDataSet)store.Host).EventApplied -= toRegister;
+                    services.GetRequiredService<Pos.Register.Alerting.Interfaces.IAlertService>().Dispose();
+                }
+            }, register => register.Surrogate.EnvironmentInfo.FeatureFlags = new System.Collections.Generic.Dictionary<string, FeatureFlag>
+            {
+                // The host's sessions hand the register its alert generation flag.
+                ["Register.PrimaryAlertGeneration"] = new FeatureFlag("Register.PrimaryAlertGeneration", true),
             });
         }
     }
