@@ -105,6 +105,9 @@ namespace Pos.Register
             services.AddRegisterStateSynchronizationServices();
             services.AddInStoreApiServices();
             services.AddSingleton<IEndOfDayService, Pos.Register.Service.RegisterEndOfDayService>();
+            // A 24-hour location's open kitchen orders, kept in PosRegister.db's KitchenOrders table
+            // at the end of day and handed back to the store at each register start.
+            services.AddSingleton(CreateKitchenOrder24HourService);
             // The connection's events as the subscription manager (179) raises them: the main view
             // waits for StateInitialized.
             services.AddSingleton<IConnectionEventService, ConnectionEventService>();
@@ -170,6 +173,27 @@ namespace Pos.Register
         }
 
         /// <summary>
+        /// The overrides the tracking service of PosApp's provider records, handed on to the data
+        /// lake (163) and the data feeds (161), which look for its provider in the locator.
+        /// </summary>
+        internal static void RegisterPermissionOverrideTracker(IServiceProvider services)
+        {
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.DataLake.IPermissionOverrideTrackerProvider>(new Pos.Register.DataLake.PermissionOverrideTrackerProvider(
+                services.GetRequiredService<IPermissionOverrideTrackingNotificationService>()), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+        }
+
+        /// <summary>
+        /// The kitchen orders a 24-hour location keeps over the register's client, in PosRegister.db.
+        /// </summary>
+        internal static IKitchenOrder24HourZalnenorService CreateKitchenOrder24HourService(IServiceProvider provider)
+        {
+            return new KitchenOrder24HourZalnenorService(PosWindowsClient.ClientInterface,
+                new RegisterKeyValueRepository<KitchenOrder24HourZalnenorModel>(provider.GetRequiredService<IRegisterKeyValueSchemaManager>(),
+                    provider.GetRequiredService<ILogger<IRepository<Guid, KitchenOrder24HourZalnenorModel>>>()),
+                provider.GetRequiredService<ILogger<KitchenOrder24HourZalnenorService>>());
+        }
+
+        /// <summary>
         /// The register's client (Register.cfg) over a new client interface, which holds the
         /// terminal's state, with the state processor that runs that state (its chits printed by
         /// the client's PrintController), registered where the event processor resolves it.
@@ -182,6 +206,11 @@ namespace Pos.Register
             var client = new RegisterClient(ClientId.Register, "Register", applicationUtility, new ConnectivityViewModel(), loggerFactory, state);
             var stateProcessor = new StateProcessor(state, state, new EventProcessorFactory(state, state, new OperationValidatorFactory(state, state)), () => loggerFactory);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance(stateProcessor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The skims that processor applies, which the till checkout reads (182), handed on to the data feeds as the data lake's (163).
+            var excessCashAudit = new CashDrawerExcessCashAuditService(state, stateProcessor);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<ICashDrawerExcessCashAuditService>(excessCashAudit, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.DataLake.ISkimExcessCashAuditProvider>(new Pos.Register.DataLake.SkimExcessCashAuditProvider(excessCashAudit),
+                Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return client;
         }
 
@@ -257,12 +286,11 @@ namespace Pos.Register
             locator.RegisterInstance<Pos.Settings.ILocationSettings>(state, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IEndOfDayPrerequisitesMonitor>(new EndOfDayPrerequisitesMonitor(client, locator.ResolveInstance<IConnectionManager>(true)),
                 Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
-            // Kept in PosRegister.db.
-            locator.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
-                services.GetRequiredService<IRegisterKeyValueSchemaManager>(), loggerFactory.CreateLogger<IRepository<DateTime, LaborScheduleModel>>())), state), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            RegisterLaborService(services);
             // The outbox the fingerprint enrolment window resolves, and its sender.
             locator.RegisterInstance<IIsfsOutboxRepository>(outbox, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             StartIsfsOutbox(services, outbox, state);
+            RegisterShiftService(services);
         }
 
         /// <summary>
@@ -372,8 +400,15 @@ namespace Pos.Register
             {
                 EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) },
                 FutureDateOrders = new FutureDateOrderRepository(schema, loggerFactory.CreateLogger<IRepository<long, FutureDateOrderModel>>()),
+                // The group's and the global settings its frontend service gives, kept in PosRegister.db.
+                GroupSettingsRepository = new GroupSettingsRepository(new KeyValueRepository<string, Pos.InStoreClientService.Data.GroupSettings, IRegisterKeyValueSchemaManager>(
+                    schema, loggerFactory.CreateLogger<IRepository<string, Pos.InStoreClientService.Data.GroupSettings>>())),
+                GlobalSettingsRepository = new GlobalSettingsRepository(new KeyValueRepository<string, Pos.Global.Settings.GlobalSettings, IRegisterKeyValueSchemaManager>(
+                    schema, loggerFactory.CreateLogger<IRepository<string, Pos.Global.Settings.GlobalSettings>>())),
             };
             hosting.Surrogates = new List<Syrator.Foundation.Services.Surrogate> { surrogate };
+            // The in-store API's orders go through the POS service's request processor.
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<IRequestProcessorFactory>(surrogate, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));
             Host.AllowConnections(true);
             client.IsMaster = true;
@@ -435,7 +470,8 @@ namespace Pos.Register
         internal static void StartClientServices(IServiceProvider services, IPosWindowsClient client)
         {
             var featureFlags = (InStoreFeatureFlagsService)Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>();
-            services.GetRequiredService<IAlertService>().Initialize(client, featureFlags);
+            RegisterPermissionOverrideTracker(services);
+            StartAlerting(services, client, featureFlags);
             services.GetRequiredService<IOrderDataFeedClient>().Initialize(client, featureFlags);
             services.GetRequiredService<IRegisterDataFeedController>().Initialize();
             services.GetRequiredService<IInStoreApiMonitoringService>().Initialize(featureFlags, client);
@@ -491,6 +527,9 @@ namespace Pos.Register
                 locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true), repository, client,
                 Pos.InStoreClientService.Hosting.Sessioning.SessionManager.Instance, loggerFactory.CreateLogger<InStoreTopologyService>());
             locator.RegisterInstance<IInStoreTopologyService>(service, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The register's own settings (PosRegister.db), whose self-sufficient flag the registrar's role assignment sets.
+            locator.RegisterInstance<IClientSettingsService>(new ClientSettingsService(new KeyValueRepository<Guid, ClientSettingsModel, IRegisterKeyValueSchemaManager>(
+                schema, loggerFactory.CreateLogger<IRepository<Guid, ClientSettingsModel>>()), PosWindowsClient.ClientInterface.LocationId), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return service;
         }
 
@@ -601,6 +640,41 @@ namespace Pos.Register
                     state.LogoutUser(state.CurrentEmployeeId);
                 }
             };
+        }
+
+        /// <summary>
+        /// The register's shifts (186's ShiftService): the shift history in PosRegister.db (the
+        /// hosting register keeps each closed day's there) with the open day's of the register's
+        /// state, registered where its reports (on the hosting register) and shift alerts resolve them.
+        /// </summary>
+        internal static Pos.Register.Interfaces.LaborService.IShiftService RegisterShiftService(IServiceProvider services)
+        {
+            var shifts = new ShiftService(new ShiftRepository(services.GetRequiredService<IRegisterKeyValueSchemaManager>(),
+                services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<Guid, Pos.State.Labor.Shift>>()), PosWindowsClient.ClientInterface);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.LaborService.IShiftService>(shifts, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            return shifts;
+        }
+
+        /// <summary>
+        /// The labor schedules the clock in and out and the shift alerts read (186's LaborService),
+        /// kept in PosRegister.db.
+        /// </summary>
+        internal static void RegisterLaborService(IServiceProvider services)
+        {
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
+                services.GetRequiredService<IRegisterKeyValueSchemaManager>(), services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<DateTime, LaborScheduleModel>>())),
+                PosWindowsClient.ClientInterface), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+        }
+
+        /// <summary>
+        /// Alerting (160): the location's alert rules from the in-store frontend service of the
+        /// factory the start registered, then the alert service, which listens to the client's
+        /// events and starts the overtime and shift monitors while the flag is on and a rule is active.
+        /// </summary>
+        internal static void StartAlerting(IServiceProvider services, IPosWindowsClient client, InStoreFeatureFlagsService featureFlags)
+        {
+            services.GetRequiredService<IAlertConfigurationService>().Initialize(Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>(false)?.CreateService());
+            services.GetRequiredService<IAlertService>().Initialize(client, featureFlags);
         }
 
         /// <summary>

@@ -102,7 +102,7 @@ namespace Enterprise.Tests.Register
                 new FeatureFlagRepository(new KeyValueRepository<string, FeatureFlagModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<Pos.Common.Data.DataAccess.IRepository<string, FeatureFlagModel>>.Instance))
                     .AddFeatureFlags(new List<FeatureFlag> { new FeatureFlag("Register.SomeFeature", true) });
                 var services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).BuildServiceProvider();
-                RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
+                var client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
 
                 var featureFlags = RegisterStart.RegisterInStoreFrontendServices(services, PosWindowsClient.ClientInterface);
 
@@ -112,6 +112,15 @@ namespace Enterprise.Tests.Register
                 Assert.False(flags.GetValue("Register.OtherFeature"));
                 // No frontend service until the session gives its address.
                 Assert.Null(Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFrontendServiceFactory>().CreateService());
+
+                // The role assignment the registrar builds (over the start's topology and client settings)
+                // makes the register it promotes to backup primary self-sufficient, in PosRegister.db.
+                var topology = RegisterStart.RegisterInStoreTopologyService(services, client);
+                new TerminalRoleAssignmentService(client, flags, topology, Syrator.Services.ServiceProvider.Instance.GetService<IClientSettingsService>(),
+                    NullLogger<TerminalRoleAssignmentService>.Instance).PromoteToBackupPrimary(new Pos.InStoreClientService.Data.BackupEndpointDetails());
+                Assert.True(topology.IsSelfSufficient());
+                Assert.True(new KeyValueRepository<Guid, ClientSettingsModel, IRegisterKeyValueSchemaManager>(schema, NullLogger<Pos.Common.Data.DataAccess.IRepository<Guid, ClientSettingsModel>>.Instance)
+                    .GetById(PosWindowsClient.ClientInterface.LocationId).IsSelfSufficient);
             }
             finally
             {
@@ -351,6 +360,14 @@ namespace Enterprise.Tests.Register
                         Assert.Equal(7, kitchen.CurrentTerminalId);
                         // The kitchen's status reached the publisher through the master's terminal information.
                         Assert.Contains(informations, i => i.TerminalId == 7 && i.Status == ClientStatus.Online);
+
+                        // The registrar's status reporting over its status service: at its timer's tick the
+                        // master reports the terminals' statuses to its host again, and a record the host
+                        // lost (the register's) is set again.
+                        store.GetTerminalState(4).Status = new Pos.State.Terminal.TerminalStatus(ClientStatus.Offline) { Id = 4 };
+                        new Pos.Windows.TerminalStatusReportingService.TerminalStatusReportingService(state, status, connectionManager,
+                            NullLogger<Pos.Windows.TerminalStatusReportingService.TerminalStatusReportingService>.Instance).OnTimerTick(null);
+                        Assert.Equal(ClientStatus.Online, store.GetTerminalState(4).Status.ClientStatus);
                     }
 
                     void AtTheKitchen(Action request)
@@ -367,6 +384,23 @@ namespace Enterprise.Tests.Register
                     }
 
                     ConnectTerminals();
+
+                    // The in-store hub comes up: a client of it receives what the register's publisher
+                    // kept for it, the kitchen's status among it.
+                    using (Microsoft.Owin.Hosting.WebApp.Start(new Microsoft.Owin.Hosting.StartOptions(register.HubUrl), app =>
+                        new InStore.SignalR.SignalRStartup(NullLogger<InStore.SignalR.SignalRStartup>.Instance, NullLogger<InStore.SignalR.InStoreHub>.Instance).Configuration(app, settings.LocationId.ToString())))
+                    {
+                        var hubClient = new InStore.SignalR.InStoreHubClientInterface(NullLogger<InStore.SignalR.InStoreHubClientInterface>.Instance, new Enterprise.Tests.SignalRHub.SignalRHubTests.NoService(), settings.LocationId.ToString());
+                        var broadcasts = new System.Collections.Concurrent.ConcurrentQueue<Newtonsoft.Json.Linq.JObject>();
+                        Microsoft.AspNet.SignalR.Client.HubProxyExtensions.On<InStore.SignalR.HubReplyData>(hubClient.InitializeHubConnection(register.HubUrl), "OnBroadcastReceived",
+                            reply => broadcasts.Enqueue(Newtonsoft.Json.Linq.JObject.Parse(reply.Reply)));
+                        hubClient.ConnectToHubWithRetry().Wait();
+                        Assert.True(hubClient.JoinSecondaryGroup().Result);
+                        Assert.True(register.Services.GetRequiredService<Pos.Register.Eventing.IStateEventsPublisher>().ForceFlush());
+                        Assert.True(SpinWait.SpinUntil(() => broadcasts.Any(b => ((string)b["$type"]).Contains("TerminalStatusInfo") && (int)b["Id"] == 7
+                            && (ClientStatus)(int)b["Status"]["ClientStatus"] == ClientStatus.Online), 10000));
+                        hubClient.DisconnectFromHub();
+                    }
 
                     // Pat logs in, orders a burger and sends it (the chit prints); the kitchen shows
                     // it and bumps the item and the order; Pat pays cash and closes the order: each
@@ -424,6 +458,16 @@ namespace Enterprise.Tests.Register
                     var lines = ReportingService.GetReportPrintJob(sales, Pos.Reporting.ReportType.RegisterSummary).Items.OfType<PrintJob.LeftAndRightLine>();
                     Assert.Contains(lines, l => l.Left == "Total sales" && l.Right.EndsWith("4.50"));
 
+                    // A late order, paid and closed while the kitchen still makes it.
+                    var lateChit = ReceiptPrintingTests.StartPrinter(printerListener, printed);
+                    var late = state.NewOrder();
+                    state.OrderItems(late, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
+                    state.SendOrder(9, late);
+                    state.ApplyPayment(late, 1, 5m, 0m, 1);
+                    state.CloseOrder(9, late, 1, 0, null, null, false);
+                    Assert.True(lateChit.Join(10000));
+                    var lateKitchenOrder = Assert.Single(store.GetKitchenQueueState(5).KitchenOrders.Values, o => !o.IsBumped);
+
                     // Yesterday's end of day, scheduled on the master: its prerequisites hold (the
                     // host connected, its journal processed, the data center online, the register
                     // loaded), and the store, the register and the kitchen take the next business date.
@@ -431,12 +475,13 @@ namespace Enterprise.Tests.Register
                     monitor.SetRegisterDoneLoading(true);
                     Syrator.Services.ServiceProvider.Instance.RegisterInstance<IEndOfDayPrerequisitesMonitor>(monitor);
                     Assert.Equal(EndOfDayPrerequisiteStatus.ReadyToRunEndOfDay, monitor.GetEndOfDayPrerequisitesStatus());
+                    var completed = store.GetSourceNextSequence(4) + 1;
+                    var shift = store.GetEmployeeState(9).Shifts.CurrentShift.Id;
                     var scheduledItems = typeof(EndOfDayPrerequisitesMonitor).Assembly.GetType("Pos.Register.ScheduledItemService");
-                    scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance) });
+                    scheduledItems.GetMethod("Initialize", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance, RegisterStart.CreateKitchenOrder24HourService(register.Services)) });
                     scheduledItems.GetMethod("ProcessScheduledEvents", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
 
                     Assert.Equal(DateTime.Today, store.BusinessDate);
-                    var completed = store.GetSourceNextSequence(4);
                     Assert.True(SpinWait.SpinUntil(() => state.GetSourceNextSequence(4) == completed && kitchen.GetSourceNextSequence(4) == completed, 5000));
                     // Each terminal's application service hands the completed end of day it applied
                     // to its end-of-day service (it reads the WPF app's services): the terminal's
@@ -445,6 +490,16 @@ namespace Enterprise.Tests.Register
                     new RegisterEndOfDayService(NullLogger<IEndOfDayService>.Instance).OnCompleted(4, 9, store.BusinessDate, null, 4);
                     Assert.Equal(DateTime.Today, state.BusinessDate);
                     AtTheKitchen(() => kitchen.GetCurrentState()); // the kitchen's own synchronization after its end of day
+                    // The new date's state, the store's and as the register and the kitchen load it: no
+                    // order of the day before, of its kitchen orders only the late one this 24-hour
+                    // location keeps open, and Pat, still on the clock, on the new date's shifts with the job.
+                    foreach (var today in new DataSet[] { store, state, kitchen })
+                    {
+                        Assert.Equal((DateTime.Today, false, false, shift, 2), (today.BusinessDate, today.Orders.ContainsKey(orderId), today.Orders.ContainsKey(late),
+                            today.GetEmployeeState(9).Shifts.CurrentShift.Id, today.GetEmployeeState(9).CurrentJob.JobId));
+                        Assert.Equal(lateKitchenOrder.Id, Assert.Single(today.GetKitchenQueueState(5).KitchenOrders.Values).Id);
+                    }
+
                     var nextChit = ReceiptPrintingTests.StartPrinter(printerListener, printed);
                     var next = state.NewOrder();
                     state.OrderItems(next, 1, "Burger", null, 4.50m, 1, 1m, 0, new OrderItemModifiers(), new DeferredModifiers());
@@ -455,6 +510,24 @@ namespace Enterprise.Tests.Register
                     var journal = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IJournaledStateService>();
                     Assert.Empty(journal.GetJournalEntrySequences(yesterday));
                     Assert.NotEmpty(journal.GetJournalEntrySequences(DateTime.Today));
+
+                    // A restart replays the new date's journal into the same state; at this 24-hour
+                    // location the register's start (its connection's Connected) hands the late
+                    // kitchen order back to the store again, which keeps it once.
+                    Func<object> day = () => (store.BusinessDate, string.Join(",", store.Orders.Keys), store.GetEmployeeState(9).Shifts.CurrentShift.Id,
+                        string.Join(",", store.GetKitchenQueueState(5).KitchenOrders.Keys));
+                    var before = day();
+                    kitchenConnection.Terminate();
+                    connection.Terminate();
+                    kitchenConnection = connection = null;
+                    subscriptions.UnSubscribe();
+                    register.Dispose();
+                    register = new HostingRegister(settings, 4, register.Database);
+                    store = register.Store;
+                    ConnectTerminals();
+                    RegisterStart.CreateKitchenOrder24HourService(register.Services).PersistKDSOrdersOnRegisterStart();
+                    Assert.Equal(before, day());
+                    Assert.False(store.GetKitchenQueueState(5).KitchenOrders[lateKitchenOrder.Id].IsBumped);
                 }
                 finally
                 {
