@@ -29,6 +29,7 @@ using Xunit;
 namespace Enterprise.Tests.Register
 {
     /// <summary>The register's in-store API (167): an order posted to the running hub reaches the hosting register's RegisterApiInterface over MQTT and the store's state.</summary>
+    [Collection("Run apart")] // the hosting register's client and its host are the process's
     public class InStoreApiTests
     {
         /// <summary>
