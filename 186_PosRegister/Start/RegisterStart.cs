@@ -622,10 +622,12 @@ namespace Pos.Register
         /// <summary>
         /// The terminal's reaction to a published changeset (179's AnalyzeChangesetPublishedEventTask
         /// over its state): a restart, unless the changeset only adds or edits employees; the
-        /// current employee logged out where their own record was edited.
+        /// current employee logged out where their own record was edited. Published settings (a
+        /// promotion) are loaded by a restart.
         /// </summary>
         internal static void SubscribeChangesetAnalysis(PosWindowsClient client)
         {
+            client.SettingsChanged += (sender, e) => client.Restart("The location's settings were published: the terminal restarts to load them.");
             client.ChangesetPublished += (changeset, notFromDataServer) =>
             {
                 var state = PosWindowsClient.ClientInterface;

@@ -229,6 +229,20 @@ namespace Enterprise.Tests.Register
         {
             using (var register = Register())
             {
+                Connect(register);
+                // As the register's start subscribes its terminal (RegisterApp.OnStartup). Its
+                // subscription manager hands the processed events to the client, and its application
+                // service a published-settings event to OnSettingsChanged (both reach PosApp, which
+                // Mono can't load, so the test makes these two steps).
+                RegisterStart.SubscribeChangesetAnalysis(register.Client);
+                Syrator.Services.ServiceProvider.Instance.ResolveInstance<StateProcessor>().EventProcessed += (sender, e) => register.Client.PublishStateEvent(e.Event, e.Options, e.PreModifiedState);
+                register.Client.EventProcessed += (sender, e) =>
+                {
+                    if (e.EventData is Pos.State.Events.SettingsPublishedEvent)
+                    {
+                        register.Client.OnSettingsChanged();
+                    }
+                };
                 // Newer settings the frontend service holds under their id, with Kim (employee 15).
                 var newer = new LocationSettings { LocationId = register.Client.LocationId, LocationSystemName = "Main" };
                 newer.Employees.Add(15, new Employee { Id = 15, FirstName = "Kim" });
@@ -243,6 +257,8 @@ namespace Enterprise.Tests.Register
                 var settings = Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Register.Service.ILocationSettingsService>().LoadWithChanges();
                 Assert.Equal(version, settings.Version);
                 Assert.Equal("Kim", settings.Employees[15].FirstName);
+                // The store's published-settings event makes the register restart to load them.
+                WaitFor(() => register.Client.Terminating);
             }
         }
 
