@@ -247,7 +247,7 @@ namespace Pos.Windows
         }
 
         /// <summary>
-        /// Only the three house-account errors have user messages; any other code throws
+        /// Only the house-account errors have user messages; any other code throws
         /// NotSupportedException.
         /// </summary>
         private static String GetValidationMessage(ValidationErrorCode error)
@@ -260,6 +260,10 @@ namespace Pos.Windows
                     return Resources.UserMessages.HouseAccountNotFound;
                 case ValidationErrorCode.HouseAccountOverLimit:
                     return Resources.UserMessages.HouseAccountOverLimit;
+                case ValidationErrorCode.HouseAccountAutoCaptureException:
+                    return Resources.UserMessages.HouseAccountAutoCaptureFailed;
+                case ValidationErrorCode.HouseAccountChargeNotAuthorized:
+                    return Resources.UserMessages.HouseAccountChargeNotAuthorized;
                 default:
                     throw new NotSupportedException();
             }

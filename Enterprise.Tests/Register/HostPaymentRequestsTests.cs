@@ -170,7 +170,7 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void TheFrontendServiceRefusesAChargePastTheAccountsLimitWithTheOverLimitText()
+        public void TheFrontendServiceRefusesAChargePastTheAccountsLimitOrNotAuthorizedWithItsText()
         {
             Run((register, host, send) =>
             {
@@ -180,6 +180,10 @@ namespace Enterprise.Tests.Register
                 Assert.Equal(Pos.Windows.Resources.UserMessages.HouseAccountOverLimit,
                     Assert.Throws<Pos.Windows.Exceptions.ClientException>(() => PosWindowsClient.ClientInterface.ChargeHouseAccount("1001", 12.5m, 1, 2)).Message);
                 Assert.Equal(40m, (decimal)register.FrontendService.HouseAccounts["1001"]["Balance"]);
+                register.FrontendService.HouseAccounts["1002"] = JObject.FromObject(new { Id = 4, Number = "1002", Name = "Closed", IsActive = false, Balance = 0m, EnforceLimit = false });
+                Assert.Equal(Pos.Windows.Resources.UserMessages.HouseAccountChargeNotAuthorized,
+                    Assert.Throws<Pos.Windows.Exceptions.ClientException>(() => PosWindowsClient.ClientInterface.ChargeHouseAccount("1002", 5m, 1, 2)).Message);
+                Assert.Empty(register.FrontendService.HouseAccountCharges);
             });
         }
 

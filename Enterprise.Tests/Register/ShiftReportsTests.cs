@@ -46,7 +46,7 @@ namespace Enterprise.Tests.Register
         /// <summary>
         /// Register 4 hosts the POS service over a counter lane, a burger, cash and one drawer;
         /// the week (and pay period) starts on the business date, and a shift pays 1.5 past six
-        /// hours. Pat (manager, left off the labor reports) is on the clock; Sam cooks at 12.00.
+        /// hours. Pat (manager, left off the labor reports) is on the clock; Sam and Kim cook at 12.00.
         /// A register's proxy connects and the register begins its session; the register's start
         /// registers its shift service. Each request is sent as register 4 and Pat send it.
         /// </summary>
@@ -65,6 +65,7 @@ namespace Enterprise.Tests.Register
             settings.Jobs.Add(3, new Job { Id = 3, Name = "Cook", DisplayColor = new ColorInfo(0xff, 0, 0) });
             settings.Employees.Add(9, new Employee { Id = 9, FirstName = "Pat", Jobs = { new EmployeeJob { JobId = 2 } } });
             settings.Employees.Add(10, new Employee { Id = 10, FirstName = "Sam", Jobs = { new EmployeeJob { JobId = 3, PayRate = 12m } } });
+            settings.Employees.Add(11, new Employee { Id = 11, FirstName = "Kim", Jobs = { new EmployeeJob { JobId = 3, PayRate = 12m } } });
             settings.Items.Add(1, new Item { Id = 1, Name = "Burger" });
             settings.Tenders.Add(1, new Tender { Id = 1, Name = "Cash", Type = TenderType.Cash, AllowChange = true, AllowTips = true, Active = true });
             settings.CashDrawers.Add(1, new CashDrawer { Id = 1, Name = "Drawer 1", TerminalId = 4, DrawerNumber = 1 });
@@ -222,7 +223,7 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void TheStartsAlertServiceRaisesTheOvertimeAlertAtItsTickAndTheShiftAlertAtAClockOut()
+        public void TheStartsAlertServiceRaisesTheOvertimeAlertAtItsTickAndTheShiftAlertAtAClockOutOfAShiftAManagerClockedIn()
         {
             Run((register, host, send) =>
             {
@@ -235,7 +236,8 @@ namespace Enterprise.Tests.Register
                 store.Host.ReportEvent(store, store, clockIn, false, JournalEntryStatus.Processed);
                 // Pat was scheduled for 9 hours, which ended an hour ago.
                 ((PosHostDataSet)store.Host).LaborScheduleRepository.InsertLaborSchedule(store.BusinessDate, new LaborScheduleDay { BusinessDate = store.BusinessDate,
-                    Shifts = { new ScheduledShift { EmployeeId = 9, JobId = 2, StartTime = DateTime.UtcNow.AddHours(-10), EndTime = DateTime.UtcNow.AddHours(-1) } } }, DateTime.Now);
+                    Shifts = { new ScheduledShift { EmployeeId = 9, JobId = 2, StartTime = DateTime.UtcNow.AddHours(-10), EndTime = DateTime.UtcNow.AddHours(-1) },
+                               new ScheduledShift { EmployeeId = 11, JobId = 3, StartTime = DateTime.UtcNow, EndTime = DateTime.UtcNow.AddHours(8) } } }, DateTime.Now);
                 register.FrontendService.Alerts = Newtonsoft.Json.Linq.JObject.FromObject(new System.Collections.Generic.Dictionary<int, object>
                 {
                     [1] = new { Id = 1, Name = "Overtime", type = 7, Active = true, Settings = new { } },
@@ -261,13 +263,22 @@ namespace Enterprise.Tests.Register
                     var overtime = services.GetRequiredService<Pos.Register.Alerting.Interfaces.IOvertimeMonitor>();
                     overtime.GetType().GetMethod("OnOvertimeMonitoringTimerElapsed", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(overtime, new object[] { null, null });
                     host.ClockOut((ClockOutRequest)send(new ClockOutRequest(9, 0m)));
+                    // Pat clocks Kim in: the monitor tracks Kim's shift; Kim leaves at once, short of the schedule.
+                    host.ClockIn((ClockInRequest)send(new ClockInRequest(11, new EmployeeJob { JobId = 3, PayRate = 12m }, false)));
+                    var kim = state.GetEmployeeState(11).Shifts.Values.Single(s => s.IsClockedIn);
+                    var timers = (System.Collections.IDictionary)typeof(Pos.Register.Alerting.Monitors.ShiftExceedsMonitor).GetField("_shiftTimers", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .GetValue(services.GetRequiredService<Pos.Register.Alerting.Interfaces.IShiftExceedsMonitor>());
+                    for (int i = 0; i < 100 && !timers.Contains(kim.Id); i++) System.Threading.Thread.Sleep(100);
+                    Assert.True(timers.Contains(kim.Id));
+                    host.ClockOut((ClockOutRequest)send(new ClockOutRequest(11, 0m)));
 
                     // Both are kept to be sent to the frontend service (whose stand-in takes no notifications).
                     var kept = services.GetRequiredService<Pos.Register.Alerting.Data.INotificationRepository>();
-                    for (int i = 0; i < 100 && kept.GetAll().Count() < 2; i++) System.Threading.Thread.Sleep(100);
+                    for (int i = 0; i < 100 && kept.GetAll().Count() < 3; i++) System.Threading.Thread.Sleep(100);
                     var raised = kept.GetAll().OrderBy(n => n.AlertId).ToList();
-                    Assert.Equal(new[] { 1, 2 }, raised.Select(n => n.AlertId));
-                    Assert.Equal((10, 9), (((Pos.Alerting.OvertimeNotificationDetails)raised[0].Details).EmployeeId, ((Pos.Alerting.ShiftExceedsScheduledNotificationDetails)raised[1].Details).EmployeeId));
+                    Assert.Equal(new[] { 1, 2, 2 }, raised.Select(n => n.AlertId));
+                    Assert.Equal(10, ((Pos.Alerting.OvertimeNotificationDetails)raised[0].Details).EmployeeId);
+                    Assert.Equal(new[] { 9, 11 }, raised.Skip(1).Select(n => ((Pos.Alerting.ShiftExceedsScheduledNotificationDetails)n.Details).EmployeeId).OrderBy(id => id));
                 }
                 finally
                 {

@@ -1,7 +1,7 @@
 // Stand-in for the In-Store Frontend Service (ISFS, 117/119), its house accounts, bank deposits and
 // single-use promotion lookups. It keeps the house accounts it was given by number
 // (houseAccounts/{number}; 404 for an unknown one) and their charges (POST
-// houseAccounts/{number}/charge adds to the balance, result code 1001 past an enforced limit;
+// houseAccounts/{number}/charge adds to the balance, result code 1001 past an enforced limit, 1003 on an inactive account;
 // DELETE houseAccounts/houseAccountCharges?orderId=&paymentId= takes the charge back off), the
 // location's bank deposits (PUT deposits keeps one, numbered after the others when it has no id;
 // GET deposits/{id} or deposits?businessDateFrom=&businessDateTo=; DELETE deposits with their ids
@@ -74,6 +74,13 @@ namespace Stubs.InStoreFrontendService
                     var charge = JObject.Parse(body);
                     lock (HouseAccounts)
                     {
+                        if ((bool?)found["IsActive"] == false)
+                        {
+                            resultCode = 1003;
+                            message = "House account charge not authorized.";
+                            return 400;
+                        }
+
                         var balance = (decimal)found["Balance"] + (decimal)charge["Amount"];
                         if ((bool?)found["EnforceLimit"] == true && (decimal?)found["Limit"] is decimal limit && balance > limit)
                         {

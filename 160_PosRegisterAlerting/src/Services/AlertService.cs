@@ -180,7 +180,7 @@ namespace Pos.Register.Alerting.Services
                         Shift clockInShift = null;
                         try
                         {
-                            clockInShift = _clientInterface.State.GetEmployeeShift(clockInEvent.EmployeeId, clockInEvent.ShiftId);
+                            clockInShift = _clientInterface.State.GetEmployeeShift(clockInEvent.RequestedEmployeeId, clockInEvent.ShiftId);
                             _logger.LogInformation(string.Format("{0} for Alerts on ClockIn, ShiftNumber: {1} Shift ID: {2} EmployeeID: {3}",
                                                     nameof(clockInShift), clockInShift?.Number ?? -1, clockInShift?.Id ?? Guid.Empty, clockInShift?.EmployeeId ?? -1));
                             _shiftExceedsMonitor.EmployeeClockedIn(clockInShift);

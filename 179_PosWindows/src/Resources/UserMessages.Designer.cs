@@ -424,6 +424,18 @@ namespace Pos.Windows.Resources {
                 return ResourceManager.GetString("HouseAccountOverLimit", resourceCulture);
             }
         }
+        
+        public static string HouseAccountAutoCaptureFailed {
+            get {
+                return ResourceManager.GetString("HouseAccountAutoCaptureFailed", resourceCulture);
+            }
+        }
+        
+        public static string HouseAccountChargeNotAuthorized {
+            get {
+                return ResourceManager.GetString("HouseAccountChargeNotAuthorized", resourceCulture);
+            }
+        }
 
         public static string ImageNotFound {
             get {
