@@ -54,6 +54,8 @@ namespace Pos.Register
             RegisterStart.StartClientServices(ServiceProvider, client);
             // The report grids' styles (GridUtility reads them from the application's resources).
             Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri(ResourcePaths.GridReports) });
+            // The user defined buttons' template (180), which no theme attribute points WPF at.
+            Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri(ResourcePaths.UserDefinedButtonControl) });
 
             // The main view once the terminal's state is loaded: the first synchronization after
             // the connection (GetCurrentState), which the subscription manager reports.

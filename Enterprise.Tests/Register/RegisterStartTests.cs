@@ -162,6 +162,35 @@ namespace Enterprise.Tests.Register
             Assert.Equal(new[] { ("Register 4", false), ("Register 5", true) }, drivethru.OrderConfirmationDisplayTerminalViewModels.Select(t => (t.TerminalName, t.IsTerminalClaimable)));
         }
 
+        /// <summary>
+        /// The user defined buttons' template the start merges (issue 57) and the three indicator
+        /// images their view model hands them are in the library's WPF resources under the names
+        /// their pack URIs give (WPF cannot load the dictionary under Mono): the compiled dictionary
+        /// names the button's type and its content part.
+        /// </summary>
+        [Fact]
+        public void TheUserDefinedButtonsTemplateTheStartMergesAndTheirImagesAreInTheLibrary()
+        {
+            var library = typeof(Pos.Windows.CustomControls.Constants.UserDefinedControlConstants).Assembly;
+            var resources = new Dictionary<string, byte[]>();
+            using (var reader = new System.Resources.ResourceReader(library.GetManifestResourceStream(library.GetName().Name + ".g.resources")))
+                foreach (System.Collections.DictionaryEntry entry in reader)
+                    using (var stream = (Stream)entry.Value) { var bytes = new MemoryStream(); stream.CopyTo(bytes); resources[(string)entry.Key] = bytes.ToArray(); }
+            byte[] Resource(string packUri)
+            {
+                var match = System.Text.RegularExpressions.Regex.Match(packUri, "^(?:pack://application:,,,)?/([^;]+);component/(.+)$");
+                Assert.Equal(library.GetName().Name, match.Groups[1].Value);
+                Assert.True(resources.TryGetValue(match.Groups[2].Value.ToLowerInvariant(), out var bytes), packUri);
+                return bytes;
+            }
+
+            var dictionary = System.Text.Encoding.UTF8.GetString(Resource(Path.ChangeExtension(Pos.Windows.Ordering.Resources.ResourcePaths.UserDefinedButtonControl, ".baml")));
+            Assert.Contains("Pos.Windows.CustomControls.UserDefinedButtonControl", dictionary);
+            Assert.Contains("PART_ButtonContentControl", dictionary);
+            foreach (var image in new[] { Pos.Windows.CustomControls.Constants.UserDefinedControlConstants.CheckMarkImageSource, Pos.Windows.CustomControls.Constants.UserDefinedControlConstants.NotConvoImageSource, Pos.Windows.CustomControls.Constants.UserDefinedControlConstants.NotSignImageSource })
+                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, Resource(image).Take(4));
+        }
+
         [Fact]
         public void TheStartSurvivesTheServiceHostDownAndCompletesItsConnectOnceTheHostIsUp()
         {

@@ -8,16 +8,16 @@ namespace Pos.Windows.CustomControls.Constants
         /// <summary>
         /// The check mark
         /// </summary>
-        public const string CheckMarkImageSource = "/Pos.Windows.CustomControls;component/Assets/CheckMark_128.png";
+        public const string CheckMarkImageSource = "/Enterprise;component/Assets/CheckMark_128.png";
 
         /// <summary>
         /// The not convo
         /// </summary>
-        public const string NotConvoImageSource = "/Pos.Windows.CustomControls;component/Assets/NotConvo_128.png";
+        public const string NotConvoImageSource = "/Enterprise;component/Assets/NotConvo_128.png";
 
         /// <summary>
         /// The not sign
         /// </summary>
-        public const string NotSignImageSource = "/Pos.Windows.CustomControls;component/Assets/NotSign_128.png";
+        public const string NotSignImageSource = "/Enterprise;component/Assets/NotSign_128.png";
     }
 }

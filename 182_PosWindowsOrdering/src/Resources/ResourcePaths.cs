@@ -14,5 +14,10 @@ namespace Pos.Windows.Ordering.Resources
         /// Verbatim string keeps the backslash in the path exactly as written.
         /// </summary>
         public const string PointCursor = @"pack://application:,,,/Enterprise;component/Resources\PointCursor.cur";
+
+        /// <summary>
+        /// The user defined button's template (180), which the register merges at its start.
+        /// </summary>
+        public const string UserDefinedButtonControl = "pack://application:,,,/Enterprise;component/Themes/UserDefinedButtonControl.xaml";
     }
 }
