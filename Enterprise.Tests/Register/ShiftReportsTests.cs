@@ -140,6 +140,10 @@ namespace Enterprise.Tests.Register
                 Assert.Equal((2, 9m), (summary.OrderCount, summary.NetSales));
                 // Pat's open shift is a manager's, left off.
                 Assert.Equal((480, 108m), (summary.LaborMinutes, summary.LaborDollars));
+                // The Report button's switch (followed, not run: WPF) shows it in PrintedReportWindow over its generator's
+                // print job, a row for each item's 42-column line.
+                var printed = Pos.Register.Service.ReportingService.GetReportPrintJob(summary, ReportType.DailySalesSummary).Items.Select(i => i.GetPrinterString(42).TrimEnd());
+                Assert.Contains(printed, line => line.StartsWith("Net sales") && line.EndsWith(9m.ToString("C")));
             });
         }
 
@@ -156,6 +160,9 @@ namespace Enterprise.Tests.Register
 
                 Assert.Equal(new[] { 9, 10 }, hourly.Details.Values.Where(d => d.LaborMinutes > 0).Select(d => d.Hour).OrderBy(h => h));
                 Assert.Equal((60, 12m), (hourly.Details[10].LaborMinutes, hourly.Details[10].LaborDollars));
+                // Shown as the daily sales summary is, over its generator's print job: 10.00's labor.
+                var printed = Pos.Register.Service.ReportingService.GetReportPrintJob(hourly, ReportType.RegisterHourlyLabor).Items.Select(i => i.GetPrinterString(42).TrimEnd());
+                Assert.Contains(printed, line => line.StartsWith("10:00") && line.EndsWith(12m.ToString("C")));
             });
         }
 

@@ -97,6 +97,10 @@ namespace Pos.Register.Views
                     case ReportType.EmployeeSummary:
                     case ReportType.PayPeriodEmployeeTimecard:
                     case ReportType.EmployeeSalesByHalfHour:
+                    // this version's generators' reports: each shown over the print job its generator makes
+                    case ReportType.DailySalesSummary: case ReportType.RegisterHourlyLabor: case ReportType.DailyClockInOutSummary: case ReportType.FohEmployeeSales:
+                    case ReportType.FohItemAvailability: case ReportType.HourlySalesAndLaborBySection: case ReportType.RegisterEmployeesClockedIn:
+                    case ReportType.RegisterHourly: case ReportType.RegisterHourlySalesPerLaborHour: case ReportType.SpeedOfServiceByHour:
                         if (!printJobs.IsNullOrEmpty())
                         {
                             var window = new PrintedReportWindow(ReportNameHelper.GetReportName(reportType), this, printJobs)
