@@ -412,6 +412,9 @@ namespace Pos.Register
             Host.Initialize(loggerFactory, hosting, new HostCallback(client.Settings));
             Host.AllowConnections(true);
             client.IsMaster = true;
+            // The in-store API runs on the master only: its monitor, which StartClientServices found
+            // not yet the master (it kept its arguments and did nothing), starts now that it is.
+            services.GetRequiredService<IInStoreApiMonitoringService>().Initialize(Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>(), client);
             DataSetHost.Instance.HostedState = store;
             PosWindowsClient.ClientInterface.Host = DataSetHost.Instance;
             StartMessaging(services, client, store, surrogate.EnvironmentInfo);

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using InStore.CommunicationHub.Common.InstoreAPI;
 using InStore.SignalR;
 using InStoreFrontendService.Client;
 using InStoreFrontendService.Client.Services;
@@ -19,10 +20,15 @@ using Pos.Register.Data.Models;
 using Pos.Register.Data.Schema;
 using Pos.Register.Eventing;
 using Pos.Register.Hosting;
+using Pos.Register.InStoreApi;
+using Pos.Register.InStoreApi.RequestHandlers;
+using Pos.Register.InStoreApi.RequestHandlers.Orders;
+using Pos.Register.InStoreApi.Services;
 using Pos.Register.StateSynchronization;
 using Pos.State;
 using Pos.Windows;
 using Enterprise.Tests.SignalRHub;
+using MediatR;
 using Stubs.InStoreFrontendService;
 using Syrator.Foundation.Hosting;
 using LocationSettings = Pos.Settings.LocationSettings;
@@ -47,7 +53,10 @@ namespace Enterprise.Tests.Register
         private readonly string _accessKey;
         private readonly InStoreHubClientInterface _hub;
 
-        public HostingRegister(LocationSettings settings, short terminalNumber, string database = null, Action<InStoreFrontendServiceStandIn> frontendService = null)
+        /// <param name="services">The start's further services, in PosApp's provider beside these.</param>
+        /// <param name="beforeHosting">The start's steps between its frontend services and its hosting.</param>
+        public HostingRegister(LocationSettings settings, short terminalNumber, string database = null, Action<InStoreFrontendServiceStandIn> frontendService = null,
+            Func<IServiceCollection, IServiceCollection> services = null, Action<HostingRegister> beforeHosting = null)
         {
             _shipped = WhenUnwatched(() => File.ReadAllText(_cfg));
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -92,21 +101,29 @@ namespace Enterprise.Tests.Register
             HubUrl = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
             var publisher = new StateEventsPublisher(_hub, HubUrl, NullLogger<StateEventsPublisher>.Instance);
             probe.Stop();
-            Services = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).AddSingleton<IStateEventsPublisher>(publisher)
+            var collection = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).AddSingleton<IStateEventsPublisher>(publisher)
                 .AddSingleton<IClientInterface>(_ => PosWindowsClient.ClientInterface).AddTransient<IPersistenceCommandsRepository, PersistenceCommandsRepository>().AddRegisterStateSynchronizationServices()
-                .BuildServiceProvider();
+                // The in-store API's (AddInStoreApiServices, whose handler scan reads WPF's types), whose monitor the hosting starts
+                // on the master; no in-store API service is installed (Mono has no Windows service control) unless the test's services install one.
+                .AddSingleton(typeof(IRegisterApiInterfaceFacade), typeof(IRegisterApiInterfaceFacade).Assembly.GetType("Pos.Register.InStoreApi.RegisterApiInterfaceFacade"))
+                .AddSingleton<IRegisterApiInterface, RegisterApiInterface>().AddSingleton<IApiRequestDispatcher, ApiRequestDispatcher>().AddSingleton<IMqttClientService, MqttClientService>()
+                .AddSingleton<IInStoreApiMonitoringService, InStoreApiMonitoringService>().AddSingleton<IServiceController, NoWindowsServices>()
+                .AddSingleton<INetCoreRuntimeInstallerService, NetCoreRuntimeInstallerService>()
+                .AddSingleton<IRequestHandler<ApiRequest<AddOrderPayload>, ApiResponse>, AddOrderHandler>().AddSingleton<IMediator>(sp => new Mediator(sp.GetService));
+            Services = (services?.Invoke(collection) ?? collection).BuildServiceProvider();
 
             Client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
             typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, WhenUnwatched(() => Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg)));
             StandInForInitialize(PosWindowsClient.ClientInterface);
             RegisterStart.RegisterInStoreFrontendServices(Services, PosWindowsClient.ClientInterface);
+            beforeHosting?.Invoke(this);
             Surrogate = RegisterStart.StartHosting(Services, Client);
         }
 
         public RegisterClient Client { get; }
 
         /// <summary>
-        /// The start's services (PosApp's provider): the logging, PosRegister.db, the hub's publisher and the state synchronization.
+        /// The start's services (PosApp's provider): the logging, PosRegister.db, the hub's publisher, the state synchronization, the in-store API's and the test's.
         /// </summary>
         public IServiceProvider Services { get; }
 
@@ -130,6 +147,17 @@ namespace Enterprise.Tests.Register
         /// The store's state of the POS service the register hosts.
         /// </summary>
         public DataSet Store => Surrogate.GetCurrentState(Client.LocationId);
+
+        /// <summary>
+        /// The Windows service control, which Mono has not: no service is installed.
+        /// </summary>
+        private sealed class NoWindowsServices : IServiceController
+        {
+            public bool IsServiceInstalled(string serviceName) => false;
+            public bool IsServiceRunning(string serviceName) => false;
+            public void StartService(string serviceName) { }
+            public void StopService(string serviceName) { }
+        }
 
         /// <summary>
         /// What ClientInterface.Initialize gives a terminal's state (its logger and order ids): the

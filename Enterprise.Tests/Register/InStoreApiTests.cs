@@ -8,21 +8,23 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
-using InStore.CommunicationHub.Common.InstoreAPI;
-using MediatR;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json.Linq;
-using Pos.Register.InStoreApi;
-using Pos.Register.InStoreApi.RequestHandlers;
-using Pos.Register.InStoreApi.RequestHandlers.Orders;
-using Pos.Register.InStoreApi.Services;
-using Pos.InStoreClientService.Data;
-using Pos.Register.Data.DataAccess;
-using Pos.Register.Data.Models;
-using Pos.Register.Data.Schema;
-using Pos.Settings;
-using Pos.Windows.Service;
 using Microsoft.Extensions.Logging.Abstractions;
+using Newtonsoft.Json.Linq;
+using Pos.InStoreClientService.Data;
+using Pos.InStoreClientServiceProxy;
+using Pos.Register;
+using Pos.Register.Alerting;
+using Pos.Register.Alerting.Interfaces;
+using Pos.Register.DalneTo;
+using Pos.Register.Data.DataAccess;
+using Pos.Register.DataPublisher;
+using Pos.Register.InStoreApi.Services;
+using Pos.Settings;
+using Pos.Windows;
+using Pos.Windows.Connectivity;
+using Syrator.Extensions.DependencyInjection;
+using Syrator.Foundation;
 using RegisterTerminal = Pos.Clients.RegisterTerminal;
 using Xunit;
 
@@ -69,36 +71,33 @@ namespace Enterprise.Tests.Register
             settings.Items.Add(1, new Pos.Item { Id = 1, Name = "Burger" });
             settings.Employees.Add(9, new Pos.Employee { Id = 9, FirstName = "Pat" });
             var hub = new HubService();
-            using (var register = new HostingRegister(settings, 4))
+            var flag = InStoreApiMonitoringService.EnableInStoreApiFeatureFlagName;
+            // The register started in RegisterApp.OnStartup's order: its client services (the monitor is
+            // not yet the master's), then its hosting; its frontend service gives the in-store API's flag on.
+            using (var register = new HostingRegister(settings, 4, null, service => service.FeatureFlags = JObject.FromObject(new Dictionary<string, FeatureFlag> { [flag] = new FeatureFlag(flag, true) }),
+                services => RegisterStart.AddEmployeeCredentialServices(services.AddSingleton<IServiceController>(hub).AddRegisterAlertingServices().AddDalneTo().AddRegisterPublisherServices()
+                    .AddTransient(typeof(IRegisterKeyValueRepository<>), typeof(RegisterKeyValueRepository<>))
+                    // The data feed takes the terminal's id, which comes with its session, after StartClientServices (left as found: see the README).
+                    .Configure<Par.DalneTo.TerminalComponents.DataFeedOptions>(o => o.TerminalId = 4)),
+                r => RegisterStart.StartClientServices(r.Services, r.Client)))
             {
-                // The start's in-store API services (AddInStoreApiServices, whose handler scan reads WPF's types).
-                var services = new ServiceCollection().AddLogging()
-                    .AddSingleton(typeof(IRegisterApiInterfaceFacade), typeof(IRegisterApiInterfaceFacade).Assembly.GetType("Pos.Register.InStoreApi.RegisterApiInterfaceFacade"))
-                    .AddSingleton<IRegisterApiInterface, RegisterApiInterface>()
-                    .AddSingleton<IApiRequestDispatcher, ApiRequestDispatcher>()
-                    .AddSingleton<IMqttClientService, MqttClientService>()
-                    .AddSingleton<IInStoreApiMonitoringService, InStoreApiMonitoringService>()
-                    .AddSingleton<IServiceController>(hub)
-                    .AddSingleton<INetCoreRuntimeInstallerService, NetCoreRuntimeInstallerService>()
-                    .AddSingleton<IRequestHandler<ApiRequest<AddOrderPayload>, ApiResponse>, AddOrderHandler>()
-                    .AddSingleton<IMediator>(sp => new Mediator(sp.GetService))
-                    .BuildServiceProvider();
-                var monitor = services.GetRequiredService<IInStoreApiMonitoringService>();
+                var monitor = register.Services.GetRequiredService<IInStoreApiMonitoringService>();
+                var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
                 try
                 {
-                    // The flags as the register keeps them (PosRegister.db) once its session gave them: the in-store API's is on.
-                    var repository = new FeatureFlagRepository(new KeyValueRepository<string, FeatureFlagModel, IRegisterKeyValueSchemaManager>(
-                        register.Services.GetRequiredService<IRegisterKeyValueSchemaManager>(), NullLogger<Pos.Common.Data.DataAccess.IRepository<string, FeatureFlagModel>>.Instance));
-                    repository.AddFeatureFlags(new List<FeatureFlag> { new FeatureFlag(InStoreApiMonitoringService.EnableInStoreApiFeatureFlagName, true) });
-                    var featureFlags = new InStoreFeatureFlagsService(repository, Pos.Windows.PosWindowsClient.ClientInterface, settings.LocationId, NullLogger<InStoreFeatureFlagsService>.Instance, null, null, null);
-                    // The terminal's state, as the registrar (179's WindowsServiceProviderRegistrar, which reads WPF) registers it.
-                    Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Windows.IClientInterface>(Pos.Windows.PosWindowsClient.ClientInterface, Syrator.Services.AlreadyRegisteredBehaviors.IgnoreIfExists);
-                    // Its state's settings, as its first synchronization with its host loads them; the API validates orders against them.
-                    Pos.Windows.PosWindowsClient.ClientInterface.Assign(register.Store);
-                    monitor.Initialize(featureFlags, register.Client);
-                    // As the flags come (InStoreFeatureFlagsService.FeatureFlagsUpdated), the register starts the hub's service and joins its broker.
-                    ((InStoreApiMonitoringService)monitor).FeatureFlagsUpdatedHandler(featureFlags, EventArgs.Empty);
+                    Assert.False(hub.IsServiceRunning(InStoreApiMonitoringService.InStoreApiServiceName));
+                    // The register's connection to its own host (RegisterStart.Connect, whose connection class reaches WPF): its session
+                    // begun, whose environment hands the start's flag service the flags, and the monitor starts the hub's service and joins its broker.
+                    connection.Initialize();
+                    var registerConnection = (PosWindowsClientConnection)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                    typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
+                    ClientInterface.ConnectionOverride = registerConnection;
+                    PosWindowsClient.ClientInterface.BeginSession(register.Client.Token, register.Client.TerminalType, 4, false, register.Client.SystemInformation);
                     Assert.True(hub.IsServiceRunning(InStoreApiMonitoringService.InStoreApiServiceName));
+                    // The terminal's state, as the registrar (179's WindowsServiceProviderRegistrar, which reads WPF) registers it.
+                    Syrator.Services.ServiceProvider.Instance.RegisterInstance<IClientInterface>(PosWindowsClient.ClientInterface, Syrator.Services.AlreadyRegisteredBehaviors.IgnoreIfExists);
+                    // Its state's settings, as its first synchronization with its host loads them; the API validates orders against them.
+                    PosWindowsClient.ClientInterface.Assign(register.Store);
 
                     var http = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{hub.ApiPort}") };
                     HttpResponseMessage login = null;
@@ -138,8 +137,12 @@ namespace Enterprise.Tests.Register
                 }
                 finally
                 {
-                    await services.GetRequiredService<IMqttClientService>().StopAsync();
+                    ClientInterface.ConnectionOverride = null;
+                    await register.Services.GetRequiredService<IMqttClientService>().StopAsync();
                     ((InStoreApiMonitoringService)monitor).Dispose();
+                    register.Services.GetRequiredService<IAlertService>().Dispose();
+                    register.Services.GetRequiredService<IRegisterDataFeedController>().Terminate();
+                    connection.Terminate();
                     if (hub.IsServiceRunning(null)) hub.Hub.Kill();
                 }
             }
