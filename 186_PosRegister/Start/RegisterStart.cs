@@ -396,7 +396,13 @@ namespace Pos.Register
                 publisher.Publish(evt);
             };
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<IJournaledStateService>(journaled, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
-            var surrogate = new PosServiceSurrogate(store, settings, frontendServiceSettings, loggerFactory)
+            // The location's feature flags, which the terminals refresh through this host and the changeset
+            // package validation is handed: its frontend service's (119's GetFeatureFlags), for its group (119's GetGroupId).
+            var featureFlags = new FrontendServiceFeatureFlagServiceFactory(() => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService());
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagServiceFactory>(featureFlags, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            var groupId = new GroupIdProvider(() => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(), settings.LocationId, loggerFactory).GetGroupId();
+            var surrogate = new PosServiceSurrogate(store, settings, frontendServiceSettings, loggerFactory, groupId,
+                new Lazy<Syrator.FeatureFlags.Abstractions.IFeatureFlagServiceFactory>(() => featureFlags))
             {
                 EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) },
                 FutureDateOrders = new FutureDateOrderRepository(schema, loggerFactory.CreateLogger<IRepository<long, FutureDateOrderModel>>()),

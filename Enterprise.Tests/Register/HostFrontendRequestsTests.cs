@@ -23,6 +23,7 @@ using Syrator.Foundation.Hosting;
 using Syrator.Integration.Settings;
 using Xunit;
 using static Enterprise.Tests.Credit.ProcessorTestSupport;
+using FeatureFlag = Pos.InStoreClientService.Data.FeatureFlag;
 using GroupSettings = Pos.InStoreClientService.Data.GroupSettings;
 using LocationSettings = Pos.Settings.LocationSettings;
 using RegisterTerminal = Pos.Clients.RegisterTerminal;
@@ -144,6 +145,32 @@ namespace Enterprise.Tests.Register
                 var locations = register.GetGroupLocations();
                 Assert.Equal("Harbor", locations.Single(l => l.LocationId == other).Name);
                 Assert.Equal(2, locations.Count);
+            });
+        }
+
+        /// <summary>
+        /// The terminal's feature flags service refreshes through its host (179's
+        /// InStoreFeatureFlagsService, the start's): a flag changed at the data center reaches it at
+        /// its next refresh; with the frontend service down the refresh fails and the flags stay.
+        /// </summary>
+        [Fact]
+        public void AFlagChangedAtTheFrontendServiceReachesTheTerminalAtItsNextRefreshThroughItsHost()
+        {
+            AtRegister(Settings(), "http://127.0.0.1:1/", (host, register) =>
+            {
+                var flags = (InStoreFeatureFlagsService)Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>();
+                JObject Held(bool first, bool second) => JObject.FromObject(new[] { new FeatureFlag("Register.First", first), new FeatureFlag("Register.Second", second) }.ToDictionary(f => f.Name));
+                host.FrontendService.FeatureFlags = Held(true, false);
+                flags.UpdateFeatureFlagsImmediately();
+                Assert.Equal((true, false), (flags.GetValue("Register.First"), flags.GetValue("Register.Second")));
+
+                host.FrontendService.FeatureFlags = Held(false, true);
+                flags.UpdateFeatureFlagsImmediately();
+                Assert.Equal((false, true), (flags.GetValue("Register.First"), flags.GetValue("Register.Second")));
+
+                host.FrontendService.Dispose();
+                flags.UpdateFeatureFlagsImmediately();
+                Assert.Equal((false, true), (flags.GetValue("Register.First"), flags.GetValue("Register.Second")));
             });
         }
 

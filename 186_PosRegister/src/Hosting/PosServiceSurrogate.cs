@@ -36,10 +36,12 @@ namespace Pos.Register.Hosting
         /// The POS service the hosting register hosts over the store's state (whose host applies the
         /// events the requests report) and the location's settings it holds, which the events
         /// change (an employee added); the state's context is the request being processed. The in-store frontend service, which serves the location's
-        /// settings, is this register's link to the data center.
+        /// settings, is this register's link to the data center. The location's group id and the
+        /// feature flags factory give the terminals the location's flags (GetFeatureFlags).
         /// </summary>
-        public PosServiceSurrogate(DataSet store, ILocationSettings settingsWithChanges, ILocationSettingsRemoteRepository frontendServiceSettings, ILoggerFactory loggerFactory)
-            : base(new RequestProcessor(store, store, loggerFactory), loggerFactory)
+        public PosServiceSurrogate(DataSet store, ILocationSettings settingsWithChanges, ILocationSettingsRemoteRepository frontendServiceSettings, ILoggerFactory loggerFactory,
+            Guid? groupId = null, Lazy<Syrator.FeatureFlags.Abstractions.IFeatureFlagServiceFactory> featureFlags = null)
+            : base(new RequestProcessor(store, store, loggerFactory, groupId, featureFlags), loggerFactory)
         {
             _frontendServiceSettings = frontendServiceSettings;
             _initStopwatch = Stopwatch.StartNew();
