@@ -482,7 +482,15 @@ namespace Pos.Register
             RegisterPermissionOverrideTracker(services);
             StartAlerting(services, client, featureFlags);
             services.GetRequiredService<IOrderDataFeedClient>().Initialize(client, featureFlags);
-            services.GetRequiredService<IRegisterDataFeedController>().Initialize();
+            // The data feed (161) names the terminal, whose id comes with its session: it starts once the state is loaded.
+            var connectionEvents = services.GetRequiredService<IConnectionEventService>();
+            EventHandler stateInitialized = null;
+            stateInitialized = (sender, args) =>
+            {
+                connectionEvents.StateInitialized -= stateInitialized;
+                services.GetRequiredService<IRegisterDataFeedController>().Initialize();
+            };
+            connectionEvents.StateInitialized += stateInitialized;
             services.GetRequiredService<IInStoreApiMonitoringService>().Initialize(featureFlags, client);
         }
 

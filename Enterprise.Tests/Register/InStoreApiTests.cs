@@ -77,8 +77,7 @@ namespace Enterprise.Tests.Register
             using (var register = new HostingRegister(settings, 4, null, service => service.FeatureFlags = JObject.FromObject(new Dictionary<string, FeatureFlag> { [flag] = new FeatureFlag(flag, true) }),
                 services => RegisterStart.AddEmployeeCredentialServices(services.AddSingleton<IServiceController>(hub).AddRegisterAlertingServices().AddDalneTo().AddRegisterPublisherServices()
                     .AddTransient(typeof(IRegisterKeyValueRepository<>), typeof(RegisterKeyValueRepository<>))
-                    // The data feed takes the terminal's id, which comes with its session, after StartClientServices (left as found: see the README).
-                    .Configure<Par.DalneTo.TerminalComponents.DataFeedOptions>(o => o.TerminalId = 4)),
+                    .AddSingleton<Pos.Windows.Interfaces.IConnectionEventService, Pos.Windows.Service.ConnectionEventService>()),
                 r => RegisterStart.StartClientServices(r.Services, r.Client)))
             {
                 var monitor = register.Services.GetRequiredService<IInStoreApiMonitoringService>();
@@ -141,7 +140,6 @@ namespace Enterprise.Tests.Register
                     await register.Services.GetRequiredService<IMqttClientService>().StopAsync();
                     ((InStoreApiMonitoringService)monitor).Dispose();
                     register.Services.GetRequiredService<IAlertService>().Dispose();
-                    register.Services.GetRequiredService<IRegisterDataFeedController>().Terminate();
                     connection.Terminate();
                     if (hub.IsServiceRunning(null)) hub.Hub.Kill();
                 }
