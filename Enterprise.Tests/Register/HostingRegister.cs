@@ -60,7 +60,6 @@ namespace Enterprise.Tests.Register
             FrontendService.LocationSettingsXml = Syrator.Foundation.XmlSerializer.WriteObject("LocationSettings", settings);
             // Newer than those kept: the register hosts the frontend service's.
             FrontendService.LocationSettingsVersion = settings.Version + 1;
-            frontendService?.Invoke(FrontendService);
             Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<ILoggerFactory>(NullLoggerFactory.Instance);
 
@@ -78,6 +77,7 @@ namespace Enterprise.Tests.Register
             _accessKey = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, $"Syrator_{clientId}.dat");
             var options = new HttpInStoreFrontendServiceOptions { BaseUrl = FrontendService.Url, LocationId = settings.LocationId, TerminalId = 1, Timeout = TimeSpan.FromSeconds(10), Version = "1.0" };
             File.WriteAllText(_token, new InStoreFrontendServiceAuthenticator(options, key, new HmacRequestSigner(clientId, NullLogger<HmacRequestSigner>.Instance)).Authenticate());
+            frontendService?.Invoke(FrontendService);
             Database = database ?? "host" + Guid.NewGuid().ToString("N");
             var schema = new RegisterKeyValueSchemaManager(NullLogger<IKeyValueSchemaManager>.Instance, Database);
             schema.Initialize();

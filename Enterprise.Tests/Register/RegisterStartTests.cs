@@ -280,7 +280,7 @@ namespace Enterprise.Tests.Register
                         Assert.Equal(4, state.CurrentTerminalId);
                         link = new ServiceHostLink(register.Port, connection.PosService) { IsConnectedToDataCenter = connection.PosService.GetServerStatus().Online, RegisterConnection = registerConnection };
                         Assert.NotNull(Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>().CreateService());
-                        Assert.True(link.IsConnectedToDataCenter);
+                        Assert.Equal(!register.FrontendService.Down, link.IsConnectedToDataCenter);
 
                         // What the registrar builds over the connection: its synchronization tasks (global
                         // and group settings, the remote event task, the state), in the connection's
@@ -414,7 +414,7 @@ namespace Enterprise.Tests.Register
                     var kitchenOrder = Assert.Single(kitchen.GetKitchenQueueState(5).KitchenOrders.Values);
                     var item = Assert.Single(kitchenOrder.Items);
 
-                    // The register restarts during the day: a second start over the same
+                    // The register restarts during the day, its frontend service down: a second start over the same
                     // PosRegister.db replays the day's journal, with the open order and its item, Pat
                     // on the clock and the business date; the kitchen sees the order again once it
                     // reconnects.
@@ -423,7 +423,7 @@ namespace Enterprise.Tests.Register
                     kitchenConnection = connection = null;
                     subscriptions.UnSubscribe();
                     register.Dispose();
-                    register = new HostingRegister(settings, 4, register.Database);
+                    register = new HostingRegister(settings, 4, register.Database, service => service.Down = true);
                     store = register.Store;
                     Assert.Equal(yesterday, store.BusinessDate);
                     // The location's name is the frontend service's that the first start kept.
@@ -431,6 +431,15 @@ namespace Enterprise.Tests.Register
                     Assert.False(store.Orders.GetById(orderId).Closed);
                     Assert.Equal(1, store.Orders.GetById(orderId).Entries.Items.Single().ItemId);
                     ConnectTerminals();
+                    // The service comes back: the host's check (its timer's, each minute) raises the change to its
+                    // terminals, which see the data center online without reconnecting; the end of day is no longer held for it.
+                    var kitchenOnline = false;
+                    kitchenConnection.PosService.ServerStatusChanged += e => kitchenOnline = e.ServerStatus.Online;
+                    Assert.False(kitchenConnection.PosService.GetServerStatus().Online);
+                    Assert.True(new EndOfDayPrerequisitesMonitor(client, connectionManager).GetEndOfDayPrerequisitesStatus().HasFlag(EndOfDayPrerequisiteStatus.NotConnectedToInternet));
+                    register.FrontendService.Down = false;
+                    Assert.True(register.Surrogate.IsConnectedToDataCenter());
+                    Assert.True(SpinWait.SpinUntil(() => link.IsConnectedToDataCenter && kitchenOnline, 5000));
                     Assert.Equal(kitchenOrder.Id, Assert.Single(kitchen.GetKitchenQueueState(5).KitchenOrders.Values).Id);
                     Assert.Equal(LoginStatus.Success, state.Login(LoginType.Pin, "1234").Status);
                     AtTheKitchen(() => kitchen.BumpItem(5, kitchenOrder.Id, item.Id));
@@ -689,6 +698,7 @@ namespace Enterprise.Tests.Register
 
             public void UpdateServerStatus(bool online)
             {
+                IsConnectedToDataCenter = online;
             }
 
             // As the connection's event controller: once the synchronization lets it process, each

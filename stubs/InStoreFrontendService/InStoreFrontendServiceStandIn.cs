@@ -22,6 +22,7 @@
 // It keeps the reports a POS service host hands on (state and maintenance-service errors, the end
 // of day's update, endpoint connectivity). Customers and loyalty: InStoreFrontendServiceStandIn.Customers.cs.
 // Replies are the service's envelope {Data, Message, ResultCode}.
+// While Down is set nothing listens at its address (the service down).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -66,6 +67,17 @@ namespace Stubs.InStoreFrontendService
         }
 
         public string Url { get; }
+
+        /// <summary>While set, nothing listens at its address (the service down); cleared, it listens again.</summary>
+        public bool Down
+        {
+            get => !_listener.IsListening;
+            set
+            {
+                if (value) _listener.Stop();
+                else if (!_listener.IsListening) { _listener.Start(); new Thread(Serve) { IsBackground = true }.Start(); }
+            }
+        }
 
         /// <summary>The location's name, given where a code was already redeemed.</summary>
         public string LocationName { get; set; } = "Main Street";

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using Syrator.Foundation;
 using Syrator.Foundation.HostService;
+using Syrator.Foundation.Messages;
 using Microsoft.Extensions.Logging;
 using Pos.Exceptions;
 using Pos.Global.Settings;
@@ -31,6 +32,8 @@ namespace Pos.Register.Hosting
         readonly ILogger<PosServiceSurrogate> _logger;
         ILocationSettings _settingsWithChanges;
         readonly ILocationSettingsRemoteRepository _frontendServiceSettings;
+        bool? _connectedToDataCenter;
+        System.Threading.Timer _dataCenterCheck;
 
         /// <summary>
         /// The POS service the hosting register hosts over the store's state (whose host applies the
@@ -86,11 +89,33 @@ namespace Pos.Register.Hosting
         }
 
         /// <summary>
-        /// Whether the in-store frontend service answers for the location's settings.
+        /// Whether the in-store frontend service answers for the location's settings. The
+        /// terminals read it as they connect; a change this check finds is raised to them
+        /// (ServerStatusChangedEvent). The host checks it every minute while it runs.
         /// </summary>
         public bool IsConnectedToDataCenter()
         {
-            return !_frontendServiceSettings.GetNewerVersionIfExists(_settingsWithChanges.Version, null).LocationSettingsResult.ConnectionFailed;
+            var online = !_frontendServiceSettings.GetNewerVersionIfExists(_settingsWithChanges.Version, null).LocationSettingsResult.ConnectionFailed;
+            if (_connectedToDataCenter != online)
+            {
+                _connectedToDataCenter = online;
+                RaiseEvent((byte)Pos.InStoreClientServiceProxy.Event.ServerStatusChanged, _settingsWithChanges.LocationId,
+                    new EventData(new Pos.InStoreClientService.Message.ServerStatusChangedEvent(new Pos.Connectivity.ServerStatus { Online = online })));
+            }
+
+            return online;
+        }
+
+        protected override void Initialize()
+        {
+            base.Initialize();
+            _dataCenterCheck = new System.Threading.Timer(_ => IsConnectedToDataCenter(), null, 60000, 60000);
+        }
+
+        protected override void Terminate()
+        {
+            _dataCenterCheck?.Dispose();
+            base.Terminate();
         }
 
         public ILocationSettings GetSettings(Guid locationId)
