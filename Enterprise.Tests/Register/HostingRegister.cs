@@ -147,7 +147,7 @@ namespace Enterprise.Tests.Register
         /// Reads or writes Register.cfg once the start's watcher of it (PosClientSettingsProvider,
         /// which opens it unshared as it changes, on its own thread) lets go of it.
         /// </summary>
-        private static T WhenUnwatched<T>(Func<T> access)
+        internal static T WhenUnwatched<T>(Func<T> access)
         {
             for (var attempt = 1; ; attempt++)
             {

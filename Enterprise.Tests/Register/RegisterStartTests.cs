@@ -90,8 +90,9 @@ namespace Enterprise.Tests.Register
         {
             // The access key needs the terminal's location, which the shipped Register.cfg leaves empty.
             var cfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Register.cfg");
-            var shipped = File.ReadAllText(cfg);
-            File.WriteAllText(cfg, shipped.Replace(Guid.Empty.ToString(), Guid.NewGuid().ToString()));
+            // Once the watcher of an earlier start lets go of it (a write it refuses leaves the file empty under Mono).
+            var shipped = HostingRegister.WhenUnwatched(() => File.ReadAllText(cfg));
+            HostingRegister.WhenUnwatched(() => { File.WriteAllText(cfg, shipped.Replace(Guid.Empty.ToString(), Guid.NewGuid().ToString())); return cfg; });
             // The start's registrations stay in a locator of their own.
             var locator = Syrator.Services.ServiceProvider.Instance;
             Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
@@ -127,7 +128,7 @@ namespace Enterprise.Tests.Register
                 // The start's watcher of Register.cfg ends with the test.
                 (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IPosClientSettingsProvider>() as IDisposable)?.Dispose();
                 Syrator.Services.ServiceProvider.Instance = locator;
-                File.WriteAllText(cfg, shipped);
+                HostingRegister.WhenUnwatched(() => { File.WriteAllText(cfg, shipped); return cfg; });
             }
         }
 
@@ -231,7 +232,20 @@ namespace Enterprise.Tests.Register
             var printerListener = new TcpListener(IPAddress.Loopback, 9100);
             var printed = new List<byte>();
             var printer = ReceiptPrintingTests.StartPrinter(printerListener, printed);
-            var register = new HostingRegister(settings, 4);
+            HostingRegister register;
+            try
+            {
+                register = new HostingRegister(settings, 4);
+            }
+            catch
+            {
+                // The printer's port is free again for the tests that print: the printer takes one
+                // last connection and ends.
+                new TcpClient("127.0.0.1", 9100).Close();
+                printer.Join();
+                printerListener.Stop();
+                throw;
+            }
             {
                 PosServiceClientConnection connection = null, kitchenConnection = null;
                 PosWindowsClientConnection kitchenLink = null;

@@ -35,13 +35,19 @@ namespace Enterprise.Tests.SignalRHub
                 var reading = service.StandardOutput.ReadToEndAsync();
 
                 var client = new InStoreHubClientInterface(NullLogger<InStoreHubClientInterface>.Instance, new SignalRHubTests.NoService(), "location-7");
-                client.InitializeHubConnection(url);
+                var received = new TaskCompletionSource<HubReplyData>();
+                client.InitializeHubConnection(url).On<HubReplyData>("OnBroadcastReceived", r => received.TrySetResult(r));
                 await client.ConnectToHubWithRetry();
                 Assert.True(await client.JoinPrimaryGroup());
-                client.DisconnectFromHub();
+                Assert.True(await client.Broadcast(new HubReplyData("menu changed")));
+                Assert.Same(received.Task, await Task.WhenAny(received.Task, Task.Delay(10000)));
+                Assert.Equal("menu changed", received.Task.Result.Reply);
 
+                // Enter ends the program with the client still connected.
                 service.StandardInput.WriteLine();
                 Assert.True(service.WaitForExit(30000));
+                Assert.Equal(0, service.ExitCode);
+                client.DisconnectFromHub();
                 await reading;
             }
         }

@@ -65,13 +65,33 @@ namespace Microsoft.Owin.Hosting
                 _listener = listener;
             }
 
+            /// <summary>
+            /// Stops listening and closes the open connections. It may run from a finalizer as the
+            /// process ends, when the connections' streams are already gone: their closing then
+            /// throws, which must not end the process, so it is reported and passed over.
+            /// </summary>
             public void Dispose()
             {
-                if (_listener.IsListening)
+                Quietly(() =>
                 {
-                    _listener.Stop();
+                    if (_listener.IsListening)
+                    {
+                        _listener.Stop();
+                    }
+                });
+                Quietly(_listener.Close);
+            }
+
+            private static void Quietly(Action close)
+            {
+                try
+                {
+                    close();
                 }
-                _listener.Close();
+                catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException || e is System.IO.IOException || e is System.Net.Sockets.SocketException)
+                {
+                    Logging.HostTrace.Source.TraceEvent(System.Diagnostics.TraceEventType.Information, 0, "The host's connections closed: " + e.Message);
+                }
             }
         }
     }
