@@ -55,7 +55,7 @@ namespace Enterprise.Tests.Hardware
             ThreadPool.GetMinThreads(out var workers, out var io);
             ThreadPool.SetMinThreads(System.Math.Max(workers, 64), System.Math.Max(io, 64));
             var listener = new TcpListener(IPAddress.Loopback, 9100);
-            listener.Start();
+            Enterprise.Tests.Register.ReceiptPrintingTests.Listen(listener);
             List<byte> received = null;
             var printerThread = new Thread(() => received = RunPrinter(listener));
             printerThread.Start();

@@ -57,7 +57,7 @@ namespace Enterprise.Tests.Register
         {
             ThreadPool.GetMinThreads(out var workers, out var io);
             ThreadPool.SetMinThreads(Math.Max(workers, 64), Math.Max(io, 64));
-            listener.Start();
+            Listen(listener);
             var printer = new Thread(() =>
             {
                 using (var client = listener.AcceptTcpClient())
@@ -76,6 +76,27 @@ namespace Enterprise.Tests.Register
             });
             printer.Start();
             return printer;
+        }
+
+        /// <summary>
+        /// Listens on the printer's port, which the code fixes (047): another test run on this
+        /// machine may hold it for a while, so this waits for it (two minutes at most).
+        /// </summary>
+        internal static void Listen(TcpListener listener)
+        {
+            for (var waited = 0; ; waited += 100)
+            {
+                try
+                {
+                    listener.Start();
+                    return;
+                }
+                catch (SocketException e) when (e.SocketErrorCode == SocketError.AddressAlreadyInUse && waited < 120000)
+                {
+                    listener.Stop();
+                    Thread.Sleep(100);
+                }
+            }
         }
     }
 }
