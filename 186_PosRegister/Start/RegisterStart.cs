@@ -676,13 +676,16 @@ namespace Pos.Register
 
         /// <summary>
         /// The labor schedules the clock in and out and the shift alerts read (186's LaborService),
-        /// kept in PosRegister.db.
+        /// kept in PosRegister.db: the business date's is taken from the service host each time the
+        /// register's state is loaded (the start, a reconnect, a new business date).
         /// </summary>
         internal static void RegisterLaborService(IServiceProvider services)
         {
-            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.ILaborService>(new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
+            var labor = new LaborService(new LaborScheduleRepository(new KeyValueRepository<DateTime, LaborScheduleModel, IRegisterKeyValueSchemaManager>(
                 services.GetRequiredService<IRegisterKeyValueSchemaManager>(), services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<DateTime, LaborScheduleModel>>())),
-                PosWindowsClient.ClientInterface), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+                PosWindowsClient.ClientInterface);
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.ILaborService>(labor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            services.GetRequiredService<IConnectionEventService>().Synchronized += (sender, args) => labor.SynchronizeLaborSchedule();
         }
 
         /// <summary>

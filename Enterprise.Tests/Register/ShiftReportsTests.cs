@@ -46,9 +46,10 @@ namespace Enterprise.Tests.Register
         /// <summary>
         /// Register 4 hosts the POS service over a counter lane, a burger, cash and one drawer;
         /// the week (and pay period) starts on the business date, and a shift pays 1.5 past six
-        /// hours. Pat (manager, left off the labor reports) is on the clock; Sam and Kim cook at 12.00.
+        /// hours; the schedule is used, a clock in more than 15 minutes off it needs a manager. Pat
+        /// (manager, left off the labor reports) is on the clock; Sam and Kim cook at 12.00.
         /// A register's proxy connects and the register begins its session; the register's start
-        /// registers its shift service. Each request is sent as register 4 and Pat send it.
+        /// registers its shift service (its connection's events are the start's). Each request is sent as register 4 and Pat send it.
         /// </summary>
         private static void Run(Action<HostingRegister, PosServiceProxy, Func<RequestBase, RequestBase>> test, Action<HostingRegister> beforeSession = null)
         {
@@ -58,6 +59,8 @@ namespace Enterprise.Tests.Register
             settings.Options.Location.Country = "US";
             settings.Options.Accounting.FirstDayOfWeek = DateTime.Today.DayOfWeek;
             settings.Options.Labor.PayPeriodType = Pos.Labor.PayPeriodType.Weekly;
+            settings.Options.Labor.Scheduling.UseSchedule = settings.Options.Labor.Scheduling.EnforceClockInPunctuality = true;
+            settings.Options.Labor.Scheduling.EarlyClockInMinutes = settings.Options.Labor.Scheduling.LateClockInMinutes = 15;
             settings.Options.Labor.Overtime.Rules.Add(new OvertimeRule { Id = 1, Type = OvertimeRuleType.ShiftHours, Hours = 6, Factor = 1.5m });
             settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true, LaneId = 3 });
             settings.Lanes.Add(3, new Lane { Id = 3, Name = "Counter", MinimumOrderNumber = 1, MaximumOrderNumber = 99, MaximumSize = 10 });
@@ -69,7 +72,7 @@ namespace Enterprise.Tests.Register
             settings.Items.Add(1, new Item { Id = 1, Name = "Burger" });
             settings.Tenders.Add(1, new Tender { Id = 1, Name = "Cash", Type = TenderType.Cash, AllowChange = true, AllowTips = true, Active = true });
             settings.CashDrawers.Add(1, new CashDrawer { Id = 1, Name = "Drawer 1", TerminalId = 4, DrawerNumber = 1 });
-            using (var register = new HostingRegister(settings, 4))
+            using (var register = new HostingRegister(settings, 4, services: s => s.AddSingleton<Pos.Windows.Interfaces.IConnectionEventService, Pos.Windows.Service.ConnectionEventService>()))
             {
                 RegisterStart.RegisterShiftService(register.Services);
                 var store = register.Store;
@@ -230,7 +233,7 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
-        public void TheStartsAlertServiceRaisesTheOvertimeAlertAtItsTickAndTheShiftAlertAtAClockOutOfAShiftAManagerClockedIn()
+        public void TheScheduleTheStartKeepsDecidesTheClockInsManagerAndTheShiftAlertAtAClockOutBesideTheOvertimeAlertAtItsTick()
         {
             Run((register, host, send) =>
             {
@@ -241,23 +244,25 @@ namespace Enterprise.Tests.Register
                 var clockIn = new ClockInEvent(10, Guid.NewGuid(), 1, new EmployeeJob { JobId = 3, PayRate = 12m }, false)
                     { LocationId = store.LocationId, BusinessDate = store.BusinessDate, EmployeeId = 10, TerminalId = 4, Version = EventBase.CurrentFormatVersion, Created = DateTime.Now.AddMinutes(-361) };
                 store.Host.ReportEvent(store, store, clockIn, false, JournalEntryStatus.Processed);
-                // Pat was scheduled for 9 hours, which ended an hour ago.
-                ((PosHostDataSet)store.Host).LaborScheduleRepository.InsertLaborSchedule(store.BusinessDate, new LaborScheduleDay { BusinessDate = store.BusinessDate,
-                    Shifts = { new ScheduledShift { EmployeeId = 9, JobId = 2, StartTime = DateTime.UtcNow.AddHours(-10), EndTime = DateTime.UtcNow.AddHours(-1) },
-                               new ScheduledShift { EmployeeId = 11, JobId = 3, StartTime = DateTime.UtcNow, EndTime = DateTime.UtcNow.AddHours(8) } } }, DateTime.Now);
+                // The data center's schedule of the business date (its frontend service's): Pat was scheduled for 9 hours, which ended an hour ago; Kim is due now.
+                register.FrontendService.LaborSchedules[store.BusinessDate] = Newtonsoft.Json.Linq.JObject.FromObject(new { store.BusinessDate, ModifiedTime = DateTime.UtcNow,
+                    Schedule = new { store.BusinessDate, Shifts = new[] { new { EmployeeId = 9, JobId = 2, StartTime = DateTime.UtcNow.AddHours(-10), EndTime = DateTime.UtcNow.AddHours(-1) },
+                                                                          new { EmployeeId = 11, JobId = 3, StartTime = DateTime.UtcNow, EndTime = DateTime.UtcNow.AddHours(8) } } } });
                 register.FrontendService.Alerts = Newtonsoft.Json.Linq.JObject.FromObject(new System.Collections.Generic.Dictionary<int, object>
                 {
                     [1] = new { Id = 1, Name = "Overtime", type = 7, Active = true, Settings = new { } },
                     [2] = new { Id = 2, Name = "Short of schedule", type = 9, Active = true, Settings = new { AlertIf = 1, AlertIfVariance = 30 } }
                 });
                 var state = PosWindowsClient.ClientInterface;
+                // The start's labor schedules; the register's state loaded, which 179's subscription manager reports to the connection's events.
+                RegisterStart.RegisterLaborService(register.Services);
                 state.GetCurrentState();
-                // The start's alerting, its labor schedules and the register's state applying and publishing the host's events (as its subscription managers do).
+                register.Services.GetRequiredService<Pos.Windows.Interfaces.IConnectionEventService>().RaiseSynchronized();
+                // The start's alerting and the register's state applying and publishing the host's events (as its subscription managers do).
                 var services = new ServiceCollection().AddLogging().AddSingleton(register.Services.GetRequiredService<Pos.Register.Data.Schema.IRegisterKeyValueSchemaManager>())
                     .AddSingleton<IClientInterface>(_ => PosWindowsClient.ClientInterface).AddTransient(typeof(Pos.Register.Data.DataAccess.IRegisterKeyValueRepository<>), typeof(Pos.Register.Data.DataAccess.RegisterKeyValueRepository<>))
                     .AddRegisterAlertingServices().BuildServiceProvider();
                 var locator = Syrator.Services.ServiceProvider.Instance;
-                RegisterStart.RegisterLaborService(register.Services);
                 RegisterStart.StartAlerting(services, register.Client, (Pos.Windows.Service.InStoreFeatureFlagsService)locator.GetService<Pos.Windows.Service.IInStoreFeatureFlagsService>());
                 var processor = locator.ResolveInstance<Pos.State.Processing.StateProcessor>();
                 Action<EventBase> toRegister = evt => processor.ProcessEvent(evt, Pos.State.Processing.EventProcessOptions.None, JournalEntryStatus.Processed);
@@ -270,6 +275,16 @@ namespace Enterprise.Tests.Register
                     var overtime = services.GetRequiredService<Pos.Register.Alerting.Interfaces.IOvertimeMonitor>();
                     overtime.GetType().GetMethod("OnOvertimeMonitoringTimerElapsed", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(overtime, new object[] { null, null });
                     host.ClockOut((ClockOutRequest)send(new ClockOutRequest(9, 0m)));
+                    // MainView.ClockIn's punctuality check (WPF, followed) over the schedule the labor service keeps: Pat, clocking in
+                    // again 10 hours past the shift's start, is asked for a manager; Kim, due now, is not.
+                    bool AsksForManager(int employeeId)
+                    {
+                        var shifts = locator.GetService<Pos.Register.Interfaces.ILaborService>().GetSchedule(state.BusinessDate)?.GetShiftsForEmployee(employeeId);
+                        var minutes = shifts == null || shifts.Count == 0 ? int.MaxValue : (int)shifts.GetBestShiftForCurrentTime().StartTime.Subtract(DateTime.Now).TotalMinutes;
+                        return (minutes < 0 && Math.Abs(minutes) > state.Options.Labor.Scheduling.EarlyClockInMinutes) || minutes > state.Options.Labor.Scheduling.LateClockInMinutes;
+                    }
+
+                    Assert.Equal((true, false), (AsksForManager(9), AsksForManager(11)));
                     // Pat clocks Kim in: the monitor tracks Kim's shift; Kim leaves at once, short of the schedule.
                     host.ClockIn((ClockInRequest)send(new ClockInRequest(11, new EmployeeJob { JobId = 3, PayRate = 12m }, false)));
                     var kim = state.GetEmployeeState(11).Shifts.Values.Single(s => s.IsClockedIn);
