@@ -76,8 +76,8 @@ namespace Pos.Kitchen
             services.AddSingleton<IConnectionEventService, ConnectionEventService>();
             services.AddSingleton<IEndOfDayService, EndOfDayService>();
             services.AddInStoreErrorReporting();
-            // Critical errors go to the in-store frontend service once the terminal's client has
-            // registered it; until then they stay in the error-report database.
+            // The kitchen registers no in-store frontend service and starts no monitor of its
+            // critical errors: they stay in the error-report database.
             services.AddSingleton<IRemoteErrorReportingClient>(provider => new RemoteErrorReportingClient(
                 () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<ITerminalInStoreFrontendService>(false),
                 provider.GetRequiredService<ILogger<RemoteErrorReportingClient>>()));

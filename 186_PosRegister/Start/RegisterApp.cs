@@ -43,6 +43,7 @@ namespace Pos.Register
 
             var client = RegisterStart.CreateClient(ApplicationUtility, LoggerFactory);
             RegisterStart.RegisterInStoreFrontendServices(ServiceProvider, PosWindowsClient.ClientInterface);
+            RegisterStart.StartCriticalErrorReporting(ServiceProvider);
             if (!ApplicationUtility.TryInitializeClient(client))
             {
                 ApplicationUtility.ShutdownApplication();

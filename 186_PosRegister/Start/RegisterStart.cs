@@ -40,6 +40,7 @@ using Pos.State.Processing;
 using Pos.State.Validation.Operations;
 using Pos.Windows;
 using Pos.Windows.Interfaces;
+using Pos.Windows.IsfsConnectivityStatusService;
 using Pos.Windows.Interfaces.Models;
 using Pos.Windows.Interfaces.OrderConfirmationDisplay;
 using Pos.Windows.Interfaces.ViewModels;
@@ -92,11 +93,7 @@ namespace Pos.Register
             services.AddSingleton<ISyratorApplication>(_ => (ISyratorApplication)Application.Current);
             services.AddSingleton<IApplicationUtility, ApplicationUtility>();
             services.AddInStoreErrorReporting();
-            // Critical errors go to the in-store frontend service once the terminal's client has
-            // registered it; until then they stay in the error-report database.
-            services.AddSingleton<IRemoteErrorReportingClient>(provider => new RemoteErrorReportingClient(
-                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<ITerminalInStoreFrontendService>(false),
-                provider.GetRequiredService<ILogger<RemoteErrorReportingClient>>()));
+            AddRemoteErrorReporting(services);
             services.AddDataAccessServices();
             services.AddSingleton<IDataAccess>(_ => new SqlCeDataAccess(configuration.GetConnectionString("Register")));
             services.AddRegisterAlertingServices();
@@ -131,6 +128,19 @@ namespace Pos.Register
             AddOrderConfirmationDisplayConfiguration(services);
             AddEmployeeCredentialServices(services);
             return services;
+        }
+
+        /// <summary>
+        /// Critical errors go to the terminal's in-store frontend service, from the factory that
+        /// RegisterInStoreFrontendServices registers, while StartCriticalErrorReporting runs their
+        /// monitor (the heartbeat reads the service healthy); until then they stay in the
+        /// error-report database.
+        /// </summary>
+        internal static IServiceCollection AddRemoteErrorReporting(IServiceCollection services)
+        {
+            return services.AddSingleton<IRemoteErrorReportingClient>(provider => new RemoteErrorReportingClient(
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>(false)?.CreateService(),
+                provider.GetRequiredService<ILogger<RemoteErrorReportingClient>>()));
         }
 
         /// <summary>
@@ -219,7 +229,8 @@ namespace Pos.Register
         /// register's services and its connection resolve them: the terminal's settings
         /// (Register.cfg), its access key and authorization token (kept in a file beside the
         /// program), the frontend service factory, and the feature flags (kept in the register's
-        /// key-value store), as IInStoreFeatureFlagsService and IFeatureFlagValueService. Runs before
+        /// key-value store), as IInStoreFeatureFlagsService and IFeatureFlagValueService, and the
+        /// heartbeat that the register's connection and screens read. Runs before
         /// the client is initialized, so that its first session hands them the flags and the token.
         /// </summary>
         internal static InStoreFeatureFlagsService RegisterInStoreFrontendServices(IServiceProvider services, IClientInterface clientInterface)
@@ -251,7 +262,38 @@ namespace Pos.Register
             locator.RegisterInstance<IInStoreFrontendServiceFactory>(isfsFactory, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<IInStoreFeatureFlagsService>(featureFlags, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             locator.RegisterInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(featureFlags, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // The terminal's heartbeat to the frontend service, started at the interval Register.cfg
+            // keeps, which the interval manager sets at each flag update (Register.UseOriginalISFSHeartbeatInterval).
+            var heartbeat = new HeartbeatService(isfsFactory, new SystemClock(), loggerFactory.CreateLogger<HeartbeatService>());
+            locator.RegisterInstance<IHeartbeatIntervalManager>(new HeartbeatIntervalManager(heartbeat, featureFlags, settingsProvider), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            locator.RegisterInstance<IHeartbeatService>(heartbeat, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            heartbeat.SetHeartbeatInterval(settings.InStoreFrontendServiceSettings.HeartbeatIntervalMilliseconds);
             return featureFlags;
+        }
+
+        /// <summary>
+        /// Runs the monitor (049) that sends the recorded critical errors to the frontend service
+        /// while the heartbeat that RegisterInStoreFrontendServices started reads the service
+        /// healthy (179's IsfsConnectivityStatusMonitor, checking at the heartbeat's interval). With
+        /// heartbeats off the service always reads healthy: the monitor just runs.
+        /// </summary>
+        internal static IIsfsConnectivityStatusMonitor StartCriticalErrorReporting(IServiceProvider services)
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var heartbeat = locator.ResolveInstance<IHeartbeatService>(true);
+            var errorReporting = services.GetRequiredService<Syrator.InStore.Logging.ErrorReporting.ReportingTask.IErrorReportingMonitor>();
+            var interval = (int)heartbeat.HeartbeatInterval.TotalMilliseconds;
+            if (interval <= 0)
+            {
+                errorReporting.Start();
+                return null;
+            }
+
+            var monitor = new IsfsConnectivityStatusMonitor(errorReporting, heartbeat, interval,
+                services.GetRequiredService<ILoggerFactory>().CreateLogger<IsfsConnectivityStatusMonitor>());
+            locator.RegisterInstance<IIsfsConnectivityStatusMonitor>(monitor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            monitor.Start();
+            return monitor;
         }
 
         /// <summary>

@@ -199,6 +199,8 @@ namespace Enterprise.Tests.Register
 
             // The start's consumer of the store's messages stops receiving.
             Syrator.Services.ServiceProvider.Instance.GetService<Pos.Register.Messaging.RegisterMessageQueueMonitor>()?.Stop();
+            // The start's heartbeat stops posting.
+            Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IHeartbeatService>()?.Dispose();
             _hub.DisconnectFromHub();
             FrontendService.Dispose();
             // The start's watcher of Register.cfg ends with it, so it doesn't hold the file as

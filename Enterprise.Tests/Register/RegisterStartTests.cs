@@ -125,8 +125,9 @@ namespace Enterprise.Tests.Register
             }
             finally
             {
-                // The start's watcher of Register.cfg ends with the test.
+                // The start's watcher of Register.cfg and its heartbeat end with the test.
                 (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IPosClientSettingsProvider>() as IDisposable)?.Dispose();
+                Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>()?.Dispose();
                 Syrator.Services.ServiceProvider.Instance = locator;
                 HostingRegister.WhenUnwatched(() => { File.WriteAllText(cfg, shipped); return cfg; });
             }
@@ -590,6 +591,124 @@ namespace Enterprise.Tests.Register
                     connection?.Terminate();
                     register.Dispose();
                 }
+            }
+        }
+
+        /// <summary>
+        /// The heartbeat the start runs at the interval Register.cfg keeps: posted to the frontend
+        /// service (the stand-in) as the register's terminal, no faster than that interval; with the
+        /// service down it reads unhealthy only once the allowance has passed, and healthy once the
+        /// service is back.
+        /// </summary>
+        [Fact]
+        public void TheRegistersHeartbeatGoesAtItsIntervalAndReadsTheFrontendServiceDownThenBack()
+        {
+            WithHeartbeatInterval(300, () =>
+            {
+                using (var register = new HostingRegister(HeartbeatSettings(), 4))
+                {
+                    // The terminal of the register's session (which its connection begins: it reaches WPF).
+                    PosWindowsClient.ClientInterface.CurrentTerminalId = 4;
+                    var heartbeat = Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>();
+                    var heartbeats = register.FrontendService.Heartbeats;
+                    Assert.True(SpinWait.SpinUntil(() => heartbeats.Count >= 1, 5000));
+                    var first = DateTime.UtcNow;
+                    var seen = heartbeats.Count;
+                    // Two more heartbeats take two intervals (with jitter).
+                    Assert.True(SpinWait.SpinUntil(() => heartbeats.Count >= seen + 2, 5000));
+                    Assert.True(DateTime.UtcNow - first >= TimeSpan.FromMilliseconds(400));
+                    Assert.All(heartbeats, h => Assert.Equal(new KeyValuePair<int, string>(4, "00:00:00.3000000"), h));
+                    Assert.True(heartbeat.IsHealthy);
+
+                    register.FrontendService.Down = true;
+                    var down = DateTime.UtcNow;
+                    Assert.True(SpinWait.SpinUntil(() => !heartbeat.IsHealthy, 10000));
+                    Assert.True(DateTime.UtcNow - down >= Pos.Windows.Service.HeartbeatService.CommunicationOverheadAllowance);
+
+                    register.FrontendService.Down = false;
+                    Assert.True(SpinWait.SpinUntil(() => heartbeat.IsHealthy, 5000));
+                }
+            });
+        }
+
+        /// <summary>
+        /// A critical error recorded through the error reporting the register registers goes to
+        /// the frontend service (the stand-in) while the heartbeat reads it healthy; one recorded
+        /// while the service is down stays recorded, and goes once the service is back.
+        /// </summary>
+        [Fact]
+        public void ACriticalErrorTheRegisterRecordsGoesToTheFrontendServiceWhileItsHeartbeatIsHealthy()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "errors-" + Guid.NewGuid().ToString("N"))).FullName;
+            var configuration = Microsoft.Extensions.Configuration.MemoryConfigurationBuilderExtensions.AddInMemoryCollection(new Microsoft.Extensions.Configuration.ConfigurationBuilder(), new Dictionary<string, string>
+            {
+                ["ErrorReporting:SqliteConnectionString"] = "Data Source=" + Path.Combine(folder, "ErrorReports.db"),
+                ["ErrorReporting:TaskMonitoringIntervalSeconds"] = "1",
+            }).Build();
+            WithHeartbeatInterval(300, () =>
+            {
+                using (var register = new HostingRegister(HeartbeatSettings(), 4, services: collection => RegisterStart.AddRemoteErrorReporting(
+                    Syrator.Extensions.DependencyInjection.ServiceCollectionExtensions.AddInStoreErrorReporting(collection.AddSingleton<Microsoft.Extensions.Configuration.IConfiguration>(configuration)))))
+                {
+                    // As PosApp's constructor brings the error-report database up to date.
+                    register.Services.GetRequiredService<Syrator.InStore.Logging.ErrorReporting.Persistence.ISchemaMigrator>().EnsureSchemaIsCurrentAsync().GetAwaiter().GetResult();
+                    PosWindowsClient.ClientInterface.CurrentTerminalId = 4;
+                    var errors = register.Services.GetRequiredService<Syrator.InStore.Logging.ErrorReporting.ReportingTask.IErrorReportingService>();
+                    var recorded = register.Services.GetRequiredService<Syrator.InStore.Logging.ErrorReporting.Persistence.ICriticalErrorRepository>();
+                    var reporting = register.Services.GetRequiredService<Syrator.InStore.Logging.ErrorReporting.ReportingTask.IErrorReportingMonitor>();
+                    var monitor = RegisterStart.StartCriticalErrorReporting(register.Services);
+                    try
+                    {
+                        errors.ReportCriticalErrorAsync("drawer jammed").GetAwaiter().GetResult();
+                        Assert.True(SpinWait.SpinUntil(() => register.FrontendService.CriticalErrors.Contains("drawer jammed") && recorded.GetLimitedAsync(10).Result.Count == 0, 10000));
+
+                        register.FrontendService.Down = true;
+                        Assert.True(SpinWait.SpinUntil(() => !reporting.IsRunning, 10000));
+                        errors.ReportCriticalErrorAsync("printer offline").GetAwaiter().GetResult();
+                        Thread.Sleep(1500);
+                        Assert.Equal("printer offline", Assert.Single(recorded.GetLimitedAsync(10).Result).Error);
+
+                        register.FrontendService.Down = false;
+                        Assert.True(SpinWait.SpinUntil(() => register.FrontendService.CriticalErrors.Contains("printer offline") && recorded.GetLimitedAsync(10).Result.Count == 0, 10000));
+                        Assert.Equal(new[] { "drawer jammed", "printer offline" }, register.FrontendService.CriticalErrors.ToArray());
+                    }
+                    finally
+                    {
+                        monitor.Stop();
+                    }
+                }
+            });
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// A location whose register 4 hosts the POS service.
+        /// </summary>
+        private static LocationSettings HeartbeatSettings()
+        {
+            var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main" };
+            settings.Options.Location.Country = "US";
+            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true });
+            return settings;
+        }
+
+        /// <summary>
+        /// Runs with the heartbeat interval kept in Register.cfg, the shipped file put back after.
+        /// </summary>
+        private static void WithHeartbeatInterval(int milliseconds, Action run)
+        {
+            var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Register.cfg");
+            var shipped = HostingRegister.WhenUnwatched(() => File.ReadAllText(path));
+            var cfg = HostingRegister.WhenUnwatched(() => Syrator.Foundation.Settings.Load<RegisterClientSettings>(path));
+            cfg.InStoreFrontendServiceSettings.HeartbeatIntervalMilliseconds = milliseconds;
+            HostingRegister.WhenUnwatched(() => { cfg.Save(); return cfg; });
+            try
+            {
+                run();
+            }
+            finally
+            {
+                HostingRegister.WhenUnwatched(() => { File.WriteAllText(path, shipped); return path; });
             }
         }
 
