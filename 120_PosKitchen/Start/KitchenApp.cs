@@ -67,7 +67,7 @@ namespace Pos.Kitchen
 
             var services = new ServiceCollection();
             services.AddSingleton<IConfiguration>(configuration);
-            services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
+            services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information).AddSyratorInStoreLogging(GetIsRemoteErrorReportingEnabled<KitchenClientSettings>()));
             services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
             services.AddSingleton<IApplicationValidator, ApplicationValidator>();
             services.AddSingleton<ISyratorApplication>(_ => (ISyratorApplication)Current);

@@ -86,7 +86,7 @@ namespace Pos.Register
             services.AddSingleton<IConfiguration>(configuration);
             // The register's client holds the client interface (created before the client, handed in).
             services.AddSingleton<IClientInterface>(_ => PosWindowsClient.ClientInterface);
-            services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information));
+            services.AddLogging(builder => builder.SetMinimumLevel(logging?.MinimumLogLevel ?? LogLevel.Information).AddSyratorInStoreLogging(PosApp.GetIsRemoteErrorReportingEnabled<RegisterClientSettings>()));
             services.AddSingleton<ITerminalLoggerFactory, TerminalLoggerFactory>();
             services.AddSingleton<IApplicationValidator, ApplicationValidator>();
             services.AddSingleton<ISyratorApplication>(_ => (ISyratorApplication)Application.Current);

@@ -18,6 +18,7 @@ using Pos.Windows;
 using Pos.Windows.DataAccess.Kitchen;
 using Pos.Windows.Enums;
 using Syrator.Foundation;
+using Enterprise.Tests.PaymentDevices;
 using Xunit;
 using Employee = Pos.Employee;
 using EmployeeJob = Pos.EmployeeJob;
@@ -58,6 +59,14 @@ namespace Enterprise.Tests.Kitchen
             var endPoint = (IPEndPointSettings)settings.Connection.EndPoint;
             Assert.Equal("127.0.0.1:10051", endPoint.Host + ":" + endPoint.Port);
             Directory.Delete(directory, true);
+        }
+
+        [Fact]
+        public void TheKitchenLogsUnderLogsAsItsShippedAppConfigSays()
+        {
+            // The start's logging as KitchenApp.CreateServices adds it (KitchenApp is a WPF app, which Mono can't load).
+            var shipped = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "120_PosKitchen", "Start", "App.config"));
+            FreshDomain.Run(() => Enterprise.Tests.Register.RegisterStartTests.LogAsTheStart(@"Logs\Kitchen"), shipped);
         }
 
         [Fact]

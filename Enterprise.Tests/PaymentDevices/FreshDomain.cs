@@ -23,9 +23,12 @@ namespace Enterprise.Tests.PaymentDevices
             }
         }
 
-        public static void Run(CrossAppDomainDelegate body)
+        /// <param name="configurationFile">The settings file (App.config) of the program whose start the body runs.</param>
+        public static void Run(CrossAppDomainDelegate body, string configurationFile = null)
         {
-            var domain = AppDomain.CreateDomain(body.Method.Name, null, AppDomain.CurrentDomain.SetupInformation);
+            var setup = AppDomain.CurrentDomain.SetupInformation;
+            setup.ConfigurationFile = configurationFile ?? setup.ConfigurationFile;
+            var domain = AppDomain.CreateDomain(body.Method.Name, null, setup);
             try { domain.DoCallBack(new Call { Body = body }.Run); }
             finally { AppDomain.Unload(domain); }
         }

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
@@ -37,6 +38,11 @@ using Pos.Windows.Tasks;
 using Syrator.Foundation;
 using Syrator.Foundation.Hosting;
 using Syrator.Foundation.Services;
+using Syrator.Extensions.DependencyInjection;
+using Syrator.InStore.Logging.ErrorReporting.Persistence;
+using Syrator.InStore.Logging.ErrorReporting.ReportingTask;
+using Enterprise.Tests.PaymentDevices;
+using Pos.Windows.Logging;
 using Xunit;
 using Employee = Pos.Employee;
 using EmployeeJob = Pos.EmployeeJob;
@@ -628,6 +634,65 @@ namespace Enterprise.Tests.Register
                 Syrator.Services.ServiceProvider.Instance = locator;
             }
         }
+
+        [Fact]
+        public void TheRegisterLogsUnderLogsAsItsShippedAppConfigSays() => FreshDomain.Run(() => LogAsTheStart(@"Logs\Register"), ShippedFile("App.config"));
+
+        [Fact]
+        public void ACriticalErrorTheRegisterLogsIsRecordedForTheFrontendService() => FreshDomain.Run(LogACriticalError, ShippedFile("App.config"));
+
+        /// <summary>
+        /// PosApp's first lines over the start's logging (CreateServices' AddLogging; the rest of
+        /// CreateServices scans WPF's types), in the files the shipped App.config names beside the
+        /// program (under Mono, where the Windows path "&lt;folder&gt;\Logs\Register-..." is one
+        /// file name, in the folder itself).
+        /// </summary>
+        internal static void LogAsTheStart(string pathAndFileNameBase)
+        {
+            var logs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, pathAndFileNameBase);
+            string[] LogFiles() => Directory.Exists(Path.GetDirectoryName(logs)) ? Directory.GetFiles(Path.GetDirectoryName(logs)).Where(f => f.StartsWith(logs + "-")).ToArray() : new string[0];
+            Array.ForEach(LogFiles(), File.Delete);
+
+            using (var services = new ServiceCollection().AddLogging(builder => builder.AddSyratorInStoreLogging(true)).BuildServiceProvider())
+            {
+                var logger = services.GetRequiredService<ILoggerFactory>().CreateLogger("Pos.Windows.PosApp");
+                logger.LogInformation("Logging Initialized.");
+                logger.LogInformation("Minimum logging level set to Information");
+                logger.LogDebug("A line below the minimum level.");
+            }
+
+            var text = File.ReadAllText(Assert.Single(LogFiles()));
+            Assert.Contains("[Information] Logging Initialized.", text);
+            Assert.Contains("[Information] Minimum logging level set to Information", text);
+            Assert.DoesNotContain("below the minimum", text);
+        }
+
+        /// <summary>
+        /// PosApp's first steps over the start's logging and error reporting: the error reporting
+        /// service registered, its database made (here a new one); then a critical error logged.
+        /// </summary>
+        private static void LogACriticalError()
+        {
+            var database = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+            var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+            {
+                ["ErrorReporting:SqliteConnectionString"] = "Data Source=" + database,
+            }).Build();
+            using (var services = new ServiceCollection().AddSingleton<IConfiguration>(configuration)
+                .AddLogging(builder => builder.AddSyratorInStoreLogging(true)).AddInStoreErrorReporting().BuildServiceProvider())
+            {
+                Syrator.Services.ServiceProvider.Instance.RegisterInstance(services.GetRequiredService<IErrorReportingService>());
+                services.GetRequiredService<ISchemaMigrator>().EnsureSchemaIsCurrentAsync().GetAwaiter().GetResult();
+
+                services.GetRequiredService<ILogger<RegisterStartTests>>().LogCritical("The register met an error it cannot recover from.");
+
+                var errors = new List<CriticalError>();
+                for (var i = 0; i < 100 && errors.Count == 0; i++, Thread.Sleep(100)) errors = services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result;
+                Assert.Contains("The register met an error it cannot recover from.", Assert.Single(errors).Error);
+            }
+        }
+
+        private static string ShippedFile(string name) => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "186_PosRegister", "Start", name));
 
         /// <summary>
         /// The register's client with the settings its Initialize loads (the rest of Initialize

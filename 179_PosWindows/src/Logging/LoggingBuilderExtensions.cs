@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Syrator.Extensions.Logging.Legacy;
 using Microsoft.Extensions.Logging;
@@ -7,6 +8,7 @@ using Serilog;
 using Serilog.Core;
 using Serilog.Events;
 using Serilog.Formatting.Compact;
+using Syrator.InStore.Logging.ErrorReporting.ReportingTask;
 
 namespace Pos.Windows.Logging
 {
@@ -32,6 +34,21 @@ namespace Pos.Windows.Logging
             builder.AddSyratorLogging(loggerConfiguration, options);
 
             return builder;
+        }
+
+        /// <summary>
+        /// The terminal's logging as the register's and the kitchen's starts add it: the options of
+        /// the "pos.logging" section of the program's App.config (016), its log files beside the
+        /// program (its base folder, where its settings files are read: the entry assembly's folder,
+        /// which an app domain a host makes has none of), and, with remote error reporting on, its
+        /// critical errors recorded through the error reporting service (049) PosApp registers.
+        /// </summary>
+        public static ILoggingBuilder AddSyratorInStoreLogging(this ILoggingBuilder builder, bool isRemoteErrorReportingEnabled)
+        {
+            var legacyOptions = new SyratorLegacyLoggingOptionsBuilder().Build(options =>
+                options.PathAndFileNameBase = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, options.PathAndFileNameBase), "pos.logging");
+            return builder.AddSyratorInStoreLogging(new SyratorInStoreLoggingOptionsBuilder().Build(isRemoteErrorReportingEnabled,
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IErrorReportingService>(), legacyOptions, new AssemblyWrapper.AssemblyWrapper()));
         }
 
         /// <summary>
