@@ -784,6 +784,7 @@ namespace Enterprise.Tests.Register
             Assert.Contains("[Information] Logging Initialized.", text);
             Assert.Contains("[Information] Minimum logging level set to Information", text);
             Assert.DoesNotContain("below the minimum", text);
+            Assert.Equal(Path.GetDirectoryName(logs), Path.GetDirectoryName(Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.Extensions.Logging.Legacy.SyratorLegacyLoggingOptions>().PathAndFileNameBase));
         }
 
         /// <summary>

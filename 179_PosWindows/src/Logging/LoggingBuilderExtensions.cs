@@ -47,6 +47,8 @@ namespace Pos.Windows.Logging
         {
             var legacyOptions = new SyratorLegacyLoggingOptionsBuilder().Build(options =>
                 options.PathAndFileNameBase = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, options.PathAndFileNameBase), "pos.logging");
+            // The terminal's status message names their folder (179's registrar), where 141 ships them from.
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<SyratorLegacyLoggingOptions>(legacyOptions, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             return builder.AddSyratorInStoreLogging(new SyratorInStoreLoggingOptionsBuilder().Build(isRemoteErrorReportingEnabled,
                 () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IErrorReportingService>(), legacyOptions, new AssemblyWrapper.AssemblyWrapper()));
         }
