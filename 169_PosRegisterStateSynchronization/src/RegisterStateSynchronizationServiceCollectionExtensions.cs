@@ -13,6 +13,9 @@ using Pos.Register.StateSynchronization.Services.PersistenceCommands;
 using Pos.Register.StateSynchronization.Services.Synchronization;
 using Pos.Register.StateSynchronization.Services.Synchronization.Triggers;
 using Pos.Windows.Notifications;
+using Pos.Windows.Service;
+using Pos.Windows.Eventing;
+using System;
 
 namespace Pos.Register.StateSynchronization
 {
@@ -40,7 +43,29 @@ namespace Pos.Register.StateSynchronization
                 .AddTransient<IJournalPackagingHandler, JournalPackagingHandler>()
                 .AddTransient<INotificationHandler<StateEventProcessedNotification>, PersistenceCommandNotificationHandler>()
                 .AddSingleton<IJournalUploadFutureOrderTrigger, JournalUploadFutureOrderTrigger>()
-                .AddSingleton<IJournalUploadEndOfDayTrigger, JournalUploadEndOfDayTrigger>();
+                .AddSingleton<IJournalUploadEndOfDayTrigger, JournalUploadEndOfDayTrigger>()
+                .AddSingleton<IJournalServiceInitializer>(CreateJournalServiceInitializer)
+                .AddSingleton<IStateServicesManager>(CreateStateServicesManager);
+        }
+
+        /// <summary>
+        /// Creates a <see cref="Services.Synchronization.JournalServiceInitializer" /> over the terminal's event processor, which the
+        /// registrar (179) registers in the global ServiceProvider.Instance and not in the container passed in.
+        /// </summary>
+        private static Services.Synchronization.JournalServiceInitializer CreateJournalServiceInitializer(IServiceProvider serviceProvider)
+        {
+            return ActivatorUtilities.CreateInstance<Services.Synchronization.JournalServiceInitializer>(serviceProvider,
+                Syrator.Services.ServiceProvider.Instance.ResolveInstance<IEventProcessor>(true));
+        }
+
+        /// <summary>
+        /// Creates a <see cref="StateServicesManager" /> over the in-store feature flags of the global
+        /// ServiceProvider.Instance, which the register's start registers there.
+        /// </summary>
+        private static StateServicesManager CreateStateServicesManager(IServiceProvider serviceProvider)
+        {
+            return ActivatorUtilities.CreateInstance<StateServicesManager>(serviceProvider,
+                Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFeatureFlagsService>(true));
         }
     }
 }

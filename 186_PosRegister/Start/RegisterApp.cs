@@ -52,6 +52,7 @@ namespace Pos.Register
             RegisterStart.RegisterOrderingServices(ServiceProvider, client, ApplicationUtility);
             RegisterStart.SubscribeChangesetAnalysis(client);
             RegisterStart.StartClientServices(ServiceProvider, client);
+            RegisterStart.StartStateServices(ServiceProvider, client);
             // The report grids' styles (GridUtility reads them from the application's resources).
             Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri(ResourcePaths.GridReports) });
             // The user defined buttons' template (180), which no theme attribute points WPF at.

@@ -495,6 +495,49 @@ namespace Pos.Register
         }
 
         /// <summary>
+        /// The state synchronization (169): the group id provider (119) its client asks, registered; the
+        /// flag handler over the in-store flags and the register's client; the state services manager,
+        /// whose readiness flags are set once the state is loaded and the authorization token is there,
+        /// each time followed by InitializeStateServices with the terminal's client interface and the
+        /// frontend service factory (it starts them on the master with the state flags on). Runs once
+        /// the registrar has registered the terminal's event processor.
+        /// </summary>
+        internal static Pos.Register.StateSynchronization.Services.Interfaces.IStateServicesManager StartStateServices(IServiceProvider services, IPosWindowsClient client)
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var factory = locator.ResolveInstance<IInStoreFrontendServiceFactory>(true);
+            locator.RegisterInstance<IGroupIdProvider>(new GroupIdProvider(() => factory.CreateService(), PosWindowsClient.ClientInterface.LocationId,
+                services.GetRequiredService<ILoggerFactory>()), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            services.GetRequiredService<Pos.Register.StateSynchronization.Services.Interfaces.IStateFeatureFlagHandler>()
+                .Initialize(locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(true), client);
+            var manager = services.GetRequiredService<Pos.Register.StateSynchronization.Services.Interfaces.IStateServicesManager>();
+            var tokens = (AuthorizationTokenProvider)locator.ResolveInstance<IAuthorizationTokenProvider>(true);
+            manager.HasAuthorizationTokenLoaded = tokens.GetToken() != null;
+            EventHandler tokenLoaded = null;
+            tokenLoaded = (sender, args) =>
+            {
+                tokens.AuthorizationTokenLoaded -= tokenLoaded;
+                manager.HasAuthorizationTokenLoaded = true;
+                manager.InitializeStateServices(PosWindowsClient.ClientInterface, factory);
+            };
+            if (!manager.HasAuthorizationTokenLoaded)
+            {
+                tokens.AuthorizationTokenLoaded += tokenLoaded;
+            }
+
+            var connectionEvents = services.GetRequiredService<IConnectionEventService>();
+            EventHandler stateInitialized = null;
+            stateInitialized = (sender, args) =>
+            {
+                connectionEvents.StateInitialized -= stateInitialized;
+                manager.HasStateInitialized = true;
+                manager.InitializeStateServices(PosWindowsClient.ClientInterface, factory);
+            };
+            connectionEvents.StateInitialized += stateInitialized;
+            return manager;
+        }
+
+        /// <summary>
         /// Sets up the terminal's cash drawers: those driven through a printer get that printer
         /// (opened; one left out when it cannot be opened), through which DrawerManager opens them
         /// and watches the compulsory ones.

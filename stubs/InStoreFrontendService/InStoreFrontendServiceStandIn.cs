@@ -21,6 +21,7 @@
 // Its house accounts, bank deposits and single-use promotion lookups are in the .Payments part.
 // It keeps the reports a POS service host hands on (state and maintenance-service errors, the end
 // of day's update, endpoint connectivity). Customers and loyalty: InStoreFrontendServiceStandIn.Customers.cs.
+// The journal of the state synchronization: InStoreFrontendServiceStandIn.Journals.cs.
 // Replies are the service's envelope {Data, Message, ResultCode}.
 // While Down is set nothing listens at its address (the service down).
 using System;
@@ -337,6 +338,11 @@ namespace Stubs.InStoreFrontendService
             if (HandleGroup(request, resource, ref data) is int groupStatus)
             {
                 return groupStatus;
+            }
+
+            if (HandleJournals(request, resource, body, ref data) is int journalStatus)
+            {
+                return journalStatus;
             }
 
             if (HandlePayments(request, resource, body, ref data, ref message, ref resultCode) is int paymentsStatus)
