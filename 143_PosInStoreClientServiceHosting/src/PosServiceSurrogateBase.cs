@@ -466,7 +466,10 @@ namespace Pos.InStoreClientService.Hosting
                     case Request.GetEmployeeFingerprint:
                         return new ReplyData(_requestProcessor.GetEmployeeFingerprint(Read<GetEmployeeFingerprintRequest>(requestData)));
                     case Request.GetFeatureFlags:
-                        return new ReplyData(_requestProcessor.GetFeatureFlags(Read<GetFeatureFlagsRequest>(requestData)));
+                        // The sessions begun from now on carry the flags of the host's latest answer.
+                        var flags = _requestProcessor.GetFeatureFlags(Read<GetFeatureFlagsRequest>(requestData));
+                        EnvironmentInfo.FeatureFlags = flags.FeatureFlags;
+                        return new ReplyData(flags);
                     case Request.HangupCall:
                         _requestProcessor.HangupCall(Read<HangupCallRequest>(requestData));
                         return null;

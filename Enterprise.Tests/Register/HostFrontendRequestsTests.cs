@@ -55,9 +55,9 @@ namespace Enterprise.Tests.Register
         /// Register 4 of the location connected to the hosting register's POS service, as its
         /// connection's proxy; the data center's group and global settings held by the stand-in.
         /// </summary>
-        private static void AtRegister(LocationSettings settings, string tsysUrl, Action<HostingRegister, ClientInterface> run)
+        private static void AtRegister(LocationSettings settings, string tsysUrl, Action<HostingRegister, ClientInterface> run, Action<Stubs.InStoreFrontendService.InStoreFrontendServiceStandIn> frontendService = null)
         {
-            using (var host = new HostingRegister(settings, 4))
+            using (var host = new HostingRegister(settings, 4, null, frontendService))
             {
                 var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = host.Port } }, false, Guid.Empty, Guid.NewGuid());
                 var registerConnection = (PosWindowsClientConnection)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
@@ -151,15 +151,17 @@ namespace Enterprise.Tests.Register
         /// <summary>
         /// The terminal's feature flags service refreshes through its host (179's
         /// InStoreFeatureFlagsService, the start's): a flag changed at the data center reaches it at
-        /// its next refresh; with the frontend service down the refresh fails and the flags stay.
+        /// its next refresh, and keeps it as it reconnects (its session's flags are the host's latest
+        /// answer, not those of the host's start); with the frontend service down the refresh fails
+        /// and the flags stay.
         /// </summary>
         [Fact]
         public void AFlagChangedAtTheFrontendServiceReachesTheTerminalAtItsNextRefreshThroughItsHost()
         {
+            JObject Held(bool first, bool second) => JObject.FromObject(new[] { new FeatureFlag("Register.First", first), new FeatureFlag("Register.Second", second) }.ToDictionary(f => f.Name));
             AtRegister(Settings(), "http://127.0.0.1:1/", (host, register) =>
             {
                 var flags = (InStoreFeatureFlagsService)Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>();
-                JObject Held(bool first, bool second) => JObject.FromObject(new[] { new FeatureFlag("Register.First", first), new FeatureFlag("Register.Second", second) }.ToDictionary(f => f.Name));
                 host.FrontendService.FeatureFlags = Held(true, false);
                 flags.UpdateFeatureFlagsImmediately();
                 Assert.Equal((true, false), (flags.GetValue("Register.First"), flags.GetValue("Register.Second")));
@@ -167,11 +169,14 @@ namespace Enterprise.Tests.Register
                 host.FrontendService.FeatureFlags = Held(false, true);
                 flags.UpdateFeatureFlagsImmediately();
                 Assert.Equal((false, true), (flags.GetValue("Register.First"), flags.GetValue("Register.Second")));
+                // The terminal reconnects (its connection's OnConnected begins a session).
+                register.BeginSession(host.Client.Token, host.Client.TerminalType, 4, false, host.Client.SystemInformation);
+                Assert.Equal((false, true), (flags.GetValue("Register.First"), flags.GetValue("Register.Second")));
 
                 host.FrontendService.Dispose();
                 flags.UpdateFeatureFlagsImmediately();
                 Assert.Equal((false, true), (flags.GetValue("Register.First"), flags.GetValue("Register.Second")));
-            });
+            }, service => service.FeatureFlags = Held(true, false)); // the flags at the host's start
         }
 
         [Fact]
