@@ -248,7 +248,7 @@ namespace Pos.Windows.Eventing
                     _terminalStatusService.HandleDisconnect();
                     _terminalStatusMonitor.HandleDisconnect();
                 }
-                else if (_terminalStatusService.CurrentStatus == Clients.ClientStatus.Offline)
+                else if (_terminalStatusService.CurrentStatus == Clients.ClientStatus.Offline || _terminalStatusService.CurrentStatus == Clients.ClientStatus.Disconnected)
                 {
                     try
                     {
