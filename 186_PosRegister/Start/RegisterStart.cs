@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows;
 using InStoreFrontendService.Client.Services;
 using InStoreFrontendService.TerminalClient;
+using InStoreFrontendService.TerminalClient.Interfaces;
 using InStoreFrontendService.TerminalClient.Services;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -130,6 +131,19 @@ namespace Pos.Register
             services.AddTransient<IOrderConfirmationDisplayModel, Pos.Register.Models.OrderConfirmationDisplayModel>();
             AddOrderConfirmationDisplayConfiguration(services);
             AddEmployeeCredentialServices(services);
+            AddIsfsDependentServices(services);
+            return services;
+        }
+
+        /// <summary>
+        /// The services that take the terminal's in-store frontend service (119's
+        /// IIsfsDependentServicesInitializer): the data feed's providers (161) and the order data
+        /// feed's settings and credentials (164), which StartClientServices initializes.
+        /// </summary>
+        internal static IServiceCollection AddIsfsDependentServices(IServiceCollection services)
+        {
+            services.AddSingleton<IIsfsDependentServicesInitializer, DataFeedComponentInitializer>();
+            services.AddSingleton<IIsfsDependentServicesInitializer, Pos.Register.Service.InStoreFrontendService.OrderPublishingServiceInitializer>();
             return services;
         }
 
@@ -488,6 +502,14 @@ namespace Pos.Register
             stateInitialized = (sender, args) =>
             {
                 connectionEvents.StateInitialized -= stateInitialized;
+                // The feeds' settings and credentials come from a service of the factory that
+                // RegisterInStoreFrontendServices registered, with the flags of the session begun.
+                var frontendService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>(false)?.CreateService();
+                foreach (var initializer in services.GetServices<IIsfsDependentServicesInitializer>())
+                {
+                    initializer.Initialize(frontendService);
+                }
+
                 services.GetRequiredService<IRegisterDataFeedController>().Initialize();
             };
             connectionEvents.StateInitialized += stateInitialized;

@@ -3,92 +3,174 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
 using System.Text;
-using Castle.DynamicProxy;
-using InStoreFrontendService.TerminalClient;
+using System.Threading;
+using Amazon;
+using Amazon.Kinesis;
+using Amazon.Runtime;
+using Amazon.S3;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json.Linq;
-using Par.DalneTo.TerminalComponents;
-using Pos.Clients;
+using Par.Banzai.DalneTo.Publisher;
+using DataFeedOptions = Par.DalneTo.TerminalComponents.DataFeedOptions;
+using Pos.InStoreClientService.Data;
 using Pos.InStoreClientService.Message;
+using Pos.InStoreClientServiceProxy;
+using Pos.Register;
+using Pos.Register.Alerting;
+using Pos.Register.Alerting.Interfaces;
 using Pos.Register.DalneTo;
-using Pos.Register.DataLake;
+using Pos.Register.Data.DataAccess;
+using Pos.Register.DataPublisher;
+using Pos.Register.DataPublisher.Interfaces;
+using Pos.Register.DataPublisher.Interfaces.Order;
+using Pos.Register.InStoreApi.Services;
 using Pos.State;
 using Pos.State.Events;
 using Pos.Windows;
+using Pos.Windows.Connectivity;
 using Stubs.Kinesis;
+using Stubs.S3;
 using Syrator.Extensions.DependencyInjection;
+using Syrator.Foundation;
 using Xunit;
+using LocationSettings = Pos.Settings.LocationSettings;
+using RegisterTerminal = Pos.Clients.RegisterTerminal;
 
 namespace Enterprise.Tests.Register
 {
-    /// <summary>The register's data feed (161) as AddDalneTo registers it, publishing to a loopback Kinesis.</summary>
-    [Collection("Run apart")] // the feed reads the process's one register client (PosWindowsClient.Instance)
+    /// <summary>The register's data feeds (161, 164) as the register's start runs them.</summary>
+    [Collection("Run apart")] // the feeds read the process's one register client (PosWindowsClient.Instance)
     public class DalneToTests
     {
-        private class Answer : IInterceptor
+        /// <summary>
+        /// 164's publisher factory, which reads the WPF app's services (PosApp.ServiceProvider): its
+        /// publisher over the start's credentials service, its clients at the loopback S3 and Kinesis.
+        /// </summary>
+        private sealed class LoopbackPublisherFactory : IDataFeedPublisherFactory, IAwsClientProvider
         {
-            private readonly Func<IInvocation, object> _answer;
-            public Answer(Func<IInvocation, object> answer) { _answer = answer; }
-            public void Intercept(IInvocation invocation) => invocation.ReturnValue = _answer(invocation);
+            private readonly IServiceProvider _services;
+            private readonly string _s3;
+            private readonly string _kinesis;
+
+            public LoopbackPublisherFactory(IServiceProvider services, string s3, string kinesis)
+            {
+                _services = services;
+                _s3 = s3;
+                _kinesis = kinesis;
+            }
+
+            public IOrderDataFeedPublisher GetOrderDataFeedPublisher(OrderDataFeedConfiguration configuration, IClientInterface clientInterface) =>
+                new OrderDataFeedPublisher(Microsoft.Extensions.Options.Options.Create(new OrderDataFeedPublisherOptions
+                {
+                    AwsCredentialsProvider = Credentials, BusinessDateProvider = () => clientInterface.GetDataSet().BusinessDate, KinesisStreamName = configuration.KinesisStreamName,
+                    LocationId = clientInterface.LocationId, Region = RegionEndpoint.GetBySystemName(configuration.Region), S3BucketName = configuration.S3BucketName,
+                }), this, NullLogger<OrderDataFeedPublisher>.Instance);
+
+            private AwsCredentials Credentials()
+            {
+                var credentials = _services.GetRequiredService<IAssumedAwsCredentialsService>().CurrentAwsCredentials;
+                return new AwsCredentials { AccessKey = credentials?.AccessKey, SecretKey = credentials?.SecretKey, SessionToken = credentials?.SessionToken };
+            }
+
+            public (IAmazonS3 AmazonS3Client, IAmazonKinesis AmazonKinesisClient) GetAwsClients()
+            {
+                var credentials = Credentials();
+                return string.IsNullOrEmpty(credentials.AccessKey) ? (null, null)
+                    : (new AmazonS3Client(new SessionAWSCredentials(credentials.AccessKey, credentials.SecretKey, credentials.SessionToken), new AmazonS3Config { ServiceURL = _s3, ForcePathStyle = true }),
+                        new AmazonKinesisClient(credentials.AccessKey, credentials.SecretKey, credentials.SessionToken, new AmazonKinesisConfig { ServiceURL = _kinesis }));
+            }
         }
 
-        [Fact]
-        public void ANewOrderEventIsWrittenToTheOutboxAndPublished()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AClosedOrderReachesBothDataFeedsFromTheStartOnlyWithTheFlagOn(bool publish)
         {
-            var proxies = new ProxyGenerator();
-            T Fake<T>(Func<IInvocation, object> answer) where T : class => proxies.CreateInterfaceProxyWithoutTarget<T>(new Answer(answer));
+            var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main" };
+            settings.Terminals.Add(4, new RegisterTerminal { Id = 4, Number = 4, Name = "Register 4", Active = true });
             var folder = Path.Combine(Path.GetTempPath(), "dalneto-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            using (var kinesis = new KinesisService())
-            {
-                var state = new ClientInterface { BusinessDate = DateTime.Today, CurrentTerminalId = 2, LocationId = Guid.NewGuid() };
-                var client = (PosWindowsClient)proxies.CreateClassProxy(typeof(PosWindowsClient), new object[] { Guid.NewGuid(), "Register", default(TerminalType), null, null, NullLoggerFactory.Instance, state }, new Answer(i => null));
-                client.IsMaster = true;
-                state.Terminals = new Terminals { [2] = new RegisterTerminal { Id = 2 } };
-                state.Parties.Add(new Party { Id = 5 });
-                state.Orders.Add(42L, new Order { Id = 42L, PartyId = 5, TerminalId = 2 });
-                Syrator.Services.ServiceProvider.Instance.RegisterInstance(Fake<IPermissionOverrideTrackerProvider>(i => null), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
-                Syrator.Services.ServiceProvider.Instance.RegisterInstance(Fake<ISkimExcessCashAuditProvider>(i => null), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
-                Syrator.Services.ServiceProvider.Instance.RegisterInstance(Fake<Pos.Windows.Service.IInStoreFeatureFlagsService>(i => i.Method.Name == "GetValue" ? (object)true : null), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
-                var isfs = Fake<ITerminalInStoreFrontendService>(i =>
+            var flag = InStoreFeatureFlags.PublishOrderDataToDataStreamFeatureFlagKey;
+            using (var feed = new KinesisService())
+            using (var orderFeed = new KinesisService())
+            using (var s3 = new S3StandIn())
+            // The register started in RegisterApp.OnStartup's order: its client services, then its hosting. Its frontend service
+            // gives the flag, the data feed's settings (its AWS URL override at the data feed's stand-in) and the credentials.
+            using (var register = new HostingRegister(settings, 4, null, service =>
                 {
-                    switch (i.Method.Name)
-                    {
-                        case "GetOrderDataFeedConfiguration": return new OrderDataFeedConfiguration { IsEnabled = true, KinesisStreamName = "feed", S3BucketName = "bucket", Region = "us-east-1", UpdateInterval = "00:01:00" };
-                        case "GetAwsOverridesConfiguration": return new Syrator.InStoreFrontendService.Contracts.AwsOverridesConfiguration { DataFeedOverrideRegion = "us-east-1", DataFeedOverrideUrl = kinesis.ServiceUrl };
-                        case "GetAssumedAwsCredentials": return new Syrator.InStoreFrontendService.Contracts.AwsCredentials { AccessKey = "key", SecretKey = "secret", ExpirationTime = DateTimeOffset.UtcNow.AddHours(1) };
-                        default: return null;
-                    }
-                });
-                using (var services = new ServiceCollection().AddLogging().AddDalneTo()
+                    service.FeatureFlags = JObject.FromObject(new Dictionary<string, FeatureFlag> { [flag] = new FeatureFlag(flag, publish) });
+                    service.DataFeedConfiguration = JObject.FromObject(new OrderDataFeedConfiguration { IsEnabled = true, KinesisStreamName = "orders", S3BucketName = "feed", Region = "us-east-1", UpdateInterval = "00:00:01" });
+                    service.AwsUrlOverrides = new JObject { ["DataFeedOverrideRegion"] = "us-east-1", ["DataFeedOverrideUrl"] = feed.ServiceUrl };
+                },
+                services => RegisterStart.AddIsfsDependentServices(RegisterStart.AddEmployeeCredentialServices(services.AddRegisterAlertingServices().AddDalneTo().AddRegisterPublisherServices()
+                    .AddTransient(typeof(IRegisterKeyValueRepository<>), typeof(RegisterKeyValueRepository<>))
+                    .AddSingleton<Pos.Windows.Interfaces.IConnectionEventService, Pos.Windows.Service.ConnectionEventService>()
                     .Configure<DataFeedOptions>(o => o.ConnectionString = "Data Source=" + Path.Combine(folder, "feed.db"))
-                    .BuildServiceProvider())
+                    .AddSingleton<IDataFeedPublisherFactory>(p => new LoopbackPublisherFactory(p, s3.ServiceUrl, orderFeed.ServiceUrl)))),
+                r => RegisterStart.StartClientServices(r.Services, r.Client)))
+            {
+                var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
+                try
                 {
-                    new DataFeedComponentInitializer(services.GetServices<IInStoreFrontendServiceDependent>()).Initialize(isfs);
-                    var feed = services.GetRequiredService<IRegisterDataFeedController>();
-                    feed.Initialize();
-                    var status = services.GetRequiredService<IDataFeedStatus>();
-                    for (int i = 0; i < 100 && !status.IsEnabled; i++) System.Threading.Thread.Sleep(100);
+                    // The register's connection to its own host (RegisterStart.Connect, whose connection class reaches WPF): its session
+                    // begun, whose environment hands the start's flag service the flags, then its state loaded, as the registrar's
+                    // subscription manager (179, which reads WPF) reports it.
+                    connection.Initialize();
+                    var registerConnection = (PosWindowsClientConnection)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                    typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
+                    ClientInterface.ConnectionOverride = registerConnection;
+                    var state = PosWindowsClient.ClientInterface;
+                    state.BeginSession(register.Client.Token, register.Client.TerminalType, 4, false, register.Client.SystemInformation);
+                    state.Assign(register.Store);
+                    register.Services.GetRequiredService<Pos.Windows.Interfaces.IConnectionEventService>().RaiseStateInitialized();
+                    // 161's feed takes events once it has its settings from the frontend service (it is off with the flag).
+                    var status = register.Services.GetRequiredService<Par.DalneTo.TerminalComponents.IDataFeedStatus>();
+                    Assert.Equal(publish, SpinWait.SpinUntil(() => status.IsEnabled, 10000));
 
-                    client.PublishStateEvent(new NewOrderEvent(Guid.NewGuid(), 42L, 0, Guid.Empty, 0) { TerminalId = 2 }, Pos.State.Processing.EventProcessOptions.None, null);
+                    // An order taken and closed at the register: the state processor's events, as the registrar's
+                    // subscription manager hands them to the client.
+                    var order = new Order { Id = 42L, Guid = Guid.NewGuid(), PartyId = 5, TerminalId = 4 };
+                    state.Parties.Add(new Party { Id = 5 });
+                    state.Orders.Add(42L, order);
+                    register.Client.PublishStateEvent(new NewOrderEvent(Guid.NewGuid(), 42L, 0, Guid.Empty, 0) { TerminalId = 4 }, Pos.State.Processing.EventProcessOptions.None, null);
+                    order.Closed = true;
+                    register.Client.PublishStateEvent(new CloseOrderEvent(42L, 0, 0m, 0, null, null, false, 0, false) { TerminalId = 4 }, Pos.State.Processing.EventProcessOptions.None, null);
 
-                    var stream = kinesis.Streams.GetOrAdd("feed", _ => new System.Collections.Concurrent.BlockingCollection<byte[]>());
-                    JObject order = null;
-                    while (order == null && stream.TryTake(out var record, TimeSpan.FromSeconds(40)))
+                    // 164's feed (each second) and 161's (its first publication waits 10 seconds) to their streams.
+                    JObject Next(KinesisService stream, bool gzipped, int seconds) => stream.Streams.GetOrAdd("orders", _ => new System.Collections.Concurrent.BlockingCollection<byte[]>())
+                        .TryTake(out var record, TimeSpan.FromSeconds(seconds))
+                        ? JObject.Parse(gzipped ? new StreamReader(new GZipStream(new MemoryStream(record), CompressionMode.Decompress), Encoding.UTF8).ReadToEnd() : Encoding.UTF8.GetString(record))
+                        : null;
+                    var published = Next(orderFeed, false, publish ? 30 : 2);
+                    JObject update = null;
+                    for (var message = Next(feed, true, publish ? 40 : 1); message != null && update == null; message = update == null ? Next(feed, true, 40) : null)
                     {
-                        using (var reader = new StreamReader(new GZipStream(new MemoryStream(record), CompressionMode.Decompress), Encoding.UTF8))
-                        {
-                            var message = JObject.Parse(reader.ReadToEnd());
-                            if (((string)message["messageType"]).StartsWith("OrderUpdated")) order = message;
-                        }
+                        update = ((string)message["messageType"]).StartsWith("OrderUpdated") && (long)message["message"]["id"] == 42 ? message : null;
                     }
-                    feed.Terminate();
 
-                    Assert.NotNull(order);
-                    Assert.Equal(42, (long)order["message"]["id"]);
-                    Assert.Contains("OrderCreated", order.ToString());
+                    if (publish)
+                    {
+                        Assert.Equal(order.Guid, (Guid)published["message"]["orderId"]);
+                        Assert.Contains(s3.Objects.Values, o => (long)JObject.Parse(Encoding.UTF8.GetString(o))["externalId"] == 42);
+                        Assert.Contains(register.Services.GetRequiredService<IAssumedAwsCredentialsService>().CurrentAwsCredentials.AccessKey, register.FrontendService.AssumedCredentials);
+                        Assert.Contains("OrderCreated", update.ToString());
+                    }
+                    else
+                    {
+                        Assert.Equal((null, null, 0), (published, update, s3.Objects.Count));
+                    }
+                }
+                finally
+                {
+                    ClientInterface.ConnectionOverride = null;
+                    register.Services.GetRequiredService<IRegisterDataFeedController>().Terminate();
+                    register.Services.GetRequiredService<IOrderDataFeedClient>().Dispose();
+                    ((InStoreApiMonitoringService)register.Services.GetRequiredService<IInStoreApiMonitoringService>()).Dispose();
+                    register.Services.GetRequiredService<IAlertService>().Dispose();
+                    connection.Terminate();
                 }
             }
 

@@ -19,6 +19,7 @@
 // the AWS proxy, region, data mesh and SQS queues; 404 while it has none).
 // It keeps the kitchen orders rushed to a new position (orders/{id}/rush).
 // Its house accounts, bank deposits and single-use promotion lookups are in the .Payments part.
+// The data feeds' configuration and credentials are in the .DataFeed part.
 // It keeps the reports a POS service host hands on (state and maintenance-service errors, the end
 // of day's update, endpoint connectivity). Customers and loyalty: InStoreFrontendServiceStandIn.Customers.cs.
 // Replies are the service's envelope {Data, Message, ResultCode}.
@@ -337,6 +338,11 @@ namespace Stubs.InStoreFrontendService
             if (HandleGroup(request, resource, ref data) is int groupStatus)
             {
                 return groupStatus;
+            }
+
+            if (HandleDataFeed(request, resource, ref data) is int dataFeedStatus)
+            {
+                return dataFeedStatus;
             }
 
             if (HandlePayments(request, resource, body, ref data, ref message, ref resultCode) is int paymentsStatus)

@@ -1,7 +1,5 @@
-using Microsoft.Extensions.DependencyInjection;
 using Pos.Register.DataPublisher.Interfaces;
 using Pos.Register.DataPublisher.Interfaces.Order;
-using Pos.Windows;
 using InStoreFrontendService.TerminalClient.Services;
 
 namespace Pos.Register.Service.InStoreFrontendService
@@ -20,10 +18,15 @@ namespace Pos.Register.Service.InStoreFrontendService
         /// </summary>
         /// <param name="orderDataFeedConfigurationRepository">The order data feed configuration repository.</param>
         /// <param name="assumedAwsCredentialsRepository">The assume AWS role credentials repository.</param>
+        /// <param name="orderDataFeedConfigurationService">The settings service, which loads the settings as its repository gets the service.</param>
+        /// <param name="assumedAwsCredentialsService">The credentials service, which loads the credentials as its repository gets the service.</param>
         public OrderPublishingServiceInitializer(
             IOrderDataFeedConfigurationRepository orderDataFeedConfigurationRepository,
-            IAssumedAwsCredentialsRepository assumedAwsCredentialsRepository)
+            IAssumedAwsCredentialsRepository assumedAwsCredentialsRepository,
+            IOrderDataFeedConfigurationService orderDataFeedConfigurationService,
+            IAssumedAwsCredentialsService assumedAwsCredentialsService)
         {
+            // The services are taken so that they follow their repositories before these get the service.
             _orderDataFeedConfigurationRepository = orderDataFeedConfigurationRepository;
             _assumedAwsCredentialsRepository = assumedAwsCredentialsRepository;
         }
@@ -45,22 +48,14 @@ namespace Pos.Register.Service.InStoreFrontendService
 
         private void InitializeOrderPublishingService()
         {
-            // GetService returns null when the type is not registered, so the Initialize call
-            // below would then throw a NullReferenceException.
-            var orderDataFeedConfigRepo = PosApp.ServiceProvider.GetService<IOrderDataFeedConfigurationRepository>();
-            var orderDataFeedConfigService = PosApp.ServiceProvider.GetService<IOrderDataFeedConfigurationService>();
             // The feed settings are loaded through the terminal's in-store frontend service from
             // the base initializer.
-            orderDataFeedConfigRepo.Initialize(this.TerminalInStoreFrontendService);
+            _orderDataFeedConfigurationRepository.Initialize(this.TerminalInStoreFrontendService);
         }
 
         private void InitializeAwsCredentialsService()
         {
-            // GetService returns null when the type is not registered, so the Initialize call
-            // below would then throw a NullReferenceException.
-            var assumdAwsCredentilasRepo = PosApp.ServiceProvider.GetService<IAssumedAwsCredentialsRepository>();
-            var assumedAwsCredentilasService = PosApp.ServiceProvider.GetService<IAssumedAwsCredentialsService>();
-            assumdAwsCredentilasRepo.Initialize(this.TerminalInStoreFrontendService);
+            _assumedAwsCredentialsRepository.Initialize(this.TerminalInStoreFrontendService);
         }
     }
 }
