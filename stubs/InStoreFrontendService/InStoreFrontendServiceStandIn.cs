@@ -19,6 +19,7 @@
 // the AWS proxy, region, data mesh and SQS queues; 404 while it has none).
 // It keeps the kitchen orders rushed to a new position (orders/{id}/rush).
 // Its house accounts, bank deposits and single-use promotion lookups are in the .Payments part.
+// The data feeds' configuration and credentials are in the .DataFeed part.
 // It keeps the reports a POS service host hands on (state and maintenance-service errors, the end
 // of day's update, endpoint connectivity). Customers and loyalty: InStoreFrontendServiceStandIn.Customers.cs.
 // The journal of the state synchronization: InStoreFrontendServiceStandIn.Journals.cs.
@@ -343,6 +344,11 @@ namespace Stubs.InStoreFrontendService
             if (HandleJournals(request, resource, body, ref data) is int journalStatus)
             {
                 return journalStatus;
+            }
+
+            if (HandleDataFeed(request, resource, ref data) is int dataFeedStatus)
+            {
+                return dataFeedStatus;
             }
 
             if (HandlePayments(request, resource, body, ref data, ref message, ref resultCode) is int paymentsStatus)
