@@ -201,6 +201,9 @@ namespace Enterprise.Tests.Register
             Syrator.Services.ServiceProvider.Instance.GetService<Pos.Register.Messaging.RegisterMessageQueueMonitor>()?.Stop();
             // The start's heartbeat stops posting.
             Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IHeartbeatService>()?.Dispose();
+            // Its flag service stops following the sessions of the (shared) client interface, whose
+            // handlers (the interval manager's, the transition's) would save this start's Register.cfg.
+            (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IInStoreFeatureFlagsService>() as IDisposable)?.Dispose();
             _hub.DisconnectFromHub();
             FrontendService.Dispose();
             // The start's watcher of Register.cfg ends with it, so it doesn't hold the file as

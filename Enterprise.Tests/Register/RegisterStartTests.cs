@@ -134,6 +134,7 @@ namespace Enterprise.Tests.Register
                 // The start's watcher of Register.cfg and its heartbeat end with the test.
                 (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IPosClientSettingsProvider>() as IDisposable)?.Dispose();
                 Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>()?.Dispose();
+                (Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>() as IDisposable)?.Dispose();
                 Syrator.Services.ServiceProvider.Instance = locator;
                 HostingRegister.WhenUnwatched(() => { File.WriteAllText(cfg, shipped); return cfg; });
             }
