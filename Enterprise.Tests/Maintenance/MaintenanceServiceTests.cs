@@ -155,6 +155,8 @@ namespace Enterprise.Tests.Maintenance
                     LoggingS3BucketName = "terminal-logs",
                 });
                 File.WriteAllText(Path.Combine(folder, $"Register-{today}-00001.log"), "a register log line");
+                var ownLogs = OwnLogs();
+                File.WriteAllText(Path.Combine(folder, $"Register-{today}.log"), "a log of another name");
                 string downloaded = null;
                 string serviceFolder = null;
                 // Run in the program, where the entry assembly its logging and paths ask for is the service's exe
@@ -180,7 +182,7 @@ namespace Enterprise.Tests.Maintenance
                     File.WriteAllText(Path.Combine(svc, $"BMS-{today}-00001.log"), "a service log line");
                 }, s3.ServiceUrl))
                 {
-                    for (var i = 0; i < 300 && !(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log")); i++) Thread.Sleep(100);
+                    for (var i = 0; i < 300 && !(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log") && ownLogs.All(l => Shipped(s3, l))); i++) Thread.Sleep(100);
                     // The first check runs 31 s after the start.
                     for (var i = 0; i < 900 && !(File.Exists(downloaded) && new FileInfo(downloaded).Length == installer.Length); i++) Thread.Sleep(100);
                     // The check then fetches the installer of the version in use, from an address not served here, and
@@ -192,6 +194,7 @@ namespace Enterprise.Tests.Maintenance
                 Assert.Contains($"GET /v1/locations/{location}/allupdates", upgradeService.Requests);
                 Assert.Equal(installer, File.ReadAllBytes(downloaded));
                 Assert.True(Shipped(s3, $"Register-{today}-00001.log") && Shipped(s3, $"BMS-{today}-00001.log"), string.Join("\n", s3.Objects.Keys));
+                Assert.True(ownLogs.All(l => Shipped(s3, l)) && !Shipped(s3, $"Register-{today}.log"), string.Join("\n", s3.Objects.Keys));
                 // The unchanged register log was seen at every scan of the ~30 s run and shipped once.
                 Assert.Equal(1, s3.Puts.Where(p => p.Key.Contains($"Register-{today}-00001.log")).Sum(p => p.Value));
                 // The configuration is kept encrypted in bms.db (its Windows path "<folder>\bms.db" is one file name here).
@@ -217,6 +220,21 @@ namespace Enterprise.Tests.Maintenance
 
         // A log file of terminal 3 put into the configuration's bucket.
         private static bool Shipped(S3StandIn s3, string logFile) => s3.Objects.Keys.Any(k => k.StartsWith("/terminal-logs/") && k.Contains("/3/") && k.Contains(logFile));
+
+        /// <summary>
+        /// The register's and the kitchen's own log files, written by their starts' logging over their shipped App.config
+        /// (under Mono the files "Logs\&lt;name&gt;" beside the tests), put by their names into the terminal's log folder.
+        /// </summary>
+        private string[] OwnLogs()
+        {
+            string AppConfig(string part) => Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", part, "Start", "App.config"));
+            Enterprise.Tests.PaymentDevices.FreshDomain.Run(() => Enterprise.Tests.Register.RegisterStartTests.LogAsTheStart(@"Logs\Register"), AppConfig("186_PosRegister"));
+            Enterprise.Tests.PaymentDevices.FreshDomain.Run(() => Enterprise.Tests.Register.RegisterStartTests.LogAsTheStart(@"Logs\Kitchen"), AppConfig("120_PosKitchen"));
+            var logs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Logs\");
+            var names = Directory.GetFiles(Path.GetDirectoryName(logs)).Where(f => f.StartsWith(logs + "Register-") || f.StartsWith(logs + "Kitchen-")).Select(f => f.Substring(logs.Length)).ToArray();
+            Array.ForEach(names, name => File.Copy(logs + name, Path.Combine(folder, name)));
+            return names;
+        }
 
         [Fact]
         public void RegisterStatusMessage_ReceivedByTheHostedService_MarksTheRegisterConnected()
