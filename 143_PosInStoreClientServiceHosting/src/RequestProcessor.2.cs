@@ -122,13 +122,14 @@ namespace Pos.InStoreClientService.Hosting
         
         public GetFeatureFlagsReply GetFeatureFlags(GetFeatureFlagsRequest request)
         {
-            if (!_groupId.HasValue)
+            var groupId = _groupId?.Invoke();
+            if (!groupId.HasValue)
             {
                 throw new ArgumentException($"GroupId is not specified in {nameof(RequestProcessor)}");
             }
 
             return new GetFeatureFlagsReply(
-                FeatureFlagsServiceFactory.Value.CreateFeatureFlagQueryService(_groupId.Value, request.LocationId).GetAll().ToPosFeatureFlags());
+                FeatureFlagsServiceFactory.Value.CreateFeatureFlagQueryService(groupId.Value, request.LocationId).GetAll().ToPosFeatureFlags());
         }
 
         public void HangupCall(HangupCallRequest request)

@@ -27,7 +27,7 @@ namespace Pos.InStoreClientService.Hosting
         private readonly IState _state;
         private readonly ILocationSettings _settings;
         private readonly ILogger _logger;
-        private readonly Guid? _groupId;
+        private readonly Func<Guid?> _groupId;
         private readonly IStateValidator _stateValidator;
         private readonly IOperationValidatorFactory _operationValidatorFactory;
         private readonly IModifierSubstitutionValidator _modifierSubstitutionValidator;
@@ -35,9 +35,9 @@ namespace Pos.InStoreClientService.Hosting
 
         /// <summary>
         /// The logger factory and the group id may be null (no logging; feature flags can't be
-        /// read without a group id).
+        /// read without a group id); the group id is asked at each feature flags request.
         /// </summary>
-        public RequestProcessor(IState state, ILocationSettings settings, ILoggerFactory loggerFactory = null, Guid? groupId = null,
+        public RequestProcessor(IState state, ILocationSettings settings, ILoggerFactory loggerFactory = null, Func<Guid?> groupId = null,
             Lazy<IFeatureFlagServiceFactory> featureFlagsServiceFactory = null)
         {
             _state = state ?? throw new ArgumentNullException(nameof(state));

@@ -453,11 +453,12 @@ namespace Pos.Register
             };
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<IJournaledStateService>(journaled, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             // The location's feature flags, which the terminals refresh through this host and the changeset
-            // package validation is handed: its frontend service's (119's GetFeatureFlags), for its group (119's GetGroupId).
+            // package validation is handed: its frontend service's (119's GetFeatureFlags), for its group (119's GetGroupId,
+            // asked at each request of the group id provider StartStateServices registered).
             var featureFlags = new FrontendServiceFeatureFlagServiceFactory(() => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService());
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagServiceFactory>(featureFlags, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
-            var groupId = new GroupIdProvider(() => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>()?.CreateService(), settings.LocationId, loggerFactory).GetGroupId();
-            var surrogate = new PosServiceSurrogate(store, settings, frontendServiceSettings, loggerFactory, groupId,
+            var surrogate = new PosServiceSurrogate(store, settings, frontendServiceSettings, loggerFactory,
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<IGroupIdProvider>()?.GetGroupId(),
                 new Lazy<Syrator.FeatureFlags.Abstractions.IFeatureFlagServiceFactory>(() => featureFlags))
             {
                 EnvironmentInfo = new Pos.InStoreClientService.Data.EnvironmentInfo { UpgradeUrl = new Uri(frontendService) },
@@ -784,7 +785,8 @@ namespace Pos.Register
         /// <summary>
         /// The labor schedules the clock in and out and the shift alerts read (186's LaborService),
         /// kept in PosRegister.db: the business date's is taken from the service host each time the
-        /// register's state is loaded (the start, a reconnect, a new business date).
+        /// register's state is loaded (the start, a reconnect, a new business date); a failed fetch
+        /// is logged and leaves the state load and the kept schedule as they are.
         /// </summary>
         internal static void RegisterLaborService(IServiceProvider services)
         {
@@ -792,7 +794,18 @@ namespace Pos.Register
                 services.GetRequiredService<IRegisterKeyValueSchemaManager>(), services.GetRequiredService<ILoggerFactory>().CreateLogger<IRepository<DateTime, LaborScheduleModel>>())),
                 PosWindowsClient.ClientInterface);
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<Pos.Register.Interfaces.ILaborService>(labor, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
-            services.GetRequiredService<IConnectionEventService>().Synchronized += (sender, args) => labor.SynchronizeLaborSchedule();
+            var logger = services.GetRequiredService<ILoggerFactory>().CreateLogger<LaborService>();
+            services.GetRequiredService<IConnectionEventService>().Synchronized += (sender, args) =>
+            {
+                try
+                {
+                    labor.SynchronizeLaborSchedule();
+                }
+                catch (Exception e)
+                {
+                    logger.LogWarning(e, "The labor schedule of {BusinessDate:d} could not be read from the service host; the kept one is used.", PosWindowsClient.ClientInterface.BusinessDate);
+                }
+            };
         }
 
         /// <summary>

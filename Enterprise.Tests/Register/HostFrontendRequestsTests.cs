@@ -179,6 +179,34 @@ namespace Enterprise.Tests.Register
             }, service => service.FeatureFlags = Held(true, false)); // the flags at the host's start
         }
 
+        /// <summary>
+        /// The hosting register started with its frontend service down, in a new process (no group
+        /// id fetched yet): once the service is back, a terminal's refresh through the host gives the
+        /// location's flags, and a flag changed at the service then reaches it.
+        /// </summary>
+        [Fact]
+        public void AHostStartedWithTheFrontendServiceDownGivesTheFlagsOnceItIsBack()
+        {
+            JObject Held(bool first) => JObject.FromObject(new[] { new FeatureFlag("Register.First", first) }.ToDictionary(f => f.Name));
+            // The group id the provider keeps for the process (a static), as a new process starts.
+            typeof(InStoreFrontendService.TerminalClient.Services.GroupIdProvider).GetField("_groupId", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            AtRegister(Settings(), "http://127.0.0.1:1/", (host, register) =>
+            {
+                var flags = (InStoreFeatureFlagsService)Syrator.Services.ServiceProvider.Instance.GetService<IInStoreFeatureFlagsService>();
+                host.FrontendService.Down = false;
+                flags.UpdateFeatureFlagsImmediately();
+                Assert.True(flags.GetValue("Register.First"));
+
+                host.FrontendService.FeatureFlags = Held(false);
+                flags.UpdateFeatureFlagsImmediately();
+                Assert.False(flags.GetValue("Register.First"));
+            }, service =>
+            {
+                service.FeatureFlags = Held(true);
+                service.Down = true;
+            });
+        }
+
         [Fact]
         public void ATerminalWhoseSignInIsRefusedGetsTheHostsTokenAndKeepsItsConnection()
         {

@@ -116,6 +116,9 @@ namespace Enterprise.Tests.Register
             typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, WhenUnwatched(() => Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg)));
             StandInForInitialize(PosWindowsClient.ClientInterface);
             RegisterStart.RegisterInStoreFrontendServices(Services, PosWindowsClient.ClientInterface);
+            // The group id provider the start's StartStateServices registers before the hosting (where a test runs that step, it replaces this one).
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance<InStoreFrontendService.TerminalClient.Services.IGroupIdProvider>(new InStoreFrontendService.TerminalClient.Services.GroupIdProvider(
+                () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Service.IInStoreFrontendServiceFactory>(true).CreateService(), settings.LocationId, NullLoggerFactory.Instance));
             beforeHosting?.Invoke(this);
             Surrogate = RegisterStart.StartHosting(Services, Client);
         }

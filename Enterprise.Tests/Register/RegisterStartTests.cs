@@ -689,6 +689,54 @@ namespace Enterprise.Tests.Register
         }
 
         /// <summary>
+        /// The register's state load (its connection's synchronization over the state service, whose
+        /// StateSynchronized the registrar's subscription manager raises as the connection's
+        /// Synchronized: it reads PosApp's provider, so the test takes that step) with the start's
+        /// labor schedules, the connection to the host lost once the state is loaded: the schedule's
+        /// request gets no answer, yet the load completes and the failure is logged.
+        /// </summary>
+        [Fact]
+        public void TheStateLoadCompletesAndLogsTheFailureWhenTheHostDoesNotAnswerTheScheduleRequest()
+        {
+            var log = new Enterprise.Tests.Maintenance.CapturingLoggerProvider();
+            using (var register = new HostingRegister(HeartbeatSettings(), 4, services: s => s.AddSingleton<IConnectionEventService, ConnectionEventService>().AddSingleton<ILoggerProvider>(log)))
+            {
+                var connection = new PosServiceClientConnection(NullLoggerFactory.Instance, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = register.Port } }, false, Guid.Empty, Guid.NewGuid());
+                try
+                {
+                    connection.Initialize();
+                    var registerConnection = (PosWindowsClientConnection)FormatterServices.GetUninitializedObject(typeof(PosWindowsClientConnection));
+                    typeof(PosServiceClientConnection).GetProperty(nameof(PosServiceClientConnection.PosService)).SetValue(registerConnection, connection.PosService);
+                    ClientInterface.ConnectionOverride = registerConnection;
+                    var state = PosWindowsClient.ClientInterface;
+                    state.BeginSession(register.Client.Token, register.Client.TerminalType, 4, false, register.Client.SystemInformation);
+                    var link = new ServiceHostLink(register.Port) { RegisterConnection = registerConnection };
+                    var connectionManager = RegisterConnectionManager(register.Client, link);
+                    var stateService = new SimpleStateService(state, connectionManager);
+                    var synchronization = new ClientSynchronizationManager(new IClientSynchronizationTask[] { stateService }, connectionManager, ConnectionPreference.ServerConnection,
+                        register.Client, new RetryingScheduledTaskManager(60000), NullLoggerFactory.Instance, () => true, false);
+                    RegisterStart.RegisterLaborService(register.Services);
+                    stateService.StateInitialized += (sender, args) =>
+                    {
+                        connection.Terminate();
+                        connection = null;
+                    };
+                    stateService.StateSynchronized += (sender, args) => register.Services.GetRequiredService<IConnectionEventService>().RaiseSynchronized();
+                    link.Connect();
+
+                    synchronization.Synchronize(SynchronizationType.Connection);
+                    Assert.True(synchronization.IsSynchronized);
+                    Assert.Contains(log.Messages, m => m.StartsWith("The labor schedule of") && m.Contains("could not be read"));
+                }
+                finally
+                {
+                    ClientInterface.ConnectionOverride = null;
+                    connection?.Terminate();
+                }
+            }
+        }
+
+        /// <summary>
         /// A location whose register 4 hosts the POS service.
         /// </summary>
         private static LocationSettings HeartbeatSettings()

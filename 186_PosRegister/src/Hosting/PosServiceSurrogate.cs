@@ -43,7 +43,7 @@ namespace Pos.Register.Hosting
         /// feature flags factory give the terminals the location's flags (GetFeatureFlags).
         /// </summary>
         public PosServiceSurrogate(DataSet store, ILocationSettings settingsWithChanges, ILocationSettingsRemoteRepository frontendServiceSettings, ILoggerFactory loggerFactory,
-            Guid? groupId = null, Lazy<Syrator.FeatureFlags.Abstractions.IFeatureFlagServiceFactory> featureFlags = null)
+            Func<Guid?> groupId = null, Lazy<Syrator.FeatureFlags.Abstractions.IFeatureFlagServiceFactory> featureFlags = null)
             : base(new RequestProcessor(store, store, loggerFactory, groupId, featureFlags), loggerFactory)
         {
             _frontendServiceSettings = frontendServiceSettings;
