@@ -188,7 +188,7 @@ namespace Enterprise.Tests.Register
         public void AHostStartedWithTheFrontendServiceDownGivesTheFlagsOnceItIsBack()
         {
             JObject Held(bool first) => JObject.FromObject(new[] { new FeatureFlag("Register.First", first) }.ToDictionary(f => f.Name));
-            // The group id the provider keeps for the process (a static), as a new process starts.
+            // No group id fetched yet, as in a new process (119's provider keeps it in a static for the process).
             typeof(InStoreFrontendService.TerminalClient.Services.GroupIdProvider).GetField("_groupId", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             AtRegister(Settings(), "http://127.0.0.1:1/", (host, register) =>
             {
