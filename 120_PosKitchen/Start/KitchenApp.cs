@@ -166,6 +166,10 @@ namespace Pos.Kitchen
             var locator = Syrator.Services.ServiceProvider.Instance;
             locator.ResolveInstance<IServiceManager>().Initialize();
             locator.ResolveInstance<IWindowSubscriptionManager>().Subscribe();
+            // The terminal's status to the maintenance service (141) once connected (179's monitor,
+            // registered by the registrar), sent again until the main view closes.
+            var terminalStatus = locator.ResolveInstance<ITerminalStatusMonitor>(true);
+            ServiceProvider.GetRequiredService<IConnectionEventService>().Connected += (sender, args) => terminalStatus.HandleConnected();
 
             // The kitchen controls' templates (145), which no theme attribute points WPF at.
             Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("pack://application:,,,/Enterprise;component/Themes/Generic.xaml") });
@@ -177,6 +181,7 @@ namespace Pos.Kitchen
                 WindowState = settings?.OverrideCustomSize == true ? WindowState.Normal : WindowState.Maximized,
                 Topmost = settings?.DisableTopMost != true,
             };
+            MainWindow.Closed += terminalStatus.MainView_OnClosed;
             if (settings?.OverrideCustomSize == true)
             {
                 MainWindow.Width = settings.CustomWidth;

@@ -71,6 +71,10 @@ namespace Pos.Register
                 Dispatcher.BeginInvoke(new Action(ShowMainView));
             };
             connectionEvents.StateInitialized += stateInitialized;
+            // The terminal's status to the maintenance service (141) once connected (179's monitor,
+            // registered by the registrar), sent again until the main view closes.
+            var terminalStatus = Syrator.Services.ServiceProvider.Instance.ResolveInstance<ITerminalStatusMonitor>(true);
+            connectionEvents.Connected += (sender, args) => terminalStatus.HandleConnected();
             // The state load, the end-of-day events, the connectivity model and the service host's
             // events (handed to the connection's event controller) follow the connection.
             Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Service.IServiceManager>(true).Initialize();
@@ -91,6 +95,7 @@ namespace Pos.Register
             locator.ResolveInstance<IOrderStatusEventProcessor>(true).Initialize(PosWindowsClient.ClientInterface);
             var mainView = new MainView();
             mainView.InitializeMainView();
+            mainView.Closed += locator.ResolveInstance<ITerminalStatusMonitor>(true).MainView_OnClosed;
             MainWindow = mainView;
             MainWindow.Show();
             locator.ResolveInstance<IEndOfDayPrerequisitesMonitor>(true).SetRegisterDoneLoading(true);

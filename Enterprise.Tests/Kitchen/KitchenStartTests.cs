@@ -131,6 +131,33 @@ namespace Enterprise.Tests.Kitchen
         }
 
         /// <summary>
+        /// The kitchen's status to the maintenance service (141), from 179's monitor as the registrar
+        /// builds it: once connected (as the start tells it) 141 reads the kitchen connected and
+        /// running, with its location, terminal and log folder; with the data center down (as the
+        /// subscription manager tells it), running but not fully operational.
+        /// </summary>
+        [Fact]
+        public void TheKitchensStatusGoesToTheMaintenanceServiceWhileItRuns()
+        {
+            var client = Start();
+            using (var maintenance = new Enterprise.Tests.Maintenance.MaintenancePipe())
+            using (var monitor = maintenance.MonitorOf(client))
+            {
+                monitor.HandleConnected();
+
+                var message = Assert.Single(maintenance.Received);
+                Assert.Equal((_location, 7, (short)2, "Kitchen", maintenance.Folder), (message.LocationId, message.TerminalId, message.TerminalNumber, message.TerminalDescription, message.TerminalLogFileFolder));
+                Assert.Equal(Syrator.Maintenance.WindowsService.Constants.ServiceConnectivityStatus.KitchenConnected, maintenance.Status.ServiceConnectivityStatus);
+                Assert.True(maintenance.Monitoring.IsKitchenRunning);
+
+                monitor.HandleDisconnect();
+                Assert.False(maintenance.Received.Last().FullyOperational);
+                Assert.True(DateTime.Now - maintenance.Monitoring.KitchenLastHeartBeatReceived < TimeSpan.FromSeconds(1));
+                Assert.False(maintenance.Monitoring.IsKitchenRunning);
+            }
+        }
+
+        /// <summary>
         /// The start's client, in a location whose burger goes to the grill queue (5), shown on
         /// view 6 of kitchen terminal 7, the terminal its session is with; register 4 takes the orders.
         /// </summary>
@@ -156,6 +183,8 @@ namespace Enterprise.Tests.Kitchen
             kitchenSettings.LocationId = _location = settings.LocationId;
             kitchenSettings.Save();
             var client = KitchenClient.Create(null, new ConnectivityModel(NullLogger<IConnectivityModel>.Instance), NullLoggerFactory.Instance);
+            // The settings its Initialize loads (Initialize reaches WPF).
+            typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(client, kitchenSettings);
             File.Delete(cfg);
             // What the state load (the location's settings) and the session (the terminal's id) give it.
             PosWindowsClient.ClientInterface.Assign(settings);

@@ -218,11 +218,8 @@ namespace Enterprise.Tests.Maintenance
         // A log file of terminal 3 put into the configuration's bucket.
         private static bool Shipped(S3StandIn s3, string logFile) => s3.Objects.Keys.Any(k => k.StartsWith("/terminal-logs/") && k.Contains("/3/") && k.Contains(logFile));
 
-        [Fact]
-        public void RegisterStatusMessage_ReceivedByTheHostedService_MarksTheRegisterConnected()
-        {
-            // The registrations the program makes for the pipe's service object and what handles its messages.
-            var services = new ServiceCollection()
+        /// <summary>The registrations the program makes for the pipe's service object and what handles its messages.</summary>
+        internal static Microsoft.Extensions.DependencyInjection.ServiceProvider PipeServices(ILoggerFactory loggerFactory, IAppConfig appConfig, string folder) => new ServiceCollection()
                 .AddSingleton<ILoggerFactory>(loggerFactory)
                 .AddSingleton(typeof(ILogger<>), typeof(Logger<>))
                 .AddSingleton(typeof(ILoggerWrapper<>), typeof(LoggerWrapper<>))
@@ -240,6 +237,11 @@ namespace Enterprise.Tests.Maintenance
                 .AddTransient<IVersionUtility, VersionUtility>()
                 .AddSingleton<ITerminalMonitoringService, TerminalMonitoringService>()
                 .BuildServiceProvider();
+
+        [Fact]
+        public void RegisterStatusMessage_ReceivedByTheHostedService_MarksTheRegisterConnected()
+        {
+            var services = PipeServices(loggerFactory, appConfig, folder);
             services.GetRequiredService<ITerminalMonitoringService>();
             services.GetRequiredService<IInterprocessMessageRouter>().StartMessageRouting();
             var statusMonitor = (ServiceStatusMonitor)services.GetRequiredService<IServiceStatusMonitor>();
@@ -248,10 +250,16 @@ namespace Enterprise.Tests.Maintenance
             // The object the WCF host hands the register's call to (Mono's WCF has no named-pipe
             // client channel, so the call is made on that object here).
             var hosted = (IInterprocessService)services.GetRequiredService<InterprocessServiceInstanceProvider>().GetInstance(null);
-            hosted.Notify(new TerminalStatusMessage
+            // A description other than the terminal type's name ("Register" or "Kitchen") is refused.
+            var message = new TerminalStatusMessage
             {
-                LocationId = Guid.NewGuid(), TerminalDescription = "Register", TerminalNumber = 3, Version = "1.0.0", TerminalLogFileFolder = folder, FullyOperational = true,
-            });
+                LocationId = Guid.NewGuid(), TerminalDescription = "Front", TerminalNumber = 3, Version = "1.0.0", TerminalLogFileFolder = folder, FullyOperational = true,
+            };
+            hosted.Notify(message);
+            Assert.Equal(ServiceConnectivityStatus.Disconnected, statusMonitor.ServiceConnectivityStatus);
+
+            message.TerminalDescription = "Register";
+            hosted.Notify(message);
 
             Assert.Equal(ServiceConnectivityStatus.RegisterConnected, statusMonitor.ServiceConnectivityStatus);
         }

@@ -1,13 +1,22 @@
 using System;
 using System.Collections.Concurrent;
 using System.IdentityModel.Tokens.Jwt;
+using System.IO;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Abstractions;
+using Pos.InterprocessCommunication.Messages;
+using Pos.InterprocessCommunication.Services;
+using Pos.Windows;
+using Pos.Windows.Service;
 using Syrator.AuthorizationService.Client;
 using Syrator.Maintenance.WindowsService.Constants.NativeStructs;
 using Syrator.Maintenance.WindowsService.Interfaces;
+using Syrator.Maintenance.WindowsService.InterprocessCommunication;
 using Syrator.Maintenance.WindowsService.Models;
+using Syrator.Maintenance.WindowsService.Services;
 
 namespace Enterprise.Tests.Maintenance
 {
@@ -88,5 +97,64 @@ namespace Enterprise.Tests.Maintenance
         public void ClearCurrentSecurityToken() { }
         public Task<JwtSecurityToken> GetSecurityTokenAsync() => Task.FromResult<JwtSecurityToken>(null);
         public Task<string> GetSecurityTokenStringAsync() => Task.FromResult("terminal-token");
+    }
+
+    /// <summary>
+    /// The maintenance service's end of a terminal's pipe, registered as its program registers it, with its
+    /// folder as the terminal's log folder. Mono's WCF has no named-pipe client channel: what the terminal
+    /// sends is handed to the object the service's WCF host serves; the status messages its router passes
+    /// on (to the terminal monitoring and AppConfigurationManager) are kept.
+    /// </summary>
+    internal sealed class MaintenancePipe : IInterprocessService, IDisposable
+    {
+        private readonly Microsoft.Extensions.DependencyInjection.ServiceProvider _services;
+        private readonly IInterprocessService _hosted;
+
+        public MaintenancePipe()
+        {
+            Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "maint-" + Guid.NewGuid().ToString("N"))).FullName;
+            _services = MaintenanceServiceTests.PipeServices(new LoggerFactory(), new TestAppConfig { DefaultInstallDirectory = Folder }, Folder);
+            Monitoring = (TerminalMonitoringService)_services.GetRequiredService<ITerminalMonitoringService>();
+            var router = _services.GetRequiredService<IInterprocessMessageRouter>();
+            router.TerminalStatusMessageReceived += (sender, args) => Received.Enqueue(args.Message);
+            router.StartMessageRouting();
+            _hosted = (IInterprocessService)_services.GetRequiredService<InterprocessServiceInstanceProvider>().GetInstance(null);
+        }
+
+        public string Folder { get; }
+
+        public TerminalMonitoringService Monitoring { get; }
+
+        public ServiceStatusMonitor Status => (ServiceStatusMonitor)_services.GetRequiredService<IServiceStatusMonitor>();
+
+        public ConcurrentQueue<TerminalStatusMessage> Received { get; } = new ConcurrentQueue<TerminalStatusMessage>();
+
+        /// <summary>
+        /// 179's monitor as its registrar builds it, over the start's registrations (settings, feature flags), its
+        /// log folder this one, telling the service over this pipe.
+        /// </summary>
+        public TerminalStatusMonitor MonitorOf(IPosWindowsClient client)
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            var settings = locator.ResolveInstance<IPosClientSettingsProvider>();
+            var generator = new TerminalStatusMessageGenerator(settings, client, locator.ResolveInstance<Syrator.FeatureFlags.Abstractions.IFeatureFlagValueService>(),
+                new Pos.Windows.FileSystem.FileSystemWrapper(), new AssemblyWrapper.AssemblyWrapper(),
+                new Syrator.Extensions.Logging.Legacy.SyratorLegacyLoggingOptions { PathAndFileNameBase = Path.Combine(Folder, "Terminal") });
+            return new TerminalStatusMonitor(NullLogger<TerminalStatusMonitor>.Instance, client, this, settings, generator);
+        }
+
+        public void Notify(InterprocessMessage message) => _hosted.Notify(message);
+
+        public InterprocessResult SendMessage(InterprocessMessage message, ServiceType serviceType)
+        {
+            _hosted.Notify(message);
+            return new InterprocessResult(true, null);
+        }
+
+        public void Dispose()
+        {
+            _services.Dispose();
+            Directory.Delete(Folder, true);
+        }
     }
 }

@@ -639,6 +639,47 @@ namespace Enterprise.Tests.Register
         }
 
         /// <summary>
+        /// The register's status to the maintenance service (141), from 179's monitor as the registrar
+        /// builds it over the start's services: once connected (as the start tells it) 141 reads the
+        /// register connected and running, with its location, terminal, log folder and addresses, and
+        /// hears it again at the monitor's interval; with the data center down (as the subscription
+        /// manager tells it) 141 reads it running but not fully operational.
+        /// </summary>
+        [Fact]
+        public void TheRegistersStatusGoesToTheMaintenanceServiceAtItsIntervalWhileItRuns()
+        {
+            var settings = HeartbeatSettings();
+            using (var register = new HostingRegister(settings, 4))
+            using (var maintenance = new Enterprise.Tests.Maintenance.MaintenancePipe())
+            using (var monitor = maintenance.MonitorOf(register.Client))
+            {
+                // What the session, the state load and the global settings' synchronization give it.
+                PosWindowsClient.ClientInterface.CurrentTerminalId = 4;
+                PosWindowsClient.ClientInterface.Assign(settings);
+                var frontendService = new Uri(register.FrontendService.Url);
+                PosWindowsClient.ClientInterface.GlobalSettings = new Pos.Global.Settings.GlobalSettings { InternalWebServices = { UpgradeServiceUrl = new Uri(frontendService, "upgService").ToString() } };
+
+                monitor.HandleConnected();
+
+                var first = DateTime.UtcNow;
+                var message = Assert.Single(maintenance.Received);
+                Assert.Equal((settings.LocationId, 4, (short)4, "Register", maintenance.Folder), (message.LocationId, message.TerminalId, message.TerminalNumber, message.TerminalDescription, message.TerminalLogFileFolder));
+                Assert.Equal((frontendService, new Uri(frontendService, "upgService")), (message.IsfsUrl, message.UpgradeServiceUrl));
+                Assert.Equal(Syrator.Maintenance.WindowsService.Constants.ServiceConnectivityStatus.RegisterConnected, maintenance.Status.ServiceConnectivityStatus);
+                Assert.True(maintenance.Monitoring.IsRegisterRunning);
+                Assert.True(SpinWait.SpinUntil(() => maintenance.Received.Count >= 2, 10000));
+                Assert.True(DateTime.UtcNow - first >= TerminalStatusMonitor.StatusInterval - TimeSpan.FromMilliseconds(500));
+                Assert.True(maintenance.Received.Last().FullyOperational);
+
+                monitor.HandleDisconnect();
+                Assert.False(maintenance.Received.Last().FullyOperational);
+                Assert.True(DateTime.Now - maintenance.Monitoring.RegisterLastHeartBeatReceived < TimeSpan.FromSeconds(1));
+                Assert.False(maintenance.Monitoring.IsRegisterRunning);
+                Assert.Equal(Syrator.Maintenance.WindowsService.Constants.ServiceConnectivityStatus.RegisterConnected, maintenance.Status.ServiceConnectivityStatus);
+            }
+        }
+
+        /// <summary>
         /// A critical error recorded through the error reporting the register registers goes to
         /// the frontend service (the stand-in) while the heartbeat reads it healthy; one recorded
         /// while the service is down stays recorded, and goes once the service is back.

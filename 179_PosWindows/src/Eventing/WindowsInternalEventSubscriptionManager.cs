@@ -253,6 +253,7 @@ namespace Pos.Windows.Eventing
                     try
                     {
                         _terminalStatusService.HandleSynchronizationSuccess();
+                        _terminalStatusMonitor.HandleConnected();
                     }
                     catch (Exception ex)
                     {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using AssemblyWrapper;
+using Pos.Clients;
 using Pos.InterprocessCommunication.Messages;
 using Pos.Windows.FileSystem;
 using Syrator.Extensions.Logging.Legacy;
@@ -48,7 +49,7 @@ namespace Pos.Windows.Service
                 TerminalNumber = _client.TerminalNumber,
                 TerminalId = terminal?.Id ?? 0,
                 TerminalName = terminal?.Name,
-                TerminalDescription = terminal?.Name,
+                TerminalDescription = Enum.GetName(typeof(TerminalType), _client.TerminalType),
                 Version = (_assembly.GetEntryAssembly() ?? GetType().Assembly).GetName().Version.ToString(),
                 IsfsUrl = ToUri(_settingsProvider?.GetSettings()?.InStoreFrontendServiceSettings?.Url),
                 UpgradeServiceUrl = ToUri(clientInterface?.GlobalSettings?.InternalWebServices?.UpgradeServiceUrl)
