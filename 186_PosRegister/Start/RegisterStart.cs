@@ -115,9 +115,10 @@ namespace Pos.Register
             services.AddSingleton<IRepository<string, InStoreSettings<string>>>(provider => new KeyValueRepository<string, InStoreSettings<string>, IRegisterKeyValueSchemaManager>(
                 provider.GetRequiredService<IRegisterKeyValueSchemaManager>(), provider.GetRequiredService<ILogger<IRepository<string, InStoreSettings<string>>>>()));
             // The store's state updates go to the in-store SignalR hub (140) at InStoreHub:Url, its
-            // clients' token made with the terminal's location.
-            services.AddSingleton<IStateEventsPublisher>(provider => new StateEventsPublisher(new InStoreHubClientInterface(provider.GetRequiredService<ILogger<InStoreHubClientInterface>>(),
-                new CommunicationHubWindowsServiceController(HubConfigurationValues.HubWindowsServiceName), PosWindowsClient.ClientInterface.LocationId.ToString()),
+            // clients' token made with the terminal's location; its hub client is the register's, which leaves the hub at exit.
+            services.AddSingleton<IInStoreHubClientInterface>(provider => new InStoreHubClientInterface(provider.GetRequiredService<ILogger<InStoreHubClientInterface>>(),
+                new CommunicationHubWindowsServiceController(HubConfigurationValues.HubWindowsServiceName), PosWindowsClient.ClientInterface.LocationId.ToString()));
+            services.AddSingleton<IStateEventsPublisher>(provider => new StateEventsPublisher(provider.GetRequiredService<IInStoreHubClientInterface>(),
                 configuration["InStoreHub:Url"], provider.GetRequiredService<ILogger<StateEventsPublisher>>()));
             // The user defined buttons of the screens (179's UserDefinedControlFactory): one model and
             // view model for each button, each with its own tool tip.
@@ -489,7 +490,8 @@ namespace Pos.Register
         /// connects: the journaled state service's synchronization and initialization (the hosting
         /// register's store; a register that hosts nothing has one over its own state, which its
         /// host synchronization, master only, never runs), the store's and the terminals' updates
-        /// to the in-store hub's publisher (registered where the scheduled items flush it), and the
+        /// to the in-store hub's publisher (registered where the scheduled items flush it, its hub
+        /// client where the application's shutdown leaves the hub), and the
         /// register connections' initialization (server synchronization, has-connected, the
         /// maintenance service's upgrade, by feature flag the backup primary).
         /// </summary>
@@ -500,6 +502,8 @@ namespace Pos.Register
             var connectionManager = locator.ResolveInstance<IConnectionManager>(true);
             var publisher = services.GetRequiredService<IStateEventsPublisher>();
             locator.RegisterInstance(publisher, Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            // Its hub client, which the application's shutdown (179's ShutdownApplication) disconnects from the hub.
+            locator.RegisterInstance(services.GetRequiredService<IInStoreHubClientInterface>(), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
             var journaled = locator.ResolveInstance<IJournaledStateService>(false)
                 ?? new JournaledStateServiceFactory(CreateJournal(services, client.LocationId), locator.ResolveInstance<StateProcessor>(true), loggerFactory).Create();
             var hostSynchronization = new ClientSynchronizationManager(new[] { (IClientSynchronizationTask)journaled }, connectionManager, ConnectionPreference.RegisterConnection, client,

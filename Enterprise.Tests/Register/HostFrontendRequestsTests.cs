@@ -134,6 +134,8 @@ namespace Enterprise.Tests.Register
             AtRegister(settings, "http://127.0.0.1:1/", (host, register) =>
             {
                 host.FrontendService.LaborSchedules[DateTime.Today] = LaborSchedule(DateTime.Today);
+                // Once the host's frontend service is there (its start's factory has the token).
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => ((PosHostDataSet)host.Store.Host).FrontendService() != null, 20000));
                 var schedule = register.GetLaborSchedule(DateTime.Today);
                 Assert.Equal((DateTime.Today, 9, 2), (schedule.BusinessDate, schedule.Shifts.Single().EmployeeId, schedule.Shifts.Single().JobId));
                 Assert.NotNull(((PosHostDataSet)host.Store.Host).LaborScheduleRepository.GetLaborSchedule(DateTime.Today));

@@ -101,7 +101,7 @@ namespace Enterprise.Tests.Register
             HubUrl = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
             var publisher = new StateEventsPublisher(_hub, HubUrl, NullLogger<StateEventsPublisher>.Instance);
             probe.Stop();
-            var collection = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).AddSingleton<IStateEventsPublisher>(publisher)
+            var collection = new ServiceCollection().AddLogging().AddSingleton<IRegisterKeyValueSchemaManager>(schema).AddSingleton<IStateEventsPublisher>(publisher).AddSingleton<IInStoreHubClientInterface>(_hub)
                 .AddSingleton<IClientInterface>(_ => PosWindowsClient.ClientInterface).AddTransient<IPersistenceCommandsRepository, PersistenceCommandsRepository>().AddRegisterStateSynchronizationServices()
                 // The in-store API's (AddInStoreApiServices, whose handler scan reads WPF's types), whose monitor the hosting starts
                 // on the master; no in-store API service is installed (Mono has no Windows service control) unless the test's services install one.
@@ -112,7 +112,9 @@ namespace Enterprise.Tests.Register
                 .AddSingleton<IRequestHandler<ApiRequest<AddOrderPayload>, ApiResponse>, AddOrderHandler>().AddSingleton<IMediator>(sp => new Mediator(sp.GetService));
             Services = (services?.Invoke(collection) ?? collection).BuildServiceProvider();
 
-            Client = RegisterStart.CreateClient(null, NullLoggerFactory.Instance);
+            // Its read of Register.cfg (the terminal's location), again while a watcher holds the file.
+            Client = WhenUnwatched(() => RegisterStart.CreateClient(null, NullLoggerFactory.Instance) is var client && PosWindowsClient.ClientInterface.LocationId == settings.LocationId
+                ? client : throw new IOException("Register.cfg not read."));
             typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, WhenUnwatched(() => Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg)));
             StandInForInitialize(PosWindowsClient.ClientInterface);
             RegisterStart.RegisterInStoreFrontendServices(Services, PosWindowsClient.ClientInterface);
@@ -204,6 +206,8 @@ namespace Enterprise.Tests.Register
             // Its flag service stops following the sessions of the (shared) client interface, whose
             // handlers (the interval manager's, the transition's) would save this start's Register.cfg.
             (Syrator.Services.ServiceProvider.Instance.GetService<Pos.Windows.Service.IInStoreFeatureFlagsService>() as IDisposable)?.Dispose();
+            // Its token provider stops refreshing (it writes the AuthorizationToken.dat later starts read).
+            (Syrator.Services.ServiceProvider.Instance.GetService<InStoreFrontendService.TerminalClient.Services.IAuthorizationTokenProvider>() as IDisposable)?.Dispose();
             _hub.DisconnectFromHub();
             FrontendService.Dispose();
             // The start's watcher of Register.cfg ends with it, so it doesn't hold the file as

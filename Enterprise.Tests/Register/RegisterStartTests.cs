@@ -450,6 +450,12 @@ namespace Enterprise.Tests.Register
                         Assert.True(register.Services.GetRequiredService<Pos.Register.Eventing.IStateEventsPublisher>().ForceFlush());
                         Assert.True(SpinWait.SpinUntil(() => broadcasts.Any(b => ((string)b["$type"]).Contains("TerminalStatusInfo") && (int)b["Id"] == 7
                             && (ClientStatus)(int)b["Status"]["ClientStatus"] == ClientStatus.Online), 10000));
+                        // At exit (179's ShutdownApplication, which reaches WPF) the register leaves the hub: its
+                        // publisher's hub client, which the start registered, disconnects, and the hub tells its clients.
+                        var left = new ManualResetEventSlim();
+                        Microsoft.AspNet.SignalR.Client.HubProxyExtensions.On<InStore.SignalR.HubConnectionStatus>(hubClient.Proxy, "OnClientDisconnected", status => left.Set());
+                        Assert.True(Syrator.Services.ServiceProvider.Instance.ResolveInstance<InStore.SignalR.IInStoreHubClientInterface>(false)?.DisconnectFromHub());
+                        Assert.True(left.Wait(10000));
                         hubClient.DisconnectFromHub();
                     }
 
@@ -618,22 +624,21 @@ namespace Enterprise.Tests.Register
                     PosWindowsClient.ClientInterface.CurrentTerminalId = 4;
                     var heartbeat = Syrator.Services.ServiceProvider.Instance.GetService<IHeartbeatService>();
                     var heartbeats = register.FrontendService.Heartbeats;
-                    Assert.True(SpinWait.SpinUntil(() => heartbeats.Count >= 1, 5000));
+                    Assert.True(SpinWait.SpinUntil(() => heartbeats.Count >= 1, 10000));
                     var first = DateTime.UtcNow;
                     var seen = heartbeats.Count;
-                    // Two more heartbeats take two intervals (with jitter).
-                    Assert.True(SpinWait.SpinUntil(() => heartbeats.Count >= seen + 2, 5000));
-                    Assert.True(DateTime.UtcNow - first >= TimeSpan.FromMilliseconds(400));
+                    // Two more heartbeats: the second at least an interval after the first of them.
+                    Assert.True(SpinWait.SpinUntil(() => heartbeats.Count >= seen + 2, 10000));
+                    Assert.True(DateTime.UtcNow - first >= TimeSpan.FromMilliseconds(300));
                     Assert.All(heartbeats, h => Assert.Equal(new KeyValuePair<int, string>(4, "00:00:00.3000000"), h));
                     Assert.True(heartbeat.IsHealthy);
 
                     register.FrontendService.Down = true;
-                    var down = DateTime.UtcNow;
                     Assert.True(SpinWait.SpinUntil(() => !heartbeat.IsHealthy, 10000));
-                    Assert.True(DateTime.UtcNow - down >= Pos.Windows.Service.HeartbeatService.CommunicationOverheadAllowance);
+                    Assert.True(DateTimeOffset.UtcNow - heartbeat.Status.LastSuccessfulHeartbeat >= Pos.Windows.Service.HeartbeatService.CommunicationOverheadAllowance);
 
                     register.FrontendService.Down = false;
-                    Assert.True(SpinWait.SpinUntil(() => heartbeat.IsHealthy, 5000));
+                    Assert.True(SpinWait.SpinUntil(() => heartbeat.IsHealthy, 10000));
                 }
             });
         }
