@@ -528,7 +528,8 @@ namespace Pos.Register
 
         /// <summary>
         /// Starts the register's services that follow the client's state events and the in-store
-        /// feature flags: alerting (160), the data feeds (161, 164) and the in-store API monitoring
+        /// feature flags: alerting (160), the data feeds (161, 164; handed a frontend service once the
+        /// state is loaded and again at each token loaded after) and the in-store API monitoring
         /// (167). Runs with the register's client, before the main view (which reads the client as
         /// it loads).
         /// </summary>
@@ -546,11 +547,18 @@ namespace Pos.Register
                 connectionEvents.StateInitialized -= stateInitialized;
                 // The feeds' settings and credentials come from a service of the factory that
                 // RegisterInStoreFrontendServices registered, with the flags of the session begun.
-                var frontendService = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>(false)?.CreateService();
-                foreach (var initializer in services.GetServices<IIsfsDependentServicesInitializer>())
+                // A service keeps the token of its making: they get a new one at each token loaded.
+                var factory = Syrator.Services.ServiceProvider.Instance.ResolveInstance<IInStoreFrontendServiceFactory>(false);
+                EventHandler initialize = (s, e) =>
                 {
-                    initializer.Initialize(frontendService);
-                }
+                    var frontendService = factory?.CreateService();
+                    foreach (var initializer in services.GetServices<IIsfsDependentServicesInitializer>())
+                    {
+                        initializer.Initialize(frontendService);
+                    }
+                };
+                initialize(null, EventArgs.Empty);
+                ((AuthorizationTokenProvider)Syrator.Services.ServiceProvider.Instance.ResolveInstance<IAuthorizationTokenProvider>(true)).AuthorizationTokenLoaded += initialize;
 
                 services.GetRequiredService<IRegisterDataFeedController>().Initialize();
             };

@@ -24,7 +24,8 @@
 // of day's update, endpoint connectivity). Customers and loyalty: InStoreFrontendServiceStandIn.Customers.cs.
 // The journal of the state synchronization: InStoreFrontendServiceStandIn.Journals.cs.
 // Replies are the service's envelope {Data, Message, ResultCode}.
-// While Down is set nothing listens at its address (the service down).
+// While Down is set nothing listens at its address (the service down). RevokeTokens makes it
+// refuse the tokens it gave so far (as a service back from a restart), not those it gives after.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -80,6 +81,9 @@ namespace Stubs.InStoreFrontendService
                 else if (!_listener.IsListening) { _listener.Start(); new Thread(Serve) { IsBackground = true }.Start(); }
             }
         }
+
+        /// <summary>The tokens given so far are refused from now on (401); those given after are taken.</summary>
+        public void RevokeTokens() => _tokens.Clear();
 
         /// <summary>The location's name, given where a code was already redeemed.</summary>
         public string LocationName { get; set; } = "Main Street";
