@@ -235,19 +235,21 @@ namespace Enterprise.Tests.Register
         [Fact]
         public void TheScheduleTheStartKeepsDecidesTheClockInsManagerAndTheShiftAlertAtAClockOutBesideTheOvertimeAlertAtItsTick()
         {
-            Run((register, host, send) =>
+            // The store is at UTC+05:30.
+            InTimeZone("Asia/Kolkata", () => Run((register, host, send) =>
             {
                 var store = register.Store;
                 // Sam has been on the clock for 6 hours and a minute: a minute into overtime (labor
-                // counts whole clock minutes, so the test starts early in a minute).
+                // counts whole clock minutes, so the test starts early in a minute; it counts an open shift up to UtcNow).
                 while (DateTime.Now.Second > 45) System.Threading.Thread.Sleep(1000);
                 var clockIn = new ClockInEvent(10, Guid.NewGuid(), 1, new EmployeeJob { JobId = 3, PayRate = 12m }, false)
-                    { LocationId = store.LocationId, BusinessDate = store.BusinessDate, EmployeeId = 10, TerminalId = 4, Version = EventBase.CurrentFormatVersion, Created = DateTime.Now.AddMinutes(-361) };
+                    { LocationId = store.LocationId, BusinessDate = store.BusinessDate, EmployeeId = 10, TerminalId = 4, Version = EventBase.CurrentFormatVersion, Created = DateTime.UtcNow.AddMinutes(-361) };
                 store.Host.ReportEvent(store, store, clockIn, false, JournalEntryStatus.Processed);
-                // The data center's schedule of the business date (its frontend service's): Pat was scheduled for 9 hours, which ended an hour ago; Kim is due now.
+                // The data center's schedule of the business date (its frontend service's, served at UTC-03:00): Pat was scheduled for 9 hours, which ended an hour ago; Kim is due now.
+                var now = DateTimeOffset.UtcNow.ToOffset(TimeSpan.FromHours(-3));
                 register.FrontendService.LaborSchedules[store.BusinessDate] = Newtonsoft.Json.Linq.JObject.FromObject(new { store.BusinessDate, ModifiedTime = DateTime.UtcNow,
-                    Schedule = new { store.BusinessDate, Shifts = new[] { new { EmployeeId = 9, JobId = 2, StartTime = DateTime.UtcNow.AddHours(-10), EndTime = DateTime.UtcNow.AddHours(-1) },
-                                                                          new { EmployeeId = 11, JobId = 3, StartTime = DateTime.UtcNow, EndTime = DateTime.UtcNow.AddHours(8) } } } });
+                    Schedule = new { store.BusinessDate, Shifts = new[] { new { EmployeeId = 9, JobId = 2, StartTime = now.AddHours(-10), EndTime = now.AddHours(-1) },
+                                                                          new { EmployeeId = 11, JobId = 3, StartTime = now, EndTime = now.AddHours(8) } } } });
                 register.FrontendService.Alerts = Newtonsoft.Json.Linq.JObject.FromObject(new System.Collections.Generic.Dictionary<int, object>
                 {
                     [1] = new { Id = 1, Name = "Overtime", type = 7, Active = true, Settings = new { } },
@@ -312,7 +314,26 @@ namespace Enterprise.Tests.Register
             {
                 // The host's sessions hand the register its alert generation flag.
                 ["Register.PrimaryAlertGeneration"] = new FeatureFlag("Register.PrimaryAlertGeneration", true),
-            });
+            }));
+        }
+
+        /// <summary>
+        /// Runs the test in the time zone (Mono takes the process's from TZ; the class runs apart from the parallel tests).
+        /// </summary>
+        private static void InTimeZone(string zone, Action test)
+        {
+            var machine = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                test();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", machine);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
     }
 }

@@ -11,13 +11,13 @@ namespace InStoreFrontendService.TerminalClient.Mapping
 
             CreateMap<Pos.LaborScheduleDay, LaborScheduleDay>();
 
-            // Offsets are converted to UTC DateTime values, so a start of 09:00+02:00 becomes
-            // 07:00 UTC.
+            // Offsets are converted to the store's local time, as the register's clock in and out
+            // compare them with DateTime.Now: at UTC+1 a start of 09:00+02:00 becomes 08:00.
             CreateMap<ScheduledShift, Pos.ScheduledShift>()
                 .ForMember(dst => dst.StartTime,
-                           cfg => cfg.ResolveUsing(src => src.StartTime.UtcDateTime))
+                           cfg => cfg.ResolveUsing(src => src.StartTime.LocalDateTime))
                 .ForMember(dst => dst.EndTime,
-                           cfg => cfg.ResolveUsing(src => src.EndTime.UtcDateTime));
+                           cfg => cfg.ResolveUsing(src => src.EndTime.LocalDateTime));
 
             // Times of unspecified kind are treated as UTC rather than local when they go back
             // into the contract.
