@@ -245,11 +245,12 @@ namespace Enterprise.Tests.Register
                 var clockIn = new ClockInEvent(10, Guid.NewGuid(), 1, new EmployeeJob { JobId = 3, PayRate = 12m }, false)
                     { LocationId = store.LocationId, BusinessDate = store.BusinessDate, EmployeeId = 10, TerminalId = 4, Version = EventBase.CurrentFormatVersion, Created = DateTime.UtcNow.AddMinutes(-361) };
                 store.Host.ReportEvent(store, store, clockIn, false, JournalEntryStatus.Processed);
-                // The data center's schedule of the business date (its frontend service's, served at UTC-03:00): Pat was scheduled for 9 hours, which ended an hour ago; Kim is due now.
+                // The data center's schedule of the business date (its frontend service's, served at UTC-03:00): Pat was scheduled for 9 hours, which ended an hour ago; Kim is due in three hours.
                 var now = DateTimeOffset.UtcNow.ToOffset(TimeSpan.FromHours(-3));
-                register.FrontendService.LaborSchedules[store.BusinessDate] = Newtonsoft.Json.Linq.JObject.FromObject(new { store.BusinessDate, ModifiedTime = DateTime.UtcNow,
+                void Schedule(DateTimeOffset kimStart) => register.FrontendService.LaborSchedules[store.BusinessDate] = Newtonsoft.Json.Linq.JObject.FromObject(new { store.BusinessDate, ModifiedTime = DateTime.UtcNow,
                     Schedule = new { store.BusinessDate, Shifts = new[] { new { EmployeeId = 9, JobId = 2, StartTime = now.AddHours(-10), EndTime = now.AddHours(-1) },
-                                                                          new { EmployeeId = 11, JobId = 3, StartTime = now, EndTime = now.AddHours(8) } } } });
+                                                                          new { EmployeeId = 11, JobId = 3, StartTime = kimStart, EndTime = kimStart.AddHours(8) } } } });
+                Schedule(now.AddHours(3));
                 register.FrontendService.Alerts = Newtonsoft.Json.Linq.JObject.FromObject(new System.Collections.Generic.Dictionary<int, object>
                 {
                     [1] = new { Id = 1, Name = "Overtime", type = 7, Active = true, Settings = new { } },
@@ -259,6 +260,9 @@ namespace Enterprise.Tests.Register
                 // The start's labor schedules; the register's state loaded, which 179's subscription manager reports to the connection's events.
                 RegisterStart.RegisterLaborService(register.Services);
                 state.GetCurrentState();
+                register.Services.GetRequiredService<Pos.Windows.Interfaces.IConnectionEventService>().RaiseSynchronized();
+                // The data center then moves Kim's shift to now; the register's next state load keeps the change.
+                Schedule(now);
                 register.Services.GetRequiredService<Pos.Windows.Interfaces.IConnectionEventService>().RaiseSynchronized();
                 // The start's alerting and the register's state applying and publishing the host's events (as its subscription managers do).
                 var services = new ServiceCollection().AddLogging().AddSingleton(register.Services.GetRequiredService<Pos.Register.Data.Schema.IRegisterKeyValueSchemaManager>())

@@ -49,11 +49,11 @@ namespace Pos.Register.Service
 
             if (_repository.GetLaborScheduleInfo(businessDate) == null)
             {
-                AddSchedule(businessDate, schedule, DateTime.Now);
+                AddSchedule(businessDate, schedule, DateTime.UtcNow);
             }
             else
             {
-                UpdateSchedule(businessDate, schedule, DateTime.Now);
+                UpdateSchedule(businessDate, schedule, DateTime.UtcNow);
             }
         }
 
