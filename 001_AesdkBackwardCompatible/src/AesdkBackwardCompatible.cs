@@ -344,7 +344,7 @@ namespace AesdkBackwardCompatible
 
                 // With no DLL path set, the service listens on PORT_NO itself. Otherwise
                 // ObjSWCommunicator is used, and it is only created in the ECI branch, so in other
-                // modes this line throws into the outer catch.
+                // modes its status is not cleared.
                 if (string.IsNullOrEmpty(AESDK_CONFIG.ADSDK_DLL_PATH))
                 {
                     objTelbedorDriver = new TelbedorDriver.ClTelbedorDriver(AESDK_CONFIG.PORT_NO.ToString());
@@ -357,7 +357,10 @@ namespace AesdkBackwardCompatible
                 }
                 else
                 {
-                    ObjSWCommunicator.ClearBeltetraStatus();
+                    if (ObjSWCommunicator != null)
+                    {
+                        ObjSWCommunicator.ClearBeltetraStatus();
+                    }
 
                     objFormFactorManager.InitializeFFM();
 
@@ -489,9 +492,10 @@ namespace AesdkBackwardCompatible
                         };
 
                         System.Diagnostics.Process proc = Process.Start(procStartInfo);
+                        proc.BeginOutputReadLine();
+                        proc.BeginErrorReadLine();
                         // This blocks the timer thread until the script exits. The standard output
-                        // and error streams are redirected but never read, so the wait depends on
-                        // the script not filling those pipes.
+                        // and error streams are redirected and drained asynchronously.
                         proc.WaitForExit();
 
                     }
@@ -554,6 +558,8 @@ namespace AesdkBackwardCompatible
                     };
 
                     Process proc = Process.Start(procStartInfo);
+                    proc.BeginOutputReadLine();
+                    proc.BeginErrorReadLine();
                     proc.WaitForExit();
                 }
                 #endregion
@@ -625,10 +631,10 @@ namespace AesdkBackwardCompatible
                         log.Info("OnStop=>" + ex.Message);
                     }
                 }
-                else if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI)
+                else if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI_V4 || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI_V6)
                 {
-                    // This cleanup runs only for plain ECI, not for ECI_V4 or ECI_V6, even though
-                    // OnStart handles all three the same way.
+                    // This cleanup runs for ECI, ECI_V4 and ECI_V6, matching how OnStart handles
+                    // all three.
                     ClTCPMXAutoInstall.serviceStopped = true;
 
                     DeleteAllLockFiles();
