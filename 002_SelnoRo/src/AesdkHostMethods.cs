@@ -49,12 +49,12 @@ namespace SelnoRo
                 if (urlMode == ServiceManager.UtilityManager.UrlMode.FREQ)
                 {
                     myUri = new Uri(freqURL);
-                    hostURL = myUri.Scheme + "://" + myUri.Host;
+                    hostURL = myUri.Scheme + "://" + myUri.Authority;
                 }
                 else if (urlMode == ServiceManager.UtilityManager.UrlMode.SECONDARY)
                 {
                     myUri = new Uri(secURL);
-                    hostURL = myUri.Scheme + "://" + myUri.Host;
+                    hostURL = myUri.Scheme + "://" + myUri.Authority;
                 }
 
                 if (urlType == ServiceManager.UtilityManager.UrlType.SSI)

@@ -629,12 +629,12 @@ namespace TransactionManager.TransactionHandler
                 if (urlMode == UrlMode.PrimaryURL)
                 {
                     hostUrlDetail = new Uri(strHostURL);
-                    updatedUrl = string.Concat(hostUrlDetail.Scheme, "://", hostUrlDetail.Host);
+                    updatedUrl = string.Concat(hostUrlDetail.Scheme, "://", hostUrlDetail.Authority);
                 }
                 else if(urlMode == UrlMode.SecondaryURL)
                 {
                     hostUrlDetail = new Uri(strHostURLAddress);
-                    updatedUrl = string.Concat(hostUrlDetail.Scheme, "://", hostUrlDetail.Host);
+                    updatedUrl = string.Concat(hostUrlDetail.Scheme, "://", hostUrlDetail.Authority);
                 }
 
                 if (urlType == UrlType.FetchURL)
@@ -690,12 +690,12 @@ namespace TransactionManager.TransactionHandler
                 if (urlMode == UrlMode.PrimaryURL)
                 {
                     hostUrlDetail = new Uri(strHostURL);
-                    updatedUrl = string.Concat(hostUrlDetail.Scheme, "://", hostUrlDetail.Host);
+                    updatedUrl = string.Concat(hostUrlDetail.Scheme, "://", hostUrlDetail.Authority);
                 }
                 else if (urlMode == UrlMode.SecondaryURL)
                 {
                     hostUrlDetail = new Uri(strHostURLAddress);
-                    updatedUrl = string.Concat(hostUrlDetail.Scheme, "://", hostUrlDetail.Host);
+                    updatedUrl = string.Concat(hostUrlDetail.Scheme, "://", hostUrlDetail.Authority);
                 }
 
                 if (urlType == UrlType.FetchURL)
