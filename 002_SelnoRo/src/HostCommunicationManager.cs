@@ -282,7 +282,7 @@ namespace SelnoRo
                     else
                     {
                         isFailoverProcessed = true;
-                        responseToReturn = GetSecondaryHostResponse(request, urlToConnect, timeoutInMS - Convert.ToInt32(timespan1.TotalMilliseconds), requestTime, threadId, loggerType, false);
+                        responseToReturn = GetSecondaryHostResponse(request, urlToConnect, timeoutInMS - Convert.ToInt32(timespan1.TotalMilliseconds), DateTime.Now, threadId, loggerType, false);
                     }
 
                     if (responseToReturn.StartsWith("00\u001C"))
@@ -699,8 +699,7 @@ namespace SelnoRo
                 responseToReturn = reader.ReadToEnd();
                 if (responseToReturn.Contains("\"encryptionFlag\":\"00\""))
                 {
-                    var dateandtimeforcreatingkey = System.DateTime.Now;
-                    WriteLog("[GetHostResponse] Response received from host[" + dateandtimeforcreatingkey.ToString("ddMMyyyyhhmmss") + "] : " + UtilsMethods.AESEncryptedText(responseToReturn, dateandtimeforcreatingkey.ToString("ddMMyyyyhhmmss")), threadId, loggerType);
+                    WriteLog("[GetHostResponse] Response received from host with encryption flag 00.", threadId, loggerType);
                 }
                 else
                 {
@@ -1032,8 +1031,7 @@ namespace SelnoRo
 
                 if (responseToReturn.Contains("\"encryptionFlag\":\"00\""))
                 {
-                    var dateandtimeforcreatingkey = System.DateTime.Now;
-                    WriteLog("[GetSecondaryHostResponse] Response received from host[" + dateandtimeforcreatingkey.ToString("ddMMyyyyhhmmss") + "] : " + UtilsMethods.AESEncryptedText(responseToReturn, dateandtimeforcreatingkey.ToString("ddMMyyyyhhmmss")), threadId, loggerType);
+                    WriteLog("[GetSecondaryHostResponse] Response received from host with encryption flag 00.", threadId, loggerType);
                 }
                 else
                 {
