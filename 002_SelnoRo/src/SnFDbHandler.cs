@@ -209,7 +209,7 @@ namespace SelnoRo
                 string strQuery = string.Empty;
 
                 //Connecting to database..
-                strQuery = "SELECT ID FROM tblTransSnF WHERE Status = '' AND (Request_Type <> 'OWR' OR Request_Type <> 'RV') ORDER BY ID ASC";
+                strQuery = "SELECT ID FROM tblTransSnF WHERE Status = '' AND (Request_Type <> 'OWR' AND Request_Type <> 'RV') ORDER BY ID ASC";
 
                 DataTable dt = new DataTable();
                 dt = SQLiteHelper.GetDataTable(strQuery);
@@ -285,7 +285,7 @@ namespace SelnoRo
                 string strQuery = string.Empty;
 
                 //Connecting to database..
-                strQuery = "SELECT * FROM tblTransSnF WHERE Status = '' AND Request_Type = 'OT' OR Request_Type = 'OWR'";
+                strQuery = "SELECT * FROM tblTransSnF WHERE Status = '' AND (Request_Type = 'OT' OR Request_Type = 'OWR')";
 
                 dt = SQLiteHelper.GetDataTable(strQuery);
 
@@ -782,7 +782,7 @@ namespace SelnoRo
             {
                 // The rows read here replace the entire contents of GlobalVar.htConfig, keyed by
                 // CCTID with CCTIP as the value.
-                string strQuery = "select CCTID, CCTIP from tblstaticcctconfiguration where status ='1' and configurationtype <> '3' OR configurationtype IS NULL OR configurationtype=''";
+                string strQuery = "select CCTID, CCTIP from tblstaticcctconfiguration where status ='1' and (configurationtype <> '3' OR configurationtype IS NULL OR configurationtype='')";
                 dtTemp = SQLiteHelper.GetDataTable(strQuery);
 
                 if (dtTemp.Rows.Count > 0)

@@ -590,7 +590,7 @@ namespace ServiceProvider.SnfManager
             try
             {
                 string strQuery = string.Empty;
-                strQuery = "SELECT * FROM tblTransSnF WHERE Status = '' AND Request_Type = 'OT' OR Request_Type = 'OWR'";
+                strQuery = "SELECT * FROM tblTransSnF WHERE Status = '' AND (Request_Type = 'OT' OR Request_Type = 'OWR')";
 
                 tblMid = objSqliteHelper.GetDataTable(strQuery);
                 retVal = tblMid.Rows.Count;
@@ -704,7 +704,7 @@ namespace ServiceProvider.SnfManager
             try
             {
                 string strQuery = string.Empty;
-                strQuery = "SELECT ID FROM tblTransSnF WHERE Status = '' AND (Request_Type <> 'OWR' OR Request_Type <> 'RV') ORDER BY ID ASC";
+                strQuery = "SELECT ID FROM tblTransSnF WHERE Status = '' AND (Request_Type <> 'OWR' AND Request_Type <> 'RV') ORDER BY ID ASC";
 
                 tblMid = objSqliteHelper.GetDataTable(strQuery);
                 count = tblMid.Rows.Count;
