@@ -145,11 +145,11 @@ namespace Syrator.Collections.Generic
 		public static byte GetNextValue(this HashSet<byte> collection)
 		{
 			//Notice Start at 1. Value 0 is returned if we can't find a number.
-			for (byte i = 1; i <= 255; i++)
+			for (int i = 1; i <= 255; i++)
 			{
-				if (!collection.Contains(i))
+				if (!collection.Contains((byte)i))
 				{
-					return i;
+					return (byte)i;
 				}
 			}
 			return 0;
