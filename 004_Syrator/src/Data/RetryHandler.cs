@@ -166,7 +166,10 @@ namespace Syrator.Data
                 connection.Open();
                 // Open returns to the connection string's database, so any database chosen earlier
                 // is restored here.
-                connection.ChangeDatabase(databaseName);
+                if (!string.IsNullOrEmpty(databaseName))
+                {
+                    connection.ChangeDatabase(databaseName);
+                }
             }
         }
 
