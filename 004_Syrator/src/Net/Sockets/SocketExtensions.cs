@@ -15,8 +15,8 @@ namespace Syrator.Net.Sockets
 	public static class SocketExtensions
 	{
 		/// <summary>
-		/// One event shared by every Connect call on every socket, and nothing resets it, so after
-		/// the first connect completes later Connect calls no longer wait.
+		/// One event shared by every Connect call on every socket; each Connect resets it before
+		/// it starts, so every call waits for its own completion.
 		/// </summary>
 		private static ManualResetEvent _connect = new ManualResetEvent(false);
 
@@ -49,9 +49,10 @@ namespace Syrator.Net.Sockets
 			IAsyncResult result = new AsyncResult(requestCallback, state);
 			args.UserToken = result;
 
-			// The callback runs only when Completed fires, so a connect that finishes
-			// synchronously never invokes requestCallback.
-			socket.ConnectAsync(args);
+			// The callback runs when Completed fires, or directly here when the connect
+			// finishes synchronously.
+			if (!socket.ConnectAsync(args))
+				SocketAsyncEventArgs_Completed(socket, args);
 			return result;
 		}
 
@@ -75,7 +76,8 @@ namespace Syrator.Net.Sockets
 			var result = new AsyncResult(callback, state);
 			args.UserToken = result;
 
-			socket.ReceiveAsync(args);
+			if (!socket.ReceiveAsync(args))
+				SocketAsyncEventArgs_Completed(socket, args);
 			return result;
 		}
 
@@ -112,7 +114,9 @@ namespace Syrator.Net.Sockets
 			// IPAddress.Parse throws FormatException for a host name, so this overload accepts
 			// only literal addresses.
 			e.RemoteEndPoint = new IPEndPoint(IPAddress.Parse(host), port);
-			socket.ConnectAsync(e);
+			_connect.Reset();
+			if (!socket.ConnectAsync(e))
+				SocketAsyncEventArgs_Completed(socket, e);
 			// Blocks until the completion handler sets the shared event, and there is no timeout.
 			_connect.WaitOne();
 		}
@@ -179,7 +183,8 @@ namespace Syrator.Net.Sockets
 			// The socket goes into UserToken so the completion handler can issue another SendAsync
 			// for any unsent remainder.
 			e.UserToken = socket;
-			socket.SendAsync(e);
+			if (!socket.SendAsync(e))
+				SocketAsyncEventArgs_Completed(socket, e);
 
 			// Returns the requested size at once, before any bytes are confirmed as sent.
 			return size;
@@ -215,13 +220,14 @@ namespace Syrator.Net.Sockets
 			{
 				// A partial send moves the buffer window past the bytes already sent and sends
 				// again, until the whole Count has gone out.
-				if (e.BytesTransferred < e.Count)
+				if (e.SocketError == SocketError.Success && e.BytesTransferred < e.Count)
 				{
 					// Example: with Offset 0 and Count 100, after 40 bytes go out the window
 					// becomes Offset 40, Count 60.
 					e.SetBuffer(e.Offset + e.BytesTransferred, e.Count - e.BytesTransferred);
 					var socket = e.UserToken as Socket;
-					socket.SendAsync(e);
+					if (!socket.SendAsync(e))
+						SocketAsyncEventArgs_Completed(socket, e);
 				}
 			}
 
