@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.ServiceModel;
 using System.Text;
 using Microsoft.Extensions.Logging;
@@ -80,7 +81,7 @@ public class GlobalPayments : IProcessCreditCards
             // The tip is padded to four integer digits and two decimals: a tip of 5.5 is sent as
             // "0005.50". A tip of 10000 or more simply gets more digits.
             string extData =
-                $"<TipAmt>{tip.ToString("0000.00")}</TipAmt><TermType>2AV</TermType>";
+                $"<TipAmt>{tip.ToString("0000.00", CultureInfo.InvariantCulture)}</TipAmt><TermType>2AV</TermType>";
 
             MakeRequest(gpConnectionProperties,
                 (client =>
@@ -522,7 +523,7 @@ public class GlobalPayments : IProcessCreditCards
                         card.Expiration,
                         card.Track2,
                         card.Name,
-                        Math.Abs(amount).ToString("F2"),
+                        Math.Abs(amount).ToString("F2", CultureInfo.InvariantCulture),
                         "",
                         "",
                         "",
@@ -657,7 +658,7 @@ public class GlobalPayments : IProcessCreditCards
                         card.Expiration,
                         card.Track2,
                         card.Name,
-                        purchaseAmount.ToString("F2"),
+                        purchaseAmount.ToString("F2", CultureInfo.InvariantCulture),
                         invoiceNumber,
                         "",
                         address.ZipCode,
@@ -737,7 +738,7 @@ public class GlobalPayments : IProcessCreditCards
                         "",
                         "",
                         "",
-                        purchaseAmount.ToString("F2"),
+                        purchaseAmount.ToString("F2", CultureInfo.InvariantCulture),
                         invoiceNumber,
                         "",
                         "",
@@ -811,7 +812,7 @@ public class GlobalPayments : IProcessCreditCards
                         card.Expiration,
                         card.Track2,
                         card.Name,
-                        Math.Abs(amount).ToString("F2"),
+                        Math.Abs(amount).ToString("F2", CultureInfo.InvariantCulture),
                         "",
                         "",
                         "",
@@ -870,9 +871,9 @@ public class GlobalPayments : IProcessCreditCards
 
         try
         {
-            // The amount is formatted with "F2" under the current culture. A culture that uses a
-            // comma decimal separator would send "12,50".
-            string amountString = amount.ToString("F2");
+            // The amount is formatted with "F2" under the invariant culture, so the decimal
+            // separator is always a period, as in "12.50".
+            string amountString = amount.ToString("F2", CultureInfo.InvariantCulture);
 
             string extData =
                 "<TermType>2AV</TermType>";
