@@ -144,7 +144,7 @@ namespace Syrator.Credit.Heartland
 
             Logger.LogInformation(
                 @"Ending logic in BatchClose",
-                transactionInfo.TerminalTransactionNumber);
+                transactionInfo?.TerminalTransactionNumber);
 
             return true;
         }
@@ -235,7 +235,7 @@ namespace Syrator.Credit.Heartland
 
             Logger.LogInformation(
                 @"Ending logic in BatchSummary",
-                transactionInfo.TerminalTransactionNumber);
+                transactionInfo?.TerminalTransactionNumber);
 
             return true;
         }
