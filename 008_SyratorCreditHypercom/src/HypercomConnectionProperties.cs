@@ -33,6 +33,7 @@ namespace Syrator.Credit.Hypercom
         [JsonConstructor]        
         public HypercomConnectionProperties(string address1, string address2)
         {
+            _type = ConnectionType.WebService;
             _addresses = new List<string>();
             // Empty entries are skipped, so with address1 empty and address2 set, the backup ends
             // up at index 0 and is treated as primary.
