@@ -39,6 +39,7 @@ namespace Syrator.Credit.Vantiv
 
         [Mask(false)] public string Track2Data { get; set; }
 
+        [Mask(false)]
         public string SecurityCode { get; set; }
 
         public string Stan { get; set; }
