@@ -54,9 +54,8 @@ namespace Syrator.Credit.Vantiv
             result += MerchantReferenceData;
             result += OptionalProcessingIndicators;
 
-            // Tip must be assigned before ToString, because it is read without a null check; the
-            // tip group is sent only for a positive amount.
-            if (Tip.TipAmount > 0)
+            // The tip group is sent only when Tip is assigned and its amount is positive.
+            if (Tip != null && Tip.TipAmount > 0)
             {
                 result += Tip;
             }

@@ -86,8 +86,8 @@ namespace Syrator.Credit.Vantiv
             result += MerchantReferenceData;
             result += OptionalProcessingIndicators;
 
-            // Tip must be assigned; only a positive tip amount adds the tip group.
-            if (Tip.TipAmount > 0)
+            // The tip group is sent only when Tip is assigned and its amount is positive.
+            if (Tip != null && Tip.TipAmount > 0)
             {
                 result += Tip;
             }
