@@ -173,8 +173,7 @@ namespace Syrator.Credit.Vantiv
 
         /// <summary>
         /// Validates the header of a card response. A CreditCardException for a "99" error type is
-        /// rethrown. Any other parse failure is only logged, so the caller goes on to parse the
-        /// payload itself.
+        /// rethrown. Any other parse failure is logged and rethrown.
         /// </summary>
         private void CheckResponse(string response)
         {
@@ -203,6 +202,7 @@ namespace Syrator.Credit.Vantiv
             {
                 _logger?.LogError("Failed to do logic in CheckResponse\n" +
                     "Raw Response: " + response, 0, e);
+                throw;
             }
         }
 
@@ -220,7 +220,7 @@ namespace Syrator.Credit.Vantiv
                 var messageTypeIndicator = response.Substring(10, 15);
 
                 // The field read from 7-10 limits how many payload characters are parsed; a value
-                // past the end of the string throws and is only logged.
+                // past the end of the string throws, is logged and is rethrown.
                 var responseContent = new ReconciliationError(response.Substring(25, messageBitmap));
                 if (responseContent.BitMapType == "99")
                 {
@@ -237,6 +237,7 @@ namespace Syrator.Credit.Vantiv
             {
                 _logger?.LogError("Failed to do logic in CheckSettlementResponse\n" +
                     "Raw Response: " + response, 0, e);
+                throw;
             }
         }
 
@@ -308,14 +309,14 @@ namespace Syrator.Credit.Vantiv
                     terminalTransactionNumber);
 
             // When no tokenized card is given but the stored transaction has a token, the stored
-            // token is sent instead of a card number. Any other case falls back to the card
+            // token is sent instead of a card number. Other untokenized cases fall back to the card
             // number, or to the masked number when there is no card.
             if (!tokenRequired && card == null && !string.IsNullOrWhiteSpace(transactionInfo.Token))
             {
                 tokenRequired = true;
                 tokenOrCardNumber = transactionInfo.Token;
             }
-            else
+            else if (!tokenRequired)
             {
                 tokenOrCardNumber = card == null
                 ? GetMaskedCardNumber(transactionInfo.MaskedCardNumber)
@@ -405,9 +406,9 @@ namespace Syrator.Credit.Vantiv
 
             _logger?.LogResponse(creditCardResponse, terminalTransactionNumber);
 
-            // Only amount minus tip is stored back on the transaction, even though the request
-            // carried amount plus tip.
-            transactionInfo.Amount = amount - tip;
+            // The base amount is stored back on the transaction, while the request carried amount
+            // plus tip.
+            transactionInfo.Amount = amount;
             transactionInfo.AuthorizationCode = creditCardResponse.AuthorizationIdentificationResponse;
             transactionInfo.IsSettled = true;
             transactionInfo.ReferenceNumber = creditCardResponse.RetrievalReferenceNumber;

@@ -104,6 +104,7 @@ namespace Syrator.Gift.Vantiv
             catch (Exception ex)
             {
                 _vantivLogger?.LogError($"Failed to do logic in {nameof(CheckResponse)}\nRaw Response: {response}", 0, ex);
+                throw;
             }
         }
 
