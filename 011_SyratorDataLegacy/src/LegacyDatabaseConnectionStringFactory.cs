@@ -50,8 +50,14 @@ namespace Syrator.Data.Legacy
 		/// <inheritdoc />
 		public string GetGroupDatabaseConnectionString(Guid groupId)
 		{
-			// Reads happen without the lock, while writes below take it.
-			if (!GroupDatabaseConnectionStrings.TryGetValue(groupId, out string result))
+			// Reads and writes below both take the lock.
+			string result;
+			bool found;
+			lock (_lockObject)
+			{
+				found = GroupDatabaseConnectionStrings.TryGetValue(groupId, out result);
+			}
+			if (!found)
 			{
 				var databaseName = _legacyDatabaseNameProvider.GetGroupDatabaseName(groupId);
 				// A null name is kept as result null and cached below, so later lookups of the
@@ -80,7 +86,13 @@ namespace Syrator.Data.Legacy
 		/// <inheritdoc />
 		public string GetLocationDatabaseConnectionString(Guid locationId)
 		{
-			if (!LocationDatabaseConnectionStrings.TryGetValue(locationId, out string result))
+			string result;
+			bool found;
+			lock (_lockObject)
+			{
+				found = LocationDatabaseConnectionStrings.TryGetValue(locationId, out result);
+			}
+			if (!found)
 			{
 				var databaseName = _legacyDatabaseNameProvider.GetLocationDatabaseName(locationId);
 				if (databaseName != null)
