@@ -14,7 +14,8 @@ public static class LogLevelExtensions {
     /// <param name="logLevel">The <see cref="LogLevel"/> to be converted.</param>
     /// <returns>The converted <see cref="LogEventLevel"/>.</returns>
     public static LogEventLevel ToSiriLogEventLevel(this LogLevel logLevel) => logLevel switch {
-        LogLevel.Trace or LogLevel.None => LogEventLevel.Verbose,
+        LogLevel.Trace => LogEventLevel.Verbose,
+        LogLevel.None => (LogEventLevel)((int)LogEventLevel.Fatal + 1),
         LogLevel.Debug => LogEventLevel.Debug,
         LogLevel.Information => LogEventLevel.Information,
         LogLevel.Warning => LogEventLevel.Warning,
