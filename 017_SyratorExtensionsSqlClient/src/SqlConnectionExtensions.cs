@@ -46,13 +46,13 @@ namespace Syrator.Extensions.SqlClient
             }
         }
 
-        public static Task ExecuteNonQueryAsync(this SqlConnection connection, string commandText, Action<SqlCommand> prepareCommand = null)
+        public static async Task ExecuteNonQueryAsync(this SqlConnection connection, string commandText, Action<SqlCommand> prepareCommand = null)
         {
             using (var command = connection.CreateTextCommand(commandText))
             {
                 prepareCommand?.Invoke(command);
 
-                return command.ExecuteNonQueryAsync();
+                await command.ExecuteNonQueryAsync().ConfigureAwait(false);
             }
         }
 
@@ -66,13 +66,13 @@ namespace Syrator.Extensions.SqlClient
             }
         }
 
-        public static Task ExecuteNonQueryStoredProcedureAsync(this SqlConnection connection, string storedProcedureName, Action<SqlCommand> prepareCommand = null)
+        public static async Task ExecuteNonQueryStoredProcedureAsync(this SqlConnection connection, string storedProcedureName, Action<SqlCommand> prepareCommand = null)
         {
             using (var command = connection.CreateStoredProcedureCommand(storedProcedureName))
             {
                 prepareCommand?.Invoke(command);
 
-                return command.ExecuteNonQueryAsync();
+                await command.ExecuteNonQueryAsync().ConfigureAwait(false);
             }
         }
 
