@@ -95,7 +95,7 @@ namespace Syrator.Foundation
 			get { return _position; }
 			set
 			{
-				if (value >= _length) throw new ArgumentException("Position must be less than Length.");
+				if (value > _length) throw new ArgumentException("Position must be less than or equal to Length.");
 				_position = value;
 			}
 		}
