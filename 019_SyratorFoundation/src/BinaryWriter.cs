@@ -53,7 +53,7 @@ namespace Syrator.Foundation
 			get { return _position; }
 			set
 			{
-				if (value >= _length) throw new ArgumentException("Position must be less than Length.");
+				if (value > _length) throw new ArgumentException("Position must not be greater than Length.");
 				_position = value;
 			}
 		}
