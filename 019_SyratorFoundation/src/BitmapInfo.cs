@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Linq;
 
 namespace Syrator.Foundation
 {
@@ -110,8 +111,7 @@ namespace Syrator.Foundation
 
             if (Height != toCompare.Height ||
                 PixelFormat != toCompare.PixelFormat ||
-                string.Compare(System.Text.Encoding.Unicode.GetString(RGBValues, 0, RGBValues.Length),
-                               System.Text.Encoding.Unicode.GetString(toCompare.RGBValues, 0, toCompare.RGBValues.Length), true) != 0 ||
+                !RGBValues.SequenceEqual(toCompare.RGBValues) ||
                 Stride != toCompare.Stride ||
                 Width != toCompare.Width)
             {
@@ -126,7 +126,7 @@ namespace Syrator.Foundation
         {
             return Height.GetHashCode() ^
                    PixelFormat.GetHashCode() ^
-                   RGBValues.GetHashCode() ^ 
+                   RGBValues.Length.GetHashCode() ^ 
                    Stride.GetHashCode() ^ 
                    Width.GetHashCode();
         }
