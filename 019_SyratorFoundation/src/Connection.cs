@@ -243,12 +243,12 @@ namespace Syrator.Foundation
             // Add request to the reply manager first, so it does not timeout before we are ready
             var result = new RequestAsyncResult(request);
             // The callback runs on reply or failure and fills the async result before notifying.
-            // Callback is called without a null check, so callers must pass one.
+            // Callback is optional and is only called when one was passed.
             _replyManager.AddRequest(request, null, (reply, exception) =>
                                                         {
                                                             result.Reply = reply;
                                                             result.Exception = exception;
-                                                            callback(result);
+                                                            callback?.Invoke(result);
                                                         });
 
             // If sending fails or the transport is down, the pending request is removed so it
