@@ -84,7 +84,7 @@ namespace Syrator.Foundation.Connections
                     transport = _primaryTransport.Transport;
                     // If primary last ended more than a minute ago, reconnect at the default pace.
                     // A recent primary drop keeps the random delay for SwitchServer.
-                    if ((DateTime.UtcNow - lastPrimarySession.EndTime).TotalMinutes > 1)
+                    if (lastPrimarySession == null || (DateTime.UtcNow - lastPrimarySession.EndTime).TotalMinutes > 1)
                     {
                         reconnectInterval = _defaultReconnectInterval;
                     }
