@@ -120,10 +120,15 @@ namespace Syrator.Foundation.Connections
         {
             if (disposing)
             {
-                // Only detaches the handler. It does not disconnect from ClientManager.
+                // Detaches the handler and removes a connected client from ClientManager.
                 if (_client != null)
                 {
                     _client.EventReceived -= Client_EventReceived;
+                    if (_isConnected)
+                    {
+                        ClientManager.Disconnect(_client.Id, HostService.ClientDisconnectReason.Disconnected, _loggerFactory.CreateLogger(typeof(ClientManager)));
+                        _isConnected = false;
+                    }
                     _client = null;
                 }
             }
