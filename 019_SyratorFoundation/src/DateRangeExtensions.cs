@@ -96,16 +96,16 @@ namespace Syrator.Foundation
         {
             var dateRanges = new List<DateRange>();
 
-            var trueDates = excludedDates.Select(i => i.Date).Where(i => i >= dateRange.Start.Date && i <= dateRange.End.Date).OrderBy(i => i).ToArray();
+            var trueDates = excludedDates.Select(i => i.Date).Distinct().Where(i => i >= dateRange.Start.Date && i <= dateRange.End.Date).OrderBy(i => i).ToArray();
             if (trueDates.Length == 0)
             {
                 dateRanges.Add(dateRange);
                 return dateRanges;
             }
 
-            var dateSpan = dateRange.End - dateRange.Start;
-            // Uses the raw span, so time-of-day parts can make this shortcut miss and leave the
-            // trimming below to find the empty case.
+            var dateSpan = dateRange.End.Date - dateRange.Start.Date;
+            // Uses the span between calendar days, so time-of-day parts do not affect this
+            // shortcut.
             if (dateSpan.Days + 1 == trueDates.Length)
             {
                 return dateRanges;
