@@ -25,11 +25,11 @@ namespace Syrator.Foundation.Extensions
                 while (!isDisposed)
                 {
                     // Dispose(WaitHandle) signals the handle once all queued callbacks have
-                    // completed. The task waits at most 500 ms for that before freeing the handle.
+                    // completed. The task waits for that before freeing the handle.
                     isDisposed = timer.Dispose(disposeWaitHandlEvent);
                     if (isDisposed)
                     {
-                        disposeWaitHandlEvent.WaitOne(TimeSpan.FromMilliseconds(500));
+                        disposeWaitHandlEvent.WaitOne();
                         disposeWaitHandlEvent.Dispose();
                     }
                 }
