@@ -18,7 +18,7 @@ namespace Syrator.Foundation.Hosting
 
 		internal static Reply InvokeRequest(Request request, int timeout)
 		{
-			return RouteRequestCore(request);
+			return RouteRequestCore(request) ?? new Reply(new UnexpectedException());
 		}
 
 		internal static T InvokeRequest<T>(Guid serviceId, ushort requestId, IRequestData requestData, int timeout)
@@ -51,6 +51,9 @@ namespace Syrator.Foundation.Hosting
 			var request = new Request(service.InstanceId, requestId, null) { DataReader = dataReader };
 			var reply = RouteRequestCore(request);
 			BufferManager.Release(dataReader);
+
+			if (reply == null)
+				throw new UnexpectedException();
 
 			if (reply.Exception != null)
 				throw reply.Exception;
@@ -128,6 +131,11 @@ namespace Syrator.Foundation.Hosting
 					{
 						var message = string.Format("Unexpected exception routing event {0} to {1} service", evt.EventId.ToString(), service.Name);
 						_loggerFactory.CreateLogger(typeof(MessageRouter)).LogError(exception, message);
+					}
+					finally
+					{
+						if (dataReader != null)
+							BufferManager.Release(dataReader);
 					}
 				}
 			}
