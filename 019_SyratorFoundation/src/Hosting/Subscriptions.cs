@@ -32,7 +32,11 @@ namespace Syrator.Foundation.Hosting
                 // keeps all events. Adding IDs to an existing specific set merges them.
                 if (_innerCache.TryGetValue(subscriber, out HashSet<byte> innerCache))
                 {
-                    if (eventIds != null)
+                    if (eventIds == null)
+                    {
+                        _innerCache[subscriber] = null;
+                    }
+                    else if (innerCache != null)
                     {
                         innerCache.AddRange(eventIds);
                     }
