@@ -164,7 +164,7 @@ namespace Syrator.Foundation
 
             var messageSize = _reader.ReadInt32();
 
-            if (messageSize == 0)
+            if (messageSize <= 0)
             {
                 _inactiveEvent.Set();
                 _consumer.InvalidMessage(InvalidMessageReason.NoData, null);
@@ -280,6 +280,12 @@ namespace Syrator.Foundation
             // The bytes left in this frame after the message header, which is its data payload.
             // For example, size 100 with 20 header bytes read (type included) leaves 80.
             var dataSize = messageSize - (_reader.Position - headerIndex);
+            if (dataSize < 0)
+            {
+                _inactiveEvent.Set();
+                _consumer.InvalidMessage(InvalidMessageReason.SerializationFailed, null);
+                return;
+            }
             // More bytes are buffered than this frame holds, so a following frame is already
             // present. The payload is split into its own reader and parsing repeats on the
             // remainder without a new socket read.
@@ -482,9 +488,16 @@ namespace Syrator.Foundation
                 const string message = "Unhandled exception receiving data";
                 _logger.LogError(exception, message);
                 // After disposal the event has been closed and set to null, so it is not touched.
-                if (!_isDisposed)
+                var inactiveEvent = _inactiveEvent;
+                if (!_isDisposed && inactiveEvent != null)
                 {
-                    _inactiveEvent.Set();
+                    try
+                    {
+                        inactiveEvent.Set();
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                    }
                 }
             }
         }
@@ -495,10 +508,19 @@ namespace Syrator.Foundation
             try
             {
                 int bytesSent;
-                var success = _transport.EndSend(result, out bytesSent);
-                if (!success)
+                bool success;
+                try
                 {
-                    ProcessDisconnect();
+                    success = _transport.EndSend(result, out bytesSent);
+                    if (!success)
+                    {
+                        ProcessDisconnect();
+                    }
+                }
+                catch (Exception sendException)
+                {
+                    _logger.LogError(sendException, "Unhandled exception sending data");
+                    success = false;
                 }
                 // The writer is released before the callback, whatever the outcome. The callback
                 // must not touch the buffer.
