@@ -279,8 +279,11 @@ namespace Syrator.Foundation {
 
 				info.Timeout = timeout;
 				var tickCount = Environment.TickCount;
-				var minWait = Math.Max( _requests.Values.Where( i => timeout != 0 ).Select( i => i.StartTick + i.Timeout - tickCount ).Min(), 0 );
-				_monitorTimer.Change( minWait, -1 );
+				var waits = _requests.Values.Where( i => i.Timeout != 0 ).Select( i => i.StartTick + i.Timeout - tickCount ).ToList();
+				if( waits.Count > 0 ) {
+					var minWait = Math.Max( waits.Min(), 0 );
+					_monitorTimer.Change( minWait, -1 );
+				}
 			}
 		}
 
