@@ -43,7 +43,13 @@ namespace Syrator.Foundation
 
 		public static Version ReadVersion(this IReader reader)
 		{
-			return new Version(reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32(), reader.ReadInt32());
+			var major = reader.ReadInt32();
+			var minor = reader.ReadInt32();
+			var build = reader.ReadInt32();
+			var revision = reader.ReadInt32();
+			if (build < 0) return new Version(major, minor);
+			if (revision < 0) return new Version(major, minor, build);
+			return new Version(major, minor, build, revision);
 		}
 
 		public static Version ReadVersionNull(this IReader reader)
