@@ -6,7 +6,7 @@ namespace Syrator.Foundation
     ///     Specifies that an interface is a service contract and optionally sets its default namespace, shared directory, event
     ///     scope rule and request timeout rule.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface)]
     public class ServiceAttribute : Attribute
     {
         private readonly EventScope _defaultEventScope;
