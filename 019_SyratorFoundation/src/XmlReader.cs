@@ -604,15 +604,14 @@ namespace Syrator.Foundation
             // The concrete type needs a public parameterless constructor. Hooks are run against
             // the concrete type, not T.
             var value = (T)Activator.CreateInstance(type);
-            ReadObjectWithIntercept(type, () =>
+            var result = ReadObjectWithIntercept(type, () =>
             {
                 ReadObject(value);
                 return value;
             });
 
-            // The instance created above is always what is returned, whatever value a before-read
-            // hook produces.
-            return value;
+            // The value a before-read hook produces replaces the instance created above.
+            return (T)result;
         }
 
         public TDictionary ReadObjectTypedDictionary<TDictionary, TKey, TValue>(string dictionaryName, string itemName,
