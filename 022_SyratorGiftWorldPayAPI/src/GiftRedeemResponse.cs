@@ -14,9 +14,8 @@ namespace Syrator.Gift.WorldPay.API
             get
             {
                 var value = this.GetValue(nameof(this.AuthAmount));
-                // Parses with the current culture, so decimal separators must match the machine's
-                // locale.
-                if (!decimal.TryParse(value, out var result))
+                // Parsed with the invariant culture.
+                if (!decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var result))
                 {
                     return 0.0M;
                 }

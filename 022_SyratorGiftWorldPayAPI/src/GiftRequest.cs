@@ -50,9 +50,9 @@ namespace Syrator.Gift.WorldPay.API
 
             nvp.Add(nameof(this.EntryMode), this.EntryMode);
             nvp.Add(nameof(this.Signature), this.Signature);
-            // Always sent with two decimals, for example 12.5 becomes "12.50", using the current
+            // Always sent with two decimals, for example 12.5 becomes "12.50", using the invariant
             // culture's separator.
-            nvp.Add(nameof(this.Amount), this.Amount.ToString("F2"));
+            nvp.Add(nameof(this.Amount), this.Amount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
 
             return nvp;
         }

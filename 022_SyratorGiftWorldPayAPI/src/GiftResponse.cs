@@ -11,8 +11,8 @@ namespace Syrator.Gift.WorldPay.API
             get
             {
                 var value = this.GetValue(nameof(this.Balance));
-                // Parsed with the current culture.
-                if (!decimal.TryParse(value, out var result))
+                // Parsed with the invariant culture.
+                if (!decimal.TryParse(value, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var result))
                 {
                     return 0.0M;
                 }

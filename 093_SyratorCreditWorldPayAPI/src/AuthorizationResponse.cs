@@ -15,7 +15,7 @@ namespace Syrator.Credit.WorldPay.API
         {
             // Throws if AuthAmount is missing or not numeric; it is only read when
             // PartialAuthIndicator is "1".
-            get { return decimal.Parse(base.GetValue("AuthAmount")); }
+            get { return decimal.Parse(base.GetValue("AuthAmount"), System.Globalization.CultureInfo.InvariantCulture); }
 
         }
 
@@ -28,7 +28,7 @@ namespace Syrator.Credit.WorldPay.API
         /// A missing or unreadable balance reads as 0.00, so check IsBalanceValid before trusting
         /// it.
         /// </summary>
-        public decimal Balance => decimal.TryParse(base.GetValue("CardBal"), out var result) ? result : 0.0m;
+        public decimal Balance => decimal.TryParse(base.GetValue("CardBal"), System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var result) ? result : 0.0m;
 
         public string CVV2Response
         {
@@ -48,7 +48,7 @@ namespace Syrator.Credit.WorldPay.API
         public decimal OriginalAmount
         {
             // OriginalAmount and RemainderAmount throw when the field is absent from the response.
-            get { return decimal.Parse(base.GetValue("OriginalAmount")); }
+            get { return decimal.Parse(base.GetValue("OriginalAmount"), System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         public string PartialAuthIndicator
@@ -58,7 +58,7 @@ namespace Syrator.Credit.WorldPay.API
 
         public decimal RemainderAmount
         {
-            get { return decimal.Parse(base.GetValue("RemainderAmount")); }
+            get { return decimal.Parse(base.GetValue("RemainderAmount"), System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         #endregion

@@ -103,7 +103,7 @@ namespace Syrator.Credit.WorldPay.API
             pairs.Add("EntryMode", EntryMode);
             pairs.Add("Signature", Signature);
             // Two decimal places. For example, 12.5 is sent as "12.50".
-            pairs.Add("Amount", Amount.ToString("F2"));
+            pairs.Add("Amount", Amount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
             pairs.Add("PartialAuthSupport", PartialAuthSupport);
 
             return pairs;

@@ -18,9 +18,9 @@ namespace Syrator.Credit.WorldPay.API
 
             // Amount and TipAmount are sent as separate fields, each with two decimals. For
             // example, a tip of 3 is sent as "3.00".
-            pairs.Add("Amount", Amount.ToString("F2"));
+            pairs.Add("Amount", Amount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
             pairs.Add("OrderId", OrderId);
-            pairs.Add("TipAmount", TipAmount.ToString("F2"));
+            pairs.Add("TipAmount", TipAmount.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
 
             return pairs;
         }
