@@ -119,6 +119,7 @@ namespace Syrator.Hardware
                     // Release gives up the claim before Close shuts the device.
                     _coinDispenser.Release();
                     _coinDispenser.Close();
+                    _isOpen = false;
                 }
                 catch (Exception ex)
                 {
