@@ -184,6 +184,15 @@ namespace Syrator.Hardware
                 // until ClearBuffer creates a new stream.
                 _dataBuffer.Dispose();
                 _dataBuffer = null;
+
+                lock (_lockObject)
+                {
+                    CloseInternal();
+                    if (_port != null)
+                    {
+                        _port.Dispose();
+                    }
+                }
             }
         }
 
