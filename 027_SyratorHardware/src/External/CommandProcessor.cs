@@ -21,6 +21,7 @@ namespace Syrator.Hardware.External
         /// </summary>
         private readonly object _lockObject = new object();
         private ExternalKitchenCommands _commands;
+        private volatile bool _terminating;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CommandProcessor" /> class.
@@ -60,7 +61,7 @@ namespace Syrator.Hardware.External
         /// <param name="data">Indicates the thread start data, which is not used.</param>
         public void ProcessCommandQueue(object data)
         {
-            while (true)
+            while (!_terminating || _commands.Count > 0)
             {
                 // When the queue is empty the worker polls every 10 ms instead of waiting on a
                 // signal.
@@ -204,8 +205,8 @@ namespace Syrator.Hardware.External
         /// </summary>
         public void Terminate()
         {
-            // Thread.Abort can stop the worker mid-send, and any commands still queued are lost.
-            _workerThead?.Abort();
+            // The worker finishes the current command and any still queued, then exits its loop.
+            _terminating = true;
         }
 
         private void LogCommandProcessingException(ExternalKitchenCommand command, Exception exception)
