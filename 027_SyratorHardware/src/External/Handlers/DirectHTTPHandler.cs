@@ -28,9 +28,8 @@ namespace Syrator.Hardware.External.Handlers
                 string url = $"http://{_ipAddress}:{_port}/{endpoint}";
                 HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(url);
 
-                // The body is ASCII-encoded, so non-ASCII characters in the JSON are altered, and
-                // ContentLength equals the string length.
-                byte[] requestBytes = System.Text.Encoding.ASCII.GetBytes(request);
+                // The body is UTF-8-encoded, and ContentLength equals the encoded byte count.
+                byte[] requestBytes = System.Text.Encoding.UTF8.GetBytes(request);
 
                 httpRequest.ContentType = "application/json; encoding='utf-8'";
                 httpRequest.ContentLength = requestBytes.Length;
