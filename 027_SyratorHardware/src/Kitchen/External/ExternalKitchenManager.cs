@@ -764,12 +764,15 @@ namespace Syrator.Hardware.Kitchen.External
                     if (order.PartyId != order.Id)
                     {
                         var party = dataSet.Parties.GetById(order.PartyId);
-                        foreach (var partyOrderId in party?.OrderIds ?? null)
+                        if (party != null)
                         {
-                            var orderName = dataSet.GetOrderName(partyOrderId);
-                            _orderKitchenHandler.NameOrderInternal(
-                                CommonMethodsUtility.GetShortOrderId(partyOrderId),
-                                orderName);
+                            foreach (var partyOrderId in party.OrderIds)
+                            {
+                                var orderName = dataSet.GetOrderName(partyOrderId);
+                                _orderKitchenHandler.NameOrderInternal(
+                                    CommonMethodsUtility.GetShortOrderId(partyOrderId),
+                                    orderName);
+                            }
                         }
                     }
 
@@ -798,9 +801,9 @@ namespace Syrator.Hardware.Kitchen.External
                 {
                     var locationSettings = (ILocationSettings)dataSet;
                     var order = dataSet.GetOrder(setItemNoteEvent.OrderId);
-                    var preModifiedOrder = preModifiedState.GetOrder(setItemNoteEvent.OrderId);
+                    var preModifiedOrder = preModifiedState?.GetOrder(setItemNoteEvent.OrderId);
                     var orderItem = order.Entries.Items.FirstOrDefault(i => i.Id == setItemNoteEvent.OrderItemId);
-                    var preModifiedorderItem = preModifiedOrder.Entries.Items.FirstOrDefault(i => i.Id == setItemNoteEvent.OrderItemId);
+                    var preModifiedorderItem = preModifiedOrder?.Entries.Items.FirstOrDefault(i => i.Id == setItemNoteEvent.OrderItemId);
                     var item = locationSettings.Items.GetById(orderItem.ItemId);
 
                     //We need to clear the note first before we can replace it
@@ -889,7 +892,7 @@ namespace Syrator.Hardware.Kitchen.External
         private static bool OrderItemHasNote(OrderItem preModifiedOrderItem)
         {
             // The note test only checks that a HasNote key exists. Its value is never read.
-            bool itemhasNote = (preModifiedOrderItem.AdditionalData?.GetValue("HasNote") is not null);
+            bool itemhasNote = (preModifiedOrderItem?.AdditionalData?.GetValue("HasNote") is not null);
             return itemhasNote;
         }
 
@@ -954,7 +957,7 @@ namespace Syrator.Hardware.Kitchen.External
         private void NewOrderCheck(IState dataSet, IState preModifiedState, Order order, int terminalId)
         {
             // An order missing from the pre-event state yields null, so no new order is created.
-            var preModefiedOrder = preModifiedState.GetOrder(order?.Id ?? 0);
+            var preModefiedOrder = preModifiedState?.GetOrder(order?.Id ?? 0);
             if ((preModefiedOrder?.Entries.Count == 0))
             {
                 var newOrderEvent = new NewOrderEvent(Guid.NewGuid(),
