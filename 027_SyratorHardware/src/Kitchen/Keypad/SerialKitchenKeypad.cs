@@ -174,16 +174,25 @@ namespace Syrator.Hardware.Kitchen.Keypad
                     }
                 }
 
-                if (_serialPort.BytesToRead == 0)
+                try
                 {
+                    if (_serialPort.BytesToRead == 0)
+                    {
+                        _timerPortScan.Start();
+                        return;
+                    }
+
+                    // Each byte is treated as one key code, so a read of three bytes raises three
+                    // events in arrival order.
+                    bytesRead = new byte[_serialPort.BytesToRead];
+                    _serialPort.Read(bytesRead, 0, bytesRead.Length);
+                }
+                catch (Exception ex)
+                {
+                    ReportError(ex.Message, ex);
                     _timerPortScan.Start();
                     return;
                 }
-
-                // Each byte is treated as one key code, so a read of three bytes raises three
-                // events in arrival order.
-                bytesRead = new byte[_serialPort.BytesToRead];
-                _serialPort.Read(bytesRead, 0, bytesRead.Length);
             }
 
             // Events are raised outside the lock so a handler that calls Terminate does not
