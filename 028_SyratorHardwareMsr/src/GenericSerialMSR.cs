@@ -354,6 +354,15 @@ namespace Syrator.Hardware.Msr
 
 		public override void WaitForSwipeEvent()
 		{
+			if ((m_ReadPortThread.ThreadState & ThreadState.Unstarted) == 0)
+			{
+				m_ReadPortThread = new Thread(ReadPortThread);
+				m_ReadPortThread.IsBackground = true;
+				m_ReadPortThread.Priority = ThreadPriority.Normal;
+				m_ReadPortThread.Name = "ReadPort thread";
+			}
+
+			ShutDown = false;
 			m_ReadPortThread.Start();
 		}
 
@@ -363,7 +372,7 @@ namespace Syrator.Hardware.Msr
 		private bool m_bShutDown;
 		private DateTime m_dtOpenTime;
 		private object m_LockObject;
-		private readonly Thread m_ReadPortThread;
+		private Thread m_ReadPortThread;
 		private SerialPort m_SerialPort;
 		private string m_sGreeting;
 	}
