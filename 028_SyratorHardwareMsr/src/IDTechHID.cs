@@ -328,7 +328,7 @@ namespace Syrator.Hardware.Msr
 
 			ReadBuffer = new byte[Capabilities.InputReportByteLength];
 
-			if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_1_LEN, out hvc, out sMaxCaps, PreparsedData)
+			if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_1_DATA, out hvc, out sMaxCaps, PreparsedData)
 				!= HIDP_STATUS_SUCCESS)
 			{
 				throw new Exception("HidP_GetSpecificValueCaps Failed on Track 1 data length");
@@ -343,7 +343,7 @@ namespace Syrator.Hardware.Msr
 			}
 
 			sMaxCaps = 1;
-			if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_2_LEN, out hvc, out sMaxCaps, PreparsedData)
+			if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_2_DATA, out hvc, out sMaxCaps, PreparsedData)
 				!= HIDP_STATUS_SUCCESS)
 			{
 				throw new Exception("HidP_GetSpecificValueCaps Failed on Track 2 data length");
@@ -358,7 +358,7 @@ namespace Syrator.Hardware.Msr
 			}
 
 			sMaxCaps = 1;
-			if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_3_LEN, out hvc, out sMaxCaps, PreparsedData)
+			if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_3_DATA, out hvc, out sMaxCaps, PreparsedData)
 				!= HIDP_STATUS_SUCCESS)
 			{
 				throw new Exception("HidP_GetSpecificValueCaps Failed on Track 3 data length");

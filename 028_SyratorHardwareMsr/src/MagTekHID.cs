@@ -283,13 +283,13 @@ namespace Syrator.Hardware.Msr
             short numValCaps = 1;
             // Initialize a report buffer.
             ReadBuffer = new byte[Capabilities.InputReportByteLength];
-            if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_1_LEN, out ValCaps, out numValCaps, PreparsedData) != HIDP_STATUS_SUCCESS)
+            if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_1_DATA, out ValCaps, out numValCaps, PreparsedData) != HIDP_STATUS_SUCCESS)
             {
                 throw new Exception("HidP_GetSpecificValueCaps Failed on Track 1 data length");
             }
             else
             {
-                // Exactly one value cap per length usage is required. Otherwise the data array
+                // Exactly one value cap per data usage is required. Otherwise the data array
                 // size would be ambiguous.
                 if (numValCaps == 1)
                 {
@@ -301,7 +301,7 @@ namespace Syrator.Hardware.Msr
                 }
             }
             numValCaps = 1;
-            if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_2_LEN, out ValCaps, out numValCaps, PreparsedData) != HIDP_STATUS_SUCCESS)
+            if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_2_DATA, out ValCaps, out numValCaps, PreparsedData) != HIDP_STATUS_SUCCESS)
             {
                 throw new Exception("HidP_GetSpecificValueCaps Failed on Track 2 data length");
             }
@@ -317,7 +317,7 @@ namespace Syrator.Hardware.Msr
                 }
             }
             numValCaps = 1;
-            if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_3_LEN, out ValCaps, out numValCaps, PreparsedData) != HIDP_STATUS_SUCCESS)
+            if (HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_3_DATA, out ValCaps, out numValCaps, PreparsedData) != HIDP_STATUS_SUCCESS)
             {
                 throw new Exception("HidP_GetSpecificValueCaps Failed on Track 3 data length");
             }
