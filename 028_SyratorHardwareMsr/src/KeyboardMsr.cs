@@ -341,6 +341,11 @@ namespace Syrator.Hardware.Msr
 		{
 			if (disposing)
 			{
+				if (_target != null)
+				{
+					_target.PreviewKeyDown -= Target_PreviewKeyDown;
+					_target = null;
+				}
 				_processingTimer.Dispose();
 			}
 		}
