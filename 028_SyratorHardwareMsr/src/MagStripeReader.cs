@@ -29,8 +29,8 @@ namespace Syrator.Hardware.Msr
         public void SetType(MagStripeType nType, MagStripeModel nModel)
         {
             // Repeating the same type and model keeps the current driver, so a reader that is
-            // already open is not replaced. Any change replaces the reference without closing or
-            // disposing the old driver.
+            // already open is not replaced. Any change that replaces the driver closes and
+            // disposes the old one.
             if (m_MagStripeServer != null && nType == m_nReaderType && nModel == m_nReaderModel)
             {
                 return;
@@ -38,6 +38,8 @@ namespace Syrator.Hardware.Msr
 
             m_nReaderType = nType;
             m_nReaderModel = nModel;
+
+            MagStripeServer oldServer = m_MagStripeServer;
 
             // Types with no case here leave the previous driver in place, while the type and model
             // fields are still updated.
@@ -112,6 +114,16 @@ namespace Syrator.Hardware.Msr
                         break;
                     }
             }
+
+            if (oldServer != null && !ReferenceEquals(oldServer, m_MagStripeServer))
+            {
+                oldServer.OnReadDataEvent -= new MagStripeServer.ReadDataDelegate(DataReadEvent);
+                if (oldServer.ReaderActivated)
+                {
+                    oldServer.CloseReader();
+                }
+                (oldServer as IDisposable)?.Dispose();
+            }
         }
 
         public MagStripeType Type
@@ -155,8 +167,8 @@ namespace Syrator.Hardware.Msr
         }
 
         /// <summary>
-        /// Each call adds another DataReadEvent handler to the driver, so repeated activation
-        /// without a new SetType delivers every swipe once per call.
+        /// Each call attaches the DataReadEvent handler to the driver once, so repeated activation
+        /// still delivers every swipe a single time.
         /// </summary>
         public bool ActivateReader(MagStripeSettings settings)
         {
@@ -167,6 +179,7 @@ namespace Syrator.Hardware.Msr
 
             // The handler is attached before activation so that a swipe arriving during activation
             // is not lost.
+            m_MagStripeServer.OnReadDataEvent -= new MagStripeServer.ReadDataDelegate(DataReadEvent);
             m_MagStripeServer.OnReadDataEvent += new MagStripeServer.ReadDataDelegate(DataReadEvent);
 
             return m_MagStripeServer.ActivateReader(settings);
