@@ -92,11 +92,6 @@ namespace Syrator.Hardware.Msr
                     }
                 }
 
-                if (HidDevice != InvalidHandleValue)
-                {
-                    SetupDiDestroyDeviceInfoList(lpDeviceInfo);
-                }
-
                 if (IntPtr.Size == 4)
                 {
                     // The first call passes no buffer, only to learn RequiredSize.
@@ -181,7 +176,11 @@ namespace Syrator.Hardware.Msr
                 ++iDevice;
                 // The loop stops only after a matching device has opened successfully. Otherwise
                 // it moves on to the next interface index.
-                if (bFound && HidDevice != InvalidHandleValue) break;
+                if (bFound && HidDevice != InvalidHandleValue)
+                {
+                    SetupDiDestroyDeviceInfoList(lpDeviceInfo);
+                    break;
+                }
             }
             return true;
         }
