@@ -416,14 +416,14 @@ namespace Syrator.Hardware.Msr
 
             // Get the Report Length in Bytes for Track1 data            
             UsageLength = 1;
-            if (UsbMSR.HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_1_LEN, out ValueCaps, out UsageLength, PreparsedData) != UsbMSR.HIDP_STATUS_SUCCESS)
+            if (UsbMSR.HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_1_DATA, out ValueCaps, out UsageLength, PreparsedData) != UsbMSR.HIDP_STATUS_SUCCESS)
             {
                 throw new Exception("HidP_GetSpecificValueCaps Failed on Track 1 data length");
             }
 
             if (UsageLength == 1)
             {
-                // The ReportCount of the track length usage is taken as the size of the matching
+                // The ReportCount of the track data usage is taken as the size of the matching
                 // track data array, and it is passed as the array length to
                 // HidP_GetUsageValueArray.
                 Tk1RptDataLen = ValueCaps.ReportCount;
@@ -435,7 +435,7 @@ namespace Syrator.Hardware.Msr
 
             // Get the Report Length in Bytes for Track2 data            
             UsageLength = 1;
-            if (UsbMSR.HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_2_LEN, out ValueCaps, out UsageLength, PreparsedData) != UsbMSR.HIDP_STATUS_SUCCESS)
+            if (UsbMSR.HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_2_DATA, out ValueCaps, out UsageLength, PreparsedData) != UsbMSR.HIDP_STATUS_SUCCESS)
             {
                 throw new Exception("HidP_GetSpecificValueCaps Failed on Track 2 data length");
             }
@@ -451,7 +451,7 @@ namespace Syrator.Hardware.Msr
 
             // Get the Report Length in Bytes for Track3 data            
             UsageLength = 1;
-            if (UsbMSR.HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_3_LEN, out ValueCaps, out UsageLength, PreparsedData) != UsbMSR.HIDP_STATUS_SUCCESS)
+            if (UsbMSR.HidP_GetSpecificValueCaps(0, UPG_MSR, 0, UID_TRACK_3_DATA, out ValueCaps, out UsageLength, PreparsedData) != UsbMSR.HIDP_STATUS_SUCCESS)
             {
                 throw new Exception("HidP_GetSpecificValueCaps Failed on Track 3 data length");
             }
