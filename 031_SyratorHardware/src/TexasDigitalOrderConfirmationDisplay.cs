@@ -120,7 +120,8 @@ namespace Syrator.Hardware
             // For example, children at 4.00 and 2.50 give 6.50, replacing the item's own Price.
             var entryPrice = item.Price;
 
-            var modifiedEntries = order.Entries.Items.Where(k => k.CompositeOrderItemId == item.Id).ToList();
+            var modifiedEntries = order.Entries.Items
+                .Where(k => k.CompositeOrderItemId == item.Id && !k.Cleared && !k.Deleted && !k.Voided).ToList();
 
             if (modifiedEntries.Count > 0)
             {
