@@ -44,7 +44,7 @@ namespace Syrator.Hardware.Pager
 
             LogDiagnostic("Disconnecting");
 
-            var stream = _client.GetStream();
+            var stream = _client.Connected ? _client.GetStream() : null;
             if (stream != null)
             {
                 stream.Close();
@@ -153,10 +153,17 @@ namespace Syrator.Hardware.Pager
             }
             catch (SocketException ex)
             {
+                CloseInternal();
                 throw new PagerException(ex);
             }
             catch (TimeoutException ex)
             {
+                CloseInternal();
+                throw new PagerException(ex);
+            }
+            catch (IOException ex)
+            {
+                CloseInternal();
                 throw new PagerException(ex);
             }
 
@@ -259,7 +266,14 @@ namespace Syrator.Hardware.Pager
             var messages = Encoding.ASCII.GetString(buffer, 0, bytesReceived);
 
             // Process the message
-            ProcessMessage(messages);
+            try
+            {
+                ProcessMessage(messages);
+            }
+            catch (Exception ex)
+            {
+                LogError(ex.Message);
+            }
 
             // Wait for another incoming message
             stream.BeginRead(buffer, 0, buffer.Length, ReadCallback, buffer);
