@@ -75,11 +75,19 @@ namespace Syrator.Hardware.Pager
             const string message = "CPG,%n,67,4\r\n";
 
             var pageNumber = message.Replace("%n", pagerNumber);
-            // Raise RTS and wait for CTS before writing. This loop has no timeout, so a
-            // transmitter that never raises CTS blocks the caller.
+            // Raise RTS and wait for CTS before writing. The wait is bounded by the read
+            // timeout, after which the page fails.
             _serialPort.RtsEnable = true;
+            var ctsDeadline = DateTime.UtcNow.AddMilliseconds(ReadTimeout);
             while (!_serialPort.CtsHolding)
             {
+                if (DateTime.UtcNow > ctsDeadline)
+                {
+                    var error = "Timed out waiting for clear-to-send on " + _serialPort.PortName + ".";
+                    LogError(error);
+                    throw new PagerException(error);
+                }
+
                 // Brief pause.
                 Thread.Sleep(1);
             }
