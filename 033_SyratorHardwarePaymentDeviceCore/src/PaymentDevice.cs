@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -106,16 +107,15 @@ namespace Syrator.Hardware.PaymentDevice.Core
         {
             try
             {
+                // The wait happens before the lock is taken, because Initialize also takes this lock.
+                if (initializationRequired)
+                {
+                    EnsureInitialized();
+                }
+
                 // Serialize the requests through the device.
                 lock (_lock)
                 {
-                    // The wait happens while the lock is held. Initialize also takes this lock, so
-                    // a caller that holds the lock can stall other requests for up to 5000 ms.
-                    if (initializationRequired)
-                    {
-                        EnsureInitialized();
-                    }
-
                     var deviceResult = request();
                     return deviceResult;
                 }
@@ -134,7 +134,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
         /// <summary>
         /// Returns default(T) when the document, its root or the element is missing. Only the first
-        /// matching descendant at any depth is read. Convert.ChangeType uses the current culture
+        /// matching descendant at any depth is read. Convert.ChangeType uses the invariant culture
         /// and throws on text it cannot convert, for example "solmeren" read as int.
         /// </summary>
         protected T GetElementValue<T>(XDocument document, string elementName)
@@ -148,7 +148,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
             var element = document.Root.Descendants(elementName).FirstOrDefault();
             if (element != null)
             {
-                value = (T)Convert.ChangeType(element.Value, typeof(T));
+                value = (T)Convert.ChangeType(element.Value, typeof(T), CultureInfo.InvariantCulture);
             }
 
             return value;
