@@ -39,8 +39,8 @@ namespace Syrator.Hardware.PaymentDevice.Core
     {
       try
       {
-        var managerResult = new PaymentDeviceManagerResult();
         var requestResult = request();
+        var managerResult = new PaymentDeviceManagerResult(requestResult.ResultCode);
         var packager      = new PaymentDevicePackager(requestResult.ResultData);
 
         // Each field is unpacked only when its key is present, so a result without a message or
