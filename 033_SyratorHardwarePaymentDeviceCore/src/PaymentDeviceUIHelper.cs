@@ -114,7 +114,8 @@ namespace Syrator.Hardware.PaymentDevice.Core
 				// be running.
 				PosClientMessageBox.Show(verifyRegistrationResult.Message);
 
-				// This reads whatever the task has set by the time the message box above returns.
+				// This reads what the task has set once it has finished.
+				Task.WaitAny(registerTask);
 				if (!isPaymentDeviceRegistered)
 				{
 					PosClientMessageBox.Show(Messages.PaymentDeviceNotRegistered);
