@@ -201,10 +201,10 @@ namespace Syrator.Hardware.PaymentDevice.Core.Service
             lock (_lockObject)
             {
                 _paymentDeviceHelperWrapper.Status = PaymentDeviceStatus.Busy;
-                // The continuation runs even when the action throws. The exception is not observed
-                // here, so captured results keep their defaults.
-                Task.Factory.StartNew(action)
-                    .ContinueWith(i =>
+                // The continuation runs even when the action throws. The exception is rethrown
+                // after the dialog closes.
+                Task task = Task.Factory.StartNew(action);
+                task.ContinueWith(i =>
                     {
                         _paymentDeviceHelperWrapper.Status = PaymentDeviceStatus.Ready;
                         ProgressBarWindow.Hide(ProgressBarWindow.ProgressBarWindowType.HardwareDevice);
@@ -214,6 +214,7 @@ namespace Syrator.Hardware.PaymentDevice.Core.Service
                 // window.
                 PosBaseWindow ownerWindow = WindowController.GetOwnerWindow();
                 ProgressBarWindow.ShowDialog(ownerWindow, Messages.ContactingPaymentDevice, null, true, ProgressBarWindow.ProgressBarWindowType.HardwareDevice);
+                task.GetAwaiter().GetResult();
             }
 
         }
