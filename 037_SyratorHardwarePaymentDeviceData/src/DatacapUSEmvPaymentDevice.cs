@@ -316,7 +316,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
                 var frequencyValue = tipAmount == "Prompt" ? FrequencyValue : null;
 
                 var request = CreateRequest(
-                    transactionCode: TransactionCode.EMVVoidReturn,
+                    transactionCode: TransactionCode.AdjustByRecordNo,
                     commonElements: CommonElements.AllCoreTransactionAdjustment,
                     additionalAction: xmlWriter =>
                     {
@@ -864,8 +864,8 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
             (document, result) =>
             {
                 uint uncapturedPreAuthRequestsToForward = GetElementValue<uint>(document, ElementName.UncapturedPreAuthRequestsToForward);
-                uint uncapturedPreAuthRequestsForwarded = GetElementValue<uint>(document, ElementName.UncapturedPreAuthRequestsToForward);
-                uint uncapturedPreAuthRequestsProcessed = GetElementValue<uint>(document, ElementName.UncapturedPreAuthRequestsForwarded);
+                uint uncapturedPreAuthRequestsForwarded = GetElementValue<uint>(document, ElementName.UncapturedPreAuthRequestsForwarded);
+                uint uncapturedPreAuthRequestsProcessed = GetElementValue<uint>(document, ElementName.RequestsForwarded);
                 uint requestsVoided = GetElementValue<uint>(document, ElementName.RequestsVoided);
                 uint forwardingErrorsFailedToGetRequest = GetElementValue<uint>(document, ElementName.ForwardingErrors_FailedToGetRequest);
                 uint forwardingErrorsFailedToSetRequestStatus = GetElementValue<uint>(document, ElementName.ForwardingErrors_FailedToSetRequestStatus);
