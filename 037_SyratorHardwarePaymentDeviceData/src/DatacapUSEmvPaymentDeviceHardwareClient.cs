@@ -52,8 +52,8 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
                 }
                 else
                 {
-                    taskResult = responseTask.Result;
-                    LogInformation($@"DatacapUSEmv - Timeout waiting for response - Response: {taskResult}");
+                    taskResult = responseTask.Status;
+                    LogInformation($@"DatacapUSEmv - Timeout waiting for response - Task status: {taskResult}");
                 }
             }
             catch (AggregateException aggregateEx)
