@@ -925,11 +925,10 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             }
 
             // At this point either a Sale reply or an Inquiry reply carries the result. The
-            // authorized amount was worked out from saleResponse, which is null on the inquiry
-            // path, so it is 0 there.
+            // authorized amount is worked out from whichever reply carries it.
             var banknetResponse = saleResponse ?? (BaseElavonRequestResponse)inquiryResponse;
 
-            return GetProcessedSaleResult(banknetResponse, resultCode, printData, saleAuthorizedAmount);
+            return GetProcessedSaleResult(banknetResponse, resultCode, printData, GetSaleAuthorizedAmount(banknetResponse, resultCode));
         }
 
         private PaymentDeviceSaleResult GetFailureSaleResponse(Order order, BaseElavonRequestResponse response, PaymentDeviceResultCode resultCode, string printData)
