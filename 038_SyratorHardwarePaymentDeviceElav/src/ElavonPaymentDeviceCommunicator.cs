@@ -76,10 +76,13 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
         {
             // Waits at most CONNECT_TIMEOUT ms for the connection. The connect attempt itself is
             // not cancelled, and disposing the TcpClient closes the socket.
-            if (!tcpClient.BeginConnect(this.endPoint.Address, this.endPoint.Port, null, null).AsyncWaitHandle.WaitOne(ElavonPaymentDeviceCommunicator.CONNECT_TIMEOUT))
+            IAsyncResult connectResult = tcpClient.BeginConnect(this.endPoint.Address, this.endPoint.Port, null, null);
+            if (!connectResult.AsyncWaitHandle.WaitOne(ElavonPaymentDeviceCommunicator.CONNECT_TIMEOUT))
             {
                 throw new TimeoutException();
             }
+
+            tcpClient.EndConnect(connectResult);
         }
 
         /// <summary>
