@@ -55,7 +55,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             // When several replies match, the last one wins. A null reference number matches only
             // replies whose reference is also null. A null list gives false.
             var reversal = responseObjects?
-                .LastOrDefault(t => expectedResponseTypes.Contains(t.TransactionType)
+                .LastOrDefault(t => t != null && expectedResponseTypes.Contains(t.TransactionType)
                 && t.TransactionReferenceNumber == transactionReferenceNumber);
 
             var inquiry = reversal == null ? null : new Inquiry(reversal);

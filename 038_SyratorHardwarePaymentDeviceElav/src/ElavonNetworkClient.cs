@@ -112,7 +112,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
         private bool NeedToSendTransactionInquiry(string transactionType, List<BaseElavonRequestResponse> responseObjects, int? transactionReferenceNumber)
         {
             var response = responseObjects.FirstOrDefault(t =>
-                t.TransactionType == transactionType && t.TransactionReferenceNumber == transactionReferenceNumber);
+                t != null && t.TransactionType == transactionType && t.TransactionReferenceNumber == transactionReferenceNumber);
             bool ContainsAny(string haystack, string[] needles)
             {
                 if (string.IsNullOrWhiteSpace(haystack)) return false;

@@ -453,7 +453,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                                            "");
 
                 string accountNumber = _client.GetServerResponse("0", request)
-                                              .FirstOrDefault(x => x.TransactionType == "01")?.GetField(3);
+                                              .FirstOrDefault(x => x != null && x.TransactionType == "01")?.GetField(3);
 
                 var resultPropertyBag = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, accountNumber).PropertyBag;
 
@@ -753,7 +753,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                 SetTransactionReferenceNumber(order, request);
 
                 var response = _client.GetServerResponse(order.Id.ToString(), request)
-                                      .FirstOrDefault(t => t.TransactionType == "09") as Refund;
+                                      .FirstOrDefault(t => t != null && t.TransactionType == "09") as Refund;
 
                 PaymentDeviceResultCode resultCode = _fieldsHelper.GetResultCode(response?.GatewayResponseCode);
 
@@ -997,7 +997,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                                   order.GetAdditionalDataValue("SAF_TOKEN")
                               );
                 var response = _client.GetServerResponse(order.Id.ToString(), request)
-                                      .FirstOrDefault(t => t.TransactionType == "11") as Void;
+                                      .FirstOrDefault(t => t != null && t.TransactionType == "11") as Void;
 
                 PaymentDeviceResultCode resultCode = _fieldsHelper.GetResultCode(response?.GatewayResponseCode);
 
@@ -1054,7 +1054,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                                   _reportingId
                               );
                 var response = _client.GetServerResponse(orderId, request)
-                                      .FirstOrDefault(t => t.TransactionType == "17") as VoidRefund;
+                                      .FirstOrDefault(t => t != null && t.TransactionType == "17") as VoidRefund;
 
                 var additionalData = _additionalDataBuilder.GetAdditionalDataForCreditCard(response);
 

@@ -91,7 +91,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
 
             var responseObjects = _elavonSerializer.Deserialize(serverResponse);
 
-            var response = responseObjects.FirstOrDefault(t => expectedResponseTypes.Contains(t.TransactionType) && t.TransactionReferenceNumber == transactionReferenceNumber);
+            var response = responseObjects.FirstOrDefault(t => t != null && expectedResponseTypes.Contains(t.TransactionType) && t.TransactionReferenceNumber == transactionReferenceNumber);
 
             if (response != null)
             {
@@ -102,7 +102,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
 
             // With no matching reply, only the last type-36 message decides the status, through
             // its user data. If there is none, null is passed on.
-            var lastProcessingAttempt = responseObjects.LastOrDefault(t => t.TransactionType == "36") as NonFinancial;
+            var lastProcessingAttempt = responseObjects.LastOrDefault(t => t != null && t.TransactionType == "36") as NonFinancial;
             return _fieldsHelper.GetProcessingStatus(lastProcessingAttempt?.UserData);
         }
 
