@@ -89,6 +89,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
             catch (Exception ex)
             {
                 _freedomPayLogger.LogError(orderId, "FreedomPay error in FakePayNetworkClient", ex);
+                responseString = null;
             }
 
             return responseString;
