@@ -8,6 +8,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
     [XmlRoot("updateDisplayResponse")]
     public class FakePayUploadOrderDetailsResponse : FakePayBaseResponse
     {
+        [XmlElement("tranCookie")]
         public string TranCookie { get; set; }
     }
 }

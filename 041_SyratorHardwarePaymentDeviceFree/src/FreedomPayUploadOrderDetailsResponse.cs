@@ -8,6 +8,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
     [XmlRoot("updateDisplayResponse")]
     public class FreedomPayUploadOrderDetailsResponse : FreedomPayBaseResponse
     {
+        [XmlElement("tranCookie")]
         public string TranCookie { get; set; }
     }
 }
