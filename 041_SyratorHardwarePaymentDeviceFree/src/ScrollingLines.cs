@@ -51,11 +51,6 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                 {
                     XMLLine xmlLine = new XMLLine();
 
-                    // This changes the price on the caller's item, so building the lines twice for
-                    // the same order flips the sign back.
-                    if (IsRefund)
-                        lineItem.ExtendedPrice = lineItem.ExtendedPrice * -1;
-
                     string padLine = GetFormattedLine(lineItem, indentIndex);
 
                     xmlLine.Value = padLine;
@@ -77,9 +72,13 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
         {
             string line = string.Empty;
             string indent = string.Empty.PadLeft(indentIndex);
-            string orderItemPriceString = lineItem.ExtendedPrice == 0.00m ? "" :
-                lineItem.ExtendedPrice < 0 ? String.Format("({0:C})", Math.Abs(lineItem.ExtendedPrice)) :
-                String.Format("{0:C}", lineItem.ExtendedPrice);
+            var extendedPrice = lineItem.ExtendedPrice;
+            // A refund order prints each price with its sign flipped; the caller's item keeps its price.
+            if (IsRefund)
+                extendedPrice = extendedPrice * -1;
+            string orderItemPriceString = extendedPrice == 0.00m ? "" :
+                extendedPrice < 0 ? String.Format("({0:C})", Math.Abs(extendedPrice)) :
+                String.Format("{0:C}", extendedPrice);
 
             // This trims the caller's item in place, and a null Description throws here.
             lineItem.Description = lineItem.Description.Trim();
