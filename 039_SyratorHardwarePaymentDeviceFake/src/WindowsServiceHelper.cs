@@ -16,10 +16,12 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
             {
                 // Stop the service.
                 if (serviceController.Status.Equals(ServiceControllerStatus.Running) ||
-                    serviceController.Status.Equals(ServiceControllerStatus.StartPending))
+                    serviceController.Status.Equals(ServiceControllerStatus.StartPending) ||
+                    serviceController.Status.Equals(ServiceControllerStatus.Paused) ||
+                    serviceController.Status.Equals(ServiceControllerStatus.ContinuePending))
                 {
-                    // Only Running or StartPending are stopped; when the service is already
-                    // stopped the wait below returns straight away.
+                    // Only Running, StartPending, Paused or ContinuePending are stopped; when the
+                    // service is already stopped the wait below returns straight away.
                     serviceController.Stop();
                 }
 
