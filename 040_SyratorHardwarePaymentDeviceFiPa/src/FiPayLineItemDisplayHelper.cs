@@ -154,7 +154,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
 
             var newLines = GetLineItems(newOrderDetails, discounts).ToArray();
             var oldLines = GetLineItems(previousOrderDetails, discounts).ToArray();
-            var diff = newLines.Except(oldLines).ToList();
+            var diff = newLines.Skip(oldLines.Length).ToList();
 
             var allLinesTheSame = true;
             // Zip stops at the shorter array, so only the shared leading lines are compared;
