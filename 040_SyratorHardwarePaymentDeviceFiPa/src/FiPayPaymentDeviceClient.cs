@@ -477,9 +477,12 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
             IPaymentDevice paymentDevice = request.PaymentDevice;
             var response = paymentDevice.Refund(refundRequest);
            
-            // Printing happens before the failure check. ProcessPrintData throws through Guard if
-            // ResultData is null.
-            this.ProcessPrintData(response);
+            // Printing happens only for a successful refund. ProcessPrintData throws through Guard
+            // if ResultData is null.
+            if (response.ResultCode == PaymentDeviceResultCode.Success)
+            {
+                this.ProcessPrintData(response);
+            }
 
             if (response.ResultCode != PaymentDeviceResultCode.Success)
             {
