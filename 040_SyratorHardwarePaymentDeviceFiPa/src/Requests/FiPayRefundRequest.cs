@@ -1,3 +1,4 @@
+using System;
 using Syrator.Hardware.PaymentDevice.FiPay.Constants;
 
 namespace Syrator.Hardware.PaymentDevice.FiPay.Requests
@@ -16,6 +17,10 @@ namespace Syrator.Hardware.PaymentDevice.FiPay.Requests
             {
                 // Index 33 is beyond the 21-field default layout, so a non-empty token needs a
                 // longer message.
+                if (parts.Length <= FiPayFieldNumber.PosEchoField)
+                {
+                    Array.Resize(ref parts, FiPayFieldNumber.PosEchoField + 1);
+                }
                 parts[FiPayFieldNumber.PosEchoField] = CardToken;
             }
 
