@@ -31,7 +31,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
             var paymentType = resultMessageService.Unpack<PaymentDevicePaymentType>(PaymentDeviceField.PaymentType);
             var gatewayAmount = resultMessageService.Unpack<decimal>(PaymentDeviceField.GatewayAmount);
             // The request id is read straight from the property bag; if it is missing, requestId
-            // stays null and the ToString call below throws.
+            // stays null and a null value is stored below.
             resultMessageService.PropertyBag.TryGetValue(AdditionalDataFields.RequestId, out var requestId);
             var gatewayReferenceNumber = resultMessageService.Unpack<string>(PaymentDeviceField.GatewayReferenceNumber);
             var cardholderDataEntryMethod = resultMessageService.Unpack<string>(PaymentDeviceField.CardholderDataEntryMethod);
@@ -52,7 +52,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                                                     { PaymentDeviceField.CardName.ToString(), cardType.ToString() },
                                                     { PaymentDeviceField.PaymentType.ToString(), paymentType.ToString() },
                                                     { PaymentDeviceField.GatewayAmount.ToString(), gatewayAmount.ToString() },
-                                                    { AdditionalDataFields.RequestId.ToString(), requestId.ToString() },
+                                                    { AdditionalDataFields.RequestId.ToString(), requestId?.ToString() },
                                                     { PaymentDeviceField.GatewayReferenceNumber.ToString(), gatewayReferenceNumber },
                                                     { PaymentDeviceField.CardholderDataEntryMethod.ToString(), cardholderDataEntryMethod },
                                                     { PaymentDeviceField.TenderNumber.ToString(), tenderNumber },
@@ -115,7 +115,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                                                     { PaymentDeviceField.CardholderDataEntryMethod.ToString(), cardholderDataEntryMethod },
                                                     { PaymentDeviceField.PaymentType.ToString(), paymentType.ToString() },
                                                     { PaymentDeviceField.CardToken.ToString(), cardToken },
-                                                    { AdditionalDataFields.RequestId.ToString(), requestId.ToString() },
+                                                    { AdditionalDataFields.RequestId.ToString(), requestId?.ToString() },
                                                     { PaymentDeviceField.GatewayAmount.ToString(), gatewayAmount.ToString() },
                                                     { PaymentDeviceField.AvailableBalance.ToString(), availableBalance.ToString() },
                                                 };
@@ -155,7 +155,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                                                     { PaymentDeviceField.AuthorizationCode.ToString(), string.Empty },
                                                     { PaymentDeviceField.Amount.ToString(), amount.ToString() },
                                                     { PaymentDeviceField.GatewayReferenceNumber.ToString(), gatewayReferenceNumber },
-                                                    { AdditionalDataFields.RequestId.ToString(), requestId.ToString() },
+                                                    { AdditionalDataFields.RequestId.ToString(), requestId?.ToString() },
                                                     { PaymentDeviceField.CardholderDataEntryMethod.ToString(), cardholderDataEntryMethod },
                                                     { PaymentDeviceField.TenderNumber.ToString(), tenderNumber },
                                                     { PaymentDeviceField.CardToken.ToString(), cardToken },
