@@ -42,10 +42,12 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
             {
                 lock (_freedomPayRequestLock)
                 {
+                    HttpWebRequest pendingRequest = null;
                     var task = Task.Run(() =>
                     {
                         string response = string.Empty;
                         var httpRequest = (HttpWebRequest)WebRequest.Create(destinationUrl);
+                        pendingRequest = httpRequest;
 
                         // ASCII encoding turns any non-ASCII character into '?', and ContentLength
                         // must match the encoded byte count.
@@ -54,9 +56,8 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
                         httpRequest.ContentLength = byteData.Length;
                         httpRequest.Method = "POST";
                         httpRequest.ReadWriteTimeout = _receiveTimeout;
-                        // No per-request timeout here; the caller's limit is applied by the task
-                        // wait below.
-                        httpRequest.Timeout = -1;
+                        // Overall request timeout matches the caller's limit used for the task wait below.
+                        httpRequest.Timeout = freedomPaySyratorTimeout;
                         httpRequest.ServicePoint.Expect100Continue = false;
 
                         var requestStream = httpRequest.GetRequestStream();
@@ -74,7 +75,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
                         return response;
                     });
 
-                    // On timeout the background request keeps running; the lock is released and
+                    // On timeout the background request is aborted; the lock is released and
                     // the caller gets null.
                     if (task.Wait(TimeSpan.FromMilliseconds(freedomPaySyratorTimeout)))
                     {
@@ -82,6 +83,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
                     }
                     else
                     {
+                        pendingRequest?.Abort();
                         responseString = null;
                     }
                 }

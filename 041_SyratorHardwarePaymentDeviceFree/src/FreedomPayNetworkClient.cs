@@ -53,10 +53,12 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                 // request until the caller's timeout runs out.
                 lock (_freedomPayRequestLock)
                 {
+                    HttpWebRequest pendingRequest = null;
                     var responseTask = Task.Run(() =>
                     {
                         var httpResponseMessage = string.Empty;
                         var webReq = (HttpWebRequest)WebRequest.Create(destinationUrl);
+                        pendingRequest = webReq;
                         // Encoded as ASCII, so any non-ASCII character in the XML goes out as '?'.
                         var buffer = Encoding.ASCII.GetBytes(requestXML);
 
@@ -64,8 +66,8 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                         webReq.ContentLength = buffer.Length;
                         webReq.Method = "POST";
                         webReq.ReadWriteTimeout = _receiveTimeout;
-                        // No overall request timeout; the limit comes from the task wait below.
-                        webReq.Timeout = -1;
+                        // Overall request timeout matches the caller's timeout used for the task wait below.
+                        webReq.Timeout = freedomPaySyratorTimeout;
                         // Sends the body straight away without waiting for a 100-Continue reply.
                         webReq.ServicePoint.Expect100Continue = false;
 
@@ -86,7 +88,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                         return httpResponseMessage;
                     });
 
-                    // If the timeout passes, the task keeps running in the background and its
+                    // If the timeout passes, the request is aborted and its
                     // result is dropped.
                     if (responseTask.Wait(TimeSpan.FromMilliseconds(freedomPaySyratorTimeout)))
                     {
@@ -96,6 +98,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                     {
                         // Null marks a timeout, as distinct from the empty string returned for a
                         // non-OK reply or a thrown error.
+                        pendingRequest?.Abort();
                         responseMessage = null;
                     }
                 }
