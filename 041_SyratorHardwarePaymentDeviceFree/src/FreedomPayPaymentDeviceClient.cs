@@ -303,7 +303,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 			bool useManualEntry = PaymentDevicePacker.GetUseManualEntry(request.AdditionalData);
 			// Only active items are sent; removed items never reach the terminal's line item
 			// display.
-			List<OrderItem> orderItems = order?.GetActiveItems().ToList();
+			List<OrderItem> orderItems = order?.GetActiveItems().ToList() ?? new List<OrderItem>();
 			var itemString = GenerateItemDetails(orderItems);
 			PaymentDevicePackager paymentPackager = new PaymentDevicePackager();
 			paymentPackager.Pack(
