@@ -164,7 +164,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
 
                 fill.EmployeeName = String.Empty;
 
-                fill.SubTotal = fill.ReceiptType == ReceiptType.SALE.ToString() ? orderService.SubTotal - orderService.SurchargeTotal : orderService.SubTotal;
+                fill.SubTotal = fill.ReceiptType == ReceiptType.SALE.ToString() ? orderService.SubTotal - orderService.SurchargeTotal : fill.SubTotal;
 
                 // The employee is looked up by the order owner only when the credit printing
                 // option asks for the name.
@@ -188,7 +188,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                     bool suggestTips = creditSettings?.SuggestTips == true;
                     bool showTipLine = creditSettings?.AddTipLine == true;
 
-                    if (string.IsNullOrEmpty(fill.TipAmount))
+                    if (string.IsNullOrEmpty(TipAmount))
                     {
                         if (showTipLine == true && suggestTips == true)
                         {
@@ -275,7 +275,7 @@ REF #: {8}
                     // Each draft text is left-padded to 27 characters before being wrapped to the
                     // receipt width.
                     List<string> lines = EnsureDraftLinesFitInWidth(draftTextCopy.PadLeft(27));
-                    Print(lines);
+                    Print(printLines.Concat(lines).ToList());
                 }
 
                 return receiptContent;
