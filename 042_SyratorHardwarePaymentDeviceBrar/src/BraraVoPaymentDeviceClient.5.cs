@@ -120,8 +120,8 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo {
 
             // An offline-stored refund is recognized either by the stored response text or by an
             // approval code starting with "O" (which also covers "OL"). A null approval code
-            // throws here unless the response text already matched.
-            if (responseText != OFFLINE_REFUND_STORED && !approvalCode.StartsWith("OL") && !approvalCode.StartsWith("O")) {
+            // counts as not offline unless the response text already matched.
+            if (responseText != OFFLINE_REFUND_STORED && !(approvalCode?.StartsWith("OL") ?? false) && !(approvalCode?.StartsWith("O") ?? false)) {
                 return;
             }
 
