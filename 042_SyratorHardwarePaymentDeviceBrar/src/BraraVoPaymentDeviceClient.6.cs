@@ -195,6 +195,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                                                          ReferenceNumber = request.Invoice
                                                      };
 
+            transactionRequest.PaymentType = Pos.State.Ordering.PaymentType.GiftCard;
             BraraVoTransResponse transactionResponse = paymentDevice.Refund(transactionRequest);
 
             decimal transactionAmount;
@@ -251,7 +252,8 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             PaymentDevicePaymentType paymentDeviceCardType;
             Pos.State.Ordering.PaymentType? DefaultTenderType;
 
-            GetCardType(transactionResponse.TransDetailsData.TransDetailData.CardType, out cardType, out paymentDeviceCardType, out DefaultTenderType);
+            if (transactionResponse.TransDetailsData?.TransDetailData != null)
+                GetCardType(transactionResponse.TransDetailsData.TransDetailData.CardType, out cardType, out paymentDeviceCardType, out DefaultTenderType);
 
             NameValuePairs paymentAdditionalData = new NameValuePairs();
             SetAdditionalDataForGiftCard(paymentAdditionalData, transactionResponse, transactionRequest.ReferenceNumber);
