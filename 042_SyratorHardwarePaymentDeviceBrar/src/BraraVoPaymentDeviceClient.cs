@@ -119,7 +119,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 POSID = terminalId,
                 CCTID = terminalId,
                 APPID = "1",
-                TransAmountDetails_TransactionTotal = request.TipAmount,
+                TransAmountDetails_TransactionTotal = request.Amount + request.TipAmount,
                 ReferenceNumber = referenceNumber,
                 TransAmountDetails_TipAmount = request.TipAmount,
                 OrigGaldeNoTicketNum = originalTicketNumber,
