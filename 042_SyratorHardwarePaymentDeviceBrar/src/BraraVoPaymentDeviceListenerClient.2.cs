@@ -168,12 +168,12 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             var listener = (IBraraVoPaymentDeviceListener)request.PaymentDeviceListener;
 
             // POSID and CCTID are both the current terminal id. The transaction total is set to
-            // the tip amount alone, not the sale plus tip.
+            // the sale plus tip.
             var adjTipReq = new BraraVoAdjustTipRequest
             {
                 POSID = termidstring,
                 CCTID = termidstring, APPID = "1",
-                TransAmountDetails_TransactionTotal = request.TipAmount,
+                TransAmountDetails_TransactionTotal = (amount + request.TipAmount),
                 ReferenceNumber = referenceNumber,
                 TransAmountDetails_TipAmount = request.TipAmount, OrigGaldeNoTicketNum = galdeNoTicketNum,
                 OrigTransactionIdentifier = originTrasactionId
