@@ -126,8 +126,8 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
 
             //EMV Tags
             additionalData.Add(PaymentDeviceField.ISO.ToString(), emvValues[PaymentDeviceField.ISO.ToString()]);
-            additionalData.Add(PaymentDeviceField.APP_ID.ToString(), emvValues[PaymentDeviceField.APP_ID.ToString()]);
-            additionalData.Add(PaymentDeviceField.VISA_AID.ToString(), emvValues[PaymentDeviceField.VISA_AID.ToString()]);
+            additionalData.Add(PaymentDeviceField.APP_ID.ToString(), emvValues.TryGetValue(PaymentDeviceField.APP_ID.ToString(), out var appId) ? appId : string.Empty);
+            additionalData.Add(PaymentDeviceField.VISA_AID.ToString(), emvValues.TryGetValue(PaymentDeviceField.VISA_AID.ToString(), out var visaAid) ? visaAid : string.Empty);
 
             // The EMV dictionary keys this tag as "APP LABEL", with a space, while the enum name
             // is APP_LABEL. So the lookup key is rebuilt by upper-casing and swapping "_" for " ".
