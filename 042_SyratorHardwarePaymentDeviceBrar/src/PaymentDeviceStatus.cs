@@ -8,20 +8,19 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         private const int DefaultDuration = 1800;
 
         /// <summary>
-        /// Timestamp and EmployeeId are static, so every instance shares them, while Status belongs
-        /// to a single instance.
+        /// Timestamp, EmployeeId and Status are static, so every instance shares them.
         /// </summary>
         private static DateTime? Timestamp { get; set; }
         private static int? EmployeeId { get; set; }
 
-        private Syrator.Hardware.PaymentDevice.Core.PaymentDeviceStatus Status;
+        private static Syrator.Hardware.PaymentDevice.Core.PaymentDeviceStatus Status;
 
         private ClientInterface ClientInterface => PosWindowsClient.ClientInterface;
 
         public Syrator.Hardware.PaymentDevice.Core.PaymentDeviceStatus GetPaymentDeviceStatus()
         {
             // A new instance whose shared timestamp is still current skips every branch below and
-            // returns the default Status, because Status was never set on it.
+            // returns the shared Status recorded by any instance.
             return StoreAndForward();
         }
 
