@@ -344,11 +344,12 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             }
 
             // Any detail code other than "00000" is logged but still answered with "00000", so the
-            // payment flow continues. Details[0] is read before the validation below, so an empty
-            // Details list throws here and is caught in ProcessRequest.
-            if (request?.TransDetailsData?.Details[0]?.ResponseCode != "00000") // Check for timeout
+            // payment flow continues. Missing or empty Details skip this check and are handled by
+            // the validation below.
+            var firstDetail = request.TransDetailsData?.Details?.FirstOrDefault();
+            if (firstDetail != null && firstDetail.ResponseCode != "00000") // Check for timeout
             {
-                _logger.LogError(new FormatException(request?.TransDetailsData?.Details[0]?.ResponseText),
+                _logger.LogError(new FormatException(firstDetail.ResponseText),
                     $"{request.GetType().Name} failed. SessionId {request.SessionId}, CCTID: {request.BeltetraId}, Sending approved to continue the payment.");
                 return new PaymentConfirmationResponse(request, "00000",
                     Messages.ResponseSuccess);
