@@ -112,9 +112,9 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         /// Read from the local clock on each access, as month, day and four-digit year with no
         /// separators. TransactionTime below is read separately.
         /// </summary>
-        public string TransactionDate { get { return System.DateTime.Now.ToString("MMddyyyy", System.Globalization.CultureInfo.InvariantCulture); } }
+        public string TransactionDate { get { return System.DateTime.Now.ToString("MMddyyyy", System.Globalization.CultureInfo.InvariantCulture); } set { } }
 
-        public string TransactionTime { get { return System.DateTime.Now.ToString("HHmmss", System.Globalization.CultureInfo.InvariantCulture); } }
+        public string TransactionTime { get { return System.DateTime.Now.ToString("HHmmss", System.Globalization.CultureInfo.InvariantCulture); } set { } }
 
         /// <summary>
         /// Created on first read, so the write-only amount setters below never see null.
@@ -144,16 +144,16 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
 
         /// <summary>
         /// The formatted value is sent twice, joined by a tilde: 25.5 becomes "25.50~25.50".
-        /// ToString without a culture uses the current thread culture for the decimal separator.
+        /// The invariant culture is used, so the decimal separator is always a period.
         /// </summary>
         [XmlIgnore]
-        public decimal TransAmountDetails_TransactionTotal { set { string stringValue = value.ToString("0.00"); this.TransAmountDetails.TransactionTotal = stringValue + "~" + stringValue; } }
+        public decimal TransAmountDetails_TransactionTotal { set { string stringValue = value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture); this.TransAmountDetails.TransactionTotal = stringValue + "~" + stringValue; } }
 
         /// <summary>
         /// Sent once, unlike TransactionTotal.
         /// </summary>
         [XmlIgnore]
-        public decimal TransAmountDetails_EBTAmount { set { string stringValue = value.ToString("0.00"); this.TransAmountDetails.EBTAmount = stringValue; } }
+        public decimal TransAmountDetails_EBTAmount { set { string stringValue = value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture); this.TransAmountDetails.EBTAmount = stringValue; } }
 
         public string ReferenceNumber;
         public string KeyedEntryAVSFlag = "N";
