@@ -101,7 +101,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo.Validators
 
             // The fallbacks run only for jobs whose security level can use others' tills.
             // Otherwise a number of 0 reaches the final check and fails.
-            if (_clientInterface.Settings.SecurityLevels.TryGetValue(employeeState.CurrentJob.SecurityLevelId, out var securityLevel) && securityLevel.CanUseOthersTills)
+            if (employeeState != null && _clientInterface.Settings.SecurityLevels.TryGetValue(employeeState.CurrentJob.SecurityLevelId, out var securityLevel) && securityLevel.CanUseOthersTills)
             {
                 if (order.TillNumber != 0)
                 {
