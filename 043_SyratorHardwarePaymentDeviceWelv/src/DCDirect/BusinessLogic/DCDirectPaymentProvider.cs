@@ -543,7 +543,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect.BusinessLogic
                         MerchantID = _merchantID,
                         OperatorID = _clientInterface.CurrentEmployeeId.ToString(),
                         LaneID = _clientInterface.CurrentTerminalId,
-                        TranType = PaymentPrcocessingCardType.Credit.ToString(),
+                        TranType = GetTransactionType(transRequest.AdditionalData),
                         TranCode = !isRefund ? TranCode.VoidSaleByRecordNo.ToString() : TranCode.VoidReturnByRecordNo.ToString(),
                         InvoiceNo = pmtInvoiceNo,
                         RefNo = refNumber,
