@@ -152,7 +152,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             if (PaymentType == PaymentDevicePaymentType.Debit)
                 return SaleTransactionType + DebitCardPaymentTypeFlag;
             if (PaymentType == PaymentDevicePaymentType.Credit && UseManualEntry)
-                return ManualPaymentTypeFlag + SaleTransactionType;
+                return SaleTransactionType + ManualPaymentTypeFlag;
 
             return SaleTransactionType + CreditCardPaymentTypeFlag;
         }
