@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -104,14 +105,14 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             var valueString = GetValueFromResponse(response, "AAM:");
             if (!string.IsNullOrWhiteSpace(valueString))
             {
-                decimal.TryParse(valueString.Trim(), out value);
+                decimal.TryParse(valueString.Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out value);
             }
             else
             {
                 valueString = GetValueFromResponse(response, "AMT:");
                 // When AMT is missing the value is an empty string, so TryParse fails and the
                 // result stays 0.
-                decimal.TryParse(valueString.Trim(), out value);
+                decimal.TryParse(valueString.Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out value);
             }
             return value;
         }
@@ -123,9 +124,9 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
         {
             var result = new List<DraftData>();
 
-            // If "RCT" is absent, rctIndex is -1, which makes IndexOf throw. The response must
-            // contain the tag.
+            // If "RCT" is absent, an empty list is returned.
             var rctIndex = response.LastIndexOf("RCT");
+            if (rctIndex < 0) return result;
             // When a field separator follows the tag, the start is moved one extra character to
             // step over the separator after "RCT".
             if (response.IndexOf('\u001C', rctIndex) > rctIndex) rctIndex++;
@@ -179,7 +180,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             var valueString = GetValueFromResponse(response, startDelimiter);
             if (!string.IsNullOrWhiteSpace(valueString))
             {
-                decimal.TryParse(valueString.Trim(), out value);
+                decimal.TryParse(valueString.Trim(), NumberStyles.Number, CultureInfo.InvariantCulture, out value);
             }
             return value;
         }

@@ -1,5 +1,6 @@
 namespace Syrator.Hardware.PaymentDevice.TenderRetail
 {
+    using System.Globalization;
     using Syrator.Hardware.PaymentDevice.Core;
     using Syrator.Credit;
 
@@ -119,7 +120,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             // A missing or unparsable TAT value leaves the approved amount at 0 rather than
             // throwing, so a zero here cannot tell "approved for nothing" apart from "field
             // absent".
-            decimal.TryParse(GetValueFromResponse(response, "TAT:", "\r\n"), out approvedAmount);
+            decimal.TryParse(GetValueFromResponse(response, "TAT:", "\r\n"), NumberStyles.Number, CultureInfo.InvariantCulture, out approvedAmount);
             ApprovedAmount = approvedAmount;
             Arqc = GetValueFromResponse(response, "ARQ:", "\r\n");
             AuthorizationCode = GetValueFromResponse(response, "AUT:", "\r\n");
@@ -132,10 +133,10 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             ReferenceNumber = GetValueFromResponse(response, "REF:", "\r\n");
             decimal requestedAmount;
             // AMT and TIP fall back to 0 on a missing or bad value, just as TAT does.
-            decimal.TryParse(GetValueFromResponse(response, "AMT:", "\r\n"), out requestedAmount);
+            decimal.TryParse(GetValueFromResponse(response, "AMT:", "\r\n"), NumberStyles.Number, CultureInfo.InvariantCulture, out requestedAmount);
             RequestedAmount = requestedAmount;
             decimal tipAmount;
-            decimal.TryParse(GetValueFromResponse(response, "TIP:", "\r\n"), out tipAmount);
+            decimal.TryParse(GetValueFromResponse(response, "TIP:", "\r\n"), NumberStyles.Number, CultureInfo.InvariantCulture, out tipAmount);
             TipAmount = tipAmount;
             // Track 2 is kept unmasked here; only log output is masked, by MaskSensitiveData in
             // the device class.

@@ -495,7 +495,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             {
                 decimal resultBalance;
                 // A balance that is missing or not numeric is packed as 0.
-                decimal.TryParse(financialResponse.Balance, out resultBalance);
+                decimal.TryParse(financialResponse.Balance, NumberStyles.Number, CultureInfo.InvariantCulture, out resultBalance);
                 new PaymentDevicePackager(result.ResultData)
                     .Pack(PaymentDeviceField.AccountNumber, financialResponse.AccountNumber)
                     .Pack(PaymentDeviceField.Amount, financialResponse.ApprovedAmount)
