@@ -470,7 +470,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                     // The terminal's summary gives sales and refunds only: no declined or voided totals.
                     .Pack(PaymentDeviceField.DeclinedCount, 0u)
                     .Pack(PaymentDeviceField.VoidCount, 0u)
-                    .Pack(PaymentDeviceField.VoidAmount, 0ul);
+                    .Pack(PaymentDeviceField.VoidAmount, 0m);
             }
             else
             {

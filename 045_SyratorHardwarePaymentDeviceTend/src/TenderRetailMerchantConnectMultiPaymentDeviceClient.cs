@@ -440,7 +440,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             var refundCount = resultDataPackager.Unpack<uint>(PaymentDeviceField.RefundCount);
             var refundAmount = resultDataPackager.Unpack<decimal>(PaymentDeviceField.RefundAmount);
             var voidCount = resultDataPackager.Unpack<uint>(PaymentDeviceField.VoidCount);
-            var voidAmount = resultDataPackager.Unpack<ulong>(PaymentDeviceField.VoidAmount);
+            var voidAmount = resultDataPackager.Unpack<decimal>(PaymentDeviceField.VoidAmount);
 
             var additionalData = new NameValuePairs()
             {
@@ -452,8 +452,8 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                 { PaymentDeviceField.VoidAmount.ToString(), voidAmount.ToString() },
             };
 
-            // The void amount read above is passed as the result's amount argument.
-            return new PaymentDeviceSummarizeBatchResult(result.ResultCode, voidAmount, additionalData);
+            // The batch's transaction count (sales and refunds) is passed as the result's count.
+            return new PaymentDeviceSummarizeBatchResult(result.ResultCode, resultDataPackager.Unpack<ulong>(PaymentDeviceField.BatchTotalTransactionCount), additionalData);
         }
 
         /// <summary>
@@ -890,8 +890,8 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
             var tipAmount = resultDataPackager.Unpack<decimal>(PaymentDeviceField.TipAmount);
             var balance = resultDataPackager.Unpack<string>(PaymentDeviceField.GiftCardBalance);
 
-            // The stored value is capped at four characters. Shorter values are kept as they are.
-            lastFour = lastFour.Length < 4 ? lastFour : lastFour.Substring(0, 4);
+            // Only the last four characters are stored. Shorter or missing values are kept as they are.
+            lastFour = lastFour == null || lastFour.Length < 4 ? lastFour : lastFour.Substring(lastFour.Length - 4);
 
             var additionalData = new NameValuePairs()
             {
@@ -904,6 +904,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
                 { PaymentDeviceField.PaymentType.ToString(), paymentDevicePaymentType.ToString() },
                 { PaymentDeviceField.TipAmount.ToString(), tipAmount.ToString() },
                 { PaymentDeviceField.GiftCardBalance.ToString(), balance },
+                { PaymentDeviceField.Balance.ToString(), balance },
             };
 
             var paymentType = PaymentDeviceClient.GetPaymentType(paymentDevicePaymentType);
