@@ -685,7 +685,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             {
                 // PAYMENT_TYPE is sent only for gift captures. For other types the terminal
                 // decides from the card.
-                elementsToProcess.Add(ElementName.PaymentType, paymentType.ToString());
+                elementsToProcess.Add(ElementName.PaymentType, paymentType.ToString().ToUpper());
             }
 
             if (paymentType == PaymentDevicePaymentType.Ebt)
@@ -1602,10 +1602,10 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
             var transactionAmount = GetElementValue<decimal>(lastTransactionDocument, ElementName.TransactionAmount);
             // The report counts as the transaction being retried only when all three hold: a
-            // status is present, the invoice equals the one stored when the session started, and
-            // the amount is identical. A different invoice or amount means the terminal's last
-            // transaction belongs to something else.
-            var isLastTransaction = resultCode && _invoiceNumber == invoice && parameters.TransactionAmount == transactionAmount;
+            // status is present, the invoice equals the six-digit form sent for the one stored
+            // when the session started, and the amount is identical. A different invoice or amount
+            // means the terminal's last transaction belongs to something else.
+            var isLastTransaction = resultCode && long.TryParse(_invoiceNumber, out var storedInvoice) && OrderIdHelper.GetShort(storedInvoice).ToString().Right(6) == invoice && parameters.TransactionAmount == transactionAmount;
             if (isLastTransaction)
             {
                 return lastTransactionDocument;
