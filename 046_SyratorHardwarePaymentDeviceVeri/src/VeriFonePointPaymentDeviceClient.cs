@@ -255,7 +255,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
                 var mxData = new PaymentDevicePackager().Pack(PaymentDeviceField.CardInputMethod, inputMethod);
 
-                var giftCardSettings = this._integrationSettingsFactory.GetGiftCardOptionSettings<GiftCardOptionsSettings>((Pos.Settings.ILocationSettings)ClientInterface);
+                var giftCardSettings = this._integrationSettingsFactory.GetGiftCardOptionSettings<GiftCardOptionsSettings>(Settings);
                 // A missing gift card options object counts as "CVV not required".
                 if (giftCardSettings?.RequireCvvForManualEntry ?? false)
                 {
@@ -514,8 +514,8 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
 
             #endregion
 
-            // Receipts are printed from this method only when a signature line is requested.
-            // Otherwise the tip line is added but nothing is printed here.
+            // A signature line is appended only when requested. The receipts are printed either
+            // way.
             if (addSignatureLine == true)
             {
                 printReceiptData.ForEach(x =>
@@ -532,20 +532,20 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                         Resources.ToCardIssuerAgreement
                     });
                 });
+            }
 
-                foreach (var receipt in printReceiptData)
+            foreach (var receipt in printReceiptData)
+            {
+                // print how many receipts are configured
+                for (var i = 1; i <= Settings.Options.Printing.Credit.DraftCopies; i++)
                 {
-                    // print how many receipts are configured
-                    for (var i = 1; i <= Settings.Options.Printing.Credit.DraftCopies; i++)
-                    {
-                        var salesDraft = GetDraftTextCopy(i);
-                        var textLines = new List<string>();
-                        textLines.AddRange(receipt.TextLines);
-                        textLines.Add(string.Empty);
-                        textLines.Add(salesDraft);
+                    var salesDraft = GetDraftTextCopy(i);
+                    var textLines = new List<string>();
+                    textLines.AddRange(receipt.TextLines);
+                    textLines.Add(string.Empty);
+                    textLines.Add(salesDraft);
 
-                        this.Print(textLines);
-                    }
+                    this.Print(textLines);
                 }
             }
         }
@@ -902,13 +902,12 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
         public override PaymentDeviceVoidResult Void(PaymentDeviceVoidRequest request)
         {
             var paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
-            // A Manual payment is reversed as a refund of the approved amount plus the tip, for
-            // example 20.00 + 3.00 = 23.00. All other payment types take the normal void path.
+            // A Manual payment is reversed as a refund of the approved amount, which already
+            // includes the tip, for example 23.00. All other payment types take the normal void path.
             if (paymentType.HasValue && paymentType.Value == PaymentType.Manual)
             {
                 var amountApproved = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountApproved);
-                var tipApproved = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.TipAmount);
-                var refundRequest = new PaymentDeviceRefundRequest(request.PaymentDevice, amountApproved + tipApproved, request.AdditionalData);
+                var refundRequest = new PaymentDeviceRefundRequest(request.PaymentDevice, amountApproved, request.AdditionalData);
                 var refundResult = this.RefundInternal(refundRequest);
                 return new PaymentDeviceVoidResult(refundResult.ResultCode, refundResult.Message, refundResult.AdditionalData);
             }

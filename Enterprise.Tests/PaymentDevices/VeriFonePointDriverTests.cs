@@ -43,7 +43,8 @@ namespace Enterprise.Tests.PaymentDevices
                 var client = new VeriFonePointPaymentDeviceClient( // the card read takes the client interface as the location settings
                     (Pos.Windows.IClientInterface)proxies.CreateInterfaceProxyWithoutTarget(typeof(Pos.Windows.IClientInterface), new[] { typeof(Pos.Settings.ILocationSettings) },
                         new Answer(i => i.Method.Name == "get_CurrentTerminalId" ? (object)1 : null)),
-                    proxies.CreateInterfaceProxyWithoutTarget<Pos.Settings.ILocationSettings>(new Answer(i => i.Method.Name == "get_Options" ? new Pos.Options() : null)),
+                    // No draft copies: the client prints every receipt the terminal sends, and printing needs the register's own start.
+                    proxies.CreateInterfaceProxyWithoutTarget<Pos.Settings.ILocationSettings>(new Answer(i => i.Method.Name == "get_Options" ? new Pos.Options { Printing = { Credit = { DraftCopies = 0 } } } : null)),
                     proxies.CreateInterfaceProxyWithoutTarget<IOrderingPrintService>(new Answer(i => null)),
                     proxies.CreateInterfaceProxyWithoutTarget<ICurrentOrderRetriever>(new Answer(i => order)));
 
