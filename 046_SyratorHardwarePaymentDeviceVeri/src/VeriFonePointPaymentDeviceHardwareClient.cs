@@ -116,10 +116,9 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                             break;
                     }
 
-                    // Stops right after the root's end tag. An empty root element never raises the
-                    // nesting level, so a reply like <X/> is not recognised as complete and
-                    // reading continues.
-                    if (nestingLevel == 0 && xmlReader.NodeType == XmlNodeType.EndElement)
+                    // Stops right after the root's end tag, or right after an empty root element
+                    // such as <X/>.
+                    if (nestingLevel == 0 && (xmlReader.NodeType == XmlNodeType.EndElement || xmlReader.IsEmptyElement))
                     {
                         break;
                     }
