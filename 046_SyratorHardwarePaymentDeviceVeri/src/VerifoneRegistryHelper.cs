@@ -118,9 +118,11 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             try
             {
                 _logger?.LogInformation("VeriFoneRegistryHelper.Delete: Deleting subkey " + $"{BaseKey?.Name}-{VerifonePointSubKey}");
-                // This removes the subkey and its values; the in-memory key and label are kept, so
-                // IsDeviceRegistered still returns true until a new instance is created.
+                // This removes the subkey and its values; the in-memory key and label are cleared
+                // too, so IsDeviceRegistered returns false.
                 BaseKey.DeleteSubKey(VerifonePointSubKey, true);
+                _macKey = null;
+                _macLabel = null;
                 BaseKey.Close();
             }
             catch(Exception ex)
