@@ -371,6 +371,7 @@ namespace Syrator.Hardware
 		string AdjustDoubleWidthText(string left, int leftLength, int rightLength)
 		{
 			string filledLeft = string.Empty;
+			left = left ?? string.Empty;
 
             int characterWidth = Width / 2;
 
