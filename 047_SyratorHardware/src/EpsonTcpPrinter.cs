@@ -69,6 +69,10 @@ namespace Syrator.Hardware
 					// The second drawer is not monitored through this printer.
 					return CashDrawerStatus.Closed;
 				}
+				if (_clientStream == null)
+				{
+					return CashDrawerStatus.Closed;
+				}
 
 				try
 				{
@@ -138,6 +142,13 @@ namespace Syrator.Hardware
 					throw new PrinterException(exception);
 				}
 				catch (TimeoutException exception)
+				{
+					// Failed to connect.
+					_client.Close();
+					_client = null;
+					throw new PrinterException(exception);
+				}
+				catch (ArgumentException exception)
 				{
 					// Failed to connect.
 					_client.Close();
