@@ -33,7 +33,7 @@ namespace Syrator.Hardware
             #region Internal Properties
 
             internal List<ushort> CharacterEndPositions { get; } = new List<ushort>();
-            internal List<List<ushort>> CharacterEndPositionsWrapped { get; set; } = new List<List<ushort>>();
+            internal List<List<ushort>> CharacterEndPositionsWrapped { get; set; } = new List<List<ushort>>() { new List<ushort>() };
             internal List<Command> Commands { get; } = new List<Command>();
 
             #endregion
@@ -533,7 +533,7 @@ namespace Syrator.Hardware
         /// </summary>
         private void CalculateCharacterEndPositions()
         {
-            PrintMode printMode = PrintMode.None;
+            PrintMode printMode = _printMode;
             foreach (JustificationType justification in _justifications)
             {
                 LogDiagnostic("L90 Logs : CalculateCharacterEndPositions : justification = " + justification.ToString());
@@ -996,7 +996,7 @@ namespace Syrator.Hardware
                                 currentCharacterIndex += textToPrint.Length;
                             }
 
-                            bool thisWillPrintOnLastLine = (printingOnLastLine) && (((currentCharacterIndex + textToPrint.Length) == characterEndPositions.Count));
+                            bool thisWillPrintOnLastLine = (printingOnLastLine) && ((currentCharacterIndex == characterEndPositions.Count));
 
                             // -- don't set the print position if it was already set and wrapping is disabled, because
                             // to the render commands will just keep appending on the same line until the printable area
@@ -1359,8 +1359,7 @@ namespace Syrator.Hardware
 
             // -note this exists because when right justification of a word, was using the length of this to
             // calculate where on the page it belongs, but word/char wrapping changes where this needs to be to start rendering characters
-            getStartingPrintPosition(line);
-            SetPrintPosition();
+            SetPrintPosition(getStartingPrintPosition(line));
             // Double height here comes from the current print mode only, not from queued commands.
             bool isDoubleHeight = _printMode.HasFlag(PrintMode.DoubleHeight);
 
