@@ -428,8 +428,8 @@ namespace Syrator.Hardware
             }
 			else if ((leftLength + rightLength) >= Width)
 			{
-				int start = (Width - rightLength - 1);
-				line.Append(left.Substring(0, start));
+				int start = Math.Max(Width - rightLength - 1, 0);
+				line.Append((left ?? string.Empty).Substring(0, start));
 				line.Append(' ');
 			}
 			else

@@ -220,8 +220,8 @@ namespace Syrator.Hardware
             // of left.
             if ((leftLength + rightLength) >= this.Width)
             {
-                int charsToRemove = this.Width - rightLength - 1;
-                builder.Append(left.Substring(0, charsToRemove));
+                int charsToRemove = Math.Max(this.Width - rightLength - 1, 0);
+                builder.Append((left ?? string.Empty).Substring(0, charsToRemove));
                 builder.Append(' ');
             }
             else
