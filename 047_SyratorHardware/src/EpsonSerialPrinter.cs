@@ -100,8 +100,7 @@ namespace Syrator.Hardware
 				StopBits = StopBits.One,
 				Parity = settings.Parity,
 				ReadTimeout = 500,
-				WriteTimeout = 1000,
-				Handshake = settings.Handshake
+				WriteTimeout = 1000
 			};
 			DiagnosticName = _port.PortName;
 			// DTR and RTS are raised only for RequestToSend handshaking.
@@ -110,6 +109,7 @@ namespace Syrator.Hardware
 				_port.DtrEnable = true;
 				_port.RtsEnable = true;
 			}
+			_port.Handshake = settings.Handshake;
 		}
 		public override bool IsInitialized()
 		{

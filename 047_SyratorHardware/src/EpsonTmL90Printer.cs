@@ -290,11 +290,11 @@ namespace Syrator.Hardware
                 BaudRate = settings.BaudRate,
                 DataBits = settings.DataBits,
                 DtrEnable = settings.Handshake == Handshake.RequestToSend,
-                Handshake = settings.Handshake,
                 Parity = settings.Parity,
                 PortName = string.Format("COM{0}", settings.ComPort),
                 ReadTimeout = SerialPortReadTimeout,
                 RtsEnable = settings.Handshake == Handshake.RequestToSend,
+                Handshake = settings.Handshake,
                 StopBits = StopBits.One,
                 WriteTimeout = SerialPortWriteTimeout
             };

@@ -81,8 +81,7 @@ namespace Syrator.Hardware
                 StopBits = StopBits.One,
                 Parity = settings.Parity,
                 ReadTimeout = 500,
-                WriteTimeout = 1000,
-                Handshake = settings.Handshake
+                WriteTimeout = 1000
             };
 
             DiagnosticName = _port.PortName;
@@ -93,6 +92,8 @@ namespace Syrator.Hardware
                 _port.DtrEnable = true;
                 _port.RtsEnable = true;
             }
+
+            _port.Handshake = settings.Handshake;
         }
 
         /// <summary>
