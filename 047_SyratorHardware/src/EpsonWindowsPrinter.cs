@@ -178,8 +178,9 @@ namespace Syrator.Hardware
                     // CoTaskMem. The memory is freed only after the send returns.
                     IntPtr pUnmanagedBytes = Marshal.AllocCoTaskMem(dwCount);
                     Marshal.Copy(data, 0, pUnmanagedBytes, dwCount); /* Copy the managed byte array into the unmanaged array.*/
-                    RawPrinterHelper.SendBytesToPrinter(DiagnosticName, pUnmanagedBytes, dwCount);
+                    bool sent = RawPrinterHelper.SendBytesToPrinter(DiagnosticName, pUnmanagedBytes, dwCount);
                     Marshal.FreeCoTaskMem(pUnmanagedBytes);
+                    if (!sent) throw new PrinterException("Printer not online");
                 }
 				else
 				{

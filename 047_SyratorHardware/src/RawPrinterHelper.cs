@@ -182,13 +182,13 @@ namespace Syrator.Hardware
             // FreeCoTaskMem, not another free call.
             IntPtr pBytes = Marshal.StringToCoTaskMemAnsi(szString);
 
-            SendBytesToPrinter(szPrinterName, pBytes, dwCount);
+            bool retValue = SendBytesToPrinter(szPrinterName, pBytes, dwCount);
 
             // Freed only after SendBytesToPrinter returns, because WritePrinter reads directly
             // from this pointer.
             Marshal.FreeCoTaskMem(pBytes);
 
-            return true;
+            return retValue;
         }
     }
 }
