@@ -80,8 +80,7 @@ namespace Syrator.Hardware
                 StopBits = StopBits.One,
                 Parity = settings.Parity,
                 ReadTimeout = 500,
-                WriteTimeout = 1000,
-                Handshake = settings.Handshake
+                WriteTimeout = 1000
             };
 
             // With RTS handshaking, DTR and RTS are raised at once so the printer sees the host as
@@ -91,6 +90,8 @@ namespace Syrator.Hardware
                 _port.DtrEnable = true;
                 _port.RtsEnable = true;
             }
+
+            _port.Handshake = settings.Handshake;
         }
 
         public override bool IsInitialized()
