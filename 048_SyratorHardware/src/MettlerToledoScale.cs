@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Text;
 using System.Threading;
 
@@ -62,7 +63,7 @@ namespace Syrator.Hardware
                 }
                 // The first character is skipped; if the rest does not parse, weight stays zero
                 // and no error is raised.
-                decimal.TryParse(response.Substring(1, response.Length - 1), out weight);
+                decimal.TryParse(response.Substring(1, response.Length - 1), NumberStyles.Number, CultureInfo.InvariantCulture, out weight);
                 return weight;
             }
             return weight;
@@ -131,7 +132,7 @@ namespace Syrator.Hardware
         {
             // Two integer digits are padded to three and the decimal point is removed, so 2.5
             // becomes "00250" and 12.34 becomes "01234".
-            var value = weight.ToString("000.00");
+            var value = weight.ToString("000.00", CultureInfo.InvariantCulture);
             value = value.Replace(".", "");
             SendCommand("T" + value);
             var response = ReadResponse();
