@@ -74,6 +74,7 @@ namespace Syrator.Hardware
                 Handshake = settings.Handshake,
                 Parity = settings.Parity,
                 ReadTimeout = 100,
+                WriteTimeout = 100,
                 StopBits = StopBits.One
             };
         }
