@@ -80,6 +80,8 @@ namespace Syrator.InStore.Logging.ErrorReporting.ReportingTask
 
             while (!_stopRequested && !token.IsCancellationRequested)
             {
+                try
+                {
                 // Rows are deleted only after a successful report, so scanning while tasks are
                 // pending would queue the same rows twice.
                 if (_queuedTasks.All(x => x.Task.IsCompleted))
@@ -115,6 +117,11 @@ namespace Syrator.InStore.Logging.ErrorReporting.ReportingTask
                         while (runningCount < errors.Count);
                         _logger.LogInformation($"ErrorReporting tasks queued:{Environment.NewLine}{sb}");
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    _logger.LogError(ex, "Failed to queue locally persisted errors for reporting");
                 }
                 // Ticks every interval even while tasks are pending; the check above decides
                 // whether a scan happens.
