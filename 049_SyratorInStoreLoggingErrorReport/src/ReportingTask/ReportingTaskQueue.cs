@@ -1,6 +1,7 @@
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,6 +19,7 @@ namespace Syrator.InStore.Logging.ErrorReporting.ReportingTask
         private CancellationTokenSource _cancellationTokenSource;
         private readonly ILogger<ReportingTaskQueue> _logger;
         private readonly ErrorReportingOptions _options;
+        private readonly ConcurrentDictionary<IReportingTask, byte> _pendingTasks = new ConcurrentDictionary<IReportingTask, byte>();
         private BufferBlock<IReportingTask> _reportingTaskBlock;
         private readonly IReportingTaskFactory _reportingTaskFactory;
         private TaskScheduler _taskScheduler;
@@ -76,6 +78,11 @@ namespace Syrator.InStore.Logging.ErrorReporting.ReportingTask
             // Action block attempts to execute the task when delay is finished (or no delay)
             var actionTaskBlock = new ActionBlock<IReportingTask>(async x =>
             {
+                if (!_pendingTasks.TryRemove(x, out _))
+                {
+                    return;
+                }
+
                 try
                 {
                     // Attempt
@@ -135,6 +142,7 @@ namespace Syrator.InStore.Logging.ErrorReporting.ReportingTask
             string message;
             // Post returns false when the buffer declines, such as after its cancellation token
             // fires.
+            _pendingTasks.TryAdd(reportingTask, 0);
             if (_reportingTaskBlock.Post(reportingTask))
             {
                 message = "Task queued for processing.";
@@ -142,7 +150,10 @@ namespace Syrator.InStore.Logging.ErrorReporting.ReportingTask
             else
             {
                 message = "Task not queued for processing.";
-                completion.SetResult(false);
+                if (_pendingTasks.TryRemove(reportingTask, out _))
+                {
+                    completion.SetResult(false);
+                }
             }
             _logger.LogDebug(message);
 
@@ -174,8 +185,15 @@ namespace Syrator.InStore.Logging.ErrorReporting.ReportingTask
         {
             _cancellationTokenSource?.Cancel();
             // Tasks still buffered or delayed are cancelled with the blocks, and their completions
-            // are not set here.
+            // are set to false here.
             _reportingTaskBlock = null;
+            foreach (var pendingTask in _pendingTasks.Keys)
+            {
+                if (_pendingTasks.TryRemove(pendingTask, out _))
+                {
+                    pendingTask.Completion.TrySetResult(false);
+                }
+            }
 
             _logger.LogDebug("Queue has been stopped.");
         }
