@@ -40,7 +40,7 @@ namespace Syrator.InStore.Logging.FileUploader.UploadTask
 
         /// <summary>
         /// async void, so an exception that escaped here would be unhandled; every path is caught
-        /// and the finally always re-arms the timer.
+        /// and the finally re-arms the timer while the service is started.
         /// </summary>
         private async void FileUploadTimerOnElapsed(object state)
         {
@@ -91,7 +91,11 @@ namespace Syrator.InStore.Logging.FileUploader.UploadTask
                 _logger.LogDebug("Next file upload is scheduled after {Time} seconds", fileUploadFrequency);
                 // Re-armed even when the queue was empty, so the timer polls every
                 // FileUploadingIntervalSeconds while started.
-                _fileUploadTimer.Change(TimeSpan.FromSeconds(fileUploadFrequency), TimeSpan.FromMilliseconds(-1));
+                lock (_lock)
+                {
+                    if (_pendingLogFiles != null)
+                        _fileUploadTimer?.Change(TimeSpan.FromSeconds(fileUploadFrequency), TimeSpan.FromMilliseconds(-1));
+                }
             }
         }
 
@@ -99,7 +103,8 @@ namespace Syrator.InStore.Logging.FileUploader.UploadTask
         {
             lock (_lock)
             {
-                _pendingLogFiles = new List<LogFile>();
+                if (_pendingLogFiles != null)
+                    _pendingLogFiles = new List<LogFile>();
             }
         }
 
@@ -151,8 +156,11 @@ namespace Syrator.InStore.Logging.FileUploader.UploadTask
         protected virtual void Dispose(bool disposing)
         {
             if (!disposing) return;
-            _fileUploadTimer?.Dispose();
-            _fileUploadTimer = null;
+            lock (_lock)
+            {
+                _fileUploadTimer?.Dispose();
+                _fileUploadTimer = null;
+            }
         }
 
         public void Dispose()
