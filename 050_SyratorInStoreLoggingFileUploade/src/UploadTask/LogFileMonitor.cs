@@ -114,21 +114,30 @@ namespace Syrator.InStore.Logging.FileUploader.UploadTask
                 _logger.LogDebug("Next log files scan at {Folder} is scheduled after {Time} seconds.", _logFileFolder, wait);
                 await Task.Delay(TimeSpan.FromSeconds(wait), token);
 
-                var matches = _fileService.GetFiles(_logFileFolder)
+                System.Collections.Generic.List<Match> matches;
+                try
+                {
+                    matches = _fileService.GetFiles(_logFileFolder)
                                           .Select(x => Regex.Match(x, _options.FileNameRegexPattern))
                                           .Where(m => m.Success)
                                           .ToList();
+                }
+                catch (Exception ex)
+                {
+                    _logger.LogDebug(ex, "Failure listing files at {Folder}", _logFileFolder);
+                    continue;
+                }
                 foreach (var match in matches)
                 {
-                    // Group 0 is the matched text, taken as the path; only the file name is kept
-                    // and re-joined with the folder below.
+                    // Group 0 is the matched text; only the file name is kept and re-joined with
+                    // the folder below.
                     var filePath = match.Groups[0].Value;
                     var fileName = Path.GetFileName(filePath);
                     try
                     {
                         // The whole file is hashed on every scan, including files that are already
                         // uploaded.
-                        var fileHash = _fileService.CalculateHash(filePath);
+                        var fileHash = _fileService.CalculateHash(Path.Combine(_logFileFolder, fileName));
 
                         // A file counts as sent only when both its name and its hash match, so a
                         // file rewritten under the same name is sent again.
