@@ -138,9 +138,10 @@ namespace Syrator.InStore.Logging.Persistence.Data
                     // The serializer's stream must be seekable. This buffers a copy before the
                     // direct attempt, which may consume the original stream.
                     s3Stream.Seek(0, SeekOrigin.Begin);
-                    // The buffered copy is left positioned at its end. The proxy upload reads from
+                    // The buffered copy is rewound before the proxy upload, which reads from
                     // this copy.
                     s3Stream.CopyTo(memoryStream);
+                    s3Stream.Seek(0, SeekOrigin.Begin);
                     // Without a direct utility the code falls through to the proxy upload with no
                     // error logged.
                     if (_nonProxyTransferUtility != null)
@@ -163,6 +164,7 @@ namespace Syrator.InStore.Logging.Persistence.Data
                 // Failures other than AmazonS3Exception here propagate to the caller.
                 try
                 {
+                    memoryStream.Seek(0, SeekOrigin.Begin);
                     await _proxyTransferUtility.UploadAsync(memoryStream, _bucketName, key);
                     _logger.LogDebug("Upsert S3 object successfully with proxy: key=" + key + ", bucket=" + _bucketName);
                     return true;
