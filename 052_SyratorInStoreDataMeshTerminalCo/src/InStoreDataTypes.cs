@@ -56,6 +56,6 @@ namespace Syrator.InStoreDataMesh.TerminalComponents
 		/// <summary>
 		/// Permission overrides are required.
 		/// </summary>
-		PermissionOverrides = 0x81,
+		PermissionOverrides = 0x100,
 	}
 }
