@@ -54,10 +54,11 @@ namespace Syrator.Integration.OrderEvents.Generic
 
         public void SendEvent(string payload)
         {
+            HttpClient httpClient = null;
             try
             {
                 StringContent Req_content = new StringContent(payload, Encoding.UTF8, "application/json");
-                var httpClient = new HttpClient();
+                httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add("accept", "*/*");
 
                 // The ApiKey header is sent only when a key is configured.
@@ -113,6 +114,10 @@ namespace Syrator.Integration.OrderEvents.Generic
             catch (Exception ex)
             {
                 _logger?.LogDebug($"{nameof(RestTransporter)}: Exception: {ex}");
+            }
+            finally
+            {
+                httpClient?.Dispose();
             }
 
         }
