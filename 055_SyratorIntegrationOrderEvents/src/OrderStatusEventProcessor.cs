@@ -26,6 +26,8 @@ namespace Syrator.Integration.OrderEvents
         private ChefCustom _chefCustom;
         private OrderTranslator _orderTranslator;
         private string[] _orderStatusNames;
+        private readonly object _sendLock = new object();
+        private Task _lastSend = Task.FromResult(true);
         public OrderStatusEventProcessor(ILogger<OrderStatusEventProcessor> logger)
         {
             _logger = logger;
@@ -203,27 +205,30 @@ namespace Syrator.Integration.OrderEvents
                     order = state?.Orders.GetById(e.OrderId);
                     break;
             }
-            // The order is looked up on the calling thread; translation and sending run on a
-            // thread-pool task, so this returns before any receiver is contacted and a failure
-            // inside the task never reaches the caller.
-            Task.Factory.StartNew(() => { ProcessEvent(order, eventBase); });
+            // The order is looked up and translated on the calling thread; sending runs on
+            // thread-pool tasks chained in arrival order, so this returns before any receiver is
+            // contacted and a failure inside the task never reaches the caller.
+            Payload payload = null;
+            try
+            {
+                payload = order == null ? null : new Payload { Order = _orderTranslator.MapOrderToIntegrationOrder(order), EventName = eventBase.ToString() };
+            }
+            catch (Exception ex)
+            {
+                _logger?.LogError(ex, $"{nameof(OrderStatusEventProcessor)}: translating order failed");
+            }
+            lock (_sendLock)
+            {
+                _lastSend = _lastSend.ContinueWith(_ => { ProcessEvent(order, eventBase, payload); }, TaskScheduler.Default);
+            }
         }
 
-        private void ProcessEvent(Order order, EventBase ev)
+        private void ProcessEvent(Order order, EventBase ev, Payload payload)
         {
-            if (order == null)
+            if (payload == null)
             {
                 return;
             }
-
-            var integrationOrder = _orderTranslator.MapOrderToIntegrationOrder(order);
-
-            // EventName is whatever the event's ToString returns.
-            var payload = new Payload
-            {
-                Order = integrationOrder,
-                EventName = ev.ToString()
-            };
             // Each occurrence of a name triggers its own send, so a duplicated "Generic" in the
             // list sends the same payload twice.
             foreach (var orderStatusName in _orderStatusNames)
