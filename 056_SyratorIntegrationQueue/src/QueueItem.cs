@@ -12,7 +12,7 @@ namespace Syrator.Integration.Queue
     {
         public int Id { get; set; }
         public DateTime CreatedDateTimeUtc { get; set; } = DateTime.UtcNow;
-        public DateTime? ProcessedTimeDateUtc { get; set; } = DateTime.UtcNow;
+        public DateTime? ProcessedTimeDateUtc { get; set; }
         /// <summary>
         /// Defaults to now, so a new item is due on the next tick.
         /// </summary>
