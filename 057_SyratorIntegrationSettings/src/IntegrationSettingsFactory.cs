@@ -98,11 +98,11 @@ namespace Syrator.Integration.Settings
                 if (this._integrationSettings == null)
                     return provider;
 
-                // An empty or missing provider leaves the empty or null value here. The return
-                // below then hands back that value rather than None.
+                // An empty or missing provider is replaced with None before the return below.
                 provider = _integrationSettings.SelectToken("locationSettings.contactlessPayment")?.SelectToken("contactlessPaymentProvider")?.Value<string>();
                 if (!string.IsNullOrEmpty(provider))
                     return provider;
+                provider = None;
             }
             catch (Exception ex)
             {
@@ -524,7 +524,7 @@ namespace Syrator.Integration.Settings
                 if (this._integrationSettings == null)
                     return provider;
 
-                provider = _integrationSettings.SelectToken("locationSettings.compCard")?.SelectToken("compCardProvider")?.Value<string>();
+                provider = _integrationSettings.SelectToken("locationSettings.compCard")?.SelectToken("compCardProvider")?.Value<string>() ?? None;
                 if (!string.IsNullOrEmpty(provider))
                     return provider;
             }
