@@ -11,22 +11,38 @@ namespace Syrator.Messaging.Sqs
     {
         public ExceptionWrappingMessageQueue(IMessageQueue innerQueue) : base(innerQueue) { }
 
-        public override Task DeleteQueueAsync() => Invoke(i => i.DeleteQueueAsync());
+        public override Task DeleteQueueAsync() => InvokeAsync(i => i.DeleteQueueAsync());
         
         public override Task<IMessageQueue> GetReplyQueueAsync(Message message) 
-            => Invoke(i => i.GetReplyQueueAsync(message));
+            => InvokeAsync(i => i.GetReplyQueueAsync(message));
 
-        public override Task<IMessageQueue> GetResponseQueueAsync() => Invoke(i => i.GetResponseQueueAsync());
+        public override Task<IMessageQueue> GetResponseQueueAsync() => InvokeAsync(i => i.GetResponseQueueAsync());
         
-        /// <summary>
-        /// Only exceptions thrown while the delegate runs are wrapped. A fault stored inside a
-        /// returned task is passed on unchanged.
-        /// </summary>
-        private T Invoke<T>(Func<IMessageQueue, T> queueDelegate)
+        private async Task InvokeAsync(Func<IMessageQueue, Task> queueDelegate)
         {
             try
             {
-                return queueDelegate.Invoke(InnerQueue);
+                await queueDelegate.Invoke(InnerQueue).ConfigureAwait(false);
+            }
+            catch (OperationCanceledException)
+            {
+                throw;
+            }
+            catch (Exception exc)
+            {
+                throw new MessagingException(exc);
+            }
+        }
+
+        private async Task<T> InvokeAsync<T>(Func<IMessageQueue, Task<T>> queueDelegate)
+        {
+            try
+            {
+                return await queueDelegate.Invoke(InnerQueue).ConfigureAwait(false);
+            }
+            catch (OperationCanceledException)
+            {
+                throw;
             }
             catch (Exception exc)
             {
@@ -52,9 +68,9 @@ namespace Syrator.Messaging.Sqs
 
         public override Task ReceiveAsync(Func<IMessageReceipt, Task> onMessageReceived, TimeSpan? maximumWait = null,
             int maxNumberOfMessages = 1, CancellationToken? cancellationToken = null)
-            => Invoke(i => i.ReceiveAsync(onMessageReceived, maximumWait, maxNumberOfMessages, cancellationToken));
+            => InvokeAsync(i => i.ReceiveAsync(onMessageReceived, maximumWait, maxNumberOfMessages, cancellationToken));
 
         public override Task SendAsync(Message message, SendOptions options) 
-            => Invoke(i => i.SendAsync(message, options));
+            => InvokeAsync(i => i.SendAsync(message, options));
     }
 }
