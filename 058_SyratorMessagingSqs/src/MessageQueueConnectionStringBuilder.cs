@@ -264,9 +264,9 @@ namespace Syrator.Messaging.Sqs
                 var value = AccessKey;
 
                 //Mask AccessKey if necessary
-                if (maskSecureValues && value.Length >= 5)
+                if (maskSecureValues)
                 {
-                    value = value.Substring(0, 5).PadRight(10, '*');
+                    value = value.Length >= 5 ? value.Substring(0, 5).PadRight(10, '*') : new string('*', 10);
                 }
 
                 components.Add("AccessKey=" + value);
@@ -287,9 +287,9 @@ namespace Syrator.Messaging.Sqs
                 var value = ProxyPassword;
 
                 //Mask ProxyPassword if necessary
-                if (maskSecureValues && value.Length >= 5)
+                if (maskSecureValues)
                 {
-                    value = value.Substring(0, 5).PadRight(10, '*');
+                    value = value.Length >= 5 ? value.Substring(0, 5).PadRight(10, '*') : new string('*', 10);
                 }
 
                 components.Add("ProxyPassword=" + value);
@@ -310,9 +310,9 @@ namespace Syrator.Messaging.Sqs
                 var value = SecretKey;
 
                 //Mask SecretKey if necessary
-                if (maskSecureValues && value.Length >= 5)
+                if (maskSecureValues)
                 {
-                    value = value.Substring(0, 5).PadRight(10, '*');
+                    value = value.Length >= 5 ? value.Substring(0, 5).PadRight(10, '*') : new string('*', 10);
                 }
 
                 components.Add("SecretKey=" + value);
@@ -333,9 +333,9 @@ namespace Syrator.Messaging.Sqs
                 var value = SessionToken;
 
                 //Mask SessionToken if necessary
-                if (maskSecureValues && value.Length >= 5)
+                if (maskSecureValues)
                 {
-                    value = value.Substring(0, 5).PadRight(10, '*');
+                    value = value.Length >= 5 ? value.Substring(0, 5).PadRight(10, '*') : new string('*', 10);
                 }
 
                 components.Add("SessionToken=" + value);
