@@ -492,9 +492,8 @@ namespace Syrator.Messaging.Sqs
         }
 
         /// <summary>
-        /// Only "sqs" subscriptions are checked. Matching ignores case and compares only the
-        /// endpoint suffix, so a subscriber name that is a suffix of another queue's name matches
-        /// that queue too.
+        /// Only "sqs" subscriptions are checked. Matching ignores case and compares the queue name
+        /// after the last ':' of the endpoint ARN with the subscriber name.
         /// </summary>
         private async Task<bool> TryGetSubscriptionArnAsync(string topicArn, string subscriberName, Action<string> subscriptionEndpointArnCallback)
         {
@@ -505,7 +504,7 @@ namespace Syrator.Messaging.Sqs
             {
                 foreach (var subscription in response.Subscriptions.Where(i => i.Protocol == "sqs"))
                 {
-                    if (subscription.Endpoint.ToLower().EndsWith(subscriberName.ToLower()))
+                    if (subscription.Endpoint.ToLower().EndsWith(":" + subscriberName.ToLower()))
                     {
                         subscriptionEndpointArn = subscription.SubscriptionArn;
                         return true;
