@@ -370,7 +370,6 @@ namespace Syrator.Messaging.Sqs.Client
         /// </summary>
         private async Task OnMessageReceived(IMessageReceipt messageReceipt)
         {
-            IsProcessingMessage = true;
             using (BeginLoggerScope(new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("correlationId", messageReceipt.Message.CorrelationId), }))
             {
                 Logger.LogDebug("Message received.");
@@ -392,6 +391,7 @@ namespace Syrator.Messaging.Sqs.Client
                 // on the running-task list.
                 if (_options.MaxConcurrentTaskCount == 1)
                 {
+                    IsProcessingMessage = true;
                     try
                     {
                         await ProcessMessageInternalAsync(messageReceipt).ConfigureAwait(false);
@@ -402,6 +402,7 @@ namespace Syrator.Messaging.Sqs.Client
                         Logger.LogError(ex, "Unhandled exception invoking ProcessMessage");
                     }
 
+                    IsProcessingMessage = false;
                     return;
 #pragma warning restore ERP022
                 }
@@ -412,6 +413,7 @@ namespace Syrator.Messaging.Sqs.Client
                 lock (_runningTasks)
                 {
                     _runningTasks.Add(messageTask);
+                    IsProcessingMessage = true;
 
                     Logger.LogDebug("Message queue monitor [" + Name + "] Running Tasks: " + _runningTasks.Count);
                 }
@@ -792,7 +794,8 @@ namespace Syrator.Messaging.Sqs.Client
                         catch (Exception ex)
                         {
                             Logger.LogError(ex, $"Message queue monitor [{Name}] failed to restart.");
-                            throw;
+                            _queueMonitorTimer.Change(messageQueueMonitorRestartInterval, messageQueueMonitorRestartInterval);
+                            return;
                         }
 
                         Logger.LogInformation($"Message queue monitor [{Name}] restarted.");
