@@ -27,9 +27,9 @@ namespace Syrator.Payment.Vantiv
         /// <returns>A 12-digit string value.</returns>
         public static string DecimalToTwelveDigits(decimal value)
         {
-            // Same cents conversion as above, but zero-padded to twelve: 12.34 becomes
+            // Same cents conversion as above, but cast to long and zero-padded to twelve: 12.34 becomes
             // "000000001234".
-            return ((int)(value * 100)).ToString("D12");
+            return ((long)(value * 100)).ToString("D12");
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Syrator.Payment.DrameMex.Groups
         protected static string DecimalToNDigits(int digits, decimal value)
         {
             string format = "D" + digits.ToString();
-            return ((int)(value * 100M)).ToString(format);
+            return ((long)(value * 100M)).ToString(format);
         }
 
         protected static CardTypeType GetCardType(Syrator.Credit.CardType cardType)
