@@ -62,9 +62,9 @@ public class WorldPayLogger : IWorldPayLogger
         {
             LogError("Failed to LogRequest in WorldPayLogger.LogRequest for" +
                      $"request: {responseBase.GetType()}", orderId, ex);
-            // When serialization fails, falls back to the joined pairs, or to the raw text if
-            // those are empty. This fallback path bypasses field masking.
-            LogRawResponse(string.IsNullOrEmpty(responseBase.Pairs?.ToString()) ? responseBase.RawResponse : responseBase.Pairs.ToString(), responseBase.GetType().Name, orderId);
+            // When serialization fails, only the response name is logged, since the unmasked
+            // payload may hold sensitive fields.
+            LogRawResponse("Response payload not logged: serialization failed.", responseBase.GetType().Name, orderId);
         }
     }
 
