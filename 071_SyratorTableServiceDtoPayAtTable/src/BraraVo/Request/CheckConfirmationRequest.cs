@@ -24,7 +24,7 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Request
 		/// 12.50.
 		/// </summary>
 		[XmlElement(ElementName = "CheckAmount")]
-		[System.ComponentModel.DataAnnotations.StringLength(13, ErrorMessage = "CheckAmount length must be no longer than 10 characters.")]
+		[System.ComponentModel.DataAnnotations.RegularExpression(@"^.{0,13}$", ErrorMessage = "CheckAmount length must be no longer than 10 characters.")]
 		public decimal CheckAmount { get; set; }
 
 		/// <summary>
@@ -39,7 +39,7 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Request
 		/// </summary>
 		[XmlElement(ElementName = "ClerkID")]
 		[System.ComponentModel.DataAnnotations.Required(ErrorMessage = "ClerkID is required.")]
-		[System.ComponentModel.DataAnnotations.StringLength(12, ErrorMessage = "ClerkID length must be no longer than 12")]
+		[System.ComponentModel.DataAnnotations.RegularExpression(@"^.{0,12}$", ErrorMessage = "ClerkID length must be no longer than 12")]
 		public int ClerkId { get; set; }
 
 		[XmlElement(ElementName = "POSID")]
@@ -48,7 +48,7 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Request
 		public string PosId { get; set; }
 
 		[XmlElement(ElementName = "ProductCount")]
-		[System.ComponentModel.DataAnnotations.StringLength(5, ErrorMessage = "ProductCount length must be no longer than 10 characters.")]
+		[System.ComponentModel.DataAnnotations.RegularExpression(@"^.{0,5}$", ErrorMessage = "ProductCount length must be no longer than 10 characters.")]
 		public int ProductCount { get; set; }
 
 		/// <summary>
