@@ -87,9 +87,11 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Response
                 // constructor.
                 throw new ArgumentNullException(nameof(IGetConfigRequest));
             }
-            // Only SessionId is copied from the request; POSID, APPID and CCTID stay null even
-            // though POSID is marked Required.
+            // SessionId, POSID, APPID and CCTID are copied from the request.
             SessionId = request.SessionId;
+            PosId = request.PosId;
+            ApplicationId = request.ApplicationId;
+            BeltetraId = request.BeltetraId;
             LoginInfo = new LoginInfoModel
             {
                 Prompts = new List<PromptModel>
