@@ -30,12 +30,11 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Response
         public string ResponseText { get; set; }
 
         /// <summary>
-        /// StringLength only applies to strings, so on this short it has no effect; 0 here is what
-        /// the constructor sends.
+        /// 0 here is what the constructor sends.
         /// </summary>
         [XmlElement(ElementName = "AllowCancel")]
         [Required(ErrorMessage = "AllowCancel is required")]
-        [StringLength(1, ErrorMessage = "AllowCancel length must be no longer than 1")]
+        [Range(0, 9, ErrorMessage = "AllowCancel length must be no longer than 1")]
         public short AllowCancellation { get; set; }
 
         [XmlElement(ElementName = "POSID")]

@@ -13,7 +13,7 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Response.Model
 	public class CheckDetailModel
 	{
 		[XmlElement(ElementName = "CheckCount")]
-		[System.ComponentModel.DataAnnotations.StringLength(3, ErrorMessage = "CheckCount must be no longer than 3 characters.")]
+		[System.ComponentModel.DataAnnotations.Range(0, 999, ErrorMessage = "CheckCount must be no longer than 3 characters.")]
 		public int CheckCount { get; set; }
 
 		[XmlElement(ElementName = "ResponseCode")]
