@@ -30,7 +30,7 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Response.Model
 		public string CheckNumber { get; set; }
 
 		[XmlElement(ElementName = "ProductCount")]
-		[System.ComponentModel.DataAnnotations.StringLength(5, ErrorMessage = "ProductCount must be no longer than 5 characters.")]
+		[System.ComponentModel.DataAnnotations.Range(0, 99999, ErrorMessage = "ProductCount must be no longer than 5 characters.")]
 		public int ProductCount { get; set; }
 
 		[XmlElement(ElementName = "Products")]
