@@ -50,9 +50,8 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Response.Model
 			ServerNumber = TruncateString(order.OwnerDisplayName);
 			TableNumber = (tableNumber.Length > MAX_SERVER_NAME_LENGTH) ? tableNumber.Substring(0, MAX_SERVER_NAME_LENGTH) : tableNumber;
 			CheckNumber = order.LongOrderId.ToString();
-			// "0.00" always gives two decimals, so 12.5 becomes "12.50". The decimal separator
-			// follows the current culture.
-			CheckAmount = order.Total.ToString("0.00");
+			// "0.00" always gives two decimals, so 12.5 becomes "12.50", with a dot in any culture.
+			CheckAmount = order.Total.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 			SetProducts(order);
 			// This is set after SetProducts so the count matches the list just built.
 			ProductCount = Products.Count;

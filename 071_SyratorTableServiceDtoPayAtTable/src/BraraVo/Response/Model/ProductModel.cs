@@ -25,7 +25,7 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Response.Model
 		public ProductModel(PosStateOrderItem orderItem)
 		{
 			ProductDisplayName = orderItem.Description;
-			ProductPrice = orderItem.PriceWithModifiers.ToString("0.00");
+			ProductPrice = orderItem.PriceWithModifiers.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }
