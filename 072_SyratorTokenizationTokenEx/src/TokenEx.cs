@@ -130,10 +130,8 @@ namespace Syrator.Tokenization.TokenEx
                 var responseJson = MakeRequest(TokenExConstants.Delete, JsonConvert.SerializeObject(tokenExRequest, jsonSerializerSettings));
                 var response = JsonConvert.DeserializeObject<TokenExDeleteResponse>(responseJson);
 
-                // A failure whose Error lacks the does-not-exist code passes this check, and a
-                // null Error with Success false throws a NullReferenceException that the catch
-                // below wraps.
-                if (response == null || (response.Success == false && response.Error.Contains(TokenExErrorCodes.TokenDoesNotExist)))
+                // Any response with Success false fails this check, whatever its Error holds.
+                if (response == null || response.Success == false)
                 {
                     throw new TokenizationException($"{LogPrefix}Delete failed");
                 }
