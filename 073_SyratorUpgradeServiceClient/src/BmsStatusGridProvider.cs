@@ -32,7 +32,7 @@ namespace Syrator.UpgradeService.Client
             // Paging is added only when both offset and limit are given. If either is null, the
             // service's default range is requested.
             if (offset != null && limit != null)
-                url += $"?offset={offset.Value},limit={limit.Value}";
+                url += $"?offset={offset.Value}&limit={limit.Value}";
 
             return url;
         }
