@@ -86,13 +86,26 @@ namespace Syrator.UpgradeService.Client
             return SendAndReceiveAsync<TContent, TResponse>(correlationId, HttpMethod.Delete, requestUri, payload, cancellationToken, systemId);
         }
 
-        public Task HeadAsync<TContent>(Guid correlationId,
+        public async Task HeadAsync<TContent>(Guid correlationId,
                                         string requestUri,
                                         TContent payload,
                                         CancellationToken cancellationToken,
                                         string systemId = null)
         {
-            return SendAsync(correlationId, HttpMethod.Head, requestUri, payload, cancellationToken, systemId);
+            var httpResponseMessage = await SendAsync(correlationId, HttpMethod.Head, requestUri, payload, cancellationToken, systemId);
+
+            if (httpResponseMessage.StatusCode == HttpStatusCode.Unauthorized)
+            {
+                _securityTokenProvider.ClearCurrentSecurityToken();
+            }
+
+            if (!httpResponseMessage.IsSuccessStatusCode)
+            {
+                _logger.LogInformation($"Unable to complete {httpResponseMessage.RequestMessage.Method} request to {requestUri}." +
+                                       $"Status: {httpResponseMessage.StatusCode} Reason: {httpResponseMessage.ReasonPhrase} for CorrelationId: {correlationId}");
+
+                throw new HttpClientException(requestUri, httpResponseMessage);
+            }
         }
 
         private async Task<TResponse> SendAndReceiveAsync<TContent, TResponse>(Guid correlationId,
