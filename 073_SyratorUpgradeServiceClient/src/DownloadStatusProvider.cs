@@ -45,8 +45,7 @@ namespace Syrator.UpgradeService.Client
             // sent.
             if (!string.IsNullOrEmpty(paginationToken))
             {
-                // The token is appended exactly as given, without URL encoding.
-                url += $"&paginationToken={paginationToken}";
+                url += $"&paginationToken={Uri.EscapeDataString(paginationToken)}";
             }
 
             return url;

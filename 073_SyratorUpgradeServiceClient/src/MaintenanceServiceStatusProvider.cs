@@ -82,7 +82,7 @@ namespace Syrator.UpgradeService.Client
             // Only a null token is omitted. An empty token produces "&paginationToken=".
             if (paginationToken != null)
             {
-                url = $"{url}&paginationToken={paginationToken}";
+                url = $"{url}&paginationToken={Uri.EscapeDataString(paginationToken)}";
             }
             return url;
         }

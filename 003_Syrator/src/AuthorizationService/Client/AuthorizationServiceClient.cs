@@ -309,8 +309,7 @@ namespace Syrator.AuthorizationService.Client
                 var requestUri = requestPathAndQuery;
                 if (paginationToken != null)
                 {
-                    // The pagination token is appended as received, without URL encoding.
-                    requestUri += "&paginationToken=" + paginationToken;
+                    requestUri += "&paginationToken=" + Uri.EscapeDataString(paginationToken);
                 }
                 var request = CreateRequest(HttpMethod.Get, requestUri, token);
                 var response = await SendRequestAsync(request).ConfigureAwait(false);
