@@ -50,7 +50,7 @@ namespace Syrator.Windows
         {
             DependencyObject parent = child.Parent;
 
-            while (!(parent is Window))
+            while (parent != null && !(parent is Window))
             {
                 parent = LogicalTreeHelper.GetParent(parent);
             }
