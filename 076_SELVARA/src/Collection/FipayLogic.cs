@@ -17,7 +17,7 @@ namespace SELVARA.Collection
     {
         public static Dictionary<string, LTV_Field> Parse(string multiTlvFieldString, int numberOfTagBytes, int numberOfLengthBytes)
         {
-            return Parse(multiTlvFieldString, numberOfTagBytes, numberOfLengthBytes, LENGTH_BYTES_FORMAT.BCD);
+            return Parse(multiTlvFieldString, numberOfLengthBytes, numberOfTagBytes, LENGTH_BYTES_FORMAT.BCD);
         }
 
         public enum LENGTH_BYTES_FORMAT
