@@ -70,7 +70,7 @@ namespace SELVARA.Collection
                 else if (suffix[0] == 'H')
                     len = 1;
                 else
-                    len = Console.BaseRout.atoi(suffix.Substring(2), 0);
+                    len = suffix.Length >= 2 ? Console.BaseRout.atoi(suffix.Substring(2), 0) : 0;
 
                 // Set only for names that have a suffix; a null indicator later means a plain
                 // fixed-width field.
@@ -263,8 +263,11 @@ namespace SELVARA.Collection
             {
                 // Tagged fields are found anywhere in the message, so the search ignores the
                 // current position and ix is reset to the tag's position.
+                int startIx = ix;
                 ix = 0;
-                if (fldCmd.Length == 3)
+                if (fldCmd.Length == 1)
+                    cmdWithOutll = ((char)0x1c).ToString();
+                else if (fldCmd.Length == 3)
                     cmdWithOutll = ((char)0x1c) + cmdWithOutll.Substring(1, cmdWithOutll.Length - 1);
                 else
                     cmdWithOutll = ((char)0x1c) + cmdWithOutll.Substring(1, cmdWithOutll.Length - 2);
@@ -282,12 +285,19 @@ namespace SELVARA.Collection
                         newValue = newValue.Substring(0, startPos);
                     mxLen = newValue.Length;
                 }
+                else
+                {
+                    ix = startIx;
+                    mxLen = 0;
+                }
             }
             // 750FModifier
             if (cmdWithOutll.StartsWith("G"))
             {
                 ix = 0;
-                if (fldCmd.Length >= 3)
+                if (fldCmd.Length == 1)
+                    cmdWithOutll = ((char)0x1d).ToString();
+                else if (fldCmd.Length >= 3)
                     cmdWithOutll = ((char)0x1d) + cmdWithOutll.Substring(1, cmdWithOutll.Length - 1);
                 else
                     cmdWithOutll = ((char)0x1d) + cmdWithOutll.Substring(1, cmdWithOutll.Length - 2);
@@ -336,6 +346,11 @@ namespace SELVARA.Collection
             {
                 // A "c" field reads at most 20 characters up to a comma, and needs 20 characters
                 // left in the input.
+                if (ix + 20 > Fipay100String.Length)
+                {
+                    mxLen = 0;
+                    return (null);
+                }
                 newValue = Fipay100String.Substring(ix, 20);
                 int startPos = newValue.IndexOf(',');
                 if (startPos >= 0)
@@ -510,7 +525,7 @@ namespace SELVARA.Collection
                     {
                         str_hex = str_hex + '|';
                     }
-                    return (str_hex);
+                    return (cmdWithOutll.StartsWith("B") ? str_hex : newValue + str_hex);
                 }
             }
 
@@ -648,7 +663,7 @@ namespace SELVARA.Collection
                 if (fldCmd.Length > 1)
                     cmdWithOutll = ((char)0x7c) + cmdWithOutll.Substring(1, cmdWithOutll.Length - 1);
                 else
-                    cmdWithOutll = ((char)0x7c) + cmdWithOutll.Substring(1, cmdWithOutll.Length - 2);
+                    cmdWithOutll = ((char)0x7c).ToString();
                 newValue = null;
                 int startPos = Fipay100String.IndexOf(cmdWithOutll);
                 if (startPos >= 0)
@@ -758,7 +773,9 @@ namespace SELVARA.Collection
             if (cmdWithOutll.StartsWith("G"))
             {
                 ix = 0;
-                if (fldCmd.Length >= 3)
+                if (fldCmd.Length == 1)
+                    cmdWithOutll = ((char)0x1d).ToString();
+                else if (fldCmd.Length >= 3)
                     cmdWithOutll = ((char)0x1d) + cmdWithOutll.Substring(1, cmdWithOutll.Length - 1);
                 else
                     cmdWithOutll = ((char)0x1d) + cmdWithOutll.Substring(1, cmdWithOutll.Length - 2);

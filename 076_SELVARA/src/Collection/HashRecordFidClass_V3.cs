@@ -28,7 +28,7 @@ namespace SELVARA.Collection {
                 if (fldCmd.Length >= 2)
                     cmdWithOutll = ((char)(enumc.FS)).ToString() + cmdWithOutll.Substring(1, cmdWithOutll.Length - 1);
                 else
-                    cmdWithOutll = ((char)(enumc.FS)).ToString() + cmdWithOutll.Substring(1, cmdWithOutll.Length - 2);
+                    cmdWithOutll = ((char)(enumc.FS)).ToString();
                 newValue = null;
                 int hx_pos = Fipay100String.IndexOf(cmdWithOutll);
                 if (hx_pos >= 0) {
@@ -114,7 +114,7 @@ namespace SELVARA.Collection {
                 if (fldCmd.Length >= 3)  // leng should be 3.. cause one more char to be right order (include ::if used
                     cmdWithOutll = ((char)(enumc.GS)).ToString() + cmdWithOutll.Substring(1, cmdWithOutll.Length - 1);
                 else
-                    cmdWithOutll = ((char)(enumc.GS)).ToString() + cmdWithOutll.Substring(1, cmdWithOutll.Length - 2);
+                    cmdWithOutll = ((char)(enumc.GS)).ToString();
                 newValue = null;
                 int hx_pos = Fipay100String.IndexOf(cmdWithOutll);
                 if (hx_pos >= 0) {

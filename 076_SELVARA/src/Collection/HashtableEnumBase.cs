@@ -840,7 +840,7 @@ namespace SELVARA.Collection {
                 // Field-ID lookups search the whole message rather than continuing from ix, so
                 // field order in the message does not matter.
                 ix = 0;
-                cmdWithOutll = "\x1C" + cmdWithOutll.Substring(1, cmdWithOutll.Length - 2);
+                cmdWithOutll = "\x1C" + cmdWithOutll.Substring(1, Math.Max(0, cmdWithOutll.Length - 2));
                 newValue = null;
                 int tryPos = Fipay100String.IndexOf(cmdWithOutll);
                 if (tryPos >= 0)
