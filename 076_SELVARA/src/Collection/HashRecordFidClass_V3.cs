@@ -18,7 +18,7 @@ namespace SELVARA.Collection {
         public override string DecodeOneFieldType(string fldCmd, string cmdWithOutll, string newValue, string Fipay100String, int recv_index, ref int fld_start_pos, ref int ix, ref int fPos, ref int mxLen) {
             // "N" is treated as "F#" followed by the rest of the command.
             if (cmdWithOutll.StartsWith("N"))
-                cmdWithOutll = "F#" + fldCmd.Substring(1); // as F#
+                cmdWithOutll = "F#" + cmdWithOutll.Substring(1); // as F#
             if (cmdWithOutll.StartsWith("F")) {
                 // The search covers the whole message, so ix is reset. If the marker is not found,
                 // ix stays 0.
@@ -151,9 +151,9 @@ namespace SELVARA.Collection {
             }
             // c command
             if (cmdWithOutll.StartsWith("c")) {
-                // Reads exactly 20 characters from ix. This throws when fewer than 20 characters
-                // remain.
-                newValue = Fipay100String.Substring(ix, 20); // true c command..so be it..
+                // Reads up to 20 characters from ix. When fewer than 20 characters remain, the
+                // rest of the message is read.
+                newValue = Fipay100String.Substring(ix, Math.Min(20, Fipay100String.Length - ix)); // true c command..so be it..
                 int cm_pos = newValue.IndexOf(',');
                 if (cm_pos >= 0)
                     newValue = newValue.Substring(0, cm_pos);

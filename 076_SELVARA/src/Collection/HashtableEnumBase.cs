@@ -834,7 +834,7 @@ namespace SELVARA.Collection {
         {
             // The "N" form is rewritten as "F#"+rest, then handled as "F". The last character of
             // the command is dropped, and the rest is prefixed with \x1C as the marker.
-            if (cmdWithOutll.StartsWith("N")) cmdWithOutll = "F#" + fldCmd.Substring(1);
+            if (cmdWithOutll.StartsWith("N")) cmdWithOutll = "F#" + cmdWithOutll.Substring(1);
             if (cmdWithOutll.StartsWith("F"))
             {
                 // Field-ID lookups search the whole message rather than continuing from ix, so
