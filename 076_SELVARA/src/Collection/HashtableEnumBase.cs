@@ -503,7 +503,7 @@ namespace SELVARA.Collection {
         public void BuildFromHashList(HashList<string, string> data) {
             Clear();
             foreach (string key in data){
-				for (int j = 0; j < enumAvail_name.Length; j++) {
+				for (int j = 0; j < enumAvail_name.Length - 1; j++) {
 					// Names match ignoring case and surrounding spaces. Keys that match no field
 					// are ignored.
 					if (key.Trim().ToLower() == enumAvail_name[j].Trim().ToLower()){
@@ -775,7 +775,7 @@ namespace SELVARA.Collection {
                         { }
                         else
                         {
-                            v = hsh[j].ToString();
+                            v = System.Security.SecurityElement.Escape(hsh[j].ToString());
                             theText = "<" + fldname + ">" + v + "</" + fldname + ">";
                         }
                         break;
@@ -785,7 +785,7 @@ namespace SELVARA.Collection {
                 if (theText != "")
                 {
                     string attributes = "";
-                    string attPrefix = "Attr_" + fldname;
+                    string attPrefix = "Attr_" + (fieldType[j] == FieldTypes.GroupHeader ? fldname.Substring(6) : fldname);
                     // Attribute fields must directly follow their element or group header in the
                     // enum. Scanning stops at the first field that is not an attribute.
                     for (int ix = j + 1; ix < hsh.Length; ix++)
@@ -794,7 +794,7 @@ namespace SELVARA.Collection {
                         if (hsh[ix] == null){ continue; }
                         string attName = ((T)(object)ix).ToString();
                         string onAttributes = fixFldName(attName).Replace(attPrefix + "_", "");
-                        attributes += onAttributes.Replace(attPrefix, "") + "=\"" + hsh[ix].ToString() + "\" ";
+                        attributes += onAttributes.Replace(attPrefix, "") + "=\"" + System.Security.SecurityElement.Escape(hsh[ix].ToString()) + "\" ";
                     }
                     if (attributes != "")
                     {
@@ -895,9 +895,9 @@ namespace SELVARA.Collection {
             }
             if (cmdWithOutll.StartsWith("c"))
             {
-                // "c" reads a 20-character window. It throws if fewer than 20 characters remain
-                // from ix.
-                newValue = Fipay100String.Substring(ix, 20);
+                // "c" reads a 20-character window. If fewer than 20 characters remain from ix, it
+                // reads to the end.
+                newValue = Fipay100String.Substring(ix, Math.Min(20, Fipay100String.Length - ix));
                 int pos = newValue.IndexOf(',');
                 if (pos >= 0) newValue = newValue.Substring(0, pos);
                 mxLen = newValue.Length + 1;
