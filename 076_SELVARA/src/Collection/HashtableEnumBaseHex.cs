@@ -223,10 +223,10 @@ namespace SELVARA.Collection {
                         }
                         if (cmdWithOutll.StartsWith("i")) {
                             int iVal = (byte)curStr[0];
-                            // When the size is 2, both bytes are read from index 1, so the first
-                            // byte is not used.
+                            // When the size is 2, the first byte is the high byte and the second
+                            // the low byte, the same order the encoder writes.
                             if (mxLen == 2)
-                                iVal = (byte)curStr[1] + ((byte)curStr[1]) * 256; // Motorlaoar?? FPayReq_Process.go_AmtDec scr = BaseRout.IntToHex(scr[1]) + BaseRout.IntToHex(scr[0]);
+                                iVal = (byte)curStr[1] + ((byte)curStr[0]) * 256; // Motorlaoar?? FPayReq_Process.go_AmtDec scr = BaseRout.IntToHex(scr[1]) + BaseRout.IntToHex(scr[0]);
                             curStr = iVal.ToString();
                         }
 
@@ -328,7 +328,7 @@ namespace SELVARA.Collection {
 
                 if (cmdWithOutll.StartsWith("b")) {
                     // no further action ... binary as it is 
-                    curStr = BaseRout.PadChopLeft(curStr, mxLen);
+                    curStr = Fipay100String + BaseRout.PadChopLeft(curStr, mxLen);
                 }
                 if (cmdWithOutll.StartsWith("B")) {
                     // from HexToAscii  // convert from ascii string to real ascii
