@@ -280,6 +280,7 @@ namespace SELVARA.Collection
             {
                 hsh[i] = other_req_hash.hsh[i];
             }
+            EnumLabels = enumLabels;
         }
         /// <summary>
         /// The finalizer removes this instance's entry from s_AllHashtableFipays. ListAll then
@@ -411,15 +412,15 @@ namespace SELVARA.Collection
             ArrayByte abresponse = new ArrayByte();
             abresponse.Append(inStr);
             int afterClear = 0;
-            for (int i = 0; i < inStr.Length; i++)
+            for (int i = 0; i <= inStr.Length; i++)
             {
-                if (abresponse[i] < '0')
+                if (i < inStr.Length && abresponse[i] < '0')
                 {
                     //Do Nothing -- ignore
                 }
                 else
                 {
-                    if ((abresponse[i] >= '0' && abresponse[i] <= '9') || (abresponse[i] >= 'A' && abresponse[i] <= 'F') || (abresponse[i] >= 'a' && abresponse[i] <= 'f'))
+                    if (i < inStr.Length && ((abresponse[i] >= '0' && abresponse[i] <= '9') || (abresponse[i] >= 'A' && abresponse[i] <= 'F') || (abresponse[i] >= 'a' && abresponse[i] <= 'f')))
                     {//dropping BLANKS, comma, "funny" stuff -- basically any non '0' - '9' no longer blocks us from clearing out an account number while looking for 9 digits in a row.
                         afterClear++;
                     }
@@ -1805,8 +1806,9 @@ namespace SELVARA.Collection
         public string GetSubFieldValue(FIPAY_ENUM fipayField, string subFieldHeader, char delimiter)
         {
             // The value is cut at the first blank after the delimiter cut. A missing header gives
-            // null, so Split throws NullReferenceException there.
-            return GetSubFieldValue(GetString(fipayField), subFieldHeader, delimiter).Split(new char[] { ' ' })[0];
+            // null.
+            string subValue = GetSubFieldValue(GetString(fipayField), subFieldHeader, delimiter);
+            return subValue == null ? null : subValue.Split(new char[] { ' ' })[0];
         }
         //This was added so that it is case insensative.
         public string GetSubFieldValueIgnoreCase(FIPAY_ENUM fipayField, string subFieldHeader)
