@@ -440,7 +440,7 @@ namespace SELVARA.Collection {
         }
         public void SetAmountInt(T key, double Amount)
         {
-            this[key] = Amount * 100.0;
+            this[key] = Math.Round(Amount * 100.0);
         }
 
         public override string ToString()

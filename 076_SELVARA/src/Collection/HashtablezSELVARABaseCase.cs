@@ -179,7 +179,8 @@ namespace SELVARA.Collection
 
                     sb.Append(sepChar);
                 }
-                return sb.ToString().TrimEnd(new char[] { sepChar[0] });
+                string sOut = sb.ToString();
+                return sOut.Substring(0, sOut.Length - 1);
             }
             set
             {
@@ -559,7 +560,10 @@ namespace SELVARA.Collection
                         { /* can't get the bleedin thing to handle escaped text '<--', just bin
                          * to start after it the escaped text is not comming int the front
                          */
-                            pStart = test2.IndexOf("-->", Ptr) + 3;
+                            pStart = test2.IndexOf("-->", Ptr);
+                            if (pStart < 0)
+                                return;
+                            pStart += 3;
                             Ptr1 = pStart; // for later use
                             continue;
                         }
@@ -607,11 +611,13 @@ namespace SELVARA.Collection
                      * 
                      */
                     while
-                        ((test2[Ptr + 1] == ' ' || test2[Ptr + 1] < 65) &&
+                        (Ptr >= 0 && Ptr + 1 < test2.Length &&
+                        (test2[Ptr + 1] == ' ' || test2[Ptr + 1] < 65) &&
                         test2[Ptr + 1] != '/' &&
-                        test2[Ptr + 1] != '!' &&
-                        Ptr >= 0)
+                        test2[Ptr + 1] != '!')
                         Ptr = test2.IndexOf('<', Ptr + 1);
+                    if (Ptr < 0 || Ptr + 1 >= test2.Length)
+                        return;
                     // From here the last open tag before a close tag is the element; text between
                     // them becomes its value.
                     int pCount = Ptr;
@@ -834,7 +840,7 @@ namespace SELVARA.Collection
         public void SetAmountInt(object key, double Amount)
         {
             // Stored as a boxed double, not a string, so 12.5 is stored as 1250.0.
-            this[key] = (Amount * 100);
+            this[key] = Math.Round(Amount * 100);
         }
 
         public double GetDouble(object key)
