@@ -194,6 +194,7 @@ namespace  SELVARA.Collection{
 				if( languageerr.IndexOf( text ) >= 0 )
 					return ;
 				languageerr = languageerr + text + "\r\n" ;
+				File.AppendAllText( fileName, text + "\r\n" );
 				}
 			catch (System.Exception e)
 				{
