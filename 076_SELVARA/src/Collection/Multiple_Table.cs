@@ -57,13 +57,17 @@ namespace  SELVARA.Collection{
 				// A set site type replaces the whole list built above rather than adding to it.
 				if (Site_type.Length > 0){
 					String extension = "";
-					// Substring here throws when the computer name is shorter than four
+					// Computer name entries are added only when the name has at least four
 					// characters.
-					extension = Site_type + "_" + Computer_name.Substring(Computer_name.Length-4) + "_" + working_directory + ",";
-					extension += Site_type + "_" + Computer_name.Substring(Computer_name.Length-4) + ",";
+					if (Computer_name.Length >= 4){
+						extension = Site_type + "_" + Computer_name.Substring(Computer_name.Length-4) + "_" + working_directory + ",";
+						extension += Site_type + "_" + Computer_name.Substring(Computer_name.Length-4) + ",";
+					}
 					extension += Site_type + ",";
-					extension += Site_type + "_" + Computer_name.Substring(Computer_name.Length-4,2) + "_" + working_directory +",";
-					extension += Site_type + "_" + Computer_name.Substring(Computer_name.Length-4,2) + ",";
+					if (Computer_name.Length >= 4){
+						extension += Site_type + "_" + Computer_name.Substring(Computer_name.Length-4,2) + "_" + working_directory +",";
+						extension += Site_type + "_" + Computer_name.Substring(Computer_name.Length-4,2) + ",";
+					}
 					extension += Site_type + "_" + working_directory + ",";
 					extension += working_directory + ",";
 					version_str = extension;
@@ -318,12 +322,12 @@ namespace  SELVARA.Collection{
 
                     string[] multiRows = File.ReadAllLines(filename);
                     string[] sKeys = KeysColumns.Split(new Char[] { ',' });
-                    // The override file is split on plain commas, so quoted values with commas are
-                    // not kept together here.
-                    string[] rowDataHeader = multiRows[0].Split(new Char[] { ',' });
+                    // The override file is split with csvSplitLine, so quoted values with commas
+                    // are kept together here.
+                    string[] rowDataHeader = csvSplitLine(multiRows[0]);
                     for (int r = 1; r < multiRows.Length; r++){
                         //loop through csv header lines.
-                        string[] rowData = multiRows[r].Split(new Char[] { ',' });
+                        string[] rowData = csvSplitLine(multiRows[r]);
 
                         BaseRout.node_sys_log(Error_Number_SELVARA_Enum.Warning_Messages, @" Importing line " + r
                                           + " :" + multiRows[r]);
@@ -497,7 +501,10 @@ namespace  SELVARA.Collection{
 		/// </summary>
 		public void SaveFile(int offset, string workSheetName, ADODbBase mStandard, ref string orgString, ref string newString)
 		{
-			string fdEmpty = GetString(workSheetName);
+			string sect_name = workSheetName;
+			if (search_version)
+				sect_name = find_version_for_site_store(this, sect_name);
+			string fdEmpty = GetString(sect_name);
 			string preRow = "";
 			// Ix ends on the newline after the header and offset lines; with offset 1 and
 			// "h\nr1\nr2", preRow is "h\nr1\n".
@@ -516,6 +523,8 @@ namespace  SELVARA.Collection{
 			}
 			if (Ix > 0)
 				preRow = fdEmpty.Substring(0, Ix + 1);
+			else if (fdEmpty.Length > 0)
+				preRow = fdEmpty.EndsWith("\n") ? fdEmpty : fdEmpty + "\r\n";
 			ArrayByte BA = new ArrayByte();
 			for(int row = 0; row < mStandard.Count; row++)
 			{
@@ -534,7 +543,7 @@ namespace  SELVARA.Collection{
 				if (row != mStandard.Count - 1)
 					BA.Append("\r\n");
 			}
-			this[workSheetName] = preRow + BA.ToString();
+			this[sect_name] = preRow + BA.ToString();
 			newString = preRow + BA.ToString();
 			orgString = fdEmpty;
 			BA.Clear();		
@@ -603,7 +612,7 @@ namespace  SELVARA.Collection{
 						break;
 					}
 					XmlRes.Append("<Record ");
-					for(int j =0; j < StrColumns.Length; j++)
+					for(int j =0; j < StrColumns.Length && j < ColumnsNames.Length; j++)
 					{
 						XmlRes.Append(" " + ColumnsNames[j].Replace(" ","_") + " = \"");
 						XmlRes.Append(StrColumns[j].Replace("&","&amp;")+ "\" ");
