@@ -458,7 +458,7 @@ namespace SELVARA.Collection
 
             try
             {
-                if (used_iHsh != null)
+                if (used_iHsh != null && !AutoReloadIfFileChanged)
                 {
                     if (used_iHsh.ContainsKey(keyName))
                     {
@@ -636,7 +636,7 @@ namespace SELVARA.Collection
 
             try
             {
-                if (used_iHsh != null)
+                if (used_iHsh != null && !AutoReloadIfFileChanged)
                 {
                     if (used_iHsh.ContainsKey(keyName))
                     {
