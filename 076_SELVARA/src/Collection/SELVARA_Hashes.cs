@@ -314,10 +314,13 @@ namespace SELVARA.Collection
 			{
                 // A wrapper that is passed in keeps its own timestamp. Any other value is stamped
                 // with the current time.
-                if(value is ValueWrapper)
-                    base[key.ToString().Trim().ToLower()] = value;
-                else
-				    base[key.ToString().Trim().ToLower()] = new ValueWrapper(value);
+                lock(SyncRoot) 
+                {
+                    if(value is ValueWrapper)
+                        base[key.ToString().Trim().ToLower()] = value;
+                    else
+                        base[key.ToString().Trim().ToLower()] = new ValueWrapper(value);
+                }
 			}
 		}
 
@@ -328,11 +331,17 @@ namespace SELVARA.Collection
 
 		public override void Add(object key, object value)
 		{
-			base.Add(key.ToString().Trim().ToLower(), new ValueWrapper(value));
+			lock(SyncRoot) 
+			{
+				base.Add(key.ToString().Trim().ToLower(), new ValueWrapper(value));
+			}
 		}
 		public override void Remove(object key)
 		{
-			base.Remove(key.ToString().Trim().ToLower());
+			lock(SyncRoot) 
+			{
+				base.Remove(key.ToString().Trim().ToLower());
+			}
 		}
 
 		public override bool Contains(object key)
@@ -408,7 +417,7 @@ namespace SELVARA.Collection
 					if(SaveTS) 
 					{
 						ValueWrapper vw = GetValue(key);
-						sb.Append(SELVARA.Console.BaseRout.DefaultValue(vw).Replace(sepChar," "));
+						sb.Append(SELVARA.Console.BaseRout.DefaultValue(vw.Value).Replace(sepChar," "));
 						sb.Append(sepChar);
 						sb.Append(vw.LastWriteAsLong.ToString());
 					} 
@@ -441,9 +450,9 @@ namespace SELVARA.Collection
 					chunksize = 3;
 					valPos++;
 				}
-				// Splitting on 'ø' as well turns the marker into an empty entry, which the loop
-				// below skips along with the leading empty entry.
-				string[] vals = value.Split(sepChar[0],'ø');
+				// Splitting starts after the separator prefix and the marker; the loop below skips
+				// any leading empty entry.
+				string[] vals = value.Substring(valPos).Split(sepChar[0]);
 				// 0 will be empty string in [0]
 				if(vals.Length > 1) 
 				{
