@@ -227,9 +227,8 @@ namespace SELVARA.Collection
                     int eli = v[i].Trim().ToLower().IndexOf("=");
                     if (eli <= 0) continue;
                     string tag = v[i].Trim().ToLower().Substring(0, eli).Trim();
-                    // Values are lower-cased as they are stored, so the original case is not
-                    // restored.
-                    string tdata = v[i].Trim().ToLower().Substring(eli + 1).Trim().Trim('"');
+                    // Values are stored in their original case.
+                    string tdata = v[i].Trim().Substring(eli + 1).Trim().Trim('"');
                     // Pairs with an empty name or an empty value leave their slot null.
                     if (tag == "" || tdata == "") continue;
                     for (int j = 0; j < enumAvail_name.Length - 1; j++)
@@ -573,7 +572,13 @@ namespace SELVARA.Collection
         //------------------------------------------------------
         public bool ContainsKey(K key)
         {
-            // Reads without taking the lock.
+            if (threadSafe)
+            {
+                lock (syncRoot)
+                {
+                    return dict.ContainsKey(key);
+                }
+            }
             return dict.ContainsKey(key);
         }
 
