@@ -811,6 +811,10 @@ namespace SELVARA.Console
 			{
 				if (sqlConnection.State != System.Data.ConnectionState.Open) sqlConnection.Open();
 				mCommand = sqlConnection.CreateCommand();
+				if (mSqlTran != null)
+					mCommand.Transaction = mSqlTran;
+				else if (sqlTransaction != null)
+					mCommand.Transaction = sqlTransaction;
 				mCommand.CommandText = CmdText;
 				if (commandTimeout != -1)
 					mCommand.CommandTimeout = commandTimeout;
@@ -878,7 +882,8 @@ namespace SELVARA.Console
                 {
                     string csFilter = BaseRout.Clean_For_Sql(vals[0].Replace("contact_no", "name"));
                     string csFilter2 = BaseRout.Clean_For_Sql(vals[1].TrimStart('+'));
-                    csFilter2 = csFilter2.Substring(0, csFilter2.IndexOf(',')) + "'";
+                    if (csFilter2.IndexOf(',') >= 0)
+                        csFilter2 = csFilter2.Substring(0, csFilter2.IndexOf(',')) + "'";
                     csFilter += csFilter2.Trim();
                     mFillFilter = csFilter;
                 }
@@ -1788,7 +1793,7 @@ namespace SELVARA.Console
         public DateTime GetDate(int rowix, string key)
         {
             object obj1 = CurrentRowFunc(rowix, key);
-            if (obj1 == null)
+            if (obj1 == null || obj1 == DBNull.Value)
                 return DateTime.MinValue;
             return (DateTime)obj1;
         }
