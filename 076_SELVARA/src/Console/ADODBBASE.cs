@@ -1762,7 +1762,7 @@ namespace SELVARA.Console
 		
 		public void SetAmountInt(string key, double Amount)
 		{
-			setFieldCurrentRow (key, Amount * 100);
+			setFieldCurrentRow (key, Math.Round(Amount * 100));
 		}
 		
 		public double GetAmountInt(string key)

@@ -124,8 +124,8 @@ namespace SELVARA.Console
 
 		public void SetAmountInt(T key, double Amount)
 		{
-			// Stores the amount times 100, as a double, so 12.34 is written as about 1234.
-			this.setFieldCurrentRow(key, Amount*100);
+			// Stores the amount times 100, rounded to whole cents, so 12.34 is written as 1234.
+			this.setFieldCurrentRow(key, Math.Round(Amount*100));
 		}
 
 		/// <summary>
