@@ -295,11 +295,16 @@ namespace SELVARA.Console
                         try
                         {
                             AdapterType = System.Type.GetType(TypeName + "," + applicationName, false, true);
+                            if (AdapterType == null && applicationName.EndsWith("x", StringComparison.CurrentCultureIgnoreCase))
+                            {
+                                string altName = applicationName.ToLower() == "fipcredx" ? "fipcred3" : applicationName.ToLower() == "tcpcomnx" ? "tcpcomn3" : applicationName.Substring(0, applicationName.Length - 1);
+                                AdapterType = System.Type.GetType(TypeName + "," + altName, false, true);
+                            }
 
                         }
                         catch (Exception ex)
                         {
-                            // Only when that lookup throws, a few executable names are mapped to
+                            // When that lookup fails or throws, a few executable names are mapped to
                             // alternate assembly names, and any other name ending in "x" retries
                             // without that letter; if all still fail the original exception is
                             // rethrown.
