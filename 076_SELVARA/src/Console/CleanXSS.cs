@@ -41,7 +41,7 @@ namespace SELVARA.Console
             value = BaseRout.ReplaceString(value, "<script>", "", true);
             value = BaseRout.ReplaceString(value, "</script>", "", true);
 
-            return value;
+            return WebUtility.HtmlEncode(value);
         }
     }
 }
