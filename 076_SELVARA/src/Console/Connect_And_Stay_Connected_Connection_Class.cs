@@ -44,6 +44,7 @@ namespace SELVARA.Console
             // pass instead of reconnecting.
             mDisposing = true;
             Stop();
+            data_event.Set();
         }
 
         private bool mStop = false;
@@ -513,7 +514,7 @@ namespace SELVARA.Console
         }
         private void Connect_And_Stay_Connected_Connection_proc_data()
         {
-            while(true)
+            while(!mDisposing)
             {
                 try
                 {
