@@ -139,7 +139,7 @@ namespace SELVARA.Console
                         // Link state is sampled once, and the process hook is told about it, so it
                         // can answer or drop the packet when the far side is down.
                         bool theOtherEndIsUp = ShimOut != null && ShimOut.isConnected();
-                        if (ShimInQueue.Count > 0)
+                        while (ShimInQueue.Count > 0)
                         {
                             bufa = ShimInProcessMessage(ShimInQueue.Dequeue(), theOtherEndIsUp);
                             // A packet taken while the other end is down is dequeued and not
@@ -151,7 +151,7 @@ namespace SELVARA.Console
                     lock (ShimOutQueue)
                     {
                         bool theOtherEndIsUp = ShimIn != null && ShimIn.isConnected();
-                        if (ShimOutQueue.Count > 0)
+                        while (ShimOutQueue.Count > 0)
                         {
                             bufa = ShimOutProcessMessage(ShimOutQueue.Dequeue(), theOtherEndIsUp);
                             if (theOtherEndIsUp && bufa != null && bufa.Length > 0)
