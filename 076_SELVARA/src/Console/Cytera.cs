@@ -561,7 +561,7 @@ namespace SELVARA.Console
             }
 
             /// <remarks/>
-            [System.Xml.Serialization.XmlIgnoreAttribute()]
+            [System.Xml.Serialization.XmlElementAttribute("isPrimaryGuest")]
             public bool isPrimaryGuest
             {
                 get
