@@ -363,7 +363,7 @@ namespace SELVARA.Console
                 }
             }
             
-            [System.Xml.Serialization.XmlElementAttribute(DataType="date")]
+            [System.Xml.Serialization.XmlElementAttribute()]
             public string acctDate {
                 get {
                     return this.acctDateField;
@@ -476,7 +476,7 @@ namespace SELVARA.Console
                 }
             }
             
-            [System.Xml.Serialization.XmlElementAttribute(DataType="base64Binary")]
+            [System.Xml.Serialization.XmlElementAttribute()]
             public string receiptImage {
                 get {
                     return this.receiptImageField;
