@@ -1330,6 +1330,7 @@ namespace SELVARA.Console
                 }
             }
             
+            [System.Xml.Serialization.XmlElementAttribute("sessionCharacteristics")]
             public descriptorType[] sessionCharacteristics
             {
                 get
