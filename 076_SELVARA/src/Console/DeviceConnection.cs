@@ -115,8 +115,10 @@ namespace SELVARA.Console
 
 		public override bool SendData(string data)
 		{
-			// Always goes through EnhancedConnection, which is only created in listener mode; in
-			// client mode it is null here.
+			// Client mode sends through the base connection; listener mode goes through
+			// EnhancedConnection.
+			if (IsBasic)
+				return base.SendData(data);
 			Connect_And_Stay_Connected_Connection_Class.Session_Errors ret = EnhancedConnection.SendData(BaseRout.GetBytes(data));
 			return ret == Connect_And_Stay_Connected_Connection_Class.Session_Errors.Success;
 		}
@@ -160,6 +162,8 @@ namespace SELVARA.Console
 						// whSocket_prev is null, nothing is reported under this flag.
 						if (whSocket_prev != null && BaseRout.DefaultValue(whSocket.UserData3, "") != "*disc")	// Ignore disconnection de la session précédente :
 							OnDisConnected();
+						if (whSocket_prev == whSocket)
+							whSocket_prev = null;
 					}
 					else
 					{
