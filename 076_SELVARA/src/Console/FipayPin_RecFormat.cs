@@ -859,9 +859,9 @@ namespace SELVARA.Console
             this[FIPAY_ENUM.IxSwipe] = Swipe;
             this[FIPAY_ENUM.IxAccount] = Acct;
             this[FIPAY_ENUM.IxExpDate] = Expiry;
-            // Converts to whole cents by truncation, e.g. 12.345 gives 1234.
+            // Converts to whole cents by rounding to the nearest cent, e.g. 19.99 gives 1999.
             if (Amount != double.MinValue)
-                this[FIPAY_ENUM.IxAmount] = (int)(Amount * 100);
+                this[FIPAY_ENUM.IxAmount] = (int)Math.Round(Amount * 100);
             this[FIPAY_ENUM.IxInvoice] = Invoice;
             this[FIPAY_ENUM.IxForceAuthCode] = forceAuthCode;
             this[FIPAY_ENUM.IxOptions] = IxOptions;
