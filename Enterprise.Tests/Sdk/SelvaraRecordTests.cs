@@ -21,5 +21,12 @@ namespace Enterprise.Tests.Sdk
 
             Assert.Equal(cents, request.FipayCreate().Split(',')[(int)FIPAY_ENUM.IxAmount]);
         }
+
+        [Fact]
+        public void AccountNumberIsMaskedAtTheEndOfTheTextAsInTheMiddle()
+        {
+            Assert.Equal("ACCT ************1111;OK", HashtableFIPay.MaskBlindAcc("ACCT 4111111111111111;OK"));
+            Assert.Equal("ACCT ************1111", HashtableFIPay.MaskBlindAcc("ACCT 4111111111111111"));
+        }
     }
 }
