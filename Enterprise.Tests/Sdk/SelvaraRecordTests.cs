@@ -28,5 +28,18 @@ namespace Enterprise.Tests.Sdk
             Assert.Equal("ACCT ************1111;OK", HashtableFIPay.MaskBlindAcc("ACCT 4111111111111111;OK"));
             Assert.Equal("ACCT ************1111", HashtableFIPay.MaskBlindAcc("ACCT 4111111111111111"));
         }
+
+        [Fact]
+        public void SavedTablesReadBackEveryEntry()
+        {
+            var managed = new HashtableManagedNoCase();
+            managed["city"] = "Tromsø";
+            managed["store"] = "12";
+            var managedBack = new HashtableManagedNoCase();
+            managedBack.StringKeysValues = managed.StringKeysValues;
+            Assert.Equal("Tromsø", managedBack.GetString("city"));
+            Assert.Equal("12", managedBack.GetString("store"));
+
+        }
     }
 }
