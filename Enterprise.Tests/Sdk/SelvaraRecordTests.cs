@@ -40,6 +40,11 @@ namespace Enterprise.Tests.Sdk
             Assert.Equal("Tromsø", managedBack.GetString("city"));
             Assert.Equal("12", managedBack.GetString("store"));
 
+            var plain = new HashtableIgnoreCase();
+            plain["note"] = "";
+            var plainBack = new HashtableIgnoreCase();
+            plainBack.StringKeysValues = plain.StringKeysValues;
+            Assert.True(plainBack.ContainsKey("note"));
         }
     }
 }
