@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Threading;
 using Syrator.Hardware;
 using Xunit;
@@ -34,6 +35,41 @@ namespace Enterprise.Tests.Hardware
                 scale.Close();
                 Assert.Equal("W\n", weighCommand);
                 Assert.Equal("T00250\n", tareCommand);
+            }
+        }
+
+        [Fact]
+        public void ScaleReadsAndTaresTheSameWhereTheCommaIsTheDecimalPoint()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (var line = new SerialPair(220))
+                {
+                    var scale = new MettlerToledoScale();
+                    scale.Initialize(new ScaleSettings { ComPort = 220, BaudRate = 9600 });
+                    scale.Open();
+                    string tareCommand = null;
+                    var device = new Thread(() =>
+                    {
+                        line.ReadUntil("\n");
+                        line.Write("\u00021.25\r");
+                        tareCommand = line.ReadUntil("\n");
+                        line.Write("\u0002?\u0001\r");
+                    });
+                    device.Start();
+
+                    Assert.Equal(1.25m, scale.GetWeight());
+                    Assert.Throws<ScaleInMotionException>(() => scale.Tare(2.5m));
+                    Assert.True(device.Join(3000));
+                    scale.Close();
+                    Assert.Equal("T00250\n", tareCommand);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 
