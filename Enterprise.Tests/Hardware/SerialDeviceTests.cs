@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Threading;
+using Microsoft.Extensions.Logging.Abstractions;
 using Syrator.Hardware;
 using Xunit;
 
@@ -70,6 +71,29 @@ namespace Enterprise.Tests.Hardware
             finally
             {
                 Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void LabelPrinterPrintsItsFirstLabel()
+        {
+            using (var line = new SerialPair(221))
+            {
+                var printer = (ILabelPrinterServer)PrinterServerFactory.Create(NullLoggerFactory.Instance, PrinterServerType.Epson_TM_L90, PrinterServerInterfaceType.Serial, 42);
+                printer.Initialize(new PrinterServerSettings { ComPort = 221, BaudRate = 9600, DataBits = 8 });
+                printer.Width = 2;
+                printer.Height = 1;
+                // Status request (DLE EOT 2) on open: answer "online".
+                var device = new Thread(() => { line.ReadUntil("\u0010\u0004\u0002"); line.Write("\u0012"); });
+                device.Start();
+                printer.Open();
+                Assert.True(device.Join(3000));
+
+                printer.PrintText("Burger");
+                printer.SendBuffer();
+
+                Assert.EndsWith("Burger", line.ReadUntil("Burger"));
+                printer.Close();
             }
         }
 
