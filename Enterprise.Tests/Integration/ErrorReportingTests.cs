@@ -46,7 +46,13 @@ namespace Enterprise.Tests.Integration
             public bool ReportCriticalErrors(List<string> errors) => false;
         }
 
-        private Microsoft.Extensions.DependencyInjection.ServiceProvider Services(IRemoteErrorReportingClient client)
+        private sealed class TakingClient : IRemoteErrorReportingClient
+        {
+            public readonly List<string> Errors = new List<string>();
+            public bool ReportCriticalErrors(List<string> errors) { lock (Errors) Errors.AddRange(errors); return true; }
+        }
+
+        private Microsoft.Extensions.DependencyInjection.ServiceProvider Services(IRemoteErrorReportingClient client, bool migrate = true)
         {
             var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
             {
@@ -60,7 +66,7 @@ namespace Enterprise.Tests.Integration
                 .AddSingleton<IRemoteErrorReportingClient>(client)
                 .AddInStoreErrorReporting()
                 .BuildServiceProvider();
-            services.GetRequiredService<ISchemaMigrator>().EnsureSchemaIsCurrentAsync().GetAwaiter().GetResult();
+            if (migrate) services.GetRequiredService<ISchemaMigrator>().EnsureSchemaIsCurrentAsync().GetAwaiter().GetResult();
             return services;
         }
 
@@ -146,6 +152,26 @@ namespace Enterprise.Tests.Integration
                 monitor.Stop();
 
                 Assert.Equal("printer offline", Assert.Single(services.GetRequiredService<ICriticalErrorRepository>().GetLimitedAsync(10).Result).Error);
+            }
+        }
+
+        // The first scan runs before the table is made and fails; the monitor keeps polling and
+        // reports the error recorded once the table exists.
+        [Fact]
+        public void AMonitorWhoseScanFailedKeepsScanning()
+        {
+            var client = new TakingClient();
+            using (var services = Services(client, migrate: false))
+            {
+                var monitor = services.GetRequiredService<IErrorReportingMonitor>();
+                monitor.Start();
+                Thread.Sleep(1000);
+                services.GetRequiredService<ISchemaMigrator>().EnsureSchemaIsCurrentAsync().GetAwaiter().GetResult();
+                services.GetRequiredService<IErrorReportingService>().ReportCriticalErrorAsync("printer offline").GetAwaiter().GetResult();
+                for (var i = 0; i < 50 && !client.Errors.Contains("printer offline"); i++) Thread.Sleep(100);
+                monitor.Stop();
+
+                Assert.Contains("printer offline", client.Errors);
             }
         }
 
