@@ -44,5 +44,18 @@ namespace Enterprise.Tests.Register
             Assert.Null(snapshot.Employees);
             Assert.Null(snapshot.PermissionOverrides);
         }
+
+        [Fact]
+        public void Snapshot_OfCashDrawersAndSkimsHoldsNoPermissionOverrides()
+        {
+            var register = new Host();
+            var provider = new InStoreDataProvider(register, register, new InStoreDataMapper(), register, NullLogger<InStoreDataProvider>.Instance);
+
+            InStoreDataSnapshot snapshot = provider.GenerateSnapshot(new InStoreDataSnapshotOptions { DataTypes = InStoreDataTypes.CashDrawers | InStoreDataTypes.SkimEvents });
+
+            Assert.NotNull(snapshot.CashDrawers);
+            Assert.Single(snapshot.SkimEvents);
+            Assert.Null(snapshot.PermissionOverrides);
+        }
     }
 }
