@@ -97,5 +97,57 @@ namespace Enterprise.Tests.PaymentDevices
             Assert.Equal(PaymentDeviceResultCode.Failed, client.Void(new PaymentDeviceVoidRequest(device, false, 12.5m, 0m, unknown)).ResultCode);
             Assert.Equal(100m, terminal.Ledger.GetAvailable("4111111111111111"));
         }
+
+        /// <summary>The register runs under a culture whose decimal mark is a comma: the terminal still reads the amounts
+        /// with a point and gets the date and time; a tip adjust sends the payment's total, sale plus tip.</summary>
+        [Fact]
+        public void ASaleUnderACommaCultureAndATipAdjustSendTheTerminalTheirWholeAmounts() => FreshDomain.Run(SaleAndAdjustUnderCommaCulture);
+
+        private static void SaleAndAdjustUnderCommaCulture()
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            var proxies = new ProxyGenerator();
+            Syrator.Services.ServiceProvider.Instance.RegisterInstance(proxies.CreateInterfaceProxyWithoutTarget<IIntegrationSettingsFactory>(new Answer(i => null)),
+                Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+            var factory = typeof(IPaymentDevice).Assembly.GetType("Syrator.Hardware.PaymentDevice.Core.PaymentDeviceFactory");
+            Type TypeOf(Type service) => (Type)factory.GetMethod("GetTypeProvider").Invoke(null, new object[] { service, "BraraVo", NullLoggerFactory.Instance });
+            var plugin = TypeOf(typeof(IPaymentDevice)).Assembly;
+            object serializer = Activator.CreateInstance(plugin.GetType("Syrator.Hardware.PaymentDevice.BraraVo.BraraVoRequestResponseXMLSerializer"));
+            var sent = new List<string>();
+            var terminal = new BraraVoTerminal();
+            terminal.PresentCard("4111111111111111", "VIC");
+            terminal.Ledger.SetAvailable("4111111111111111", 100m);
+            var sdk = proxies.CreateInterfaceProxyWithoutTarget(plugin.GetType("Syrator.Hardware.PaymentDevice.BraraVo.IBraraVoExternalSDK"), new Answer(i =>
+            {
+                if (i.Method.Name != "ProcessRequest") return null;
+                sent.Add((string)serializer.GetType().GetMethod("SerializeRequest").MakeGenericMethod(i.GenericArguments[0]).Invoke(serializer, new[] { i.Arguments[0], false }));
+                return serializer.GetType().GetMethod("DeserializeResponse").MakeGenericMethod(i.GenericArguments[1]).Invoke(serializer, new object[] { terminal.Answer(sent.Last()) });
+            }));
+            var device = (IPaymentDevice)Activator.CreateInstance(TypeOf(typeof(IPaymentDevice)), sdk, NullLogger.Instance);
+            var client = (IPaymentDeviceClient)proxies.CreateClassProxy(TypeOf(typeof(IPaymentDeviceClient)), new object[] {
+                proxies.CreateInterfaceProxyWithoutTarget<Pos.Windows.IClientInterface>(new Answer(i => i.Method.Name == "get_CurrentTerminalId" ? (object)3 : null)),
+                proxies.CreateInterfaceProxyWithoutTarget<Pos.Settings.ILocationSettings>(new Answer(i => null)),
+                proxies.CreateInterfaceProxyWithoutTarget<IOrderingPrintService>(new Answer(i => null)) }, new OpenOrder());
+            var additionalData = new NameValuePairs();
+            PaymentDevicePacker.SetPaymentType(additionalData, PaymentType.CreditCard);
+
+            client.Sale(new PaymentDeviceSaleRequest(device, 12.5m, additionalData));
+
+            var sale = XDocument.Parse(sent.Last()).Root;
+            Assert.Equal("12.50~12.50", sale.Element("TransAmountDetails")?.Element("TransactionTotal")?.Value);
+            Assert.Equal(87.5m, terminal.Ledger.GetAvailable("4111111111111111"));
+            Assert.Matches("^[0-9]{8}$", sale.Element("TransactionDate")?.Value ?? "");
+            Assert.Matches("^[0-9]{6}$", sale.Element("TransactionTime")?.Value ?? "");
+
+            // 033 PaymentDeviceService.Adjust hands on the base amount and the tip apart.
+            var payment = new NameValuePairs { { PaymentDeviceField.CheckNumber.ToString(), "42" }, { PaymentDeviceField.PaymentProviderTransactionId.ToString(), "T1" },
+                { PaymentDeviceField.SplunkKeyTransactionId.ToString(), "S1" } };
+            PaymentDevicePacker.SetOrderId(payment, "42");
+            client.Adjust(new PaymentDeviceAdjustRequest(device, 12.5m, 2.5m, payment));
+
+            var adjust = XDocument.Parse(sent.Last()).Root;
+            Assert.Equal("48", adjust.Element("TransactionType")?.Value);
+            Assert.Equal("15.00~15.00", adjust.Element("TransAmountDetails")?.Element("TransactionTotal")?.Value);
+        }
     }
 }
