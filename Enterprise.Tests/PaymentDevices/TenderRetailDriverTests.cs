@@ -84,5 +84,62 @@ namespace Enterprise.Tests.PaymentDevices
                 Assert.Equal(100m, terminal.Ledger.GetAvailable("4111111111111111"));
             }
         }
+
+        /// <summary>Under a culture whose decimal mark is a comma, a keyed sale is coded as a sale keyed by hand, a refund
+        /// gives back the amount the terminal credited, and the batch summary counts both, so 033's CloseBatch closes it.</summary>
+        [Fact]
+        public void UnderACommaCultureAKeyedSaleAndARefundReachTheTerminalAndTheBatchSummaryCountsThem()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            using (var terminal = new TenderRetailTerminal("TERM1"))
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                try
+                {
+                    terminal.PresentCard("4111111111111111", "VISA [50]");
+                    terminal.Ledger.SetAvailable("4111111111111111", 100m);
+                    var proxies = new ProxyGenerator();
+                    var deviceSettings = new Syrator.Hardware.PaymentDevice.TenderRetail.TenderRetailPaymentDeviceSettings
+                    {
+                        TcpIpAddress = "127.0.0.1", Port = (ushort)terminal.Port, TerminalId = "TERM1"
+                    };
+                    Syrator.Services.ServiceProvider.Instance.RegisterInstance(proxies.CreateInterfaceProxyWithoutTarget<IIntegrationSettingsFactory>(new Answer(i =>
+                        i.Method.Name == "GetPaymentDeviceSettings" ? deviceSettings : null)), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists);
+                    var factory = typeof(IPaymentDevice).Assembly.GetType("Syrator.Hardware.PaymentDevice.Core.PaymentDeviceFactory");
+                    var device = (IPaymentDevice)factory.GetMethod("CreatePaymentDevice").Invoke(null, new object[] { "TenderRetail", NullLoggerFactory.Instance, null });
+                    var clientType = (Type)factory.GetMethod("GetTypeProvider").Invoke(null, new object[] { typeof(IPaymentDeviceClient), "TenderRetail", NullLoggerFactory.Instance });
+                    var client = (IPaymentDeviceClient)Activator.CreateInstance(clientType,
+                        proxies.CreateInterfaceProxyWithoutTarget<Pos.Windows.IClientInterface>(new Answer(i => i.Method.Name == "get_CurrentTerminalId" ? (object)1 : null)),
+                        proxies.CreateInterfaceProxyWithoutTarget<Pos.Settings.ILocationSettings>(new Answer(i => null)),
+                        proxies.CreateInterfaceProxyWithoutTarget<IOrderingPrintService>(new Answer(i => null)));
+                    Assert.Equal(PaymentDeviceResultCode.Success, client.Initialize(new PaymentDeviceInitializeRequest(device)).ResultCode);
+                    Assert.Equal(PaymentDeviceResultCode.Success, client.BeginSession(new PaymentDeviceBeginSessionRequest(device, "INV43", false)).ResultCode);
+                    var keyed = new NameValuePairs();
+                    PaymentDevicePacker.SetPaymentType(keyed, PaymentType.CreditCard);
+                    PaymentDevicePacker.SetUseManualEntry(keyed, true);
+
+                    Assert.Equal(PaymentDeviceResultCode.Success, client.Sale(new PaymentDeviceSaleRequest(device, 12.5m, keyed)).ResultCode);
+                    // Sale (0), keyed by hand (E), extended sub-type 8.
+                    Assert.StartsWith("0E8", terminal.Requests.Last());
+
+                    var card = new NameValuePairs();
+                    PaymentDevicePacker.SetPaymentType(card, PaymentType.CreditCard);
+                    var refund = client.Refund(new PaymentDeviceRefundRequest(device, 2.5m, card));
+
+                    Assert.Equal(PaymentDeviceResultCode.Success, refund.ResultCode);
+                    Assert.Equal(2.5m, refund.Amount);
+                    Assert.Equal(90m, terminal.Ledger.GetAvailable("4111111111111111"));
+
+                    var summary = client.SummarizeBatch(new PaymentDeviceSummarizeBatchRequest(device));
+
+                    Assert.Equal(PaymentDeviceResultCode.Success, summary.ResultCode);
+                    Assert.Equal(2ul, summary.TransactionCount);
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                }
+            }
+        }
     }
 }

@@ -4,8 +4,9 @@
 // lines ("RES:", "AMT:", ...) and an empty receipt block, then the connection is closed. A card
 // sale (transaction types 0x and E0) charges the card presented at the terminal through a
 // CardLedger, a refund (4x) credits it; a void of a sale (30) or of a refund (50) takes back the
-// transaction its invoice and authorization number name. A request for another terminal id, a
-// void naming no such transaction, and every other transaction, is refused.
+// transaction its invoice and authorization number name; a batch summary (TT) counts the sales and
+// refunds made. A request for another terminal id, a void naming no such transaction, and every
+// other transaction, is refused.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -102,6 +103,8 @@ namespace Stubs.CardHosts
             var invoice = Field(request, 57, 12);
             if (type == "30" || type == "50")
                 return Void(type == "50", invoice, Field(request, 81, 10));
+            if (type == "TT")
+                return Reply("1[49]", "BATCH TOTALS", "C13:" + Ledger.Authorizations.Count + " C14:" + _refunds.Count + " \r\n");
             if (!(type[0] == '0' || type == "E0" || type[0] == '4'))
                 return Reply("0[48]", "NOT SUPPORTED", null);
 
