@@ -25,6 +25,20 @@ namespace Enterprise.Tests.Credit
         }
 
         [Fact]
+        public void A_delete_the_vault_refuses_is_a_tokenization_error()
+        {
+            using (var host = new TokenExHost("vault-1", "key-1"))
+            {
+                var tokenizer = new TokenEx(new TokenExConnectionProperties(host.Url, "vault-1", "key-1"));
+                var token = tokenizer.Tokenize("4111111111111111");
+                Assert.True(tokenizer.DeleteToken(token));
+
+                // The vault answers the second delete with "3001 : Token not found".
+                Assert.Throws<TokenizationException>(() => tokenizer.DeleteToken(token));
+            }
+        }
+
+        [Fact]
         public void A_refused_request_is_a_tokenization_error()
         {
             using (var host = new TokenExHost("vault-1", "key-1"))
