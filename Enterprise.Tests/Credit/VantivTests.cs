@@ -41,6 +41,12 @@ namespace Enterprise.Tests.Credit
         }
 
         [Fact]
+        public void Twelve_digit_amounts_hold_batch_totals_above_the_int_range()
+        {
+            Assert.Equal("002500000000", FormatHelper.DecimalToTwelveDigits(25000000m));
+        }
+
+        [Fact]
         public void Credit_sale_with_wrong_credentials_is_declined()
         {
             using (var host = new VantivHost("pos", "secret"))
