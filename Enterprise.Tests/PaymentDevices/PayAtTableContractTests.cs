@@ -27,5 +27,26 @@ namespace Enterprise.Tests.PaymentDevices
             Assert.Equal("no such table", failed.ResponseText);
             Assert.Empty(failed.Checks);
         }
+
+        [Fact]
+        public void CheckAmountsAreSentWithADotOnACommaCultureHost()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var order = new PosStateOrder { OwnerDisplayName = "Sam", LongOrderId = 4712, Total = 12.5m };
+                order.OrderItems.Add(new PosStateOrderItem { Description = "Fries", PriceWithModifiers = 3.5m });
+
+                var check = new CheckModel(order, "7");
+
+                Assert.Equal("12.50", check.CheckAmount);
+                Assert.Equal("3.50", check.Products[0].ProductPrice);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }
