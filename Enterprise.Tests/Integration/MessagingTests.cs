@@ -79,6 +79,19 @@ namespace Enterprise.Tests.Integration
         }
 
         [Fact]
+        public async Task ASendThatFailsAtTheQueueIsAMessagingError()
+        {
+            var replyUrl = _sqs.CreateQueue("till-replies");
+            _sqs.CreateQueue("till-requests");
+            var factory = new ConnectionStringMessageQueueFactory(NullLoggerFactory.Instance);
+            var requests = await factory.CreateInboundAsync(ConnectionString("till-requests"), MessagingMode.RequestReply);
+            var replies = await requests.GetReplyQueueAsync(Message.Create(new PriceCheck()).SetReplyAddress(replyUrl));
+            await replies.DeleteQueueAsync();
+
+            await Assert.ThrowsAsync<MessagingException>(() => replies.SendAsync(Message.Create(new PriceCheck { Item = "fries" })));
+        }
+
+        [Fact]
         public async Task ARequestIsAnsweredThroughTheMessenger()
         {
             _sqs.CreateQueue("price-requests");
