@@ -92,6 +92,14 @@ namespace Enterprise.Tests.Integration
         }
 
         [Fact]
+        public void TheDisplayStringMasksShortSecretsToo()
+        {
+            var builder = new MessageQueueConnectionStringBuilder("Name=q;AccessKey=AKIA1234567;SecretKey=abc;SessionToken=tok");
+
+            Assert.Equal("Name=q;AccessKey=AKIA1*****;SecretKey=**********;SessionToken=**********", builder.ToDisplayString());
+        }
+
+        [Fact]
         public async Task ARequestIsAnsweredThroughTheMessenger()
         {
             _sqs.CreateQueue("price-requests");
