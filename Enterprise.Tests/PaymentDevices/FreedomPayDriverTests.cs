@@ -74,6 +74,25 @@ namespace Enterprise.Tests.PaymentDevices
             });
         }
 
+        /// <summary>A unified sale taken while no order is open goes to the terminal with order id 0 and no items.</summary>
+        [Fact]
+        public void ASaleWithNoOpenOrderIsChargedOnTheTerminal()
+        {
+            WithRegister((terminal, wrapper, device) =>
+            {
+                OrderController.OrderManager.CurrentOrder = null;
+                var additionalData = new NameValuePairs();
+                PaymentDevicePacker.SetUseManualEntry(additionalData, false);
+                PaymentDevicePacker.SetPaymentType(additionalData, PaymentType.CreditCard);
+
+                var sale = (PaymentDeviceSaleResult)((IUnifiedSalePaymentDeviceClient)wrapper.CurrentPaymentDeviceClient)
+                    .Sale_Unified(new PaymentDeviceSaleRequest(device, 12.5m, additionalData));
+
+                Assert.Equal(PaymentDeviceResultCode.Success, sale.ResultCode);
+                Assert.Equal(87.5m, terminal.Ledger.GetAvailable(Card));
+            });
+        }
+
         /// <summary>A gift card activated as 033's PaymentDeviceService does it: its helper wrapper creates the register's
         /// device client and driver by the configured model, initializes the device and sends the activation.</summary>
         [Fact]
