@@ -4,6 +4,7 @@ using Castle.DynamicProxy;
 using Microsoft.Extensions.Logging.Abstractions;
 using Payment.Common;
 using Pos.State.Ordering;
+using Pos.State.Ordering.Rendering;
 using Stubs.CardHosts;
 using Syrator;
 using Syrator.Hardware.PaymentDevice.Core;
@@ -29,6 +30,31 @@ namespace Enterprise.Tests.PaymentDevices
                 if (invocation.Method.Name == "GetCurrentOrder") invocation.ReturnValue = null;
                 else invocation.Proceed();
             }
+        }
+
+        /// <summary>The lines FiPayPaymentDevice.UploadOrderDetails sends when two like items are added to an order already
+        /// on the customer display (the details as 033's PaymentDeviceService makes them): both are appended.</summary>
+        [Fact]
+        public void TwoLikeItemsAddedToTheDisplayedOrderAreBothAppended()
+        {
+            var order = new Pos.State.Order { Id = 42 };
+            IPaymentDeviceOrderDetails Details()
+            {
+                order.UpdateTotals(1m, null);
+                order.UpdateBalance(null);
+                return RenderableOrderFactory.CreateCustomer(order, null).ToPaymentDeviceOrderDetails();
+            }
+            order.Entries.Add(new OrderItem { Id = 1, ItemId = 9, Description = "Burger", Price = 4m, Quantity = 1 });
+            var shown = Details();
+            order.Entries.Add(new OrderItem { Id = 2, ItemId = 10, Description = "Fries", Price = 2m, Quantity = 1 });
+            order.Entries.Add(new OrderItem { Id = 3, ItemId = 10, Description = "Fries", Price = 2m, Quantity = 1 });
+            var details = Details();
+
+            var change = Syrator.Hardware.PaymentDevice.FiPay.FiPayLineItemDisplayHelper.GetLineItemOperation(details, shown, null);
+
+            var fries = Syrator.Hardware.PaymentDevice.FiPay.FiPayLineItemDisplayHelper.GetLineItems(details).Last();
+            Assert.False(change.ClearScreen);
+            Assert.Equal(new[] { fries, fries }, new[] { change.FiPayLineItem.LineItemText, change.FiPayLineItem.AdditionalLineItemText });
         }
 
         [Fact]
