@@ -77,6 +77,23 @@ namespace Enterprise.Tests.Hardware
         }
 
         [Fact]
+        public void CommandsQueuedBeforeTerminateStillReachTheKitchen()
+        {
+            var kitchen = new RecordingKitchen();
+            var processor = new CommandProcessor(NullLogger.Instance, kitchen);
+            processor.Enqueue(new KitchenNewOrderCommand(43, 1, 3, "Drive Thru", 7, "Ann", "Car 6", 1, false, null));
+            processor.Enqueue(new KitchenOrderItemCommand(43, 1, 1, 100, "Burger", 2, 1, 0, 4.50m, 1));
+            processor.Enqueue(new KitchenTotalOrderCommand(43, 4.50m, 0.36m, 4.86m));
+            processor.Terminate();
+            for (var i = 0; i < 200 && kitchen.Calls.Count < 3; i++)
+            {
+                Thread.Sleep(10);
+            }
+
+            Assert.Equal(new[] { "new 43 Drive Thru Car 6 1", "item 43 1 Burger 4.50", "total 43 4.86" }, kitchen.Calls);
+        }
+
+        [Fact]
         public void TheRegistersFirstSendOpensTheOrderOnTheKitchenWithItsItemsAndTotal()
         {
             var settings = new Pos.Settings.LocationSettings();
