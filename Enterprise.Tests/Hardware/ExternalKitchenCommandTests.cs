@@ -48,7 +48,8 @@ namespace Enterprise.Tests.Hardware
             public override void OrderModifiedItemModifier(int orderId, int sendNumber, int orderItemModiferId, int parentId, int itemId, string description, int videoGroupId, int revenueCenterId, int seat, decimal price, int sort) { }
             public override void PerformEndOfDay() { }
             public override void Shutdown() { }
-            public override void SetItemNote(int orderId, int sendNumber, int orderItemId, int parentId, int itemId, string description, int videoGroupId) { }
+            public override void SetItemNote(int orderId, int sendNumber, int orderItemId, int parentId, int itemId, string description, int videoGroupId)
+                => Calls.Add($"note {orderId} {parentId}{description}");
             public override void SetName(int orderId, string name) { }
             public override void SetDestination(int orderId, int destinationId, string destinationName) { }
         }
@@ -123,16 +124,52 @@ namespace Enterprise.Tests.Hardware
             Assert.Equal(new[] { "new 42 Drive Thru Car 5 0", "item 42 1 Burger 4.50", $"total 42 {order.Total}" }, kitchen.Calls);
         }
 
+        [Fact]
+        public void AnOnTheFlyNoteWithNoPreEventStateReachesTheKitchen()
+        {
+            var client = new Pos.State.DataSet { Context = new Terminal1() };
+            client.Items.Add(100, new Pos.Item { Id = 100, Name = "Burger", VideoGroupId = 2 });
+            var order = new Pos.State.Order { Id = 42L };
+            order.Entries.Add(new Pos.State.Ordering.OrderItem { Id = 1, ItemId = 100, Quantity = 1, Price = 4.50m });
+            client.Orders.Add(order.Id, order);
+            var integration = new IntegrationSettingsFactory(NullLogger.Instance, new KitchenStore { OnTheFly = true }, new NoFlags());
+            integration.InitializeSettings();
+            var manager = new ExternalKitchenManager(integration);
+            var kitchen = new RecordingKitchen();
+            manager.Initialize(client, NullLogger.Instance, kitchenServer: kitchen);
+            try
+            {
+                manager.ProcessEvent(new Pos.State.Events.SetItemNoteEvent(42L, 1, "No onions") { TerminalId = 1 }, client, null);
+                for (var i = 0; i < 200 && kitchen.Calls.Count < 1; i++)
+                {
+                    Thread.Sleep(10);
+                }
+            }
+            finally
+            {
+                manager.Terminate();
+            }
+
+            Assert.Equal(new[] { "note 42 1 No onions" }, kitchen.Calls);
+        }
+
+        private class Terminal1 : Pos.State.IDataSetContext
+        {
+            public int EmployeeId => 7;
+            public int TerminalId => 1;
+        }
+
         /// <summary>Feature flags all off.</summary>
         private class NoFlags : IFeatureFlagValueService
         {
             public bool GetValue(string featureFlagName) => false;
         }
 
-        /// <summary>The integration settings store, holding a ZENMEREX kitchen that is switched on.</summary>
+        /// <summary>The integration settings store, holding a ZENMEREX kitchen that is switched on (on the fly when asked).</summary>
         private class KitchenStore : IRepository<string, InStoreSettings<string>>
         {
-            public InStoreSettings<string> GetById(string id) => new InStoreSettings<string> { Value = "{\"locationSettings\":{\"externalKitchen\":{\"ExternalKitchenType\":1}}}" };
+            public bool OnTheFly;
+            public InStoreSettings<string> GetById(string id) => new InStoreSettings<string> { Value = "{\"locationSettings\":{\"externalKitchen\":{\"ExternalKitchenType\":1,\"OnTheFlyEnabled\":" + (OnTheFly ? "true" : "false") + "}}}" };
             public InStoreSettings<string> GetById(string id, JsonSerializerSettings customSerializationSettings) => GetById(id);
             public int Delete(string id) => throw new NotSupportedException();
             public int DeleteAll() => throw new NotSupportedException();
