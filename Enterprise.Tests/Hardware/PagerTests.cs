@@ -1,4 +1,5 @@
 using System.Collections.Specialized;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -61,6 +62,49 @@ namespace Enterprise.Tests.Hardware
 
             Page("00h0", out error);
             Assert.NotNull(error);
+        }
+
+        [Fact]
+        public void LrsNetPageReportsASilentBaseAsAPagerErrorAndPagesOnANewConnection()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string page = null;
+            var serve = new Thread(() =>
+            {
+                try
+                {
+                    using (listener.AcceptTcpClient())
+                    using (var second = listener.AcceptTcpClient())
+                    using (var reader = new StreamReader(second.GetStream(), Encoding.ASCII))
+                    using (var writer = new StreamWriter(second.GetStream(), Encoding.ASCII) { AutoFlush = true })
+                    {
+                        writer.Write("LRS NetPage\r\n");
+                        reader.ReadLine();
+                        writer.Write("<LoginResponse result=\"0\" />\r\n");
+                        page = reader.ReadLine();
+                    }
+                }
+                catch (SocketException)
+                {
+                }
+            }) { IsBackground = true };
+            serve.Start();
+            try
+            {
+                var transmitter = new LrsNetPagePagerTransmitter(new PagerSettings { Address = "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port }, NullLogger<LrsNetPagePagerTransmitter>.Instance);
+                // The first connection is never greeted, so its read runs out of time.
+                Assert.Throws<PagerException>(() => transmitter.Initialize());
+
+                transmitter.SendPage("12", "Table ready");
+
+                Assert.True(serve.Join(5000), "the page did not reach the base on a new connection");
+                Assert.Equal("<PageRequest id=\"0\" pager=\"12;Text\" system_id=\"1\" message=\"Table ready\" />", page);
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }
