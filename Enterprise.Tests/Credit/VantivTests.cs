@@ -1,4 +1,7 @@
 using System;
+using Enterprise.Tests.Maintenance;
+using Microsoft.Extensions.Logging;
+using Payment.ExternalProcessor;
 using Stubs.CardHosts;
 using Syrator.Credit;
 using Syrator.Payment.Vantiv;
@@ -57,6 +60,22 @@ namespace Enterprise.Tests.Credit
                         new Card(), null, null, new CreditCardTransactionInfo { TerminalId = 1 }, out _);
                 });
                 Assert.Equal("INVALID CREDENTIALS", error.Message);
+            }
+        }
+
+        [Fact]
+        public void Keyed_sale_logs_its_security_code_masked()
+        {
+            using (var host = new VantivHost("pos", "secret"))
+            {
+                host.Ledger.SetAvailable(VisaNumber, 100m);
+                var log = new CapturingLoggerProvider();
+
+                CreditProcessorFactory.Create("Vantiv", new LoggerFactory(new[] { log })).Sale(MerchantAccountType.Unknown, Properties(host),
+                    DateTime.Today, "4003", 5m, 0m, new Card(), "123", null, new CreditCardTransactionInfo { TerminalId = 1 }, out _);
+
+                var request = Assert.Single(log.Messages, m => m.Contains("CreditCardSale Request"));
+                Assert.Contains("\"SecurityCode\": \"***\"", request);
             }
         }
 
