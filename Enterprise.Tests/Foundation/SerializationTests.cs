@@ -41,6 +41,19 @@ namespace Enterprise.Tests.Foundation
             Assert.Equal(0, read.GetMenuForTime(monday.AddDays(2).AddHours(12)));
         }
 
+        [Theory]
+        [InlineData("31.2")]
+        [InlineData("31.2.7")]
+        [InlineData("31.2.7.1")]
+        public void UpgradeProgressKeepsItsVersionThroughTheBinaryForm(string version)
+        {
+            var sent = new Pos.State.Events.UpgradeProgressEvent(Pos.State.Data.UpgradeStatus.Downloading, Version.Parse(version), Guid.NewGuid());
+
+            var read = BinarySerializer.ReadObject<Pos.State.Events.UpgradeProgressEvent>(BinarySerializer.WriteObject(sent));
+
+            Assert.Equal(sent.Version, read.Version);
+        }
+
         [Fact]
         public void SettingsFilesAreCreatedSavedAndLoaded()
         {
