@@ -55,6 +55,32 @@ namespace Enterprise.Tests.Credit
         }
 
         [Fact]
+        public void Gift_amounts_keep_their_value_under_a_comma_decimal_culture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using (var host = new WorldPayLynkHost("M100"))
+                {
+                    host.Ledger.SetAvailable(VisaNumber, 12.5m);
+                    var processor = LoadGift("WorldPay");
+
+                    var balance = new GiftCardTransactionInfo();
+                    Assert.True(processor.Balance(MerchantAccountType.Credit, Properties(host), "3003", new Card(), balance));
+                    Assert.Equal(12.5m, balance.Balance);
+
+                    processor.Sale(MerchantAccountType.Credit, Properties(host), DateTime.Today, "3004", 20m, new Card(), new GiftCardTransactionInfo(), out var authorized);
+                    Assert.Equal(12.5m, authorized);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void Gift_balance_and_partial_redeem_through_the_factory()
         {
             using (var host = new WorldPayLynkHost("M100"))
