@@ -51,6 +51,10 @@ namespace Enterprise.Tests.Foundation
                 case 2:
                     // A failure the service reports to the caller.
                     return new ExceptionContainer(new ArgumentException(data.Text));
+                case 4:
+                    // Raises event 2 with the text to the subscribers.
+                    RaiseEvent(2, new EventData(data));
+                    return null;
                 default:
                     throw new InvalidOperationException(data.Text);
             }
@@ -71,6 +75,14 @@ namespace Enterprise.Tests.Foundation
         public string Echo(string text) => Invoke(1, text);
 
         public string Invoke(ushort requestId, string text) => InvokeRequest<EchoData>(requestId, new RequestData(new EchoData { Text = text }), 5000).Text;
+
+        public void Raise(string text) => InvokeRequest(4, new RequestData(new EchoData { Text = text }), 5000);
+
+        public void Subscribe(byte eventId) => SubscribeEvent(eventId, true);
+
+        public System.Collections.Concurrent.BlockingCollection<string> Events { get; } = new System.Collections.Concurrent.BlockingCollection<string>();
+
+        public override void RaiseEvent(byte eventId, IReader eventData) => Events.Add(eventId + ":" + eventData.ReadObject<EchoData>().Text);
     }
 
     public class EchoClientConnection : ClientConnection
@@ -137,6 +149,43 @@ namespace Enterprise.Tests.Foundation
                     Assert.Equal("bad", Assert.Throws<ArgumentException>(() => connection.Echo.Invoke(2, "bad")).Message);
                     Assert.Throws<UnexpectedException>(() => connection.Echo.Invoke(3, "boom"));
                     Assert.Equal("AGAIN", connection.Echo.Echo("again"));
+                }
+                finally
+                {
+                    connection.Terminate();
+                }
+            }
+            finally
+            {
+                Host.Terminate();
+            }
+        }
+
+        [Fact]
+        public void SubscribingToAllEventsAfterOneEventDeliversTheOthersToo()
+        {
+            var loggerFactory = NullLoggerFactory.Instance;
+            var port = GetFreePort();
+
+            var hostSettings = new HostSettings();
+            hostSettings.Services.Add(new LocalServiceSettings { Id = 1, FilePath = typeof(EchoService).Assembly.Location });
+            hostSettings.SetHostEndpoint("127.0.0.1", port, services: new System.Collections.Generic.List<byte> { 0, 1 });
+
+            Host.Initialize(loggerFactory, hostSettings, new HostCallback());
+            Host.AllowConnections(true);
+            try
+            {
+                var connection = new EchoClientConnection(loggerFactory, new ConnectionSettings { EndPoint = new IPEndPointSettings { Host = "127.0.0.1", Port = port } });
+                try
+                {
+                    connection.Initialize();
+                    connection.Echo.Subscribe(1);
+                    connection.Echo.SubscribeAllEvents(true);
+
+                    connection.Echo.Raise("news");
+
+                    Assert.True(connection.Echo.Events.TryTake(out var received, 5000));
+                    Assert.Equal("2:news", received);
                 }
                 finally
                 {
