@@ -117,7 +117,8 @@ namespace Enterprise.Tests.Register
                 ? client : throw new IOException("Register.cfg not read."));
             typeof(Syrator.Foundation.Component).GetProperty("Settings").SetValue(Client, WhenUnwatched(() => Syrator.Foundation.Settings.Load<RegisterClientSettings>(_cfg)));
             StandInForInitialize(PosWindowsClient.ClientInterface);
-            RegisterStart.RegisterInStoreFrontendServices(Services, PosWindowsClient.ClientInterface);
+            // Its settings provider reads Register.cfg first, again while a watcher may hold the file.
+            WhenUnwatched(() => RegisterStart.RegisterInStoreFrontendServices(Services, PosWindowsClient.ClientInterface));
             // The group id provider the start's StartStateServices registers before the hosting (where a test runs that step, it replaces this one).
             Syrator.Services.ServiceProvider.Instance.RegisterInstance<InStoreFrontendService.TerminalClient.Services.IGroupIdProvider>(new InStoreFrontendService.TerminalClient.Services.GroupIdProvider(
                 () => Syrator.Services.ServiceProvider.Instance.ResolveInstance<Pos.Windows.Service.IInStoreFrontendServiceFactory>(true).CreateService(), settings.LocationId, NullLoggerFactory.Instance));
