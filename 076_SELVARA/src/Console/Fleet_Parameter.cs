@@ -107,8 +107,11 @@ namespace SELVARA.Console {
                                 Merch m0 = (Merch)mapProductCode[amerch[i].id];
                                 Merge_Merch(ref m0, newM);
                             }
-                            else
-                                mapProductCode.Add(amerch[i].id, newM);
+                            else {
+                                Merch mapM = Collection.RTSIniManagement.SelvaraFlagStartsWith(APPNAME + @"_Include_FuelTye_Detail", "Y") ? new Merch(linedata2[3], amerch[i].qty, amerch[i].amt, amerch[i].GSTAmt, amerch[i].TaxIncl, linedata2[4], amerch[i].DiscAmt) : new Merch(linedata2[3], amerch[i].qty, amerch[i].amt, amerch[i].GSTAmt, amerch[i].TaxIncl);
+                                mapM.DiscAmt = amerch[i].DiscAmt;
+                                mapProductCode.Add(amerch[i].id, mapM);
+                            }
                         }
                         // revMapProductCode maps fleet code to POS id. When several POS codes
                         // share a fleet code, the last item wins.
@@ -163,8 +166,11 @@ namespace SELVARA.Console {
                                 Merch m0 = (Merch)mapProductCode[amerch[i].id];
                                 Merge_Merch(ref m0, newM);
                             }
-                            else
-                                mapProductCode.Add(amerch[i].id, newM);
+                            else {
+                                Merch mapM = Collection.RTSIniManagement.SelvaraFlagStartsWith(APPNAME + @"_Include_FuelTye_Detail", "Y") ? new Merch(linedata2[3], amerch[i].qty, amerch[i].amt, amerch[i].GSTAmt, amerch[i].TaxIncl, linedata2[4], amerch[i].DiscAmt) : new Merch(linedata2[3], amerch[i].qty, amerch[i].amt, amerch[i].GSTAmt, amerch[i].TaxIncl);
+                                mapM.DiscAmt = amerch[i].DiscAmt;
+                                mapProductCode.Add(amerch[i].id, mapM);
+                            }
                         }
                         if (revMapProductCode != null)
                             revMapProductCode[linedata2[3].ToString()] = amerch[i].id;
