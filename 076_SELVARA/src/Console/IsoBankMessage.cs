@@ -145,7 +145,7 @@ namespace SELVARA.Console
                         if(index+8>messageLength) break;
 
                         Int32 ioffset=BaseRout.atoi(value.Substring(index,4), -1);
-                        if(ioffset<0 || ioffset>messageLength) break;
+                        if(ioffset<0 || ioffset>=allBits.Length) break;
 
                         stringLength=BaseRout.atoi(value.Substring(index+4,4), -1);
                         // A negative length, or text running past the end, stops parsing at this
