@@ -192,6 +192,7 @@ namespace SELVARA.Console
                     if(Writer != null)
                     {
                         Writer.Close();
+                        Writer = null;
                     }
                     if (!string.IsNullOrEmpty(ArchiveFolder))
                     {
@@ -211,7 +212,7 @@ namespace SELVARA.Console
                         }
                         File.Move(workingFileToArchive, lastArchivedFilePath);
                     }
-                    // The writer was closed above but not set to null. _OpenWorkingFile only makes
+                    // The writer was closed above and set to null. _OpenWorkingFile only makes
                     // a new writer when Writer is null or the period ID has changed. During the
                     // archiving done at start-up Writer is null, so this opens the file for the
                     // current period.
