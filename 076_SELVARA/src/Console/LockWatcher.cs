@@ -94,7 +94,8 @@ namespace SELVARA.Console
 				string logMsg = System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.ffffff") +
 						" LockWatcher DEBUG " + Thread.CurrentThread.ManagedThreadId + ": " +
 						strMsg + Environment.NewLine;
-				allLogEntries.Add(logMsg);
+				lock(instanceLock)
+					{ allLogEntries.Add(logMsg); }
 				}
 			}
 			
