@@ -327,14 +327,24 @@ namespace SELVARA.Console
         /// </summary>
         public static void AddTrace(string hostApplicationName, string key)
         {
-            if (IsInstanceInitialized(hostApplicationName))
-                dicInstances[hostApplicationName].addTrace(key, null);
+            MemoryDebugTraceLog instance = null;
+            lock (dicInstances)
+            {
+                dicInstances.TryGetValue(hostApplicationName, out instance);
+            }
+            if (instance != null)
+                instance.addTrace(key, null);
         }
 
         public static void AddTrace(string hostApplicationName, string key, string logMessage)
         {
-            if (IsInstanceInitialized(hostApplicationName))
-                dicInstances[hostApplicationName].addTrace(key, logMessage);
+            MemoryDebugTraceLog instance = null;
+            lock (dicInstances)
+            {
+                dicInstances.TryGetValue(hostApplicationName, out instance);
+            }
+            if (instance != null)
+                instance.addTrace(key, logMessage);
         }
 
         /// <summary>
