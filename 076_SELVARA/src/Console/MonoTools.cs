@@ -128,17 +128,31 @@ namespace SELVARA.Console
 			}
 			
 			
+			string procArgs = cProc.StartInfo.Arguments;
+			// A process obtained by id has an empty start info, so on Linux the arguments are
+			// read from /proc, leaving out the program name that comes first.
+			if (string.IsNullOrEmpty(procArgs) && BaseRout.IsLinux)
+			{
+				string cmdline = Path.Combine(Path.Combine("/proc", pid.ToString()), "cmdline");
+				if (File.Exists(cmdline))
+				{
+					procArgs = File.ReadAllText(cmdline).TrimEnd('\0');
+					int nul = procArgs.IndexOf('\0');
+					procArgs = nul == -1 ? string.Empty : procArgs.Substring(nul + 1);
+				}
+			}
+			
 			List<string> lstNibble = new List<string>();
 			// Slot 0 starts as the process name, so the parsed arguments begin at index 1.
 			lstNibble.Add(cProc.ProcessName);
 			System.Text.StringBuilder strBld = new System.Text.StringBuilder();
 			bool bInParentheticSpace = false;
 			
-			for (int x = 0; x < cProc.StartInfo.Arguments.Length; x++)
+			for (int x = 0; x < procArgs.Length; x++)
 			{
-				if (cProc.StartInfo.Arguments[x] != EscapeCharacter && (!ArgumentSeparationString.Contains(cProc.StartInfo.Arguments[x].ToString())) && !enclosingCharacters.Contains(cProc.StartInfo.Arguments[x].ToString()))
-					strBld.Append(cProc.StartInfo.Arguments[x]);
-				else if (ArgumentSeparationString.Contains(cProc.StartInfo.Arguments[x].ToString()))
+				if (procArgs[x] != EscapeCharacter && (!ArgumentSeparationString.Contains(procArgs[x].ToString())) && !enclosingCharacters.Contains(procArgs[x].ToString()))
+					strBld.Append(procArgs[x]);
+				else if (ArgumentSeparationString.Contains(procArgs[x].ToString()))
 				{
 					// Separators inside quotes are kept as text. Outside quotes, each separator
 					// ends the current piece, so two spaces in a row add an empty entry.
@@ -148,9 +162,9 @@ namespace SELVARA.Console
 						strBld.Remove(0,strBld.Length);
 					}	
 					else 
-						strBld.Append(cProc.StartInfo.Arguments[x]);	
+						strBld.Append(procArgs[x]);	
 				}
-				else if (enclosingCharacters.Contains(cProc.StartInfo.Arguments[x].ToString()))
+				else if (enclosingCharacters.Contains(procArgs[x].ToString()))
 				{
 					// A closing quote adds the piece even when it is empty, which means "" gives
 					// an empty argument. Any quote character closes a quote, not only the one that
@@ -168,10 +182,10 @@ namespace SELVARA.Console
 				{
 					// The escape character copies the next character literally. A trailing escape
 					// ends parsing and adds whatever is in the builder.
-					if (cProc.StartInfo.Arguments.Length > x + 1)
+					if (procArgs.Length > x + 1)
 					{
 						x++;
-						strBld.Append(cProc.StartInfo.Arguments[x]);
+						strBld.Append(procArgs[x]);
 					}
 					else
 					{
@@ -189,9 +203,9 @@ namespace SELVARA.Console
 			if (cProc.ProcessName.Trim().ToLower() == "mono")
 				lstNibble.RemoveAt(0);
 			
-			// This throws when the list is empty, which happens under mono when no arguments were
-			// parsed.
-			lstNibble[0] = Path.Combine(cProc.StartInfo.WorkingDirectory, lstNibble[0]);
+			// The list is empty under mono when no arguments were parsed, and is then left as is.
+			if (lstNibble.Count > 0)
+				lstNibble[0] = Path.Combine(cProc.StartInfo.WorkingDirectory, lstNibble[0]);
 			
 			return lstNibble.ToArray();
 		}
