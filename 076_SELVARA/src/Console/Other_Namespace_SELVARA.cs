@@ -15,10 +15,14 @@ namespace SELVARA.Console
 		/// </summary>
 		static public string Stan_SubDirectory = "";
 		/// <summary>
-		/// -1 means not loaded yet. The file is read once per process, and after that the counter
-		/// lives in memory.
+		/// -1 means not loaded yet. Each bank type's file is read once per process, and after that
+		/// its counter lives in memory.
 		/// </summary>
 		private static Int64 nextStan = -1;
+		/// <summary>
+		/// Counter kept in memory for each bank type once its file has been read
+		/// </summary>
+		private static ConcurrentDictionary<string, Int64> stanByBankType = new ConcurrentDictionary<string, Int64>();
 
 		/// <summary>
 		/// This method creates the next available STAN info which will be used by the application
@@ -37,6 +41,9 @@ namespace SELVARA.Console
 			// Assigning a new path swaps the lock object.
 			lock (Stan_SubDirectory)
 			{
+				if (!stanByBankType.TryGetValue(bankType, out nextStan))
+					nextStan = -1;
+
 				if (nextStan == -1)
 				{
 					// this is the first time, so read from file ...
@@ -54,8 +61,8 @@ namespace SELVARA.Console
 					}
 				}
 
-				// One shared counter serves every bankType. The file is only consulted on the
-				// first call, whichever bank type that is.
+				// Each bankType has its own counter. Its file is only consulted on the first
+				// call for that bank type.
 				retVal = nextStan;
 				retVal++;     // < -- move to next stan ...
 
@@ -65,6 +72,7 @@ namespace SELVARA.Console
 					retVal = 1;
 
 				nextStan = retVal;        // save next time
+				stanByBankType[bankType] = retVal;
 			}
 
 			// PadLeft never truncates, so values longer than pad are returned in full.
@@ -83,10 +91,13 @@ namespace SELVARA.Console
 		public static void Stan_Save(string StanBankType)
 		{
 			string fileNm = Stan_SubDirectory + StanBankType + ".stan";
+			Int64 value;
+			if (!stanByBankType.TryGetValue(StanBankType, out value))
+				value = nextStan;
 
 			try
 			{
-				System.IO.File.WriteAllText(BaseRout.fix_linux_filename(fileNm), nextStan.ToString());
+				System.IO.File.WriteAllText(BaseRout.fix_linux_filename(fileNm), value.ToString());
 			}
 			catch (Exception xcp)
 			{
