@@ -237,7 +237,7 @@ namespace SELVARA.Console
                             val.proc = null;
                             val.ppid = BaseRout.atoi(result_ppid, 0);
                             // The "name:pid:ppid" text is parsed again by ListSelectedProcs and
-                            // KillSelectedProcs, which expect pid at index 1 and ppid at index 2.
+                            // KillSelectedProcs, which take pid and ppid from the last two fields.
                             val.message = result_procname+ ":" + result_procid + ":" + result_ppid;
                             PManagerKey key = new PManagerKey(result_procname.ToLower(), BaseRout.atoi(result_procid, 0), BaseRout.atoi(result_ppid, 0));
                             if (!sp.Contains(result_procname.ToLower() + "/" + result_procid))
@@ -368,11 +368,11 @@ namespace SELVARA.Console
                         // without a kill and still reported as success.
                         if (parts.Length > 2)
                         {
-                            if (parts[1] != "")
+                            if (parts[parts.Length - 2] != "")
                             {
                                 // The result of kill -9 is not inspected, so retCode stays 0
                                 // unless the call itself throws.
-                                BaseRout.system_wait(BaseRout.SafeCMDList.kill, "-9 " + parts[1], 60);
+                                BaseRout.system_wait(BaseRout.SafeCMDList.kill, "-9 " + parts[parts.Length - 2], 60);
                             }
                         }
                     }
@@ -499,9 +499,9 @@ namespace SELVARA.Console
                     // three fields are known here, so the rest get placeholder values.
                     parts = val.message.Split(':');
                     #region Copy the field targets
-                    copyVal.Add("PNAME", parts[0]);
-                    copyVal.Add("PID", parts[1]);
-                    copyVal.Add("PPID", parts[2]);
+                    copyVal.Add("PNAME", string.Join(":", parts, 0, parts.Length - 2));
+                    copyVal.Add("PID", parts[parts.Length - 2]);
+                    copyVal.Add("PPID", parts[parts.Length - 1]);
                     copyVal.Add("TCNT", "0");
 
                     copyVal.Add("PMEM", "0");
