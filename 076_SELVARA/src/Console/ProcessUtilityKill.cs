@@ -256,7 +256,7 @@ namespace SELVARA.Console
             {
                 try
                 {
-                    // Six int fields, so Size = 6 * 4 = 24 bytes are passed as the buffer length.
+                    // Six pointer-sized slots, so Size = 6 * IntPtr.Size bytes are passed as the buffer length.
                     PROCESS_BASIC_INFORMATION pbi = new PROCESS_BASIC_INFORMATION();
                     int pSize = new int();
 
@@ -269,7 +269,7 @@ namespace SELVARA.Console
                             pbi.Size,
                             ref pSize))
                     {
-                        toReturn = pbi.InheritedFromUniqueProcessId;
+                        toReturn = pbi.InheritedFromUniqueProcessId.ToInt32();
                     }
                 }
                 finally
@@ -294,13 +294,21 @@ namespace SELVARA.Console
             // Recursive: every level rescans all running processes, and grandchildren are appended
             // right after their parent. This gives a depth-first order.
             ArrayList toReturn = new ArrayList();
+            DateTime parentStart = DateTime.MinValue;
+            try
+            {
+                using (Process parent = Process.GetProcessById(parentProcessId))
+                    parentStart = parent.StartTime;
+            }
+            catch { }
             foreach (System.Diagnostics.Process p in Process.GetProcesses())
             {
                 int id = p.Id;
-                // Only the id is needed, so the Process object is released immediately.
+                DateTime childStart = GetStartTimeOrMin(p);
+                // Only the id and start time are needed, so the Process object is released immediately.
                 p.Dispose();
                     
-                if (parentProcessId == GetParentProcessId(id))
+                if (parentProcessId == GetParentProcessId(id) && childStart >= parentStart)
                 {
                     toReturn.Add(id);
                     toReturn.AddRange(GetChildProcessIds(id));
@@ -308,6 +316,12 @@ namespace SELVARA.Console
             }
 
             return (int[])toReturn.ToArray(typeof(int));
+        }
+
+        private static DateTime GetStartTimeOrMin(Process p)
+        {
+            try { return p.StartTime; }
+            catch { return DateTime.MinValue; }
         }
 
         #region NTDLL Undocumented Functions
@@ -351,15 +365,15 @@ namespace SELVARA.Console
         private struct PROCESS_BASIC_INFORMATION
         {
             public int ExitStatus;
-            public int PebBaseAddress;
-            public int AffinityMask;
+            public IntPtr PebBaseAddress;
+            public IntPtr AffinityMask;
             public int BasePriority;
-            public int UniqueProcessId;
-            public int InheritedFromUniqueProcessId;
+            public IntPtr UniqueProcessId;
+            public IntPtr InheritedFromUniqueProcessId;
 
             public int Size
             {
-                get { return (sizeof(int) * 6); }
+                get { return (IntPtr.Size * 6); }
             }
         }
 
