@@ -23,7 +23,7 @@ namespace SELVARA.Console
         {
             callBack = new WaitCallback(ProcessRequest);
             if (PerThreadObjectData == null)
-                PerThreadObjectData = new Hashtable();
+                PerThreadObjectData = Hashtable.Synchronized(new Hashtable());
         }
         public void EnQueue(T newData)
         {
