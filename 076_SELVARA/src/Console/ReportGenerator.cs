@@ -51,14 +51,16 @@ namespace SELVARA.Console
             string name, format;
             int minElementWidth;
             ExtractFormatInfo(rowElement, out name, out format, out minElementWidth);
-            // A placeholder with no value in this row is left in the output as it is written.
-            if (!rowVariables.ContainsKey(name))
+            // A placeholder with no value in this row or in the template data is left in the output as it is written.
+            if ((rowVariables == null || !rowVariables.ContainsKey(name)) && !templateData.ContainsKey(name))
                 return rowElement;
 
             int r;
             GetColumnWidth(name, allReportRows, out r);
-            string rowText = rowVariables.GetString(name);
-            if (!rowVariables.ContainsKey(name))
+            string rowText = null;
+            if (rowVariables != null && rowVariables.ContainsKey(name))
+                rowText = rowVariables.GetString(name);
+            else
                 rowText = templateData.GetString(name);
             // Format flags, applied in order: K trims, R pads left, L pads right, C centres
             // roughly, m masks, 5 keeps only the last four characters, and M or G sets the line
