@@ -626,7 +626,7 @@ namespace SELVARA.Console
             this[Retalix_Request_Enums.TerminalId_S] = terminal;
             string newStr = "";
             foreach (string k in inReqFlds.Keys)
-                newStr = newStr + k.Substring(0, k.Length - 2) + "[" + k.Substring(k.Length - 1) + "] = " + inReqFlds.GetString(k) + ",";
+                newStr = newStr + k.Substring(0, k.Length - 2) + "[" + k.Substring(k.Length - 1) + "]=" + inReqFlds.GetString(k) + ",";
             outPutBuffer += PutString(newStr);
             outPutBuffer += PutString(trans_type);
             return outPutBuffer;
