@@ -25,15 +25,13 @@ namespace SELVARA.Console
         private static void Init()
         {
             // This uses double-checked locking so the tables are filled only once. Note that
-            // Initialized is set to true before the tables are filled.
+            // Initialized is set to true only after the tables are filled.
             if (!Initialized)
             {
                 lock (SyncRoot)
                 {
                     if (!Initialized)
                     {
-                        Initialized = true;
-
                         BaseCharLookup[NumberBase.Base10] = "0123456789";
                         BaseValueLookup[NumberBase.Base10] = GetValuesLookup(BaseCharLookup[NumberBase.Base10]);
 
@@ -45,6 +43,8 @@ namespace SELVARA.Console
 
                         BaseCharLookup[NumberBase.Base62] = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
                         BaseValueLookup[NumberBase.Base62] = GetValuesLookup(BaseCharLookup[NumberBase.Base62]);
+
+                        Initialized = true;
                     }
                 }
             }
@@ -262,9 +262,11 @@ namespace SELVARA.Console
                         Int64 v = 0;
                         if (sKey.Length != 14 || !Int64.TryParse(sKey, out v)) throw new Exception("Invalid invocation for GetKeySubfield|KeyType.NumReadShort at sKey=" + sKey);
                         Int32 highDigit = Int32.Parse(sKey.Substring(0, 1));
-                        // A year digit of 0 to 3 is read as 2020 to 2023, and 4 to 9 as 2014 to
-                        // 2019. Keys outside that ten-year window decode to the wrong year.
-                        highDigit += (highDigit < 4 ? 2020 : 2010);
+                        // The year digit is read as the latest year, not after the current one,
+                        // that ends in it. Keys older than ten years decode to the wrong year.
+                        Int32 currYear = DateTime.Now.Year;
+                        highDigit += currYear - currYear % 10;
+                        if (highDigit > currYear) highDigit -= 10;
                         Int32 dayOfYear = Int32.Parse(sKey.Substring(1, 3));
                         DateTime dayOfTxn = new DateTime(highDigit, 1, 1);
                         if (dayOfYear > 1) dayOfTxn += new TimeSpan( dayOfYear - 1, 0, 0, 0);
@@ -283,7 +285,9 @@ namespace SELVARA.Console
                         // the year digit is not 0.
                         string intermediate = BaseToDecimal(sKey, NumberBase.Base62).ToString();
                         Int32 highDigit = Int32.Parse(intermediate.Substring(0, 1));
-                        highDigit += (highDigit < 4 ? 2020 : 2010);
+                        Int32 currYear = DateTime.Now.Year;
+                        highDigit += currYear - currYear % 10;
+                        if (highDigit > currYear) highDigit -= 10;
                         Int32 dayOfYear = Int32.Parse(intermediate.Substring(1, 3));
                         DateTime dayOfTxn = new DateTime(highDigit, 1, 1);
                         if (dayOfYear > 1) dayOfTxn += new TimeSpan(dayOfYear - 1, 0, 0, 0);
