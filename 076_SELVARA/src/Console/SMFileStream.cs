@@ -197,6 +197,7 @@ namespace SELVARA.Console
       if (!File.Exists(cfgPath))
       {
         File.WriteAllLines(cfgPath, libAssemblyConfigLines);
+        BaseRout.Abend(0, "Created 'cfgPath', need to restart");
       }
       else
       {
@@ -259,8 +260,7 @@ namespace SELVARA.Console
         if (repair)
         {
           File.WriteAllLines(cfgPath, cfgLines.ToArray());
-          // The edited config only takes effect in a new process, so the run stops here. A freshly
-          // created config never reaches this call.
+          // The edited config only takes effect in a new process, so the run stops here.
           BaseRout.Abend(0, "Created 'cfgPath', need to restart");
         }
       }
