@@ -12,7 +12,7 @@ namespace SELVARA.Console{	public static class StringExtensions	{		public static
             if (substring == null)
                 throw new ArgumentNullException("substring", 
                 "substring cannot be null.");
-            else if (!Enum.IsDefined(typeof(CompareOptions), comp))
+            else if (((int)comp & ~Enum.GetValues(typeof(CompareOptions)).Cast<int>().Aggregate(0, (a, v) => a | v)) != 0)
                 throw new ArgumentException("comp is not a member of CompareOptions", 
                 "comp");
             if (culture == null)
@@ -28,8 +28,7 @@ namespace SELVARA.Console{	public static class StringExtensions	{		public static
                 throw new ArgumentNullException("oldValue", "oldValue cannot be null.");
             else if (newValue == null)
                 throw new ArgumentNullException("newValue", "newValue cannot be null.");
-            else if (!Enum.IsDefined(typeof(System.Text.RegularExpressions.RegexOptions), 
-                comp))
+            else if (((int)comp & ~Enum.GetValues(typeof(System.Text.RegularExpressions.RegexOptions)).Cast<int>().Aggregate(0, (a, v) => a | v)) != 0)
                 throw new ArgumentException("comp is not a member of RegexOptions", 
                 "comp");
 
