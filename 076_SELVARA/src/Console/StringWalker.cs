@@ -40,9 +40,11 @@ namespace SELVARA.Console
                 return false;
 
             // This tests the previous character, so the flag turns on after stepping past a
-            // backslash. Once on, it stays true for the rest of the walk.
+            // backslash. It turns off again after the escaped character.
             if (!_isEscaped)
                 _isEscaped = CurrentChar == '\\';
+            else
+                _isEscaped = false;
 
             _index++;
 
