@@ -406,7 +406,7 @@ namespace SELVARA.Console
                 if (iresp + 2 + offset > len)
                     return null;
 
-                return GetData(nxRead + 2, iresp, iresp + 2);
+                return GetData(nxRead + 2, iresp + offset, iresp + offset + 2);
             }
             public override int SendBytes(byte[] sData)
             {
@@ -448,7 +448,7 @@ namespace SELVARA.Console
                 if (iresp + 2 + offset > len)
                     return null;
 
-                return GetData(nxRead + 2, iresp, iresp + 2);
+                return GetData(nxRead + 2, iresp + offset, iresp + offset + 2);
             }
             public override int SendBytes(byte[] sData)
             {
@@ -474,7 +474,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead + 4] * 256 + circBytes[nxRead + 5];
-                if (iresp + 10 < len)
+                if (iresp + 10 > len)
                     return null;
 
                 return GetData(nxRead + 6, iresp, iresp + 10);
@@ -522,7 +522,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = (circBytes[nxRead + 3] - '0') * 100 + (circBytes[nxRead + 4] - '0') * 10 + circBytes[nxRead + 5] - '0';
-                if (iresp < len)
+                if (iresp > len)
                     return null;
 
                 return GetData(nxRead + bufOffs, iresp - bufOffs, iresp);
@@ -559,7 +559,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead] * 256 + circBytes[nxRead + 1];
-                if (iresp < len)
+                if (iresp > len)
                     return null;
 
                 return GetData(nxRead + 2, iresp - bufOffs, iresp);
@@ -592,7 +592,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead] * 256 + circBytes[nxRead + 1];
-                if (iresp < len)
+                if (iresp > len)
                     return null;
 
                 return GetData(nxRead + 2, iresp - bufOffs, iresp);
@@ -635,7 +635,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead + 1 + mTCPCommn.MODI_OFF_LEN] * 256 + circBytes[nxRead + mTCPCommn.MODI_OFF_LEN];
-                if (iresp + mTCPCommn.MODI_OFF_LEN + mTCPCommn.MODI_HEADER < len)
+                if (iresp + mTCPCommn.MODI_HEADER > len)
                     return null;
 
                 return GetData(nxRead + bufOffs, iresp + mTCPCommn.MODI_HEADER - bufOffs, iresp + mTCPCommn.MODI_HEADER);
@@ -674,7 +674,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead + mTCPCommn.MODI_OFF_LEN] * 256 + circBytes[nxRead + 1 + mTCPCommn.MODI_OFF_LEN];
-                if (iresp + mTCPCommn.MODI_OFF_LEN + mTCPCommn.MODI_HEADER < len)
+                if (iresp + mTCPCommn.MODI_HEADER > len)
                     return null;
 
                 return GetData(nxRead + bufOffs, iresp + mTCPCommn.MODI_HEADER - bufOffs, iresp + mTCPCommn.MODI_HEADER);
@@ -712,7 +712,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead] * 256 + circBytes[nxRead + 1];
-                if (iresp + bufOffs + mTCPCommn.MODI_HEADER < len)
+                if (iresp + bufOffs + mTCPCommn.MODI_HEADER > len)
                     return null;
 
                 return GetData(nxRead + bufOffs, iresp + mTCPCommn.MODI_HEADER, iresp + mTCPCommn.MODI_HEADER + bufOffs);
@@ -1018,7 +1018,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead + 2] * 256 + circBytes[nxRead + 3];
-                if (iresp + bufOffs < len)
+                if (iresp + bufOffs > len)
                     return null;
 
                 return GetData(nxRead + bufOffs, iresp, iresp + bufOffs);
@@ -1249,7 +1249,7 @@ namespace SELVARA.Console
                 String uslen = BaseRout.Get_From_Buffer(circBytes, nxRead + mTCPCommn.MODI_ALL_OFF, mTCPCommn.MODI_ALL_LEN);
                 int iresp = Int32.Parse(uslen);
 
-                if (iresp + mTCPCommn.MODI_HEADER < len)
+                if (iresp + mTCPCommn.MODI_HEADER > len)
                     return null;
 
                 return GetData(nxRead + mTCPCommn.MODI_ALL_OFF + mTCPCommn.MODI_ALL_LEN,
@@ -1288,7 +1288,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead] * 256 + circBytes[nxRead + 1];
-                if (iresp < len)
+                if (iresp > len)
                     return null;
 
                 return GetData(nxRead + 36, iresp - 36, iresp);
@@ -1329,7 +1329,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead + 3] * 256 + circBytes[nxRead + 2];
-                if (iresp + 2 < len)
+                if (iresp + 2 > len)
                     return null;
 
                 return GetData(nxRead + 14, iresp - 13, iresp + 2);
@@ -1367,7 +1367,7 @@ namespace SELVARA.Console
 
                 String uslen = BaseRout.Get_From_Buffer(circBytes, nxRead + 1, 4);
                 int iresp = Int32.Parse(uslen);
-                if (iresp + bufOffs < len)
+                if (iresp + bufOffs > len)
                     return null;
 
                 return GetData(nxRead + bufOffs, iresp, iresp + bufOffs);
@@ -1401,7 +1401,7 @@ namespace SELVARA.Console
                     return null;
 
                 int iresp = circBytes[nxRead] * 256 + circBytes[nxRead + 1];
-                if (iresp + 3 < len)
+                if (iresp + 2 > len)
                     return null;
 
                 return GetData(nxRead + 2, iresp - 1, iresp + 2);
