@@ -81,6 +81,9 @@ namespace SELVARA.Console
 
         public Dictionary<int, Port_Decoder_Class> allPorts = new Dictionary<int, Port_Decoder_Class>();
 
+        // Ports opened through MonitorPort, which accept through the BeginAcceptTcpClient chain
+        private readonly HashSet<int> monitoredPorts = new HashSet<int>();
+
         public string APPNODE = "";
         protected static string APPNAME = "TCPCOM";
 
@@ -122,7 +125,11 @@ namespace SELVARA.Console
 
             hasStopped = false;
             foreach (int num in allPorts.Keys)
+            {
                 allPorts[num].tList.Start(20);
+                if (monitoredPorts.Contains(num))
+                    allPorts[num].tList.BeginAcceptTcpClient(AcceptCallback, allPorts[num]);
+            }
         }
 
         public void MonitorPort(Port_Decoder_Class port_decoder)
@@ -136,6 +143,7 @@ namespace SELVARA.Console
                 // The port is recorded only after Start and the first BeginAcceptTcpClient
                 // succeed, so allPorts never holds a listener that failed to open.
                 allPorts[port_decoder.port_num] = port_decoder;
+                monitoredPorts.Add(port_decoder.port_num);
             }
             catch (Exception e)
             {
