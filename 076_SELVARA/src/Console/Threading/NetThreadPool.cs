@@ -163,7 +163,7 @@ namespace SELVARA.Console.Threading {
     }
     
     public bool TimedOut(int timeout_seconds) {
-      if (queued_object_at.AddSeconds(timeout_seconds) > DateTime.Now) return true; else return false;
+      if (DateTime.Now > queued_object_at.AddSeconds(timeout_seconds)) return true; else return false;
     }
 
     /// <summary>
