@@ -113,11 +113,11 @@ namespace SELVARA.Console
     }
 
     /// <summary>
-    /// Does nothing, so the platform response is never closed here; callers must end it some other
-    /// way, such as closing OutputStream.
+    /// Closes the platform response, ending the reply.
     /// </summary>
     public override void Close()
     {
+      _innerResponse.Close();
     }
 
     protected override void DisposeAll()
