@@ -3,11 +3,14 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Collections.Generic;
 
 namespace SELVARA.Console {
 
   /// <summary>
-  /// Each conversion builds a new XmlSerializer, and the encoding field affects only serialization.
+  /// Each conversion builds a new XmlSerializer, except that those for a given root element name
+  /// are built once and kept; the encoding field affects only serialization.
   /// </summary>
   public class XMLConvert<T> {
 
@@ -18,6 +21,25 @@ namespace SELVARA.Console {
 
     public XMLConvert(Encoding newEncoding) {
       encoding = newEncoding;
+    }
+
+    private static readonly Dictionary<string, XmlSerializer> rootSerializers = new Dictionary<string, XmlSerializer>();
+
+    private static XmlSerializer GetRootSerializer(string elementName) {
+      lock (rootSerializers) {
+        XmlSerializer s;
+        string key = elementName ?? "";
+        if (!rootSerializers.TryGetValue(key, out s)) {
+          s = new XmlSerializer(typeof(T), new XmlRootAttribute(elementName));
+          rootSerializers[key] = s;
+        }
+        return s;
+      }
+    }
+
+    private static string CollapseLineBreaks(string buf) {
+      buf = Regex.Replace(buf, @"(?<=>)\r?\n(?= *<)", "");
+      return buf.Replace(">    <", "><").Replace(">  <", "><");
     }
 
     /// <summary>
@@ -38,8 +60,8 @@ namespace SELVARA.Console {
             BaseRout.LogException(ex1, "Error transforming XMLStringToObject.");
           }
         }
-        // Line breaks are removed before parsing, including any inside element text.
-        StringReader sr = new StringReader(tbf.Replace("\r", "").Replace("\n", ""));
+        // Line breaks between tags are removed before parsing; those inside element text stay.
+        StringReader sr = new StringReader(CollapseLineBreaks(tbf));
         if (serializer != null) {
           if (ignoreNamespaces) {
             // Elements in any namespace then match T's unqualified names.
@@ -88,7 +110,7 @@ namespace SELVARA.Console {
             BaseRout.LogException(ex1, "Error transforming XMLStringToObject.");
           }
         }
-        StringReader sr = new StringReader(tbf.Replace("\r", "").Replace("\n", ""));
+        StringReader sr = new StringReader(CollapseLineBreaks(tbf));
         if (serializer != null) {
           if (ignoreNamespaces) {
             return (T)serializer.Deserialize(new NamespaceIgnorantXmlTextReader(sr));
@@ -116,13 +138,13 @@ namespace SELVARA.Console {
           try {
             // Overrides the root name, so input whose root differs from T's default name can still
             // be read.
-            serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(elementname));
+            serializer = GetRootSerializer(elementname);
           }
           catch (Exception ex1) {
             BaseRout.LogException(ex1, "Error transforming XMLStringToObject.");
           }
         }
-        StringReader sr = new StringReader(tbf.Replace("\r", "").Replace("\n", ""));
+        StringReader sr = new StringReader(CollapseLineBreaks(tbf));
         if (serializer != null) {
           if (ignoreNamespaces) {
             return (T)serializer.Deserialize(new NamespaceIgnorantXmlTextReader(sr));
@@ -186,7 +208,7 @@ namespace SELVARA.Console {
       }
       // Only gaps of exactly four or two spaces between tags are collapsed. For example, ">\r\n
       // <" becomes "><", while a six-space gap stays.
-      buf = buf.Replace("\r", "").Replace("\n", "").Replace(">    <", "><").Replace(">  <", "><");
+      buf = CollapseLineBreaks(buf);
       // Cuts everything before the first startTag, such as the declaration. If startTag is absent,
       // the text is left unchanged.
       if (removeHeader && !string.IsNullOrEmpty(startTag) && buf.Contains(startTag))
@@ -213,7 +235,7 @@ namespace SELVARA.Console {
         }
         ns.Add("", "");
         XmlTextWriter writter = new XmlWrappingWriter(retqtbf, encoding);
-        serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(newElementName));
+        serializer = GetRootSerializer(newElementName);
         serializer.Serialize(writter, nCmd, ns);
         buf = BaseRout.GetString(retqtbf.ToArray());
       }
@@ -229,11 +251,11 @@ namespace SELVARA.Console {
           }
         }
         ns.Add("", "");
-        serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(newElementName));
+        serializer = GetRootSerializer(newElementName);
         serializer.Serialize(writter, nCmd, ns);
         buf = retqtbf.ToString();
       }
-      buf = buf.Replace("\r", "").Replace("\n", "").Replace(">    <", "><").Replace(">  <", "><");
+      buf = CollapseLineBreaks(buf);
       if (removeHeader && !string.IsNullOrEmpty(startTag) && buf.Contains(startTag))
         buf = buf.Substring(buf.IndexOf(startTag));
       return buf;
