@@ -321,7 +321,11 @@ namespace SELVARA.Console
                 // The parent path and name come from sNodeXPath without the filter, so the new
                 // element is named by the last plain step.
                 string sParentXpath = GetParentXpath(sNodeXPath, ref sNodeName);
-                XmlNodeList xParentNodeList = xDoc.SelectNodes(sParentXpath);
+                bool isRelative = !sNodeXPath.Replace("\\", "/").StartsWith("/");
+                XmlNode xContextNode = isRelative ? xRootNode : xDoc;
+                if (isRelative && sParentXpath != "/")
+                    sParentXpath = sParentXpath.Substring(1);
+                XmlNodeList xParentNodeList = xContextNode.SelectNodes(sParentXpath);
                 if (xParentNodeList.Count == 0)
                 {
                     // Recursion creates the whole missing ancestor chain, one level per call,
@@ -341,6 +345,8 @@ namespace SELVARA.Console
                     if (dAttributeList != null)
                         XML_Utility.UpdateAttribute(xNode, dAttributeList, isAdd);
 
+                    XML_Utility.UpdateAttribute(xNode, dFilterAttributeList, true);
+
                     try
                     {
                         // When the parent path is "/", the parent is the document node itself.
@@ -354,9 +360,9 @@ namespace SELVARA.Console
                     }
                 }
 
-                // Re-selected from the document rather than the root element, which matches
+                // Re-selected from the root element for relative paths and from the document for
                 // absolute paths.
-                xFoundNodes = xDoc.SelectNodes(sXpath);
+                xFoundNodes = xContextNode.SelectNodes(sXpath);
             }
 
             return xFoundNodes;
