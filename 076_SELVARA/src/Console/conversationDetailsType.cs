@@ -59,6 +59,7 @@ namespace SELVARA.Console
             public void setSequenceID(int sequenceIDValue)
             {
                 this.sequenceID = sequenceIDValue.ToString();
+                this.sequenceIDFieldSpecified = true;
             }
 
             /// <remarks/>
