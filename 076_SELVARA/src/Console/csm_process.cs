@@ -297,10 +297,15 @@ namespace SELVARA.Console
                     {
                         string strAllKeys = "";
 
-                        // The collection is enumerated outside the lock. A token added by
-                        // Local_Get_Token during this loop therefore modifies the collection
-                        // mid-enumeration, and the catch below then ends the pass.
-                        foreach (string pinblock in local_token_assigned.Keys)
+                        // The keys are copied under the lock, so a token added by
+                        // Local_Get_Token during this loop waits for the next pass.
+                        List<string> pendingKeys;
+                        lock (local_token_assigned)
+                        {
+                            pendingKeys = local_token_assigned.Keys.Cast<string>().ToList();
+                        }
+
+                        foreach (string pinblock in pendingKeys)
                         {
                             req_hash.StringKeysValuesXml = BaseRout.TDATA_Decode(local_token_assigned.GetString(pinblock));
                             req_hash[FIPAY_ENUM.IxAccount] = BaseRout.RTS_DeCryptAcct(req_hash.GetString(FIPAY_ENUM.IxAccount));
