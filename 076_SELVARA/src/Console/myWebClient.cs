@@ -98,7 +98,7 @@ namespace SELVARA.Console
                     if(querystringByte.Length == querystring.Length)
                         requestStream.Write(querystringByte, 0, querystringByte.Length);
                     else
-                   requestStream.Write(querystringByte, 0, querystring.Length);
+                   requestStream.Write(querystringByte, 0, querystringByte.Length);
                 }
                 catch (Exception X)
                 {
@@ -106,6 +106,8 @@ namespace SELVARA.Console
                 }
             }
 
+            if (byteData != null)
+                requestStream.Write(byteData, Offset, Length);
             requestStream.Flush();
 
 
@@ -152,6 +154,18 @@ namespace SELVARA.Console
 
                 if(count == loopmax)
                     BaseRout.LogException(string.Format("Insufficient amount of bytes received from HTTP request. [Expected={0} | Retrieved={1} | Attempted {2} Reads]",ContentLength.ToString(), len.ToString(),loopmax.ToString()));
+            }
+            else if (ContentLength < 0)
+            {
+                byte[] chunk = new byte[65536];
+                MemoryStream received = new MemoryStream();
+                int bytesRead;
+                while ((bytesRead = responseStream.Read(chunk, 0, chunk.Length)) > 0)
+                {
+                    received.Write(chunk, 0, bytesRead);
+                    len += bytesRead;
+                }
+                reqdata = received.ToArray();
             }
             MemoryDebugTraceLog.AddTrace("WebSrv", string.Format("Done Retrieving Data from HTTP Request [Length Retrieved={0}]",len.ToString()));
             
