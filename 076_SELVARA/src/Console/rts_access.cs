@@ -677,10 +677,10 @@ namespace SELVARA.Console
 			int locid;
 
 			id.Append(nodeId);
-			// Index 0 or below is treated as unknown and throws. The id is passed as given, not
+			// A negative index is treated as unknown and throws. The id is passed as given, not
 			// upper-cased as find_locid does.
 			locid = (int)rts_find_locid(id);
-            if (locid > 0)
+            if (locid >= 0)
 			{
 				rts_connect_node(locid, id);
 			}
@@ -705,7 +705,7 @@ namespace SELVARA.Console
 
 			id.Append(nodeId);
 			locid = rts_find_locid(id);
-			if (locid > 0)
+			if (locid >= 0)
 			{
                 rts_disconnect_node(locid, id);
 			}
