@@ -696,10 +696,9 @@ namespace SELVARA.Console
             if (ForceReload)
                 Reload();
 
-            // Only null triggers a load. A forced reload clears just the bytes, not
-            // _secureBlobHash, so ForceReload alone does not make this branch reload. The lookup
-            // below is done outside BLOB_LOCK.
-            if (_secureBlobHash == null)
+            // A null hash or cleared bytes trigger a load, so a forced reload or ReloadAll
+            // rebuilds the parsed dictionaries. The lookup below is done outside BLOB_LOCK.
+            if (_secureBlobHash == null || _secureData == null)
             {
                 if (DebugOn)
                     BaseRout.node_sys_log(Error_Number_SELVARA_Enum.Informal_Message, "SEC_BLOB", "Reloading secureBlobHash for label '" + Label + "'!");
