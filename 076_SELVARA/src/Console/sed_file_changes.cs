@@ -130,6 +130,8 @@ namespace SELVARA.Console
 
                     this_richTextBox1_Text += " Replacing content " + filename + "\n";
 
+                    if (islinux && (filename.EndsWith(".bat") || filename.EndsWith(".sh")))
+                        return ("\r\n" + changes_to).Replace("\r\n", "\n");
                     return "\r\n" + changes_to;
                 }
                 // A standardcards.db script containing TENDER_ROWID is treated as the whole file
@@ -591,7 +593,7 @@ namespace SELVARA.Console
                                                     // the inserted text, so a replacement that contains
                                                     // the search text does not loop forever.
                                                     int pos_of_find = lower_curfile.IndexOf(find_replace[0].ToLower(), first_char_to_search);
-                                                    if (pos_of_find < 0)
+                                                    if (pos_of_find < 0 || find_replace[0] == "")
                                                         break;
                                                     replaced_one = true;
                                                     string new_curfile = curfile.Substring(0, pos_of_find) +
@@ -688,6 +690,7 @@ namespace SELVARA.Console
                     // Flushes the last section, which is not followed by another header.
                     if (update_cmd != "")
                     {
+                        if (prog_name == "tlv.cfg") prog_name = "delta_tlv.cfg";
                         if (prog_name != "comments")
                             fix_eps_files(basedir, addin_dir, islinux, ("\\" + prog_name), update_cmd, execute_cmd, run_parms, ref this_richTextBox1_Text, ref this_richTextBox_customer_delta_Text, skip_copy); //single file
                     }
