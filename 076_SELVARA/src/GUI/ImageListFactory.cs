@@ -48,6 +48,7 @@ namespace SELVARA.GUI
                             // The image is decoded from the in-memory copy of the entry, so the
                             // archive is read only once per name.
                             en.Extract(ms);
+                            ms.Position = 0;
                             hsh_ImageIndexLookUp_Zip.Add(fileName, Image.FromStream(ms));
 
                             return (Image)hsh_ImageIndexLookUp_Zip[fileName];
@@ -179,7 +180,7 @@ namespace SELVARA.GUI
             {
                 // Only child nodes with a file attribute add images, in document order; the path
                 // is used as written.
-                if (node.Attributes["file"] != null)
+                if (node.Attributes != null && node.Attributes["file"] != null)
                 {
                     string f = node.Attributes["file"].Value;
                     Image tImg = Image.FromFile(f);
