@@ -54,7 +54,9 @@ namespace SELVARA.Utils {
 					iCounter ++;
 				}
 
-				methodinfo = theType.GetMethod( methodName, theType_ParameterList );
+				methodinfo = Array.IndexOf(theType_ParameterList, null) < 0
+					? theType.GetMethod( methodName, theType_ParameterList )
+					: Find_Method( theType, methodName, theType_ParameterList );
 				// The class must have a public parameterless constructor; a fresh instance is
 				// created on every call.
 				constructorInfo = theType.GetConstructor(Type.EmptyTypes);
@@ -79,6 +81,25 @@ namespace SELVARA.Utils {
 			}
 
 			return rtnObject;
+		}
+
+		private static MethodInfo Find_Method(Type type, string name, Type[] argTypes)
+		{
+			foreach (MethodInfo m in type.GetMethods())
+			{
+				ParameterInfo[] ps = m.GetParameters();
+				if (m.Name != name || ps.Length != argTypes.Length) continue;
+				bool ok = true;
+				for (int i = 0; i < ps.Length && ok; i++)
+				{
+					Type pt = ps[i].ParameterType;
+					ok = argTypes[i] == null
+						? (!pt.IsValueType || Nullable.GetUnderlyingType(pt) != null)
+						: pt.IsAssignableFrom(argTypes[i]);
+				}
+				if (ok) return m;
+			}
+			return null;
 		}
 	}
 }
