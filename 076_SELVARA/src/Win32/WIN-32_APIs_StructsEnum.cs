@@ -50,12 +50,11 @@ namespace Win32
 	public struct ACE_HEADER
 	{
 		/// <summary>
-		/// Under sequential layout the int AceSize is aligned to 4, which puts two padding bytes
-		/// after AceFlags.
+		/// AceSize is a 16-bit field, so under sequential layout no padding follows AceFlags.
 		/// </summary>
 		public byte AceType;
 		public byte AceFlags;
-		public int AceSize;
+		public short AceSize;
 	}
 	[StructLayout(LayoutKind.Sequential)]
 	public struct ACL
@@ -107,7 +106,7 @@ namespace Win32
 		public BITMAPCOREHEADER bmciHeader;
 		public RGBTRIPLE bmciColors;
 	}
-	[StructLayout(LayoutKind.Sequential)]
+	[StructLayout(LayoutKind.Sequential, Pack=2)]
 	public struct BITMAPFILEHEADER
 	{
 		public short bfType;
@@ -135,7 +134,7 @@ namespace Win32
 	[StructLayout(LayoutKind.Sequential)]
 	public struct CBT_CREATEWND
 	{
-		public CREATESTRUCT lpcs;
+		public IntPtr lpcs;
 		public IntPtr hwndInsertAfter;
 	}
 	[StructLayout(LayoutKind.Sequential)]
@@ -322,7 +321,7 @@ namespace Win32
 		public short Reserved; //  :1
 		public short fAckReq; //  :1
 		public short cfFormat;
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst=1)]
+		[MarshalAs(UnmanagedType.U1)]
 		public byte Value;
 	}
 	[StructLayout(LayoutKind.Sequential)]
@@ -341,7 +340,7 @@ namespace Win32
 		public int uiHi;        // NULL if 32 bit
 		public int cbData;      // size of data
 		[MarshalAs(UnmanagedType.ByValArray, SizeConst=8)]
-		public int Data;        // may be longer than 8!
+		public int[] Data;        // may be longer than 8!
 	}
 	[StructLayout(LayoutKind.Sequential)]
 	public struct DDEPOKE
@@ -350,7 +349,7 @@ namespace Win32
 		public short fRelease; //  :1
 		public short fReserved; //  :2
 		public short cfFormat;
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst=1)]
+		[MarshalAs(UnmanagedType.U1)]
 		public byte Value;
 	}
 	[StructLayout(LayoutKind.Sequential)]
@@ -362,7 +361,7 @@ namespace Win32
 		public short fReserved; //  :1
 		public short fAckReq; //  :1
 		public short cfFormat;
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst=1)]
+		[MarshalAs(UnmanagedType.U1)]
 		public byte rgb;
 	}
 	[StructLayout(LayoutKind.Sequential)]
@@ -438,7 +437,7 @@ namespace Win32
 	{ 
 		public int iType;         // Record type EMR_XXX 
 		public int nSize;        // Record size in bytes 
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst=1)]
+		[MarshalAs(UnmanagedType.I4)]
 		public int dParm;         // Parameters 
 	} 
 }
