@@ -23,7 +23,7 @@ namespace MelvoRix.MessageBuilder
         /// Shared by all threads and keyed by thread id; holds the chunk data joined so far until
         /// the last chunk arrives.
         /// </summary>
-        public static readonly Hashtable HtGetChunkData = new Hashtable();
+        public static readonly Hashtable HtGetChunkData = Hashtable.Synchronized(new Hashtable());
         public ChunkResponse ChunkResponse { get; set; }
         public AdditionalInfo AdditionalInfo { get; set; }
 
@@ -110,8 +110,11 @@ namespace MelvoRix.MessageBuilder
                     {
                         Log.Info($"{AesdkMethod.GetThreadID(threadId)}Last chunk of ChunkResponse data for Thread ID : {threadId}");
                         // Replaces the last chunk's text inside the raw request with all earlier
-                        // chunks followed by it, so the request carries the whole payload.
-                        strRequest = strRequest.Replace(strGetChunkData, HtGetChunkData[threadId].ToString() + strGetChunkData);
+                        // chunks followed by it, so the request carries the whole payload. An empty
+                        // last chunk has its ChunkData field set to the earlier chunks.
+                        strRequest = !string.IsNullOrEmpty(strGetChunkData)
+                            ? strRequest.Replace(strGetChunkData, HtGetChunkData[threadId].ToString() + strGetChunkData)
+                            : SetChunkData(strRequest, HtGetChunkData[threadId].ToString());
 
                         Log.Info($"{AesdkMethod.GetThreadID(threadId)}Final ChunkResponse data for ThreadID: {threadId}, Sign Data: {strRequest}");
 
@@ -171,6 +174,14 @@ namespace MelvoRix.MessageBuilder
                 Log.Info($"{AesdkMethod.GetThreadID()}Error in ProcessChunkResponse: {ex.Message}");
             }
             return strResponse;
+        }
+
+        private static string SetChunkData(string strRequest, string strChunkData)
+        {
+            JObject request = JObject.Parse(strRequest);
+            string path = request.First.Path.Contains("ChunkResponse") ? request.First.Path : request.Last.Path;
+            request[path]["ChunkData"] = strChunkData;
+            return request.ToString(Formatting.None);
         }
     }
 }
