@@ -111,10 +111,9 @@ namespace MelvoRix.MessageBuilder
                 {
                     Log.Info(AesdkMethod.GetThreadID(intThreadId) + "Received invalid response data from host for auto download details: " + strResponse);
                     Log.Info(AesdkMethod.GetThreadID(intThreadId) + "SCP details not received, Send download failed response to PED: <<DOWNLOADFAILED>>");
-                    // objResponse is null whenever parsing failed. In that case this line throws,
-                    // the catch block still answers DOWNLOADFAILED, and the failure event is not
-                    // posted.
-                    objSerialMxInstallation.PostConfirmEventUpgradeStatus(AesdkConfig.BELTETRA_TERMINAL_ID, "016", "SCP DOWNLOAD FAILED", objResponse.EventType, objResponse.OsVersion, objResponse.MacAddress, AesdkVariable.ModelName, AesdkConstant.Installation_FormFactorCode.InstallAPKToBELTETRA, AesdkVariable.JobID, 1);
+                    // objResponse is null whenever parsing failed. In that case the failure event
+                    // is posted without the host-supplied event type, OS version and MAC address.
+                    objSerialMxInstallation.PostConfirmEventUpgradeStatus(AesdkConfig.BELTETRA_TERMINAL_ID, "016", "SCP DOWNLOAD FAILED", objResponse?.EventType, objResponse?.OsVersion, objResponse?.MacAddress, AesdkVariable.ModelName, AesdkConstant.Installation_FormFactorCode.InstallAPKToBELTETRA, AesdkVariable.JobID, 1);
                     strResponse = BuildGetAutoDownloadDetailsForAdsdkResponse(intThreadId, "DOWNLOADFAILED");
                 }
 
