@@ -64,7 +64,7 @@ namespace MelvoRix.MessageBuilder
                 if (strHostResponseParts.Length > 0 && strHostResponseParts[0] == Constants.HOST_COMM_STATUS_00)
                 {
                     // When the status is 00, the reply must have a second field; a reply with only
-                    // one field throws here, and the empty response is returned.
+                    // one field throws here, and NAK is returned.
                     var objHostResponse = ServiceProvider.HostApiManager.HostApiBase.ParseHostResponse(strHostResponseParts[1]);
                     Log.Info(AesdkMethod.GetThreadID(intThreadId) + "In BuildGetAutoDownloadDetailsForBeltetraResponse: Response De-serialized");
                     // formFactorInstallation is a hex string framed by the literal markers STX and
@@ -100,7 +100,7 @@ namespace MelvoRix.MessageBuilder
                     objGetAutoDownloadDetailsForBeltetraJsonResponse.GetAutoDownloadDetailsForBeltetraResponse.HostResponse = new ServiceProvider.HostApiManager.HostApiBase.HostResponse();
                     objGetAutoDownloadDetailsForBeltetraJsonResponse.GetAutoDownloadDetailsForBeltetraResponse.HostCommStatusCode = strHostResponseParts[0];
                     // In the failure branch the reply must also have two fields; otherwise the
-                    // index throws and the method returns an empty string.
+                    // index throws and the method returns NAK.
                     objGetAutoDownloadDetailsForBeltetraJsonResponse.GetAutoDownloadDetailsForBeltetraResponse.HttpStatusCode = strHostResponseParts[1];
                     strResponse = JsonHelper.SerializeJson(objGetAutoDownloadDetailsForBeltetraJsonResponse, false, false);
                 }
@@ -109,9 +109,8 @@ namespace MelvoRix.MessageBuilder
             catch (Exception ex)
             {
                 Log.Error(AesdkMethod.GetThreadID(intThreadId) + "Error in BuildGetAutoDownloadDetailsForBeltetraResponse: " + ex.Message);
-                // On any exception the caller receives whatever was built so far, which is usually
-                // an empty string rather than NAK.
-                return strResponse;
+                // On any exception the caller receives a bare NAK object.
+                return "{\"NAK\":{}}";
             }
         }
     }
