@@ -55,9 +55,10 @@ namespace MelvoRix.MessageBuilder
                 HostTransJsonRequest objRequest = JsonConvert.DeserializeObject<HostTransJsonRequest>(strRequest);
                 DateTime requestReceivedTime = DateTime.Now;
 
-                // The request is serialized inside the worker thread, so a null HostTransRequest
-                // fails there rather than in the catch below.
-                ThreadStart threadDelegate = new ThreadStart(delegate { strHostResponse = HostCommunicationManager.ProcessRequest(JsonHelper.SerializeJson(objRequest.HostTransRequest.HostRequest,false,false), requestReceivedTime, AesdkConfig.AUTH_TIME_OUT * 1000, intThreadId, "01"); });
+                // The request is serialized inside the worker thread; a failure there is passed
+                // back to the catch below.
+                Exception hostException = null;
+                ThreadStart threadDelegate = new ThreadStart(delegate { try { strHostResponse = HostCommunicationManager.ProcessRequest(JsonHelper.SerializeJson(objRequest.HostTransRequest.HostRequest,false,false), requestReceivedTime, AesdkConfig.AUTH_TIME_OUT * 1000, intThreadId, "01"); } catch (Exception threadEx) { hostException = threadEx; } });
                 Thread newThread = new Thread(threadDelegate);
                 newThread.Start();
 
@@ -66,6 +67,10 @@ namespace MelvoRix.MessageBuilder
                 {
                     newThread.Abort();
                     Log.Info(AesdkMethod.GetThreadID(intThreadId) + "DoGaldeNoCommunication thread aborted");
+                }
+                if (hostException != null && !(hostException is ThreadAbortException))
+                {
+                    throw hostException;
                 }
 
                 Log.Info(AesdkMethod.GetThreadID(intThreadId) + "Received transaction response from host");
