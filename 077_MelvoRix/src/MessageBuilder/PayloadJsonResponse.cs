@@ -74,8 +74,8 @@ namespace MelvoRix.MessageBuilder
             catch (Exception ex)
             {
                 Log.Error(AesdkMethod.GetThreadID(intThreadId) + "Error in BuildPayloadResponse: " + ex.Message);
-                // On failure the unencrypted response text is returned as is, not a JSON envelope.
-                return strResponse;
+                // On failure an empty string is returned, not a JSON envelope.
+                return string.Empty;
             }
             return strPayloadResponse;
         }
