@@ -404,9 +404,9 @@ namespace MelvoRix
                     var watch = System.Diagnostics.Stopwatch.StartNew();
 
                     double dblTimeOut = AesdkConfig.TIME_OUT; // Added to remove hardcoded 90 sec for the Expected call.
-                    if (objIdentityData.Timeout > 0)
+                    if (objIdentityData != null && objIdentityData.Timeout > 0)
                         dblTimeOut = objIdentityData.Timeout;
-                    while (manualEventHandle.WaitOne(TimeSpan.FromSeconds(dblTimeOut)))
+                    while (watch.Elapsed.TotalSeconds < dblTimeOut && manualEventHandle.WaitOne(TimeSpan.FromSeconds(Math.Max(0, dblTimeOut - watch.Elapsed.TotalSeconds))))
                     {
                         Log.Debug(AesdkMethod.GetThreadID(intThreadId) + "DoSendRequest waiting for: " + strResponseName);
                         strResponse = GetResponseFromBeltetraState(intThreadId, strResponseName, strBeltetraIpAddress);
@@ -801,10 +801,12 @@ namespace MelvoRix
                                 break;
                             }
                         }
-                        if (beltetraState.Responses.Count == 0)
+                        if (dictBeltetraState.Values.All(s => s.Responses.Count == 0))
                         {
                             manualEventHandle.Reset();
                             Log.Info(AesdkMethod.GetThreadID(threadId) + "ManualEventHandle.Reset()");
+                            if (dictBeltetraState.Values.Any(s => s.Responses.Count > 0))
+                                manualEventHandle.Set();
                         }
                         return strResponse;
                     }
@@ -973,9 +975,15 @@ namespace MelvoRix
                 if (dictBeltetraLock.ContainsKey(strPosId))
                 {
                     Tuple<string, string> tupleBeltetraLock = dictBeltetraLock[strPosId];
-                    if (tupleBeltetraLock.Item1.Contains(strBeltetraIpAddress))
+                    if (tupleBeltetraLock.Item1 == strBeltetraIpAddress)
                     {
                         strResponseCode = "1";
+                    }
+                    else
+                    {
+                        Log.Info(AesdkMethod.GetThreadID(intThreadId) + "Request came from different POS ID:" + strPosId);
+                        strResponseText = "BELTETRA NOT READY";
+                        return "40099";
                     }
                 }
                 else
@@ -1123,7 +1131,7 @@ namespace MelvoRix
             bool IsBeltetraConnected = true;
             foreach (Tuple<string, string> tupleBeltetraLock in dictBeltetraLock.Values)
             {
-                if (strBeltetraIpAddress.Contains(tupleBeltetraLock.Item1.ToString()))
+                if (strBeltetraIpAddress == tupleBeltetraLock.Item1)
                 {
                     return false;
                 }
