@@ -134,6 +134,14 @@ namespace ChangesetService.Contracts.ChangesetPackage
                     
                 // Without a resolver this is null and the foreach below throws.
                 toReturn = this.dataResolver?.Invoke(listToFetch.OrderBy(i => i).ToArray());
+
+                // Already-loaded bodies are merged with the fetched ones in ascending id order.
+                if (!restrictToChangesetId.HasValue && toReturn != null)
+                {
+                    var fetchedById = listToFetch.Zip(toReturn, (k, cs) => new { k, cs }).ToDictionary(p => p.k, p => p.cs);
+                    listToFetch = this.Where(i => (i.Value != null || fetchedById.ContainsKey(i.Key)) && (excludeChangesetIdList == null || !excludeChangesetIdList.Contains(i.Key))).Select(i => i.Key).ToArray();
+                    toReturn = listToFetch.Select(k => fetchedById.TryGetValue(k, out var cs) ? cs : this[k]).ToList();
+                }
             }
 
             int fetchIndex = 0;
@@ -155,7 +163,11 @@ namespace ChangesetService.Contracts.ChangesetPackage
 		/// </summary>
 		public ChangesetCollection Clone()
         {
-            return (ChangesetCollection)this.MemberwiseClone();
+            var clone = new ChangesetCollection();
+            foreach (var item in this)
+                clone.Add(item.Key, item.Value);
+            clone.dataResolver = this.dataResolver;
+            return clone;
         }
 
         #region Overrides
@@ -165,9 +177,8 @@ namespace ChangesetService.Contracts.ChangesetPackage
             if (other == null)
                 return false;
 
-            // Equality is decided by hash value alone, so distinct collections with equal hashes
-            // compare equal.
-            return other.GetHashCode() == GetHashCode();
+            // Equal when both hold the same ids with equal changeset bodies.
+            return Count == other.Count && this.All(kv => other.TryGetValue(kv.Key, out var v) && object.Equals(kv.Value, v));
         }
 
         public override int GetHashCode()
