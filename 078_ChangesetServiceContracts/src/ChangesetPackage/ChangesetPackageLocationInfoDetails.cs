@@ -20,11 +20,11 @@ namespace ChangesetService.Contracts.ChangesetPackage
 		{
 			get
 			{
-				// Counts only the errors of the first changeset entry; it returns 0 when the list
-				// is null or empty, or when that first entry's Errors is null.
+				// Sums the errors of every changeset entry; it returns 0 when the list is null or
+				// empty, and an entry whose Errors is null counts as 0.
 				if (ChangesetErrors != null && ChangesetErrors.Any())
 				{
-					return ChangesetErrors.First().Errors?.Count ?? 0;
+					return ChangesetErrors.Sum(e => e.Errors?.Count ?? 0);
 				}
 
 				return 0;
