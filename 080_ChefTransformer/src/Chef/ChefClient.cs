@@ -110,9 +110,10 @@ namespace Chef.Transformer.Chef
             };
 
             // Add item to the queue.
+            bool success = false;
             try
             {
-                bool success = _queueItemServiceitemService.AddItem(item);
+                success = _queueItemServiceitemService.AddItem(item);
                 _logger.LogInformation(success ? "Successfully added Chef item to the queue" : "Did not add Chef item to the queue, ths should never happen");
             }
             catch (Exception ex)
@@ -121,9 +122,9 @@ namespace Chef.Transformer.Chef
             }
 
 
-            // The default status code is zero, so callers never see a 2xx value from this method,
-            // whatever the queue outcome.
-            return default;
+            // OK is returned when the item was added to the queue; otherwise the default status
+            // code of zero is returned.
+            return success ? HttpStatusCode.OK : default;
         }
     }
 }
