@@ -115,8 +115,8 @@ namespace Chef.Transformer.Chef
             {
                 Id = parOrder.Id,
                 BusinessDate = DateTime.Now.ToLocalTime(),
-                CreatedTime = parOrder.OpenTime.AddMinutes(-1).ToLocalTime(),
-                CloseTime = parOrder.CloseTime.AddMinutes(-1).ToLocalTime(),
+                CreatedTime = parOrder.OpenTime.ToLocalTime(),
+                CloseTime = parOrder.CloseTime.ToLocalTime(),
                 FirstSendTime = parOrder.FirstSendTime,
                 DestinationId = parOrder.DestinationId,
                 Balance = parOrder.Balance,
