@@ -370,7 +370,7 @@ namespace Chef.Transformer.Handlers
                 var dctItems = _parItems.ToDictionary(key => key.Id, value => value);
                 var dctTenders = _parTenders.ToDictionary(key => key.Id, value => value);
                 var dctDestinations = _parDestinations.ToDictionary(key => key.Id, value => value);
-                var dctDiscounts = _parDiscounts.ToDictionary(key => key.Id, value => value);
+                var dctDiscounts = _parDiscounts?.ToDictionary(key => key.Id, value => value);
 
                 if (dctDiscounts == null)
                 {
@@ -800,13 +800,13 @@ namespace Chef.Transformer.Handlers
 
         private bool DoAllItemsExistOnOrder(Order order, List<Item> items)
         {
-            return order.Items.Any(i => items.Any(x => x.Id == i.ItemId));
+            return order.Items.All(i => items.Any(x => x.Id == i.ItemId));
         }
 
         private bool DoAllTendersExistOnOrder(Order order, List<Tender> tenders)
         {
             // An order with no payments passes this check.
-            return order.Payments.Count == 0 || order.Payments.Any(i => tenders.Any(x => x.Id == i.TenderId));
+            return order.Payments.Count == 0 || order.Payments.All(i => tenders.Any(x => x.Id == i.TenderId));
         }
 
         private bool DoAllDestinationsExistOnOrder(Order order, List<Destination> destinations)
