@@ -231,7 +231,7 @@ namespace Chef.Transformer.Services.Mapper.SaleProduct
                 _logger.LogWarning(
                     "For given itemId: {itemId} with Description: {description} only have one matching BKPN",
                     item.Id, item.Description);
-                return item.Price;
+                return qualifieres[0].Key != item.Id ? qualifieres[0].Value.Price : item.Price;
             }
 
             // This excludes the ordered item so it cannot be picked as its own à la carte version.
