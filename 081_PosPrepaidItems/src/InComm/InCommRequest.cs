@@ -183,7 +183,7 @@ namespace Pos.PrepaidItems.InComm
         }
 
         /// <summary>
-        /// Json.NET yields numbers as double or long; only string and double are converted,
+        /// Json.NET yields numbers as double or long; only string, double and long are converted,
         /// anything else returns null and the caller throws.
         /// </summary>
         private decimal? GetDecimalValue(object value)
@@ -196,6 +196,8 @@ namespace Pos.PrepaidItems.InComm
                 result = decimal.Parse((string)value);
             else if (type == typeof(double))
                 result = (decimal)(double)value;
+            else if (type == typeof(long))
+                result = (decimal)(long)value;
 
             return result;
         }
