@@ -193,7 +193,7 @@ namespace Pos.PrepaidItems.InComm
             var type = value.GetType();
 
             if (type == typeof(string))
-                result = decimal.Parse((string)value);
+                result = decimal.Parse((string)value, System.Globalization.CultureInfo.InvariantCulture);
             else if (type == typeof(double))
                 result = (decimal)(double)value;
             else if (type == typeof(long))

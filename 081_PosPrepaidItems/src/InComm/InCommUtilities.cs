@@ -56,7 +56,7 @@ namespace Pos.PrepaidItems.InComm
         public static string GetInCommDateTime()
         {
             // InComm is requesting the timestamp format to be 24-hour UTC time with millisecond detail for requests.
-            return DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            return DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public static InCommField? GetInCommFieldFromResponseToken(string token)
