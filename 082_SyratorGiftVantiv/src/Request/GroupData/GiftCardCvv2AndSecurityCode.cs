@@ -50,7 +50,7 @@ namespace Syrator.Gift.Vantiv.Request.GroupData
                 }
                 else
                 {
-                    stringBuilder.Append(_securityCode);
+                    stringBuilder.Append(_securityCode.PadRight(4));
                 }
 
                 stringBuilder.Append(Define.GroupDataGroupSeparator);
