@@ -35,6 +35,7 @@ namespace Syrator.Hardware.BarCodeReader
                 return;
             }
 
+            BarCodeReaderServer previous = _Server;
             _ReaderType = type;
             _ReaderModel = model;
 
@@ -68,6 +69,13 @@ namespace Syrator.Hardware.BarCodeReader
                     _Server = new OposBarCodeReader( _loggerFactory.CreateLogger<OposBarCodeReader>() );
                     break;
                 }
+            }
+
+            if ( previous != null && previous != _Server )
+            {
+                previous.OnReadDataEvent -= DataReadEvent;
+                previous.CloseReader();
+                ( previous as IDisposable )?.Dispose();
             }
         }
 
@@ -113,8 +121,9 @@ namespace Syrator.Hardware.BarCodeReader
                 return true;
             }
 
-            // Subscribes on every call, so activating twice delivers each scan twice. The server's
+            // Subscribes once, even when activated repeatedly. The server's
             // OnDeviceActive is never wired, so OnDeviceActiveEvent is not raised by activation.
+            _Server.OnReadDataEvent -= DataReadEvent;
             _Server.OnReadDataEvent += DataReadEvent;   // Forward the server's read data to our subscribers
             return _Server.ActivateReader( settings );
         }
