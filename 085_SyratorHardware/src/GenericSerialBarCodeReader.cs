@@ -14,7 +14,7 @@ namespace Syrator.Hardware
 
         private  string _previousIOException;
 
-        private readonly Thread m_ReadPortThread;
+        private Thread m_ReadPortThread;
 
         private SerialPort m_SerialPort;
 
@@ -197,8 +197,8 @@ namespace Syrator.Hardware
                 {
                     ReaderActivated = true;
 
-                    // A Thread can be started only once, so activating again after CloseReader
-                    // throws on this instance.
+                    // A Thread can be started only once, so a fresh read thread is made when
+                    // activating again after CloseReader.
                     WaitForSwipeEvent();
 
                     NotifyDeviceActive();
@@ -210,6 +210,11 @@ namespace Syrator.Hardware
 
         public override void WaitForSwipeEvent()
         {
+            if ( m_ReadPortThread.ThreadState != ThreadState.Unstarted )
+            {
+                m_ReadPortThread = new Thread( ReadPortThread ) { IsBackground = true, Priority = ThreadPriority.Normal, Name = "ReadPort thread" };
+            }
+            ShutDown = false;
             m_ReadPortThread.Start();
         }
 
@@ -274,6 +279,10 @@ namespace Syrator.Hardware
         {
             if ( disposing )
             {
+                if ( ReaderActivated )
+                {
+                    CloseReader();
+                }
                 m_SerialPort.Dispose();
                 m_SerialPort = null;
             }
