@@ -62,8 +62,9 @@ namespace Syrator.Hardware
             if (_Server == null)
                 return true;        //No reader selected - return true 
 
-            // Each call adds another subscription, so activating twice delivers every sample
-            // twice.
+            // Any earlier subscription is removed first, so activating twice still delivers
+            // every sample once.
+            _Server.OnReadDataEvent -= new FingerprintServer.ReadDataDelegate(DataReadEvent);
             _Server.OnReadDataEvent += new FingerprintServer.ReadDataDelegate(DataReadEvent);
             return _Server.ActivateReader(settings);
         }
