@@ -192,7 +192,7 @@ namespace Syrator.Gift.Mercury
                     XElement xTranResponseAuthCode = xTranResponse.Element("AuthCode");
                     XElement xTranResponseReferenceNumber = xTranResponse.Element("RefNo");
                     XElement xTranResponseAmount = xTranResponse.Element("Amount");
-                    XElement xTranResponseAmountAuthorized = xTranResponse.Element("Authorized");
+                    XElement xTranResponseAmountAuthorized = xTranResponseAmount.Element("Authorize");
 
                     authCode = xTranResponseAuthCode.Value;
                     refNo = xTranResponseReferenceNumber.Value;
