@@ -24,13 +24,16 @@ namespace Syrator.Hardware
 
         public override bool Close()
         {
+            _shutdown = true;
             return true;
         }
 
         public override void Initialize(CallerIdSettings settings)
         {
             //spin up thread to simulate caller information over time
+            _shutdown = false;
             Thread t = new Thread(Start);
+            t.IsBackground = true;
             // The simulation runs on its own thread, so Initialize returns at once.
             t.Start(this); 
         }
@@ -55,9 +58,9 @@ namespace Syrator.Hardware
             callerId.Add("5555555555");
             callerId.Add("5555555555");
 
-            // The flag is static and never set in this class, so every emulator loop runs until
-            // the process ends.
-            while (!_shutdown)    //keep looping
+            // The flag is static and set by Close, so every emulator loop runs until Close is
+            // called or the process ends.
+            while (!Volatile.Read(ref _shutdown))    //keep looping
             {
                 //send setup event
                 CallerIdData cd = new CallerIdData
