@@ -15,6 +15,8 @@ namespace Syrator.Hardware
     {
         private readonly object _lockObject = new object();
 
+        private readonly object _readLock = new object();
+
         /// <summary>
         /// Highest valid line number; events naming line 0 or a higher line are dropped.
         /// </summary>
@@ -293,27 +295,37 @@ namespace Syrator.Hardware
         /// </summary>
         private void ReceiveData()
         {
-            try
+            lock (_readLock)
             {
-                string line = _serialPort.ReadLine();
-                while (!string.IsNullOrEmpty(line))
+                if (!_serialPort.IsOpen)
                 {
-                    _logger.LogDebug(@"CallerId:  " + line);
+                    return;
+                }
 
-                    // see if we are a valid line (non empty line)
-                    if (line.Length > 0)
+                try
+                {
+                    string line = _serialPort.ReadLine();
+                    while (!string.IsNullOrEmpty(line))
                     {
-                        // else see if we have a valid incoming caller id event
-                        if (line[0] == '+')
+                        _logger.LogDebug(@"CallerId:  " + line);
+
+                        // see if we are a valid line (non empty line)
+                        if (line.Length > 0)
                         {
-                            // see what we have now
-                            if ((int)char.GetNumericValue(line[1]) == 1)
-                                ProcessIdEvent(line.Remove(0, 3), line);
+                            // else see if we have a valid incoming caller id event
+                            if (line[0] == '+' && line.Length >= 3)
+                            {
+                                // see what we have now
+                                if ((int)char.GetNumericValue(line[1]) == 1)
+                                    ProcessIdEvent(line.Remove(0, 3), line);
+                                else
+                                {
+                                    // parse up the status event then and send it up
+                                    ProcessStatusEvent(line.Remove(0, 3), line);
+                                }
+                            }
                             else
                             {
-                                // parse up the status event then and send it up
-                                ProcessStatusEvent(line.Remove(0, 3), line);
-
                                 // see if we had a some commad failure
                                 switch (line.ToUpper())
                                 {
@@ -323,13 +335,13 @@ namespace Syrator.Hardware
                                 }
                             }
                         }
-                    }
 
-                    line = _serialPort.ReadLine();
+                        line = _serialPort.ReadLine();
+                    }
                 }
+                catch (TimeoutException)
+                { }
             }
-            catch (TimeoutException)
-            { }
         }
 
         private Boolean SendCommand(String command)
