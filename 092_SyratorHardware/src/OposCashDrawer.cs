@@ -45,6 +45,8 @@ namespace Syrator.Hardware
                 // Creating the control can fail if the OPOS driver is not registered; that error
                 // is wrapped.
                 _cashDrawer = new OPOSCashDrawer();
+                _cashDrawer.StatusUpdateEvent += CashDrawer_StatusUpdateEvent;
+                _eventSubscribed = true;
             }
             catch (Exception e)
             {
