@@ -51,10 +51,13 @@ namespace Syrator.Hardware
         {
             if (!HasSubscribers)
             {
-                if (_statusTimer != null)
+                lock (_lockObject)
                 {
-                    _statusTimer.Dispose();
-                    _statusTimer = null;
+                    if (_statusTimer != null)
+                    {
+                        _statusTimer.Dispose();
+                        _statusTimer = null;
+                    }
                 }
             }
         }
@@ -77,7 +80,11 @@ namespace Syrator.Hardware
             finally
             {
                 // Rearms in finally so polling goes on even if a check throws.
-                _statusTimer.Change(StatusDelay, -1);
+                lock (_lockObject)
+                {
+                    if (_statusTimer != null)
+                        _statusTimer.Change(StatusDelay, -1);
+                }
             }
         }
 
@@ -125,10 +132,13 @@ namespace Syrator.Hardware
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
-            if (disposing && _statusTimer != null)
+            lock (_lockObject)
             {
-                _statusTimer.Dispose();
-                _statusTimer = null;
+                if (disposing && _statusTimer != null)
+                {
+                    _statusTimer.Dispose();
+                    _statusTimer = null;
+                }
             }
         }
         #endregion
