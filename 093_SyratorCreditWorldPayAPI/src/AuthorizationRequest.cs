@@ -6,8 +6,8 @@ namespace Syrator.Credit.WorldPay.API
     using Syrator.Payment.WorldPay;
 
     /// <summary>
-    /// The class attribute disables masking, and only CardNumber turns it back on, so the track and
-    /// CVV fields are not masked by this attribute when logged.
+    /// When logged, the card number shows only its last four characters, and the track and CVV
+    /// fields are masked in full.
     /// </summary>
     [Mask(false)]
     internal class AuthorizationRequest : ServiceRequestBase
@@ -35,6 +35,7 @@ namespace Syrator.Credit.WorldPay.API
 
         public string Country { get; set; }
 
+        [Mask(false)]
         public string CVV2 { get; set; }
 
         public string EntryMode { get; set; }

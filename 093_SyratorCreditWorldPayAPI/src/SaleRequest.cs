@@ -31,6 +31,7 @@ namespace Syrator.Credit.WorldPay.API
 
         public string Country { get; set; }
 
+        [Attribute.Mask(false)]
         public string CVV2 { get; set; }
 
         public string EntryMode { get; set; }
