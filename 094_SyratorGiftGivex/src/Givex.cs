@@ -80,7 +80,7 @@ namespace Syrator.Gift.Givex
             var authCode = result.authCode.ToString();
             transactionInfo.AuthorizationCode = authCode;
             transactionInfo.Balance = result.certBalance;
-            transactionInfo.MaskedCardNumber = card.Number;
+            transactionInfo.MaskedCardNumber = CardHelper.MaskGiftCardNumber(card.Number);
             transactionInfo.ReferenceNumber = authCode;
         }
 
@@ -221,7 +221,7 @@ namespace Syrator.Gift.Givex
             var authCode = result.authCode.ToString();
             transactionInfo.AuthorizationCode = authCode;
             transactionInfo.ReferenceNumber = authCode;
-            transactionInfo.MaskedCardNumber = card.Number;
+            transactionInfo.MaskedCardNumber = CardHelper.MaskGiftCardNumber(card.Number);
 
             return true;
         }
@@ -334,7 +334,7 @@ namespace Syrator.Gift.Givex
             var authCode = result.authCode.ToString();
             transactionInfo.AuthorizationCode = authCode;
             transactionInfo.Balance = result.certBalance;
-            transactionInfo.MaskedCardNumber = card.Number;
+            transactionInfo.MaskedCardNumber = CardHelper.MaskGiftCardNumber(card.Number);
             transactionInfo.ReferenceNumber = authCode;
 
             // This echoes the requested amount and does not read an amount from the response.
@@ -369,7 +369,7 @@ namespace Syrator.Gift.Givex
             var authCode = result.authCode.ToString();
             transactionInfo.AuthorizationCode = authCode;
             transactionInfo.Balance = result.certBalance;
-            transactionInfo.MaskedCardNumber = card.Number;
+            transactionInfo.MaskedCardNumber = CardHelper.MaskGiftCardNumber(card.Number);
             transactionInfo.ReferenceNumber = authCode;
             transactionInfo.SecurityCodeResult = result.securityCode;
 
@@ -402,7 +402,7 @@ namespace Syrator.Gift.Givex
             var authCode = result.authCode.ToString();
             transactionInfo.AuthorizationCode = authCode;
             transactionInfo.Balance = result.certBalance;
-            transactionInfo.MaskedCardNumber = card.Number;
+            transactionInfo.MaskedCardNumber = CardHelper.MaskGiftCardNumber(card.Number);
             transactionInfo.ReferenceNumber = authCode;
             transactionInfo.SecurityCodeResult = result.securityCode;
 
@@ -475,9 +475,9 @@ namespace Syrator.Gift.Givex
                 {
                     xmlSerializer.Serialize(textWriter, response);
                     // The backreference \1 makes the closing tag match the opening one. For
-                    // example, <token>solmeren</token> becomes <token>***</token>. Only these three
-                    // elements are masked; user and the card number are logged as they are.
-                    var logText = Regex.Replace(textWriter.ToString(), "<(userPasswd|operPasswd|token)>[^<]*</\\1>", "<$1>***</$1>");
+                    // example, <token>solmeren</token> becomes <token>***</token>. Only these five
+                    // elements are masked; user is logged as it is.
+                    var logText = Regex.Replace(textWriter.ToString(), "<(userPasswd|operPasswd|token|securityCode|givexNumber)>[^<]*</\\1>", "<$1>***</$1>");
                     _logger?.LogInformation("Givex " + (isRequest ? "request" : "response") + " for " + methodName + ": \n" + logText);
                 }
             }
