@@ -421,7 +421,7 @@ namespace Pos.Loyalty.Relevant
 
             // Item-level rewards: each discount item is matched to the first active order item
             // whose PLU parses to its id, and gets its own discount. A PLU that fails to parse
-            // becomes 0.
+            // falls back to the POS item id, as in the check.
             if (redeemRewardResponse.DiscountItems != null) // discounts are in discount items
             {
                 IdList idsToDiscount = new IdList();
@@ -433,7 +433,10 @@ namespace Pos.Loyalty.Relevant
                         foreach (IOrderItem orderItem in orderItems)
                         {
                             OrderItem oItem = (OrderItem) orderItem;
-                            Int32.TryParse(PosWindowsClient.ClientInterface.Items.GetById(oItem.ItemId).Plu, out int itemIdLoyalty);
+                            if (!Int32.TryParse(PosWindowsClient.ClientInterface.Items.GetById(oItem.ItemId).Plu, out int itemIdLoyalty))
+                            {
+                                itemIdLoyalty = oItem.ItemId;
+                            }
                             if (itemIdLoyalty == discountItem.ItemId)
                             {
                                 decimal totalAmount = discountItem.Price.GetValueOrDefault();
@@ -463,8 +466,8 @@ namespace Pos.Loyalty.Relevant
         }
 
         /// <summary>
-        /// Voids every Relevant reward on the order before dropping the user code. The reward-code
-        /// map and transaction id are kept.
+        /// Voids every Relevant reward on the order before dropping the user code. The transaction
+        /// id is kept.
         /// </summary>
         public void RemoveCustomerFromOrder(Order order)
         {
@@ -485,14 +488,16 @@ namespace Pos.Loyalty.Relevant
         }
 
         /// <summary>
-        /// Returns whether the code was in the map. The map is a fresh deserialized copy and is not
-        /// written back.
+        /// Returns whether the code was in the map. When removed, the map is written back to the
+        /// order.
         /// </summary>
         private bool RemoveVoidedRewardCode(Order order, string rewardCode)
         {
             if (string.IsNullOrEmpty(rewardCode) || rewardCode.Trim().Length == 0) return false;
             Dictionary<string, int> appliedRewards = GetAppliedRewardCodes(order);
-            return appliedRewards.Remove(rewardCode);
+            if (!appliedRewards.Remove(rewardCode)) return false;
+            order.SetAdditionalDataValue("RelevantRewardCode", JsonConvert.SerializeObject(appliedRewards));
+            return true;
         }
 
         public void ReopenOrder(Order order)
@@ -603,6 +608,10 @@ namespace Pos.Loyalty.Relevant
                         if (redeemRewardResponse.ResponseCode != 0)
                         {
                             PosClientMessageBox.Show(Properties.Resources.ReverseRelevantReward);
+                        }
+                        else
+                        {
+                            RemoveVoidedRewardCode(order, aRewardCode);
                         }
                     }
                 }
