@@ -88,8 +88,8 @@ namespace Pos.Loyalty.Relevant
         }
 
         /// <summary>
-        /// Returns type 5 on an empty body or an API-key notice. A notice with null Data would
-        /// throw here.
+        /// Returns type 5 on an empty body, a body that is not a JSON object, or an API-key notice.
+        /// A notice with null Data gets a new response.
         /// </summary>
         public CodeTypeResponse GetCodeType(string barcode)
         {
@@ -109,11 +109,23 @@ namespace Pos.Loyalty.Relevant
             }
             else
             {
-                JObject res = JObject.Parse(response.Content);                
+                JObject res;
+                try
+                {
+                    res = JObject.Parse(response.Content);
+                }
+                catch (JsonReaderException)
+                {
+                    response.Data = new CodeTypeResponse();
+                    response.Data.CodeType = 5;
+                    return response.Data;
+                }
                 if (res["notice"] != null)
                 {
                     if(res["notice"].ToString().ToLower().Contains("apikey"))
                     {
+                        if (response.Data == null)
+                            response.Data = new CodeTypeResponse();
                         response.Data.CodeType = 5;
                     }
                 }
