@@ -378,8 +378,8 @@ namespace Syrator.Gift.Svs.Messages {
     /// </summary>
     /// <returns>A <see cref="string" /> that represents this instance.</returns>
     public override string ToString() {
-      // AmountTransaction appears twice in this dump. Card data, PIN data and track data are
-      // printed as they are, so this text holds the full card details.
+      // AmountTransaction appears twice in this dump. The card number shows only its last four
+      // digits, and PIN data and track data are masked.
       return string.Format("MessageType: {0} ({1})", (int)_type, _type.ToString()) + Environment.NewLine +
            "AmountRemainingBalance: " + this.AmountRemainingBalance.ToString() + Environment.NewLine +
            "AmountTransaction: " + this.AmountTransaction.ToString() + Environment.NewLine +
@@ -392,8 +392,8 @@ namespace Syrator.Gift.Svs.Messages {
            "AmountTransaction: " + this.AmountTransaction.ToString() + Environment.NewLine +
            "EndOfValidityDate: " + this.EndOfValidityDate + Environment.NewLine +
            "InvoiceNumber: " + this.InvoiceNumber + Environment.NewLine +
-           "PinData: " + this.PinData + Environment.NewLine +
-           "PrimaryAccountNumber: " + this.PrimaryAccountNumber.ToString() + Environment.NewLine +
+           "PinData: " + Mask(this.PinData, 0) + Environment.NewLine +
+           "PrimaryAccountNumber: " + Mask(this.PrimaryAccountNumber.ToString(), 4) + Environment.NewLine +
            string.Format("ProcessingCode: {0} ({1})", (int)this.ProcessingCode, this.ProcessingCode.ToString()) + Environment.NewLine +
            string.Format("SvsResponseCode: {0} ({1})", (int)this.SvsResponseCode, this.SvsResponseCode.ToString()) + Environment.NewLine +
            "SvsMerchantNumber: " + this.SvsMerchantNumber.ToString() + Environment.NewLine +
@@ -402,8 +402,24 @@ namespace Syrator.Gift.Svs.Messages {
            "StoreDivisionNumber: " + this.StoreDivisionNumber + Environment.NewLine +
            "TerminalTransactionId: " + this.TerminalTransactionId + Environment.NewLine +
            "TimeLocalTransaction: " + this.TimeLocalTransaction.ToString() + Environment.NewLine +
-           "Track1Data: " + this.Track1Data + Environment.NewLine +
-           "Track2Data: " + this.Track2Data + Environment.NewLine;
+           "Track1Data: " + Mask(this.Track1Data, 0) + Environment.NewLine +
+           "Track2Data: " + Mask(this.Track2Data, 0) + Environment.NewLine;
+    }
+
+    /// <summary>
+    /// Masks a value for display, keeping only the given number of trailing characters.
+    /// </summary>
+    /// <param name="value">The value.</param>
+    /// <param name="visible">The number of trailing characters to keep.</param>
+    /// <returns>The masked value.</returns>
+    private static string Mask(string value, int visible) {
+      if(string.IsNullOrEmpty(value)) {
+        return value;
+      }
+      if(value.Length <= visible || visible <= 0) {
+        return "****";
+      }
+      return new string('*', value.Length - visible) + value.Substring(value.Length - visible);
     }
 
     /// <summary>
