@@ -153,10 +153,13 @@ namespace Syrator.Gift.Svs.Messages {
         this._message.PinData = SvsHelper.ValidatePinData(cvv);
       }
 
-      // A security code sets the same PIN data bit, but PinData is not filled here. If PinData has
-      // not been set when Write runs, reading its Length throws.
+      // A security code sets the same PIN data bit, and fills PinData from the security code when
+      // no cvv has been given.
       if (!String.IsNullOrEmpty(securityCode)) {
         this._message.BitMap |= BitFields.PinData;
+        if (String.IsNullOrEmpty(cvv)) {
+          this._message.PinData = SvsHelper.ValidatePinData(securityCode);
+        }
       }
     }
 
