@@ -174,7 +174,7 @@ namespace FormFactorHandler
                     }
                     else
                     {
-                        Log.Debug(AesdkMethod.GetThreadID() + "End tag is not received in POS request or check ISJSON flag in config file: " + content);
+                        Log.Debug(AesdkMethod.GetThreadID() + "End tag is not received in POS request or check ISJSON flag in config file: " + ServiceManager.LoggerManager.Logger.Mask_Log(content));
                         // The limit is BufferSize characters of accumulated text without an end
                         // tag. Past it, the connection is dropped rather than waiting for more.
                         if (state.Sb.Length > StateObject.BufferSize)
