@@ -49,10 +49,10 @@ namespace ServiceManager
                 foreach (string strSplitResponse in TCPVC_JSONRESPONSES)
                 {
                     // The payload is taken apart by hand rather than by a JSON reader. Braces are
-                    // dropped, entries are split on ',' and keys from values on ':'. A value that
-                    // holds ':' keeps only the text before its first colon. A value that holds ','
-                    // is split across two entries.
-                    string[] arr = strSplitResponse.Trim().Replace("\"", string.Empty).Split(':');
+                    // dropped, entries are split on ',' and keys from values on the first ':'. A
+                    // value that holds ':' is kept whole. A value that holds ',' is split across
+                    // two entries.
+                    string[] arr = strSplitResponse.Trim().Replace("\"", string.Empty).Split(new char[] { ':' }, 2);
 
                     // Unknown keys are skipped. A key that appears twice ends up with its last
                     // value.

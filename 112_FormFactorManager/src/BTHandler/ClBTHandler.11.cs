@@ -582,7 +582,7 @@ namespace FormFactorManager.BTHandler
                             {
                                 if (IsTrack2)
                                 {
-                                    strtrackdata += "~" + objRequest.TrackDataDetails.Track2Data + "~" + objRequest.TrackDataDetails.Track3Data;
+                                    strtrackdata += "~" + objRequest.TrackDataDetails.Track3Data;
                                 }
                                 else
                                 {
@@ -992,7 +992,7 @@ namespace FormFactorManager.BTHandler
                 string[] RESP_ARR = strResp.Replace("{", "").Replace("}", "").Trim().Split(',');
                 foreach (string val in RESP_ARR)
                 {
-                    string[] KEY_VAL = (val.Trim().Replace("\"", "")).Split(':');
+                    string[] KEY_VAL = (val.Trim().Replace("\"", "")).Split(new char[] { ':' }, 2);
                     // Unknown keys are ignored. A key that appears twice keeps its last value.
                     if (KEY_VAL[0].Trim() == "92.1.5") objJson.GALDENO_SECONDARY_PORT = KEY_VAL[1].Trim();
                     else if (KEY_VAL[0].Trim() == "92.1.4") objJson.GALDENO_PRIMARY_PORT = KEY_VAL[1].Trim();
