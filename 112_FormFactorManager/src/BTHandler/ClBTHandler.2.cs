@@ -134,13 +134,13 @@ namespace FormFactorManager.BTHandler
 
                     if (!string.IsNullOrEmpty(objISOResponse.KIType))
                     {
-                        // KIType drives the account count and drops empty entries, unlike the
-                        // other fields. An empty slot in KIType therefore shifts every later
-                        // account onto the wrong index of the other fields.
-                        var arrKITypes = objISOResponse.KIType.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.RemoveEmptyEntries);
+                        // KIType drives the account count. An empty slot in KIType is skipped but
+                        // still counted, so every later account keeps its index in the other fields.
+                        var arrKITypes = objISOResponse.KIType.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None);
                         int intKIIndex = 0;
                         foreach (var KIType in arrKITypes)
                         {
+                            if (string.IsNullOrEmpty(KIType)) { intKIIndex++; continue; }
                             Account objAccount = new Account();
                             // The host packs one value per account into each field, joined by the
                             // URL-encoded tilde "%7E"; the same index picks this account's piece.
@@ -157,19 +157,19 @@ namespace FormFactorManager.BTHandler
                             objAccount.AddressLine1 = objISOResponse.AddressLine1.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
                             objAccount.AddressLine2 = objISOResponse.AddressLine2.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
                             // AddressLine3, Country and Email are split only when they contain the
-                            // separator. For a single-account reply they stay unset instead of
-                            // taking the whole value.
-                            if (objISOResponse.CustomerAddressLine3.Contains("%7E"))
+                            // separator, or for the first account, which then takes the whole
+                            // value when there is no separator.
+                            if (objISOResponse.CustomerAddressLine3.Contains("%7E") || intKIIndex == 0)
                                 objAccount.AddressLine3 = objISOResponse.CustomerAddressLine3.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
                             objAccount.City = objISOResponse.City.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
                             objAccount.StateCode = objISOResponse.StateCode.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
-                            if (objISOResponse.CustomerCountry.Contains("%7E"))
+                            if (objISOResponse.CustomerCountry.Contains("%7E") || intKIIndex == 0)
                                 objAccount.Country = objISOResponse.CustomerCountry.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
                             objAccount.ZipCode = objISOResponse.ZipCode.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
                             objAccount.HomePhone = objISOResponse.ApplicantOtherNumber.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
                             objAccount.BusinessPhone = objISOResponse.ApplicantMobileNumber.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
 
-                            if (objISOResponse.EmailId.Contains("%7E"))
+                            if (objISOResponse.EmailId.Contains("%7E") || intKIIndex == 0)
                                 objAccount.Email = objISOResponse.EmailId.ToUpper().Split(new string[] { "%7E" }, StringSplitOptions.None)[intKIIndex];
                             // InCircleLevel is always sent as empty in the lookup response.
                             objAccount.InCircleLevel = string.Empty;
