@@ -107,8 +107,8 @@ namespace FormFactorManager.BTHandler
                 {
                     Dictionary<string, string> MapData = ClE355Communicator.Instance.GetE355details();
                     // The indexer throws KeyNotFoundException if GetE355details leaves out any of
-                    // these keys. That exception is swallowed by the outer catch, and the method
-                    // then returns an empty string.
+                    // these keys. That exception goes to the outer catch, which reports
+                    // registration as failed.
                     strSerialNumber = MapData["SERIALNUMBER"];
                     string os = MapData["OS"];
                     string firmware = MapData["FIRMWARE"];
@@ -135,8 +135,8 @@ namespace FormFactorManager.BTHandler
                         XmlSerializer serializer = null;
                         serializer = new XmlSerializer(typeof(AESDKRegistrationResponse));
                         // The XML is deserialized unguarded. A response that is not an
-                        // AESDKRegistrationResponse throws into the outer catch, and the method
-                        // returns the raw response string.
+                        // AESDKRegistrationResponse throws into the outer catch, which reports
+                        // registration as failed.
                         Object tempobj = serializer.Deserialize(new StringReader(strRegistrationResponse));
                         objRegRes = (AESDKRegistrationResponse)tempobj;
 
@@ -258,8 +258,15 @@ namespace FormFactorManager.BTHandler
                     return strRegistrationResponse;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                log.Error(THREAD_ID + "Exception in ProcessRegistration : " + ex.Message);
+                ClE355Communicator.Regitrationstatus = false;
+                ClE355Communicator.RegitrationType = "Registration";
+                ClE355Communicator.RegitrationResponseCode = "40000";
+                ClE355Communicator.RegitrationResponseText = "Failed";
+                ClE355Communicator.Instance.ClearPromts();
+                strRegistrationResponse = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, ClE355Communicator.RegitrationResponseCode, ClE355Communicator.RegitrationResponseText);
             }
             return strRegistrationResponse;
         }
