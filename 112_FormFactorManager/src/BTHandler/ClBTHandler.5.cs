@@ -391,6 +391,7 @@ namespace FormFactorManager.BTHandler
                     {
                         log.Error("Error in ParseBinRequest First Log Message: " + ex1.Message.ToString());
                         log.Error("Error in ParseBinRequest First Log : " + ex1.StackTrace.ToString());
+                        throw;
                     }
                 }
                 int intEntryMode = 0;
