@@ -236,8 +236,8 @@ namespace FormFactorManager.BTHandler
 
                         // Type 53 can only run after an earlier enquiry has stored card data in
                         // PLCCBalanceDataInfo. It then runs as type 1 with that data. Indexing
-                        // with [] throws if the key was never added, and the catch below only
-                        // logs, so the flow continues.
+                        // with [] throws if the key was never added, and the catch below then
+                        // returns 40001.
                         if (objTransRequest.TransactionType == "53")
                         {
                             if (string.IsNullOrEmpty(ClE355Communicator.PLCCBalanceDataInfo["PLCCBalanceEnqCardData"]))
@@ -445,7 +445,7 @@ namespace FormFactorManager.BTHandler
 
                                                 // Substring(0, 2) throws when the token is shorter
                                                 // than two characters. The surrounding POS-mode
-                                                // catch then logs the error and the flow goes on.
+                                                // catch then logs the error and returns 40001.
                                                 if (objTransRequest.CardToken.Substring(0, 2) == "04" || objTransRequest.CardToken.Substring(0, 2) == "05")
                                                     objTransRequest.TransactionType = "20" + int.Parse(objTransRequest.TransactionType);
 
@@ -791,6 +791,8 @@ namespace FormFactorManager.BTHandler
                     catch (Exception ex)
                     {
                         log.Error(THREAD_ID + "Error :" + ex.Message + " " + ex.StackTrace.ToString());
+                        strResponse = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40001", "ADSDK Internal Error");
+                        return strResponse;
                     }
                 }
                 else
@@ -2650,7 +2652,9 @@ namespace FormFactorManager.BTHandler
                                            && strCardType.Substring(2) != "D"
                                            && strCardType != "GCC"
                                            && int.Parse(G_strTransactionType) != 4
-                                           && int.Parse(G_strTransactionType) != 5)
+                                           && int.Parse(G_strTransactionType) != 5
+                                           && !isPaymentWalletTransaction
+                                           && objTransRequest.SubTransType != "51")
                                 {
                                     if (OfflineTransValidation(objRequest, objTransRequest, strPOSRequest, out strResponse, out offlineError, strCardType))
                                     {
@@ -2813,9 +2817,9 @@ namespace FormFactorManager.BTHandler
                             }
 
                             ClE355Communicator.lastResponse = objHOSTResp.response;
-                            // A running total of approved amounts. Contains("00") also matches
-                            // codes such as "10001", not only exact approvals.
-                            if (objHOSTResp.responseCode.Contains("00"))
+                            // A running total of approved amounts. Only an all-zero response
+                            // code counts as an approval.
+                            if (!string.IsNullOrEmpty(objHOSTResp.responseCode) && objHOSTResp.responseCode.Trim('0').Length == 0)
                                 ClE355Communicator.lastTransactionTotalAmount = (decimal.Parse(objRequest.Transaction_Amount) + decimal.Parse(string.IsNullOrEmpty(ClE355Communicator.lastTransactionTotalAmount) ? "0" : ClE355Communicator.lastTransactionTotalAmount)).ToString();
 
                             #region Manually filling Required Receipt data
