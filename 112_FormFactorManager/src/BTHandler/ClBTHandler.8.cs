@@ -31,7 +31,7 @@ namespace FormFactorManager.BTHandler
             try
             {
                 // Flag "01" derives the key from the date-time. Flag "02" appends the date-time to
-                // strAESKEY. Any other flag, or an empty derived key, leaves the payload as the
+                // gstrDefaultKey. Any other flag, or an empty derived key, leaves the payload as the
                 // hex form of the request.
                 if (strEncFlag == "01" || strEncFlag == "1")
                 {
@@ -44,7 +44,7 @@ namespace FormFactorManager.BTHandler
                 }
                 else if (strEncFlag == "02" || strEncFlag == "2")
                 {
-                    string keyString = GlobalVar.strAESKEY + strRequestDateTime; // With Default Key;
+                    string keyString = GlobalVar.gstrDefaultKey + strRequestDateTime; // With Default Key;
 
                     hostRequestString = UtilsMethods.AESEncryptedText(strRequest, keyString, null);
                 }
@@ -250,9 +250,9 @@ namespace FormFactorManager.BTHandler
                                 else
                                 {
                                     // A different ticket number means the stored response is
-                                    // dropped, so lastResponse is cleared or replaced by the next
-                                    // assignment instead of being carried over.
-                                    parsedResponse1 = string.Empty;
+                                    // dropped, and this response is stored in its place instead
+                                    // of being carried over.
+                                    parsedResponse1 = objClADSDKHandler.GetJsonRequestFromObject(clGaldeNoResponse1, 0);
                                 }
 
                             }
@@ -300,7 +300,7 @@ namespace FormFactorManager.BTHandler
                         // payload. Index [1] assumes text exists after "ETX", otherwise it throws.
                         string[] StrSubRequestSplit1 = strSNFPyaloadForReversal.Split(new String[] { "STX" }, StringSplitOptions.RemoveEmptyEntries);
                         string[] StrSubRequestSplit2 = strSNFPyaloadForReversal.Split(new String[] { "ETX" }, StringSplitOptions.RemoveEmptyEntries);
-                        string requestPayload = StrSubRequestSplit1[0] + "STX" + strPayloadForReversal + "ETX" + StrSubRequestSplit2[1];
+                        string requestPayload = StrSubRequestSplit1[0] + strPayloadForReversal + StrSubRequestSplit2[1];
                         SnFManager objSnFManager = new SnFManager();
                         //---- store request in snf file----
                         string reqString = "STX" + UtilsMethods.StringToHex(strHostRequest) + "ETX";
