@@ -520,8 +520,8 @@ namespace FormFactorManager.BTHandler
                         else
                         {
                             // An "MMyy" parse gives the first day of that month. For example,
-                            // "0625" becomes June 1, 2025, so that card counts as expired from
-                            // June 2, 2025 onward.
+                            // "0625" becomes June 1, 2025. It is compared with the first day of the
+                            // current month, so that card counts as valid through all of June 2025.
                             dtExpirationDate = DateTime.ParseExact(objRequest.ECOMMInfo.CardExpiryDate, "MMyy", CultureInfo.InvariantCulture);
                         }
                     }
@@ -557,7 +557,7 @@ namespace FormFactorManager.BTHandler
                             dtExpirationDate = DateTime.ParseExact(ClE355Communicator.EMVCardExpiryDate.Substring(2) + ClE355Communicator.EMVCardExpiryDate.Substring(0, 2), "MMyy", CultureInfo.InvariantCulture);
                     }
                 }
-                DateTime dtCurrentDate = DateTime.Now;
+                DateTime dtCurrentDate = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
 
                 TimeSpan ts = dtExpirationDate - dtCurrentDate;
 
