@@ -139,9 +139,12 @@ namespace FormFactorManager.BTHandler
                             else
                             {
                                 log.Info(ClBTHandler.THREAD_ID + "TRYING TO OPEN OTHER PORT");
-                                // A port that gave no answer stays open while the next one is
-                                // tried, and the single SerialPort object is pointed at the new
-                                // name.
+                                // A port that gave no answer is unhooked and closed before the
+                                // next one is tried, and the single SerialPort object is pointed
+                                // at the new name.
+                                serialPort.DataReceived -= new SerialDataReceivedEventHandler(SerialPort_DataReceived);
+                                serialPort.ErrorReceived -= new SerialErrorReceivedEventHandler(SerialPort_ErrorReceived);
+                                serialPort.Close();
                                 continue;
                             }
                             #endregion
@@ -809,7 +812,7 @@ namespace FormFactorManager.BTHandler
             serialPort.ReadTimeout = readTimeout;
             int bytesReceived = serialPort.Read(d, 0, bytesToRead);
             string message = BitConverter.ToString(d).Replace("-", string.Empty);
-            Console.WriteLine("Final Data Received in ReadData :" + message);
+            Console.WriteLine("Final Data Received in ReadData, bytes :" + bytesReceived);
             return message;
         }
         #region Required Methods
