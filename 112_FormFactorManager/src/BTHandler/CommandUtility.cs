@@ -614,6 +614,8 @@ namespace FormFactorManager.BTHandler
                 // Cleared first so a result from an earlier card cannot survive when tag 95 is
                 // missing or the parse fails.
                 ClientSessionManager.Instance.TokenSessionInfo["IsPinByPass"] = string.Empty;
+                ClientSessionManager.Instance.TokenSessionInfo[@"PinBlock"] = string.Empty;
+                ClientSessionManager.Instance.TokenSessionInfo[@"KsnBlock"] = string.Empty;
                 if (ClientSessionManager.Instance.EMVtagInfo[@"95"].Substring(5, 1) == @"8")
                 {
                     ClientSessionManager.Instance.TokenSessionInfo[@"IsPinByPass"] = @"Y";
