@@ -192,7 +192,7 @@ namespace FormFactorManager.BTHandler
                 {
                     isE355Download = false;
                     if (strProcessName.Contains("Set Static IP"))
-                        iStatus = 1;
+                        return 1;
                 }
             }
             catch (Exception ex)
@@ -539,6 +539,7 @@ namespace FormFactorManager.BTHandler
 
             log.Info(GlobalVar.gThreadNo(GlobalVar.gintCurrentThread) + "In sendResponseToClient : " + strServerip + " " + strPort);
 
+        retry:
             try
             {
                 sendCount = 0;
@@ -580,7 +581,7 @@ namespace FormFactorManager.BTHandler
                                     sentCounts = 0;
                                     log.Info(GlobalVar.gThreadNo(GlobalVar.gintCurrentThread) + "Counter Reset");
                                     ClE355Communicator.listdata[ClE355Communicator.listdata.Count - 1].IsSent = true;
-                                    foreach (BarcodeData data1 in ClE355Communicator.listdata)
+                                    foreach (BarcodeData data1 in ClE355Communicator.listdata.ToList())
                                     {
                                         if (data1.IsSent == true)
                                         {
@@ -627,7 +628,7 @@ namespace FormFactorManager.BTHandler
             {
                 if (e.Message.Contains("Object reference not") == false)
                     log.Error(GlobalVar.gThreadNo(GlobalVar.gintCurrentThread) + "Error in sendResponseToClient  : " + e.Message);
-                SendResponseToClient(strServerip, strPort);
+                goto retry;
             }
         }
     }
