@@ -97,9 +97,8 @@ namespace FormFactorManager
                     {
                         objAutoInstall.mTimerForDoAutoInstallation();
                     });
-                    // This local hides the field of the same name, so the field stays null and
-                    // ExitSWCommunicator never stops or aborts this thread.
-                    Thread threadAutoInstall = new Thread(StartAutoInstall);
+                    // The thread is kept in the field so that ExitSWCommunicator can stop and abort it.
+                    threadAutoInstall = new Thread(StartAutoInstall);
                     threadAutoInstall.IsBackground = true;
                     threadAutoInstall.Start();
                 }
@@ -429,12 +428,14 @@ namespace FormFactorManager
                                 {
                                     ClE355Communicator.Instance.PingDevice(1);
                                     strResponse = objResponseBuilder.GetResponse(false, false, orgReq, String.Empty, "40099", "BELTETRA NOT READY", null);
+                                    GlobalVar.gstrIsResponseSend = "YES";
                                     return strResponse;
                                 }
                             }
                             else
                             {
                                 log.Info("Ping in process...");
+                                GlobalVar.gstrIsResponseSend = "YES";
                                 strResponse = objResponseBuilder.GetResponse(false, false, orgReq, String.Empty, "40097", "BELTETRA IS BUSY", null);
                                 return strResponse;
                             }
@@ -690,6 +691,8 @@ namespace FormFactorManager
                 {
                     strResponse = objResponseBuilder.GetResponse(false, false, strRequest, String.Empty, "40003", "RESPONSE TIMEOUT", null);
                     log.Info(GlobalVar.gThreadNo(intclientNumber) + "Timeout Receive Response for Request : " + strRequest);
+                    m_socClient.Close();
+                    m_socClient = null;
                     log.Error(GlobalVar.gThreadNo(GlobalVar.gintCurrentThread) + "Socket error received : " + se.Message.ToString());
                     log.Info(GlobalVar.gThreadNo(intclientNumber) + "Response built : " + strResponse);
                     return strResponse;
