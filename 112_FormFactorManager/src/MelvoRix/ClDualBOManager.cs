@@ -569,10 +569,20 @@ namespace FormFactorManager.MelvoRix
                 try
                 {
                     Byte[] bytesReceived = new Byte[50000];
-                    int iRxedBytesCount = m_socClient.Receive(bytesReceived);
-                    char[] chars = Encoding.UTF8.GetChars(bytesReceived, 0, iRxedBytesCount);
+                    Decoder utf8Decoder = Encoding.UTF8.GetDecoder();
+                    char[] chars = new char[Encoding.UTF8.GetMaxCharCount(bytesReceived.Length)];
+                    StringBuilder sbReceived = new StringBuilder();
+                    int iRxedBytesCount = 0;
+                    int iRead;
+                    do
+                    {
+                        iRead = m_socClient.Receive(bytesReceived);
+                        iRxedBytesCount += iRead;
+                        sbReceived.Append(chars, 0, utf8Decoder.GetChars(bytesReceived, 0, iRead, chars, 0));
+                        strResponse = sbReceived.ToString();
+                    } while (iRead > 0 && !strResponse.Contains("<<ETX>>"));
 
-                    string strReceivedmessage = new string(chars);
+                    string strReceivedmessage = strResponse;
                     LogWriter.Info(GlobalVar.gThreadNo(1) + "Receive Response from MelvoRix, bytes : " + iRxedBytesCount);
 
                     strResponse = strReceivedmessage;
@@ -603,6 +613,13 @@ namespace FormFactorManager.MelvoRix
             {
                 LogWriter.Error(GlobalVar.gThreadNo(1) + "Error in StartClientSocket : " + ex.Message);
                 return strResponse;
+            }
+            finally
+            {
+                if (m_socClient != null)
+                {
+                    m_socClient.Close();
+                }
             }
         }
 
