@@ -106,6 +106,13 @@ namespace FormFactorManager.MelvoRix
                 // The frame separators become angle brackets so one split on '<' isolates the
                 // fields. For example, "<<STX>>[P]&DateTime=&EncFlag=&TxnDetails={..}" splits into
                 // "", "", "STX>>[P]", "DateTime>", "EncFlag>" and "TxnDetails>{..}".
+                int intTxnIdx = strBeltetraRequest.IndexOf("&TxnDetails=");
+                if (intTxnIdx >= 0)
+                {
+                    string strPayload = strBeltetraRequest.Substring(intTxnIdx + "&TxnDetails=".Length);
+                    int intEtxIdx = strPayload.LastIndexOf("<<ETX>>");
+                    return intEtxIdx >= 0 ? strPayload.Substring(0, intEtxIdx) : strPayload;
+                }
                 strBeltetraRequest = strBeltetraRequest.Replace('&', '<');
                 strBeltetraRequest = strBeltetraRequest.Replace('=', '>');
                 string[] arrSplitedRequest = System.Text.RegularExpressions.Regex.Split(strBeltetraRequest.ToString(), "<");
@@ -176,10 +183,16 @@ namespace FormFactorManager.MelvoRix
                     }
                     try
                     {
-                        // A single Receive call is made, so the reply is whatever arrived in that
-                        // call, up to 50000 bytes.
+                        // Receive is repeated until the reply is well-formed XML, the POS closes
+                        // the connection, or 50000 bytes have arrived.
                         Byte[] bReceive = new Byte[50000];
-                        Int32 iRx = objSoc.Receive(bReceive);
+                        Int32 iRx = 0;
+                        int iRead;
+                        do
+                        {
+                            iRead = objSoc.Receive(bReceive, iRx, bReceive.Length - iRx, SocketFlags.None);
+                            iRx += iRead;
+                        } while (iRead > 0 && iRx < bReceive.Length && !IsCompleteXml(System.Text.Encoding.UTF8.GetString(bReceive, 0, iRx)));
                         Decoder uniDecoder = System.Text.Encoding.UTF8.GetDecoder();
                         // UTF-8 never yields more chars than bytes, so iRx chars is enough for the
                         // decoded reply.
@@ -206,6 +219,19 @@ namespace FormFactorManager.MelvoRix
                 return "40099";
             }
             return strRespFromPOS;
+        }
+
+        private static bool IsCompleteXml(string strXml)
+        {
+            try
+            {
+                new XmlDocument().LoadXml(strXml);
+                return true;
+            }
+            catch (XmlException)
+            {
+                return false;
+            }
         }
     }
 }
