@@ -87,6 +87,8 @@ namespace FormFactorManager.SerialCOMOrP
                     {
                         LogWriter.Info(GlobalVar.gThreadNo(1) + "<<PED REBOOTED>>");
                         GlobalVar.gstrIsRegistrationInProgress = "TRUE";
+                        try
+                        {
                         LogWriter.Info(GlobalVar.gThreadNo(1) + "Received GetInstallStatusRequest from PED=>>" + strPortData);
 
                         try
@@ -150,12 +152,13 @@ namespace FormFactorManager.SerialCOMOrP
 
                         string strGetInstallStatusResp = objCF.ProcessGetInstallStatusRequest(strPortData);
                         WriteSerialData(strGetInstallStatusResp, 'S');
-
-                        // The guard is cleared only on this path. If
-                        // ProcessGetInstallStatusRequest or WriteSerialData throws, the outer
-                        // catch leaves it set to "TRUE", and later install-status requests are
-                        // dropped.
+                        }
+                        finally
+                        {
+                        // The guard is cleared on every path, including when parsing,
+                        // ProcessGetInstallStatusRequest or WriteSerialData throws.
                         GlobalVar.gstrIsRegistrationInProgress = string.Empty;
+                        }
 
                     }
 
