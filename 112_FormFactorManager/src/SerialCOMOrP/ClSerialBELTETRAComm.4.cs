@@ -234,6 +234,7 @@ namespace FormFactorManager.SerialCOMOrP
                 // is dispatched by its tag: ACK, [H] host request, [A] configure or [P] POS
                 // response.
                 String[] arrHostRequest = strHostRequest.Split(new string[] { "<<STX>>" }, StringSplitOptions.RemoveEmptyEntries);
+                strHostRequest = String.Empty;
 
                 foreach (string str in arrHostRequest)
                 {
@@ -243,9 +244,8 @@ namespace FormFactorManager.SerialCOMOrP
                     }
                     else if (str.Contains("[H]") && str.Contains("<<ETX>>"))
                     {
-                        // strHostRequest is overwritten only by an [H] frame. Any other frame
-                        // leaves the original text in place, so the empty check below only catches
-                        // input that was empty to begin with.
+                        // strHostRequest is cleared before the loop and set only by an [H] frame,
+                        // so the empty check below catches a read that carries no host request.
                         strHostRequest = "<<STX>>" + str;
                     }
                     else if (str.Contains("[A]") && str.Contains("<<ETX>>"))
