@@ -101,7 +101,7 @@ namespace FormFactorManager.SerialCOMOrP
                     JSONPARAMS objJSONHosterResponse = new JSONPARAMS();
                     objJSONHosterResponse = objServMngr.ParseJsonResponse(hosterResponse);
                     LogWriter.Info(GlobalVar.gThreadNo(1) + "Received Host Response code : " + objJSONHosterResponse.RESPONSE_CODE + " And Response Text : " + objJSONHosterResponse.RESPONSE_TEXT);
-                    if (methodID == "02" && !string.IsNullOrEmpty(hosterResponse.Trim()) && objJSONHosterResponse.RESPONSE_CODE == "000")
+                    if ((methodID == "02" || methodID == "2") && !string.IsNullOrEmpty(hosterResponse.Trim()) && objJSONHosterResponse.RESPONSE_CODE == "000")
                     {
                         LogWriter.Info(GlobalVar.gThreadNo(1) + "Store Terminal details into ADSDK DB.");
                         JSONPARAMS objJSON = objServMngr.ParseJsonResponse(hostRequest);
