@@ -157,7 +157,7 @@ namespace FormFactorManager.SerialCOMOrP
                     }
                 }
 
-                if (File.Exists(strLPath + fileList) || Directory.Exists(strLPath + fileList))
+                if (!string.IsNullOrEmpty(fileList) && (File.Exists(strLPath + fileList) || Directory.Exists(strLPath + fileList)))
                 {
 
                     objAutoInstallManager.PerformConfirmEventUpgradeStatus("010", "File downloaded successfully", objJsonParams.EventType, objJsonParams.OSVERSION, objJsonParams.MACADDRESS, GlobalVar.ModelName, Installation_FormFactorCode.BELTETRA, GlobalVar.JobID, 1);
@@ -366,7 +366,7 @@ namespace FormFactorManager.SerialCOMOrP
                 else
                 {
                     intACKReceived = 0;
-                    while (!(intCounter > b.Length))
+                    while (intCounter < b.Length)
                     {
                         System.Threading.Thread.Sleep(100);
                         timoutEnd = DateTime.Now;
