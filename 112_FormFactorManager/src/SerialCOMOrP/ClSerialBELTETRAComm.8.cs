@@ -572,7 +572,6 @@ namespace FormFactorManager.SerialCOMOrP
 
                         if (Path.GetExtension(remoteFileName).ToUpper() == ".TAR")
                         {
-                            remoteFile = file.Name;
                             LogWriter.Info(GlobalVar.gThreadNo(1) + "File found, reading data.");
                             // The stream wraps a buffer sized to the remote file length, so it
                             // cannot grow; a file larger than the listed size makes the download
@@ -580,6 +579,7 @@ namespace FormFactorManager.SerialCOMOrP
                             byte[] downloadedFile = new byte[file.Length];
                             ms = new MemoryStream(downloadedFile);
                             client.DownloadFile(remoteFileName, ms);
+                            remoteFile = file.Name;
                             // The stream is rewound so the caller reads from the first byte.
                             ms.Seek(0, SeekOrigin.Begin);
                             break;
@@ -590,6 +590,7 @@ namespace FormFactorManager.SerialCOMOrP
             catch (Exception ex)
             {
                 LogWriter.Error(GlobalVar.gThreadNo(1) + "[Exception] DownloadFileStream : " + ex.Message);
+                ms = new MemoryStream();
             }
 
             return ms;
