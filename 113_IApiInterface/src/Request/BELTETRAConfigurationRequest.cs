@@ -125,7 +125,7 @@ namespace IApiInterface.Request
                 // request replaces the whole table rather than adding to it.
                 intCountOfStaticConfiguration = ObjSqliteHelper.GetTotalCountInStaticBELTETRAConfiguration();
 
-                if (intCountOfStaticConfiguration > 0)
+                if (intCountOfStaticConfiguration > 0 && new[] { "1", "01", "2", "02", "3", "03" }.Contains(objRequest_Local.BELTETRAConfigurationRequest.ConfigurationType))
                 {
                     string deleteQuery = "DELETE from tblStaticBELTETRAConfiguration";
                     int rowsAffected = ObjSqliteHelper.ExecuteNonQuery(deleteQuery);
@@ -174,9 +174,16 @@ namespace IApiInterface.Request
                             objStaticBELTETRAConfiguration.Status = "1";
                             objStaticBELTETRAConfiguration.AutoInstallationStatus = "0";
                             objStaticBELTETRAConfiguration.ConfigurationType = objRequest_Local.BELTETRAConfigurationRequest.ConfigurationType;
-                            // The insert result is not checked for types 1 and 3; they always
-                            // reply APPROVAL even if every insert failed.
+                            // A failed insert for types 1 and 3 declines the request at once.
                             isBELTETRAConfigurationDataInserted = InsertBELTETRAConfigurationData(objStaticBELTETRAConfiguration, intThreadID);
+                            if (!isBELTETRAConfigurationDataInserted)
+                            {
+                                isSendResponseToPos = true;
+                                strResponseCode = "40001";
+                                strResponseText = "DECLINED - Error in Data Insertion.";
+                                AesdkBeltetraConfig.LoadMultiBeltetraConfigurations();
+                                return objRequest_Local;
+                            }
                         }
                     }
                     isSendResponseToPos = true;
