@@ -174,8 +174,8 @@ namespace IApiInterface.Request
                                                     + objRequest_Local.BELTETRATicketDisplayRequest.TicketProductData.Tickets.Ticket.Products.Product[ProductCount].ProductStatementDescriptor + ATIASCIIConstant.ASCII_126
                                                     + objRequest_Local.BELTETRATicketDisplayRequest.TicketProductData.Tickets.Ticket.Products.Product[ProductCount].DepartmentID + ATIASCIIConstant.ASCII_126
                                                     + objRequest_Local.BELTETRATicketDisplayRequest.TicketProductData.Tickets.Ticket.Products.Product[ProductCount].DepartmentName + ATIASCIIConstant.ASCII_126
-                                                    + objRequest_Local.BELTETRATicketDisplayRequest.TicketProductData.Tickets.Ticket.Products.Product[ProductCount].Price
-                                                    + objRequest_Local.BELTETRATicketDisplayRequest.TicketProductData.Tickets.Ticket.Products.Product[ProductCount].Tax
+                                                    + objRequest_Local.BELTETRATicketDisplayRequest.TicketProductData.Tickets.Ticket.Products.Product[ProductCount].Price + ATIASCIIConstant.ASCII_126
+                                                    + objRequest_Local.BELTETRATicketDisplayRequest.TicketProductData.Tickets.Ticket.Products.Product[ProductCount].Tax + ATIASCIIConstant.ASCII_126
                                                     + objRequest_Local.BELTETRATicketDisplayRequest.TicketProductData.Tickets.Ticket.Products.Product[ProductCount].ProductTypeFlag
                                                     ;
 
@@ -186,12 +186,13 @@ namespace IApiInterface.Request
                                 }
 
                             }
-                            // strTicketProductData is built but not assigned to any field, so
-                            // neither it nor the fallback reaches the returned request.
+                            // strTicketProductData, or the fallback when it is empty, is stored
+                            // in the returned request.
                             if (String.IsNullOrEmpty(strTicketProductData))
                             {
                                 strTicketProductData = strProductData;
                             }
+                            objRequest_Local.BELTETRATicketDisplayRequest.TicketProductData.TicketProductDataForBeltetra = strTicketProductData;
                             
                         }
                     }
