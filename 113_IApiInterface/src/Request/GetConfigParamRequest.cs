@@ -74,9 +74,9 @@ namespace IApiInterface.Request
                                     {
                                         AesdkVariable.GetParamInfoTagFromRequest = AesdkVariable.GetParamInfoTagFromRequest + "{\"FFIndicator\":\"2\",\"ParameterID\":\"" + objReq.GetConfigParamDetails.ParamInfo[currentIndex].ParameterID
                                             + "\",\"ParameterValue\":\"" + Convert.ToString(propertyInfo.GetValue(null, null)) + "\"};";
-                                        // Indicator "2" and "0" both pass this test, so a matched
-                                        // entry is always removed from the forwarded list.
-                                        if (strIndicator != BELTETRA_Indicator)
+                                        // Only indicator "2" entries are removed from the forwarded
+                                        // list; indicator "0" entries stay for the terminal.
+                                        if (strIndicator == ADSDK_Indicator)
                                         {
                                             objReq.GetConfigParamDetails.ParamInfo.RemoveAt(currentIndex);
                                             break;
