@@ -143,9 +143,8 @@ namespace IApiInterface.Request
                     {
                         foreach (var item in objSetLimitRequest.SetLimitDetailsInfo.SetLimitDetails)
                         {
-                            // The same DataTable is passed for every card, so values written for
-                            // one card stay in the grid for the next card unless a non-50/51/52
-                            // tender clears it.
+                            // The same DataTable is passed for every card; GetLimitdetails blanks
+                            // its cells at the start of each card so no values carry over.
                             strTenderData = GetLimitdetails(item, trackDic, dt);
                             // Card types not listed here, including 10 to 52, are built but never
                             // assigned, so they are silently ignored.
@@ -241,6 +240,8 @@ namespace IApiInterface.Request
             string strtendata = string.Empty;
             try
             {
+                if (dtData != null)
+                    ResetGrid(dtData);
                 string type = objLimitDetails.CardType;
                 string enable = objLimitDetails.CardTypeEnable;
                 bool result;
@@ -277,11 +278,11 @@ namespace IApiInterface.Request
                                     else
                                     {
                                         // A value for any other tender type is appended directly
-                                        // and also wipes every row of the grid, so 50/51/52 values
+                                        // and also blanks every cell of the grid, so 50/51/52 values
                                         // read earlier for this card are lost.
                                         strtendata += subItem.ParameterValue + "{RS}";
                                         if (dtData != null)
-                                            dtData.Clear();
+                                            ResetGrid(dtData);
                                     }
                                 }
                                 catch (Exception ex)
@@ -293,8 +294,8 @@ namespace IApiInterface.Request
                         }
                     }
 
-                    // dtData.Clear removes rows rather than nulling the table, so this check is
-                    // always true; after a clear the loop below appends nothing.
+                    // Blanking the grid keeps its rows rather than nulling the table, so this check
+                    // is always true; after a blank the loop below appends empty rows.
                     if (dtData != null)
                     {
                         StringBuilder sb = new StringBuilder();
@@ -333,6 +334,15 @@ namespace IApiInterface.Request
                 LogErrorMessage("Error in SetLimitRequest- GetLimitdetails Method: " + ex.Message);
             }
             return strtendata;
+        }
+
+        private static void ResetGrid(DataTable dtData)
+        {
+            foreach (DataRow row in dtData.Rows)
+            {
+                for (int j = 1; j < dtData.Columns.Count; j++)
+                    row[j] = DBNull.Value;
+            }
         }
     }
 

@@ -231,8 +231,8 @@ namespace TransactionManager.MessageBuilder
                     {
                         // This table collects parameters for tender types 50, 51 and 52, one
                         // column each. It has six rows, addressed by ParameterID 1 to 6. The same
-                        // table instance is shared by every SetLimitDetails item in this request,
-                        // so values and clears carry over from one item to the next.
+                        // table instance is shared by every SetLimitDetails item in this request;
+                        // GetLimitdetails blanks its cells for each item so no values carry over.
                         dataTbl = new System.Data.DataTable();
                         dataTbl.Columns.Add("Sr.NO");
                         dataTbl.Columns.Add("50");
@@ -300,13 +300,15 @@ namespace TransactionManager.MessageBuilder
         /// <summary>
         /// Formats one card type's limits as "\"&lt;mapped type&gt;\":\"&lt;enable&gt;{RS}...\",".
         /// Segments are separated by {RS}. Tender types 50, 51 and 52 are stored in the shared
-        /// table. Any other tender type has its value appended directly and empties the table.
+        /// table. Any other tender type has its value appended directly and blanks the table.
         /// </summary>
         public string GetLimitdetails(APIUtilityDetails.SetLimitDetails obj, Dictionary<int, int> Dict, DataTable dt)
         {
             string strMessage = string.Empty;
             try
             {
+                if (dt != null)
+                    ResetGrid(dt);
 
                 // getCardType, getCardTypeEnable and Tender_Type are instance fields, so this
                 // method is not reentrant across threads that share one builder.
@@ -351,12 +353,11 @@ namespace TransactionManager.MessageBuilder
                                     }
                                     else
                                     {
-                                        // dt.Clear removes all rows. Any later tender 50, 51 or 52
-                                        // items in this call then fail the row lookup and are
-                                        // logged, and the table emits nothing below.
+                                        // Blanks every cell of the table, so tender 50, 51 or 52
+                                        // values read earlier for this card are lost.
                                         strMessage = strMessage + tenderItem.ParameterValue + "{RS}";
                                         if (dt != null)
-                                            dt.Clear();
+                                            ResetGrid(dt);
                                     }
                                 }
                                 catch (Exception ex)
@@ -411,6 +412,15 @@ namespace TransactionManager.MessageBuilder
             // The "\"," suffix is always appended, even after an exception, so each item closes
             // its quoted value.
             return strMessage + "\",";
+        }
+
+        private static void ResetGrid(DataTable dt)
+        {
+            foreach (DataRow row in dt.Rows)
+            {
+                for (int j = 1; j < dt.Columns.Count; j++)
+                    row[j] = DBNull.Value;
+            }
         }
 
         /// <summary>
