@@ -829,7 +829,9 @@ namespace IApiInterface.Request
                                         objTransJsonRequest.TransRequest.TicketProductData.Tickets.Ticket.Products.Product[p].ProductShortDescription +
                                         "~" +
                                         objTransJsonRequest.TransRequest.TicketProductData.Tickets.Ticket.Products.Product[p].ProductStatementDescriptor +
+                                        "~" +
                                         objTransJsonRequest.TransRequest.TicketProductData.Tickets.Ticket.Products.Product[p].ProductTypeFlag +
+                                        "~" +
                                         objTransJsonRequest.TransRequest.TicketProductData.Tickets.Ticket.Products.Product[p].Tax +
                                         string.Empty;
 
