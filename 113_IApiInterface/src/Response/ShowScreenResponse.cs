@@ -78,9 +78,10 @@ namespace IApiInterface.Response
                 ResponseText = "APPROVED - TRAINING MODE";
             }
 
-            // ButtonReturn and SessionId are not copied, so the returned reply leaves both null.
+            // SessionId is not copied, so the returned reply leaves it null.
             var objShowScreenResponse = new ShowScreenResponse
             {
+                ButtonReturn = ButtonReturn,
                 POSID = objRequestShowScreen.POSID,
                 CCTID = objRequestShowScreen.CCTID,
                 APPID = objRequestShowScreen.APPID,
