@@ -140,7 +140,10 @@ namespace InStore.CommunicationHub.Helpers
                 payload = payload.Slice(1);
 
                 // we want to write out any js commas or whatnot so the writer is ready for the next object
-                utf8JsonWriter.WriteStringValue(segment);
+                if (!string.IsNullOrWhiteSpace(c))
+                {
+                    utf8JsonWriter.WriteStringValue(segment);
+                }
             }
             return string.Empty;
         }
@@ -252,6 +255,11 @@ namespace InStore.CommunicationHub.Helpers
         private bool ReadAndStreamPayload(ref ArraySegment<byte> payload, out ArraySegment<byte> segment)
         {
             segment = ArraySegment<byte>.Empty;
+            var start = payload.AsSpan().TrimStart(new byte[] { (byte)' ', (byte)'\t', (byte)'\r', (byte)'\n' });
+            if (!start.IsEmpty && start[0] == (byte)']')
+            {
+                return false;
+            }
             var reader = new Utf8JsonReader(payload);
 
             int tokenStart = 0;
