@@ -49,15 +49,16 @@ public class RemoteReportingService : IRemoteReportingService
         _cancellationTokenSource = new CancellationTokenSource();
         // Async void timer callback: the try/catch in WriteReportAsync is what keeps exceptions
         // from ending the process.
-        _timer = new Timer(async _ => await WriteReportAsync(_cancellationTokenSource.Token), null, _reportInterval, _reportInterval);
+        var cancellationToken = _cancellationTokenSource.Token;
+        _timer = new Timer(async _ => await WriteReportAsync(cancellationToken), null, _reportInterval, _reportInterval);
     }
 
     public void Stop()
     {
-        _cancellationTokenSource?.Dispose();
         // Calls can still run after Stop, because the timer callback is not awaited.
         _timer?.Change(-1, 0);
         _timer?.Dispose();
+        _cancellationTokenSource?.Dispose();
     }
 
     private async Task WriteReportAsync(CancellationToken cancellationToken)
