@@ -55,7 +55,8 @@ public class CustomJsonSerializer<TModel> : JsonConverter<TModel>, ICustomJsonSe
                 }
             }
         }
-        return JsonSerializer.Deserialize<TModel>(ref reader, options);
+        reader.Skip();
+        return default(TModel);
     }
 
     public override void Write(Utf8JsonWriter writer, TModel value, JsonSerializerOptions options)
