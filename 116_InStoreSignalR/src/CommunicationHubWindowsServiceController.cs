@@ -11,7 +11,16 @@ namespace InStore.SignalR
 
         public bool IsServiceLoaded { get; set; } = false;
 
-        public bool IsServiceRunning => IsServiceLoaded && CommunicationHubInstance.Status == ServiceControllerStatus.Running;
+        public bool IsServiceRunning
+        {
+            get
+            {
+                if (!IsServiceLoaded)
+                    return false;
+                CommunicationHubInstance.Refresh();
+                return CommunicationHubInstance.Status == ServiceControllerStatus.Running;
+            }
+        }
 
         public CommunicationHubWindowsServiceController(string serviceName)
         {
