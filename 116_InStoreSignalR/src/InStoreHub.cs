@@ -71,6 +71,7 @@ namespace InStore.SignalR
             Clients.Group("Secondary").OnBroadcastReceived(reply);
         }
 
+        [AuthorizeInStoreHubClient]
         public void BroadcastToOrb(HubReplyData reply)
         {
             _logger.LogInformation("Hub broadcasting to all ORB clients: '" + reply.Reply + "'");

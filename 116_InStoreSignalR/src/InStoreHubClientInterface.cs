@@ -420,7 +420,7 @@ namespace InStore.SignalR
                 {
                     return false;
                 }
-                await Proxy.Invoke("BroadcastToOrb", reply);
+                await Proxy.Invoke("BroadcastToOrb", AttachHubToken(reply));
             }
             catch (Exception ex)
             {
