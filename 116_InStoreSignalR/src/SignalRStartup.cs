@@ -26,8 +26,8 @@ namespace InStore.SignalR
             });
             var config = new HubConfiguration
             {
-                EnableDetailedErrors = true,
-                EnableJSONP = true
+                EnableDetailedErrors = false,
+                EnableJSONP = false
             };
             app.MapSignalR(config);
 
