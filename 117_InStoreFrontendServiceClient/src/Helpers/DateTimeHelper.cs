@@ -14,7 +14,7 @@ namespace InStoreFrontendService.Client.Helpers
 
         public static void SetSystemTime(DateTime time)
         {
-            DateTimeToSystemTime(time, out var systemTime);
+            DateTimeToSystemTime(time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time, out var systemTime);
 
             if (!SetSystemTime(ref systemTime))
             {
