@@ -18,7 +18,6 @@ namespace InStoreFrontendService.TerminalClient.Mapping
             .ForMember(dst => dst.Time, cfg => { cfg.ResolveUsing(src => new DateTimeOffset(Extensions.SetUtcIfNotSpecified(src.Deposit.Time))); })
             .ForMember(dst => dst.Amount, cfg => { cfg.MapFrom(src => src.Deposit.Amount); })
             .ForMember(dst => dst.Bag, cfg => { cfg.MapFrom(src => src.Deposit.Bag); })
-            .ForMember(dst => dst.Time, cfg => { cfg.MapFrom(src => src.Deposit.Time); })
             .ForMember(dst => dst.BusinessDate, cfg => { cfg.MapFrom(src => src.Deposit.BusinessDate); })
             .ForMember(dst => dst.DepositTypeId, cfg => { cfg.MapFrom(src => src.Deposit.DepositTypeId); })
             .ForMember(dst => dst.Notes, cfg => { cfg.MapFrom(src => src.Deposit.Notes); })
