@@ -34,8 +34,12 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
             {
                 return new Response<AddTerminalMessageQueueReply>(ResponseErrorCode.Conflict, "");
             }
-            // Any other status is read as success, and the envelope's Data is passed on as a
-            // string.
+            // Any other failing status is raised as an exception; on success the envelope's Data
+            // is passed on as a string.
+            if (!isSuccessResult)
+            {
+                throw CreateException($"Create queue request failed with status {restResponse.StatusCode}.");
+            }
             return new Response<AddTerminalMessageQueueReply>(new AddTerminalMessageQueueReply(ParseResponseContent(restResponse.Content).Data.ToString()));
         }
     }
