@@ -14,7 +14,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 
         static GetCustomerActivityHandler()
         {
-            _serializerSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Objects };
+            _serializerSettings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Objects, SerializationBinder = new GetHistoricalOrdersHandler.HistoricalOrderSerializationBinder() };
         }
 
         public GetCustomerActivityHandler(TerminalRequestHandlerArgs<GetCustomerActivityRequest> args) : base(args, Method.GET) { }

@@ -27,7 +27,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
         /// <summary>
         /// Resolves type names only to the historical order model types and the generic collections built from them.
         /// </summary>
-        private sealed class HistoricalOrderSerializationBinder : DefaultSerializationBinder
+        internal sealed class HistoricalOrderSerializationBinder : DefaultSerializationBinder
         {
             /// <summary>
             /// Every type named in the JSON goes through this check before Json.NET creates it; any
