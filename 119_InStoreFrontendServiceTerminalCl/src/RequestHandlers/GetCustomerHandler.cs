@@ -17,10 +17,10 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
             switch (Request.SearchType)
             {
                 case CustomerSearchType.AccountNumber:
-                    resource = $"customers?accountnumber={Request.AccountNumber}";
+                    resource = $"customers?accountnumber={Uri.EscapeDataString($"{Request.AccountNumber}")}";
                     break;
                 case CustomerSearchType.EmailAddress:
-                    resource = $"customers?emailaddress={Request.EmailAddress}";
+                    resource = $"customers?emailaddress={Uri.EscapeDataString($"{Request.EmailAddress}")}";
                     break;
                 case CustomerSearchType.Uid:
                     resource = $"customers/{Request.CustomerId}";

@@ -15,7 +15,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 
         protected override string GetResource()
         {
-            string resource = $"customers?searchtext={Request.SearchString}&rowCount={Request.RowCount}";
+            string resource = $"customers?searchtext={System.Uri.EscapeDataString($"{Request.SearchString}")}&rowCount={Request.RowCount}";
             return GetLocationResource(resource);
         }
 
