@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using Syrator.InStoreFrontendService.Contracts.Deposits;
@@ -34,10 +35,10 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
             }
             else
             {
-                // The "d" format is the short date pattern of the current culture, so the query
-                // text depends on that culture.
-                string start = $"{Request.BusinessDateRange.Start:d}";
-                string end = $"{Request.BusinessDateRange.End:d}";
+                // The "d" format is the short date pattern of the invariant culture, so the query
+                // text is the same on every terminal.
+                string start = string.Format(CultureInfo.InvariantCulture, "{0:d}", Request.BusinessDateRange.Start);
+                string end = string.Format(CultureInfo.InvariantCulture, "{0:d}", Request.BusinessDateRange.End);
                 resource = $"deposits?businessDateFrom={start}&businessDateTo={end}";
             }
 
