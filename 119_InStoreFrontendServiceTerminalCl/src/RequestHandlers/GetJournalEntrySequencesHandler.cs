@@ -18,10 +18,10 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
         }
 
         /// <summary>
-        /// BusinessDate is put into the query by its default ToString, so its text depends on that
-        /// type and the current culture.
+        /// BusinessDate is put into the query by its default format in the invariant culture, so
+        /// its text does not depend on the current culture.
         /// </summary>
-        protected override string GetResource() => GetLocationResource($"state/journalEntries/sequences?businessDate={Request.BusinessDate}");
+        protected override string GetResource() => GetLocationResource(System.FormattableString.Invariant($"state/journalEntries/sequences?businessDate={Request.BusinessDate}"));
 
         protected override StateSourceSequences GetResultFromResponse(IRestResponse response)
         {

@@ -2,6 +2,7 @@ using Syrator.InStoreFrontendService.Contracts.Labor;
 using InStoreFrontendService.Client.RequestHandlers;
 using Pos.InStoreClientService.Message;
 using RestSharp;
+using System;
 
 namespace InStoreFrontendService.TerminalClient.RequestHandlers
 {
@@ -16,9 +17,9 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 
         protected override string GetResource()
         {
-            // The "d" format is the culture's short date pattern, so the query text depends on the
-            // current culture.
-            return GetLocationResource($"laborSchedules?BusinessDate={Request.BusinessDate:d}");
+            // The "d" format uses the invariant culture's short date pattern, so the query text does
+            // not depend on the current culture.
+            return GetLocationResource(FormattableString.Invariant($"laborSchedules?BusinessDate={Request.BusinessDate:d}"));
         }
 
         protected override GetLaborScheduleReply GetResultFromResponse(IRestResponse response)
