@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Syrator.InStoreFrontendService.Contracts.SustainedData.Shifts;
 using Pos.InStoreClientService.Message;
@@ -12,9 +13,9 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 
         protected override string GetResource()
         {
-            // The "d" format is the short date pattern of the current culture, so the query text
-            // depends on the terminal's locale.
-            var shiftsUri = $"shifts?startDate={Request.DateRange.Start:d}&endDate={Request.DateRange.End:d}";
+            // The "d" format is the short date pattern of the invariant culture, so the query text
+            // does not depend on the terminal's locale.
+            var shiftsUri = FormattableString.Invariant($"shifts?startDate={Request.DateRange.Start:d}&endDate={Request.DateRange.End:d}");
             return GetLocationResource(shiftsUri);
         }
 
