@@ -24,12 +24,12 @@ namespace Pos.Kitchen.Helpers
 		/// <returns>true if they are equal</returns>
 	    public static bool AreComboItemsEqual(IKitchenOrder currentOrder, KitchenOrderItem first, KitchenOrderItem second)
 	    {
-	        // Children are first sorted by CompositeOrderItemId so that the positional compare
-	        // below pairs them in a fixed order.
+	        // Children are first sorted by CompositeOrderItemId and then by ItemId so that the
+	        // positional compare below pairs them in a fixed order.
 	        KitchenOrderItem[] firstItems =
-	            GetKitchenComboItems(currentOrder, first).OrderBy(i => i.CompositeOrderItemId).ToArray();
+	            GetKitchenComboItems(currentOrder, first).OrderBy(i => i.CompositeOrderItemId).ThenBy(i => i.ItemId).ToArray();
 	        KitchenOrderItem[] secondItems =
-	            GetKitchenComboItems(currentOrder, second).OrderBy(i => i.CompositeOrderItemId).ToArray();
+	            GetKitchenComboItems(currentOrder, second).OrderBy(i => i.CompositeOrderItemId).ThenBy(i => i.ItemId).ToArray();
 
 	        // Combos with a different number of components can never match, so the item-by-item
 	        // compare is skipped.
