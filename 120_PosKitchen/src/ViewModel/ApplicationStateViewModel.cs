@@ -105,9 +105,9 @@ namespace Pos.Kitchen.ViewModel
             StopReactivationTimer();
             StopDisabledActivationTimer();
 
-            // Topmost is restored only when the model says topmost is disabled. UpdateProperties
-            // sets it in the opposite case.
-            if (!Debugger.IsAttached && _model.IsTopmostDisabled)
+            // Topmost is restored only when the model says topmost is enabled, matching
+            // UpdateProperties.
+            if (!Debugger.IsAttached && !_model.IsTopmostDisabled && !(_mainWindow is null))
             {
                 _mainWindow.Topmost = true;
             }
