@@ -144,6 +144,11 @@ internal class OutboxPublicationManager
             LogEventId + 3,
             $"Waiting on initial delay of {_options.InitialDelay} before publishing Data Feed outbox.");
 
+        await Task.Delay(
+                _options.InitialDelay,
+                cancellationToken)
+            .ConfigureAwait(false);
+
         while ( !cancellationToken.IsCancellationRequested )
         {
             // While publishing is disabled, configuration is checked again every 15 seconds.
