@@ -1333,12 +1333,12 @@ namespace IxriNor
                         return serializer.SerializeRequest(objBraraVoTransResponse, true);
                     }
                     //Card details are not matching, respond with card not supported
-                    maskedCardNumber = GetMaskedCardNumber(cardDetails.CardNumberProperty);
+                    maskedCardNumber = string.IsNullOrWhiteSpace(cardDetails?.CardNumberProperty) ? string.Empty : GetMaskedCardNumber(cardDetails.CardNumberProperty);
                     List<string> linesLocal = new List<string>();
                     linesLocal.Add("AMOUNT: " + cardDetails.TransactionAmountProperty);
                     // cardType is "XXC" here because the card matched nothing, so
                     // GetCardNameByType also returns "XXC".
-                    linesLocal.Add("CARD: " + GetCardNameByType(cardType) + " CREDIT " + cardDetails.CardNumberProperty.Substring(8) + " KEYED");
+                    linesLocal.Add("CARD: " + GetCardNameByType(cardType) + " CREDIT " + (string.IsNullOrWhiteSpace(cardDetails?.CardNumberProperty) ? string.Empty : cardDetails.CardNumberProperty.Substring(8)) + " KEYED");
                     linesLocal.Add("APPROVAL CODE:");
                     BraraVoTransResponse objBraraVoTransResponseNotSupported = new BraraVoTransResponse
                     {
@@ -1460,8 +1460,7 @@ namespace IxriNor
                 GiftCardDetail giftCardDetailsByInput = CheckGiftCardNumber(transactionDetails?.CardNumberProperty);
                 string cardType = GetCardType("GIFT");
                 // Only a sale "01" needs a listed gift card. For other types with an unlisted
-                // card, giftCardDetailsByInput stays null and its Balance throws at the
-                // sequence-number step, which the catch logs.
+                // card, the details of a random listed gift card are used.
                 if (giftCardDetailsByInput != null || !transReqDeserialize.TransactionType.Equals("01"))
                 {
                     try
@@ -1478,6 +1477,8 @@ namespace IxriNor
                             giftCardDetailsByInput = giftCard.GetRandomGiftCardDetails();
                             maskedCardNumber = GetMaskedGiftCardNumber(giftCardDetailsByInput?.CardNumber);
                         }
+                        if (giftCardDetailsByInput == null)
+                            giftCardDetailsByInput = giftCard.GetRandomGiftCardDetails();
                         string tipAmount = transReqDeserialize?.TransAmountDetails?.TipAmount.ToString();
                         // The approval code is "0" plus the balance without its decimal point.
                         // Example: a balance of "25.00" gives "02500".
@@ -1950,10 +1951,10 @@ namespace IxriNor
                         return serializer.SerializeRequest(objBraraVoTransResponse1, true);
                     }
                     //Card is neither a valid gift card nor a matching credit card, respond with card not supported
-                    maskedCardNumber = GetMaskedCardNumber(transactionDetails?.CardNumberProperty);
+                    maskedCardNumber = string.IsNullOrWhiteSpace(transactionDetails?.CardNumberProperty) ? string.Empty : GetMaskedCardNumber(transactionDetails.CardNumberProperty);
                     List<string> lines = new List<string>();
                     lines.Add("AMOUNT: " + transactionDetails.TransactionAmountProperty);
-                    lines.Add("CARD: " + GetCardNameByType(cardType) + " CREDIT " + transactionDetails.CardNumberProperty.Substring(8) + " KEYED");
+                    lines.Add("CARD: " + GetCardNameByType(cardType) + " CREDIT " + (string.IsNullOrWhiteSpace(transactionDetails?.CardNumberProperty) ? string.Empty : transactionDetails.CardNumberProperty.Substring(8)) + " KEYED");
                     lines.Add("APPROVAL CODE:");
                     objBraraVoTransResponse = new BraraVoTransResponse
                     {
