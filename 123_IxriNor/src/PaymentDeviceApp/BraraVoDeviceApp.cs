@@ -195,7 +195,7 @@ namespace IxriNor.PaymentDeviceApp
 			}
 			if (e.KeyChar == '.')
 			{
-				if (textBox_amountInput.Text.Contains(".") && textBox_amountInput.Text.Length == 0)
+				if (textBox_amountInput.Text.Contains("."))
 				{
 					e.Handled = true;
 					return;
@@ -242,8 +242,7 @@ namespace IxriNor.PaymentDeviceApp
 			// "$" and switches to the tip list.
 			if (labelHeading.Text == "Amount Confirmation")
 			{
-				string[] strArrays = textBox_amountInput.Text.Split(new char[] { '$' });
-				transactionDeviceData.TransactionAmountProperty = strArrays[1];
+				transactionDeviceData.TransactionAmountProperty = textBox_amountInput.Text.TrimStart('$');
 				labelHeading.Text = "Choose Tip";
 				textBox_amountInput.Visible = false;
 				textBox_amountInput.Text = string.Empty;
@@ -308,6 +307,10 @@ namespace IxriNor.PaymentDeviceApp
 
 			if (suggestedTipList.Visible)
 			{
+				if (suggestedTipList.SelectedIndex < 0)
+				{
+					return;
+				}
 				// Index 3 is "Custom", the last item added by AddSuggestedTips. Cases 0 to 2 rely
 				// on that item order.
 				if (suggestedTipList.SelectedIndex == 3)
@@ -371,9 +374,9 @@ namespace IxriNor.PaymentDeviceApp
 					case "Amount Confirmation":
 						{
 							decimal val;
-							// Expects the "$" prefix put there by the constructor. Index 1 is the
-							// text after it.
-							if (decimal.TryParse(this.textBox_amountInput.Text.Split(new char[] { '$' })[1], out val))
+							// The "$" prefix put there by the constructor is trimmed before
+							// parsing, if it is still present.
+							if (decimal.TryParse(this.textBox_amountInput.Text.TrimStart('$'), out val))
 							{
 								str = val.ToString("0.00");
 							}
@@ -402,6 +405,7 @@ namespace IxriNor.PaymentDeviceApp
 							else
 							{
 								str = textBox_amountInput.Text;
+								return;
 							}
 							transactionDeviceData.TipProperty = str;
 							labelHeading.Text = "Choose Method";
