@@ -713,9 +713,8 @@ namespace Payment
                         {
                             enteredCardNumber = giftCardWindow.CardNumber;
                             var result = _giftPaymentDeviceService.GiftCardCheckBalance(enteredCardNumber);
-                            // A non-success result that is not null falls through with giftCard
-                            // still null. The receipt branches below then dereference
-                            // giftCard.Number.
+                            // Only a successful result sets the card and balance. Any other
+                            // result ends the check below.
                             if (result != null && result.ResultCode == PaymentDeviceResultCode.Success)
                             {
                                 balance = result.NewBalance;
@@ -724,7 +723,7 @@ namespace Payment
                                 giftCard = new GiftCard(result.AccountNumber, string.Empty, string.Empty, string.Empty);
                             }
 
-                            if (result == null)
+                            if (result == null || result.ResultCode != PaymentDeviceResultCode.Success)
                             {
                                 return false;
                             }
