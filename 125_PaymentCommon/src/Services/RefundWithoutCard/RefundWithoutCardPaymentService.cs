@@ -160,7 +160,7 @@ namespace Payment.Common.Services.RefundWithoutCard
             var paymentAttempt = false;
             try
             {
-                if (bool.TryParse(payment?.AdditionalData?.GetValue(PaymentDeviceField.IsRefundPayment.ToString()), out var refundPayment))
+                if (bool.TryParse(payment?.AdditionalData?.GetValue(PaymentDeviceField.IsRefundPayment.ToString()), out var refundPayment) && refundPayment)
                 {
                     paymentAttempt = true;
                 }
