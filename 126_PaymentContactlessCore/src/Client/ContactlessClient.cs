@@ -174,8 +174,8 @@ namespace Payment.Contactless.Core.Client
         #region Private Methods
 
         /// <summary>
-        /// Shared by the background path and the update path. It never throws and only logs, so
-        /// callers cannot tell that sending failed.
+        /// Used by the background path. It never throws and only logs, so callers cannot tell
+        /// that sending failed.
         /// </summary>
         private void ProcessOrder(Models.ContactlessOrder order)
         {
@@ -194,8 +194,8 @@ namespace Payment.Contactless.Core.Client
         }
 
         /// <summary>
-        /// Runs synchronously, unlike ProcessContactlessPaymentOrder. It still returns true after a
-        /// failed send, because ProcessOrder swallows errors.
+        /// Runs synchronously, unlike ProcessContactlessPaymentOrder. Mapping or provider failures
+        /// are logged and return false.
         /// </summary>
         public bool UpdateContactlessPaymentOrder(Models.ContactlessOrder order)
         {
@@ -209,7 +209,11 @@ namespace Payment.Contactless.Core.Client
                     return false;
                 }
 
-                 ProcessOrder(order);
+                var contactlessOrder = _contactlessModelMapping.MapOrder(order);
+                if (contactlessOrder == null || !_contactlessProvider.ProcessOrderForContactlessPayment(contactlessOrder))
+                {
+                    return false;
+                }
 
                 _logger.LogInformation($"Contactless-UpdateContactlessPaymentOrder - Started updating for order: {order.Id}");
             }
