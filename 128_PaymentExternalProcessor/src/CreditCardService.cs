@@ -1096,7 +1096,7 @@ namespace Payment.ExternalProcessor
         /// </summary>
         private bool SaveCardToCustomerProfile(Order order, CreditCardWindowResult creditCardWindowResult, Client.Ordering.CreditCard card, Tender tender, int paymentId)
         {
-            var token = creditCardWindowResult?.Token ?? string.Empty;
+            var token = string.Empty;
 
             if (creditCardWindowResult != null && creditCardWindowResult.SaveCard && !creditCardWindowResult.CardOnFileIsUsed && paymentId != -1 && order.CustomerAssigned)
             {
@@ -1117,8 +1117,7 @@ namespace Payment.ExternalProcessor
                     return false;
                 }
 
-                // A token from an earlier tokenize step is reused. Only a card without one is
-                // tokenized here.
+                // The newly entered card is tokenized here before it is saved.
                 if (string.IsNullOrEmpty(token))
                 {
                     token = _tokenizationService.Tokenize(card.Number);
@@ -1245,9 +1244,9 @@ namespace Payment.ExternalProcessor
         }
 
         /// <summary>
-        /// The pad works in digits without a decimal point; for example 12.50 is shown as "1250"
-        /// with 2 decimals. An empty value leaves paymentAmount unchanged. The return value is
-        /// whether the user confirmed.
+        /// The pad is seeded with the digits without a decimal point; for example 12.50 is set as
+        /// "1250" and, with 2 decimals, reads back as "12.50". An empty value leaves paymentAmount
+        /// unchanged. The return value is whether the user confirmed.
         /// </summary>
         private bool ShowNumericPadModal(ref decimal paymentAmount)
         {
