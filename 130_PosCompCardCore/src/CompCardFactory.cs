@@ -105,8 +105,8 @@ namespace Pos.CompCard.Core
 
             Type[] constructorTypes =
                 {
-                    // CompCards need ILoggerFactory constructor.
-                    typeof(ILoggerFactory)
+                    // CompCards need CompCardConstructorParameters constructor.
+                    typeof(CompCardConstructorParameters)
                 };
 
             var assembly = Assembly.LoadFrom(provider);
