@@ -1261,7 +1261,7 @@ namespace Pos.Loyalty.Paytronix
                                 }
 
                                 orderItemIds.Add(item.Id);
-                                if ((decimal)unit++ == rewardPoint.points)
+                                if (++unit >= rewardPoint.points)
                                 {
                                     break;
                                 }
@@ -1312,7 +1312,7 @@ namespace Pos.Loyalty.Paytronix
                                         break;
                                     }
 
-                                    if ((decimal)unit2++ == rewardPoint.points)
+                                    if (++unit2 >= rewardPoint.points)
                                     {
                                         break;
                                     }

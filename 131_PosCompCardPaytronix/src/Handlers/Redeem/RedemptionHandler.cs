@@ -174,8 +174,8 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
 
             var value = decimal.Zero;
             var percent = decimal.Zero;
-            // Only the first redeemed wallet content is used. Fixed rewards read response.value
-            // without a null check, so a response with no redeemed content fails there.
+            // Only the first redeemed wallet content is used. A response with no redeemed content
+            // gives a value of zero.
             var response = addRedeemResponse.redeemWalletContents.FirstOrDefault();
 
             int productType = wallet.productType;
@@ -235,11 +235,11 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
                     switch (wallet.valueType)
                     {
                         case WalletValueType.Percent:
-                            value = response.value;
+                            value = response?.value ?? 0;
                             break;
 
                         case WalletValueType.Dollar:
-                            percent = response.value;
+                            percent = response?.value ?? 0;
                             break;
 
                         default:
@@ -330,10 +330,9 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
                 
                 orderItemIds.Add(item.Id);
 
-                // Post-increment means the loop stops only after points + 1 items are added. For
-                // example, with points = 2 it adds 3 items. If points is below zero, every match
-                // is added.
-                if (rewardPointCounter++ == rewardPoint.points)
+                // The loop stops once points items are added. For example, with points = 2 it
+                // adds 2 items. If points is zero or below, one match is added.
+                if (++rewardPointCounter >= rewardPoint.points)
                 {
                     return;
                 }
@@ -378,8 +377,8 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
                     return;
                 }
 
-                // Same counting as for menu items: an open reward adds up to points + 1 items.
-                if (rewardPointCounter++ == rewardPoint.points)
+                // Same counting as for menu items: an open reward adds up to points items.
+                if (++rewardPointCounter >= rewardPoint.points)
                 {
                     return;
                 }

@@ -253,10 +253,9 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                         orderItem.GetDiscountableValue(discount.Type != DiscountType.Percent) != 0)
                     {
                         orderItemIds.Add(orderItem.Id);
-                        // The post-increment compares the count before adding, so up to points + 1
-                        // items are collected. For example, with points = 2, three items are added
-                        // before the loop breaks.
-                        if (itemCount++ == rewardPoint.points)
+                        // The loop breaks once points items are collected. For example, with
+                        // points = 2, two items are added.
+                        if (++itemCount >= rewardPoint.points)
                         {
                             break;
                         }
@@ -298,7 +297,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                         // most expensive one.
                         if(wallet.rewardType == (int)RewardType.FixedDollarAmount)
                             break;
-                        if (itemCount++ == rewardPoint.points)
+                        if (++itemCount >= rewardPoint.points)
                         {
                             break;
                         }
