@@ -361,12 +361,12 @@ namespace Pos.CompCard.Paytronix.Handlers.Redeem
                         {
                             // When ApplyRewardToPos returns true, the redemption just made on the
                             // card is reversed with a VoidAddRedeem for the same wallet and
-                            // quantity. In apply-all mode that reward is also counted as a
-                            // failure.
+                            // quantity. In apply-all mode, or when messages are suppressed, that
+                            // reward is also counted as a failure.
                             if (this._redemptionHandler.ApplyRewardToPos(response, order,
                                 wallet, rewardPoint, discount, quantity, card.printedCardNumber))
                             {
-                                if (applyAllRewards)
+                                if (applyAllRewards || !showMessage)
                                 {
                                     hasBeenFailure = true;
                                     walletErrors.Add($"{wallet.discountObjectNumber} : {rewardPoint.pointName}");
