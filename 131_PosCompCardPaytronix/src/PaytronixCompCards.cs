@@ -311,8 +311,8 @@ namespace Pos.CompCard.Paytronix
                                     // with discountObjectNumber 0 would match.
                                     externalId = int.TryParse(discount.ExternalId, out externalId) ? externalId : 0;
                                     var compCardAmount = ValidateCompCardAmount(amount);
-                                    // If LoadMap fails, orderSuccessful stays true. A map failure
-                                    // alone can therefore still end in the success message.
+                                    // If LoadMap fails, it has already shown the error, so only
+                                    // orderSuccessful is cleared and no further message is set.
                                     if (LoadMap(CurrentEmployeeId, CurrentTerminalId))
                                     {
                                         var wallet = _wallets?.Find(x => x.discountObjectNumber == externalId);
@@ -332,6 +332,10 @@ namespace Pos.CompCard.Paytronix
                                             failureMessage = "Failed to find wallet";
                                             orderSuccessful = false;
                                         }
+                                    }
+                                    else
+                                    {
+                                        orderSuccessful = false;
                                     }
                                 }
                                 else
