@@ -505,6 +505,9 @@ namespace Pos
             {
                 // This uses the same preferred-then-first choice as PreferredAddress and gives an
                 // empty string when there are no addresses.
+                if (this.Addresses == null)
+                    return string.Empty;
+
                 var address = this.Addresses.FirstOrDefault(a => a.Id == this.PreferredAddressId);
 
                 if (address == null)
@@ -533,6 +536,9 @@ namespace Pos
         /// <returns>String.</returns>
         private string GetPhoneNumber(PhoneNumberType phoneNumberType)
         {
+            if (this.PhoneNumbers == null)
+                return string.Empty;
+
             var result = this.PhoneNumbers.FirstOrDefault(i => i.Id == this.PreferredPhoneNumberId && i.Type == phoneNumberType);
 
             if (result == null)
