@@ -122,7 +122,7 @@ namespace Pos.DataStructures
             for (var i = _valuesList.Count - 1; i >= 0; i--)
             {
                 if (predicate(_valuesList[i]))
-                    Remove(_valuesList[i]);
+                    RemoveAt(i);
             }
         }
 
@@ -176,16 +176,21 @@ namespace Pos.DataStructures
         {
             var item = _valuesList[index];
             _valuesList.RemoveAt(index);
-            _dict_tkey_tvalue.Remove(_keyFromValueFunc(item));
+            var key = _keyFromValueFunc(item);
+            var next = _valuesList.FindIndex(v => _keyFromValueFunc(v).Equals(key));
+            if (next < 0)
+                _dict_tkey_tvalue.Remove(key);
+            else
+                _dict_tkey_tvalue[key] = _valuesList[next];
         }
 
         /// <summary>
-        /// The setter replaces only the list entry; the dictionary is not touched.
+        /// The setter replaces the list entry and rebuilds the dictionary from the list.
         /// </summary>
         public TValue this[int index]
         {
             get { return _valuesList[index]; }
-            set { _valuesList[index] = value; }
+            set { _valuesList[index] = value; RemakeDictionary(); }
         }
 
         public IEnumerator<TValue> GetEnumerator()
@@ -199,14 +204,18 @@ namespace Pos.DataStructures
         }
 
         /// <summary>
-        /// Rebuilds the dictionary from the list in order. Dictionary.Add throws if two list items
-        /// now share a key.
+        /// Rebuilds the dictionary from the list in order. When two list items share a key, the
+        /// first one is kept.
         /// </summary>
         private void RemakeDictionary()
         {
             _dict_tkey_tvalue = new Dictionary<TKey, TValue>(_valuesList.Count);
             foreach (var val in _valuesList)
-                _dict_tkey_tvalue.Add(_keyFromValueFunc(val), val);
+            {
+                var key = _keyFromValueFunc(val);
+                if (!_dict_tkey_tvalue.ContainsKey(key))
+                    _dict_tkey_tvalue.Add(key, val);
+            }
         }
     }
 }
