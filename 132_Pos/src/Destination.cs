@@ -98,6 +98,7 @@ namespace Pos
             // list would make binary Write throw.
             ValidDeliveryZones = new List<DeliveryZone>();
             ValidPostalCodes = new List<string>();
+            KitchenVideoColor = DefaultKitchenVideoColor;
         }
 
         /// <summary>
