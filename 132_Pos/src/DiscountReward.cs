@@ -18,7 +18,7 @@ namespace Pos
 		public bool RedemptionRequired
 		{
 			get { return RedemptionOptions == RewardRedemptionOptions.Required; }
-			set { RedemptionOptions = RewardRedemptionOptions.Required; }
+			set { RedemptionOptions = value ? RewardRedemptionOptions.Required : RewardRedemptionOptions.None; }
 		}
 		public DiscountReward() : base(RewardType.Discount) { }
 
