@@ -499,6 +499,7 @@ namespace Pos
             Jobs = new EmployeeJobs();
             PermissionIds = new IdList();
             ValidLocations = new EmployeeLocations();
+            CanLoginWithPin = true;
         }
 
         #endregion
