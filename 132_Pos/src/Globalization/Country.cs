@@ -238,7 +238,7 @@ namespace Pos.Globalization
 				new State("NT", "Northern Territory"),
 				new State("QLD", "Queensland"),
 				new State("SA", "South Australia"),
-				new State("AS", "Tasmania"),
+				new State("TAS", "Tasmania"),
 				new State("VIC", "Victoria"),
 				new State("WA", "Western Australia")
 			};
