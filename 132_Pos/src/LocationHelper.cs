@@ -18,9 +18,9 @@ namespace Pos
 
             ILocationOptions locationOptions = settings.Options.Location;
 
-            // Matching uses exact DateTime equality, so the date argument needs the same time part
-            // as the stored exception date, usually midnight.
-            ExceptionDate exceptionDate = locationOptions.ExceptionDates.FirstOrDefault(i => i.Date == date && i.IsDeleted == false);
+            // Matching compares only the calendar date, so the time part of the date argument
+            // is ignored.
+            ExceptionDate exceptionDate = locationOptions.ExceptionDates.FirstOrDefault(i => i.Date.Date == date.Date && i.IsDeleted == false);
 
             if (exceptionDate != null)
             {
@@ -31,6 +31,7 @@ namespace Pos
                 }
 
                 hours.Add(new TimeRange(exceptionDate.OpenTime.TimeOfDay, exceptionDate.CloseTime.TimeOfDay));
+                return true;
             }
 
             // There may be multiple open times for this day of the week.
@@ -56,7 +57,7 @@ namespace Pos
             ILocationOptions locationOptions = settings.Options.Location;
 
             // Attempt to get a close time for the specified date.  If one doesn't exist then get a close time for the day of the week.
-            var exceptionDate = locationOptions.ExceptionDates.Where(i => i.Date == date && i.IsDeleted == false).OrderByDescending(i => i.OpenTime).FirstOrDefault();
+            var exceptionDate = locationOptions.ExceptionDates.Where(i => i.Date.Date == date.Date && i.IsDeleted == false).OrderByDescending(i => i.OpenTime).FirstOrDefault();
 
             if (exceptionDate != null)
             {
