@@ -65,11 +65,19 @@ namespace Pos.Loyalty
             }
         }
 
+        private void RelinkPlanLookup()
+        {
+            foreach (LoyaltyPlanSummary summary in this.Plans)
+            {
+                this.PlanLookup[summary.Id] = summary;
+            }
+        }
+
         #region ISerialize Members
 
         /// <summary>
-        /// The lookup and Plans are read as separate objects, so after a binary load they no longer
-        /// share instances and later AddPlanActivity calls update only the lookup copies.
+        /// The lookup and Plans are read as separate objects, so after a binary load the lookup
+        /// entries are pointed back at the Plans instances for later AddPlanActivity calls.
         /// </summary>
         void ISerialize.Read(IReader reader)
         {
@@ -82,6 +90,7 @@ namespace Pos.Loyalty
                 this.PlanLookup.Add(key, item);
             }
             this.Plans = reader.ReadObject<LoyaltyPlanSummaries>();
+            this.RelinkPlanLookup();
             this.Awards = reader.ReadObject<LoyaltyAwardSummaries>();
             this.Grants = reader.ReadObject<LoyaltyPlanGrants>();
         }
@@ -109,6 +118,7 @@ namespace Pos.Loyalty
         {
             this.PlanLookup = reader.ReadObjectDictionary<Dictionary<Int32, LoyaltyPlanSummary>, Int32, LoyaltyPlanSummary>("PlanLookup", "PlanLookupItem", (k) => { return k.Id; }, this.PlanLookup);
             this.Plans = reader.ReadObject<LoyaltyPlanSummaries>("Plans", this.Plans);
+            this.RelinkPlanLookup();
             this.Awards = reader.ReadObject<LoyaltyAwardSummaries>("Awards", this.Awards);
             this.Grants = reader.ReadObject<LoyaltyPlanGrants>("Grants", this.Grants);
         }
