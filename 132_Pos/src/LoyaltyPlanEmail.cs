@@ -65,7 +65,7 @@ namespace Pos
             this.Id = reader.ReadInt32("Id", this.Id);
             this.ValueNeeded = reader.ReadDecimal("ValueNeeded", this.ValueNeeded);
             this.BalanceType = reader.ReadEnum<LoyaltyBalanceType>("BalanceType", this.BalanceType);
-            // IsDeleted is only ever read from XML and never written back, so a save drops the
+            // IsDeleted is read from XML and written back, so a save keeps the
             // flag.
             this.IsDeleted = reader.ReadBoolean("IsDeleted", false);
         }
@@ -76,6 +76,7 @@ namespace Pos
             writer.WriteInt32("Id", this.Id);
             writer.WriteDecimal("ValueNeeded", this.ValueNeeded);
             writer.WriteEnum("BalanceType", this.BalanceType);
+            writer.WriteBoolean("IsDeleted", this.IsDeleted, false);
         }
     }
 
