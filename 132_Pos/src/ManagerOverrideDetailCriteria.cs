@@ -53,10 +53,12 @@ namespace Pos
         protected override void Read(IXmlReader reader)
         {
             base.Read(reader);
-            // In XML a missing Guid is read as Guid.Empty rather than null, which mirrors how
-            // Write stores a null value.
-            this.LoginUserId = reader.ReadGuid("LoginUserId", Guid.Empty);
-            this.ApprovalUserId = reader.ReadGuid("ApprovalUserId", Guid.Empty);
+            // In XML a missing Guid is read as Guid.Empty and mapped back to null, which mirrors
+            // how Write stores a null value.
+            Guid loginUserId = reader.ReadGuid("LoginUserId", Guid.Empty);
+            this.LoginUserId = loginUserId == Guid.Empty ? (Guid?)null : loginUserId;
+            Guid approvalUserId = reader.ReadGuid("ApprovalUserId", Guid.Empty);
+            this.ApprovalUserId = approvalUserId == Guid.Empty ? (Guid?)null : approvalUserId;
             // The legacy ids keep null as their default in XML, so absent and unset stay distinct.
             this.LegacyLoginUserId = reader.ReadInt32Null("LegacyLoginUserId", null);
             this.LegacyApprovalUserId = reader.ReadInt32Null("LegacyApprovalUserId", null);
