@@ -265,7 +265,7 @@ namespace Pos.Messages
             writer.WriteExceptionNull(Exception);
             writer.WriteGuid(LocationId);
             writer.WriteStringNull(LocationName);
-            writer.WriteString(NotificationSource);
+            writer.WriteString(NotificationSource ?? string.Empty);
             writer.WriteInt64Null(OrderId);
             // This throws if Properties is null, which happens when the parameterless constructor
             // was used and nothing set it.
