@@ -46,10 +46,9 @@ namespace Pos
         /// <returns>Returns hash code</returns>
         public int GetHashCode(IModifier modifier)
         {
-            // The hash uses the untrimmed description and ItemId, while Equals uses the trimmed
-            // description and ModifierCodeId.
-            int hashDescription = modifier.Description == null ? 0 : modifier.Description.GetHashCode();
-            int hashItemId = modifier.ItemId.GetHashCode();
+            // The hash uses the trimmed description and ModifierCodeId, as Equals does.
+            int hashDescription = modifier.Description == null ? 0 : modifier.Description.Trim().GetHashCode();
+            int hashItemId = modifier.ModifierCodeId.GetHashCode();
 
             return hashDescription ^ hashItemId;
         }
