@@ -71,13 +71,20 @@ namespace Pos
 					ordered = itemAmounts.OrderByDescending(r => r.Remainder);
 				}
 
-				// The sequence is walked once with no wraparound. If the remainder needs more
-				// cents than there are items, MoveNext returns false and Current is not valid.
+				// The sequence wraps around when the remainder needs more cents than there are
+				// items. With no items at all the remainder is left unallocated.
 				var enumerator = ordered.GetEnumerator();
 
 				do
 				{
-					enumerator.MoveNext();
+					if (!enumerator.MoveNext())
+					{
+						enumerator = ordered.GetEnumerator();
+						if (!enumerator.MoveNext())
+						{
+							break;
+						}
+					}
 
 					// The loop expects a remainder that is a whole number of cents. Otherwise it
 					// never reaches zero.
