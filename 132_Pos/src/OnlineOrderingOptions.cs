@@ -130,6 +130,7 @@ namespace Pos
             // already held, which is 15 for a new object.
             PickupTimeIncrement = 15;
             SuggestIdealOrder = true;
+            Visible = true;
         }
 
         #endregion
