@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 
 namespace Pos
@@ -57,8 +58,8 @@ namespace Pos
                     }
                     else
                     {
-                        // decimal.Parse uses the current culture.
-                        parameters.Price = decimal.Parse(priceAttribute.Value);
+                        // decimal.Parse uses the invariant culture, matching ToXml.
+                        parameters.Price = decimal.Parse(priceAttribute.Value, CultureInfo.InvariantCulture);
                     }
                 }
 
