@@ -203,8 +203,7 @@ namespace Pos
 
     /// <summary>
     /// The copy shares the font, colour and image objects with the source rather than cloning them.
-    /// PreProcessScript, IsSticky, VerticalTextAlignment and Stretch are not copied and keep their
-    /// defaults.
+    /// PreProcessScript, IsSticky, VerticalTextAlignment and Stretch are copied as well.
     /// </summary>
     public PanelButton(PanelButton source)
       : base(source)
@@ -228,6 +227,10 @@ namespace Pos
       GroupID = source.GroupID;
       UpImageId = source.UpImageId;
       DownImageId = source.DownImageId;
+      PreProcessScript = source.PreProcessScript;
+      IsSticky = source.IsSticky;
+      VerticalTextAlignment = source.VerticalTextAlignment;
+      Stretch = source.Stretch;
     }
 
     /// <summary>
