@@ -30,12 +30,16 @@ namespace Pos
             Font = new FontInfo();
         }
         /// <summary>
-        /// This copies only layout, font, colours and clock type; BorderColor and BorderType keep
-        /// their defaults. Font is shared by reference with the source. It uses the base class's
-        /// parameterless constructor rather than the Clock type constructor.
+        /// This copies layout, style, deletability, font, colours, border and clock type. Font is
+        /// shared by reference with the source. It uses the base class's Clock type constructor.
         /// </summary>
         public PanelClock(PanelClock source)
+            : base(PanelControlType.Clock)
         {
+            ControlStyle = source.ControlStyle;
+            IsCanBeDeleted = source.IsCanBeDeleted;
+            BorderColor = source.BorderColor;
+            BorderType = source.BorderType;
             Left = source.Left;
             Top = source.Top;
             Width = source.Width;
