@@ -32,8 +32,8 @@ namespace Pos
                 var doc = XDocument.Parse(xml);
                 var printOrderElement = doc.Element(ElementName);
                 // The null-conditional guards only the element lookup; a missing element or
-                // attribute yields a null bool?, and the cast to bool then throws.
-                result.PrintAllSplitOrders = (bool)printOrderElement?.Attribute(PrintAllSplitOrdersAttribute);
+                // attribute yields a null bool?, which then defaults to false.
+                result.PrintAllSplitOrders = (bool?)printOrderElement?.Attribute(PrintAllSplitOrdersAttribute) ?? false;
             }
 
             return result;
