@@ -75,8 +75,8 @@ namespace Pos.Settings.Changes.Conversion
                 var targetItem = item as TargetItem;
                 if (targetItem.Name == _oldRelativePathComponents[processInfo.OldIndex])
                 {
-                    // The index is not reset when a branch fails, so a partial match in one
-                    // sibling shifts the component that later siblings are compared against.
+                    // The index is restored once this branch is done, so every sibling is
+                    // compared against the same component.
                     processInfo.OldIndex++;
                     EvaluateResult evaluateResult;
                     if (processInfo.OldIndex < _oldRelativePathComponents.Length)
@@ -89,6 +89,7 @@ namespace Pos.Settings.Changes.Conversion
                     {
                         evaluateResult = EvaluateResult.NodeMatch;
                     }
+                    processInfo.OldIndex--;
                     // Inserted at the front because inner levels finish first, leaving the list
                     // ordered outermost first to match the path components.
                     processInfo.OldItems.Insert(0, new OldItemInfo(targetItem, evaluateResult));
