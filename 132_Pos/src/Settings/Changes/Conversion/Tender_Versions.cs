@@ -599,7 +599,7 @@ namespace Pos.Settings.Changes.Conversion
             // parsed, and ParseExact throws if it does not match the pattern exactly.
             if (property.Value.Length > "yyyy'-'MM'-'dd".Length)
             {
-                DateTime dt = DateTime.ParseExact(property.Value, "yyyy'-'MM'-'dd HH':'mm':'ssK", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                DateTime dt = DateTimeOffset.ParseExact(property.Value, "yyyy'-'MM'-'dd HH':'mm':'ssK", System.Globalization.DateTimeFormatInfo.InvariantInfo).DateTime;
                 property.Value = dt.ToString("yyyy'-'MM'-'dd");
             }
         }
