@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using SELVARA.Collection;
 using SELVARA.Console;
 using Xunit;
@@ -6,7 +8,8 @@ namespace Enterprise.Tests.Sdk
 {
     /// <summary>
     /// The payment-switch library's records and tables (076): the FIPay request built for the
-    /// terminal, the account masking of its log text and the tables it saves and reads back.
+    /// terminal, the account masking of its log text, the tables it saves and reads back and the
+    /// fleet product mapping.
     /// </summary>
     public class SelvaraRecordTests
     {
@@ -45,6 +48,29 @@ namespace Enterprise.Tests.Sdk
             var plainBack = new HashtableIgnoreCase();
             plainBack.StringKeysValues = plain.StringKeysValues;
             Assert.True(plainBack.ContainsKey("note"));
+        }
+
+        [Fact]
+        public void FleetMappingKeepsEachLineAmountWhenAProductRepeats()
+        {
+            File.WriteAllText("fleet_product_mapping.db", "Seq,App,PosCode,FleetCode,Desc\n1,FLEET,12,005,Unleaded\n");
+            try
+            {
+                var mappings = new Fleet_Product_Mappings();
+                mappings.reload_fleed_product_mapping("FLEET");
+                string missing = "";
+                var perProduct = new HashtableIgnoreCase();
+
+                Merch[] lines = mappings.do_product_token_mapping(
+                    new[] { new Merch("12", "1", "10.00"), new Merch("12", "1", "5.00") }, ref missing, null, perProduct);
+
+                Assert.Equal(new[] { "10.00", "5.00" }, lines.Select(l => l.amt));
+                Assert.Equal("15.00", ((Merch)perProduct["12"]).amt);
+            }
+            finally
+            {
+                File.Delete("fleet_product_mapping.db");
+            }
         }
     }
 }
