@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using SELVARA.Collection;
@@ -8,8 +9,8 @@ namespace Enterprise.Tests.Sdk
 {
     /// <summary>
     /// The payment-switch library's records and tables (076): the FIPay request built for the
-    /// terminal, the account masking of its log text, the tables it saves and reads back and the
-    /// fleet product mapping.
+    /// terminal, the account masking of its log text, the tables it saves and reads back, the
+    /// fleet product mapping and the line-record files.
     /// </summary>
     public class SelvaraRecordTests
     {
@@ -70,6 +71,33 @@ namespace Enterprise.Tests.Sdk
             finally
             {
                 File.Delete("fleet_product_mapping.db");
+            }
+        }
+
+        [Fact]
+        public void LineRecordsAreWrittenAfterEarlierDaysFilesAreArchived()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "linerecords" + Guid.NewGuid().ToString("N"));
+            string work = Path.Combine(root, "work");
+            string archive = Path.Combine(root, "archive");
+            Directory.CreateDirectory(work);
+            Directory.CreateDirectory(archive);
+            string label = "sales" + Guid.NewGuid().ToString("N");
+            File.WriteAllText(Path.Combine(work, label + "_day20240101.log"), "old line 1\n");
+            File.WriteAllText(Path.Combine(work, label + "_day20240102.log"), "old line 2\n");
+            try
+            {
+                Assert.True(LineRecordFilesManager.InitFile(label, LineRecordFilesManager.FileType.DailyFile, work, archive));
+                LineRecordFilesManager.AddToFile(label, "new line");
+
+                string today = Path.Combine(work, label + "_day" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+                using (var reader = new StreamReader(new FileStream(today, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                    Assert.Equal("new line", reader.ReadToEnd().Trim());
+                Assert.Equal(2, Directory.GetFiles(archive).Length);
+            }
+            finally
+            {
+                try { Directory.Delete(root, true); } catch (IOException) { }
             }
         }
     }
