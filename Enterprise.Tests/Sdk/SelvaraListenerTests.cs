@@ -146,6 +146,40 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void StayConnectedLinkHandsOnEveryReplyOfOneRead()
+        {
+            var host = new TcpListener(IPAddress.Loopback, 0);
+            host.Start();
+            var link = new Connect_And_Stay_Connected_Connection_Class("Host");
+            var replies = new System.Collections.Concurrent.BlockingCollection<string>();
+            link.OnSessionEventControl += (sessionEvent, error, data, description) =>
+            {
+                if (sessionEvent == Connect_And_Stay_Connected_Connection_Class.Session_Events.Incoming_Data)
+                    replies.Add(BaseRout.GetString(data));
+            };
+            try
+            {
+                link.CallRemote("Host", "127.0.0.1", ((IPEndPoint)host.LocalEndpoint).Port, "", "*EQUIFAX", 0);
+                using (var fromLink = host.AcceptTcpClient())
+                {
+                    for (int wait = 0; !link.isConnected() && wait < 100; wait++)
+                        System.Threading.Thread.Sleep(100);
+                    byte[] twoReplies = Encoding.ASCII.GetBytes("\u0000\u000aAPPROVED\u0000\u000aDECLINED");
+                    fromLink.GetStream().Write(twoReplies, 0, twoReplies.Length);
+                    Assert.True(replies.TryTake(out string first, 10000));
+                    Assert.Equal("APPROVED", first);
+                    Assert.True(replies.TryTake(out string second, 10000));
+                    Assert.Equal("DECLINED", second);
+                }
+            }
+            finally
+            {
+                link.Dispose();
+                host.Stop();
+            }
+        }
+
+        [Fact]
         public void HttpListenerServiceRoutesAPostToItsHandler()
         {
             int port = FreePort();
