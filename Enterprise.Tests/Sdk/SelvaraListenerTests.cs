@@ -180,6 +180,31 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void HttpListenerServiceSendsTheReplyBytesOfItsHandler()
+        {
+            int port = FreePort();
+            var service = new myWebClient_ServerService();
+            service.on_process_data_transaction_handler += (VPSHttpListenerReq req, byte[] body, VPSHttpListenerResp resp, ref string html, string ip) =>
+                Encoding.ASCII.GetBytes("APPROVED " + Encoding.ASCII.GetString(body));
+            service.DoListener("selvara", new[] { port }, new int[0]);
+
+            string reply = null;
+            for (int attempt = 0; reply == null; attempt++)
+            {
+                try
+                {
+                    using (var pos = new WebClient())
+                        reply = pos.UploadString("http://127.0.0.1:" + port + "/selvara/", "SALE 1.00");
+                }
+                catch (WebException) when (attempt < 50)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
+            Assert.Equal("APPROVED SALE 1.00", reply);
+        }
+
+        [Fact]
         public void HttpListenerServiceRoutesAPostToItsHandler()
         {
             int port = FreePort();
