@@ -1,4 +1,7 @@
 using System;
+using Enterprise.Tests.Maintenance;
+using Microsoft.Extensions.Logging;
+using Payment.ExternalProcessor;
 using Stubs.CardHosts;
 using Syrator.Credit;
 using Syrator.Payment.WorldPay;
@@ -37,6 +40,25 @@ namespace Enterprise.Tests.Credit
                 Assert.Equal(70m, host.Ledger.GetAvailable(VisaNumber));
                 Assert.Equal("No such order", Assert.Throws<CreditCardException>(() => processor.CancelAuthorization(MerchantAccountType.Unknown,
                     Properties(host), "2004", new CreditCardTransactionInfo { RecordNumber = "4242" })).Message);
+            }
+        }
+
+        [Fact]
+        public void Keyed_sale_and_pre_authorization_log_their_cvv_masked()
+        {
+            using (var host = new WorldPayLynkHost("M100"))
+            {
+                host.Ledger.SetAvailable(VisaNumber, 100m);
+                var log = new CapturingLoggerProvider();
+                var processor = CreditProcessorFactory.Create("WorldPay", new LoggerFactory(new[] { log }));
+
+                processor.Sale(MerchantAccountType.Unknown, Properties(host), DateTime.Today, "2005", 5m, 0m,
+                    new Card(), "123", new CardAddress(), new CreditCardTransactionInfo(), out _);
+                processor.PreAuth(MerchantAccountType.Unknown, Properties(host), DateTime.Today, "2006", 5m, 5m,
+                    new Card(), "456", new CardAddress(), new CreditCardTransactionInfo(), out _);
+
+                Assert.Contains("\"CVV2\": \"***\"", Assert.Single(log.Messages, m => m.Contains("SaleRequest Request")));
+                Assert.Contains("\"CVV2\": \"***\"", Assert.Single(log.Messages, m => m.Contains("AuthorizationRequest Request")));
             }
         }
 
