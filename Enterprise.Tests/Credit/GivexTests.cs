@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using Enterprise.Tests.Maintenance;
+using Microsoft.Extensions.Logging;
+using Payment.ExternalProcessor;
 using Stubs.CardHosts;
 using Syrator.Credit;
 using Syrator.Payment.Givex;
@@ -53,6 +56,21 @@ namespace Enterprise.Tests.Credit
             Assert.ThrowsAny<Exception>(() => processor.Sale(MerchantAccountType.Primary, Properties(),
                 DateTime.Today, "9003", 1m, new Card { Number = BadCheckDigit }, new GiftCardTransactionInfo(), out _));
             Assert.Single(host.Ledger.Authorizations);
+        }
+
+        [Fact]
+        public void Sale_logs_its_card_number_and_security_code_masked()
+        {
+            host.Ledger.SetAvailable(VisaNumber, 8m);
+            var log = new CapturingLoggerProvider();
+
+            GiftProcessorFactory.Create("Givex", new LoggerFactory(new[] { log })).Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "9004", 5m,
+                new Card(), new GiftCardTransactionInfo { SecurityCode = "2468" }, out _);
+
+            var request = Assert.Single(log.Messages, m => m.Contains("Givex request for Sale"));
+            Assert.Contains("<givexNumber>***</givexNumber>", request);
+            Assert.Contains("<securityCode>***</securityCode>", request);
+            Assert.DoesNotContain(log.Messages, m => m.Contains(VisaNumber));
         }
     }
 }
