@@ -56,5 +56,18 @@ namespace Enterprise.Tests.Credit
                 new Card { Number = BadCheckDigit }, Info(), out _));
             Assert.EndsWith("(3)", invalid.Message);
         }
+
+        [Fact]
+        public void Sale_with_the_cards_security_code_is_approved()
+        {
+            host.Ledger.SetAvailable(VisaNumber, 30m);
+            var sale = Info();
+            sale.SecurityCode = "1234";
+
+            LoadGift("Svs").Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "100005", 10m, new Card(), sale, out var authorized);
+
+            Assert.Equal(10m, authorized);
+            Assert.Equal(20m, host.Ledger.GetAvailable(VisaNumber));
+        }
     }
 }
