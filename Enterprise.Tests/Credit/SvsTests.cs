@@ -1,4 +1,7 @@
 using System;
+using Enterprise.Tests.Maintenance;
+using Microsoft.Extensions.Logging;
+using Payment.ExternalProcessor;
 using Stubs.CardHosts;
 using Syrator.Credit;
 using Syrator.Gift.Svs;
@@ -68,6 +71,18 @@ namespace Enterprise.Tests.Credit
 
             Assert.Equal(10m, authorized);
             Assert.Equal(20m, host.Ledger.GetAvailable(VisaNumber));
+        }
+
+        [Fact]
+        public void Request_and_response_are_logged_with_the_card_number_masked()
+        {
+            host.Ledger.SetAvailable(VisaNumber, 30m);
+            var log = new CapturingLoggerProvider();
+
+            GiftProcessorFactory.Create("Svs", new LoggerFactory(new[] { log })).Balance(MerchantAccountType.Primary, Properties(), "100006", new Card(), Info());
+
+            Assert.Contains(log.Messages, m => m.Contains("PrimaryAccountNumber: ************1111"));
+            Assert.DoesNotContain(log.Messages, m => m.Contains(VisaNumber));
         }
     }
 }
