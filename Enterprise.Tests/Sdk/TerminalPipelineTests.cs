@@ -185,6 +185,22 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void EachCardsLimitsReachTheTerminalWithoutTheCardBeforeIt()
+        {
+            AesdkFactory.ProcessAesdkApi("<SetLimitRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID><ADSDKSpecVer>6.8</ADSDKSpecVer>" +
+                "<SetLimitType>0</SetLimitType><SetLimitDetailsInfo>" + Limit("1", "50", "1", "25.00") + Limit("2", "51", "2", "10.00") +
+                "</SetLimitDetailsInfo></SetLimitRequest>", 103);
+
+            Assert.Equal("SetLimitRequest", terminal.LastRequestName);
+            Assert.Equal("1{RS}25.00{RS}{RS}~~{RS}~~{RS}~~{RS}~~{RS}", (string)terminal.LastRequest["92.26.1"]);
+            Assert.Equal("1{RS}{RS}10.00{RS}~~{RS}~~{RS}~~{RS}~~{RS}", (string)terminal.LastRequest["92.26.2"]);
+        }
+
+        private static string Limit(string cardType, string tenderType, string parameterId, string value) =>
+            "<SetLimitDetails><CardType>" + cardType + "</CardType><CardTypeEnable>1</CardTypeEnable><TenderDetails><TenderDetail><TenderType>" + tenderType +
+            "</TenderType><TenderItem><ParameterID>" + parameterId + "</ParameterID><ParameterValue>" + value + "</ParameterValue></TenderItem></TenderDetail></TenderDetails></SetLimitDetails>";
+
+        [Fact]
         public void RequestBreakingTheRulesIsRefusedWithoutReachingTheTerminal()
         {
             string response = AesdkFactory.ProcessAesdkApi(Sale("1A", "12.50"), 102);

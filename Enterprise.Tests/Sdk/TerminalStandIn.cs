@@ -34,6 +34,8 @@ namespace Enterprise.Tests.Sdk
 
         public string LastRequestName { get; private set; }
 
+        public JObject LastRequest { get; private set; }
+
         /// <summary>
         /// Sends one message of the terminal's own (not an answer) and returns the SDK's reply.
         /// </summary>
@@ -80,6 +82,7 @@ namespace Enterprise.Tests.Sdk
                     if (first.Name.EndsWith("Request"))
                     {
                         LastRequestName = first.Name;
+                        LastRequest = (JObject)first.Value;
                         var body = answer(first.Name, (JObject)first.Value);
                         var response = new JObject
                         {
