@@ -57,7 +57,7 @@ public sealed class HubProcess : IDisposable
         return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("token").GetString()!;
     }
 
-    public async Task<HttpResponseMessage> Send(HttpMethod method, string path, string? body = null)
+    public async Task<HttpResponseMessage> Send(HttpMethod method, string path, string? body = null, bool retry = true)
     {
         var token = await Token();
         for (var i = 0; ; i++)
@@ -68,7 +68,7 @@ public sealed class HubProcess : IDisposable
             var response = await Http.SendAsync(request);
             // The hub's own MQTT client joins its broker up to 5 s after the start (it retries
             // until the broker runs); until then the bridge answers 500.
-            if (response.StatusCode != HttpStatusCode.InternalServerError || i == 30) return response;
+            if (!retry || response.StatusCode != HttpStatusCode.InternalServerError || i == 30) return response;
             await Task.Delay(500);
         }
     }
@@ -79,7 +79,7 @@ public sealed class HubProcess : IDisposable
     /// </summary>
     private bool _registered;
 
-    public async Task<IMqttClient> Register(Func<string, JsonElement, ApiResponse?> answer, bool subscribe = true)
+    public async Task<IMqttClient> Register(Func<string, JsonElement, ApiResponse?> answer, bool subscribe = true, Func<string, string>? edit = null)
     {
         // The previous test's register closed its socket on Dispose; the broker must end that session first, or the
         // new connection takes it over and the late disconnect marks the register gone.
@@ -93,6 +93,7 @@ public sealed class HubProcess : IDisposable
             var response = answer(resource, payload);
             if (response == null) return Task.CompletedTask; // a register that does not answer
             var json = JsonSerializer.Serialize(response, new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } });
+            if (edit != null) json = edit(json);
             _ = Task.Run(() => client.PublishStringAsync($"Api/Service/Response/{resource}/{payload.GetProperty("RequestId").GetString()}", json));
             return Task.CompletedTask;
         };

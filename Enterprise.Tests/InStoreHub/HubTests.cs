@@ -53,6 +53,22 @@ public class HubTests : IClassFixture<HubTests.Hub>
     }
 
     [Fact]
+    public async Task OrderAnswerWhoseDataDoesNotStartWithItsTypeIsRefusedAndTheHubRunsOn()
+    {
+        using var register = await _hub.Register((resource, payload) => resource == "Settings"
+                ? new ApiResponse(payload.GetProperty("RequestId").GetString(), StatusCode.Ok, data: new SettingsResponse<List<string>> { Entity = [] })
+                : new ApiResponse(payload.GetProperty("RequestId").GetString(), StatusCode.Ok, data: new OrderResponse { OrderId = "OrderId-42" }),
+            edit: json => json.Replace("{\"Type\":\"OrderResponse\",", "{"));
+        Assert.Equal(HttpStatusCode.OK, (await _hub.Send(HttpMethod.Get, "/register/v1/settings?entity=Items")).StatusCode);
+
+        var response = await _hub.Send(HttpMethod.Post, "/register/v1/order", "{}", retry: false);
+
+        Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+        Assert.Contains("InvalidServerResponse", await response.Content.ReadAsStringAsync());
+        Assert.Equal(HttpStatusCode.OK, (await _hub.Http.GetAsync("/v1/ping")).StatusCode);
+    }
+
+    [Fact]
     public async Task RegisterErrorBecomesTheHttpStatusWithItsFirstError()
     {
         using var register = await _hub.Register((resource, payload) =>
