@@ -62,6 +62,24 @@ namespace Enterprise.Tests.PosState
             Assert.Equal(new[] { 0.50m, 0.50m, 0.33m }, items.Select(i => i.Taxes.Single().Amount).ToArray());
         }
 
+        [Fact]
+        public void BracketTaxOfAnOrderIsSpreadOverItsItemsToTheCent()
+        {
+            var settings = SettingsWithTenPercentTax();
+            var tax = settings.Taxes[5];
+            tax.RoundingMethod = Pos.RoundingMethod.Bracket;
+            tax.NonRepeatingTaxBrackets.Add(new Pos.TaxBracket { Id = 1, From = 0m, To = 1.50m, TaxAmount = 0.10m });
+            tax.NonRepeatingTaxBrackets.Add(new Pos.TaxBracket { Id = 2, From = 1.51m, To = 5.00m, TaxAmount = 0.50m });
+            var order = OrderOf(1.00m, 1.00m);
+
+            TaxCalculatorFactory.Instance.CreateOrderCalculator(order, settings, 50.0160m).Execute();
+
+            // The order's 2.00 is taxed 0.50 while each 1.00 item alone is taxed 0.10, so the
+            // other 0.30 goes round both items a cent at a time.
+            var items = order.Entries.GetItems(GetItemOptions.Active).ToList();
+            Assert.Equal(new[] { 0.25m, 0.25m }, items.Select(i => i.Taxes.Single().Amount).ToArray());
+        }
+
         private static LocationSettings HalfPriceBurgerSettings(bool requiresSoda)
         {
             var settings = SettingsWithTenPercentTax();
