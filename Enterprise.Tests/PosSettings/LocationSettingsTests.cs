@@ -66,6 +66,23 @@ namespace Enterprise.Tests.PosSettings
         }
 
         [Fact]
+        public void AnItemButtonKeepsItsPriceUnderACommaDecimalCulture()
+        {
+            var button = new PanelButton { Behavior = ButtonBehavior.OrderItem,
+                BehaviorParameters = new OrderItemParameters { ItemId = 1, PriceMethod = ItemPriceMethod.ButtonPrice, Price = 2.50m }.ToXml() };
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                Assert.Equal(2.50m, ((OrderItemParameters)button.ButtonBehaviorParameters).Price);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void UserMessagesComeFromTheEmbeddedResources()
         {
             Assert.Equal("Unexpected host error", UserMessage.GetForException(new UnexpectedException()));
