@@ -113,7 +113,7 @@ namespace Syrator.Credit.WorldPay.API
             nameValuePairs.Add("Signature", this.Signature);
 
             // Amounts are always sent with two decimals, for example 7.5 becomes "7.50".
-            nameValuePairs.Add("Amount", String.Format("{0:F2}", this.Amount));
+            nameValuePairs.Add("Amount", String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F2}", this.Amount));
 
             nameValuePairs.Add("PartialAuthSupport", this.PartialAuthSupport);
 

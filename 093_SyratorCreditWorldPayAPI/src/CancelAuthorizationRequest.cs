@@ -20,7 +20,7 @@ namespace Syrator.Credit.WorldPay.API
 
             // Amount is formatted to two decimals, so the zero sent by CancelAuthorization goes
             // out as "0.00".
-            nameValuePairs.Add("Amount", String.Format("{0:F2}", this.Amount));
+            nameValuePairs.Add("Amount", String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F2}", this.Amount));
             nameValuePairs.Add("OrderId", this.OrderId);
 
             return nameValuePairs;

@@ -102,7 +102,7 @@ namespace Syrator.Credit.WorldPay.API
             nameValuePairs.Add("Signature", this.Signature);
 
             // Amount always goes out with two decimals, for example 10 becomes "10.00".
-            nameValuePairs.Add("Amount", String.Format("{0:F2}", this.Amount));
+            nameValuePairs.Add("Amount", String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F2}", this.Amount));
 
             // ApprovalCode is always added, even when it is null or empty.
             nameValuePairs.Add("ApprovalCode", this.ApprovalCode);

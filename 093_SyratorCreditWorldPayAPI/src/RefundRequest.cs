@@ -63,7 +63,7 @@ namespace Syrator.Credit.WorldPay.API
             nameValuePairs.Add("Signature", this.Signature);
 
             // The caller has already made Amount positive; here it is written with two decimals.
-            nameValuePairs.Add("Amount", String.Format("{0:F2}", this.Amount));
+            nameValuePairs.Add("Amount", String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F2}", this.Amount));
 
             return nameValuePairs;
         }
