@@ -103,6 +103,27 @@ namespace Enterprise.Tests.Credit
         }
 
         [Fact]
+        public void Pre_authorization_holds_its_amount_under_a_comma_decimal_culture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using (var host = new WorldPayLynkHost("M100"))
+                {
+                    host.Ledger.SetAvailable(VisaNumber, 100m);
+                    LoadCredit("WorldPay").PreAuth(MerchantAccountType.Unknown, Properties(host), DateTime.Today, "2007", 20.5m, 20.5m,
+                        new Card(), null, new CardAddress(), new CreditCardTransactionInfo(), out _);
+                    Assert.Equal(79.5m, host.Ledger.GetAvailable(VisaNumber));
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void Gift_balance_and_partial_redeem_through_the_factory()
         {
             using (var host = new WorldPayLynkHost("M100"))
