@@ -9,6 +9,8 @@ namespace Pos.Settings.Changes.Conversion.V11
 
 		private ILocationSettings _settings;
 
+		private readonly object _settingsLock = new object();
+
 		public OptionsPrePaidItemConversion(string path, Func<ILocationSettings> getSettings) : base(path)
 		{
 			_getSettings = getSettings;
@@ -49,13 +51,16 @@ namespace Pos.Settings.Changes.Conversion.V11
 
 		public override void Execute(Item item, ChangesetConverterContext context)
 		{
-			_settings = _getSettings();
-			if (_settings == null)
+			lock (_settingsLock)
 			{
-				return;
-			}
+				_settings = _getSettings();
+				if (_settings == null)
+				{
+					return;
+				}
 
-			ConvertPrePaidItemOptions(item);
+				ConvertPrePaidItemOptions(item);
+			}
 		}
 	}
 }
