@@ -62,11 +62,11 @@ namespace Pos.Settings.Changes.Conversion.V15
                     }
                 }
                 // Otherwise a Position is added to every child that has at least one property
-                // other than Position. A child that already has a Position can end up with a
-                // second one.
+                // other than Position. A child that already has a Position keeps it.
                 if (!hasZeroedOutPositionValue)
                 {
-                    if (includedModifierNewItem.Properties.Any(x => !Equals(x.Name, PositionPropertyName)))
+                    if (includedModifierNewItem.Properties.Any(x => !Equals(x.Name, PositionPropertyName))
+                        && !includedModifierNewItem.Properties.Any(x => Equals(x.Name, PositionPropertyName)))
                     {
                         includedModifierNewItem.Properties.Add(new Property(PositionPropertyName, i.ToString()));
                     }
