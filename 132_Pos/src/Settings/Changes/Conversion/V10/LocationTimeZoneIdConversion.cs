@@ -7,7 +7,8 @@ namespace Pos.Settings.Changes.Conversion.V10
 	internal class LocationTimeZoneIdConversion : ChangesetConversion
 	{
 		private readonly Func<ILocationSettings> _getSettings;
-		private ILocationSettings _settings;
+		[ThreadStatic]
+		private static ILocationSettings _settings;
 
 		public LocationTimeZoneIdConversion(string path, Func<ILocationSettings> getSettings) : base(path)
 		{

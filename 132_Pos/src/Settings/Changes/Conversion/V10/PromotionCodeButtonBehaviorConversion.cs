@@ -9,7 +9,8 @@ namespace Pos.Settings.Changes.Conversion.V10
     {
         private readonly Func<ILocationSettings> _getSettings;
 
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public PromotionCodeButtonBehaviorConversion(string path, Func<ILocationSettings> getSettings) : base(path)
         {

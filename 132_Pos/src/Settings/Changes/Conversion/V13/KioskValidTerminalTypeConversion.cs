@@ -7,7 +7,8 @@ namespace Pos.Settings.Changes.Conversion.V13
     {
         private readonly Func<ILocationSettings> _getSettings;
 
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public KioskValidTerminalTypeConversion(string path, Func<ILocationSettings> getSettings) : base(path)
         {

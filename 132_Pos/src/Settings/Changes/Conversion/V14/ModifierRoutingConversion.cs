@@ -10,7 +10,8 @@ namespace Pos.Settings.Changes.Conversion.V14
     internal class ModifierRoutingConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
         public ModifierRoutingConversion(string path, Func<ILocationSettings> getSettings) : base(path)
         {
             _getSettings = getSettings;

@@ -11,7 +11,8 @@ namespace Pos.Settings.Changes.Conversion.V14
     public class OnlineOrderingConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         /// <summary>
         /// The settings are fetched through a delegate at execution time, because the shared

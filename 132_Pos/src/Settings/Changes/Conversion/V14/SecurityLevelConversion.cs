@@ -8,7 +8,8 @@ namespace Pos.Settings.Changes.Conversion.V14
     public class SecurityLevelConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public SecurityLevelConversion(string path, Func<ILocationSettings> getSettings) : base(path)
         {

@@ -13,7 +13,8 @@ namespace Pos.Settings.Changes.Conversion.V15
         private const string PositionPropertyName = "Position";
         private const string IncludedModifierElementName = "IncludedModifiers";
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public IncludedModifierPositionConversion(string path, Func<ILocationSettings> getSettings) : base(path)
         {

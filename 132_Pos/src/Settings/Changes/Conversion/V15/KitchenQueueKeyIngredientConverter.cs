@@ -11,7 +11,8 @@ namespace Pos.Settings.Changes.Conversion.V15
     public class KitchenQueueKeyIngredientConverter : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public KitchenQueueKeyIngredientConverter(string path, Func<ILocationSettings> getSettings) : base(path)
         {

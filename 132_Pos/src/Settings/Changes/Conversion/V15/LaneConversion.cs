@@ -12,7 +12,8 @@ namespace Pos.Settings.Changes.Conversion.V15
     public class LaneConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public LaneConversion(string path, Func<ILocationSettings> getSettings) : base(path)
         {

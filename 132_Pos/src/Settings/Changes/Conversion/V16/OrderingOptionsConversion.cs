@@ -10,7 +10,8 @@ namespace Pos.Settings.Changes.Conversion.V16
     public class OrderingOptionsConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public OrderingOptionsConversion(string path, Func<ILocationSettings> getSettings) : base(path)
         {

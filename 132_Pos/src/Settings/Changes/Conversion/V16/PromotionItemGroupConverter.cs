@@ -6,7 +6,8 @@ namespace Pos.Settings.Changes.Conversion.V16
     public class PromotionItemGroupConverter : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public PromotionItemGroupConverter(string path, Func<ILocationSettings> getSettings) : base(path)
         {

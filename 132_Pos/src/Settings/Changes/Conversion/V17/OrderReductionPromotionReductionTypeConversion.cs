@@ -91,6 +91,7 @@ namespace Pos.Settings.Changes.Conversion.V17
         }
 
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
     }
 }

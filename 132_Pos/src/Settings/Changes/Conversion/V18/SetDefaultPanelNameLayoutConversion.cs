@@ -67,6 +67,7 @@ namespace Pos.Settings.Changes.Conversion.V18
         }
 
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
     }
 }

@@ -84,6 +84,7 @@ namespace Pos.Settings.Changes.Conversion.V19
         }
 
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
     }
 }

@@ -11,8 +11,10 @@ namespace Pos.Settings.Changes.Conversion.V20
     {
         private readonly Func<ILocationSettings> _getSettings;
         private readonly Func<Changeset> _getChangeset;
-        private Changeset _changeset;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static Changeset _changeset;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
         public KitchenQueuesKitchenDisplaysConversion(string path, Func<ILocationSettings> getSettings, Func<Changeset> getChangeset) : base(path)
         {
             _getChangeset = getChangeset;

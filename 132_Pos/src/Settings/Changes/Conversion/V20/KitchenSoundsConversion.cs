@@ -12,7 +12,8 @@ namespace Pos.Settings.Changes.Conversion.V20
     public class KitchenSoundsConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public KitchenSoundsConversion(string path, Func<ILocationSettings> getSettings) : base(path)
         {

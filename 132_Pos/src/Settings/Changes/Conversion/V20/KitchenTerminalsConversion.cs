@@ -206,8 +206,10 @@ namespace Pos.Settings.Changes.Conversion.V20
         private readonly Func<ILocationSettings> _getSettings;
         private readonly Func<Changeset> _getChangeset;
         private int _maxId = 0;
-        private ILocationSettings _settings;
-        private Changeset _changeset;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
+        [ThreadStatic]
+        private static Changeset _changeset;
         private bool _isNewTargetItem;
     }
 }

@@ -11,7 +11,8 @@ namespace Pos.Settings.Changes.Conversion.V20
     public class SetDefaultSecureDevicesConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
 
         public SetDefaultSecureDevicesConversion(string path, Func<ILocationSettings> getSettings) : base(path)
         {

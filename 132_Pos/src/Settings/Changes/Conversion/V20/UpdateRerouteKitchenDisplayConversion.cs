@@ -127,6 +127,7 @@ namespace Pos.Settings.Changes.Conversion.V20
 
         private readonly ButtonBehavior _behavior;
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
     }
 }

@@ -10,7 +10,8 @@ namespace Pos.Settings.Changes.Conversion.V21
     public class CanApplyPaymentsForSelfBankingConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [System.ThreadStatic]
+        private static ILocationSettings _settings;
         private string _propNameForCanApplyPayments = "CanApplyPaymentsOnBehalfOfSelfBankingEmployee";
 
         public CanApplyPaymentsForSelfBankingConversion(string path, Func<ILocationSettings> getSettings)

@@ -11,7 +11,8 @@ namespace Pos.Settings.Changes.Conversion.V21
     public class CanOpenAnyOrderPropertyConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [System.ThreadStatic]
+        private static ILocationSettings _settings;
         private string _propNameForCanOpenAnyOrder = "CanOpenAnyOrder";
         private string _propNameForCanAccessAnyTab = "CanAccessAnyTab";
         private string _propNameForCanAccessAnyTable = "CanAccessAnyTable";

@@ -15,7 +15,8 @@ namespace Pos.Settings.Changes.Conversion.V21
     public class ExternalTendersConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [System.ThreadStatic]
+        private static ILocationSettings _settings;
 
         public ExternalTendersConversion(string path, Func<ILocationSettings> getSettings)
             : base(path)

@@ -11,8 +11,10 @@ namespace Pos.Settings.Changes.Conversion.V21
     {
         private readonly Func<Changeset> _getChangeset;
         private readonly Func<ILocationSettings> _getSettings;
-        private Changeset _changeset;
-        private ILocationSettings _settings;
+        [System.ThreadStatic]
+        private static Changeset _changeset;
+        [System.ThreadStatic]
+        private static ILocationSettings _settings;
         /// <summary>
         /// Seeded from a new Guid so instances made close together do not share a Random sequence.
         /// </summary>

@@ -12,7 +12,8 @@ namespace Pos.Settings.Changes.Conversion.V21
     public class TaxesOrderTotalTypeConversion : ChangesetConversion
     {
         private readonly Func<Changeset> _getChangeset;
-        private Changeset _changeset;
+        [System.ThreadStatic]
+        private static Changeset _changeset;
 
         public TaxesOrderTotalTypeConversion(string path, Func<Changeset> getChangeset)
             : base(path)

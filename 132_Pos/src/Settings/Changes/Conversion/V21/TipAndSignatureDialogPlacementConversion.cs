@@ -14,8 +14,10 @@ namespace Pos.Settings.Changes.Conversion.V21
     {
         private readonly Func<Changeset> _getChangeset;
         private readonly Func<ILocationSettings> _getSettings;
-        private Changeset _changeset;
-        private ILocationSettings _settings;
+        [System.ThreadStatic]
+        private static Changeset _changeset;
+        [System.ThreadStatic]
+        private static ILocationSettings _settings;
         private readonly string _propNameForDialogPlacementType = "DialogPlacementType";
 
         public TipAndSignatureDialogPlacementConversion(string path, Func<ILocationSettings> getSettings, Func<Changeset> getChangeset)

@@ -11,7 +11,8 @@ namespace Pos.Settings.Changes.Conversion.V22
     public class OrderConfirmationDisplayConversion : ChangesetConversion
     {
         private readonly Func<ILocationSettings> _getSettings;
-        private ILocationSettings _settings;
+        [System.ThreadStatic]
+        private static ILocationSettings _settings;
 
         public OrderConfirmationDisplayConversion(string path, Func<ILocationSettings> getSettings)
             : base(path)

@@ -18,8 +18,10 @@ namespace Pos.Settings.Changes.Conversion.V23
     {
         private readonly Func<ILocationSettings> _getSettings;
         private readonly Func<Changeset> _getChangeset;
-        private ILocationSettings _settings;
-        private Changeset _changeset;
+        [System.ThreadStatic]
+        private static ILocationSettings _settings;
+        [System.ThreadStatic]
+        private static Changeset _changeset;
         private bool _isNewTargetItem = false;
 
         public KitchenOptionsConversion(string path, Func<ILocationSettings> getSettings, Func<Changeset> getChangeset)

@@ -16,8 +16,10 @@ namespace Pos.Settings.Changes.Conversion.V24
     {
         private readonly Func<ILocationSettings> _getSettings;
         private readonly Func<Changeset> _getChangeset;
-        private ILocationSettings _settings;
-        private Changeset _changeset;
+        [ThreadStatic]
+        private static ILocationSettings _settings;
+        [ThreadStatic]
+        private static Changeset _changeset;
 
         public PrintingChitOptionsConversion(string path, Func<ILocationSettings> getSettings, Func<Changeset> getChangeset) : base(path)
         {

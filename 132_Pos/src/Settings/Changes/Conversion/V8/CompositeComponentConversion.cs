@@ -21,7 +21,8 @@ namespace Pos.Settings.Changes.Conversion.V8
 		private Func<ILocationSettings> _getSettings;
 		private int? _itemGroupId;
 		private int _itemId;
-		private ILocationSettings _settings;
+		[ThreadStatic]
+		private static ILocationSettings _settings;
 
 		public CompositeComponentConversion(string path, Func<ILocationSettings> getSettings) : base(path)
 		{
