@@ -20,14 +20,17 @@ namespace Pos.Settings.Changes.Conversion.V18
 
         public override void Execute(Item item, ChangesetConverterContext context)
         {
-            _settings = _getSettings();
-
-            if (_settings == null)
+            lock (_lock)
             {
-                return;
-            }
+                _settings = _getSettings();
+
+                if (_settings == null)
+                {
+                    return;
+                }
             
-            UpdatePrintOnMemberSummaryOptionProperty(item);
+                UpdatePrintOnMemberSummaryOptionProperty(item);
+            }
         }
 
         private void UpdatePrintOnMemberSummaryOptionProperty(Item item)
@@ -54,13 +57,13 @@ namespace Pos.Settings.Changes.Conversion.V18
             }
 
             // True with a discount gives DollarValue when the discount enforces a maximum amount
-            // and Count when it does not; true without a discount, false, or a missing value all
-            // give None.
+            // and Count when it does not; true without a discount, false, or a missing value on an
+            // add all give None.
             if (bool.TryParse(printOnMemberSummaryProperty?.Value, out var flag))
             {
                 discriminator.Properties.Add(new Property("PrintOnMemberSummaryOption", flag && discount != null ? discount.EnforceMaximumAmount ? PrintOnMemberSummaryOption.DollarValue.ToString() : PrintOnMemberSummaryOption.Count.ToString() : PrintOnMemberSummaryOption.None.ToString()));
             }
-            else
+            else if (item.Type == ItemType.New)
             {
                 discriminator.Properties.Add(new Property("PrintOnMemberSummaryOption", PrintOnMemberSummaryOption.None.ToString()));
             }
@@ -68,5 +71,6 @@ namespace Pos.Settings.Changes.Conversion.V18
         
         private readonly Func<ILocationSettings> _getSettings;
         private ILocationSettings _settings;
+        private readonly object _lock = new object();
     }
 }
