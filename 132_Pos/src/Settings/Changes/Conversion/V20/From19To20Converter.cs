@@ -18,9 +18,9 @@ namespace Pos.Settings.Changes.Conversion.V20
         private static ILocationSettings _settings;
 
         /// <summary>
-        /// Unlike the settings this field is shared across threads and is not cleared after
-        /// Execute.
+        /// Like the settings this field is thread-static and is cleared after Execute.
         /// </summary>
+        [ThreadStatic]
         private static Changeset _changeset;
 
         /// <summary>
@@ -67,6 +67,7 @@ namespace Pos.Settings.Changes.Conversion.V20
                 // Cleared so the static field does not keep a location's settings alive past this
                 // call.
                 _settings = null;
+                _changeset = null;
             }
         }
     }
