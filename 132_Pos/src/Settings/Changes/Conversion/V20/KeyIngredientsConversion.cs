@@ -141,7 +141,7 @@ namespace Pos.Settings.Changes.Conversion.V20
 
                         // Only new summaries are linked to terminals; matched ones are assumed to
                         // be linked already.
-                        if (match == null)
+                        if (match == null && keyIngredient is NewItem)
                         {
                             AddKitchenKeyIngredientSummaryToKitchenDisplay(queueId, nextId); //Update the loading/alert lights
                         }
@@ -165,14 +165,14 @@ namespace Pos.Settings.Changes.Conversion.V20
             {
                 foreach (var terminal in terminals.Where(i => i.PrimaryKitchenViewId == view.Id))
                 {
-                    // Only the first child of the matched Terminals target gets the property, even
-                    // when that target holds several terminals.
+                    // Only the child of the matched Terminals target for this terminal gets the
+                    // property, even when that target holds several terminals.
                     Item terminalItem = _changeset.Items.FirstOrDefault(i => (i as TargetItem)?.Name == "Terminals" &&
                                                                              (i as TargetItem).Children.Exists(k => ((ParentItem)k).Properties.Exists(j => j.Name == "Id" && j.Value == terminal.Id.ToString())));
 
                     if (terminalItem != null)
                     {
-                        ((ParentItem)((TargetItem)terminalItem).Children[0]).Properties.Add(
+                        ((ParentItem)((TargetItem)terminalItem).Children.First(k => ((ParentItem)k).Properties.Exists(j => j.Name == "Id" && j.Value == terminal.Id.ToString()))).Properties.Add(
                             new Property("KitchenKeyIngredientSummaryId", kitchenKeyIngredientSummary.ToString()));
                     }
                     else
