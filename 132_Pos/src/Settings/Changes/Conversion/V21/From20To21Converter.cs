@@ -8,11 +8,12 @@ namespace Pos.Settings.Changes.Conversion.V21
     public class From20To21Converter : IChangesetConverter
     {
         /// <summary>
-        /// Only _settings is per thread; _changeset is shared across threads and keeps the last
+        /// Both _settings and _changeset are per thread; _changeset keeps the thread's last
         /// changeset after Execute.
         /// </summary>
         [System.ThreadStatic]
         private static ILocationSettings _settings;
+        [System.ThreadStatic]
         private static Changeset _changeset;
 
         /// <summary>
