@@ -7,10 +7,11 @@ namespace Pos.Settings.Changes.Conversion.V22
     public class From21To22Converter : IChangesetConverter
     {
         /// <summary>
-        /// Only _settings is per thread; _changeset is shared by all threads and is never cleared.
+        /// _settings and _changeset are both per thread and are cleared after each run.
         /// </summary>
         [System.ThreadStatic]
         private static ILocationSettings _settings;
+        [System.ThreadStatic]
         private static Changeset _changeset;
 
         /// <summary>
@@ -33,6 +34,7 @@ namespace Pos.Settings.Changes.Conversion.V22
                 // Clearing settings makes any later call to a conversion outside Execute return
                 // early.
                 _settings = null;
+                _changeset = null;
             }
         }
 
