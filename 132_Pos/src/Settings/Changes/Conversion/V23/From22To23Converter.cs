@@ -15,8 +15,9 @@ namespace Pos.Settings.Changes.Conversion.V23
         [ThreadStatic]
         private static ILocationSettings _settings;
         /// <summary>
-        /// Not thread-static and never reset, so it holds the last changeset after a run.
+        /// Thread-static and never reset, so it holds the thread's last changeset after a run.
         /// </summary>
+        [ThreadStatic]
         private static Changeset _changeset;
         private static readonly List<ChangesetConversion> _conversions = new List<ChangesetConversion>
         {
