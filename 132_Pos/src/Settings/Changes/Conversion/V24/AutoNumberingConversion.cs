@@ -106,8 +106,9 @@ namespace Pos.Settings.Changes.Conversion.V24
                     var idProperty = ingredient.Properties.FirstOrDefault(x => x.Name == "Id");
 
                     var properties = ingredient.Properties;
-                    // These properties are added to the child's existing list, so each of these
-                    // names appears twice in it.
+                    // The child's existing list is cleared and only these properties are added
+                    // back to it.
+                    properties.Clear();
                     properties.Add(new Property("ItemGroupId", ingredientIdProperty.Value));
                     properties.Add(new Property("AutoNumberPrefix", ingredientAutoNumberPrefixProperty.Value));
                     properties.Add(new Property("Id", idProperty.Value));
