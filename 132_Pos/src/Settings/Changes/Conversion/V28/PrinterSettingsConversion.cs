@@ -58,7 +58,7 @@ namespace Pos.Settings.Changes.Conversion.V28
                         // For an edited printer, missing values fall back to the stored settings,
                         // matched by Id.
                         var foundPrinter = settings.Printers?.FirstOrDefault(p => p.Value.Id == printerId);
-                        if (foundPrinter.HasValue)
+                        if (foundPrinter.HasValue && foundPrinter.Value.Value is not null)
                         {
                             //If we couldn't find the propert, use what is in settings as many changesets are incomplete
                             if (isKitchen is null)
