@@ -171,12 +171,25 @@ namespace Pos.Settings.Changes
 			else if (type == typeof(UInt64))
 			{
 				// UInt64
-				typedValue = UInt64.Parse(value);
+				typedValue = nullable && value == String.Empty ? null : (object)UInt64.Parse(value);
 			}
 			else if (type == typeof(UInt16))
 			{
 				// UInt16
 				typedValue = nullable && value == String.Empty ? null : (object)UInt16.Parse(value);
+			}
+			else if (type == typeof(DateTimeOffset))
+			{
+				// An empty string means null for DateTimeOffset? and MinValue otherwise, matching how
+				// ToString writes MinValue as empty.
+				if (value == String.Empty)
+				{
+					typedValue = nullable ? null : (object)DateTimeOffset.MinValue;
+				}
+				else
+				{
+					typedValue = DateTimeOffset.ParseExact(value, ValueConverter.DateTimeOffsetFormat, CultureInfo.InvariantCulture, DateTimeStyles.None);
+				}
 			}
 			else if (type.IsClass && String.IsNullOrEmpty(value))
 			{
