@@ -295,7 +295,8 @@ namespace Pos.Settings.Conversion
 
         private bool UpdateReceiptMessages(ILocationSettings settings, XmlReader xmlReader)
         {
-            XmlReader printingReader = xmlReader.GetObjectReader("Options").GetObjectReader("Printing");
+            XmlReader optionsReader = xmlReader.GetObjectReader("Options");
+            XmlReader printingReader = optionsReader == null ? null : optionsReader.GetObjectReader("Printing");
             // Without a printing section there is nothing to convert, so the settings stay
             // untouched and the result is false.
             if (printingReader == null)
