@@ -100,14 +100,16 @@ namespace Pos.Settings.Conversion
         private void RestructureGraphicalDisplayOptions(GraphicalDisplayOptions graphicalDisplayOptions, XmlReader graphicalDisplayReader)
         {
             XmlReader imagesReader = graphicalDisplayReader.GetObjectReader("ActiveImagesByDayPart");
-            // Idle images are read only when active images exist; an idle reader is then assumed
-            // present.
+            // Idle images are read only when active images exist and an idle element is present.
             if (imagesReader != null)
             {
                 RestructureGraphicalImageOptions(graphicalDisplayOptions.ActiveImages, imagesReader);
 
                 imagesReader = graphicalDisplayReader.GetObjectReader("IdleImagesByDayPart");
-                RestructureGraphicalImageOptions(graphicalDisplayOptions.IdleImages, imagesReader);
+                if (imagesReader != null)
+                {
+                    RestructureGraphicalImageOptions(graphicalDisplayOptions.IdleImages, imagesReader);
+                }
             }
         }
 
@@ -133,11 +135,11 @@ namespace Pos.Settings.Conversion
                 source.GLExport = financialsReader.ReadObject<GLExportOptions>("GLExport", source.GLExport);
                 // Guest counts come from the OrderEntry section, not Financials, and the first day
                 // of week from Location.
-                source.GuestCount = orderEntryReader.ReadObject<GuestCountOptions>("GuestCounts", source.GuestCount);
+                source.GuestCount = orderEntryReader != null ? orderEntryReader.ReadObject<GuestCountOptions>("GuestCounts", source.GuestCount) : source.GuestCount;
                 source.Reporting = financialsReader.ReadObject<ReportingOptions>("Reports", source.Reporting);
                 // First day of week is set here because the location type step at the end is meant
                 // to follow accounting.
-                source.FirstDayOfWeek = locationReader.ReadEnum<System.DayOfWeek>("FirstDayOfWeek", source.FirstDayOfWeek);
+                source.FirstDayOfWeek = locationReader != null ? locationReader.ReadEnum<System.DayOfWeek>("FirstDayOfWeek", source.FirstDayOfWeek) : source.FirstDayOfWeek;
                 _changed = true;
             }
 
@@ -172,8 +174,12 @@ namespace Pos.Settings.Conversion
             {
                 // Without OrderEntry, the graphical options are expected under
                 // CustomerDisplay/Graphical in the newer layout.
-                XmlReader graphicalReader = optionsReader.GetObjectReader("CustomerDisplay").GetObjectReader("Graphical");
-                RestructureGraphicalDisplayOptions(customerDisplay.Graphical, graphicalReader);
+                XmlReader customerDisplayReader = optionsReader.GetObjectReader("CustomerDisplay");
+                XmlReader graphicalReader = customerDisplayReader != null ? customerDisplayReader.GetObjectReader("Graphical") : null;
+                if (graphicalReader != null)
+                {
+                    RestructureGraphicalDisplayOptions(customerDisplay.Graphical, graphicalReader);
+                }
             }
 
             // Customer portal.
@@ -217,7 +223,7 @@ namespace Pos.Settings.Conversion
 
             // Receipt printing.
             XmlReader printingReader = optionsReader.GetObjectReader("Printing");
-            XmlReader checksReader = printingReader.GetObjectReader("Checks");
+            XmlReader checksReader = printingReader != null ? printingReader.GetObjectReader("Checks") : null;
 
             // Loyalty.
             SyratorLoyaltyOptions syratorLoyaltyOptions = options.Loyalty.ProviderOptions as SyratorLoyaltyOptions;
@@ -379,34 +385,34 @@ namespace Pos.Settings.Conversion
 
             XmlReader systemReader = optionsReader.GetObjectReader("System");
             // Only an explicit value is copied; an absent element keeps the current setting.
-            if (systemReader.ReadString("GenerateRegisterDailySalesReport") != null)
+            if (systemReader != null && systemReader.ReadString("GenerateRegisterDailySalesReport") != null)
             {
                 printingOptions.GenerateRegisterDailySalesReport = systemReader.ReadBoolean("GenerateRegisterDailySalesReport", true);
                 _changed = true;
             }
 
-            CheckOptions checkOptions = printingReader.ReadObject<CheckOptions>("Checks");
+            CheckOptions checkOptions = printingReader != null ? printingReader.ReadObject<CheckOptions>("Checks") : null;
             if (checkOptions != null)
             {
                 printingOptions.Receipt = checkOptions;
                 _changed = true;
             }
 
-            ChitOptions chitOptions = printingReader.ReadObject<ChitOptions>("Chits");
+            ChitOptions chitOptions = printingReader != null ? printingReader.ReadObject<ChitOptions>("Chits") : null;
             if (chitOptions != null)
             {
                 printingOptions.Chit = chitOptions;
                 _changed = true;
             }
 
-            CreditVoucherOptions creditOptions = printingReader.ReadObject<CreditVoucherOptions>("Vouchers");
+            CreditVoucherOptions creditOptions = printingReader != null ? printingReader.ReadObject<CreditVoucherOptions>("Vouchers") : null;
             if (creditOptions != null)
             {
                 printingOptions.Credit = creditOptions;
                 _changed = true;
             }
 
-            if (paymentReader != null)
+            if (paymentReader != null && (paymentReader.GetObjectReader("CreditCards") != null || paymentReader.GetObjectReader("CreditCard") != null))
             {
                 // Older data may name the section CreditCard instead of CreditCards.
                 XmlReader privPaymentReader = paymentReader.GetObjectReader("CreditCards");
@@ -467,7 +473,7 @@ namespace Pos.Settings.Conversion
             }
 
             // Location (should be after accounting)
-            if (locationReader.ReadString("Type") != null)
+            if (locationReader != null && locationReader.ReadString("Type") != null)
             {
                 // Missing or unreadable types fall back to QuickService.
                 options.System.LocationType = locationReader.ReadEnum<LocationType>("Type", LocationType.QuickService);
