@@ -182,6 +182,10 @@ namespace Pos.Settings.Conversion
         /// </summary>
         private void ConvertOnlineOrderingModifierCodePositions(ILocationSettings settings, XmlReader onlineOrderingReader)
         {
+            if (onlineOrderingReader == null)
+            {
+                return;
+            }
             IdList modifierCodeIds = onlineOrderingReader.ReadInt32List<IdList>("ModifierCodeIds", "ModifierCodeId", null);
             if (!modifierCodeIds.IsNullOrEmpty())
             {
