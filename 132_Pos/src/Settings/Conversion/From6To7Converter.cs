@@ -75,9 +75,8 @@ namespace Pos.Settings.Conversion
 
         private void UpdateOtherGLExportAccounts(ILocationSettings settings, XmlReader xmlReader)
         {
-            // Each GetObjectReader result is used directly, so the Options, Accounting and
-            // GLExport elements must exist.
-            XmlReader exportsXml = xmlReader.GetObjectReader("Options").GetObjectReader("Accounting").GetObjectReader("GLExport").GetObjectReader("Exports");
+            // A missing Options, Accounting or GLExport element leaves the tips account unmoved.
+            XmlReader exportsXml = xmlReader.GetObjectReader("Options")?.GetObjectReader("Accounting")?.GetObjectReader("GLExport")?.GetObjectReader("Exports");
             if (exportsXml != null)
             {
                 XmlReader exportXml = exportsXml.GetObjectReader("Export");
