@@ -35,9 +35,9 @@ namespace Pos.Settings.Conversion
             var dateStr = reader.ReadString(name, null);
             if (string.IsNullOrEmpty(dateStr))
                 return defaultValue;
-            // The length is compared with the pattern text, quotes included, not with the length
-            // of a real time string.
-            if (dateStr.Length > "HH':'mm':'ssK".Length)
+            // The length is compared with the longest time-only value, a time with a numeric
+            // offset.
+            if (dateStr.Length > "00:00:00+00:00".Length)
             {
                 return DateTime.ParseExact(dateStr, "yyyy'-'MM'-'dd HH':'mm':'ssK", DateTimeFormatInfo.InvariantInfo, DateTimeStyles.AdjustToUniversal);
             }
