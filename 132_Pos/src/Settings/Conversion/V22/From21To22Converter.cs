@@ -109,7 +109,7 @@ namespace Pos.Settings.Conversion.V22
 			itemsReader.ReadChildren(i => {
 				var itemId = itemsReader.ReadInt32("Id");
 				var colorReader = itemsReader.GetObjectReader("KitchenColor");
-				if (colorReader != null && itemsReader.ReadByteNull("R") != null) {
+				if (colorReader != null && colorReader.ReadByteNull("R") != null) {
 					return;
 				}
 
