@@ -88,9 +88,9 @@ namespace Pos.Settings.Conversion.V24
         private void UpdateIncludedModifierPositions(ILocationSettings settings)
         {
             // no included modifiers, no need to go further
-            if (settings?.Items == null || settings.Items.All(kp => !kp.Value.IncludedModifiers.Any()))
+            if (settings?.Items == null || settings.Items.All(kp => kp.Value.IncludedModifiers == null || !kp.Value.IncludedModifiers.Any()))
             {
-                // This guard reads IncludedModifiers without a null check, unlike the filter
+                // This guard treats a null IncludedModifiers as empty, like the filter
                 // below.
                 return;
             }
@@ -145,7 +145,7 @@ namespace Pos.Settings.Conversion.V24
                 }
 
                 // Queues with no summaries are skipped, so their grid counters never start.
-                if (settings.KitchenQueues[kitchenQueueId].KeyIngredientSummaries.Any())
+                if (settings.KitchenQueues[kitchenQueueId].KeyIngredientSummaries != null && settings.KitchenQueues[kitchenQueueId].KeyIngredientSummaries.Any())
                 {
                     int totalRows = GetKitchenQueueKeyIngredientRows(settings, kitchenQueueId);
                     int totalColumns = GetKitchenQueueKeyIngredientColumns(settings, kitchenQueueId);
@@ -213,8 +213,9 @@ namespace Pos.Settings.Conversion.V24
             {
                 return;
             }
-            // Does not set _changed, so a file changed only here is reported unchanged.
+            // Sets _changed when any message is moved, so a file changed only here is reported changed.
             settings.PrinterMessages.AddRange(receiptMessages.Select(x => new KeyValuePair<int, PrinterMessage>(x.Id, x)));
+            _changed |= receiptMessages.Any();
         }
 
         /// <summary>
