@@ -40,12 +40,14 @@ namespace Pos.Settings.Conversion.V26
                 {
                     case "True":
                         options.Ordering.EnableModifierCodeIcons = true;
-                        options.Ordering.EnableModifierOrderingToggle = true;
+                        if (string.IsNullOrEmpty(enableModifierOrderingToggle))
+                            options.Ordering.EnableModifierOrderingToggle = true;
                         this._changed = true;
                         break;
                     case "False":
                         options.Ordering.EnableModifierCodeIcons = false;
-                        options.Ordering.EnableModifierOrderingToggle = false;
+                        if (string.IsNullOrEmpty(enableModifierOrderingToggle))
+                            options.Ordering.EnableModifierOrderingToggle = false;
                         this._changed = true;
                         break;
                 }
