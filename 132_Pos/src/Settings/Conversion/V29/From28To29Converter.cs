@@ -37,12 +37,11 @@ namespace Pos.Settings.Conversion.V29
             {
                 foreach (var terminal in paymentDevices)
                 {
-                    // The first device that already has a SecureDevice value, including an empty
-                    // string, ends the whole method. Later devices stay unset and _changed is left
-                    // as it was.
+                    // A device that already has a SecureDevice value, including an empty
+                    // string, is skipped. Later devices are still processed.
                     if (terminal.SecureDevice != null)
                     {
-                        return;
+                        continue;
                     }
 
                     if (string.IsNullOrEmpty(terminal.SecureDevice))
@@ -78,7 +77,7 @@ namespace Pos.Settings.Conversion.V29
                     }
                 }
 
-                // Reached only when no device triggered the early return, even if the switch
+                // Reached whenever Datacap devices exist, even if the switch
                 // assigned nothing.
                 this._changed = true;
             }
