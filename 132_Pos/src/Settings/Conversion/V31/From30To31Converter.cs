@@ -76,9 +76,9 @@ namespace Pos.Settings.Conversion.V31
                     // default(DialogPlacementType), so each register gets the enum's zero value
                     // rather than keeping its own.
                     Enum.TryParse(dialogPlacementTypeAttribute.Value, out DialogPlacementType dialogPlacementType);
-                    // This step does not set _changed, so a change made only here is not reported
-                    // by Execute.
+                    // This step sets _changed, so a change made only here is reported by Execute.
                     r.DialogPlacementType = dialogPlacementType;
+                    this._changed = true;
                 }
             }
 
@@ -92,9 +92,8 @@ namespace Pos.Settings.Conversion.V31
             foreach (var jobElement in jobs)
             {
                 var attributes = jobElement.Attributes();
-                // Throws NullReferenceException if a job has no Id attribute at all, because
-                // .Value is read before the empty check. A non-numeric Id is skipped.
-                if (string.IsNullOrEmpty(attributes.FirstOrDefault(a => a.Name == "Id").Value) ||
+                // A job with no Id attribute, an empty Id or a non-numeric Id is skipped.
+                if (string.IsNullOrEmpty(attributes.FirstOrDefault(a => a.Name == "Id")?.Value) ||
                     int.TryParse(attributes.FirstOrDefault(a => a.Name == "Id").Value, out var jobId) == false)
                 {
                     continue;
