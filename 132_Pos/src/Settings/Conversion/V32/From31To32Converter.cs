@@ -140,14 +140,15 @@ namespace Pos.Settings.Conversion.V32
                                         if (int.TryParse(cont.Attributes().FirstOrDefault(i => i.Name == "Id")?.Value, out int buttonId))
                                         {
                                             // The button is searched for in every panel by id, so
-                                            // the first panel holding that id is used, not
-                                            // necessarily the panel being walked.
-                                            var panel1 = settings.Panels.FirstOrDefault(p => p.Value.Controls.FirstOrDefault(x => x.Value.Id == buttonId).Value != null);
-                                            var panelButton = panel1.Value.Controls.FirstOrDefault(x => x.Value.Id == buttonId).Value as PanelButton;
+                                            // the first panel holding a button with that id is used,
+                                            // not necessarily the panel being walked.
+                                            var panel1 = settings.Panels.FirstOrDefault(p => p.Value.Controls.FirstOrDefault(x => x.Value.Id == buttonId && x.Value is PanelButton).Value != null);
+                                            var panelButton = panel1.Value?.Controls.FirstOrDefault(x => x.Value.Id == buttonId && x.Value is PanelButton).Value as PanelButton;
                                             // A permission name that is already set is never
                                             // overwritten.
-                                            if (string.IsNullOrEmpty(panelButton.PermissionName))
+                                            if (panelButton != null && string.IsNullOrEmpty(panelButton.PermissionName))
                                             {
+                                                this._changed = true;
                                                 if (permission != null)
                                                 {
                                                     panelButton.PermissionName = permission.Name;
@@ -393,7 +394,12 @@ namespace Pos.Settings.Conversion.V32
                             else if (string.IsNullOrEmpty(sku.Attributes().FirstOrDefault(prop => prop.Name == "Sku")?.Value))
                             {
                                 // If the value is missing, meaning that we will leave skuId as is.
-                                settingsItem.Value.Skus.FirstOrDefault(s => s.Id.ToString() == skuId).Sku = defaultSku;
+                                var existingSku = settingsItem.Value?.Skus.FirstOrDefault(s => s.Id.ToString() == skuId);
+                                if (existingSku != null)
+                                {
+                                    existingSku.Sku = defaultSku;
+                                    this._changed = true;
+                                }
                             }
                         }
                     }
