@@ -446,6 +446,11 @@ namespace Pos.Settings
             {
                 var modifierGroup = ModifierGroups.GetById(itemModifierGroup.ModifierGroupId);
 
+                if (modifierGroup == null)
+                {
+                    continue;
+                }
+
                 if (modifierGroup.FlowRequired)
                 {
                     return true;
