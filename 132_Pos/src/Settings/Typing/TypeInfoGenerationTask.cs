@@ -418,9 +418,9 @@ namespace Pos.Settings.Typing
 						break;
 					}
 				case "Panel":
-					// Only a name whose last two parts are both "Panel", e.g. "PanelPanel", maps
-					// to ScreenPanel; any other name ending in "Panel" maps to Panel.
-					if (nameParts.Count > 1 && nameParts[nameParts.Count - 2] == "Panel")
+					// Only a name whose last two parts are "Screen" and "Panel", e.g. "ScreenPanel",
+					// maps to ScreenPanel; any other name ending in "Panel" maps to Panel.
+					if (nameParts.Count > 1 && nameParts[nameParts.Count - 2] == "Screen")
 					{
 						dataType = DataType.ScreenPanel;
 					}
