@@ -101,7 +101,7 @@ namespace Pos
             // sized up front.
             int count = reader.ReadInt32();
             // A negative count in the data would make setting Capacity throw.
-            Capacity = count;
+            Capacity = Count + count;
 
             for (int i = 0; i < count; i++)
             {
