@@ -243,12 +243,15 @@ namespace Pos.ExternalPayments.LevelUp
                     PosClientMessageBox.Show($"{string.Format(Properties.Resources.LevelUpErrorEncountered, ex.Message)}");
                     return false;
                 }
-                // The charge has already been approved at this point, but no payment is posted
-                // unless the app's discount matches the discount on the order exactly; a null
+                // No payment is posted unless the app's discount matches the discount on the
+                // order exactly; an approved charge that does not match is refunded. A null
                 // result also counts as a mismatch.
                 if (saleResult?.DiscountAmount != discount.Amount)
                 {
                     PosClientMessageBox.Show(Properties.Resources.ApprovedLevelUpDiscountAmountIsDifferent);
+                    if (saleResult != null)
+                        Refund(new ExternalPayment(-1, 0, order.TillNumber, saleResult.AuthorizedAmount, saleResult.TipAmount,
+                            client.BusinessDate, DateTime.UtcNow, client.CurrentEmployeeId, transactionInfo.AdditionalData), true);
                     return false;
                 }
 
@@ -267,6 +270,12 @@ namespace Pos.ExternalPayments.LevelUp
                     // with nothing recorded.
                     _retryHelper.Execute(() =>
                         client.ApplyPayment(order.Id, payment.TenderId, payment.Amount, payment.TipAmount, tillNumber, additionalInfo, PaymentSource.Default, false), Payment.Common.Properties.Resources.UpdatingPaymentOnTheOrder);
+                }
+                catch(ClientException ce)
+                {
+                    PosClientMessageBox.Show(ce.Message);
+                    Refund(payment, csDefaultTender.RequiresAuthorization);
+                    return false;
                 }
                 catch(AggregateException ae)
                 {
@@ -488,6 +497,7 @@ namespace Pos.ExternalPayments.LevelUp
             catch (ClientException ce)
             {
                 PosClientMessageBox.Show(ce.Message);
+                Refund(payment, externalPaymentSaleParameters.tender.RequiresAuthorization);
                 return null;
             }
             catch (AggregateException ae)
