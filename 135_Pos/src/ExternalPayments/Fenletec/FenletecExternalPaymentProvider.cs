@@ -372,11 +372,11 @@ namespace Pos.ExternalPayments.Fenletec
 				{
 					if (paymentResult.PaymentType == SingleScanCodeType.ExternalPayment.ToString() && paymentResult.CardType != Syrator.Credit.CardType.Unknown)
 					{
-						// Appends the card type as a new pipe field after an empty one, so the
-						// value can be read back from the payment for the tender lookup. Example:
-						// "ExternalPayment|x|0|y|z" becomes "ExternalPayment|x|0|y|z||Visa",
-						// putting the card type at index 6.
-						singleScanCodeAdditionalValues = singleScanCodeAdditionalValues + "||" + paymentResult.CardType;
+						// Appends the card type as a new pipe field, so the value can be read
+						// back from the payment for the tender lookup. Example:
+						// "ExternalPayment|x|0|y|z" becomes "ExternalPayment|x|0|y|z|Visa",
+						// putting the card type at index 5.
+						singleScanCodeAdditionalValues = singleScanCodeAdditionalValues + "|" + paymentResult.CardType;
 						order.SetAdditionalDataValue(FenletecHelper.GetFieldName(FenletecField.SingleScanCode), singleScanCodeAdditionalValues);
 					}
 					ILogger<FenletecExternalPaymentProvider> logger = Logger;
@@ -409,10 +409,9 @@ namespace Pos.ExternalPayments.Fenletec
 				}
 				catch (Exception applyPaymentException)
 				{
-					// Only single-scan-code failures void the posted payment and tell the user.
-					// For other QR types the exception is swallowed here, and the payment posted
-					// on the platform is left as it is.
-					if (qrCodeType == QRCodeType.SingleScanCode)
+					// Single-scan-code, single-scan-token and wallet failures void the posted payment
+					// and tell the user.
+					if (qrCodeType == QRCodeType.SingleScanCode || qrCodeType == QRCodeType.SingleScanToken || IsNativePaymentQrCode(qrCodeType))
 					{
 						ILogger<FenletecExternalPaymentProvider> logger2 = Logger;
 						if (logger2 != null)
