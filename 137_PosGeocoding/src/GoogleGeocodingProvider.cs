@@ -195,9 +195,9 @@ namespace Pos.Geocoding
 						}
 					}
                     
-					// Components from every result are read, so with several results later ones
-					// overwrite earlier fields.
-					XmlNodeList addresses = doc.SelectNodes("/GeocodeResponse/result/address_component");
+					// Components are read from the first result only, the same result the
+					// coordinates come from.
+					XmlNodeList addresses = doc.SelectNodes("/GeocodeResponse/result[1]/address_component");
 					
 					if (addresses != null)
 					{
