@@ -49,9 +49,13 @@ namespace Pos.Windows.Ordering
 		{
 			var result = Handshake.None;
 
-			// Only these three handshakes are accepted. Any other value throws.
+			// Only these four handshakes are accepted. Any other value throws.
 			switch (onPremisePagingHandshake)
 			{
+				case OnPremisePagingHandshake.NoHandshake:
+					result = Handshake.None;
+					break;
+
 				case OnPremisePagingHandshake.RequestToSend:
 					result = Handshake.RequestToSend;
 					break;
