@@ -115,13 +115,13 @@ namespace Pos.Historical
                     decimal grossAmount = 0m;
                     decimal returnedAmount = 0m;
                     decimal finalPromoAmount = 0m;
-                    totalSales += giftCard.Price;
+                    totalSales += historicalOrder.IsRefund == true ? -giftCard.Price : giftCard.Price;
 
                     if (historicalOrder.IsRefund == true)
                     {
-                        // A refunded card gives grossAmount 0, so GrossSales becomes 0 - (-price)
-                        // = price. This is the same positive figure a sale yields.
-                        returnedAmount = (giftCard.Price * -1m);
+                        // A refunded card gives grossAmount 0, so GrossSales becomes 0 - price
+                        // = -price. This is the negative of the figure a sale yields.
+                        returnedAmount = giftCard.Price;
 
                         foreach (var promotion in giftCard.Promotions)
                         {
@@ -199,10 +199,10 @@ namespace Pos.Historical
                     // the only calculation done with tax is TotalSales + tax.
                     if (historicalOrder.IsRefund == true)
                     {
-                        // Only the tax term is negated here, by operator precedence: price +
-                        // modifiers - taxes.
-                        itemTotalReturnAmount = item.Price + item.GetValueOfModifiers() + item.GetValueOfTaxes() * -1m;
-                        itemTaxAmount = item.GetValueOfTaxes();
+                        // The return amount is price + modifiers + taxes, and the tax amount is
+                        // negated to match the refund sign.
+                        itemTotalReturnAmount = item.Price + item.GetValueOfModifiers() + item.GetValueOfTaxes();
+                        itemTaxAmount = item.GetValueOfTaxes() * -1m;
 
                         foreach (var discount in item.Discounts)
                         {
@@ -218,7 +218,7 @@ namespace Pos.Historical
 
                         // Caps the refund discount at what is left after tax and promotions, and
                         // at zero, then negates it to match the refund sign.
-                        itemDiscountAmount = -Math.Max(Math.Min(itemTotalReturnAmount - itemTaxAmount - -itemPromotionAmount, -itemDiscountAmount), 0.00M);
+                        itemDiscountAmount = -Math.Max(Math.Min(itemTotalReturnAmount + itemTaxAmount - -itemPromotionAmount, -itemDiscountAmount), 0.00M);
                     }
 
                     if (item.Voided == false && historicalOrder.IsRefund == false)
