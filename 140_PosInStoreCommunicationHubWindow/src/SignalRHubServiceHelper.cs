@@ -41,6 +41,7 @@ namespace Pos.InStore.CommunicationHub.WindowsService
             catch (Exception e)
             {
                 _logger.LogError(e.Message);
+                throw;
             }
         }
 
