@@ -259,10 +259,10 @@ namespace Syrator.Maintenance.WindowsService
 
             ILogger<Bootstrapper> logger = _loggerFactory.CreateLogger<Bootstrapper>();
 
-            _ = ConfigurationManager.AppSettings["TerminalType"];
-
             try
             {
+                _ = ConfigurationManager.AppSettings["TerminalType"];
+
                 logger.LogInformation("Syrator Maintenance Service starting up, version " + _bmsVersion);
 
                 logger.LogInformation($"Bootstrapper: Completed configuration backup copy at {stopwatch.ElapsedMilliseconds:N0} ms.");
@@ -364,10 +364,10 @@ namespace Syrator.Maintenance.WindowsService
         {
             try
             {
-                // The restore source is "<assembly>.config.backup", and the file is only copied
+                // The restore source is "<assembly>.config.<version>.backup", and the file is only copied
                 // over the current config when that backup exists.
                 string appConfigFilePath = Assembly.GetExecutingAssembly().Location + ".config";
-                string appAfterChangesDirectory = appConfigFilePath + ".backup";
+                string appAfterChangesDirectory = appConfigFilePath + "." + GetBMSVersion() + ".backup";
 
                 if (File.Exists(appAfterChangesDirectory))
                 {
