@@ -106,13 +106,13 @@ namespace Syrator.Maintenance.WindowsService.Models
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // Version or TerminalLogFileFolder being null throws here; TerminalName and
+            // A null Version or TerminalLogFileFolder contributes zero here; TerminalName and
             // BmsPerformSelfUpgrade are left out of the hash but do not break the Equals contract.
             return this.LocationGuid.GetHashCode()
                 ^ this.TerminalNumber.GetHashCode()
                 ^ this.TerminalType.GetHashCode()
-                ^ this.Version.GetHashCode()
-                ^ this.TerminalLogFileFolder.GetHashCode();
+                ^ (this.Version?.GetHashCode() ?? 0)
+                ^ (this.TerminalLogFileFolder?.GetHashCode() ?? 0);
         }
 
         private void SetTerminalType(string terminalDescription)
