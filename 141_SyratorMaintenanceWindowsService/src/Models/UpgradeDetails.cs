@@ -207,12 +207,12 @@ namespace Syrator.Maintenance.WindowsService.Models
         public UpgradeDetails Clone()
         {
             // Shallow copy: FileNames, LocationIds and GroupIds are the same list instances as the
-            // source's. LastDownloadFailure and IsDownloaded are not copied and start at their
-            // defaults.
+            // source's. IsDownloaded is not copied and starts at its default.
             return new UpgradeDetails
             {
                 DailyDownloadWindow = this.DailyDownloadWindow,
                 DownloadAttempts = this.DownloadAttempts,
+                LastDownloadFailure = this.LastDownloadFailure,
                 DownloadImmediately = this.DownloadImmediately,
                 DestinationPath = this.DestinationPath,
                 InstallImmediatelyAfterDownload = this.InstallImmediatelyAfterDownload,
@@ -262,12 +262,10 @@ namespace Syrator.Maintenance.WindowsService.Models
             unchecked
             {
                 int hash = 13;
-                // Hashes only DestinationPath, Version and TerminalType. Patches that are equal by
-                // the PatchId rule but differ in Version can hash differently, and a null
-                // DestinationPath or Version throws here.
+                // Hashes only DestinationPath and PackageUrl, which both equality rules compare.
+                // A null DestinationPath throws here.
                 hash = (hash * 7) + this.DestinationPath.GetHashCode();
-                hash = (hash * 7) + this.Version.GetHashCode();
-                hash = (hash * 7) + this.TerminalType.GetHashCode();
+                hash = (hash * 7) + (this.PackageUrl?.GetHashCode() ?? 0);
 
                 return hash;
             }
