@@ -35,6 +35,7 @@ namespace Syrator.Maintenance.WindowsService.Services
         /// </summary>
         private readonly TimeSpan _runOnce = TimeSpan.FromMilliseconds(-1);
         private readonly object _statusReportLockObject = new object();
+        private volatile bool _isStopped;
         private readonly string _currentBmsVersion;
 
         /// <param name="logger">Used for logging.</param>
@@ -423,12 +424,14 @@ namespace Syrator.Maintenance.WindowsService.Services
         /// <inheritdoc cref="IStartStop.Start" />
         public void Start()
         {
+            _isStopped = false;
             _upgradeCheckTimer.Change(TimeSpan.FromSeconds(BaseStartupDelaySeconds), _runOnce);
         }
 
         /// <inheritdoc cref="IStartStop.Stop" />
         public void Stop()
         {
+            _isStopped = true;
             _upgradeCheckTimer.Change(-1, -1);
             _logger.LogInformation("Stopping DownloadCheckService");
         }
@@ -599,14 +602,14 @@ namespace Syrator.Maintenance.WindowsService.Services
 
                 if (!IsConfigurationForUpgradeLoaded())
                 {
-                    _upgradeCheckTimer.Change(TimeSpan.FromSeconds(newNextExecution), _runOnce);
+                    if (!_isStopped) _upgradeCheckTimer?.Change(TimeSpan.FromSeconds(newNextExecution), _runOnce);
                     return;
                 }
             }
             catch (Exception ex)
             {
                 _logger.LogError(ex, "Unable to load configuration for how to run upgrade process.");
-                _upgradeCheckTimer.Change(TimeSpan.FromSeconds(newNextExecution), _runOnce);
+                if (!_isStopped) _upgradeCheckTimer?.Change(TimeSpan.FromSeconds(newNextExecution), _runOnce);
                 return;
             }
 
@@ -639,8 +642,12 @@ namespace Syrator.Maintenance.WindowsService.Services
                 // upper bound at most the lower bound, and Next throws from inside finally.
                 var randomizedNextExecutionInSeconds = _random.Next(1, CheckFrequencyInSeconds * 2);
 
-                _logger.LogDebug($"Next Upgrade check is scheduled after {randomizedNextExecutionInSeconds} seconds.");
-                _upgradeCheckTimer.Change(TimeSpan.FromSeconds(randomizedNextExecutionInSeconds), _runOnce);
+                var timer = _upgradeCheckTimer;
+                if (!_isStopped && timer != null)
+                {
+                    _logger.LogDebug($"Next Upgrade check is scheduled after {randomizedNextExecutionInSeconds} seconds.");
+                    timer.Change(TimeSpan.FromSeconds(randomizedNextExecutionInSeconds), _runOnce);
+                }
             }
         }
 
