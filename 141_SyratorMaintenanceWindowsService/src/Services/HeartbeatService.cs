@@ -14,6 +14,8 @@ namespace Syrator.Maintenance.WindowsService.Services
 		private readonly TimeSpan _reportingInterval;
 		private readonly TimeSpan _runOnceFlag;
 		private Timer _timer;
+		private readonly object _timerLock = new object();
+		private bool _isRunning;
 		private readonly Random _random;
 		private readonly IMaintenanceServiceStatusProvider _maintenanceServiceClient;
 
@@ -45,8 +47,11 @@ namespace Syrator.Maintenance.WindowsService.Services
 		public void Dispose()
 		{
 			Stop();
-			_timer?.Dispose();
-			_timer = null;
+			lock (_timerLock)
+			{
+				_timer?.Dispose();
+				_timer = null;
+			}
 			_logger.LogInformation("HeartbeatService has been disposed.");
 		}
 
@@ -83,19 +88,31 @@ namespace Syrator.Maintenance.WindowsService.Services
 			var nextReportingInterval = Multiply(_reportingInterval, randomFactor);
 			_logger.LogDebug("Next Heartbeat is scheduled after {Seconds} seconds.", nextReportingInterval.TotalSeconds);
 
-			_timer?.Change(nextReportingInterval, _runOnceFlag);
+			lock (_timerLock)
+			{
+				if (_isRunning)
+					_timer?.Change(nextReportingInterval, _runOnceFlag);
+			}
 		}
 
 		public void Start()
 		{
 			// The first heartbeat is sent at once on start.
-			_timer?.Change(dueTime: TimeSpan.FromSeconds(0), period: _runOnceFlag);
+			lock (_timerLock)
+			{
+				_isRunning = true;
+				_timer?.Change(dueTime: TimeSpan.FromSeconds(0), period: _runOnceFlag);
+			}
 		}
 
 		public void Stop()
 		{
 			// -1 for both due time and period halts the timer without disposing it.
-			_timer?.Change(-1, -1);
+			lock (_timerLock)
+			{
+				_isRunning = false;
+				_timer?.Change(-1, -1);
+			}
 		}
 	}
 }
