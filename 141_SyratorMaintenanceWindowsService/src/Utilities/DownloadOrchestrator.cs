@@ -170,9 +170,9 @@ namespace Syrator.Maintenance.WindowsService.Utilities
                 try
                 {
                     var patchMessageType = PatchMessageType.PatchingNeeded;
-                    // As written, this can only be true when the outer check already ruled it out,
-                    // so the message type stays PatchingNeeded.
-                    bool immediateInstall = validUpgradeDetails.Any(i => i.IsPatch() && !i.IsDownloaded && i.InstallImmediatelyAfterDownload == true);
+                    // A downloaded patch in the batch flagged for immediate install switches the
+                    // message type to PatchingNeededImmediately.
+                    bool immediateInstall = validUpgradeDetails.Any(i => i.IsPatch() && i.IsDownloaded && i.InstallImmediatelyAfterDownload == true);
                     if (immediateInstall)
                     {
                         patchMessageType = PatchMessageType.PatchingNeededImmediately;
@@ -371,7 +371,8 @@ namespace Syrator.Maintenance.WindowsService.Utilities
                 InstallersAndPatchesToDownload.Add(upgradeDetails);
             }
 
-            LoadInstallersFromDisk(upgradeDetails.TerminalType);
+            LoadInstallersFromDisk(upgradeDetails.TerminalType,
+                upgradeDetails.TerminalType == TerminalSoftwareType.Maintenance ? _fileUtility.GetBmsUpgradeMsiDirectory() : null);
         }
 
         private void RequeuePatch(UpgradeDetails upgradeDetails)
