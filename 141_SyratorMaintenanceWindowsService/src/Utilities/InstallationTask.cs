@@ -36,8 +36,8 @@ namespace Syrator.Maintenance.WindowsService.Utilities
 
         /// <summary>
         /// The MSI check is case-insensitive. For ".msi" the resulting command is msiexec " /i
-        /// &lt;path&gt; &lt;args&gt;"; anything else runs as cmd.exe " &lt;path&gt; &lt;args&gt;".
-        /// The path is not quoted, so a path containing spaces splits into separate arguments.
+        /// "&lt;path&gt;" &lt;args&gt;"; anything else runs as cmd.exe " /c ""&lt;path&gt;" &lt;args&gt;"",
+        /// whose outer quotes cmd strips, so a path containing spaces stays one argument.
         /// </summary>
         public InstallationTask(ILogger logger, IStartProcess processStarter, string packagePath, string arguments)
         {
@@ -48,26 +48,26 @@ namespace Syrator.Maintenance.WindowsService.Utilities
                         
             if (packagePath.ToLowerInvariant().EndsWith(".msi"))
             {
-                Arguments = $" /i {PackagePath} {arguments}";
+                Arguments = $" /i \"{PackagePath}\" {arguments}";
                 PackageType = InstallationPackageType.MSI;
                 InstallCmd = "msiexec.exe";
             }
             else
             {
-                Arguments = $" {PackagePath} {arguments}";
+                Arguments = $" /c \"\"{PackagePath}\" {arguments}\"";
                 PackageType = InstallationPackageType.EXE;
                 InstallCmd = "cmd.exe";
             }
         }
 
         /// <summary>
-        /// InstallerProcess is set only by Execute, so disposing before a successful Execute hits a
-        /// null reference.
+        /// InstallerProcess is set only by Execute, so before a successful Execute there is nothing
+        /// to dispose.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
             if (!disposing) return;
-            InstallerProcess.Dispose();
+            InstallerProcess?.Dispose();
             InstallerProcess = null;
         }
 
