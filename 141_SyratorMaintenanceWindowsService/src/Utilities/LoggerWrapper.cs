@@ -16,8 +16,7 @@ namespace Syrator.Maintenance.WindowsService.Utilities
         public LoggerWrapper(ILoggerFactory factory)
             : base(factory)
         {
-            // Nothing shown here ever adds to this dictionary, so IsDistinctLogMessage only
-            // returns false for blank messages and every non-blank message is logged.
+            // IsDistinctLogMessage records the last logged message per logId in this dictionary.
             _lastLogByLoggingId = new Dictionary<int, string>();
         }
 
@@ -37,6 +36,7 @@ namespace Syrator.Maintenance.WindowsService.Utilities
                 // If lengths are different, it means it is a different message
                 if (message.Length != cachedMessage.Length)
                 {
+                    _lastLogByLoggingId[logId] = message;
                     return true;
                 }
 
@@ -47,6 +47,7 @@ namespace Syrator.Maintenance.WindowsService.Utilities
                 }
             }
 
+            _lastLogByLoggingId[logId] = message;
             return true;
         }
 
