@@ -92,11 +92,12 @@ namespace Syrator.Maintenance.WindowsService.Validators
             var record = view?.Fetch();
             // Windows Installer record fields are 1-based, so field 1 is the selected Value
             // column.
-            result = record?[1];
+            result = record?[1] ?? string.Empty;
 
             view.Close();
             // COM objects are released child-first: record, view, database, then installer.
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(record);
+            if (record != null)
+                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(record);
             System.Runtime.InteropServices.Marshal.FinalReleaseComObject(view);
             System.Runtime.InteropServices.Marshal.FinalReleaseComObject(database);
             System.Runtime.InteropServices.Marshal.FinalReleaseComObject(installer);
