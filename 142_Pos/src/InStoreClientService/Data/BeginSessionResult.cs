@@ -76,12 +76,13 @@ namespace Pos.InStoreClientService.Data
         }
 
         /// <summary>
-        /// Only the exception is set; the environment info stays null, and Write dereferences it,
-        /// so serializing this result throws.
+        /// Only the exception is set; the environment info is left empty so that Write can
+        /// serialize this result.
         /// </summary>
         public BeginSessionResult(Exception exception)
         {
             _exception = exception;
+            _environmentInfo = new EnvironmentInfo();
         }
 
         /// <summary>
