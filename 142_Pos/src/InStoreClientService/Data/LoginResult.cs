@@ -20,7 +20,7 @@ namespace Pos.InStoreClientService.Data
         /// private. EmployeeId and DuplicateTerminalId default to 0 when absent.
         /// </summary>
         [JsonConstructor]
-        public LoginResult(LoginStatus status, bool requireConsent, int employeeId = default, int duplicateTerminalId = default)
+        public LoginResult(LoginStatus status, [JsonProperty("RequireFingerprintConsent")] bool requireConsent, int employeeId = default, int duplicateTerminalId = default)
         {
             DuplicateTerminalId = duplicateTerminalId;
             EmployeeId = employeeId;
