@@ -39,9 +39,9 @@ namespace Pos.InStoreClientService.Message
             CustomerId = customerId;
             // A null list becomes empty for the same reason.
             LoyaltyPlanActivities = loyaltyPlanActivities ?? new List<LoyaltyPlanActivity>();
-            // The order id is taken from the activity object, so a null orderLoyaltyActivity
-            // throws here even though the property is serialised as nullable.
-            OrderId = orderLoyaltyActivity.OrderId;
+            // The order id is taken from the activity object when present; the property is
+            // serialised as nullable, so a null orderLoyaltyActivity leaves it at zero.
+            OrderId = orderLoyaltyActivity != null ? orderLoyaltyActivity.OrderId : 0;
             OrderLoyaltyActivity = orderLoyaltyActivity;
             SendCustomerEmails = sendCustomerEmails;
         }
