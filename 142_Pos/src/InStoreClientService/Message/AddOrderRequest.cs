@@ -43,7 +43,7 @@ namespace Pos.InStoreClientService.Message
         /// Constructor.
         /// </summary>
         [JsonConstructor]
-        public AddOrderRequest(long partyId, long orderId, Guid orderGuid, int orderNumber, int destinationId, int laneId, bool isTrainingOrder, int sectionId, int tillNumber)
+        public AddOrderRequest(long partyId, long orderId, Guid orderGuid, int orderNumber, int destinationId, int laneId, [JsonProperty("TrainingOrder")] bool isTrainingOrder, int sectionId, int tillNumber)
         {
             DestinationId = destinationId;
             LaneId = laneId;
@@ -53,8 +53,8 @@ namespace Pos.InStoreClientService.Message
             PartyId = partyId;
             SectionId = sectionId;
             TillNumber = tillNumber;
-            // The isTrainingOrder parameter is stored as TrainingOrder; JSON input must use the
-            // parameter name.
+            // The isTrainingOrder parameter is stored as TrainingOrder; JSON input uses the
+            // property name.
             TrainingOrder = isTrainingOrder;
         }
 
