@@ -60,8 +60,8 @@ namespace Pos.InStoreClientService.Message
         {
             base.Write(writer);
             writer.WriteObjectNull(_dateRange);
-            writer.WriteInt32(_statuses.Count);
-            foreach (FutureDateOrderStatus status in _statuses)
+            writer.WriteInt32(_statuses == null ? 0 : _statuses.Count);
+            foreach (FutureDateOrderStatus status in _statuses ?? new List<FutureDateOrderStatus>())
             {
                 writer.WriteByte((byte)status);
             }
