@@ -142,7 +142,7 @@ namespace Pos.InStoreClientService.Hosting
                 }
                 
 
-                var tableEvent = new OpenTableEvent(partyId, table.Id, limitedDestinationId, guestCount, request.OrderGuid, default(TableType), table.Name);
+                var tableEvent = new OpenTableEvent(partyId, table.Id, limitedDestinationId, guestCount, request.OrderGuid, tableType, table.Name);
                 _state.ReportEvent(tableEvent);
             }
             return new OpenTabReply(partyId);
@@ -187,7 +187,7 @@ namespace Pos.InStoreClientService.Hosting
 
                     foreach (OrderItemModifier orderModifier in oi.Modifiers)
                     {
-                        orderModifier.ParentEntryId = nextUniqueId;
+                        orderModifier.ParentEntryId = oi.Id;
                     }
 
                     // The promotion records each component item id so that the combo can be tied
