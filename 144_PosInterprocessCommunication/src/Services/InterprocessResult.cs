@@ -6,9 +6,11 @@ namespace Pos.InterprocessCommunication.Services
     [DataContract]
     public class InterprocessResult
     {
-        public Exception Exception { get; }
+        [DataMember]
+        public Exception Exception { get; private set; }
 
-        public bool WasSuccessful { get; }
+        [DataMember]
+        public bool WasSuccessful { get; private set; }
 
         /// <summary>
         /// Both values are fixed at construction and cannot be changed afterwards.
