@@ -98,7 +98,7 @@ namespace Pos.Kitchen.CustomControls
                 return;
             }
 
-            autoFillTextControl.Text = e.NewValue?.ToString();
+            autoFillTextControl.SetCurrentValue(TextProperty, e.NewValue?.ToString());
             CreateText(autoFillTextControl);
         }
     }
