@@ -110,6 +110,11 @@ namespace Pos.Kitchen.CustomControls
 
 			if (DataContext != null)
 			{
+				if (_displayViewModel != null)
+				{
+					_displayViewModel.PropertyChanged -= DisplayViewModelOnPropertyChanged;
+				}
+
 				_displayViewModel = (IDisplayViewModel)DataContext;
 
 				SetupLayout();
@@ -131,10 +136,15 @@ namespace Pos.Kitchen.CustomControls
 				return;
 			}
 
+			if (_displayViewModel != null)
+			{
+				_displayViewModel.PropertyChanged -= DisplayViewModelOnPropertyChanged;
+			}
+
 			_displayViewModel = (IDisplayViewModel)DataContext;
 
-			// SetupLayout subscribes to PropertyChanged again on every call and never unsubscribes
-			// from an earlier view model, so that model keeps this control attached.
+			// SetupLayout subscribes to PropertyChanged on the new view model; the earlier one is
+			// detached above.
 			SetupLayout();
 		}
 
