@@ -20,7 +20,7 @@ namespace Pos.Kitchen.CustomControls
 	{
 	/// <summary>
 	/// Fixed background colours for the content border: selected is the lighter grey (124) and
-	/// unselected the darker one (77). They are used only after IsSelected changes.
+	/// unselected the darker one (77). Both are used whenever IsSelected changes; the selected one also when a selected view model is taken up.
 	/// </summary>
 	private readonly SolidColorBrush _unselectedItemBackgroundBrush = new SolidColorBrush(Color.FromArgb(255, 77, 77, 77));
     private readonly SolidColorBrush _selectedItemBackgroundBrush = new SolidColorBrush(Color.FromArgb(255, 124, 124, 124));
@@ -163,6 +163,7 @@ namespace Pos.Kitchen.CustomControls
 				// twice when the template is applied again.
 				_itemViewModel.PropertyChanged -= ItemControlViewModelOnPropertyChanged;
 				_itemViewModel.PropertyChanged += ItemControlViewModelOnPropertyChanged;
+				UpdateContentBorderBackground();
 			}
 
 			// This adds another handler each time the template is applied, so repeated template
@@ -178,10 +179,26 @@ namespace Pos.Kitchen.CustomControls
 				return;
 			}
 
+			if (_itemViewModel != null)
+			{
+				_itemViewModel.PropertyChanged -= ItemControlViewModelOnPropertyChanged;
+			}
+
 			_itemViewModel = (IItemViewModel)DataContext;
 
 			_itemViewModel.PropertyChanged -= ItemControlViewModelOnPropertyChanged;
 			_itemViewModel.PropertyChanged += ItemControlViewModelOnPropertyChanged;
+			UpdateContentBorderBackground();
+		}
+
+		private void UpdateContentBorderBackground()
+		{
+			if (_contentBorder == null || _itemViewModel == null || !_itemViewModel.IsSelected)
+			{
+				return;
+			}
+
+			_contentBorder.Background = _selectedItemBackgroundBrush;
 		}
 
 		private void OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
