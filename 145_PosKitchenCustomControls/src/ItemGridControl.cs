@@ -282,6 +282,7 @@ namespace Pos.Kitchen.CustomControls
 			if (!e.HeightChanged || !_refreshPageOnHeightChanged) return;
 
 			IEnumerable<IItemViewModel> itemSource = ItemSource;
+			if (itemSource == null) return;
 			var itemIndexToDisplay = ((IItemDisplayViewModel)DataContext).FirstItemPosition - 1;
 			// Clamped because FirstItemPosition is 0 before anything has been shown.
 			var skipIndex = itemIndexToDisplay >= 0 ? itemIndexToDisplay : 0;
