@@ -15,8 +15,8 @@ namespace Pos.Kitchen.CustomControls
 		#region Properties
 
 		/// <summary>
-		/// The metadata default is a single List instance shared by every ItemPageControl that does
-		/// not assign its own.
+		/// The metadata default is a single shared List instance, so each ItemPageControl assigns
+		/// its own in the constructor.
 		/// </summary>
 		public static readonly DependencyProperty ItemControlsProperty = DependencyProperty.Register("ItemControls", typeof(List<ItemControl>), typeof(ItemPageControl), new PropertyMetadata(new List<ItemControl>()));
 
@@ -69,6 +69,11 @@ namespace Pos.Kitchen.CustomControls
 			DefaultStyleKeyProperty.OverrideMetadata(typeof(ItemPageControl), new FrameworkPropertyMetadata(typeof(ItemPageControl)));
 		}
 
+		public ItemPageControl()
+		{
+			SetCurrentValue(ItemControlsProperty, new List<ItemControl>());
+		}
+
 		#endregion
 
 		#region Methods
@@ -81,6 +86,7 @@ namespace Pos.Kitchen.CustomControls
 			// Zeroed so the next add rereads Tag and measures a fresh standard height. The
 			// template must already be applied.
 			_height = 0;
+			_currentHeight = 0;
 			_standardItemHeight = 0;
 			ItemControls.Clear();
 			_mainStackPanel.Children.Clear();
@@ -136,6 +142,7 @@ namespace Pos.Kitchen.CustomControls
 			itemControl.SetCustomBindings();
 
 			var viewModel = (IItemViewModel)itemControl.DataContext;
+			var previousHeight = _currentHeight;
 
 			if (viewModel.ItemModifierViewModels.Count == 0)
 			{
@@ -165,6 +172,7 @@ namespace Pos.Kitchen.CustomControls
 			{
 				_mainStackPanel.Children.Remove(itemControl);
 				ItemControls.Remove(itemControl);
+				_currentHeight = previousHeight;
 				return false;
 			}
 
