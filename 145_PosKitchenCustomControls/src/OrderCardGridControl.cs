@@ -223,7 +223,8 @@ namespace Pos.Kitchen.CustomControls
                 SetOrderCardContentControl (cardControl, contentControl);
                 SetOrderCardContentRowDefinitions (contentControl, _maxRowsPerCell);
 
-                var numberOfRows = orderCardViewModel.OrderCardRows.Count;
+                var numberOfRows = orderCardViewModel.OrderCardRows.Count (
+                    row => row.CellIndex >= startingCellIndex && row.CellIndex <= endingCellIndex);
                 var rowIndex = 0;
                 var columnIndex = 0;
 
@@ -283,9 +284,8 @@ namespace Pos.Kitchen.CustomControls
                         }
                     }
 
-                    // This counts down over every row of the card, while the loop only visits this
-                    // page's rows. On a later page the count may therefore never reach zero, and
-                    // the next card then starts in the same cell.
+                    // This counts down over the card's rows on this page, which are the rows the
+                    // loop visits.
                     numberOfRows--;
 
                     // After the card's last row, move the cursor to the next grid cell, wrapping
@@ -335,6 +335,9 @@ namespace Pos.Kitchen.CustomControls
         {
             if (!_initialized)
             {
+                _maxRowsPerCell = 0;
+                _maxCellsPerPage = 0;
+
                 if (_maxRowsPerCell <= 0)
                 {
                     // A probe card built from the first ticket measures how many rows fit in one
@@ -505,6 +508,7 @@ namespace Pos.Kitchen.CustomControls
                     }
                 }
 
+                orderCardViewModel.PageIndices.Clear ();
                 foreach (var pageIndex in pageIndices)
                 {
                     orderCardViewModel.PageIndices.Add (pageIndex);
