@@ -334,7 +334,17 @@ namespace Pos.Loyalty.Beanstalk
                     return false;
 
                 // Look up customer by account info if info was given
-                if (string.IsNullOrEmpty(accountInfo?.PhoneNumber ?? string.Empty))
+                if (!string.IsNullOrEmpty(accountInfo?.PhoneNumber ?? string.Empty))
+                {
+                    var member = LookupCustomer(accountInfo.PhoneNumber);
+                    _clientInterface.AssignCustomer(order.Id, member.Phone ?? accountInfo.PhoneNumber);
+
+                    if (member.Offers.Count > 0)
+                    {
+                        PromptAndApplyApplicableDiscount(order, member, false);
+                    }
+                }
+                else
                 {
                     var accountLookupWindow = new AccountLookupWindow(this);
                     if (accountLookupWindow.ShowDialog() == false)
@@ -592,7 +602,7 @@ namespace Pos.Loyalty.Beanstalk
             var orderOfferIdStrings = offerData.Value.Split(',');
             foreach (var offerIdString in orderOfferIdStrings)
             {
-                // Entries that are not numeric, including empty ones left by VoidRewards, are
+                // Entries that are not numeric, including empty ones, are
                 // skipped.
                 if (int.TryParse(offerIdString, out var offerId))
                 {
@@ -621,7 +631,7 @@ namespace Pos.Loyalty.Beanstalk
 
         /// <summary>
         /// VoidRewards - called when a credit payment is cancelled or the CloseOrder exception is being handled.
-        /// This method removes the external ids of the given discounts from the redeemed offer ids saved in the
+        /// This method removes the member offer ids matching the given discounts from the redeemed offer ids saved in the
         /// order's AdditionalData.
         /// </summary>
         /// <param name="order">The order that the rewards were used on.</param>
@@ -647,15 +657,18 @@ namespace Pos.Loyalty.Beanstalk
                 var offerIds = offerData.Value;
 
                 //Remove the Offer Ids listed in the orderDiscountIds list
-                foreach (var discount in orderDiscountIds.Select(discountId => _clientInterface.Discounts.GetById(discountId)))
+                var member = LookupCustomer(order.CustomerAccountNumber);
+                var remainingIds = offerIds.Split(',').ToList();
+                foreach (var discount in orderDiscountIds.Select(orderDiscountId => _clientInterface.Discounts.GetById(order.Discounts.GetById(orderDiscountId)?.DiscountId ?? 0)))
                 {
-                    // This is a plain substring replace on the stored id string. Replacing ",,"
-                    // with "," removes the gap left between two ids.
-                    offerIds = offerIds.Replace(discount.ExternalId ?? "", "");
-
-                    // Remove the extra comma in the middle of the text (if applicable)
-                    offerIds = offerIds.Replace(",,", ",");
+                    // Each discount removes one stored member offer id whose offer carries the
+                    // discount's code. Whole ids are compared, never substrings.
+                    var offer = member.Offers.FirstOrDefault(i => i.OfferCode == discount?.ExternalId &&
+                                                                  remainingIds.Contains(i.MembersOfferId.ToString()));
+                    if (offer != null)
+                        remainingIds.Remove(offer.MembersOfferId.ToString());
                 }
+                offerIds = string.Join(",", remainingIds);
 
                 //Clear the old list of offerIds from the order
                 order.ClearAdditionalDataValue("BeanstalkLoyalty_RedeemedOfferIds");
