@@ -216,15 +216,14 @@ namespace Pos.Loyalty.Generic
         private FinalizeResponse Finalize(State.Order order)
         {
             FinalizeResponse finalizeResponse = null;
-            // The destination lookup may give null, and its Id and Name are read with no check
-            // below.
+            // The destination lookup may give null, in which case no destination is sent.
             var destination = _clientInterface.Settings.Destinations?.GetById(order.DestinationId);
 
             var finalizeRequest = new FinalizeRequest
             {
                 Order = OrderMapper.TransformToGenericOrder(order, _clientInterface.Settings, _clientInterface.GroupSettings),
                 TerminalId = _clientInterface.CurrentTerminalId,
-                Destination = new Contract.Destination { Id = destination.Id, Name = destination.Name },
+                Destination = destination == null ? null : new Contract.Destination { Id = destination.Id, Name = destination.Name },
                 Employee = new Contract.Employee { Id = _clientInterface.CurrentEmployeeId, FirstName = _clientInterface.CurrentEmployee.FirstName, LastName = _clientInterface.CurrentEmployee.LastName }
             };
 
