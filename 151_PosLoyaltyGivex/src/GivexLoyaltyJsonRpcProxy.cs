@@ -76,7 +76,7 @@ namespace Pos.Loyalty.Givex {
                 // The password is masked before logging; the bytes sent still carry it.
                 _logger.LogInformation($"GIVEX Request: {MaskSecret(json, request.Password)}");
 
-                var encoder = new ASCIIEncoding();
+                var encoder = new UTF8Encoding(false);
                 var bytes = encoder.GetBytes(json);
                 try
                 {
@@ -136,7 +136,7 @@ namespace Pos.Loyalty.Givex {
                     httpWebRequest.Method = "POST";
                     // A failure opening or writing this stream is not caught and leaves the
                     // method.
-                    bytes = new ASCIIEncoding().GetBytes(JsonConvert.SerializeObject(reversal));
+                    bytes = new UTF8Encoding(false).GetBytes(JsonConvert.SerializeObject(reversal));
                     using (var newStream = httpWebRequest.GetRequestStream())
                     {
                         newStream.Write(bytes, 0, bytes.Length);
@@ -151,9 +151,12 @@ namespace Pos.Loyalty.Givex {
                                 new StreamReader(responseStream).ReadToEnd();
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // continue
+                        // The outcome of the reversal is unknown, so the request is not retried
+                        // elsewhere.
+                        _logger.LogError(ex, "GIVEX: Error receiving reversal response");
+                        return default(TResponse);
                     }
 
                     _logger.LogInformation("GIVEX: Fail-over to alternative URL");
