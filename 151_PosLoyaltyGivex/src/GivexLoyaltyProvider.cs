@@ -12,6 +12,7 @@ using Pos.Loyalty.Givex.Properties;
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Pos.Windows.Common;
@@ -934,7 +935,7 @@ namespace Pos.Loyalty.Givex
         }
 
         /// <summary>
-        /// The service returns both balances as strings. decimal.TryParse uses the current culture,
+        /// The service returns both balances as strings. decimal.TryParse uses the invariant culture,
         /// and an unparsable value throws instead of defaulting to zero.
         /// </summary>
         internal void RetrieveLoyaltyAccountBalanceOrShowErrorMessage(string accountNumber, out decimal pointsBalance, out decimal monetaryBalance)
@@ -950,12 +951,12 @@ namespace Pos.Loyalty.Givex
                 throw new LoyaltyException(response.ErrorMessage);
             }
 
-            if (!decimal.TryParse(response.PointsBalance, out pointsBalance))
+            if (!decimal.TryParse(response.PointsBalance, NumberStyles.Number, CultureInfo.InvariantCulture, out pointsBalance))
             {
                 throw new LoyaltyException(Properties.Resources.InvalidAccountPointsBalance);
             }
 
-            if (!decimal.TryParse(response.CertificateBalance, out monetaryBalance))
+            if (!decimal.TryParse(response.CertificateBalance, NumberStyles.Number, CultureInfo.InvariantCulture, out monetaryBalance))
             {
                 throw new LoyaltyException(Properties.Resources.InvalidAccountMonetaryBalance);
             }
