@@ -386,7 +386,7 @@ namespace Pos.Loyalty.Heartland
                     printJob.AddLine(Resources.Receipt_PointsRedeemed);
                     foreach (var item in redemptionTotals)
                         printJob.AddLine(
-                            $"{string.Format(Resources.Receipt_CardNumber, item.AccountNumber)}   {item.Points.ToString()}");
+                            $"{string.Format(Resources.Receipt_CardNumber, CardHelper.MaskGiftCardNumber(item.AccountNumber))}   {item.Points.ToString()}");
                 }
             }
 
