@@ -209,6 +209,11 @@ namespace Pos.Loyalty.FENVIVIA
             var balanceData =
                 order.GetAdditionalDataValue(GetFieldName(FenviviaField.BalanceData.ToString()))
                     .XmlDeserializeFromString<FenviviaBalancePromotionDataResponse>();
+            if (balanceData == null)
+            {
+                return printJob;
+            }
+
             printJob.AddNewLine();
             printJob.AddCenteredLine(Properties.Resources.MyRewards);
             printJob.AddNewLine();
@@ -699,7 +704,7 @@ namespace Pos.Loyalty.FENVIVIA
             // is applied unchanged.
             if (response?.MaximumRedeemableAmount >= decimal.Zero)
             {
-                redeemAmount = response.MaximumRedeemableAmount - orderPointsDiscountAmount;
+                redeemAmount = Math.Max(response.MaximumRedeemableAmount - orderPointsDiscountAmount, decimal.Zero);
 
                 if (redeemAmount > desiredRedeemAmount)
                 {
@@ -716,7 +721,10 @@ namespace Pos.Loyalty.FENVIVIA
                     string.Format(Properties.Resources.CustomerMaxRedemptionReached, redeemAmount.ToString("C")));
             }
 
-            ApplyDiscount(order, redeemAmount);
+            if (redeemAmount > decimal.Zero)
+            {
+                ApplyDiscount(order, redeemAmount);
+            }
         }
 
         /// <summary>
@@ -952,7 +960,10 @@ namespace Pos.Loyalty.FENVIVIA
                             : updatedItemLevelDiscounts + "," + item.ToString();
                     }
 
-                    PersistToOrderAdditionalData(order, GetFieldName(FenviviaField.ItemLevelDiscountIds.ToString()), updatedItemLevelDiscounts);
+                    if (!string.IsNullOrEmpty(updatedItemLevelDiscounts))
+                    {
+                        PersistToOrderAdditionalData(order, GetFieldName(FenviviaField.ItemLevelDiscountIds.ToString()), updatedItemLevelDiscounts);
+                    }
                 }
             }
         }
