@@ -203,10 +203,10 @@ namespace Pos.Loyalty.Fenletec.Client
                             toTuple.Add(Tuple.Create(item.Key, item.Value.ToString()));
                     }
 
-                    // EscapeUriString leaves & and # untouched, so they are encoded first to keep
+                    // EscapeUriString leaves & and # untouched, so they are encoded afterwards to keep
                     // them inside the value. For example, "a&b#1" becomes "a%26b%231". Keys are
                     // not escaped.
-                    var items = toTuple.Select(i => string.Format("{0}={1}", i.Item1, Uri.EscapeUriString(i.Item2.Replace("&", "%26").Replace("#", "%23"))));
+                    var items = toTuple.Select(i => string.Format("{0}={1}", i.Item1, Uri.EscapeUriString(i.Item2).Replace("&", "%26").Replace("#", "%23")));
                     queryString = string.Join("&", items);
                 }
 
