@@ -37,6 +37,7 @@ namespace Pos.Loyalty.Fenletec
         protected override void OnClosed(System.EventArgs e)
         {
             DeviceManager.UnsubscribeMagStripeReader();
+            base.OnClosed(e);
         }
 
         /// <summary>

@@ -67,6 +67,7 @@ namespace Pos.Loyalty.SessionM
         {
             // Releases the mag stripe reader when the dialog closes.
             DeviceManager.UnsubscribeMagStripeReader();
+            base.OnClosed(e);
         }
 
         private void OnLoaded(object sender, RoutedEventArgs e)

@@ -46,6 +46,7 @@ namespace Pos.Loyalty.FENVIVIA.Windows
             // window's view model.
             DeviceManager.UnsubscribeMagStripeReader();
             DeviceManager.UnsubscribeBarcodeReader();
+            base.OnClosed(e);
         }
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]

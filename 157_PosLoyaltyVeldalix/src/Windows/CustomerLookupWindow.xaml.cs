@@ -48,6 +48,7 @@ namespace Pos.Loyalty.VELDALIX.Windows
         {
             DeviceManager.UnsubscribeMagStripeReader();
             DeviceManager.UnsubscribeBarcodeReader();
+            base.OnClosed(e);
         }
 
         #region Events
