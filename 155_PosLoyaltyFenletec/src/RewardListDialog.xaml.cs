@@ -287,6 +287,13 @@ namespace Pos.Loyalty.Fenletec
         private List<PunchRewardViewModel> PopulateSelectedRewards()
         {
             List<PunchRewardViewModel> selectedRewards = new List<PunchRewardViewModel>();
+            if (_customer.Rewards != null)
+            {
+                foreach (var reward in _customer.Rewards)
+                {
+                    reward.IsSelected = false;
+                }
+            }
             // The list of Ids is copied first so the loop does not run over the live SelectedItems
             // while reward flags change.
             foreach (var id in SelectedButtonChoices.Select(r => r.Tag).ToList())
