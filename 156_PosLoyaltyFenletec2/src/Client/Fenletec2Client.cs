@@ -339,9 +339,8 @@ namespace Pos.Loyalty.Fenletec2.Client
                 throw new Exception(message);
             }
 
-            // Logs the Message, not the data, and a null Message throws here even though the call
-            // succeeded.
-            _logger.LogInformation($"{typeof(T2).Name}: {PrettifyJSON(response.Message.ToString())}");
+            // Logs the whole response, including its data.
+            _logger.LogInformation($"{typeof(T2).Name}: {PrettifyJSON(JsonConvert.SerializeObject(response))}");
             return response;
         }
 
