@@ -59,12 +59,12 @@ namespace Pos.Loyalty.Fenletec2
         #endregion
 
         /// <summary>
-        /// Releases the barcode reader on close. This window never subscribes one, and base
-        /// OnClosed is not called.
+        /// Releases the barcode reader on close. This window never subscribes one.
         /// </summary>
         protected override void OnClosed(EventArgs e)
         {
             DeviceManager.UnsubscribeBarcodeReader();
+            base.OnClosed(e);
         }
 
         /// <summary>

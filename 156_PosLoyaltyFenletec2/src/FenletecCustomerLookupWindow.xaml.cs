@@ -47,11 +47,12 @@ namespace Pos.Loyalty.Fenletec2
         #endregion
         /// <summary>
         /// Pairs with the subscribe call in OnLoaded so that the reader is released when the dialog
-        /// closes. Base OnClosed is not called.
+        /// closes. Base OnClosed is then called.
         /// </summary>
         protected override void OnClosed(EventArgs e)
         {
             DeviceManager.UnsubscribeBarcodeReader();
+            base.OnClosed(e);
         }
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
