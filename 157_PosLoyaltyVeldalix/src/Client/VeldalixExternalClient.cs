@@ -97,11 +97,12 @@ namespace Pos.Loyalty.VELDALIX.Client
         {
             var jsonSerializerSettings = new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore };
             StringContent httpContent = null;
+            string json = null;
             var requestTracing = "";
 
             if (payLoad != null)
             {
-                var json = JsonConvert.SerializeObject(payLoad, jsonSerializerSettings);
+                json = JsonConvert.SerializeObject(payLoad, jsonSerializerSettings);
                 // Braces are doubled so the JSON survives being logged as a format string.
                 requestTracing = LoyaltyProviderHelper.PrettifyJson(json).Replace("{", "{{").Replace("}", "}}");
 
@@ -128,9 +129,9 @@ namespace Pos.Loyalty.VELDALIX.Client
                 Func<HttpResponseMessage> addItemsToOrder = () =>
                 {
                     // The request message is rebuilt on each retry because a sent
-                    // HttpRequestMessage cannot be sent again, but the same content instance is
-                    // reused.
-                    var request = new HttpRequestMessage(httpMethod, endPointUrl) { Content = httpContent };
+                    // HttpRequestMessage cannot be sent again, and the content is rebuilt from the
+                    // serialized JSON for each attempt.
+                    var request = new HttpRequestMessage(httpMethod, endPointUrl) { Content = json == null ? null : new StringContent(json, Encoding.UTF8, "application/json") };
                     var uri = new Uri(endPointUrl);
                     // Resolving the host here makes DNS failures throw inside the retry policy, so
                     // they get retried.
