@@ -285,7 +285,10 @@ namespace Pos.Loyalty.VELDALIX
                     {
                         int remainderIndex = chunks * chunkSize;
                         modifiedNumber.Append(numberPart.Substring(remainderIndex, remainder));
-                        modifiedNumber.Remove(modifiedNumber.Length - 2, 1);
+                    }
+                    else
+                    {
+                        modifiedNumber.Remove(modifiedNumber.Length - 1, 1);
                     }
 
                     return "Transaction ID: " + modifiedNumber.ToString();
@@ -387,7 +390,7 @@ namespace Pos.Loyalty.VELDALIX
                 // Every eligible discount is rung into the order as a loyalty item.
                 // Convert.ToInt32 turns a null ProductId into 0, and a non-numeric one throws
                 // FormatException, which is caught by the calling LookupCustomer.
-                lookup.EligibleDiscounts.ToList().ForEach(item =>
+                lookup.EligibleDiscounts?.ToList().ForEach(item =>
                 {
                     Item productItem = ClientInterface.Settings.Items.GetById(Convert.ToInt32(item?.ProductId));
                     OrderingFunctionHelper.OrderLoyaltyItem(order, productItem?.Id, null);
