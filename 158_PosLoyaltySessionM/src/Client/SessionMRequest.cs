@@ -138,8 +138,8 @@ namespace Pos.Loyalty.SessionM.Client
                                       select string.Format(
                                           "{0}={1}",
                                           i.Item1,
-                                          Uri.EscapeUriString(i.Item2.Replace("&", "%26")
-                                                                     .Replace("#", "%23")));
+                                          Uri.EscapeUriString(i.Item2).Replace("&", "%26")
+                                                                     .Replace("#", "%23"));
 
                     queryString = string.Join("&", queryValues);
                 }
@@ -259,7 +259,8 @@ namespace Pos.Loyalty.SessionM.Client
             }
             // Set after deserialization, so the real status code replaces any value taken from the
             // JSON.
-            r.httpResponseCode = httpResponseCode;
+            if (r != null)
+                r.httpResponseCode = httpResponseCode;
 
             return r;
         }
