@@ -82,7 +82,7 @@ namespace Pos.Loyalty.SessionM.Handlers.Lookup
                 {
                     // Service down: stop here after the offline handler has had a chance to add
                     // the fallback discount.
-                    _exceptionHandler?.HandleSessionMOffline(order, "LookupCustomer");
+                    _exceptionHandler?.HandleSessionMOffline(order, "LookupCustomer", showMessage);
                     return false;
                 }
 
