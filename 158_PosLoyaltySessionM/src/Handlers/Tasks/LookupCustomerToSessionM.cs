@@ -73,8 +73,8 @@ namespace Pos.Loyalty.SessionM.Handlers.Tasks
                 return null;
             }
             
-            // Returns null when the payload is null; an empty payload array throws here.
-            return response.payload?[0];
+            // Returns null when the payload is null or empty.
+            return response.payload?.FirstOrDefault();
         }
 	}
 }
