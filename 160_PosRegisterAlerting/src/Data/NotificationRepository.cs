@@ -29,6 +29,7 @@ namespace Pos.Register.Alerting.Data
                 MissingMemberHandling = MissingMemberHandling.Ignore,
                 ContractResolver = new SkipEmptyCollectionsContractResolver()
             };
+            settings.Converters.Add(new AlertNotificationConverter());
             // An empty Guid gives an empty list and no store lookup; any other id gives a one-item
             // list.
             return alertNotificationId == default(Guid) ? new List<AlertNotificationModel>() : new List<AlertNotificationModel> { _notificationDb.GetById(alertNotificationId, settings) };
@@ -43,8 +44,7 @@ namespace Pos.Register.Alerting.Data
                 MissingMemberHandling = MissingMemberHandling.Ignore,
                 ContractResolver = new SkipEmptyCollectionsContractResolver()
             };
-            // Only GetAll adds the notification converter, so reading all rows may deserialize
-            // differently from reading by id.
+            // Reading all rows uses the same notification converter as reading by id.
             settings.Converters.Add(new AlertNotificationConverter());
             return _notificationDb.GetAll(settings);
         }
