@@ -35,7 +35,7 @@ namespace Pos.Register.Alerting.EventProcessors
 
 				foreach (var alert in Alerts)
 				{
-					if (Validate(args, alert))
+					if (alert.Active && Validate(args, alert))
 					{
 						notifications.Add(CreateNotification(() => GetNotificationDetails(customerAssignedEvent), alert.Id));
 					}

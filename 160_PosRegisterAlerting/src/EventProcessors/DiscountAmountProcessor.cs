@@ -56,7 +56,7 @@ namespace Pos.Register.Alerting.EventProcessors
 					_order = ClientInterface.State.GetOrder(_orderDiscount.OrderId, false);
 					_discount = ClientInterface.Settings.Discounts.GetById(_orderDiscount.DiscountId);
 
-					if (Validate(args, alert))
+					if (alert.Active && Validate(args, alert))
 					{
 						var applierName = GetEmployeeName(_orderDiscount.EmployeeId);
 

@@ -55,10 +55,13 @@ namespace Pos.Register.Alerting.EventProcessors
             if (ShouldExecute())
             {
                 notifications = new List<Notification>();
-                // Alert.Active is not checked here, so inactive alerts of this type are still
-                // evaluated.
+                // Inactive alerts of this type are skipped.
                 Alerts.ForEach(alert =>
                     {
+                        if (!alert.Active)
+                        {
+                            return;
+                        }
                         // The as cast gives null for other event types, and the next line then
                         // throws.
                         var stateEvent = args.EventData as Pos.State.Events.ApplyPromotionEvent;
