@@ -29,6 +29,7 @@ namespace Pos.Register.Alerting.Monitors
         private readonly ILogger<IMonitor> _logger;
         private ISimpleStateService _simpleStateService;
         private readonly Dictionary<Guid, ShiftTimer> _shiftTimers;
+        private readonly Dictionary<Guid, int> _notifiedVariances;
 
         public ShiftExceedsMonitor(ILogger<IMonitor> logger, IClientInterface clientInterface, IAlertNotificationService alertNotificationService) : 
             base(logger, alertNotificationService)
@@ -36,6 +37,7 @@ namespace Pos.Register.Alerting.Monitors
             _clientInterface = clientInterface ?? throw new ArgumentNullException(nameof(clientInterface));
             _alertConfigurations = new Dictionary<int, Alert>();
             _shiftTimers = new Dictionary<Guid, ShiftTimer>();
+            _notifiedVariances = new Dictionary<Guid, int>();
             _logger = logger;
         }
 
@@ -160,6 +162,7 @@ namespace Pos.Register.Alerting.Monitors
                     LogInfo($"Employee {shift.EmployeeId} is not clocked in. Exiting.");
                     // remove shift from timers
                     _shiftTimers.Remove(shift.Id);
+                    _notifiedVariances.Remove(shift.Id);
                     return;
                 }
 
@@ -175,6 +178,9 @@ namespace Pos.Register.Alerting.Monitors
 
                 LogInfo($"Found Minutes Scheduled: {minutesScheduled}, MinutesWorked: {minutesWorked}");
                 var notifications = new Notifications();
+                int? notifiedVariance = _notifiedVariances.TryGetValue(shift.Id, out var previousVariance) ? previousVariance : (int?)null;
+                int? highestVariance = notifiedVariance;
+                int? nextVariance = null;
                 // process alerts
                 _alertConfigurations.Values.ForEach(alert =>
                 {
@@ -193,21 +199,24 @@ namespace Pos.Register.Alerting.Monitors
 
                     if (shiftExceedsScheduledAlertSettings.AlertIf == AlertIf.GreaterThan)
                     {
-                        if (minutesWorked > minutesScheduled + shiftExceedsScheduledAlertSettings.AlertIfVariance)
+                        var variance = shiftExceedsScheduledAlertSettings.AlertIfVariance;
+                        if (minutesWorked > minutesScheduled + variance)
                         {
-                            shouldAlert = true;
+                            // An alert already sent for this shift is not sent again.
+                            if (notifiedVariance == null || variance > notifiedVariance.Value)
+                            {
+                                shouldAlert = true;
+                                highestVariance = Math.Max(highestVariance ?? variance, variance);
+                            }
                             // Only the map entry is removed, because ShiftTimer disposes itself
                             // before invoking this callback.
                             _shiftTimers.Remove(shift.Id);
                         }
                         else
                         {
-                            LogInfo("Resetting timer..");
-                            // When several over-scheduled alerts are configured, each one that has
-                            // not yet tripped starts its own timer here. These timers are not
-                            // stored in _shiftTimers, so DetachMonitorsFromShifts cannot stop
-                            // them.
-                            ResetTimer(minutesScheduled, minutesWorked, shiftExceedsScheduledAlertSettings.AlertIfVariance, shift);
+                            // The timer is reset once, after all alerts, for the nearest variance
+                            // not yet reached.
+                            nextVariance = Math.Min(nextVariance ?? variance, variance);
                         }
                     }
 
@@ -218,6 +227,17 @@ namespace Pos.Register.Alerting.Monitors
                         notifications.Add(notification);
                     }
                 });
+
+                if (nextVariance.HasValue)
+                {
+                    LogInfo("Resetting timer..");
+                    ResetTimer(minutesScheduled, minutesWorked, nextVariance.Value, shift);
+                }
+
+                if (highestVariance.HasValue)
+                {
+                    _notifiedVariances[shift.Id] = highestVariance.Value;
+                }
 
                 if (notifications.Any())
                 {
@@ -354,9 +374,8 @@ namespace Pos.Register.Alerting.Monitors
                 }
 
                 LogInfo($"Processing alert {alert.Name} of type {shiftExceedsScheduledAlertSettings.AlertIf}, found Minutes Worked: {minutesWorked} and Minutes Scheduled: {minutesScheduled}");
-                // This checks all alerts, not only the current one, so an alert limited to another
-                // job can still fire if some other alert matches the job.
-                if (!ValidateShiftWithJobId(shift))
+                // Alerts limited to other jobs are skipped for this shift.
+                if (shiftExceedsScheduledAlertSettings.LimitByJob && !shiftExceedsScheduledAlertSettings.JobIds.Contains(shift.JobId))
                 {
                     LogInfo("Shift's job id not configured to raise alert.");
                     return;
@@ -435,6 +454,7 @@ namespace Pos.Register.Alerting.Monitors
             }
             var timer = new ShiftTimer(shift);
             timer.StartTimer(TimeSpan.FromMinutes(nextCallbackTime).TotalMilliseconds, ShiftExceedTimerOnElapsed);
+            _shiftTimers[shift.Id] = timer;
             LogInfo($"Found Minutes Scheduled: {minutesScheduled}, Minutes worked: {minutesWorked}, Variance: {alertIfVariance}. Timer reset with interval {nextCallbackTime}", shift);
 
         }
