@@ -266,8 +266,12 @@ namespace Pos.Register.DalneTo
 
         private void ProcessPartyEvent(IPartyEvent @event, Event type)
         {
-            // GetParty has no null check here, so an unknown party id makes the loop below throw.
+            // An unknown party id yields no party, and the event is skipped.
             var party = _stateProvider.GetParty(@event.PartyId);
+
+            if (party == null)
+                return;
+
             foreach (Order stateOrder in party.Orders.Values)
             {
                 // Each order in the party is saved and logged on its own, so a failure on one does
