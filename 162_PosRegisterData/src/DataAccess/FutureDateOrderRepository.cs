@@ -48,6 +48,10 @@ namespace Pos.Register.Data.DataAccess
         public FutureOrderInfo GetFutureDateOrderInfo(long orderId)
         {
             var futureDateOrderModel = GetById(orderId);
+            if (futureDateOrderModel == null)
+            {
+                return null;
+            }
             return new FutureOrderInfo
             {
                 CreatedBusinessDate = futureDateOrderModel.CreatedBusinessDate,
