@@ -108,7 +108,7 @@ namespace Pos.Register.Data.DataAccess
             // and shorter strings keep the inferred type.
             if (paramValueString != null && paramValueString.Length >= 4000)
             {
-                parameter.DbType = DbType.UInt16;
+                parameter.DbType = DbType.String;
             }
             return parameter;
         }
