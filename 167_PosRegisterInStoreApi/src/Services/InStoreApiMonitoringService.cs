@@ -65,7 +65,7 @@ public class InStoreApiMonitoringService : IInStoreApiMonitoringService
     {
         // The handler was subscribed only when the service is installed and the register is
         // master, so it is removed under the same condition.
-        if (_serviceController.IsServiceInstalled(InStoreApiServiceName) && _posClient.IsMaster)
+        if (_posClient != null && _serviceController.IsServiceInstalled(InStoreApiServiceName) && _posClient.IsMaster)
         {
             _featureFlagsService.FeatureFlagsUpdated -= FeatureFlagsUpdatedHandler;
         }
