@@ -198,6 +198,14 @@ namespace Pos.Register.InStoreApi.Services
             if (!VerifyCheckSum(installerPath, netRuntime.Checksum))
             {
                 _logger.LogWarning($"Checksum verification failed for {runtimeType} Runtime installer {NetVersion}.", runtimeType, NetVersion);
+                try
+                {
+                    File.Delete(installerPath);
+                }
+                catch (Exception ex)
+                {
+                    _logger.LogWarning(ex, "Could not remove {runtimeType} Runtime installer at {installerPath}.", runtimeType, installerPath);
+                }
                 return false;
             }
 
@@ -212,10 +220,13 @@ namespace Pos.Register.InStoreApi.Services
                     installerProcess.StartInfo.UseShellExecute = false;
                     installerProcess.StartInfo.CreateNoWindow = true;
                     installerProcess.Start();
-                    // After 30 s the wait gives up, but the installer keeps running; reading
-                    // ExitCode on a process that has not exited throws, and the catch turns that
-                    // into false.
-                    installerProcess.WaitForExit(InstallationTimeoutInMiliseconds);
+                    // After 30 s a message is logged and the wait continues until the installer
+                    // exits, so ExitCode is only read once the process has finished.
+                    if (!installerProcess.WaitForExit(InstallationTimeoutInMiliseconds))
+                    {
+                        _logger.LogInformation("{runtimeType} Runtime installer is still running; waiting for it to finish.", runtimeType);
+                        installerProcess.WaitForExit();
+                    }
 
                     if (installerProcess.ExitCode != 0)
                     {
