@@ -99,7 +99,7 @@ namespace Pos.Register.Reports
 
                     // An EndTime of MinValue marks a shift that is still clocked in. Its hours run
                     // up to the report time.
-                    var hasClockedOut = endTime != DateTime.MinValue;
+                    var hasClockedOut = shifts.Value.EndTime != DateTime.MinValue;
 
                     var dateTime = DateTime.MinValue;
                     if (breaks.Any())
@@ -142,14 +142,14 @@ namespace Pos.Register.Reports
 
                             // A break with no end yet is measured up to the report time. Its
                             // printed end is the dashed line.
-                            var breakEndTime = eEndTime != DateTime.MinValue ? eEndTime : now;
+                            var breakEndTime = brEak.EndTime != DateTime.MinValue ? eEndTime : now;
 
                             var minutes = breakEndTime.Subtract(bStartTime).ToDouble();
 
                             var breakMinutes = new ShiftDetail
                             {
                                 StartTime = bStartTime,
-                                EndTime = eEndTime != DateTime.MinValue ? eEndTime.ToShortTimeString() : DashedShortLine,
+                                EndTime = brEak.EndTime != DateTime.MinValue ? eEndTime.ToShortTimeString() : DashedShortLine,
                                 ShiftItemName = breakEndTime.Subtract(bStartTime).TotalMinutes.ToString("N0") + " " +
                                                 _reportFacade.Label_Minute.ToLower() + " " + (brEak.Paid ? _reportFacade.Label_Paid.ToLower() : _reportFacade.Label_Unpaid.ToLower()),
                                 Time = minutes
