@@ -94,9 +94,9 @@ namespace Pos.Register.Reports
 
 					Job job = _reportFacade.Jobs.GetById(shift.JobId);
 
-					// No null check is made on the job, so a shift whose job id isn't found fails
-					// here. Labor is attributed to the job's section, not to any order's section.
-					if (job.ExcludeOnSalesAndLaborReports)
+					// A shift whose job id isn't found is skipped. Labor is attributed to the job's
+					// section, not to any order's section.
+					if (job == null || job.ExcludeOnSalesAndLaborReports)
 					{
 						continue;
 					}

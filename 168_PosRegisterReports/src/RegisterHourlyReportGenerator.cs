@@ -127,9 +127,8 @@ namespace Pos.Register.Reports
 					{
 						Job job = _reportFacade.Jobs.GetById(shift.JobId);
 
-						// A shift whose job id isn't found throws here, because the job is used
-						// without a null check.
-						if (job.ExcludeOnSalesAndLaborReports)
+						// A shift whose job id isn't found is counted rather than excluded.
+						if (job != null && job.ExcludeOnSalesAndLaborReports)
 						{
 							continue;
 						}
