@@ -329,10 +329,11 @@ namespace Pos.Register.Reports
 
                     if (item.Voided)
                     {
-                        // The day-wide void total takes only the item price while the day part
-                        // also adds modifier values, so the two can differ.
+                        // Both the day-wide void total and the day part take the item price
+                        // plus modifier values.
                         _data.Summaries[SummaryType.ItemVoidTotal].Total +=
-                            item.Price;
+                            item.Price +
+                            item.GetValueOfModifiers();
                         _data.Summaries[SummaryType.ItemVoidTotal]
                             .DayParts[dayPartId].Amount +=
                             item.Price +
@@ -390,10 +391,9 @@ namespace Pos.Register.Reports
                         if (record.DayParts.TryGetValue(dayPartId,
                                 out var dayPart))
                         {
-                            // The revenue center total takes GrossSales but the day part takes
-                            // Price, so the two diverge whenever those values differ.
+                            // The revenue center total and the day part both take GrossSales.
                             dayPart.Amount +=
-                                giftCard.Price;
+                                giftCard.GrossSales;
                         }
                     }
                 }

@@ -313,7 +313,7 @@ namespace Pos.Register.Service
                     {
                         if (item.Voided)
                         {
-                            _data.Summaries[SummaryType.VoidSales].Total += item.Price;
+                            _data.Summaries[SummaryType.VoidSales].Total += item.Price + item.GetValueOfModifiers();
                             _data.Summaries[SummaryType.VoidSales].DayParts[dayPartId].Amount += item.Price + item.GetValueOfModifiers();
                         }
 
@@ -363,7 +363,7 @@ namespace Pos.Register.Service
                         RecordDayPart dayPartRecord;
                         if (revenueCenterRecord.DayParts.TryGetValue(dayPartId, out dayPartRecord))
                         {
-                            dayPartRecord.Amount += item.Price;
+                            dayPartRecord.Amount += item.GrossSales;
                         }
                     }
                 }
