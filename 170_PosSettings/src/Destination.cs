@@ -203,7 +203,7 @@ namespace Pos.Settings
         /// </summary>
         public Destination()
         {
-            KitchenVideoColor = new Color();
+            KitchenVideoColor = DefaultKitchenVideoColor;
             ValidDeliveryZones = new List<DestinationDeliveryZone>();
             ValidPostalCodes = new List<DestinationPostalCode>();
         }
@@ -320,7 +320,7 @@ namespace Pos.Settings
 
         #region Static Fields 
 
-        private static readonly Color DefaultKitchenVideoColor = new Color(255, 255, 255, 255);
+        private static Color DefaultKitchenVideoColor => new Color(255, 255, 255, 255);
         #endregion
     }
 }
