@@ -56,8 +56,8 @@ namespace Pos.Settings
             writer.WriteStringNull(_divisionNumber);
             // The merchant and store numbers use WriteString, not WriteStringNull, unlike the
             // division number. Read must use the matching ReadString calls.
-            writer.WriteString(_merchantNumber);
-            writer.WriteString(_storeNumber);
+            writer.WriteString(_merchantNumber ?? string.Empty);
+            writer.WriteString(_storeNumber ?? string.Empty);
             // The list is written as a count followed by the items. An empty list writes only a
             // count of zero.
             writer.WriteInt32(SVSCardNumberRanges.Count);
