@@ -139,10 +139,9 @@ namespace Pos.Settings.Translation.Settings
 		private static void SetTenderControlProperties(Pos.TenderControl tenderControl, Pos.Settings.TenderControl setting)
 		{
 			tenderControl.BackgroundColor = CreateColorInfo(setting.BackgroundColor);
-			// Value throws InvalidOperationException when BackgroundOpacity has no value, so every
-			// stored tender control must carry an opacity. The other nullable settings in this
-			// file fall back to their default with GetValueOrDefault instead.
-			tenderControl.BackgroundOpacity = setting.BackgroundOpacity.Value;
+			// An unset BackgroundOpacity falls back to its default with GetValueOrDefault, like the
+			// other nullable settings in this file.
+			tenderControl.BackgroundOpacity = setting.BackgroundOpacity.GetValueOrDefault();
 			tenderControl.BorderColor = CreateColorInfo(setting.BorderColor);
 			tenderControl.ButtonTemplate = CreatePanelButtonTemplate(setting.ButtonTemplate);
 		}
