@@ -475,11 +475,18 @@ namespace Pos.Settings.Validation.Validators
             // behavior name.
             if (behavior != ButtonBehavior.Report && behavior != ButtonBehavior.PaymentMethodConfiguration)
             {
-                // XDocument.Parse sits outside the try below, so parameter text that is not
-                // well-formed XML throws an XmlException out of this method instead of producing
-                // ErrorParsingParameters. Only the FromXml calls made inside the validation action
-                // are caught.
-                var root = XDocument.Parse(parameters).Root;
+                // Parameter text that is not well-formed XML produces ErrorParsingParameters here,
+                // before the root element is compared.
+                XElement root;
+                try
+                {
+                    root = XDocument.Parse(parameters).Root;
+                }
+                catch (XmlException)
+                {
+                    this.AddSimpleValidationMessage(ValidationMessages.ErrorParsingParameters);
+                    return;
+                }
                 bool matches;
                 if (root == null)
                     matches = false;
@@ -601,12 +608,13 @@ namespace Pos.Settings.Validation.Validators
                 return;
 
             // A promotion that is not of type Combo is reported, but checking still continues. If
-            // it is not a ComboPromotion instance, the cast below yields null and reading
-            // combo.Components throws.
+            // it is not a ComboPromotion instance, the component checks are skipped.
             if (promotion.Type != PromotionType.Combo)
                 this.AddSimpleValidationMessage(ValidationMessages.PromotionNotComboPromotion);
 
             var combo = promotion as ComboPromotion;
+            if (combo == null)
+                return;
             
             // This outer context names the list, and the per-element index is pushed inside the
             // callback, so messages read as "ComponentItems;Index=n".
