@@ -18,7 +18,7 @@ namespace Pos.Settings.Validation.Validators
         public ItemGroupRestrictedPromotionValidator(ValidationContext validationContext, bool mustHaveDiscountItemGroup) : 
             base(validationContext)
         {
-            _mustHaveDiscountItemGroup = false;
+            _mustHaveDiscountItemGroup = mustHaveDiscountItemGroup;
         }
 
         protected override void ValidateCore()
