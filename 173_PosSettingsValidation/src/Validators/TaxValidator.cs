@@ -187,6 +187,10 @@ namespace Pos.Settings.Validation.Validators
             if (taxBrackets[0].TaxAmount == 0.0M)
             {
                 taxBrackets = taxBrackets.Skip(1).ToList();
+                if (taxBrackets.Count == 0)
+                {
+                    return;
+                }
             }
 
             // The cents of the first From must be one cent above the cents of the last To: From
