@@ -67,7 +67,7 @@ namespace Pos.SingleUsePromotions.Beanstalk
                                                                     orderId),
                                                       ParameterType.RequestBody);
             var finalizeCheckResponse = this._client.Execute<Models.RequestResponse>(request);
-            if (finalizeCheckResponse.Data.Success != "true")
+            if (finalizeCheckResponse.Data == null || finalizeCheckResponse.Data.Success != "true")
                 throw new Groups.SingleUsePromotionCodeNotFoundException();
 
             request = new RestRequest(this._connectionProperties.RedeemEndpoint, Method.PUT);
@@ -78,6 +78,9 @@ namespace Pos.SingleUsePromotions.Beanstalk
             request.AddJsonBody(new { loyaltyIdentifier = code, checkId = orderId.ToString(), membersOfferIds = new[] { externalOfferId } });
 
             var response = this._client.Execute<Models.RedeemResponse>(request);
+
+            if (response.Data == null)
+                throw new Pos.Groups.SingleUsePromotionCodeNotFoundException();
 
             if (response.Data.CustomMessage == "REDEEMED_SUCCESS")
                 return;
@@ -103,6 +106,9 @@ namespace Pos.SingleUsePromotions.Beanstalk
             request.AddParameter("membersOfferId", externalOfferId);
 
             var response = this._client.Execute<Models.VoidResponse>(request);
+
+            if (response.Data == null)
+                throw new Pos.Groups.SingleUsePromotionCodeNotFoundException();
 
             // Both the unredeemed response and the never-redeemed warning return normally, so a
             // repeated void does not fail.

@@ -57,7 +57,7 @@ namespace Pos.SingleUsePromotions.Beanstalk
                                                                     orderId),
                                                       ParameterType.RequestBody);
             var finalizeCheckResponse = this._client.Execute<Models.RequestResponse>(request);
-            if (finalizeCheckResponse.Data.Success != "true")
+            if (finalizeCheckResponse.Data == null || finalizeCheckResponse.Data.Success != "true")
                 throw new Groups.SingleUsePromotionCodeNotFoundException();
 
             request = new RestRequest(this._connectionProperties.RedeemEndpoint, Method.PUT);
@@ -68,6 +68,9 @@ namespace Pos.SingleUsePromotions.Beanstalk
             request.AddJsonBody(new { barcode = code, checkId = orderId.ToString(), membersOfferId = 0 });
 
             var response = this._client.Execute<Models.RedeemResponse>(request);
+
+            if (response.Data == null)
+                throw new Groups.SingleUsePromotionCodeNotFoundException();
 
             if (response.Data.CustomMessage == "REDEEMED_SUCCESS")
                 return;
@@ -87,6 +90,9 @@ namespace Pos.SingleUsePromotions.Beanstalk
             request.AddParameter("barcode", code);
 
             var response = this._client.Execute<Models.VoidResponse>(request);
+
+            if (response.Data == null)
+                throw new Groups.SingleUsePromotionCodeNotFoundException();
 
             // Both "unredeemed" and "was never redeemed" count as success, so voiding is
             // idempotent.
