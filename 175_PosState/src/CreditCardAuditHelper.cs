@@ -69,7 +69,7 @@ namespace Pos.State
                 OrderId = order.Id,
                 Terminal = terminalName,
                 User = employeeName,
-                NonCashAdjustmentAmount = PaymentHelper.GetNonCashAdjustmentAmount(transactionInfo.AdditionalData)
+                NonCashAdjustmentAmount = PaymentHelper.GetNonCashAdjustmentAmount(transactionInfo?.AdditionalData)
             };
             return audit;
         }
