@@ -869,7 +869,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
             }
 
             _terminalState.AddOrUpdate(kvp.Key, clonedState,
-                (key, value) => _terminalState[key] = value);
+                (key, value) => clonedState);
         }
     }
 
