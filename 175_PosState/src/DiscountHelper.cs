@@ -179,7 +179,12 @@ namespace Pos.State
             if (!discount.UseTimeRangeFilter)
                 return true;
 
-            if (dtTime.TimeOfDay < discount.StartTime.TimeOfDay || dtTime.TimeOfDay > discount.EndTime.TimeOfDay)
+            if (discount.StartTime.TimeOfDay <= discount.EndTime.TimeOfDay)
+            {
+                if (dtTime.TimeOfDay < discount.StartTime.TimeOfDay || dtTime.TimeOfDay > discount.EndTime.TimeOfDay)
+                    return false;
+            }
+            else if (dtTime.TimeOfDay < discount.StartTime.TimeOfDay && dtTime.TimeOfDay > discount.EndTime.TimeOfDay)
                 return false;
             
             return true;
