@@ -161,7 +161,7 @@ namespace Pos.State
             var employeeInformation = GetEmployeeInformation(employeeId);
             // SingleOrDefault throws if the employee has the same job twice. It returns null if
             // the job is missing, which GetEmployeeJob reports.
-            var employeeJob = employeeInformation.Employee.Jobs.SingleOrDefault(j => j.JobId == jobId);
+            var employeeJob = employeeInformation.Employee?.Jobs.SingleOrDefault(j => j.JobId == jobId);
             employeeInformation.EmployeeJob = employeeJob;
             var job = _locationSettings.Jobs[jobId];
             employeeInformation.Job = job;
