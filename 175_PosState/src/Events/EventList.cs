@@ -338,6 +338,8 @@ namespace Pos.State.Events {
                item = reader.ReadObject<EmployeeSettingChangedEvent>();
             } else if (offset == 149) {
                item = reader.ReadObject<AddPreviousDaysKitchenOrdersEvent>();
+            } else if (offset == 150) {
+               item = reader.ReadObject<ChangeServerEndpointEvent>();
             } else if (offset == 151) {
                item = reader.ReadObject<RePrintOrderChitEvent>();
             } else if (offset == 152) {
