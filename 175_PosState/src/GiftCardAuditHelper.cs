@@ -41,7 +41,7 @@ namespace Pos.State
                 OrderId = order == null ? 0 : order.Id,
                 Terminal = terminalName,
                 User = employeeName,
-                NonCashAdjustmentAmount = PaymentHelper.GetNonCashAdjustmentAmount(transactionInfo.AdditionalData)
+                NonCashAdjustmentAmount = transactionInfo == null ? 0 : PaymentHelper.GetNonCashAdjustmentAmount(transactionInfo.AdditionalData)
             };
             return audit;
         }
