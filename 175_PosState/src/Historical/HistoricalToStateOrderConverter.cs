@@ -184,7 +184,7 @@ namespace Pos.State.Historical
 						CompositeOrderItemId = item.CompositeOrderItemId,
 						Deleted = item.Deleted,
 						Discounts = GetItemDiscounts(item.Discounts, item.OrderItemId),
-						Donations = GetItemDonations(item.Donations, item.ItemId),
+						Donations = GetItemDonations(item.Donations, item.OrderItemId),
 						Promotions = GetItemPromotions(item.Promotions, item.OrderItemId),
 						State = (OrderItemState)(int)item.State,
 						Units = item.Units,
@@ -371,11 +371,6 @@ namespace Pos.State.Historical
 					BusinessDate = SourceOrder.BusinessDate,
 					Taxes = GetSurchargeTaxes(historicalSurcharge.Taxes)
 				};
-
-				historicalSurcharge.Taxes.ForEach(t =>
-				{
-					surcharge.Taxes.Add(new OrderSurchargeTax(0, t.TaxId, t.Amount));
-				});
 
 				returning.Add(surcharge);
 			}
