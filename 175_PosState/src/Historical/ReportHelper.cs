@@ -50,8 +50,8 @@ namespace Pos.State.Historical
         }
 
         /// <summary>
-        /// Deleted promotions are dropped here, unlike the item and gift card promotion loops in
-        /// ConvertOrderToHistoricalOrder, which copy every promotion.
+        /// Deleted promotions are dropped here, as in the item and gift card promotion loops in
+        /// ConvertOrderToHistoricalOrder.
         /// </summary>
         static void ConvertOrderItemPromotionsToHistorical(OrderItemPromotions orderItemPromotions, HistoricalOrderItemPromotions historicalOrderItemPromotions)
         {
@@ -326,7 +326,7 @@ namespace Pos.State.Historical
                         historicalItem.Modifiers.Add(historicalMod);    
                     }
 
-                    foreach (var promo in item.Promotions)
+                    foreach (var promo in item.Promotions.Where(p => !p.Deleted))
                     {
                         var historicalPromotion = new HistoricalOrderItemPromotion()
                         {
@@ -363,7 +363,7 @@ namespace Pos.State.Historical
                             RevenueCenterId = card.RevenueCenterId,
                         };
                         
-                        foreach (var promo in card.Promotions)
+                        foreach (var promo in card.Promotions.Where(p => !p.Deleted))
                         {
                             var historicalPromotion = new HistoricalOrderItemPromotion()
                             {
