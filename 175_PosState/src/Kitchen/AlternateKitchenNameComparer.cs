@@ -34,11 +34,10 @@ namespace Pos.State.Kitchen
 				return 0;
 			}
 
-			// The item id is mixed into the hash even though Equals ignores it, so equal items
-			// with different ids may hash differently.
+			// Only the description goes into the hash, as Equals ignores the item id, so equal items
+			// with different ids hash the same.
 			int hashCode =  kitchenOrderItem.Description == null ? 0 : kitchenOrderItem.Description.GetHashCode();
-			int itemIdHashCode = kitchenOrderItem.ItemId.GetHashCode();
-			return hashCode ^ itemIdHashCode;
+			return hashCode;
 		}
 
 		#endregion
