@@ -305,6 +305,7 @@ namespace Pos.State.Kitchen
             OrderName = reader.ReadString(nameof(OrderName), OrderName);
             OrderNumber = reader.ReadInt32(nameof(OrderNumber), OrderNumber);
             OrderRushed = reader.ReadBoolean(nameof(OrderRushed), OrderRushed);
+            OwnerId = reader.ReadInt32(nameof(OwnerId), OwnerId);
             PartyId = reader.ReadInt64(nameof(PartyId), PartyId);
             Priority = (KitchenOrderPriority)reader.ReadByte(nameof(Priority), (byte)Priority);
             RushedTime = reader.ReadDateTimeNull(nameof(RushedTime), RushedTime);
