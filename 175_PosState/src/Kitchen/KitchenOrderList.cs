@@ -83,9 +83,9 @@ namespace Pos.State.Kitchen
 
 		public KitchenOrderList GetOrdersSortedByManualIndexThenByQueueIndex()
 		{
-			// Within each group, queue index comes before manual index, so manual index only
+			// Within each group, manual index comes before queue index, so queue index only
 			// breaks ties.
-			return new KitchenOrderList(this.OrderBy(i => !i.IsManuallyIndexed).ThenBy(i => i.KitchenQueueIndex).ThenBy(i => i.ManualSortIndex).ToList());
+			return new KitchenOrderList(this.OrderBy(i => !i.IsManuallyIndexed).ThenBy(i => i.ManualSortIndex).ThenBy(i => i.KitchenQueueIndex).ToList());
 		}
 	}
 }
