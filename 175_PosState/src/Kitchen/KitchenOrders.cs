@@ -42,10 +42,11 @@ namespace Pos.State.Kitchen
 
 		void ISerialize.Write(IWriter writer)
 		{
-			// Count and enumeration are not one snapshot; concurrent changes can make the count
+			// Count and entries come from one snapshot, so concurrent changes cannot make the count
 			// differ from the entries written.
-			writer.WriteInt32(Count);
-			foreach (var item in this)
+			var snapshot = ToArray();
+			writer.WriteInt32(snapshot.Length);
+			foreach (var item in snapshot)
 			{
 				var key = item.Key;
 				writer.WriteInt32(key);
