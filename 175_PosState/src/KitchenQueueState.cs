@@ -838,10 +838,8 @@ namespace Pos.State
                 KitchenOrderItem existingOrderItem = kitchenOrder.Items.GetById(originalOrderItemId);
                 if (existingOrderItem != null)
                 {
-                    existingOrderItem.Id = newOrderItemId;
-
-                    // From 44.011 the renamed item is removed and added again, so the collection
-                    // is reindexed under its new id.
+                    // From 44.011 the item is removed under its old id and added again after the
+                    // rename, so the collection is reindexed under its new id.
                     if (this._currentStateVersion >= 44.011m)
                     {
                         KitchenOrderItem updatedOrderItem = kitchenOrder.Items.Find(x => x.Id == originalOrderItemId);
@@ -849,7 +847,12 @@ namespace Pos.State
                         { 
                             kitchenOrder.Items.Remove(updatedOrderItem);
                         }
+                    }
 
+                    existingOrderItem.Id = newOrderItemId;
+
+                    if (this._currentStateVersion >= 44.011m)
+                    {
                         kitchenOrder.Items.AddItem(existingOrderItem);
                     }
                 }
