@@ -138,9 +138,9 @@ namespace Pos.State.Labor
             {
                 if (shiftBreak.StartTime < shift.StartTime)
                     throw new Pos.State.Exceptions.BreakMustStartDuringShiftException();
-                // Against an open shift, EndTime is MinValue, so any break with an end time fails
-                // here.
-                if (shiftBreak.EndTime > shift.EndTime)
+                // An open shift has EndTime of MinValue, so the break end is only checked once the
+                // shift has ended.
+                if (shift.EndTime != DateTime.MinValue && shiftBreak.EndTime > shift.EndTime)
                     throw new Pos.State.Exceptions.BreakMustEndDuringShiftException();
                 if (shiftBreak.EndTime != DateTime.MinValue)
                 {
