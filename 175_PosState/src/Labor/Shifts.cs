@@ -83,14 +83,14 @@ namespace Pos.State.Labor
             return this.FirstOrDefault(
                 x => x.Value.Id != shift.Id &&                              // Same Shift
                 !x.Value.Deleted &&                                         // Deleted Shift
-                x.Value.EndTime != DateTime.MinValue &&                     // Ignore Clocked in Entries
+                ((x.Value.EndTime != DateTime.MinValue &&                     // Ignore Clocked in Entries
                 shift.EndTime != DateTime.MinValue &&                       // Ignore Clocked in entries
                 (timeWithInRange(shift.StartTime, x.Value.StartTime, x.Value.EndTime) ||   // shift StartTime with in x shift range
                 timeWithInRange(shift.EndTime, x.Value.StartTime, x.Value.EndTime) ||   // shift EndTime with in x shift range
                 timeWithInRange(x.Value.StartTime, shift.StartTime, shift.EndTime) || // x shift startTime with in shift time range
-                timeWithInRange(x.Value.EndTime, shift.StartTime, shift.EndTime)) || // x shift endTime with in shift time range
+                timeWithInRange(x.Value.EndTime, shift.StartTime, shift.EndTime))) || // x shift endTime with in shift time range
                 (shift.EndTime == DateTime.MinValue && x.Value.EndTime != DateTime.MinValue && timeWithInRange(shift.StartTime, x.Value.StartTime, x.Value.EndTime)) // shift isn't clocked out and x is and start time is part of x shift
-                || (shift.EndTime != DateTime.MinValue && x.Value.EndTime == DateTime.MinValue && timeWithInRange(x.Value.StartTime, shift.StartTime, shift.EndTime)) // x shift isn't clocked out and shift is and x start time is part of shift
+                || (shift.EndTime != DateTime.MinValue && x.Value.EndTime == DateTime.MinValue && timeWithInRange(x.Value.StartTime, shift.StartTime, shift.EndTime))) // x shift isn't clocked out and shift is and x start time is part of shift
                 ).Value;
         }
 
