@@ -78,7 +78,7 @@ namespace Pos.State
 			if (parties.Count == 0)
 				return null;
 
-			return parties.Last().Orders.Values.LastOrDefault(o => o.TerminalId == terminalId);
+			return parties.Select(p => p.Orders.Values.LastOrDefault(o => o.TerminalId == terminalId)).LastOrDefault(o => o != null);
 		}
 
 		public int GetNextOrderNumber()
