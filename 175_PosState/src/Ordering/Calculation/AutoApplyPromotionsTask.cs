@@ -1313,7 +1313,9 @@ namespace Pos.State.Ordering.Calculation
               ItemIds = qualifiedItemIds,
               Type = qualification.Type,
               RequiredAmount = qualification.Amount,
-              QualifiedAmount = CalculateQualifiedAmount(itemsAvailableForQualification, qualification)
+              QualifiedAmount = CalculateQualifiedAmount(
+                itemsAvailableForQualification.Where(i => qualifiedItemIds.Contains(i.ItemId)),
+                qualification)
             };
             requirements.Add(requirement);
           }
