@@ -21,7 +21,7 @@ namespace Pos.State.Ordering.Calculation
             {
                 taxedAmount = taxBracket.TaxAmount;
             }
-            else
+            else if ( tax.RepeatingTaxBrackets.Any() )
             {
                 // Only repeating brackets
                 var brackets = tax.RepeatingTaxBrackets.OrderBy( i => i.TaxAmount ).ToList();
