@@ -167,7 +167,7 @@ namespace Pos.State.Ordering
 
 				// foreach original composite order item, add the component items if more than one active in the
 				// case that an item was changed (Example: 1 small sandwich was changed to a large one)
-				foreach(OrderItem component in activeComponentOrderItems[orderItem.Id])
+				foreach(OrderItem component in activeComponentOrderItems.ContainsKey(orderItem.Id) ? activeComponentOrderItems[orderItem.Id] : new List<OrderItem>())
 				{
 					if (includeOriginalItems || !orderItems.Contains(component))
 					{
