@@ -26,6 +26,9 @@ namespace Pos.State.Ordering
 
 		public long GetNextWithCheck()
 		{
+			if (_nextId > 0b111_1111_1111)
+				throw new InvalidOperationException("Order sequence is exhausted for this terminal and business day.");
+
 			var prefix = GetPrefix();
 
 			return prefix | _nextId++;
