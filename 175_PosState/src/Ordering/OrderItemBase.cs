@@ -67,7 +67,7 @@ namespace Pos.State.Ordering
             {
                 // True only for a priced item with no tax or only zero taxes; an item whose
                 // original price is zero is never reported as tax free.
-                return _originalPrice != 0.00M && (Taxes.Count == 0 || Taxes.All(x => x.Amount == 0.00M));
+                return _originalPrice != 0.00M && (Taxes == null || Taxes.Count == 0 || Taxes.All(x => x.Amount == 0.00M));
             }
         }
 
@@ -148,7 +148,7 @@ namespace Pos.State.Ordering
         /// Subtracts only inclusive taxes, which are part of Price. Example: price 10.70 with
         /// inclusive tax 0.70 gives 10.00; exclusive taxes leave it unchanged.
         /// </summary>
-        public decimal TaxExclusivePrice => Price - Taxes.Where(i => i.Inclusive).Sum(i => i.Amount);
+        public decimal TaxExclusivePrice => Price - (Taxes?.Where(i => i.Inclusive).Sum(i => i.Amount) ?? 0.00M);
 
         public decimal TaxExclusivePriceWithModifiers
         {
