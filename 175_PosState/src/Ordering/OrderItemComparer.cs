@@ -594,8 +594,9 @@ namespace Pos.State.Ordering
                     }
                     else if (firstOrderEntry is OrderItem && secondOrder is OrderItem)
                     {
-                        if (!AreOrderItemsEqual((OrderItem)firstOrderEntry, (OrderItem)secondOrder, order,
-                            options, true))
+                        if (!(_settings != null
+                            ? AreOrderItemsEqual((OrderItem)firstOrderEntry, (OrderItem)secondOrder, order, options, true)
+                            : AreOrderItemsEqualStateless((OrderItem)firstOrderEntry, (OrderItem)secondOrder, order, options, true)))
                         {
                             return false;
                         }
@@ -640,8 +641,9 @@ namespace Pos.State.Ordering
                 
                 if (firstOrderEntry is OrderItem && secondOrderEntry is OrderItem)
                 {
-                    if (!AreOrderItemsEqual((OrderItem)firstOrderEntry, (OrderItem)secondOrderEntry, order,
-                        options, true))
+                    if (!(_settings != null
+                        ? AreOrderItemsEqual((OrderItem)firstOrderEntry, (OrderItem)secondOrderEntry, order, options, true)
+                        : AreOrderItemsEqualStateless((OrderItem)firstOrderEntry, (OrderItem)secondOrderEntry, order, options, true)))
                     {
                         return false;
                     }
