@@ -171,7 +171,7 @@ namespace Pos.State.Ordering
             PromotionId = reader.ReadInt32("PromotionId", PromotionId);
             PromotionProcessor = reader.ReadEnum<SingleUsePromotionProcessor>("PromotionProcessor", PromotionProcessor);
             RequiredOrderItemIds = reader.ReadInt32List("RequiredOrderItemIds", "RequiredOrderItemId", RequiredOrderItemIds);
-            TypeForSelection = reader.ReadEnum<SelectedPromotionItemType>("SelectedPromotionItemType", TypeForSelection);
+            TypeForSelection = reader.ReadEnum<SelectedPromotionItemType>("TypeForSelection", TypeForSelection);
             Priority = reader.ReadUInt16("Priority", Priority);
         }
 
