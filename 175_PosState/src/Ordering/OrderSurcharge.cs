@@ -43,6 +43,11 @@ namespace Pos.State.Ordering
 		{
 			Dictionary<int, decimal> taxTotalsByType = new Dictionary<int, decimal>();
 
+			if (Taxes == null)
+			{
+				return taxTotalsByType;
+			}
+
 			foreach (var tax in Taxes)
 			{
 				if (taxTotalsByType.ContainsKey(tax.TaxId))
