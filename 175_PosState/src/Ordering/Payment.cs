@@ -395,7 +395,8 @@ namespace Pos.State.Ordering
             if (adjust == 0m) return;
 
             // A reversed copy lets the newest detail come first without changing the stored order.
-            TDetail[] details = Enumerable.Reverse(DetailList).ToArray();
+            // Open change is left out, as Amount excludes it.
+            TDetail[] details = Enumerable.Reverse(DetailList).Where(i => i.AdjustmentType != PaymentDetailAdjustmentType.Change || i.Finalized).ToArray();
             if (adjust > 0m)
             {
                 Decimal amountToRemove = adjust;
