@@ -116,8 +116,8 @@ namespace Pos.State
 							{
 								// A break that crosses midnight is split at endBusinessDate, like
 								// the shift itself.
-								startBusDateUnpaidBreakMinutes = LaborCalculator.CalculateTotalMinutes(startBreakDateTime, endBusinessDate);
-								endBusDateUnpaidBreakMinutes = LaborCalculator.CalculateTotalMinutes(endBusinessDate, endBreakDateTime);
+								startBusDateUnpaidBreakMinutes += LaborCalculator.CalculateTotalMinutes(startBreakDateTime, endBusinessDate);
+								endBusDateUnpaidBreakMinutes += LaborCalculator.CalculateTotalMinutes(endBusinessDate, endBreakDateTime);
 							}
 						}
 					}
@@ -135,7 +135,7 @@ namespace Pos.State
 							totalMinutes -= LaborCalculator.CalculateTotalMinutes(shiftBreak);
 						}
 					}
-					AddMinutesToDate(shift.StartTime.Date, totalMinutes, minutesWorkedByDate);
+					AddMinutesToDate(startBusinessDate, totalMinutes, minutesWorkedByDate);
 				}
 			}
 
@@ -180,6 +180,7 @@ namespace Pos.State
 				// Clearing first keeps repeated calls from adding factor minutes on top of an
 				// earlier allocation.
 				shiftWorked.MinutesWorked.MinutesByFactor.Clear();
+				shiftWorked.MinutesWorkedByHour.Clear();
 			}
 
 			var weeksWorked = new WeeksWorked();
@@ -255,7 +256,7 @@ namespace Pos.State
 						// minutes move.
 						if (minutesWorked.Total > (rule.Hours * 60))
 						{
-							var extraMinutes = minutesWorked.MinutesByFactor[1.0m] - (rule.Hours * 60);
+							var extraMinutes = Math.Max(0, minutesWorked.MinutesByFactor[1.0m] - (rule.Hours * 60));
 
 							AddMinutesByFactor(minutesWorked, 1.0m, -1 * extraMinutes);
 							AddMinutesByFactor(minutesWorked, rule.Factor, extraMinutes);
@@ -286,7 +287,7 @@ namespace Pos.State
 
 							if (minutesWorked.Total > (rule.Hours * 60))
 							{
-								var extraMinutes = minutesWorked.MinutesByFactor[1.0m] - (rule.Hours * 60);
+								var extraMinutes = Math.Max(0, minutesWorked.MinutesByFactor[1.0m] - (rule.Hours * 60));
 
 								AddMinutesByFactor(minutesWorked, 1.0m, -1 * extraMinutes);
 								AddMinutesByFactor(minutesWorked, rule.Factor, extraMinutes);
@@ -429,8 +430,9 @@ namespace Pos.State
 				}
 
 				// place shift minutes worked by factor into the minutes worked by hour structure
-				// order by hour descending, latest hour first
-				foreach (var hours in shift.MinutesWorkedByHour.OrderByDescending((h) => h.Key))
+				// order by hours since the shift's local start hour, latest hour first
+				var startLocalHour = options.GetLocalTime(startTime).Hour;
+				foreach (var hours in shift.MinutesWorkedByHour.OrderByDescending((h) => (h.Key - startLocalHour + 24) % 24))
 				{
 					// reset all values
 					foreach (var factor in remainingMinutesByFactor)
@@ -511,7 +513,7 @@ namespace Pos.State
 
 					if (minutesWorked.Total > (rule.Hours * 60))
 					{
-						var extraMinutes = minutesWorked.MinutesByFactor[1.0m] - (rule.Hours * 60);
+						var extraMinutes = Math.Max(0, minutesWorked.MinutesByFactor[1.0m] - (rule.Hours * 60));
 
 						AddMinutesByFactor(minutesWorked, 1.0m, -1 * extraMinutes);
 						AddMinutesByFactor(minutesWorked, rule.Factor, extraMinutes);
@@ -535,7 +537,7 @@ namespace Pos.State
 
 						if (minutesWorked.Total > (rule.Hours * 60))
 						{
-							var extraMinutes = minutesWorked.MinutesByFactor[1.0m] - (rule.Hours * 60);
+							var extraMinutes = Math.Max(0, minutesWorked.MinutesByFactor[1.0m] - (rule.Hours * 60));
 
 							AddMinutesByFactor(minutesWorked, 1.0m, -1 * extraMinutes);
 							AddMinutesByFactor(minutesWorked, rule.Factor, extraMinutes);
@@ -550,9 +552,9 @@ namespace Pos.State
 				var totalWeekMinutes = 0;
 				foreach (var day in minutesWorkedByDate.OrderBy((s) => s.Key))
 				{
-					// This sums Total for every returned date as one period, including minutes
-					// already moved by the earlier rules.
-					totalWeekMinutes += day.Value.Total;
+					// This sums the minutes still at 1.0 for every returned date as one period,
+					// so minutes already moved by the earlier rules are not counted again.
+					totalWeekMinutes += day.Value.MinutesByFactor[1.0m];
 				}
 
 				if (totalWeekMinutes > (rule.Hours * 60))
