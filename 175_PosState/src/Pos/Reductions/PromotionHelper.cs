@@ -1050,17 +1050,17 @@ namespace Pos.Reductions
             {
                 // Any non-deleted manual discount blocks a promotion that disallows prior
                 // reductions. So does any non-deleted applied promotion, filtered by priority from
-                // 49.0005 on. The promotion being re-validated is not excluded, so it can block
+                // 49.0005 on. The promotion being re-validated is excluded, so it cannot block
                 // itself.
                 if (!promotion.AllowPriorOrderReductions)
                 {
-                    if (order.Discounts.Any(x => !x.Deleted) || order.Promotions.Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Where(x => !x.Deleted).Any())
+                    if (order.Discounts.Any(x => !x.Deleted) || order.Promotions.Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Where(x => !x.Deleted && x.Id != orderPromotionId).Any())
                         throw new PromotionException(String.Format(UtilityResources.PromotionDoesNotAllowPriorReductions, promotion.Name));
                 }
 
                 // An already-applied promotion that forbids later reductions blocks this one. Ids
                 // not found in settings yield null and are skipped.
-                foreach (var orderPromoId in order.Promotions.Where(x => !x.Deleted).Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Select(x => x.PromotionId))
+                foreach (var orderPromoId in order.Promotions.Where(x => !x.Deleted && x.Id != orderPromotionId).Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Select(x => x.PromotionId))
                 {
                     var promo = settings.Promotions.GetById(orderPromoId);
                     if (promo?.AllowLaterOrderReductions == false)
@@ -1537,11 +1537,11 @@ namespace Pos.Reductions
             {
                 if (!promotion.AllowPriorOrderReductions)
                 {
-                    if (order.Discounts.Any(x => !x.Deleted) || order.Promotions.Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Where(x => !x.Deleted).Any())
+                    if (order.Discounts.Any(x => !x.Deleted) || order.Promotions.Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Where(x => !x.Deleted && x.Id != orderPromotionId).Any())
                         throw new PromotionException(String.Format(UtilityResources.PromotionDoesNotAllowPriorReductions, promotion.Name));
                 }
 
-                foreach (var orderPromoId in order.Promotions.Where(x => !x.Deleted).Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Select(x => x.PromotionId))
+                foreach (var orderPromoId in order.Promotions.Where(x => !x.Deleted && x.Id != orderPromotionId).Where(i => stateVersion < 49.0005M || i.Priority >= promotion.Priority).Select(x => x.PromotionId))
                 {
                     var promo = promotions.GetById(orderPromoId);
                     if (promo?.AllowLaterOrderReductions == false)
