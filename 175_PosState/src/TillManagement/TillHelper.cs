@@ -212,7 +212,7 @@ namespace Pos.State.TillManagement
                 else
                 {
                     //Physical cash drawer order by employee till
-                    employeeTillsNumber = orderOwnersState.TillNumbers[0];
+                    employeeTillsNumber = orderOwnersState.TillNumbers.First(tn => employeeTills.Any(till => till.Number == tn));
                 }
             }
 
