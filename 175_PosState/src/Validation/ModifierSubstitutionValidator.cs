@@ -127,8 +127,8 @@ namespace Pos.State.Validation
 			// This tracks the modifier just before the current one. It is updated on every skip
 			// path, so each substitute is compared only with its direct predecessor.
 			OrderItemModifier lastModifier = null;
-			// Unlike the flow check, this loop does not skip deleted modifiers.
-			foreach (var modifier in modifiers)
+			// Like the flow check, this loop skips deleted modifiers.
+			foreach (var modifier in modifiers.Where(x => !x.Deleted))
 			{
 				// A zero code id means no code, so this modifier cannot be a substitute. It still
 				// becomes the predecessor for the next one.
