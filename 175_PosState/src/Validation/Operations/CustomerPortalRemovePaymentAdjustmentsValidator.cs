@@ -56,10 +56,15 @@ namespace Pos.State.Validation.Operations
                 throw new StateValidationException(StateValidationErrorCode.TenderNotActive);
             }
 
-            // SingleOrDefault throws if two details share the id, and the member access throws if
-            // none matches. Only details marked Adjust may be removed.
-            if (_payment.Details.SingleOrDefault(i => i.Id == _paymentDetail.Id)
-                .AdjustmentType != PaymentDetailAdjustmentType.Adjust)
+            // SingleOrDefault throws if two details share the id; a detail that is not found is
+            // reported as not found. Only details marked Adjust may be removed.
+            var paymentDetail = _payment.Details.SingleOrDefault(i => i.Id == _paymentDetail.Id);
+            if (paymentDetail == null)
+            {
+                throw new StateValidationException(StateValidationErrorCode.PaymentDetailNotFound);
+            }
+
+            if (paymentDetail.AdjustmentType != PaymentDetailAdjustmentType.Adjust)
             {
                 throw new StateValidationException(StateValidationErrorCode.OperationNotSupportedForPaymentDetailAdjustmentType);
             }
