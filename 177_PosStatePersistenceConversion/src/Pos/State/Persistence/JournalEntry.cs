@@ -51,11 +51,11 @@ namespace Pos.State.Persistence
 
     /// <summary>
     /// Builds an entry that has no real id or sequence yet. int.MinValue marks both values as
-    /// unassigned. The entry is always created as Staged.
+    /// unassigned. The entry is created with the given status.
     /// </summary>
     public static JournalEntry WrapEvent(EventBase evt, JournalEntryStatus status)
     {
-      return new JournalEntry(int.MinValue, evt, int.MinValue, JournalEntryStatus.Staged, null);
+      return new JournalEntry(int.MinValue, evt, int.MinValue, status, null);
     }
 
     /// <summary>
