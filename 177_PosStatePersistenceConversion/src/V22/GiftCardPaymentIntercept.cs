@@ -22,20 +22,20 @@ namespace Pos.State.Persistence.Conversion.V22
             var firstDetail = giftCardPayment.Details.FirstOrDefault();
 
             // Till, payment time and employee come only from the first detail, so data on any
-            // other details is lost. With no details, firstDetail is null and this throws.
+            // other details is lost. With no details, these three keep their default values.
             readObject = new Pos.State.Ordering.GiftCardPayment(
                 giftCardPayment.Id,
                 giftCardPayment.TenderId,
-                firstDetail.TillNumber,
+                giftCardPayment.Details.Select(d => d.TillNumber).FirstOrDefault(),
                 giftCardPayment.Amount,
                 giftCardPayment.TipAmount,
                 giftCardPayment.AuthorizationCode,
                 giftCardPayment.ReferenceNumber,
                 giftCardPayment.BusinessDate,
-                firstDetail.PaymentTime,
+                giftCardPayment.Details.Select(d => d.PaymentTime).FirstOrDefault(),
                 giftCardPayment.CardNumber,
                 giftCardPayment.BalanceRemaining,
-                firstDetail.EmployeeId,
+                giftCardPayment.Details.Select(d => d.EmployeeId).FirstOrDefault(),
                 giftCardPayment.AccountType,
                 giftCardPayment.CardPresent,
                 giftCardPayment.ProcessTime,
