@@ -206,7 +206,7 @@ namespace Pos.State.Processing
                     this._stateProcessor.CheckTerminalTransactionNumber(ccPayment.AccountType, this._terminalId,
                         this._terminalTransactionNumber);
                 }
-                else
+                else if (this._payment.Type == PaymentType.GiftCard)
                 {
                     // Otherwise the gift card info's transaction number is used when present,
                     // falling back to the number given.
