@@ -281,7 +281,7 @@ namespace Pos.State.Processing
                 {
                     foreach (var item in kitchenOrder.Items)
                     {
-                        if (tempKitchenOrder.Items.Any(x => x.KitchenOrderId != item.KitchenOrderId || x.Id != item.Id))
+                        if (!tempKitchenOrder.Items.Any(x => x.KitchenOrderId == item.KitchenOrderId && x.Id == item.Id))
                         {
                             kitchenQueueIds.Add(kitchenQueueId);
                         }
