@@ -109,8 +109,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
             decimal discountAmount = 0;
             decimal discountPercent = 0;
             // Taken from the first wallet content of the response; it may be null when the
-            // response holds none, which the FixedDollarAmount branch below does not guard
-            // against.
+            // response holds none, in which case the branches below use a value of zero.
             walletContent2 walletContent =
                 addRedeemResponse.redeemWalletContents.FirstOrDefault();
 
@@ -170,13 +169,13 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                 case (int) RewardType.FixedDollarAmount:
                     if (wallet.valueType == (int) ValueType.Percentage)
                     {
-                        discountAmount = walletContent.value;
+                        discountAmount = walletContent?.value ?? 0;
                         break;
                     }
 
                     if (wallet.valueType == (int) ValueType.DOLLARS)
                     {
-                        discountPercent = walletContent.value;
+                        discountPercent = walletContent?.value ?? 0;
                         break;
                     }
 
