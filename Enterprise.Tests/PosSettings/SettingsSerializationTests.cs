@@ -62,5 +62,16 @@ namespace Enterprise.Tests.PosSettings
 
             AssertSameSurvey(survey, XmlSerializer.ReadObject<Survey>("Survey", xml));
         }
+
+        [Fact]
+        public void AnAlternateMenuWithALocalTimeComesBackFromItsXmlForm()
+        {
+            // A local time is written with its offset, "10:30:00+01:00", which is 14 characters long.
+            var menu = new OnlineOrderingAlternateMenu { Id = 3, StartTime = new DateTime(2024, 1, 1, 10, 30, 0, DateTimeKind.Local) };
+
+            var read = XmlSerializer.ReadObject<OnlineOrderingAlternateMenu>("Menu", XmlSerializer.WriteObject("Menu", menu));
+
+            Assert.Equal(menu.StartTime.ToUniversalTime().TimeOfDay, read.StartTime.TimeOfDay);
+        }
     }
 }
