@@ -83,5 +83,18 @@ namespace Enterprise.Tests.Register
             var gross = job.Items.FindIndex(l => (l as PrintJob.LeftAndRightLine)?.Left == "Gross sales");
             Assert.IsType<PrintJob.LineFeed>(job.Items[gross - 1]);
         }
+
+        [Fact]
+        public void ARefundedGiftCardAndTaxedItemLowerTheTotals()
+        {
+            var item = new HistoricalItem { Price = 10m };
+            item.Taxes.Add(new HistoricalOrderItemTax { Amount = 1m });
+            var refund = Order(true, item);
+            refund.Items.Add(new HistoricalOrderGiftCard { Price = 25m });
+
+            Pos.Historical.DataAccessHelper.CalculateOrderTotals(null, new ReportingOptions { IncludeTaxInGrossSales = true }, refund);
+
+            Assert.Equal((-25m, -11m), (refund.TotalSales, refund.GrossSales));
+        }
     }
 }
