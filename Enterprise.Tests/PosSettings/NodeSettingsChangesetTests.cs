@@ -86,6 +86,15 @@ namespace Enterprise.Tests.PosSettings
             Assert.Equal(9, routing.DestinationId);
         }
 
+        [Fact]
+        public void AnSvsGiftOptionWithoutMerchantAndStoreNumbersIsWritten()
+        {
+            var copy = BinarySerializer.ReadObject<SvsGiftOptions>(BinarySerializer.WriteObject(new SvsGiftOptions { DivisionNumber = "12" }));
+
+            Assert.Equal("12", copy.DivisionNumber);
+            Assert.Empty(copy.MerchantNumber);
+        }
+
         [Theory]
         [InlineData(ChangesetApplyOptions.None, false)]
         [InlineData(ChangesetApplyOptions.TriggerSettingsChanged, true)]
