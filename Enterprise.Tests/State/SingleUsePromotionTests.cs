@@ -60,6 +60,16 @@ namespace Enterprise.Tests.State
         }
 
         [Fact]
+        public void AVoidOrRedeemTheServiceDoesNotAnswerFindsNothing()
+        {
+            var provider = CreateProvider();
+            _service.Dispose();
+
+            Assert.Throws<SingleUsePromotionCodeNotFoundException>(() => provider.Void("1234567890", 77));
+            Assert.Throws<SingleUsePromotionCodeNotFoundException>(() => provider.Redeem("123456789012", 0, 1L));
+        }
+
+        [Fact]
         public void UnknownCodesAndRejectedCredentialsFindNothing()
         {
             Assert.Null(CreateProvider().Inquire("0000000000"));
