@@ -80,6 +80,21 @@ namespace Enterprise.Tests.PosState
             Assert.Equal(new[] { 0.25m, 0.25m }, items.Select(i => i.Taxes.Single().Amount).ToArray());
         }
 
+        [Fact]
+        public void BracketTaxAboveItsLastBracketAddsNoTax()
+        {
+            var settings = SettingsWithTenPercentTax();
+            var tax = settings.Taxes[5];
+            tax.RoundingMethod = Pos.RoundingMethod.Bracket;
+            tax.NonRepeatingTaxBrackets.Add(new Pos.TaxBracket { Id = 1, From = 0m, To = 5.00m, TaxAmount = 0.50m });
+            var order = OrderOf(6.00m);
+
+            // No repeating brackets: an amount past the table finds no bracket and is not taxed.
+            TaxCalculatorFactory.Instance.CreateOrderCalculator(order, settings, 50.0160m).Execute();
+
+            Assert.Equal(0m, order.Entries.GetItems(GetItemOptions.Active).Sum(i => i.Taxes.Sum(t => t.Amount)));
+        }
+
         private static LocationSettings HalfPriceBurgerSettings(bool requiresSoda)
         {
             var settings = SettingsWithTenPercentTax();
