@@ -8,6 +8,9 @@ using Item = Pos.Item;
 using Tax = Pos.Tax;
 using Employee = Pos.Employee;
 using OrderReductionPromotion = Pos.OrderReductionPromotion;
+using ComboPromotion = Pos.ComboPromotion;
+using ComboComponent = Pos.ComboComponent;
+using ComboItem = Pos.ComboItem;
 using PromotionEligibleItem = Pos.PromotionEligibleItem;
 using PromotionEligibleItemGroup = Pos.PromotionEligibleItemGroup;
 using Pos.State;
@@ -140,6 +143,28 @@ namespace Enterprise.Tests.PosState
             var applied = Assert.Single(withSoda.Promotions);
             Assert.Equal(new[] { 2 }, applied.RequiredOrderItemIds.ToArray());
             Assert.Empty(withoutSoda.Promotions);
+        }
+
+        [Fact]
+        public void ComboQualificationCountsOnlyItsOwnItems()
+        {
+            var settings = SettingsWithTenPercentTax();
+            settings.Items.Add(2, new Item { Id = 2, Name = "Soda", TaxIds = new IdList { 5 } });
+            settings.Items.Add(3, new Item { Id = 3, Name = "Fries", TaxIds = new IdList { 5 } });
+            var meal = new ComboPromotion { Id = 4, Name = "Meal", Active = true, AutomaticallyApply = true, Qualify = true, Price = 8m };
+            meal.Components.Add(new ComboComponent { Id = 1, Items = { new ComboItem { Id = 1, ItemId = 1 } } });
+            meal.Qualifications.Add(new Qualification { Id = 1, Type = Pos.QualificationType.ItemQuantity, Amount = 1, Items = { new QualificationItem { ItemId = 2 } } });
+            meal.Qualifications.Add(new Qualification { Id = 2, Type = Pos.QualificationType.ItemQuantity, Amount = 1, Items = { new QualificationItem { ItemId = 3 } } });
+            settings.Promotions.Add(4, meal);
+            var order = OrderOf(8m, 8m, 2m, 3m, 3m);
+            var items = order.Entries.Cast<OrderItem>().ToList();
+            items[2].ItemId = 2;
+            items[3].ItemId = items[4].ItemId = 3;
+
+            new OrderCalculator(order, false, settings, DateTime.Now, null, DateTime.Today).Execute();
+
+            // One soda: the second burger's soda qualification is not met by a fries.
+            Assert.Single(order.Promotions);
         }
 
         [Fact]
