@@ -274,5 +274,19 @@ namespace Enterprise.Tests.PosState
             Assert.Equal(Pos.Historical.DiscountSource.LoyaltyAward, read.Discounts.Single().Source);
             Assert.Equal(Pos.Historical.PaymentSource.Default, read.Payments.Single().Source);
         }
+
+        [Fact]
+        public void PaymentAmountIsSetWithoutTouchingItsOpenChange()
+        {
+            // 20.00 tendered in cash with 3.00 change still open, then the amount set to 15.00.
+            var payment = new CashPayment(1, 1, 1, 20m, 0m, new DateTime(2026, 12, 13), DateTime.Now, 9);
+            IEditablePayment editable = payment;
+            editable.SetChange(3m, DateTime.Now);
+
+            editable.SetAmount(15m);
+
+            Assert.Equal(15m, payment.Amount);
+            Assert.Equal(3m, payment.Change);
+        }
     }
 }
