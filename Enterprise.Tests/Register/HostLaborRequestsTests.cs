@@ -234,6 +234,20 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
+        public void AnOpenShiftWithAFinishedBreakOverADeletedShiftPassesValidation()
+        {
+            var deleted = ShiftOf(10, DateTime.Today, 7, 12);
+            deleted.Deleted = true;
+            var shifts = new Shifts();
+            shifts.Add(deleted);
+            var open = ShiftOf(10, DateTime.Today, 8, 12);
+            open.EndTime = DateTime.MinValue;
+            open.Breaks.Add(new Break(open.Id, 1, open.StartTime.AddHours(1), open.StartTime.AddHours(2), 1, false));
+
+            Assert.Null(Record.Exception(() => ShiftHelper.Validate(open, shifts)));
+        }
+
+        [Fact]
         public void AShiftUpdateIsRefusedForAnUnknownShiftOrOneOverlappingTheShiftHistory()
         {
             var settings = Settings();
