@@ -288,5 +288,20 @@ namespace Enterprise.Tests.PosState
             Assert.Equal(15m, payment.Amount);
             Assert.Equal(3m, payment.Change);
         }
+
+        [Fact]
+        public void DeletedItemPromotionsAreLeftOutOfHistory()
+        {
+            var order = OrderOf(4.99m);
+            var card = new OrderGiftCard { Id = 2, OrderId = 900L, Price = 10m };
+            order.Entries.Add(card);
+            order.Entries.OfType<OrderItem>().Single().Promotions.Add(new OrderItemPromotion { Id = 1, OrderPromotionId = 1, Amount = 1m, Deleted = true });
+            card.Promotions.Add(new OrderItemPromotion { Id = 2, OrderPromotionId = 1, Amount = 1m, Deleted = true });
+
+            var history = ReportHelper.ConvertOrderToHistoricalOrder(Guid.Empty, new DateTime(2026, 12, 13), order);
+
+            Assert.Empty(history.Items.OfType<HistoricalItem>().Single().Promotions);
+            Assert.Empty(history.Items.OfType<HistoricalOrderGiftCard>().Single().Promotions);
+        }
     }
 }
