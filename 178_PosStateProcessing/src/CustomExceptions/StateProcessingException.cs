@@ -13,7 +13,19 @@ namespace Pos.State.Processing.CustomExceptions
         /// <summary>
         /// If IsOrderEvent is true, then the exception will include the order_id value in the generated error event.
         /// </summary>
-        public bool IsOrderEvent { get; set; }
+        public bool IsOrderEvent
+        {
+            get { return _isOrderEvent; }
+            set
+            {
+                _isOrderEvent = value;
+                if (value && InnerException != null && ErrorMessage?.Properties != null && ErrorMessage.OrderId.HasValue)
+                {
+                    AddIfNew(InnerException, StateExceptionProperties.OrderId, ErrorMessage.OrderId.Value);
+                }
+            }
+        }
+        private bool _isOrderEvent;
         /// <summary>
         /// Defaults to true through the constructor, so callers must opt out to let processing
         /// continue.
@@ -60,8 +72,8 @@ namespace Pos.State.Processing.CustomExceptions
                 AddIfNew(exception, StateExceptionProperties.Source, ErrorMessage.Source);
                 AddIfNew(exception, StateExceptionProperties.Sequence, ErrorMessage.Sequence);
                 AddIfNew(exception, StateExceptionProperties.Type, ErrorMessage.EventType);
-                // Order Id is added only when the flag is set; since this runs in the constructor,
-                // the flag is still false here unless a derived class sets it earlier.
+                // Order Id is added only when the flag is set; when the flag is set after
+                // construction, the IsOrderEvent setter adds it.
                 if (IsOrderEvent)
                 {
                     if (ErrorMessage.OrderId.HasValue)
