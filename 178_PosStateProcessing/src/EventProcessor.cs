@@ -42,7 +42,10 @@ namespace Pos.State.Processing
         /// </summary>
         internal static PaymentDetail GetCheckoutTipPayoutPaymentDetail(CheckoutTipPayout tipPayout, IState state)
         {
-            IPayment payment = state.Orders[tipPayout.OrderId].GetPaymentById(tipPayout.PaymentOrDepositId);
+            Order order = state.Orders[tipPayout.OrderId];
+            IPayment payment = tipPayout.IsDeposit
+                ? order.Deposits.GetById(tipPayout.PaymentOrDepositId).Payment
+                : order.GetPaymentById(tipPayout.PaymentOrDepositId);
 
             if (state.CurrentStateVersion < 18.0m)
             {
