@@ -58,10 +58,8 @@ namespace Pos.State.Processing.EventProcessors
 
         private void UpsertEmployee()
         {
-            // A null event or entity makes the lifted comparison false, so processing continues
-            // and the dereference below throws; only a non-null record with Id zero or negative is
-            // skipped.
-            if (_event?.Employee?.Id <= 0)
+            // A null event or entity, or a record with Id zero or negative, is skipped.
+            if (_event?.Employee == null || _event.Employee.Id <= 0)
             {
                 return;
             }
@@ -78,7 +76,7 @@ namespace Pos.State.Processing.EventProcessors
 
         private void UpsertJob()
         {
-            if (_event?.Job?.Id <= 0)
+            if (_event?.Job == null || _event.Job.Id <= 0)
             {
                 return;
             }
@@ -92,7 +90,7 @@ namespace Pos.State.Processing.EventProcessors
 
         private void UpsertPermission()
         {
-            if (_event?.Permission?.Id <= 0)
+            if (_event?.Permission == null || _event.Permission.Id <= 0)
             {
                 return;
             }
@@ -106,7 +104,7 @@ namespace Pos.State.Processing.EventProcessors
 
         private void UpsertSecurityLevel()
         {
-            if (_event?.SecurityLevel?.Id <= 0)
+            if (_event?.SecurityLevel == null || _event.SecurityLevel.Id <= 0)
             {
                 return;
             }
