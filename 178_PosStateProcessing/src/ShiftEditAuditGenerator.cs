@@ -209,7 +209,7 @@ namespace Pos.State.Processing
         {
             return new ShiftEditAudit
             {
-                EditedByEmployeeId = @event.ShiftEmployeeId,
+                EditedByEmployeeId = @event.EmployeeId != 0 ? @event.EmployeeId : @event.ShiftEmployeeId,
                 EditTime = @event.Created,
                 Field = ShiftField.None.ToString(),
                 NewValue = "Deleted",
