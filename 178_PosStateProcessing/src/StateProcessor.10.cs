@@ -330,9 +330,9 @@ namespace Pos.State.Processing
                     if (queue == null) continue;
                     foreach (KitchenOrderItem kOrderItem in queue.Items)
                     {
-                        if (kOrderItem.Id != setItemNoteEvent.OrderItemId) continue;
-                        // orderItem is dereferenced here without a null check, so this path
-                        // depends on the item existing whenever a kitchen item has the same id.
+                        if (kOrderItem.Id != setItemNoteEvent.OrderItemId || orderItem == null) continue;
+                        // orderItem is not null here; kitchen items are skipped above when the
+                        // order item was not found.
                         kOrderItem.Note = orderItem.Note;
                     }
                 }
