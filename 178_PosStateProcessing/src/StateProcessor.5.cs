@@ -397,7 +397,7 @@ namespace Pos.State.Processing
             {
                 UpdateKitchenOrderItems(ModifyOrderItemEvent, order, kitchenOrderItem, ModifyOrderItemEvent.Created, kitchenOrderItem.DestinationId);
             }
-            else if (orderItemBase is OrderItemModifier)
+            else if (orderItemBase is OrderItemModifier && parentItem != null)
             {
                 // For a modifier the kitchen update goes through the parent item and its
                 // destination.
@@ -673,7 +673,7 @@ namespace Pos.State.Processing
 
                     foreach (OrderItemPromotion promotion in orderTenderCopy.Promotions)
                     {
-                        orderGiftCard.DiscountedPrice = orderGiftCard.DiscountedPrice + promotion.Amount;
+                        orderTenderCopy.DiscountedPrice = orderTenderCopy.DiscountedPrice + promotion.Amount;
                         promotion.Amount = 0.0M;
                     }
 
