@@ -43,6 +43,7 @@ namespace Pos.State.Processing
             {
                 orderItems = modifiersToAdd
                     .Select(x => (OrderItem)theOrder.Entries.GetById(x.ParentEntryId, _currentEvent.Version))
+                    .Where(x => x != null)
                     .Distinct();
 
                 orderItemsModifiers = orderItems
