@@ -449,9 +449,13 @@ namespace Pos.State.Processing
                     int i = 1;
                     foreach (var component in orderedItem.Components)
                     {
-                        // The original child is found by its parent id and component id. That
-                        // lookup must succeed for the clone calls below.
+                        // The original child is found by its parent id and component id. A
+                        // component with no original child is skipped.
                         var originalOrderComponent = orderComponents.FirstOrDefault(c => c.CompositeOrderItemId == originalOrderItem.Id && c.CompositeComponentId == component.Id);
+                        if (originalOrderComponent == null)
+                        {
+                            continue;
+                        }
 
                         int orderItemId;
                         // Previously hardcoded to use the event modifier id plus some increment. Changed to fix a bug that was causing components to share the same ids.
@@ -770,9 +774,9 @@ namespace Pos.State.Processing
                 // This is needed for hold orders
                 order.OrderRushed = true;
                 order.CellDestination = destinationId;
-                // This uses the wall clock and not the event's Created time, so replaying the
-                // event stamps a new time.
-                order.OrderRushedTime = DateTime.UtcNow;
+                // This uses the event's Created time in UTC, so replaying the event stamps the same
+                // time.
+                order.OrderRushedTime = theEvent.Created.ToUniversalTime();
 
                 // Entire order display queue and all its displayed items are expedited.
                 foreach (var kitchenQueue in State.KitchenQueues.Values)
