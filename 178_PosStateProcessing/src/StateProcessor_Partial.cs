@@ -785,7 +785,7 @@ namespace Pos.State.Processing
             // Skim ids come from how many skims the till already holds.
             int id = till.CashSkims.Count + 1;
 
-            till.AddCashSkim(new CashSkim(id + 1, skimEvent.Created, skimEvent.EmployeeId, skimEvent.TillNumber, skimEvent.Amount, skimEvent.ManagerId));
+            till.AddCashSkim(new CashSkim(id, skimEvent.Created, skimEvent.EmployeeId, skimEvent.TillNumber, skimEvent.Amount, skimEvent.ManagerId));
 
             SkimCashEventArgs eventArgs = new SkimCashEventArgs(id, State.BusinessDate, skimEvent.EmployeeId, skimEvent.TillNumber, skimEvent.Amount, skimEvent.Created, skimEvent.ManagerId);
             RaiseStateProcessorEvent(SkimCash, eventArgs);
