@@ -103,8 +103,8 @@ namespace Pos.Windows
 			{
 				reply = MakeRequest<CheckJournalEntryForUnprocessedEventsRequest, CheckJournalEntryForUnprocessedEventsReply>(r => PosService.CheckJournalEntryForUnprocessedEvents(r, 60000), request);
 			});
-			// If the request fails inside ExceptionProtect, reply stays null and this line throws.
-			return reply.HasUnprocessedEvents;
+			// If the request fails inside ExceptionProtect, reply stays null and false is returned.
+			return reply?.HasUnprocessedEvents ?? false;
 		}
 
 		public void Checkout(int employeeId, int tillNumber, decimal declaredCash, decimal overShort, int approverEmployeeId, bool printReport, CheckoutType checkoutType, bool endOfDayTriggered = false)
