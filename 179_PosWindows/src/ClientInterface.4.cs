@@ -226,9 +226,9 @@ namespace Pos.Windows
                 }, request);
             });
 
-            regularMinutes = reply.RegularMinutes;
-            overtimeMinutes = reply.OvertimeMinutes;
-            extendedMinutes = reply.ExtendedMinutes;
+            regularMinutes = (reply == null) ? 0 : reply.RegularMinutes;
+            overtimeMinutes = (reply == null) ? 0 : reply.OvertimeMinutes;
+            extendedMinutes = (reply == null) ? 0 : reply.ExtendedMinutes;
         }
 
         public IEnumerable<Till> GetEmployeeUnassignedTills(EmployeeState employeeState)
@@ -259,7 +259,7 @@ namespace Pos.Windows
                 }, request);
             });
 
-            return reply.FeatureFlags;
+            return (reply == null) ? null : reply.FeatureFlags;
         }
 
         /// <summary>
@@ -530,7 +530,7 @@ namespace Pos.Windows
                 }, request);
             });
 
-            return reply.Awards;
+            return (reply == null) ? null : reply.Awards;
         }
 
         public GetMessagingConfigurationReply GetMessagingConfiguration()
@@ -604,7 +604,7 @@ namespace Pos.Windows
                     r => this.PosService.GetSingleUsePromotionByCode(r, 60000), request); // 1 min
             });
 
-            return reply.SingleUsePromotion;
+            return (reply == null) ? default(SingleUsePromotionId) : reply.SingleUsePromotion;
         }
 
         public Sound GetSound(int id, bool handleExceptions)
