@@ -202,8 +202,8 @@ namespace Pos.Windows
             ExceptionProtect(() => loginResult = MakeRequest(req => PosService.Login(req), request));
 
             // Authenticate-only logins check the credentials without changing who is logged in on
-            // this terminal. This line assumes ExceptionProtect always leaves loginResult set.
-            if (loginResult.Status == LoginStatus.Success && !authenticateOnly)
+            // this terminal. A failed request leaves loginResult null, which is not a success.
+            if (loginResult?.Status == LoginStatus.Success && !authenticateOnly)
             {
                 lock (LockObject)
                 {
