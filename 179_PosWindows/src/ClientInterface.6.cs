@@ -98,8 +98,8 @@ namespace Pos.Windows
             var request = new OrderComboRequest(orderId, orderItems, orderPromotion);
             OrderComboReply reply = null;
             ExceptionProtect(() => reply = MakeRequest(r => PosService.OrderCombo(r, 60000), request));
-            // If ExceptionProtect swallows a failure, reply stays null and this wait and the
-            // return below throw.
+            // If ExceptionProtect swallows a failure, reply stays null and 0 is returned.
+            if (reply is null) { return 0; }
             WaitForStateChange(() => Orders.GetById(orderId)
                                            .Promotions
                                            .Any(r => r.Id == reply.PromotionId &&
@@ -114,6 +114,7 @@ namespace Pos.Windows
             var request = new OrderGiftCardRequest(orderId, itemId, accountType, authCode, refNo, card, cvv, securityCode, description, amount, 1, person, terminalTransactionNumber, additionalData);
             OrderGiftCardReply reply = null;
             ExceptionProtect(() => reply = MakeRequest(r => PosService.OrderGiftCard(r, 60000), request));
+            if (reply is null) { return 0; }
             // Gift cards are not awaited in shared state, so the entry may not be visible yet when
             // this returns.
             return reply.EntryId;
