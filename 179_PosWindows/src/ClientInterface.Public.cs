@@ -128,17 +128,18 @@ namespace Pos.Windows
                     .Promotions
                     .Where(p => orderPromotionIds.Contains(p.Id))
                     .Select(p => p.PromotionId);
+            var promotionCountBeforeRepeat = Orders.GetById(orderId).Promotions.Count(p => chainSettingPromotionIds.Contains(p.PromotionId));
 
             var request = new RepeatCombosRequest(orderId, orderPromotionIds, quantity);
             ExceptionProtect(
                 delegate { MakeRequest(r => PosService.RepeatCombos(r), request); }
             );
 
-            // Waits until the order holds at least twice as many promotions sharing the selected
-            // PromotionIds as the query matched. For example, repeating 2 combos needs 4 such
-            // promotions to be present. The query is deferred, so it is re-evaluated against the
-            // live order on every check.
-            WaitForStateChange(() => Orders.GetById(orderId).Promotions.Where(p => chainSettingPromotionIds.Contains(p.PromotionId)).Select(p => p.PromotionId).Count() >= 2 * chainSettingPromotionIds.Count(), nameof(RepeatCombos));
+            // Waits until the order holds at least as many more promotions sharing the selected
+            // PromotionIds as the query matched, counted from before the request. For example,
+            // repeating 2 combos needs 2 more such promotions to be present. The count is
+            // re-evaluated against the live order on every check.
+            WaitForStateChange(() => Orders.GetById(orderId).Promotions.Where(p => chainSettingPromotionIds.Contains(p.PromotionId)).Select(p => p.PromotionId).Count() >= promotionCountBeforeRepeat + chainSettingPromotionIds.Count(), nameof(RepeatCombos));
         }
 
         public void ReplaceCombo(long orderId, int originalOrderItemId, State.Ordering.OrderItem replacementOrderItem, List<int> originalComponentOrderItemIds, List<State.Ordering.OrderItem> replacementComponentItems)
@@ -199,8 +200,8 @@ namespace Pos.Windows
                 delegate { reply = MakeRequest(r => PosService.Report(r), request); }
             );
 
-            // reply stays null if ExceptionProtect handles a failure.
-            return reply.Report;
+            // reply stays null if ExceptionProtect handles a failure, and then no report is returned.
+            return reply?.Report;
         }
 
         /// <summary>
