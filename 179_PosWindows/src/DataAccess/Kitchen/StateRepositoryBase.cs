@@ -188,8 +188,7 @@ namespace Pos.Windows.DataAccess.Kitchen
 
             // A kitchen screen loads only its own views. Other terminals load every active,
             // undeleted kitchen screen in turn, and each pass overwrites the primary and secondary
-            // properties, so the last screen's views remain while the view ids of all of them
-            // accumulate.
+            // properties, so the last screen's views and view ids remain.
             if (Client.CurrentTerminal.TerminalType == TerminalType.Kitchen)
             {
                 this.InitializeViews(Client.CurrentTerminal.Id);
@@ -227,6 +226,7 @@ namespace Pos.Windows.DataAccess.Kitchen
 
         private void InitializeViews(int terminalId)
         {
+            ActiveKitchenViewIds.Clear();
             KitchenTerminalState = (State.KitchenTerminalState)Client.GetTerminalState(terminalId);
 
             var kitchenTerminal = KitchenTerminalState.KitchenTerminal;
