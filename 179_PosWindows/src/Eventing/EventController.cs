@@ -454,14 +454,16 @@ namespace Pos.Windows.Eventing
 						catch (TransportDisconnectedException)
 						{
 							_logger.LogDebug("Connection disconnected while retrieving missing events.");
-							// On failure the method returns inside the lock without disarming, so
-							// _waiting stays true and later gaps cannot re-arm the timer.
+							// On failure the timer is disarmed before returning, so later gaps can
+							// arm it again.
+							ActivateWaitTimer(false, 0);
 							return;
 						}
 						catch (Exception e)
 						{
 							msg = $"Unhandled exception retrieving journal entries by event controller.";
 							_logger.LogCritical(e, msg);
+							ActivateWaitTimer(false, 0);
 							return;
 						}
 						// We retrieved the expected entries, process them...
