@@ -57,7 +57,14 @@ namespace Pos.Windows
 
             try
             {
-                if (!_bitmapSources.TryGetValue(id, out BitmapSource bitmap))
+                BitmapSource bitmap;
+                bool found;
+                lock (_lock)
+                {
+                    found = _bitmapSources.TryGetValue(id, out bitmap);
+                }
+
+                if (!found)
                 {
                     lock (_lock)
                     {
