@@ -85,7 +85,7 @@ namespace Pos.Windows.Logging
                     // name added to the list without its own branch is blanked entirely.
                     if (foundProperty.Key.ToLower() == "messagequeueconnectionstring")
                     {
-                        value = foundProperty.Value.ToString();
+                        value = (foundProperty.Value as ScalarValue)?.Value?.ToString() ?? foundProperty.Value.ToString();
                         var items = value.Split(';');
                     
                         var item = items.FirstOrDefault(v => v.ToLower().StartsWith("secretkey="));
