@@ -215,9 +215,9 @@ namespace Pos.Windows
                 da.To = to;
                 da.DecelerationRatio = 0.9;
                 da.SpeedRatio = SpeedRatio;
-                // Convert.ToInt32 rounds the duration to whole seconds, so 0.625 s becomes 1 s.
-                // da.SpeedRatio then stretches the playback, and at 0.5 that 1 s plays over 2 s.
-                da.Duration = new Duration(new TimeSpan(0, 0, 0, Convert.ToInt32(time)));
+                // The duration keeps the computed time, so 0.625 s stays 0.625 s.
+                // da.SpeedRatio then stretches the playback, and at 0.5 that 0.625 s plays over 1.25 s.
+                da.Duration = new Duration(TimeSpan.FromSeconds(time));
                 _myControllableClock = da.CreateClock();
                 // VerticalOffset cannot be animated directly. The clock animates ScrollOffset
                 // instead, and its change callback scrolls.
@@ -245,7 +245,7 @@ namespace Pos.Windows
         /// </summary>
         private void PauseClockAndSet_paused(bool scrollViewerPause)
         {
-            if (_myControllableClock != null && !_myControllableClock.IsPaused)
+            if (_myControllableClock != null && !_myControllableClock.IsPaused && _myControllableClock.CurrentState == ClockState.Active)
             {
                 _bPaused = scrollViewerPause;
                 if (_myControllableClock.Controller != null)
@@ -336,6 +336,7 @@ namespace Pos.Windows
             // the event is marked handled so it selects nothing.
             if (Math.Abs(_mouseDragStartPoint.Y - mouseUpPoint.Y) > _minSelectionDistance)
             {
+                _bPaused = false;
                 Scroll(_mouseDragStartPoint.Y, mouseUpPoint.Y, _mouseDownTime, DateTime.Now);
                 e.Handled = true;
             }
