@@ -258,9 +258,9 @@ namespace Pos.Windows
                 anim.To = to;
                 anim.DecelerationRatio = 0.9;
                 anim.SpeedRatio = SpeedRatio;
-                // The duration is whole seconds, so 0.625 rounds to 1 s. anim.SpeedRatio 0.5 then
-                // stretches the playback to 2 s.
-                anim.Duration = new Duration(new TimeSpan(0, 0, 0, Convert.ToInt32(time)));
+                // The duration keeps fractions of a second, so 0.625 stays 0.625 s. anim.SpeedRatio
+                // 0.5 then stretches the playback to 1.25 s.
+                anim.Duration = new Duration(TimeSpan.FromSeconds(time));
 
                 // Create a clock and apply it to the animation. This enables you
                 // to pause and remove the animation.
@@ -280,7 +280,7 @@ namespace Pos.Windows
         {
             // A press during a running fling stops it. _bPaused marks it so the matching release
             // does not also act as a tap.
-            if (_myControllableClock != null && !_myControllableClock.IsPaused)
+            if (_myControllableClock != null && !_myControllableClock.IsPaused && _myControllableClock.CurrentState == ClockState.Active)
             {
                 this._bPaused = true;
 
@@ -381,6 +381,7 @@ namespace Pos.Windows
             // Handled stops children treating the swipe as a click.
             if (Math.Abs(this._mouseDragStartPoint.Y - mouseDragEndPointY) > _minSelectionDistance)
             {
+                _bPaused = false;
                 this.Scroll(_mouseDragStartPoint.Y, mouseDragEndPointY, _mouseDownTime, DateTime.Now);
                 e.Handled = true;
             }
