@@ -207,8 +207,14 @@ namespace Pos.Windows.Service
 			finally
 			{
 				// Rescheduled in finally so a failed refresh still ends in another attempt; after
-				// Dispose, Change throws ObjectDisposedException.
-				_refreshTimer.Change(GetRefreshTimerDueTime(), NoPeriod);
+				// Dispose, the timer is not rescheduled.
+				lock (_refreshTimer)
+				{
+					if (!_disposed)
+					{
+						_refreshTimer.Change(GetRefreshTimerDueTime(), NoPeriod);
+					}
+				}
 			}
 		}
 
