@@ -243,7 +243,7 @@ namespace Pos.Windows.Service
         private void SetSychronizationLost()
         {
             _isSynchronized = false;
-            _eventProcessor.EventReceiver.PauseEventProcessing();
+            _eventProcessor?.EventReceiver.PauseEventProcessing();
             ClientSynchronizationLost?.Invoke(this, EventArgs.Empty);
         }
 
