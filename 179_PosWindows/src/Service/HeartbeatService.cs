@@ -83,6 +83,7 @@ namespace Pos.Windows.Service
 			if (!_isEnabled)
 			{
 				_logger.LogInformation($"Heartbeat interval is {heartbeatIntervalInMilliseconds}ms. Heartbeat Service is disabled.");
+				HeartbeatInterval = TimeSpan.FromMilliseconds(heartbeatIntervalInMilliseconds);
 				return false;
 			}
 
