@@ -203,9 +203,12 @@ namespace Pos.Windows.Service
                 return;
             }
 
-            UpdateInstoreTopologyTerminal(terminal);
+            lock (_lock)
+            {
+                UpdateInstoreTopologyTerminal(terminal);
 
-            SynchronizeInStoreTopology(_inStoreTopology);
+                SynchronizeInStoreTopology(_inStoreTopology);
+            }
         }
 
         private void OnRegisterModeChanged()
@@ -276,6 +279,7 @@ namespace Pos.Windows.Service
 
             if (terminal != null)
             {
+                _inStoreTopology.RemoveTerminal(terminal);
                 terminal.IsMaster = false;
                 UpdateInstoreTopologyTerminal(terminal);
             }
