@@ -160,7 +160,8 @@ namespace Pos.Windows.Service
 
                 if (session.TerminalId != _serviceHostRepository.CurrentTerminalId)
                 {
-                    status = _serviceHostRepository.GetTerminalState(session.TerminalId).Status;
+                    status = _serviceHostRepository.GetTerminalState(session.TerminalId)?.Status
+                        ?? new TerminalStatus { ClientStatus = ClientStatus.Disconnected, Id = session.TerminalId };
                     // An Id of 0 means the stored status carries no terminal id, so the session's
                     // id is filled in.
                     if (status.Id == 0)
@@ -344,9 +345,9 @@ namespace Pos.Windows.Service
 
         private void SimulatedHeartbeatTimer_OnElapsed(object sender, System.Timers.ElapsedEventArgs elapsedEventArgs)
         {
-            // Every session for the location is cast to TerminalSession, so a session of another
-            // type would throw here.
-            foreach (TerminalSession session in SessionManager.Instance.GetSessionsForLocation(_serviceHostRepository.LocationId))
+            // Only the terminal sessions for the location are refreshed; sessions of another type
+            // are skipped.
+            foreach (var session in SessionManager.Instance.GetSessionsForLocation(_serviceHostRepository.LocationId).OfType<TerminalSession>())
             {
                 var id = session.TerminalId;
                 var isLocalTerminal = IsLocalTerminal(session.TerminalId);
