@@ -146,9 +146,9 @@ namespace Pos.Windows.Service.Upgrade
                     return true;
                 }
 
-                // The download finished while Cancel was waiting, so the cancel is withdrawn and
-                // the upgrade continues.
-                if (_status == UpgradeStatus.Install)
+                // The download finished (or the install began) while Cancel was waiting, so the
+                // cancel is withdrawn and the upgrade continues.
+                if (_status == UpgradeStatus.Install || _status == UpgradeStatus.Failed)
                 {
                     Canceling = false;
                     _cancelEvent.Reset();
@@ -508,7 +508,9 @@ namespace Pos.Windows.Service.Upgrade
         {
             lock (LockObject)
             {
-                if (_status == UpgradeStatus.Failed)
+                // A cancel under way stops the install, unless the download finished first: then
+                // Cancel withdraws and the upgrade goes on.
+                if ((Canceling && _status != UpgradeStatus.Install) || _status == UpgradeStatus.Failed)
                 {
                     return;
                 }
