@@ -46,7 +46,7 @@ namespace Pos.Windows.Service
                 // applies only to the InStore case.
                 if (primaryServerType == ServerType.Service && evt.Source == EventSource.Data ||
                     primaryServerType == ServerType.InStoreApi && evt.Source == EventSource.InStore
-                                                                  && ClientInterface.CurrentTerminalId != evt.Source)
+                                                                  && ClientInterface.CurrentTerminalId != evt.TerminalId)
                 {
                     ProcessServerTime(evt.Created);
                 }
