@@ -182,6 +182,12 @@ namespace Pos.Windows
 				return;
 			}
 
+			// A tick queued before the button was released finds no timer and is dropped.
+			if (_valueChangeTimer == null)
+			{
+				return;
+			}
+
 			// A null value cannot be stepped, so the repeat stops.
 			if (!EditValue.HasValue)
 			{
