@@ -77,6 +77,7 @@ namespace Pos.Windows.Tasks
                 {
                     _timer.DisposeCorrectly();
                     _timer.Dispose();
+                    _isDisposed = true;
                 }
             }
         }
@@ -144,6 +145,10 @@ namespace Pos.Windows.Tasks
             {
                 taskComplete = _functionToRun.Invoke();
             }
+            catch (Exception)
+            {
+                taskComplete = false;
+            }
             finally
             {
                 if (taskComplete)
@@ -153,7 +158,7 @@ namespace Pos.Windows.Tasks
                 else
                 {
                     // A false result or an exception schedules a retry after the interval with no
-                    // jitter. The exception is still thrown afterwards.
+                    // jitter.
                     ScheduleIfNotExists();
                 }
             }
