@@ -44,6 +44,14 @@ namespace Pos.Windows
             {
                 _sourceControl = value;
                 BindVisualAttributes();
+
+                OnPropertyChanged("SourceControl");
+                OnPropertyChanged("SourceControlBackgroundColor");
+                OnPropertyChanged("SourceControlBorderColor");
+                OnPropertyChanged("SourceControlFontFamily");
+                OnPropertyChanged("SourceControlFontSize");
+                OnPropertyChanged("SourceControlText");
+                OnPropertyChanged("SourceControlTextColor");
             }
         }
 
@@ -121,12 +129,14 @@ namespace Pos.Windows
             SetValue(Canvas.TopProperty, (double)SourceControl.Top);
 
             // A binding is created only when the label text refers to a live value; otherwise the
-            // XAML binding to SourceControlText stays in place.
+            // text is bound to SourceControlText.
             var textBinding = DynamicBindingHelper.CreateDynamicBinding(SourceControl.Text);
 
             // If the label is bound, use the binding on the Text attribute
             if (textBinding != null)
                 _textBlock.SetBinding(TextBlock.TextProperty, textBinding);
+            else
+                _textBlock.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("SourceControlText"));
 
             _outerBorder.CornerRadius = new CornerRadius((double)SourceControl.CornerRadius);
             _outerBorder.BorderThickness = new Thickness(SourceControl.BorderThickness);
