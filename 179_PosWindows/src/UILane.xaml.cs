@@ -737,6 +737,15 @@ namespace Pos.Windows
             // so clicking it does not select anything.
             if (party.Orders.Count == 0)
             {
+                order.ImageSource = null;
+                order.OrderDescription = null;
+                order.Tag = null;
+                order.IsSelected = false;
+                order.SetValue(isRow ? Grid.ColumnProperty : Grid.RowProperty, gridLocation);
+                if (create)
+                {
+                    this._mainGrid.Children.Add(order);
+                }
                 return;
             }
 
