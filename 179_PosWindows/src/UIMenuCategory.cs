@@ -122,6 +122,8 @@ namespace Pos.Windows
 
         private void CalculatePages()
         {
+            _pages.Clear();
+
             if (_userDefinedButtons.Count != 0)
             {
                 _currentPage = 0;
