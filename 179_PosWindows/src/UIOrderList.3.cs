@@ -210,16 +210,16 @@ namespace Pos.Windows
                                 // pair.
                                 quantity.Text = pageMap.RenderMap[renderCount][1];
                                 quantity.FontStyle = voided ? FontStyles.Italic : FontStyles.Normal;
-                            }
 
-                            // Right-align the quantity of seat subtotals when grouping by seat
-                            if (currentJob != null && currentJob.GroupItemsBySeat && pageMap.Item is UIOrderList.SeatSubtotalEntry)
-                            {
-                                quantity.TextAlignment = TextAlignment.Right;
-                            }
-                            else
-                            {
-                                quantity.TextAlignment = TextAlignment.Left;
+                                // Right-align the quantity of seat subtotals when grouping by seat
+                                if (currentJob != null && currentJob.GroupItemsBySeat && pageMap.Item is UIOrderList.SeatSubtotalEntry)
+                                {
+                                    quantity.TextAlignment = TextAlignment.Right;
+                                }
+                                else
+                                {
+                                    quantity.TextAlignment = TextAlignment.Left;
+                                }
                             }
                         }
 
@@ -251,7 +251,7 @@ namespace Pos.Windows
 
                         // Refunded items get a leading minus, applied after the void check, so a
                         // voided refund shows a negated zero.
-                        if (!string.IsNullOrEmpty(price.Text) && pageMap.Item is OrderItem && ((OrderItem)pageMap.Item).Refunded)
+                        if (price is not null && !string.IsNullOrEmpty(price.Text) && pageMap.Item is OrderItem && ((OrderItem)pageMap.Item).Refunded)
                         {
                             price.Text = "-" + price.Text;
                         }
