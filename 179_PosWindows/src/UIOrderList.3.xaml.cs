@@ -680,14 +680,14 @@ namespace Pos.Windows
         {
             foreach (OrderItem parentItem in selectedItems)
             {
-                // Only items whose settings type is Combo take this branch. The result for the
-                // first combo found is returned right away.
+                // Only items whose settings type is Combo take this branch. A combo returns true
+                // right away only when its sub items have deferred modifiers.
                 Item itemId = _settings.Items.FirstOrDefault(i => i.Value.Id == parentItem.ItemId && i.Value.ItemType == ItemType.ComboMeal).Value;
 
-                if (itemId != null)
+                if (itemId != null && HasDeferredModifiersOnCombo(itemId))
                 {
                     //  We need to check to make sure the sub items don't have any modifiers on them.
-                    return HasDeferredModifiersOnCombo(itemId);
+                    return true;
                 }
 
                 if (parentItem.DeferredModifiers.Count > 0)
