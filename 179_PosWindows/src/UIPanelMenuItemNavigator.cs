@@ -49,8 +49,24 @@ namespace Pos.Windows
             ScrollUpButton = _scrollUp;
 
             SourceControl = panelModGroup;
-            // The event handler keeps this control alive until the finalizer removes it.
+            // The event handler is attached while the control is loaded and removed when it unloads.
+            Loaded += UIPanelMenuItemNavigator_Loaded;
+            Unloaded += UIPanelMenuItemNavigator_Unloaded;
+        }
+
+        private void UIPanelMenuItemNavigator_Loaded(object sender, RoutedEventArgs e)
+        {
+            PosWindowsClient.Instance.EventProcessed -= Client_EventProcessed;
             PosWindowsClient.Instance.EventProcessed += Client_EventProcessed;
+
+            // Availability may have changed while the control was unloaded.
+            if (_menu != null && _menu.HideUnavailableItems)
+                ReloadButtons();
+        }
+
+        private void UIPanelMenuItemNavigator_Unloaded(object sender, RoutedEventArgs e)
+        {
+            PosWindowsClient.Instance.EventProcessed -= Client_EventProcessed;
         }
 
         protected override void BindVisualAttributes(SolidColorBrush borderBrush, SolidColorBrush buttonBrush)
@@ -306,8 +322,7 @@ namespace Pos.Windows
 
         ~UIPanelMenuItemNavigator()
         {
-            // The event is unsubscribed here only, so until finalization availability events still
-            // reach this control.
+            // The event is also unsubscribed here in case the control is finalized while subscribed.
             PosWindowsClient.Instance.EventProcessed -= Client_EventProcessed;
         }
 
