@@ -113,6 +113,12 @@ namespace Pos.Windows
 			isTab = false;
 
 			ClientInterface client = PosWindowsClient.ClientInterface;
+			isTab = party.IsTab;
+			if (party.TableId != 0)
+			{
+				table = client.Settings.Tables.Values.FirstOrDefault(t => t.Id == party.TableId);
+			}
+
 			StringBuilder label = new StringBuilder();
 			label.Append(client.GetPartyName(party));
 
