@@ -601,6 +601,8 @@ namespace Pos.Windows
 
             this._currentSeatPage = this.GetCurrentSeatPanelPage();
             this.ShowCurrentSeatPanelPage();
+            this._scrollNext.IsEnabled = this._seatPanelPages.Count > 0 && this._currentSeatPage < this._seatPanelPages.Count - 1;
+            this._scrollPrev.IsEnabled = this._currentSeatPage > 0;
         }
 
         #endregion
