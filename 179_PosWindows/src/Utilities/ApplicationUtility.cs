@@ -128,7 +128,7 @@ namespace Pos.Windows.Utilities
             if (seconds == 0) return;
 
             _logger.LogInformation(string.Format(UserMessages.DelayingClientStartup, seconds));
-            Thread.Sleep(seconds);
+            Thread.Sleep(TimeSpan.FromSeconds(seconds));
          }
          _logger?.LogDebug("[Automation] - End check delay startup command...");
       }
