@@ -156,9 +156,9 @@ namespace Pos.Windows.ViewModels
             {
                 if (eventData.TerminalId == PosWindowsClient.ClientInterface.CurrentTerminalId)
                 {
-                    // Reads _parties directly, so this expects the list to have been built
-                    // already.
-                    _parties.Where(p => p.IsSelected).ToList().ForEach(p => p.IsSelected = false);
+                    // Reads _parties directly; if the list has not been built yet there is
+                    // nothing to clear.
+                    _parties?.Where(p => p.IsSelected).ToList().ForEach(p => p.IsSelected = false);
                 }
             }
         }
