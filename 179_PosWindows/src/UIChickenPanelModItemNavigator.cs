@@ -275,6 +275,7 @@ namespace Pos.Windows
 		/// </summary>
 		private void CalculatePages()
 		{
+			_pages.Clear();
 			if (_buttons.Count != 0)
 			{
 				_currentPage = 0;

@@ -137,6 +137,7 @@ namespace Pos.Windows
         /// </summary>
         private void CalculatePages()
         {
+            _pages.Clear();
             if (_userDefinedButtons.Count != 0)
             {
                 _currentPage = 0;
