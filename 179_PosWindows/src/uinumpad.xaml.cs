@@ -290,7 +290,7 @@ namespace Pos.Windows
             }
 
             // A failed parse leaves the value at 0 instead of throwing.
-            decimal value; decimal.TryParse(returnedValue, out value);
+            decimal value; decimal.TryParse(returnedValue, NumberStyles.Number, CultureInfo.InvariantCulture, out value);
 
             return value;
         }
