@@ -24,8 +24,13 @@ namespace Pos.Windows
         new FrameworkPropertyMetadata(
                null,
                FrameworkPropertyMetadataOptions.AffectsRender,
-               null
+               new PropertyChangedCallback(OnEntryChanged)
             ));
+
+        private static void OnEntryChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((UIOrderEntry)d).Update();
+        }
 
         public ObjectBaseInt32 Entry
         {
@@ -33,16 +38,15 @@ namespace Pos.Windows
             set 
             { 
                 SetValue(EntryProperty, value);
-                // Runs only when Entry is set through this property. A binding or SetValue call on
-                // EntryProperty skips the CLR setter, so no refresh happens then.
-                Update();
+                // Update runs from the property-changed callback, so bindings and SetValue
+                // calls on EntryProperty refresh the row as well.
             }
         }
         
         public static readonly DependencyProperty OrderListProperty = DependencyProperty.Register(
         "OrderList",
         typeof(UIOrderList),
-        typeof(UIOrderList),
+        typeof(UIOrderEntry),
         new FrameworkPropertyMetadata(
                null,
                FrameworkPropertyMetadataOptions.AffectsRender,
