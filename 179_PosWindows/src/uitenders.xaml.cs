@@ -198,10 +198,6 @@ namespace Pos.Windows
         /// </param>
         private void AddButton(PanelButton panelButton, Tender tender)
         {
-            // The behaviour set by AddTenderButton is replaced with the enum default here, so the
-            // value assigned there never reaches the view model.
-            panelButton.Behavior = default(ButtonBehavior);
-
             var buttonModel = this._userDefinedControlFactory.CreateUserDefinedButtonModel(panelButton);
             var viewModel = this._userDefinedControlFactory.CreateUserDefinedButtonViewModel(buttonModel);
             // Sticky buttons stay pressed, which is how the current choice is shown and later read
