@@ -39,8 +39,7 @@ namespace Pos.Windows.CustomControls
 
         protected void Dispose(bool isDisposing)
         {
-            // The handler is only ever removed here; nothing in this class subscribes it, so a
-            // later DataContext change does not rebind unless it is attached elsewhere.
+            // The handler is subscribed in the constructor and removed here.
             if (isDisposing)
             {
                 // Clear external events
@@ -62,7 +61,7 @@ namespace Pos.Windows.CustomControls
 
         public ButtonToolTipControl()
         {
-
+            DataContextChanged += OnDataContextChanged;
         }
 
         public override void OnApplyTemplate()
