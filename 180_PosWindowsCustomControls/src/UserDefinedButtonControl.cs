@@ -356,7 +356,13 @@ namespace Pos.Windows.CustomControls
     {
       if (DataContext != null)
       {
+        if (_userDefinedButtonViewModel != null)
+        {
+          _userDefinedButtonViewModel.ButtonToolTipViewModel.PropertyChanged -= ButtonToolTipViewModelOnPropertyChanged;
+        }
         _userDefinedButtonViewModel = (IUserDefinedButtonViewModel)DataContext;
+        _userDefinedButtonViewModel.ButtonToolTipViewModel.PropertyChanged -= ButtonToolTipViewModelOnPropertyChanged;
+        _userDefinedButtonViewModel.ButtonToolTipViewModel.PropertyChanged += ButtonToolTipViewModelOnPropertyChanged;
         SetToolTipControl();
         SetCustomBindings();
         SetProperties();
@@ -513,7 +519,7 @@ namespace Pos.Windows.CustomControls
       // was queued.
       DispatcherService.BeginInvoke(() =>
       {
-        if (_userDefinedButtonViewModel.ButtonToolTipViewModel != null &&
+        if (_userDefinedButtonViewModel != null && _userDefinedButtonViewModel.ButtonToolTipViewModel != null &&
           _userDefinedButtonViewModel.ButtonToolTipViewModel.IsCompatibleControl)
         {
           // Any earlier tooltip is disposed before its replacement is created and assigned to
