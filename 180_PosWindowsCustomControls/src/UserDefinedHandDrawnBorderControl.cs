@@ -302,8 +302,8 @@ namespace Pos.Windows.CustomControls
         /// <param name="dc">The dc.</param>
         protected override void OnRender(DrawingContext dc)
         {
-            // The geometry is cached and only built once both are null-free, so later changes to
-            // size or properties do not rebuild it here.
+            // The geometry is cached and rebuilt here once it has been cleared by a size change or
+            // by a change to a property that affects rendering.
             if (Geometry == null || _strokeGeometries == null)
             {
                 Geometry = GetGeometry(out _strokeGeometries);
@@ -363,6 +363,30 @@ namespace Pos.Windows.CustomControls
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Clears the cached geometry when the render size changes.
+        /// </summary>
+        /// <param name="sizeInfo">The size info.</param>
+        protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
+        {
+            Geometry = null;
+            base.OnRenderSizeChanged(sizeInfo);
+        }
+
+        /// <summary>
+        /// Clears the cached geometry when a property that affects rendering changes.
+        /// </summary>
+        /// <param name="e">The event args.</param>
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            var metadata = e.Property.GetMetadata(this) as FrameworkPropertyMetadata;
+            if (metadata != null && metadata.AffectsRender)
+            {
+                Geometry = null;
+            }
+            base.OnPropertyChanged(e);
         }
 
         /// <summary>
