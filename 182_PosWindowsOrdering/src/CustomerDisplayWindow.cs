@@ -448,7 +448,7 @@ namespace Pos.Windows.Ordering
 				return;
 			}
 			Order current = OrderController.GetCurrent();
-			if (current == null)
+			if (current == null || _uiOrderList == null)
 			{
 				LogDiagnostic("UpdateOrderItemSelectionAndVisibility - Completed [UI] (Order Null)");
 				return;
@@ -516,7 +516,7 @@ namespace Pos.Windows.Ordering
 		private void UpdateSuggestedImage(Order order, bool isLoggingInOrOut)
 		{
 			bool flag = isLoggingInOrOut;
-			UIImage control = _uiPanel.GetControl<UIImage>();
+			UIImage control = _uiPanel?.GetControl<UIImage>();
 			if (control == null)
 			{
 				return;
