@@ -176,9 +176,9 @@ namespace Pos.Windows.Ordering.Helper
             // itself.
             if (targetItem.ItemType != ItemType.ComboMeal || targetItem.Components.Count < index + 1)
             {
-                // First throws if no selection has the target's item id, which happens when the
-                // target is a parent combo reached through a component.
-                targetOrderItem = selections.First(i => i.ItemId == targetItem.Id);
+                // The out value stays null if no selection has the target's item id, which happens
+                // when the target is a parent combo reached through a component.
+                targetOrderItem = selections.FirstOrDefault(i => i.ItemId == targetItem.Id);
                 return targetItem;
             }
 
