@@ -241,7 +241,7 @@ namespace Pos.Windows.Ordering
             _keyboard.TextBox = _txtValue;
             _keyboard.CancelButton.Click += OnCancel;
             _keyboard.DoneButton.Click += OnDone;
-            KeyDown += (object o, KeyEventArgs k) => { if (k.Key == Key.Enter) DialogResult = true; };
+            KeyDown += (object o, KeyEventArgs k) => { if (k.Key == Key.Enter) OnDone(null, null); };
             KeyDown += (object o, KeyEventArgs k) => { if (k.Key == Key.Escape) DialogResult = false; };
             if (Owner != null)
             {
