@@ -781,8 +781,16 @@ namespace Pos.Windows.Ordering
 					{
 						// The old entry is removed before the updated one is added, so the
 						// replacement and entry checks do not count it twice.
+						var modifierPosition = _workingOrderItem.Modifiers.IndexOf(modifier);
 						_workingOrderItem.Modifiers.Remove(modifier);
 						this.AddModifierToOrder(updatedModifier); // update the selection
+						if (updatedModifier == null || !_workingOrderItem.Modifiers.Contains(updatedModifier))
+						{
+							// the update was not accepted, so the original entry is put back
+							_workingOrderItem.Modifiers.Insert(modifierPosition, modifier);
+							_orderList.Update();
+							_modifiers.UpdateButtonPrices(ShowPrice);
+						}
 					}
 
 					break;
