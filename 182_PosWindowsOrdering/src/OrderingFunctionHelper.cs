@@ -2653,14 +2653,15 @@ namespace Pos.Windows.Ordering
                     // tier.
                     byte count = 0;
                     var modifierGroup = locationSettings.ModifierGroups.GetById(modifierGroupId);
-                    foreach (var revisedModifier in orderItem.Modifiers.Where(i => i.ModifierGroupId == modifierGroupId))
+                    foreach (var revisedModifier in revisedModifiersToKeep.Where(i => i.ModifierGroupId == modifierGroupId))
                     {
                         //Substitutions/AddOn reset their prices in their independent chaining.
                         var modifierCode = locationSettings.ModifierCodes.GetById(revisedModifier.ModifierCodeId);
                         if (modifierCode == null || modifierCode.Type != ModCodeType.Sub)
                             if (modifierCode == null || modifierCode.Type != ModCodeType.AddOn)
                             {
-                                var priceTier = modifierGroup.PriceTiers.SingleOrDefault(i => i.Count == (++count));
+                                var tierCount = ++count;
+                                var priceTier = modifierGroup.PriceTiers.SingleOrDefault(i => i.Count == tierCount);
                                 if (priceTier == null)
                                 {
                                     var maxCount = modifierGroup.PriceTiers.Max(i => i.Count);
