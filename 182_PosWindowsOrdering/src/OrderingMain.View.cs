@@ -189,6 +189,7 @@ namespace Pos.Windows.Ordering
             private OrderItems _orderItems;
             private OrderModifierDetails _orderModifierDetails;
             private IConversationalOrderingHandler _conversationalOrderingHandler;
+            private bool _autoAddQueuingFailed;
 
             internal OrderModifierTask(OrderingMainView window, int itemId, ILogger<OrderingMainView.OrderModifierTask> logger) : base(window, logger)
             {
@@ -273,11 +274,15 @@ namespace Pos.Windows.Ordering
                 }
 
                 // This runs even when nothing was queued, for example when a handler showed an
-                // error message. That is why such cases still reach Success.
+                // error message. That is why such cases still reach Success, except a failed
+                // queuing of an automatically added included modifier.
                 Window.ResetOrderItemFields();
                 Window.UpdateConversationalOrderingButtons();
 
-                SetLastFunctionResult(FunctionResult.Success);
+                if (!_autoAddQueuingFailed)
+                {
+                    SetLastFunctionResult(FunctionResult.Success);
+                }
             }
 
             private bool AddSelectedModifierToModifierDetails(OrderItem selectedOrderItem, int modifierCodeId, bool includedOnly = false, int? modifierGroupId = null, Item modifierItem = null)
@@ -612,6 +617,7 @@ namespace Pos.Windows.Ordering
                 // included modifier entry rather than a looked-up group.
                 if (!AddSelectedModifierToModifierDetails(parentOrderItem, Window._currentModifierCodeId, true, includedModifier.ModifierGroupId))
                 {
+                    _autoAddQueuingFailed = true;
                     SetLastFunctionResult(FunctionResult.Failure);
                     return false;
                 }
@@ -660,6 +666,7 @@ namespace Pos.Windows.Ordering
                 // again, including Default, therefore works as a removal toggle.
                 if (existingModifierCodeId != selectedModifierCodeId && !AddSelectedModifierToModifierDetails(parentOrderItem, selectedModifierCodeId, false, includedModifier.ModifierGroupId))
                 {
+                    _autoAddQueuingFailed = true;
                     SetLastFunctionResult(FunctionResult.Failure);
                     return false;
                 }
