@@ -74,7 +74,7 @@ namespace Pos.Windows.Ordering
                     // This party is being transferred to the current employee and has to be
                     // accepted before it can be opened. Yes accepts it, No sends it back and
                     // clears the current table, and Cancel leaves everything as it was.
-                    if (party.ToEmployeeId == client.CurrentEmployeeId)
+                    if (party != null && party.ToEmployeeId == client.CurrentEmployeeId)
                     {
                         // If the current employee has selfBanking and is currently checked out then disallow accepting parties
                         bool selfBanking = client.IsCurrentEmployeeSelfBanking();
@@ -663,7 +663,7 @@ namespace Pos.Windows.Ordering
             }
 
             // Edits an existing future order.
-            if (EditFutureOrderSelected(client, order, customer, window, customerName, customerPhone, customerEmail, date))
+            if (window.Result == NewFutureOrderWindow.NewFutureOrderWindowResult.EditOrder && EditFutureOrderSelected(client, order, customer, window, customerName, customerPhone, customerEmail, date))
             {
                 return true;
             }
