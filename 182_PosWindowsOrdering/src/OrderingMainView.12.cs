@@ -891,9 +891,9 @@ namespace Pos.Windows.Ordering
                             continue;
                         }
 
-                        // Counts an item when QuantityAvailable is exactly 1 or stock remains. It
-                        // is not counted when a tracked quantity other than 1 has run out.
-                        if (itmState.QuantityAvailable == 1 || itmState.QuantityRemaining > 0)
+                        // Counts an item when its stock is not tracked (QuantityAvailable of 0 or
+                        // less) or stock remains. It is not counted when a tracked quantity has run out.
+                        if (itmState.QuantityAvailable <= 0 || itmState.QuantityRemaining > 0)
                         {
                             availableItemCount++;
                         }
