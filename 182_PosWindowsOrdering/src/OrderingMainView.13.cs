@@ -367,7 +367,7 @@ namespace Pos.Windows.Ordering
 
                         // Position 0 in either field means the button is not bound to a component
                         // item, so its text is left unchanged.
-                        if (0 != modParams.ComponentPosition && 0 != modParams.ComponentItemPosition)
+                        if (modParams != null && 0 != modParams.ComponentPosition && 0 != modParams.ComponentItemPosition)
                         {
                             // Pull the current text from the settings.
                             int itemId = this.GetComponentItemIdByPositions(selectedItem, modParams.ComponentPosition, modParams.ComponentItemPosition);
@@ -397,6 +397,11 @@ namespace Pos.Windows.Ordering
                     if (buttonModel.ActionType == ButtonBehavior.ChangePromptForAdditionalSection)
                     {
                         var modParams = buttonModel.ActionParametersModel as DynamicIncludedModifierParameters;
+
+                        if (modParams == null)
+                        {
+                            continue;
+                        }
 
                         // Pull the current text from the settings.
                         int itemId = this.GetIncludedModifierItemIdByPosition(modParams.Position);
