@@ -222,15 +222,19 @@ namespace Pos.Windows.Ordering
                 tillNumberToUse = 0;
 
                 //verify current order
-                if (!Window.VerifyCurrentOrder(false) ||
-                    !Window.VerifyAllCombosAreFulfilled(_order, true))
+                if (!Window.VerifyCurrentOrder(false))
                 {
                     return false;
                 }
 
-                // The current order is re-read only after the verify calls. Those calls are made
-                // with the _order held from earlier, which is null on a first run.
+                // The current order is re-read before the combo check, so the check runs on the
+                // order being closed.
                 _order = OrderController.GetCurrent();
+
+                if (!Window.VerifyAllCombosAreFulfilled(_order, true))
+                {
+                    return false;
+                }
 
                 if (HasDeferredOrderItems)
                 {
