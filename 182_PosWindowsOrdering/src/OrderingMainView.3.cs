@@ -762,11 +762,11 @@ namespace Pos.Windows.Ordering
 
 				if (chosenDonationItem != null)
 				{
-					// An inactive donation only shows a message here; it does not stop the
-					// ordering.
+					// An inactive donation shows a message and stops the ordering.
 					if (!chosenDonationItem.IsActive)
 					{
 						PosClientMessageBox.Show(Pos.Windows.Resources.UserMessages.RoundUpDonationNotActive);
+						return false;
 					}
 
 					// A round-up donation may appear only once among the live entries. Entries
