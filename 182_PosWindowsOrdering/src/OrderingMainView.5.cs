@@ -394,8 +394,9 @@ namespace Pos.Windows.Ordering
             if (order.FutureOrder != null && order.FutureOrder.IsBeingEdited)
             {
                 PosClientMessageBox.Show(UserMessages.CannotSendFutureOrdersBeingEdited);
-                // This return leaves _lastFunctionResult unchanged, so the caller sees whatever
-                // value the previous function left there.
+                // This return reports Error, so the caller does not continue as if the items
+                // were sent.
+                _lastFunctionResult = FunctionResult.Error;
                 return;
             }
 
