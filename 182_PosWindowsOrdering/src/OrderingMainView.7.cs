@@ -411,7 +411,7 @@ namespace Pos.Windows.Ordering
                         {
                             var viewModel = new Pos.Windows.Controls.Panels.AdjustTips.TippableSale
                             {
-                                Amount = order.Total,
+                                Amount = tipableTotal,
                                 BusinessDate = settings.BusinessDate,
                                 EmployeeId = settings.CurrentEmployeeId,
                                 OrderId = order.Id,
