@@ -496,10 +496,10 @@ namespace Pos.Windows.Ordering
 
 
                 // -1 and 0 are excluded from the check, so items with either value never block
-                // here. An item fails only when the unsent quantity is more than this entry's own
-                // quantity.
+                // here. An item fails only when the unsent quantity is more than the quantity
+                // available.
                 if (itemState.QuantityAvailable != -1 && itemState.QuantityAvailable != 0
-                    && order.GetOrderedItemQuantities(orderItem.ItemId).Unsent > orderItem.Quantity)
+                    && order.GetOrderedItemQuantities(orderItem.ItemId).Unsent > itemState.QuantityAvailable)
                 {
                     PosClientMessageBox.Show(item.Name + " " + Pos.Windows.Ordering.Resources.UserMessages.IsNotAvailable);
                     return false;
