@@ -254,6 +254,8 @@ namespace Pos.Windows.Ordering
             {
                 DeviceManager.UnsubscribeBarcodeReader();
             }
+            try
+            {
             // Unused, DynamicComponentItem, EditSentItems, FinishFutureOrder and
             // VerifyAllCombosAreFulfilled are handled here, but only Unused is listed in
             // IsSupportedBehavior. NotSet and any unlisted value do nothing.
@@ -588,12 +590,16 @@ namespace Pos.Windows.Ordering
                 default:
                     break;
             }
+            }
+            finally
+            {
             // The pre-decrement resubscribes only when the outermost call finishes, so scans stay
-            // blocked until every nested command has returned. This line is skipped if a handler
-            // throws, so the count and the subscription stay off from then on.
+            // blocked until every nested command has returned. This runs in a finally block, so
+            // the count and the subscription are restored even if a handler throws.
             if (--_processCommandRecursionCount == 0)
             {
                 DeviceManager.SubscribeBarcodeReader(this, OnReadBarcode);
+            }
             }
         }
 
