@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading.Tasks;
@@ -55,6 +56,7 @@ namespace Pos.Windows.Ordering
 
                 // process 
                 var idList = new IdList();
+                var codePromotions = new List<OrderPromotion>();
                 foreach (var item in items)
                 {
                     Promotion promotion = Settings.Promotions.GetById(item.PromotionId);
@@ -71,24 +73,11 @@ namespace Pos.Windows.Ordering
                             return false;
                         }
 
-                        // The single-use code is released before the removal call. If the server
-                        // rejects the release, the method stops, so no promotion in the selection
-                        // is removed.
+                        // The single-use code is released only after the removal call succeeds.
                         if ((promotion != null) && promotion.RequireSingleUseCode &&
                             !string.IsNullOrEmpty(orderPromotion.Code))
                         {
-                            try
-                            {
-                                // Codes released earlier in this loop stay released if a later
-                                // item stops the method.
-                                ClientInterface.UnredeemSingleUsePromotionCode(orderPromotion.Code,
-                                    orderPromotion.PromotionProcessor, orderPromotion.ExternalOfferId);
-                            }
-                            catch (ClientException ex)
-                            {
-                                PosClientMessageBox.Show(ex.Message);
-                                return false;
-                            }
+                            codePromotions.Add(orderPromotion);
                         }
 
                         idList.Add(orderPromotion.Id);
@@ -105,14 +94,26 @@ namespace Pos.Windows.Ordering
 
                 try
                 {
-                    // All collected ids go in one call. If it throws, the single-use codes
-                    // released above are not redeemed again.
+                    // All collected ids go in one call. If it throws, no single-use code is released.
                     ClientInterface.RemovePromotions(_order.Id, idList);
                 }
                 catch (ClientException ex)
                 {
                     PosClientMessageBox.Show(ex.Message);
                     return false;
+                }
+
+                foreach (var orderPromotion in codePromotions)
+                {
+                    try
+                    {
+                        ClientInterface.UnredeemSingleUsePromotionCode(orderPromotion.Code,
+                            orderPromotion.PromotionProcessor, orderPromotion.ExternalOfferId);
+                    }
+                    catch (ClientException ex)
+                    {
+                        PosClientMessageBox.Show(ex.Message);
+                    }
                 }
 
                 return true;
