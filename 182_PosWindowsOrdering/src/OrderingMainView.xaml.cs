@@ -572,10 +572,10 @@ namespace Pos.Windows.Ordering
                     var itemState = clientInterface.GetItemState(singleItem.Id);
 
                     // An available quantity of -1 or 0 skips the check. Otherwise the item is
-                    // refused when the unsent quantity of this ItemId already exceeds the order
-                    // item's own quantity.
+                    // refused when the unsent quantity of this item plus the repeated quantity
+                    // exceeds the available quantity.
                     if (itemState.QuantityAvailable != -1 && itemState.QuantityAvailable != 0
-                        && order.GetOrderedItemQuantities(orderItem.ItemId).Unsent > orderItem.Quantity)
+                        && order.GetOrderedItemQuantities(singleItem.Id).Unsent + orderItem.Quantity * numberOfTimesToRepeat > itemState.QuantityAvailable)
                     {
                         PosClientMessageBox.Show(singleItem.Name + " " + UserMessages.IsNotAvailable);
                         return;
