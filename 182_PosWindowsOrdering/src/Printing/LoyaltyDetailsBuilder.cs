@@ -241,7 +241,7 @@ namespace Pos.Windows.Ordering.Printing
                             string valueString;
                             if(reward.PrintOnMemberSummaryOption == PrintOnMemberSummaryOption.Count)
                                 valueString = award.Count.ToString("n0");
-                            else if (discount.MaximumAmount == 0)
+                            else if (discount.MaximumAmount != 0)
                                 valueString = discount.MaximumAmount.ToString("c");
                             else
                                 valueString = award.RemainingValueFormatted;
