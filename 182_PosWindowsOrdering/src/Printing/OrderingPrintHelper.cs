@@ -741,9 +741,9 @@ namespace Pos.Windows.Ordering.Printing
             discountAmount = MoneyHelper.Round(discountAmount, RoundingMethod.AwayFromZero, 2);
             orderReductionDiscountAmount = MoneyHelper.Round(orderReductionDiscountAmount, RoundingMethod.AwayFromZero, 2);
             Surcharge nonCashAdjustmentSurcharge = GetNonCashAdjustmentSurchargeFromSettings();
-            // Only the first order surcharge with the non-cash adjustment id counts here. If no
-            // such surcharge is configured or on the order, the adjustment is 0.
-            decimal adjustmentAmount = order.Surcharges.Find((Pos.State.Ordering.OrderSurcharge i) => i.SurchargeId == nonCashAdjustmentSurcharge?.Id)?.Amount ?? 0M;
+            // Only the first undeleted order surcharge with the non-cash adjustment id counts here.
+            // If no such surcharge is configured or on the order, the adjustment is 0.
+            decimal adjustmentAmount = order.Surcharges.Find((Pos.State.Ordering.OrderSurcharge i) => !i.Deleted && i.SurchargeId == nonCashAdjustmentSurcharge?.Id)?.Amount ?? 0M;
             // This rebuilds the subtotal as it was before promotions, so the reductions listed
             // after it come off a larger figure. Mix-and-match promotions are not added back, and
             // the non-cash adjustment is taken out because it prints on its own later. For
@@ -784,8 +784,8 @@ namespace Pos.Windows.Ordering.Printing
                 Surcharge nonCashAdjustmentSurcharge = GetNonCashAdjustmentSurchargeFromSettings();
                 if (nonCashAdjustmentSurcharge != null)
                 {
-                    // Deleted entries are not filtered out here, unlike the surcharge block above.
-                    decimal amount = order.Surcharges.Where(s => s.SurchargeId == nonCashAdjustmentSurcharge.Id).Sum(s => s.Amount);
+                    // Deleted entries are filtered out here, as in the surcharge block above.
+                    decimal amount = order.Surcharges.Where(s => !s.Deleted && s.SurchargeId == nonCashAdjustmentSurcharge.Id).Sum(s => s.Amount);
                     if (amount > 0M)
                     {
                         job.AddNewLine();
@@ -1004,21 +1004,21 @@ namespace Pos.Windows.Ordering.Printing
                 return;
             }
 
-            // Each branch looks the payment up again by id on the order. A payment found only
-            // through a deposit is therefore passed on as null.
+            // Each branch passes on the payment found above, including one found only through a
+            // deposit.
             if (payment.Type == Pos.State.Ordering.PaymentType.HouseAccount)
             {
-                PrintHouseAccountDraft(order, (Pos.State.Ordering.HouseAccountPayment)order.GetPaymentById(paymentId), printerId);
+                PrintHouseAccountDraft(order, (Pos.State.Ordering.HouseAccountPayment)payment, printerId);
             }
             else if (payment.Type == Pos.State.Ordering.PaymentType.CreditCard)
             {
-                PrintCreditCardDraft(order, (Pos.State.Ordering.CreditCardPayment)order.GetPaymentById(paymentId), checkCeiling, printerId);
+                PrintCreditCardDraft(order, (Pos.State.Ordering.CreditCardPayment)payment, checkCeiling, printerId);
             }
             else
             {
                 if (payment.Type == Pos.State.Ordering.PaymentType.GiftCard)
                 {
-                    PrintGiftCardDraft(order, (Pos.State.Ordering.GiftCardPayment)order.GetPaymentById(paymentId), printerId);
+                    PrintGiftCardDraft(order, (Pos.State.Ordering.GiftCardPayment)payment, printerId);
                 }
             }
         }
@@ -1048,8 +1048,8 @@ namespace Pos.Windows.Ordering.Printing
                 return;
             }
             var tender = settings.Tenders.GetById(houseAccountPayment.TenderId);
-            // Drafts print only when the tender is set to print credit vouchers.
-            if (!tender.PrintCreditVouchers)
+            // A known tender that is not set to print credit vouchers prints no draft.
+            if (tender != null && !tender.PrintCreditVouchers)
             {
                 return;
             }
