@@ -493,9 +493,8 @@ namespace Pos.Windows.Ordering.Printing
             }
 
             // This is the amount needed to reach the next multiple of 0.10. Example: balance 4.37
-            // has remainder 0.07, giving 0.03. An exact multiple such as 4.30 gives 0.10, not
-            // 0.00.
-            return (0.10M - (decimal.Remainder(balance, 0.10M))).ToString("0.00");
+            // has remainder 0.07, giving 0.03. An exact multiple such as 4.30 gives 0.00.
+            return decimal.Remainder(0.10M - decimal.Remainder(balance, 0.10M), 0.10M).ToString("0.00");
         }
 
         private string GetOrderOwner(ClientInterface client, Order order)
