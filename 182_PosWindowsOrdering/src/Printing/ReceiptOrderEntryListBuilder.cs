@@ -291,11 +291,6 @@ namespace Pos.Windows.Ordering.Printing
                     if (!orderPromotion.OrderItemIds.Contains(parentOrderItem.Id))
                     {
                         AddOrderItemModifierToReceipt(orderItemModifier, 1, 2, false, true);
-
-                        foreach (OrderItemModifier modifier in orderItemModifier.Modifiers)
-                        {
-                            AddOrderItemModifierToReceipt(modifier, 1, 3, false);
-                        }
                     }
                 }
             }
