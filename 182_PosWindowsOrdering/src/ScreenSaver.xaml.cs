@@ -111,6 +111,9 @@ namespace Pos.Windows.Ordering
         {
             _logger.Value.LogDebug("Inactivity:  Showing screensaver");
             // Opacity is reset because the fade leaves it animated at 0.
+            var fadeOut = Resources["_screenFade"] as System.Windows.Media.Animation.Storyboard;
+            fadeOut.Stop(this);
+            _isHiding = false;
             Opacity = 1;
             Visibility = Visibility.Visible;
             _logger.Value.LogDebug("Inactivity:  Screensaver shown");
@@ -127,7 +130,7 @@ namespace Pos.Windows.Ordering
             _isHiding = true;
             _logger.Value.LogDebug("Inactivity:  Starting screensaver fade out");
             var fadeOut = Resources["_screenFade"] as System.Windows.Media.Animation.Storyboard;
-            fadeOut.Begin(this);
+            fadeOut.Begin(this, true);
             _logger.Value.LogDebug("Inactivity:  Screensaver fade out started");
         }
 
