@@ -254,14 +254,17 @@ namespace Pos.Windows.Ordering.Scripting
         }
 
         /// <summary>
-        /// A null customer drops the wrapper entirely. GetItemInfo creates an empty one again on
-        /// the next request.
+        /// A null customer keeps the wrapper, if any, and only clears its target, so scripts that
+        /// already hold the wrapper see later customers.
         /// </summary>
         internal void SetCurrentCustomer(Customer customer)
         {
             if (customer == null)
             {
-                _currentCustomer = null;
+                if (_currentCustomer != null)
+                {
+                    _currentCustomer.CurrentCustomer = null;
+                }
                 return;
             }
 
@@ -273,7 +276,7 @@ namespace Pos.Windows.Ordering.Scripting
         }
 
         /// <summary>
-        /// Unlike SetCurrentCustomer, a null employee keeps the wrapper and only clears its target.
+        /// Like SetCurrentCustomer, a null employee keeps the wrapper and only clears its target.
         /// The other setters below behave the same way.
         /// </summary>
         internal void SetCurrentEmployee(Employee employee)
