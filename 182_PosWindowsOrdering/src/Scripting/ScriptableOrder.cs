@@ -40,8 +40,14 @@ namespace Pos.Windows.Ordering.Scripting
 			// changes later.
 			var items = new Pos.State.Ordering.OrderItems();
 
-			foreach (var entry in CurrentOrder.Entries.Items)
-				items.Add(entry);
+			ExceptionProtect(() =>
+			{
+				if (CurrentOrder != null)
+				{
+					foreach (var entry in CurrentOrder.Entries.Items)
+						items.Add(entry);
+				}
+			});
 
 			return new ScriptableOrderItems(Host, items);
 		}
