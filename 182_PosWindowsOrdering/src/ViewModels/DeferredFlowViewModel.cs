@@ -41,7 +41,7 @@ namespace Pos.Windows.Ordering.ViewModels
                 IsDeferredModifierFlowActive = true;
                 IsOutOfFlow = false;
                 // This may be null when nothing is deferred; the PriorDeferredItemId step below
-                // reads its Id.
+                // reads its Id only when it is set.
                 DeferredOrderItem = GetNextItemWithDeferredModifiers();
                 OrderingMainView.Instance.OrderList.ClearSelectedOrderItems();
                 OrderingMainView.Instance.OrderList.ClearSelectedGiftCards();
@@ -50,7 +50,7 @@ namespace Pos.Windows.Ordering.ViewModels
 
                 // Only the first item of a flow is recorded; Reset later replaces it with the last
                 // item shown.
-                if(PriorDeferredItemId == 0)
+                if(PriorDeferredItemId == 0 && DeferredOrderItem != null)
                     PriorDeferredItemId = DeferredOrderItem.Id; 
             }
             else
