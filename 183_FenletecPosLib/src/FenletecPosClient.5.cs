@@ -135,9 +135,10 @@ namespace Fenletec.PosLib
                 // "Dictionary`2" as the className the relay receives.
                 string className = m.GetParameters()[0].ParameterType.Name;
                 JObject tcpSendProperties = new JObject();
-                // Unlike the other methods, this relay message carries no "data" entry.
+                // As in the other methods, this relay message carries the lookup parameters under "data".
                 tcpSendProperties.Add("className", className);
                 tcpSendProperties.Add("method", m.Name);
+                tcpSendProperties.Add("data", JToken.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(requestParameters)));
                 return SendTCPRequest<List<PaymentResponse>>(tcpSendProperties);
             }
             string logGuid = Utility.GetLogId();
