@@ -370,7 +370,7 @@ namespace Fenletec.PosLib
                         // for example, rows whose created_at is on or before date('now', '-30
                         // day') are removed. The method returns true only when at least one row
                         // was deleted, so an empty table and a failure both give false.
-                        sqlCommand.CommandText = string.Format("DELETE FROM transaction_data WHERE created_at <= date('now', '-{0} day')", daysToKeepRecords);
+                        sqlCommand.CommandText = string.Format("DELETE FROM transaction_data WHERE replace(created_at, '/', '-') <= date('now', '-{0} day')", daysToKeepRecords);
                         result = sqlCommand.ExecuteNonQuery() > 0;
                     }                    
                 }
