@@ -131,15 +131,15 @@ namespace Fenletec.PosLib
                         // "/api/v1/items?id=3". The host and scheme are never signed.
                         string xpch_digest = Utility.GenerateXPchDigest(path + query, ClientSecret);
                         // GET alone creates a header collection when signing. POST, PUT and DELETE
-                        // call Add on the caller's collection, so a null headers argument there
+                        // write to the caller's collection, so a null headers argument there
                         // throws.
                         if (headers == null)
                         {
                             headers = new NameValueCollection();
                         }
-                        // Adds the digest to the caller's collection, so the caller still sees the
+                        // Sets the digest on the caller's collection, so the caller still sees the
                         // header after the call returns.
-                        headers.Add("x-pch-digest", xpch_digest);
+                        headers["x-pch-digest"] = xpch_digest;
                     }
 
                     // Mirror of the sent headers, used only for logging. JObject.Add throws on a
@@ -286,7 +286,7 @@ namespace Fenletec.PosLib
                         var path = xpchurl.AbsolutePath;
                         var query = content;
                         string xpch_digest = Utility.GenerateXPchDigest(path + query, ClientSecret);
-                        headers.Add("x-pch-digest", xpch_digest);
+                        headers["x-pch-digest"] = xpch_digest;
                     }
                     var requestHeaders = new JObject();
                     requestHeaders.Add("UserAgent", UserAgent);
@@ -305,7 +305,7 @@ namespace Fenletec.PosLib
                     var reqStr = "\nRequest Headers: " + strHeaders + (!string.IsNullOrEmpty(postData) ? "\nRequest Body: " + postData : "");
                     Logger.ExclusiveLog("[" + logId + "] Request Uri: " + requestUrl + reqStr, LogType.DEBUG, LogLevel, !string.IsNullOrEmpty(terminalID) ? terminalID : "");
                     //convert string to byte
-                    var data = Encoding.ASCII.GetBytes(content);
+                    var data = Encoding.UTF8.GetBytes(content);
                     // Writing the body sends the request headers. Any header change after this
                     // point has no effect.
                     using (var stream = httpWebRequest.GetRequestStream())
@@ -350,12 +350,12 @@ namespace Fenletec.PosLib
                         {
                             continue;
                         }
-                        // && binds tighter than ||. A check is queued when queueing is on and the
-                        // URL contains "checkins" or "receipt_details", or whenever the final
-                        // status is 500, 502 or 503, whatever the URL or the queueing flag.
-                        if (IsQueueingEnabled && (requestUrl.Contains("checkins") || requestUrl.Contains("receipt_details"))
+                        // && binds tighter than ||. A check is queued only when queueing is on, and
+                        // then when the URL contains "checkins" or "receipt_details", or when the
+                        // final status is 500, 502 or 503.
+                        if (IsQueueingEnabled && ((requestUrl.Contains("checkins") || requestUrl.Contains("receipt_details"))
                                 || (resp.StatusCode == HttpStatusCode.InternalServerError || resp.StatusCode == HttpStatusCode.ServiceUnavailable
-                               || resp.StatusCode == HttpStatusCode.BadGateway))
+                               || resp.StatusCode == HttpStatusCode.BadGateway)))
                         {
                             // The queued copy keeps the headers with the digest already added,
                             // plus the full request URL.
@@ -450,7 +450,7 @@ namespace Fenletec.PosLib
                         var path = xpchurl.AbsolutePath;
                         var query = content;
                         string xpch_digest = Utility.GenerateXPchDigest(path + query, ClientSecret);
-                        headers.Add("x-pch-digest", xpch_digest);
+                        headers["x-pch-digest"] = xpch_digest;
                     }
                     var requestHeaders = new JObject();
                     requestHeaders.Add("UserAgent", UserAgent);
@@ -469,7 +469,7 @@ namespace Fenletec.PosLib
                     var reqStr = "\nRequest Headers: " + strHeaders + (!string.IsNullOrEmpty(postData) ? "\nRequest Body: " + postData : "");
                     Logger.ExclusiveLog("[" + logId + "] Request Uri: " + requestUrl + reqStr, LogType.DEBUG, LogLevel, !string.IsNullOrEmpty(terminalID) ? terminalID : "");
                     //convert string to byte
-                    var data = Encoding.ASCII.GetBytes(content);
+                    var data = Encoding.UTF8.GetBytes(content);
                     // Getting the request stream for DELETE sends the body, even when it is empty.
                     using (var stream = httpWebRequest.GetRequestStream())
                     {
@@ -600,7 +600,7 @@ namespace Fenletec.PosLib
                         var path = xpchurl.AbsolutePath;
                         var query = content;
                         string xpch_digest = Utility.GenerateXPchDigest(path + query, ClientSecret);
-                        headers.Add("x-pch-digest", xpch_digest);
+                        headers["x-pch-digest"] = xpch_digest;
                     }
                     var requestHeaders = new JObject();
                     requestHeaders.Add("UserAgent", UserAgent);
@@ -617,7 +617,7 @@ namespace Fenletec.PosLib
                     var reqStr = "\nRequest Headers: " + strHeaders + (!string.IsNullOrEmpty(postData) ? "\nRequest Body: " + postData : "");
                     Logger.ExclusiveLog("[" + logId + "] Request Uri: " + requestUrl + reqStr, LogType.DEBUG, LogLevel, !string.IsNullOrEmpty(terminalID) ? terminalID : "");
                     //convert string to byte
-                    var data = Encoding.ASCII.GetBytes(content);
+                    var data = Encoding.UTF8.GetBytes(content);
                     using (var stream = httpWebRequest.GetRequestStream())
                     {
                         stream.Write(data, 0, data.Length);
@@ -658,11 +658,11 @@ namespace Fenletec.PosLib
                         {
                             continue;
                         }
-                        // Same precedence as in POST. A 500, 502 or 503 is queued even when
-                        // queueing is off or the URL is not a check URL.
-                        if (IsQueueingEnabled && (requestUrl.Contains("checkins") || requestUrl.Contains("receipt_details"))
+                        // Same condition as in POST. Nothing is queued when queueing is off; a
+                        // 500, 502 or 503 is queued even when the URL is not a check URL.
+                        if (IsQueueingEnabled && ((requestUrl.Contains("checkins") || requestUrl.Contains("receipt_details"))
                                 || (resp.StatusCode == HttpStatusCode.InternalServerError || resp.StatusCode == HttpStatusCode.ServiceUnavailable
-                               || resp.StatusCode == HttpStatusCode.BadGateway))
+                               || resp.StatusCode == HttpStatusCode.BadGateway)))
                         {
                             // Queued with method "POST", so a replay from the queue does not
                             // resend the PUT verb.

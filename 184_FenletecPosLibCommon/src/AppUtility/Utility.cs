@@ -43,7 +43,7 @@ namespace Fenletec.PosLib.Common.AppUtility
         {
             ASCIIEncoding encoding = new ASCIIEncoding();
             Byte[] keyByte = encoding.GetBytes(secretKey);
-            Byte[] messageBytes = encoding.GetBytes(message);
+            Byte[] messageBytes = Encoding.UTF8.GetBytes(message);
 
             // HMAC-SHA1 gives 20 bytes, written as 40 lowercase hex characters without dashes.
             using (HMACSHA1 hmacsha1 = new HMACSHA1(keyByte))
