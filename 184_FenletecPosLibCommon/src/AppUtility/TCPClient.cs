@@ -47,14 +47,17 @@ namespace Fenletec.PosLib.Common.AppUtility
 
                 // Read the first batch of the TcpServer response bytes.
                 Thread.Sleep(400);
+                Int32 bytes;
                 do
                 {
-                    Int32 bytes = stream.Read(readBytes, 0, readBytes.Length);
+                    bytes = stream.Read(readBytes, 0, readBytes.Length);
                     responseData = System.Text.Encoding.ASCII.GetString(readBytes, 0, bytes);
 
                     newResponse += responseData;
                 }
-                while (stream.DataAvailable);
+                // Reading goes on until the server closes the connection, or until nothing more is
+                // buffered and what has come so far is a whole JSON reply.
+                while (bytes > 0 && (stream.DataAvailable || !IsWholeJson(newResponse)));
 
                 responseData = newResponse;
                 // Close everything.
@@ -70,6 +73,19 @@ namespace Fenletec.PosLib.Common.AppUtility
                 Console.WriteLine("SocketException: {0}", ex);
             }
             return responseData;
+        }
+
+        private static bool IsWholeJson(string text)
+        {
+            try
+            {
+                JToken.Parse(text);
+                return true;
+            }
+            catch (JsonReaderException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
