@@ -357,9 +357,9 @@ namespace Fenletec.PosLib.Common.AppUtility
                     using (SQLiteCommand sqlCommand = new SQLiteCommand(sqlConnection))
                     {
                         sqlConnection.Open();
-                        // created_at uses slashes while date() gives dashes, so in text order
-                        // every stored date compares greater than the cutoff.
-                        sqlCommand.CommandText = "DELETE FROM pending_request WHERE created_at <= date('now', @days_modifier)";
+                        // created_at uses slashes while date() gives dashes, so the stored date is
+                        // given dashes before it is compared with the cutoff.
+                        sqlCommand.CommandText = "DELETE FROM pending_request WHERE replace(created_at, '/', '-') <= date('now', @days_modifier)";
                         // Builds a SQLite modifier such as "-90 day".
                         sqlCommand.Parameters.AddWithValue("@days_modifier", "-" + daysToKeepRecords + " day");
                         result = sqlCommand.ExecuteNonQuery() > 0;
