@@ -2,8 +2,8 @@ using Newtonsoft.Json;
 namespace Fenletec.PosLib.Common.Models
 {
     /// <summary>
-    /// Declares its own PaymentType, which hides the base property with the same JSON key. Which
-    /// value gets written depends on the reference type used.
+    /// Declares its own PaymentType, which hides the base property with the same JSON key. Both
+    /// share the base value, so the same value is written whichever reference type is used.
     /// </summary>
     public class PaymentUpdateRequest : PaymentRequest
     {
@@ -12,7 +12,7 @@ namespace Fenletec.PosLib.Common.Models
         [JsonProperty(PropertyName = "status")]
         public string Status { get; set; }
         [JsonProperty(PropertyName = "payment_type")]
-        public string PaymentType { get; set; }
+        public new string PaymentType { get { return base.PaymentType; } set { base.PaymentType = value; } }
         [JsonProperty(PropertyName = "user_as_qrcode")]
         public string UserAsQRCode { get; set; }
         [JsonProperty(PropertyName = "single_scan_code")]
