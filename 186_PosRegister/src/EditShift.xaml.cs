@@ -196,8 +196,8 @@ namespace Pos.Register
 
 			// Seconds are dropped, so a start of 09:15:42 becomes 09:15:00 local time before it is
 			// turned into UTC.
-			var utcStartDate = (new DateTime(parseDate.Year, parseDate.Month, parseDate.Day,
-				_startTime.Time.Hours, _startTime.Time.Minutes, 0)).ToUniversalTime();
+			var utcStartDate = ToUtcFromLocationTime(new DateTime(parseDate.Year, parseDate.Month, parseDate.Day,
+				_startTime.Time.Hours, _startTime.Time.Minutes, 0));
 
 			if (utcStartDate > utcNow)
 			{
@@ -220,7 +220,7 @@ namespace Pos.Register
 					return;
 				}
 
-				utcEndDate = (new DateTime(parseDate.Year, parseDate.Month, parseDate.Day, _endTime.Time.Hours, _endTime.Time.Minutes, 0)).ToUniversalTime();
+				utcEndDate = ToUtcFromLocationTime(new DateTime(parseDate.Year, parseDate.Month, parseDate.Day, _endTime.Time.Hours, _endTime.Time.Minutes, 0));
 
 				if (utcEndDate > utcNow)
 				{
@@ -306,6 +306,14 @@ namespace Pos.Register
 			}
 
 			DialogResult = true;
+		}
+
+		private static DateTime ToUtcFromLocationTime(DateTime locationTime)
+		{
+			var location = PosWindowsClient.ClientInterface.Settings.Options.Location;
+			var guess = DateTime.SpecifyKind(locationTime, DateTimeKind.Utc);
+			var utc = guess - (location.GetLocalTime(guess) - guess);
+			return guess - (location.GetLocalTime(utc) - utc);
 		}
 
 		private void OnButNewClick(object sender, RoutedEventArgs e)
