@@ -386,10 +386,18 @@ namespace Pos.Register.Eventing
             }, true);
 
             // The password is parsed as a JWT only to read its expiry for the log. A password that
-            // is not in JWT form makes this constructor throw, and no client is returned.
-            var jwt = new System.IdentityModel.Tokens.Jwt.JwtSecurityToken(networkCredential.Password);
-            // ValidTo is the token's expiry, converted here so that it is logged with an offset.
-            var ttl = new DateTimeOffset(jwt.ValidTo);
+            // is not in JWT form has no expiry to report, and the client is still returned.
+            string ttl;
+            try
+            {
+                var jwt = new System.IdentityModel.Tokens.Jwt.JwtSecurityToken(networkCredential.Password);
+                // ValidTo is the token's expiry, converted here so that it is logged with an offset.
+                ttl = new DateTimeOffset(jwt.ValidTo).ToString();
+            }
+            catch (Exception)
+            {
+                ttl = "unknown";
+            }
 
             _logger.LogDebug($"Complete building proxy HttpClient. URL: {webProxy.Address} TTL: {ttl}");
 
