@@ -126,7 +126,10 @@ namespace Pos.Register.Models
             {
                 var claimedTerminal = GetClaimedTerminal(claimedTerminalId.Value);
 
-                return string.Format(ToolTipMessages.OcdClaimedByTerminal, claimedTerminal.Name);
+                if (claimedTerminal != null)
+                {
+                    return string.Format(ToolTipMessages.OcdClaimedByTerminal, claimedTerminal.Name);
+                }
             }
 
             return string.Empty;
