@@ -72,8 +72,8 @@ namespace Pos.Register
         }
 
         /// <summary>
-        /// Rebuilds every button from scratch; paging is not recalculated here, so after a search
-        /// the page map can differ from what is shown.
+        /// Rebuilds every button from scratch; once the panel is loaded, paging is recalculated
+        /// from the first page.
         /// </summary>
         private void Update()
         {
@@ -96,6 +96,12 @@ namespace Pos.Register
                     button.Tag = table.Id;
                     ButtonWrapPanel.Children.Add(button);
                 }
+            }
+
+            if (ButtonWrapPanel.IsLoaded)
+            {
+                _currentPage = 0;
+                UpdateScrolling();
             }
         }
 
