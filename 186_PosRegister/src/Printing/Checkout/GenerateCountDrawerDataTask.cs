@@ -29,6 +29,7 @@ namespace Pos.Register.Printing.Checkout
         private readonly Dictionary<string, Dictionary<string, NameAndAmount>> _tipsOwed = new Dictionary<string, Dictionary<string, NameAndAmount>>();
         private readonly Dictionary<string, Dictionary<string, NameAndAmount>> _tipsOwnedByOthers = new Dictionary<string, Dictionary<string, NameAndAmount>>();
         private readonly Dictionary<string, NameAndAmount> _tipsReceived = new Dictionary<string, NameAndAmount>();
+        private bool _refundSurchargesAdded;
 
         /// <summary>
         /// Resolves the cash tender once so payment and tip lookups later reuse its id and name.
@@ -39,7 +40,7 @@ namespace Pos.Register.Printing.Checkout
             _state = state;
             _till = till;
             _cashTenderId = _state.Tenders.GetCashTenderId();
-            _cashTenderName = _state.Tenders[_cashTenderId].Name;
+            _cashTenderName = _cashTenderId != 0 ? _state.Tenders[_cashTenderId].Name : TenderType.Cash.ToString();
         }
 
         /// <summary>
@@ -115,8 +116,8 @@ namespace Pos.Register.Printing.Checkout
 
         /// <summary>
         /// Order matters: skims, zeroed payment and revenue-center buckets, and petty totals must
-        /// be in place before ProcessOrders, because payment processing indexes Payments directly
-        /// and would throw on a missing tender id.
+        /// be in place before ProcessOrders, because cash payment processing indexes Payments
+        /// directly and would throw on a missing tender id.
         /// </summary>
         internal CheckoutData Execute()
         {
@@ -135,8 +136,8 @@ namespace Pos.Register.Printing.Checkout
             //zero initialize
             foreach (var tender in _state.Tenders.Values)
             {
-                // Deleted non-cash tenders get no bucket, so a payment on one would throw
-                // KeyNotFoundException in ProcessPaymentAmount.
+                // Deleted non-cash tenders get no bucket here; ProcessPaymentAmount adds one if a
+                // payment uses such a tender.
                 if (!tender.IsDeleted && tender.Type != TenderType.Cash)
                 {
                     _data.Payments.Add(tender.Id, new CountAndAmount());
@@ -285,6 +286,7 @@ namespace Pos.Register.Printing.Checkout
             // references them.
             var orderItems = allEntries.OfType<OrderItem>().ToList();
             if (isRefundOrder) _data.NoRefunds++;
+            _refundSurchargesAdded = false;
 
             foreach (var entry in allEntries)
             {
@@ -399,16 +401,21 @@ namespace Pos.Register.Printing.Checkout
         }
 
         /// <summary>
-        /// Each refunded item adds every non-deleted surcharge on the order, so an order with two
-        /// refunded items counts its surcharges twice.
+        /// The first refunded item of an order adds every non-deleted surcharge on the order, so
+        /// surcharges count once per order.
         /// </summary>
         private decimal ProcessRefundedItem(List<OrderSurcharge> surcharges, decimal price, OrderItem orderItem, decimal revenueCenterPrice)
         {
             _data.Refunds += price;
 
-            foreach (var orderSurcharge in surcharges.Where(i => !i.Deleted))
+            if (!_refundSurchargesAdded)
             {
-                _data.Refunds += orderSurcharge.Amount;
+                foreach (var orderSurcharge in surcharges.Where(i => !i.Deleted))
+                {
+                    _data.Refunds += orderSurcharge.Amount;
+                }
+
+                _refundSurchargesAdded = true;
             }
 
             foreach (var promotion in orderItem.Promotions)
@@ -556,6 +563,11 @@ namespace Pos.Register.Printing.Checkout
             }
             else
             {
+                if (!_data.Payments.ContainsKey(tender.Id))
+                {
+                    _data.Payments.Add(tender.Id, new CountAndAmount());
+                }
+
                 if (!incrementedPaymentCount)
                 {
                     _data.Payments[tender.Id].Count += 1;
