@@ -78,8 +78,8 @@ namespace Pos.Register.Printing
           {
             if (AreKitchenChitItemsEqual(chitItemInList, chitItem, allChitItems))
             {
-              // The matching line absorbs one unit per added item, whatever item.Quantity holds.
-              chitItemInList.Quantity++;
+              // The matching line absorbs the added item's quantity.
+              chitItemInList.Quantity += chitItem.Quantity;
               if (item.Discounts != null) // Merge
               {
                 foreach (OrderItemDiscount discountInNewItem in chitItem.Discounts)
@@ -210,7 +210,7 @@ namespace Pos.Register.Printing
       }
       else
       {
-        if (!orderItemComparer.AreKitchenItemsEqual(first, second, OrderItemComparisonOptions.IgnoreQuantity))
+        if (!orderItemComparer.AreKitchenItemsEqual(first, second, _orderItemComparisonOptions))
           return false;
         if (!AreComboItemsEqual(first, second, allChitItems))
           return false;
