@@ -315,9 +315,9 @@ namespace Pos.Register
                         }
                     }
                 }
-                // Hours whose net sales add up to zero or less are left out; with no revenue areas
+                // Hours with no non-zero net sales in any revenue area are left out; with no revenue areas
                 // at all, the array is empty and only the totals row is shown.
-                if (newRow.RevenueCenterSales.Sum() > 0)
+                if (newRow.RevenueCenterSales.Any(s => s != 0))
                 {
                     data.Add(newRow);
                 }
@@ -331,8 +331,8 @@ namespace Pos.Register
             };
             for (Int32 revenueCenterIndex = 0; revenueCenterIndex < revenueCenters.Count; revenueCenterIndex++)
             {
-                // The totals only add the hours kept above, so an hour left out with negative net
-                // sales in one area does not count toward that area's total.
+                // The totals only add the hours kept above; an hour left out has no net sales in
+                // any area, so it adds nothing to any area's total.
                 totalRow.RevenueCenterSales[revenueCenterIndex] = data.Sum(r => r.RevenueCenterSales[revenueCenterIndex]);
             }
             data.Add(totalRow);
