@@ -54,8 +54,8 @@ namespace Pos.Register
             {
                 if (_active && _enabled)
                 {
-                    // Stops the timer, but a callback already running still re-arms it when it
-                    // finishes.
+                    // Stops the timer. A callback already running sees _enabled cleared and does
+                    // not re-arm it.
                     _timer.Change(Timeout.Infinite, Timeout.Infinite);
                     _enabled = false;
                 }
@@ -430,10 +430,12 @@ namespace Pos.Register
                 lock (_lockObject)
                 {
                     // Re-arms for one second after the end of this pass, not after its start. Once
-                    // Terminate has disposed the timer, the null-conditional call still reaches
-                    // the disposed instance. Taking the same lock keeps this call ordered against
-                    // Terminate.
-                    _timer?.Change(1000, Timeout.Infinite);
+                    // Terminate has disposed the timer, or Disable has run, it is not re-armed.
+                    // Taking the same lock keeps this call ordered against Terminate.
+                    if (_enabled && !_terminating)
+                    {
+                        _timer?.Change(1000, Timeout.Infinite);
+                    }
                 }
                 _inactiveEvent.Set();
             }
