@@ -39,7 +39,7 @@ namespace Pos.Register.Service
                 {
                     jobId = shift.Value.JobId;
                     DateTime startTime = shift.Value.StartTime.ToLocalTime();
-                    DateTime endTime = shift.Value.EndTime.ToLocalTime();
+                    DateTime endTime = shift.Value.EndTime == DateTime.MinValue ? DateTime.MinValue : shift.Value.EndTime.ToLocalTime();
 
                     // Shifts with the same job share one JobDetail. A new one is added to the
                     // summary only after its first shift is filled in, which isNewItem tracks.
@@ -100,7 +100,7 @@ namespace Pos.Register.Service
                         foreach (var shiftBreak in shiftBreaks)
                         {
                             var breakStart = shiftBreak.StartTime.ToLocalTime();
-                            var breakEnd = shiftBreak.EndTime.ToLocalTime();
+                            var breakEnd = shiftBreak.EndTime == DateTime.MinValue ? DateTime.MinValue : shiftBreak.EndTime.ToLocalTime();
 
                             // A work segment between two breaks runs from the previous break end
                             // to this break start.
