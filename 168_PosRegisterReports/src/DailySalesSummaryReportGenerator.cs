@@ -332,8 +332,8 @@ namespace Pos.Register.Reports
 
                     foreach (var discount in order.Discounts)
                     {
-                        // Unlike surcharges and promotions, only discounts flip the top-level
-                        // total on refunds; the donation total is added unsigned.
+                        // Like donations, surcharges and promotions, discounts flip the
+                        // top-level total on refunds.
                         if (!order.IsRefund)
                         {
                             returnData.Discounts += discount.Amount;
@@ -389,9 +389,9 @@ namespace Pos.Register.Reports
 
                     foreach (var donation in order.Donations)
                     {
-                        // The donation total is added as is even for refunds, while the donation
-                        // detail below is negated.
-                        returnData.Donations += donation.Amount;
+                        // The donation total and the donation detail below are both negated
+                        // for refunds.
+                        returnData.Donations += order.IsRefund ? -1 * donation.Amount : donation.Amount;
 
                         bool donationExists = false;
                         foreach (var donationDetail in returnData.DonationDetails)
@@ -645,19 +645,19 @@ namespace Pos.Register.Reports
 
         /// <summary>
         /// Returns the day's detail row for a tender, creating it on first use from the tender
-        /// list.
+        /// list; a tender no longer in the list gives a row with no type and an empty name.
         /// </summary>
         private DailyTenderDetail GetTenderDetail(DailySalesData data, Tenders tenders, int tenderId)
         {
             var detail = data.TenderDetails.FirstOrDefault(i => i.TenderId == tenderId);
             if (detail == null)
             {
-                Tender tender = tenders[tenderId];
+                Tender tender = tenders.GetById(tenderId);
                 detail = new DailyTenderDetail()
                 {
                     TenderId = tenderId,
-                    TenderType = tender.Type,
-                    TenderName = tender.Name
+                    TenderType = tender?.Type ?? default(TenderType),
+                    TenderName = tender?.Name ?? string.Empty
                 };
 
                 data.TenderDetails.Add(detail);

@@ -28,7 +28,7 @@ namespace Pos.Register.Service
         private DailySalesData Generate()
         {
             var clientInterface = PosWindowsClient.ClientInterface;
-            var settings = PosWindowsClient.ClientInterface;
+            var settings = PosWindowsClient.ClientInterface.Settings;
             var parties = DataAccessHelper.GetParties();
             var tills = DataAccessHelper.GetTills();
             var futureDateOrderDeposits = DataAccessHelper.GetFutureDateOrderDeposits();
@@ -115,7 +115,7 @@ namespace Pos.Register.Service
                 var depositTender = settings.Tenders.GetById(fdDeposit.TenderId);
 
                 // Only cash deposits count toward CashDepositsAccepted. An unknown tender id is
-                // skipped here, but the new tender row below still reads depositTender.
+                // skipped here, and the new tender row below gets no type and an empty name.
                 if (depositTender != null && depositTender.Type == TenderType.Cash)
                 {
                     data.CashDepositsAccepted += fdDeposit.Amount;
@@ -154,8 +154,8 @@ namespace Pos.Register.Service
                     var dailyTenderDetail = new DailyTenderDetail
                     {
                         TenderId = fdDeposit.TenderId,
-                        TenderType = depositTender.Type,
-                        TenderName = depositTender.Name,
+                        TenderType = depositTender?.Type ?? default(TenderType),
+                        TenderName = depositTender?.Name ?? string.Empty,
                         Count = 1,
                         Amount = fdDeposit.Amount,
                         Change = 0.0m,
@@ -384,8 +384,8 @@ namespace Pos.Register.Service
                             tenderDetail = new DailyTenderDetail
                             {
                                 TenderId = orderDeposit.TenderId,
-                                TenderType = depositTender.Type,
-                                TenderName = depositTender.Name,
+                                TenderType = depositTender?.Type ?? default(TenderType),
+                                TenderName = depositTender?.Name ?? string.Empty,
                                 Count = 1,
                                 Amount = orderDeposit.Amount,
                                 Change = 0.0m,
@@ -458,9 +458,9 @@ namespace Pos.Register.Service
 
                     foreach (var donation in order.Donations)
                     {
-                        // The donation total is added with no regard to refunds, while the
-                        // per-charity detail below does flip the sign on refunds.
-                        data.Donations += donation.Amount;
+                        // The donation total and the per-charity detail below both flip the sign
+                        // on refunds.
+                        data.Donations += order.IsRefund ? -1.0m * donation.Amount : donation.Amount;
                         found = false;
                         foreach (var donationDetail in data.DonationDetails)
                         {
