@@ -99,11 +99,11 @@ namespace Pos.Register.Service
 
                     historicalOrders.Add(historicalOrder);
                 }
-            }
 
-            foreach (var order in historicalOrders)
-            {
-                Pos.Historical.DataAccessHelper.CalculateOrderTotals(clientInterface, order);
+                foreach (var order in historicalOrders)
+                {
+                    Pos.Historical.DataAccessHelper.CalculateOrderTotals(clientInterface, order);
+                }
             }
 
             return historicalOrders;
@@ -145,7 +145,7 @@ namespace Pos.Register.Service
                         }
 
                         if (pickupTimeLocalTime.Date > state.BusinessDate.Date ||
-                            pickupTimeLocalTime > now || pickupTimeLocalTime <= now)
+                            pickupTimeLocalTime > now)
                         {
                             continue;
                         }
