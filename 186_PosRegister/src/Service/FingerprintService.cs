@@ -210,17 +210,21 @@ namespace Pos.Register.Service
             lock (_lockObject)
             {
                 // The repository is written before the cache is ensured or looked up. If the
-                // employee has no cached entry, the indexer below throws KeyNotFoundException
-                // after the database change has already been made.
+                // employee has no cached entry, one without fingerprint data is added below.
                 _fingerprintRepository.UpdateConsentDate(employeeId, consentDate, modifiedTime);
 
                 EnsureCacheLoaded();
-                // Requires an existing entry, so consent can only be updated for an employee
-                // already in the cache.
-                var cachedData = Cache[employeeId];
+                // An employee not yet in the cache gets an entry holding only the consent date.
+                var isReplacement = Cache.TryGetValue(employeeId, out var cachedData);
+                if (!isReplacement)
+                {
+                    cachedData = new EmployeeFingerprintData(_locationSettings.Employees.GetById(employeeId), null, consentDate, modifiedTime);
+                    Cache.Add(employeeId, cachedData);
+                }
+
                 cachedData.ConsentDate = consentDate;
                 cachedData.ModifiedTime = modifiedTime;
-                RaiseFingerprintDataUpdated(employeeId, cachedData.Data, consentDate, modifiedTime, isReplacement: true);
+                RaiseFingerprintDataUpdated(employeeId, cachedData.Data, consentDate, modifiedTime, isReplacement);
             }
         }
 
