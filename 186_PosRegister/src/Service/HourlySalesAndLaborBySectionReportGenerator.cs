@@ -92,9 +92,8 @@ internal class HourlySalesAndLaborBySectionReportGenerator : ReportGenerator
                 if (shift.BusinessDate != ci.BusinessDate) continue;
 
                 var job = PosWindowsClient.ClientInterface.Settings.Jobs.GetById(shift.JobId);
-                // Unlike the hourly labor report, this line assumes every shift's job id resolves
-                // to a job.
-                if (job.ExcludeOnSalesAndLaborReports) continue;
+                // Shifts whose job id resolves to no job are skipped.
+                if (job == null || job.ExcludeOnSalesAndLaborReports) continue;
 
                 foreach (KeyValuePair<int, MinutesWorked> kvp in shift.MinutesWorkedByHour)
                 {
