@@ -197,8 +197,8 @@ namespace Pos.Register.Reports
             foreach (var entry in resultData.Values)
             {
                 // Average price is rounded to cents. For example, 10.00 over 3 units gives 3.33. A
-                // row whose quantity is 0 would divide by zero.
-                entry.AveragePrice = decimal.Round(entry.TotalValue / entry.TotalQuantity, 2);
+                // row whose quantity is 0 is given an average of zero.
+                entry.AveragePrice = entry.TotalQuantity != 0 ? decimal.Round(entry.TotalValue / entry.TotalQuantity, 2) : 0m;
                 // The total is rebuilt from the rounded averages, so it can differ from the sum of
                 // the row values. In the example above it gives 9.99.
                 totalValue = totalValue + (entry.TotalQuantity * entry.AveragePrice);

@@ -171,9 +171,9 @@ internal class ProductMixReportGenerator : ReportGenerator
             {
                 ProductMixDetail details = enumerator3.Current;
                 // The average is rounded to cents: 3 sold for 10.00 gives 3.33. A detail whose
-                // quantity stayed at zero, because every split piece was refused, would divide by
-                // zero here.
-                details.AveragePrice = decimal.Round(details.TotalValue / (decimal)details.TotalQuantity, 2);
+                // quantity stayed at zero, because every split piece was refused, is given an
+                // average of zero.
+                details.AveragePrice = details.TotalQuantity != 0 ? decimal.Round(details.TotalValue / (decimal)details.TotalQuantity, 2) : 0m;
                 productMixData.Details.Add(details);
             }
             return productMixData;
