@@ -85,12 +85,12 @@ namespace Pos.Register.Reports
 					}
 
 					// A destination entry is created on first use, taking its name from the
-					// destination definition. A destination id that isn't found fails here.
+					// destination definition. A destination id that isn't found gets an empty name.
 					if (!detailRecord.Destinations.ContainsKey(order.DestinationId))
 					{
 						Destination destination = _reportFacade.Destinations.GetById(order.DestinationId);
-						DayPartCountAmount dayPartCountAmount = new DayPartCountAmount { Name = destination.Name };
-						detailRecord.Destinations.Add(destination.Id, dayPartCountAmount);
+						DayPartCountAmount dayPartCountAmount = new DayPartCountAmount { Name = destination?.Name ?? string.Empty };
+						detailRecord.Destinations.Add(order.DestinationId, dayPartCountAmount);
 					}
 					detailRecord.Destinations[order.DestinationId].Count += 1;
 					detailRecord.Destinations[order.DestinationId].Amount += order.NetSales;

@@ -90,9 +90,9 @@ internal class RegisterHourlyReportGenerator : ReportGenerator
                     var destination = cis.Destinations.GetById(order.DestinationId);
                     var en = new DayPartCountAmount
                     {
-                        Name = destination.Name
+                        Name = destination?.Name ?? string.Empty
                     };
-                    record.Destinations.Add(destination.Id, en);
+                    record.Destinations.Add(order.DestinationId, en);
                    
                 }
 
@@ -138,12 +138,12 @@ internal class RegisterHourlyReportGenerator : ReportGenerator
             for (; date <= dates.End; date = date.AddDays(1))
             {
                 // Shifts are not filtered by business date here. Every shift returned for the
-                // one-day range is counted, with its job assumed to exist.
+                // one-day range is counted unless its job is known and excluded from these reports.
                 foreach (Shift shift in allShifts.Values)
                 {
                     var job = PosWindowsClient.ClientInterface.Settings.Jobs.GetById(shift.JobId);
 
-                    if (job.ExcludeOnSalesAndLaborReports) continue;
+                    if (job != null && job.ExcludeOnSalesAndLaborReports) continue;
 
                     foreach (KeyValuePair<int, MinutesWorked> kvp in shift.MinutesWorkedByHour)
                     {
