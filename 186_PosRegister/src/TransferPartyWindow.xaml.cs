@@ -137,7 +137,7 @@ namespace Pos.Register
         }
 
         /// <summary>
-        /// Return closes with a true result without running the transfer checks; Escape closes with
+        /// Return runs the same transfer checks as the Transfer button; Escape closes with
         /// false.
         /// </summary>
         void OnLoaded(object sender, RoutedEventArgs e)
@@ -146,7 +146,7 @@ namespace Pos.Register
             {
                 if (k.Key == Key.Return)
                 {
-                    DialogResult = true;
+                    OnButtonSaveItemClick(this, new RoutedEventArgs());
                 }
             };
 
