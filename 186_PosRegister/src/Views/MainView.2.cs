@@ -200,9 +200,10 @@ namespace Pos.Register.Views
                 numPad.NumericPad.DecimalPrecision = 2;
                 numPad.NumericPad.MaxDigits = 9;
                 numPad.InitialValue = tipAmount.ToString("C");
-                // The pad is seeded with the tip amount multiplied by 100, so 12.50 gives
-                // "1250.00". InitialValue shows the same amount as currency.
-                numPad.NumericPad.Value = (100 * tipAmount).ToString();
+                // The pad is seeded with the tip amount's digits in cents, so 12.50 gives "1250",
+                // which the two-decimal pad reads as 12.50. InitialValue shows the same amount as
+                // currency.
+                numPad.NumericPad.Value = (100 * tipAmount).ToString("F0");
                 numPad.SubtitleVisibility = Visibility.Visible;
                 if (numPad.Show() == false)
                 {
