@@ -159,11 +159,12 @@ namespace Pos.Register.Views
                 var declaredCash = new decimal(0.0);
                 var variance = new decimal(0.0);
                 var maxTries = 3;
-                // cashDrawer is declared outside the loop, so it may still refer to a drawer found
-                // for an earlier till.
-                if (cashDrawer != null)
+                // The count uses only this till's own drawer; cashDrawer keeps the last drawer
+                // seen, for the open after the loop.
+                var tillCashDrawer = till.IsAssignedToCashDrawer ? cashDrawer : null;
+                if (tillCashDrawer != null)
                 {
-                    maxTries = cashDrawer.AttemptsAllowed;
+                    maxTries = tillCashDrawer.AttemptsAllowed;
                 }
 
                 var cashExpected = ClientInterface.GetCashInTill(till.Number);
@@ -181,7 +182,7 @@ namespace Pos.Register.Views
 
                         // When the drawer does its own reconciliation, the window replaces the
                         // count pad. No declared amount is captured here, so declaredCash stays 0.
-                        if (cashDrawer != null && cashDrawer.PerformReconciliation)
+                        if (tillCashDrawer != null && tillCashDrawer.PerformReconciliation)
                         {
                             var win = new CashDrawerManagementWindow
                             {
@@ -191,9 +192,9 @@ namespace Pos.Register.Views
                         }
                         else
                         {
-                            if (cashDrawer != null)
+                            if (tillCashDrawer != null)
                             {
-                                RegisterClient.Instance.OpenDrawer(cashDrawer.DrawerNumber, UserMessages.CloseCashDrawer);
+                                RegisterClient.Instance.OpenDrawer(tillCashDrawer.DrawerNumber, UserMessages.CloseCashDrawer);
                             }
 
                             var enforceVariance = ClientInterface.Options.Accounting.DrawerCheckout.EnforceVarianceAmount;
@@ -237,9 +238,9 @@ namespace Pos.Register.Views
                                         {
                                             tries++;
 
-                                            if (cashDrawer != null && tries < maxTries)
+                                            if (tillCashDrawer != null && tries < maxTries)
                                             {
-                                                PosClientMessageBox.Show(UserMessages.RecountCash + " for " + cashDrawer.Name);
+                                                PosClientMessageBox.Show(UserMessages.RecountCash + " for " + tillCashDrawer.Name);
                                             }
                                         }
                                         else
