@@ -243,6 +243,10 @@ namespace ServiceManager.LoggerManager
             {
                 log.Error(GlobalVar.gThreadNo(1) + "Upload Log Fail:" + ex.Message);
             }
+            finally
+            {
+                if (session != null) session.Dispose();
+            }
         }
 
         /// <summary>
