@@ -4,6 +4,7 @@ namespace ServiceManager.LoggerManager
     using System.CodeDom.Compiler;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
     using System.Security.Cryptography;
     using System.Text;
     using System.Text.RegularExpressions;
@@ -255,6 +256,8 @@ namespace ServiceManager.LoggerManager
                             }
                         }
 
+                        MaskValue = strStringBuilder.ToString();
+                        strStringBuilder.Clear();
                         if(MaskValue.Contains("ƒ"))
                         {
                             string[] str = MaskValue.Split('ƒ');
@@ -350,10 +353,12 @@ namespace ServiceManager.LoggerManager
                             continue;
                         }
                     }
-
-                    MaskStartTag = "<" + item + ">";
-                    MaskEndTag = "</" + item + ">";
-                    MaskPattern = @"<" + item + @">[\s\S]*?<\/" + item + ">";
+                    else
+                    {
+                        MaskStartTag = "<" + item + ">";
+                        MaskEndTag = "</" + item + ">";
+                        MaskPattern = @"<" + item + @">[\s\S]*?<\/" + item + ">";
+                    }
                    
                     foreach (Match match in Regex.Matches(strLogText, MaskPattern))
                     {
@@ -656,30 +661,16 @@ namespace ServiceManager.LoggerManager
 
                 //Parse the Json string
                 strJsonInput = JToken.Parse(strJsonInput).ToString().Replace("\t", "").Replace("\n", "").Replace("\r", "").Trim();
-                string[] arrayKeyValuePair = strJsonInput.Replace("{", string.Empty).Replace("}", string.Empty).Replace("\"", string.Empty).Split(',');
-
-
-                foreach (var arrayItem in arrayKeyValuePair)
+                foreach (JProperty prop in ((JContainer)JToken.Parse(strJsonInput)).Descendants().OfType<JProperty>())
                 {
-                    string[] strData = arrayItem.Split(':');
-                    string key = string.Empty;
-                    string value = string.Empty;
-
-                    if (strData.Length > 0)
+                    if (prop.Value is JValue)
                     {
-                        if (strData.Length == 2)
+                        string value = prop.Value.ToString(Formatting.None);
+                        if (prop.Value.Type == JTokenType.String && value.Length >= 2)
                         {
-                            key = strData[0].Trim();
-                            value = strData[1].Trim();
-                            clMaskKeyValPair.Add(new KeyValuePair<string, string>(key, value));
+                            value = value.Substring(1, value.Length - 2);
                         }
-                        else if (strData.Length == 3)
-                        {
-                            key = strData[1].Trim();
-                            value = strData[2].Trim();
-                            clMaskKeyValPair.Add(new KeyValuePair<string, string>(key, value));
-                        }
-                       
+                        clMaskKeyValPair.Add(new KeyValuePair<string, string>(prop.Name, value));
                     }
                 }
 
