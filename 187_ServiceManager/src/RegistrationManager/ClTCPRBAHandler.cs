@@ -168,12 +168,12 @@ namespace ServiceManager.RegistrationManager
                 log.Info(GlobalVar.gThreadNo(1) + "START Write process.");
                 enablelogs = true;
                 string fileName = Path.GetFileName(rbaFileName);
-                // Names longer than 15 characters lose their first 4 characters. For example, a 20
-                // character name is sent as its last 16, which is still over 15.
+                // Names longer than 15 characters lose their first 4 characters, and more where
+                // still over 15. For example, a 20 character name is sent as its last 15.
                 if (fileName.Length > 15)
                 {
                     log.Info(GlobalVar.gThreadNo(1) + "File name is too large : " + fileName);
-                    fileName = fileName.Substring(4);
+                    fileName = fileName.Substring(Math.Max(4, fileName.Length - 15));
                     log.Info(GlobalVar.gThreadNo(1) + "File name after trim : " + fileName);
                 }
                 if (RBA_SDK.RBA_API.GetConnectionStatus() != CONNECTION_STATUS.CONNECTED)
@@ -191,11 +191,11 @@ namespace ServiceManager.RegistrationManager
                 var fastDownloadINT = Convert.ToInt32(fastDownload);
                 ERROR_ID retValue = RBA_SDK.RBA_API.SetParam(PARAMETER_ID.RBA_FILE_RECEIVE_FORMAT, "0");           
                 retValue = RBA_SDK.RBA_API.SetParam(PARAMETER_ID.RBA_FILE_RECEIVE_MODE, "8");
-                // Unpack takes precedence over encodeFormat. When both are 0, the unpack parameter
-                // is left at whatever it was before.
+                // Unpack takes precedence over encodeFormat. Otherwise the unpack parameter is
+                // cleared.
                 if (unpackFlagINT == 1)
                     retValue = RBA_SDK.RBA_API.SetParam(PARAMETER_ID.RBA_FILE_RECEIVE_UNPACK, "1");
-                else if (encodeFormatINT == 1)
+                else
                     retValue = RBA_SDK.RBA_API.SetParam(PARAMETER_ID.RBA_FILE_RECEIVE_UNPACK, "0");
                 if (fastDownloadINT == 1)
                     retValue = RBA_SDK.RBA_API.SetParam(PARAMETER_ID.RBA_FILE_RECEIVE_UPDATE, "1");
