@@ -294,7 +294,7 @@ namespace ServiceManager.RegistrationManager
         /// </summary>
         ~InMemoryFileProcess()
         {
-            iConnect_EFT.Dispose();
+            iConnect_EFT?.Dispose();
             iConnect_EFT = null;
             RBA_API.logHandler = null;
         }
