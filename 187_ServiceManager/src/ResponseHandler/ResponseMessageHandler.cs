@@ -58,16 +58,15 @@ namespace ServiceManager.ResponseHandler
                         // FillInDataSet call for that group fail.
                         objResponseMessageCollection.CreateTable(ResponseCard.Attributes.GetNamedItem("TableName").InnerText);
                         intInnerLoopForCounter = 0;
-                        // The loop stops based on the child count of the document element's child
-                        // at the outer index, while rows are read from ResponseCard, so the
-                        // mapping elements have to be the root's direct children in the same order
-                        // for both counts to agree.
-                        for (int count = 0; intInnerLoopForCounter <= objXmlDoc.DocumentElement.ChildNodes.Item(intOuterLoopForCounter).ChildNodes.Count - 1; count++)
+                        // The loop stops based on the child count of ResponseCard, the same node
+                        // the rows are read from.
+                        for (int count = 0; intInnerLoopForCounter <= ResponseCard.ChildNodes.Count - 1; count++)
                         {
                             // Every child node must carry all four attributes; a missing one
                             // throws a null reference, which is caught by the outer handler, so
                             // the whole load returns null instead of a partial collection.
-                            objResponseMessageCollection.FillInDataSet(ResponseCard.Attributes.GetNamedItem("TableName").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("ResponseCode").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("ResponseText").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("CardType").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("CustomPOSResponseText").InnerText.Trim());
+                            if (ResponseCard.ChildNodes.Item(count).NodeType == XmlNodeType.Element)
+                                objResponseMessageCollection.FillInDataSet(ResponseCard.Attributes.GetNamedItem("TableName").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("ResponseCode").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("ResponseText").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("CardType").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("CustomPOSResponseText").InnerText.Trim());
                             intInnerLoopForCounter = intInnerLoopForCounter + 1;
                         }
 
@@ -123,13 +122,13 @@ namespace ServiceManager.ResponseHandler
                         intInnerLoopForCounter = 0;
                         // The logged count is one less than the number of child nodes, so one
                         // entry is shown as 0.
-                        log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintCurrentThread) + "In LoadResponseMessageXML - XML response text count: " + (objXmlDoc.DocumentElement.ChildNodes.Item(intOuterLoopForCounter).ChildNodes.Count - 1));
-                        // The same layout rule applies here as in the parameterless overload:
-                        // mapping elements must be the direct children of the root and appear in
-                        // matching order.
-                        for (int count = 0; intInnerLoopForCounter <= objXmlDoc.DocumentElement.ChildNodes.Item(intOuterLoopForCounter).ChildNodes.Count - 1; count++)
+                        log.Info(UtilityManager.GlobalVar.gThreadNo(UtilityManager.GlobalVar.gintCurrentThread) + "In LoadResponseMessageXML - XML response text count: " + (ResponseCard.ChildNodes.Count - 1));
+                        // As in the parameterless overload, the loop is bounded by the child
+                        // count of ResponseCard, the node the rows are read from.
+                        for (int count = 0; intInnerLoopForCounter <= ResponseCard.ChildNodes.Count - 1; count++)
                         {
-                            objResponseMessageCollection.FillInDataSet(ResponseCard.Attributes.GetNamedItem("TableName").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("ResponseCode").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("ResponseText").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("CardType").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("CustomPOSResponseText").InnerText.Trim());
+                            if (ResponseCard.ChildNodes.Item(count).NodeType == XmlNodeType.Element)
+                                objResponseMessageCollection.FillInDataSet(ResponseCard.Attributes.GetNamedItem("TableName").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("ResponseCode").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("ResponseText").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("CardType").InnerText.Trim(), ResponseCard.ChildNodes.Item(count).Attributes.GetNamedItem("CustomPOSResponseText").InnerText.Trim());
                             intInnerLoopForCounter = intInnerLoopForCounter + 1;
                         }
 
