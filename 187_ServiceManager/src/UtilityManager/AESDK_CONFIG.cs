@@ -431,10 +431,19 @@ namespace ServiceManager.UtilityManager
                 LoggerManager.Logger.Write_Error_Log("Config file not present.", 1, log);
                 return;
             }
-            // The stream is kept open during parsing and closed at the end of the method. Early
-            // returns and exceptions before that point go past the close.
+            // The stream is kept open during parsing and closed at the end of the method, or when
+            // the load fails. Early returns before that point go past the close.
             FileStream tmpFileStrm = new FileStream(strConfigFilePath, FileMode.Open, FileAccess.Read);
-            xmlDoc.Load(tmpFileStrm);
+            try
+            {
+                xmlDoc.Load(tmpFileStrm);
+            }
+            catch (Exception ex)
+            {
+                tmpFileStrm.Close();
+                LoggerManager.Logger.Write_Fatal_Log("Exception in loading config file : " + ex.Message, 1, log);
+                return;
+            }
             #endregion
 
             #region Insert HideCardBinRange Node if not present in TelbedorEnterpriseSDK.exe.config
@@ -977,21 +986,21 @@ namespace ServiceManager.UtilityManager
                                         WriteLog("STEP5_APSP_FILE_NAME", STEP5_APSP_FILE_NAME);
                                         break;
                                     case "AUTOINSTALLWAITTIME":
-                                        // This key is converted directly, unlike the GetIntValReg
-                                        // keys. A non-numeric or empty value throws into the outer
-                                        // catch, which ends the loop, so every key after this one
-                                        // in the file keeps its earlier value.
-                                        AUTOINSTALL_WAIT_TIME = Convert.ToInt32(Convert.ToString(nestedNode.Attributes["value"].Value.Trim()));
+                                        // This key is converted with GetInt, unlike the GetIntValReg
+                                        // keys. A non-numeric or empty value gives 0, and reading
+                                        // continues with the next key.
+                                        AUTOINSTALL_WAIT_TIME = GetInt(Convert.ToString(nestedNode.Attributes["value"].Value.Trim()));
                                         WriteLog("AUTOINSTALLWAITTIME", Convert.ToString(AUTOINSTALL_WAIT_TIME));
                                         break;
                                     case "AUTOINSTALLRETRYLIMIT":
-                                        AUTOINSTALL_RETRY_LIMIT = Convert.ToInt32(Convert.ToString(nestedNode.Attributes["value"].Value.Trim()));
+                                        AUTOINSTALL_RETRY_LIMIT = GetInt(Convert.ToString(nestedNode.Attributes["value"].Value.Trim()));
                                         WriteLog("AUTOINSTALLRETRYLIMIT", Convert.ToString(AUTOINSTALL_RETRY_LIMIT));
                                         break;
                                     case "CCTLOCKDURATION":
-                                        // Same direct conversion as above. A bad CCTLOCKDURATION
-                                        // ends the reading of all keys that come after it.
-                                        CCTLOCKDURATION = Convert.ToInt32(Convert.ToString(nestedNode.Attributes["value"].Value.Trim()));
+                                        // A bad CCTLOCKDURATION keeps the current value.
+                                        int lockDuration;
+                                        if (int.TryParse(Convert.ToString(nestedNode.Attributes["value"].Value.Trim()), out lockDuration))
+                                            CCTLOCKDURATION = lockDuration;
                                         WriteLog("CCTLOCKDURATION", Convert.ToString(CCTLOCKDURATION));
                                         break;
                                     case "SENDREGREQUESTVIACCT":
@@ -1042,7 +1051,7 @@ namespace ServiceManager.UtilityManager
                     // Keys are compared case-sensitively, and every matching entry is updated,
                     // including duplicates. When no entry matches, nothing is added, but the file
                     // is still saved.
-                    if (tmpNode.Attributes["key"].Value == key)
+                    if (tmpNode.Attributes != null && tmpNode.Attributes["key"] != null && tmpNode.Attributes["key"].Value == key)
                     {
                         tmpNode.Attributes["value"].Value = value;
                     }
@@ -1095,7 +1104,7 @@ namespace ServiceManager.UtilityManager
                         {
                             // Keys compare case-sensitively, and only the first matching entry is
                             // changed. A key that does not exist is neither added nor reported.
-                            if (tmpNode.Attributes["key"].Value == Convert.ToString(dictentry.Key))
+                            if (tmpNode.Attributes != null && tmpNode.Attributes["key"] != null && tmpNode.Attributes["key"].Value == Convert.ToString(dictentry.Key))
                             {
                                 tmpNode.Attributes["value"].Value = Convert.ToString(dictentry.Value);
                                 log.Info(GlobalVar.gThreadNo(1) + "[Config Update] :=> Key = " + tmpNode.Attributes["key"].Value + " Updated to Value = " + tmpNode.Attributes["value"].Value);
@@ -1138,7 +1147,7 @@ namespace ServiceManager.UtilityManager
                     {
                         foreach (XmlNode tmpNode in parentNode.ChildNodes)
                         {
-                            if (tmpNode.Attributes["key"].Value == Convert.ToString(dictentry.Key))
+                            if (tmpNode.Attributes != null && tmpNode.Attributes["key"] != null && tmpNode.Attributes["key"].Value == Convert.ToString(dictentry.Key))
                             {
                                 tmpNode.Attributes["value"].Value = Convert.ToString(dictentry.Value);
                                 log.Info(GlobalVar.gThreadNo(1) + "[Config Update] :=> Key = " + tmpNode.Attributes["key"].Value + " Updated to Value = " + tmpNode.Attributes["value"].Value);
@@ -1170,12 +1179,12 @@ namespace ServiceManager.UtilityManager
                 string xmlPath = @"//configuration/appSettings";
                 XmlNode parentNode = configXmlDoc.SelectSingleNode(xmlPath);
                 bool bResolveChanges = false;
-                // Every child of appSettings is assumed to have key and value attributes. An XML
-                // comment or other node without them throws, and the catch then ends the whole
-                // check without saving anything.
+                // Every element child of appSettings is assumed to have key and value attributes;
+                // comments are skipped.
                 foreach (XmlNode tmpNode in parentNode.ChildNodes)
                 {
                     string strTempString;
+                    if (tmpNode.Attributes == null) continue;
 
                     if (!string.IsNullOrEmpty(tmpNode.Attributes["value"].Value.Trim()))
                     {
