@@ -61,7 +61,7 @@ namespace ServiceManager.UtilityManager
 
                     confirmUpgradeEventStatusRequest.Serial_Number = strSerialNumber;
 
-                    confirmUpgradeEventStatusRequest.MAC_Address = this.deviceMacAddress;
+                    confirmUpgradeEventStatusRequest.MAC_Address = strMacAddress;
 
                     confirmUpgradeEventStatusRequest.FormFactor_Code = Convert.ToString((int)formFactorCode);
 
