@@ -183,10 +183,10 @@ namespace ServiceManager.UtilityManager
                 bool exit = false;
                 while (!exit)
                 {
-                    // Both searches start from the beginning of the remaining text, and the text
-                    // is cut after each end marker.
+                    // The start search begins at the start of the remaining text, the end search
+                    // just after the start marker, and the text is cut after each end marker.
                     indexStart = text.IndexOf(startString);
-                    indexEnd = text.IndexOf(endString);
+                    indexEnd = indexStart == -1 ? -1 : text.IndexOf(endString, indexStart + startString.Length);
                     // The loop stops as soon as either marker is no longer found.
                     if (indexStart != -1 && indexEnd != -1)
                     {
