@@ -126,9 +126,9 @@ namespace ServiceManager.UtilityManager
                             {
                                 strGetContent = Read(arrGetSectionNames[iSectionIndex], arrgetkeys[iKeyIndex]);
                                 // Keys are stored without their section, so a key name seen in two
-                                // sections throws here. The catch then stops loading all remaining
-                                // entries.
-                                GlobalVar.dictAESDKExtendedConfigINI.Add(arrgetkeys[iKeyIndex], strGetContent);
+                                // sections keeps the value from its first section.
+                                if (!GlobalVar.dictAESDKExtendedConfigINI.ContainsKey(arrgetkeys[iKeyIndex]))
+                                    GlobalVar.dictAESDKExtendedConfigINI.Add(arrgetkeys[iKeyIndex], strGetContent);
                             }
                         }
                         else
