@@ -322,30 +322,29 @@ namespace ServiceProvider.HostApiManager
                     if (AesdkVariable.PrevRegFoundOnStart == true)
                     {
                         Log.Info(AesdkMethod.GetThreadID() + "Setting Key Exchange Reason : REGISTRATION");
-                        // The reason is escaped here, and BuildkeyExchangeRequest escapes it
-                        // again. Values with spaces are therefore sent double-encoded, e.g. "DAILY
-                        // REBOOT" becomes "DAILY%2520REBOOT".
-                        strKeyexcReseason = Uri.EscapeDataString("REGISTRATION");
+                        // The reason is passed unescaped; BuildkeyExchangeRequest escapes it once,
+                        // e.g. "DAILY REBOOT" becomes "DAILY%20REBOOT".
+                        strKeyexcReseason = "REGISTRATION";
                     }
                     else if (AesdkVariable.PrevRe_RegFoundOnStart == true)
                     {
                         Log.Info(AesdkMethod.GetThreadID() + "Setting Key Exchange Reason : RE-REGISTRATION");
-                        strKeyexcReseason = Uri.EscapeDataString("RE-REGISTRATION");
+                        strKeyexcReseason = "RE-REGISTRATION";
                     }
                     else if (AesdkVariable.PrevDailyRebootFoundOnStart == true)
                     {
                         Log.Info(AesdkMethod.GetThreadID() + "Setting Key Exchange Reason : DAILY REBOOT");
-                        strKeyexcReseason = Uri.EscapeDataString("DAILY REBOOT");
+                        strKeyexcReseason = "DAILY REBOOT";
                     }
                     else if (AesdkVariable.CrashPowFailureFoundOnStart == true)
                     {
                         Log.Info(AesdkMethod.GetThreadID() + "Setting Key Exchange Reason : CRASH_POWER_FAILURE");
-                        strKeyexcReseason = Uri.EscapeDataString("CRASH_POWER_FAILURE");
+                        strKeyexcReseason = "CRASH_POWER_FAILURE";
                     }
                     else
                     {
                         Log.Info(AesdkMethod.GetThreadID() + "Setting Key Exchange Reason : MANUAL REBOOT");
-                        strKeyexcReseason = Uri.EscapeDataString("MANUAL REBOOT");
+                        strKeyexcReseason = "MANUAL REBOOT";
                     }
 
                     string request = BuildkeyExchangeRequest(strKeyexcReseason);
@@ -397,10 +396,10 @@ namespace ServiceProvider.HostApiManager
                 KeyExchangeRequest objkeyExchangeRequest = new KeyExchangeRequest();
 
                 objkeyExchangeRequest.Corporate_ID = AesdkConfig.CORPORATE_ID.ToString();
-                // The date uses MMddyyyy. The time uses 12-hour "hh" with no AM/PM marker, so
-                // 14:05:09 is sent as "020509".
+                // The date uses MMddyyyy. The time uses 24-hour "HH", so
+                // 14:05:09 is sent as "140509".
                 objkeyExchangeRequest.Transaction_Date = DateTime.Now.ToString("MMddyyyy");
-                objkeyExchangeRequest.Transaction_Time = DateTime.Now.ToString("hhmmss");
+                objkeyExchangeRequest.Transaction_Time = DateTime.Now.ToString("HHmmss");
                 objkeyExchangeRequest.Transaction_Sequence_Number = "000000";
                 objkeyExchangeRequest.Communication_Type = "1";
                 objkeyExchangeRequest.Merchant_ID = AesdkConfig.MERCHANT_ID;
