@@ -174,7 +174,7 @@ namespace ServiceProvider
                 HttpWReq.Headers.Add("aursmvar", "YOUR_HOST_HEADER_SECRET");
                 HttpWReq.ContentType = "application/json";
                 HttpWReq.UserAgent = "Java/1.7.0_51";
-                HttpWReq.ContentLength = strRequest.Length;
+                HttpWReq.ContentLength = Encoding.Default.GetByteCount(strRequest);
                 HttpWReq.Proxy = null;
                 HttpWReq.KeepAlive = false;
                 HttpWReq.Timeout = (AesdkConfig.AUTH_TIME_OUT * 1000);
@@ -214,9 +214,12 @@ namespace ServiceProvider
                     else { throw; }
                 }
 
-                Stream sReceiveStream = objResponse.GetResponseStream();
-                StreamReader sReadStream = new StreamReader(sReceiveStream);
-                strResponse = sReadStream.ReadToEnd();
+                using (objResponse)
+                using (Stream sReceiveStream = objResponse.GetResponseStream())
+                using (StreamReader sReadStream = new StreamReader(sReceiveStream))
+                {
+                    strResponse = sReadStream.ReadToEnd();
+                }
                 Log.Info(AesdkMethod.GetThreadID() + "Received Response from Host: " + EncryptionManager.GetEncryptedDataForLoggers(AesdkVariable.ThreadId, strResponse));
                 krrng = null;
                 return "00" + (char)28 + strResponse;
@@ -227,6 +230,7 @@ namespace ServiceProvider
                 if (telbedor_err.Status == WebExceptionStatus.ProtocolError && telbedor_err.Response != null)
                 {
                     HttpWebResponse resp = (HttpWebResponse)telbedor_err.Response;
+                    using (resp)
                     if (resp.StatusCode == HttpStatusCode.NotFound ||
                         resp.StatusCode == HttpStatusCode.Forbidden ||
                         resp.StatusCode == HttpStatusCode.Gone ||
@@ -330,7 +334,7 @@ namespace ServiceProvider
                 HttpWReq.Headers.Add("aursmvar", "YOUR_HOST_HEADER_SECRET");
                 HttpWReq.ContentType = "application/json";
                 HttpWReq.UserAgent = "Java/1.7.0_51";
-                HttpWReq.ContentLength = strRequest.Length;
+                HttpWReq.ContentLength = Encoding.Default.GetByteCount(strRequest);
                 HttpWReq.Proxy = null;
                 HttpWReq.KeepAlive = false;
                 HttpWReq.Timeout = intTimeoutInMS;
@@ -363,9 +367,12 @@ namespace ServiceProvider
                     else { throw; }
                 }
 
-                Stream sReceiveStream = objResponse.GetResponseStream();
-                StreamReader sReadStream = new StreamReader(sReceiveStream);
-                strHostResponse = sReadStream.ReadToEnd();
+                using (objResponse)
+                using (Stream sReceiveStream = objResponse.GetResponseStream())
+                using (StreamReader sReadStream = new StreamReader(sReceiveStream))
+                {
+                    strHostResponse = sReadStream.ReadToEnd();
+                }
                 if (strHostResponse.Contains("\"encryptionFlag\":\"00\"") || strHostResponse.Contains("\"formFactorInstallation\":"))
                 {
                     Log.Info(AesdkMethod.GetThreadID(threadId) + "[GetHostResponse] Response received from host " + EncryptionManager.GetEncryptedDataForLoggers(AesdkVariable.ThreadId, strHostResponse));
@@ -384,6 +391,7 @@ namespace ServiceProvider
                 {
                     HttpWebResponse resp = (HttpWebResponse)RaequestException.Response;
                     httpstatus = ((int)resp.StatusCode).ToString();
+                    using (resp)
                     if (resp.StatusCode == HttpStatusCode.NotFound ||
                         resp.StatusCode == HttpStatusCode.Forbidden ||
                         resp.StatusCode == HttpStatusCode.Gone ||
