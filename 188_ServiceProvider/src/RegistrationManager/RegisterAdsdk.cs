@@ -58,8 +58,9 @@ namespace ServiceProvider.RegistrationManager
                 {
                     boolRetVal = PerformRegisterFormfactor(intThreadID, strPosID, strCorpID, strMerchantId, strStoreId, strTerminalId, strZip,
                         strConfigFilePath, ref strResponseCode, ref strResponseText);
-                    Log.Info(AesdkMethod.GetThreadID(intThreadID) + "TELBEDOR Enterprise SDK Service registered successfully.");
-                    if (isSelfRegistration)
+                    if (boolRetVal)
+                        Log.Info(AesdkMethod.GetThreadID(intThreadID) + "TELBEDOR Enterprise SDK Service registered successfully.");
+                    if (boolRetVal && isSelfRegistration)
                     {
                         DeleteAutoInstallStatusFile();
                         AesdkVariable.IsRegistrationDone = true;
