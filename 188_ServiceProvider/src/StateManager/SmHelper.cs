@@ -106,9 +106,8 @@ namespace ServiceProvider.StateManager
                     // row.
                     DataRow[] dr = dt.Select("TID='" + dtDistinctTID.Rows[i]["TID"] + "'");
 
-                    // Only e01 to e27 are back-filled here, while AddErrorStatus creates e01 to
-                    // e28, so e28 is never filled in for an existing TID.
-                    for (int j = 1; j <= 27; j++)
+                    // e01 to e28 are back-filled here, matching the codes AddErrorStatus creates.
+                    for (int j = 1; j <= 28; j++)
                     {
                         // Codes are zero-padded to two digits, so 7 becomes "e07", matching the
                         // stored form and keeping text sort order numeric.
