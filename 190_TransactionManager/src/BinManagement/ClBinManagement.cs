@@ -71,11 +71,9 @@ namespace TransactionManager.BinManagement
 
                                 string cardType = match.Value.Substring(3, 2);
 
-                                // Fleet ranges are compared on at most six digits and never more
-                                // than the shortest range start seen so far; a short record
-                                // narrows the key width for later records and for the card lookup
-                                // below.
-                                nIndex = (strRange[0].Length < nIndex) ? strRange[0].Length : nIndex;
+                                // Fleet ranges are compared on at most six digits; a shorter
+                                // range start is padded to six digits for the card lookup below.
+                                nIndex = (strRange[0].Length < 6) ? strRange[0].Length : 6;
 
                                 try
                                 {
@@ -83,7 +81,7 @@ namespace TransactionManager.BinManagement
                                     // Duplicate or overlapping ranges, short fields and
                                     // non-numeric text throw here and are silently skipped, so a
                                     // bad record removes only that one range.
-                                    rangeTable.Add(new Range(int.Parse(strRange[0].Substring(0, nIndex)), int.Parse(strRange[1].Substring(0, nIndex))), cardType);
+                                    rangeTable.Add(new Range(int.Parse(strRange[0].Substring(0, nIndex).PadRight(6, '0')), int.Parse(strRange[1].Substring(0, nIndex).PadRight(6, '9'))), cardType);
                                 }
                                 catch
                                 {
@@ -93,7 +91,7 @@ namespace TransactionManager.BinManagement
                             // The card is cut to the same width as the stored keys. The table is
                             // never cleared between files or passes, so ranges from earlier files
                             // still match here.
-                            var result = f.Lookup(int.Parse(cardNumber.Substring(0, nIndex)), rangeTable);
+                            var result = f.Lookup(int.Parse(cardNumber.Substring(0, 6)), rangeTable);
                             if (!string.IsNullOrEmpty(result))
                                 return (GetcardType(cardNumber) + "F");
                         }
@@ -122,21 +120,19 @@ namespace TransactionManager.BinManagement
 
                                 string cardType = match.Value.Substring(3, 2);
 
-                                // EBT widens the key to the longest range start instead of
-                                // narrowing it as the fleet pass does; a start longer than six
-                                // digits can make int.Parse overflow on the card prefix, which
-                                // ends the whole method through the outer catch.
-                                nIndex = strRange[0].ToString().Length > nIndex ? strRange[0].ToString().Length : nIndex;
+                                // EBT ranges are compared on at most six digits, as in the fleet
+                                // pass; a shorter range start is padded to six digits.
+                                nIndex = strRange[0].ToString().Length < 6 ? strRange[0].ToString().Length : 6;
                                 try
                                 {
-                                    rangeTable.Add(new Range(int.Parse(strRange[0].Substring(0, nIndex)), int.Parse(strRange[1].Substring(0, nIndex))), cardType);
+                                    rangeTable.Add(new Range(int.Parse(strRange[0].Substring(0, nIndex).PadRight(6, '0')), int.Parse(strRange[1].Substring(0, nIndex).PadRight(6, '9'))), cardType);
                                 }
                                 catch
                                 {
                                 }
                             }
                             var f = new RangeDictionary();
-                            var result = f.Lookup(int.Parse(cardNumber.Substring(0, nIndex)), rangeTable);
+                            var result = f.Lookup(int.Parse(cardNumber.Substring(0, 6)), rangeTable);
                             if (!string.IsNullOrEmpty(result))
                                 return ("EBT");
                         }
@@ -205,10 +201,10 @@ namespace TransactionManager.BinManagement
 
                                 string cardType = match.Value.Substring(3, 2);
                                 int len = strRange[0].ToString().Length;
-                                // A range start longer than eight digits is compared directly as a
-                                // long on that many leading card digits, because such prefixes can
-                                // exceed the width int can hold in the table.
-                                if (len > 8)
+                                // A range start longer than six digits is compared directly as a
+                                // long on that many leading card digits, because the table keys
+                                // are only six digits wide.
+                                if (len > 6)
                                 {
                                     long cardNo = long.Parse(cardNumber.Substring(0, len));
                                     if (cardNo >= long.Parse(strRange[0]) && cardNo <= long.Parse(strRange[1]))
