@@ -301,7 +301,10 @@ namespace TransactionManager.DbManager
                 if (EncFlag != "00")
                 {                    
                     string strMiddle = ServiceManager.UtilityManager.GlobalVar.Between(strRequest, "STX", "ETX");
-                    strJsonString = UtilsMethods.AESDecryptedText(strMiddle, strAESKey, null);
+                    if (EncFlag == "05" || EncFlag == "06")
+                        strJsonString = UtilsMethods.AESDecryptedText(strMiddle, strAESKey, "Base64Enode");
+                    else
+                        strJsonString = UtilsMethods.AESDecryptedText(strMiddle, strAESKey, null);
                 }
                 else
                 {
@@ -326,7 +329,10 @@ namespace TransactionManager.DbManager
                 string strEncPayloadHostRequest = string.Empty;
                 if (EncFlag != "00")
                 {
-                    strEncPayloadHostRequest = UtilsMethods.AESEncryptedText(strOldJsonString, strAESKey, null);
+                    if (EncFlag == "05" || EncFlag == "06")
+                        strEncPayloadHostRequest = UtilsMethods.AESEncryptedText(strOldJsonString, strAESKey, "Base64Enode");
+                    else
+                        strEncPayloadHostRequest = UtilsMethods.AESEncryptedText(strOldJsonString, strAESKey, null);
                     strRequestForHost = Txn[0] + "STX" + strEncPayloadHostRequest + "ETX" + tray[1];
                 }
                 else
@@ -357,6 +363,7 @@ namespace TransactionManager.DbManager
 
                 ClGaldeNoHostService objGaldeNoHostService = new ClGaldeNoHostService();
 
+                bool blnFollowUpFailed = false;
                 //Get Host Primary URL -Start
                 string strHostPrimaryUrl = objGaldeNoHostService.GetHostURL(UrlType.FMA, UrlMode.PRIMARY);
                 string strHostSecondaryUrl = objGaldeNoHostService.GetHostURL(UrlType.FMA, UrlMode.SECONDARY);
@@ -567,14 +574,15 @@ namespace TransactionManager.DbManager
                                         objBaseSalesHostResponse = ProcessSnFRequestInHex(objOfflineBaseSalesHostRequest, strRequestId, strHostPrimaryUrl, strHostSecondaryUrl, iHostTimeOut, strOlTicketNumber, strRequestType);
                                     }
                                 }
+                                blnFollowUpFailed = objBaseSalesHostResponse == null || !objBaseSalesHostResponse.responseStatus;
                             }
                         }
                     }
                 }
 
-                // The row is marked uploaded or deleted only from the first response's
-                // responseStatus. The follow-up sale's response does not affect this.
-                if (objHostResponse != null && objHostResponse.responseStatus)
+                // The row is marked uploaded or deleted from the first response's
+                // responseStatus, and is left pending when a follow-up sale was sent and did not succeed.
+                if (objHostResponse != null && objHostResponse.responseStatus && !blnFollowUpFailed)
                 {
                     UpdateRecordAsUploaded(strRequestId, strRequestType);
                 }
@@ -775,13 +783,16 @@ namespace TransactionManager.DbManager
                                 strFailedReversalToHost = BuildFailedReversalRequest(strRequest, strAESKey, strEncryptFlag);
 
                                 // The row is copied as it is first and then its Request_Text is
-                                // overwritten, so the parked copy keeps every column. Single
+                                // overwritten when the rebuild succeeded, so the parked copy keeps every column. Single
                                 // quotes are doubled so the update stays valid SQL.
                                 string strQueryToInsertFromSnF = "Insert Into tblFailedReversalSnF Select * from tblTransSnF Where ID = " + strRequestId;
                                 int intInsertFromSnfToFailedReversal = SQLiteHelper.ExecuteNonQuery(strQueryToInsertFromSnF);
 
-                                strQueryToInsertFromSnF = "Update tblFailedReversalSnF SET Request_Text='" + (strFailedReversalToHost ?? string.Empty).Replace("'", "''") + "' Where ID = " + strRequestId;
-                                SQLiteHelper.ExecuteNonQuery(strQueryToInsertFromSnF);
+                                if (!string.IsNullOrEmpty(strFailedReversalToHost))
+                                {
+                                    strQueryToInsertFromSnF = "Update tblFailedReversalSnF SET Request_Text='" + (strFailedReversalToHost ?? string.Empty).Replace("'", "''") + "' Where ID = " + strRequestId;
+                                    SQLiteHelper.ExecuteNonQuery(strQueryToInsertFromSnF);
+                                }
 
                                 if (intInsertFromSnfToFailedReversal > 0)
                                 {
@@ -1072,6 +1083,8 @@ namespace TransactionManager.DbManager
         {
             string strResult = string.Empty;
             int i = 1;
+            string strSkipIds = string.Empty;
+            System.Collections.Generic.Dictionary<string, object> dictSkipIds = new System.Collections.Generic.Dictionary<string, object>();
             try
             {
                 // This flag keeps later timer ticks from starting a second upload loop while this
@@ -1103,12 +1116,14 @@ namespace TransactionManager.DbManager
 					}
 				
                     DataTable aDatTable = new DataTable();
-                    aDatTable = SQLiteHelper.GetDataTable(strResult);
+                    aDatTable = SQLiteHelper.GetDataTable(strResult.Replace(" ORDER BY", strSkipIds + " ORDER BY"), dictSkipIds);
 
                     if (aDatTable.Rows.Count > 0)
                     {                        
                         log.Info("----------------------" + i + "----------------------");
                         ProcessSnFRecord(aDatTable.Rows[0]);
+                        dictSkipIds.Add("@skip" + i, aDatTable.Rows[0]["ID"]);
+                        strSkipIds += " and t.ID <> @skip" + i;
                         log.Info("----------------------------------------------");
                     }
                     else
