@@ -75,7 +75,7 @@ namespace TransactionManager.DbManager
             try
             {
                 string strSQL = "Select Reserved3 from tblTIDSetup where SerialID = '" + EscapeSqlValue(strSerialNo) + "'";
-                reserved3 = SQLiteHelper.ExecuteNonQuery(strSQL);
+                reserved3 = SQLiteHelper.ExecuteScalar(strSQL);
             }
             catch (Exception ex)
             {
@@ -648,10 +648,10 @@ namespace TransactionManager.DbManager
                         string strTerminalId = dt.Rows[i]["TID"].ToString();
                         string strSerialId = dt.Rows[i]["SID"].ToString();
 
-                        // Dictionary.Add throws on a repeated TID. The catch then replaces the
-                        // cache with an empty dictionary, so one duplicate leaves no TID-to-SID
-                        // mapping at all.
-                        GlobalVar.beltetraTIDSIDData.Add(strTerminalId, strSerialId);
+                        // When several rows share a TID, the first row read wins and later ones
+                        // are skipped instead of throwing.
+                        if (!GlobalVar.beltetraTIDSIDData.ContainsKey(strTerminalId))
+                            GlobalVar.beltetraTIDSIDData.Add(strTerminalId, strSerialId);
                     }
                 }
             }
