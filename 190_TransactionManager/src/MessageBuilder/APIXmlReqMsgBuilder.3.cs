@@ -323,9 +323,9 @@ namespace TransactionManager.MessageBuilder
                     // "0".
                     if (objRequest.ConfigurationType == "2" || objRequest.ConfigurationType == "02")//Continous(2) or daily till success(2) 
                     {
-                        // BELTETRAConfiguration is used here without a null check, which the loop above
-                        // had; a null BELTETRAConfiguration throws and goes to the catch block.
-                        if (objRequest.BELTETRAConfiguration.BELTETRADetails != null && objRequest.BELTETRAConfiguration.BELTETRADetails.Count > 0)
+                        // BELTETRAConfiguration is null-checked here as in the loop above; a missing
+                        // block is treated like an empty terminal list.
+                        if (objRequest.BELTETRAConfiguration != null && objRequest.BELTETRAConfiguration.BELTETRADetails != null && objRequest.BELTETRAConfiguration.BELTETRADetails.Count > 0)
                         {
                             foreach (var item in objRequest.BELTETRAConfiguration.BELTETRADetails)
                             {
@@ -361,7 +361,7 @@ namespace TransactionManager.MessageBuilder
                     }
                     else if (objRequest.ConfigurationType == "1" || objRequest.ConfigurationType == "01")//once
                     {
-                        if (objRequest.BELTETRAConfiguration.BELTETRADetails != null && objRequest.BELTETRAConfiguration.BELTETRADetails.Count > 0)
+                        if (objRequest.BELTETRAConfiguration != null && objRequest.BELTETRAConfiguration.BELTETRADetails != null && objRequest.BELTETRAConfiguration.BELTETRADetails.Count > 0)
                         {
                             foreach (var item in objRequest.BELTETRAConfiguration.BELTETRADetails)
                             {
@@ -393,7 +393,7 @@ namespace TransactionManager.MessageBuilder
                     }
                     else if (objRequest.ConfigurationType == "03" || objRequest.ConfigurationType == "3")
                     {
-                        if (objRequest.BELTETRAConfiguration.BELTETRADetails != null && objRequest.BELTETRAConfiguration.BELTETRADetails.Count > 0)
+                        if (objRequest.BELTETRAConfiguration != null && objRequest.BELTETRAConfiguration.BELTETRADetails != null && objRequest.BELTETRAConfiguration.BELTETRADetails.Count > 0)
                         {
                             foreach (var item in objRequest.BELTETRAConfiguration.BELTETRADetails)
                             {
