@@ -394,25 +394,31 @@ namespace TransactionManager.MessageBuilder
                         for (int i = 0; i < objRequest.OptionsMsg.LineItem.Count; i++)
                         {
                             Dictionary<string, string> dtJSONParamsToBuild1 = new Dictionary<string, string>();
+                            string strLineItem = string.Empty;
 
                             for (int j = 0; j < objRequest.OptionsMsg.LineItem[i].OptionsValue.Count; j++)
                             {
+                                dtJSONParamsToBuild1.Clear();
                                 dtJSONParamsToBuild1.Add("OptionsValue", objRequest.OptionsMsg.LineItem[i].OptionsValue[j]);
+                                string strOptValue = BuildJSONParamString(dtJSONParamsToBuild1);
+                                if (!string.IsNullOrEmpty(strOptValue))
+                                    strLineItem = string.IsNullOrEmpty(strLineItem) ? strOptValue : strLineItem + "," + strOptValue;
                             }
                             if (i > 0)
                             {
-                                strJSONOptMsg = strJSONOptMsg + "," + BuildJSONParamString(dtJSONParamsToBuild1);
+                                strJSONOptMsg = strJSONOptMsg + "," + strLineItem;
                             }
                             else
                             {
-                                strJSONOptMsg = BuildJSONParamString(dtJSONParamsToBuild1);
+                                strJSONOptMsg = strLineItem;
                             }
                         }
                         strJSONOptMsg = "{" + strJSONOptMsg + "}";
                     }
                     dtJSONParamsToBuild.Add("301.23", "");
                     strJSONParam = BuildJSONParamString(dtJSONParamsToBuild);
-                    strJSONParam = strJSONParam.Replace("\"301.23\":\"\"", "\"301.23\":" + strJSONOptMsg);
+                    if (objRequest.OptionsMsg != null)
+                        strJSONParam = strJSONParam.Replace("\"301.23\":\"\"", "\"301.23\":" + strJSONOptMsg);
 
                     if (!string.IsNullOrEmpty(objRequest.ScreenTimeOut))
                     {
