@@ -315,15 +315,15 @@ namespace TransactionManager.MessageBuilder
             {
                 socket = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
                 string strIP = strCCTIPToBeCOnnected;
-                // Convert.ToInt16 overflows for ports above 32767; the OverflowException is not a
-                // SocketException, so it escapes this method.
-                int intPort = Convert.ToInt16(intBELTETRAPortToBeCOnnected.ToString(), 10);
+                // The configured port is converted as a 32-bit value, so the full port range is
+                // accepted.
+                int intPort = Convert.ToInt32(intBELTETRAPortToBeCOnnected.ToString(), 10);
                 System.Net.IPAddress ip = System.Net.IPAddress.Parse(strIP);
                 System.Net.IPEndPoint ipEndPoint = new System.Net.IPEndPoint(ip, intPort);
                 //Connect with BELTETRA on port "CCTPORT"
                 socket.Connect(ipEndPoint);
             }
-            catch (System.Net.Sockets.SocketException ex)
+            catch (Exception ex)
             {
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "SendRequestToBELTETRAPort - Error in connecting to socket: " + ex.Message);
             }
@@ -342,7 +342,7 @@ namespace TransactionManager.MessageBuilder
                 // returns is cut off.
                 System.Threading.Thread.Sleep(400);
             }
-            catch (System.Net.Sockets.SocketException ex)
+            catch (Exception ex)
             {
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "SendRequestToBELTETRAPort - Error in sending request: " + ex.Message);
             }
@@ -367,7 +367,7 @@ namespace TransactionManager.MessageBuilder
                 strResponse = Recvie;
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "In SendRequestToBELTETRAPort, Response Received from BELTETRA Port : " + strResponse);
             }
-            catch (System.Net.Sockets.SocketException ex)
+            catch (Exception ex)
             {
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "SendRequestToBELTETRAPort - Error in receiving  response: " + ex.Message);
             }
