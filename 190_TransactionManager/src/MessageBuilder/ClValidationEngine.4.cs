@@ -73,9 +73,11 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((Int32.Parse(htReqSpecVersion[dblSpecVer].ToString())) < (Int32.Parse(htReqSpecVersion["6.130"].ToString())))
                 {
-                    // From "6.128" up, SessionId is kept. Only LanguageIndicator is cleared in
-                    // this tier.
+                    // From "6.128" up, SessionId is kept. LanguageIndicator, BackgroundImage and
+                    // MessageLine3 are cleared in this tier.
                     objEmailOptionRequestRuleset.LanguageIndicator = null;
+                    objEmailOptionRequestRuleset.BackgroundImage = null;
+                    objEmailOptionRequestRuleset.MessageLine3 = null;
                 }
                 else if ((Int32.Parse(htReqSpecVersion[dblSpecVer].ToString())) < (Int32.Parse(htReqSpecVersion["6.138"].ToString())))
                 {
@@ -246,9 +248,11 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((Int32.Parse(htReqSpecVersion[dblSpecVer].ToString())) < (Int32.Parse(htReqSpecVersion["6.130"].ToString())))
                 {
-                    // This tier is between "6.129" and "6.130". Only LanguageIndicator is cleared
-                    // here.
+                    // This tier is between "6.129" and "6.130". LanguageIndicator, IDData and
+                    // ShowResponse are cleared here.
                     objPLCCApplicationRequestRuleset.LanguageIndicator = null;
+                    objPLCCApplicationRequestRuleset.IDData = null;
+                    objPLCCApplicationRequestRuleset.ShowResponse = null;
                 }
                 else if ((Int32.Parse(htReqSpecVersion[dblSpecVer].ToString())) < (Int32.Parse(htReqSpecVersion["6.139"].ToString())))
                 {
@@ -303,9 +307,14 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((Int32.Parse(htReqSpecVersion[dblSpecVer].ToString())) < (Int32.Parse(htReqSpecVersion["6.130"].ToString())))
                 {
-                    // Between "6.128" and "6.130", only LanguageIndicator is cleared. The fields
-                    // cleared in the "6.139" tier are left as set here.
+                    // Between "6.128" and "6.130", LanguageIndicator and the fields cleared in
+                    // the "6.139" tier are cleared.
                     objGetAccountLookupRequestRuleset.LanguageIndicator = null;
+                    objGetAccountLookupRequestRuleset.SubCardType = null;
+                    objGetAccountLookupRequestRuleset.IDData = null;
+                    objGetAccountLookupRequestRuleset.DateOfBirth = null;
+                    objGetAccountLookupRequestRuleset.SubTransType = null;
+                    objGetAccountLookupRequestRuleset.OrigTransactionIdentifier = null;
                 }
                 else if ((Int32.Parse(htReqSpecVersion[dblSpecVer].ToString())) < (Int32.Parse(htReqSpecVersion["6.139"].ToString())))
                 {
