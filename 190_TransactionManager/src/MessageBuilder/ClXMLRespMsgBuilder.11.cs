@@ -433,18 +433,18 @@ namespace TransactionManager.MessageBuilder
                             objFileDownloaderResponse.CCTID = IdtData.BeltetraID;
                         }
                         // For old terminal apps, the stored original request is read as a
-                        // SetStaticIPAddrRequest to recover APPID, POSID and CCTID. This overrides
+                        // FileDownloaderRequest to recover APPID, POSID and CCTID. This overrides
                         // both the reply and the fallback above.
                         if (ServiceManager.UtilityManager.GlobalVar.FLG_OLD_BELTETRA_APP_DETECTED)
                         {
                             XmlSerializer x = null;
-                            APIUtilityDetails.SetStaticIPAddrRequest objSetStaticIPAddrRequest = new APIUtilityDetails.SetStaticIPAddrRequest();
-                            x = new XmlSerializer(typeof(APIUtilityDetails.SetStaticIPAddrRequest));
+                            APIUtilityDetails.FileDownloaderRequest objFileDownloaderRequest = new APIUtilityDetails.FileDownloaderRequest();
+                            x = new XmlSerializer(typeof(APIUtilityDetails.FileDownloaderRequest));
                             object objvnew = x.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
-                            objSetStaticIPAddrRequest = (APIUtilityDetails.SetStaticIPAddrRequest)objvnew;
-                            objFileDownloaderResponse.APPID = objSetStaticIPAddrRequest.APPID;
-                            objFileDownloaderResponse.POSID = objSetStaticIPAddrRequest.POSID;
-                            objFileDownloaderResponse.CCTID = objSetStaticIPAddrRequest.CCTID;
+                            objFileDownloaderRequest = (APIUtilityDetails.FileDownloaderRequest)objvnew;
+                            objFileDownloaderResponse.APPID = objFileDownloaderRequest.APPID;
+                            objFileDownloaderResponse.POSID = objFileDownloaderRequest.POSID;
+                            objFileDownloaderResponse.CCTID = objFileDownloaderRequest.CCTID;
                         }
                     }
                 }
