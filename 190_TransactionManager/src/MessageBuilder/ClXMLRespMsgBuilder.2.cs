@@ -23,10 +23,9 @@ namespace TransactionManager.MessageBuilder
                 string strResponseBELTETRA = strBELTETRAResponse.ToUpper();
 
                 // Branches are tested in order and the first substring match wins. A message whose
-                // name ends with an earlier name is taken by that earlier branch. Both card BIN
-                // and token messages go to the card BIN builder here, before any later token check
-                // is reached.
-                if (strRequestMsg.Contains("GETCARDBINREQUEST") || strResponseBELTETRA.Contains("GETCARDBINRESPONSE") || strRequestMsg.Contains("GETTOKENREQUEST") || strResponseBELTETRA.Contains("GETTOKENRESPONSE"))
+                // name ends with an earlier name is taken by that earlier branch. Card BIN messages
+                // go to the card BIN builder here; token messages reach the later token check.
+                if (strRequestMsg.Contains("GETCARDBINREQUEST") || strResponseBELTETRA.Contains("GETCARDBINRESPONSE"))
                 {
                     strXMLResponse = BuildGetCardBINResponse(flgBuildTrainingModeResponse, flgIsBELTETRAResponse, strRequest, strBELTETRAResponse, strResponseCode, strResponseText);
                 }
@@ -240,11 +239,11 @@ namespace TransactionManager.MessageBuilder
                 {
                     strXMLResponse = BuildUpgradeResponse(flgBuildTrainingModeResponse, flgIsBELTETRAResponse, strRequest, strBELTETRAResponse, strResponseCode, strResponseText);
                 }
-                else if (strRequestMsg.Contains("<DEVICEOPERATIONRESPONSE>") || strResponseBELTETRA.Contains("<DEVICEOPERATIONRESPONSE>"))
+                else if (strRequestMsg.Contains("<DEVICEOPERATIONREQUEST>") || strResponseBELTETRA.Contains("<DEVICEOPERATIONRESPONSE>"))
                 {
                     strXMLResponse = BuildDeviceOperationResponse(flgBuildTrainingModeResponse, flgIsBELTETRAResponse, strRequest, strBELTETRAResponse, strResponseCode, strResponseText);
                 }
-                else if (strRequestMsg.Contains("<DEVICEDATARESPONSE>") || strResponseBELTETRA.Contains("<DEVICEDATARESPONSE>"))
+                else if (strRequestMsg.Contains("<DEVICEDATAREQUEST>") || strResponseBELTETRA.Contains("<DEVICEDATARESPONSE>"))
                 {
                     strXMLResponse = BuildDeviceDataResponse(flgBuildTrainingModeResponse, flgIsBELTETRAResponse, strRequest, strBELTETRAResponse, strResponseCode, strResponseText);
                 }
@@ -649,13 +648,20 @@ namespace TransactionManager.MessageBuilder
                 }
 
                 //Removing CommunicationType from Response if Spec Version is less then 6.129
-                if (!string.IsNullOrEmpty(GlobalVar.AESDKSpecVersion))
+                try
                 {
-                    string strSpecVersion = GlobalVar.AESDKSpecVersion;
-                    if (int.Parse(htSpecVersion[strSpecVersion].ToString()) < int.Parse(htSpecVersion["6.129"].ToString()))
+                    if (!string.IsNullOrEmpty(GlobalVar.AESDKSpecVersion))
                     {
-                        objAESDKRegistrationResponse.CommunicationType = null;
+                        string strSpecVersion = GlobalVar.AESDKSpecVersion;
+                        if (int.Parse(htSpecVersion[strSpecVersion].ToString()) < int.Parse(htSpecVersion["6.129"].ToString()))
+                        {
+                            objAESDKRegistrationResponse.CommunicationType = null;
+                        }
                     }
+                }
+                catch (Exception ex)
+                {
+                    log.Error(GlobalVar.gThreadNo(1) + "Exception in Spec Validations BuildAESDKRegistrationResponse => " + ex.Message);
                 }
 
                 // The finished object is serialized against the original request, so the reply
