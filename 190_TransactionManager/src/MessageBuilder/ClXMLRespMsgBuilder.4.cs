@@ -701,7 +701,7 @@ namespace TransactionManager.MessageBuilder
                         if (strTenderInfo.Contains(Convert.ToString((char)30)))
                         {
 
-                            strOneTimeToken = strMultipleTender.Split(new char[] { (char)30 }, StringSplitOptions.None);
+                            strOneTimeToken = strTenderInfo.Split(new char[] { (char)30 }, StringSplitOptions.None);
 
                         }
 
@@ -718,6 +718,11 @@ namespace TransactionManager.MessageBuilder
                         {
                             for (int i = 0; i < strOneTimeToken.Length; i++)
                             {
+                                if (i > 0)
+                                {
+                                    objTransDetail.TenderDetails.TenderInfo.TenderData.Add(Tendingdata);
+                                    Tendingdata = new TenderData();
+                                }
                                 // Every tender needs at least four "%7E" fields (token, masked
                                 // card, amount, type). With fewer, the code throws into the outer
                                 // catch.
