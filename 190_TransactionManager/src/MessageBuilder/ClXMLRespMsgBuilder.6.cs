@@ -181,6 +181,8 @@ namespace TransactionManager.MessageBuilder
                                         account.CurrentPointsBalance = null;
                                         account.PointsToNextRewardsCard = null;
                                         account.RewardsCardDetails = null;
+                                        account.CardLevelIndicator = null;
+                                        account.OpenDate = null;
                                         account.PreScreenId = null;
                                         account.CurrentMinAmountDue = null;
                                         account.MinPaymentDueDate = null;
@@ -282,6 +284,21 @@ namespace TransactionManager.MessageBuilder
                         }
 
 
+                    }
+
+                    try
+                    {
+                        if (!string.IsNullOrEmpty(ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion))
+                        {
+                            string spec = ServiceManager.UtilityManager.GlobalVar.AESDKSpecVersion;
+                            if (int.Parse(htSpecVersion[spec].ToString()) < int.Parse(htSpecVersion["6.140"].ToString()))
+                                getAccountLookupResponse.TransactionIdentifier = null;
+                            if (int.Parse(htSpecVersion[spec].ToString()) < int.Parse(htSpecVersion["6.151"].ToString()))
+                                getAccountLookupResponse.AuthorizationID = null;
+                        }
+                    }
+                    catch
+                    {
                     }
 
                     /**** Clear the Object ****/
