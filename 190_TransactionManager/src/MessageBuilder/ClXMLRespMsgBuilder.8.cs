@@ -162,11 +162,11 @@ namespace TransactionManager.MessageBuilder
                     {
                         if (ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON)
                         {
-                           CTDisplayRespData.SessionId = GlobalVar.getJSONTagValue(strRequest.ToUpper(), "SESSIONID");
+                           CTDisplayRespData.SessionId = GetSessionIdInRequestCase(strRequest, GlobalVar.getJSONTagValue(strRequest.ToUpper(), "SESSIONID"));
                         }
                         else
                         {
-                            CTDisplayRespData.SessionId = GlobalVar.Between(strRequest.ToUpper(), "<SESSIONID>", "</SESSIONID>");
+                            CTDisplayRespData.SessionId = GetSessionIdInRequestCase(strRequest, GlobalVar.Between(strRequest.ToUpper(), "<SESSIONID>", "</SESSIONID>"));
                         }
                     }
                     objIdentityData = null;
@@ -226,6 +226,19 @@ namespace TransactionManager.MessageBuilder
             }
 
             return strResponseMessage;
+        }
+
+        /// <summary>
+        /// Returns the session ID as written in the original request, given the value read from
+        /// the upper-cased request.
+        /// </summary>
+        private static string GetSessionIdInRequestCase(string strOriginal, string strUpperValue)
+        {
+            if (string.IsNullOrEmpty(strUpperValue)) return strUpperValue;
+            string strUpper = strOriginal.ToUpper();
+            int intTagIndex = strUpper.IndexOf("SESSIONID", StringComparison.Ordinal);
+            int intIndex = strUpper.IndexOf(strUpperValue, intTagIndex < 0 ? 0 : intTagIndex, StringComparison.Ordinal);
+            return intIndex < 0 ? strUpperValue : strOriginal.Substring(intIndex, strUpperValue.Length);
         }
         #endregion
 
