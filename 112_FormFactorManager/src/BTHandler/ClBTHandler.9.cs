@@ -591,8 +591,8 @@ namespace FormFactorManager.BTHandler
                     // 10, a count of 10 passes and 11 is declined.
                     if (int.Parse(AESDK_CONFIG.OFFTXNCOUNTLIMIT) < transactioncount && objRequest.TransactionType != "5" && string.IsNullOrEmpty(objRequest.OrigGaldeNoTicketNum) && string.IsNullOrEmpty(objRequest.OrigTransactionIdentifier))
                     {
-                        strOutPut = BuildOfflineDeclinedTransResponse(objTransactionRequestToHost, "40011 ", "Offline Transaction Count Exceeded", int.Parse(THREAD_ID.Replace("-", "").Trim()));
-                        strOutPut = objRespMsgBuilder.GetResponse(false, true, strPOSRequest, strOutPut, "40011 ", "Offline Transaction Count Exceeded", null);
+                        strOutPut = BuildOfflineDeclinedTransResponse(objTransactionRequestToHost, "40011", "Offline Transaction Count Exceeded", int.Parse(THREAD_ID.Replace("-", "").Trim()));
+                        strOutPut = objRespMsgBuilder.GetResponse(false, true, strPOSRequest, strOutPut, "40011", "Offline Transaction Count Exceeded", null);
                         return false;
                     }
                     log.Debug(THREAD_ID + "OfflineTransValidation  OFFTXNCOUNTLIMIT OK: ");

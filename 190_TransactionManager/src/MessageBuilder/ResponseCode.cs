@@ -82,9 +82,9 @@ namespace TransactionManager.MessageBuilder
         #endregion
 
         /// <summary>
-        /// This value ends with a trailing space, so an exact string match against "40011" fails.
+        /// This value matches "40011" exactly.
         /// </summary>
-        public const string OFFLINE_TRANSACTION_COUNT_EXCEEDED = "40011 ";
+        public const string OFFLINE_TRANSACTION_COUNT_EXCEEDED = "40011";
 
         /// <summary>
         /// Shares its value with CALL_FOR_AUTH.
