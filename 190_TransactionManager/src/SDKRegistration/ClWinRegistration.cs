@@ -823,7 +823,7 @@ namespace TransactionManager.SDKRegistration
 
 
 
-                if (strFilePath.Contains(@"\\TelbedorEnterpriseSDK.config"))
+                if (strFilePath.Contains(@"\TelbedorEnterpriseSDK.config"))
                     AESDK_CONFIG.UpdateConfigValues(htFields, strFilePath);
                 else
                     AESDK_CONFIG.UpdateConfigValues(htFields);
