@@ -819,7 +819,7 @@ namespace TransactionManager.StateManager
         {
             // Builds the ordered key/value detail list for the code in objM17.m18. A raise lists
             // every p entry of that code and then m22. A resolve lists only m22. An unmatched
-            // code, such as "25", produces an empty list with no m22 entry at all.
+            // code produces an empty list with no m22 entry at all.
             objM21 = new M21();
             List<M21> lstM21 = new List<M21>();
             // Keys use the form "p" + code + "_" + index, such as "p01_3". The order of entries is
@@ -1990,6 +1990,49 @@ namespace TransactionManager.StateManager
                     {
                         key = "p24_6",
                         value = m21.p24_6_transDateTime
+                    });
+
+                    lstM21.Add(new M21
+                    {
+                        key = "m22",
+                        value = m21.m22
+                    });
+                }
+                else
+                {
+                    lstM21.Add(new M21
+                    {
+                        key = "m22",
+                        value = m21.m22
+                    });
+                }
+            }
+            else if (objM17.m18 == "25")
+            {
+                if (objReq.AlertStatus)
+                {
+                    lstM21.Add(new M21
+                    {
+                        key = "p25_1",
+                        value = m21.p25_1_transactionDateTime
+                    });
+
+                    lstM21.Add(new M21
+                    {
+                        key = "p25_2",
+                        value = m21.p25_2_transSequenceNumber
+                    });
+
+                    lstM21.Add(new M21
+                    {
+                        key = "p25_3",
+                        value = m21.p25_3_transactionType
+                    });
+
+                    lstM21.Add(new M21
+                    {
+                        key = "p25_4",
+                        value = m21.p25_4_transAmount
                     });
 
                     lstM21.Add(new M21
