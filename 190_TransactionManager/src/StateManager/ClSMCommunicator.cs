@@ -9,6 +9,7 @@ using ServiceManager.SecurityManager;
 
 using ServiceManager.UtilityManager;
 using System.Timers;
+using System.Runtime.CompilerServices;
 
 namespace TransactionManager.StateManager
 {
@@ -66,7 +67,7 @@ namespace TransactionManager.StateManager
                 string strRequest = string.Empty;
 
                 // Copy up to two alerts into the processing table.
-                string strQuery = "insert into tblSMAlertDetails_PROC select * from tblSMAlertDetails Order by ID LIMIT 2";
+                string strQuery = "insert into tblSMAlertDetails_PROC select * from tblSMAlertDetails where ID not in (select ID from tblSMAlertDetails_PROC) Order by ID LIMIT 2";
                 int intRetVal = objClSQLiteHelper.ExecuteNonQuery(strQuery);
 
 
@@ -88,9 +89,9 @@ namespace TransactionManager.StateManager
                         {
 
                             log.Info(GlobalVar.gThreadNo(1) + "Details not found in TID Setup..");
-                            // This is break, not continue, so one TID missing from tblTIDSetup
-                            // stops the alerts of every later TID for this tick.
-                            break;
+                            // A TID missing from tblTIDSetup is skipped, and the later TIDs
+                            // are still sent on this tick.
+                            continue;
 
                         }
 
@@ -517,6 +518,7 @@ namespace TransactionManager.StateManager
         }
         //
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void PostSMAlertDelayStatusRequest(Object source, System.Timers.ElapsedEventArgs e)
         {
             ClSQLiteHelper objClSQLiteHelper = new ClSQLiteHelper();
@@ -882,8 +884,8 @@ namespace TransactionManager.StateManager
 
                 System.Timers.Timer TimerForPostSMRequest = new System.Timers.Timer();
                 // The Timer is held only in a local variable. System.Timers runs handlers on pool
-                // threads, so a handler that runs longer than the interval can overlap the next
-                // tick.
+                // threads; the handlers are synchronized, so a handler that runs longer than the
+                // interval makes the next tick wait for it.
                 TimerForPostSMRequest.Elapsed += new ElapsedEventHandler(PostSMRequest);
                 TimerForPostSMRequest.Interval = intTimeInterval;
                 TimerForPostSMRequest.Enabled = true;
@@ -913,6 +915,7 @@ namespace TransactionManager.StateManager
             }
         }
         //
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void PostSMRequest(Object source, System.Timers.ElapsedEventArgs e)
         {
 
@@ -982,10 +985,9 @@ namespace TransactionManager.StateManager
                     long lngTotalflashRAM = Convert.ToInt64(strarrydri[0]);
                     long lngTotalflashuseRAM = Convert.ToInt64(strarrydri[1]);
                     long lngTotalflashFreeRAM = lngTotalflashRAM - lngTotalflashuseRAM;
-                    // This is the free-space percentage, yet it is compared with the same
-                    // threshold as the usage percentages, so a mostly empty drive raises the
-                    // alert. The drive usage string is read as total:used.
-                    long lngTotalflashRAMPercent = 100 * lngTotalflashFreeRAM / lngTotalflashRAM;
+                    // This is the used-space percentage, compared with the same threshold as
+                    // the other usage percentages. The drive usage string is read as total:used.
+                    long lngTotalflashRAMPercent = 100 * lngTotalflashuseRAM / lngTotalflashRAM;
                     long lngTotalCPUThreshold = 80;
                     long lngCPUPercent = HardwareInfo.GetCurrentCPUUsage();
                     if (lngTotalRAMPercent > AESDK_CONFIG.SM_THRESHOLD || lngTotalflashRAMPercent > AESDK_CONFIG.SM_THRESHOLD || lngCPUPercent > AESDK_CONFIG.SM_THRESHOLD)
