@@ -56,9 +56,9 @@ namespace TransactionManager.StateManager
                 DataTable distinctValues = view.ToTable(true, "TID");
                 int rows = distinctValues.Rows.Count;
 
-                // A table of 48 rows or fewer is taken as incomplete and filled in, then read
-                // again so the joined strings include the new rows.
-                if (dtErrorStatus.Rows.Count <= 48)
+                // A table with fewer than 27 rows per terminal is taken as incomplete and filled in,
+                // then read again so the joined strings include the new rows.
+                if (dtErrorStatus.Rows.Count < rows * 27)
                 {
                     AddMissingErrorDetails(dtErrorStatus);
 
@@ -86,7 +86,7 @@ namespace TransactionManager.StateManager
                     errorStatusHash_temp.Add(Convert.ToString(distinctValues.Rows[i]["TID"]).Trim(), strnew.Trim());
 
                     //add termid to alertStatustidFor30 minutes hash
-                    tidAlertStatusFor30Mins.Add(Convert.ToString(distinctValues.Rows[i]["TID"]).Trim(), 0);
+                    tidAlertStatusFor30Mins[Convert.ToString(distinctValues.Rows[i]["TID"]).Trim()] = 0;
                 }
             }
             catch (Exception ex)
