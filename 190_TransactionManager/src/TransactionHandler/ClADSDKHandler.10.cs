@@ -499,7 +499,7 @@ namespace TransactionManager.TransactionHandler
                     {
                         if (isCardTrack1Filled & isCardTrack2Filled)
                         {
-                            strCardTrackData = strCardTrackData + "~" + objRequest.TrackDataDetails.Track2Data + "~" + objRequest.TrackDataDetails.Track3Data;
+                            strCardTrackData = strCardTrackData + "~" + objRequest.TrackDataDetails.Track3Data;
                         }
                         else if (isCardTrack1Filled && !isCardTrack2Filled)
                         {
