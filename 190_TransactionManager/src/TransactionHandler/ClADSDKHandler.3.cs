@@ -96,6 +96,10 @@ namespace TransactionManager.TransactionHandler
                     {
                         strHostRequest = objAes_Utility.Response;
                     }
+                    else
+                    {
+                        throw new SecurityException("AES encryption result : " + intAESResult);
+                    }
                     objHost_Request.encryptionFlag = "99";
                 }
                 //else encrypt the not request to heXstring 
