@@ -121,9 +121,9 @@ namespace TransactionManager.TransactionHandler
                     objSessionReqToHost.DomainId = objSessionReq.DomainId;
                     objSessionReqToHost.TemplateId = objSessionReq.TemplateId;
                     // Date and time come from the local clock at build time, not from the POS
-                    // request. "hh" is the 12-hour hour, so 14:05:09 is written as "020509".
+                    // request. "HH" is the 24-hour hour, so 14:05:09 is written as "140509".
                     objSessionReqToHost.Transaction_Date = DateTime.Now.ToString("MMddyyyy");
-                    objSessionReqToHost.Transaction_Time = DateTime.Now.ToString("hhmmss");
+                    objSessionReqToHost.Transaction_Time = DateTime.Now.ToString("HHmmss");
                     objSessionReqToHost.Corporate_ID = ServiceManager.UtilityManager.AESDK_CONFIG.CORPORATE_ID.ToString();
                     objSessionReqToHost.API_Version = ServiceManager.UtilityManager.AESDK_CONFIG.API_VERSION;
                     objSessionReqToHost.Card_Type = objSessionReq.CardType;
@@ -163,7 +163,7 @@ namespace TransactionManager.TransactionHandler
 
                     string strSessionJSonRequest = GetJsonRequestFromObject(objSessionReqToHost, inThreadID);
 
-                    log.Debug(THREAD_ID + "strSessionJSonRequest : " + strSessionJSonRequest);
+                    log.Debug(THREAD_ID + "strSessionJSonRequest built");
 
                     // If serialization yields nothing, the raw POS request is returned as
                     // ReturnString, and IsConditionalValidRequest stays true.
@@ -414,7 +414,7 @@ namespace TransactionManager.TransactionHandler
                                     // is built with a fresh time.
                                     strCallStartDate = System.DateTime.Now.ToString("MMddyyyyhhmmss");
                                     strGetTokenJSonRequest = GetJsonRequestFromObject(objGetCardBINReqToHost, inThreadID);
-                                    log.Debug(THREAD_ID + "GET TOKEN REQUEST : " + strGetTokenJSonRequest);
+                                    log.Debug(THREAD_ID + "GET TOKEN REQUEST built");
 
                                     hostRequest = GetHostRequestWithPayload(strGetTokenJSonRequest, ServiceManager.UtilityManager.GlobalVar.strAESKEY, strCallStartDate, objTransReq.ECOMMInfo.TerminalId, inThreadID);
                                     // The payload is wrapped in a HostRequest and serialized
@@ -1486,10 +1486,12 @@ namespace TransactionManager.TransactionHandler
             }
             catch (Exception ex)
             {
-                // After an exception, returnString is returned still marked as a valid request,
-                // with ReturnString unset. The caller gets the same result when no marker matched
-                // at all.
+                // After an exception, returnString is returned marked as an invalid request,
+                // with ReturnString unset.
                 ServiceManager.LoggerManager.Logger.Write_Fatal_Log("Exception in Get_ISO_JSON_Request : " + ex.Message, inThreadID, log);
+                returnString.IsConditionalValidRequest = false;
+                returnString.ConditionalValidationFailResponseCodeToSend = "40001";
+                returnString.ConditionalValidationFailResponseToSend = "REQUEST PARSING FAILED";
 
             }
 
