@@ -313,7 +313,7 @@ namespace TransactionManager.TransactionHandler
                         }
                         // Types 6 and 9 are excluded here so that the reversal sequence set above
                         // is not overwritten by a new one.
-                        if (objTransactionRequestToHost.Transaction_Type.TrimStart(new char[] { '0' }) != "9" && objTransactionRequestToHost.Transaction_Type.TrimStart(new char[] { '0' }) != "6")
+                        if ((objTransactionRequestToHost.Transaction_Type ?? string.Empty).TrimStart(new char[] { '0' }) != "9" && (objTransactionRequestToHost.Transaction_Type ?? string.Empty).TrimStart(new char[] { '0' }) != "6")
                         {
                             objTransactionRequestToHost.Batch_Number = GetBatch(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
                             objTransactionRequestToHost.Transaction_Sequence_Number = GetSequence(ServiceManager.UtilityManager.AESDK_CONFIG.TERMINAL_ID);
