@@ -337,8 +337,8 @@ namespace TransactionManager.TransactionHandler
                 FleetPromptsData objFleetPrompts = new FleetPromptsData();
 
 
-                // GetPromts rethrows its errors. The empty catch below then returns the response
-                // still marked approved, with CardType set but no prompt data.
+                // GetPromts rethrows its errors. The catch below then returns the response marked
+                // as an invalid card.
                 objFleetPrompts = GetPromts(cardtype, objRequest);
 
 
@@ -350,7 +350,9 @@ namespace TransactionManager.TransactionHandler
             }
             catch (Exception)
             {
-
+                objResponse.ResponseText = "Invalid Card";
+                objResponse.ResponseCode = "40006";
+                return objResponse;
             }
 
 
