@@ -709,13 +709,13 @@ namespace UtilityManager
                 Log.Info(AesdkMethod.GetThreadID() + "Config file present");
             }
             var fileStream = new FileStream(strConfigFilePath, FileMode.Open, FileAccess.Read);
-            // The open and Load happen outside the try. A locked file or malformed XML escapes
+            // The open happens outside the try. A locked file escapes
             // this method. When called from the static constructor, that surfaces as
             // TypeInitializationException on first use of the class.
-            objXmlDoc.Load(fileStream);
 
             try
             {
+                objXmlDoc.Load(fileStream);
                 // Only the top level is checked here. A document with a declaration but an empty
                 // root still passes, and the loop below then finds no settings.
                 if (objXmlDoc.ChildNodes.Count == 0)
@@ -1329,10 +1329,11 @@ namespace UtilityManager
 
                                     case "CCTLOCKDURATION":
                                         {
-                                            // Unlike the GetIntValReg cases, this parses directly.
-                                            // A non-numeric or empty value throws into the outer
-                                            // catch and stops reading every key that follows.
-                                            CCTLOCKDURATION = Convert.ToInt32(Convert.ToString(node.Attributes["value"].Value.Trim()));
+                                            // Unlike the GetIntValReg cases, a non-numeric or
+                                            // empty value keeps the current value.
+                                            int lockDuration;
+                                            if (int.TryParse(Convert.ToString(node.Attributes["value"].Value.Trim()), out lockDuration))
+                                                CCTLOCKDURATION = lockDuration;
                                             WriteDebugLog("BELTETRA_LOCK_DURATION", Convert.ToString(CCTLOCKDURATION));
                                             break;
                                         }
@@ -1346,9 +1347,11 @@ namespace UtilityManager
             {
                 Log.Fatal(AesdkMethod.GetThreadID() + "Error in ReadValuesFromConfig : " + ex.Message);
             }
-            // This is reached only when the try either completes or catches. The early returns
-            // inside the try leave before this line.
-            fileStream.Close();
+            // This runs on every path, including the early returns inside the try.
+            finally
+            {
+                fileStream.Close();
+            }
         }
 
         /// <summary>
@@ -1381,9 +1384,8 @@ namespace UtilityManager
                 // key is updated.
                 foreach (XmlNode chnode in node.ChildNodes)
                 {
-                    // A child without a key attribute, such as an XML comment, throws here and
-                    // ends the update before Save.
-                    if (chnode.Attributes["key"].Value == key)
+                    // A child without a key attribute, such as an XML comment, is skipped.
+                    if (chnode.Attributes != null && chnode.Attributes["key"] != null && chnode.Attributes["key"].Value == key)
                     {
                         chnode.Attributes["value"].Value = value;
                     }
@@ -1437,7 +1439,7 @@ namespace UtilityManager
                         {
                             // This is an exact, case-sensitive match against existing entries
                             // only; keys not in the file are not added.
-                            if (chnode.Attributes["key"].Value == item.Key)
+                            if (chnode.Attributes != null && chnode.Attributes["key"] != null && chnode.Attributes["key"].Value == item.Key)
                             {
                                 Log.Info(AesdkMethod.GetThreadID() + "AddUpdateAppSettings Key: " + item.Key + ", Value: " + item.Value);
                                 chnode.Attributes["value"].Value = item.Value;
