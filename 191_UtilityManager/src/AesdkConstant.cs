@@ -1033,10 +1033,9 @@ namespace UtilityManager
             public const char NUL = '\x0000';                           /* Null */
 
             /// <summary>
-            /// SOH has the same value as NUL here, not 0x01, so comparing a character against SOH
-            /// also matches NUL.
+            /// SOH is 0x01.
             /// </summary>
-            public const char SOH = '\x0000';                           /* Start of Heading */
+            public const char SOH = '\x0001';                           /* Start of Heading */
 
             /// <summary>
             /// STX, same as MonstSTX.
