@@ -53,7 +53,7 @@ namespace UtilityManager
         {
             byte[] buffer = new byte[2048];
 
-            GetPrivateProfileSection(category, buffer, 2048, filePath);
+            GetPrivateProfileSection(category, buffer, buffer.Length / 2, filePath);
             // The section text is decoded as UTF-16, with entries separated by '\0'.
             String[] tmp = Encoding.Unicode.GetString(buffer).Trim('\0').Split('\0');
             Dictionary<string, string> result = new Dictionary<string, string>();
