@@ -53,17 +53,16 @@ namespace UtilityManager
                         responseMessaged.CreateTable(child.Attributes.GetNamedItem("TableName").InnerText);
                         i = 0;
 
-                        // The row count is read from the document element's child at index
-                        // intRespType. This assumes ResponseMapping elements are its direct
-                        // children, in order.
-                        Log.Info(AesdkMethod.GetThreadID()+"In LoadResponseMessageXML - XML response text count: " + responseXmlDoc.DocumentElement.ChildNodes.Item(intRespType).ChildNodes.Count);
+                        // The row count is read from the current mapping's own child nodes.
+                        Log.Info(AesdkMethod.GetThreadID()+"In LoadResponseMessageXML - XML response text count: " + child.ChildNodes.Count);
 
                         // The loop ends on i, which counts up in step with j, so j runs over every
                         // child of the current mapping. A child missing any of the four attributes
                         // throws and aborts the whole load.
-                        for (int j = 0; i <= (responseXmlDoc.DocumentElement.ChildNodes.Item(intRespType).ChildNodes.Count - 1); j++)
+                        for (int j = 0; i <= (child.ChildNodes.Count - 1); j++)
                         {
-                            responseMessaged.FillInDataSet(child.Attributes.GetNamedItem("TableName").InnerText.Trim(), child.ChildNodes.Item(j).Attributes.GetNamedItem("ResponseCode").InnerText.Trim(), child.ChildNodes.Item(j).Attributes.GetNamedItem("ResponseText").InnerText.Trim(), child.ChildNodes.Item(j).Attributes.GetNamedItem("CardType").InnerText.Trim(), child.ChildNodes.Item(j).Attributes.GetNamedItem("CustomPOSResponseText").InnerText.Trim());
+                            if (child.ChildNodes.Item(j).NodeType == XmlNodeType.Element)
+                                responseMessaged.FillInDataSet(child.Attributes.GetNamedItem("TableName").InnerText.Trim(), child.ChildNodes.Item(j).Attributes.GetNamedItem("ResponseCode").InnerText.Trim(), child.ChildNodes.Item(j).Attributes.GetNamedItem("ResponseText").InnerText.Trim(), child.ChildNodes.Item(j).Attributes.GetNamedItem("CardType").InnerText.Trim(), child.ChildNodes.Item(j).Attributes.GetNamedItem("CustomPOSResponseText").InnerText.Trim());
                             i += 1;
                         }
                         intRespType += 1;
