@@ -96,6 +96,13 @@ namespace Enterprise.Tests.Loyalty
         }
 
         [Fact]
+        public void AccentedTextReachesTheServiceIntact()
+        {
+            var payment = Client().PaymentInitiate(new PaymentCreateRequest { Payable = 9.5, TransactionNo = "Zoë-7" });
+            Assert.Equal("Zoë-7", payment.Data.TransactionNo);
+        }
+
+        [Fact]
         public void UnknownUserIsNotFound()
         {
             var user = Client().UserLookup(new UserLookupRequest { Phone = "5550000000" });
