@@ -103,6 +103,34 @@ namespace Enterprise.Tests.Loyalty
         }
 
         [Fact]
+        public void RelayReplySentInTwoPartsIsReadWhole()
+        {
+            var relay = new TcpListener(IPAddress.Loopback, 0);
+            relay.Start();
+            var reply = Encoding.ASCII.GetBytes("{\"message\":\"" + new string('x', 200) + "\",\"status\":\"OK\"}");
+            var serve = new Thread(() =>
+            {
+                using (var c = relay.AcceptTcpClient())
+                {
+                    var s = c.GetStream();
+                    s.Read(new byte[4096], 0, 4096);
+                    s.Write(reply, 0, 20);
+                    Thread.Sleep(800);
+                    s.Write(reply, 20, reply.Length - 20);
+                    s.ReadTimeout = 5000;
+                    try { s.Read(new byte[16], 0, 16); } catch (IOException) { }
+                }
+            }) { IsBackground = true };
+            serve.Start();
+
+            var answer = Fenletec.PosLib.Common.AppUtility.TCPClient.SentRequest(
+                new TCP { Host = "127.0.0.1", Port = ((IPEndPoint)relay.LocalEndpoint).Port }, new JObject { { "method", "MetaAPI" } });
+            relay.Stop();
+
+            Assert.Equal(Encoding.ASCII.GetString(reply), answer);
+        }
+
+        [Fact]
         public void UnknownUserIsNotFound()
         {
             var user = Client().UserLookup(new UserLookupRequest { Phone = "5550000000" });
