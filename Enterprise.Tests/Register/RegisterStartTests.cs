@@ -855,6 +855,9 @@ namespace Enterprise.Tests.Register
         [Fact]
         public void ACriticalErrorTheRegisterLogsIsRecordedForTheFrontendService() => FreshDomain.Run(LogACriticalError, ShippedFile("App.config"));
 
+        [Fact]
+        public void TheRegisterLogsAQueueConnectionStringWithoutItsSecretKey() => FreshDomain.Run(LogAQueueConnectionString, ShippedFile("App.config"));
+
         /// <summary>
         /// PosApp's first lines over the start's logging (CreateServices' AddLogging; the rest of
         /// CreateServices scans WPF's types), in the files the shipped App.config names beside the
@@ -880,6 +883,26 @@ namespace Enterprise.Tests.Register
             Assert.Contains("[Information] Minimum logging level set to Information", text);
             Assert.DoesNotContain("below the minimum", text);
             Assert.Equal(Path.GetDirectoryName(logs), Path.GetDirectoryName(Syrator.Services.ServiceProvider.Instance.ResolveInstance<Syrator.Extensions.Logging.Legacy.SyratorLegacyLoggingOptions>().PathAndFileNameBase));
+        }
+
+        /// <summary>
+        /// A connection string whose first segment is its secret key, logged as the property the
+        /// start's logging masks.
+        /// </summary>
+        private static void LogAQueueConnectionString()
+        {
+            var logs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Logs\Register");
+            string[] LogFiles() => Directory.Exists(Path.GetDirectoryName(logs)) ? Directory.GetFiles(Path.GetDirectoryName(logs)).Where(f => f.StartsWith(logs + "-")).ToArray() : new string[0];
+            Array.ForEach(LogFiles(), File.Delete);
+
+            using (var services = new ServiceCollection().AddLogging(builder => builder.AddSyratorInStoreLogging(true)).BuildServiceProvider())
+            {
+                services.GetRequiredService<ILoggerFactory>().CreateLogger("Pos.Windows.PosApp").LogInformation("Queue at {messageQueueConnectionString}", "SecretKey=k3y;Endpoint=queue");
+            }
+
+            var text = File.ReadAllText(Assert.Single(LogFiles()));
+            Assert.Contains("Endpoint=queue", text);
+            Assert.DoesNotContain("k3y", text);
         }
 
         /// <summary>
