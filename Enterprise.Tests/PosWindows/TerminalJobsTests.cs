@@ -131,5 +131,17 @@ namespace Enterprise.Tests.PosWindows
             sessions.Add(new Pos.InStoreClientService.Hosting.Sessioning.TerminalSession { TerminalId = 2 });
             Assert.True(service.AreAllRegistersConnected());
         }
+
+        [Fact]
+        public void AStartupDelayIsGivenInSeconds()
+        {
+            var application = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<ISyratorApplication>(new Answer(i => "Register"));
+            var utility = new Pos.Windows.Utilities.ApplicationUtility(NullLogger<IApplicationUtility>.Instance, null, application);
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+
+            utility.HandleDelayStartupCommandLineArgument(new[] { "/DelayStartup=1" });
+
+            Assert.True(watch.ElapsedMilliseconds >= 900);
+        }
     }
 }
