@@ -32,5 +32,31 @@ namespace Enterprise.Tests.Ordering
 
             Assert.Equal(new[] { "Welcome", "back" }, job.Items.OfType<PrintJob.PrintText>().Select(i => i.Text));
         }
+
+        [Fact]
+        public void CoinChangeOfABalanceOnATenCentMultipleIsZero()
+        {
+            var settings = new LocationSettings();
+            settings.PrinterMessages.Add(1, new PrinterMessage
+            {
+                Id = 1, Active = true, PrintOnReceipts = true, Position = PrinterMessagePosition.Bottom,
+                Alignment = HorizontalAlignmentType.Left, Message = "Coins %CoinChange%"
+            });
+            var order = new Pos.State.Order { Id = 5, PrintedMessageIds = new IdList { 1 } };
+            order.Surcharges.Add(new Pos.State.Ordering.OrderSurcharge { Amount = 4.30m });
+            order.UpdateTotalWithSubTotalAlreadyCalculated(settings);
+            order.UpdateBalance(settings);
+            var service = new OrderingPrintService(new NoSurveyCodes()) { LocationSettings = settings };
+
+            var job = new PrintJob(1, 1);
+            service.AddPrinterMessages(job, order, PrinterMessagePosition.Bottom, global::Payment.Common.PrinterMessageType.Receipts);
+
+            Assert.Equal(new[] { "Coins 0.00" }, job.Items.OfType<PrintJob.PrintText>().Select(i => i.Text));
+        }
+
+        private class NoSurveyCodes : Pos.Windows.Interfaces.SurveyCode.ISurveyCodeService
+        {
+            public string EmbedSurveyCodes(string text, Pos.State.Order order, System.DateTime originalOpenTime) => text;
+        }
     }
 }
