@@ -104,6 +104,18 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
+        public void ConsentSavedForAnEmployeeWithNoFingerprintYetIsKept()
+        {
+            // The host's fingerprint service has loaded its cache; Lee has enrolled no finger.
+            register.GetEmployeeFingerprint(11);
+            var consent = new DateTime(2026, 12, 2, 0, 0, 0, DateTimeKind.Utc);
+
+            register.SaveFingerprintConsent(11, consent);
+
+            Assert.Equal(consent, register.GetEmployeeFingerprint(11).ConsentDate);
+        }
+
+        [Fact]
         public void TheOutboxReachesTheFrontendServiceWhileItIsUpAndStaysQueuedWhileItIsDown()
         {
             var outbox = store.Services.GetRequiredService<IIsfsOutboxRepository>();
