@@ -47,5 +47,23 @@ namespace Enterprise.Tests.Sdk
             Assert.Equal("03", request.ENCFLAG);
             Assert.Equal("T1,S1", request.SMDATA);
         }
+
+        [Fact]
+        public void EveryValueOfASensitiveKeyInAJsonLogIsMasked()
+        {
+            lock (TerminalPipelineTests.Sdk)
+            {
+                bool isJson = ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON;
+                ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON = true;
+                try
+                {
+                    string masked = ServiceManager.LoggerManager.Logger.Mask_Log("{\"Orders\":[{\"CustomerName\":\"Alice Brown\"},{\"CustomerName\":\"Carol White\"}]}");
+
+                    Assert.DoesNotContain("Alice Brown", masked);
+                    Assert.DoesNotContain("Carol White", masked);
+                }
+                finally { ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON = isJson; }
+            }
+        }
     }
 }
