@@ -201,6 +201,17 @@ namespace Enterprise.Tests.Sdk
             "</TenderType><TenderItem><ParameterID>" + parameterId + "</ParameterID><ParameterValue>" + value + "</ParameterValue></TenderItem></TenderDetail></TenderDetails></SetLimitDetails>";
 
         [Fact]
+        public void ATruncatedConfigFileLeavesTheSettingsAsTheyWere()
+        {
+            string config = Path.Combine(folder, "TelbedorEnterpriseSDK.config");
+            File.WriteAllText(config, "<configuration><appSettings><add key=\"TIMEOUT\" value=\"30\"/>");
+
+            AesdkConfig.ReadValuesFromConfig(config);
+
+            Assert.Equal(15, AesdkConfig.TIME_OUT);
+        }
+
+        [Fact]
         public void RequestBreakingTheRulesIsRefusedWithoutReachingTheTerminal()
         {
             string response = AesdkFactory.ProcessAesdkApi(Sale("1A", "12.50"), 102);
