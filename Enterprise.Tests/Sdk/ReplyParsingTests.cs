@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using System.Text;
 using ServiceManager;
+using TransactionManager.BinManagement;
 using Xunit;
 
 namespace Enterprise.Tests.Sdk
@@ -63,6 +66,27 @@ namespace Enterprise.Tests.Sdk
                     Assert.DoesNotContain("Carol White", masked);
                 }
                 finally { ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON = isJson; }
+            }
+        }
+
+        [Fact]
+        public void DebitRangeWithAnEightDigitStartClassifiesTheCardAsDebit()
+        {
+            // The SDK reads "<base>\BinFiles": on this system the backslash is part of the name.
+            string binFiles = AppDomain.CurrentDomain.BaseDirectory + "\\BinFiles";
+            lock (TerminalPipelineTests.Sdk)
+            {
+                Directory.CreateDirectory(binFiles);
+                try
+                {
+                    File.WriteAllText(Path.Combine(binFiles, "41Debit.txt"), "%1EDB~41111100~41111199%1D");
+
+                    Assert.Equal("VID", new ClBinManagement().GetBin("4111111111111111"));
+                }
+                finally
+                {
+                    Directory.Delete(binFiles, true);
+                }
             }
         }
     }
