@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using ServiceManager;
 using TransactionManager.BinManagement;
+using TransactionManager.MessageBuilder;
 using Xunit;
 
 namespace Enterprise.Tests.Sdk
@@ -88,6 +89,15 @@ namespace Enterprise.Tests.Sdk
                     Directory.Delete(binFiles, true);
                 }
             }
+        }
+
+        [Fact]
+        public void TokenRequestIsAnsweredWithATokenResponse()
+        {
+            string response = new ClXMLRespMsgBuilder().GetResponse(false, false,
+                "<GetTokenRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID></GetTokenRequest>", string.Empty, "40001", "DECLINED");
+
+            Assert.Contains("GetTokenResponse", response);
         }
     }
 }
