@@ -34,7 +34,7 @@ using RegisterTerminal = Pos.Clients.RegisterTerminal;
 namespace Enterprise.Tests.Register
 {
     /// <summary>
-    /// A manager's approval and Set Login at the hosting register (issue 47): the override the
+    /// A manager's approval and Set Login at the hosting register: the override the
     /// approval raises is recorded, a new PIN or card is the POS service's and queued in the ISFS
     /// outbox, which is sent to the in-store frontend service; a fingerprint enrolled and its
     /// consent are kept by the host's fingerprint service, whose finger logs in.

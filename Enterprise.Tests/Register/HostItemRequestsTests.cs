@@ -41,7 +41,7 @@ using VideoGroup = Pos.VideoGroup;
 namespace Enterprise.Tests.Register
 {
     /// <summary>
-    /// The order items', combos', chits' and kitchen's requests (issue 39) the register and the
+    /// The order items', combos', chits' and kitchen's requests the register and the
     /// kitchen send to the POS service the hosting register hosts (RequestProcessor.Items): each
     /// is checked against the store and applied there, and the terminals' states follow the events
     /// the service raises; a refused request shows the register its text.

@@ -172,7 +172,7 @@ namespace Enterprise.Tests.Register
         }
 
         /// <summary>
-        /// The user defined buttons' template the start merges (issue 57) and the three indicator
+        /// The user defined buttons' template the start merges and the three indicator
         /// images their view model hands them are in the library's WPF resources under the names
         /// their pack URIs give (WPF cannot load the dictionary under Mono): the compiled dictionary
         /// names the button's type and its content part.
