@@ -50,8 +50,7 @@ namespace  SELVARA.Collection{
 
 		public virtual string FipayCreate()
 			{
-			string msg = base.FipayCreate( iMaxFields, ",", false );
-			return msg;
+			return base.FipayCreate( iMaxFields, ",", false );
 			}
 		}
 	}

@@ -318,8 +318,7 @@ namespace SELVARA.Console
 			}
 			catch
 			{
-				string[] strs1 = new string[0];
-				return strs1;
+				return new string[0];
 			}
 			return strs;
 		}

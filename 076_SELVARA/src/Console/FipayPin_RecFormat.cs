@@ -135,8 +135,7 @@ namespace SELVARA.Console
         {
             get
             {
-                string tmpReturn = IxOptions_Get(FIPAY_IXOPTIONS.PosReceipt, 1);
-                return tmpReturn;
+                return IxOptions_Get(FIPAY_IXOPTIONS.PosReceipt, 1);
             }
             set
             {
@@ -151,8 +150,7 @@ namespace SELVARA.Console
         {
             get
             {
-                string tmpReturn = IxOptions_Get(FIPAY_IXOPTIONS.OrgInvoice, 1);
-                return tmpReturn;
+                return IxOptions_Get(FIPAY_IXOPTIONS.OrgInvoice, 1);
             }
             set
             {
@@ -165,8 +163,7 @@ namespace SELVARA.Console
         {
             get
             {
-                string tmpReturn = IxOptions_Get(FIPAY_IXOPTIONS.OriginalDate, 1);
-                return tmpReturn;
+                return IxOptions_Get(FIPAY_IXOPTIONS.OriginalDate, 1);
             }
             set
             {
@@ -178,8 +175,7 @@ namespace SELVARA.Console
         {
             get
             {
-                string tmpReturn = IxOptions_Get(FIPAY_IXOPTIONS.Originaltime, 1);
-                return tmpReturn;
+                return IxOptions_Get(FIPAY_IXOPTIONS.Originaltime, 1);
             }
             set
             {
@@ -192,8 +188,7 @@ namespace SELVARA.Console
         {
             get
             {
-                string tmpReturn = IxOptions_Get(FIPAY_IXOPTIONS.RetryCounter, 1);
-                return tmpReturn;
+                return IxOptions_Get(FIPAY_IXOPTIONS.RetryCounter, 1);
             }
             set
             {
@@ -206,8 +201,7 @@ namespace SELVARA.Console
         {
             get
             {
-                string tmpReturn = IxOptions_Get(FIPAY_IXOPTIONS.TrackSequence, 1);
-                return tmpReturn;
+                return IxOptions_Get(FIPAY_IXOPTIONS.TrackSequence, 1);
             }
             set
             {
@@ -237,8 +231,7 @@ namespace SELVARA.Console
             {
                 // Restaurant data is four space-separated tokens following the keyword: food,
                 // beverage, tip 1, tip 2, each in cents.
-                string tmpReturn = IxOptions_Get(FIPAY_IXOPTIONS.Restaurant, 4);
-                return tmpReturn;
+                return IxOptions_Get(FIPAY_IXOPTIONS.Restaurant, 4);
             }
             set
             {
@@ -331,8 +324,7 @@ namespace SELVARA.Console
                     // text following "=", e.g. "2512101..." gives "101".
                     if (x[1].Length >= 7)
                     {
-                        string tmpSC = x[1].Substring(4, 3);
-                        return tmpSC;
+                        return x[1].Substring(4, 3);
                     }
 
                 }

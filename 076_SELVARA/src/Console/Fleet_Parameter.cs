@@ -392,8 +392,7 @@ namespace SELVARA.Console {
                     return null;
                 }
 
-                Merch[] newamerch = lamerch.ToArray();
-                return newamerch;
+                return lamerch.ToArray();
             }
             catch {
                 BaseRout.LogException("Sum product token mapping.");
@@ -448,8 +447,7 @@ namespace SELVARA.Console {
                     return null;
                 }
 
-                Merch[] newamerch = lamerch.ToArray();
-                return newamerch;
+                return lamerch.ToArray();
             }
             catch {
                 BaseRout.LogException("Sum product token mapping.");
@@ -738,8 +736,7 @@ namespace SELVARA.Console {
                     merch_missing_products = merch_missing_products + missing_products + " ";
                     return null;
                 }
-                Ftype[] newaFtype = laFtype.ToArray();
-                return newaFtype;
+                return laFtype.ToArray();
             }
             catch (Exception e) {
                 BaseRout.LogException(e, "Error : In Ftype Product Token Mapping: Response:  ");

@@ -137,8 +137,7 @@ namespace SELVARA.Console
 			get
 			{
 				// The cast to Int16 reinterprets the bits, e.g. a high half of 0xFFFF reads as -1.
-				short aLowVal = (Int16)HighNibbleInt;
-				return aLowVal;
+				return (Int16)HighNibbleInt;
 			}
 			set
 			{
@@ -163,8 +162,7 @@ namespace SELVARA.Console
 		{
 			get
 			{
-				short aValue = (Int16)LowNibbleInt;
-				return aValue;
+				return (Int16)LowNibbleInt;
 			}
 			set
 			{

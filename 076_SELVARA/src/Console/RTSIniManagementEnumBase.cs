@@ -14,25 +14,21 @@ namespace SELVARA.Console
 		/// </summary>
 		public static int atoi(T Key,int defValue)
 		{
-			int Value=SELVARA.Console.BaseRout.atoi(RTSIniManagement.FindParms(Key.ToString()),defValue);
-			return Value;
+			return SELVARA.Console.BaseRout.atoi(RTSIniManagement.FindParms(Key.ToString()),defValue);
 		}
 		public static decimal atod(T Key,decimal defValue)
 		{
-			decimal Value=SELVARA.Console.BaseRout.atod(RTSIniManagement.FindParms(Key.ToString()),defValue);
-			return Value;
+			return SELVARA.Console.BaseRout.atod(RTSIniManagement.FindParms(Key.ToString()),defValue);
 		}
 
 		public static string FindParmStringLower(T Key)
 		{
-			string Value=SELVARA.Console.BaseRout.DefaultValue(RTSIniManagement.FindParameter(Key.ToString(),true)).ToLower();
-			return Value;
+			return SELVARA.Console.BaseRout.DefaultValue(RTSIniManagement.FindParameter(Key.ToString(),true)).ToLower();
 		}
 		public static string FindParms(ConfigFile configFile, T Key)
 		{
 			// Searches only the given config file; a missing entry gives an empty string.
-			string Value=SELVARA.Console.BaseRout.DefaultValue(RTSIniManagement.FindParameter(configFile, (string)null,Key.ToString(),true));
-			return Value;
+			return SELVARA.Console.BaseRout.DefaultValue(RTSIniManagement.FindParameter(configFile, (string)null,Key.ToString(),true));
 		}
 
 	}

@@ -305,8 +305,7 @@ namespace SELVARA.Console
 
             h.FipayDecode( s );
 
-            bool result = mm.Matched( h, ref s );
-            return result;
+            return mm.Matched( h, ref s );
         }
     }
 }

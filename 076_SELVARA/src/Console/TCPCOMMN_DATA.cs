@@ -72,8 +72,7 @@ namespace SELVARA.Console
             if (circBytes == null)
                 return null;
 
-            String sHLData = BaseRout.GetString(circBytes, 0, circBytes.Length);
-            return sHLData;
+            return BaseRout.GetString(circBytes, 0, circBytes.Length);
         }
         public void CheckThreshold()
         {
@@ -282,8 +281,7 @@ namespace SELVARA.Console
                 if (circBytes == null)
                     return null;
 
-                String sHLData = BaseRout.GetString(circBytes, 0, circBytes.Length);
-                return sHLData;
+                return BaseRout.GetString(circBytes, 0, circBytes.Length);
             }
             public override int Count()
             {

@@ -574,8 +574,7 @@ namespace SELVARA.Console
             {
                 sRval = Data.Substring( 0, 997 ) + "...";
             }
-            string strShort = "TCD." + Type.ToString() + ": " + Source + "-->" + Dest + ": TDATA(" + DataLength + "," + sRval + ")";
-            return strShort;
+            return "TCD." + Type.ToString() + ": " + Source + "-->" + Dest + ": TDATA(" + DataLength + "," + sRval + ")";
         } // ToShortString
 
         #endregion Public Classes and Accessors

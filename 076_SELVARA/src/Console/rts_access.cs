@@ -1712,8 +1712,7 @@ namespace SELVARA.Console
 			// Data sits at start + slot*slot_size + 40 and is read as slot_size - 1 characters,
 			// which matches the truncation in the write. With start 4096, slot 3 and slot_size 200
 			// it is read from 4736.
-			string write_data = Shared_Memory_Read(table_ix, start + slot * slot_size + 40, slot_size - 1);
-			return write_data;
+			return Shared_Memory_Read(table_ix, start + slot * slot_size + 40, slot_size - 1);
 		}
         #endregion
 		/// <summary>
