@@ -152,8 +152,7 @@ namespace Chef.Transformer.Services.Mapper.Header
 
                     // The result is the captured text trimmed, with the hyphen and anything after
                     // it dropped.
-                    var result = match.Value.Trim().Split('-').First();
-                    return result;
+                    return match.Value.Trim().Split('-').First();
                 }
 
                 _logger.LogWarning("Could not find Order Code match in any entries with Menu Comment");
