@@ -24,8 +24,7 @@ namespace Pos.Loyalty.Relevant
             // TrimEnd returns a new string; the result is discarded, so the address is used as
             // given.
             this._relevantLoyaltyConnectionProperties.BaseAddress.TrimEnd('/');
-            RestClient restClient = new RestClient(this._relevantLoyaltyConnectionProperties.BaseAddress);
-            return restClient;
+            return new RestClient(this._relevantLoyaltyConnectionProperties.BaseAddress);
         }
     }
 }
