@@ -461,7 +461,7 @@ namespace SELVARA.Console
             if (parms.ContainsKey("[examples]"))
             {
                 usage.Append("Example(s):\n");
-                String[] examples = ((String)(parms["[examples]"].longDesc)).Split(new char[]{'\n'});
+                String[] examples = parms["[examples]"].longDesc.Split(new char[]{'\n'});
                 foreach (String ex in examples)
                     usage.Append("    " + ex + "\n");
                 usage.Append("\n");

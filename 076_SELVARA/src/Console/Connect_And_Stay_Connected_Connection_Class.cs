@@ -369,7 +369,7 @@ namespace SELVARA.Console
 			catch(Exception ex)
 			{
 				if(TCPFepClass.VerboseMode) BaseRout.LogException(ex,"Connect "+mSessionLabel);
-				sleep_for_queue.WaitEvent((int)Retry_TimeOut);
+				sleep_for_queue.WaitEvent(Retry_TimeOut);
 				sleep_for_queue.Clear();
 			}
 		}

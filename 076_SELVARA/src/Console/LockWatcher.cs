@@ -290,7 +290,7 @@ namespace SELVARA.Console
 						lock(instanceLock)
 							{
 							foreach(var v in allLogEntries)
-								sb.AppendLine((string)v);
+								sb.AppendLine(v);
 							
 							allLogEntries.Clear();
 							}

@@ -281,15 +281,15 @@ namespace SELVARA.Console
 						break;
 				
 				case STATS_ACTIONS.GetLastTransactionStan			:
-						iRet = (Int32)GetLastTransactionStan(iNodeIndex);
+						iRet = GetLastTransactionStan(iNodeIndex);
 						break;
 				
 				case STATS_ACTIONS.ResetMonitorStats				:
-						iRet = (Int32)ResetMonitorStats(iNodeIndex);
+						iRet = ResetMonitorStats(iNodeIndex);
 						break;
 					
 				case STATS_ACTIONS.QuietResetMonitorStats			:
-						iRet = (Int32)QuietResetMonitorStats(iNodeIndex);
+						iRet = QuietResetMonitorStats(iNodeIndex);
 						break;
 					
 			} // switch (action)
@@ -679,7 +679,7 @@ namespace SELVARA.Console
 			id.Append(nodeId);
 			// A negative index is treated as unknown and throws. The id is passed as given, not
 			// upper-cased as find_locid does.
-			locid = (int)rts_find_locid(id);
+			locid = rts_find_locid(id);
             if (locid >= 0)
 			{
 				rts_connect_node(locid, id);
