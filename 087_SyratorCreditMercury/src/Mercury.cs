@@ -138,7 +138,7 @@ namespace Syrator.Credit.Mercury
 					XElement xelement5 = xelement4.Element("TextResponse");
 					if (!xelement5.Value.Contains("INV BAL/SETL"))
 						throw new CreditCardException("Error processing batch close: " + xelement5.Value);
-					controlNumber = (string) null;
+					controlNumber = null;
 				}
 			}
 			else
