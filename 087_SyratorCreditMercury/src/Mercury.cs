@@ -46,12 +46,12 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("TranCode", "AdjustByRecordNo"));
 			creditTransaction.Add(new XElement("RecordNo", transactionInfo.RecordNumber));
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
-			creditTransaction.Add(new XElement("InvoiceNo", (object)invoiceNumber));
-			creditTransaction.Add(new XElement("RefNo", (object)transactionInfo.ReferenceNumber));
+			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
+			creditTransaction.Add(new XElement("RefNo", transactionInfo.ReferenceNumber));
 			XElement element = new XElement("Amount");
-			element.Add(new XElement("Purchase", (object)amount.ToString("F2")));
-			element.Add(new XElement("Gratuity", (object)tip.ToString("F2")));
-			creditTransaction.Add((object)element);
+			element.Add(new XElement("Purchase", amount.ToString("F2")));
+			element.Add(new XElement("Gratuity", tip.ToString("F2")));
+			creditTransaction.Add(element);
 			XElement content = new XElement("TranInfo");
 			content.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
 			creditTransaction.Add(content);
@@ -114,20 +114,20 @@ namespace Syrator.Credit.Mercury
 					strB = mercuryConnectionProperties.ECommercePassword;
 					break;
 			}
-			xelement1.Add((object) new XElement("TranCode", (object) "BatchClose"));
-			xelement1.Add((object) new XElement("BatchNo", (object) summary.BatchNumber));
-			xelement1.Add((object) new XElement("BatchItemCount", (object) summary.BatchItemCount));
-			xelement1.Add((object) new XElement("NetBatchTotal", (object) summary.NetBatchTotal.ToString("F2")));
-			xelement1.Add((object) new XElement("CreditPurchaseCount", (object) summary.CreditPurchaseCount));
-			xelement1.Add((object) new XElement("CreditPurchaseAmount", (object) summary.CreditPurchaseAmount.ToString("F2")));
-			xelement1.Add((object) new XElement("CreditReturnCount", (object) summary.CreditReturnCount));
-			xelement1.Add((object) new XElement("CreditReturnAmount", (object) summary.CreditReturnAmount.ToString("F2")));
-			xelement1.Add((object) new XElement("DebitPurchaseCount", (object) summary.DebitPurchaseCount));
-			xelement1.Add((object) new XElement("DebitPurchaseAmount", (object) summary.DebitPurchaseAmount.ToString("F2")));
-			xelement1.Add((object) new XElement("DebitReturnCount", (object) summary.DebitReturnCount));
-			xelement1.Add((object) new XElement("DebitReturnAmount", (object) summary.DebitReturnAmount.ToString("F2")));
+			xelement1.Add(new XElement("TranCode", "BatchClose"));
+			xelement1.Add(new XElement("BatchNo", summary.BatchNumber));
+			xelement1.Add(new XElement("BatchItemCount", summary.BatchItemCount));
+			xelement1.Add(new XElement("NetBatchTotal", summary.NetBatchTotal.ToString("F2")));
+			xelement1.Add(new XElement("CreditPurchaseCount", summary.CreditPurchaseCount));
+			xelement1.Add(new XElement("CreditPurchaseAmount", summary.CreditPurchaseAmount.ToString("F2")));
+			xelement1.Add(new XElement("CreditReturnCount", summary.CreditReturnCount));
+			xelement1.Add(new XElement("CreditReturnAmount", summary.CreditReturnAmount.ToString("F2")));
+			xelement1.Add(new XElement("DebitPurchaseCount", summary.DebitPurchaseCount));
+			xelement1.Add(new XElement("DebitPurchaseAmount", summary.DebitPurchaseAmount.ToString("F2")));
+			xelement1.Add(new XElement("DebitReturnCount", summary.DebitReturnCount));
+			xelement1.Add(new XElement("DebitReturnAmount", summary.DebitReturnAmount.ToString("F2")));
 			XElement xelement2 = new XElement("TStream");
-			xelement2.Add((object) xelement1);
+			xelement2.Add(xelement1);
 			XElement xelement3 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xelement2.ToString(), mercuryConnectionProperties, "BatchClose", new long?((long)terminalTransactionNumber)));
 			XElement xelement4 = xelement3.Element("CmdResponse");
 			string upper = xelement4.Element("CmdStatus").Value.ToUpper();
@@ -268,16 +268,16 @@ namespace Syrator.Credit.Mercury
 			short terminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
 			MercuryConnectionProperties mercuryConnectionProperties = (MercuryConnectionProperties)connectionProperties;
 			XElement creditTransaction = this.GetCreditTransaction(merchantAccountType, mercuryConnectionProperties);
-			creditTransaction.Add((object)new XElement("TranCode", (object)"Return"));
-			creditTransaction.Add((object)new XElement("InvoiceNo", (object)invoiceNumber));
-			creditTransaction.Add((object)new XElement("RecordNo", (object)"RecordNumberRequested"));
-			creditTransaction.Add((object)new XElement("Frequency", (object)"OneTime"));
+			creditTransaction.Add(new XElement("TranCode", "Return"));
+			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
+			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
+			creditTransaction.Add(new XElement("Frequency", "OneTime"));
 			this.AddAccountNode(creditTransaction, (ICreditCard)card);
 			XElement content = new XElement("Amount");
-			content.Add((object)new XElement("Purchase", (object)Math.Abs(amount).ToString("F2")));
-			creditTransaction.Add((object)content);
+			content.Add(new XElement("Purchase", Math.Abs(amount).ToString("F2")));
+			creditTransaction.Add(content);
 			XElement xtransaction = new XElement("TStream");
-			xtransaction.Add((object)creditTransaction);
+			xtransaction.Add(creditTransaction);
 			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(Refund), new long?((long)terminalTransactionNumber)));
 			XElement xelement2 = xelement1.Element("CmdResponse");
 			string str = xelement2.Element("CmdStatus").Value.ToUpper();
@@ -321,29 +321,29 @@ namespace Syrator.Credit.Mercury
 			MercuryConnectionProperties mercuryConnectionProperties = (MercuryConnectionProperties) connectionProperties;
 			approvedAmount = 0.0m;
 			XElement creditTransaction = this.GetCreditTransaction(merchantAccountType, mercuryConnectionProperties);
-			creditTransaction.Add((object) new XElement("TranCode", (object) "Sale"));
-			creditTransaction.Add((object) new XElement("InvoiceNo", (object) invoiceNumber));
-			creditTransaction.Add((object) new XElement("RecordNo", (object) "RecordNumberRequested"));
-			creditTransaction.Add((object) new XElement("Frequency", (object) "OneTime"));
-			creditTransaction.Add((object) new XElement("PartialAuth", (object)"Allow"));
+			creditTransaction.Add(new XElement("TranCode", "Sale"));
+			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
+			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
+			creditTransaction.Add(new XElement("Frequency", "OneTime"));
+			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
 			this.AddAccountNode(creditTransaction, (ICreditCard)card);
 			XElement content1 = new XElement("Amount");
-			content1.Add((object)new XElement("Purchase", (object)amount.ToString("F2")));
-			creditTransaction.Add((object)content1);
+			content1.Add(new XElement("Purchase", amount.ToString("F2")));
+			creditTransaction.Add(content1);
 			if (!string.IsNullOrEmpty(address.ZipCode))
 			{
 				XElement content2 = new XElement("AVS");
-				content2.Add((object)new XElement("Zip", address.ZipCode));
-				creditTransaction.Add((object)content2);
+				content2.Add(new XElement("Zip", address.ZipCode));
+				creditTransaction.Add(content2);
 			}
 			if (!string.IsNullOrEmpty(cvvData))
-				creditTransaction.Add((object)new XElement("CVVData", new object[2]
+				creditTransaction.Add(new XElement("CVVData", new object[2]
 				{
-					(object) cvvData,
-					(object) new XAttribute("Mask", (object) false)
+					cvvData,
+					new XAttribute("Mask", false)
 				}));
 			XElement xtransaction = new XElement("TStream");
-			xtransaction.Add((object)creditTransaction);
+			xtransaction.Add(creditTransaction);
 			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(Sale), new long?((long)terminalTransactionNumber)));
 			XElement xelement2 = xelement1.Element("CmdResponse");
 			XElement xelement3 = xelement2.Element("CmdStatus");
@@ -399,35 +399,35 @@ namespace Syrator.Credit.Mercury
 			MercuryConnectionProperties mercuryConnectionProperties = (MercuryConnectionProperties) connectionProperties;
 			XElement creditTransaction = this.GetCreditTransaction(merchantAccountType, mercuryConnectionProperties);
 			if (string.IsNullOrEmpty(voiceAuthCode))
-				creditTransaction.Add((object) new XElement("TranCode", (object) "Sale"));
+				creditTransaction.Add(new XElement("TranCode", "Sale"));
 			else
 			{
-				creditTransaction.Add((object) new XElement("TranCode", (object) "VoiceAuth"));
+				creditTransaction.Add(new XElement("TranCode", "VoiceAuth"));
 				XElement content = new XElement("TranInfo");
-				content.Add((object) new XElement("AuthCode", (object) voiceAuthCode));
-				creditTransaction.Add((object) content);
+				content.Add(new XElement("AuthCode", voiceAuthCode));
+				creditTransaction.Add(content);
 			}
-			creditTransaction.Add((object) new XElement("InvoiceNo", (object) invoiceNumber));
-			creditTransaction.Add((object) new XElement("RecordNo", (object) "RecordNumberRequested"));
-			creditTransaction.Add((object) new XElement("Frequency", (object) "OneTime"));
-			creditTransaction.Add((object) new XElement("PartialAuth", (object)"Allow"));
+			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
+			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
+			creditTransaction.Add(new XElement("Frequency", "OneTime"));
+			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
 			this.AddAccountNode(creditTransaction, (ICreditCard)card);
 			XElement content1 = new XElement("Amount");
-			content1.Add((object) new XElement("Purchase", (object) amount.ToString("F2")));
-			creditTransaction.Add((object) content1);
+			content1.Add(new XElement("Purchase", amount.ToString("F2")));
+			creditTransaction.Add(content1);
 			if (string.IsNullOrEmpty(voiceAuthCode))
 			{
 				if (!string.IsNullOrEmpty(address.ZipCode))
 				{
 					XElement content2 = new XElement("AVS");
-					content2.Add((object) new XElement("Zip", address.ZipCode));
-					creditTransaction.Add((object) content2);
+					content2.Add(new XElement("Zip", address.ZipCode));
+					creditTransaction.Add(content2);
 				}
 				if (!string.IsNullOrEmpty(cvvData))
-					creditTransaction.Add((object) new XElement("CVVData", (object) cvvData));
+					creditTransaction.Add(new XElement("CVVData", cvvData));
 			}
 			XElement xtransaction = new XElement("TStream");
-			xtransaction.Add((object) creditTransaction);
+			xtransaction.Add(creditTransaction);
 			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(ForceCapture), new long?((long)terminalTransactionNumber)));
 			XElement xelement2 = xelement1.Element("CmdResponse");
 			XElement xelement3 = xelement2.Element("CmdStatus");
@@ -492,27 +492,27 @@ namespace Syrator.Credit.Mercury
 			MercuryConnectionProperties mercuryConnectionProperties = (MercuryConnectionProperties) connectionProperties;
 			approvedAmount = 0.0m;
 			XElement creditTransaction = this.GetCreditTransaction(merchantAccountType, mercuryConnectionProperties);
-			creditTransaction.Add((object) new XElement("TranCode", (object) "PreAuth"));
-			creditTransaction.Add((object) new XElement("InvoiceNo", (object) invoiceNumber));
-			creditTransaction.Add((object) new XElement("RefNo", (object) invoiceNumber));
-			creditTransaction.Add((object) new XElement("RecordNo", (object) "RecordNumberRequested"));
-			creditTransaction.Add((object) new XElement("Frequency", (object) "OneTime"));
-			creditTransaction.Add((object) new XElement("PartialAuth", (object)"Allow"));
+			creditTransaction.Add(new XElement("TranCode", "PreAuth"));
+			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
+			creditTransaction.Add(new XElement("RefNo", invoiceNumber));
+			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
+			creditTransaction.Add(new XElement("Frequency", "OneTime"));
+			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
 			this.AddAccountNode(creditTransaction, (ICreditCard)card);
 			XElement content = new XElement("Amount");
-			content.Add((object) new XElement("Purchase", (object) purchaseAmount.ToString("F2")));
-			content.Add((object) new XElement("Authorize", (object) authAmount.ToString("F2")));
-			creditTransaction.Add((object) content);
+			content.Add(new XElement("Purchase", purchaseAmount.ToString("F2")));
+			content.Add(new XElement("Authorize", authAmount.ToString("F2")));
+			creditTransaction.Add(content);
 			if (!string.IsNullOrEmpty(address.ZipCode))
 			{
 				XElement content2 = new XElement("AVS");
-				content2.Add((object) new XElement("Zip", address.ZipCode));
-				creditTransaction.Add((object) content2);
+				content2.Add(new XElement("Zip", address.ZipCode));
+				creditTransaction.Add(content2);
 			}
 			if (!string.IsNullOrEmpty(cvvData))
-				creditTransaction.Add((object) new XElement("CVVData", (object) cvvData));
+				creditTransaction.Add(new XElement("CVVData", cvvData));
 			XElement xtransaction = new XElement("TStream");
-			xtransaction.Add((object) creditTransaction);
+			xtransaction.Add(creditTransaction);
 			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(PreAuth), new long?((long)terminalTransactionNumber)));
 			XElement xelement2 = xelement1.Element("CmdResponse");
 			XElement xelement3 = xelement2.Element("CmdStatus");
@@ -566,24 +566,24 @@ namespace Syrator.Credit.Mercury
 			var terminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
 			MercuryConnectionProperties mercuryConnectionProperties = (MercuryConnectionProperties) connectionProperties;
 			XElement creditTransaction = this.GetCreditTransaction(merchantAccountType, mercuryConnectionProperties);
-			creditTransaction.Add((object) new XElement("TranCode", (object) "PreAuthCaptureByRecordNo"));
-			creditTransaction.Add((object) new XElement("RecordNo", (object) transactionInfo.RecordNumber));
-			creditTransaction.Add((object) new XElement("Frequency", (object) "OneTime"));
-			creditTransaction.Add((object) new XElement("PartialAuth", (object)"Allow"));
-			creditTransaction.Add((object) new XElement("InvoiceNo", (object) invoiceNumber));
-			creditTransaction.Add((object) new XElement("RefNo", (object) invoiceNumber));
+			creditTransaction.Add(new XElement("TranCode", "PreAuthCaptureByRecordNo"));
+			creditTransaction.Add(new XElement("RecordNo", transactionInfo.RecordNumber));
+			creditTransaction.Add(new XElement("Frequency", "OneTime"));
+			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
+			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
+			creditTransaction.Add(new XElement("RefNo", invoiceNumber));
 			XElement content = new XElement("Amount");
-			content.Add((object) new XElement("Purchase", (object) purchaseAmount.ToString("F2")));
-			content.Add((object) new XElement("Authorize", (object) authAmount.ToString("F2")));
+			content.Add(new XElement("Purchase", purchaseAmount.ToString("F2")));
+			content.Add(new XElement("Authorize", authAmount.ToString("F2")));
 			if (tip > 0.0m)
-				content.Add((object) new XElement("Gratuity", (object) tip.ToString("F2")));
-			creditTransaction.Add((object) content);
+				content.Add(new XElement("Gratuity", tip.ToString("F2")));
+			creditTransaction.Add(content);
 			XElement content2 = new XElement("TranInfo");
-			content2.Add((object) new XElement("AuthCode", (object) transactionInfo.AuthorizationCode));
-			content2.Add((object) new XElement("AcqRefData", (object) transactionInfo.AcquirerReferenceData));
-			creditTransaction.Add((object) content2);
+			content2.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
+			content2.Add(new XElement("AcqRefData", transactionInfo.AcquirerReferenceData));
+			creditTransaction.Add(content2);
 			XElement xtransaction = new XElement("TStream");
-			xtransaction.Add((object) creditTransaction);
+			xtransaction.Add(creditTransaction);
 			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(PreAuthCapture), new long?((long)terminalTransactionNumber)));
 			XElement xelement2 = xelement1.Element("CmdResponse");
 			XElement xelement3 = xelement2.Element("CmdStatus");
@@ -628,20 +628,20 @@ namespace Syrator.Credit.Mercury
 			var terminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
 			MercuryConnectionProperties mercuryConnectionProperties = (MercuryConnectionProperties) connectionProperties;
 			XElement creditTransaction = this.GetCreditTransaction(merchantAccountType, mercuryConnectionProperties);
-			creditTransaction.Add((object) new XElement("TranCode", (object) "VoidReturnByRecordNo"));
-			creditTransaction.Add((object) new XElement("RecordNo", (object) transactionInfo.RecordNumber));
-			creditTransaction.Add((object) new XElement("Frequency", (object) "OneTime"));
-			creditTransaction.Add((object) new XElement("InvoiceNo", (object) invoiceNumber));
+			creditTransaction.Add(new XElement("TranCode", "VoidReturnByRecordNo"));
+			creditTransaction.Add(new XElement("RecordNo", transactionInfo.RecordNumber));
+			creditTransaction.Add(new XElement("Frequency", "OneTime"));
+			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
 			if (!string.IsNullOrEmpty(transactionInfo.ReferenceNumber))
-				creditTransaction.Add((object) new XElement("RefNo", (object) transactionInfo.ReferenceNumber));
+				creditTransaction.Add(new XElement("RefNo", transactionInfo.ReferenceNumber));
 			XElement content = new XElement("Amount");
-			content.Add((object) new XElement("Purchase", (object) amount.ToString("F2")));
-			creditTransaction.Add((object) content);
+			content.Add(new XElement("Purchase", amount.ToString("F2")));
+			creditTransaction.Add(content);
 			XElement content2 = new XElement("TranInfo");
-			content2.Add((object) new XElement("AuthCode", (object) transactionInfo.AuthorizationCode));
-			creditTransaction.Add((object) content2);
+			content2.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
+			creditTransaction.Add(content2);
 			XElement xtransaction = new XElement("TStream");
-			xtransaction.Add((object) creditTransaction);
+			xtransaction.Add(creditTransaction);
 			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(VoidRefund), new long?((long)terminalTransactionNumber)));
 			XElement xelement2 = xelement1.Element("CmdResponse");
 			string str = xelement2.Element("CmdStatus").Value.ToUpper();
@@ -681,26 +681,26 @@ namespace Syrator.Credit.Mercury
 			do
 			{
 				XElement creditTransaction = this.GetCreditTransaction(merchantAccountType, mercuryConnectionProperties);
-				creditTransaction.Add((object)new XElement("TranCode", (object)"VoidSaleByRecordNo"));
-				creditTransaction.Add((object)new XElement("RecordNo", (object)transactionInfo.RecordNumber));
-				creditTransaction.Add((object)new XElement("Frequency", (object)"OneTime"));
-				creditTransaction.Add((object)new XElement("InvoiceNo", (object)invoiceNumber));
+				creditTransaction.Add(new XElement("TranCode", "VoidSaleByRecordNo"));
+				creditTransaction.Add(new XElement("RecordNo", transactionInfo.RecordNumber));
+				creditTransaction.Add(new XElement("Frequency", "OneTime"));
+				creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
 				if (!string.IsNullOrEmpty(transactionInfo.ReferenceNumber))
-					creditTransaction.Add((object)new XElement("RefNo", (object)transactionInfo.ReferenceNumber));
+					creditTransaction.Add(new XElement("RefNo", transactionInfo.ReferenceNumber));
 				XElement content = new XElement("Amount");
-				content.Add((object)new XElement("Purchase", (object)amount.ToString("F2")));
-				creditTransaction.Add((object)content);
+				content.Add(new XElement("Purchase", amount.ToString("F2")));
+				creditTransaction.Add(content);
 				XElement content2 = new XElement("TranInfo");
-				content2.Add((object)new XElement("AuthCode", (object)transactionInfo.AuthorizationCode));
+				content2.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
 				if (subsequentRequest)
 				{
-					content2.Add((object)new XElement("AcqRefData", (object)transactionInfo.AcquirerReferenceData));
-					content2.Add((object)new XElement("ProcessData", (object)transactionInfo.ProcessData));
+					content2.Add(new XElement("AcqRefData", transactionInfo.AcquirerReferenceData));
+					content2.Add(new XElement("ProcessData", transactionInfo.ProcessData));
 				}
 
-				creditTransaction.Add((object)content2);
+				creditTransaction.Add(content2);
 				XElement xtransaction = new XElement("TStream");
-				xtransaction.Add((object)creditTransaction);
+				xtransaction.Add(creditTransaction);
 				XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(),
 					mercuryConnectionProperties, nameof(VoidSale), new long?((long)terminalTransactionNumber)));
 				XElement xelement2 = xelement1.Element("CmdResponse");
