@@ -48,41 +48,41 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
 			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
 			creditTransaction.Add(new XElement("RefNo", transactionInfo.ReferenceNumber));
-			XElement element = new XElement("Amount");
-			element.Add(new XElement("Purchase", amount.ToString("F2")));
-			element.Add(new XElement("Gratuity", tip.ToString("F2")));
-			creditTransaction.Add(element);
-			XElement content = new XElement("TranInfo");
-			content.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
-			creditTransaction.Add(content);
-			XElement xelement = new XElement("TStream");
-			xelement.Add(creditTransaction);
-			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xelement.ToString(),
+			XElement amounts = new XElement("Amount");
+			amounts.Add(new XElement("Purchase", amount.ToString("F2")));
+			amounts.Add(new XElement("Gratuity", tip.ToString("F2")));
+			creditTransaction.Add(amounts);
+			XElement tranInfo = new XElement("TranInfo");
+			tranInfo.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
+			creditTransaction.Add(tranInfo);
+			XElement xtransaction = new XElement("TStream");
+			xtransaction.Add(creditTransaction);
+			XElement response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(),
 				mercuryConnectionProperties, nameof(Adjust), new long?((long)terminalTransactionNumber)));
-			XElement xelement2 = xelement1.Element("CmdResponse");
-			string str = xelement2.Element("CmdStatus").Value.ToUpper();
-			if (!(str == "APPROVED"))
+			XElement cmdResponse = response.Element("CmdResponse");
+			string status = cmdResponse.Element("CmdStatus").Value.ToUpper();
+			if (!(status == "APPROVED"))
 			{
-				if (!(str == "DECLINED"))
+				if (!(status == "DECLINED"))
 				{
-					if (str == "ERROR")
+					if (status == "ERROR")
 					{
-						XElement xelement3 = xelement2.Element("TextResponse");
-						throw new CreditCardException("Error processing credit transaction: " + xelement3.Value);
+						XElement textResponse = cmdResponse.Element("TextResponse");
+						throw new CreditCardException("Error processing credit transaction: " + textResponse.Value);
 					}
 				}
 				else
-					throw new CreditCardException(xelement2.Element("TextResponse").Value);
+					throw new CreditCardException(cmdResponse.Element("TextResponse").Value);
 			}
 			else
 			{
-				XElement xelement3 = xelement1.Element("TranResponse");
-				XElement element1 = xelement3.Element("AcctNo");
-				XElement element2 = xelement3.Element("AuthCode");
-				XElement element3 = xelement3.Element("RefNo");
-				XElement element4 = xelement3.Element("AcqRefData");
-				XElement element5 = xelement3.Element("RecordNo");
-				transactionInfo.RecordNumber = element5 != null ? element5.Value : "";
+				XElement tranResponse = response.Element("TranResponse");
+				XElement acctNo = tranResponse.Element("AcctNo");
+				XElement authCode = tranResponse.Element("AuthCode");
+				XElement refNo = tranResponse.Element("RefNo");
+				XElement acqRefData = tranResponse.Element("AcqRefData");
+				XElement recordNo = tranResponse.Element("RecordNo");
+				transactionInfo.RecordNumber = recordNo != null ? recordNo.Value : "";
 			}
 
 			return true;
@@ -101,65 +101,65 @@ namespace Syrator.Credit.Mercury
 			short terminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
 			MercuryConnectionProperties mercuryConnectionProperties = (MercuryConnectionProperties) connectionProperties;
 			controlNumber = string.Empty;
-			XElement xelement1 = (XElement) null;
-			string strB = string.Empty;
+			XElement adminTransaction = (XElement) null;
+			string password = string.Empty;
 			switch (merchantAccountType)
 			{
 				case MerchantAccountType.Merchant:
-					xelement1 = this.GetAdminTransaction(merchantAccountType, mercuryConnectionProperties);
-					strB = mercuryConnectionProperties.Password;
+					adminTransaction = this.GetAdminTransaction(merchantAccountType, mercuryConnectionProperties);
+					password = mercuryConnectionProperties.Password;
 					break;
 				case MerchantAccountType.ECommerce:
-					xelement1 = this.GetAdminTransaction(merchantAccountType, mercuryConnectionProperties);
-					strB = mercuryConnectionProperties.ECommercePassword;
+					adminTransaction = this.GetAdminTransaction(merchantAccountType, mercuryConnectionProperties);
+					password = mercuryConnectionProperties.ECommercePassword;
 					break;
 			}
-			xelement1.Add(new XElement("TranCode", "BatchClose"));
-			xelement1.Add(new XElement("BatchNo", summary.BatchNumber));
-			xelement1.Add(new XElement("BatchItemCount", summary.BatchItemCount));
-			xelement1.Add(new XElement("NetBatchTotal", summary.NetBatchTotal.ToString("F2")));
-			xelement1.Add(new XElement("CreditPurchaseCount", summary.CreditPurchaseCount));
-			xelement1.Add(new XElement("CreditPurchaseAmount", summary.CreditPurchaseAmount.ToString("F2")));
-			xelement1.Add(new XElement("CreditReturnCount", summary.CreditReturnCount));
-			xelement1.Add(new XElement("CreditReturnAmount", summary.CreditReturnAmount.ToString("F2")));
-			xelement1.Add(new XElement("DebitPurchaseCount", summary.DebitPurchaseCount));
-			xelement1.Add(new XElement("DebitPurchaseAmount", summary.DebitPurchaseAmount.ToString("F2")));
-			xelement1.Add(new XElement("DebitReturnCount", summary.DebitReturnCount));
-			xelement1.Add(new XElement("DebitReturnAmount", summary.DebitReturnAmount.ToString("F2")));
-			XElement xelement2 = new XElement("TStream");
-			xelement2.Add(xelement1);
-			XElement xelement3 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xelement2.ToString(), mercuryConnectionProperties, "BatchClose", new long?((long)terminalTransactionNumber)));
-			XElement xelement4 = xelement3.Element("CmdResponse");
-			string upper = xelement4.Element("CmdStatus").Value.ToUpper();
-			if (!(upper == "SUCCESS"))
+			adminTransaction.Add(new XElement("TranCode", "BatchClose"));
+			adminTransaction.Add(new XElement("BatchNo", summary.BatchNumber));
+			adminTransaction.Add(new XElement("BatchItemCount", summary.BatchItemCount));
+			adminTransaction.Add(new XElement("NetBatchTotal", summary.NetBatchTotal.ToString("F2")));
+			adminTransaction.Add(new XElement("CreditPurchaseCount", summary.CreditPurchaseCount));
+			adminTransaction.Add(new XElement("CreditPurchaseAmount", summary.CreditPurchaseAmount.ToString("F2")));
+			adminTransaction.Add(new XElement("CreditReturnCount", summary.CreditReturnCount));
+			adminTransaction.Add(new XElement("CreditReturnAmount", summary.CreditReturnAmount.ToString("F2")));
+			adminTransaction.Add(new XElement("DebitPurchaseCount", summary.DebitPurchaseCount));
+			adminTransaction.Add(new XElement("DebitPurchaseAmount", summary.DebitPurchaseAmount.ToString("F2")));
+			adminTransaction.Add(new XElement("DebitReturnCount", summary.DebitReturnCount));
+			adminTransaction.Add(new XElement("DebitReturnAmount", summary.DebitReturnAmount.ToString("F2")));
+			XElement xtransaction = new XElement("TStream");
+			xtransaction.Add(adminTransaction);
+			XElement response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, "BatchClose", new long?((long)terminalTransactionNumber)));
+			XElement cmdResponse = response.Element("CmdResponse");
+			string status = cmdResponse.Element("CmdStatus").Value.ToUpper();
+			if (!(status == "SUCCESS"))
 			{
-				if (upper == "ERROR")
+				if (status == "ERROR")
 				{
-					XElement xelement5 = xelement4.Element("TextResponse");
-					if (!xelement5.Value.Contains("INV BAL/SETL"))
-						throw new CreditCardException("Error processing batch close: " + xelement5.Value);
+					XElement textResponse = cmdResponse.Element("TextResponse");
+					if (!textResponse.Value.Contains("INV BAL/SETL"))
+						throw new CreditCardException("Error processing batch close: " + textResponse.Value);
 					controlNumber = null;
 				}
 			}
 			else
 			{
-				XElement xelement5 = xelement3.Element("BatchClose");
-				summary.BatchNumber = xelement5.Element("BatchNo").Value;
-				XElement xelement6 = xelement5.Element("BatchItemCount");
-				if (xelement6 == null)
+				XElement batchClose = response.Element("BatchClose");
+				summary.BatchNumber = batchClose.Element("BatchNo").Value;
+				XElement batchItemCount = batchClose.Element("BatchItemCount");
+				if (batchItemCount == null)
 					summary.BatchItemCount = 1;
 				else
-					summary.BatchItemCount = int.Parse(xelement6.Value);
-				summary.NetBatchTotal = decimal.Parse(xelement5.Element("NetBatchTotal").Value);
-				summary.CreditPurchaseCount = int.Parse(xelement5.Element("CreditPurchaseCount").Value);
-				summary.CreditPurchaseAmount = decimal.Parse(xelement5.Element("CreditPurchaseAmount").Value);
-				summary.CreditReturnCount = int.Parse(xelement5.Element("CreditReturnCount").Value);
-				summary.CreditReturnAmount = decimal.Parse(xelement5.Element("CreditReturnAmount").Value);
-				summary.DebitPurchaseCount = int.Parse(xelement5.Element("DebitPurchaseCount").Value);
-				summary.DebitPurchaseAmount = decimal.Parse(xelement5.Element("DebitPurchaseAmount").Value);
-				summary.DebitReturnCount = int.Parse(xelement5.Element("DebitReturnCount").Value);
-				summary.DebitReturnAmount = decimal.Parse(xelement5.Element("DebitReturnAmount").Value);
-				controlNumber = xelement5.Element("ControlNo").Value;
+					summary.BatchItemCount = int.Parse(batchItemCount.Value);
+				summary.NetBatchTotal = decimal.Parse(batchClose.Element("NetBatchTotal").Value);
+				summary.CreditPurchaseCount = int.Parse(batchClose.Element("CreditPurchaseCount").Value);
+				summary.CreditPurchaseAmount = decimal.Parse(batchClose.Element("CreditPurchaseAmount").Value);
+				summary.CreditReturnCount = int.Parse(batchClose.Element("CreditReturnCount").Value);
+				summary.CreditReturnAmount = decimal.Parse(batchClose.Element("CreditReturnAmount").Value);
+				summary.DebitPurchaseCount = int.Parse(batchClose.Element("DebitPurchaseCount").Value);
+				summary.DebitPurchaseAmount = decimal.Parse(batchClose.Element("DebitPurchaseAmount").Value);
+				summary.DebitReturnCount = int.Parse(batchClose.Element("DebitReturnCount").Value);
+				summary.DebitReturnAmount = decimal.Parse(batchClose.Element("DebitReturnAmount").Value);
+				controlNumber = batchClose.Element("ControlNo").Value;
 			}
 
 			return true;
@@ -193,39 +193,39 @@ namespace Syrator.Credit.Mercury
 
 			var adminTransaction = this.GetAdminTransaction(merchantAccountType, mercuryConnectionProperties);
 			adminTransaction.Add(new XElement("TranCode", "BatchSummary"));
-			var xelement = new XElement("TStream");
-			xelement.Add(adminTransaction);
-			var xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xelement.ToString(), mercuryConnectionProperties, nameof(BatchSummary), new long?((long)terminalTransactionNumber)));
-			XElement xelement2 = xelement1.Element("CmdResponse");
-			string upper = xelement2.Element("CmdStatus").Value.ToUpper();
-			if (!(upper == "SUCCESS"))
+			var xtransaction = new XElement("TStream");
+			xtransaction.Add(adminTransaction);
+			var response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(BatchSummary), new long?((long)terminalTransactionNumber)));
+			XElement cmdResponse = response.Element("CmdResponse");
+			string status = cmdResponse.Element("CmdStatus").Value.ToUpper();
+			if (!(status == "SUCCESS"))
 			{
-				if (upper == "ERROR")
+				if (status == "ERROR")
 				{
-					XElement xelement3 = xelement2.Element("TextResponse");
-					throw new CreditCardException("Error processing batch summary: " + xelement3?.Value);
+					XElement textResponse = cmdResponse.Element("TextResponse");
+					throw new CreditCardException("Error processing batch summary: " + textResponse?.Value);
 				}
 			}
 			else
 			{
-				XElement xelement3 = xelement1.Element("BatchSummary");
-				XElement xelement4 = xelement3.Element("BatchNo");
-				if (xelement4 != null)
-					summary.BatchNumber = xelement4.Value;
-				XElement xelement5 = xelement3.Element("BatchItemCount");
-				if (xelement5 != null)
-					summary.BatchItemCount = int.Parse(xelement5.Value);
-				XElement xelement6 = xelement3.Element("NetBatchTotal");
-				if (xelement6 != null)
-					summary.NetBatchTotal = decimal.Parse(xelement6.Value);
-				summary.CreditPurchaseCount = int.Parse(xelement3.Element("CreditPurchaseCount").Value);
-				summary.CreditPurchaseAmount = decimal.Parse(xelement3.Element("CreditPurchaseAmount").Value);
-				summary.CreditReturnCount = int.Parse(xelement3.Element("CreditReturnCount").Value);
-				summary.CreditReturnAmount = decimal.Parse(xelement3.Element("CreditReturnAmount").Value);
-				summary.DebitPurchaseCount = int.Parse(xelement3.Element("DebitPurchaseCount").Value);
-				summary.DebitPurchaseAmount = decimal.Parse(xelement3.Element("DebitPurchaseAmount").Value);
-				summary.DebitReturnCount = int.Parse(xelement3.Element("DebitReturnCount").Value);
-				summary.DebitReturnAmount = decimal.Parse(xelement3.Element("DebitReturnAmount").Value);
+				XElement batchSummary = response.Element("BatchSummary");
+				XElement batchNo = batchSummary.Element("BatchNo");
+				if (batchNo != null)
+					summary.BatchNumber = batchNo.Value;
+				XElement batchItemCount = batchSummary.Element("BatchItemCount");
+				if (batchItemCount != null)
+					summary.BatchItemCount = int.Parse(batchItemCount.Value);
+				XElement netBatchTotal = batchSummary.Element("NetBatchTotal");
+				if (netBatchTotal != null)
+					summary.NetBatchTotal = decimal.Parse(netBatchTotal.Value);
+				summary.CreditPurchaseCount = int.Parse(batchSummary.Element("CreditPurchaseCount").Value);
+				summary.CreditPurchaseAmount = decimal.Parse(batchSummary.Element("CreditPurchaseAmount").Value);
+				summary.CreditReturnCount = int.Parse(batchSummary.Element("CreditReturnCount").Value);
+				summary.CreditReturnAmount = decimal.Parse(batchSummary.Element("CreditReturnAmount").Value);
+				summary.DebitPurchaseCount = int.Parse(batchSummary.Element("DebitPurchaseCount").Value);
+				summary.DebitPurchaseAmount = decimal.Parse(batchSummary.Element("DebitPurchaseAmount").Value);
+				summary.DebitReturnCount = int.Parse(batchSummary.Element("DebitReturnCount").Value);
+				summary.DebitReturnAmount = decimal.Parse(batchSummary.Element("DebitReturnAmount").Value);
 			}
 
 			return true;
@@ -273,42 +273,42 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
 			this.AddAccountNode(creditTransaction, (ICreditCard)card);
-			XElement content = new XElement("Amount");
-			content.Add(new XElement("Purchase", Math.Abs(amount).ToString("F2")));
-			creditTransaction.Add(content);
+			XElement amounts = new XElement("Amount");
+			amounts.Add(new XElement("Purchase", Math.Abs(amount).ToString("F2")));
+			creditTransaction.Add(amounts);
 			XElement xtransaction = new XElement("TStream");
 			xtransaction.Add(creditTransaction);
-			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(Refund), new long?((long)terminalTransactionNumber)));
-			XElement xelement2 = xelement1.Element("CmdResponse");
-			string str = xelement2.Element("CmdStatus").Value.ToUpper();
-			if (!(str == "APPROVED"))
+			XElement response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(Refund), new long?((long)terminalTransactionNumber)));
+			XElement cmdResponse = response.Element("CmdResponse");
+			string status = cmdResponse.Element("CmdStatus").Value.ToUpper();
+			if (!(status == "APPROVED"))
 			{
-				if (!(str == "DECLINED"))
+				if (!(status == "DECLINED"))
 				{
-					if (str == "ERROR")
+					if (status == "ERROR")
 					{
-						XElement xelement3 = xelement2.Element("TextResponse");
-						throw new CreditCardException("Error processing credit transaction: " + xelement3.Value);
+						XElement textResponse = cmdResponse.Element("TextResponse");
+						throw new CreditCardException("Error processing credit transaction: " + textResponse.Value);
 					}
 				}
 				else
-					throw new CreditCardException(xelement2.Element("TextResponse").Value);
+					throw new CreditCardException(cmdResponse.Element("TextResponse").Value);
 			}
 			else
 			{
-				XElement xelement3 = xelement1.Element("TranResponse");
-				XElement element1 = xelement3.Element("AcctNo");
-				XElement element2 = xelement3.Element("AuthCode");
-				XElement element3 = xelement3.Element("RefNo");
+				XElement tranResponse = response.Element("TranResponse");
+				XElement acctNo = tranResponse.Element("AcctNo");
+				XElement authCode = tranResponse.Element("AuthCode");
+				XElement refNo = tranResponse.Element("RefNo");
 
-				transactionInfo.AuthorizationCode = element2.Value;
+				transactionInfo.AuthorizationCode = authCode.Value;
 				transactionInfo.IsSettled = true;
-				transactionInfo.ReferenceNumber = element3 != null ? element3.Value : "";
+				transactionInfo.ReferenceNumber = refNo != null ? refNo.Value : "";
 
-				XElement element4 = xelement3.Element("AcqRefData");
-				transactionInfo.AcquirerReferenceData = element4 != null ? element4.Value : "";
-				XElement element5 = xelement3.Element("RecordNo");
-				transactionInfo.RecordNumber = element5 != null ? element5.Value : "";
+				XElement acqRefData = tranResponse.Element("AcqRefData");
+				transactionInfo.AcquirerReferenceData = acqRefData != null ? acqRefData.Value : "";
+				XElement recordNo = tranResponse.Element("RecordNo");
+				transactionInfo.RecordNumber = recordNo != null ? recordNo.Value : "";
 			}
 
 			return true;
@@ -327,14 +327,14 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
 			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
 			this.AddAccountNode(creditTransaction, (ICreditCard)card);
-			XElement content1 = new XElement("Amount");
-			content1.Add(new XElement("Purchase", amount.ToString("F2")));
-			creditTransaction.Add(content1);
+			XElement amounts = new XElement("Amount");
+			amounts.Add(new XElement("Purchase", amount.ToString("F2")));
+			creditTransaction.Add(amounts);
 			if (!string.IsNullOrEmpty(address.ZipCode))
 			{
-				XElement content2 = new XElement("AVS");
-				content2.Add(new XElement("Zip", address.ZipCode));
-				creditTransaction.Add(content2);
+				XElement avs = new XElement("AVS");
+				avs.Add(new XElement("Zip", address.ZipCode));
+				creditTransaction.Add(avs);
 			}
 			if (!string.IsNullOrEmpty(cvvData))
 				creditTransaction.Add(new XElement("CVVData", new object[2]
@@ -344,43 +344,43 @@ namespace Syrator.Credit.Mercury
 				}));
 			XElement xtransaction = new XElement("TStream");
 			xtransaction.Add(creditTransaction);
-			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(Sale), new long?((long)terminalTransactionNumber)));
-			XElement xelement2 = xelement1.Element("CmdResponse");
-			XElement xelement3 = xelement2.Element("CmdStatus");
-			XElement xelement4 = xelement2.Element("TextResponse");
-			string str = xelement3.Value.ToUpper();
-			if (!(str == "APPROVED"))
+			XElement response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(Sale), new long?((long)terminalTransactionNumber)));
+			XElement cmdResponse = response.Element("CmdResponse");
+			XElement cmdStatus = cmdResponse.Element("CmdStatus");
+			XElement textResponse = cmdResponse.Element("TextResponse");
+			string status = cmdStatus.Value.ToUpper();
+			if (!(status == "APPROVED"))
 			{
-				if (!(str == "DECLINED"))
+				if (!(status == "DECLINED"))
 				{
-					if (str == "ERROR")
-						throw new CreditCardException("Error processing credit transaction: " + xelement4.Value);
+					if (status == "ERROR")
+						throw new CreditCardException("Error processing credit transaction: " + textResponse.Value);
 				}
 				else
-					throw new CreditCardException(xelement4.Value);
+					throw new CreditCardException(textResponse.Value);
 			}
 			else
 			{
-				XElement xelement5 = xelement1.Element("TranResponse");
-				XElement element1 = xelement5.Element("AcctNo");
-				XElement element2 = xelement5.Element("AuthCode");
-				XElement element3 = xelement5.Element("RefNo");
-				XElement element4 = xelement5.Element("AcqRefData");
-				XElement element5 = xelement5.Element("AVSResult");
-				XElement element6 = xelement5.Element("CVVResult");
-				XElement element7 = xelement5.Element("RecordNo");
-				XElement element8 = xelement5.Element("ProcessData");
-				transactionInfo.AuthorizationCode = element2.Value;
-				transactionInfo.ReferenceNumber = element3 != null ? element3.Value : "";
-				transactionInfo.AcquirerReferenceData = element4 != null ? element4.Value : "";
-				transactionInfo.ProcessData = element8 != null ? element8.Value : "";
+				XElement tranResponse = response.Element("TranResponse");
+				XElement acctNo = tranResponse.Element("AcctNo");
+				XElement authCode = tranResponse.Element("AuthCode");
+				XElement refNo = tranResponse.Element("RefNo");
+				XElement acqRefData = tranResponse.Element("AcqRefData");
+				XElement avsResult = tranResponse.Element("AVSResult");
+				XElement cvvResult = tranResponse.Element("CVVResult");
+				XElement recordNo = tranResponse.Element("RecordNo");
+				XElement processData = tranResponse.Element("ProcessData");
+				transactionInfo.AuthorizationCode = authCode.Value;
+				transactionInfo.ReferenceNumber = refNo != null ? refNo.Value : "";
+				transactionInfo.AcquirerReferenceData = acqRefData != null ? acqRefData.Value : "";
+				transactionInfo.ProcessData = processData != null ? processData.Value : "";
 				transactionInfo.IsSettled = true;
 
-				transactionInfo.RecordNumber = element7 != null ? element7.Value : "";
-				if (xelement4.Value.ToUpper() == "PARTIAL AP")
+				transactionInfo.RecordNumber = recordNo != null ? recordNo.Value : "";
+				if (textResponse.Value.ToUpper() == "PARTIAL AP")
 				{
-					XElement xelement6 = xelement5.Element("Amount").Element("Authorize");
-					approvedAmount = decimal.Parse(xelement6.Value);
+					XElement authorize = tranResponse.Element("Amount").Element("Authorize");
+					approvedAmount = decimal.Parse(authorize.Value);
 				}
 				else
 					approvedAmount = amount;
@@ -403,63 +403,63 @@ namespace Syrator.Credit.Mercury
 			else
 			{
 				creditTransaction.Add(new XElement("TranCode", "VoiceAuth"));
-				XElement content = new XElement("TranInfo");
-				content.Add(new XElement("AuthCode", voiceAuthCode));
-				creditTransaction.Add(content);
+				XElement tranInfo = new XElement("TranInfo");
+				tranInfo.Add(new XElement("AuthCode", voiceAuthCode));
+				creditTransaction.Add(tranInfo);
 			}
 			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
 			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
 			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
 			this.AddAccountNode(creditTransaction, (ICreditCard)card);
-			XElement content1 = new XElement("Amount");
-			content1.Add(new XElement("Purchase", amount.ToString("F2")));
-			creditTransaction.Add(content1);
+			XElement amounts = new XElement("Amount");
+			amounts.Add(new XElement("Purchase", amount.ToString("F2")));
+			creditTransaction.Add(amounts);
 			if (string.IsNullOrEmpty(voiceAuthCode))
 			{
 				if (!string.IsNullOrEmpty(address.ZipCode))
 				{
-					XElement content2 = new XElement("AVS");
-					content2.Add(new XElement("Zip", address.ZipCode));
-					creditTransaction.Add(content2);
+					XElement avs = new XElement("AVS");
+					avs.Add(new XElement("Zip", address.ZipCode));
+					creditTransaction.Add(avs);
 				}
 				if (!string.IsNullOrEmpty(cvvData))
 					creditTransaction.Add(new XElement("CVVData", cvvData));
 			}
 			XElement xtransaction = new XElement("TStream");
 			xtransaction.Add(creditTransaction);
-			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(ForceCapture), new long?((long)terminalTransactionNumber)));
-			XElement xelement2 = xelement1.Element("CmdResponse");
-			XElement xelement3 = xelement2.Element("CmdStatus");
-			XElement xelement4 = xelement2.Element("TextResponse");
-			string str = xelement3.Value.ToUpper();
-			if (!(str == "APPROVED"))
+			XElement response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(ForceCapture), new long?((long)terminalTransactionNumber)));
+			XElement cmdResponse = response.Element("CmdResponse");
+			XElement cmdStatus = cmdResponse.Element("CmdStatus");
+			XElement textResponse = cmdResponse.Element("TextResponse");
+			string status = cmdStatus.Value.ToUpper();
+			if (!(status == "APPROVED"))
 			{
-				if (!(str == "DECLINED"))
+				if (!(status == "DECLINED"))
 				{
-					if (str == "ERROR")
-						throw new CreditCardException("Error processing credit transaction: " + xelement4.Value);
+					if (status == "ERROR")
+						throw new CreditCardException("Error processing credit transaction: " + textResponse.Value);
 				}
 				else
-					throw new CreditCardException(xelement4.Value);
+					throw new CreditCardException(textResponse.Value);
 			}
 			else
 			{
-				XElement xelement5 = xelement1.Element("TranResponse");
-				XElement element1 = xelement5.Element("AcctNo");
-				XElement element2 = xelement5.Element("AuthCode");
-				XElement element3 = xelement5.Element("RefNo");
-				XElement element4 = xelement5.Element("AcqRefData");
-				XElement element5 = xelement5.Element("AVSResult");
-				XElement element6 = xelement5.Element("CVVResult");
-				XElement element7 = xelement5.Element("RecordNo");
-				XElement element8 = xelement5.Element("ProcessData");
-				transactionInfo.AuthorizationCode = element2.Value;
-				transactionInfo.ReferenceNumber = element3 != null ? element3.Value : "";
-				transactionInfo.AcquirerReferenceData = element4 != null ? element4.Value : "";
-				transactionInfo.ProcessData = element8 != null ? element8.Value : "";
+				XElement tranResponse = response.Element("TranResponse");
+				XElement acctNo = tranResponse.Element("AcctNo");
+				XElement authCode = tranResponse.Element("AuthCode");
+				XElement refNo = tranResponse.Element("RefNo");
+				XElement acqRefData = tranResponse.Element("AcqRefData");
+				XElement avsResult = tranResponse.Element("AVSResult");
+				XElement cvvResult = tranResponse.Element("CVVResult");
+				XElement recordNo = tranResponse.Element("RecordNo");
+				XElement processData = tranResponse.Element("ProcessData");
+				transactionInfo.AuthorizationCode = authCode.Value;
+				transactionInfo.ReferenceNumber = refNo != null ? refNo.Value : "";
+				transactionInfo.AcquirerReferenceData = acqRefData != null ? acqRefData.Value : "";
+				transactionInfo.ProcessData = processData != null ? processData.Value : "";
 				transactionInfo.IsSettled = true;
-				transactionInfo.RecordNumber = element7 != null ? element7.Value : "";
+				transactionInfo.RecordNumber = recordNo != null ? recordNo.Value : "";
 			}
 
 			return true;
@@ -469,13 +469,13 @@ namespace Syrator.Credit.Mercury
 			MerchantAccountType merchantAccountType,
 			MercuryConnectionProperties mercuryConnectionProperties)
 		{
-			var xelement = new XElement("Transaction");
-			xelement.Add(new XElement("MerchantID", this.GetMerchantId(merchantAccountType, mercuryConnectionProperties)));
-			xelement.Add(new XElement("TranType", "Credit"));
-			xelement.Add(new XElement("Memo", this.GetInterfaceVersion()));
+			var transaction = new XElement("Transaction");
+			transaction.Add(new XElement("MerchantID", this.GetMerchantId(merchantAccountType, mercuryConnectionProperties)));
+			transaction.Add(new XElement("TranType", "Credit"));
+			transaction.Add(new XElement("Memo", this.GetInterfaceVersion()));
 			if (_mercuryDevEnvironmentUsed)
-				xelement.Add(new XElement("OperatorID", "test"));
-			return xelement;
+				transaction.Add(new XElement("OperatorID", "test"));
+			return transaction;
 		}
 
 		public bool HasOption(CreditProcessorOptions option) =>
@@ -499,53 +499,53 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
 			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
 			this.AddAccountNode(creditTransaction, (ICreditCard)card);
-			XElement content = new XElement("Amount");
-			content.Add(new XElement("Purchase", purchaseAmount.ToString("F2")));
-			content.Add(new XElement("Authorize", authAmount.ToString("F2")));
-			creditTransaction.Add(content);
+			XElement amounts = new XElement("Amount");
+			amounts.Add(new XElement("Purchase", purchaseAmount.ToString("F2")));
+			amounts.Add(new XElement("Authorize", authAmount.ToString("F2")));
+			creditTransaction.Add(amounts);
 			if (!string.IsNullOrEmpty(address.ZipCode))
 			{
-				XElement content2 = new XElement("AVS");
-				content2.Add(new XElement("Zip", address.ZipCode));
-				creditTransaction.Add(content2);
+				XElement avs = new XElement("AVS");
+				avs.Add(new XElement("Zip", address.ZipCode));
+				creditTransaction.Add(avs);
 			}
 			if (!string.IsNullOrEmpty(cvvData))
 				creditTransaction.Add(new XElement("CVVData", cvvData));
 			XElement xtransaction = new XElement("TStream");
 			xtransaction.Add(creditTransaction);
-			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(PreAuth), new long?((long)terminalTransactionNumber)));
-			XElement xelement2 = xelement1.Element("CmdResponse");
-			XElement xelement3 = xelement2.Element("CmdStatus");
-			XElement xelement4 = xelement2.Element("TextResponse");
-			string str = xelement3.Value.ToUpper();
-			if (!(str == "APPROVED"))
+			XElement response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(PreAuth), new long?((long)terminalTransactionNumber)));
+			XElement cmdResponse = response.Element("CmdResponse");
+			XElement cmdStatus = cmdResponse.Element("CmdStatus");
+			XElement textResponse = cmdResponse.Element("TextResponse");
+			string status = cmdStatus.Value.ToUpper();
+			if (!(status == "APPROVED"))
 			{
-				if (!(str == "DECLINED"))
+				if (!(status == "DECLINED"))
 				{
-					if (str == "ERROR")
-						throw new CreditCardException("Error processing credit transaction: " + xelement4.Value);
+					if (status == "ERROR")
+						throw new CreditCardException("Error processing credit transaction: " + textResponse.Value);
 				}
 				else
-					throw new CreditCardException(xelement4.Value);
+					throw new CreditCardException(textResponse.Value);
 			}
 			else
 			{
-				XElement xelement5 = xelement1.Element("TranResponse");
-				XElement element1 = xelement5.Element("AcctNo");
-				XElement element2 = xelement5.Element("AuthCode");
-				XElement element3 = xelement5.Element("AcqRefData");
-				XElement element4 = xelement5.Element("AVSResult");
-				XElement element5 = xelement5.Element("CVVResult");
-				XElement element6 = xelement5.Element("RecordNo");
-				XElement element7 = xelement5.Element("ProcessData");
-				transactionInfo.AuthorizationCode = element2.Value;
-				transactionInfo.AcquirerReferenceData = element3 != null ? element3.Value : "";
-				transactionInfo.ProcessData = element7 != null ? element7.Value : "";
-				transactionInfo.RecordNumber = element6 != null ? element6.Value : "";
-				if (xelement4.Value.ToUpper() == "PARTIAL AP")
+				XElement tranResponse = response.Element("TranResponse");
+				XElement acctNo = tranResponse.Element("AcctNo");
+				XElement authCode = tranResponse.Element("AuthCode");
+				XElement acqRefData = tranResponse.Element("AcqRefData");
+				XElement avsResult = tranResponse.Element("AVSResult");
+				XElement cvvResult = tranResponse.Element("CVVResult");
+				XElement recordNo = tranResponse.Element("RecordNo");
+				XElement processData = tranResponse.Element("ProcessData");
+				transactionInfo.AuthorizationCode = authCode.Value;
+				transactionInfo.AcquirerReferenceData = acqRefData != null ? acqRefData.Value : "";
+				transactionInfo.ProcessData = processData != null ? processData.Value : "";
+				transactionInfo.RecordNumber = recordNo != null ? recordNo.Value : "";
+				if (textResponse.Value.ToUpper() == "PARTIAL AP")
 				{
-					XElement xelement6 = xelement5.Element("Amount").Element("Authorize");
-					approvedAmount = decimal.Parse(xelement6.Value);
+					XElement authorize = tranResponse.Element("Amount").Element("Authorize");
+					approvedAmount = decimal.Parse(authorize.Value);
 				}
 				else
 					approvedAmount = purchaseAmount;
@@ -572,48 +572,48 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
 			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
 			creditTransaction.Add(new XElement("RefNo", invoiceNumber));
-			XElement content = new XElement("Amount");
-			content.Add(new XElement("Purchase", purchaseAmount.ToString("F2")));
-			content.Add(new XElement("Authorize", authAmount.ToString("F2")));
+			XElement amounts = new XElement("Amount");
+			amounts.Add(new XElement("Purchase", purchaseAmount.ToString("F2")));
+			amounts.Add(new XElement("Authorize", authAmount.ToString("F2")));
 			if (tip > 0.0m)
-				content.Add(new XElement("Gratuity", tip.ToString("F2")));
-			creditTransaction.Add(content);
-			XElement content2 = new XElement("TranInfo");
-			content2.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
-			content2.Add(new XElement("AcqRefData", transactionInfo.AcquirerReferenceData));
-			creditTransaction.Add(content2);
+				amounts.Add(new XElement("Gratuity", tip.ToString("F2")));
+			creditTransaction.Add(amounts);
+			XElement tranInfo = new XElement("TranInfo");
+			tranInfo.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
+			tranInfo.Add(new XElement("AcqRefData", transactionInfo.AcquirerReferenceData));
+			creditTransaction.Add(tranInfo);
 			XElement xtransaction = new XElement("TStream");
 			xtransaction.Add(creditTransaction);
-			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(PreAuthCapture), new long?((long)terminalTransactionNumber)));
-			XElement xelement2 = xelement1.Element("CmdResponse");
-			XElement xelement3 = xelement2.Element("CmdStatus");
-			XElement xelement4 = xelement2.Element("TextResponse");
-			string str = xelement3.Value.ToUpper();
-			if (!(str == "APPROVED"))
+			XElement response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(PreAuthCapture), new long?((long)terminalTransactionNumber)));
+			XElement cmdResponse = response.Element("CmdResponse");
+			XElement cmdStatus = cmdResponse.Element("CmdStatus");
+			XElement textResponse = cmdResponse.Element("TextResponse");
+			string status = cmdStatus.Value.ToUpper();
+			if (!(status == "APPROVED"))
 			{
-				if (!(str == "DECLINED"))
+				if (!(status == "DECLINED"))
 				{
-					if (str == "ERROR")
-						throw new CreditCardException("Error processing credit transaction: " + xelement4.Value);
+					if (status == "ERROR")
+						throw new CreditCardException("Error processing credit transaction: " + textResponse.Value);
 				}
 				else
-					throw new CreditCardException(xelement4.Value);
+					throw new CreditCardException(textResponse.Value);
 			}
 			else
 			{
-				XElement xelement5 = xelement1.Element("TranResponse");
-				XElement element1 = xelement5.Element("AcctNo");
-				XElement element2 = xelement5.Element("AuthCode");
-				XElement element3 = xelement5.Element("RefNo");
-				XElement element4 = xelement5.Element("AcqRefData");
-				XElement element5 = xelement5.Element("RecordNo");
-				XElement element6 = xelement5.Element("ProcessData");
-				transactionInfo.AuthorizationCode = element2.Value;
-				transactionInfo.ReferenceNumber = element3 != null ? element3.Value : "";
-				transactionInfo.AcquirerReferenceData = element4 != null ? element4.Value : "";
-				transactionInfo.ProcessData = element6 != null ? element6.Value : "";
+				XElement tranResponse = response.Element("TranResponse");
+				XElement acctNo = tranResponse.Element("AcctNo");
+				XElement authCode = tranResponse.Element("AuthCode");
+				XElement refNo = tranResponse.Element("RefNo");
+				XElement acqRefData = tranResponse.Element("AcqRefData");
+				XElement recordNo = tranResponse.Element("RecordNo");
+				XElement processData = tranResponse.Element("ProcessData");
+				transactionInfo.AuthorizationCode = authCode.Value;
+				transactionInfo.ReferenceNumber = refNo != null ? refNo.Value : "";
+				transactionInfo.AcquirerReferenceData = acqRefData != null ? acqRefData.Value : "";
+				transactionInfo.ProcessData = processData != null ? processData.Value : "";
 				transactionInfo.IsSettled = true;
-				transactionInfo.RecordNumber = element5 != null ? element5.Value : "";
+				transactionInfo.RecordNumber = recordNo != null ? recordNo.Value : "";
 			}
 
 			return true;
@@ -634,34 +634,34 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
 			if (!string.IsNullOrEmpty(transactionInfo.ReferenceNumber))
 				creditTransaction.Add(new XElement("RefNo", transactionInfo.ReferenceNumber));
-			XElement content = new XElement("Amount");
-			content.Add(new XElement("Purchase", amount.ToString("F2")));
-			creditTransaction.Add(content);
-			XElement content2 = new XElement("TranInfo");
-			content2.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
-			creditTransaction.Add(content2);
+			XElement amounts = new XElement("Amount");
+			amounts.Add(new XElement("Purchase", amount.ToString("F2")));
+			creditTransaction.Add(amounts);
+			XElement tranInfo = new XElement("TranInfo");
+			tranInfo.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
+			creditTransaction.Add(tranInfo);
 			XElement xtransaction = new XElement("TStream");
 			xtransaction.Add(creditTransaction);
-			XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(VoidRefund), new long?((long)terminalTransactionNumber)));
-			XElement xelement2 = xelement1.Element("CmdResponse");
-			string str = xelement2.Element("CmdStatus").Value.ToUpper();
-			if (!(str == "APPROVED"))
+			XElement response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(), mercuryConnectionProperties, nameof(VoidRefund), new long?((long)terminalTransactionNumber)));
+			XElement cmdResponse = response.Element("CmdResponse");
+			string status = cmdResponse.Element("CmdStatus").Value.ToUpper();
+			if (!(status == "APPROVED"))
 			{
-				if (!(str == "DECLINED"))
+				if (!(status == "DECLINED"))
 				{
-					if (str == "ERROR")
+					if (status == "ERROR")
 					{
-						XElement xelement3 = xelement2.Element("TextResponse");
-						throw new CreditCardException("Error processing credit transaction: " + xelement3.Value);
+						XElement textResponse = cmdResponse.Element("TextResponse");
+						throw new CreditCardException("Error processing credit transaction: " + textResponse.Value);
 					}
 				}
 				else
-					throw new CreditCardException(xelement2.Element("TextResponse").Value);
+					throw new CreditCardException(cmdResponse.Element("TextResponse").Value);
 			}
 			else
 			{
-				XElement element1 = xelement1.Element("TranResponse").Element("RecordNo");
-				transactionInfo.RecordNumber = element1 != null ? element1.Value : "";
+				XElement recordNo = response.Element("TranResponse").Element("RecordNo");
+				transactionInfo.RecordNumber = recordNo != null ? recordNo.Value : "";
 			}
 
 			return true;
@@ -676,7 +676,7 @@ namespace Syrator.Credit.Mercury
 			var terminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
 			MercuryConnectionProperties mercuryConnectionProperties = (MercuryConnectionProperties) connectionProperties;
 			bool subsequentRequest = !string.IsNullOrEmpty(transactionInfo.ProcessData);
-			bool flag = true;
+			bool resend = true;
 
 			do
 			{
@@ -687,54 +687,54 @@ namespace Syrator.Credit.Mercury
 				creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
 				if (!string.IsNullOrEmpty(transactionInfo.ReferenceNumber))
 					creditTransaction.Add(new XElement("RefNo", transactionInfo.ReferenceNumber));
-				XElement content = new XElement("Amount");
-				content.Add(new XElement("Purchase", amount.ToString("F2")));
-				creditTransaction.Add(content);
-				XElement content2 = new XElement("TranInfo");
-				content2.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
+				XElement amounts = new XElement("Amount");
+				amounts.Add(new XElement("Purchase", amount.ToString("F2")));
+				creditTransaction.Add(amounts);
+				XElement tranInfo = new XElement("TranInfo");
+				tranInfo.Add(new XElement("AuthCode", transactionInfo.AuthorizationCode));
 				if (subsequentRequest)
 				{
-					content2.Add(new XElement("AcqRefData", transactionInfo.AcquirerReferenceData));
-					content2.Add(new XElement("ProcessData", transactionInfo.ProcessData));
+					tranInfo.Add(new XElement("AcqRefData", transactionInfo.AcquirerReferenceData));
+					tranInfo.Add(new XElement("ProcessData", transactionInfo.ProcessData));
 				}
 
-				creditTransaction.Add(content2);
+				creditTransaction.Add(tranInfo);
 				XElement xtransaction = new XElement("TStream");
 				xtransaction.Add(creditTransaction);
-				XElement xelement1 = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(),
+				XElement response = XElement.Parse(this.ProcessTransaction(merchantAccountType, xtransaction.ToString(),
 					mercuryConnectionProperties, nameof(VoidSale), new long?((long)terminalTransactionNumber)));
-				XElement xelement2 = xelement1.Element("CmdResponse");
-				XElement xelement3 = xelement2.Element("CmdStatus");
+				XElement cmdResponse = response.Element("CmdResponse");
+				XElement cmdStatus = cmdResponse.Element("CmdStatus");
 				if (subsequentRequest)
 				{
-					if (xelement3.Value != "Approved" || xelement2.Element("TextResponse").Value != "REVERSED")
+					if (cmdStatus.Value != "Approved" || cmdResponse.Element("TextResponse").Value != "REVERSED")
 					{
 						subsequentRequest = false;
 						continue;
 					}
 				}
 
-				flag = false;
-				string str = xelement3.Value.ToUpper();
-				if (!(str == "APPROVED"))
+				resend = false;
+				string status = cmdStatus.Value.ToUpper();
+				if (!(status == "APPROVED"))
 				{
-					if (!(str == "DECLINED"))
+					if (!(status == "DECLINED"))
 					{
-						if (str == "ERROR")
+						if (status == "ERROR")
 						{
-							XElement xelement4 = xelement2.Element("TextResponse");
-							throw new CreditCardException("Error processing credit transaction: " + xelement4.Value);
+							XElement textResponse = cmdResponse.Element("TextResponse");
+							throw new CreditCardException("Error processing credit transaction: " + textResponse.Value);
 						}
 					}
 					else
-						throw new CreditCardException(xelement2.Element("TextResponse").Value);
+						throw new CreditCardException(cmdResponse.Element("TextResponse").Value);
 				}
 				else
 				{
-					XElement element1 = xelement1.Element("TranResponse").Element("RecordNo");
-					transactionInfo.RecordNumber = element1 != null ? element1.Value : "";
+					XElement recordNo = response.Element("TranResponse").Element("RecordNo");
+					transactionInfo.RecordNumber = recordNo != null ? recordNo.Value : "";
 				}
-			} while (flag);
+			} while (resend);
 
 			return true;
 		}
