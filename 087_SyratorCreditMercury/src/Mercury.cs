@@ -101,7 +101,7 @@ namespace Syrator.Credit.Mercury
 			short terminalTransactionNumber = transactionInfo.TerminalTransactionNumber;
 			MercuryConnectionProperties mercuryConnectionProperties = (MercuryConnectionProperties) connectionProperties;
 			controlNumber = string.Empty;
-			XElement adminTransaction = (XElement) null;
+			XElement adminTransaction = null;
 			string password = string.Empty;
 			switch (merchantAccountType)
 			{
@@ -272,7 +272,7 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("InvoiceNo", invoiceNumber));
 			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
-			this.AddAccountNode(creditTransaction, (ICreditCard)card);
+			this.AddAccountNode(creditTransaction, card);
 			XElement amounts = new XElement("Amount");
 			amounts.Add(new XElement("Purchase", Math.Abs(amount).ToString("F2")));
 			creditTransaction.Add(amounts);
@@ -326,7 +326,7 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
 			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
-			this.AddAccountNode(creditTransaction, (ICreditCard)card);
+			this.AddAccountNode(creditTransaction, card);
 			XElement amounts = new XElement("Amount");
 			amounts.Add(new XElement("Purchase", amount.ToString("F2")));
 			creditTransaction.Add(amounts);
@@ -411,7 +411,7 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
 			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
-			this.AddAccountNode(creditTransaction, (ICreditCard)card);
+			this.AddAccountNode(creditTransaction, card);
 			XElement amounts = new XElement("Amount");
 			amounts.Add(new XElement("Purchase", amount.ToString("F2")));
 			creditTransaction.Add(amounts);
@@ -498,7 +498,7 @@ namespace Syrator.Credit.Mercury
 			creditTransaction.Add(new XElement("RecordNo", "RecordNumberRequested"));
 			creditTransaction.Add(new XElement("Frequency", "OneTime"));
 			creditTransaction.Add(new XElement("PartialAuth", "Allow"));
-			this.AddAccountNode(creditTransaction, (ICreditCard)card);
+			this.AddAccountNode(creditTransaction, card);
 			XElement amounts = new XElement("Amount");
 			amounts.Add(new XElement("Purchase", purchaseAmount.ToString("F2")));
 			amounts.Add(new XElement("Authorize", authAmount.ToString("F2")));
