@@ -106,31 +106,31 @@ namespace Pos.Settings.ErrorResolution
         private static bool AreItemsIdentical(IEnumerable<KeyedSettingsObject> items)
         {
             List<KeyedSettingsObject> list = items.ToList<KeyedSettingsObject>();
-            KeyedSettingsObject keyedSettingsObject = list[0];
-            Type type = keyedSettingsObject.GetType();
-            List<PropertyInfo> list2 = type.GetProperties().Where(delegate (PropertyInfo i)
+            KeyedSettingsObject firstItem = list[0];
+            Type type = firstItem.GetType();
+            List<PropertyInfo> properties = type.GetProperties().Where(delegate (PropertyInfo i)
             {
                 string name = i.Name;
                 return !(name == "Id");
             }).ToList<PropertyInfo>();
-            Dictionary<string, object> dictionary = new Dictionary<string, object>();
-            foreach (PropertyInfo propertyInfo in list2)
+            Dictionary<string, object> firstValues = new Dictionary<string, object>();
+            foreach (PropertyInfo propertyInfo in properties)
             {
-                object value = propertyInfo.GetValue(keyedSettingsObject, null);
-                dictionary.Add(propertyInfo.Name, value);
+                object value = propertyInfo.GetValue(firstItem, null);
+                firstValues.Add(propertyInfo.Name, value);
             }
             for (int i = 1; i < list.Count; i++)
             {
-                KeyedSettingsObject keyedSettingsObject2 = list[i];
-                if (keyedSettingsObject2.GetType() != type)
+                KeyedSettingsObject item = list[i];
+                if (item.GetType() != type)
                 {
                     return false;
                 }
-                foreach (PropertyInfo propertyInfo2 in list2)
+                foreach (PropertyInfo property in properties)
                 {
-                    object value2 = propertyInfo2.GetValue(keyedSettingsObject2, null);
-                    object obj = dictionary[propertyInfo2.Name];
-                    if (!object.Equals(value2, obj))
+                    object itemValue = property.GetValue(item, null);
+                    object firstValue = firstValues[property.Name];
+                    if (!object.Equals(itemValue, firstValue))
                     {
                         return false;
                     }
@@ -240,9 +240,9 @@ namespace Pos.Settings.ErrorResolution
             // one that is already null, gets no "set to null" attempt.
             if (MessageExaminer.IsNullable(type) && propertyInfo.GetValue(settingsObject, null) != null)
             {
-                SetPropertyValueAction action = new SetPropertyValueAction(settingsObject, propertyInfo, null);
-                ResolutionAttempt item = this.CreateAttempt(action, true);
-                list.Add(item);
+                SetPropertyValueAction clearAction = new SetPropertyValueAction(settingsObject, propertyInfo, null);
+                ResolutionAttempt clearAttempt = this.CreateAttempt(clearAction, true);
+                list.Add(clearAttempt);
             }
             // Deleting the owning item is offered as a second choice, after clearing. Attempt
             // order is kept as built.
@@ -252,9 +252,9 @@ namespace Pos.Settings.ErrorResolution
                 {
                     throw new InvalidOperationException();
                 }
-                DeleteItemAction action2 = new DeleteItemAction(settingsObject as KeyedSettingsObject);
-                ResolutionAttempt item2 = this.CreateAttempt(action2, true);
-                list.Add(item2);
+                DeleteItemAction deleteAction = new DeleteItemAction(settingsObject as KeyedSettingsObject);
+                ResolutionAttempt deleteAttempt = this.CreateAttempt(deleteAction, true);
+                list.Add(deleteAttempt);
             }
             // With neither clearing nor deleting possible, the error is reported as unhandled.
             if (list.Count == 0)
@@ -364,8 +364,8 @@ namespace Pos.Settings.ErrorResolution
                 ResolutionAttempt item;
                 if (sourceInfo.TargetAsItem is Button)
                 {
-                    ClearButtonBehaviorAction action = new ClearButtonBehaviorAction(sourceInfo.TargetAsItem as Button);
-                    item = this.CreateAttempt(action, false);
+                    ClearButtonBehaviorAction clearAction = new ClearButtonBehaviorAction(sourceInfo.TargetAsItem as Button);
+                    item = this.CreateAttempt(clearAction, false);
                 }
                 else
                 {
@@ -374,8 +374,8 @@ namespace Pos.Settings.ErrorResolution
                     {
                         throw new InvalidOperationException();
                     }
-                    DeleteItemAction action2 = new DeleteItemAction(settingsObject as KeyedSettingsObject);
-                    item = this.CreateAttempt(action2, true);
+                    DeleteItemAction deleteAction = new DeleteItemAction(settingsObject as KeyedSettingsObject);
+                    item = this.CreateAttempt(deleteAction, true);
                 }
                 attempts = new List<ResolutionAttempt>
                 {
@@ -413,24 +413,24 @@ namespace Pos.Settings.ErrorResolution
         /// </summary>
         private static List<ResolutionAttempt> GenerateCollectionDuplicateAttempts(IEnumerable<KeyedSettingsObject> items)
         {
-            List<ResolutionAttempt> list = new List<ResolutionAttempt>();
-            List<KeyedSettingsObject> list2 = items.OrderBy((KeyedSettingsObject i) => i.Id).ToList<KeyedSettingsObject>();
-            for (int i = 0; i < list2.Count; i++)
+            List<ResolutionAttempt> attempts = new List<ResolutionAttempt>();
+            List<KeyedSettingsObject> sortedItems = items.OrderBy((KeyedSettingsObject i) => i.Id).ToList<KeyedSettingsObject>();
+            for (int i = 0; i < sortedItems.Count; i++)
             {
-                List<ResolutionAction> list3 = new List<ResolutionAction>();
-                for (int j = 0; j < list2.Count; j++)
+                List<ResolutionAction> actions = new List<ResolutionAction>();
+                for (int j = 0; j < sortedItems.Count; j++)
                 {
                     if (j != i)
                     {
-                        DeleteItemAction item = new DeleteItemAction(list2[j]);
-                        list3.Add(item);
+                        DeleteItemAction action = new DeleteItemAction(sortedItems[j]);
+                        actions.Add(action);
                     }
                 }
                 // Every attempt deletes items, so it is flagged for revalidation.
-                ResolutionAttempt item2 = new ResolutionAttempt(list3, true);
-                list.Add(item2);
+                ResolutionAttempt attempt = new ResolutionAttempt(actions, true);
+                attempts.Add(attempt);
             }
-            return list;
+            return attempts;
         }
 
         /// <summary>
@@ -450,16 +450,16 @@ namespace Pos.Settings.ErrorResolution
                 {
                     throw new NotSupportedException();
                 }
-                List<int> list2 = buttonParametersPropertyInfo.Property.GetValue(buttonParametersPropertyInfo.ContainingObject, null) as List<int>;
-                if (list2 == null)
+                List<int> ids = buttonParametersPropertyInfo.Property.GetValue(buttonParametersPropertyInfo.ContainingObject, null) as List<int>;
+                if (ids == null)
                 {
                     throw new NotSupportedException();
                 }
-                int item = (int)message.PropertyValue;
-                RemoveInt32ListItemAction action = new RemoveInt32ListItemAction(list2, item);
-                ResolutionAction arg = createOuterActionFunc(action);
-                ResolutionAttempt item2 = this.CreateAttempt(arg, true);
-                list.Add(item2);
+                int missingId = (int)message.PropertyValue;
+                RemoveInt32ListItemAction removeIdAction = new RemoveInt32ListItemAction(ids, missingId);
+                ResolutionAction outerRemoveIdAction = createOuterActionFunc(removeIdAction);
+                ResolutionAttempt removeIdAttempt = this.CreateAttempt(outerRemoveIdAction, true);
+                list.Add(removeIdAttempt);
             }
             else
             {
@@ -476,19 +476,19 @@ namespace Pos.Settings.ErrorResolution
                 // The set attempt is skipped when the property already holds the cleared value.
                 if (!object.Equals(clearIdValue, value))
                 {
-                    SetPropertyValueAction action2 = new SetPropertyValueAction(buttonParametersPropertyInfo.ContainingObject, buttonParametersPropertyInfo.Property, clearIdValue);
-                    ResolutionAction arg2 = createOuterActionFunc(action2);
-                    ResolutionAttempt item3 = this.CreateAttempt(arg2, true);
-                    list.Add(item3);
+                    SetPropertyValueAction clearAction = new SetPropertyValueAction(buttonParametersPropertyInfo.ContainingObject, buttonParametersPropertyInfo.Property, clearIdValue);
+                    ResolutionAction outerClearAction = createOuterActionFunc(clearAction);
+                    ResolutionAttempt clearAttempt = this.CreateAttempt(outerClearAction, true);
+                    list.Add(clearAttempt);
                 }
                 // When the id sits in an element of a list reached through the context, removing
                 // that element is offered as well.
                 if (buttonParametersPropertyInfo.ContainingCollection != null)
                 {
-                    RemoveListItemAction action3 = new RemoveListItemAction(buttonParametersPropertyInfo.ContainingCollection, buttonParametersPropertyInfo.ContainingObject);
-                    ResolutionAction arg3 = createOuterActionFunc(action3);
-                    ResolutionAttempt item4 = this.CreateAttempt(arg3, true);
-                    list.Add(item4);
+                    RemoveListItemAction removeItemAction = new RemoveListItemAction(buttonParametersPropertyInfo.ContainingCollection, buttonParametersPropertyInfo.ContainingObject);
+                    ResolutionAction outerRemoveItemAction = createOuterActionFunc(removeItemAction);
+                    ResolutionAttempt removeItemAttempt = this.CreateAttempt(outerRemoveItemAction, true);
+                    list.Add(removeItemAttempt);
                 }
             }
             return list;
@@ -582,22 +582,22 @@ namespace Pos.Settings.ErrorResolution
             {
                 if (resolution.ValidationMessage.GetType() == message.GetType())
                 {
-                    List<ResolutionAttempt> attempts2 = resolution.Attempts;
-                    if (attempts2.Count == attempts.Count)
+                    List<ResolutionAttempt> existingAttempts = resolution.Attempts;
+                    if (existingAttempts.Count == attempts.Count)
                     {
-                        bool flag = true;
+                        bool matches = true;
                         int i = 0;
-                        while (flag && i < attempts2.Count)
+                        while (matches && i < existingAttempts.Count)
                         {
-                            ResolutionAttempt resolutionAttempt = attempts2[i];
-                            ResolutionAttempt resolutionAttempt2 = attempts[i];
-                            if (resolutionAttempt.RequiresRevalidation == resolutionAttempt2.RequiresRevalidation)
+                            ResolutionAttempt existingAttempt = existingAttempts[i];
+                            ResolutionAttempt newAttempt = attempts[i];
+                            if (existingAttempt.RequiresRevalidation == newAttempt.RequiresRevalidation)
                             {
-                                ResolutionAction resolutionAction = resolutionAttempt.Actions[0];
-                                ResolutionAction resolutionAction2 = resolutionAttempt2.Actions[0];
-                                if (resolutionAction.GetType() != resolutionAction2.GetType())
+                                ResolutionAction existingAction = existingAttempt.Actions[0];
+                                ResolutionAction newAction = newAttempt.Actions[0];
+                                if (existingAction.GetType() != newAction.GetType())
                                 {
-                                    flag = false;
+                                    matches = false;
                                 }
                                 else
                                 {
@@ -606,10 +606,10 @@ namespace Pos.Settings.ErrorResolution
                             }
                             else
                             {
-                                flag = false;
+                                matches = false;
                             }
                         }
-                        if (flag)
+                        if (matches)
                         {
                             return resolution;
                         }
