@@ -121,7 +121,7 @@ namespace Syrator.Payment.DrameMex.Requests
         
         public string GetClientRef(int posTerminalId, int terminalTransactionNumber, System.Version version)
         {
-            int num;
+            int referenceNumber;
             // Only ids from 1 to 999 are folded into the reference, and the inner check then
             // rejects anything from 99 up. An id of zero or less, or of 1000 and up, uses the
             // transaction number alone.
@@ -134,16 +134,16 @@ namespace Syrator.Payment.DrameMex.Requests
                 }
                 // For example, terminal 5 with transaction 12 gives 500011, which becomes
                 // "0500011" in D7. The transaction number is lowered by one before it is added.
-                num = ((posTerminalId * 100000) + (terminalTransactionNumber - 1));
+                referenceNumber = ((posTerminalId * 100000) + (terminalTransactionNumber - 1));
             }
             else
             {
-                num = terminalTransactionNumber;
+                referenceNumber = terminalTransactionNumber;
             }
 
-            string str = num.ToString("D7");
+            string paddedReference = referenceNumber.ToString("D7");
             // For example, "0500011" with version 3.7 gives "0500011VBv0307".
-            return string.Format("{0}VBv{1}{2}", str, version.Major.ToString("D2"), version.Minor.ToString("D2"));
+            return string.Format("{0}VBv{1}{2}", paddedReference, version.Major.ToString("D2"), version.Minor.ToString("D2"));
         }
 
         protected static string GetExpirationDate(string expirationDate)
