@@ -504,9 +504,7 @@ namespace Syrator.StoredValue.Heartland
         {
             try
             {
-                // The parameter already has this type, so the cast always succeeds.
-                var connection = (HeartlandConnectionProperties)connectionProperties;
-                var request = GetPosRequest(merchantAccountType, connection);
+                var request = GetPosRequest(merchantAccountType, connectionProperties);
                 // A fresh transaction is created on every call so that nothing from the base
                 // request template is carried over before the prepare action fills it.
                 request.Ver10.Transaction = new PosRequestVer10Transaction();
@@ -517,7 +515,7 @@ namespace Syrator.StoredValue.Heartland
                 // Communication and timeout failures raised here are caught below and rethrown as
                 // CardProcessorCommunicationException. Other exceptions, including the ones this
                 // class creates, pass through unchanged.
-                CardProcessorCommunicationsHelper.HandleNetworkErrors(Logger, () => { response = base.MakeRequest(connection, request); });
+                CardProcessorCommunicationsHelper.HandleNetworkErrors(Logger, () => { response = base.MakeRequest(connectionProperties, request); });
 
                 if (response.Ver10.Header.GatewayRspCode != 0)
                 {
