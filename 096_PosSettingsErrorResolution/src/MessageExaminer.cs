@@ -105,8 +105,8 @@ namespace Pos.Settings.ErrorResolution
         /// </summary>
         private static bool AreItemsIdentical(IEnumerable<KeyedSettingsObject> items)
         {
-            List<KeyedSettingsObject> list = items.ToList<KeyedSettingsObject>();
-            KeyedSettingsObject firstItem = list[0];
+            List<KeyedSettingsObject> itemList = items.ToList<KeyedSettingsObject>();
+            KeyedSettingsObject firstItem = itemList[0];
             Type type = firstItem.GetType();
             List<PropertyInfo> properties = type.GetProperties().Where(delegate (PropertyInfo i)
             {
@@ -119,9 +119,9 @@ namespace Pos.Settings.ErrorResolution
                 object value = propertyInfo.GetValue(firstItem, null);
                 firstValues.Add(propertyInfo.Name, value);
             }
-            for (int i = 1; i < list.Count; i++)
+            for (int i = 1; i < itemList.Count; i++)
             {
-                KeyedSettingsObject item = list[i];
+                KeyedSettingsObject item = itemList[i];
                 if (item.GetType() != type)
                 {
                     return false;
@@ -235,14 +235,14 @@ namespace Pos.Settings.ErrorResolution
             PropertyInfo propertyInfo = MessageExaminer.GetPropertyInfo(settingsObject, message.PropertyName);
             Type type = propertyInfo.PropertyType;
             this.EnsureIdPropertyType(type);
-            List<ResolutionAttempt> list = new List<ResolutionAttempt>();
+            List<ResolutionAttempt> attempts = new List<ResolutionAttempt>();
             // Clearing is offered only for a nullable id that is still set. A non-nullable id, or
             // one that is already null, gets no "set to null" attempt.
             if (MessageExaminer.IsNullable(type) && propertyInfo.GetValue(settingsObject, null) != null)
             {
                 SetPropertyValueAction clearAction = new SetPropertyValueAction(settingsObject, propertyInfo, null);
                 ResolutionAttempt clearAttempt = this.CreateAttempt(clearAction, true);
-                list.Add(clearAttempt);
+                attempts.Add(clearAttempt);
             }
             // Deleting the owning item is offered as a second choice, after clearing. Attempt
             // order is kept as built.
@@ -254,14 +254,14 @@ namespace Pos.Settings.ErrorResolution
                 }
                 DeleteItemAction deleteAction = new DeleteItemAction(settingsObject as KeyedSettingsObject);
                 ResolutionAttempt deleteAttempt = this.CreateAttempt(deleteAction, true);
-                list.Add(deleteAttempt);
+                attempts.Add(deleteAttempt);
             }
             // With neither clearing nor deleting possible, the error is reported as unhandled.
-            if (list.Count == 0)
+            if (attempts.Count == 0)
             {
                 return false;
             }
-            this.AddResolution(sourceInfo, message, list);
+            this.AddResolution(sourceInfo, message, attempts);
             return true;
         }
 
@@ -277,14 +277,14 @@ namespace Pos.Settings.ErrorResolution
             // Parameter-level fixes come first. Clearing the whole button behavior is always added
             // last, so a button error always has at least one attempt. That attempt does not need
             // revalidation.
-            List<ResolutionAttempt> list = this.GetButtonIdNotFoundAttempts(buttonBehaviorParameters, message, context, delegate (ResolutionAction i)
+            List<ResolutionAttempt> attempts = this.GetButtonIdNotFoundAttempts(buttonBehaviorParameters, message, context, delegate (ResolutionAction i)
             {
                 return new SetButtonBehaviorParametersAction(button, buttonBehaviorParameters, i);
             });
-            ClearButtonBehaviorAction resolutionAction = new ClearButtonBehaviorAction(button);
-            ResolutionAttempt item = this.CreateAttempt(resolutionAction, false);
-            list.Add(item);
-            this.AddResolution(sourceInfo, message, list);
+            ClearButtonBehaviorAction clearAction = new ClearButtonBehaviorAction(button);
+            ResolutionAttempt clearAttempt = this.CreateAttempt(clearAction, false);
+            attempts.Add(clearAttempt);
+            this.AddResolution(sourceInfo, message, attempts);
             return true;
         }
 
@@ -310,16 +310,16 @@ namespace Pos.Settings.ErrorResolution
                 throw new InvalidOperationException();
             }
             ButtonBehaviorParameters recordParameters = ButtonBehaviorParameters.Create(record.ButtonBehavior, record.ButtonParameters);
-            List<ResolutionAttempt> list = this.GetButtonIdNotFoundAttempts(recordParameters, message, context, delegate (ResolutionAction i)
+            List<ResolutionAttempt> attempts = this.GetButtonIdNotFoundAttempts(recordParameters, message, context, delegate (ResolutionAction i)
             {
                 return new SetMacroRecordAction(button, parameters, record, recordParameters, i);
             });
             // Removing the whole macro step is the last resort after fixing the record's
             // parameters. It is flagged for revalidation.
-            RemoveMacroRecordAction resolutionAction = new RemoveMacroRecordAction(button, parameters, indexFromContext);
-            ResolutionAttempt item = this.CreateAttempt(resolutionAction, true);
-            list.Add(item);
-            this.AddResolution(sourceInfo, message, list);
+            RemoveMacroRecordAction removeRecordAction = new RemoveMacroRecordAction(button, parameters, indexFromContext);
+            ResolutionAttempt removeRecordAttempt = this.CreateAttempt(removeRecordAction, true);
+            attempts.Add(removeRecordAttempt);
+            this.AddResolution(sourceInfo, message, attempts);
             return true;
         }
 
@@ -361,11 +361,11 @@ namespace Pos.Settings.ErrorResolution
             if (MessageExaminer.IsSourceSafeToDelete(sourceInfo))
             {
                 List<ResolutionAttempt> attempts;
-                ResolutionAttempt item;
+                ResolutionAttempt attempt;
                 if (sourceInfo.TargetAsItem is Button)
                 {
                     ClearButtonBehaviorAction clearAction = new ClearButtonBehaviorAction(sourceInfo.TargetAsItem as Button);
-                    item = this.CreateAttempt(clearAction, false);
+                    attempt = this.CreateAttempt(clearAction, false);
                 }
                 else
                 {
@@ -375,11 +375,11 @@ namespace Pos.Settings.ErrorResolution
                         throw new InvalidOperationException();
                     }
                     DeleteItemAction deleteAction = new DeleteItemAction(settingsObject as KeyedSettingsObject);
-                    item = this.CreateAttempt(deleteAction, true);
+                    attempt = this.CreateAttempt(deleteAction, true);
                 }
                 attempts = new List<ResolutionAttempt>
                 {
-                    item
+                    attempt
                 };
                 this.AddResolution(sourceInfo, message, attempts);
                 return true;
@@ -439,7 +439,7 @@ namespace Pos.Settings.ErrorResolution
         /// </summary>
         private List<ResolutionAttempt> GetButtonIdNotFoundAttempts(ButtonBehaviorParameters parameters, IdNotFoundError message, List<string> context, Func<ResolutionAction, ResolutionAction> createOuterActionFunc)
         {
-            List<ResolutionAttempt> list = new List<ResolutionAttempt>();
+            List<ResolutionAttempt> attempts = new List<ResolutionAttempt>();
             ButtonParametersPropertyInfo buttonParametersPropertyInfo = MessageExaminer.GetButtonParametersPropertyInfo(parameters, message.PropertyName, context);
             Type propertyType = buttonParametersPropertyInfo.Property.PropertyType;
             if (MessageExaminer.IsCollection(propertyType))
@@ -459,7 +459,7 @@ namespace Pos.Settings.ErrorResolution
                 RemoveInt32ListItemAction removeIdAction = new RemoveInt32ListItemAction(ids, missingId);
                 ResolutionAction outerRemoveIdAction = createOuterActionFunc(removeIdAction);
                 ResolutionAttempt removeIdAttempt = this.CreateAttempt(outerRemoveIdAction, true);
-                list.Add(removeIdAttempt);
+                attempts.Add(removeIdAttempt);
             }
             else
             {
@@ -479,7 +479,7 @@ namespace Pos.Settings.ErrorResolution
                     SetPropertyValueAction clearAction = new SetPropertyValueAction(buttonParametersPropertyInfo.ContainingObject, buttonParametersPropertyInfo.Property, clearIdValue);
                     ResolutionAction outerClearAction = createOuterActionFunc(clearAction);
                     ResolutionAttempt clearAttempt = this.CreateAttempt(outerClearAction, true);
-                    list.Add(clearAttempt);
+                    attempts.Add(clearAttempt);
                 }
                 // When the id sits in an element of a list reached through the context, removing
                 // that element is offered as well.
@@ -488,10 +488,10 @@ namespace Pos.Settings.ErrorResolution
                     RemoveListItemAction removeItemAction = new RemoveListItemAction(buttonParametersPropertyInfo.ContainingCollection, buttonParametersPropertyInfo.ContainingObject);
                     ResolutionAction outerRemoveItemAction = createOuterActionFunc(removeItemAction);
                     ResolutionAttempt removeItemAttempt = this.CreateAttempt(outerRemoveItemAction, true);
-                    list.Add(removeItemAttempt);
+                    attempts.Add(removeItemAttempt);
                 }
             }
-            return list;
+            return attempts;
         }
 
         /// <summary>
@@ -500,23 +500,23 @@ namespace Pos.Settings.ErrorResolution
         /// </summary>
         private static ButtonParametersPropertyInfo GetButtonParametersPropertyInfo(object sourceObject, string propertyName, List<string> context)
         {
-            object obj;
+            object containingObject;
             IList containingCollection;
             if (CollectionHelper.IsNullOrEmpty(context))
             {
-                obj = sourceObject;
+                containingObject = sourceObject;
                 containingCollection = null;
             }
             else
             {
-                obj = MessageExaminer.GetObjectByContext(sourceObject, context, out containingCollection);
+                containingObject = MessageExaminer.GetObjectByContext(sourceObject, context, out containingCollection);
             }
-            PropertyInfo property = obj.GetType().GetProperty(propertyName);
+            PropertyInfo property = containingObject.GetType().GetProperty(propertyName);
             if (property == null)
             {
                 throw new InvalidOperationException();
             }
-            return new ButtonParametersPropertyInfo(property, obj, containingCollection);
+            return new ButtonParametersPropertyInfo(property, containingObject, containingCollection);
         }
 
         private static object GetClearIdValue(Type type)
@@ -556,19 +556,19 @@ namespace Pos.Settings.ErrorResolution
         /// </summary>
         private static int GetIndexFromContext(string nameValuePair)
         {
-            string[] array = nameValuePair.Split(new char[]
+            string[] parts = nameValuePair.Split(new char[]
             {
                 '='
             });
-            if (array.Length != 2)
+            if (parts.Length != 2)
             {
                 throw new InvalidOperationException();
             }
-            if (array[0] != "Index")
+            if (parts[0] != "Index")
             {
                 throw new InvalidOperationException();
             }
-            return int.Parse(array[1]);
+            return int.Parse(parts[1]);
         }
 
         /// <summary>
@@ -626,40 +626,40 @@ namespace Pos.Settings.ErrorResolution
         /// </summary>
         private static object GetObjectByContext(object rootObject, List<string> context, out IList containingCollection)
         {
-            object obj = rootObject;
+            object current = rootObject;
             containingCollection = null;
             foreach (string nameValuePair in context)
             {
                 if (nameValuePair.IndexOf('=') == -1)
                 {
-                    obj = obj.GetType().GetProperty(nameValuePair).GetValue(obj, null);
-                    if (obj == null)
+                    current = current.GetType().GetProperty(nameValuePair).GetValue(current, null);
+                    if (current == null)
                     {
                         throw new InvalidOperationException();
                     }
-                    if (obj is IList)
+                    if (current is IList)
                     {
-                        containingCollection = (obj as IList);
+                        containingCollection = (current as IList);
                     }
                 }
                 else
                 {
                     int indexFromContext = MessageExaminer.GetIndexFromContext(nameValuePair);
-                    IList list = obj as IList;
-                    if (list == null)
+                    IList currentList = current as IList;
+                    if (currentList == null)
                     {
                         throw new InvalidOperationException();
                     }
                     // Only an upper bound is checked here. A negative index is left to the list's
                     // indexer.
-                    if (indexFromContext >= list.Count)
+                    if (indexFromContext >= currentList.Count)
                     {
                         throw new InvalidOperationException();
                     }
-                    obj = list[indexFromContext];
+                    current = currentList[indexFromContext];
                 }
             }
-            return obj;
+            return current;
         }
 
         private static PropertyInfo GetPropertyInfo(object sourceObject, string propertyName)
@@ -705,17 +705,17 @@ namespace Pos.Settings.ErrorResolution
         /// </summary>
         private string GetSourceId(SourceInfo sourceInfo, ValidationMessage message)
         {
-            string text = MessageExaminer.ToString(sourceInfo.Path);
+            string sourceId = MessageExaminer.ToString(sourceInfo.Path);
             if (sourceInfo.IsTargetCollection)
             {
-                text += "/";
+                sourceId += "/";
                 if (message is DuplicateValueInCollectionError)
                 {
                     DuplicateValueInCollectionError duplicateValueInCollectionError = message as DuplicateValueInCollectionError;
-                    text += string.Format("{0}={1}", duplicateValueInCollectionError.PropertyName, duplicateValueInCollectionError.PropertyValue);
+                    sourceId += string.Format("{0}={1}", duplicateValueInCollectionError.PropertyName, duplicateValueInCollectionError.PropertyValue);
                 }
             }
-            return text;
+            return sourceId;
         }
 
         /// <summary>
@@ -729,8 +729,8 @@ namespace Pos.Settings.ErrorResolution
                 throw new NotSupportedException();
             }
             object source = message.Source;
-            List<NodeSettingsPathEntry> list = this._nodeSettingsVistor.GetPathToTarget(source, this._nodeSettings).ToList<NodeSettingsPathEntry>();
-            return new SourceInfo(source, list);
+            List<NodeSettingsPathEntry> path = this._nodeSettingsVistor.GetPathToTarget(source, this._nodeSettings).ToList<NodeSettingsPathEntry>();
+            return new SourceInfo(source, path);
         }
 
         private static bool IsCollection(Type type)
