@@ -289,7 +289,7 @@ namespace Pos.Settings.ChangesetPackages.Validation
             {
                 // Formats as "source:  message" with two spaces; severities other than Error and
                 // Warning are dropped.
-                var resultMessage = $"{processor.GetSourceText((object)message.Source)}:  {processor.GetUserMessage(message)}";
+                var resultMessage = $"{processor.GetSourceText(message.Source)}:  {processor.GetUserMessage(message)}";
                 if (message.Severity == ValidationMessageSeverity.Error)
                 {
                     errors.Add(resultMessage);
