@@ -121,8 +121,8 @@ namespace SELVARA.Console
 		{
 			get
 			{
-				uint aLowVal = mValue >> 16;
-				return (int)aLowVal;
+				uint aHighVal = mValue >> 16;
+				return (int)aHighVal;
 			}
 			set
 			{
@@ -141,8 +141,8 @@ namespace SELVARA.Console
 			}
 			set
 			{
-				int aLowVal = (int)value;
-                HighNibbleInt = aLowVal;
+				int aHighVal = (int)value;
+                HighNibbleInt = aHighVal;
 			}
 		}
 		public int LowNibbleInt
