@@ -1791,10 +1791,10 @@ namespace SELVARA.Console
 
         public DateTime GetDate(int rowix, string key)
         {
-            object obj1 = CurrentRowFunc(rowix, key);
-            if (obj1 == null || obj1 == DBNull.Value)
+            object cellValue = CurrentRowFunc(rowix, key);
+            if (cellValue == null || cellValue == DBNull.Value)
                 return DateTime.MinValue;
-            return (DateTime)obj1;
+            return (DateTime)cellValue;
         }
 		
 		public int GetInt(int rowix, string key, int defValue)
