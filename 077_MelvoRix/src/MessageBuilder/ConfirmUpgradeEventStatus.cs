@@ -118,12 +118,12 @@ namespace MelvoRix.MessageBuilder
                         ServiceProvider.HostCommunicator.LoadUrls();
                         Log.Info(AesdkMethod.GetThreadID(intThreadId) + "Loading Urls from config");
                     }
-                    ConfirmUpgradeEventStatusJsonResponse response1 = new ConfirmUpgradeEventStatusJsonResponse();
-                    response1.ConfirmUpgradeEventStatusResponse = new ConfirmUpgradeEventStatusResponse();
-                    response1.ConfirmUpgradeEventStatusResponse.HostResponse = hostResponse;
-                    response1.ConfirmUpgradeEventStatusResponse.HostCommStatusCode = strHostResponseList[0];
-                    response1.ConfirmUpgradeEventStatusResponse.HttpStatusCode = string.Empty;
-                    strHostResponse = JsonHelper.SerializeJson(response1, false, false);
+                    ConfirmUpgradeEventStatusJsonResponse jsonResponse = new ConfirmUpgradeEventStatusJsonResponse();
+                    jsonResponse.ConfirmUpgradeEventStatusResponse = new ConfirmUpgradeEventStatusResponse();
+                    jsonResponse.ConfirmUpgradeEventStatusResponse.HostResponse = hostResponse;
+                    jsonResponse.ConfirmUpgradeEventStatusResponse.HostCommStatusCode = strHostResponseList[0];
+                    jsonResponse.ConfirmUpgradeEventStatusResponse.HttpStatusCode = string.Empty;
+                    strHostResponse = JsonHelper.SerializeJson(jsonResponse, false, false);
                 }
                 else
                 {               
