@@ -123,8 +123,8 @@ namespace FormFactorHandler.Helper
                             if (strResponseCode == "1")
                             {
                                 GetSCPDetailsJsonResponse oGetScpDetailsJsonResponse = new GetSCPDetailsJsonResponse();
-                                object oGetScpDetailsJsonResponse1 = JsonHelper.DeSerializeJson(strResponseText, typeof(GetSCPDetailsJsonResponse), true);
-                                oGetScpDetailsJsonResponse = (GetSCPDetailsJsonResponse)oGetScpDetailsJsonResponse1;
+                                object deserializedResponse = JsonHelper.DeSerializeJson(strResponseText, typeof(GetSCPDetailsJsonResponse), true);
+                                oGetScpDetailsJsonResponse = (GetSCPDetailsJsonResponse)deserializedResponse;
 
                                 string encryptedServerIP = string.Empty;
                                 string encryptedUserName = string.Empty;
