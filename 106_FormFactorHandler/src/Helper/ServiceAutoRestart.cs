@@ -131,7 +131,7 @@ namespace FormFactorHandler.Helper
                                 string encryptedPassword = string.Empty;
                                 string encryptedUploadPath = string.Empty;
 
-                                if (((ResponseBase)oGetScpDetailsJsonResponse.GetSCPDetailsResponse).ResponseCode == "00000")
+                                if (oGetScpDetailsJsonResponse.GetSCPDetailsResponse.ResponseCode == "00000")
                                 {
                                     Log.Info($"{AesdkMethod.GetThreadID()}Received SCP details from Beltetra");
                                     // A missing field stays an empty string, which blocks the
