@@ -29,7 +29,7 @@ namespace Pos.Settings.ErrorResolution.ResolutionActions
         internal override void Execute()
         {
             _parameters.Records.RemoveAt(_recordIndex);
-            _button.BehaviorParameters = ((ButtonBehaviorParameters)_parameters).ToXml();
+            _button.BehaviorParameters = _parameters.ToXml();
             _removed = true;
         }
 

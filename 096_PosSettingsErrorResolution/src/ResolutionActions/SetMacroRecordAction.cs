@@ -33,7 +33,7 @@ namespace Pos.Settings.ErrorResolution.ResolutionActions
             // The record is written before the button, because the button's XML is built from the
             // macro parameters that hold this record.
             _record.ButtonParameters = _recordParameters.ToXml();
-            _button.BehaviorParameters = ((ButtonBehaviorParameters)_macroParameters).ToXml();
+            _button.BehaviorParameters = _macroParameters.ToXml();
         }
 
         internal override void Revert()
