@@ -73,7 +73,7 @@ namespace Syrator.Messaging.Sqs.Client
             // completes a task nobody awaits.
             await Task.WhenAny(source.Task, Task.Delay(maximumWaitTime)).ConfigureAwait(false);
             // Result is read only after IsCompleted, so it does not block.
-            return source.Task.IsCompleted ? ((IMessageReceipt)source.Task.Result).Message : null;
+            return source.Task.IsCompleted ? source.Task.Result.Message : null;
         }
     }
 }
