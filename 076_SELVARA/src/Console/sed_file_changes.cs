@@ -191,9 +191,9 @@ namespace SELVARA.Console
                     // stops the "Adding" log message.
                     bool is_add = true;	// until proven false
 
-                    // Despite its name, this is set true when the key was found; the "Didn't find"
+                    // Set true when the key was found; the "Didn't find"
                     // messages below are written when it stays false.
-                    bool didnt_find_this_key = false;
+                    bool found_this_key = false;
 
                     // Every line with the key is affected, not only the first, except for
                     // ADD_OR_REPLACE, which clears the script line after the first match so later
@@ -215,7 +215,7 @@ namespace SELVARA.Console
                                 // Leading slashes are removed before adding "//" so a line that is
                                 // already commented does not gain extra slashes.
                                 curfile_split[j] = "//" + curfile_split[j].TrimStart(new char[] { '/' });
-                                didnt_find_this_key = true;
+                                found_this_key = true;
                             }
                             else if (edit_operation == EditOperation.CHANGE)
                             {
@@ -223,7 +223,7 @@ namespace SELVARA.Console
                                 string test = changes_to_split[i].Split(new string[] { "!!!change" }, StringSplitOptions.None)[0];
                                 this_richTextBox1_Text += filename + " Changing:    " + curfile_split[j] + "\n" + " ".PadLeft(filename.Length) + " With:        " + changes_to_split[i] + "\n";
                                 curfile_split[j] = test;
-                                didnt_find_this_key = true;
+                                found_this_key = true;
                             }
                             else if (edit_operation == EditOperation.ADD_ONLY_IF_MISSING)
                             {
@@ -236,7 +236,7 @@ namespace SELVARA.Console
                             {
                                 this_richTextBox1_Text += filename + " Removing:    " + curfile_split[j] + "\n";
                                 curfile_split[j] = null;
-                                didnt_find_this_key = true;
+                                found_this_key = true;
                             }
                             else if (edit_operation == EditOperation.ADD_OR_REPLACE)
                             {
@@ -282,18 +282,18 @@ namespace SELVARA.Console
                         }
                     }
                     else
-                        if (edit_operation == EditOperation.COMMENT_OUT && !didnt_find_this_key)
+                        if (edit_operation == EditOperation.COMMENT_OUT && !found_this_key)
                     {
                         this_richTextBox1_Text += filename + " Didn't find: " + this_key + " - Comment-out command skipped\n";
                     }
                     else
-                            if (edit_operation == EditOperation.CHANGE && !didnt_find_this_key)
+                            if (edit_operation == EditOperation.CHANGE && !found_this_key)
                     {
                         this_richTextBox1_Text += filename + " Didn't find: " + this_key + " - Change command skipped\n";
                     }
 
                     else
-                                if (edit_operation == EditOperation.DELETE && !didnt_find_this_key)
+                                if (edit_operation == EditOperation.DELETE && !found_this_key)
                     {
                         this_richTextBox1_Text += filename + " Didn't find: " + this_key + " - Delete command skipped\n";
                     }
@@ -697,11 +697,11 @@ namespace SELVARA.Console
                 }
                 else
                 {
-                    // Despite its name, is_xml_file marks the text config types that can be merged
+                    // is_mergeable_file marks the text config types that can be merged
                     // line by line; any other file is copied whole unless a script command was
                     // given.
-                    bool is_xml_file = new_fname.EndsWith(".db") || new_fname.EndsWith(".tbl") || new_fname.EndsWith(".cfg") || new_fname.EndsWith(".prc") || new_fname.StartsWith("dbinfile") || new_fname.EndsWith(".dat");
-                    if (!is_xml_file && cmdType != "[script_replace]" && cmdType != "[script]")  //Replace file complete (not xml)
+                    bool is_mergeable_file = new_fname.EndsWith(".db") || new_fname.EndsWith(".tbl") || new_fname.EndsWith(".cfg") || new_fname.EndsWith(".prc") || new_fname.StartsWith("dbinfile") || new_fname.EndsWith(".dat");
+                    if (!is_mergeable_file && cmdType != "[script_replace]" && cmdType != "[script]")  //Replace file complete (not xml)
                     {
                         // Paths starting with a backslash are section targets produced inside a
                         // .sed file, not real source files, so they are not copied.
