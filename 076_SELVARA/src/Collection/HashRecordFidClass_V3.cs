@@ -69,7 +69,7 @@ namespace SELVARA.Collection {
                     string dat = splData.Substring(i * 3, 3);
                     dat = dat.Substring(1);
                     char nByte = (char)BaseRout.HexToInt(dat);
-                    altCmd += ((char)nByte).ToString();
+                    altCmd += nByte.ToString();
                 }
                 newValue = null;
                 int hx_pos = Fipay100String.IndexOf(altCmd);
@@ -92,7 +92,7 @@ namespace SELVARA.Collection {
                     string dat = splData.Substring(i * 3, 3);
                     dat = dat.Substring(1);
                     char nByte = (char)BaseRout.HexToInt(dat);
-                    altCmd += ((char)nByte).ToString();
+                    altCmd += nByte.ToString();
                 }
 
                 newValue = null;
@@ -207,7 +207,7 @@ namespace SELVARA.Collection {
                     string dat = splData.Substring(i * 3, 3);
                     dat = dat.Substring(1);
                     char nByte = (char)BaseRout.HexToInt(dat);
-                    altCmd += ((char)nByte).ToString();
+                    altCmd += nByte.ToString();
                 }
                 if (curValue != "")
                     curValue = altCmd + curValue;
@@ -221,7 +221,7 @@ namespace SELVARA.Collection {
                     string dat = splData.Substring(i * 3, 3);
                     dat = dat.Substring(1);
                     char nByte = (char)BaseRout.HexToInt(dat);
-                    altCmd += ((char)nByte).ToString();
+                    altCmd += nByte.ToString();
                 }
                 // Ex puts its prefix in front even of an empty value. Only null skips it.
                 if (curValue != null)
@@ -235,7 +235,7 @@ namespace SELVARA.Collection {
                     string dat = splData.Substring(i * 3, 3);
                     dat = dat.Substring(1);
                     char nByte = (char)BaseRout.HexToInt(dat);
-                    altCmd += ((char)nByte).ToString();
+                    altCmd += nByte.ToString();
                 }
                 if (curValue != "")
                     curValue = altCmd + curValue;

@@ -1771,18 +1771,18 @@ namespace SELVARA.Collection
                     }
                     if (thirdDelimiter >= 0)
                     {
-                        if (index > 0) array = string.Format("{0}{1}{2}", oneFipayField.Substring(0, index).TrimEnd(new char[] { (char)delimiter }), delimiter, oneFipayField.Substring(thirdDelimiter + 1)); //FIPAY_ENUM.TRANSFER_ROUTING,"fos=" 
+                        if (index > 0) array = string.Format("{0}{1}{2}", oneFipayField.Substring(0, index).TrimEnd(new char[] { delimiter }), delimiter, oneFipayField.Substring(thirdDelimiter + 1)); //FIPAY_ENUM.TRANSFER_ROUTING,"fos=" 
                         else array = oneFipayField.Substring(thirdDelimiter + 1); //"FOS=1 ACH", FIPAY_ENUM.TRANSFER_ROUTING,"fos=" 
                     }
                     else
                     {
-                        if (index > 0) array = oneFipayField.Substring(0, index).TrimEnd(new char[] { (char)delimiter });  //This is the case where there is no ending delimiter.
+                        if (index > 0) array = oneFipayField.Substring(0, index).TrimEnd(new char[] { delimiter });  //This is the case where there is no ending delimiter.
                         else array = string.Empty; //FIPAY_ENUM.TRANSFER_ROUTING
                     }
                 }
                 else
                 {
-                    array = oneFipayField.TrimEnd(new char[] { (char)delimiter });
+                    array = oneFipayField.TrimEnd(new char[] { delimiter });
                 }
             }
             else
