@@ -85,9 +85,7 @@ namespace Syrator.Payment.Vantiv
             }
 
             // 7 becomes "007".
-            var result = terminalId.ToString("D3");
-
-            return result;
+            return terminalId.ToString("D3");
         }
 
         /// <summary>
