@@ -148,9 +148,7 @@ namespace Syrator.UpgradeService.Client
 
             await SecureRequestAsync(request);
 
-            var httpResponseMessage = await _httpClient.SendAsync(request, cancellationToken);
-
-            return httpResponseMessage;
+            return await _httpClient.SendAsync(request, cancellationToken);
         }
 
         private async Task<TResponse> HandleResponseAsync<TResponse>(Guid correlationId, string requestUri,
