@@ -263,9 +263,7 @@ namespace SELVARA.Collection
         // 3) full name of the file == configFile + configFileSuffix
         public static string FindParmsByIndex(ConfigFile configFile, string configFileSuffix, string key)
         {
-            string ret = BaseRout.DefaultValue(RTSIniManagement.FindParameter(configFile, configFileSuffix, key, true));
-
-            return ret;
+            return BaseRout.DefaultValue(RTSIniManagement.FindParameter(configFile, configFileSuffix, key, true));
         }
 
         // Note:
@@ -273,9 +271,7 @@ namespace SELVARA.Collection
         // 2) This is the same as the above except this uses the file name instead of the enum.
         public static string FindParmsByFileName(string configFileName, string key)
         {
-            string ret = BaseRout.DefaultValue(RTSIniManagement.FindParameter(ConfigFile.USE_FILENAME_ONLY, configFileName, key, true));
-
-            return ret;
+            return BaseRout.DefaultValue(RTSIniManagement.FindParameter(ConfigFile.USE_FILENAME_ONLY, configFileName, key, true));
         }
 
         public static int atoi(string Key, int defValue)
@@ -309,9 +305,7 @@ namespace SELVARA.Collection
 
         public static string ReadParm(string Key)
         {
-            string ret = FindParameter(Key, true);
-
-            return ret;
+            return FindParameter(Key, true);
         }
 
         public static string FindParms(string Key)

@@ -131,9 +131,7 @@ namespace SELVARA.Console {
                     merch_missing_products = merch_missing_products + missing_products + " ";
                     return null;
                 }
-                Merch[] newamerch = lamerch.ToArray();
-
-                return newamerch;
+                return lamerch.ToArray();
             }
             catch (Exception e) {
                 BaseRout.LogException(e, "Error : In Merch Product Token Mapping: Response :  ");
@@ -193,9 +191,7 @@ namespace SELVARA.Console {
                     merch_missing_products = merch_missing_products + missing_products + " ";
                     return null;
                 }
-                Merch[] newamerch = lamerch.ToArray();
-
-                return newamerch;
+                return lamerch.ToArray();
             }
             catch (Exception e) {
                 BaseRout.LogException(e, "Error : In Merch Product Token Mapping: Response :  ");
@@ -332,9 +328,7 @@ namespace SELVARA.Console {
                     return null;
                 }
 
-                Merch[] newamerch = lamerch.ToArray();
-
-                return newamerch;
+                return lamerch.ToArray();
             }
             catch {
                 BaseRout.LogException("Sum product token mapping.");
