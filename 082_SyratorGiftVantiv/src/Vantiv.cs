@@ -431,36 +431,28 @@ $"\n Credit Transaction Info: {transactionInfo.TerminalId}"
         {
             LogMethodInfo(nameof(VoidIssue), merchantAccountType, connectionProperties, transactionInfo);
 
-            var result = VoidInternal(merchantAccountType, connectionProperties, invoiceNumber, purchaseAmount, transactionInfo);
-
-            return result;
+            return VoidInternal(merchantAccountType, connectionProperties, invoiceNumber, purchaseAmount, transactionInfo);
         }
 
         public bool VoidRefund(MerchantAccountType merchantAccountType, ConnectionProperties connectionProperties, string invoiceNumber, IGiftCard card, decimal purchaseAmount, GiftCardTransactionInfo transactionInfo)
         {
             LogMethodInfo(nameof(VoidRefund), merchantAccountType, connectionProperties, transactionInfo);
 
-            var result = VoidInternal(merchantAccountType, connectionProperties, invoiceNumber, purchaseAmount, transactionInfo);
-
-            return result;
+            return VoidInternal(merchantAccountType, connectionProperties, invoiceNumber, purchaseAmount, transactionInfo);
         }
 
         public bool VoidReload(MerchantAccountType merchantAccountType, ConnectionProperties connectionProperties, string invoiceNumber, decimal purchaseAmount, IGiftCard card, GiftCardTransactionInfo transactionInfo)
         {
             LogMethodInfo(nameof(VoidReload), merchantAccountType, connectionProperties, transactionInfo);
 
-            var result = VoidInternal(merchantAccountType, connectionProperties, invoiceNumber, purchaseAmount, transactionInfo);
-
-            return result;
+            return VoidInternal(merchantAccountType, connectionProperties, invoiceNumber, purchaseAmount, transactionInfo);
         }
 
         public bool VoidSale(MerchantAccountType merchantAccountType, ConnectionProperties connectionProperties, string invoiceNumber, IGiftCard card, decimal purchaseAmount, GiftCardTransactionInfo transactionInfo)
         {
             LogMethodInfo(nameof(VoidSale), merchantAccountType, connectionProperties, transactionInfo);
 
-            var result = VoidInternal(merchantAccountType, connectionProperties, invoiceNumber, purchaseAmount, transactionInfo);
-
-            return result;
+            return VoidInternal(merchantAccountType, connectionProperties, invoiceNumber, purchaseAmount, transactionInfo);
         }
 
         public void LogMethodInfo(string methodName, MerchantAccountType merchantAccountType, ConnectionProperties connectionProperties, GiftCardTransactionInfo transactionInfo)
