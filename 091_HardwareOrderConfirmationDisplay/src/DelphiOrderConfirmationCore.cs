@@ -202,9 +202,7 @@ namespace Hardware.OrderConfirmationDisplay.Delphi
 
                 // ASCII encoding sends each character outside 0x00–0x7F as '?', so accented text
                 // reaches the display altered.
-                var data = Encoding.ASCII.GetBytes(input);
-
-                return data;
+                return Encoding.ASCII.GetBytes(input);
             }
         }
 
