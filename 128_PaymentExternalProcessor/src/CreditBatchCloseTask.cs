@@ -97,8 +97,7 @@ namespace Payment.ExternalProcessor
         private void Close( MerchantAccountType merchantAccountType, bool allPayments )
         {
             string str = $"Starting Credit Batch Close Process: Location = {_state.LocationSystemName}, Merchant Account Type = {merchantAccountType}";
-            ILogger<CreditBatchCloseTask> logger1 = _logger;
-            logger1?.LogDebug( str );
+            _logger?.LogDebug( str );
             // Computed before SettlePayment runs, which changes IsSettled. The deleted-item count
             // therefore reflects settlement state as it was at the start of the close.
             CreditBatchCloseTask.CalculatedPaymentData calculatedPaymentData = ProcessCreditPayments( merchantAccountType, allPayments );
@@ -149,14 +148,11 @@ namespace Payment.ExternalProcessor
                     if ( ( processorType?.Equals( "worldpay", StringComparison.InvariantCultureIgnoreCase ) ?? false ) || ( processorType?.Equals( "dramemex", StringComparison.InvariantCultureIgnoreCase ) ?? false ) )
                     {
                         str = "Location " + _locationName + ", Batches are not closed with " + processorType + ".";
-                        ILogger<CreditBatchCloseTask> logger2 = _logger;
-                        logger2?.LogInformation( str );
+                        _logger?.LogInformation( str );
                         str = string.Format( "Location {0}, Captured {1} ", ( object ) _locationName, ( object ) calculatedPaymentData.CalculatedCreditPurchaseCount ) + string.Format( "Sales for {0:C}", ( object ) calculatedPaymentData.CalculatedCreditPurchaseAmount );
-                        ILogger<CreditBatchCloseTask> logger3 = _logger;
-                        logger3?.LogInformation( str );
+                        _logger?.LogInformation( str );
                         str = string.Format( "Location {0}, Captured {1} ", ( object ) _locationName, ( object ) calculatedPaymentData.CalculatedCreditReturnCount ) + string.Format( "Returns for {0:C}", ( object ) calculatedPaymentData.CalculatedCreditReturnAmount );
-                        ILogger<CreditBatchCloseTask> logger4 = _logger;
-                        logger4?.LogInformation( str );
+                        _logger?.LogInformation( str );
                         // The capture failure count only grows when _ignoreFailures is true.
                         // Otherwise the first failure throws out of the loop above.
                         if ( _captureFailureCount == 0 )
@@ -170,8 +166,7 @@ namespace Payment.ExternalProcessor
                 {
                     updateData = string.Format( "Batch not closed; {0} transactions failed to settle.", ( object ) _captureFailureCount );
                     str = "Location " + _locationName + ", Batch was not closed due to failed settlements.";
-                    ILogger<CreditBatchCloseTask> logger2 = _logger;
-                    logger2?.LogInformation( str );
+                    _logger?.LogInformation( str );
                     flag2 = false;
                 }
                 if ( flag2 )
@@ -194,8 +189,7 @@ namespace Payment.ExternalProcessor
                         throw;
                     }
                     str = string.Format( "Location: {0}\nBatch Number: {1}\nBatch Item Count: {2}\nNet Batch Total: {3}\nCredit Purchase Amount: {4}\n Credit Purchase Amount: {5}\nCredit Return Amount: {6}\nCredit Return Amount: {7}\nDebit Purchase Amount: {8}\n Debit Purchase Amount: {9}\nDebit Return Amount: {10}\nDebit Return Amount: {11}\n", ( object ) _locationName, ( object ) batchSummary.BatchNumber, ( object ) batchSummary.BatchItemCount, ( object ) batchSummary.NetBatchTotal.ToString( "C" ), ( object ) batchSummary.CreditPurchaseCount, ( object ) batchSummary.CreditPurchaseAmount.ToString( "C" ), ( object ) batchSummary.CreditReturnCount, ( object ) batchSummary.CreditReturnAmount.ToString( "C" ), ( object ) batchSummary.DebitPurchaseCount, ( object ) batchSummary.DebitPurchaseAmount.ToString( "C" ), ( object ) batchSummary.DebitReturnCount, ( object ) batchSummary.DebitReturnAmount.ToString( "C" ) );
-                    ILogger<CreditBatchCloseTask> logger5 = _logger;
-                    logger5?.LogDebug( str );
+                    _logger?.LogDebug( str );
                     // Any nonzero processor figure means there is a batch to close. A batch can
                     // also be closed when the processor reports all zeros but deleted or refunded
                     // items netted the computed total to zero. Note that && binds tighter than ||,
@@ -221,8 +215,7 @@ namespace Payment.ExternalProcessor
                             throw;
                         }
                         str = "Location " + _locationName + ", Batch Control Number: " + batchControlNumber;
-                        ILogger<CreditBatchCloseTask> logger2 = _logger;
-                        logger2?.LogDebug( str );
+                        _logger?.LogDebug( str );
                         // When the processor returns a null control number, updateData stays null.
                         // The failure suffix below is then appended to null, which yields just the
                         // suffix text.
@@ -237,8 +230,7 @@ namespace Payment.ExternalProcessor
                 if ( flag1 )
                 {
                     str = "Location " + _locationName + ", All Batch Amounts and Totals are ZERO. No settlement will be performed.";
-                    ILogger<CreditBatchCloseTask> logger3 = _logger;
-                    logger3?.LogInformation( str );
+                    _logger?.LogInformation( str );
                     LogCloseCreditBatch( _locationId, merchantAccountType, true, "All Batch Amounts and Totals are ZERO. No settlement will be performed.");
                 }
                 else
@@ -408,8 +400,7 @@ namespace Payment.ExternalProcessor
                 {
                     string message = "Communication Exception closing Credit Batch";
                     string str = $"Location {_locationName}, Batch = {accountType}" + ", " + message;
-                    ILogger<CreditBatchCloseTask> logger = _logger;
-                    logger?.LogError( str );
+                    _logger?.LogError( str );
                 }
                 // Communication failures audit a user-facing message rather than the raw exception
                 // text.
@@ -421,8 +412,7 @@ namespace Payment.ExternalProcessor
                 if ( _ignoreFailures )
                 {
                     string str = $"Location {_locationName}, Batch = {accountType}, Processor Exception during EOD";
-                    ILogger<CreditBatchCloseTask> logger = _logger;
-                    logger?.LogError( exception, str );
+                    _logger?.LogError( exception, str );
                 }
                 LogCloseCreditBatch( _locationId, accountType, false, exception.Message );
                 return _ignoreFailures;
@@ -430,8 +420,7 @@ namespace Payment.ExternalProcessor
             if ( _ignoreFailures )
             {
                 string str = "Unexpected Exception closing Credit Batch" + $"Location '{_locationName}', Batch = {accountType} ";
-                ILogger<CreditBatchCloseTask> logger = _logger;
-                logger?.LogError( exception, str );
+                _logger?.LogError( exception, str );
             }
             LogCloseCreditBatch( _locationId, accountType, false, exception.Message );
             return _ignoreFailures;
@@ -639,8 +628,7 @@ namespace Payment.ExternalProcessor
         private void ReportSettleFailure( Exception exception, Order order, IPayment payment )
         {
             string str = $"Order Id {order.GetIdFormatted(ClientInterface.GroupSettings)} Payment Id {payment.Id} for Location '{this._locationName}'  failed to settle";
-            ILogger<CreditBatchCloseTask> logger = this._logger;
-            logger?.LogCritical( exception, str );
+            this._logger?.LogCritical( exception, str );
             ++this._captureFailureCount;
         }
 
@@ -683,15 +671,13 @@ namespace Payment.ExternalProcessor
             }
             if ( stringBuilder.Length == 0 )
             {
-                ILogger<CreditBatchCloseTask> logger = this._logger;
-                logger?.LogDebug( "Location " + this._locationName + ", All batch totals match calculations." );
+                this._logger?.LogDebug( "Location " + this._locationName + ", All batch totals match calculations." );
             }
             else
             {
                 string str = "Location " + this._locationName + ", " + merchantAccountType.ToString().ToUpper() + " BATCH IS OUT OF BALANCE.\n";
                 stringBuilder.Insert( 0, str );
-                ILogger<CreditBatchCloseTask> logger = this._logger;
-                logger?.LogWarning( stringBuilder.ToString() );
+                this._logger?.LogWarning( stringBuilder.ToString() );
             }
         }
 
