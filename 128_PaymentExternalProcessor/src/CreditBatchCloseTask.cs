@@ -101,13 +101,13 @@ namespace Payment.ExternalProcessor
             // Computed before SettlePayment runs, which changes IsSettled. The deleted-item count
             // therefore reflects settlement state as it was at the start of the close.
             CreditBatchCloseTask.CalculatedPaymentData calculatedPaymentData = ProcessCreditPayments( merchantAccountType, allPayments );
-            // flag1 marks "the processor reports an empty batch", and flag2 marks "proceed to
+            // batchIsEmpty marks "the processor reports an empty batch", and closeBatch marks "proceed to
             // BatchSummary and BatchClose". Each path below clears or sets these so that exactly
             // one LogCloseCreditBatch success audit is written per call, unless an exception
             // escapes.
-            bool flag1 = false;
+            bool batchIsEmpty = false;
             string updateData = null;
-            bool flag2 = true;
+            bool closeBatch = true;
             try
             {
                 // Only these three processors capture each UI payment individually here. For all
@@ -159,7 +159,7 @@ namespace Payment.ExternalProcessor
                             updateData = "All transactions settled";
                         else
                             updateData = string.Format( "{0} transactions failed to settle", ( object ) _captureFailureCount );
-                        flag2 = false;
+                        closeBatch = false;
                     }
                 }
                 else if ( !_ignoreFailures && _captureFailureCount > 0 )
@@ -167,9 +167,9 @@ namespace Payment.ExternalProcessor
                     updateData = string.Format( "Batch not closed; {0} transactions failed to settle.", ( object ) _captureFailureCount );
                     str = "Location " + _locationName + ", Batch was not closed due to failed settlements.";
                     _logger?.LogInformation( str );
-                    flag2 = false;
+                    closeBatch = false;
                 }
-                if ( flag2 )
+                if ( closeBatch )
                 {
                     BatchSummary batchSummary;
                     // A payment-less transaction info is used here, so TerminalTransactionNumber
@@ -225,9 +225,9 @@ namespace Payment.ExternalProcessor
                             updateData += string.Format( "; {0} transactions failed to settle.", ( object ) _captureFailureCount );
                     }
                     else
-                        flag1 = true;
+                        batchIsEmpty = true;
                 }
-                if ( flag1 )
+                if ( batchIsEmpty )
                 {
                     str = "Location " + _locationName + ", All Batch Amounts and Totals are ZERO. No settlement will be performed.";
                     _logger?.LogInformation( str );
@@ -300,60 +300,60 @@ namespace Payment.ExternalProcessor
                 // terminal ID match. In that case one Primary close with allPayments covers
                 // everything and the ECommerce close is skipped. The same pattern applies to every
                 // case below.
-                bool flag1 = creditSettings1.DatawireId == creditSettings1.ECommerceDatawireId ? creditSettings1.TerminalId == creditSettings1.ECommerceTerminalId : false;
+                bool dramemexAccountsShared = creditSettings1.DatawireId == creditSettings1.ECommerceDatawireId ? creditSettings1.TerminalId == creditSettings1.ECommerceTerminalId : false;
                 if ( !string.IsNullOrEmpty( creditSettings1.MerchantId ) )
-                    Close( MerchantAccountType.Primary, flag1 );
+                    Close( MerchantAccountType.Primary, dramemexAccountsShared );
                 // ECommerce is closed only when it is configured and distinct. If the Primary
                 // identifier is empty but ECommerce is set and distinct, only ECommerce is closed.
-                if ( string.IsNullOrEmpty( creditSettings1.ECommerceMerchantId ) || flag1 )
+                if ( string.IsNullOrEmpty( creditSettings1.ECommerceMerchantId ) || dramemexAccountsShared )
                     break;
                 Close( MerchantAccountType.ECommerce, false );
                 break;
             case "heartland":
                 HeartlandCreditSettings creditSettings2 = _integrationSettingsFactory.GetCreditSettings<HeartlandCreditSettings>( PosWindowsClient.ClientInterface.Settings, typeof( HeartlandCreditSettings ) );
-                bool flag2 = creditSettings2.ECommerceUsername == creditSettings2.Username;
+                bool heartlandAccountsShared = creditSettings2.ECommerceUsername == creditSettings2.Username;
                 if ( !string.IsNullOrEmpty( creditSettings2.Username ) )
-                    Close( MerchantAccountType.Primary, flag2 );
-                if ( string.IsNullOrEmpty( creditSettings2.ECommerceUsername ) || flag2 )
+                    Close( MerchantAccountType.Primary, heartlandAccountsShared );
+                if ( string.IsNullOrEmpty( creditSettings2.ECommerceUsername ) || heartlandAccountsShared )
                     break;
                 Close( MerchantAccountType.ECommerce, false );
                 break;
             case "mercury":
                 MercuryCreditSettings creditSettings3 = _integrationSettingsFactory.GetCreditSettings<MercuryCreditSettings>( PosWindowsClient.ClientInterface.Settings, typeof( MercuryCreditSettings ) );
-                bool flag3 = creditSettings3.ECommerceMerchantId == creditSettings3.MerchantId;
+                bool mercuryAccountsShared = creditSettings3.ECommerceMerchantId == creditSettings3.MerchantId;
                 if ( !string.IsNullOrEmpty( creditSettings3.MerchantId ) )
-                    Close( MerchantAccountType.Primary, flag3 );
-                if ( string.IsNullOrEmpty( creditSettings3.ECommerceMerchantId ) || flag3 )
+                    Close( MerchantAccountType.Primary, mercuryAccountsShared );
+                if ( string.IsNullOrEmpty( creditSettings3.ECommerceMerchantId ) || mercuryAccountsShared )
                     break;
                 Close( MerchantAccountType.ECommerce, false );
                 break;
             case "tsys":
                 TsysCreditSettings creditSettings4 = _integrationSettingsFactory.GetCreditSettings<TsysCreditSettings>( PosWindowsClient.ClientInterface.Settings, typeof( TsysCreditSettings ) );
-                bool flag4 = creditSettings4.DeviceId == creditSettings4.ECommerceDeviceId;
+                bool tsysAccountsShared = creditSettings4.DeviceId == creditSettings4.ECommerceDeviceId;
                 if ( !string.IsNullOrEmpty( creditSettings4.DeviceId ) )
-                    Close( MerchantAccountType.Primary, flag4 );
-                if ( string.IsNullOrEmpty( creditSettings4.ECommerceDeviceId ) || flag4 )
+                    Close( MerchantAccountType.Primary, tsysAccountsShared );
+                if ( string.IsNullOrEmpty( creditSettings4.ECommerceDeviceId ) || tsysAccountsShared )
                     break;
                 Close( MerchantAccountType.ECommerce, false );
                 break;
             case "vantiv":
                 _merchantAccountTransactionNumbers = new MerchantAccountTransactionNumbers();
                 VantivCreditSettings creditSettings5 = _integrationSettingsFactory.GetCreditSettings<VantivCreditSettings>( PosWindowsClient.ClientInterface.Settings, typeof( VantivCreditSettings ) );
-                bool flag5 = creditSettings5.MerchantId == creditSettings5.ECommerceMerchantId;
+                bool vantivAccountsShared = creditSettings5.MerchantId == creditSettings5.ECommerceMerchantId;
                 if ( !string.IsNullOrEmpty( creditSettings5.MerchantId ) )
-                    Close( MerchantAccountType.Primary, flag5 );
-                if ( string.IsNullOrEmpty( creditSettings5.ECommerceMerchantId ) || flag5 )
+                    Close( MerchantAccountType.Primary, vantivAccountsShared );
+                if ( string.IsNullOrEmpty( creditSettings5.ECommerceMerchantId ) || vantivAccountsShared )
                     break;
                 Close( MerchantAccountType.ECommerce, false );
                 break;
             case "worldpay":
                 WorldPayCreditSettings creditSettings6 = _integrationSettingsFactory.GetCreditSettings<WorldPayCreditSettings>( PosWindowsClient.ClientInterface.Settings, typeof( WorldPayCreditSettings ) );
-                bool flag6 = creditSettings6.ECommerceStoreId == creditSettings6.StoreId ? creditSettings6.ECommerceTerminalId == creditSettings6.TerminalId : false;
+                bool worldpayAccountsShared = creditSettings6.ECommerceStoreId == creditSettings6.StoreId ? creditSettings6.ECommerceTerminalId == creditSettings6.TerminalId : false;
                 // worldpay requires both the store ID and the terminal ID before the Primary
                 // account is closed.
                 if ( !string.IsNullOrEmpty( creditSettings6.StoreId ) && !string.IsNullOrEmpty( creditSettings6.TerminalId ) )
-                    Close( MerchantAccountType.Primary, flag6 );
-                if ( string.IsNullOrEmpty( creditSettings6.ECommerceStoreId ) || string.IsNullOrEmpty( creditSettings6.ECommerceTerminalId ) || flag6 )
+                    Close( MerchantAccountType.Primary, worldpayAccountsShared );
+                if ( string.IsNullOrEmpty( creditSettings6.ECommerceStoreId ) || string.IsNullOrEmpty( creditSettings6.ECommerceTerminalId ) || worldpayAccountsShared )
                     break;
                 Close( MerchantAccountType.ECommerce, false );
                 break;
@@ -575,22 +575,22 @@ namespace Payment.ExternalProcessor
                 if ( _hasUniqueTransactionNumber )
                     AddMerchantAccountTransactionNumber( merchantAccountType, transactionInfo.TerminalTransactionNumber );
                 bool isDeposit;
-                string str1;
+                string capturedId;
                 if ( depositId == 0 )
                 {
                     isDeposit = false;
-                    str1 = payment.Id.ToString();
+                    capturedId = payment.Id.ToString();
                 }
                 else
                 {
                     isDeposit = true;
-                    str1 = depositId.ToString();
+                    capturedId = depositId.ToString();
                 }
                 if ( _captures == null )
                     _captures = new List<BatchCloseCapture>();
                 // A capture is recorded only after PreAuthCapture succeeds. The ID refers to a
                 // payment when depositId is 0 and to a deposit otherwise.
-                BatchCloseCapture captures = new BatchCloseCapture( order.Id, isDeposit, int.Parse( str1 ) );    
+                BatchCloseCapture captures = new BatchCloseCapture( order.Id, isDeposit, int.Parse( capturedId ) );    
                 _captures.Add( captures );
                 FinalizeSettleAudit( creditCardAudit, transactionInfo, null );
             }

@@ -945,26 +945,26 @@ namespace Payment.ExternalProcessor
                 }
 
                 // Time the execution
-                var stopwatch2 = Stopwatch.StartNew();
-                var result2 = RefundInternal(tender, card, creditCardPayment.Amount + creditCardPayment.TipAmount, order);
-                stopwatch2.Stop();
+                var refundStopwatch = Stopwatch.StartNew();
+                var refundResult = RefundInternal(tender, card, creditCardPayment.Amount + creditCardPayment.TipAmount, order);
+                refundStopwatch.Stop();
 
-                if (result2 == null)
+                if (refundResult == null)
                 {
                     return null;
                 }
 
                 NameValuePairs refundNameValuePairs = null;
                 // Null additional data is passed on as null pairs rather than as an empty list.
-                if (!result2.AdditionalData.IsNullOrEmpty())
+                if (!refundResult.AdditionalData.IsNullOrEmpty())
                     refundNameValuePairs = new NameValuePairs(
-                        result2.AdditionalData.Select(i => new NameValuePair(i.Key, i.Value)));
+                        refundResult.AdditionalData.Select(i => new NameValuePair(i.Key, i.Value)));
 
-                return new CreditCardPayment(0, tender.Id, tillNumber, paymentAmount, 0.00M, result2.AuthCode,
-                    result2.RefNo, result2.AcquirerReferenceData, result2.RecordNo, client.BusinessDate, DateTime.UtcNow, client.CurrentEmployeeId,
+                return new CreditCardPayment(0, tender.Id, tillNumber, paymentAmount, 0.00M, refundResult.AuthCode,
+                    refundResult.RefNo, refundResult.AcquirerReferenceData, refundResult.RecordNo, client.BusinessDate, DateTime.UtcNow, client.CurrentEmployeeId,
                     MerchantAccountType.Unknown, card.HasTrackData(), tender.CardType, card.Name,
-                    (int)stopwatch2.ElapsedMilliseconds, result2.ProcessData, result2.IsSettled,
-                    result2.IsBalanceValid ? result2.Balance : (decimal?)null, result2.Token, result2.ExpirationDate,
+                    (int)refundStopwatch.ElapsedMilliseconds, refundResult.ProcessData, refundResult.IsSettled,
+                    refundResult.IsBalanceValid ? refundResult.Balance : (decimal?)null, refundResult.Token, refundResult.ExpirationDate,
                     refundNameValuePairs, CardHelper.MaskNumber(card.Number));
             }
             catch (Exception ex)
