@@ -1344,8 +1344,7 @@ namespace FormFactorManager.AutoInstall
                 byte[] blockLengthBytes = intToByteArray(strSFLCommand.Length);
                 System.Text.Encoding iso = System.Text.Encoding.GetEncoding("ISO-8859-1");
                 string strBlockLengthBytes = iso.GetString(blockLengthBytes);
-                string strSFLCommandFinal = strBlockLengthBytes + strSFLCommand;
-                return strSFLCommandFinal;
+                return strBlockLengthBytes + strSFLCommand;
             }
             catch (Exception ex)
             {

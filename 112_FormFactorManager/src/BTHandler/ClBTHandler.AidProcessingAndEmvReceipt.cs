@@ -137,8 +137,7 @@ namespace FormFactorManager.BTHandler
 
                             // The response is re-serialized only when the flag was set. Every
                             // other path returns the caller's original string unchanged.
-                            string strTransResponse = ServiceManager.UtilityManager.GlobalVar.Serialize<TransactionManager.MessageBuilder.TransResponse>(objPOSRespInfo);
-                            return strTransResponse;
+                            return ServiceManager.UtilityManager.GlobalVar.Serialize<TransactionManager.MessageBuilder.TransResponse>(objPOSRespInfo);
                         }
                         else
                         {

@@ -267,8 +267,7 @@ namespace FormFactorManager.BTHandler
                     {
                         // A server status other than "00" ends the request with 40001. The partly
                         // filled response object is discarded.
-                        string strError = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40001", "Unable To Connect", null);
-                        return strError;
+                        return objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40001", "Unable To Connect", null);
                     }
                     if (objWSRequest.LookUpFlag == "2")
                     {
@@ -320,28 +319,24 @@ namespace FormFactorManager.BTHandler
                         // session data is read.
                         if (intUseCase == 7)
                         {
-                            string strError = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40099", "BELTETRA NOT READY", null);
-                            return strError;
+                            return objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40099", "BELTETRA NOT READY", null);
                         }
 
                         if (intUseCase == 4)
                         {
-                            string strError = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40001", "Transaction Cancelled - Scrn SCrd", null);
-                            return strError;
+                            return objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40001", "Transaction Cancelled - Scrn SCrd", null);
 
                         }
 
                         if (intUseCase == 9)
                         {
-                            string strError = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40002", "TIME OUT/INVALID SERVER RESPONE ERROR", null);
-                            return strError;
+                            return objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40002", "TIME OUT/INVALID SERVER RESPONE ERROR", null);
 
                         }
 
                         if (intUseCase == 10)
                         {
-                            string strError = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40064", "Card Removed", null);
-                            return strError;
+                            return objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40064", "Card Removed", null);
                         }
 
                         if (intUseCase == 1)
@@ -382,8 +377,7 @@ namespace FormFactorManager.BTHandler
                             if (!string.IsNullOrEmpty(strT1Data) && string.IsNullOrEmpty(strT2Data) && cardType == "GCC")
                             {
 
-                                string strError = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40089", "Card Read Error", null);
-                                return strError;
+                                return objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40089", "Card Read Error", null);
                             }
                         }
                     }
@@ -480,8 +474,7 @@ namespace FormFactorManager.BTHandler
                 }
                 if (strCardType.Contains("invalid"))
                 {
-                    string strError = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40006", "Invalid Card", null);
-                    return strError;
+                    return objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40006", "Invalid Card", null);
                 }
                 objGetCardBINResponse.CardType = strCardType;
                 objGetCardBINResponse.CardToken = objWSRequest.CardNumber;
@@ -513,8 +506,7 @@ namespace FormFactorManager.BTHandler
                                 // expiry and ends the request before anything is sent to the host.
                                 if (ClientSessionManager.Instance.TokenSessionInfo["CardExpiry"] == "CANCELLED")
                                 {
-                                    string strError = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40001", "Transaction Cancelled - Scrn SCrd", null);
-                                    return strError;
+                                    return objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40001", "Transaction Cancelled - Scrn SCrd", null);
                                 }
                                 ClientSessionManager.Instance.TokenSessionInfo["TrackData"] += "%1D" + ClientSessionManager.Instance.TokenSessionInfo["CardExpiry"];
                             }
@@ -614,8 +606,7 @@ namespace FormFactorManager.BTHandler
                                 ClE355Communicator.Instance.PinPrompt();
                                 if (ClientSessionManager.Instance.TokenSessionInfo["PinBlock"] == "CANCELLED")
                                 {
-                                    string strError = objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40001", "Transaction Cancelled - Scrn SCrd", null);
-                                    return strError;
+                                    return objRespMsgBuilder.GetResponse(false, false, strPOSRequest, string.Empty, "40001", "Transaction Cancelled - Scrn SCrd", null);
                                 }
                                 else if (ClientSessionManager.Instance.TokenSessionInfo["PinBlock"] == "BYPASS")
                                 {

@@ -1064,8 +1064,7 @@ namespace FormFactorManager.BTHandler
             {
                 var start = completeString.IndexOf(starttoGet) + starttoGet.Length;
                 var end = completeString.LastIndexOf(endtoGet);
-                var ouput = completeString.Substring(start, end - start);
-                return ouput;
+                return completeString.Substring(start, end - start);
             }
             catch (Exception ex)
             {

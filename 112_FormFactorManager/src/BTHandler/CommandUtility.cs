@@ -380,8 +380,7 @@ namespace FormFactorManager.BTHandler
             sbC34.Append(@"06");
             sbC34.Append(@"91008A025A33");
             sbC34.Append(@"03");
-            string strData = @"02" + sbC34.ToString() + LRC(sbC34.ToString());
-            return strData;
+            return @"02" + sbC34.ToString() + LRC(sbC34.ToString());
 
         }
 
@@ -817,8 +816,7 @@ namespace FormFactorManager.BTHandler
             sbI05.Append("00000001");
             sbI05.Append("0004011A");
 
-            string utf = sbI05.ToString();
-            return utf;
+            return sbI05.ToString();
         }
         public static string BuildCloseBarcodeDevice()
         {
@@ -828,8 +826,7 @@ namespace FormFactorManager.BTHandler
             sbI05.Append("00000001");
             sbI05.Append("0004011B");
 
-            string utf = sbI05.ToString();
-            return utf;
+            return sbI05.ToString();
         }
         public static string BuildStartBarcodeScan()
         {
@@ -839,8 +836,7 @@ namespace FormFactorManager.BTHandler
             sbI05.Append("00000001");
             sbI05.Append("00040101");
 
-            string utf = sbI05.ToString();
-            return utf;
+            return sbI05.ToString();
         }
 
         public static string BuildAutobeepOnCmd()
@@ -856,8 +852,7 @@ namespace FormFactorManager.BTHandler
             sbI05.Append("00000001");
             sbI05.Append("00040102");
 
-            string utf = sbI05.ToString();
-            return utf;
+            return sbI05.ToString();
         }
         public static string BuildG25()
         {
