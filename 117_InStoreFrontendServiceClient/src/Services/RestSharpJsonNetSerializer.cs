@@ -36,8 +36,7 @@ namespace InStoreFrontendService.Client.Services
 
                     _serializer.Serialize(jsonTextWriter, obj);
 
-                    var result = stringWriter.ToString();
-                    return result;
+                    return stringWriter.ToString();
                 }
             }
         }
