@@ -23,8 +23,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 
         protected override object GetBody()
         {
-            var result = Mapper.Map<StateSynchronizationSnapshot>(Request);
-            return result;
+            return Mapper.Map<StateSynchronizationSnapshot>(Request);
         }
 
         protected override string GetResource()

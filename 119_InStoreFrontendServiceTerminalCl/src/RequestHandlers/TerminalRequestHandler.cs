@@ -46,8 +46,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
                 return null;
             }
             var serializer = JsonSerializer.CreateDefault(JsonSettings);
-            var outcome = reply.ToObject<TResponse>(serializer);
-            return outcome;
+            return reply.ToObject<TResponse>(serializer);
         }
 
         private void HandleDeserializationError(object sender, Newtonsoft.Json.Serialization.ErrorEventArgs args)

@@ -16,8 +16,7 @@ namespace InStoreFrontendService.TerminalClient.RequestHandlers
 
         protected override object GetBody()
         {
-            var result = Mapper.Map<TerminalStatus>(Request.Status);
-            return result;
+            return Mapper.Map<TerminalStatus>(Request.Status);
         }
 
         protected override string GetResource()
