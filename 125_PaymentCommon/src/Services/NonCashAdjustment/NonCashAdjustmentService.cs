@@ -441,8 +441,7 @@ namespace Payment.Common.Services.NonCashAdjustment
                 var nonCashDetailJson = payment?.AdditionalData?.GetValue(PaymentDeviceField.NonCashAdjustmentDetails.ToString());
                 if (!string.IsNullOrWhiteSpace(nonCashDetailJson))
                 {
-                    var nonCashDetail = JsonConvert.DeserializeObject<NonCashAdjustmentDetail>(nonCashDetailJson);
-                    return nonCashDetail;
+                    return JsonConvert.DeserializeObject<NonCashAdjustmentDetail>(nonCashDetailJson);
                 }
             }
             catch (Exception ex)
