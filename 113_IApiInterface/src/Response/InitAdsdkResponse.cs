@@ -29,7 +29,7 @@ namespace IApiInterface.Response
                     objInitAdsdkResponse = JsonConvert.DeserializeObject<InitAdsdkJsonResponse>(strResponse, new JsonSerializerSettings { ContractResolver = new JsonHelper.AdsdkSpecVersionPropertyResolver(objIdenitity.AdsdkSpecVersion) });                    
                     return objInitAdsdkResponse.InitAdsdkResponse;
                 }
-                var objResponse = new InitAdsdkResponse
+                return new InitAdsdkResponse
                 {
                     POSID = objIdenitity?.POSID,
                     APPID = objIdenitity?.APPID,
@@ -37,7 +37,6 @@ namespace IApiInterface.Response
                     ResponseCode = strReturnCode,
                     ResponseText = strResponse
                 };
-                return objResponse;
             }
             catch (Exception ex)
             {
@@ -53,7 +52,7 @@ namespace IApiInterface.Response
             // Throws if the request is not an InitAdsdkRequest; the cast exception is not caught
             // here.
             InitAdsdkRequest objInitRequest = (InitAdsdkRequest)objRequest;
-            var objResponse = new InitAdsdkResponse
+            return new InitAdsdkResponse
             {
                 POSID = objInitRequest.POSID,
                 APPID = objInitRequest.APPID,
@@ -61,7 +60,6 @@ namespace IApiInterface.Response
                 ResponseCode = "00000",
                 ResponseText = "Approved - Training Mode"
             };
-            return objResponse;
         }       
 
         /// <summary>

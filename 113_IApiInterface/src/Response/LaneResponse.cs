@@ -28,7 +28,7 @@ namespace IApiInterface.Response
                     objLaneResponse = JsonConvert.DeserializeObject<LaneJsonResponse>(strResponse, new JsonSerializerSettings { ContractResolver = new JsonHelper.AdsdkSpecVersionPropertyResolver(objIdenitity.AdsdkSpecVersion) });
                     return objLaneResponse.LaneResponse;
                 }
-                var objResponse = new LaneResponse
+                return new LaneResponse
                 {
                     POSID = objIdenitity?.POSID,
                     APPID = objIdenitity?.APPID,
@@ -36,7 +36,6 @@ namespace IApiInterface.Response
                     ResponseCode = strReturnCode,
                     ResponseText = strResponse
                 };
-                return objResponse;
             }
             catch (Exception ex)
             {
@@ -49,7 +48,7 @@ namespace IApiInterface.Response
         public override object BuildTrainingModeResponse(object objRequest)
         {
             LaneRequest objInitRequest = (LaneRequest)objRequest;
-            var objResponse = new LaneResponse
+            return new LaneResponse
             {
                 POSID = objInitRequest.POSID,
                 APPID = objInitRequest.APPID,
@@ -58,7 +57,6 @@ namespace IApiInterface.Response
                 ResponseCode = "00000",
                 ResponseText = "APPROVED - TRAINING MODE"
             };
-            return objResponse;
         }      
     }
 }

@@ -51,7 +51,7 @@ namespace IApiInterface.Response
                 }
                 else
                 {
-                    SessionResponse objSessionResponse = new SessionResponse
+                    return new SessionResponse
                     {
                         POSID = objIdenitity?.POSID,
                         APPID = objIdenitity?.APPID,
@@ -59,7 +59,6 @@ namespace IApiInterface.Response
                         ResponseCode = strReturnCode,
                         ResponseText = strResponse
                     };
-                    return objSessionResponse;
                 }
             }
             catch (Exception ex)

@@ -29,7 +29,7 @@ namespace IApiInterface.Response
                 }
                 else
                 {
-                    SetCashBackLimitResponse objSetCashBackLimitResponse = new SetCashBackLimitResponse
+                    return new SetCashBackLimitResponse
                     {
                         POSID = objIdenitity?.POSID,
                         APPID = objIdenitity?.APPID,
@@ -37,7 +37,6 @@ namespace IApiInterface.Response
                         ResponseCode = strReturnCode,
                         ResponseText = strResponse
                     };
-                    return objSetCashBackLimitResponse;
                 }
 
             }

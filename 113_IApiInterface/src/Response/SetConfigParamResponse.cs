@@ -35,7 +35,7 @@ namespace IApiInterface.Response
                 }
                 else
                 {
-                    SetConfigParamResponse objSetConfigParamResponse = new SetConfigParamResponse
+                    return new SetConfigParamResponse
                     {
                         POSID = objIdenitity?.POSID,
                         APPID = objIdenitity?.APPID,
@@ -43,7 +43,6 @@ namespace IApiInterface.Response
                         ResponseCode = strReturnCode,
                         ResponseText = strResponse
                     };
-                    return objSetConfigParamResponse;
                 } 
                  
             }

@@ -34,7 +34,7 @@ namespace IApiInterface.Response
                 }
                 else
                 {
-                    ShowListResponse objShowListResponse = new ShowListResponse
+                    return new ShowListResponse
                     {
                         POSID = objIdenitity?.POSID,
                         APPID = objIdenitity?.APPID,
@@ -42,7 +42,6 @@ namespace IApiInterface.Response
                         ResponseCode = strReturnCode,
                         ResponseText = strResponse
                     };
-                    return objShowListResponse;
                 }
 
             }
@@ -92,7 +91,7 @@ namespace IApiInterface.Response
             }
 
             // SessionId is not copied, so the returned reply has a null SessionId.
-            var objShowListResponse = new ShowListResponse
+            return new ShowListResponse
             {
                 POSID = objRequestListData.POSID,
                 CCTID = objRequestListData.CCTID,
@@ -102,7 +101,6 @@ namespace IApiInterface.Response
                 ResponseCode= ResponseCode,
                 ResponseText= ResponseText                          
             };         
-            return objShowListResponse;
         }
     }
 

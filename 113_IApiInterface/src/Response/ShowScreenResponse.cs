@@ -29,7 +29,7 @@ namespace IApiInterface.Response
                 }
                 else
                 {
-                    ShowScreenResponse objShowScreenResponse = new ShowScreenResponse
+                    return new ShowScreenResponse
                     {
                         POSID = objIdenitity?.POSID,
                         APPID = objIdenitity?.APPID,
@@ -37,7 +37,6 @@ namespace IApiInterface.Response
                         ResponseCode = strReturnCode,
                         ResponseText = strResponse
                     };
-                    return objShowScreenResponse;
                 }
 
             }

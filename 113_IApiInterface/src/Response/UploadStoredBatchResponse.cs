@@ -49,7 +49,7 @@ namespace IApiInterface.Response
                 {
                     // Null-conditional access keeps a missing identity from throwing, leaving the
                     // ids null.
-                    UploadStoredBatchResponse objUploadStoreBatchResponse = new UploadStoredBatchResponse
+                    return new UploadStoredBatchResponse
                     {
                         POSID = objIdenitity?.POSID,
                         APPID = objIdenitity?.APPID,
@@ -57,7 +57,6 @@ namespace IApiInterface.Response
                         ResponseCode = strReturnCode,
                         ResponseText = strResponse
                     };
-                    return objUploadStoreBatchResponse;
                 }
             }
             catch (Exception ex)
@@ -76,7 +75,7 @@ namespace IApiInterface.Response
         public override object BuildTrainingModeResponse(object objRequest)
         {
             IApiInterface.Request.UploadStoredBatchRequest objTransderRequest = (IApiInterface.Request.UploadStoredBatchRequest)objRequest;
-            UploadStoredBatchResponse objUploadStoreBatchResponse = new UploadStoredBatchResponse
+            return new UploadStoredBatchResponse
             {
                 POSID = objTransderRequest.POSID,
                 APPID = objTransderRequest.APPID,
@@ -91,7 +90,6 @@ namespace IApiInterface.Response
                 ResponseCode = "00000",
                 ResponseText = "Approved - Training Mode"
             };
-            return objUploadStoreBatchResponse;
         }
     }
     /// <summary>

@@ -125,7 +125,7 @@ namespace IApiInterface.Response
         {
             WICCardRequest request = (WICCardRequest)objRequest;
 
-            WICCardResponse objResult = new WICCardResponse()
+            return new WICCardResponse()
             {
                 //For Json
                 POSID = request.POSID,
@@ -169,7 +169,6 @@ namespace IApiInterface.Response
                 ICCData = string.Empty,
                 BenefitExpiryDate = string.Empty
             };
-            return objResult;
         }
         #endregion
     }
