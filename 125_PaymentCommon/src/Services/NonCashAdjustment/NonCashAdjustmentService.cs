@@ -306,10 +306,9 @@ namespace Payment.Common.Services.NonCashAdjustment
         {
             // When several adjustment surcharges are configured, the first non-deleted one in
             // enumeration order is used. When there is none, the result is null.
-            var nonCashAdjustmentSurcharge = ClientInterface.Settings.Surcharges
+            return ClientInterface.Settings.Surcharges
                 .Where(s => s.Value.Type == SurchargeType.NonCashAdjustment && !s.Value.IsDeleted)
                 .FirstOrDefault().Value;
-            return nonCashAdjustmentSurcharge;
         }
 
         public OrderSurcharge GetNonCashAdjustmentSurchargeFromOrder(long orderId)

@@ -85,7 +85,7 @@ namespace Payment.Common.Services.ContactlessPayment.Mapping
                     throw new ArgumentNullException(nameof(order));
                 }
 
-                ContactlessOrder contactlessOrder = new ContactlessOrder
+                return new ContactlessOrder
                 {
                     Balance = order.Balance,
                     BusinessDate = ClientInterface.BusinessDate,
@@ -114,7 +114,6 @@ namespace Payment.Common.Services.ContactlessPayment.Mapping
                     IsNewOrder = order.IsNewOrder,
                     Refund = order.Refund
                 };
-                return contactlessOrder;
             }
             catch (ArgumentNullException ex)
             {
