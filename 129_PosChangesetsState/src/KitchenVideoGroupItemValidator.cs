@@ -24,14 +24,13 @@ State.Validation
 		/// </summary>
 		private IEnumerable<EditItem> GetItemItems(Changeset changeset)
 		{
-            var itemItems = changeset.Items
+            return changeset.Items
 				.Where(ti => 
 					ti is TargetItem && 
 					((TargetItem)ti).Name.Equals(Items, StringComparison.OrdinalIgnoreCase) &&
 					((TargetItem)ti).Children.OfType<EditItem>().Any(ei =>
 						ei.Properties.Any(p => p.Name.Equals(VideoGroupId, StringComparison.OrdinalIgnoreCase))))
 				.SelectMany(ti => ((TargetItem)ti).Children.OfType<EditItem>());
-			return itemItems;
 		}
 
 		public bool ShouldValidate(Changeset changeset)
