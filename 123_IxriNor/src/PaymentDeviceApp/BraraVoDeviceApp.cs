@@ -98,13 +98,13 @@ namespace IxriNor.PaymentDeviceApp
 			else
 			{
 				// Type "12" shows the prompt without a total line.
-				string str = (transactionType.Equals("12") ? "" : "Total: $" + orderAmount);
+				string totalLine = (transactionType.Equals("12") ? "" : "Total: $" + orderAmount);
 				labelHeading.Text = "Choose Method";
 				message =
 					"\r\n" +
 					" Please Tap, Insert or Swipe" +
 					"\r\n" +
-					"           " + str;
+					"           " + totalLine;
 				AmountConfirmation(message);
 			}
 		}
@@ -148,12 +148,12 @@ namespace IxriNor.PaymentDeviceApp
 					break;
 				case "<":
 					{
-						string str = textBox_amountInput.Text;
-						if (str.Length > 0)
+						string inputText = textBox_amountInput.Text;
+						if (inputText.Length > 0)
 						{
-							str = str.Substring(0, str.Length - 1);
+							inputText = inputText.Substring(0, inputText.Length - 1);
 						}
-						textBox_amountInput.Text = str;
+						textBox_amountInput.Text = inputText;
 						break;
 					}
 				case ".":
@@ -285,19 +285,19 @@ namespace IxriNor.PaymentDeviceApp
 				switch (lookupType)
 				{
 					case 3:
-						string text = textBox_amountInput.Text.ToString();
+						string lookUpInput = textBox_amountInput.Text.ToString();
 						//code for min input limit and max input limit
-						if (text.Length >= minInputLimitLookUp && text.Length <= maxInputLimitLookUp && text.All(char.IsDigit))
+						if (lookUpInput.Length >= minInputLimitLookUp && lookUpInput.Length <= maxInputLimitLookUp && lookUpInput.All(char.IsDigit))
 						{
-							transactionDeviceData.LookUpInput = text;
+							transactionDeviceData.LookUpInput = lookUpInput;
 							transactionDeviceData.LookUpButtonSelection = "01";
 							Close();
 							break;
 						}
 						else
 						{
-							text = string.Empty;
-							textBox_amountInput.Text = text;
+							lookUpInput = string.Empty;
+							textBox_amountInput.Text = lookUpInput;
 							// Returning here keeps rejected input out of the tip and heading flow
 							// below and leaves the form open with a cleared field.
 							return;
@@ -359,9 +359,9 @@ namespace IxriNor.PaymentDeviceApp
 			{
 				this.textBox_amountInput.ReadOnly = false;
 				this.textBox_amountInput.Focus();
-				string str;
-				string text = this.labelHeading.Text;
-				switch (text)
+				string enteredAmount;
+				string heading = this.labelHeading.Text;
+				switch (heading)
 				{
 					case "Choose Tip":
 						labelHeading.Text = "Enter Card Number";
@@ -378,13 +378,13 @@ namespace IxriNor.PaymentDeviceApp
 							// parsing, if it is still present.
 							if (decimal.TryParse(this.textBox_amountInput.Text.TrimStart('$'), out val))
 							{
-								str = val.ToString("0.00");
+								enteredAmount = val.ToString("0.00");
 							}
 							else
 							{
-								str = this.textBox_amountInput.Text;
+								enteredAmount = this.textBox_amountInput.Text;
 							}
-							transactionDeviceData.TransactionAmountProperty = str;
+							transactionDeviceData.TransactionAmountProperty = enteredAmount;
 							this.message =
 								"\r\n" +
 								" Please Tap, Insert or Swipe" +
@@ -400,14 +400,14 @@ namespace IxriNor.PaymentDeviceApp
 							decimal val;
 							if (decimal.TryParse(textBox_amountInput.Text, out val))
 							{
-								str = val.ToString("0.00");
+								enteredAmount = val.ToString("0.00");
 							}
 							else
 							{
-								str = textBox_amountInput.Text;
+								enteredAmount = textBox_amountInput.Text;
 								return;
 							}
-							transactionDeviceData.TipProperty = str;
+							transactionDeviceData.TipProperty = enteredAmount;
 							labelHeading.Text = "Choose Method";
 							textBox_amountInput.Text = string.Empty;
 							this.message =
