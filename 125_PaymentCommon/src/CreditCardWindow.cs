@@ -240,7 +240,7 @@ namespace Payment.Common
         {
             string cardNumber = string.Empty;
             string expiration = string.Empty;
-            bool flag = false;
+            bool cardRead = false;
             // When the processor translates gift cards, the whole track 2 is handed to the service
             // and any non-empty result counts as a read. Otherwise track 2 must parse into a
             // number and expiration. Nothing is processed when neither yields a number.
@@ -248,14 +248,14 @@ namespace Payment.Common
             {
                 Pos.State.Ordering.GiftCard giftCard = new Pos.State.Ordering.GiftCard(string.Empty, string.Empty, string.Empty, Track2Data);
                 cardNumber = _giftCardService?.GetTranslatedCardNumber(giftCard);
-                flag = !string.IsNullOrEmpty(cardNumber);
+                cardRead = !string.IsNullOrEmpty(cardNumber);
             }
             else if (!string.IsNullOrEmpty(Track2Data))
             {
-                flag = CardHelper.ParseTrack2Data(Track2Data, out cardNumber, out expiration);
+                cardRead = CardHelper.ParseTrack2Data(Track2Data, out cardNumber, out expiration);
             }
 
-            if (flag)
+            if (cardRead)
             {
                 ProcessCardData(cardNumber, expiration);
             }
