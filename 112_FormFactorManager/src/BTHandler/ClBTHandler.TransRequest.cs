@@ -59,8 +59,7 @@ namespace FormFactorManager.BTHandler
                 GlobalVar.isValidInputs = true;
 
                 deserializer = new XmlSerializer(typeof(APITransDetails.TransRequest));
-                object obj = deserializer.Deserialize(new StringReader(strPOSRequest));
-                APITransDetails.TransRequest objTransRequest = (APITransDetails.TransRequest)obj;
+                APITransDetails.TransRequest objTransRequest = (APITransDetails.TransRequest)deserializer.Deserialize(new StringReader(strPOSRequest));
 
                 string strHostTransType = string.Empty;
 

@@ -313,8 +313,7 @@ namespace FormFactorManager.BTHandler
                     try
                     {
                         deserializer = new XmlSerializer(typeof(TransRequest));
-                        object obj = deserializer.Deserialize(new StringReader(input));
-                        TransRequest transRequest = (TransRequest)obj;
+                        TransRequest transRequest = (TransRequest)deserializer.Deserialize(new StringReader(input));
                         if (transRequest.ECOMMInfo == null)
                         {
                             log.Info(THREAD_ID + "Initializing ECOMMInfo object from ProcessBTRequest");
@@ -444,8 +443,7 @@ namespace FormFactorManager.BTHandler
                 }
                 else if (input.ToUpper().Contains("AESDKREGISTRATIONREQUEST"))
                 {
-                    string temp = ProcessRegistration(input);
-                    strResponse = temp;
+                    strResponse = ProcessRegistration(input);
                 }
                 else if (input.ToUpper().Contains("GETACCOUNTLOOKUPREQUEST"))
                 {
