@@ -32,8 +32,7 @@ namespace Pos
 		/// </summary>
 		public CompositeComponentItem Clone()
 		{
-			CompositeComponentItem _CompositeComponentItem = Syrator.Foundation.Serialization.BinarySerializer.Clone(this);
-			return _CompositeComponentItem;
+			return Syrator.Foundation.Serialization.BinarySerializer.Clone(this);
 		}
 
 		/// <summary>

@@ -36,8 +36,7 @@ namespace Pos
         {
             // Unlike PLU lookup this returns every item carrying the SKU, as an empty list rather
             // than null when nothing matches.
-            var items = Values.Where(i => i.Skus.FirstOrDefault(itemSku => itemSku.Sku == sku) != null).ToList();
-            return items;
+            return Values.Where(i => i.Skus.FirstOrDefault(itemSku => itemSku.Sku == sku) != null).ToList();
         }
 
         #endregion

@@ -114,9 +114,7 @@ namespace Pos
 
             double timeZoneOffset = TimeZoneHelper.GetTimeZoneOffset(timeZoneId, currentTime.UtcDateTime);
             // For example, 15:00 UTC with an offset of -5 becomes 10:00-05:00.
-            DateTimeOffset localTime = currentTime.ToUniversalTime().ToOffset(TimeSpan.FromHours(timeZoneOffset));
-
-            return localTime;
+            return currentTime.ToUniversalTime().ToOffset(TimeSpan.FromHours(timeZoneOffset));
         }
 
         public DateTimeOffset GetLocalTime(DateTimeOffset currentTime)
