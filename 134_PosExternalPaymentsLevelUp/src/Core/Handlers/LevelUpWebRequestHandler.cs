@@ -92,8 +92,7 @@ namespace Pos.ExternalPayments.LevelUp.Core.Handlers
 
                 using (var streamReader = new StreamReader(webRequest.GetResponse().GetResponseStream()))
                 {
-                    string result = streamReader.ReadToEnd();
-                    return result;
+                    return streamReader.ReadToEnd();
                 }
             }
             catch (ProtocolViolationException ex)
