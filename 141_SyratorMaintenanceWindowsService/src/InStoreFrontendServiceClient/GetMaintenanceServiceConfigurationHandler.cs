@@ -22,8 +22,7 @@ namespace Syrator.Maintenance.WindowsService.InStoreFrontendServiceClient
         {
             var parsedContent = ParseResponseContent(response.Content);
             // Only the Data part of the parsed response is mapped to the configuration.
-            var resultData = parsedContent.Data.ToObject<MaintenanceServiceConfiguration>();
-            return resultData;
+            return parsedContent.Data.ToObject<MaintenanceServiceConfiguration>();
         }
     }
 }

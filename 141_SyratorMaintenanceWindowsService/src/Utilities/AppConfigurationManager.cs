@@ -238,8 +238,7 @@ namespace Syrator.Maintenance.WindowsService.Utilities
             // the application directory itself.
             string[] pathSegments = pathAndFileNameBase.Split(Path.DirectorySeparatorChar);
             string relativePath = Path.Combine(pathSegments.Take(pathSegments.Length - 1).ToArray());
-            string logFolderPath = Path.Combine(GetApplicationDirectory(), relativePath);
-            return logFolderPath;
+            return Path.Combine(GetApplicationDirectory(), relativePath);
         }
 
         public static string GetApplicationDirectory()
