@@ -250,19 +250,17 @@ namespace Pos.Clients
             writer.WriteDouble(BumpNumberOpacity);
             writer.WriteByteNull(ColumnCount);
             writer.WriteObjectNull(DestinationFont);
-            IWriter iwriter = writer;
             KitchenDisplayMode? nullable = DisplayMode;
             byte? num1;
             // Narrows the nullable enum to a nullable byte, keeping null as null, so it matches
             // ReadByteNull on load.
             num1 = nullable.HasValue ? new byte?((byte)nullable.GetValueOrDefault()) : new byte?();
-            iwriter.WriteByteNull(num1);
+            writer.WriteByteNull(num1);
             writer.WriteByte((byte)InputType);
-            IWriter iwriter1 = writer;
             KitchenItemNameDisplayMode? nullable1 = ItemNameDisplayMode;
             byte? num2;
             num2 = nullable1.HasValue ? new byte?((byte)nullable1.GetValueOrDefault()) : new byte?();
-            iwriter1.WriteByteNull(num2);
+            writer.WriteByteNull(num2);
             writer.WriteInt32Null(KeypadId);
             writer.WriteInt32(KitchenKeyIngredientSummaryId);
             writer.WriteBooleanNull(MustFireItems);
