@@ -10,11 +10,11 @@ namespace Pos
 	{
 		void Syrator.Foundation.ISerialize.Read(Syrator.Foundation.IReader reader)
 		{
-			int num = reader.ReadInt32();
+			int count = reader.ReadInt32();
 			// Capacity is set from the stored count so the list grows once; a negative count would
 			// throw here.
-			base.Capacity = num;
-			for (int i = 0; i < num; i++)
+			base.Capacity = count;
+			for (int i = 0; i < count; i++)
 			{
 				ComponentItemPriceChange item = reader.ReadObject<ComponentItemPriceChange>();
 				base.Add(item);

@@ -8,11 +8,11 @@ namespace Pos
 	{  
         void Syrator.Foundation.ISerialize.Read(Syrator.Foundation.IReader reader)
         {
-            int num = reader.ReadInt32();
+            int count = reader.ReadInt32();
             // Pre-sizes the list to the stored count; a negative count throws before any entry is
             // read.
-            base.Capacity = num;
-            for (int i = 0; i < num; i++)
+            base.Capacity = count;
+            for (int i = 0; i < count; i++)
             {
                 ComponentPriceChange item = reader.ReadObject<ComponentPriceChange>();
                 base.Add(item);

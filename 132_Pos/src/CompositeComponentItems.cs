@@ -8,10 +8,10 @@ namespace Pos
 	{
 		void Syrator.Foundation.ISerialize.Read(Syrator.Foundation.IReader reader)
 		{
-			int num = reader.ReadInt32();
+			int count = reader.ReadInt32();
 			// Pre-sizes to the stored count; a negative count throws.
-			base.Capacity = num;
-			for (int i = 0; i < num; i++)
+			base.Capacity = count;
+			for (int i = 0; i < count; i++)
 			{
 				CompositeComponentItem item = reader.ReadObject<CompositeComponentItem>();
 				base.Add(item);

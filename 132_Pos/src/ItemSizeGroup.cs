@@ -13,10 +13,10 @@ namespace Pos
 		protected override void Read(IReader reader)
 		{
 			base.Read(reader);
-			int num = reader.ReadInt32();
+			int count = reader.ReadInt32();
 			// Replaces the list outright, sized to the stored count; a negative count throws.
-			ItemSizes = new List<ItemSize>(num);
-			for (int i = 0; i < num; i++)
+			ItemSizes = new List<ItemSize>(count);
+			for (int i = 0; i < count; i++)
 			{
 				ItemSize item = reader.ReadObject<ItemSize>();
 				ItemSizes.Add(item);

@@ -251,19 +251,19 @@ namespace Pos
 			AvailableSelectTimes = reader.ReadBoolean();
 			AvailableSelectDays = reader.ReadBoolean();
 			DaysAvailable = (Days)reader.ReadByte();
-			int num = reader.ReadInt32();
+			int displayCount = reader.ReadInt32();
 			// The count from the stream sets the initial capacity, so a negative count throws
 			// here.
-			KitchenDisplays = new Dictionary<int, KitchenTerminalDisplay>(num);
-			for (int i = 0; i < num; i++)
+			KitchenDisplays = new Dictionary<int, KitchenTerminalDisplay>(displayCount);
+			for (int i = 0; i < displayCount; i++)
 			{
 				int key = reader.ReadInt32();
 				var value = reader.ReadObject<KitchenTerminalDisplay>();
 				KitchenDisplays.Add(key, value);
 			}
-			int num2 = reader.ReadInt32();
-			KitchenViews = new Dictionary<int, KitchenQueueKitchenView>(num2);
-			for (int j = 0; j < num2; j++)
+			int viewCount = reader.ReadInt32();
+			KitchenViews = new Dictionary<int, KitchenQueueKitchenView>(viewCount);
+			for (int j = 0; j < viewCount; j++)
 			{
 				int key2 = reader.ReadInt32();
 				var value2 = reader.ReadObject<KitchenQueueKitchenView>();

@@ -9,8 +9,8 @@ namespace Pos
 	{
 		void Syrator.Foundation.ISerialize.Read(Syrator.Foundation.IReader reader)
 		{
-			int num = reader.ReadInt32();
-			for (int i = 0; i < num; i++)
+			int count = reader.ReadInt32();
+			for (int i = 0; i < count; i++)
 			{
 				// Each key is stored alongside its value; Add throws on a repeated key.
 				int key = reader.ReadInt32();

@@ -33,11 +33,11 @@ namespace Pos
 
 		void ISerialize.Read(IReader reader)
 		{
-			int num = reader.ReadInt32();
+			int count = reader.ReadInt32();
 			// Sets capacity from the stored count up front so adding the items does not grow the
 			// list again.
-			Capacity = num;
-			for (int i = 0; i < num; ++i)
+			Capacity = count;
+			for (int i = 0; i < count; ++i)
 			{
 				ScheduledShift item = reader.ReadObject<ScheduledShift>();
 				Add(item);

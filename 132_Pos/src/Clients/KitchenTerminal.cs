@@ -200,13 +200,13 @@ namespace Pos.Clients
             DestinationFont = reader.ReadObjectNull<FontInfo>();
             // Nullable enums travel as nullable bytes. A missing byte becomes null, and any other
             // byte is cast straight to the enum without a range check.
-            byte? num1 = reader.ReadByteNull();
-            DisplayMode = num1 == null ? new KitchenDisplayMode?() : new KitchenDisplayMode?((KitchenDisplayMode)num1.GetValueOrDefault());
+            byte? storedByte = reader.ReadByteNull();
+            DisplayMode = storedByte == null ? new KitchenDisplayMode?() : new KitchenDisplayMode?((KitchenDisplayMode)storedByte.GetValueOrDefault());
             InputType = (KitchenInputType)reader.ReadByte();
-            // Reuses num1 for the second nullable enum. The first value has already been assigned,
-            // so overwriting num1 is harmless.
-            num1 = reader.ReadByteNull();
-            ItemNameDisplayMode = num1 == null ? new KitchenItemNameDisplayMode?() : new KitchenItemNameDisplayMode?((KitchenItemNameDisplayMode)num1.GetValueOrDefault());
+            // Reuses storedByte for the second nullable enum. The first value has already been assigned,
+            // so overwriting storedByte is harmless.
+            storedByte = reader.ReadByteNull();
+            ItemNameDisplayMode = storedByte == null ? new KitchenItemNameDisplayMode?() : new KitchenItemNameDisplayMode?((KitchenItemNameDisplayMode)storedByte.GetValueOrDefault());
             KeypadId = reader.ReadInt32Null();
             KitchenKeyIngredientSummaryId = reader.ReadInt32();
             MustFireItems = reader.ReadBooleanNull();
@@ -250,17 +250,17 @@ namespace Pos.Clients
             writer.WriteDouble(BumpNumberOpacity);
             writer.WriteByteNull(ColumnCount);
             writer.WriteObjectNull(DestinationFont);
-            KitchenDisplayMode? nullable = DisplayMode;
-            byte? num1;
+            KitchenDisplayMode? displayMode = DisplayMode;
+            byte? displayModeByte;
             // Narrows the nullable enum to a nullable byte, keeping null as null, so it matches
             // ReadByteNull on load.
-            num1 = nullable.HasValue ? new byte?((byte)nullable.GetValueOrDefault()) : new byte?();
-            writer.WriteByteNull(num1);
+            displayModeByte = displayMode.HasValue ? new byte?((byte)displayMode.GetValueOrDefault()) : new byte?();
+            writer.WriteByteNull(displayModeByte);
             writer.WriteByte((byte)InputType);
-            KitchenItemNameDisplayMode? nullable1 = ItemNameDisplayMode;
-            byte? num2;
-            num2 = nullable1.HasValue ? new byte?((byte)nullable1.GetValueOrDefault()) : new byte?();
-            writer.WriteByteNull(num2);
+            KitchenItemNameDisplayMode? itemNameDisplayMode = ItemNameDisplayMode;
+            byte? itemNameDisplayModeByte;
+            itemNameDisplayModeByte = itemNameDisplayMode.HasValue ? new byte?((byte)itemNameDisplayMode.GetValueOrDefault()) : new byte?();
+            writer.WriteByteNull(itemNameDisplayModeByte);
             writer.WriteInt32Null(KeypadId);
             writer.WriteInt32(KitchenKeyIngredientSummaryId);
             writer.WriteBooleanNull(MustFireItems);
