@@ -953,7 +953,6 @@ namespace Pos.ExternalPayments.Fenletec
 				if (processResult.Success)
 				{
 					processResult.PaymentReferenceId = paymentReferenceId;
-					ProcessPaymentResult processPaymentResult = processResult;
 					string text = transactionId;
 					// paymentStatusResponse is never assigned in this method, so this fallback
 					// always yields null.
@@ -961,7 +960,7 @@ namespace Pos.ExternalPayments.Fenletec
 					{
 						text = paymentStatusResponse?.PaymentTransactionId;
 					}
-					processPaymentResult.PaymentTransactionId = text;
+					processResult.PaymentTransactionId = text;
 					processResult.TipAmount = tipAmount;
 					processResult.UserAsQRCode = qrCode;
 					processResult.UserEmail = email;
