@@ -688,8 +688,8 @@ namespace Pos.ExternalPayments.Fenletec
 					nativePaymentType = QRCodeType.SingleScanCode;
 				}
 				int? tenderId = ((Payment<PaymentDetail>)(object)payment)?.TenderId;
-				int num = GetFenletecPaymentTenderId(singleScanCodeAdditionalValues, nativePaymentType);
-				if (tenderId != num)
+				int fenletecTenderId = GetFenletecPaymentTenderId(singleScanCodeAdditionalValues, nativePaymentType);
+				if (tenderId != fenletecTenderId)
 				{
 					return true;
 				}
@@ -781,8 +781,8 @@ namespace Pos.ExternalPayments.Fenletec
 				nativePaymentType = QRCodeType.SingleScanCode;
 			}
 			int? tenderId = ((Payment<PaymentDetail>)(object)payment)?.TenderId;
-			int num = GetFenletecPaymentTenderId(singleScanCodeAdditionalValues, nativePaymentType);
-			if (tenderId != num)
+			int fenletecTenderId = GetFenletecPaymentTenderId(singleScanCodeAdditionalValues, nativePaymentType);
+			if (tenderId != fenletecTenderId)
 			{
 				// Copies the original payment's additional data into the reversal, so the order id
 				// and reference stay with it.
@@ -953,14 +953,14 @@ namespace Pos.ExternalPayments.Fenletec
 				if (processResult.Success)
 				{
 					processResult.PaymentReferenceId = paymentReferenceId;
-					string text = transactionId;
+					string paymentTransactionId = transactionId;
 					// paymentStatusResponse is never assigned in this method, so this fallback
 					// always yields null.
 					if (transactionId == null)
 					{
-						text = paymentStatusResponse?.PaymentTransactionId;
+						paymentTransactionId = paymentStatusResponse?.PaymentTransactionId;
 					}
-					processResult.PaymentTransactionId = text;
+					processResult.PaymentTransactionId = paymentTransactionId;
 					processResult.TipAmount = tipAmount;
 					processResult.UserAsQRCode = qrCode;
 					processResult.UserEmail = email;
