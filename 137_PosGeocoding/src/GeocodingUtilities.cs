@@ -9,7 +9,7 @@ namespace Pos.Geocoding
         {
             // Flips at each edge crossing, so an odd count leaves it true (inside). An empty
             // polygon never enters the loop and returns false.
-            var c = false;
+            var isInside = false;
             // j trails i by one and starts at the last vertex, so the closing edge from last to
             // first is tested too.
             for (int i = 0, j = polygon.Count - 1; i < polygon.Count; j = i++)
@@ -18,9 +18,9 @@ namespace Pos.Geocoding
                 // shared by two edges once, and skips horizontal edges, so the division never sees
                 // a zero latitude difference.
                 if (((polygon[i].Latitude <= coordinate.Latitude && coordinate.Latitude < polygon[j].Latitude) || (polygon[j].Latitude <= coordinate.Latitude && coordinate.Latitude < polygon[i].Latitude)) && coordinate.Longitude < ((polygon[j].Longitude - polygon[i].Longitude) * (coordinate.Latitude - polygon[i].Latitude) / (polygon[j].Latitude - polygon[i].Latitude) + polygon[i].Longitude))
-                    c = !c;
+                    isInside = !isInside;
             }
-            return c;
+            return isInside;
         }
     }
 }
