@@ -485,40 +485,40 @@ namespace Pos.Settings.Changes.Conversion.V8
 				switch (property.Name)
 				{
 					case "ChildPriceId":
-						int i1;
-						if (!int.TryParse(property.Value, out i1))
+						int childPriceId;
+						if (!int.TryParse(property.Value, out childPriceId))
 						{
 							break;
 						}
 
-						_childPriceId = i1;
+						_childPriceId = childPriceId;
 						break;
 
 					case "Id":
-						int i2;
-						if (!int.TryParse(property.Value, out i2))
+						int compositeComponentId;
+						if (!int.TryParse(property.Value, out compositeComponentId))
 						{
 							break;
 						}
 
-						_compositeComponentId = i2;
+						_compositeComponentId = compositeComponentId;
 						break;
 
 					case "ItemGroupId":
-						int i4;
-						if (!int.TryParse(property.Value, out i4))
+						int itemGroupId;
+						if (!int.TryParse(property.Value, out itemGroupId))
 						{
 							break;
 						}
 
-						_itemGroupId = i4;
+						_itemGroupId = itemGroupId;
 						break;
 
 					case "ItemId":
-						int i5;
-						if (int.TryParse(property.Value, out i5))
+						int defaultItemId;
+						if (int.TryParse(property.Value, out defaultItemId))
 						{
-							_defaultItemId = i5;
+							_defaultItemId = defaultItemId;
 						}
 
 						removeProperty = true;
