@@ -25,7 +25,7 @@ namespace Pos.InStoreClientServiceProxy
           // then send it under a fixed operation code. The code, not the method name, selects the
           // server operation, so each code must stay paired with its request and reply types. The
           // default timeout is 60000 ms, which is 60 seconds.
-          return InvokeRequest<Pos.InStoreClientService.Message.GetEmployeeHoursForWeekReply>(69, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetEmployeeHoursForWeekReply>((ushort)Request.GetEmployeeHoursForWeek, data, timeout);
        }
        /// <param name="request">
        /// The GetEmployeeFingerprint Request object
@@ -37,7 +37,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Operation codes are not in name order (for example 248 here, 225 below). Each code is
           // fixed per operation and should not be renumbered to match the method order.
-          return InvokeRequest<Pos.InStoreClientService.Message.GetEmployeeFingerprintReply>(248, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetEmployeeFingerprintReply>((ushort)Request.GetEmployeeFingerprint, data, timeout);
        }
        /// <param name="request">
        /// The GetFeatureFlags Request object
@@ -47,7 +47,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetFeatureFlagsReply GetFeatureFlags(Pos.InStoreClientService.Message.GetFeatureFlagsRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetFeatureFlagsReply>(225, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetFeatureFlagsReply>((ushort)Request.GetFeatureFlags, data, timeout);
        }
        /// <param name="request">
        /// The GetFile Request object.  For backwards compatibility the old GetFile interface will use the old GetFileReply.
@@ -59,7 +59,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // This call keeps the older GetFileReply reply type for backwards compatibility, as the
           // parameter note states.
-          return InvokeRequest<Pos.InStoreClientService.Message.GetFileReply>(82, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetFileReply>((ushort)Request.GetFile, data, timeout);
        }
        /// <param name="request">
        /// The GetFrontendServiceSecurityToken Request object
@@ -69,7 +69,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetFrontendServiceSecurityTokenReply GetFrontendServiceSecurityToken(Pos.InStoreClientService.Message.GetFrontendServiceSecurityTokenRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetFrontendServiceSecurityTokenReply>(231, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetFrontendServiceSecurityTokenReply>((ushort)Request.GetFrontendServiceSecurityToken, data, timeout);
        }
        /// <param name="request">
        /// The GetFutureDateOrder Request object
@@ -79,7 +79,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetFutureDateOrderReply GetFutureDateOrder(Pos.InStoreClientService.Message.GetFutureDateOrderRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetFutureDateOrderReply>(70, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetFutureDateOrderReply>((ushort)Request.GetFutureDateOrder, data, timeout);
        }
        /// <param name="request">The  request</param>
        /// <param name="timeout">Timeout in milliseconds</param>
@@ -89,7 +89,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // The reply is deserialized directly as Orders with no wrapper reply type, so there is
           // no per-reply status field to inspect.
-          return InvokeRequest<Pos.State.Orders>(71, data, timeout);
+          return InvokeRequest<Pos.State.Orders>((ushort)Request.GetFutureDateOrders, data, timeout);
        }
        /// <summary>
        /// Returns a collection of groups that contain terminals that meet the following criteria:
@@ -105,7 +105,7 @@ namespace Pos.InStoreClientServiceProxy
           // InvokeRequest overload that takes just the operation code and timeout. Per the
           // documented contract, a fatal server error yields null, so callers must null-check the
           // result.
-          return (InvokeRequest<Pos.Groups.Groups>(72, timeout));
+          return (InvokeRequest<Pos.Groups.Groups>((ushort)Request.GetGroups, timeout));
        }
        /// <param name="request">
        /// A message indicating the location whose owning group should be determined.
@@ -117,7 +117,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Declared virtual, like several methods here, so derived proxies or test doubles can
           // override it. Overrides should keep the same operation code and reply type.
-          return InvokeRequest<Pos.InStoreClientService.Message.GetGroupDomainByLocationReply>(73, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetGroupDomainByLocationReply>((ushort)Request.GetGroupDomainByLocation, data, timeout);
        }
        /// <param name="groupId">
        /// Group Id of the group for which information is being requested.
@@ -129,7 +129,7 @@ namespace Pos.InStoreClientServiceProxy
           // The request object is built here from groupId, so callers pass only the Guid. An empty
           // Guid is sent as-is, with no check on this side.
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new Pos.InStoreClientService.Message.GetGroupLocationsRequest(groupId));
-          return InvokeRequest<Pos.Groups.GroupLocationCollection>(74, data, timeout);
+          return InvokeRequest<Pos.Groups.GroupLocationCollection>((ushort)Request.GetGroupLocations, data, timeout);
        }
        /// <param name="request">
        /// The GetGroupLocation Request object
@@ -139,7 +139,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.InStoreClientService.Message.GetGroupLocationsReply GetGroupLocationsForLocation(Pos.InStoreClientService.Message.GetGroupLocationsRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetGroupLocationsReply>(75, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetGroupLocationsReply>((ushort)Request.GetGroupLocationsForLocation, data, timeout);
        }
        /// <param name="request">
        /// The GetGroupLocationSummaries Request object
@@ -149,7 +149,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetGroupLocationSummariesReply GetGroupLocationSummaries(Pos.InStoreClientService.Message.GetGroupLocationSummariesRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetGroupLocationSummariesReply>(76, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetGroupLocationSummariesReply>((ushort)Request.GetGroupLocationSummaries, data, timeout);
        }
        /// <param name="request">Parameters being sent in a message</param>
        /// <param name="timeout">Timeout in milliseconds</param>
@@ -157,7 +157,7 @@ namespace Pos.InStoreClientServiceProxy
        public Promotions GetGroupPromotions(Pos.InStoreClientService.Message.Marketing.GetGroupPromotionsRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Promotions>(77, data, timeout);
+          return InvokeRequest<Promotions>((ushort)Request.GetGroupPromotions, data, timeout);
        }
        /// <param name="request">
        /// Parameters for GetGroupOrderSummary
@@ -167,7 +167,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetGroupOrderSummaryReply GetGroupOrderSummary(Pos.InStoreClientService.Message.GetGroupOrderSummaryRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetGroupOrderSummaryReply>(78, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetGroupOrderSummaryReply>((ushort)Request.GetGroupOrderSummary, data, timeout);
        }
        /// <param name="request">Group Id of the group for which settings are being obtained.</param>
        /// <param name="timeout">Timeout in milliseconds</param>
@@ -177,7 +177,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // The reply is deserialized straight into GroupSettings, with no reply envelope to
           // unwrap.
-          return InvokeRequest<Pos.InStoreClientService.Data.GroupSettings>(79, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Data.GroupSettings>((ushort)Request.GetGroupSettings, data, timeout);
        }
        /// <param name="request">
        /// The GetHouseAccountById Request object
@@ -187,7 +187,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetHouseAccountByIdReply GetHouseAccountById(Pos.InStoreClientService.Message.GetHouseAccountByIdRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountByIdReply>(80, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountByIdReply>((ushort)Request.GetHouseAccountById, data, timeout);
        }
        /// <param name="request">
        /// The GetHouseAccountByNumber Request object
@@ -197,7 +197,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.InStoreClientService.Message.GetHouseAccountByNumberReply GetHouseAccountByNumber(Pos.InStoreClientService.Message.GetHouseAccountByNumberRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountByNumberReply>(81, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountByNumberReply>((ushort)Request.GetHouseAccountByNumber, data, timeout);
        }
        /// <param name="request">
        /// The GetHouseAccounts Request object
@@ -207,7 +207,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetHouseAccountsReply GetHouseAccounts(Pos.InStoreClientService.Message.GetHouseAccountsRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountsReply>(84, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountsReply>((ushort)Request.GetHouseAccounts, data, timeout);
        }
        /// <param name="request">
        /// The GetHouseAccountPayments Request object
@@ -217,7 +217,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetHouseAccountPaymentsReply GetHouseAccountPayments(Pos.InStoreClientService.Message.GetHouseAccountPaymentsRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountPaymentsReply>(85, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountPaymentsReply>((ushort)Request.GetHouseAccountPayments, data, timeout);
        }
        /// <param name="request">
        /// The GetHouseAccountCharges Request object
@@ -227,7 +227,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetHouseAccountChargesReply GetHouseAccountCharges(Pos.InStoreClientService.Message.GetHouseAccountChargesRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountChargesReply>(86, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetHouseAccountChargesReply>((ushort)Request.GetHouseAccountCharges, data, timeout);
        }
        /// <param name="request">
        /// A message indicating what GlobalSettings to load.
@@ -240,7 +240,7 @@ namespace Pos.InStoreClientServiceProxy
           // Unwraps _requestResult from the reply. A null reply from InvokeRequest makes this line
           // throw rather than return null, unlike the methods that hand back the reply object
           // itself.
-          return InvokeRequest<GetGlobalSettingsReply>(87, data, timeout)._requestResult;
+          return InvokeRequest<GetGlobalSettingsReply>((ushort)Request.GetGlobalSettings, data, timeout)._requestResult;
        }
        /// <param name="locationId">Location of export data</param>
        /// <param name="startDate">First date requested</param>
@@ -252,7 +252,7 @@ namespace Pos.InStoreClientServiceProxy
           // Builds the request from the three arguments. No check is made that startDate is not
           // after endDate; the range is passed through for the server to judge.
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetGLExportDataRequest(locationId, startDate, endDate));
-          return InvokeRequest<GLExportData>(88, data, timeout);
+          return InvokeRequest<GLExportData>((ushort)Request.GetGLExportData, data, timeout);
        }
        /// <param name="request">
        /// A message indicating which image file to retrieve.
@@ -263,7 +263,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Callers get the Image inside the reply, not the reply. A null reply throws here.
-          return InvokeRequest<GetImageReply>(89, data, timeout).RequestResult;
+          return InvokeRequest<GetImageReply>((ushort)Request.GetImage, data, timeout).RequestResult;
        }
        /// <param name="request">The request containing the source of the InStoreTopology</param>
        /// <param name="timeout">Timeout in milliseconds</param>
@@ -271,7 +271,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreTopology.InStoreTopology SynchronizeInStoreTopology(Pos.InStoreClientService.Message.SynchronizeInStoreTopologyRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreTopology.InStoreTopology>(228, data, timeout);
+          return InvokeRequest<Pos.InStoreTopology.InStoreTopology>((ushort)Request.SynchronizeInStoreTopology, data, timeout);
        }
        /// <param name="request">
        /// Describes the journal entries of interest.
@@ -281,7 +281,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.State.Persistence.JournalEntryList GetJournalEntries(Pos.InStoreClientService.Message.GetJournalEntriesRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.State.Persistence.JournalEntryList>(90, data, timeout);
+          return InvokeRequest<Pos.State.Persistence.JournalEntryList>((ushort)Request.GetJournalEntries, data, timeout);
        }
        /// <param name="request">
        /// A message indicating which stateSources should be returned.
@@ -291,7 +291,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.State.Data.StateSourceSequences GetJournalEntrySequences(Pos.InStoreClientService.Message.GetJournalEntrySequencesRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.State.Data.StateSourceSequences>(232, data, timeout);
+          return InvokeRequest<Pos.State.Data.StateSourceSequences>((ushort)Request.GetJournalEntrySequences, data, timeout);
        }
        /// <param name="request">
        /// A message seeking a labor schedule.
@@ -303,7 +303,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // The LaborScheduleDay is unwrapped from the reply's RequestResult, so a null reply
           // throws here rather than reaching the caller.
-          return InvokeRequest<GetLaborScheduleReply>(91, data, timeout).RequestResult;
+          return InvokeRequest<GetLaborScheduleReply>((ushort)Request.GetLaborSchedule, data, timeout).RequestResult;
        }
        /// <param name="request">
        /// A message indicating what Location to load.
@@ -314,7 +314,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Location is returned directly as the reply type.
-          return InvokeRequest<Location>(92, data, timeout);
+          return InvokeRequest<Location>((ushort)Request.GetLocation, data, timeout);
        }
        /// <param name="request">
        /// A message indicating what LocationSettings to load.
@@ -327,7 +327,7 @@ namespace Pos.InStoreClientServiceProxy
           // Only the settings payload is returned, not the reply envelope. The reply is
           // dereferenced directly, so if InvokeRequest returns null this line throws instead of
           // passing null back to the caller.
-          return InvokeRequest<GetLocationSettingsReply>(94, data, timeout)._requestResult;
+          return InvokeRequest<GetLocationSettingsReply>((ushort)Request.GetLocationSettings, data, timeout)._requestResult;
        }
        /// <summary>
        /// Sends the same GetLocationSettingsRequest that GetLocationSettings sends, and unwraps
@@ -340,7 +340,7 @@ namespace Pos.InStoreClientServiceProxy
           // Same operation code 94 as GetLocationSettings, so the back-end receives an identical
           // request; only the reply type this side reads differs. Keep both methods on the same
           // code if either is renumbered, or one will stop matching the operation the server runs.
-          return InvokeRequest<GetExternalLocationSettingsReply>(94, data, timeout)._requestResult;
+          return InvokeRequest<GetExternalLocationSettingsReply>((ushort)Request.GetLocationSettings, data, timeout)._requestResult;
        }
        /// <param name="request">
        /// The Request object
@@ -350,7 +350,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.InStoreClientService.Message.GetLoyaltyAwardsReply GetLoyaltyAwards(Pos.InStoreClientService.Message.GetLoyaltyAwardsRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetLoyaltyAwardsReply>(95, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetLoyaltyAwardsReply>((ushort)Request.GetLoyaltyAwards, data, timeout);
        }
        /// <param name="request">
        /// The GetMessageingConfiguration Request object
@@ -360,7 +360,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.InStoreClientService.Message.GetMessagingConfigurationReply GetMessagingConfiguration(Pos.InStoreClientService.Message.GetMessagingConfigurationRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetMessagingConfigurationReply>(96, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetMessagingConfigurationReply>((ushort)Request.GetMessagingConfiguration, data, timeout);
        }
        /// <param name="request">
        /// The Request object
@@ -373,7 +373,7 @@ namespace Pos.InStoreClientServiceProxy
           // The reply is unwrapped to a bare Int16, so the caller cannot tell "no reply" apart
           // from a value. A null reply throws here, and the number range is limited to what Int16
           // holds (up to 32767).
-          return InvokeRequest<GetNextMerchantAccountTransactionNumberReply>(97, data, timeout)._requestResult;
+          return InvokeRequest<GetNextMerchantAccountTransactionNumberReply>((ushort)Request.GetNextMerchantAccountTransactionNumber, data, timeout)._requestResult;
        }
        /// <param name="request">
        /// The GetNextOrderId Request object.  Must contain the LocationId.
@@ -385,7 +385,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Unwraps to a plain long order id. A null reply throws instead of returning a sentinel,
           // so callers should expect an exception rather than zero when the call fails.
-          return InvokeRequest<GetNextOrderIdReply>(98, data, timeout)._requestResult;
+          return InvokeRequest<GetNextOrderIdReply>((ushort)Request.GetNextOrderId, data, timeout)._requestResult;
        }
        /// <param name="request">
        /// The GetPaymentSignature Request object.  Must contain the LocationId for the location you are in, and the OrderId for the order the receipt is associated with. Also must contain the PosTransactionId if you are trying to get the signature for a specific payment type, otherwise it will get the most recent tender.
@@ -397,7 +397,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // When PosTransactionId is not set in the request, the documented behaviour is that the
           // most recent tender's signature is returned.
-          return InvokeRequest<Pos.InStoreClientService.Message.GetPaymentSignatureReply>(99, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetPaymentSignatureReply>((ushort)Request.GetPaymentSignature, data, timeout);
        }
        /// <param name="request">
        /// Message with criteria for getting list of publish packages
@@ -407,7 +407,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.InStoreClientService.Message.GetPendingPublishPackagesReply GetPendingPublishPackages(Pos.InStoreClientService.Message.GetPendingPublishPackagesRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetPendingPublishPackagesReply>(236, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetPendingPublishPackagesReply>((ushort)Request.GetPendingPublishPackages, data, timeout);
        }
        /// <param name="locationId">UniqueId of the location where the items to be bumped are ordered.</param>
        /// <param name="orderId">Id of the order containing the items to be bumped.</param>
@@ -417,7 +417,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           // Builds the request from the location and order id, with no validation here.
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetOrderBumpDetailsRequest(locationId, orderId));
-          return InvokeRequest<OrderBumpDetails>(100, data, timeout);
+          return InvokeRequest<OrderBumpDetails>((ushort)Request.GetOrderBumpDetails, data, timeout);
        }
        /// <param name="request">
        /// The Request object.  Must contain LocationId and ShiftId.
@@ -428,7 +428,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // The request must contain LocationId and ShiftId; this proxy does not check either.
-          return InvokeRequest<Pos.InStoreClientService.Message.GetShiftReply>(101, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetShiftReply>((ushort)Request.GetShift, data, timeout);
        }
        /// <param name="request">
        /// The request type is flexible.  Most requests should use the LocationId, ShiftId combination for the primary key.   If you need to find information scoped by group, you should leave the LocationId and ShiftId members null and populate the GroupId member.  If your request is for information about a specific individual you may fill in any part of the employee information and that will be added to the search criteria.  Typically, one would fill in the employee Id and in this request nothing more.
@@ -440,7 +440,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // The search key depends on which request fields are set: LocationId with ShiftId, or
           // GroupId with the other two left null. The proxy forwards whatever is set, unchanged.
-          return InvokeRequest<Pos.InStoreClientService.Message.GetShiftsReply>(102, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetShiftsReply>((ushort)Request.GetShifts, data, timeout);
        }
        /// <param name="request">
        /// A message indicating which sound file to retrieve.
@@ -452,7 +452,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Unwraps the Sound from the reply's RequestResult. A null reply throws rather than
           // returning null.
-          return InvokeRequest<GetSoundReply>(103, data, timeout).RequestResult;
+          return InvokeRequest<GetSoundReply>((ushort)Request.GetSound, data, timeout).RequestResult;
        }
        /// <param name="request">Describes what state to sign and where it should have come from.</param>
        /// <param name="timeout">Timeout in milliseconds</param>
@@ -461,7 +461,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // StateSignature is returned directly as the reply type.
-          return InvokeRequest<Pos.State.Processing.StateSignature>(104, data, timeout);
+          return InvokeRequest<Pos.State.Processing.StateSignature>((ushort)Request.GetStateSignature, data, timeout);
        }
        /// <param name="request">
        /// Input Request object.
@@ -471,7 +471,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.InStoreClientService.Message.GetSingleUsePromotionByCodeReply GetSingleUsePromotionByCode(Pos.InStoreClientService.Message.GetSingleUsePromotionByCodeRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetSingleUsePromotionByCodeReply>(105, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetSingleUsePromotionByCodeReply>((ushort)Request.GetSingleUsePromotionByCode, data, timeout);
        }
        /// <param name="groupId">The Guid of the group containing the single-use promotion codes to return.</param>
        /// <param name="singleUsePromotionId">The Id of the single-use promotion to return codes from.</param>
@@ -482,7 +482,7 @@ namespace Pos.InStoreClientServiceProxy
           // Packs groupId and singleUsePromotionId into a request; the values are not checked on
           // this side.
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetSingleUsePromotionCodesRequest(groupId, singleUsePromotionId));
-          return InvokeRequest<Pos.Groups.SingleUsePromotionCodes>(106, data, timeout);
+          return InvokeRequest<Pos.Groups.SingleUsePromotionCodes>((ushort)Request.GetSingleUsePromotionCodes, data, timeout);
        }
        /// <param name="request">
        /// Input Request object.
@@ -492,7 +492,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.Groups.SingleUsePromotionCodesWithRedemptionInfo GetSingleUsePromotionCodesWithRedemptionInfo(Pos.InStoreClientService.Message.Marketing.GetSingleUsePromotionCodesWithRedemptionInfoRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.Groups.SingleUsePromotionCodesWithRedemptionInfo>(107, data, timeout);
+          return InvokeRequest<Pos.Groups.SingleUsePromotionCodesWithRedemptionInfo>((ushort)Request.GetSingleUsePromotionCodesWithRedemptionInfo, data, timeout);
        }
        /// <param name="groupId">The guid of the group containing the terminal statuses to return.</param>
        /// <param name="timeout">Timeout in milliseconds</param>
@@ -501,7 +501,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           // Builds the request from groupId alone.
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetAllTerminalStatusesRequest(groupId));
-          return InvokeRequest<Pos.State.Terminal.GlobalTerminalStatusInfos>(108, data, timeout);
+          return InvokeRequest<Pos.State.Terminal.GlobalTerminalStatusInfos>((ushort)Request.GetAllTerminalStatuses, data, timeout);
        }
        /// <param name="request">The details of the survey response you are requesting.</param>
        /// <param name="timeout">Timeout in milliseconds</param>
@@ -509,7 +509,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetSurveyResponseReply GetSurveyResponse(Pos.InStoreClientService.Message.GetSurveyResponseRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetSurveyResponseReply>(109, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetSurveyResponseReply>((ushort)Request.GetSurveyResponse, data, timeout);
        }
        /// <param name="request">
        /// Input Request object.
@@ -519,7 +519,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetSurveyResponsesReply GetSurveyResponses(Pos.InStoreClientService.Message.GetSurveyResponsesRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetSurveyResponsesReply>(110, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetSurveyResponsesReply>((ushort)Request.GetSurveyResponses, data, timeout);
        }
        /// <param name="request">The request containing a survey question.</param>
        /// <param name="timeout">Timeout in milliseconds</param>
@@ -527,7 +527,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetSurveyResponseByCustomerReply GetSurveyResponseByCustomer(Pos.InStoreClientService.Message.GetSurveyResponseByCustomerRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetSurveyResponseByCustomerReply>(111, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetSurveyResponseByCustomerReply>((ushort)Request.GetSurveyResponseByCustomer, data, timeout);
        }
        /// <param name="request">The details of survye response to get.</param>
        /// <param name="timeout">Timeout in milliseconds</param>
@@ -535,7 +535,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetSurveyResponseByOrderReply GetSurveyResponseByOrder(Pos.InStoreClientService.Message.GetSurveyResponseByOrderRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetSurveyResponseByOrderReply>(112, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetSurveyResponseByOrderReply>((ushort)Request.GetSurveyResponseByOrder, data, timeout);
        }
        /// <param name="request">
        /// The GetTerminalStatuses Request object
@@ -545,7 +545,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.InStoreClientService.Message.GetTerminalStatusesReply GetTerminalStatuses(Pos.InStoreClientService.Message.GetTerminalStatusesRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetTerminalStatusesReply>(113, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetTerminalStatusesReply>((ushort)Request.GetTerminalStatuses, data, timeout);
        }
        /// <param name="request">
        /// The Request object
@@ -555,7 +555,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.InStoreClientService.Message.GetValidateNodeSettingsContextReply GetValidateNodeSettingsContext(Pos.InStoreClientService.Message.GetValidateNodeSettingsContextRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetValidateNodeSettingsContextReply>(237, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetValidateNodeSettingsContextReply>((ushort)Request.GetValidateNodeSettingsContext, data, timeout);
        }
        /// <param name="locationId">The location whose forecast conditions are being requested.</param>
        /// <param name="businessDate">The day whose forecast is being requested.</param>
@@ -566,7 +566,7 @@ namespace Pos.InStoreClientServiceProxy
           // Builds the request from locationId and businessDate. Any time part of businessDate is
           // sent along unchanged.
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(new GetWeatherRequest(locationId, businessDate));
-          return InvokeRequest<Pos.Weather.ForecastConditions>(114, data, timeout);
+          return InvokeRequest<Pos.Weather.ForecastConditions>((ushort)Request.GetWeather, data, timeout);
        }
        /// <param name="request">
        /// Input Request object.
@@ -576,7 +576,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.GetWebContentReply GetWebContent(Pos.InStoreClientService.Message.GetWebContentRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.GetWebContentReply>(115, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.GetWebContentReply>((ushort)Request.GetWebContent, data, timeout);
        }
        /// <param name="request">
        /// Describes which call to hangup.
@@ -587,7 +587,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Fire-and-forget in the sense that no reply payload is read. Any failure surfaces only
           // through whatever InvokeRequest itself throws.
-          InvokeRequest(116, data, timeout);
+          InvokeRequest((ushort)Request.HangupCall, data, timeout);
        }
        /// <param name="request">
        /// Describes which call to put on hold.  OrderId is required and either SeatNumber or PartyId may or may not be present.  If SeatNumber is present, all calls on that seat are held.  If just the OrderId with PartyId are present, all calls are held on the lead seat and the PartyId must refer to a PartyMessage variable.
@@ -598,7 +598,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // No reply is returned to the caller. The documented SeatNumber and PartyId rules are
           // enforced by the server, not here.
-          InvokeRequest(117, data, timeout);
+          InvokeRequest((ushort)Request.HoldCall, data, timeout);
        }
        /// <param name="request">
        /// The request data contains the OrderId indicating which order the items may be associated with; LocationId indicating the location the order belongs to; SeatNumber defining the seat from which the holdItems is being called.
@@ -609,7 +609,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // No result is returned; success is implied by the absence of an exception from
           // InvokeRequest.
-          InvokeRequest(118, data, timeout);
+          InvokeRequest((ushort)Request.HoldItems, data, timeout);
        }
        /// <param name="request">
        /// Describes which Party to lock or unlock.  This request requires as a minimum the OrderId and PartyId.
@@ -620,7 +620,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // No reply is read. The request needs at least OrderId and PartyId, and these are not
           // checked on this side.
-          InvokeRequest(119, data, timeout);
+          InvokeRequest((ushort)Request.LockParty, data, timeout);
        }
        /// <param name="request">
        /// The Request object
@@ -631,7 +631,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Returns the LoginResult directly, with no envelope to unwrap.
-          return InvokeRequest<Pos.InStoreClientService.Data.LoginResult>(120, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Data.LoginResult>((ushort)Request.Login, data, timeout);
        }
        /// <param name="request">
        /// The Logout Request object
@@ -641,7 +641,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Sends the logout with no reply payload expected.
-          InvokeRequest(121, data, timeout);
+          InvokeRequest((ushort)Request.LogOut, data, timeout);
        }
        /// <param name="request">
        /// The LookupCustomer Request object
@@ -651,7 +651,7 @@ namespace Pos.InStoreClientServiceProxy
        public virtual Pos.InStoreClientService.Message.LookupCustomerReply LookupCustomer(Pos.InStoreClientService.Message.LookupCustomerRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.LookupCustomerReply>(122, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.LookupCustomerReply>((ushort)Request.LookupCustomer, data, timeout);
        }
        /// <param name="request">
        /// The LoyaltyBulkAdjustment Request object
@@ -661,7 +661,7 @@ namespace Pos.InStoreClientServiceProxy
        public Pos.InStoreClientService.Message.LoyaltyBulkAdjustmentReply LoyaltyBulkAdjustment(Pos.InStoreClientService.Message.LoyaltyBulkAdjustmentRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
-          return InvokeRequest<Pos.InStoreClientService.Message.LoyaltyBulkAdjustmentReply>(123, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.LoyaltyBulkAdjustmentReply>((ushort)Request.LoyaltyBulkAdjustment, data, timeout);
        }
        /// <param name="request">
        /// The Request object
@@ -671,7 +671,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // No reply is read back, so the caller receives no confirmation of the adjusted values.
-          InvokeRequest(124, data, timeout);
+          InvokeRequest((ushort)Request.LoyaltyManualAdjustment, data, timeout);
        }
        /// <param name="request">
        /// Describes which cash drawer to make public.  The request requires the LocationId and DrawerId.
@@ -681,7 +681,7 @@ namespace Pos.InStoreClientServiceProxy
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Requires LocationId and DrawerId in the request; neither is checked here.
-          InvokeRequest(125, data, timeout);
+          InvokeRequest((ushort)Request.MakeCashDrawerPublic, data, timeout);
        }
        /// <param name="request">
        /// Describes which order item to apply and which combo to apply. The request requires the LocationId and this is used to further refine the key pair for the items and the combo i.e. OrderId and OrderItemId for the items and ItemId for the combo.
@@ -692,7 +692,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Returns nothing. The required LocationId, order and item keys are passed through
           // unchecked.
-          InvokeRequest(126, data, timeout);
+          InvokeRequest((ushort)Request.MakeCombo, data, timeout);
        }
        /// <param name="request">
        /// Describes the order to be updated with additional data, as well as the actual data to be added.  The request requires: 1) LocationId, 2) KeyType, 3) KeyValue 4) Type, 5) Data
@@ -703,7 +703,7 @@ namespace Pos.InStoreClientServiceProxy
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Operation code 247 sits outside the run of neighbouring codes. It is still tied to
           // this request type and must not be reused for another.
-          InvokeRequest(247, data, timeout);
+          InvokeRequest((ushort)Request.ModifyOrderAdditionalData, data, timeout);
        }
        /// <param name="request">
        /// Describes the alterations of an order item.  The request requires as a minimum (1) LocationId, (2) OrderId and (3) OrderItemId for the OrderItem to be updated.
@@ -713,13 +713,13 @@ namespace Pos.InStoreClientServiceProxy
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // No reply is read. The request must carry LocationId, OrderId and OrderItemId.
-          InvokeRequest(127, data, timeout);
+          InvokeRequest((ushort)Request.ModifyOrderItem, data, timeout);
        }
        public Pos.InStoreClientService.Message.NewCustomerReply NewCustomer(Pos.InStoreClientService.Message.NewCustomerRequest request, int timeout = 60000)
        {
           Syrator.Foundation.Messages.RequestData data = new Syrator.Foundation.Messages.RequestData(request);
           // Returns the whole NewCustomerReply envelope, so the caller inspects its contents.
-          return InvokeRequest<Pos.InStoreClientService.Message.NewCustomerReply>(128, data, timeout);
+          return InvokeRequest<Pos.InStoreClientService.Message.NewCustomerReply>((ushort)Request.NewCustomer, data, timeout);
        }
     }
 }

@@ -29,7 +29,7 @@ namespace Pos.InStoreClientServiceProxy
 			// This overload waits for a typed reply, whereas the void methods below use the
 			// overload that returns nothing. Each call applies the 60000 default unless the caller
 			// passes its own timeout.
-			return InvokeRequest<SubmitLocationPublishPackageResponseReply>(0xEE, requestData, timeout);
+			return InvokeRequest<SubmitLocationPublishPackageResponseReply>((ushort)Request.SubmitLocationPublishPackageResponse, requestData, timeout);
 		}
 		/// <summary>
 		/// This has the same shape as the publish variant, with number 0xEF and its own reply type.
@@ -37,7 +37,7 @@ namespace Pos.InStoreClientServiceProxy
 		public virtual SubmitLocationValidatePackageResponseReply SubmitLocationValidatePackageResponse(SubmitLocationValidatePackageResponseRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			return InvokeRequest<SubmitLocationValidatePackageResponseReply>(0xEF, requestData, timeout);
+			return InvokeRequest<SubmitLocationValidatePackageResponseReply>((ushort)Request.SubmitLocationValidatePackageResponse, requestData, timeout);
 		}
 		/// <summary>
 		/// This is fire-and-forget from the caller's view: no reply value is returned, and only the
@@ -46,7 +46,7 @@ namespace Pos.InStoreClientServiceProxy
 		public void SubstituteComboComponent(SubstituteComboComponentRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xCA, requestData, timeout);
+			InvokeRequest((ushort)Request.SubstituteComboComponent, requestData, timeout);
 		}
 		/// <summary>
 		/// This is virtual so a subclass can replace it. The reply type here is
@@ -55,7 +55,7 @@ namespace Pos.InStoreClientServiceProxy
 		public virtual SynchronizationGroups SynchronizeData(SynchronizeDataRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			return InvokeRequest<SynchronizationGroups>(0xC9, requestData, timeout);
+			return InvokeRequest<SynchronizationGroups>((ushort)Request.SynchronizeData, requestData, timeout);
 		}
 		/// <summary>
 		/// Unlike SynchronizeData, this is not virtual and returns a dedicated reply type.
@@ -63,7 +63,7 @@ namespace Pos.InStoreClientServiceProxy
 		public SynchronizeLocalNonStateDataReply SynchronizeLocalNonStateData(SynchronizeLocalNonStateDataRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			return InvokeRequest<SynchronizeLocalNonStateDataReply>(0xF9, requestData, timeout);
+			return InvokeRequest<SynchronizeLocalNonStateDataReply>((ushort)Request.SynchronizeLocalNonStateData, requestData, timeout);
 		}
 		/// <summary>
 		/// This is virtual, and no reply value is returned to the caller.
@@ -71,57 +71,57 @@ namespace Pos.InStoreClientServiceProxy
 		public virtual void SynchronizeState(SynchronizeStateRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xCB, requestData, timeout);
+			InvokeRequest((ushort)Request.SynchronizeState, requestData, timeout);
 		}
 		public void TogglePaidExpoSequencing(TogglePaidExpoSequenceRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xFA, requestData, timeout);
+			InvokeRequest((ushort)Request.TogglePaidExpoSequencing, requestData, timeout);
 		}
 		public void TransferItems(TransferItemsRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xCC, requestData, timeout);
+			InvokeRequest((ushort)Request.TransferItems, requestData, timeout);
 		}
 		public void TransferParties(TransferPartiesRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xCD, requestData, timeout);
+			InvokeRequest((ushort)Request.TransferParties, requestData, timeout);
 		}
 		public void UnassignCashDrawer(UnassignCashDrawerRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xCE, requestData, timeout);
+			InvokeRequest((ushort)Request.UnassignCashDrawer, requestData, timeout);
 		}
 		public void UnassignCustomer(UnassignCustomerRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xCF, requestData, timeout);
+			InvokeRequest((ushort)Request.UnassignCustomer, requestData, timeout);
 		}
 		public void UnBumpItem(UnBumpItemRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xD0, requestData, timeout);
+			InvokeRequest((ushort)Request.UnBumpItem, requestData, timeout);
 		}
 		public void UndoCheckout(UndoCheckoutRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xD1, requestData, timeout);
+			InvokeRequest((ushort)Request.UndoCheckout, requestData, timeout);
 		}
 		public virtual void UnredeemSingleUsePromotionCode(UnredeemSingleUsePromotionCodeRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xD2, requestData, timeout);
+			InvokeRequest((ushort)Request.UnredeemSingleUsePromotionCode, requestData, timeout);
 		}
 		public virtual void UpdateCustomer(UpdateCustomerRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xD3, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateCustomer, requestData, timeout);
 		}
 		public virtual void UpsertDeposit(UpsertDepositRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xD4, requestData, timeout);
+			InvokeRequest((ushort)Request.UpsertDeposit, requestData, timeout);
 		}
 		/// <summary>
 		/// This is the only operation here that builds its request from separate arguments instead
@@ -132,12 +132,12 @@ namespace Pos.InStoreClientServiceProxy
 			var requestData = new RequestData(new UpsertSurveyRequest(groupId, surveyResponse));
 			// Only the Guid in the reply's _requestResult is returned, and the rest of the reply
 			// is discarded. The caller receives the Guid, not the reply object.
-			return InvokeRequest<UpsertSurveyReply>(0xD5, requestData, timeout)._requestResult;
+			return InvokeRequest<UpsertSurveyReply>((ushort)Request.UpsertSurvey, requestData, timeout)._requestResult;
 		}
 		public void UpdateCallerIdStatus(UpdateCallerIdStatusRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xD6, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateCallerIdStatus, requestData, timeout);
 		}
 		/// <summary>
 		/// This number, 0xF0, sits apart from the neighbouring update numbers in the 0xD range.
@@ -146,27 +146,27 @@ namespace Pos.InStoreClientServiceProxy
 		public virtual void UpdateForEndOfDay(UpdateForEndOfDayRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xF0, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateForEndOfDay, requestData, timeout);
 		}
 		public void UpdateGroupLocation(UpdateGroupLocationRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xD7, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateGroupLocation, requestData, timeout);
 		}
 		public void UpdateHouseAccount(UpdateHouseAccountRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xD8, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateHouseAccount, requestData, timeout);
 		}
 		public void UpdateShift(UpdateShiftRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xD9, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateShift, requestData, timeout);
 		}
 		public void UpdateTableStatus(UpdateTableStatusRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xDA, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateTableStatus, requestData, timeout);
 		}
 		/// <summary>
 		/// This is virtual, as is UpdateTerminalStatus below, so both can be overridden
@@ -175,27 +175,27 @@ namespace Pos.InStoreClientServiceProxy
 		public virtual void UpdateTerminalEndpointConnectivityStatus(UpdateTerminalEndpointConnectivityStatusRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xDB, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateTerminalEndpointConnectivityStatus, requestData, timeout);
 		}
 		public virtual void UpdateTerminalStatus(UpdateTerminalStatusRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xDC, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateTerminalStatus, requestData, timeout);
 		}
 		public void UpdateFutureOrder(UpdateFutureOrderRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xDD, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateFutureOrder, requestData, timeout);
 		}
 		public void UpdateItemAvailability(UpdateItemAvailabilityRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xDE, requestData, timeout);
+			InvokeRequest((ushort)Request.UpdateItemAvailability, requestData, timeout);
 		}
 		public void VoidItems(VoidItemsRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xDF, requestData, timeout);
+			InvokeRequest((ushort)Request.VoidItems, requestData, timeout);
 		}
 		/// <summary>
 		/// SkimCash and RePrintOrderChit use the high numbers 0xFC and 0xFE, which are placed out
@@ -204,12 +204,12 @@ namespace Pos.InStoreClientServiceProxy
 		public void SkimCash(SkimCashRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xFC, requestData, timeout);
+			InvokeRequest((ushort)Request.SkimCash, requestData, timeout);
 		}
 		public void RePrintOrderChit(RePrintOrderChitRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xFE, requestData, timeout);
+			InvokeRequest((ushort)Request.RePrintOrderChit, requestData, timeout);
 		}
 		/// <summary>
 		/// This uses 0xE5, while ChangeOrderLane below uses 0xE0. The position of a method in the
@@ -218,7 +218,7 @@ namespace Pos.InStoreClientServiceProxy
 		public void SaveManualExpoSortOrder(SaveManualExpoSortOrderRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xE5, requestData, timeout);
+			InvokeRequest((ushort)Request.SaveManualSortOrder, requestData, timeout);
 		}
 		/// <summary>
 		/// This sends a request and returns nothing. The matching notification, ChangedOrderLane,
@@ -227,7 +227,7 @@ namespace Pos.InStoreClientServiceProxy
 		public void ChangeOrderLane(ChangeOrderLaneRequest request, int timeout = 60000) 
 		{
 			var requestData = new RequestData(request);
-			InvokeRequest(0xE0, requestData, timeout);
+			InvokeRequest((ushort)Request.ChangeOrderLane, requestData, timeout);
 		}
 
 		/// <summary>
