@@ -21,7 +21,7 @@ namespace Pos.InStoreClientServiceProxy
 		/// 0xCA and 0xC9. Changing or reusing a number sends the request under another operation's
 		/// number.
 		/// </summary>
-		public virtual SubmitLocationPublishPackageResponseReply SubmitLocationPublishPackageResponse(SubmitLocationPublishPackageResponseRequest request, int timeout = 60000) 
+		public virtual SubmitLocationPublishPackageResponseReply SubmitLocationPublishPackageResponse(SubmitLocationPublishPackageResponseRequest request, int timeout = ONE_MINUTE) 
 		{
 			// The caller's request object is wrapped without any checks, so a null request is
 			// handed on to RequestData as it is.
@@ -34,7 +34,7 @@ namespace Pos.InStoreClientServiceProxy
 		/// <summary>
 		/// This has the same shape as the publish variant, with number 0xEF and its own reply type.
 		/// </summary>
-		public virtual SubmitLocationValidatePackageResponseReply SubmitLocationValidatePackageResponse(SubmitLocationValidatePackageResponseRequest request, int timeout = 60000) 
+		public virtual SubmitLocationValidatePackageResponseReply SubmitLocationValidatePackageResponse(SubmitLocationValidatePackageResponseRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			return InvokeRequest<SubmitLocationValidatePackageResponseReply>((ushort)Request.SubmitLocationValidatePackageResponse, requestData, timeout);
@@ -43,7 +43,7 @@ namespace Pos.InStoreClientServiceProxy
 		/// This is fire-and-forget from the caller's view: no reply value is returned, and only the
 		/// request and timeout are passed on.
 		/// </summary>
-		public void SubstituteComboComponent(SubstituteComboComponentRequest request, int timeout = 60000) 
+		public void SubstituteComboComponent(SubstituteComboComponentRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.SubstituteComboComponent, requestData, timeout);
@@ -52,7 +52,7 @@ namespace Pos.InStoreClientServiceProxy
 		/// This is virtual so a subclass can replace it. The reply type here is
 		/// SynchronizationGroups itself, not a separate reply class.
 		/// </summary>
-		public virtual SynchronizationGroups SynchronizeData(SynchronizeDataRequest request, int timeout = 60000) 
+		public virtual SynchronizationGroups SynchronizeData(SynchronizeDataRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			return InvokeRequest<SynchronizationGroups>((ushort)Request.SynchronizeData, requestData, timeout);
@@ -60,7 +60,7 @@ namespace Pos.InStoreClientServiceProxy
 		/// <summary>
 		/// Unlike SynchronizeData, this is not virtual and returns a dedicated reply type.
 		/// </summary>
-		public SynchronizeLocalNonStateDataReply SynchronizeLocalNonStateData(SynchronizeLocalNonStateDataRequest request, int timeout = 60000) 
+		public SynchronizeLocalNonStateDataReply SynchronizeLocalNonStateData(SynchronizeLocalNonStateDataRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			return InvokeRequest<SynchronizeLocalNonStateDataReply>((ushort)Request.SynchronizeLocalNonStateData, requestData, timeout);
@@ -68,57 +68,57 @@ namespace Pos.InStoreClientServiceProxy
 		/// <summary>
 		/// This is virtual, and no reply value is returned to the caller.
 		/// </summary>
-		public virtual void SynchronizeState(SynchronizeStateRequest request, int timeout = 60000) 
+		public virtual void SynchronizeState(SynchronizeStateRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.SynchronizeState, requestData, timeout);
 		}
-		public void TogglePaidExpoSequencing(TogglePaidExpoSequenceRequest request, int timeout = 60000) 
+		public void TogglePaidExpoSequencing(TogglePaidExpoSequenceRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.TogglePaidExpoSequencing, requestData, timeout);
 		}
-		public void TransferItems(TransferItemsRequest request, int timeout = 60000) 
+		public void TransferItems(TransferItemsRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.TransferItems, requestData, timeout);
 		}
-		public void TransferParties(TransferPartiesRequest request, int timeout = 60000) 
+		public void TransferParties(TransferPartiesRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.TransferParties, requestData, timeout);
 		}
-		public void UnassignCashDrawer(UnassignCashDrawerRequest request, int timeout = 60000) 
+		public void UnassignCashDrawer(UnassignCashDrawerRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UnassignCashDrawer, requestData, timeout);
 		}
-		public void UnassignCustomer(UnassignCustomerRequest request, int timeout = 60000) 
+		public void UnassignCustomer(UnassignCustomerRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UnassignCustomer, requestData, timeout);
 		}
-		public void UnBumpItem(UnBumpItemRequest request, int timeout = 60000) 
+		public void UnBumpItem(UnBumpItemRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UnBumpItem, requestData, timeout);
 		}
-		public void UndoCheckout(UndoCheckoutRequest request, int timeout = 60000) 
+		public void UndoCheckout(UndoCheckoutRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UndoCheckout, requestData, timeout);
 		}
-		public virtual void UnredeemSingleUsePromotionCode(UnredeemSingleUsePromotionCodeRequest request, int timeout = 60000) 
+		public virtual void UnredeemSingleUsePromotionCode(UnredeemSingleUsePromotionCodeRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UnredeemSingleUsePromotionCode, requestData, timeout);
 		}
-		public virtual void UpdateCustomer(UpdateCustomerRequest request, int timeout = 60000) 
+		public virtual void UpdateCustomer(UpdateCustomerRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateCustomer, requestData, timeout);
 		}
-		public virtual void UpsertDeposit(UpsertDepositRequest request, int timeout = 60000) 
+		public virtual void UpsertDeposit(UpsertDepositRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpsertDeposit, requestData, timeout);
@@ -127,14 +127,14 @@ namespace Pos.InStoreClientServiceProxy
 		/// This is the only operation here that builds its request from separate arguments instead
 		/// of taking a prepared request object.
 		/// </summary>
-		public Guid UpsertSurvey(Guid groupId, SurveyResponse surveyResponse, int timeout = 60000) 
+		public Guid UpsertSurvey(Guid groupId, SurveyResponse surveyResponse, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(new UpsertSurveyRequest(groupId, surveyResponse));
 			// Only the Guid in the reply's _requestResult is returned, and the rest of the reply
 			// is discarded. The caller receives the Guid, not the reply object.
 			return InvokeRequest<UpsertSurveyReply>((ushort)Request.UpsertSurvey, requestData, timeout)._requestResult;
 		}
-		public void UpdateCallerIdStatus(UpdateCallerIdStatusRequest request, int timeout = 60000) 
+		public void UpdateCallerIdStatus(UpdateCallerIdStatusRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateCallerIdStatus, requestData, timeout);
@@ -143,27 +143,27 @@ namespace Pos.InStoreClientServiceProxy
 		/// This number, 0xF0, sits apart from the neighbouring update numbers in the 0xD range.
 		/// Keep it as it is, rather than renumbering it to fit the sequence.
 		/// </summary>
-		public virtual void UpdateForEndOfDay(UpdateForEndOfDayRequest request, int timeout = 60000) 
+		public virtual void UpdateForEndOfDay(UpdateForEndOfDayRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateForEndOfDay, requestData, timeout);
 		}
-		public void UpdateGroupLocation(UpdateGroupLocationRequest request, int timeout = 60000) 
+		public void UpdateGroupLocation(UpdateGroupLocationRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateGroupLocation, requestData, timeout);
 		}
-		public void UpdateHouseAccount(UpdateHouseAccountRequest request, int timeout = 60000) 
+		public void UpdateHouseAccount(UpdateHouseAccountRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateHouseAccount, requestData, timeout);
 		}
-		public void UpdateShift(UpdateShiftRequest request, int timeout = 60000) 
+		public void UpdateShift(UpdateShiftRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateShift, requestData, timeout);
 		}
-		public void UpdateTableStatus(UpdateTableStatusRequest request, int timeout = 60000) 
+		public void UpdateTableStatus(UpdateTableStatusRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateTableStatus, requestData, timeout);
@@ -172,27 +172,27 @@ namespace Pos.InStoreClientServiceProxy
 		/// This is virtual, as is UpdateTerminalStatus below, so both can be overridden
 		/// independently of the other update calls.
 		/// </summary>
-		public virtual void UpdateTerminalEndpointConnectivityStatus(UpdateTerminalEndpointConnectivityStatusRequest request, int timeout = 60000) 
+		public virtual void UpdateTerminalEndpointConnectivityStatus(UpdateTerminalEndpointConnectivityStatusRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateTerminalEndpointConnectivityStatus, requestData, timeout);
 		}
-		public virtual void UpdateTerminalStatus(UpdateTerminalStatusRequest request, int timeout = 60000) 
+		public virtual void UpdateTerminalStatus(UpdateTerminalStatusRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateTerminalStatus, requestData, timeout);
 		}
-		public void UpdateFutureOrder(UpdateFutureOrderRequest request, int timeout = 60000) 
+		public void UpdateFutureOrder(UpdateFutureOrderRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateFutureOrder, requestData, timeout);
 		}
-		public void UpdateItemAvailability(UpdateItemAvailabilityRequest request, int timeout = 60000) 
+		public void UpdateItemAvailability(UpdateItemAvailabilityRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.UpdateItemAvailability, requestData, timeout);
 		}
-		public void VoidItems(VoidItemsRequest request, int timeout = 60000) 
+		public void VoidItems(VoidItemsRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.VoidItems, requestData, timeout);
@@ -201,12 +201,12 @@ namespace Pos.InStoreClientServiceProxy
 		/// SkimCash and RePrintOrderChit use the high numbers 0xFC and 0xFE, which are placed out
 		/// of order in this list. Check against every other number here before adding a new one.
 		/// </summary>
-		public void SkimCash(SkimCashRequest request, int timeout = 60000) 
+		public void SkimCash(SkimCashRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.SkimCash, requestData, timeout);
 		}
-		public void RePrintOrderChit(RePrintOrderChitRequest request, int timeout = 60000) 
+		public void RePrintOrderChit(RePrintOrderChitRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.RePrintOrderChit, requestData, timeout);
@@ -215,7 +215,7 @@ namespace Pos.InStoreClientServiceProxy
 		/// This uses 0xE5, while ChangeOrderLane below uses 0xE0. The position of a method in the
 		/// file says nothing about its number.
 		/// </summary>
-		public void SaveManualExpoSortOrder(SaveManualExpoSortOrderRequest request, int timeout = 60000) 
+		public void SaveManualExpoSortOrder(SaveManualExpoSortOrderRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.SaveManualSortOrder, requestData, timeout);
@@ -224,7 +224,7 @@ namespace Pos.InStoreClientServiceProxy
 		/// This sends a request and returns nothing. The matching notification, ChangedOrderLane,
 		/// arrives only through the event if a handler is attached.
 		/// </summary>
-		public void ChangeOrderLane(ChangeOrderLaneRequest request, int timeout = 60000) 
+		public void ChangeOrderLane(ChangeOrderLaneRequest request, int timeout = ONE_MINUTE) 
 		{
 			var requestData = new RequestData(request);
 			InvokeRequest((ushort)Request.ChangeOrderLane, requestData, timeout);
