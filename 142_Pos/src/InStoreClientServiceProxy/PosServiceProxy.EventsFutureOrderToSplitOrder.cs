@@ -25,7 +25,7 @@ namespace Pos.InStoreClientServiceProxy
                     // The number passed here identifies this event to the service. The same number
                     // must be used in the matching unsubscribe call in remove, or the service
                     // would keep sending an event nobody listens to.
-                    this.SubscribeEvent(43, true);
+                    this.SubscribeEvent(Event.FutureOrderSet, true);
                 }
                 this._futureOrderSet += value;
             }
@@ -42,7 +42,7 @@ namespace Pos.InStoreClientServiceProxy
                 {
                     // The false flag asks the service to stop sending this event. This call is
                     // skipped while any other handler remains attached.
-                    this.SubscribeEvent(43, false);
+                    this.SubscribeEvent(Event.FutureOrderSet, false);
                 }
             }
         }
@@ -54,7 +54,7 @@ namespace Pos.InStoreClientServiceProxy
                 // further subscribe request is made for this event.
                 if (_futureOrderUpdated == null)
                 {
-                    this.SubscribeEvent(44, true);
+                    this.SubscribeEvent(Event.FutureOrderUpdated, true);
                 }
                 this._futureOrderUpdated += value;
             }
@@ -65,7 +65,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._futureOrderUpdated -= value;
                 if (_futureOrderUpdated == null)
                 {
-                    this.SubscribeEvent(44, false);
+                    this.SubscribeEvent(Event.FutureOrderUpdated, false);
                 }
             }
         }
@@ -78,7 +78,7 @@ namespace Pos.InStoreClientServiceProxy
                 // service.
                 if (_giftCardOrdered == null)
                 {
-                    this.SubscribeEvent(45, true);
+                    this.SubscribeEvent(Event.GiftCardOrdered, true);
                 }
                 this._giftCardOrdered += value;
             }
@@ -87,7 +87,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._giftCardOrdered -= value;
                 if (_giftCardOrdered == null)
                 {
-                    this.SubscribeEvent(45, false);
+                    this.SubscribeEvent(Event.GiftCardOrdered, false);
                 }
             }
         }
@@ -99,7 +99,7 @@ namespace Pos.InStoreClientServiceProxy
                 // made for the first handler.
                 if (_guestCountSet == null)
                 {
-                    this.SubscribeEvent(46, true);
+                    this.SubscribeEvent(Event.GuestCountSet, true);
                 }
                 this._guestCountSet += value;
             }
@@ -108,7 +108,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._guestCountSet -= value;
                 if (_guestCountSet == null)
                 {
-                    this.SubscribeEvent(46, false);
+                    this.SubscribeEvent(Event.GuestCountSet, false);
                 }
             }
         }
@@ -120,7 +120,7 @@ namespace Pos.InStoreClientServiceProxy
                 // sent before the first handler attaches are not delivered through this event.
                 if (_itemAvailabilityUpdated == null)
                 {
-                    this.SubscribeEvent(47, true);
+                    this.SubscribeEvent(Event.ItemAvailabilityUpdated, true);
                 }
                 this._itemAvailabilityUpdated += value;
             }
@@ -129,7 +129,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemAvailabilityUpdated -= value;
                 if (_itemAvailabilityUpdated == null)
                 {
-                    this.SubscribeEvent(47, false);
+                    this.SubscribeEvent(Event.ItemAvailabilityUpdated, false);
                 }
             }
         }
@@ -141,7 +141,7 @@ namespace Pos.InStoreClientServiceProxy
                 // for one does not cause the other to be sent.
                 if (_itemBumped == null)
                 {
-                    this.SubscribeEvent(48, true);
+                    this.SubscribeEvent(Event.ItemBumped, true);
                 }
                 this._itemBumped += value;
             }
@@ -152,7 +152,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemBumped -= value;
                 if (_itemBumped == null)
                 {
-                    this.SubscribeEvent(48, false);
+                    this.SubscribeEvent(Event.ItemBumped, false);
                 }
             }
         }
@@ -164,7 +164,7 @@ namespace Pos.InStoreClientServiceProxy
                 // while the call is made.
                 if (_itemFired == null)
                 {
-                    this.SubscribeEvent(49, true);
+                    this.SubscribeEvent(Event.ItemFired, true);
                 }
                 this._itemFired += value;
             }
@@ -173,7 +173,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemFired -= value;
                 if (_itemFired == null)
                 {
-                    this.SubscribeEvent(49, false);
+                    this.SubscribeEvent(Event.ItemFired, false);
                 }
             }
         }
@@ -185,7 +185,7 @@ namespace Pos.InStoreClientServiceProxy
                 // its own first handler.
                 if (_itemNoteCleared == null)
                 {
-                    this.SubscribeEvent(50, true);
+                    this.SubscribeEvent(Event.ItemNoteCleared, true);
                 }
                 this._itemNoteCleared += value;
             }
@@ -194,7 +194,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemNoteCleared -= value;
                 if (_itemNoteCleared == null)
                 {
-                    this.SubscribeEvent(50, false);
+                    this.SubscribeEvent(Event.ItemNoteCleared, false);
                 }
             }
         }
@@ -204,7 +204,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_itemNoteSet == null)
                 {
-                    this.SubscribeEvent(51, true);
+                    this.SubscribeEvent(Event.ItemNoteSet, true);
                 }
                 this._itemNoteSet += value;
             }
@@ -213,7 +213,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemNoteSet -= value;
                 if (_itemNoteSet == null)
                 {
-                    this.SubscribeEvent(51, false);
+                    this.SubscribeEvent(Event.ItemNoteSet, false);
                 }
             }
         }
@@ -225,7 +225,7 @@ namespace Pos.InStoreClientServiceProxy
                 // must attach to whichever one the service raises for the change it needs.
                 if (_itemOrdered == null)
                 {
-                    this.SubscribeEvent(52, true);
+                    this.SubscribeEvent(Event.ItemOrdered, true);
                 }
                 this._itemOrdered += value;
             }
@@ -234,7 +234,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemOrdered -= value;
                 if (_itemOrdered == null)
                 {
-                    this.SubscribeEvent(52, false);
+                    this.SubscribeEvent(Event.ItemOrdered, false);
                 }
             }
         }
@@ -244,7 +244,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_itemReplaced == null)
                 {
-                    this.SubscribeEvent(53, true);
+                    this.SubscribeEvent(Event.ItemReplaced, true);
                 }
                 this._itemReplaced += value;
             }
@@ -253,7 +253,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemReplaced -= value;
                 if (_itemReplaced == null)
                 {
-                    this.SubscribeEvent(53, false);
+                    this.SubscribeEvent(Event.ItemReplaced, false);
                 }
             }
         }
@@ -265,7 +265,7 @@ namespace Pos.InStoreClientServiceProxy
                 // alone does not start release notifications.
                 if (_itemsHeld == null)
                 {
-                    this.SubscribeEvent(54, true);
+                    this.SubscribeEvent(Event.ItemsHeld, true);
                 }
                 this._itemsHeld += value;
             }
@@ -274,7 +274,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemsHeld -= value;
                 if (_itemsHeld == null)
                 {
-                    this.SubscribeEvent(54, false);
+                    this.SubscribeEvent(Event.ItemsHeld, false);
                 }
             }
         }
@@ -284,7 +284,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_itemsMoved == null)
                 {
-                    this.SubscribeEvent(55, true);
+                    this.SubscribeEvent(Event.ItemsMoved, true);
                 }
                 this._itemsMoved += value;
             }
@@ -293,7 +293,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemsMoved -= value;
                 if (_itemsMoved == null)
                 {
-                    this.SubscribeEvent(55, false);
+                    this.SubscribeEvent(Event.ItemsMoved, false);
                 }
             }
         }
@@ -305,7 +305,7 @@ namespace Pos.InStoreClientServiceProxy
                 // events share similar names.
                 if (_itemsOrdered == null)
                 {
-                    this.SubscribeEvent(56, true);
+                    this.SubscribeEvent(Event.ItemsOrdered, true);
                 }
                 this._itemsOrdered += value;
             }
@@ -314,7 +314,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemsOrdered -= value;
                 if (_itemsOrdered == null)
                 {
-                    this.SubscribeEvent(56, false);
+                    this.SubscribeEvent(Event.ItemsOrdered, false);
                 }
             }
         }
@@ -324,7 +324,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_itemsReleased == null)
                 {
-                    this.SubscribeEvent(57, true);
+                    this.SubscribeEvent(Event.ItemsReleased, true);
                 }
                 this._itemsReleased += value;
             }
@@ -333,7 +333,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemsReleased -= value;
                 if (_itemsReleased == null)
                 {
-                    this.SubscribeEvent(57, false);
+                    this.SubscribeEvent(Event.ItemsReleased, false);
                 }
             }
         }
@@ -345,7 +345,7 @@ namespace Pos.InStoreClientServiceProxy
                 // because each event tracks its own delegate field.
                 if (_itemsRemoved == null)
                 {
-                    this.SubscribeEvent(58, true);
+                    this.SubscribeEvent(Event.ItemsRemoved, true);
                 }
                 this._itemsRemoved += value;
             }
@@ -354,7 +354,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemsRemoved -= value;
                 if (_itemsRemoved == null)
                 {
-                    this.SubscribeEvent(58, false);
+                    this.SubscribeEvent(Event.ItemsRemoved, false);
                 }
             }
         }
@@ -364,7 +364,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_itemsRepeated == null)
                 {
-                    this.SubscribeEvent(59, true);
+                    this.SubscribeEvent(Event.ItemsRepeated, true);
                 }
                 this._itemsRepeated += value;
             }
@@ -373,7 +373,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemsRepeated -= value;
                 if (_itemsRepeated == null)
                 {
-                    this.SubscribeEvent(59, false);
+                    this.SubscribeEvent(Event.ItemsRepeated, false);
                 }
             }
         }
@@ -383,7 +383,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_itemsTransferred == null)
                 {
-                    this.SubscribeEvent(60, true);
+                    this.SubscribeEvent(Event.ItemsTransferred, true);
                 }
                 this._itemsTransferred += value;
             }
@@ -392,7 +392,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemsTransferred -= value;
                 if (_itemsTransferred == null)
                 {
-                    this.SubscribeEvent(60, false);
+                    this.SubscribeEvent(Event.ItemsTransferred, false);
                 }
             }
         }
@@ -402,7 +402,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_itemsVoided == null)
                 {
-                    this.SubscribeEvent(61, true);
+                    this.SubscribeEvent(Event.ItemsVoided, true);
                 }
                 this._itemsVoided += value;
             }
@@ -411,7 +411,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemsVoided -= value;
                 if (_itemsVoided == null)
                 {
-                    this.SubscribeEvent(61, false);
+                    this.SubscribeEvent(Event.ItemsVoided, false);
                 }
             }
         }
@@ -421,7 +421,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_itemUnBumped == null)
                 {
-                    this.SubscribeEvent(62, true);
+                    this.SubscribeEvent(Event.ItemUnBumped, true);
                 }
                 this._itemUnBumped += value;
             }
@@ -430,7 +430,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._itemUnBumped -= value;
                 if (_itemUnBumped == null)
                 {
-                    this.SubscribeEvent(62, false);
+                    this.SubscribeEvent(Event.ItemUnBumped, false);
                 }
             }
         }
@@ -442,7 +442,7 @@ namespace Pos.InStoreClientServiceProxy
                 // own number and subscription state.
                 if (_kitchenDisplayRerouted == null)
                 {
-                    this.SubscribeEvent(63, true);
+                    this.SubscribeEvent(Event.KitchenDisplayRerouted, true);
                 }
                 this._kitchenDisplayRerouted += value;
             }
@@ -451,7 +451,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._kitchenDisplayRerouted -= value;
                 if (_kitchenDisplayRerouted == null)
                 {
-                    this.SubscribeEvent(63, false);
+                    this.SubscribeEvent(Event.KitchenDisplayRerouted, false);
                 }
             }
         }
@@ -461,7 +461,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_kitchenOrderRecalled == null)
                 {
-                    this.SubscribeEvent(64, true);
+                    this.SubscribeEvent(Event.KitchenOrderRecalled, true);
                 }
                 this._kitchenOrderRecalled += value;
             }
@@ -470,7 +470,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._kitchenOrderRecalled -= value;
                 if (_kitchenOrderRecalled == null)
                 {
-                    this.SubscribeEvent(64, false);
+                    this.SubscribeEvent(Event.KitchenOrderRecalled, false);
                 }
             }
         }
@@ -480,7 +480,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_kitchenQueueRerouted == null)
                 {
-                    this.SubscribeEvent(65, true);
+                    this.SubscribeEvent(Event.KitchenQueueRerouted, true);
                 }
                 this._kitchenQueueRerouted += value;
             }
@@ -489,7 +489,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._kitchenQueueRerouted -= value;
                 if (_kitchenQueueRerouted == null)
                 {
-                    this.SubscribeEvent(65, false);
+                    this.SubscribeEvent(Event.KitchenQueueRerouted, false);
                 }
             }
         }
@@ -499,7 +499,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_laneChanged == null)
                 {
-                    this.SubscribeEvent(66, true);
+                    this.SubscribeEvent(Event.LaneChanged, true);
                 }
                 this._laneChanged += value;
             }
@@ -508,7 +508,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._laneChanged -= value;
                 if (_laneChanged == null)
                 {
-                    this.SubscribeEvent(66, false);
+                    this.SubscribeEvent(Event.LaneChanged, false);
                 }
             }
         }
@@ -520,7 +520,7 @@ namespace Pos.InStoreClientServiceProxy
                 // remove calls must keep using the same value.
                 if (this._loadBalanceOverrideChanged == null)
                 {
-                    this.SubscribeEvent(141, true);
+                    this.SubscribeEvent(Event.LoadBalanceOverrideChanged, true);
                 }
                 this._loadBalanceOverrideChanged += value;
             }
@@ -529,7 +529,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._loadBalanceOverrideChanged -= value;
                 if (this._loadBalanceOverrideChanged == null)
                 {
-                    this.SubscribeEvent(141, false);
+                    this.SubscribeEvent(Event.LoadBalanceOverrideChanged, false);
                 }
             }
         }
@@ -541,7 +541,7 @@ namespace Pos.InStoreClientServiceProxy
                 // by one. A screen needing all three must attach to each of them.
                 if (_loggedIn == null)
                 {
-                    this.SubscribeEvent(67, true);
+                    this.SubscribeEvent(Event.LoggedIn, true);
                 }
                 this._loggedIn += value;
             }
@@ -550,7 +550,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._loggedIn -= value;
                 if (_loggedIn == null)
                 {
-                    this.SubscribeEvent(67, false);
+                    this.SubscribeEvent(Event.LoggedIn, false);
                 }
             }
         }
@@ -561,7 +561,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_loggedOut == null)
                 {
-                    this.SubscribeEvent(68, true);
+                    this.SubscribeEvent(Event.LoggedOut, true);
                 }
                 this._loggedOut += value;
             }
@@ -570,7 +570,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._loggedOut -= value;
                 if (_loggedOut == null)
                 {
-                    this.SubscribeEvent(68, false);
+                    this.SubscribeEvent(Event.LoggedOut, false);
                 }
             }
         }
@@ -580,7 +580,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_loginSet == null)
                 {
-                    this.SubscribeEvent(69, true);
+                    this.SubscribeEvent(Event.LoginSet, true);
                 }
                 this._loginSet += value;
             }
@@ -589,7 +589,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._loginSet -= value;
                 if (_loginSet == null)
                 {
-                    this.SubscribeEvent(69, false);
+                    this.SubscribeEvent(Event.LoginSet, false);
                 }
             }
         }
@@ -601,7 +601,7 @@ namespace Pos.InStoreClientServiceProxy
                 // despite their near-identical names.
                 if (_modifierOrdered == null)
                 {
-                    this.SubscribeEvent(70, true);
+                    this.SubscribeEvent(Event.ModifierOrdered, true);
                 }
                 this._modifierOrdered += value;
             }
@@ -610,7 +610,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._modifierOrdered -= value;
                 if (_modifierOrdered == null)
                 {
-                    this.SubscribeEvent(70, false);
+                    this.SubscribeEvent(Event.ModifierOrdered, false);
                 }
             }
         }
@@ -620,7 +620,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_modifiersOrdered == null)
                 {
-                    this.SubscribeEvent(71, true);
+                    this.SubscribeEvent(Event.ModifiersOrdered, true);
                 }
                 this._modifiersOrdered += value;
             }
@@ -629,7 +629,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._modifiersOrdered -= value;
                 if (_modifiersOrdered == null)
                 {
-                    this.SubscribeEvent(71, false);
+                    this.SubscribeEvent(Event.ModifiersOrdered, false);
                 }
             }
         }
@@ -641,7 +641,7 @@ namespace Pos.InStoreClientServiceProxy
                 // in the unsubscribe call below.
                 if (_modifiersRemoved == null)
                 {
-                    this.SubscribeEvent(147, true);
+                    this.SubscribeEvent(Event.ModifiersRemoved, true);
                 }
                 this._modifiersRemoved += value;
             }
@@ -650,7 +650,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._modifiersRemoved -= value;
                 if (_modifiersRemoved == null)
                 {
-                    this.SubscribeEvent(147, false);
+                    this.SubscribeEvent(Event.ModifiersRemoved, false);
                 }
             }
         }
@@ -663,7 +663,7 @@ namespace Pos.InStoreClientServiceProxy
                 // stops them.
                 if (_offlineUpdated == null)
                 {
-                    this.SubscribeEvent(72, true);
+                    this.SubscribeEvent(Event.OfflineUpdated, true);
                 }
                 this._offlineUpdated += value;
             }
@@ -672,7 +672,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._offlineUpdated -= value;
                 if (_offlineUpdated == null)
                 {
-                    this.SubscribeEvent(72, false);
+                    this.SubscribeEvent(Event.OfflineUpdated, false);
                 }
             }
         }
@@ -684,7 +684,7 @@ namespace Pos.InStoreClientServiceProxy
                 // additions are local only.
                 if (_orderAdded == null)
                 {
-                    this.SubscribeEvent(73, true);
+                    this.SubscribeEvent(Event.OrderAdded, true);
                 }
                 this._orderAdded += value;
             }
@@ -693,7 +693,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderAdded -= value;
                 if (_orderAdded == null)
                 {
-                    this.SubscribeEvent(73, false);
+                    this.SubscribeEvent(Event.OrderAdded, false);
                 }
             }
         }
@@ -703,7 +703,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderAddedToLoyaltyAccount == null)
                 {
-                    this.SubscribeEvent(74, true);
+                    this.SubscribeEvent(Event.OrderAddedToLoyaltyAccount, true);
                 }
                 this._orderAddedToLoyaltyAccount += value;
             }
@@ -712,7 +712,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderAddedToLoyaltyAccount -= value;
                 if (_orderAddedToLoyaltyAccount == null)
                 {
-                    this.SubscribeEvent(74, false);
+                    this.SubscribeEvent(Event.OrderAddedToLoyaltyAccount, false);
                 }
             }
         }
@@ -724,7 +724,7 @@ namespace Pos.InStoreClientServiceProxy
                 {
                     // Like the other out-of-sequence numbers, this one must match the value used
                     // in remove.
-                    this.SubscribeEvent(148, true);
+                    this.SubscribeEvent(Event.OrderAdditionalDataModified, true);
                 }
                 this._orderAdditionalDataModified += value;
             }
@@ -733,7 +733,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderAdditionalDataModified -= value;
                 if (_orderAdditionalDataModified == null)
                 {
-                    this.SubscribeEvent(148, false);
+                    this.SubscribeEvent(Event.OrderAdditionalDataModified, false);
                 }
             }
         }
@@ -743,7 +743,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderBumped == null)
                 {
-                    this.SubscribeEvent(75, true);
+                    this.SubscribeEvent(Event.OrderBumped, true);
                 }
                 this._orderBumped += value;
             }
@@ -752,7 +752,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderBumped -= value;
                 if (_orderBumped == null)
                 {
-                    this.SubscribeEvent(75, false);
+                    this.SubscribeEvent(Event.OrderBumped, false);
                 }
             }
         }
@@ -762,7 +762,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderCleared == null)
                 {
-                    this.SubscribeEvent(76, true);
+                    this.SubscribeEvent(Event.OrderCleared, true);
                 }
                 this._orderCleared += value;
             }
@@ -771,7 +771,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderCleared -= value;
                 if (_orderCleared == null)
                 {
-                    this.SubscribeEvent(76, false);
+                    this.SubscribeEvent(Event.OrderCleared, false);
                 }
             }
         }
@@ -781,7 +781,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderClosed == null)
                 {
-                    this.SubscribeEvent(77, true);
+                    this.SubscribeEvent(Event.OrderClosed, true);
                 }
                 this._orderClosed += value;
             }
@@ -790,7 +790,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderClosed -= value;
                 if (_orderClosed == null)
                 {
-                    this.SubscribeEvent(77, false);
+                    this.SubscribeEvent(Event.OrderClosed, false);
                 }
             }
         }
@@ -800,7 +800,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderConfirmationDisplayOverriden == null)
                 {
-                    this.SubscribeEvent(146, true);
+                    this.SubscribeEvent(Event.OrderConfirmationDisplayOverriden, true);
                     this._orderConfirmationDisplayOverriden += value;
                 }
             }
@@ -811,7 +811,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderConfirmationDisplayOverriden -= value;
                 if (_orderConfirmationDisplayOverriden == null)
                 {
-                    this.SubscribeEvent(146, false);
+                    this.SubscribeEvent(Event.OrderConfirmationDisplayOverriden, false);
                 }
             }
         }
@@ -822,7 +822,7 @@ namespace Pos.InStoreClientServiceProxy
                 if (_orderDepositAdded == null)
                 {
                     // Deposit added, reversed and removed are three independent subscriptions.
-                    this.SubscribeEvent(78, true);
+                    this.SubscribeEvent(Event.OrderDepositAdded, true);
                 }
                 this._orderDepositAdded += value;
             }
@@ -831,7 +831,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderDepositAdded -= value;
                 if (_orderDepositAdded == null)
                 {
-                    this.SubscribeEvent(78, false);
+                    this.SubscribeEvent(Event.OrderDepositAdded, false);
                 }
             }
         }
@@ -841,7 +841,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderDepositReversed == null)
                 {
-                    this.SubscribeEvent(79, true);
+                    this.SubscribeEvent(Event.OrderDepositReversed, true);
                 }
                 this._orderDepositReversed += value;
             }
@@ -850,7 +850,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderDepositReversed -= value;
                 if (_orderDepositReversed == null)
                 {
-                    this.SubscribeEvent(79, false);
+                    this.SubscribeEvent(Event.OrderDepositReversed, false);
                 }
             }
         }
@@ -860,7 +860,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderDepositsRemoved == null)
                 {
-                    this.SubscribeEvent(80, true);
+                    this.SubscribeEvent(Event.OrderDepositsRemoved, true);
                 }
                 this._orderDepositsRemoved += value;
             }
@@ -869,7 +869,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderDepositsRemoved -= value;
                 if (_orderDepositsRemoved == null)
                 {
-                    this.SubscribeEvent(80, false);
+                    this.SubscribeEvent(Event.OrderDepositsRemoved, false);
                 }
             }
         }
@@ -879,7 +879,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderDestinationSet == null)
                 {
-                    this.SubscribeEvent(81, true);
+                    this.SubscribeEvent(Event.OrderDestinationSet, true);
                 }
                 this._orderDestinationSet += value;
             }
@@ -888,7 +888,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderDestinationSet -= value;
                 if (_orderDestinationSet == null)
                 {
-                    this.SubscribeEvent(81, false);
+                    this.SubscribeEvent(Event.OrderDestinationSet, false);
                 }
             }
         }
@@ -898,7 +898,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderItemModified == null)
                 {
-                    this.SubscribeEvent(82, true);
+                    this.SubscribeEvent(Event.OrderItemModified, true);
                 }
                 this._orderItemModified += value;
             }
@@ -907,7 +907,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderItemModified -= value;
                 if (_orderItemModified == null)
                 {
-                    this.SubscribeEvent(82, false);
+                    this.SubscribeEvent(Event.OrderItemModified, false);
                 }
             }
         }
@@ -917,7 +917,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderItemSplit == null)
                 {
-                    this.SubscribeEvent(83, true);
+                    this.SubscribeEvent(Event.OrderItemSplit, true);
                 }
                 this._orderItemSplit += value;
             }
@@ -926,7 +926,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderItemSplit -= value;
                 if (_orderItemSplit == null)
                 {
-                    this.SubscribeEvent(83, false);
+                    this.SubscribeEvent(Event.OrderItemSplit, false);
                 }
             }
         }
@@ -940,7 +940,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderItemsSent == null)
                 {
-                    this.SubscribeEvent(84, true);
+                    this.SubscribeEvent(Event.OrderItemsSent, true);
                 }
                 this._orderItemsSent += value;
             }
@@ -949,7 +949,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderItemsSent -= value;
                 if (_orderItemsSent == null)
                 {
-                    this.SubscribeEvent(84, false);
+                    this.SubscribeEvent(Event.OrderItemsSent, false);
                 }
             }
         }
@@ -959,7 +959,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderNamed == null)
                 {
-                    this.SubscribeEvent(85, true);
+                    this.SubscribeEvent(Event.OrderNamed, true);
                 }
                 this._orderNamed += value;
             }
@@ -968,7 +968,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderNamed -= value;
                 if (_orderNamed == null)
                 {
-                    this.SubscribeEvent(85, false);
+                    this.SubscribeEvent(Event.OrderNamed, false);
                 }
             }
         }
@@ -978,7 +978,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderNewed == null)
                 {
-                    this.SubscribeEvent(86, true);
+                    this.SubscribeEvent(Event.OrderNewed, true);
                 }
                 this._orderNewed += value;
             }
@@ -987,7 +987,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderNewed -= value;
                 if (_orderNewed == null)
                 {
-                    this.SubscribeEvent(86, false);
+                    this.SubscribeEvent(Event.OrderNewed, false);
                 }
             }
         }
@@ -997,7 +997,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderPrinted == null)
                 {
-                    this.SubscribeEvent(87, true);
+                    this.SubscribeEvent(Event.OrderPrinted, true);
                 }
                 this._orderPrinted += value;
             }
@@ -1006,7 +1006,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderPrinted -= value;
                 if (_orderPrinted == null)
                 {
-                    this.SubscribeEvent(87, false);
+                    this.SubscribeEvent(Event.OrderPrinted, false);
                 }
             }
         }
@@ -1022,7 +1022,7 @@ namespace Pos.InStoreClientServiceProxy
                 {
                     // The number for this event comes from the high range, and the same value is
                     // used when unsubscribing.
-                    this.SubscribeEvent(154, true);
+                    this.SubscribeEvent(Event.OrderChitReprinted, true);
                 }
                 this._reOrderChitPrinted += value;
             }
@@ -1031,7 +1031,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._reOrderChitPrinted -= value;
                 if (_reOrderChitPrinted == null)
                 {
-                    this.SubscribeEvent(154, false);
+                    this.SubscribeEvent(Event.OrderChitReprinted, false);
                 }
             }
         }
@@ -1041,7 +1041,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderReopened == null)
                 {
-                    this.SubscribeEvent(88, true);
+                    this.SubscribeEvent(Event.OrderReopened, true);
                 }
                 this._orderReopened += value;
             }
@@ -1050,7 +1050,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderReopened -= value;
                 if (_orderReopened == null)
                 {
-                    this.SubscribeEvent(88, false);
+                    this.SubscribeEvent(Event.OrderReopened, false);
                 }
             }
         }
@@ -1062,7 +1062,7 @@ namespace Pos.InStoreClientServiceProxy
                 // calls must stay paired on it.
                 if (_orderRushed == null)
                 {
-                    this.SubscribeEvent(140, true);
+                    this.SubscribeEvent(Event.OrderRushed, true);
                 }
                 this._orderRushed += value;
             }
@@ -1071,7 +1071,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderRushed -= value;
                 if (_orderRushed == null)
                 {
-                    this.SubscribeEvent(140, false);
+                    this.SubscribeEvent(Event.OrderRushed, false);
                 }
             }
         }
@@ -1081,7 +1081,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_ordersCombined == null)
                 {
-                    this.SubscribeEvent(89, true);
+                    this.SubscribeEvent(Event.OrdersCombined, true);
                 }
                 this._ordersCombined += value;
             }
@@ -1090,7 +1090,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._ordersCombined -= value;
                 if (_ordersCombined == null)
                 {
-                    this.SubscribeEvent(89, false);
+                    this.SubscribeEvent(Event.OrdersCombined, false);
                 }
             }
         }
@@ -1100,7 +1100,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderSent == null)
                 {
-                    this.SubscribeEvent(90, true);
+                    this.SubscribeEvent(Event.OrderSent, true);
                 }
                 this._orderSent += value;
             }
@@ -1109,7 +1109,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderSent -= value;
                 if (_orderSent == null)
                 {
-                    this.SubscribeEvent(90, false);
+                    this.SubscribeEvent(Event.OrderSent, false);
                 }
             }
         }
@@ -1123,7 +1123,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_orderSentWithDestination == null)
                 {
-                    this.SubscribeEvent(91, true);
+                    this.SubscribeEvent(Event.OrderSentWithDestination, true);
                 }
                 this._orderSentWithDestination += value;
             }
@@ -1132,7 +1132,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._orderSentWithDestination -= value;
                 if (_orderSentWithDestination == null)
                 {
-                    this.SubscribeEvent(91, false);
+                    this.SubscribeEvent(Event.OrderSentWithDestination, false);
                 }
             }
         }
@@ -1142,7 +1142,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_paymentAdjustmentsRemoved == null)
                 {
-                    this.SubscribeEvent(92, true);
+                    this.SubscribeEvent(Event.PaymentAdjustmentsRemoved, true);
                 }
                 this._paymentAdjustmentsRemoved += value;
             }
@@ -1151,7 +1151,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._paymentAdjustmentsRemoved -= value;
                 if (_paymentAdjustmentsRemoved == null)
                 {
-                    this.SubscribeEvent(92, false);
+                    this.SubscribeEvent(Event.PaymentAdjustmentsRemoved, false);
                 }
             }
         }
@@ -1165,7 +1165,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partyAccepted == null)
                 {
-                    this.SubscribeEvent(93, true);
+                    this.SubscribeEvent(Event.PartyAccepted, true);
                 }
                 this._partyAccepted += value;
             }
@@ -1174,7 +1174,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partyAccepted -= value;
                 if (_partyAccepted == null)
                 {
-                    this.SubscribeEvent(93, false);
+                    this.SubscribeEvent(Event.PartyAccepted, false);
                 }
             }
         }
@@ -1184,7 +1184,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partyAddedToWaitList == null)
                 {
-                    this.SubscribeEvent(94, true);
+                    this.SubscribeEvent(Event.PartyAddedToWaitList, true);
                 }
                 this._partyAddedToWaitList += value;
             }
@@ -1193,7 +1193,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partyAddedToWaitList -= value;
                 if (_partyAddedToWaitList == null)
                 {
-                    this.SubscribeEvent(94, false);
+                    this.SubscribeEvent(Event.PartyAddedToWaitList, false);
                 }
             }
         }
@@ -1203,7 +1203,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partyContactDataUpdated == null)
                 {
-                    this.SubscribeEvent(95, true);
+                    this.SubscribeEvent(Event.PartyContactDataUpdated, true);
                 }
                 this._partyContactDataUpdated += value;
             }
@@ -1212,7 +1212,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partyContactDataUpdated -= value;
                 if (_partyContactDataUpdated == null)
                 {
-                    this.SubscribeEvent(95, false);
+                    this.SubscribeEvent(Event.PartyContactDataUpdated, false);
                 }
             }
         }
@@ -1222,7 +1222,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partyContacted == null)
                 {
-                    this.SubscribeEvent(96, true);
+                    this.SubscribeEvent(Event.PartyContacted, true);
                 }
                 this._partyContacted += value;
             }
@@ -1231,7 +1231,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partyContacted -= value;
                 if (_partyContacted == null)
                 {
-                    this.SubscribeEvent(96, false);
+                    this.SubscribeEvent(Event.PartyContacted, false);
                 }
             }
         }
@@ -1241,7 +1241,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partyMoved == null)
                 {
-                    this.SubscribeEvent(97, true);
+                    this.SubscribeEvent(Event.PartyMoved, true);
                 }
                 this._partyMoved += value;
             }
@@ -1250,7 +1250,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partyMoved -= value;
                 if (_partyMoved == null)
                 {
-                    this.SubscribeEvent(97, false);
+                    this.SubscribeEvent(Event.PartyMoved, false);
                 }
             }
         }
@@ -1260,7 +1260,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partyNamed == null)
                 {
-                    this.SubscribeEvent(98, true);
+                    this.SubscribeEvent(Event.PartyNamed, true);
                 }
                 this._partyNamed += value;
             }
@@ -1269,7 +1269,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partyNamed -= value;
                 if (_partyNamed == null)
                 {
-                    this.SubscribeEvent(98, false);
+                    this.SubscribeEvent(Event.PartyNamed, false);
                 }
             }
         }
@@ -1279,7 +1279,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partyNewed == null)
                 {
-                    this.SubscribeEvent(99, true);
+                    this.SubscribeEvent(Event.PartyNewed, true);
                 }
                 this._partyNewed += value;
             }
@@ -1288,7 +1288,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partyNewed -= value;
                 if (_partyNewed == null)
                 {
-                    this.SubscribeEvent(99, false);
+                    this.SubscribeEvent(Event.PartyNewed, false);
                 }
             }
         }
@@ -1298,7 +1298,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partyRemovedFromWaitList == null)
                 {
-                    this.SubscribeEvent(100, true);
+                    this.SubscribeEvent(Event.PartyRemovedFromWaitList, true);
                 }
                 this._partyRemovedFromWaitList += value;
             }
@@ -1307,7 +1307,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partyRemovedFromWaitList -= value;
                 if (_partyRemovedFromWaitList == null)
                 {
-                    this.SubscribeEvent(100, false);
+                    this.SubscribeEvent(Event.PartyRemovedFromWaitList, false);
                 }
             }
         }
@@ -1317,7 +1317,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partySeated == null)
                 {
-                    this.SubscribeEvent(101, true);
+                    this.SubscribeEvent(Event.PartySeated, true);
                 }
                 this._partySeated += value;
             }
@@ -1326,7 +1326,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partySeated -= value;
                 if (_partySeated == null)
                 {
-                    this.SubscribeEvent(101, false);
+                    this.SubscribeEvent(Event.PartySeated, false);
                 }
             }
         }
@@ -1336,7 +1336,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partySent == null)
                 {
-                    this.SubscribeEvent(102, true);
+                    this.SubscribeEvent(Event.PartySent, true);
                 }
                 this._partySent += value;
             }
@@ -1345,7 +1345,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partySent -= value;
                 if (_partySent == null)
                 {
-                    this.SubscribeEvent(102, false);
+                    this.SubscribeEvent(Event.PartySent, false);
                 }
             }
         }
@@ -1355,7 +1355,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_partiesTransferred == null)
                 {
-                    this.SubscribeEvent(103, true);
+                    this.SubscribeEvent(Event.PartiesTransferred, true);
                 }
                 this._partiesTransferred += value;
             }
@@ -1364,7 +1364,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._partiesTransferred -= value;
                 if (_partiesTransferred == null)
                 {
-                    this.SubscribeEvent(103, false);
+                    this.SubscribeEvent(Event.PartiesTransferred, false);
                 }
             }
         }
@@ -1378,7 +1378,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_paymentAdjusted == null)
                 {
-                    this.SubscribeEvent(104, true);
+                    this.SubscribeEvent(Event.PaymentAdjusted, true);
                 }
                 this._paymentAdjusted += value;
             }
@@ -1387,7 +1387,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._paymentAdjusted -= value;
                 if (_paymentAdjusted == null)
                 {
-                    this.SubscribeEvent(104, false);
+                    this.SubscribeEvent(Event.PaymentAdjusted, false);
                 }
             }
         }
@@ -1397,7 +1397,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_paymentApplied == null)
                 {
-                    this.SubscribeEvent(105, true);
+                    this.SubscribeEvent(Event.PaymentApplied, true);
                 }
                 this._paymentApplied += value;
             }
@@ -1406,7 +1406,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._paymentApplied -= value;
                 if (_paymentApplied == null)
                 {
-                    this.SubscribeEvent(105, false);
+                    this.SubscribeEvent(Event.PaymentApplied, false);
                 }
             }
         }
@@ -1416,7 +1416,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_paymentsRemoved == null)
                 {
-                    this.SubscribeEvent(106, true);
+                    this.SubscribeEvent(Event.PaymentsRemoved, true);
                 }
                 this._paymentsRemoved += value;
             }
@@ -1425,7 +1425,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._paymentsRemoved -= value;
                 if (_paymentsRemoved == null)
                 {
-                    this.SubscribeEvent(106, false);
+                    this.SubscribeEvent(Event.PaymentsRemoved, false);
                 }
             }
         }
@@ -1435,7 +1435,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_printerRerouted == null)
                 {
-                    this.SubscribeEvent(107, true);
+                    this.SubscribeEvent(Event.PrinterRerouted, true);
                 }
                 this._printerRerouted += value;
             }
@@ -1444,7 +1444,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._printerRerouted -= value;
                 if (_printerRerouted == null)
                 {
-                    this.SubscribeEvent(107, false);
+                    this.SubscribeEvent(Event.PrinterRerouted, false);
                 }
             }
         }
@@ -1454,7 +1454,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_promotionApplied == null)
                 {
-                    this.SubscribeEvent(109, true);
+                    this.SubscribeEvent(Event.PromotionApplied, true);
                 }
                 this._promotionApplied += value;
             }
@@ -1463,7 +1463,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._promotionApplied -= value;
                 if (_promotionApplied == null)
                 {
-                    this.SubscribeEvent(109, false);
+                    this.SubscribeEvent(Event.PromotionApplied, false);
                 }
             }
         }
@@ -1473,7 +1473,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_promotionsRemoved == null)
                 {
-                    this.SubscribeEvent(110, true);
+                    this.SubscribeEvent(Event.PromotionsRemoved, true);
                 }
                 this._promotionsRemoved += value;
             }
@@ -1482,7 +1482,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._promotionsRemoved -= value;
                 if (_promotionsRemoved == null)
                 {
-                    this.SubscribeEvent(110, false);
+                    this.SubscribeEvent(Event.PromotionsRemoved, false);
                 }
             }
         }
@@ -1492,7 +1492,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_reminderEmailSent == null)
                 {
-                    this.SubscribeEvent(111, true);
+                    this.SubscribeEvent(Event.ReminderEmailSent, true);
                 }
                 this._reminderEmailSent += value;
             }
@@ -1501,7 +1501,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._reminderEmailSent -= value;
                 if (_reminderEmailSent == null)
                 {
-                    this.SubscribeEvent(111, false);
+                    this.SubscribeEvent(Event.ReminderEmailSent, false);
                 }
             }
         }
@@ -1511,7 +1511,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_reroutedPrintJob == null)
                 {
-                    this.SubscribeEvent(112, true);
+                    this.SubscribeEvent(Event.ReroutedPrintJob, true);
                 }
                 this._reroutedPrintJob += value;
             }
@@ -1520,7 +1520,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._reroutedPrintJob -= value;
                 if (_reroutedPrintJob == null)
                 {
-                    this.SubscribeEvent(112, false);
+                    this.SubscribeEvent(Event.ReroutedPrintJob, false);
                 }
             }
         }
@@ -1534,7 +1534,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_saveExpoSortOrder == null)
                 {
-                    this.SubscribeEvent(155, true);
+                    this.SubscribeEvent(Event.SaveManualSortOrder, true);
                 }
                 this._saveExpoSortOrder += value;
             }
@@ -1543,7 +1543,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._saveExpoSortOrder -= value;
                 if (_saveExpoSortOrder == null)
                 {
-                    this.SubscribeEvent(155, false);
+                    this.SubscribeEvent(Event.SaveManualSortOrder, false);
                 }
             }
         }
@@ -1553,7 +1553,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_scheduledItemRan == null)
                 {
-                    this.SubscribeEvent(113, true);
+                    this.SubscribeEvent(Event.ScheduledItemRan, true);
                 }
                 this._scheduledItemRan += value;
             }
@@ -1562,7 +1562,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._scheduledItemRan -= value;
                 if (_scheduledItemRan == null)
                 {
-                    this.SubscribeEvent(113, false);
+                    this.SubscribeEvent(Event.ScheduledItemRan, false);
                 }
             }
         }
@@ -1572,7 +1572,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_sectionSet == null)
                 {
-                    this.SubscribeEvent(114, true);
+                    this.SubscribeEvent(Event.SectionSet, true);
                 }
                 this._sectionSet += value;
             }
@@ -1581,7 +1581,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._sectionSet -= value;
                 if (_sectionSet == null)
                 {
-                    this.SubscribeEvent(114, false);
+                    this.SubscribeEvent(Event.SectionSet, false);
                 }
             }
         }
@@ -1591,7 +1591,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_selectedItemsCleared == null)
                 {
-                    this.SubscribeEvent(115, true);
+                    this.SubscribeEvent(Event.SelectedItemsCleared, true);
                 }
                 this._selectedItemsCleared += value;
             }
@@ -1600,7 +1600,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._selectedItemsCleared -= value;
                 if (_selectedItemsCleared == null)
                 {
-                    this.SubscribeEvent(115, false);
+                    this.SubscribeEvent(Event.SelectedItemsCleared, false);
                 }
             }
         }
@@ -1610,7 +1610,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_serverAssigned == null)
                 {
-                    this.SubscribeEvent(116, true);
+                    this.SubscribeEvent(Event.ServerAssigned, true);
                 }
                 this._serverAssigned += value;
             }
@@ -1619,7 +1619,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._serverAssigned -= value;
                 if (_serverAssigned == null)
                 {
-                    this.SubscribeEvent(116, false);
+                    this.SubscribeEvent(Event.ServerAssigned, false);
                 }
             }
         }
@@ -1633,7 +1633,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_serverStatusChanged == null)
                 {
-                    this.SubscribeEvent(108, true);
+                    this.SubscribeEvent(Event.ServerStatusChanged, true);
                 }
                 this._serverStatusChanged += value;
             }
@@ -1642,7 +1642,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._serverStatusChanged -= value;
                 if (_serverStatusChanged == null)
                 {
-                    this.SubscribeEvent(108, false);
+                    this.SubscribeEvent(Event.ServerStatusChanged, false);
                 }
             }
         }
@@ -1652,7 +1652,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_settingsPublished == null)
                 {
-                    this.SubscribeEvent(117, true);
+                    this.SubscribeEvent(Event.SettingsPublished, true);
                 }
                 this._settingsPublished += value;
             }
@@ -1661,7 +1661,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._settingsPublished -= value;
                 if (_settingsPublished == null)
                 {
-                    this.SubscribeEvent(117, false);
+                    this.SubscribeEvent(Event.SettingsPublished, false);
                 }
             }
         }
@@ -1674,7 +1674,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_shiftAdded == null)
                 {
-                    this.SubscribeEvent(119, true);
+                    this.SubscribeEvent(Event.ShiftAdded, true);
                 }
                 this._shiftAdded += value;
             }
@@ -1683,7 +1683,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._shiftAdded -= value;
                 if (_shiftAdded == null)
                 {
-                    this.SubscribeEvent(119, false);
+                    this.SubscribeEvent(Event.ShiftAdded, false);
                 }
             }
         }
@@ -1693,7 +1693,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_shiftDeleted == null)
                 {
-                    this.SubscribeEvent(120, true);
+                    this.SubscribeEvent(Event.ShiftDeleted, true);
                 }
                 this._shiftDeleted += value;
             }
@@ -1702,7 +1702,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._shiftDeleted -= value;
                 if (_shiftDeleted == null)
                 {
-                    this.SubscribeEvent(120, false);
+                    this.SubscribeEvent(Event.ShiftDeleted, false);
                 }
             }
         }
@@ -1712,7 +1712,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_shiftUpdated == null)
                 {
-                    this.SubscribeEvent(122, true);
+                    this.SubscribeEvent(Event.ShiftUpdated, true);
                 }
                 this._shiftUpdated += value;
             }
@@ -1721,7 +1721,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._shiftUpdated -= value;
                 if (_shiftUpdated == null)
                 {
-                    this.SubscribeEvent(122, false);
+                    this.SubscribeEvent(Event.ShiftUpdated, false);
                 }
             }
         }
@@ -1731,7 +1731,7 @@ namespace Pos.InStoreClientServiceProxy
             {
                 if (_splitOrderItemCombined == null)
                 {
-                    this.SubscribeEvent(123, true);
+                    this.SubscribeEvent(Event.SplitOrderItemCombined, true);
                 }
                 this._splitOrderItemCombined += value;
             }
@@ -1742,7 +1742,7 @@ namespace Pos.InStoreClientServiceProxy
                 this._splitOrderItemCombined -= value;
                 if (_splitOrderItemCombined == null)
                 {
-                    this.SubscribeEvent(123, false);
+                    this.SubscribeEvent(Event.SplitOrderItemCombined, false);
                 }
             }
         }
