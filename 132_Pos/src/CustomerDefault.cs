@@ -37,7 +37,7 @@ namespace Pos {
 
         void IXmlSerialize.Read(IXmlReader reader) {
             // A missing Type element reads as None, the same default the writer leaves out.
-            Type = (CustomerDefaultType)reader.ReadEnum<CustomerDefaultType>("Type", CustomerDefaultType.None);
+            Type = reader.ReadEnum<CustomerDefaultType>("Type", CustomerDefaultType.None);
             // The current Value is the fallback, so a missing element keeps the existing string,
             // null on a new object.
             Value = reader.ReadString("Value", Value);

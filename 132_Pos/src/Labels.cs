@@ -178,7 +178,7 @@ namespace Pos
 		/// </summary>
 		void IXmlSerialize.Read(IXmlReader reader)
 		{
-			reader.ReadObjectDictionaryItems<Int32, Label>("Label", ((k) => ((Label)k).Id), (IDictionary<Int32, Label>)this);
+			reader.ReadObjectDictionaryItems<Int32, Label>("Label", ((k) => k.Id), (IDictionary<Int32, Label>)this);
 		}
 
 		void IXmlSerialize.Write(IXmlWriter writer)

@@ -152,7 +152,7 @@ namespace Pos
             }
 
             // Sunday is the first DayOfWeek value, so it wraps to Saturday instead of going to -1.
-            var previousDay = (DayOfWeek)(localTime.DayOfWeek == DayOfWeek.Sunday ? DayOfWeek.Saturday : localTime.DayOfWeek - 1);
+            var previousDay = localTime.DayOfWeek == DayOfWeek.Sunday ? DayOfWeek.Saturday : localTime.DayOfWeek - 1;
             foreach (var hoursInScope in BusinessHours)
             {
                 var openTime = hoursInScope.OpenTime;

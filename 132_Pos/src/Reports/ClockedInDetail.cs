@@ -69,7 +69,7 @@ namespace Pos.Reports
             Capacity = count;
             for (int i = 0; i < count; ++i)
             {
-                var clockedInDetail = (ClockedInDetail)reader.ReadObject<ClockedInDetail>();
+                var clockedInDetail = reader.ReadObject<ClockedInDetail>();
                 base.Add(clockedInDetail);
             }
         }

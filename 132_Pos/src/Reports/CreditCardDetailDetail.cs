@@ -75,7 +75,7 @@ namespace Pos.Reports
             Capacity = count;
             for (int i = 0; i < count; ++i)
             {
-                var employeeTipDetail = (CreditCardDetailDetail)reader.ReadObject<CreditCardDetailDetail>();
+                var employeeTipDetail = reader.ReadObject<CreditCardDetailDetail>();
                 base.Add(employeeTipDetail);
             }
         }

@@ -91,7 +91,7 @@ namespace Pos.Reports
             Capacity = count;
             for (int i = 0; i < count; ++i)
             {
-                var ob = (EmployeeBreaksDetail)reader.ReadObject<EmployeeBreaksDetail>();
+                var ob = reader.ReadObject<EmployeeBreaksDetail>();
                 base.Add(ob);
             }
         }

@@ -45,7 +45,7 @@ namespace Pos.Reports
             for (int i = 0; i < count; ++i)
             {
                 int key = reader.ReadInt32();
-                var value = (FourStarTicketDetail)reader.ReadObject<FourStarTicketDetail>();
+                var value = reader.ReadObject<FourStarTicketDetail>();
                 base.Add(key, value);
             }
         }

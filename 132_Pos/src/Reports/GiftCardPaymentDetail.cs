@@ -92,7 +92,7 @@ namespace Pos.Reports
             Capacity = count;
             for (int i = 0; i < count; ++i)
             {
-                var giftCardSaleDetail = (GiftCardPaymentDetail)reader.ReadObject<GiftCardPaymentDetail>();
+                var giftCardSaleDetail = reader.ReadObject<GiftCardPaymentDetail>();
                 base.Add(giftCardSaleDetail);
             }
         }

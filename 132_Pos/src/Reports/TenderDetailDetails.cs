@@ -56,7 +56,7 @@ namespace Pos.Reports
             Capacity = count;
             for (int i = 0; i < count; ++i)
             {
-                var tenderDetailDetail = (TenderDetailDetail)reader.ReadObject<TenderDetailDetail>();
+                var tenderDetailDetail = reader.ReadObject<TenderDetailDetail>();
                 base.Add(tenderDetailDetail);
             }
         }

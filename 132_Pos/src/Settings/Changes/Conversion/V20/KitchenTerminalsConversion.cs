@@ -177,7 +177,7 @@ namespace Pos.Settings.Changes.Conversion.V20
                 // there is something to apply; otherwise nothing is added.
                 if (((ParentItem)newKitchenViewItem).Properties.Count > 1 || ((ParentItem)newKitchenViewItem).Children.Count > 0)
                 {
-                    Ktargrt.Children.Add((Item)newKitchenViewItem);
+                    Ktargrt.Children.Add(newKitchenViewItem);
                     // The target is added to the changeset only once, when it was created by the
                     // last lookup.
                     if (_isNewTargetItem)
