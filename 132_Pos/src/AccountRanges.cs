@@ -24,8 +24,7 @@ namespace Pos
             for (var i = 0; i < length; i++)
             {
                 // Ranges are appended in stored order, so list order survives a round trip.
-                var obj = reader.ReadObject<AccountRange>();
-                Add(obj);
+                Add(reader.ReadObject<AccountRange>());
             }
         }
 

@@ -16,8 +16,7 @@ namespace Pos
             Capacity = count;
             for (var i = 0; i < count; i++)
             {
-                var obj = reader.ReadObject<GLExport>();
-                Add(obj);
+                Add(reader.ReadObject<GLExport>());
             }
         }
 

@@ -66,8 +66,7 @@ namespace Pos
                 // Each key is written before its account, the order Read expects.
                 writer.WriteInt32(key);
 
-                var obj = kv.Value;
-                writer.WriteObject(obj);
+                writer.WriteObject(kv.Value);
             }
         }
 

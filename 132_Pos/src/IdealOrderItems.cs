@@ -25,8 +25,7 @@ namespace Pos
             for (var i = 0; i < length; i++)
             {
                 // Items are appended in stored order, so list order is kept across a round trip.
-                var obj = reader.ReadObject<IdealOrderItem>();
-                Add(obj);
+                Add(reader.ReadObject<IdealOrderItem>());
             }
         }
 

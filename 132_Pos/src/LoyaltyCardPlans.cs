@@ -24,8 +24,7 @@ namespace Pos
             for (var i = 0; i < length; i++)
             {
                 // Plans are appended in stored order, so list order survives a round trip.
-                var obj = reader.ReadObject<LoyaltyCardPlan>();
-                Add(obj);
+                Add(reader.ReadObject<LoyaltyCardPlan>());
             }
         }
 

@@ -30,8 +30,7 @@ namespace Pos
             for (var count = reader.ReadInt32(); count > 0; count--)
             {
                 var key = reader.ReadInt32();
-                var obj = reader.ReadObject<PaymentDevice>();
-                this.Add(key, obj);
+                this.Add(key, reader.ReadObject<PaymentDevice>());
             }
         }
 

@@ -124,8 +124,7 @@ namespace Pos {
 			// this is much faster than looping Items.Add when the list is large
 			Capacity = count;
 			for (var i = 0; i < count; i++) {
-				var o = reader.ReadObject<ComboComponent>();
-				Add(o);
+				Add(reader.ReadObject<ComboComponent>());
 			}
 		}
 
@@ -182,8 +181,7 @@ namespace Pos {
 			// this is much faster than looping Items.Add when the list is large
 			Capacity = count;
 			for (var i = 0; i < count; i++) {
-				var o = reader.ReadObject<ComboItem>();
-				Add(o);
+				Add(reader.ReadObject<ComboItem>());
 			}
 		}
 

@@ -151,8 +151,7 @@ namespace Pos.Weather
             this.Capacity = count;
             for (int i = 0; i < count; ++i)
             {
-                var obj = reader.ReadObject<Conditions>();
-                this.Add(obj);
+                this.Add(reader.ReadObject<Conditions>());
             }
 
             this.ForecastDate = reader.ReadDateTime();
