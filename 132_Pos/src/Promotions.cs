@@ -541,8 +541,8 @@ namespace Pos {
 			// A nullable enum has no nullable byte cast of its own, so the null marker is checked
 			// before the byte is converted. The binary field order here has to match Write
 			// exactly.
-			var b = reader.ReadByteNull();
-			DiscountedItemType = b == null ? (FreeItemType?)null : (FreeItemType)b.Value;
+			var discountedItemTypeByte = reader.ReadByteNull();
+			DiscountedItemType = discountedItemTypeByte == null ? (FreeItemType?)null : (FreeItemType)discountedItemTypeByte.Value;
 			LimitDiscountedItems = reader.ReadBoolean();
 			ReductionType = (OrderReductionType)reader.ReadByte();
 			Amount = reader.ReadDecimal();

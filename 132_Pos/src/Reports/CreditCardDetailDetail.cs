@@ -75,17 +75,17 @@ namespace Pos.Reports
             Capacity = count;
             for (int i = 0; i < count; ++i)
             {
-                var employeeTipDetail = reader.ReadObject<CreditCardDetailDetail>();
-                base.Add(employeeTipDetail);
+                var creditCardDetail = reader.ReadObject<CreditCardDetailDetail>();
+                base.Add(creditCardDetail);
             }
         }
 
         void ISerialize.Write(IWriter writer)
         {
             writer.WriteInt32(Count);
-            foreach (var employeeTipDetail in this)
+            foreach (var creditCardDetail in this)
             {
-                writer.WriteObject(employeeTipDetail);
+                writer.WriteObject(creditCardDetail);
             }
         }
     }

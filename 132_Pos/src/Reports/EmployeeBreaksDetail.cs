@@ -91,17 +91,17 @@ namespace Pos.Reports
             Capacity = count;
             for (int i = 0; i < count; ++i)
             {
-                var ob = reader.ReadObject<EmployeeBreaksDetail>();
-                base.Add(ob);
+                var breaksDetail = reader.ReadObject<EmployeeBreaksDetail>();
+                base.Add(breaksDetail);
             }
         }
 
         void ISerialize.Write(IWriter writer)
         {
             writer.WriteInt32(Count);
-            foreach (var ob in this)
+            foreach (var breaksDetail in this)
             {
-                writer.WriteObject(ob);
+                writer.WriteObject(breaksDetail);
             }
         }
     }

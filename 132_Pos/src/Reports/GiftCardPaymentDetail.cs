@@ -92,17 +92,17 @@ namespace Pos.Reports
             Capacity = count;
             for (int i = 0; i < count; ++i)
             {
-                var giftCardSaleDetail = reader.ReadObject<GiftCardPaymentDetail>();
-                base.Add(giftCardSaleDetail);
+                var giftCardPaymentDetail = reader.ReadObject<GiftCardPaymentDetail>();
+                base.Add(giftCardPaymentDetail);
             }
         }
 
         void ISerialize.Write(IWriter writer)
         {
             writer.WriteInt32(Count);
-            foreach (var giftCardSaleDetail in this)
+            foreach (var giftCardPaymentDetail in this)
             {
-                writer.WriteObject(giftCardSaleDetail);
+                writer.WriteObject(giftCardPaymentDetail);
             }
         }
     }

@@ -59,9 +59,9 @@ namespace Pos.Settings.Changes.Conversion.V18
             // True with a discount gives DollarValue when the discount enforces a maximum amount
             // and Count when it does not; true without a discount, false, or a missing value on an
             // add all give None.
-            if (bool.TryParse(printOnMemberSummaryProperty?.Value, out var flag))
+            if (bool.TryParse(printOnMemberSummaryProperty?.Value, out var printOnMemberSummary))
             {
-                discriminator.Properties.Add(new Property("PrintOnMemberSummaryOption", flag && discount != null ? discount.EnforceMaximumAmount ? PrintOnMemberSummaryOption.DollarValue.ToString() : PrintOnMemberSummaryOption.Count.ToString() : PrintOnMemberSummaryOption.None.ToString()));
+                discriminator.Properties.Add(new Property("PrintOnMemberSummaryOption", printOnMemberSummary && discount != null ? discount.EnforceMaximumAmount ? PrintOnMemberSummaryOption.DollarValue.ToString() : PrintOnMemberSummaryOption.Count.ToString() : PrintOnMemberSummaryOption.None.ToString()));
             }
             else if (item.Type == ItemType.New)
             {
