@@ -376,22 +376,22 @@ namespace Syrator.Maintenance.WindowsService.Services
             {
                 // Each payload shape is tried against the same JSON; any of the three checks below
                 // that dereferences a null payload throws, and the catch then returns false.
-                var res = JsonConvert.DeserializeObject<UpgradeServiceMessageWithDownloadStatusUpdatePayload>(jsonStr);
-                var res1 = JsonConvert.DeserializeObject<UpgradeServiceMessageWithBmsStatus>(jsonStr);
-                var res2 = JsonConvert.DeserializeObject<UpgradeServiceMessageWithPatchStatusUpdatePayload>(jsonStr);
+                var downloadStatusMessage = JsonConvert.DeserializeObject<UpgradeServiceMessageWithDownloadStatusUpdatePayload>(jsonStr);
+                var bmsStatusMessage = JsonConvert.DeserializeObject<UpgradeServiceMessageWithBmsStatus>(jsonStr);
+                var patchStatusMessage = JsonConvert.DeserializeObject<UpgradeServiceMessageWithPatchStatusUpdatePayload>(jsonStr);
 
                 // Patch statuses PendingToDownload, Abort and ContinueToDownload must reach the
                 // server, so they are kept for retry.
-                if (res2.Payload.Status == PatchStatusType.PendingToDownload ||
-                    res2.Payload.Status == PatchStatusType.Abort ||
-                    res2.Payload.Status == PatchStatusType.ContinueToDownload)
+                if (patchStatusMessage.Payload.Status == PatchStatusType.PendingToDownload ||
+                    patchStatusMessage.Payload.Status == PatchStatusType.Abort ||
+                    patchStatusMessage.Payload.Status == PatchStatusType.ContinueToDownload)
                 {
                     return true;
                 }
 
                 // Download-finished updates and any payload with a BmsVersion are also retryable;
                 // the string compare is exact and case-sensitive.
-                if (res.Payload.Status == "Download finished" || res1.Payload.BmsVersion != null)
+                if (downloadStatusMessage.Payload.Status == "Download finished" || bmsStatusMessage.Payload.BmsVersion != null)
                 {
                     return true;
                 }
