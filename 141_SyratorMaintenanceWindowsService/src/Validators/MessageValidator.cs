@@ -153,8 +153,7 @@ namespace Syrator.Maintenance.WindowsService.Validators
 			// Terminal numbers start at 1; zero and negatives are refused.
 			if (message.TerminalNumber <= 0)
 			{
-				var text = $"TerminalNumber has an invalid value of {message.TerminalNumber}. MUST MATCH the terminals configuration";
-				_logger.LogError(text);
+				_logger.LogError($"TerminalNumber has an invalid value of {message.TerminalNumber}. MUST MATCH the terminals configuration");
 				return false;
 			}
 
