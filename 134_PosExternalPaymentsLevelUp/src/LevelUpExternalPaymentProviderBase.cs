@@ -587,14 +587,14 @@ namespace Pos.ExternalPayments.LevelUp
                                 DataContractJsonSerializer serializer =
                                     new DataContractJsonSerializer(typeof(arrayErrorObject[]));
 
-                                arrayErrorObject[] array = null;
+                                arrayErrorObject[] errorObjects = null;
                                 using (MemoryStream stream =
                                     new MemoryStream(Encoding.Unicode.GetBytes(responseString)))
                                 {
-                                    array = (arrayErrorObject[])serializer.ReadObject(stream);
+                                    errorObjects = (arrayErrorObject[])serializer.ReadObject(stream);
                                 }
 
-                                var data = array.FirstOrDefault();
+                                var data = errorObjects.FirstOrDefault();
                                 if (data != null)
                                 {
                                     var error = data.error;
