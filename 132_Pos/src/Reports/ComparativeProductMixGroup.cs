@@ -44,10 +44,10 @@ namespace Pos.Reports
             GroupName = reader.ReadStringNull();
             GroupId = reader.ReadInt32();
 
-            Int32 count1 = reader.ReadInt32();
-            Details = new List<ComparativeProductMixDetailDictionary>(count1);
+            Int32 count = reader.ReadInt32();
+            Details = new List<ComparativeProductMixDetailDictionary>(count);
 
-            for (Int32 i1 = 0; i1 < count1; i1++)
+            for (Int32 i = 0; i < count; i++)
             {
                 ComparativeProductMixDetailDictionary value = reader.ReadObject<ComparativeProductMixDetailDictionary>();
                 Details.Add(value);
