@@ -77,8 +77,7 @@ namespace Pos
 			this.Capacity = count;
 			for(int index = 0; index < count; index++)
 			{
-				GivexCardNumberRange obj = reader.ReadObject<GivexCardNumberRange>();
-				this.Add(obj);
+				this.Add(reader.ReadObject<GivexCardNumberRange>());
 			}
 		}
 

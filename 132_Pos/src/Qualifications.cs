@@ -18,8 +18,7 @@ namespace Pos
             this.Capacity = count;
             for(int index = 0; index < count; index++)
             {
-                Qualification obj = reader.ReadObject<Qualification>();
-                this.Add(obj);
+                this.Add(reader.ReadObject<Qualification>());
             }
         }
 

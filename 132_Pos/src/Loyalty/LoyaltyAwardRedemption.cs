@@ -66,8 +66,7 @@ namespace Pos.Loyalty
             Capacity = count;
             for (int i = 0; i < count; i++)
             {
-                LoyaltyAwardRedemption obj = reader.ReadObject<LoyaltyAwardRedemption>();
-                Add(obj);
+                Add(reader.ReadObject<LoyaltyAwardRedemption>());
             }
         }
 

@@ -64,8 +64,7 @@ namespace Pos.Loyalty
             Capacity = count;
             for (int i = 0; i < count; i++)
             {
-                LoyaltyPlanGrant obj = reader.ReadObject<LoyaltyPlanGrant>();
-                Add(obj);
+                Add(reader.ReadObject<LoyaltyPlanGrant>());
             }
         }
 

@@ -86,8 +86,7 @@ namespace Pos.Loyalty
             Capacity = count;
             for (int i = 0; i < count; i++)
             {
-                LoyaltyPlanReward obj = reader.ReadObject<LoyaltyPlanReward>();
-                Add(obj);
+                Add(reader.ReadObject<LoyaltyPlanReward>());
             }
         }
 

@@ -172,8 +172,7 @@ namespace Pos.Loyalty
             Capacity = count;
             for (int i = 0; i < count; i++)
             {
-                LoyaltyPlanSummary obj = reader.ReadObject<LoyaltyPlanSummary>();
-                Add(obj);
+                Add(reader.ReadObject<LoyaltyPlanSummary>());
             }
         }
 

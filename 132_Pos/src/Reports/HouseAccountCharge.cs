@@ -68,8 +68,7 @@ namespace Pos.Reports
 			Capacity = length;
 			for (int i = 0; i < length; i++)
 			{
-				HouseAccountCharge obj = reader.ReadObject<HouseAccountCharge>();
-				Add(obj);
+				Add(reader.ReadObject<HouseAccountCharge>());
 			}
 		}
 

@@ -53,8 +53,7 @@ namespace Pos.Reports
 			Capacity = length;
 			for (int i = 0; i < length; i++)
 			{
-				HouseAccountPaymentTransaction obj = reader.ReadObject<HouseAccountPaymentTransaction>();
-				Add(obj);
+				Add(reader.ReadObject<HouseAccountPaymentTransaction>());
 			}
 		}
 

@@ -69,8 +69,7 @@ namespace Pos.Reports
 			Capacity = length;
 			for(int i = 0; i < length; i++)
 			{
-				PettyAccountDetail obj = reader.ReadObject<PettyAccountDetail>();
-				Add(obj);
+				Add(reader.ReadObject<PettyAccountDetail>());
 			}
 		}
 
