@@ -64,7 +64,7 @@ namespace Pos.ExternalPayments.Fenletec2
             IMessageBox messageBox, IWindowControllerWrapper windowControllerWrapper, ILoggerFactory loggerFactory, IFenletec2ExternalGiftCardProvider fenletec2ExternalGiftCard)
         {
             Guard.ArgumentNotNull(externalProcessorSettings, "externalProcessorSettings");
-            Logger = LoggerFactoryExtensions.CreateLogger<Fenletec2ExternalPaymentProvider>((ILoggerFactory) loggerFactory);
+            Logger = LoggerFactoryExtensions.CreateLogger<Fenletec2ExternalPaymentProvider>(loggerFactory);
             _clientInterface = clientInterface;
             _fenletec2Settings = integrationSettingsFactory.GetExternalPaymentSettings<Fenletec2ExternalPaymentSettings>(_clientInterface?.Settings);
             _integrationSettingsFactory = integrationSettingsFactory;
