@@ -101,48 +101,42 @@ namespace Pos.Loyalty.Generic
         /// </summary>
         public static GenericLoyaltyAccountInfo FromAccountNumber(string accountNumber)
         {
-            GenericLoyaltyAccountInfo cust = new GenericLoyaltyAccountInfo { AccountNumber = accountNumber, IdentifierType = LoyaltyAccountIdentifierType.AccountNumber };
-            return cust;
+            return new GenericLoyaltyAccountInfo { AccountNumber = accountNumber, IdentifierType = LoyaltyAccountIdentifierType.AccountNumber };
         }
 
         public static GenericLoyaltyAccountInfo FromCardData(IGiftCard cardData)
         {
             Guard.ArgumentNotNull(cardData, "cardData");
 
-            GenericLoyaltyAccountInfo cust = new GenericLoyaltyAccountInfo { CardData = cardData, IdentifierType = LoyaltyAccountIdentifierType.CardData };
-            return cust;
+            return new GenericLoyaltyAccountInfo { CardData = cardData, IdentifierType = LoyaltyAccountIdentifierType.CardData };
         }
 
         public static GenericLoyaltyAccountInfo FromEmailAddress(string emailAddress)
         {
             Guard.ArgumentNotNullOrEmpty(emailAddress, "emailAddress");
 
-            GenericLoyaltyAccountInfo cust = new GenericLoyaltyAccountInfo { EmailAddress = emailAddress, IdentifierType = LoyaltyAccountIdentifierType.EmailAddress };
-            return cust;
+            return new GenericLoyaltyAccountInfo { EmailAddress = emailAddress, IdentifierType = LoyaltyAccountIdentifierType.EmailAddress };
         }
 
         public static GenericLoyaltyAccountInfo FromPhoneNumber(string phoneNumber)
         {
             Guard.ArgumentNotNullOrEmpty(phoneNumber, "phoneNumber");
 
-            GenericLoyaltyAccountInfo cust = new GenericLoyaltyAccountInfo { IdentifierType = LoyaltyAccountIdentifierType.PhoneNumber, PhoneNumber = phoneNumber };
-            return cust;
+            return new GenericLoyaltyAccountInfo { IdentifierType = LoyaltyAccountIdentifierType.PhoneNumber, PhoneNumber = phoneNumber };
         }
 
         public static GenericLoyaltyAccountInfo FromQRCode(string qrCodeData)
         {
             Guard.ArgumentNotNullOrEmpty(qrCodeData, "qrCodeData");
 
-            GenericLoyaltyAccountInfo cust = new GenericLoyaltyAccountInfo { IdentifierType = LoyaltyAccountIdentifierType.QRCode, QRCodeData = qrCodeData };
-            return cust;
+            return new GenericLoyaltyAccountInfo { IdentifierType = LoyaltyAccountIdentifierType.QRCode, QRCodeData = qrCodeData };
         }
 
         public static GenericLoyaltyAccountInfo FromOther(string other)
         {
             Guard.ArgumentNotNullOrEmpty(other, "other");
 
-            GenericLoyaltyAccountInfo cust = new GenericLoyaltyAccountInfo { IdentifierType = LoyaltyAccountIdentifierType.Other, Other = other };
-            return cust;
+            return new GenericLoyaltyAccountInfo { IdentifierType = LoyaltyAccountIdentifierType.Other, Other = other };
         }
     }
 }
