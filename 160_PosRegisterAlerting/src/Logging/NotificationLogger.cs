@@ -17,14 +17,12 @@ namespace Pos.Register.Alerting.Logging
         private static string CreateNotificationMonitorErrorMessage(Shift shift, EventBase eventData)
         {
             // eventData is dereferenced without a null check, unlike shift.
-            var message = $"Alert Monitor Failed for Shift ID: {shift?.Id ?? Guid.Empty} Employee ID: {shift?.EmployeeId ?? -1} for EventType: {eventData.Type}";
-            return message;
+            return $"Alert Monitor Failed for Shift ID: {shift?.Id ?? Guid.Empty} Employee ID: {shift?.EmployeeId ?? -1} for EventType: {eventData.Type}";
         }
 
         private static string CreateNotificationMonitorInformationMessage(Alert alert, Shift shift)
         {
-            var message = $"Alert Notification was Processed for Alert ID:{alert.Id}, Alert Name:{alert.Name} Shift ID: {shift?.Id ?? Guid.Empty} Employee ID: {shift?.EmployeeId ?? -1}";
-            return message;
+            return $"Alert Notification was Processed for Alert ID:{alert.Id}, Alert Name:{alert.Name} Shift ID: {shift?.Id ?? Guid.Empty} Employee ID: {shift?.EmployeeId ?? -1}";
         }
 
         private static string CreateNotificationPersistPublishErrorMessage(Notification notification, EventBase eventData, Dictionary<int, Alert> alerts)
@@ -40,8 +38,7 @@ namespace Pos.Register.Alerting.Logging
 
         private static string CreateNotificationProcessingErrorMessage(EventBase eventData)
         {
-            var message = $"Alert Notification Failed to Process for EventType: {eventData.Type}";
-            return message;
+            return $"Alert Notification Failed to Process for EventType: {eventData.Type}";
         }
 
         private static string CreateNotificationProcessingInformationMessage(Notification notification, EventBase eventData, Dictionary<int, Alert> alerts)
