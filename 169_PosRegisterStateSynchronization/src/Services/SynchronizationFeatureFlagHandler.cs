@@ -75,20 +75,17 @@ namespace Pos.Register.StateSynchronization.Services
         {
             // Every flag read falls back to false when the feature flag service has not been
             // initialized or the flag has no value.
-            var flag = _featureFlagService?.GetValue("Register.EnableStateSynchronizationWithoutServiceHost") ?? false;
-            return flag;
+            return _featureFlagService?.GetValue("Register.EnableStateSynchronizationWithoutServiceHost") ?? false;
         }
 
         private bool IsSyncWithISFS_and_ServiceHostOn ()
         {
-            var flag = _featureFlagService?.GetValue("Register.EnableSynchronizeStateWithISFSAndServiceHost") ?? false;
-            return flag;
+            return _featureFlagService?.GetValue("Register.EnableSynchronizeStateWithISFSAndServiceHost") ?? false;
         }
 
         private bool IsJournalEntriesFromInStoreFrontendServiceOn ()
         {
-            var flag = _featureFlagService?.GetValue("Register.EnableRetrievingJournalEntriesFromISFS") ?? false;
-            return flag;
+            return _featureFlagService?.GetValue("Register.EnableRetrievingJournalEntriesFromISFS") ?? false;
         }
 
         /// <summary>
