@@ -114,14 +114,12 @@ namespace Pos.Settings.Utilities
             _closedSequenceEqualMethods.Add(elementType, genericMethodInfo);
          }
 
-         bool areEqual = (bool)genericMethodInfo.Invoke(null, new object[] { first, second });
-         return areEqual;
+         return (bool)genericMethodInfo.Invoke(null, new object[] { first, second });
       }
 
       private static bool AreSequencesEqual<TSource>(IEnumerable<TSource> first, IEnumerable<TSource> second)
       {
-         bool areEqual = Enumerable.SequenceEqual<TSource>(first, second);
-         return areEqual;
+         return Enumerable.SequenceEqual<TSource>(first, second);
       }
 
       /// <summary>

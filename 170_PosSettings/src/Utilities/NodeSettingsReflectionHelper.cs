@@ -108,14 +108,12 @@ namespace Pos.Settings.Utilities
 
       public static PropertyInfo[] GetPropertyInfos()
       {
-         PropertyInfo[] propertyInfos = AllTypes.Select((i) => i.PropertyInfo).ToArray();
-         return propertyInfos;
+         return AllTypes.Select((i) => i.PropertyInfo).ToArray();
       }
 
       public static Type[] GetTopLevelCollectionElementTypes()
       {
-         Type[] types = AllTypes.Where((i) => i.IsCollection).Select((i) => i.Type).ToArray();
-         return types;
+         return AllTypes.Where((i) => i.IsCollection).Select((i) => i.Type).ToArray();
       }
 
       /// <summary>
