@@ -394,7 +394,7 @@ namespace Pos.Loyalty.Fenletec.Client
                 {
                     // Yields null when the body is JSON but has no error.message; when parsing
                     // fails the raw body text is kept.
-                    errorMessage = (string)((JToken)JObject.Parse(text)).SelectToken("error.message");
+                    errorMessage = (string)JObject.Parse(text).SelectToken("error.message");
                 }
                 catch (Exception e)
                 {
@@ -412,7 +412,7 @@ namespace Pos.Loyalty.Fenletec.Client
             catch (FenletecWebException we) when (Is422WebException(we))
             {
                 _log?.LogError("FenletecClient loyalty error: ", we);
-                throw new LoyaltyException((string)parseResponse(we));
+                throw new LoyaltyException(parseResponse(we));
             }
             catch (Exception e) {
                 _log?.LogError("FenletecClient loyalty error: ", e);
