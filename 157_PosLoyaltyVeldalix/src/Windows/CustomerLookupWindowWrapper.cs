@@ -22,7 +22,7 @@ namespace Pos.Loyalty.Veldalix.Windows
             // typed, so callers need only a null check to tell "no account" apart.
             return customeLookupWindow.ViewModel.WasCanceled ||
                    string.IsNullOrEmpty(customeLookupWindow.ViewModel.LookupText)
-                ? (string)null
+                ? null
                 : customeLookupWindow.ViewModel.LookupText;
         }
     }
