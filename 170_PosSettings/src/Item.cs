@@ -486,107 +486,107 @@ namespace Pos.Settings
             // Each collection is stored as an Int32 count followed by that many objects. The lists
             // come in a fixed order that differs from the order of the property declarations. The
             // count is also used as the list capacity, and a negative count would throw here.
-            int num1 = reader.ReadInt32();
+            int brandAllocationCount = reader.ReadInt32();
             // Read replaces the existing list instead of adding to it, so loading twice never
             // doubles the items.
-            this.BrandAllocations = new List<ItemBrandAllocation>(num1);
-            for (int index = 0; index < num1; ++index)
+            this.BrandAllocations = new List<ItemBrandAllocation>(brandAllocationCount);
+            for (int index = 0; index < brandAllocationCount; ++index)
             {
                 ItemBrandAllocation itemBrandAllocation = reader.ReadObject<ItemBrandAllocation>();
                 this.BrandAllocations.Add(itemBrandAllocation);
             }
 
-            int num2 = reader.ReadInt32();
-            this.ModifierCodesPricing = new List<ItemModifierCodePricing>(num2);
-            for (int index = 0; index < num2; ++index)
+            int modifierCodePricingCount = reader.ReadInt32();
+            this.ModifierCodesPricing = new List<ItemModifierCodePricing>(modifierCodePricingCount);
+            for (int index = 0; index < modifierCodePricingCount; ++index)
             {
                 ItemModifierCodePricing modifierCodePricing = reader.ReadObject<ItemModifierCodePricing>();
                 this.ModifierCodesPricing.Add(modifierCodePricing);
             }
 
-            int num3 = reader.ReadInt32();
-            this.ChildPrices = new List<ItemChildPrice>(num3);
-            for (int index = 0; index < num3; ++index)
+            int childPriceCount = reader.ReadInt32();
+            this.ChildPrices = new List<ItemChildPrice>(childPriceCount);
+            for (int index = 0; index < childPriceCount; ++index)
             {
                 ItemChildPrice itemChildPrice = reader.ReadObject<ItemChildPrice>();
                 this.ChildPrices.Add(itemChildPrice);
             }
 
-            int num4 = reader.ReadInt32();
-            this.Components = new List<ItemCompositeComponent>(num4);
-            for (int index = 0; index < num4; ++index)
+            int componentCount = reader.ReadInt32();
+            this.Components = new List<ItemCompositeComponent>(componentCount);
+            for (int index = 0; index < componentCount; ++index)
             {
                 ItemCompositeComponent itemCompositeComponent = reader.ReadObject<ItemCompositeComponent>();
                 this.Components.Add(itemCompositeComponent);
             }
 
-            int num5 = reader.ReadInt32();
-            this.CustomFields = new List<CustomField>(num5);
-            for (int index = 0; index < num5; ++index)
+            int customFieldCount = reader.ReadInt32();
+            this.CustomFields = new List<CustomField>(customFieldCount);
+            for (int index = 0; index < customFieldCount; ++index)
             {
                 CustomField customField = reader.ReadObject<CustomField>();
                 this.CustomFields.Add(customField);
             }
 
-            int num6 = reader.ReadInt32();
-            this.Ingredients = new List<ItemIngredient>(num6);
-            for (int index = 0; index < num6; ++index)
+            int ingredientCount = reader.ReadInt32();
+            this.Ingredients = new List<ItemIngredient>(ingredientCount);
+            for (int index = 0; index < ingredientCount; ++index)
             {
                 ItemIngredient itemIngredient = reader.ReadObject<ItemIngredient>();
                 this.Ingredients.Add(itemIngredient);
             }
 
-            int num7 = reader.ReadInt32();
-            this.IncludedModifiers = new List<ItemIncludedModifier>(num7);
-            for (int index = 0; index < num7; ++index)
+            int includedModifierCount = reader.ReadInt32();
+            this.IncludedModifiers = new List<ItemIncludedModifier>(includedModifierCount);
+            for (int index = 0; index < includedModifierCount; ++index)
             {
                 ItemIncludedModifier itemIncludedModifier = reader.ReadObject<ItemIncludedModifier>();
                 this.IncludedModifiers.Add(itemIncludedModifier);
             }
 
-            int num8 = reader.ReadInt32();
-            this.ModifierGroups = new List<ItemModifierGroup>(num8);
-            for (int index = 0; index < num8; ++index)
+            int modifierGroupCount = reader.ReadInt32();
+            this.ModifierGroups = new List<ItemModifierGroup>(modifierGroupCount);
+            for (int index = 0; index < modifierGroupCount; ++index)
             {
                 ItemModifierGroup itemModifierGroup = reader.ReadObject<ItemModifierGroup>();
                 this.ModifierGroups.Add(itemModifierGroup);
             }
 
-            int num9 = reader.ReadInt32();
-            this.ModifyPanels = new List<ItemModifyPanel>(num9);
-            for (int index = 0; index < num9; ++index)
+            int modifyPanelCount = reader.ReadInt32();
+            this.ModifyPanels = new List<ItemModifyPanel>(modifyPanelCount);
+            for (int index = 0; index < modifyPanelCount; ++index)
             {
                 ItemModifyPanel itemModifyPanel = reader.ReadObject<ItemModifyPanel>();
                 this.ModifyPanels.Add(itemModifyPanel);
             }
 
-            int num10 = reader.ReadInt32();
-            this.SelectionPanels = new List<ItemSelectionPanel>(num10);
-            for (int index = 0; index < num10; ++index)
+            int selectionPanelCount = reader.ReadInt32();
+            this.SelectionPanels = new List<ItemSelectionPanel>(selectionPanelCount);
+            for (int index = 0; index < selectionPanelCount; ++index)
             {
                 ItemSelectionPanel itemSelectionPanel = reader.ReadObject<ItemSelectionPanel>();
                 this.SelectionPanels.Add(itemSelectionPanel);
             }
 
-            int num11 = reader.ReadInt32();
-            this.Skus = new List<ItemSku>(num11);
-            for (int index = 0; index < num11; ++index)
+            int skuCount = reader.ReadInt32();
+            this.Skus = new List<ItemSku>(skuCount);
+            for (int index = 0; index < skuCount; ++index)
             {
                 ItemSku itemSku = reader.ReadObject<ItemSku>();
                 this.Skus.Add(itemSku);
             }
 
-            int num12 = reader.ReadInt32();
-            this.Taxes = new List<ItemTax>(num12);
-            for (int index = 0; index < num12; ++index)
+            int taxCount = reader.ReadInt32();
+            this.Taxes = new List<ItemTax>(taxCount);
+            for (int index = 0; index < taxCount; ++index)
             {
                 ItemTax itemTax = reader.ReadObject<ItemTax>();
                 this.Taxes.Add(itemTax);
             }
 
-            int num13 = reader.ReadInt32();
-            this.ValidDestinations = new List<ItemDestination>(num13);
-            for (int index = 0; index < num13; ++index)
+            int validDestinationCount = reader.ReadInt32();
+            this.ValidDestinations = new List<ItemDestination>(validDestinationCount);
+            for (int index = 0; index < validDestinationCount; ++index)
             {
                 ItemDestination itemDestination = reader.ReadObject<ItemDestination>();
                 this.ValidDestinations.Add(itemDestination);
