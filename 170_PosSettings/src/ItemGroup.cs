@@ -72,8 +72,8 @@ namespace Pos.Settings
             Items = new List<ItemGroupItem>(count);
             for (int i = 0; i < count; i++)
             {
-                ItemGroupItem obj = reader.ReadObject<ItemGroupItem>();
-                Items.Add(obj);
+                ItemGroupItem item = reader.ReadObject<ItemGroupItem>();
+                Items.Add(item);
             }
         }
 

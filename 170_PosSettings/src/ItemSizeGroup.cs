@@ -35,8 +35,8 @@ namespace Pos.Settings
             ItemSizes = new List<ItemSize>(count);
             for (int i = 0; i < count; i++)
             {
-                ItemSize obj = reader.ReadObject<ItemSize>();
-                ItemSizes.Add(obj);
+                ItemSize itemSize = reader.ReadObject<ItemSize>();
+                ItemSizes.Add(itemSize);
             }
         }
 

@@ -87,8 +87,8 @@ namespace Pos.Settings
             RevenueCenters = new List<PrintTipOptionLineRevenueCenter>(count);
             for (int i = 0; i < count; i++)
             {
-                PrintTipOptionLineRevenueCenter obj = reader.ReadObject<PrintTipOptionLineRevenueCenter>();
-                RevenueCenters.Add(obj);
+                PrintTipOptionLineRevenueCenter revenueCenter = reader.ReadObject<PrintTipOptionLineRevenueCenter>();
+                RevenueCenters.Add(revenueCenter);
             }
         }
 
