@@ -49,9 +49,9 @@ namespace Pos.Loyalty.SessionM.Client
                 HttpWebResponse response = e.Response as HttpWebResponse;
                 // A null response makes the StreamReader constructor throw, which the catch turns
                 // into an empty string.
-                using (StreamReader str = new StreamReader(response?.GetResponseStream(), Encoding.ASCII))
+                using (StreamReader reader = new StreamReader(response?.GetResponseStream(), Encoding.ASCII))
                 {
-                    text = str.ReadToEnd();
+                    text = reader.ReadToEnd();
                 }
             }
             catch (Exception)

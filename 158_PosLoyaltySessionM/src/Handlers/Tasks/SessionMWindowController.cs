@@ -13,12 +13,12 @@ namespace Pos.Loyalty.SessionM.Handlers.Tasks
         {
             // The result is captured through the closure; if the wait action does not run the
             // delegate, default(T) is returned.
-            T obj = default(T);
+            T result = default(T);
             WindowController.PerformWaitAction(message ?? Loyalty.SessionM.Properties.Resources.ContactingLoyaltyProvider, delegate
             {
-                obj = func();
+                result = func();
             }, false);
-            return obj;
+            return result;
         }
 
         public void PerformWaitAction(Action action)
