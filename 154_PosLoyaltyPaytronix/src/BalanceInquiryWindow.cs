@@ -138,14 +138,14 @@ namespace Pos.Loyalty.Paytronix
 			}
 			foreach (rewardPoint reward in rewards)
 			{
-				List<ExpirationDateQuantity> list2 = new List<ExpirationDateQuantity>();
-				foreach (expirationDate expirationDate2 in reward.expirationDates)
+				List<ExpirationDateQuantity> list = new List<ExpirationDateQuantity>();
+				foreach (expirationDate expirationDate in reward.expirationDates)
 				{
-					list2.Add(new ExpirationDateQuantity(expirationDate2.date, expirationDate2.quantity));
+					list.Add(new ExpirationDateQuantity(expirationDate.date, expirationDate.quantity));
 				}
 				// Only rewards get a wallet scale; points keep the default of 0 and show no
 				// decimals.
-				Rewards.Add(new PointBinder(reward.pointName, reward.points, list2, GetWalletScale(reward.walletCode, wallets)));
+				Rewards.Add(new PointBinder(reward.pointName, reward.points, list, GetWalletScale(reward.walletCode, wallets)));
 			}
 			// Uses the incoming count, so Redeem stays hidden for a guest with no rewards even
 			// when allowed.

@@ -452,8 +452,8 @@ namespace Pos.Loyalty.Paytronix
                     // the wallet's PLU. The ProcessModifiers call in the same loop adds matching
                     // modifiers at any depth.
                     case ProductType.Item:
-                        var item1 = LocationSettings.Items.GetByPLU(wallet.productId);
-                        if (item1 != null)
+                        var walletItem = LocationSettings.Items.GetByPLU(wallet.productId);
+                        if (walletItem != null)
                         {
                             foreach (var item in order.Entries.Items)
                             {
@@ -462,14 +462,14 @@ namespace Pos.Loyalty.Paytronix
                                     continue;
                                 }
 
-                                if (item.ItemId == item1.Id)
+                                if (item.ItemId == walletItem.Id)
                                 {
                                     qty += Math.Round(1M, wallet.scale);
                                 }
 
                                 // Modifiers are searched for every live item, not just items that
                                 // match. A matching modifier under an unrelated item still counts.
-                                qty += ProcessModifiers(item.Modifiers, wallet.scale, item1);
+                                qty += ProcessModifiers(item.Modifiers, wallet.scale, walletItem);
                             }
                         }
 
