@@ -1171,7 +1171,7 @@ namespace Pos.Loyalty.Paytronix
                     // For rewardType 2 with valueType 2 (a monetary amount), the redeemed quantity
                     // is capped at the order subtotal. Example: 12.00 available on an 8.50 order
                     // redeems 8.50. Every other reward redeems exactly 1.
-                    if (wallet.rewardType == 2 && wallet.valueType == 2)
+                    if (wallet.rewardType == WalletRewardType.Open && wallet.valueType == WalletValueType.Dollar)
                     {
                         quantity = rewardPoint.points < order.SubTotal ? rewardPoint.points : order.SubTotal;
                     }
@@ -1307,7 +1307,7 @@ namespace Pos.Loyalty.Paytronix
                                     orderItemIds.Add(item.Id);
                                     // For rewardType 1 only the highest-priced eligible item in
                                     // the group is taken.
-                                    if (wallet.rewardType == 1)
+                                    if (wallet.rewardType == WalletRewardType.Fixed)
                                     {
                                         break;
                                     }
@@ -1683,7 +1683,7 @@ namespace Pos.Loyalty.Paytronix
                         // Example: two 1-unit discounts on wallet 7 void 2, while monetary
                         // discounts of 3.00 and 4.50 on one wallet void 7.50. A wallet missing
                         // from the map counts as 1 per discount.
-                        var isCashback = wallet?.rewardType == 2 && wallet?.valueType == 2;
+                        var isCashback = wallet?.rewardType == WalletRewardType.Open && wallet?.valueType == WalletValueType.Dollar;
                         var qty = 0M;
                         value.TryGetValue(walletCode, out qty);
                         if (isCashback)
