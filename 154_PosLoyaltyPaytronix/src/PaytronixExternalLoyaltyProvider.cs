@@ -1360,28 +1360,28 @@ namespace Pos.Loyalty.Paytronix
                     // request.
                     switch (wallet.rewardType)
                     {
-                        case 1:
+                        case WalletRewardType.Fixed:
                             switch (wallet.valueType)
                             {
-                                case 1:
+                                case WalletValueType.Percent:
                                     units = redeemedWalletContent.value;
                                     break;
 
-                                case 2:
+                                case WalletValueType.Dollar:
                                     amount = redeemedWalletContent.value;
                                     break;
                             }
 
                             break;
 
-                        case 2:
+                        case WalletRewardType.Open:
                             switch (wallet.valueType)
                             {
-                                case 1:
+                                case WalletValueType.Percent:
                                     units = redeemedWalletContent.value;
                                     break;
 
-                                case 2:
+                                case WalletValueType.Dollar:
                                     amount = quantity;
                                     break;
                             }
