@@ -1434,7 +1434,7 @@ namespace Pos.Loyalty.Paytronix
         /// </summary>
         public void RemoveCustomerFromOrder(Order order)
         {
-            LogMethod(order?.Id.ToString().ToString(), nameof(RemoveCustomerFromOrder));
+            LogMethod(order?.Id.ToString(), nameof(RemoveCustomerFromOrder));
 
             try
             {
