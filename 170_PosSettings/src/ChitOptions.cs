@@ -428,12 +428,12 @@ namespace Pos.Settings
             _printTotalItemsLimitedToItemGroup = reader.ReadInt32Null();
             // The group count comes first, followed by that many objects. The count also sizes the
             // list ahead of time. A count of zero gives an empty list, never null.
-            var i = reader.ReadInt32();
-            this.ModifierGroups = new List<ChitModifierGroup>(i);
-            for (var c = 0; c < i; c++)
+            var count = reader.ReadInt32();
+            this.ModifierGroups = new List<ChitModifierGroup>(count);
+            for (var index = 0; index < count; index++)
             {
-                var g = reader.ReadObject<ChitModifierGroup>();
-                this.ModifierGroups.Add(g);
+                var modifierGroup = reader.ReadObject<ChitModifierGroup>();
+                this.ModifierGroups.Add(modifierGroup);
             }
             // These two fields come after the modifier groups. Moving them ahead of the list would
             // break reading of every stored record.
