@@ -2,6 +2,7 @@ using Pos.Register.StateSynchronization.Services.Interfaces.Synchronization;
 using Syrator.InStoreFrontendService.Contracts.Journal;
 using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
+using Pos.Register.StateSynchronization.Constants;
 
 namespace Pos.Register.StateSynchronization.Services.Synchronization
 {
@@ -49,7 +50,7 @@ namespace Pos.Register.StateSynchronization.Services.Synchronization
                 // 1 and the count restarts at 80000.
                 byteCount += j.Data.Length * sizeof(char);
                 // The limit is exclusive. A total of exactly 125000 bytes starts a new package.
-                if (byteCount < 125000)
+                if (byteCount < PackagingConstants.MaxPackageSizeInBytes)
                 {
                     CreatePackageDictionaryKey(response, packageNumber);
                     response[packageNumber].Add(j);
