@@ -1048,9 +1048,7 @@ namespace Pos.Loyalty.VELDALIX
 
         private string GetChannel()
         {
-            string channel = "RESTAURANT";
-
-            return channel;
+            return "RESTAURANT";
         }
     }
 }
