@@ -178,7 +178,7 @@ namespace Pos.InStoreClientService.Hosting
 
                 // Every item is validated before the single event is reported. One missing, sent
                 // or already-held id rejects the whole request, and nothing is held.
-                foreach (int orderItemId in (List<Int32>)orderItemIds)
+                foreach (int orderItemId in orderItemIds)
                 {
                     OrderItem orderItem =
                         (OrderItem)order.Entries.GetById(orderItemId, _state.CurrentStateVersion, checkModifiers: false);
@@ -472,7 +472,7 @@ namespace Pos.InStoreClientService.Hosting
 
                 Order toOrder = _state.GetOpenOrder(toOrderId);
 
-                foreach (int orderItemId in (List<Int32>)orderItemIds)
+                foreach (int orderItemId in orderItemIds)
                 {
                     OrderItem orderItem = fromOrder.GetOrderItemById(orderItemId, _state.CurrentStateVersion);
                     if (orderItem == null)
@@ -482,7 +482,7 @@ namespace Pos.InStoreClientService.Hosting
                         throw new InvalidOperationException("Can't move deleted items");
                 }
 
-                foreach (int orderGiftCardId in (List<int>)orderGiftCardIds)
+                foreach (int orderGiftCardId in orderGiftCardIds)
                 {
                     OrderGiftCard orderGiftCard = fromOrder.GetOrderGiftCardById(orderGiftCardId, _state.CurrentStateVersion);
                     if (orderGiftCard == null)
@@ -519,7 +519,7 @@ namespace Pos.InStoreClientService.Hosting
                 // Verify all the tables are not already seated
                 int count = 0;
 
-                foreach (int tableId in (List<Int32>)tableIds)
+                foreach (int tableId in tableIds)
                 {
                     // Table ids missing from settings are skipped without an error, but they are
                     // still passed to MovePartyEvent.
