@@ -282,7 +282,7 @@ namespace Pos.InStoreClientService.Hosting
                 // is generated only after both checks pass.
                 _state.VerifyDrawerAssignmentValid(cashDrawerId, true, 0, request.CashDrawersTerminalId);
 
-                MakeCashDrawerPublicEvent evt = new MakeCashDrawerPublicEvent((int)GenerateTillNumber(), cashDrawerId, startingBank);
+                MakeCashDrawerPublicEvent evt = new MakeCashDrawerPublicEvent(GenerateTillNumber(), cashDrawerId, startingBank);
                 // The event context is set from the request before reporting, so the event records
                 // which terminal and user made the change.
                 SetEventContext(evt, request);
