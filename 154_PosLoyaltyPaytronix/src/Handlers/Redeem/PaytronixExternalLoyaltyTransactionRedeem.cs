@@ -116,7 +116,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
         {
             // The location-free order id goes into the header of the balance request and into the
             // log entry.
-            long orderIdNoLocation = OrderIdHelper.GetNoLocation((long) order.Id);
+            long orderIdNoLocation = OrderIdHelper.GetNoLocation(order.Id);
             LogMethod(order?.Id.ToString(), "RedeemRewards", orderIdNoLocation.ToString());
             try
             {
@@ -408,7 +408,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                                 // id used for the balance request. The delegate tells
                                 // VoidAddRedeem to put the wallet content into the request's
                                 // redeem list.
-                                VoidAddRedeem(currentEmployeeId, currentTerminalId, (long) order.Id,
+                                VoidAddRedeem(currentEmployeeId, currentTerminalId, order.Id,
                                     card.printedCardNumber, wallets2, x => x.redeemWalletContents);
                             }
                         }

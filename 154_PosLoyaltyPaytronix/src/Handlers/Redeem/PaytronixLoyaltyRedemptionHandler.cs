@@ -114,7 +114,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                 addRedeemResponse.redeemWalletContents.FirstOrDefault();
 
             //Gets product type and Id to determine logic for retrieving desired order items to include in discount
-            var productType = (int) wallet.productType;
+            var productType = wallet.productType;
             var productId = wallet.productId;
 
             // A productDefinition of the form "type,id" overrides the wallet's own product type
@@ -130,7 +130,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
                     {
                         // When the id part is empty, the wallet's type is restored and the parsed
                         // type is discarded, so a type alone never overrides.
-                        productType = (int) wallet.productType;
+                        productType = wallet.productType;
                     }
                     else
                     {
@@ -162,7 +162,7 @@ namespace Pos.Loyalty.Paytronix.Handlers.Redeem
             /*
             Based on RewardType and ValueType in the Wallet, determine percentage or dollar amount to discount. 
             */
-            switch ((int) wallet.rewardType)
+            switch (wallet.rewardType)
             {
                 // The value-type branches assign value to the amount for Percentage and to the
                 // percent for DOLLARS; whichever variable is set is what ApplyDiscount receives.
