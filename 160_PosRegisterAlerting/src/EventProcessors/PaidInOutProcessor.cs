@@ -43,7 +43,7 @@ namespace Pos.Register.Alerting.EventProcessors
                     {
                         // Details are built only for alerts that match, so lookups for till,
                         // employee and drawer run only then.
-                        notifications.Add(CreateNotification(() => GetNotificationDetails(args), (int)alert.Id));
+                        notifications.Add(CreateNotification(() => GetNotificationDetails(args), alert.Id));
                     }
                 }
             }

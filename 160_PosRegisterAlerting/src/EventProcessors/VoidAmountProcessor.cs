@@ -40,7 +40,7 @@ namespace Pos.Register.Alerting.EventProcessors
                         // this loop each time.
                         foreach (var notificationDetail in _notificationDetails)
                         {
-                            notifications.Add(CreateNotification(notificationDetail, (int)alert.Id));
+                            notifications.Add(CreateNotification(notificationDetail, alert.Id));
                         }
                     }
                 }
