@@ -164,7 +164,7 @@ namespace Pos.InStoreClientService.Hosting
             lock (_state.LockObject)
             {
                 new ApplyPaymentValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.TenderId, request.Amount, request.Tip,
-                    request.AdditionalInfo, request.PaymentSource, _settings, (ILocationState)_state, request.EndOfDayTriggered).Execute();
+                    request.AdditionalInfo, request.PaymentSource, _settings, _state, request.EndOfDayTriggered).Execute();
 
                 Order order = _state.GetOpenOrder(request.OrderId);
                 int paymentId = order.NextUniqueId;
@@ -237,7 +237,7 @@ namespace Pos.InStoreClientService.Hosting
             lock (_state.LockObject)
             {
                 new CheckoutValidator(request.TerminalId, request.EmployeeId, request.TillNumber, request.DeclaredCash, request.OverShort,
-                    request.ApproverEmployeeId, request.CheckoutType, request.EndOfDayTriggered, _settings, (ILocationState)_state).Execute();
+                    request.ApproverEmployeeId, request.CheckoutType, request.EndOfDayTriggered, _settings, _state).Execute();
 
                 var evt = new CheckoutEvent(request.EmployeeId, request.TillNumber, request.DeclaredCash, request.OverShort, request.ApproverEmployeeId,
                     request.PrintReport, request.CheckoutType, request.EndOfDayTriggered, new List<CheckoutTipPayout>());
@@ -316,7 +316,7 @@ namespace Pos.InStoreClientService.Hosting
                 Order order = _state.GetOpenOrder(request.OrderId);
                 decimal change = order.Change;
                 new CloseOrderValidator(request.OrderId, request.EmployeeId, request.ApprovingEmployeeId, request.TerminalId, change,
-                    request.OrderItemAdditionalDataChanges, _settings, (ILocationState)_state, request.TillNumberUsedByEmployeeClosingOrder,
+                    request.OrderItemAdditionalDataChanges, _settings, _state, request.TillNumberUsedByEmployeeClosingOrder,
                     request.EndOfDayTriggered).Execute();
 
                 var evt = new CloseOrderEvent(request.OrderId, GetNormalOrderNumber(order), change, request.ApprovingEmployeeId, request.OrderAdditionalData,

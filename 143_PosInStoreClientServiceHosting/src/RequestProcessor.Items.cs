@@ -38,7 +38,7 @@ namespace Pos.InStoreClientService.Hosting
         {
             lock (_state.LockObject)
             {
-                new BreakComboValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.OrderItemId, _settings, (ILocationState)_state).Execute();
+                new BreakComboValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.OrderItemId, _settings, _state).Execute();
 
                 var event_ = new ComboBrokenEvent(request.TerminalId, request.EmployeeId, request.OrderId, request.OrderItemId);
                 _state.ReportEvent(event_);
@@ -447,7 +447,7 @@ namespace Pos.InStoreClientService.Hosting
             lock (_state.LockObject)
             {
                 new SplitOrderItemValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.OrderItemId, request.Quantity, _settings,
-                    (ILocationState)_state).Execute();
+                    _state).Execute();
 
                 var event_ = new OrderItemSplitEvent(request.TerminalId, request.EmployeeId, request.ApproverEmployeeId, request.OrderId, request.OrderItemId,
                     request.Quantity);

@@ -217,7 +217,7 @@ namespace Pos.InStoreClientService.Hosting
         {
             lock (_state.LockObject)
             {
-                new SetLoginValidator(request.TerminalId, request.EmployeeId, request.TargetEmployeeId, request.Type, request.Data, _settings, (ILocationState)_state).Execute();
+                new SetLoginValidator(request.TerminalId, request.EmployeeId, request.TargetEmployeeId, request.Type, request.Data, _settings, _state).Execute();
 
                 byte[] data = request.Data;
                 byte[] salt = null;

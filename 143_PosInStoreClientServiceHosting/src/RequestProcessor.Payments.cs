@@ -74,7 +74,7 @@ namespace Pos.InStoreClientService.Hosting
             lock (_state.LockObject)
             {
                 new AdjustPaymentValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.PaymentId, request.TillNumber, request.Amount,
-                    request.TipAmount, request.AdditionalInfo, _settings, (ILocationState)_state).Execute();
+                    request.TipAmount, request.AdditionalInfo, _settings, _state).Execute();
 
                 int paymentDetailId = _state.GetOpenOrder(request.OrderId).GetPaymentById(request.PaymentId).GetNextDetailId();
                 var evt = new AdjustPaymentEvent(request.OrderId, request.PaymentId, paymentDetailId, request.Amount, request.TipAmount, request.NewRefNo,
@@ -234,7 +234,7 @@ namespace Pos.InStoreClientService.Hosting
         {
             lock (_state.LockObject)
             {
-                new RemoveOrderDepositsValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.Order, request.Entries, _settings, (ILocationState)_state).Execute();
+                new RemoveOrderDepositsValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.Order, request.Entries, _settings, _state).Execute();
 
                 var evt = new RemoveOrderDepositsEvent(request.OrderId, request.Order, request.Entries);
                 SetEventContext(evt, request);
@@ -251,7 +251,7 @@ namespace Pos.InStoreClientService.Hosting
             lock (_state.LockObject)
             {
                 new RemovePaymentAdjustmentsValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.PaymentId, request.PaymentDetailId,
-                    request.TillNumber, _settings, (ILocationState)_state).Execute();
+                    request.TillNumber, _settings, _state).Execute();
 
                 int newPaymentDetailId = _state.GetOpenOrder(request.OrderId).GetPaymentById(request.PaymentId).GetNextDetailId();
                 var evt = new PaymentAdjustmentsRemovedEvent(request.OrderId, request.PaymentId, request.PaymentDetailId, newPaymentDetailId,
@@ -266,7 +266,7 @@ namespace Pos.InStoreClientService.Hosting
         {
             lock (_state.LockObject)
             {
-                new RemovePaymentsValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.Payments, _settings, (ILocationState)_state).Execute();
+                new RemovePaymentsValidator(request.TerminalId, request.EmployeeId, request.OrderId, request.Payments, _settings, _state).Execute();
 
                 var evt = new RemovePaymentsEvent(request.OrderId, request.Payments);
                 SetEventContext(evt, request);

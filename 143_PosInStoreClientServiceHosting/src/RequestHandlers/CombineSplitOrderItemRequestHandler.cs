@@ -34,7 +34,7 @@ namespace Pos.InStoreClientService.Hosting.RequestHandlers
         protected override void Validate()
         {
             var validator = new CombineSplitOrderItemValidator(_terminalId, _employeeId, _orderId, _selectedOrderItemIds, _denominator, _splitItemId,
-                _locationSettings, (ILocationState)_state);
+                _locationSettings, _state);
             validator.Execute();
         }
     }

@@ -30,7 +30,7 @@ namespace Pos.InStoreClientService.Hosting.RequestHandlers
 
         protected override void Validate()
         {
-            var validator = new MakeComboValidator(_terminalId, _employeeId, _orderId, _componentItems, _locationSettings, (ILocationState)_state);
+            var validator = new MakeComboValidator(_terminalId, _employeeId, _orderId, _componentItems, _locationSettings, _state);
             validator.Execute();
         }
     }

@@ -32,7 +32,7 @@ namespace Pos.InStoreClientService.Hosting.RequestHandlers
             // A new validator is built on every Validate call, so it reads the state as it is at
             // that moment.
             var validator = new SetPartyContactDataValidator(
-                _partyId, _employeeId, _terminalId, _locationSettings, (ILocationState)_state);
+                _partyId, _employeeId, _terminalId, _locationSettings, _state);
             validator.Execute();
         }
     }

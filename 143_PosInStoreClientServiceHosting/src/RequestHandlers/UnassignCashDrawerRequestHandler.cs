@@ -35,7 +35,7 @@ namespace Pos.InStoreClientService.Hosting.RequestHandlers
         protected override void Validate()
         {
             var validator = new UnassignCashDrawerValidator(
-                _cashDrawerId, _employeeId, _tillNumber, _locationSettings, (ILocationState)_state);
+                _cashDrawerId, _employeeId, _tillNumber, _locationSettings, _state);
             validator.Execute();
         }
     }

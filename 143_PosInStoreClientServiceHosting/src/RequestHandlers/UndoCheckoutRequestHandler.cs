@@ -44,7 +44,7 @@ namespace Pos.InStoreClientService.Hosting.RequestHandlers
         protected override void Validate()
         {
             var validator = new UndoCheckoutValidator(
-                _terminalId, _terminalIdForTill, _employeeId, _tillNumber, _locationSettings, (ILocationState)_state);
+                _terminalId, _terminalIdForTill, _employeeId, _tillNumber, _locationSettings, _state);
             validator.Execute();
         }
     }
