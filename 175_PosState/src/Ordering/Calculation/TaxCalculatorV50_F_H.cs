@@ -41,7 +41,7 @@ namespace Pos.State.Ordering.Calculation
 			foreach (OrderSurcharge order in orderSurcharges)
 			{
 				IdList taxIds = _settings.Surcharges.GetById(order.SurchargeId).TaxIds;
-				foreach (int taxId in (from i in (IEnumerable<int>)(new HashSet<int>(taxIds)) select i))
+				foreach (int taxId in (from i in new HashSet<int>(taxIds) select i))
 				{
 					if (!taxesToApply.ContainsKey(taxId))
 					{
@@ -188,7 +188,7 @@ namespace Pos.State.Ordering.Calculation
 			bool flag = false;
 			foreach (KeyValuePair<int, TaxableItemCollection> keyValuePair in nums)
 			{
-				Tax item = (Tax)(_settings.Taxes)[keyValuePair.Key];
+				Tax item = _settings.Taxes[keyValuePair.Key];
 				// Add-on taxes run even on a zero taxable amount; other taxes with nothing taxable
 				// are skipped.
 				if (keyValuePair.Value.TotalTaxableAmount != new decimal(0) || item.Type == TaxType.FlatFee)
@@ -226,7 +226,7 @@ namespace Pos.State.Ordering.Calculation
 						ITaxAmountCalculator itaxAmountCalculator = _taxAmountCalculatorFactory.CreateTaxAmountCalculator(item, _settings.Options.Location, new decimal?(this._stateVersion));
 						if (!item.Inclusive)
 						{
-							itaxAmountCalculator.Calculate(item, this._order.Refund, (TaxableItemCollection)keyValuePair.Value);
+							itaxAmountCalculator.Calculate(item, this._order.Refund, keyValuePair.Value);
 						}
 						else
 						{
@@ -253,7 +253,7 @@ namespace Pos.State.Ordering.Calculation
 					{
 						ItemsTaxesAssociation42L current = enumerator1.Current;
 						List<Tax> list1 = (from i in current.CompoundTaxIds
-															select (Tax)(_settings.Taxes)[i]).ToList<Tax>();
+															select _settings.Taxes[i]).ToList<Tax>();
 						if (!list1.Any<Tax>())
 						{
 							continue;
