@@ -38,16 +38,16 @@ namespace Pos.State.Ordering.Calculation
 
 		private void AppendSurchargeTaxes(IEnumerable<OrderSurcharge> orderSurcharges, IDictionary<int, TaxableItemCollection> taxesToApply)
 		{
-			foreach (OrderSurcharge order in orderSurcharges)
+			foreach (OrderSurcharge orderSurcharge in orderSurcharges)
 			{
-				IdList taxIds = _settings.Surcharges.GetById(order.SurchargeId).TaxIds;
+				IdList taxIds = _settings.Surcharges.GetById(orderSurcharge.SurchargeId).TaxIds;
 				foreach (int taxId in (from i in new HashSet<int>(taxIds) select i))
 				{
 					if (!taxesToApply.ContainsKey(taxId))
 					{
 						taxesToApply.Add(taxId, new TaxableItemCollection(_stateVersion));
 					}
-					taxesToApply[taxId].Add(order);
+					taxesToApply[taxId].Add(orderSurcharge);
 				}
 			}
 		}
@@ -63,30 +63,30 @@ namespace Pos.State.Ordering.Calculation
 			{
 				throw new InvalidItemException();
 			}
-			HashSet<int> nums = new HashSet<int>(item.TaxIds);
-			IdList nums1 = new IdList();
+			HashSet<int> taxIds = new HashSet<int>(item.TaxIds);
+			IdList triggeredTaxIds = new IdList();
 			if (item.RevenueCenterId != 0)
 			{
 				RevenueCenter revenueCenter = _settings.RevenueCenters.GetById(item.RevenueCenterId);
 				foreach (int taxId in revenueCenter.TaxIds)
 				{
-					if (nums.Contains(taxId))
+					if (taxIds.Contains(taxId))
 					{
 						continue;
 					}
-					nums.Add(taxId);
+					taxIds.Add(taxId);
 				}
 			}
 			// A tax is triggered when the item itself or any of its modifiers appears in the tax's
-			// modifier list; triggered ids also go into nums1.
+			// modifier list; triggered ids also go into triggeredTaxIds.
 			foreach (Tax tax in from t in this._settings.Taxes.Values
 													where !t.IsDeleted && (!inclusiveOnly || t.Inclusive)
 													select t)
 			{
 				if (tax.ModifierItemIds.Contains(orderItem.ItemId))
 				{
-					nums.Add(tax.Id);
-					nums1.Add(tax.Id);
+					taxIds.Add(tax.Id);
+					triggeredTaxIds.Add(tax.Id);
 				}
 				foreach (int modifierItemId in tax.ModifierItemIds)
 				{
@@ -94,29 +94,29 @@ namespace Pos.State.Ordering.Calculation
 					{
 						continue;
 					}
-					nums.Add(tax.Id);
-					nums1.Add(tax.Id);
+					taxIds.Add(tax.Id);
+					triggeredTaxIds.Add(tax.Id);
 					break;
 				}
 			}
 			if (parentTaxIds != null)
 			{
-				nums.AddRange(parentTaxIds);
+				taxIds.AddRange(parentTaxIds);
 			}
 			if (parentTriggeredTaxIds != null)
 			{
-				nums1.AddRange(parentTriggeredTaxIds);
+				triggeredTaxIds.AddRange(parentTriggeredTaxIds);
 			}
-			foreach (int num in nums.Distinct())
+			foreach (int taxId in taxIds.Distinct())
 			{
-				Tax taxe = _settings.Taxes.GetById(num);
+				Tax tax = _settings.Taxes.GetById(taxId);
 				// Triggered taxes still apply outside their listed destinations; only
 				// non-triggered ones are skipped there.
-				if (taxe.LimitDestinations)
+				if (tax.LimitDestinations)
 				{
-					if (!taxe.DestinationIds.Contains(destinationId))
+					if (!tax.DestinationIds.Contains(destinationId))
 					{
-						if (!nums1.Contains(num))
+						if (!triggeredTaxIds.Contains(taxId))
 						{
 							continue;
 						}
@@ -124,7 +124,7 @@ namespace Pos.State.Ordering.Calculation
 				}
 				// These flags are set before the inclusive-only filter, so they record every tax
 				// met, not only the ones applied.
-				if (taxe.Inclusive)
+				if (tax.Inclusive)
 				{
 					this._hasInclusive = true;
 				}
@@ -132,30 +132,30 @@ namespace Pos.State.Ordering.Calculation
 				{
 					this._hasExclusive = true;
 				}
-				if (inclusiveOnly && !taxe.Inclusive)
+				if (inclusiveOnly && !tax.Inclusive)
 				{
 					continue;
 				}
-				if (!taxesToApply.ContainsKey(num))
+				if (!taxesToApply.ContainsKey(taxId))
 				{
-					taxesToApply.Add(num, new TaxableItemCollection(this._stateVersion));
+					taxesToApply.Add(taxId, new TaxableItemCollection(this._stateVersion));
 				}
-				taxesToApply[num].Add(orderItem);
+				taxesToApply[taxId].Add(orderItem);
 				// A negative-priced modifier is kept only for taxes inherited from its parent, so
 				// it reduces those and nothing else.
-				if (parentTaxIds != null && !parentTaxIds.Contains(num) && orderItem.PriceWithModifiers < new decimal(0))
+				if (parentTaxIds != null && !parentTaxIds.Contains(taxId) && orderItem.PriceWithModifiers < new decimal(0))
 				{
-					taxesToApply[num].Remove(orderItem);
+					taxesToApply[taxId].Remove(orderItem);
 				}
 				// Zero-priced modifiers are dropped from add-on taxes.
-				if (taxe.Type == TaxType.FlatFee && orderItem is OrderItemModifier && orderItem.Price == new decimal(0))
+				if (tax.Type == TaxType.FlatFee && orderItem is OrderItemModifier && orderItem.Price == new decimal(0))
 				{
-					taxesToApply[num].Remove(orderItem);
+					taxesToApply[taxId].Remove(orderItem);
 				}
 			}
 			foreach (OrderItemModifier modifier in orderItem.Modifiers)
 			{
-				this.DetermineTaxesToApply(modifier, destinationId, inclusiveOnly, nums, nums1, taxesToApply);
+				this.DetermineTaxesToApply(modifier, destinationId, inclusiveOnly, taxIds, triggeredTaxIds, taxesToApply);
 			}
 		}
 
@@ -165,8 +165,8 @@ namespace Pos.State.Ordering.Calculation
 		/// </summary>
 		public void Execute(bool updatePricesOnly = false)
 		{
-			List<OrderItem> list = _order.Entries.GetItems(GetItemOptions.Active).ToList();
-			ResetTaxes(list, updatePricesOnly);
+			List<OrderItem> activeItems = _order.Entries.GetItems(GetItemOptions.Active).ToList();
+			ResetTaxes(activeItems, updatePricesOnly);
 			ResetTaxes(_order.Surcharges);
 			IEnumerable<OrderSurcharge> surcharges = from i in _order.Surcharges
 																							 where !i.Deleted
@@ -177,56 +177,56 @@ namespace Pos.State.Ordering.Calculation
 			{
 				return;
 			}
-			Dictionary<int, TaxableItemCollection> nums = new Dictionary<int, TaxableItemCollection>();
-			// The exclusive flag comes from an earlier run, since this instance keeps it across
+			Dictionary<int, TaxableItemCollection> taxesToApply = new Dictionary<int, TaxableItemCollection>();
+			// The exclusive hasCompoundTax comes from an earlier run, since this instance keeps it across
 			// calls.
 			if(!updatePricesOnly || !_hasExclusive)
 			{
-				AppendOrderItemTaxes(list, updatePricesOnly, nums);
+				AppendOrderItemTaxes(activeItems, updatePricesOnly, taxesToApply);
 			}		
-			AppendSurchargeTaxes(surcharges, nums);
-			bool flag = false;
-			foreach (KeyValuePair<int, TaxableItemCollection> keyValuePair in nums)
+			AppendSurchargeTaxes(surcharges, taxesToApply);
+			bool hasCompoundTax = false;
+			foreach (KeyValuePair<int, TaxableItemCollection> keyValuePair in taxesToApply)
 			{
-				Tax item = _settings.Taxes[keyValuePair.Key];
+				Tax tax = _settings.Taxes[keyValuePair.Key];
 				// Add-on taxes run even on a zero taxable amount; other taxes with nothing taxable
 				// are skipped.
-				if (keyValuePair.Value.TotalTaxableAmount != new decimal(0) || item.Type == TaxType.FlatFee)
+				if (keyValuePair.Value.TotalTaxableAmount != new decimal(0) || tax.Type == TaxType.FlatFee)
 				{
 					// Compound taxes are deferred until all plain taxes are done, because they
 					// build on those amounts.
-					if (item.CompoundTax)
+					if (tax.CompoundTax)
 					{
-						flag = true;
+						hasCompoundTax = true;
 					}
 					else
 					{
-						if (item.ExemptionEnabled)
+						if (tax.ExemptionEnabled)
 						{
-							ItemGroup itemGroup = _settings.ItemGroups.GetById(item.ExemptionItemGroupId);
-							bool subTotal;
-							if (item.OrderTotalType == OrderTotalType.OrderSubTotal)
+							ItemGroup itemGroup = _settings.ItemGroups.GetById(tax.ExemptionItemGroupId);
+							bool belowExemptionAmount;
+							if (tax.OrderTotalType == OrderTotalType.OrderSubTotal)
 							{
-								subTotal = _order.SubTotal < item.ExemptionOrderAmount;
+								belowExemptionAmount = _order.SubTotal < tax.ExemptionOrderAmount;
 							}
 							else
 							{
 								// For non-subtotal exemptions the threshold is checked against
 								// gross sales less tax already on the order.
-								subTotal = _order.GrossSales - _order.Tax < item.ExemptionOrderAmount;
+								belowExemptionAmount = _order.GrossSales - _order.Tax < tax.ExemptionOrderAmount;
 							}
-							bool orderItems = itemGroup != null && list.Any((OrderItem i) => itemGroup.ItemIds.Contains(i.ItemId));
+							bool hasExemptionGroupItem = itemGroup != null && activeItems.Any((OrderItem i) => itemGroup.ItemIds.Contains(i.ItemId));
 							// The exemption applies only when both the order is below the amount
 							// and an item of the exemption group is present.
-							if (subTotal && orderItems)
+							if (belowExemptionAmount && hasExemptionGroupItem)
 							{
 								continue;
 							}
 						}
-						ITaxAmountCalculator itaxAmountCalculator = _taxAmountCalculatorFactory.CreateTaxAmountCalculator(item, _settings.Options.Location, new decimal?(this._stateVersion));
-						if (!item.Inclusive)
+						ITaxAmountCalculator taxAmountCalculator = _taxAmountCalculatorFactory.CreateTaxAmountCalculator(tax, _settings.Options.Location, new decimal?(this._stateVersion));
+						if (!tax.Inclusive)
 						{
-							itaxAmountCalculator.Calculate(item, this._order.Refund, keyValuePair.Value);
+							taxAmountCalculator.Calculate(tax, this._order.Refund, keyValuePair.Value);
 						}
 						else
 						{
@@ -234,31 +234,31 @@ namespace Pos.State.Ordering.Calculation
 							// rather than over the pooled total.
 							foreach (ITaxedItem taxedItem in keyValuePair.Value.TaxedItems)
 							{
-								itaxAmountCalculator.Calculate(item, this._order.Refund, new TaxableItemCollection(this._stateVersion, taxedItem));
+								taxAmountCalculator.Calculate(tax, this._order.Refund, new TaxableItemCollection(this._stateVersion, taxedItem));
 							}
 						}
 					}
 				}
 			}
-			if (flag)
+			if (hasCompoundTax)
 			{
 				// Items are grouped by their exact set of compound taxes so each group is
 				// calculated once.
 				ItemsTaxesAssociationCollection42L itemsTaxesAssociationCollection42L = new ItemsTaxesAssociationCollection42L(this._settings, this._stateVersion);
-				itemsTaxesAssociationCollection42L.Initialize(nums);
+				itemsTaxesAssociationCollection42L.Initialize(taxesToApply);
 				CompoundTaxAmountCalculator compoundTaxAmountCalculator = new CompoundTaxAmountCalculator();
-				using (IEnumerator<ItemsTaxesAssociation42L> enumerator1 = itemsTaxesAssociationCollection42L.ItemsTaxesAssosiations.GetEnumerator())
+				using (IEnumerator<ItemsTaxesAssociation42L> enumerator = itemsTaxesAssociationCollection42L.ItemsTaxesAssosiations.GetEnumerator())
 				{
-					while (enumerator1.MoveNext())
+					while (enumerator.MoveNext())
 					{
-						ItemsTaxesAssociation42L current = enumerator1.Current;
-						List<Tax> list1 = (from i in current.CompoundTaxIds
+						ItemsTaxesAssociation42L current = enumerator.Current;
+						List<Tax> compoundTaxes = (from i in current.CompoundTaxIds
 															select _settings.Taxes[i]).ToList<Tax>();
-						if (!list1.Any<Tax>())
+						if (!compoundTaxes.Any<Tax>())
 						{
 							continue;
 						}
-						compoundTaxAmountCalculator.Calculate(list1, this._order.Refund, current.Items);
+						compoundTaxAmountCalculator.Calculate(compoundTaxes, this._order.Refund, current.Items);
 					}
 				}
 			}
@@ -266,7 +266,7 @@ namespace Pos.State.Ordering.Calculation
 			// 10.00 with 0.91 tax becomes 9.09.
 			if (_order.TaxExempt && this._hasInclusive && !this._hasExclusive)
 			{
-				foreach (OrderItem orderItem in list)
+				foreach (OrderItem orderItem in activeItems)
 				{
 					if (orderItem.Taxes == null || !orderItem.Taxes.Any<OrderItemTax>())
 					{
