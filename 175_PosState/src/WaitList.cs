@@ -14,7 +14,7 @@ namespace Pos.State
         {
             if (this.ContainsKey(entryId))
                 return this[entryId];
-            return (WaitListEntry)null;
+            return null;
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace Pos.State
                 if (waitListEntry.PartyId == partyId)
                     return waitListEntry;
             }
-            return (WaitListEntry)null;
+            return null;
         }
 
         /// <summary>

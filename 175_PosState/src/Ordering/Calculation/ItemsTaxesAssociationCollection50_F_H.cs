@@ -64,7 +64,7 @@ namespace Pos.State.Ordering.Calculation
                 {
                     continue;
                 }
-                Tax taxe = (Tax)(this._settings.Taxes)[keyValuePair.Key];
+                Tax taxe = this._settings.Taxes[keyValuePair.Key];
                 if (!taxe.CompoundTax)
                 {
                     continue;
