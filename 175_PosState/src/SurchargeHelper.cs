@@ -27,32 +27,32 @@ namespace Pos.State
         {
             if (!surcharge.EnforceDays)
                 return true;
-            bool flag = false;
+            bool isValid = false;
             switch (date.DayOfWeek)
             {
                 case DayOfWeek.Sunday:
-                    flag = surcharge.Sunday;
+                    isValid = surcharge.Sunday;
                     break;
                 case DayOfWeek.Monday:
-                    flag = surcharge.Monday;
+                    isValid = surcharge.Monday;
                     break;
                 case DayOfWeek.Tuesday:
-                    flag = surcharge.Tuesday;
+                    isValid = surcharge.Tuesday;
                     break;
                 case DayOfWeek.Wednesday:
-                    flag = surcharge.Wednesday;
+                    isValid = surcharge.Wednesday;
                     break;
                 case DayOfWeek.Thursday:
-                    flag = surcharge.Thursday;
+                    isValid = surcharge.Thursday;
                     break;
                 case DayOfWeek.Friday:
-                    flag = surcharge.Friday;
+                    isValid = surcharge.Friday;
                     break;
                 case DayOfWeek.Saturday:
-                    flag = surcharge.Saturday;
+                    isValid = surcharge.Saturday;
                     break;
             }
-            return flag;
+            return isValid;
         }
 
         /// <summary>

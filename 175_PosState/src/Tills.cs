@@ -21,14 +21,14 @@ namespace Pos.State
         /// </summary>
         public int GetOpenTillCount()
         {
-            int num = 0;
+            int openTillCount = 0;
             foreach (Till till in this.Values)
             {
                 if (!till.CheckedOut)
-                    ++num;
+                    ++openTillCount;
             }
 
-            return num;
+            return openTillCount;
         }
 
         /// <summary>
@@ -37,13 +37,13 @@ namespace Pos.State
         /// </summary>
         void ISerialize.Read(IReader reader)
         {
-            int num = reader.ReadInt32();
+            int count = reader.ReadInt32();
 
-            for (int index = 0; index < num; ++index)
+            for (int index = 0; index < count; ++index)
             {
                 int key = reader.ReadInt32();
-                Till obj = reader.ReadObject<Till>();
-                this.Add(key, obj);
+                Till till = reader.ReadObject<Till>();
+                this.Add(key, till);
             } 
         }
 

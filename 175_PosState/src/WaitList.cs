@@ -36,13 +36,13 @@ namespace Pos.State
         /// </summary>
         void ISerialize.Read(Syrator.Foundation.IReader reader)
         {
-            var num = reader.ReadInt32();
+            var count = reader.ReadInt32();
 
-            for (int index = 0; index < num; ++index)
+            for (int index = 0; index < count; ++index)
             {
                 var key = reader.ReadGuid();
-                var obj = reader.ReadObject<WaitListEntry>();
-                this.Add(key, obj);
+                var entry = reader.ReadObject<WaitListEntry>();
+                this.Add(key, entry);
             }
         }
 

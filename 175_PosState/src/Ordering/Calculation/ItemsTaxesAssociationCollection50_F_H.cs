@@ -57,21 +57,21 @@ namespace Pos.State.Ordering.Calculation
         /// </summary>
         private IEnumerable<int> FindCompoundTaxIdsForItem(ITaxedItem taxedItem, Dictionary<int, TaxableItemCollection> taxesToApply)
         {
-            List<int> nums = new List<int>();
+            List<int> compoundTaxIds = new List<int>();
             foreach (KeyValuePair<int, TaxableItemCollection> keyValuePair in taxesToApply)
             {
                 if (!keyValuePair.Value.TaxedItems.Contains(taxedItem))
                 {
                     continue;
                 }
-                Tax taxe = this._settings.Taxes[keyValuePair.Key];
-                if (!taxe.CompoundTax)
+                Tax tax = this._settings.Taxes[keyValuePair.Key];
+                if (!tax.CompoundTax)
                 {
                     continue;
                 }
-                nums.Add(taxe.Id);
+                compoundTaxIds.Add(tax.Id);
             }
-            return nums;
+            return compoundTaxIds;
         }
 
         public void Initialize(Dictionary<int, TaxableItemCollection> taxesToApply)
@@ -84,10 +84,10 @@ namespace Pos.State.Ordering.Calculation
                                                    group i by i.GetId()).Select<IGrouping<int, ITaxedItem>, ITaxedItem>((IGrouping<int, ITaxedItem> x) => x.First<ITaxedItem>())
                                               select i))
             {
-                IEnumerable<int> nums = this.FindCompoundTaxIdsForItem(taxedItem, taxesToApply);
+                IEnumerable<int> compoundTaxIds = this.FindCompoundTaxIdsForItem(taxedItem, taxesToApply);
                 // Items with no compound taxes still form a group, which the calculator skips as
                 // empty.
-                this.AddItemToAssociatedTaxGroup(taxedItem, nums);
+                this.AddItemToAssociatedTaxGroup(taxedItem, compoundTaxIds);
             }
         }
     }

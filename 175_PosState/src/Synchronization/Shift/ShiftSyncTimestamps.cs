@@ -12,9 +12,9 @@ namespace Pos.State.Synchronization.Shift
         /// </summary>
         public void Read(IReader reader)
         {
-            var num = reader.ReadInt32();
+            var count = reader.ReadInt32();
             
-            for (var i = 0; i < num; i++)
+            for (var i = 0; i < count; i++)
             {
                 this.Add(reader.ReadObject<ShiftSyncTimestamp>());
             }
