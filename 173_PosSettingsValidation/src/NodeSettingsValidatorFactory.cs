@@ -87,45 +87,45 @@ namespace Pos.Settings.Validation
         /// </summary>
         public INodeSettingsValidator CreateValidator(Type type)
         {
-            ValidatorFactoryDelegate[] array = GetRegisteredFactoryDelegates(type);
+            ValidatorFactoryDelegate[] registeredDelegates = GetRegisteredFactoryDelegates(type);
             // A non-list type is decided entirely by its own registrations and those of its base
             // types.
             if (!IsList(type))
             {
                 // Here null (explicit marker) and an empty array (nothing registered) mean
                 // different things. Only the empty array gives the generic validator.
-                return array != null
-                    ? array.Length == 0
+                return registeredDelegates != null
+                    ? registeredDelegates.Length == 0
                         ? new GenericNodeSettingsValidator(_validationContext) as INodeSettingsValidator
-                        : array.Length == 1
-                            ? array[0](this)
+                        : registeredDelegates.Length == 1
+                            ? registeredDelegates[0](this)
                             : new NodeSettingsValidatorDecorator(
-                                (from i in array
+                                (from i in registeredDelegates
                                  select i(this)).ToArray())
                     : null;
             }
             // Copies the delegates into a new list so the optional Id check can be appended
             // without touching the arrays built from the static table.
-            List<ValidatorFactoryDelegate> list = new List<ValidatorFactoryDelegate>();
-            if (array != null && array.Length != 0)
+            List<ValidatorFactoryDelegate> factoryDelegates = new List<ValidatorFactoryDelegate>();
+            if (registeredDelegates != null && registeredDelegates.Length != 0)
             {
-                list.AddRange(array);
+                factoryDelegates.AddRange(registeredDelegates);
             }
             Type listElementType = GetListElementType(type);
             // Never true while _disableIdUniquenessValidation is set, so with the flags as
             // assigned no Id check is added here.
             if (listElementType != null && ShouldAddUniqueIdValidation(listElementType) && !_disableIdUniquenessValidation)
             {
-                list.Add((factory) => UniqueWithinCollectionValidator.Create<KeyedSettingsObject, int>(i => i.Id, null));
+                factoryDelegates.Add((factory) => UniqueWithinCollectionValidator.Create<KeyedSettingsObject, int>(i => i.Id, null));
             }
             // With no registered or added delegates, lists get no validator at all instead of a
             // generic one.
-            return list.Count == 0
+            return factoryDelegates.Count == 0
                 ? null
-                : list.Count == 1
-                    ? list[0](this)
+                : factoryDelegates.Count == 1
+                    ? factoryDelegates[0](this)
                     : new NodeSettingsValidatorDecorator(
-                        (from i in list
+                        (from i in factoryDelegates
                          select i(this)).ToArray());
         }
 
@@ -137,11 +137,11 @@ namespace Pos.Settings.Validation
         /// </summary>
         private static Type GetListElementType(Type type)
         {
-            for (Type type2 = type; type2 != typeof(object); type2 = type2.BaseType)
+            for (Type currentType = type; currentType != typeof(object); currentType = currentType.BaseType)
             {
-                if (type2.IsGenericType)
+                if (currentType.IsGenericType)
                 {
-                    Type[] genericArguments = type2.GetGenericArguments();
+                    Type[] genericArguments = currentType.GetGenericArguments();
                     if (genericArguments.Length == 1)
                     {
                         return genericArguments[0];
@@ -157,14 +157,14 @@ namespace Pos.Settings.Validation
         /// </summary>
         private static ValidatorFactoryDelegate[] GetRegisteredFactoryDelegates(Type type)
         {
-            List<ValidatorRegistration> list = null;
+            List<ValidatorRegistration> registrations = null;
             // An exact registration wins outright, and for a list its UseForCollection flags are
             // ignored. For example List<Tender> returns only its own TenderValidator. The element
             // type Tender is not consulted.
-            if (_validatorRegistrations.TryGetValue(type, out list))
+            if (_validatorRegistrations.TryGetValue(type, out registrations))
             {
-                return list != null
-                    ? (from i in list
+                return registrations != null
+                    ? (from i in registrations
                        select i.FactoryDelegate).ToArray()
                     : null;
             }
@@ -172,31 +172,31 @@ namespace Pos.Settings.Validation
             // starts from its base type. An unregistered List<Employee> therefore reaches
             // Employee. Only registrations marked UseForCollection are taken, which gives it
             // EmployeeValidator.
-            bool flag = IsList(type);
-            Type type2 = flag ? GetListElementType(type) : type.BaseType;
-            if (type2 == null)
+            bool isList = IsList(type);
+            Type searchType = isList ? GetListElementType(type) : type.BaseType;
+            if (searchType == null)
             {
                 return null;
             }
-            while (type2 != typeof(object))
+            while (searchType != typeof(object))
             {
                 // Stops at the nearest registered ancestor, so registrations further up the chain
                 // are never merged in.
-                if (_validatorRegistrations.TryGetValue(type2, out list))
+                if (_validatorRegistrations.TryGetValue(searchType, out registrations))
                 {
                     // Collection lookups keep only UseForCollection registrations. When none are
                     // marked, the array is empty, and CreateValidator then returns null for the
                     // list.
-                    return list != null
-                        ? flag
-                            ? (from i in list
+                    return registrations != null
+                        ? isList
+                            ? (from i in registrations
                                where i.UseForCollection
                                select i.FactoryDelegate).ToArray()
-                            : (from i in list
+                            : (from i in registrations
                                select i.FactoryDelegate).ToArray()
                         : null;
                 }
-                type2 = type2.BaseType;
+                searchType = searchType.BaseType;
             }
             return new ValidatorFactoryDelegate[0];
         }
@@ -475,29 +475,29 @@ namespace Pos.Settings.Validation
         /// </summary>
         private static void RegisterValidator<T>(ValidatorFactoryDelegate factoryDelegate, bool useForCollection = false)
         {
-            Type typeFromHandle = typeof(T);
+            Type type = typeof(T);
             if (factoryDelegate == null)
             {
-                if (_validatorRegistrations.ContainsKey(typeFromHandle))
+                if (_validatorRegistrations.ContainsKey(type))
                 {
                     throw new InvalidOperationException();
                 }
                 // Stores null itself instead of an empty list. Lookups tell the two apart, and an
                 // empty list would make CreateValidator fall back to the generic validator.
-                _validatorRegistrations.Add(typeFromHandle, null);
+                _validatorRegistrations.Add(type, null);
                 return;
             }
-            List<ValidatorRegistration> list = null;
-            if (!_validatorRegistrations.TryGetValue(typeFromHandle, out list))
+            List<ValidatorRegistration> registrations = null;
+            if (!_validatorRegistrations.TryGetValue(type, out registrations))
             {
-                list = new List<ValidatorRegistration>();
-                _validatorRegistrations.Add(typeFromHandle, list);
+                registrations = new List<ValidatorRegistration>();
+                _validatorRegistrations.Add(type, registrations);
             }
-            if (list == null)
+            if (registrations == null)
             {
                 throw new InvalidOperationException();
             }
-            list.Add(new ValidatorRegistration(factoryDelegate, useForCollection));
+            registrations.Add(new ValidatorRegistration(factoryDelegate, useForCollection));
         }
 
         /// <summary>
