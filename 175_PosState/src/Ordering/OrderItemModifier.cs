@@ -86,8 +86,7 @@ namespace Pos.State.Ordering
 
         public OrderItemModifier Clone()
         {
-            var newModifier = BinarySerializer.Clone<OrderItemModifier>(this);
-            return newModifier;
+            return BinarySerializer.Clone<OrderItemModifier>(this);
         }
 
         protected override OrderItemBase CloneCore()

@@ -90,8 +90,7 @@ namespace Pos.State.Ordering
         /// </summary>
         public ObjectBaseInt32 CloneCore()
         {
-            OrderItemPromotion newItemPromotion = BinarySerializer.Clone<OrderItemPromotion>(this);
-            return newItemPromotion;
+            return BinarySerializer.Clone<OrderItemPromotion>(this);
         }
 
         /// <summary>
