@@ -254,7 +254,7 @@ namespace Pos.Labor
 
             // No intermediate rounding: 68 minutes at 12.00 gives 13.60, which differs from the
             // rounded method's 13.56.
-            return ((((minutesWorked * overtimeMultiplier) / 60M) * hourlyPayRate));
+            return ((((minutesWorked * overtimeMultiplier) / MinutesPerHour) * hourlyPayRate));
         }
 
         /// <summary>
