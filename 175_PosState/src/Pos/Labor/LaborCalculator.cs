@@ -270,7 +270,7 @@ namespace Pos.Labor
                 return decimal.Zero;
             }
 
-            decimal rounedHours = Round(hours, 2);
+            decimal rounedHours = Round(hours, LaborCalculator.Precision);
             // With zero hours the value itself is returned as the rate instead of dividing by
             // zero.
             decimal rate = (rounedHours == decimal.Zero) ? value : value / rounedHours;
