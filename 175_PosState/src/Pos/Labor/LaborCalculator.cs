@@ -270,10 +270,10 @@ namespace Pos.Labor
                 return decimal.Zero;
             }
 
-            decimal rounedHours = Round(hours, LaborCalculator.Precision);
+            decimal roundedHours = Round(hours, LaborCalculator.Precision);
             // With zero hours the value itself is returned as the rate instead of dividing by
             // zero.
-            decimal rate = (rounedHours == decimal.Zero) ? value : value / rounedHours;
+            decimal rate = (roundedHours == decimal.Zero) ? value : value / roundedHours;
             return Round(rate, LaborCalculator.Precision);
         }
 
