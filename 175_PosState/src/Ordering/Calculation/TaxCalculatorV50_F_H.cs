@@ -143,12 +143,12 @@ namespace Pos.State.Ordering.Calculation
 				taxesToApply[taxId].Add(orderItem);
 				// A negative-priced modifier is kept only for taxes inherited from its parent, so
 				// it reduces those and nothing else.
-				if (parentTaxIds != null && !parentTaxIds.Contains(taxId) && orderItem.PriceWithModifiers < new decimal(0))
+				if (parentTaxIds != null && !parentTaxIds.Contains(taxId) && orderItem.PriceWithModifiers < decimal.Zero)
 				{
 					taxesToApply[taxId].Remove(orderItem);
 				}
 				// Zero-priced modifiers are dropped from add-on taxes.
-				if (tax.Type == TaxType.FlatFee && orderItem is OrderItemModifier && orderItem.Price == new decimal(0))
+				if (tax.Type == TaxType.FlatFee && orderItem is OrderItemModifier && orderItem.Price == decimal.Zero)
 				{
 					taxesToApply[taxId].Remove(orderItem);
 				}
@@ -191,7 +191,7 @@ namespace Pos.State.Ordering.Calculation
 				Tax tax = _settings.Taxes[keyValuePair.Key];
 				// Add-on taxes run even on a zero taxable amount; other taxes with nothing taxable
 				// are skipped.
-				if (keyValuePair.Value.TotalTaxableAmount != new decimal(0) || tax.Type == TaxType.FlatFee)
+				if (keyValuePair.Value.TotalTaxableAmount != decimal.Zero || tax.Type == TaxType.FlatFee)
 				{
 					// Compound taxes are deferred until all plain taxes are done, because they
 					// build on those amounts.
