@@ -228,7 +228,7 @@ namespace Pos.Settings.Translation.Settings
             return CreateSettingsObjectBase<Pos.VoidReason>(setting);
         }
 
-        #region movedGetMethods
+        #region Get Methods
         /// <summary>
         /// Every mapper in this region translates a settings enum member into the core or hardware
         /// member with the same name. A value with no case throws the invalid-enum exception and
