@@ -720,16 +720,16 @@ namespace Pos.Settings.Translation.Settings
 
         /// <summary>
         /// The kitchen options are merged from two sources. setting supplies the core flags and the
-        /// sounds, and setting2 supplies the external kitchen block.
+        /// sounds, and externalKitchenSetting supplies the external kitchen block.
         /// </summary>
-        internal KitchenOptions CreateKitchenOptions(Pos.KitchenOptions setting, Pos.ExternalKitchenOptions setting2, Pos.Destinations destinations)
+        internal KitchenOptions CreateKitchenOptions(Pos.KitchenOptions setting, Pos.ExternalKitchenOptions externalKitchenSetting, Pos.Destinations destinations)
         {
             KitchenOptions result = CreateOwnedSettingsObject<KitchenOptions>();
 
             result.CanBumpUnsentOrders = setting.CanBumpUnsentOrders;
             result.ConsolidateLikeItems = setting.ConsolidateLikeItems;
             result.ConsolidateLikeModifierCodes = setting.ConsolidateLikeModifierCodes;
-            result.ExternalKitchen = CreateExternalKitchenOptions(setting2);
+            result.ExternalKitchen = CreateExternalKitchenOptions(externalKitchenSetting);
 
             foreach (Pos.KitchenSound kitchenSound in setting.KitchenSounds)
             {

@@ -143,9 +143,9 @@ namespace Pos.Settings.Translation.Settings
             // AlternateMenus and InStoreAlternateMenus share one converter, and so do Destinations
             // and InStoreDestinations. The in-store lists are copied separately so each keeps its
             // own entries.
-            foreach (var setting1 in setting.Destinations)
+            foreach (var destinationSetting in setting.Destinations)
             {
-                var destination = CreateOnlineOrderingDestination(setting1);
+                var destination = CreateOnlineOrderingDestination(destinationSetting);
                 value.Destinations.Add(destination);
             }
 
@@ -155,9 +155,9 @@ namespace Pos.Settings.Translation.Settings
                 value.InStoreAlternateMenus.Add(alternateMenu);
             }
 
-            foreach (var setting1 in setting.InStoreDestinations)
+            foreach (var destinationSetting in setting.InStoreDestinations)
             {
-                var destination = CreateOnlineOrderingDestination(setting1);
+                var destination = CreateOnlineOrderingDestination(destinationSetting);
                 value.InStoreDestinations.Add(destination);
             }
 
@@ -617,12 +617,12 @@ namespace Pos.Settings.Translation.Settings
 
             // Destination names are copied alongside their ids rather than looked up, so the
             // stored name is taken as given.
-            foreach (var setting1 in setting.PriceChangeDestinations)
+            foreach (var destinationSetting in setting.PriceChangeDestinations)
             {
-                var destination = CreateKeyedSettingsObject<PriceChangeDestination>(setting1.Id);
+                var destination = CreateKeyedSettingsObject<PriceChangeDestination>(destinationSetting.Id);
 
-                destination.DestinationId = setting1.DestinationId;
-                destination.DestinationName = setting1.DestinationName;
+                destination.DestinationId = destinationSetting.DestinationId;
+                destination.DestinationName = destinationSetting.DestinationName;
                 value.PriceChangeDestinations.Add(destination);
             }
 

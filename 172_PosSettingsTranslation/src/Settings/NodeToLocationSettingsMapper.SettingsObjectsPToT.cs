@@ -682,16 +682,16 @@ namespace Pos.Settings.Translation.Settings
 
         /// <summary>
         /// System options come from two source records, with the external kitchen options supplied
-        /// separately as setting2.
+        /// separately as externalKitchenSetting.
         /// </summary>
-        internal static SystemOptions CreateSystemOptions(Settings.SystemOptions setting, Settings.ExternalKitchenOptions setting2)
+        internal static SystemOptions CreateSystemOptions(Settings.SystemOptions setting, Settings.ExternalKitchenOptions externalKitchenSetting)
         {
             return new SystemOptions
             {
                 CallerId = CreateCallerIdOptions(setting.CallerId),
                 EnableMessageBoxTouchToDismiss = setting.EnableMessageBoxTouchToDismiss,
                 EndOfDayTime = GetDateTime(setting.EndOfDayTime),
-                ExternalKitchen = CreateExternalKitchenOptions(setting2),
+                ExternalKitchen = CreateExternalKitchenOptions(externalKitchenSetting),
                 Is24HourOperation = setting.Is24HourOperation,
                 PersistKDSOrders = setting.PersistKDSOrders,
                 OnPremisePaging = CreateOnPremisePagingOptions(setting.OnPremisePaging),
