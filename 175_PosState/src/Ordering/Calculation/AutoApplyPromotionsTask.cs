@@ -724,12 +724,12 @@ namespace Pos.State.Ordering.Calculation
 
               // Only gift card entries are tagged; order items are not touched by this promotion
               // type.
-              foreach (OrderGiftCard item2 in _order.Entries.GiftCardItems)
+              foreach (OrderGiftCard giftCardItem in _order.Entries.GiftCardItems)
               {
-                if (eligibleItemIds.Contains(item2.Id) || requiredItems.Contains(item2.Id))
+                if (eligibleItemIds.Contains(giftCardItem.Id) || requiredItems.Contains(giftCardItem.Id))
                 {
-                  item2.Promotions.Add(new OrderItemPromotion(1, _order.Id, orderPromotion.Id,
-                    promotion.Id, item2.Id, 0M, true,
+                  giftCardItem.Promotions.Add(new OrderItemPromotion(1, _order.Id, orderPromotion.Id,
+                    promotion.Id, giftCardItem.Id, 0M, true,
                     _stateVersion >= 49.0005M ? promotion.Priority : (ushort) 0));
                 }
 

@@ -669,11 +669,11 @@ namespace Pos.State.Ordering.Calculation
                     }
                     else
                     {
-                        var item1 = _order.GetOrderItemById(orderSurcharge.OrderItemId, stateVersion);
+                        var surchargeItem = _order.GetOrderItemById(orderSurcharge.OrderItemId, stateVersion);
 
-                        if (item1 != null && !item1.Deleted && !item1.Cleared && !item1.Voided)
+                        if (surchargeItem != null && !surchargeItem.Deleted && !surchargeItem.Cleared && !surchargeItem.Voided)
                         {
-                            itemsTotal = item1.GetDiscountableValue(true, stateVersion);
+                            itemsTotal = surchargeItem.GetDiscountableValue(true, stateVersion);
                         }
                     }
 
