@@ -4031,7 +4031,7 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
         bool includeReroutes,
         bool includeBumpToAnotherVideoGroup)
     {
-        var list = new List<int>();
+        var kitchenQueueIds = new List<int>();
         VideoGroupRoutingOverride overrideConfiguration = null;
 
         //If the override collection is empty than we will skip getting all overrides.
@@ -4040,13 +4040,13 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
             // Every override is tested, and a later match replaces an earlier one, so the last
             // matching override in the collection decides the queues. Without a match, the video
             // group's own queues apply.
-            foreach (VideoGroupRoutingOverride tempItemRoutingOverride in videoGroup.Overrides)
+            foreach (VideoGroupRoutingOverride routingOverride in videoGroup.Overrides)
             {
-                if (GetItemRoutingOverride(tempItemRoutingOverride, itemIds, destinationId)
+                if (GetItemRoutingOverride(routingOverride, itemIds, destinationId)
                     is not null)
                 {
                     overrideConfiguration = GetItemRoutingOverride(
-                        tempItemRoutingOverride, itemIds, destinationId);
+                        routingOverride, itemIds, destinationId);
                 }
             }
         }
@@ -4066,11 +4066,11 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
         if (includeReroutes)
         {
             // With reroutes, each queue is replaced by its reroute target when one is set.
-            list.AddRange(GetRerouteQueueIds(retQueueIds));
+            kitchenQueueIds.AddRange(GetRerouteQueueIds(retQueueIds));
         }
         else
         {
-            list.AddRange(retQueueIds);
+            kitchenQueueIds.AddRange(retQueueIds);
         }
 
         // Filter out inactive kitchen queues
@@ -4079,10 +4079,10 @@ public class DataSet : LocationSettings, IState, ILocationState, INotifyProperty
             // From 49.0001, queues not reported active are dropped after rerouting. A queue
             // rerouted to an inactive queue therefore disappears from the result.
             var activeQueueIds = ActiveKitchenFilter.GetActiveKitchenQueueIds(this, this);
-            list.RemoveAll(id => !activeQueueIds.Contains(id));
+            kitchenQueueIds.RemoveAll(id => !activeQueueIds.Contains(id));
         }
 
-        return list;
+        return kitchenQueueIds;
     }
 
     /// <summary>
