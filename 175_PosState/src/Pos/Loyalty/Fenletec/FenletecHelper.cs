@@ -94,10 +94,10 @@ namespace Pos.Loyalty.Fenletec
         {
             if (user?.Mode == UserLookupMode.SingleScanCode)
             {
-                string[] separator = user.Text.Split('|');
-                if (separator.Length > 3)
+                string[] parts = user.Text.Split('|');
+                if (parts.Length > 3)
                 {
-                    return separator[3];
+                    return parts[3];
                 }
             }
             return null;
@@ -109,10 +109,10 @@ namespace Pos.Loyalty.Fenletec
         /// </summary>
         public static string GeSingleScanCodeFromAdditionalData(string text)
         {
-            string[] separator = text.Split('|');
-            if (separator.Length > 1)
+            string[] parts = text.Split('|');
+            if (parts.Length > 1)
             {
-                return separator[1];
+                return parts[1];
             }
 
             return null;
