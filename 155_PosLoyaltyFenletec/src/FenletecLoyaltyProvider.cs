@@ -490,7 +490,7 @@ namespace Pos.Loyalty.Fenletec
             };
             if (!string.IsNullOrEmpty(singleScanCode))
             {
-                request.SingleScanCode = FenletecHelper.GeSingleScanCodeFromAdditionalData(singleScanCode);
+                request.SingleScanCode = FenletecHelper.GetSingleScanCodeFromAdditionalData(singleScanCode);
             }
             else
             {

@@ -107,7 +107,7 @@ namespace Pos.Loyalty.Fenletec
         /// Returns the second pipe-separated part, or null when the text has no pipe. Text must not
         /// be null.
         /// </summary>
-        public static string GeSingleScanCodeFromAdditionalData(string text)
+        public static string GetSingleScanCodeFromAdditionalData(string text)
         {
             string[] parts = text.Split('|');
             if (parts.Length > 1)
