@@ -13,9 +13,9 @@ namespace Pos.State.Ordering.Calculation
     {
         private readonly ILocationSettings _settings;
         private readonly decimal _stateVersion;
-        public List<ItemsTaxesAssociation41_D_H> ItemsTaxesAssosiations => _itemsTaxesAssosiations;
+        public List<ItemsTaxesAssociation41_D_H> ItemsTaxesAssociations => _itemsTaxesAssociations;
 
-        private List<ItemsTaxesAssociation41_D_H> _itemsTaxesAssosiations = new List<ItemsTaxesAssociation41_D_H>();
+        private List<ItemsTaxesAssociation41_D_H> _itemsTaxesAssociations = new List<ItemsTaxesAssociation41_D_H>();
 
         public ItemsTaxesAssociationCollection41_D_H(ILocationSettings settings, decimal stateVersion)
         {
@@ -25,7 +25,7 @@ namespace Pos.State.Ordering.Calculation
 
         private void AddItemToAssoiatedTaxGroup(ITaxedItem item, IEnumerable<int> taxIdsForItem)
         {
-            foreach (var itemsTaxesAssociation in _itemsTaxesAssosiations)
+            foreach (var itemsTaxesAssociation in _itemsTaxesAssociations)
             {
                 // Matches on equal count and containment, so order is ignored; the ids are assumed
                 // distinct.
@@ -42,7 +42,7 @@ namespace Pos.State.Ordering.Calculation
             var itemCollection = new TaxableItemCollection(_stateVersion);
             itemCollection.Add(item);
             // The first item with a new tax-id set starts its own group.
-            _itemsTaxesAssosiations.Add(new ItemsTaxesAssociation41_D_H() { CompoundTaxIds = taxIdsForItem, Items = itemCollection });
+            _itemsTaxesAssociations.Add(new ItemsTaxesAssociation41_D_H() { CompoundTaxIds = taxIdsForItem, Items = itemCollection });
         }
 
         /// <summary>

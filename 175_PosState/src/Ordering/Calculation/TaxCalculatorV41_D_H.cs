@@ -261,7 +261,7 @@ namespace Pos.State.Ordering.Calculation
                 allTaxItemsAssociations.Initialize(taxesToApply);
 
                 var initialCopmoundTaxAmountCalculator = new CompoundTaxAmountCalculator();
-                foreach (var itemsTaxesAssociation in allTaxItemsAssociations.ItemsTaxesAssosiations)
+                foreach (var itemsTaxesAssociation in allTaxItemsAssociations.ItemsTaxesAssociations)
                 {
                     var taxesForCompoundTaxCalculation = itemsTaxesAssociation.CompoundTaxIds.Select(i => _settings.Taxes[i]).ToList();
                     // Groups whose items have no compound tax are skipped.

@@ -270,7 +270,7 @@ namespace Pos.State.Ordering.Calculation
 				compoundTaxes.Initialize(taxesToApply);
 				var compoundTaxAmountCalculator = new CompoundTaxAmountCalculator();
 
-				foreach (var compoundTaxSet in compoundTaxes.ItemsTaxesAssosiations)
+				foreach (var compoundTaxSet in compoundTaxes.ItemsTaxesAssociations)
 				{
 					// Get the compound taxes to apply and their applicable items
 					var orderTaxes = compoundTaxSet.CompoundTaxIds.Select(i => _settings.Taxes[i]).ToList();
@@ -332,14 +332,14 @@ namespace Pos.State.Ordering.Calculation
 	{
 		private readonly ILocationSettings _settings;
 		private readonly decimal _stateVersion;
-		public List<ItemsTaxesAssociation42I> ItemsTaxesAssosiations
+		public List<ItemsTaxesAssociation42I> ItemsTaxesAssociations
 		{
 			get
 			{
-				return _itemsTaxesAssosiations;
+				return _itemsTaxesAssociations;
 			}
 		}
-		List<ItemsTaxesAssociation42I> _itemsTaxesAssosiations = new List<ItemsTaxesAssociation42I>();
+		List<ItemsTaxesAssociation42I> _itemsTaxesAssociations = new List<ItemsTaxesAssociation42I>();
 		public ItemsTaxesAssociationCollection42I(ILocationSettings settings, decimal stateVersion)
 		{
 			_settings = settings;
@@ -347,7 +347,7 @@ namespace Pos.State.Ordering.Calculation
 		}
 		private void AddItemToAssoiatedTaxGroup(ITaxedItem item, IEnumerable<int> taxIdsForItem)
 		{
-			foreach (var associationGroup in _itemsTaxesAssosiations)
+			foreach (var associationGroup in _itemsTaxesAssociations)
 			{
 				// Two sets match when their counts are equal and nothing is left after Except; the
 				// taxesToApply keys are unique, so no duplicate ids occur.
@@ -361,7 +361,7 @@ namespace Pos.State.Ordering.Calculation
 			}
 			var taxableCollection = new TaxableItemCollection(_stateVersion);
 			taxableCollection.Add(item);
-			_itemsTaxesAssosiations.Add(new ItemsTaxesAssociation42I() { CompoundTaxIds = taxIdsForItem, Items = taxableCollection });
+			_itemsTaxesAssociations.Add(new ItemsTaxesAssociation42I() { CompoundTaxIds = taxIdsForItem, Items = taxableCollection });
 		}
 		private IEnumerable<int> FindCompoundTaxIdsForItem(ITaxedItem taxeItem, Dictionary<int, TaxableItemCollection> taxesToApply)
 		{

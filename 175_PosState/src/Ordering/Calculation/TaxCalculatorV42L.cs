@@ -281,7 +281,7 @@ namespace Pos.State.Ordering.Calculation
 				compoundTaxes.Initialize(taxesToApply);
 				var compoundTaxAmountCalculator = new CompoundTaxAmountCalculator();
 
-				foreach (var compoundTaxSet in compoundTaxes.ItemsTaxesAssosiations)
+				foreach (var compoundTaxSet in compoundTaxes.ItemsTaxesAssociations)
 				{
 					// Get the compound taxes to apply and their applicable items
 					var orderTaxes = compoundTaxSet.CompoundTaxIds.Select(i => _settings.Taxes[i]).ToList();
@@ -346,14 +346,14 @@ namespace Pos.State.Ordering.Calculation
 	{
 		private readonly ILocationSettings _settings;
 		private readonly decimal _stateVersion;
-		public List<ItemsTaxesAssociation42L> ItemsTaxesAssosiations
+		public List<ItemsTaxesAssociation42L> ItemsTaxesAssociations
 		{
 			get
 			{
-				return _itemsTaxesAssosiations;
+				return _itemsTaxesAssociations;
 			}
 		}
-		List<ItemsTaxesAssociation42L> _itemsTaxesAssosiations = new List<ItemsTaxesAssociation42L>();
+		List<ItemsTaxesAssociation42L> _itemsTaxesAssociations = new List<ItemsTaxesAssociation42L>();
 		public ItemsTaxesAssociationCollection42L(ILocationSettings settings, decimal stateVersion)
 		{
 			_settings = settings;
@@ -361,7 +361,7 @@ namespace Pos.State.Ordering.Calculation
 		}
 		private void AddItemToAssoiatedTaxGroup(ITaxedItem item, IEnumerable<int> taxIdsForItem)
 		{
-			foreach (var associationGroup in _itemsTaxesAssosiations)
+			foreach (var associationGroup in _itemsTaxesAssociations)
 			{
 				// Two sets match when their counts are equal and nothing is left after Except.
 				// With duplicate ids, [1,1] would still match [1,2], but the taxesToApply keys are
@@ -377,7 +377,7 @@ namespace Pos.State.Ordering.Calculation
 			var taxableCollection = new TaxableItemCollection(_stateVersion);
 			taxableCollection.Add(item);
 			// The first entry that has a new set of compound ids opens a new group.
-			_itemsTaxesAssosiations.Add(new ItemsTaxesAssociation42L() { CompoundTaxIds = taxIdsForItem, Items = taxableCollection });
+			_itemsTaxesAssociations.Add(new ItemsTaxesAssociation42L() { CompoundTaxIds = taxIdsForItem, Items = taxableCollection });
 		}
 		private IEnumerable<int> FindCompoundTaxIdsForItem(ITaxedItem taxeItem, Dictionary<int, TaxableItemCollection> taxesToApply)
 		{

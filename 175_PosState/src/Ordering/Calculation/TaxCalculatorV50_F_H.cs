@@ -247,7 +247,7 @@ namespace Pos.State.Ordering.Calculation
 				ItemsTaxesAssociationCollection42L itemsTaxesAssociationCollection42L = new ItemsTaxesAssociationCollection42L(this._settings, this._stateVersion);
 				itemsTaxesAssociationCollection42L.Initialize(taxesToApply);
 				CompoundTaxAmountCalculator compoundTaxAmountCalculator = new CompoundTaxAmountCalculator();
-				using (IEnumerator<ItemsTaxesAssociation42L> enumerator = itemsTaxesAssociationCollection42L.ItemsTaxesAssosiations.GetEnumerator())
+				using (IEnumerator<ItemsTaxesAssociation42L> enumerator = itemsTaxesAssociationCollection42L.ItemsTaxesAssociations.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{

@@ -318,7 +318,7 @@ namespace Pos.State.Ordering.Calculation
 				var compoundTaxAmountCalculator = new CompoundTaxAmountCalculator();
 
 
-				foreach (var itemsTaxesAssociation in itemsTaxesAssociationCollection.ItemsTaxesAssosiations)
+				foreach (var itemsTaxesAssociation in itemsTaxesAssociationCollection.ItemsTaxesAssociations)
 				{
 				    var compoundTaxes = itemsTaxesAssociation.CompoundTaxIds.Select(i => _settings.Taxes[i]).ToList();
 
