@@ -269,7 +269,7 @@ namespace Pos.Settings.Translation.Settings
 			value.ElectronicReceipt = CreateElectronicReceiptOptions(setting.ElectronicReceipt);
 			value.GenerateRegisterDailySalesReport = setting.GenerateRegisterDailySalesReport;
 			value.GiftCardVoucher = CreateGiftCardVoucherOptions(setting.GiftCardVoucher);
-			value.Receipt = CreateRecieptOptions(setting.Receipt);
+			value.Receipt = CreateReceiptOptions(setting.Receipt);
 
 			return value;
 		}
@@ -540,7 +540,7 @@ namespace Pos.Settings.Translation.Settings
 		/// Maps the source CheckOptions onto the receipt settings. Each Show flag is paired with
 		/// its own typeface and size, and all of those are validated even when the flag is off.
 		/// </summary>
-		private ReceiptOptions CreateRecieptOptions(Pos.CheckOptions setting)
+		private ReceiptOptions CreateReceiptOptions(Pos.CheckOptions setting)
 		{
 			ReceiptOptions value = CreateOwnedSettingsObject<ReceiptOptions>();
 			value.ConsolidateLikeItems = setting.ConsolidateLikeItems;

@@ -389,7 +389,7 @@ namespace Pos.Settings.Translation.Settings
 			}
 		}
 
-		private static ItemPromptType GetItemPrompType(Pos.ItemPromptType value)
+		private static ItemPromptType GetItemPromptType(Pos.ItemPromptType value)
 		{
 			switch (value)
 			{

@@ -281,7 +281,7 @@ namespace Pos.Settings.Translation.Settings
                 var item = CreateKeyedSettingsObject<ItemPrompt>(settingPrompt.Id);
                 item.ItemGroupId = settingPrompt.ItemGroupId;
                 item.Message = settingPrompt.Message;
-                item.Type = GetItemPrompType(settingPrompt.Type);
+                item.Type = GetItemPromptType(settingPrompt.Type);
                 value.Prompts.Add(item);
             }
 

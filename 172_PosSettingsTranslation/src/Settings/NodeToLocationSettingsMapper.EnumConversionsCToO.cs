@@ -688,7 +688,7 @@ namespace Pos.Settings.Translation.Settings
             }
         }
 
-        private static Pos.ItemPromptType GetItemPrompType(ItemPromptType value)
+        private static Pos.ItemPromptType GetItemPromptType(ItemPromptType value)
         {
             switch (value)
             {

@@ -446,7 +446,7 @@ namespace Pos.Settings.Translation.Settings
             Id = setting.Id,
             ItemGroupId = setting.ItemGroupId,
             Message = setting.Message,
-            Type = GetItemPrompType(setting.Type)
+            Type = GetItemPromptType(setting.Type)
         };
 
         internal static Pos.ItemSizeGroup CreateItemSizeGroup(ItemSizeGroup setting)
