@@ -71,7 +71,7 @@ namespace Pos.State
         public static void ValidateTerminalType(Surcharge surcharge, TerminalType terminalType)
         {
             if (!SurchargeHelper.IsValidTerminalType(surcharge, terminalType))
-                throw new PromotionException(string.Format("The {0} surcharge cannot be applied on {1}.", (object)surcharge.Name, (object)Clients.TerminalHelper.GetTypeName(terminalType)));
+                throw new PromotionException(string.Format("The {0} surcharge cannot be applied on {1}.", surcharge.Name, Clients.TerminalHelper.GetTypeName(terminalType)));
         }
 
         /// <summary>
