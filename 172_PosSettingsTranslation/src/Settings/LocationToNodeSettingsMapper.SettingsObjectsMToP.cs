@@ -590,29 +590,29 @@ namespace Pos.Settings.Translation.Settings
             // are set. Each level is added to its parent only after its children are filled.
             foreach (var priceChange in setting.ItemPriceChanges)
             {
-                var s = CreateKeyedSettingsObject<ItemPriceChange>(priceChange.Id);
+                var itemPriceChange = CreateKeyedSettingsObject<ItemPriceChange>(priceChange.Id);
                 foreach (var componentPriceChange in priceChange.ComponentPriceChanges)
                 {
-                    var componentPriceChange1 = CreateKeyedSettingsObject<ComponentPriceChange>(componentPriceChange.Id);
-                    componentPriceChange1.ComponentId = componentPriceChange.ComponentId;
-                    componentPriceChange1.Price = componentPriceChange.Price;
+                    var nodeComponentPriceChange = CreateKeyedSettingsObject<ComponentPriceChange>(componentPriceChange.Id);
+                    nodeComponentPriceChange.ComponentId = componentPriceChange.ComponentId;
+                    nodeComponentPriceChange.Price = componentPriceChange.Price;
                     foreach (var componentItemPriceChange in componentPriceChange.ComponentItemPriceChanges)
                     {
-                        var componentItemPriceChange1 = CreateKeyedSettingsObject<ComponentItemPriceChange>(componentItemPriceChange.Id);
-                        componentItemPriceChange1.ItemId = componentItemPriceChange.ItemId;
-                        componentItemPriceChange1.Price = componentItemPriceChange.Price;
-                        componentPriceChange1.ComponentItemPriceChanges.Add(componentItemPriceChange1);
+                        var nodeComponentItemPriceChange = CreateKeyedSettingsObject<ComponentItemPriceChange>(componentItemPriceChange.Id);
+                        nodeComponentItemPriceChange.ItemId = componentItemPriceChange.ItemId;
+                        nodeComponentItemPriceChange.Price = componentItemPriceChange.Price;
+                        nodeComponentPriceChange.ComponentItemPriceChanges.Add(nodeComponentItemPriceChange);
                     }
 
-                    s.ComponentPriceChanges.Add(componentPriceChange1);
+                    itemPriceChange.ComponentPriceChanges.Add(nodeComponentPriceChange);
                 }
 
-                s.Name = priceChange.Name;
-                s.ItemId = priceChange.ItemId;
-                s.Price = priceChange.Price;
-                s.OriginalPrice = priceChange.OriginalPrice;
+                itemPriceChange.Name = priceChange.Name;
+                itemPriceChange.ItemId = priceChange.ItemId;
+                itemPriceChange.Price = priceChange.Price;
+                itemPriceChange.OriginalPrice = priceChange.OriginalPrice;
 
-                value.ItemPriceChanges.Add(s);
+                value.ItemPriceChanges.Add(itemPriceChange);
             }
 
             // Destination names are copied alongside their ids rather than looked up, so the

@@ -249,9 +249,9 @@ namespace Pos.Settings.Translation.Settings
             // two items with the same key are added.
             foreach (int itemId in setting.ItemIds)
             {
-                CharityItem node2 = CreateKeyedSettingsObject<CharityItem>(itemId);
-                node2.ItemId = itemId;
-                node.Items.Add(node2);
+                CharityItem childNode = CreateKeyedSettingsObject<CharityItem>(itemId);
+                childNode.ItemId = itemId;
+                node.Items.Add(childNode);
             }
 
             // The maximum count is compared against 0 as an int, whatever the source property's
@@ -316,10 +316,10 @@ namespace Pos.Settings.Translation.Settings
             {
                 // Attribute values are plain strings, so their key comes from GetId of the string
                 // itself. Equal strings therefore get equal keys.
-                CustomerAttributeValue node2 = CreateKeyedSettingsObject<CustomerAttributeValue>(GetId(value));
-                node2.Value = value;
+                CustomerAttributeValue childNode = CreateKeyedSettingsObject<CustomerAttributeValue>(GetId(value));
+                childNode.Value = value;
 
-                node.Values.Add(node2);
+                node.Values.Add(childNode);
             }
 
             return node;
@@ -501,28 +501,28 @@ namespace Pos.Settings.Translation.Settings
             // id. Order matters if the coordinates are read as a polygon outline.
             foreach (DeliveryZone validDeliveryZone in setting.ValidDeliveryZones)
             {
-                DestinationDeliveryZone node2 = CreateNamedSettingsObject<DestinationDeliveryZone>(validDeliveryZone);
+                DestinationDeliveryZone childNode = CreateNamedSettingsObject<DestinationDeliveryZone>(validDeliveryZone);
                 foreach (GeoCoordinate coordinate in validDeliveryZone.Coordinates)
                 {
-                    DestinationDeliveryZoneCoordinate coordinate2 =
+                    DestinationDeliveryZoneCoordinate nodeCoordinate =
                         CreateKeyedSettingsObject<DestinationDeliveryZoneCoordinate>(coordinate.Id);
-                    coordinate2.Latitude = coordinate.Latitude;
-                    coordinate2.Longitude = coordinate.Longitude;
-                    node2.Coordinates.Add(coordinate2);
+                    nodeCoordinate.Latitude = coordinate.Latitude;
+                    nodeCoordinate.Longitude = coordinate.Longitude;
+                    childNode.Coordinates.Add(nodeCoordinate);
                 }
-                node2.SurchargeId = validDeliveryZone.SurchargeId;
+                childNode.SurchargeId = validDeliveryZone.SurchargeId;
 
-                node.ValidDeliveryZones.Add(node2);
+                node.ValidDeliveryZones.Add(childNode);
             }
 
             // Postal codes have no id, so the key comes from GetId of the code string; repeated
             // codes share a key.
             foreach (string validPostalCode in setting.ValidPostalCodes)
             {
-                DestinationPostalCode node2 = CreateKeyedSettingsObject<DestinationPostalCode>(GetId(validPostalCode));
-                node2.PostalCode = validPostalCode;
+                DestinationPostalCode childNode = CreateKeyedSettingsObject<DestinationPostalCode>(GetId(validPostalCode));
+                childNode.PostalCode = validPostalCode;
 
-                node.ValidPostalCodes.Add(node2);
+                node.ValidPostalCodes.Add(childNode);
             }
 
             return node;
@@ -579,9 +579,9 @@ namespace Pos.Settings.Translation.Settings
             // Eligible item groups are keyed by the group id itself.
             foreach (int eligibleItemGroupId in setting.EligibleItemGroupIds)
             {
-                DiscountEligibleItemGroup node2 = CreateKeyedSettingsObject<DiscountEligibleItemGroup>(eligibleItemGroupId);
-                node2.ItemGroupId = eligibleItemGroupId;
-                node.EligibleItemGroups.Add(node2);
+                DiscountEligibleItemGroup childNode = CreateKeyedSettingsObject<DiscountEligibleItemGroup>(eligibleItemGroupId);
+                childNode.ItemGroupId = eligibleItemGroupId;
+                node.EligibleItemGroups.Add(childNode);
             }
 
             return node;
@@ -600,9 +600,9 @@ namespace Pos.Settings.Translation.Settings
             {
                 // Group members are keyed by discount id, so a discount appears under the same key
                 // in every group that lists it.
-                DiscountGroupDiscount node2 = CreateKeyedSettingsObject<DiscountGroupDiscount>(discountId);
-                node2.DiscountId = discountId;
-                node.Discounts.Add(node2);
+                DiscountGroupDiscount childNode = CreateKeyedSettingsObject<DiscountGroupDiscount>(discountId);
+                childNode.DiscountId = discountId;
+                node.Discounts.Add(childNode);
             }
 
             return node;
@@ -740,26 +740,26 @@ namespace Pos.Settings.Translation.Settings
             {
                 // Jobs and locations are keyed by their own link record ids, not by JobId or
                 // LocationId.
-                EmployeeJob node2 = CreateKeyedSettingsObject<EmployeeJob>(job.Id);
-                node2.JobId = job.JobId;
-                node2.PayRate = job.PayRate;
-                node2.SecurityLevelId = job.SecurityLevelId;
-                node.Jobs.Add(node2);
+                EmployeeJob childNode = CreateKeyedSettingsObject<EmployeeJob>(job.Id);
+                childNode.JobId = job.JobId;
+                childNode.PayRate = job.PayRate;
+                childNode.SecurityLevelId = job.SecurityLevelId;
+                node.Jobs.Add(childNode);
             }
 
             foreach (int permissionId in setting.PermissionIds)
             {
                 // Permissions have no link record, so the permission id itself is the key.
-                EmployeePermission node2 = CreateKeyedSettingsObject<EmployeePermission>(permissionId);
-                node2.PermissionId = permissionId;
-                node.Permissions.Add(node2);
+                EmployeePermission childNode = CreateKeyedSettingsObject<EmployeePermission>(permissionId);
+                childNode.PermissionId = permissionId;
+                node.Permissions.Add(childNode);
             }
 
             foreach (Pos.EmployeeLocation location in setting.ValidLocations)
             {
-                EmployeeLocation node2 = CreateKeyedSettingsObject<EmployeeLocation>(location.Id);
-                node2.LocationId = location.LocationId;
-                node.ValidLocations.Add(node2);
+                EmployeeLocation childNode = CreateKeyedSettingsObject<EmployeeLocation>(location.Id);
+                childNode.LocationId = location.LocationId;
+                node.ValidLocations.Add(childNode);
             }
 
             return node;
@@ -821,8 +821,8 @@ namespace Pos.Settings.Translation.Settings
             foreach (Pos.OnlineOrderingDestination destination in setting.Destinations)
             {
                 // Destinations are mapped by their own helper, which sets their key.
-                OnlineOrderingDestination node2 = CreateOnlineOrderingDestination(destination);
-                node.Destinations.Add(node2);
+                OnlineOrderingDestination childNode = CreateOnlineOrderingDestination(destination);
+                node.Destinations.Add(childNode);
             }
 
             // Lead time and prep time thresholds are mapped in the same way. Each optional
@@ -830,26 +830,26 @@ namespace Pos.Settings.Translation.Settings
             // its source id.
             foreach (Pos.LeadTimeThreshold leadTimeThreshold in setting.LeadTimeThresholds)
             {
-                LeadTimeThreshold node2 = CreateKeyedSettingsObject<LeadTimeThreshold>(leadTimeThreshold.Id);
-                node2.ItemCount = GetNullableValue((int) leadTimeThreshold.ItemCount, defaultValue: 0);
-                node2.ItemGroupId = GetNullableValue((int) leadTimeThreshold.ItemGroupId, defaultValue: 0);
-                node2.ItemId = GetNullableValue((int) leadTimeThreshold.ItemId, defaultValue: 0);
-                node2.OrderAmount = GetNullableValue(leadTimeThreshold.OrderAmount, defaultValue: 0m);
-                node2.LeadMinutes = leadTimeThreshold.LeadMinutes;
-                node2.Type = GetLeadTimeThresholdType(leadTimeThreshold.Type);
-                node.LeadTimeThresholds.Add(node2);
+                LeadTimeThreshold childNode = CreateKeyedSettingsObject<LeadTimeThreshold>(leadTimeThreshold.Id);
+                childNode.ItemCount = GetNullableValue((int) leadTimeThreshold.ItemCount, defaultValue: 0);
+                childNode.ItemGroupId = GetNullableValue((int) leadTimeThreshold.ItemGroupId, defaultValue: 0);
+                childNode.ItemId = GetNullableValue((int) leadTimeThreshold.ItemId, defaultValue: 0);
+                childNode.OrderAmount = GetNullableValue(leadTimeThreshold.OrderAmount, defaultValue: 0m);
+                childNode.LeadMinutes = leadTimeThreshold.LeadMinutes;
+                childNode.Type = GetLeadTimeThresholdType(leadTimeThreshold.Type);
+                node.LeadTimeThresholds.Add(childNode);
             }
 
             foreach (Pos.PrepTimeThreshold prepTimeThreshold in setting.PrepTimeThresholds)
             {
-                PrepTimeThreshold node2 = CreateKeyedSettingsObject<PrepTimeThreshold>(prepTimeThreshold.Id);
-                node2.ItemCount = GetNullableValue((int) prepTimeThreshold.ItemCount, defaultValue: 0);
-                node2.ItemGroupId = GetNullableValue((int) prepTimeThreshold.ItemGroupId, defaultValue: 0);
-                node2.ItemId = GetNullableValue((int) prepTimeThreshold.ItemId, defaultValue: 0);
-                node2.OrderAmount = GetNullableValue(prepTimeThreshold.OrderAmount, defaultValue: 0m);
-                node2.PrepMinutes = prepTimeThreshold.PrepMinutes;
-                node2.Type = GetPrepTimeThresholdType(prepTimeThreshold.Type);
-                node.PrepTimeThresholds.Add(node2);
+                PrepTimeThreshold childNode = CreateKeyedSettingsObject<PrepTimeThreshold>(prepTimeThreshold.Id);
+                childNode.ItemCount = GetNullableValue((int) prepTimeThreshold.ItemCount, defaultValue: 0);
+                childNode.ItemGroupId = GetNullableValue((int) prepTimeThreshold.ItemGroupId, defaultValue: 0);
+                childNode.ItemId = GetNullableValue((int) prepTimeThreshold.ItemId, defaultValue: 0);
+                childNode.OrderAmount = GetNullableValue(prepTimeThreshold.OrderAmount, defaultValue: 0m);
+                childNode.PrepMinutes = prepTimeThreshold.PrepMinutes;
+                childNode.Type = GetPrepTimeThresholdType(prepTimeThreshold.Type);
+                node.PrepTimeThresholds.Add(childNode);
             }
 
             return node;
@@ -882,10 +882,10 @@ namespace Pos.Settings.Translation.Settings
                 {
                     // Location Guids are turned into keys with GetId, and the Guid itself is kept
                     // in LocationId.
-                    GiftCardFilterLocation node2 =
+                    GiftCardFilterLocation childNode =
                         CreateKeyedSettingsObject<GiftCardFilterLocation>(GetId(validLocationId));
-                    node2.LocationId = validLocationId;
-                    node.ValidLocations.Add(node2);
+                    childNode.LocationId = validLocationId;
+                    node.ValidLocations.Add(childNode);
                 }
             }
 
