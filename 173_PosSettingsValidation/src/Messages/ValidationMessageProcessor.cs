@@ -324,12 +324,12 @@ namespace Pos.Settings.Validation.Messages
                 var collection = _nodeSettingsLookup.GetSettingsCollection(validationMessage.PropertyDataType);
                 if (collection != null)
                 {
-                    var obj = _nodeSettingsLookup.GetKeyedSettingsObject(collection, (int) validationMessage.PropertyValue);
-                    if (obj != null)
+                    var settingsObject = _nodeSettingsLookup.GetKeyedSettingsObject(collection, (int) validationMessage.PropertyValue);
+                    if (settingsObject != null)
                     {
-                        var objString = GetObjectCaption(obj);
+                        var caption = GetObjectCaption(settingsObject);
 
-                        return String.Format(ValidationMessages.ObjectUsedMoreThanOnce, objString);
+                        return String.Format(ValidationMessages.ObjectUsedMoreThanOnce, caption);
                     }
                 }
             }
