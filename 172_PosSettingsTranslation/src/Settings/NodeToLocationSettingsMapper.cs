@@ -90,9 +90,7 @@ using Reading = Pos;
 
         internal static Pos.Brand CreateBrand(Reading.Settings.Brand setting)
         {
-            var brand = CreateSettingsObjectBase<Pos.Brand>(setting);
-
-            return brand;
+            return CreateSettingsObjectBase<Pos.Brand>(setting);
         }
 
         private static Pos.BusinessHourRange CreateBusinessHourRange(Reading.Settings.BusinessHourRange setting)

@@ -28,9 +28,7 @@ namespace Pos.State.Kitchen
 
 		public KitchenOrderItem GetById(int id)
 		{
-			var item = Find(x => x.Id == id);
-			
-			return item;
+			return Find(x => x.Id == id);
 		}
 
 		#region Serialization

@@ -336,9 +336,7 @@ namespace Pos.State.Ordering
 
 			if (component.OverridePrice)
 			{
-				var componentPrice = itemPriceCalculator.GetComponentPrice(items, priceChanges, componentId, compositeItem.Id, date, destinationId);
-
-				return componentPrice;
+				return itemPriceCalculator.GetComponentPrice(items, priceChanges, componentId, compositeItem.Id, date, destinationId);
 			}
 
 			return null;
