@@ -143,18 +143,18 @@ namespace Pos.Settings.Validation.Messages
 
         /// <summary>
         /// Example: "PrinterOptions" is cut to "Printer" and then split by camel case. A name that
-        /// starts with "Option" (i &gt; 0 fails) is left whole.
+        /// starts with "Option" (optionIndex &gt; 0 fails) is left whole.
         /// </summary>
         private string GetOwnedSettingsObjectCaption(OwnedSettingsObject source)
         {
-            var s = source.GetType().Name;
-            var i = s.LastIndexOf("Option");
-            if (i > 0)
+            var typeName = source.GetType().Name;
+            var optionIndex = typeName.LastIndexOf("Option");
+            if (optionIndex > 0)
             {
-                s = s.Substring(0, i);
+                typeName = typeName.Substring(0, optionIndex);
             }
 
-            return MessageUtilities.SplitCamelCase(s);
+            return MessageUtilities.SplitCamelCase(typeName);
         }
 
         public string GetSourceText(object source)
