@@ -45,19 +45,19 @@ namespace Pos.Settings.Validation {
         /// Call once per element; the caller extracts the value of the tracked property.
         /// </summary>
         internal void Evaluate(TValueType value, TElementType element) {
-            List<TElementType> list = null;
+            List<TElementType> elementsWithValue = null;
 
-            if (!this._groupings.TryGetValue(value, out list)) {
-                list = new List<TElementType>();
-                this._groupings.Add(value, list);
+            if (!this._groupings.TryGetValue(value, out elementsWithValue)) {
+                elementsWithValue = new List<TElementType>();
+                this._groupings.Add(value, elementsWithValue);
             }
 
-            list.Add(element);
+            elementsWithValue.Add(element);
 
             // Registering exactly at the second occurrence adds each duplicate value once; a third
             // or later occurrence only grows the shared list.
-            if (list.Count == 2) {
-                this._duplicateGroupings.Add(value, list);
+            if (elementsWithValue.Count == 2) {
+                this._duplicateGroupings.Add(value, elementsWithValue);
             }
         }
 
