@@ -570,7 +570,7 @@ namespace Pos.State.Processing
 			// check.
 			_stateProcessor.RecalculateOrder(destinationOrder, _event.EmployeeId, _event.Created, _event.TerminalId);
 
-			// Fix for Jira 4.14.516: Combine orders can leave kitchen order items orphaned
+			// Without this, combining orders can leave kitchen order items orphaned
 			if (_stateVersion >= 3.80140m)
 			{
 				// From 3.80140 kitchen item ids are remapped once, after all entries move, instead

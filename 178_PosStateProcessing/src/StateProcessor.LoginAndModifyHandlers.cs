@@ -323,7 +323,7 @@ namespace Pos.State.Processing
                 // may be removed.
                 if ((CurrentStateVersion >= 39.0030M) || ((CurrentStateVersion >= 38.1010M) && (CurrentStateVersion < 39.0000M)))
                 {
-                    orderItemHasBeenSent = orderItem.Sent && !orderItem.IsEditing; //TFS:8866
+                    orderItemHasBeenSent = orderItem.Sent && !orderItem.IsEditing;
                 }
                 else
                 {
@@ -404,7 +404,7 @@ namespace Pos.State.Processing
                 UpdateKitchenOrderItems(ModifyOrderItemEvent, order, parentItem, ModifyOrderItemEvent.Created, parentItem.DestinationId);
             }
 
-            // Bug#9938 - Move this to before the event is raised
+            // Done before the event is raised:
             // If we close the order now inside of this event, we will call JobQueueing in the app which may rely on
             // some state in this order. Best ot make sure this is finished before raising events for the app to consume
             RecalculateOrder(order, ModifyOrderItemEvent.EmployeeId, ModifyOrderItemEvent.Created, ModifyOrderItemEvent.TerminalId);
@@ -506,7 +506,7 @@ namespace Pos.State.Processing
             RemoveItemFromKitchenQueues(order, orderItem);
             AddItemToKitchenQueue(ModifyOrderItemEvent, ModifyOrderItemEvent.Created, order, orderItem);
 
-            // Bug#9938 - Move this to before the event is raised
+            // Done before the event is raised:
             // If we close the order now inside of this event, we will call JobQueueing in the app which may rely on
             // some state in this order. Best ot make sure this is finished before raising events for the app to consume
             RecalculateOrder(order, ModifyOrderItemEvent.EmployeeId, ModifyOrderItemEvent.Created, ModifyOrderItemEvent.TerminalId);

@@ -561,7 +561,7 @@ namespace Pos.State.Processing
 
 
 
-            List<OrderItemBase> deferredModifiersItems = new List<OrderItemBase>();//CFD-5611
+            List<OrderItemBase> deferredModifiersItems = new List<OrderItemBase>();
             foreach (OrderItemModifier orderItemModifier in modifiersToRemove)
             {
                 OrderItemBase parentItem = (OrderItemBase)theOrder.GetOrderEntryById(orderItemModifier.ParentEntryId, _currentEvent.Version)

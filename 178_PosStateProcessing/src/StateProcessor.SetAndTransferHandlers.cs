@@ -319,7 +319,7 @@ namespace Pos.State.Processing
                 orderItem.Note = setItemNoteEvent.Note;
             }
 
-            // fix #26704: update the kitchen order items in case we just added a kitchen note on an item already composed
+            // update the kitchen order items in case we just added a kitchen note on an item already composed
             if (CurrentStateVersion >= 32.18M)
             {
                 foreach (var q in State.KitchenQueues.Keys)
@@ -368,7 +368,6 @@ namespace Pos.State.Processing
             // The destination is used without a null check, so the lookup is expected to resolve
             // whenever the order has delivery data.
             var destination = Settings.Destinations.GetById(setOrderDestinationEvent.DestinationId);
-            // Fixes #33060
             // If this is a delivery order and we changed the destination to something that isn't a delivery destination
             // clear out the delivery data because the order is now considered dine in/carry out, etc. 
             // Don't clear it the other way around because an order that both is a quick service sales mixed mode
@@ -549,7 +548,7 @@ namespace Pos.State.Processing
             }
 
             // remove the deleted substitution component; we can't do this until after subsequent compares to
-            // deleted vs. original order items determines if items have been changed or not (bug 27139 - delivery editing creates erroneous errands)
+            // deleted vs. original order items determines if items have been changed or not (else delivery editing creates erroneous errands)
             if (CurrentStateVersion >= 35.0250M && CurrentStateVersion < 36.001M || CurrentStateVersion >= 36.007M)
             {
                 // Removal comes after the deleted flag is set, so comparisons between deleted and
@@ -572,7 +571,7 @@ namespace Pos.State.Processing
             order.Entries.Add(orderItem);
 
             // update the item's order time, since long-running orders are a common scenario - this impacts course delays
-            // LA changes have altered the item's order time in the client already appropriately in some cases (TFS #846386),
+            // LA changes have altered the item's order time in the client already appropriately in some cases,
             // but we're no longer using the calculated order time from there
             orderItem.OrderTime = substituteComboComponentEvent.Created;
 

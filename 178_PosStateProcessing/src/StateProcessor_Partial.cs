@@ -852,7 +852,7 @@ namespace Pos.State.Processing
 
             var canClearEmptyState = true;
 
-            // Workaround for defect 472086 - After changing lanes, when recalling empty state via LaneControl -> OK, JS recalls last order on new lane.
+            // Workaround: after changing lanes, when recalling empty state via LaneControl -> OK, JS recalls last order on new lane.
             // Moved here so it applies to server mode and local mode.
             if (CurrentStateVersion >= StateVersions.StateVersion440040)
             {

@@ -202,7 +202,7 @@ namespace Pos.State.Processing.Tasks
                 if ((_stateVersion >= (decimal)38.102 && _stateVersion < (decimal)38.108) ||
                     (_stateVersion >= (decimal)39.03 && _stateVersion < (decimal)39.051))
                 {
-                    // PST-339: OrderItemModifiers need the IsEdited flag from their parents
+                    // OrderItemModifiers need the IsEdited flag from their parents
                     if (orderItemBase.Type == Ordering.OrderEntryType.ModifierItem)
                     {
                         var orderItemModifier = (OrderItemModifier)orderItemBase;
@@ -214,8 +214,8 @@ namespace Pos.State.Processing.Tasks
                 if ((_stateVersion >= (decimal)38.108 && _stateVersion < (decimal)39.0) ||
                     (_stateVersion >= (decimal)39.051))
                 {
-                    // PST-339: OrderItemModifiers need the IsEdited flag from their parents
-                    // Bug 265107: and the SentTime as well...
+                    // OrderItemModifiers need the IsEdited flag from their parents
+                    // and the SentTime as well...
                     if (orderItemBase.Type == Ordering.OrderEntryType.ModifierItem)
                     {
                         var orderItemModifier = (OrderItemModifier)orderItemBase;
@@ -585,7 +585,7 @@ namespace Pos.State.Processing.Tasks
                     }
                 }
 
-                //CDS-16641: passing the collection here will prevent infinite recursion if a kitchen queue is routed more than once due to reroutes
+                //passing the collection here will prevent infinite recursion if a kitchen queue is routed more than once due to reroutes
                 foreach (var modifierToRoute in modifiersToRoute)
                 {
                     HashSet<int> kitchenQueueIdsToIgnore = null;
@@ -708,7 +708,7 @@ namespace Pos.State.Processing.Tasks
                 if ((_stateVersion >= (decimal)38.132 && _stateVersion < (decimal)39.0) ||
                     _stateVersion >= (decimal)39.085)
                 {
-                    // CDS-18061: See Since changifg the kitchen order to not resent if merging new items in, defeats the whole purpose of a resend order.
+                    // Since changifg the kitchen order to not resent if merging new items in, defeats the whole purpose of a resend order.
                     if (sendNumber != 0 && kitchenOrder.SendNumber != 0)
                     {
                         KitchenOrderHelper.MergeSendNumber(kitchenOrder, sendNumber);
@@ -843,7 +843,7 @@ namespace Pos.State.Processing.Tasks
             if ((_state.CurrentStateVersion >= (decimal)36.019 && _state.CurrentStateVersion < (decimal)37.0) ||
                 (_state.CurrentStateVersion >= (decimal)37.001))
             {
-                // PST-330: Need to mark delta as rushed if already sent (e.g. backed out hot state)
+                // Need to mark delta as rushed if already sent (e.g. backed out hot state)
                 if (_order.OrderRushed && kitchenOrder.IsSent && !kitchenOrder.OrderRushed)
                 {
                     kitchenOrder.OrderRushed = true;
