@@ -378,7 +378,7 @@ namespace Pos.Windows
 
             _logger?.Value.LogDebug($"Deposit was successfully created. LogTransactionId: {request.LogTransactionId}, OrderId: {order.Id}, ReferenceNumber: {(payment as CreditCardPayment)?.ReferenceNumber} Amount: {request.Amount}");
             
-            // FPOS-721: New payments have been applied successfully. The next step is to send to Kitchen 
+            // New payments have been applied successfully. The next step is to send to Kitchen 
             // only if there are no future and deferred items, otherwise, the order has to wait.
             var sendOrderToKitchen = paymentId != -1;
             

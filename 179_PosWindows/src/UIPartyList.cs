@@ -169,7 +169,7 @@ namespace Pos.Windows
 					return;
 				}
 
-				// LSD-42 -- Ask for confirmation to stop transferring, if this employee was the one who initiated the transfer
+				// Ask for confirmation to stop transferring, if this employee was the one who initiated the transfer
 				if (party.FromEmployeeId == client.CurrentEmployeeId)
 				{
 					if (PosClientMessageBox.Show(UserMessages.AskUserIfTheyWantToCancelTransferringParties, MessageBoxButtonType.YesNo) == MessageBoxResult.Yes)

@@ -19,10 +19,10 @@ namespace Pos.Windows.Enums
         /// <summary>
         /// Used when the terminal runs without a normal topology.
         /// </summary>
-        Degraded = 2,   // See work item 27955
+        Degraded = 2,
         /// <summary>
         /// New entries must use numbers above 3.
         /// </summary>
-        Master = 3,   // See work item 38042
+        Master = 3,
     }
 }
