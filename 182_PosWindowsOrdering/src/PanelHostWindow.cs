@@ -213,7 +213,7 @@ namespace Pos.Windows.Ordering
 
       private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
       {
-         // Receive the native event to be able to handle the System Menu Close button being clicked - WG-36
+         // Receive the native event to be able to handle the System Menu Close button being clicked
          if (msg == WM_SYSCOMMAND && wParam.ToInt32() == SC_CLOSE)
          {
             // Clearing the flag makes the Closing handler cancel the system-menu close. The
