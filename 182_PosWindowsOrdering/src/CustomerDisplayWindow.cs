@@ -469,8 +469,7 @@ namespace Pos.Windows.Ordering
 			// the current page.
 			bool flag = true;
 			OrderItem orderItem = null;
-			OrderItem[] array2 = array;
-			foreach (OrderItem i in array2)
+			foreach (OrderItem i in array)
 			{
 				if (_uiOrderList.IsOrderItemOnCurrentPage(i))
 				{
@@ -491,8 +490,7 @@ namespace Pos.Windows.Ordering
 				_uiOrderList.DeselectAll();
 				_uiOrderList.EnsureOrderItemIsVisible(orderItem);
 			}
-			OrderItem[] array3 = array;
-			foreach (OrderItem orderItem2 in array3)
+			foreach (OrderItem orderItem2 in array)
 			{
 				if (_uiOrderList.IsOrderItemOnCurrentPage(orderItem2))
 				{
@@ -515,7 +513,6 @@ namespace Pos.Windows.Ordering
 
 		private void UpdateSuggestedImage(Order order, bool isLoggingInOrOut)
 		{
-			bool flag = isLoggingInOrOut;
 			UIImage control = _uiPanel?.GetControl<UIImage>();
 			if (control == null)
 			{
@@ -567,7 +564,7 @@ namespace Pos.Windows.Ordering
 			{
 				// Throttles image changes to one per three seconds so bursts of order events do
 				// not flicker the display; a login or logout bypasses the throttle.
-				if (DateTime.UtcNow - _lastImageChange > TimeSpan.FromSeconds(3.0) || flag)
+				if (DateTime.UtcNow - _lastImageChange > TimeSpan.FromSeconds(3.0) || isLoggingInOrOut)
 				{
 					// An unchanged id is left alone so a sequential rotation does not restart the
 					// same image; zero means nothing is configured, so both images are cleared.
