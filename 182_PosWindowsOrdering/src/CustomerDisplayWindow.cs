@@ -564,7 +564,7 @@ namespace Pos.Windows.Ordering
 			{
 				// Throttles image changes to one per three seconds so bursts of order events do
 				// not flicker the display; a login or logout bypasses the throttle.
-				if (DateTime.UtcNow - _lastImageChange > TimeSpan.FromSeconds(3.0) || isLoggingInOrOut)
+				if (DateTime.UtcNow - _lastImageChange > TimeSpan.FromSeconds(ImageSwitchIntervalInSeconds) || isLoggingInOrOut)
 				{
 					// An unchanged id is left alone so a sequential rotation does not restart the
 					// same image; zero means nothing is configured, so both images are cleared.
