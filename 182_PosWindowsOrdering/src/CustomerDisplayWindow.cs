@@ -177,31 +177,31 @@ namespace Pos.Windows.Ordering
 		{
 			foreach (IdealOrderItem idealOrderItem in _settings.Options.Ordering.IdealOrderItems)
 			{
-				ItemGroup byId = _settings.ItemGroups.GetById(idealOrderItem.ItemGroupId);
-				if (byId == null)
+				ItemGroup itemGroup = _settings.ItemGroups.GetById(idealOrderItem.ItemGroupId);
+				if (itemGroup == null)
 				{
 					continue;
 				}
-				int num = 0;
-				bool flag = false;
+				int matchingQuantity = 0;
+				bool isMinimumMet = false;
 				// Cleared, deleted and voided lines do not count toward the minimum quantity.
 				foreach (OrderItem orderItemsAvailableForSale in order.Entries.Items.Where((OrderItem i) => !i.Cleared && !i.Deleted && !i.Voided))
 				{
-					if (byId.ItemIds.Contains(orderItemsAvailableForSale.ItemId))
+					if (itemGroup.ItemIds.Contains(orderItemsAvailableForSale.ItemId))
 					{
-						num++;
+						matchingQuantity++;
 					}
 					// Checked after each item, so a minimum of 0 or less is met on the first item,
 					// but an order with no live items never meets it.
-					if (num >= idealOrderItem.MinimumQuantity)
+					if (matchingQuantity >= idealOrderItem.MinimumQuantity)
 					{
-						flag = true;
+						isMinimumMet = true;
 						break;
 					}
 				}
 				// Returns the image of the first ideal-order rule in configuration order that the
 				// order does not satisfy; 0 means every rule is met.
-				if (!flag)
+				if (!isMinimumMet)
 				{
 					return idealOrderItem.CustomerDisplayImageId;
 				}
@@ -222,12 +222,12 @@ namespace Pos.Windows.Ordering
 				return imageIds[0];
 			}
 			// An id no longer in the list gives -1, so the rotation restarts at index 0.
-			int num = imageIds.IndexOf(currentImageId);
-			if (num == imageIds.Count - 1)
+			int currentIndex = imageIds.IndexOf(currentImageId);
+			if (currentIndex == imageIds.Count - 1)
 			{
 				return imageIds[0];
 			}
-			return imageIds[num + 1];
+			return imageIds[currentIndex + 1];
 		}
 
 		private int GetRandomImageId(GraphicalDisplayImageItem detail)
@@ -453,52 +453,52 @@ namespace Pos.Windows.Ordering
 				LogDiagnostic("UpdateOrderItemSelectionAndVisibility - Completed [UI] (Order Null)");
 				return;
 			}
-			OrderItem[] array;
+			OrderItem[] selectedItems;
 			// With no explicit items, the selection is mirrored from the cashier's main order
 			// list.
 			if (orderItems.IsNullOrEmpty())
 			{
 				UIOrderList mainUIOrderList = MainUIOrderList;
-				array = ((mainUIOrderList != null) ? mainUIOrderList.GetSelectedItems().ToArray() : Array.Empty<OrderItem>());
+				selectedItems = ((mainUIOrderList != null) ? mainUIOrderList.GetSelectedItems().ToArray() : Array.Empty<OrderItem>());
 			}
 			else
 			{
-				array = orderItems.ToArray();
+				selectedItems = orderItems.ToArray();
 			}
 			// Pages to the first selected item only when none of the selected items is already on
 			// the current page.
-			bool flag = true;
-			OrderItem orderItem = null;
-			foreach (OrderItem i in array)
+			bool pageToFirstSelectedItem = true;
+			OrderItem firstSelectedItem = null;
+			foreach (OrderItem i in selectedItems)
 			{
 				if (_uiOrderList.IsOrderItemOnCurrentPage(i))
 				{
-					flag = false;
+					pageToFirstSelectedItem = false;
 					break;
 				}
-				if (orderItem == null)
+				if (firstSelectedItem == null)
 				{
-					orderItem = i;
+					firstSelectedItem = i;
 				}
 			}
-			if (orderItem == null)
+			if (firstSelectedItem == null)
 			{
-				flag = false;
+				pageToFirstSelectedItem = false;
 			}
-			if (flag)
+			if (pageToFirstSelectedItem)
 			{
 				_uiOrderList.DeselectAll();
-				_uiOrderList.EnsureOrderItemIsVisible(orderItem);
+				_uiOrderList.EnsureOrderItemIsVisible(firstSelectedItem);
 			}
-			foreach (OrderItem orderItem2 in array)
+			foreach (OrderItem selectedItem in selectedItems)
 			{
-				if (_uiOrderList.IsOrderItemOnCurrentPage(orderItem2))
+				if (_uiOrderList.IsOrderItemOnCurrentPage(selectedItem))
 				{
-					_uiOrderList.SelectOrderItem(orderItem2, true);
+					_uiOrderList.SelectOrderItem(selectedItem, true);
 				}
 			}
 			// Items not in the selection are deselected, but only on the current page.
-			HashSet<int> selectedOrderItemIds = new HashSet<int>(array.Select((OrderItem i) => i.Id));
+			HashSet<int> selectedOrderItemIds = new HashSet<int>(selectedItems.Select((OrderItem i) => i.Id));
 			foreach (OrderItem item in from i in current.Entries.OfType<OrderItem>()
 				where !selectedOrderItemIds.Contains(i.Id)
 				select i)
@@ -519,7 +519,7 @@ namespace Pos.Windows.Ordering
 				return;
 			}
 			GraphicalDisplayImageItem graphicalDisplayImageItem = null;
-			int num = 0;
+			int imageId = 0;
 			ImageOrderType imageOrderType = ImageOrderType.Random;
 			// Stops the idle rotation first; it restarts only below, when there is no order and a
 			// positive idle duration is set.
@@ -536,10 +536,10 @@ namespace Pos.Windows.Ordering
 				{
 					// The setting is in seconds and the timer takes milliseconds, so a duration of
 					// 5 gives a 5000 ms period.
-					int num2 = 1000 * Options.Graphical.IdleImageDisplayDuration;
+					int periodInMilliseconds = 1000 * Options.Graphical.IdleImageDisplayDuration;
 					lock (_lock)
 					{
-						_timer?.Change(num2, num2);
+						_timer?.Change(periodInMilliseconds, periodInMilliseconds);
 					}
 				}
 			}
@@ -548,9 +548,9 @@ namespace Pos.Windows.Ordering
 				_idleImageContainer.Visibility = Visibility.Hidden;
 				if (Options.Graphical.SuggestIdealOrder)
 				{
-					num = GetNextIdealOrderImage(order);
+					imageId = GetNextIdealOrderImage(order);
 				}
-				if (num == 0)
+				if (imageId == 0)
 				{
 					graphicalDisplayImageItem = GetImageItemForCurrentTime(Options.Graphical.ActiveImages.Items);
 					imageOrderType = Options.Graphical.ActiveImages.OrderType;
@@ -558,7 +558,7 @@ namespace Pos.Windows.Ordering
 			}
 			if (graphicalDisplayImageItem != null)
 			{
-				num = ((imageOrderType == ImageOrderType.Random) ? GetRandomImageId(graphicalDisplayImageItem) : GetNextImageId(graphicalDisplayImageItem, _currentImageId));
+				imageId = ((imageOrderType == ImageOrderType.Random) ? GetRandomImageId(graphicalDisplayImageItem) : GetNextImageId(graphicalDisplayImageItem, _currentImageId));
 			}
 			lock (_lock)
 			{
@@ -568,17 +568,17 @@ namespace Pos.Windows.Ordering
 				{
 					// An unchanged id is left alone so a sequential rotation does not restart the
 					// same image; zero means nothing is configured, so both images are cleared.
-					if (num != 0 && num != _currentImageId)
+					if (imageId != 0 && imageId != _currentImageId)
 					{
-						control.SetActiveImage(num);
-						_idleImageContainer.SetActiveImage(num);
+						control.SetActiveImage(imageId);
+						_idleImageContainer.SetActiveImage(imageId);
 					}
-					else if (num == 0)
+					else if (imageId == 0)
 					{
 						control.ResetSource();
 						_idleImageContainer.ResetSource();
 					}
-					_currentImageId = num;
+					_currentImageId = imageId;
 					_lastImageChange = DateTime.UtcNow;
 				}
 			}
