@@ -293,7 +293,7 @@ namespace Pos.Windows
 
 			if (_pages.Count > 0)
 			{
-				List<PageMapping> list2 = null;
+				List<PageMapping> pageMappings = null;
 				if (orderItem != null)
 				{
 					int pageIndex;
@@ -317,7 +317,7 @@ namespace Pos.Windows
 					{
 						pageIndex = (_pages.Count - 1);
 					}
-					list2 = _pages[pageIndex];
+					pageMappings = _pages[pageIndex];
 					_currentPage = pageIndex;
 				}
 				else if (scrollToEnd)
@@ -328,14 +328,14 @@ namespace Pos.Windows
 					{
 						page--;
 					}
-					list2 = _pages[page];
+					pageMappings = _pages[page];
 					_currentPage = page;
 				}
 				else
 				{
 					if (_pages.ContainsKey(_currentPage))
 					{
-						list2 = _pages[_currentPage];
+						pageMappings = _pages[_currentPage];
 					}
 					else
 					{
@@ -348,11 +348,11 @@ namespace Pos.Windows
 						}
 						if (_currentPage >= 0)
 						{
-							list2 = _pages[_currentPage];
+							pageMappings = _pages[_currentPage];
 						}
 					}
 				}
-				if (list2 != null)
+				if (pageMappings != null)
 				{
 					// The flags are reset so that the separator rows reserved during layout are
 					// placed again while drawing. The row > 0 check keeps a page from starting
@@ -364,7 +364,7 @@ namespace Pos.Windows
 					hasDonations = false;
 					hasSurcharges = false;
 					hasDeposits = false;
-					foreach (PageMapping item in list2)
+					foreach (PageMapping item in pageMappings)
 					{
 						if (((item.Item is OrderDiscount) && !hasDiscounts) && hasItems)
 						{
@@ -740,10 +740,10 @@ namespace Pos.Windows
 					_orderPanel.Visibility = Visibility.Visible;
 				}
 				_footer.BorderThickness = new Thickness(2, 1, 2, 1);
-				// num counts buttons and num2 is the panel page. Each page holds three buttons, so
+				// Each panel page holds three buttons, so
 				// seven orders fall on pages 0,0,0,1,1,1,2.
-				int num = 0;
-				int num2 = 0;
+				int buttonCount = 0;
+				int panelPage = 0;
 				var orders = party.Orders.Values.ToList();
 
 				for (var i = 0; i < orders.Count; i++)
@@ -760,21 +760,21 @@ namespace Pos.Windows
 					};
 					button.Click += OnOrderButtonClick;
 					button.UpdateStatus();
-					if (!_orderPanelPages.ContainsKey(num2))
+					if (!_orderPanelPages.ContainsKey(panelPage))
 					{
-						_orderPanelPages[num2] = new List<UIOrderPanelButton>();
+						_orderPanelPages[panelPage] = new List<UIOrderPanelButton>();
 					}
-					_orderPanelPages[num2].Add(button);
+					_orderPanelPages[panelPage].Add(button);
 					// Remembers which panel page holds the current order, so that page is the one
 					// shown.
 					if (_order.Id == order.Id)
 					{
-						_currentOrderPage = num2;
+						_currentOrderPage = panelPage;
 					}
-					num++;
-					if (num >= 3 && num % 3 == 0)
+					buttonCount++;
+					if (buttonCount >= 3 && buttonCount % 3 == 0)
 					{
-						num2++;
+						panelPage++;
 					}
 				}
 				if (_orderPanelPages.Keys.Count == 1)
