@@ -469,12 +469,12 @@ namespace Pos.Windows.Ordering
 
         private void OrderCompCard(Pos.Item item)
         {
-            int num;
+            int orderItemId;
             Order current = OrderController.GetCurrent();
             OrderCompCardOperationHandler orderCompCardOperationHandler = new OrderCompCardOperationHandler(this, current, item, this.CurrentPerson, this.CompCardService, OrderingValidationHelper.Instance, OrderingFunctionHelperProxy.Instance, Syrator.Services.ServiceProvider.Instance.ResolveInstance<ILoggerFactory>(true));
-            // num receives the new order item id even when Execute fails, and it is stored either
+            // orderItemId receives the new order item id even when Execute fails, and it is stored either
             // way. OrderQuantity is reset so the next order starts fresh.
-            if (orderCompCardOperationHandler.Execute(out num))
+            if (orderCompCardOperationHandler.Execute(out orderItemId))
             {
                 this._lastFunctionResult = FunctionResult.Success;
             }
@@ -482,16 +482,16 @@ namespace Pos.Windows.Ordering
             {
                 this._lastFunctionResult = FunctionResult.Failure;
             }
-            this._lastOrderItemId = num;
+            this._lastOrderItemId = orderItemId;
             this.OrderQuantity = 0;
         }
 
         private void OrderGiftCard(Pos.Item item)
         {
-            int num;
+            int orderItemId;
             Order current = OrderController.GetCurrent();
             OrderGiftCardOperationHandler orderGiftCardOperationHandler = new OrderGiftCardOperationHandler(this, current, item, this.OrderQuantity, this.CurrentPerson, this.GiftCardService, OrderingFunctionHelperProxy.Instance, OrderingValidationHelper.Instance, this.PaymentDeviceService, this.PaymentServiceRedirector);
-            if (orderGiftCardOperationHandler.Execute(out num))
+            if (orderGiftCardOperationHandler.Execute(out orderItemId))
             {
                 this._lastFunctionResult = FunctionResult.Success;
             }
@@ -499,7 +499,7 @@ namespace Pos.Windows.Ordering
             {
                 this._lastFunctionResult = FunctionResult.Failure;
             }
-            this._lastOrderItemId = num;
+            this._lastOrderItemId = orderItemId;
             this.OrderQuantity = 0;
         }
 
