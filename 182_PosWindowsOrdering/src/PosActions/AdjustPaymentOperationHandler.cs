@@ -112,9 +112,8 @@ namespace Pos.Windows.Ordering.PosActions
             {
                 // A null redirector gives null, and null == false is false, so a missing
                 // redirector skips authorization instead of failing the adjustment.
-                bool flag = _paymentServiceRedirector?.AdjustPayment(ref _amount, ref _tip, _payment, _order, _tender, out processor,
-                                                                     out num2, out processorData) == false;              
-                if (flag)
+                if (_paymentServiceRedirector?.AdjustPayment(ref _amount, ref _tip, _payment, _order, _tender, out processor,
+                                                                     out num2, out processorData) == false)              
                 {
                     return false;
                 }
