@@ -93,8 +93,8 @@ namespace Pos.Windows.Ordering.PosActions
             // Adjustments post against the till the original payment belongs to;
             // InitializeAndValidate checks this once, and it is looked up again here to get the
             // number.
-            int num;
-            if (!OrderingFunctionHelper.TryGetAdjustmentTillNumber(_payment, _order, out num))
+            int tillNumber;
+            if (!OrderingFunctionHelper.TryGetAdjustmentTillNumber(_payment, _order, out tillNumber))
             {
                 return false;
             }
@@ -102,7 +102,7 @@ namespace Pos.Windows.Ordering.PosActions
                               (_tender.Type == TenderType.GiftCard);
             AdjustPaymentInfo processorData = null;
             string processor = null;
-            short num2 = 0;
+            short terminalTransactionNumber = 0;
             decimal newBaseAmount = _amount;
             decimal newTipAmount = _tip;
             // Only card tenders that need authorization go to the processor. The redirector may
@@ -113,7 +113,7 @@ namespace Pos.Windows.Ordering.PosActions
                 // A null redirector gives null, and null == false is false, so a missing
                 // redirector skips authorization instead of failing the adjustment.
                 if (_paymentServiceRedirector?.AdjustPayment(ref _amount, ref _tip, _payment, _order, _tender, out processor,
-                                                                     out num2, out processorData) == false)              
+                                                                     out terminalTransactionNumber, out processorData) == false)              
                 {
                     return false;
                 }
@@ -121,7 +121,7 @@ namespace Pos.Windows.Ordering.PosActions
             else
             {
                 // With no processor call there is no processor result code, so zero is recorded.
-                num2 = 0;
+                terminalTransactionNumber = 0;
             }
             int currentEmployeeId = _clientInterface.CurrentEmployeeId;
             int currentTerminalId = _clientInterface.CurrentTerminalId;
@@ -152,7 +152,7 @@ namespace Pos.Windows.Ordering.PosActions
                     return false;
                 }
             }
-            if (!Pos.State.TillManagement.TillHelper.CanUseTill(num, currentTerminalId, currentEmployeeId, settings, state))
+            if (!Pos.State.TillManagement.TillHelper.CanUseTill(tillNumber, currentTerminalId, currentEmployeeId, settings, state))
             {
                 PosClientMessageBox.Show(Pos.Windows.Resources.UserMessages.CannotUsePaymentTill);
                 return false;
@@ -164,7 +164,7 @@ namespace Pos.Windows.Ordering.PosActions
             {
                 // Server-side rejections arrive as ClientException and are shown to the user. Any
                 // other exception propagates to the caller.
-                _clientInterface.AdjustPayment(_order.Id, _payment.Id, num, _amount, _tip, processor, num2, processorData);
+                _clientInterface.AdjustPayment(_order.Id, _payment.Id, tillNumber, _amount, _tip, processor, terminalTransactionNumber, processorData);
             }
             catch (ClientException ex)
             {
@@ -224,8 +224,8 @@ namespace Pos.Windows.Ordering.PosActions
                 PosClientMessageBox.Show(Pos.Windows.Ordering.Resources.UserMessages.CannotAdjustPayment);
                 return false;
             }
-            int num;
-            if (!OrderingFunctionHelper.TryGetAdjustmentTillNumber(_payment, _order, out num))
+            int tillNumber;
+            if (!OrderingFunctionHelper.TryGetAdjustmentTillNumber(_payment, _order, out tillNumber))
             {
                 return false;
             }
@@ -251,7 +251,7 @@ namespace Pos.Windows.Ordering.PosActions
             if ((_tender.Type == TenderType.CreditCard) ||
                 (_tender.Type == TenderType.GiftCard))
             {
-                bool flag;
+                bool canPrintDraft;
                 switch (_payment.Source)
                 {
                     case PaymentSource.PaymentDevice:
@@ -259,18 +259,18 @@ namespace Pos.Windows.Ordering.PosActions
                         {
                             // For device payments the device decides whether a draft can be
                             // printed. A null service means no draft.
-                            flag = _paymentDeviceService?.CanPrintDraft(_payment.Type) ?? false;
+                            canPrintDraft = _paymentDeviceService?.CanPrintDraft(_payment.Type) ?? false;
                             break;
                         }
                     case PaymentSource.Default:
-                        flag = true;
+                        canPrintDraft = true;
                         break;
                     default:
                         throw new NotSupportedException();
                 }
                 // Printing also needs a local printer; without one, the adjustment still counts as
                 // successful.
-                if (flag && OrderingUIHelper.CheckLocalPrinter())
+                if (canPrintDraft && OrderingUIHelper.CheckLocalPrinter())
                 {
                     OrderingPrintHelper.PrintDraft(_order, _payment.Id, true);
                 }
