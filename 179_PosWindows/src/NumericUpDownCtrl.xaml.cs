@@ -20,7 +20,7 @@ namespace Pos.Windows
 							   "MaxValue",
 							   typeof(int),
 							   typeof(PanelNumPad),
-							   new FrameworkPropertyMetadata((int)99, OnMaxValueChanged));
+							   new FrameworkPropertyMetadata(99, OnMaxValueChanged));
 
 		/// <summary>
 		/// Gets or sets the max value.

@@ -431,7 +431,7 @@ namespace Pos.Windows
                 if (discount.MustEnterPercent)
                 {
                     pageMap.RenderMap[row] = new RenderItem(orderDiscount);
-                    pageMap.RenderMap[row].Add("   Percent: " + (orderDiscount.Percent * (decimal)100.0M).ToString("F0") + "%");
+                    pageMap.RenderMap[row].Add("   Percent: " + (orderDiscount.Percent * 100.0M).ToString("F0") + "%");
                     pageMap.RenderMap[row].Add(string.Empty);
                     row = row + 1;
                 }
