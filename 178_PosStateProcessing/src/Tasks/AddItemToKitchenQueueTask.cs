@@ -613,8 +613,7 @@ namespace Pos.State.Processing.Tasks
         private bool GetShowUnsentOrdersForKitchenQueue(int kitchenQueueId)
         {
             var kitchenQueue = _settings.KitchenQueues.GetById(kitchenQueueId) ?? throw new InvalidKitchenQueueException(kitchenQueueId);
-            var result = kitchenQueue.ShowUnsentOrders;
-            return result;
+            return kitchenQueue.ShowUnsentOrders;
         }
 
         private bool ItemRoutesToQueue(Item item, int kitchenQueueId)
