@@ -477,8 +477,7 @@ namespace Pos.Windows
                 }
                 else
                 {
-                    List<PageMapRow> rows = ConvertRelativeRowsToPageMappedRows(selectedPageMapping);
-                    return rows;
+                    return ConvertRelativeRowsToPageMappedRows(selectedPageMapping);
                 }
             }
 
