@@ -16,29 +16,25 @@ public class EmployeeVerificationDialogService : IEmployeeVerificationDialogServ
 	{
 		var descriptions = (EditorCaptions.ClockInOrOut, EditorCaptions.ClockInOrOutInstructions);
 		// Id 0 means no particular employee is expected. Only reverification passes a real id.
-		EmployeeVerificationResult result = ShowDialog(owner, descriptions, reverificationEmployeeId: 0);
-		return result;
+		return ShowDialog(owner, descriptions, reverificationEmployeeId: 0);
 	}
 
 	public EmployeeVerificationResult PromptForDynamicLogInOut(Window owner)
 	{
 		var descriptions = (EditorCaptions.LogInOrOut, EditorCaptions.LogInOrOutInstructions);
-		EmployeeVerificationResult result = ShowDialog(owner, descriptions, reverificationEmployeeId: 0);
-		return result;
+		return ShowDialog(owner, descriptions, reverificationEmployeeId: 0);
 	}
 
 	public EmployeeVerificationResult PromptForDynamicStartEndBreak(Window owner)
 	{
 		var descriptions = (EditorCaptions.BreakStartOrEnd, EditorCaptions.BreakStartOrEndInstructions);
-		EmployeeVerificationResult result = ShowDialog(owner, descriptions, reverificationEmployeeId: 0);
-		return result;
+		return ShowDialog(owner, descriptions, reverificationEmployeeId: 0);
 	}
 
 	public EmployeeVerificationResult PromptForReverification(Window owner, int reverificationEmployeeId)
 	{
 		var descriptions = (EditorCaptions.EmployeeReverification, EditorCaptions.EmployeeReverficationInstructions);
-		EmployeeVerificationResult result = ShowDialog(owner, descriptions, reverificationEmployeeId);
-		return result;
+		return ShowDialog(owner, descriptions, reverificationEmployeeId);
 	}
 
 	/// <summary>
