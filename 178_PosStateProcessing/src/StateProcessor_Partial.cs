@@ -763,9 +763,9 @@ namespace Pos.State.Processing
                     break;
             }
             // The till and the raised event share this copy, not the event's own object.
-            var local = paidInOut.Clone();
-            till.PaidInOuts.Add(local);
-            var eventArgs = new CashDrawerPaidInOutEventArgs(State.BusinessDate, local, paidInOutEvent.Created);
+            var paidInOutCopy = paidInOut.Clone();
+            till.PaidInOuts.Add(paidInOutCopy);
+            var eventArgs = new CashDrawerPaidInOutEventArgs(State.BusinessDate, paidInOutCopy, paidInOutEvent.Created);
             RaiseStateProcessorEvent(CashDrawerPaidInOut, eventArgs);
         }
 

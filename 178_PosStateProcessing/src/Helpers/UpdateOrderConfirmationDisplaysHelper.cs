@@ -14,21 +14,21 @@ namespace Pos.State.Processing.Helpers
         {
             // Both outputs are filled in locals and assigned only after the loop, so an exception
             // from the enumeration leaves neither out parameter half populated.
-            var temp = new OrderConfirmationDisplaysClaimableTerminalModels();
-            var tempClaimed = new OrderConfirmationDisplaysClaimedTerminalModels();
+            var claimableModels = new OrderConfirmationDisplaysClaimableTerminalModels();
+            var claimedModels = new OrderConfirmationDisplaysClaimedTerminalModels();
             foreach (var ocd in ocds)
             {
                 // populate ocdClaimedTerminalModels for later update to settings and eventual persistence
                 var ocdClaimedTerminalModel = new OrderConfirmationDisplayClaimedTerminalModel() { OcdId = ocd.Id, TerminalId = ocd.ClaimedTerminalId };
-                tempClaimed.Add(ocdClaimedTerminalModel);
+                claimedModels.Add(ocdClaimedTerminalModel);
                 // populate ocdClaimableTerminalModels for later update to settings and eventual persistence
                 int autoClaimingRegisterId = ocd.AutoClaimableRegisterId.HasValue ? ocd.AutoClaimableRegisterId.Value : 0;
                 var ocdClaimableTerminalModel = new OrderConfirmationDisplayClaimableTerminalModel(ocd.Id, ocd.ClaimableTerminalIds, autoClaimingRegisterId);
-                temp.Add(ocdClaimableTerminalModel);
+                claimableModels.Add(ocdClaimableTerminalModel);
             }
             // output models
-            ocdClaimableTerminalModels = temp;
-            ocdClaimedTerminalModels = tempClaimed;
+            ocdClaimableTerminalModels = claimableModels;
+            ocdClaimedTerminalModels = claimedModels;
         }
     }
 }
