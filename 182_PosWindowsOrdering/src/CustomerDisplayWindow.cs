@@ -96,7 +96,7 @@ namespace Pos.Windows.Ordering
 			_clientInterface = clientInterface;
 			_settings = clientInterface.Settings;
 			_logger = PosWindowsClient.Instance.LoggerFactory.CreateLogger<CustomerDisplayWindow>();
-			_panel = _settings.Panels.GetById(-7);
+			_panel = _settings.Panels.GetById(SystemPanelId.CustomerDisplay);
 			InitializeWindowProperties();
 			BindPanel();
 			PosWindowsClient.Instance.EventProcessed += OnClientEventProcessed;
