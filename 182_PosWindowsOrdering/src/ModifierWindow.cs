@@ -81,7 +81,7 @@ namespace Pos.Windows.Ordering
 		/// <param name="item">Settings item (coming from order item)</param>
 		/// <param name="modifier"></param>
 		public ModifierWindow(Order order, OrderItemBase parentOrderItem, OrderItemBase orderItem, Item item, OrderItemModifier modifier, bool allowDeferredModifiers, IModifierSubstitutionValidator modifierSubstitutionValidator, IClientInterface client)
-			: base(-2)
+			: base(SystemPanelId.ModifierGroup)
 			// not used - just setting it null makes compiler angry, so setting it to -2 to be unique
 		{
 			Guard.ArgumentNotNull(client);
