@@ -53,18 +53,18 @@ namespace Pos.State.Processing
              || CurrentStateVersion < 36.0260m)
             {
 
-                var item2 =
+                var selectedOverride =
                     kitchenQueue?.LoadBalanceOverrides?.FirstOrDefault(
                         x => x.Id == theEvent.LoadBalanceOverrideId);
 
-                if (item2 == null)
+                if (selectedOverride == null)
                 {
                     throw new InvalidLoadBalanceOverrideException();
                 }
-                item2.IsActivatedManually = true;
+                selectedOverride.IsActivatedManually = true;
                 // This older path stamps UTC, while the current path below stamps local time;
                 // replay keeps whichever the event's version used.
-                item2.ActivatedTime = DateTime.UtcNow;
+                selectedOverride.ActivatedTime = DateTime.UtcNow;
                 return;
             }
 
@@ -75,10 +75,10 @@ namespace Pos.State.Processing
 
             // Every override is deactivated first, so at most one remains manually activated after
             // this event.
-            foreach (var item1 in kitchenQueue.LoadBalanceOverrides)
+            foreach (var existingOverride in kitchenQueue.LoadBalanceOverrides)
             {
-                item1.IsActivatedManually = false;
-                item1.ActivatedTime = DateTime.MinValue;
+                existingOverride.IsActivatedManually = false;
+                existingOverride.ActivatedTime = DateTime.MinValue;
             }
 
             // An id of zero only deactivates all overrides; incoming load balancing is still

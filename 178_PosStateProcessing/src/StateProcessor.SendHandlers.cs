@@ -208,32 +208,32 @@ namespace Pos.State.Processing
 			{
 				foreach(int itemId in orderItemIds)
 				{
-					OrderItem item2 = order.GetOrderItemById(itemId, _currentEvent.Version);
-					if(item2.CanSend(State.CurrentStateVersion))
+					OrderItem orderItem = order.GetOrderItemById(itemId, _currentEvent.Version);
+					if(orderItem.CanSend(State.CurrentStateVersion))
 					{
-						itemsToSend.Add(item2);
+						itemsToSend.Add(orderItem);
 						if (CurrentStateVersion >= 39.0660m || (CurrentStateVersion >= 38.1210m && CurrentStateVersion < 39.0000m))
 						{
-							SetOrderItemToSentState(item2);
+							SetOrderItemToSentState(orderItem);
 						}
 					}
 					// Unlike the all-items branch, this runs even when CanSend is false, so an
 					// unsendable item still gets a destination and send time.
-					if(!item2.Held)
+					if(!orderItem.Held)
 					{
-						item2.DestinationId = destinationId;
-						item2.SentTime = sendTime;
+						orderItem.DestinationId = destinationId;
+						orderItem.SentTime = sendTime;
 						if ((CurrentStateVersion >= 38.1050m && CurrentStateVersion < 39.0000m) || CurrentStateVersion >= 39.0520m)
 						{
-							UpdateKitchenOrderItems(theEvent, order, item2, sendTime, destinationId, false);
+							UpdateKitchenOrderItems(theEvent, order, orderItem, sendTime, destinationId, false);
 						}
 						else
 						{
-							UpdateKitchenOrderItems(theEvent, order, item2, sendTime, destinationId);
+							UpdateKitchenOrderItems(theEvent, order, orderItem, sendTime, destinationId);
 						}
 						if ((CurrentStateVersion >= 38.1050m && CurrentStateVersion < 39.0000m) || CurrentStateVersion >= 39.0520m)
 						{
-							List<KitchenOrderItem> kos = GetKitchenItemsForOrderItem(order.Id, item2.Id);
+							List<KitchenOrderItem> kos = GetKitchenItemsForOrderItem(order.Id, orderItem.Id);
 							foreach (KitchenOrderItem kitchenOrderItem in kos)
 							{
 								int kitchenOrderId = kitchenOrderItem.KitchenOrderId;
@@ -241,10 +241,10 @@ namespace Pos.State.Processing
 								{
 									kitchenOrderItem.SentTime = sendTime;
 									kitchenOrderItem.IsEditing = false;
-									kitchenOrderItem.WasEdited = (kitchenOrderItem.WasEdited || item2.IsEditing);
+									kitchenOrderItem.WasEdited = (kitchenOrderItem.WasEdited || orderItem.IsEditing);
 									if (CurrentStateVersion >= 39.0660m || (CurrentStateVersion >= 38.1210m && CurrentStateVersion < 39.0000m))
 									{
-										kitchenOrderItem.WasEdited = item2.IsEdited;
+										kitchenOrderItem.WasEdited = orderItem.IsEdited;
 									}
 								}
 							}
@@ -252,9 +252,9 @@ namespace Pos.State.Processing
 					}
 					else
 					{
-						if(item2.SentTime == DateTime.MinValue)
+						if(orderItem.SentTime == DateTime.MinValue)
 						{
-							item2.SentTime = sendTime;
+							orderItem.SentTime = sendTime;
 						}
 					}
 				}
@@ -307,9 +307,9 @@ namespace Pos.State.Processing
 			{
 				if (CurrentStateVersion < 38.1210m || CurrentStateVersion >= 39.0000m)
 				{
-					foreach (OrderItem item3 in itemsToSend)
+					foreach (OrderItem itemToSend in itemsToSend)
 					{
-						SetOrderItemToSentState(item3);
+						SetOrderItemToSentState(itemToSend);
 					}
 				}
 			}
