@@ -578,8 +578,8 @@ namespace Pos.Windows
                 {
                     if (LoyaltyProviderName.ToUpper() != LoyaltyProvider.CheddarUp.ToString().ToUpper())
                     {
-                        var item1 = locationSettings.Items.GetById(item.ItemId);
-                        if (item1 != null && item1.IsLoyaltyItem && !string.IsNullOrEmpty(item.CardNumber))
+                        var settingsItem = locationSettings.Items.GetById(item.ItemId);
+                        if (settingsItem != null && settingsItem.IsLoyaltyItem && !string.IsNullOrEmpty(item.CardNumber))
                             height++;   // Optional
                     }
                 }
