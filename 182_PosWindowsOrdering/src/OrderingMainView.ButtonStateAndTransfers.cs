@@ -291,11 +291,11 @@ namespace Pos.Windows.Ordering
             // The last argument tells the processor whether the script, or the checks before it,
             // left the result at Normal. With no script, _lastFunctionResult keeps whatever value
             // earlier functions left in it.
-            var result2 = CreditCardService?.UnsolicitedCardSwipe(order, tender, this, _scripting, tillNumber, track1, track2, _lastFunctionResult == FunctionResult.Normal);
+            var swipeResult = CreditCardService?.UnsolicitedCardSwipe(order, tender, this, _scripting, tillNumber, track1, track2, _lastFunctionResult == FunctionResult.Normal);
 
             // A null result means no service was available, or the processor chose not to report.
             // In that case the inactivity timer is deliberately left stopped here.
-            if (result2 == null)
+            if (swipeResult == null)
             {
                 return;
             }
@@ -304,7 +304,7 @@ namespace Pos.Windows.Ordering
 
             // A false result is a declined or cancelled payment. The order stays open for another
             // tender.
-            if (!result2.Value)
+            if (!swipeResult.Value)
             {
                 return;
             }

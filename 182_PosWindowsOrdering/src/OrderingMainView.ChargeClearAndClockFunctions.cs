@@ -772,12 +772,12 @@ namespace Pos.Windows.Ordering
 
                 // Item ids that cannot be resolved are skipped, so they add nothing to
                 // originalTotal or the item list.
-                var item2 = clientInterface.Items.GetById(itemId);
+                var componentItem = clientInterface.Items.GetById(itemId);
 
-                if (item2 != null)
+                if (componentItem != null)
                 {
-                    originalTotal += item2.Price;
-                    itemList.Add(item2);
+                    originalTotal += componentItem.Price;
+                    itemList.Add(componentItem);
                 }
             }
 
