@@ -2926,7 +2926,7 @@ namespace Pos.Windows.Ordering
             //
             // Get the employee and employee job
             //
-            EmployeeState employeeState = ClientInterface.GetEmployeeState((int)currentLoggedInEmployee.Id);
+            EmployeeState employeeState = ClientInterface.GetEmployeeState(currentLoggedInEmployee.Id);
             // An employee with no current job cannot use permissioned buttons, and no message is
             // shown.
             if (employeeState == null || employeeState.CurrentJob == null)

@@ -747,7 +747,7 @@ namespace Pos.Windows.Ordering
                             var choice = new Pos.Windows.Controls.ButtonChoice();
 
                             choice.Label = item.Name;
-                            choice.Tag = (int)item.Id;
+                            choice.Tag = item.Id;
 
                             choices.ButtonChoices.Add(choice);
                         }
