@@ -418,11 +418,11 @@ namespace Pos.Windows.CustomControls
       // The press recorded on mouse down is read and cleared in one step. A click runs only when
       // the up arrives from the same sender that got the down. Clearing it first means a down with
       // no matching up cannot pair with a later, unrelated up.
-      object sender2 = _mouseLeftButtonDownSender;
+      object pressedSender = _mouseLeftButtonDownSender;
       _mouseLeftButtonDownSender = null;
       // A release that did not start on this control does nothing here. The event is not marked
       // handled, so it keeps routing.
-      if (sender2 != sender)
+      if (pressedSender != sender)
       {
         return;
       }
