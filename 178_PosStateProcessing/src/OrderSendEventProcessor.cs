@@ -69,7 +69,7 @@ namespace Pos.State.Processing
                     // In versions 38.0170 to before 38.0200 the party reuses the order's existing
                     // number; every other version draws a new number from the lane and writes it
                     // to both order and party.
-                    if (_state.CurrentStateVersion >= 38.0170m && _state.CurrentStateVersion < 38.0200m)
+                    if (_state.CurrentStateVersion >= 38.0170m && _state.CurrentStateVersion < StateModelConstants.StateVersionNumberWithCorrectPartyLaneId)
                     {
                         party.LaneNumber = order.Number;
                     }

@@ -113,7 +113,7 @@ namespace Pos.State.Processing
 					// In this version window the order keeps its existing number, and the party
 					// takes it only if it has no lane number yet, so a party seated from "Call On
 					// Deck" keeps its lane number.
-					if (CurrentStateVersion >= 38.0170m && CurrentStateVersion < 38.0200m)
+					if (CurrentStateVersion >= 38.0170m && CurrentStateVersion < StateModelConstants.StateVersionNumberWithCorrectPartyLaneId)
 					{
 						// we need to NOT assign a new lane number when the party already has one,
 						// which happens when we seat "Call On Deck"
@@ -476,7 +476,7 @@ namespace Pos.State.Processing
 				{
 					// In this version window the order's existing number becomes the party's lane
 					// number and no new number is drawn.
-					if (CurrentStateVersion >= 38.0170m && CurrentStateVersion < 38.0200m)
+					if (CurrentStateVersion >= 38.0170m && CurrentStateVersion < StateModelConstants.StateVersionNumberWithCorrectPartyLaneId)
 					{
 						party.LaneNumber = order.Number;
 					}
@@ -541,7 +541,7 @@ namespace Pos.State.Processing
 						throw new InvalidLaneException();
 					if(order.IsFutureOrder)
 					{
-						if (CurrentStateVersion >= 38.0170m && CurrentStateVersion < 38.0200m)
+						if (CurrentStateVersion >= 38.0170m && CurrentStateVersion < StateModelConstants.StateVersionNumberWithCorrectPartyLaneId)
 						{
 							party.LaneNumber = order.Number;
 						}

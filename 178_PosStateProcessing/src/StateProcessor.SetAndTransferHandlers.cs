@@ -192,7 +192,7 @@ namespace Pos.State.Processing
                     // In this narrow version window the order keeps its number and only the lane
                     // number is copied; in all other versions a fresh lane number replaces the
                     // order number.
-                    if (CurrentStateVersion >= 38.017M && CurrentStateVersion < 38.02M)
+                    if (CurrentStateVersion >= 38.017M && CurrentStateVersion < StateModelConstants.StateVersionNumberWithCorrectPartyLaneId)
                     {
                         party.LaneNumber = order.Number;
                     }

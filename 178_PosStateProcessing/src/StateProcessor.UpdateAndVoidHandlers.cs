@@ -189,7 +189,7 @@ namespace Pos.State.Processing
                         // Between state versions 38.017 and 38.020 the existing order number is
                         // reused as the lane number; other versions draw a fresh number from the
                         // lane, and that number overwrites the order number.
-                        if (CurrentStateVersion >= 38.017m && CurrentStateVersion < 38.020m)
+                        if (CurrentStateVersion >= 38.017m && CurrentStateVersion < StateModelConstants.StateVersionNumberWithCorrectPartyLaneId)
                         {
                             party.LaneNumber = order.Number;
                         }
