@@ -436,7 +436,7 @@ namespace Pos.State.Processing
 
             // Deferred modifiers are assigned only in these version ranges; other versions use the
             // event's items as given.
-            if ((CurrentStateVersion < 36.0010m && CurrentStateVersion >= 35.0240m)
+            if ((CurrentStateVersion < 36.0010m && CurrentStateVersion >= StateModelConstants.StateVersionNumberWithFeatureExpoDeferredModifiers350240)
                 || (CurrentStateVersion >= 36.0060m))
             {
                 var currentOrder = State.Orders.GetById(theEvent.OrderId);
