@@ -586,32 +586,32 @@ namespace Pos.State.Processing
 				throw new InvalidOrderException();
 			Party party = State.Parties.GetById(order.PartyId);
 
-			Job job2 = State.GetCurrentJob(theEvent.EmployeeId);
-			int laneId2 = 0;
+			Job job = State.GetCurrentJob(theEvent.EmployeeId);
+			int laneId = 0;
 			// From version 12 the lane is chosen here and numbering is left to the helper; older
 			// versions draw the number directly from the future-ordering lane.
 			if(CurrentStateVersion >= 12.0m)
 			{
-				// Only an unsent future order sent from a lane gets a lane; otherwise laneId2
+				// Only an unsent future order sent from a lane gets a lane; otherwise laneId
 				// stays 0 and the helper assigns no lane number.
-				if(job2.LocationType == LocationType.QuickService && order.IsFutureOrder && !order.Sent)
+				if(job.LocationType == LocationType.QuickService && order.IsFutureOrder && !order.Sent)
 				{
 					//this is an assignment to a temp location (future order lane) and it needs a number!
 					if (State.CurrentStateVersion >= 42.0030m)
 					{
-						laneId2 = order.LaneId == 0 ? Settings.Options.FutureOrdering.LaneId : order.LaneId;
+						laneId = order.LaneId == 0 ? Settings.Options.FutureOrdering.LaneId : order.LaneId;
 					}
 					else
 					{
-						laneId2 = Settings.Options.FutureOrdering.LaneId;
+						laneId = Settings.Options.FutureOrdering.LaneId;
 					}
 				}
 			}
 			else
 			{
-				laneId2 = Settings.Options.FutureOrdering.LaneId;
-				LaneState laneState = State.GetLaneState(laneId2);
-				if(job2.LocationType == LocationType.QuickService)
+				laneId = Settings.Options.FutureOrdering.LaneId;
+				LaneState laneState = State.GetLaneState(laneId);
+				if(job.LocationType == LocationType.QuickService)
 				{
 					if(laneState is null)
 						throw new InvalidLaneException();
@@ -635,7 +635,7 @@ namespace Pos.State.Processing
 			{
 				order.DestinationId = theEvent.DestinationId;
 			}
-			ProcessSendOrderHelper(theEvent, order, laneId2, theEvent.Created, theEvent.DestinationId, true, null, theEvent.TerminalId, theEvent.EmployeeId);
+			ProcessSendOrderHelper(theEvent, order, laneId, theEvent.Created, theEvent.DestinationId, true, null, theEvent.TerminalId, theEvent.EmployeeId);
 			RecalculateOrder(order, theEvent.EmployeeId, theEvent.Created, theEvent.TerminalId);
 			OnOrderModified(order, theEvent.Created);
 			UpdateKitchenOrders(order);
