@@ -149,14 +149,14 @@ namespace Pos.Windows.Ordering
 			private void ReplaceItem(OrderItemReplacement replacement, int? compositeOrderItemId = null, int? compositeComponentId = null, decimal? price = null)
 			{
 				string tmpDisplayName;
-				decimal price2;
+				decimal itemPrice;
 				string tmpReceiptName = "";
 				OrderItem orderItem = replacement.OrderItem;
 				Item newItem = Settings.Items[replacement.ItemId.Value];
-				OrderingFunctionHelper.GetItemProperties(CurrentOrder, newItem, null, 1,out tmpDisplayName, out price2,out _,out _, ref tmpReceiptName);
+				OrderingFunctionHelper.GetItemProperties(CurrentOrder, newItem, null, 1,out tmpDisplayName, out itemPrice,out _,out _, ref tmpReceiptName);
 
 				// Finally lets replace the item with the new size with all of the properties we want to set
-				ClientInterface.ReplaceItem(CurrentOrder.Id, orderItem.Id, null, newItem.Name, replacement.ItemId.Value, compositeOrderItemId ?? orderItem.CompositeOrderItemId, compositeComponentId ?? orderItem.CompositeComponentId, orderItem.Modifiers, orderItem.Person, price??price2, (short)orderItem.Quantity, orderItem.Note, orderItem.Units, orderItem.DeferredModifiers);
+				ClientInterface.ReplaceItem(CurrentOrder.Id, orderItem.Id, null, newItem.Name, replacement.ItemId.Value, compositeOrderItemId ?? orderItem.CompositeOrderItemId, compositeComponentId ?? orderItem.CompositeComponentId, orderItem.Modifiers, orderItem.Person, price??itemPrice, (short)orderItem.Quantity, orderItem.Note, orderItem.Units, orderItem.DeferredModifiers);
 				_replacementCount++;
 				UpdateInvokeEventExtender(replacement.OrderItem.Id);
 			}

@@ -772,7 +772,7 @@ namespace Pos.Windows.Ordering
             if (parameters.PromptForOverride)
             {
                 // If the dialog closes without an int selection, selectedQueueId stays 0. Then
-                // queue2 is usually null, and the configured ids from the parameters are applied
+                // selectedQueue is usually null, and the configured ids from the parameters are applied
                 // instead.
                 var selectedQueueId = 0;
                 var choices = new ButtonChooserDlg { ShowOKButton = false, Title = UserMessages.ChangeKitchenloadBalancingQueuePromptTitle };
@@ -800,31 +800,31 @@ namespace Pos.Windows.Ordering
                 {
                     return;
                 }
-                var queue2 = clientInterface.KitchenQueues.FirstOrDefault(x => x.Key == selectedQueueId).Value;
-                if (queue2 != null)
+                var selectedQueue = clientInterface.KitchenQueues.FirstOrDefault(x => x.Key == selectedQueueId).Value;
+                if (selectedQueue != null)
                 {
-                    var choices2 = new ButtonChooserDlg
+                    var overrideChoices = new ButtonChooserDlg
                     {
                         ShowOKButton = false,
                         Title = UserMessages.ChangeKitchenloadBalancingOverridePromptTitle
                     };
                     // Tag 0 stands for the default override choice, offered ahead of the named
                     // overrides.
-                    choices2.ButtonChoices.Add(new ButtonChoice
+                    overrideChoices.ButtonChoices.Add(new ButtonChoice
                     {
                         Label = UserMessages.ChangeKitchenloadBalancingDefaultOverrideLabel,
                         Tag = 0
                     });
-                    foreach (var o in queue2.LoadBalanceOverrides.Where(x => !x.IsDeleted))
+                    foreach (var o in selectedQueue.LoadBalanceOverrides.Where(x => !x.IsDeleted))
                     {
                         var choice = new ButtonChoice { Label = o.Name, Tag = o.Id, };
-                        choices2.ButtonChoices.Add(choice);
+                        overrideChoices.ButtonChoices.Add(choice);
                     }
-                    if (choices2.Show())
+                    if (overrideChoices.Show())
                     {
                         // This cast assumes a choice was selected. A null SelectedItem would throw
                         // here, because this spot is not checked the way the queue choice is.
-                        loadBalanceOverrideId = (int)choices2.SelectedItem;
+                        loadBalanceOverrideId = (int)overrideChoices.SelectedItem;
                         kitchenQueueId = selectedQueueId;
                     }
                     else
