@@ -201,11 +201,11 @@ namespace Pos.Windows.Ordering
                 if (child is OrderItem orderItem)
                 {
                     // Only one level of composite parent is followed here, not the whole chain.
-                    var option1 = _order.Entries.Where(x => x.Id == orderItem.CompositeOrderItemId).Select(x => x as OrderItem).FirstOrDefault();
+                    var compositeParent = _order.Entries.Where(x => x.Id == orderItem.CompositeOrderItemId).Select(x => x as OrderItem).FirstOrDefault();
 
-                    if (option1 is not null)
+                    if (compositeParent is not null)
                     {
-                        return option1;
+                        return compositeParent;
                     }
 
                     return orderItem;
@@ -215,11 +215,11 @@ namespace Pos.Windows.Ordering
                 {
                     // A modifier's owner is found by scanning every entry's modifier ids, so the
                     // cost grows with the size of the order.
-                    var option2 = _order.Entries.Where(x => x is OrderItemBase).Where(x => (x as OrderItemBase).Modifiers.Select(y => y.Id).Contains(child.Id)).FirstOrDefault();
+                    var owningEntry = _order.Entries.Where(x => x is OrderItemBase).Where(x => (x as OrderItemBase).Modifiers.Select(y => y.Id).Contains(child.Id)).FirstOrDefault();
 
-                    if (option2 is not null)
+                    if (owningEntry is not null)
                     {
-                        return GetComboParentRecursive(option2);
+                        return GetComboParentRecursive(owningEntry);
                     }
                 }
 
