@@ -189,8 +189,7 @@ namespace Pos.Windows
                 () =>
                 {
                     // NOTE this function is here only to make sure the client gets a response ack from the server
-                    var orderIsFuture = order.LastSendTime != lastSendTime;
-                    return orderIsFuture;
+                    return order.LastSendTime != lastSendTime;
                 },
                 $"SendOrderItems [OrderId:{orderId}]");
         }
@@ -246,8 +245,7 @@ namespace Pos.Windows
                     () =>
                     {
                         // NOTE this function is here only to make sure the client gets a response ack from the server
-                        var changed = firstOrder.LastSendTime != lastSendTime;
-                        return changed;
+                        return firstOrder.LastSendTime != lastSendTime;
                     },
                     $"SendParty [PartyId:{partyId}]");
             }
@@ -301,8 +299,7 @@ namespace Pos.Windows
                 WaitForStateChange(() =>
                 {
                     // NOTE this function is here only to make sure the client gets a response ack from the server
-                    var changed = order.LastSendTime != lastSendTime;
-                    return changed;
+                    return order.LastSendTime != lastSendTime;
                 },
                 $"SendWithDestination [OrderId:{orderId}, DestinationId:{destinationId}]");
             }
@@ -339,8 +336,7 @@ namespace Pos.Windows
                     // changed address fields does not count as applied.
                     var addressSelected = order.Delivery.AddressId == addressId && requestedAddressSerialized == selectedAddressSerialized;
                     var phoneNumberSelected = order.Delivery.PhoneNumberId == phoneNumberId && requestedphoneNumberSerialized == selectedPhoneNumberSerialized;
-                    var changed = addressSelected && phoneNumberSelected;
-                    return changed;
+                    return addressSelected && phoneNumberSelected;
                 },
                 $"SetDeliveryOrder [OrderId:{orderId}]");
         }

@@ -472,8 +472,7 @@ namespace Pos.Windows
             var nextOrderId = this.GenerateNextOrderId();
             var orderBusinessIdentity = Guid.NewGuid();
 
-            var addOrderRequest = new AddOrderRequest(partyId, nextOrderId, orderBusinessIdentity, partysFirstOrderNumber, destinationId, laneId,  isTraining, sectionId, tillNumber);
-            return addOrderRequest;
+            return new AddOrderRequest(partyId, nextOrderId, orderBusinessIdentity, partysFirstOrderNumber, destinationId, laneId,  isTraining, sectionId, tillNumber);
         }
 
         /// <summary>Generates the next order identifier.</summary>
