@@ -82,8 +82,7 @@ namespace Pos.Windows.Ordering.Helper
                         // totals are closed. An unknown till does not exclude it.
                         if (payment.Details.Any(pd =>
                         {
-                            bool checkedOut = state.Tills.GetByNumber(pd.TillNumber)?.CheckedOut ?? false;
-                            return checkedOut;
+                            return state.Tills.GetByNumber(pd.TillNumber)?.CheckedOut ?? false;
                         }))
                         {
                             continue;
