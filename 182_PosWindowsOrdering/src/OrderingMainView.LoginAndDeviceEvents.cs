@@ -135,10 +135,10 @@ namespace Pos.Windows.Ordering
                     ButtonChoice buttonChoice = new ButtonChoice();
                     buttonChoice.Label = sortedTable.Name;
                     buttonChoice.Tag = sortedTable.Id;
-                    Section byId = ((Pos.Settings.LocationSettings)clientInterface).Sections.GetById(sortedTable.SectionId);
-                    if (byId != null)
+                    Section section = ((Pos.Settings.LocationSettings)clientInterface).Sections.GetById(sortedTable.SectionId);
+                    if (section != null)
                     {
-                        buttonChoice.GroupName = byId.Name;
+                        buttonChoice.GroupName = section.Name;
                     }
                     buttonChooserDlg.ButtonChoices.Add(buttonChoice);
                 }
@@ -307,8 +307,8 @@ namespace Pos.Windows.Ordering
             FingerPrintReaderManager.Initialize();
             this.InitializeInactivityTimer();
             
-            OrderingTerminal byId = (OrderingTerminal)(clientInterface.Terminals.GetById(clientInterface.CurrentTerminalId));
-            if (byId != null && !byId.ShowMousePointer)
+            OrderingTerminal terminal = (OrderingTerminal)(clientInterface.Terminals.GetById(clientInterface.CurrentTerminalId));
+            if (terminal != null && !terminal.ShowMousePointer)
             {
                 // Cursor resources are loaded through a pack URI built from this assembly's name.
                 // Renaming the assembly or moving PointCursor.cur under Resources breaks this
@@ -358,7 +358,7 @@ namespace Pos.Windows.Ordering
             this.InitializeGeoCodingProvider();
             this.InitializeOrderConfirmationDisplays();
             // When no ordering terminal matches the current id, -1 is passed as the terminal id.
-            IDriveThruTimer driveThruTimer = Syrator.Hardware.DriveThruTimerFactory.GetDriveThruTimer(base.Settings, byId?.Id ?? -1);
+            IDriveThruTimer driveThruTimer = Syrator.Hardware.DriveThruTimerFactory.GetDriveThruTimer(base.Settings, terminal?.Id ?? -1);
             if (driveThruTimer != null)
             {
                 this.InStoreDriveThruTimerEventHandler = new Syrator.Hardware.DriveThruTimerEventHandler(PosWindowsClient.ClientInterface, driveThruTimer, base.LoggerFactory);
