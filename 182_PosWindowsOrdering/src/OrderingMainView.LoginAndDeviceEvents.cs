@@ -420,8 +420,7 @@ namespace Pos.Windows.Ordering
             {
                 return;
             }
-            Pos.Item byId = base.Settings.Items.GetById(selectedItems[0].ItemId);
-            this.AddItemSelectionPanelToScreen(byId);
+            this.AddItemSelectionPanelToScreen(base.Settings.Items.GetById(selectedItems[0].ItemId));
         }
 
         internal void OnReadBarcode(IBarcodeData data)
