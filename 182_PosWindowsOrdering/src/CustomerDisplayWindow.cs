@@ -185,9 +185,9 @@ namespace Pos.Windows.Ordering
 				int matchingQuantity = 0;
 				bool isMinimumMet = false;
 				// Cleared, deleted and voided lines do not count toward the minimum quantity.
-				foreach (OrderItem orderItemsAvailableForSale in order.Entries.Items.Where((OrderItem i) => !i.Cleared && !i.Deleted && !i.Voided))
+				foreach (OrderItem availableItem in order.Entries.Items.Where((OrderItem i) => !i.Cleared && !i.Deleted && !i.Voided))
 				{
-					if (itemGroup.ItemIds.Contains(orderItemsAvailableForSale.ItemId))
+					if (itemGroup.ItemIds.Contains(availableItem.ItemId))
 					{
 						matchingQuantity++;
 					}
