@@ -451,20 +451,20 @@ namespace Pos.Windows.Ordering
         /// Removes only the first '(', ')', '-' and ' ', enough for one pass of the format above;
         /// other characters are kept.
         /// </summary>
-        private string GetNumbersOnly(string resource)
+        private string GetNumbersOnly(string formattedNumber)
         {
-            var val = resource;
+            var number = formattedNumber;
 
-            if (val.IndexOf('(') >= 0)
-                val = val.Remove(val.IndexOf('('), 1);
-            if (val.IndexOf(')') >= 0)
-                val = val.Remove(val.IndexOf(')'), 1);
-            if (val.IndexOf('-') >= 0)
-                val = val.Remove(val.IndexOf('-'), 1);
-            if (val.IndexOf(' ') >= 0)
-                val = val.Remove(val.IndexOf(' '), 1);
+            if (number.IndexOf('(') >= 0)
+                number = number.Remove(number.IndexOf('('), 1);
+            if (number.IndexOf(')') >= 0)
+                number = number.Remove(number.IndexOf(')'), 1);
+            if (number.IndexOf('-') >= 0)
+                number = number.Remove(number.IndexOf('-'), 1);
+            if (number.IndexOf(' ') >= 0)
+                number = number.Remove(number.IndexOf(' '), 1);
 
-            return val;
+            return number;
         }
 
         /// <summary>
