@@ -525,7 +525,7 @@ namespace Pos.Windows.Ordering
 
         public void ProcessBarCode(string data, Order order)
         {
-            Pos.Item byId;
+            Pos.Item scannedItem;
             this.Logger.LogInformation("Begin processing barcode scan");
             // Scanners may append CR and/or LF. These are stripped so the code can be compared
             // exactly against order ids, promotion codes, GUIDs and SKUs.
@@ -632,11 +632,11 @@ namespace Pos.Windows.Ordering
             this.Logger.LogInformation("Checking if barcode is an Item.");
             // A false result from TryGetItemBySKU ends the scan silently. A true result with a
             // null item shows the "no item for SKU" message.
-            if (!TryGetItemBySKU(this.Settings, data, out byId))
+            if (!TryGetItemBySKU(this.Settings, data, out scannedItem))
             {
                 return;
             }
-            if (byId == null)
+            if (scannedItem == null)
             {
                 PosClientMessageBox.Show(string.Concat(UserMessages.NoItemFoundForSKU, " ", data), 0);
                 return;
@@ -645,7 +645,7 @@ namespace Pos.Windows.Ordering
             {
                 // The raw scanned code is passed along with the item id, so the order item keeps
                 // the SKU that was scanned.
-                this.OrderItem(byId.Id, 0, null, data);
+                this.OrderItem(scannedItem.Id, 0, null, data);
             }
             catch (ClientException clientException)
             {
