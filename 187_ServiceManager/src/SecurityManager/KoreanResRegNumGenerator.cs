@@ -35,8 +35,7 @@ namespace ServiceManager.SecurityManager
             string n = GetRandomNumber(1, 9).ToString();
             string yymmddsbbbbn = yymmdd + s + bbbb + n;
             string k = GetCheckDigit(yymmddsbbbbn).ToString();
-            string ssn = yymmddsbbbbn + k;
-            return ssn;
+            return yymmddsbbbbn + k;
         }
 
         private string GenerateRandomSexUsingCitizenAndYear(string yyyy)
@@ -165,8 +164,7 @@ namespace ServiceManager.SecurityManager
             int high = highRange;
             // Next(n) is exclusive, so +1 makes highRange inclusive. For example, (1, 12) gives 1
             // to 12.
-            int rdm = _rdm.Next(high - low + 1) + low;
-            return rdm;
+            return _rdm.Next(high - low + 1) + low;
         }
 
         private bool IsLeapYear(string yyyy)

@@ -178,8 +178,7 @@ namespace ServiceManager.UtilityManager
                 if (size < capacity - 2)
                 {
                     String value = new String(chars, 0, size);
-                    string[] result = value.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
-                    return result;
+                    return value.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
                 }
 
                 capacity *= 2;
@@ -215,8 +214,7 @@ namespace ServiceManager.UtilityManager
                 if (size < capacity - 2)
                 {
                     String value = new String(chars, 0, size);
-                    string[] result = value.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
-                    return result;
+                    return value.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
                 }
 
                 capacity *= 2;
