@@ -472,8 +472,7 @@ namespace ServiceProvider.HostApiManager
                 // that decodes to the JSON body. Returns null on any failure.
                 string responseValue = keyExchangeResponse.Replace( "STX", string.Empty).Replace("ETX", string.Empty);
                 keyExchangeResponse = AesdkMethod.ConvertHexToString(responseValue);
-                KeyExchangeResponse objKeyExchangeResponse = JsonConvert.DeserializeObject(keyExchangeResponse, typeof(KeyExchangeResponse)) as KeyExchangeResponse;
-                return objKeyExchangeResponse;
+                return JsonConvert.DeserializeObject(keyExchangeResponse, typeof(KeyExchangeResponse)) as KeyExchangeResponse;
             }
             catch (Exception ex)
             {
@@ -557,8 +556,7 @@ namespace ServiceProvider.HostApiManager
                 objCommunicationDetails.Format = AesdkConfig.DATA_SIZE + "N1";
 
                 string communicationDetailsRequest = JsonHelper.SerializeJson(objCommunicationDetails);
-                string encodedURL = Uri.EscapeDataString(communicationDetailsRequest);
-                return encodedURL;
+                return Uri.EscapeDataString(communicationDetailsRequest);
             }
             catch (Exception ex)
             {
