@@ -284,8 +284,7 @@ namespace TransactionManager.MessageBuilder
                 
                 XmlSerializer xmlSerialize = null;
                 xmlSerialize = new XmlSerializer (typeRequestClass);
-                object returnedXmlClass = xmlSerialize.Deserialize (new StringReader (strPOSRequest));
-                return returnedXmlClass  ;
+                return xmlSerialize.Deserialize (new StringReader (strPOSRequest));
             }
             catch(Exception ex)
             {

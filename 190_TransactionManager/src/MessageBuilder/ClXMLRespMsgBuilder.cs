@@ -748,8 +748,7 @@ namespace TransactionManager.MessageBuilder
                 nameSapces.Add("", "");
                 XmlSerializer x = new XmlSerializer(o.GetType());
                 x.Serialize(xmlWriter, o, nameSapces);
-                string responseString = writer.ToString();
-                return responseString;
+                return writer.ToString();
             }
             catch (Exception ex)
             {
@@ -798,8 +797,7 @@ namespace TransactionManager.MessageBuilder
                         nameSapces.Add("", "");
                         XmlSerializer x = new XmlSerializer(o.GetType());
                         x.Serialize(xmlWriter, o, nameSapces);
-                        string responseString = writer.ToString();
-                        return responseString;
+                        return writer.ToString();
                     }
                 }
                 catch (Exception)
@@ -815,8 +813,7 @@ namespace TransactionManager.MessageBuilder
                     nameSapces.Add("", "");
                     XmlSerializer x = new XmlSerializer(o.GetType());
                     x.Serialize(xmlWriter, o, nameSapces);
-                    string responseString = writer.ToString();
-                    return responseString;
+                    return writer.ToString();
 
                 }
             }
