@@ -152,13 +152,11 @@ namespace UtilityManager
 
                 if (AesdkConfig.IS_JSON)
                 {
-                    JObject objJSonRequest = BuildGenericJsonResponse(strResponseName, strResponseCode, strResponseText);
-                    return objJSonRequest;
+                    return BuildGenericJsonResponse(strResponseName, strResponseCode, strResponseText);
                 }
                 else
                 {
-                    XElement obj = BuildGenericXmlResponse(strResponseName, strResponseCode, strResponseText);
-                    return obj;
+                    return BuildGenericXmlResponse(strResponseName, strResponseCode, strResponseText);
                 }
             }
             catch (Exception ex)

@@ -156,8 +156,7 @@ namespace UtilityManager
                     if (size < capacity - 2)
                     {
                         String names = new String(chars, 0, size);
-                        String[] sections = names.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
-                        return sections;
+                        return names.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
                     }
 
                     capacity *= 2;
@@ -189,8 +188,7 @@ namespace UtilityManager
                     if (size < capacity - 2)
                     {
                         String names = new String(chars, 0, size);
-                        String[] keys = names.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
-                        return keys;
+                        return names.Split(new char[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
                     }
                     capacity *= 2;
                 }

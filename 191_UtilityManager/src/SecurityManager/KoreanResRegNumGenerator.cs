@@ -204,8 +204,7 @@ namespace UtilityManager.SecurityManager
             int b3 = int.Parse(yymmddsbbbbn.Substring(9, 1));
             int b4 = int.Parse(yymmddsbbbbn.Substring(10, 1));
             int n = int.Parse(yymmddsbbbbn.Substring(11, 1));
-            int num = (11 - ((2 * yy1) + (3 * yy2) + (4 * mm1) + (5 * mm2) + (6 * dd1) + (7 * dd2) + (8 * s) + (9 * b1) + (2 * b2) + (3 * b3) + (4 * b4) + (5 * n)) % 11) % 10;
-            return num;
+            return (11 - ((2 * yy1) + (3 * yy2) + (4 * mm1) + (5 * mm2) + (6 * dd1) + (7 * dd2) + (8 * s) + (9 * b1) + (2 * b2) + (3 * b3) + (4 * b4) + (5 * n)) % 11) % 10;
         }
         private static readonly log4net.ILog Log =
             log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
