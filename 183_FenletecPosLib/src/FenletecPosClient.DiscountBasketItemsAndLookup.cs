@@ -36,7 +36,7 @@ namespace Fenletec.PosLib
         jtcpRequest.Add("className", (JToken) name);
         // The model goes through a JSON round trip so that it is embedded as a JSON object under
         // "data", not as a quoted string.
-        jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject((object) requestModel)));
+        jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject(requestModel)));
         return this.SendTCPRequest<DiscountBasketResponse>(jtcpRequest);
       }
       string logId = Utility.GetLogId();
@@ -52,10 +52,10 @@ namespace Fenletec.PosLib
           NameValueCollection nameValueCollection = new NameValueCollection();
           // Both keys travel in one Authorization header. For example, location key L1 and
           // business key B2 give "Token token=L1,btoken=B2".
-          nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", (object) this._locationKey, (object) this._businessKey));
-          string data = JObject.FromObject((object) requestModel).ToString();
+          nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", this._locationKey, this._businessKey));
+          string data = JObject.FromObject(requestModel).ToString();
           APIResponse apiResponse = ServiceCaller.PostRequest(Constants.DISCOUNT_SELECT_API_URL, nameValueCollection, data, logId, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "");
-          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + (object) apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
           if (apiResponse.HttpStatusCode == HttpStatusCode.OK)
           {
             DiscountBasketResponse basketResponse = JsonConvert.DeserializeObject<DiscountBasketResponse>(apiResponse.Message);
@@ -125,7 +125,7 @@ namespace Fenletec.PosLib
         JObject jtcpRequest = new JObject();
         jtcpRequest.Add("method", (JToken) currentMethod.Name);
         jtcpRequest.Add("className", (JToken) name);
-        jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject((object) requestModel)));
+        jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject(requestModel)));
         return this.SendTCPRequest<DiscountBasketResponse>(jtcpRequest);
       }
       string logId = Utility.GetLogId();
@@ -135,12 +135,12 @@ namespace Fenletec.PosLib
         try
         {
           NameValueCollection nameValueCollection = new NameValueCollection();
-          nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", (object) this._locationKey, (object) this._businessKey));
-          string data = JObject.FromObject((object) requestModel).ToString();
+          nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", this._locationKey, this._businessKey));
+          string data = JObject.FromObject(requestModel).ToString();
           // Removal sends the request body with an HTTP DELETE, unlike the add and lookup calls,
           // which use POST.
           APIResponse apiResponse = ServiceCaller.DeleteRequest(Constants.DISCOUNT_UNSELECT_API_URL, nameValueCollection, data, logId, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "");
-          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + (object) apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
           if (apiResponse.HttpStatusCode == HttpStatusCode.OK)
           {
             DiscountBasketResponse basketResponse = JsonConvert.DeserializeObject<DiscountBasketResponse>(apiResponse.Message);
@@ -201,7 +201,7 @@ namespace Fenletec.PosLib
         JObject jtcpRequest = new JObject();
         jtcpRequest.Add("method", (JToken) currentMethod.Name);
         jtcpRequest.Add("className", (JToken) name);
-        jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject((object) requestModel)));
+        jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject(requestModel)));
         return this.SendTCPRequest<DiscountLookupResponse>(jtcpRequest);
       }
       string logId = Utility.GetLogId();
@@ -211,10 +211,10 @@ namespace Fenletec.PosLib
         try
         {
           NameValueCollection nameValueCollection = new NameValueCollection();
-          nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", (object) this._locationKey, (object) this._businessKey));
-          string data = JObject.FromObject((object) requestModel).ToString();
+          nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", this._locationKey, this._businessKey));
+          string data = JObject.FromObject(requestModel).ToString();
           APIResponse apiResponse = ServiceCaller.PostRequest(Constants.DISCOUNT_LOOKUP_API_URL, nameValueCollection, data, logId, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "");
-          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + (object) apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
           if (apiResponse.HttpStatusCode == HttpStatusCode.OK)
           {
             // Null values in the JSON are skipped, so the matching properties keep whatever the
@@ -288,7 +288,7 @@ namespace Fenletec.PosLib
         JObject jtcpRequest = new JObject();
         jtcpRequest.Add("method", (JToken) currentMethod.Name);
         jtcpRequest.Add("className", (JToken) name);
-        jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject((object) requestModel)));
+        jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject(requestModel)));
         return this.SendTCPRequest<ProcessBatchRedemptionsResponse>(jtcpRequest);
       }
       string logId = Utility.GetLogId();
@@ -298,12 +298,12 @@ namespace Fenletec.PosLib
         try
         {
           NameValueCollection nameValueCollection = new NameValueCollection();
-          nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", (object) this._locationKey, (object) this._businessKey));
-          string data = JObject.FromObject((object) requestModel).ToString();
+          nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", this._locationKey, this._businessKey));
+          string data = JObject.FromObject(requestModel).ToString();
           // With QueryOnly set, this call to the batch redemptions endpoint only asks whether the
           // discounts are possible.
           APIResponse apiResponse = ServiceCaller.PostRequest(Constants.BATCH_REDEMPTIONS_API_URL, nameValueCollection, data, logId, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "");
-          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + (object) apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
           if (apiResponse.HttpStatusCode == HttpStatusCode.OK)
           {
             // Null values in the JSON are skipped here as well, so properties keep their
