@@ -12,31 +12,31 @@ namespace TransactionManager.MessageBuilder
     {
         private string BuildWICCardRequest(WICCardRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo, string strRequest)
         {
-            string empty = string.Empty;
+            string strRequestMsg = string.Empty;
             // The stamp uses "hh", a 12-hour clock with no AM/PM mark. So 1 AM and 1 PM on the
             // same day give the same value.
-            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            string dateTime = DateTime.Now.ToString("MMddyyyyhhmmss");
             try
             {
-                object value2 = RULE_SET.Clone(RULE_SET.WICCardRequest);
-                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.WICCardRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
                     string langIndicator = LanguageIndicator(objRequest.LangIndicator);
                     // The normalized indicator is written back onto the caller's request object,
                     // not only used in the message.
                     objRequest.LangIndicator = langIndicator;
-                    string text = string.Empty;
+                    string strJParam = string.Empty;
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
                     dictionary.Add("302.63", objRequest.ADSDKSpecVer);
                     dictionary.Add("302.1", objRequest.HotCardListDate);
                     dictionary.Add("302.2", objRequest.HotCardListTime);
                     dictionary.Add("12.63", objRequest.SessionId);
-                    text = BuildJSONParamString(dictionary);
+                    strJParam = BuildJSONParamString(dictionary);
                     dictionary = null;
-                    string text2 = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.PrescriptionData);
-                    string text3 = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.BlockWICTrans);
+                    string strPrescriptionData = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.PrescriptionData);
+                    string strBlockWICTrans = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.BlockWICTrans);
                     try
                     {
                         bool valid = string.IsNullOrEmpty(objRequest.ScreenTimeOut);                   
@@ -60,47 +60,47 @@ namespace TransactionManager.MessageBuilder
                     // Field values are joined into the message as they stand, with no escaping.
                     // The JParam block joins three JSON fragments with commas. If a fragment comes
                     // back empty, the block holds an empty slot.
-                    empty = "<WICCardRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&Header=" + objRequest.Header + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&WICTransType=" + objRequest.WICTransType + "&TransactionDate=" + objRequest.TransactionDate + "&TransactionTime=" + objRequest.TransactionTime + "&LangIndicator=" + objRequest.LangIndicator + "&DisplayOnly=" + objRequest.DisplayOnly + "&ClerkID=" + objRequest.ClerkID + "&ScreenTimeOut=" + objRequest.ScreenTimeOut + "&ThreadID=</WICCardRequest>&AdditionalInfo=&JParam={" + text + "," + text2 + "," + text3 + "}";
+                    strRequestMsg = "<WICCardRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&Header=" + objRequest.Header + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&WICTransType=" + objRequest.WICTransType + "&TransactionDate=" + objRequest.TransactionDate + "&TransactionTime=" + objRequest.TransactionTime + "&LangIndicator=" + objRequest.LangIndicator + "&DisplayOnly=" + objRequest.DisplayOnly + "&ClerkID=" + objRequest.ClerkID + "&ScreenTimeOut=" + objRequest.ScreenTimeOut + "&ThreadID=</WICCardRequest>&AdditionalInfo=&JParam={" + strJParam + "," + strPrescriptionData + "," + strBlockWICTrans + "}";
                     string cCTID = objRequest.CCTID;
-                    string text4 = belteTraHelper.CanEncryptRequest(cCTID);
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
                     // Only encrypt codes "8" or "08" select mode "07". Every other result,
                     // including null or empty, falls to "00".
-                    if (text4 == "8" || text4 == "08")
+                    if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                        strRequestMsg = belteTraHelper.BuildBELTETRARequest(strRequestMsg, "07", dateTime, intClientNo, null);
                     }
                     else
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                        strRequestMsg = belteTraHelper.BuildBELTETRARequest(strRequestMsg, "00", dateTime, intClientNo, null);
                     }
                 }
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                log.Error(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildWICCardRequest: " + ex2.Message);
+                log.Error(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildWICCardRequest: " + ex.Message);
                 // If the failure happens before GET_VALIDATION_RESULT runs, this flag is set on
                 // the result object the caller passed in. Any failure returns an empty string.
                 objValidationResult.IsValidRequest = false;
             }
-            return empty;
+            return strRequestMsg;
         }
 
         private string BuildOtherAmountRequest(OtherAmountRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
         {
-            string empty = string.Empty;
-            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            string strRequest = string.Empty;
+            string dateTime = DateTime.Now.ToString("MMddyyyyhhmmss");
             try
             {
-                object value2 = RULE_SET.Clone(RULE_SET.OtherAmountRequest);
-                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.OtherAmountRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
                     string langIndicator = LanguageIndicator(objRequest.LanguageIndicator);
                     objRequest.LanguageIndicator = langIndicator;
-                    string text = string.Empty;
+                    string strJParam = string.Empty;
                     string cCTID = objRequest.CCTID;
-                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
                     dictionary.Add("302.63", objRequest.ADSDKSpecVer);
                     dictionary.Add("302.75", objRequest.PromptType);
@@ -108,9 +108,9 @@ namespace TransactionManager.MessageBuilder
                     dictionary.Add("302.77", objRequest.AmountForCalculation);
                     dictionary.Add("12.63", objRequest.SessionId);
                     dictionary.Add("3.4", objRequest.LanguageIndicator);
-                    text = BuildJSONParamString(dictionary);
+                    strJParam = BuildJSONParamString(dictionary);
                     dictionary = null;
-                    string text3 = null;
+                    string strButtonData = null;
                     // Buttons are read only when both the wrapper and its list are present.
                     // Otherwise no count check is made.
                     bool flag = objRequest.ButtonsData != null && objRequest.ButtonsData.ButtonData != null;
@@ -129,12 +129,12 @@ namespace TransactionManager.MessageBuilder
                         }
                         foreach (ButtonData current in objRequest.ButtonsData.ButtonData)
                         {
-                            text3 = text3 + current.DisplayItem + "~" + current.ReturnAmount + "\u001e";
+                            strButtonData = strButtonData + current.DisplayItem + "~" + current.ReturnAmount + "\u001e";
                         }
-                        bool flag3 = !string.IsNullOrEmpty(text3);
+                        bool flag3 = !string.IsNullOrEmpty(strButtonData);
                         if (flag3)
                         {
-                            text3 = text3.Substring(0, text3.Length - 1);
+                            strButtonData = strButtonData.Substring(0, strButtonData.Length - 1);
                         }
                     }
                     bool flag4 = !string.IsNullOrEmpty(objRequest.TimeOut);
@@ -149,17 +149,17 @@ namespace TransactionManager.MessageBuilder
                             objRequest.TimeOut = Convert.ToString(result - 1);
                         }
                     }
-                    empty = "<OtherAmountRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&HeaderText=" + objRequest.HeaderText + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&NumberofButtons=" + objRequest.NumberofButtons + "&ButtonsData=" + text3 + "&LabelText=" + objRequest.LabelText + "&MaxInputLength=" + objRequest.MaxInputLength + "&Button1Text=" + objRequest.Button1Text + "&Button2Text=" + objRequest.Button2Text + "&Timeout=" + objRequest.TimeOut + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</OtherAmountRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    strRequest = "<OtherAmountRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&HeaderText=" + objRequest.HeaderText + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&NumberofButtons=" + objRequest.NumberofButtons + "&ButtonsData=" + strButtonData + "&LabelText=" + objRequest.LabelText + "&MaxInputLength=" + objRequest.MaxInputLength + "&Button1Text=" + objRequest.Button1Text + "&Button2Text=" + objRequest.Button2Text + "&Timeout=" + objRequest.TimeOut + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</OtherAmountRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
                     // This message takes the "07" mode for encrypt codes "5"/"05" as well as
                     // "8"/"08". The other builders here use "07" only for "8"/"08".
-                    bool flag6 = text2 == "5" || text2 == "05" || text2 == "8" || text2 == "08";
+                    bool flag6 = strEncryptionIndicator == "5" || strEncryptionIndicator == "05" || strEncryptionIndicator == "8" || strEncryptionIndicator == "08";
                     if (flag6)
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
                     }
                     else
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "00", dateTime, intClientNo, null);
                     }
                 }
             }
@@ -170,36 +170,36 @@ namespace TransactionManager.MessageBuilder
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildOtherAmountRequest: " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
-            return empty;
+            return strRequest;
         }
 
         private string BuildGetStoredBatchRequest(GetStoredBatchRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
         {
-            string empty = string.Empty;
-            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            string strRequest = string.Empty;
+            string dateTime = DateTime.Now.ToString("MMddyyyyhhmmss");
             try
             {
-                object value2 = RULE_SET.Clone(RULE_SET.GetStoredBatchRequest);
-                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.GetStoredBatchRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
-                    string text = string.Empty;
+                    string strJParam = string.Empty;
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
                     dictionary.Add("302.63", objRequest.ADSDKSpecVer);
                     dictionary.Add("12.63", objRequest.SessionId);
-                    text = BuildJSONParamString(dictionary);
+                    strJParam = BuildJSONParamString(dictionary);
                     dictionary = null;
-                    empty = "<GetStoredBatchRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</GetStoredBatchRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    strRequest = "<GetStoredBatchRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</GetStoredBatchRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
                     string cCTID = objRequest.CCTID;
-                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
-                    if (text2 == "8" || text2 == "08")
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
                     }
                     else
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "00", dateTime, intClientNo, null);
                     }
                 }
             }
@@ -208,18 +208,18 @@ namespace TransactionManager.MessageBuilder
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildGetStoredBatchRequest: " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
-            return empty;
+            return strRequest;
         }
 
         private string BuildUploadStoredBatchRequest(UploadStoredBatchRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
         {
-            string empty = string.Empty;
-            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            string strRequest = string.Empty;
+            string dateTime = DateTime.Now.ToString("MMddyyyyhhmmss");
             try
             {
-                object value2 = RULE_SET.Clone(RULE_SET.UploadStoredBatchRequest);
-                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.UploadStoredBatchRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
                     bool flag = !string.IsNullOrEmpty(objRequest.TimeOut);
@@ -235,23 +235,23 @@ namespace TransactionManager.MessageBuilder
                             objRequest.TimeOut = Convert.ToString(result - 1);
                         }
                     }
-                    string text = string.Empty;
+                    string strJParam = string.Empty;
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
                     dictionary.Add("301.15", objRequest.BatchActionCode);
                     dictionary.Add("302.63", objRequest.ADSDKSpecVer);
                     dictionary.Add("12.63", objRequest.SessionId);
-                    text = BuildJSONParamString(dictionary);
+                    strJParam = BuildJSONParamString(dictionary);
                     dictionary = null;
-                    empty = "<UploadStoredBatchRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=" + objRequest.ClerkID + "&TimeOut=" + objRequest.TimeOut + "&ThreadID=</UploadStoredBatchRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    strRequest = "<UploadStoredBatchRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=" + objRequest.ClerkID + "&TimeOut=" + objRequest.TimeOut + "&ThreadID=</UploadStoredBatchRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
                     string cCTID = objRequest.CCTID;
-                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
-                    if (text2 == "8" || text2 == "08")
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
                     }
                     else
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "00", dateTime, intClientNo, null);
                     }
                 }
             }
@@ -260,34 +260,34 @@ namespace TransactionManager.MessageBuilder
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildUploadStoredBatchRequest: " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
-            return empty;
+            return strRequest;
         }
 
         public string BuildPosFeaturedListRequest(PosFeaturedListRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
         {
-            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            string dateTime = DateTime.Now.ToString("MMddyyyyhhmmss");
             try
             {
-                object value2 = RULE_SET.Clone(RULE_SET.PosFeaturedListRequest);
-                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.PosFeaturedListRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 // Whatever validation found, the flag is set to true here, so the message below is
                 // always built unless an exception is thrown.
                 objValidationResult.IsValidRequest = true;
                 if (objValidationResult.IsValidRequest)
                 {
-                    string text = string.Empty;
+                    string strJParam = string.Empty;
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
                     dictionary.Add("302.63", objRequest.ADSDKSpecVer);
                     dictionary.Add("12.63", objRequest.SessionId);
-                    text = BuildJSONParamString(dictionary);
+                    strJParam = BuildJSONParamString(dictionary);
                     dictionary = null;
                     // ClerkID is always sent as 111, whatever the request carries.
-                    string text2 = "<PosFeaturedListRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=111" + "&ThreadID=</PosFeaturedListRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    string strRequest = "<PosFeaturedListRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=111" + "&ThreadID=</PosFeaturedListRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
                     // This message is always wrapped with mode "00", whatever the terminal's
                     // encrypt code.
-                    text2 = belteTraHelper.BuildBELTETRARequest(text2, "00", value, intClientNo, null);
-                    return text2;
+                    strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "00", dateTime, intClientNo, null);
+                    return strRequest;
                 }
                 objValidationResult.IsValidRequest = false;
                 return string.Empty;
@@ -302,24 +302,24 @@ namespace TransactionManager.MessageBuilder
 
         private string BuildSetStaticIPAddrRequest(SetStaticIPAddrRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
         {
-            string empty = string.Empty;
-            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            string strRequest = string.Empty;
+            string dateTime = DateTime.Now.ToString("MMddyyyyhhmmss");
             try
             {
-                object value2 = RULE_SET.Clone(RULE_SET.SetStaticIPAddrRequest);
-                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.SetStaticIPAddrRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
-                    string text = string.Empty;
+                    string strJParam = string.Empty;
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
                     dictionary.Add("302.63", objRequest.ADSDKSpecVer);
-                    text = BuildJSONParamString(dictionary);
+                    strJParam = BuildJSONParamString(dictionary);
                     dictionary = null;
-                    empty = "<SetStaticIPAddrRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&IPAddress=" + objRequest.IPAddress + "&DNS1Address=" + objRequest.DNS1Address + "&DNS2Address=" + objRequest.DNS2Address + "&GatewayAddress=" + objRequest.GatewayAddress + "&SubnetMaskAddress=" + objRequest.SubnetMaskAddress + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</SetStaticIPAddrRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    strRequest = "<SetStaticIPAddrRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&IPAddress=" + objRequest.IPAddress + "&DNS1Address=" + objRequest.DNS1Address + "&DNS2Address=" + objRequest.DNS2Address + "&GatewayAddress=" + objRequest.GatewayAddress + "&SubnetMaskAddress=" + objRequest.SubnetMaskAddress + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</SetStaticIPAddrRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
                     // Network settings are always wrapped with mode "00", with no encrypt check.
                     // Only the spec version goes into JParam.
-                    empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                    strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "00", dateTime, intClientNo, null);
                 }
             }
             catch (Exception ex)
@@ -327,41 +327,41 @@ namespace TransactionManager.MessageBuilder
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildSetStaticIPAddrRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
-            return empty;
+            return strRequest;
         }
 
         private string BuildLaneRequest(LaneRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
         {
-            string empty = string.Empty;
-            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            string strRequest = string.Empty;
+            string dateTime = DateTime.Now.ToString("MMddyyyyhhmmss");
             try
             {
-                object value2 = RULE_SET.Clone(RULE_SET.LaneRequest);
-                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.LaneRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
                     string langIndicator = LanguageIndicator(objRequest.LanguageIndicator);
                     objRequest.LanguageIndicator = langIndicator;
-                    string text = string.Empty;
+                    string strJParam = string.Empty;
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
                     dictionary.Add("12.63", objRequest.SessionId);
                     dictionary.Add("3.4", objRequest.LanguageIndicator);
                     dictionary.Add("301.27", objRequest.MessageLine3);
-                    text = BuildJSONParamString(dictionary);
+                    strJParam = BuildJSONParamString(dictionary);
                     dictionary = null;
                     // ADSDKSpecVer goes as a plain field here, not in JParam. MessageLine3 travels
                     // only inside JParam.
-                    empty = "<LaneRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ADSDKSpecVer=" + objRequest.ADSDKSpecVer + "&LaneType=" + objRequest.LaneType + "&DisplayType=" + objRequest.DisplayType + "&HeaderText=" + objRequest.HeaderText + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</LaneRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    strRequest = "<LaneRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ADSDKSpecVer=" + objRequest.ADSDKSpecVer + "&LaneType=" + objRequest.LaneType + "&DisplayType=" + objRequest.DisplayType + "&HeaderText=" + objRequest.HeaderText + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</LaneRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
                     string cCTID = objRequest.CCTID;
-                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
-                    if (text2 == "8" || text2 == "08")
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
                     }
                     else
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "00", dateTime, intClientNo, null);
                     }
                 }
             }
@@ -370,23 +370,23 @@ namespace TransactionManager.MessageBuilder
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildLaneRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
-            return empty;
+            return strRequest;
         }
 
         private string BuildDeviceOperationRequest(DeviceOperationRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
         {
-            string empty = string.Empty;
+            string strRequest = string.Empty;
             try
             {
-                object value = RULE_SET.Clone(RULE_SET.DeviceOperationRequest);
-                value = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.DeviceOperationRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
                     // Device commands are sent as JSON of the whole request object between literal
                     // <<STX>> and <<ETX>> markers. They never pass through BuildBELTETRARequest, so no
                     // encryption mode applies.
-                    empty = "<<STX>>{\"DeviceOperationRequest\":" + JsonConvert.SerializeObject(objRequest) + "}<<ETX>>";
+                    strRequest = "<<STX>>{\"DeviceOperationRequest\":" + JsonConvert.SerializeObject(objRequest) + "}<<ETX>>";
                 }
             }
             catch (Exception ex)
@@ -394,22 +394,22 @@ namespace TransactionManager.MessageBuilder
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildDeviceOperationRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
-            return empty;
+            return strRequest;
         }
 
         private string BuildDeviceDataRequest(DeviceDataRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
         {
-            string empty = string.Empty;
+            string strRequest = string.Empty;
             try
             {
-                object value = RULE_SET.Clone(RULE_SET.DeviceDataRequest);
-                value = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.DeviceDataRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
                     // This has the same framing as the device operation message: the whole request
                     // serialized as JSON, not wrapped or encrypted.
-                    empty = "<<STX>>{\"DeviceDataRequest\":" + JsonConvert.SerializeObject(objRequest) + "}<<ETX>>";
+                    strRequest = "<<STX>>{\"DeviceDataRequest\":" + JsonConvert.SerializeObject(objRequest) + "}<<ETX>>";
                 }
             }
             catch (Exception ex)
@@ -417,26 +417,26 @@ namespace TransactionManager.MessageBuilder
                 log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuildDeviceDataRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
-            return empty;
+            return strRequest;
         }
 
         private string BuildGetConfigParamRequest(GetConfigParamRequest objRequest, ref VALIDATION_RESULT objValidationResult, int intClientNo)
         {
-            string empty = string.Empty;
-            string value = DateTime.Now.ToString("MMddyyyyhhmmss");
+            string strRequest = string.Empty;
+            string dateTime = DateTime.Now.ToString("MMddyyyyhhmmss");
             try
             {
-                object value2 = RULE_SET.Clone(RULE_SET.GetConfigParamRequest);
-                value2 = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, value2);
-                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, value2, true);
+                object objRuleSet = RULE_SET.Clone(RULE_SET.GetConfigParamRequest);
+                objRuleSet = ObjValidationEngine.GetRuleSetForSpecVersion(objRequest.ADSDKSpecVer, objRuleSet);
+                objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
-                    string text = string.Empty;
-                    int num = 0;
+                    string strJParam = string.Empty;
+                    int paramIndex = 0;
                     try
                     {
                         // With no details or no ParamInfo list, the local lookup is skipped and
-                        // num stays 0.
+                        // paramIndex stays 0.
                         bool flag = objRequest.GetConfigParamDetails == null || objRequest.GetConfigParamDetails.ParamInfo == null;
                         if (!flag)
                         {
@@ -445,12 +445,12 @@ namespace TransactionManager.MessageBuilder
                             // call.
                             APIXmlReqMsgBuilder.getJSONConfigParamFromRequest = string.Empty;
                             int count = objRequest.GetConfigParamDetails.ParamInfo.Count;
-                            int num2 = 0;
-                            // The loop runs once per original entry, counted by num2. It does not
-                            // depend on num, because removals shrink the list while num only moves
+                            int entriesVisited = 0;
+                            // The loop runs once per original entry, counted by entriesVisited. It does not
+                            // depend on paramIndex, because removals shrink the list while paramIndex only moves
                             // past kept entries. Example: three entries with indicators
-                            // "2","0","1" end with num = 2 and two entries left.
-                            while (num2 < count)
+                            // "2","0","1" end with paramIndex = 2 and two entries left.
+                            while (entriesVisited < count)
                             {
                                 try
                                 {
@@ -458,14 +458,14 @@ namespace TransactionManager.MessageBuilder
                                     // here from local configuration. Any other indicator skips the
                                     // lookup and moves the index on, so the entry stays in the
                                     // list as it was.
-                                    bool flag2 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].FFIndicator) == "2" || Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].FFIndicator) == "0";
+                                    bool flag2 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) == "2" || Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) == "0";
                                     if (flag2)
                                     {
                                         Tuple<string, string> tuple;
                                         // The ParameterID is looked up in the configuration map.
                                         // Item1 of the result names a property on type, and that
                                         // property's value becomes the answer.
-                                        bool flag3 = AESDK_CONFIG.keyValuePairs_ConfigParams.TryGetValue(Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].ParameterID), out tuple);
+                                        bool flag3 = AESDK_CONFIG.keyValuePairs_ConfigParams.TryGetValue(Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].ParameterID), out tuple);
                                         if (flag3)
                                         {
                                             PropertyInfo[] properties = type.GetProperties();
@@ -482,7 +482,7 @@ namespace TransactionManager.MessageBuilder
                                                     {
                                                         APIXmlReqMsgBuilder.getJSONConfigParamFromRequest,
                                                         "{\"302.90\":\"2\",\"302.83\":\"",
-                                                        objRequest.GetConfigParamDetails.ParamInfo[num].ParameterID,
+                                                        objRequest.GetConfigParamDetails.ParamInfo[paramIndex].ParameterID,
                                                         "\",\"302.84\":\"",
                                                         Convert.ToString(propertyInfo.GetValue(null, null)),
                                                         "\"};"
@@ -490,15 +490,15 @@ namespace TransactionManager.MessageBuilder
                                                     // An entry with indicator "2" is answered locally
                                                     // and removed from the list. An entry with "0" is
                                                     // answered but kept, and the index steps past it.
-                                                    bool flag5 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].FFIndicator) != "0";
+                                                    bool flag5 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) != "0";
                                                     if (flag5)
                                                     {
                                                         // After RemoveAt, the next entry slides into the
-                                                        // same index, so num must not be increased here.
-                                                        objRequest.GetConfigParamDetails.ParamInfo.RemoveAt(num);
+                                                        // same index, so paramIndex must not be increased here.
+                                                        objRequest.GetConfigParamDetails.ParamInfo.RemoveAt(paramIndex);
                                                         break;
                                                     }
-                                                    num++;
+                                                    paramIndex++;
                                                     break;
                                                 }
                                             }
@@ -509,68 +509,68 @@ namespace TransactionManager.MessageBuilder
                                             // "Invalid Request Field" as the value. The "2"
                                             // entries are removed just as matched ones are, and
                                             // others are kept.
-                                            APIXmlReqMsgBuilder.getJSONConfigParamFromRequest = APIXmlReqMsgBuilder.getJSONConfigParamFromRequest + "{\"302.90\":\"2\",\"302.83\":\"" + objRequest.GetConfigParamDetails.ParamInfo[num].ParameterID + "\",\"302.84\":\"Invalid Request Field\"};";
-                                            bool flag6 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[num].FFIndicator) == "2";
+                                            APIXmlReqMsgBuilder.getJSONConfigParamFromRequest = APIXmlReqMsgBuilder.getJSONConfigParamFromRequest + "{\"302.90\":\"2\",\"302.83\":\"" + objRequest.GetConfigParamDetails.ParamInfo[paramIndex].ParameterID + "\",\"302.84\":\"Invalid Request Field\"};";
+                                            bool flag6 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) == "2";
                                             if (flag6)
                                             {
-                                                objRequest.GetConfigParamDetails.ParamInfo.RemoveAt(num);
+                                                objRequest.GetConfigParamDetails.ParamInfo.RemoveAt(paramIndex);
                                             }
                                             else
                                             {
-                                                num++;
+                                                paramIndex++;
                                             }
                                         }
                                     }
                                     else
                                     {
-                                        num++;
+                                        paramIndex++;
                                     }
                                 }
                                 catch (Exception ex)
                                 {
                                     APIXmlReqMsgBuilder.log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "[Exception In Getting matching Values] : " + ex.Message);
                                 }
-                                num2++;
+                                entriesVisited++;
                             }
                         }
                     }
-                    catch (Exception ex2)
+                    catch (Exception ex)
                     {
-                        APIXmlReqMsgBuilder.log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "[GetADSDKParams] Error in BuildGetConfigParamRequest: " + ex2.Message);
+                        APIXmlReqMsgBuilder.log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "[GetADSDKParams] Error in BuildGetConfigParamRequest: " + ex.Message);
                     }
-                    // num is the index the loop reached, which is the number of entries it stepped
+                    // paramIndex is the index the loop reached, which is the number of entries it stepped
                     // past and left in the list. It is stored before the remaining list is turned
                     // into JSON.
-                    APIXmlReqMsgBuilder.GET_PARAMS_COUNT_LIMIT = num;
-                    num = 0;
+                    APIXmlReqMsgBuilder.GET_PARAMS_COUNT_LIMIT = paramIndex;
+                    paramIndex = 0;
                     // What gets serialized is the list after the local answers were removed, so
                     // only entries not answered here go to the terminal.
-                    text = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.GetConfigParamDetails);
+                    strJParam = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.GetConfigParamDetails);
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
                     dictionary.Add("12.63", objRequest.SessionId);
-                    text = text + "," + BuildJSONParamString(dictionary);
+                    strJParam = strJParam + "," + BuildJSONParamString(dictionary);
                     dictionary = null;
                     // ClerkID is not part of this message, and ADSDKSpecVer travels as a plain
                     // field.
-                    empty = "<GetConfigParamRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ADSDKSpecVer=" + objRequest.ADSDKSpecVer + "&ThreadID=</GetConfigParamRequest>&AdditionalInfo=&JParam={" + text + "}";
+                    strRequest = "<GetConfigParamRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ADSDKSpecVer=" + objRequest.ADSDKSpecVer + "&ThreadID=</GetConfigParamRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
                     string cCTID = objRequest.CCTID;
-                    string text2 = belteTraHelper.CanEncryptRequest(cCTID);
-                    if (text2 == "8" || text2 == "08")
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "07", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
                     }
                     else
                     {
-                        empty = belteTraHelper.BuildBELTETRARequest(empty, "00", value, intClientNo, null);
+                        strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "00", dateTime, intClientNo, null);
                     }
                 }
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
-                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuilGetConfigRequest : " + ex3.Message);
+                log.Info(GlobalVar.gThreadNo(GlobalVar.gintClientNo) + "Error in BuilGetConfigRequest : " + ex.Message);
                 objValidationResult.IsValidRequest = false;
             }
-            return empty;
+            return strRequest;
         }
     }
 }
