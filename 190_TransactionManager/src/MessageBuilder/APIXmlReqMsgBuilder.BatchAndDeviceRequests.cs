@@ -39,12 +39,10 @@ namespace TransactionManager.MessageBuilder
                     string strBlockWICTrans = GlobalVar.ConvertXMLToJSONISOMultCount(objRequest.BlockWICTrans);
                     try
                     {
-                        bool valid = string.IsNullOrEmpty(objRequest.ScreenTimeOut);                   
-                        if (!valid)
+                        if (!string.IsNullOrEmpty(objRequest.ScreenTimeOut))
                         {
                             int result = 0;
-                            bool valid2 = int.TryParse(objRequest.ScreenTimeOut, out result);
-                            if (valid2)
+                            if (int.TryParse(objRequest.ScreenTimeOut, out result))
                             {
                                 // The screen timeout is cut by 5 before sending. Example: "30"
                                 // goes out as "25", and "3" as "-2". A value that doesn't parse is
@@ -61,8 +59,7 @@ namespace TransactionManager.MessageBuilder
                     // The JParam block joins three JSON fragments with commas. If a fragment comes
                     // back empty, the block holds an empty slot.
                     strRequestMsg = "<WICCardRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&Header=" + objRequest.Header + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&WICTransType=" + objRequest.WICTransType + "&TransactionDate=" + objRequest.TransactionDate + "&TransactionTime=" + objRequest.TransactionTime + "&LangIndicator=" + objRequest.LangIndicator + "&DisplayOnly=" + objRequest.DisplayOnly + "&ClerkID=" + objRequest.ClerkID + "&ScreenTimeOut=" + objRequest.ScreenTimeOut + "&ThreadID=</WICCardRequest>&AdditionalInfo=&JParam={" + strJParam + "," + strPrescriptionData + "," + strBlockWICTrans + "}";
-                    string cCTID = objRequest.CCTID;
-                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(objRequest.CCTID);
                     // Only encrypt codes "8" or "08" select mode "07". Every other result,
                     // including null or empty, falls to "00".
                     if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
@@ -99,8 +96,7 @@ namespace TransactionManager.MessageBuilder
                     string langIndicator = LanguageIndicator(objRequest.LanguageIndicator);
                     objRequest.LanguageIndicator = langIndicator;
                     string strJParam = string.Empty;
-                    string cCTID = objRequest.CCTID;
-                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(objRequest.CCTID);
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
                     dictionary.Add("302.63", objRequest.ADSDKSpecVer);
                     dictionary.Add("302.75", objRequest.PromptType);
@@ -113,16 +109,14 @@ namespace TransactionManager.MessageBuilder
                     string strButtonData = null;
                     // Buttons are read only when both the wrapper and its list are present.
                     // Otherwise no count check is made.
-                    bool flag = objRequest.ButtonsData != null && objRequest.ButtonsData.ButtonData != null;
-                    if (flag)
+                    if (objRequest.ButtonsData != null && objRequest.ButtonsData.ButtonData != null)
                     {
                         int count = objRequest.ButtonsData.ButtonData.Count;
                         // Convert.ToInt32 turns a null NumberofButtons into 0. A non-numeric value
                         // throws, and the outer catch then marks the request invalid. On a count
                         // mismatch the flag is set to false, but the loop below still builds the
                         // message.
-                        bool flag2 = count != Convert.ToInt32(objRequest.NumberofButtons);
-                        if (flag2)
+                        if (count != Convert.ToInt32(objRequest.NumberofButtons))
                         {
                             objValidationResult.IsValidRequest = false;
                             objValidationResult.ErrorsInRequest = "BUTTON DATA MISMATCH";
@@ -131,18 +125,15 @@ namespace TransactionManager.MessageBuilder
                         {
                             strButtonData = strButtonData + current.DisplayItem + "~" + current.ReturnAmount + "\u001e";
                         }
-                        bool flag3 = !string.IsNullOrEmpty(strButtonData);
-                        if (flag3)
+                        if (!string.IsNullOrEmpty(strButtonData))
                         {
                             strButtonData = strButtonData.Substring(0, strButtonData.Length - 1);
                         }
                     }
-                    bool flag4 = !string.IsNullOrEmpty(objRequest.TimeOut);
-                    if (flag4)
+                    if (!string.IsNullOrEmpty(objRequest.TimeOut))
                     {
                         int result = 0;
-                        bool flag5 = int.TryParse(objRequest.TimeOut, out result);
-                        if (flag5)
+                        if (int.TryParse(objRequest.TimeOut, out result))
                         {
                             // The timeout sent is one less than the one given. Example: "30" goes
                             // out as "29". Text that isn't a number is sent unchanged.
@@ -152,8 +143,7 @@ namespace TransactionManager.MessageBuilder
                     strRequest = "<OtherAmountRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&HeaderText=" + objRequest.HeaderText + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&NumberofButtons=" + objRequest.NumberofButtons + "&ButtonsData=" + strButtonData + "&LabelText=" + objRequest.LabelText + "&MaxInputLength=" + objRequest.MaxInputLength + "&Button1Text=" + objRequest.Button1Text + "&Button2Text=" + objRequest.Button2Text + "&Timeout=" + objRequest.TimeOut + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</OtherAmountRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
                     // This message takes the "07" mode for encrypt codes "5"/"05" as well as
                     // "8"/"08". The other builders here use "07" only for "8"/"08".
-                    bool flag6 = strEncryptionIndicator == "5" || strEncryptionIndicator == "05" || strEncryptionIndicator == "8" || strEncryptionIndicator == "08";
-                    if (flag6)
+                    if (strEncryptionIndicator == "5" || strEncryptionIndicator == "05" || strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
                         strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
                     }
@@ -191,8 +181,7 @@ namespace TransactionManager.MessageBuilder
                     strJParam = BuildJSONParamString(dictionary);
                     dictionary = null;
                     strRequest = "<GetStoredBatchRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</GetStoredBatchRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
-                    string cCTID = objRequest.CCTID;
-                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(objRequest.CCTID);
                     if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
                         strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
@@ -222,12 +211,10 @@ namespace TransactionManager.MessageBuilder
                 objValidationResult = ObjValidationEngine.GET_VALIDATION_RESULT(objRequest, objRuleSet, true);
                 if (objValidationResult.IsValidRequest)
                 {
-                    bool flag = !string.IsNullOrEmpty(objRequest.TimeOut);
-                    if (flag)
+                    if (!string.IsNullOrEmpty(objRequest.TimeOut))
                     {
                         int result = 0;
-                        bool flag2 = int.TryParse(objRequest.TimeOut, out result);
-                        if (flag2)
+                        if (int.TryParse(objRequest.TimeOut, out result))
                         {
                             // This has the same one-less rule as the other amount prompt. Example:
                             // "60" goes out as "59". It is written back onto the request before
@@ -243,8 +230,7 @@ namespace TransactionManager.MessageBuilder
                     strJParam = BuildJSONParamString(dictionary);
                     dictionary = null;
                     strRequest = "<UploadStoredBatchRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ClerkID=" + objRequest.ClerkID + "&TimeOut=" + objRequest.TimeOut + "&ThreadID=</UploadStoredBatchRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
-                    string cCTID = objRequest.CCTID;
-                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(objRequest.CCTID);
                     if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
                         strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
@@ -353,8 +339,7 @@ namespace TransactionManager.MessageBuilder
                     // ADSDKSpecVer goes as a plain field here, not in JParam. MessageLine3 travels
                     // only inside JParam.
                     strRequest = "<LaneRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ADSDKSpecVer=" + objRequest.ADSDKSpecVer + "&LaneType=" + objRequest.LaneType + "&DisplayType=" + objRequest.DisplayType + "&HeaderText=" + objRequest.HeaderText + "&MessageLine1=" + objRequest.MessageLine1 + "&MessageLine2=" + objRequest.MessageLine2 + "&ClerkID=" + objRequest.ClerkID + "&ThreadID=</LaneRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
-                    string cCTID = objRequest.CCTID;
-                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(objRequest.CCTID);
                     if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
                         strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
@@ -458,21 +443,18 @@ namespace TransactionManager.MessageBuilder
                                     // here from local configuration. Any other indicator skips the
                                     // lookup and moves the index on, so the entry stays in the
                                     // list as it was.
-                                    bool flag2 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) == "2" || Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) == "0";
-                                    if (flag2)
+                                    if (Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) == "2" || Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) == "0")
                                     {
                                         Tuple<string, string> tuple;
                                         // The ParameterID is looked up in the configuration map.
                                         // Item1 of the result names a property on type, and that
                                         // property's value becomes the answer.
-                                        bool flag3 = AESDK_CONFIG.keyValuePairs_ConfigParams.TryGetValue(Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].ParameterID), out tuple);
-                                        if (flag3)
+                                        if (AESDK_CONFIG.keyValuePairs_ConfigParams.TryGetValue(Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].ParameterID), out tuple))
                                         {
                                             PropertyInfo[] properties = type.GetProperties();
                                             foreach (PropertyInfo propertyInfo in properties)
                                             {
-                                                bool flag4 = Convert.ToString(propertyInfo.Name) == Convert.ToString(tuple.Item1);
-                                                if (flag4)
+                                                if (Convert.ToString(propertyInfo.Name) == Convert.ToString(tuple.Item1))
                                                 {
                                                     // GetValue(null, null) reads the property without an
                                                     // instance, so only static properties give a value.
@@ -490,8 +472,7 @@ namespace TransactionManager.MessageBuilder
                                                     // An entry with indicator "2" is answered locally
                                                     // and removed from the list. An entry with "0" is
                                                     // answered but kept, and the index steps past it.
-                                                    bool flag5 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) != "0";
-                                                    if (flag5)
+                                                    if (Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) != "0")
                                                     {
                                                         // After RemoveAt, the next entry slides into the
                                                         // same index, so paramIndex must not be increased here.
@@ -510,8 +491,7 @@ namespace TransactionManager.MessageBuilder
                                             // entries are removed just as matched ones are, and
                                             // others are kept.
                                             APIXmlReqMsgBuilder.getJSONConfigParamFromRequest = APIXmlReqMsgBuilder.getJSONConfigParamFromRequest + "{\"302.90\":\"2\",\"302.83\":\"" + objRequest.GetConfigParamDetails.ParamInfo[paramIndex].ParameterID + "\",\"302.84\":\"Invalid Request Field\"};";
-                                            bool flag6 = Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) == "2";
-                                            if (flag6)
+                                            if (Convert.ToString(objRequest.GetConfigParamDetails.ParamInfo[paramIndex].FFIndicator) == "2")
                                             {
                                                 objRequest.GetConfigParamDetails.ParamInfo.RemoveAt(paramIndex);
                                             }
@@ -553,8 +533,7 @@ namespace TransactionManager.MessageBuilder
                     // ClerkID is not part of this message, and ADSDKSpecVer travels as a plain
                     // field.
                     strRequest = "<GetConfigParamRequest>&POSID=" + objRequest.POSID + "&APPID=" + objRequest.APPID + "&CCTID=" + objRequest.CCTID + "&ADSDKSpecVer=" + objRequest.ADSDKSpecVer + "&ThreadID=</GetConfigParamRequest>&AdditionalInfo=&JParam={" + strJParam + "}";
-                    string cCTID = objRequest.CCTID;
-                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(cCTID);
+                    string strEncryptionIndicator = belteTraHelper.CanEncryptRequest(objRequest.CCTID);
                     if (strEncryptionIndicator == "8" || strEncryptionIndicator == "08")
                     {
                         strRequest = belteTraHelper.BuildBELTETRARequest(strRequest, "07", dateTime, intClientNo, null);
