@@ -569,27 +569,27 @@ namespace TransactionManager.MessageBuilder
 					getStatusResponse = new GetStatusResponse(flgBuildTrainingModeResponse, strRequest);
 					try
 					{
-						string str = string.Empty;
+						string strSpecVersion = string.Empty;
 						if (ServiceManager.UtilityManager.AESDK_CONFIG.ISJSON)
 						{
-							str = ServiceManager.UtilityManager.GlobalVar.getJSONTagValue(strRequest, "ADSDKSPECVER");
+							strSpecVersion = ServiceManager.UtilityManager.GlobalVar.getJSONTagValue(strRequest, "ADSDKSPECVER");
 						}
 						else
 						{
-							str = ServiceManager.UtilityManager.GlobalVar.Between(strRequest, "<ADSDKSpecVer>", "</ADSDKSpecVer>");
+							strSpecVersion = ServiceManager.UtilityManager.GlobalVar.Between(strRequest, "<ADSDKSpecVer>", "</ADSDKSpecVer>");
 						}
 						// Uses the ADSDKSpecVer from the request (a JSON tag or an XML element,
 						// depending on the configured format). If the request has none, the
 						// configured ADSDKSPECVERSION is used instead. SpecVersionChanges turns
 						// either value into the key looked up in htSpecVersion.
-						str = ((!string.IsNullOrEmpty(str)) ? ServiceManager.UtilityManager.GlobalVar.SpecVersionChanges(str) : ServiceManager.UtilityManager.GlobalVar.SpecVersionChanges(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDKSPECVERSION));
-						string[] array = new string[]
+						strSpecVersion = ((!string.IsNullOrEmpty(strSpecVersion)) ? ServiceManager.UtilityManager.GlobalVar.SpecVersionChanges(strSpecVersion) : ServiceManager.UtilityManager.GlobalVar.SpecVersionChanges(ServiceManager.UtilityManager.AESDK_CONFIG.ADSDKSPECVERSION));
+						string[] parameterNames = new string[]
 						{
 							"OSVersion",
 							"DUKPT Key Status",
 							"ADE Key Status"
 						};
-						string[] array2 = new string[]
+						string[] parameterValues = new string[]
 						{
 							"306251000",
 							"Present",
@@ -599,22 +599,22 @@ namespace TransactionManager.MessageBuilder
 						// while earlier or unknown specs use SystemParamters. A version with no
 						// entry in htSpecVersion throws, and the reply is sent without either
 						// block.
-						if (!string.IsNullOrEmpty(str))
+						if (!string.IsNullOrEmpty(strSpecVersion))
 						{
-							if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[str].ToString()) >= int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.124"].ToString()))
+							if (int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion[strSpecVersion].ToString()) >= int.Parse(TransactionManager.MessageBuilder.ClXMLRespMsgBuilder.htSpecVersion["6.124"].ToString()))
 							{
 								getStatusResponse.SystemParameters = new SystemParameters();
 								getStatusResponse.SystemParameters.LineItem = new List<SystemItemConfig>();
-								for (int i = 0; i < array2.Length; i++)
+								for (int i = 0; i < parameterValues.Length; i++)
 								{
-									// Builds one line item per pair: array supplies the parameter
-									// name and array2 the value at the same index. The loop bound
-									// is array2.Length, so both arrays must keep the same length
+									// Builds one line item per pair: parameterNames supplies the parameter
+									// name and parameterValues the value at the same index. The loop bound
+									// is parameterValues.Length, so both arrays must keep the same length
 									// and order, or a name is paired with the wrong value or
-									// indexing runs past array.
+									// indexing runs past parameterNames.
 									SystemItemConfig systemItemConfig = new SystemItemConfig();
-									systemItemConfig.ParameterName = array[i];
-									systemItemConfig.ParameterValue = array2[i];
+									systemItemConfig.ParameterName = parameterNames[i];
+									systemItemConfig.ParameterValue = parameterValues[i];
 									getStatusResponse.SystemParameters.LineItem.Add(systemItemConfig);
 								}
 							}
@@ -622,11 +622,11 @@ namespace TransactionManager.MessageBuilder
 							{
 								getStatusResponse.SystemParamters = new SystemParamters();
 								getStatusResponse.SystemParamters.LineItem = new List<SystemItemConfig>();
-								for (int j = 0; j < array2.Length; j++)
+								for (int j = 0; j < parameterValues.Length; j++)
 								{
 									SystemItemConfig systemItemConfig2 = new SystemItemConfig();
-									systemItemConfig2.ParameterName = array[j];
-									systemItemConfig2.ParameterValue = array2[j];
+									systemItemConfig2.ParameterName = parameterNames[j];
+									systemItemConfig2.ParameterValue = parameterValues[j];
 									getStatusResponse.SystemParamters.LineItem.Add(systemItemConfig2);
 								}
 							}
@@ -635,11 +635,11 @@ namespace TransactionManager.MessageBuilder
 						{
 							getStatusResponse.SystemParamters = new SystemParamters();
 							getStatusResponse.SystemParamters.LineItem = new List<SystemItemConfig>();
-							for (int k = 0; k < array2.Length; k++)
+							for (int k = 0; k < parameterValues.Length; k++)
 							{
 								SystemItemConfig systemItemConfig3 = new SystemItemConfig();
-								systemItemConfig3.ParameterName = array[k];
-								systemItemConfig3.ParameterValue = array2[k];
+								systemItemConfig3.ParameterName = parameterNames[k];
+								systemItemConfig3.ParameterValue = parameterValues[k];
 								getStatusResponse.SystemParamters.LineItem.Add(systemItemConfig3);
 							}
 						}
