@@ -692,8 +692,7 @@ namespace TransactionManager.MessageBuilder
                                             Decoder utf8Decoder = Encoding.UTF8.GetDecoder();
                                             char[] charsInBuffer = new Char[bytesRec];
                                             int charCount = utf8Decoder.GetChars(bytes, 0, bytesRec, charsInBuffer, 0);
-                                            string s1 = new string(charsInBuffer);
-                                            strResponse = s1;
+                                            strResponse = new string(charsInBuffer);
                                             WriteLog(1, "DeleteOldLockFiles - Received response from BELTETRA");
                                         }
                                         catch (SocketException exP)
