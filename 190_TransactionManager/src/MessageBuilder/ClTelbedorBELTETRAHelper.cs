@@ -1681,12 +1681,12 @@ namespace TransactionManager.MessageBuilder
                     char[] charsInBuffer = new Char[bytesRec];
                     int charCount = utf8Decoder.GetChars(bytes, 0, bytesRec, charsInBuffer, 0);
 
-                    string s1 = new string(charsInBuffer);
-                    s1 = s1.Replace("\u001d", "");
-                    s1 = s1.Replace("\u001e", "");
-                    s1 = s1.Replace("\u0002", "");
-                    s1 = s1.Replace("\u0003", "");
-                    result = s1;
+                    string strReceived = new string(charsInBuffer);
+                    strReceived = strReceived.Replace("\u001d", "");
+                    strReceived = strReceived.Replace("\u001e", "");
+                    strReceived = strReceived.Replace("\u0002", "");
+                    strReceived = strReceived.Replace("\u0003", "");
+                    result = strReceived;
                     WriteLog(1, "DoGetScpDetails - Received response from BELTETRA");
                 }
                 catch (SocketException exP)
