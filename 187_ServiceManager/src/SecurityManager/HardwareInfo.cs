@@ -688,15 +688,15 @@ namespace ServiceManager.SecurityManager
             string ProcessorInformation = string.Empty;
             try
             {
-                var managementClass16 = new ManagementClass("win32_processor");
-                ManagementObjectCollection instances18 = managementClass16.GetInstances();
-                foreach (ManagementObject managementObject17 in instances18)
+                var mc = new ManagementClass("win32_processor");
+                ManagementObjectCollection moc = mc.GetInstances();
+                foreach (ManagementObject mo in moc)
                 {
-                    string text2 = (string) managementObject17["Name"];
+                    string name = (string) mo["Name"];
                     // Trademark markers are turned into symbols and runs of spaces are shortened.
                     // With several processors, only the last one is kept.
-                    text2 =
-                        text2.Replace("(TM)", "™")
+                    name =
+                        name.Replace("(TM)", "™")
                             .Replace("(tm)", "™")
                             .Replace("(R)", "®")
                             .Replace("(r)", "®")
@@ -704,8 +704,8 @@ namespace ServiceManager.SecurityManager
                             .Replace("(c)", "©")
                             .Replace("    ", " ")
                             .Replace("  ", " ");
-                    ProcessorInformation = text2 + ", " + (string) managementObject17["Caption"] + ", " +
-                                           (string) managementObject17["SocketDesignation"];
+                    ProcessorInformation = name + ", " + (string) mo["Caption"] + ", " +
+                                           (string) mo["SocketDesignation"];
                 }
             }
             catch (Exception)
@@ -724,11 +724,11 @@ namespace ServiceManager.SecurityManager
             string strComputerName = string.Empty;
             try
             {
-                var managementClass17 = new ManagementClass("Win32_ComputerSystem");
-                ManagementObjectCollection instances19 = managementClass17.GetInstances();
-                foreach (ManagementObject managementObject18 in instances19)
+                var mc = new ManagementClass("Win32_ComputerSystem");
+                ManagementObjectCollection moc = mc.GetInstances();
+                foreach (ManagementObject mo in moc)
                 {
-                    strComputerName = (string) managementObject18["Name"];
+                    strComputerName = (string) mo["Name"];
                 }
             }
             catch (Exception)
