@@ -30,7 +30,7 @@ namespace Fenletec.PosLib
         // name of its first parameter. For example, it sends "AddItemsToDiscountBasket" with
         // "AddItemsToDiscountBasketRequest". Renaming either one changes what the TCP side
         // receives. Index 0 assumes the method keeps at least one parameter.
-        string name = ((IEnumerable<ParameterInfo>) currentMethod.GetParameters()).ToArray<ParameterInfo>()[0].ParameterType.Name;
+        string name = currentMethod.GetParameters().ToArray<ParameterInfo>()[0].ParameterType.Name;
         JObject jtcpRequest = new JObject();
         jtcpRequest.Add("method", (JToken) currentMethod.Name);
         jtcpRequest.Add("className", (JToken) name);
@@ -42,7 +42,7 @@ namespace Fenletec.PosLib
       string logId = Utility.GetLogId();
       // The log id ties together the start, response and error entries for one call. A null
       // terminal id is logged as an empty string.
-      Logger.ExclusiveLog("[" + logId + "] Method : " + MethodBase.GetCurrentMethod().Name, LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+      Logger.ExclusiveLog("[" + logId + "] Method : " + MethodBase.GetCurrentMethod().Name, LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
       // Without the location and business keys the API is not called at all, and the caller gets
       // PARAM_INVALID.
       if (this.IsParamsSet())
@@ -55,7 +55,7 @@ namespace Fenletec.PosLib
           nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", this._locationKey, this._businessKey));
           string data = JObject.FromObject(requestModel).ToString();
           APIResponse apiResponse = ServiceCaller.PostRequest(Constants.DISCOUNT_SELECT_API_URL, nameValueCollection, data, logId, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "");
-          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
           if (apiResponse.HttpStatusCode == HttpStatusCode.OK)
           {
             DiscountBasketResponse basketResponse = JsonConvert.DeserializeObject<DiscountBasketResponse>(apiResponse.Message);
@@ -70,7 +70,7 @@ namespace Fenletec.PosLib
           // server sent.
           return new FenletecResponse<DiscountBasketResponse>()
           {
-            Data = (DiscountBasketResponse) null,
+            Data = null,
             Message = apiResponse.Message,
             Status = Utility.ToEnum<ResponseStatus>(apiResponse.HttpStatusCode.ToString())
           };
@@ -93,7 +93,7 @@ namespace Fenletec.PosLib
           // only the fixed text "Exception." and must look in the log for details.
           return new FenletecResponse<DiscountBasketResponse>()
           {
-            Data = (DiscountBasketResponse) null,
+            Data = null,
             Message = "Exception.",
             Status = ResponseStatus.EXCEPTION
           };
@@ -102,10 +102,10 @@ namespace Fenletec.PosLib
       else
       {
         // Missing parameters are logged as information, not as an error.
-        Logger.ExclusiveLog("[" + logId + "] Parameters not set.", LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+        Logger.ExclusiveLog("[" + logId + "] Parameters not set.", LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
         fenletecResponse = new FenletecResponse<DiscountBasketResponse>()
         {
-          Data = (DiscountBasketResponse) null,
+          Data = null,
           Message = "Parameters not set.",
           Status = ResponseStatus.PARAM_INVALID
         };
@@ -121,7 +121,7 @@ namespace Fenletec.PosLib
         MethodBase currentMethod = MethodBase.GetCurrentMethod();
         // The same rules apply as for the add call. The method name and the first parameter's type
         // name identify the operation on the TCP side.
-        string name = ((IEnumerable<ParameterInfo>) currentMethod.GetParameters()).ToArray<ParameterInfo>()[0].ParameterType.Name;
+        string name = currentMethod.GetParameters().ToArray<ParameterInfo>()[0].ParameterType.Name;
         JObject jtcpRequest = new JObject();
         jtcpRequest.Add("method", (JToken) currentMethod.Name);
         jtcpRequest.Add("className", (JToken) name);
@@ -129,7 +129,7 @@ namespace Fenletec.PosLib
         return this.SendTCPRequest<DiscountBasketResponse>(jtcpRequest);
       }
       string logId = Utility.GetLogId();
-      Logger.ExclusiveLog("[" + logId + "] Method : " + MethodBase.GetCurrentMethod().Name, LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+      Logger.ExclusiveLog("[" + logId + "] Method : " + MethodBase.GetCurrentMethod().Name, LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
       if (this.IsParamsSet())
       {
         try
@@ -140,7 +140,7 @@ namespace Fenletec.PosLib
           // Removal sends the request body with an HTTP DELETE, unlike the add and lookup calls,
           // which use POST.
           APIResponse apiResponse = ServiceCaller.DeleteRequest(Constants.DISCOUNT_UNSELECT_API_URL, nameValueCollection, data, logId, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "");
-          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
           if (apiResponse.HttpStatusCode == HttpStatusCode.OK)
           {
             DiscountBasketResponse basketResponse = JsonConvert.DeserializeObject<DiscountBasketResponse>(apiResponse.Message);
@@ -153,7 +153,7 @@ namespace Fenletec.PosLib
           }
           return new FenletecResponse<DiscountBasketResponse>()
           {
-            Data = (DiscountBasketResponse) null,
+            Data = null,
             Message = apiResponse.Message,
             Status = Utility.ToEnum<ResponseStatus>(apiResponse.HttpStatusCode.ToString())
           };
@@ -172,7 +172,7 @@ namespace Fenletec.PosLib
           Logger.ExclusiveLog("[" + logId + "] Exception occured.", LogType.ERROR, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", ex);
           return new FenletecResponse<DiscountBasketResponse>()
           {
-            Data = (DiscountBasketResponse) null,
+            Data = null,
             Message = "Exception.",
             Status = ResponseStatus.EXCEPTION
           };
@@ -180,10 +180,10 @@ namespace Fenletec.PosLib
       }
       else
       {
-        Logger.ExclusiveLog("[" + logId + "] Parameters not set.", LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+        Logger.ExclusiveLog("[" + logId + "] Parameters not set.", LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
         fenletecResponse = new FenletecResponse<DiscountBasketResponse>()
         {
-          Data = (DiscountBasketResponse) null,
+          Data = null,
           Message = "Parameters not set.",
           Status = ResponseStatus.PARAM_INVALID
         };
@@ -197,7 +197,7 @@ namespace Fenletec.PosLib
       if (this._enableTCP)
       {
         MethodBase currentMethod = MethodBase.GetCurrentMethod();
-        string name = ((IEnumerable<ParameterInfo>) currentMethod.GetParameters()).ToArray<ParameterInfo>()[0].ParameterType.Name;
+        string name = currentMethod.GetParameters().ToArray<ParameterInfo>()[0].ParameterType.Name;
         JObject jtcpRequest = new JObject();
         jtcpRequest.Add("method", (JToken) currentMethod.Name);
         jtcpRequest.Add("className", (JToken) name);
@@ -205,7 +205,7 @@ namespace Fenletec.PosLib
         return this.SendTCPRequest<DiscountLookupResponse>(jtcpRequest);
       }
       string logId = Utility.GetLogId();
-      Logger.ExclusiveLog("[" + logId + "] Method : " + MethodBase.GetCurrentMethod().Name, LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+      Logger.ExclusiveLog("[" + logId + "] Method : " + MethodBase.GetCurrentMethod().Name, LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
       if (this.IsParamsSet())
       {
         try
@@ -214,7 +214,7 @@ namespace Fenletec.PosLib
           nameValueCollection.Add("Authorization", string.Format("Token token={0},btoken={1}", this._locationKey, this._businessKey));
           string data = JObject.FromObject(requestModel).ToString();
           APIResponse apiResponse = ServiceCaller.PostRequest(Constants.DISCOUNT_LOOKUP_API_URL, nameValueCollection, data, logId, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "");
-          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
           if (apiResponse.HttpStatusCode == HttpStatusCode.OK)
           {
             // Null values in the JSON are skipped, so the matching properties keep whatever the
@@ -232,7 +232,7 @@ namespace Fenletec.PosLib
           }
           return new FenletecResponse<DiscountLookupResponse>()
           {
-            Data = (DiscountLookupResponse) null,
+            Data = null,
             Message = apiResponse.Message,
             Status = Utility.ToEnum<ResponseStatus>(apiResponse.HttpStatusCode.ToString())
           };
@@ -253,7 +253,7 @@ namespace Fenletec.PosLib
           Logger.ExclusiveLog("[" + logId + "] Exception occured.", LogType.ERROR, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", ex);
           return new FenletecResponse<DiscountLookupResponse>()
           {
-            Data = (DiscountLookupResponse) null,
+            Data = null,
             Message = "Exception.",
             Status = ResponseStatus.EXCEPTION
           };
@@ -261,10 +261,10 @@ namespace Fenletec.PosLib
       }
       else
       {
-        Logger.ExclusiveLog("[" + logId + "] Parameters not set.", LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+        Logger.ExclusiveLog("[" + logId + "] Parameters not set.", LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
         fenletecResponse = new FenletecResponse<DiscountLookupResponse>()
         {
-          Data = (DiscountLookupResponse) null,
+          Data = null,
           Message = "Parameters not set.",
           Status = ResponseStatus.PARAM_INVALID
         };
@@ -284,7 +284,7 @@ namespace Fenletec.PosLib
       if (this._enableTCP)
       {
         MethodBase currentMethod = MethodBase.GetCurrentMethod();
-        string name = ((IEnumerable<ParameterInfo>) currentMethod.GetParameters()).ToArray<ParameterInfo>()[0].ParameterType.Name;
+        string name = currentMethod.GetParameters().ToArray<ParameterInfo>()[0].ParameterType.Name;
         JObject jtcpRequest = new JObject();
         jtcpRequest.Add("method", (JToken) currentMethod.Name);
         jtcpRequest.Add("className", (JToken) name);
@@ -292,7 +292,7 @@ namespace Fenletec.PosLib
         return this.SendTCPRequest<ProcessBatchRedemptionsResponse>(jtcpRequest);
       }
       string logId = Utility.GetLogId();
-      Logger.ExclusiveLog("[" + logId + "] Method : " + MethodBase.GetCurrentMethod().Name, LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+      Logger.ExclusiveLog("[" + logId + "] Method : " + MethodBase.GetCurrentMethod().Name, LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
       if (this.IsParamsSet())
       {
         try
@@ -303,7 +303,7 @@ namespace Fenletec.PosLib
           // With QueryOnly set, this call to the batch redemptions endpoint only asks whether the
           // discounts are possible.
           APIResponse apiResponse = ServiceCaller.PostRequest(Constants.BATCH_REDEMPTIONS_API_URL, nameValueCollection, data, logId, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "");
-          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+          Logger.ExclusiveLog("[" + logId + "] " + MethodBase.GetCurrentMethod().Name + " Received API Call Response. Status: " + apiResponse.HttpStatusCode, LogType.RESPONSE, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
           if (apiResponse.HttpStatusCode == HttpStatusCode.OK)
           {
             // Null values in the JSON are skipped here as well, so properties keep their
@@ -321,7 +321,7 @@ namespace Fenletec.PosLib
           }
           return new FenletecResponse<ProcessBatchRedemptionsResponse>()
           {
-            Data = (ProcessBatchRedemptionsResponse) null,
+            Data = null,
             Message = apiResponse.Message,
             Status = Utility.ToEnum<ResponseStatus>(apiResponse.HttpStatusCode.ToString())
           };
@@ -340,7 +340,7 @@ namespace Fenletec.PosLib
           Logger.ExclusiveLog("[" + logId + "] Exception occured.", LogType.ERROR, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", ex);
           return new FenletecResponse<ProcessBatchRedemptionsResponse>()
           {
-            Data = (ProcessBatchRedemptionsResponse) null,
+            Data = null,
             Message = "Exception.",
             Status = ResponseStatus.EXCEPTION
           };
@@ -348,10 +348,10 @@ namespace Fenletec.PosLib
       }
       else
       {
-        Logger.ExclusiveLog("[" + logId + "] Parameters not set.", LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", (Exception) null);
+        Logger.ExclusiveLog("[" + logId + "] Parameters not set.", LogType.INFORMATION, ServiceCaller.LogLevel, !string.IsNullOrEmpty(this._terminalID) ? this._terminalID : "", null);
         fenletecResponse = new FenletecResponse<ProcessBatchRedemptionsResponse>()
         {
-          Data = (ProcessBatchRedemptionsResponse) null,
+          Data = null,
           Message = "Parameters not set.",
           Status = ResponseStatus.PARAM_INVALID
         };
