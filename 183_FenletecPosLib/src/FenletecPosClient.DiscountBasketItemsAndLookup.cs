@@ -32,8 +32,8 @@ namespace Fenletec.PosLib
         // receives. Index 0 assumes the method keeps at least one parameter.
         string name = currentMethod.GetParameters().ToArray<ParameterInfo>()[0].ParameterType.Name;
         JObject jtcpRequest = new JObject();
-        jtcpRequest.Add("method", (JToken) currentMethod.Name);
-        jtcpRequest.Add("className", (JToken) name);
+        jtcpRequest.Add("method", currentMethod.Name);
+        jtcpRequest.Add("className", name);
         // The model goes through a JSON round trip so that it is embedded as a JSON object under
         // "data", not as a quoted string.
         jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject(requestModel)));
@@ -123,8 +123,8 @@ namespace Fenletec.PosLib
         // name identify the operation on the TCP side.
         string name = currentMethod.GetParameters().ToArray<ParameterInfo>()[0].ParameterType.Name;
         JObject jtcpRequest = new JObject();
-        jtcpRequest.Add("method", (JToken) currentMethod.Name);
-        jtcpRequest.Add("className", (JToken) name);
+        jtcpRequest.Add("method", currentMethod.Name);
+        jtcpRequest.Add("className", name);
         jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject(requestModel)));
         return this.SendTCPRequest<DiscountBasketResponse>(jtcpRequest);
       }
@@ -199,8 +199,8 @@ namespace Fenletec.PosLib
         MethodBase currentMethod = MethodBase.GetCurrentMethod();
         string name = currentMethod.GetParameters().ToArray<ParameterInfo>()[0].ParameterType.Name;
         JObject jtcpRequest = new JObject();
-        jtcpRequest.Add("method", (JToken) currentMethod.Name);
-        jtcpRequest.Add("className", (JToken) name);
+        jtcpRequest.Add("method", currentMethod.Name);
+        jtcpRequest.Add("className", name);
         jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject(requestModel)));
         return this.SendTCPRequest<DiscountLookupResponse>(jtcpRequest);
       }
@@ -286,8 +286,8 @@ namespace Fenletec.PosLib
         MethodBase currentMethod = MethodBase.GetCurrentMethod();
         string name = currentMethod.GetParameters().ToArray<ParameterInfo>()[0].ParameterType.Name;
         JObject jtcpRequest = new JObject();
-        jtcpRequest.Add("method", (JToken) currentMethod.Name);
-        jtcpRequest.Add("className", (JToken) name);
+        jtcpRequest.Add("method", currentMethod.Name);
+        jtcpRequest.Add("className", name);
         jtcpRequest.Add("data", JObject.Parse(JsonConvert.SerializeObject(requestModel)));
         return this.SendTCPRequest<ProcessBatchRedemptionsResponse>(jtcpRequest);
       }
