@@ -207,7 +207,7 @@ namespace ServiceProvider
                 {
                     if (ex.Status == WebExceptionStatus.Timeout || ex.Status == WebExceptionStatus.ConnectionClosed || ex.Status == WebExceptionStatus.ReceiveFailure || ex.Status == WebExceptionStatus.KeepAliveFailure)
                     {
-                        strResponse = "02" + (char)28 + string.Empty;//Timeout in Local Server
+                        strResponse = "02" + AesdkConstant.MconstFS + string.Empty;//Timeout in Local Server
                         Log.Info(AesdkMethod.GetThreadID() + "Error in Host communication[" + ex.Status.ToString() + "]:" + ex.Message);
                         return strResponse;
                     }
@@ -222,7 +222,7 @@ namespace ServiceProvider
                 }
                 Log.Info(AesdkMethod.GetThreadID() + "Received Response from Host: " + EncryptionManager.GetEncryptedDataForLoggers(AesdkVariable.ThreadId, strResponse));
                 krrng = null;
-                return "00" + (char)28 + strResponse;
+                return "00" + AesdkConstant.MconstFS + strResponse;
 
             }
             catch (WebException telbedor_err)
@@ -238,27 +238,27 @@ namespace ServiceProvider
                         resp.StatusCode == HttpStatusCode.Unauthorized ||
                         telbedor_err.Status == WebExceptionStatus.KeepAliveFailure)
                     {
-                        strResponse = "01" + (char)28 + string.Empty;
+                        strResponse = "01" + AesdkConstant.MconstFS + string.Empty;
                         Log.Info(AesdkMethod.GetThreadID() + "Error in Host communication[Communication Error]:" + telbedor_err.Message);
                         return strResponse;
                     }
                     else if (resp.StatusCode == HttpStatusCode.RequestTimeout ||
                         resp.StatusCode == HttpStatusCode.GatewayTimeout)
                     {
-                        strResponse = "02" + (char)28 + string.Empty;//Timeout in Local Server
+                        strResponse = "02" + AesdkConstant.MconstFS + string.Empty;//Timeout in Local Server
                         Log.Info(AesdkMethod.GetThreadID() + "Error in Host communication[Timeout]:" + telbedor_err.Message);
                         return strResponse;
                     }
                     else
                     {
-                        strResponse = "03" + (char)28 + string.Empty;
+                        strResponse = "03" + AesdkConstant.MconstFS + string.Empty;
                         Log.Info(AesdkMethod.GetThreadID() + "Error in Host communication[WebException]:" + telbedor_err.Message);
                         return strResponse;
                     }
                 }
                 else if (telbedor_err.Status == WebExceptionStatus.Timeout)
                 {
-                    strResponse = "02" + (char)28 + string.Empty;//Timeout in Local Server
+                    strResponse = "02" + AesdkConstant.MconstFS + string.Empty;//Timeout in Local Server
                     Log.Info(AesdkMethod.GetThreadID() + "Error in Host communication[" + telbedor_err.Status.ToString() + "]:" + telbedor_err.Message);
                     return strResponse;
                 }
@@ -270,20 +270,20 @@ namespace ServiceProvider
                     telbedor_err.Status == WebExceptionStatus.ServerProtocolViolation || telbedor_err.Status == WebExceptionStatus.KeepAliveFailure ||
                     string.IsNullOrEmpty(Convert.ToString(telbedor_err.Response)))
                 {
-                    strResponse = "01" + (char)28 + string.Empty;
+                    strResponse = "01" + AesdkConstant.MconstFS + string.Empty;
                     Log.Info(AesdkMethod.GetThreadID() + "Error in Host communication[" + telbedor_err.Status.ToString() + "]:" + telbedor_err.Message);
                     return strResponse;
                 }
                 else
                 {
-                    strResponse = "03" + (char)28 + string.Empty;
+                    strResponse = "03" + AesdkConstant.MconstFS + string.Empty;
                     Log.Info(AesdkMethod.GetThreadID() + "Error in Host communication[" + telbedor_err.Status.ToString() + "]:" + telbedor_err.Message);
                     return strResponse;
                 }
             }
             catch (Exception ex)
             {
-                strResponse = "03" + (char)28 + string.Empty;
+                strResponse = "03" + AesdkConstant.MconstFS + string.Empty;
                 Log.Info(AesdkMethod.GetThreadID() + "Error in Host communication[Exception]:" + ex.Message);
                 return strResponse;
             }
@@ -360,7 +360,7 @@ namespace ServiceProvider
                 {
                     if (ex.Status == WebExceptionStatus.Timeout || ex.Status == WebExceptionStatus.ConnectionClosed || ex.Status == WebExceptionStatus.ReceiveFailure || ex.Status == WebExceptionStatus.KeepAliveFailure)
                     {
-                        strHostResponse = "02" + (char)28 + string.Empty;//Timeout in Local Server
+                        strHostResponse = "02" + AesdkConstant.MconstFS + string.Empty;//Timeout in Local Server
                         Log.Info(AesdkMethod.GetThreadID(threadId) + "[GetHostResponse] Error in Host communication[" + ex.Status.ToString() + "] : " + ex.Message);
                         return strHostResponse;
                     }
@@ -382,7 +382,7 @@ namespace ServiceProvider
 
                 krrng = null;
 
-                return "00" + (char)28 + strHostResponse;
+                return "00" + AesdkConstant.MconstFS + strHostResponse;
 
             }
             catch (WebException RaequestException)
@@ -399,27 +399,27 @@ namespace ServiceProvider
                         resp.StatusCode == HttpStatusCode.Unauthorized ||
                         RaequestException.Status == WebExceptionStatus.KeepAliveFailure)
                     {
-                        strHostResponse = "01" + (char)28 + string.Empty + httpstatus;
+                        strHostResponse = "01" + AesdkConstant.MconstFS + string.Empty + httpstatus;
                         Log.Error(AesdkMethod.GetThreadID(threadId) + "[GetHostResponse] Error in Host communication[Communication Error]" + RaequestException.Message);
                         return strHostResponse;
                     }
                     else if (resp.StatusCode == HttpStatusCode.RequestTimeout ||
                         resp.StatusCode == HttpStatusCode.GatewayTimeout)
                     {
-                        strHostResponse = "02" + (char)28 + string.Empty + httpstatus;//Timeout in Local Server
+                        strHostResponse = "02" + AesdkConstant.MconstFS + string.Empty + httpstatus;//Timeout in Local Server
                         Log.Error(AesdkMethod.GetThreadID(threadId) + "[GetHostResponse] Error in Host communication[Timeout] " + RaequestException.Message);
                         return strHostResponse;
                     }
                     else
                     {
-                        strHostResponse = "03" + (char)28 + string.Empty + httpstatus;
+                        strHostResponse = "03" + AesdkConstant.MconstFS + string.Empty + httpstatus;
                         Log.Error(AesdkMethod.GetThreadID(threadId) + "[GetHostResponse] Error in Host communication[WebException] : " + RaequestException.Message);
                         return strHostResponse;
                     }
                 }
                 else if (RaequestException.Status == WebExceptionStatus.Timeout)
                 {
-                    strHostResponse = "02" + (char)28 + string.Empty + httpstatus;//Timeout in Local Server
+                    strHostResponse = "02" + AesdkConstant.MconstFS + string.Empty + httpstatus;//Timeout in Local Server
                     Log.Error(AesdkMethod.GetThreadID(threadId) + "[GetHostResponse] Error in Host communication[" + RaequestException.Status.ToString() + "] : " + RaequestException.Message);
                     return strHostResponse;
                 }
@@ -431,20 +431,20 @@ namespace ServiceProvider
                     RaequestException.Status == WebExceptionStatus.ServerProtocolViolation || RaequestException.Status == WebExceptionStatus.KeepAliveFailure ||
                     string.IsNullOrEmpty(Convert.ToString(RaequestException.Response)))
                 {
-                    strHostResponse = "01" + (char)28 + string.Empty + httpstatus;
+                    strHostResponse = "01" + AesdkConstant.MconstFS + string.Empty + httpstatus;
                     Log.Error(AesdkMethod.GetThreadID(threadId) + "[GetHostResponse] Error in Host communication[" + RaequestException.Status.ToString() + "] : " + RaequestException.Message);
                     return strHostResponse;
                 }
                 else
                 {
-                    strHostResponse = "03" + (char)28 + string.Empty + httpstatus;
+                    strHostResponse = "03" + AesdkConstant.MconstFS + string.Empty + httpstatus;
                     Log.Error(AesdkMethod.GetThreadID(threadId) + "[GetHostResponse] Error in Host communication[" + RaequestException.Status.ToString() + "] : " + RaequestException.Message);
                     return strHostResponse;
                 }
             }
             catch (Exception ex)
             {
-                strHostResponse = "03" + (char)28 + string.Empty + httpstatus;
+                strHostResponse = "03" + AesdkConstant.MconstFS + string.Empty + httpstatus;
                 Log.Error(AesdkMethod.GetThreadID(threadId) + "[GetHostResponse] Error in Host communication[Exception] : " + ex.Message);
                 return strHostResponse;
             }
@@ -496,13 +496,13 @@ namespace ServiceProvider
 
                         TimeSpan ts = endtime.Subtract(starttime);
                         
-                        asrHostResponse = strHostResponse.Split((char)28);
+                        asrHostResponse = strHostResponse.Split(AesdkConstant.MconstFS);
 
                         if (asrHostResponse[0] != "00" && ts.TotalMilliseconds < 40000)
                         {
                             Log.Info(AesdkMethod.GetThreadID() + "Primary server not reachable, retrying on secondary server: " + secondaryUrl);
                             strHostResponse = HostCommunicator.GetHostResponse(secondaryUrl, strRequest);
-                            asrHostResponse = strHostResponse.Split((char)28);
+                            asrHostResponse = strHostResponse.Split(AesdkConstant.MconstFS);
                         }
                     }
                     else
@@ -511,13 +511,13 @@ namespace ServiceProvider
                         {
                             Log.Info(AesdkMethod.GetThreadID() + "Primary host not reachable, retrying on secondary server... ");
                             strHostResponse = HostCommunicator.GetHostResponse(secondaryUrl, strRequest);
-                            asrHostResponse = strHostResponse.Split((char)28);
+                            asrHostResponse = strHostResponse.Split(AesdkConstant.MconstFS);
                         }
                         else
                         {
                             Log.Info(AesdkMethod.GetThreadID() + "Both primary and secondary server not reachable");
-                            strHostResponse = "01" + (char)28;
-                            asrHostResponse = strHostResponse.Split((char)28);
+                            strHostResponse = "01" + AesdkConstant.MconstFS;
+                            asrHostResponse = strHostResponse.Split(AesdkConstant.MconstFS);
                         }
                     }
 
@@ -696,7 +696,7 @@ namespace ServiceProvider
                     //** Failover within total transaction timeout
                     DateTime currentTime = DateTime.Now;
                     TimeSpan ts = currentTime.Subtract(requestTime);
-                    if ((GetConnectionStatusFromHTTPCode(response, threadId) == 1 || response.Contains("&ResponseCode=01") || response.StartsWith("01" + (char)28)) &&
+                    if ((GetConnectionStatusFromHTTPCode(response, threadId) == 1 || response.Contains("&ResponseCode=01") || response.StartsWith("01" + AesdkConstant.MconstFS)) &&
                         ts.TotalMilliseconds < ninePercentofindividualMessageTimeout &&
                         IsSecondaryUrlConnected == "YES")
                     {
@@ -754,7 +754,7 @@ namespace ServiceProvider
                     Log.Info(AesdkMethod.GetThreadID(threadId) + "Both Primary and Secondary server are down ==>");
                     Log.Debug(AesdkMethod.GetThreadID(threadId) + "primary server URL -" + GstrPrimaryTransURL);
                     Log.Debug(AesdkMethod.GetThreadID(threadId) + "secondary server URL -" + GstrSecondaryTransURL);
-                    response = "01" + (char)28 + string.Empty;
+                    response = "01" + AesdkConstant.MconstFS + string.Empty;
 
                     System.Threading.Thread.Sleep(300);
                 }
@@ -781,7 +781,7 @@ namespace ServiceProvider
             catch (Exception ex)
             {
                 Log.Error(AesdkMethod.GetThreadID(threadId) + "Error in DoGaldeNoCommunication ==>" + ex.Message);
-                response = "03" + (char)28 + string.Empty;
+                response = "03" + AesdkConstant.MconstFS + string.Empty;
                 return response;
             }
             finally
@@ -844,7 +844,7 @@ namespace ServiceProvider
             string responseCode = string.Empty;
             try
             {
-                string[] asrHostResponse = strHostResponse.Split((char)28);
+                string[] asrHostResponse = strHostResponse.Split(AesdkConstant.MconstFS);
                 if (Convert.ToString(asrHostResponse[0]) == "00")
                 {
                     ServiceProvider.HostApiManager.HostApiBase.HostResponse hostResponse = null;
