@@ -116,7 +116,7 @@ internal class ProductMixReportGenerator : ReportGenerator
                     if (!IncludeItemInProductMixReport(item, settings, order))
                         continue;
 
-                    bool flag = splitItemTracker.CanAdd(order.LocationId, order.BusinessDate, item.SplitItemId, 0);
+                    bool canAdd = splitItemTracker.CanAdd(order.LocationId, order.BusinessDate, item.SplitItemId, 0);
 
                     ProductMixDetail details = null;
                     if (!productDetails.TryGetValue(item.ItemId, out details))
@@ -131,7 +131,7 @@ internal class ProductMixReportGenerator : ReportGenerator
                             details.GroupIds.Add(group.Id);
                         productDetails.Add(item.ItemId, details);
                     }
-                    if (flag)
+                    if (canAdd)
                     {
                         details.TotalQuantity += 1;
                     }
@@ -156,7 +156,7 @@ internal class ProductMixReportGenerator : ReportGenerator
                                 details.RevenueCenterName = (byId != null) ? settings.RevenueCenters.GetNameById(byId.RevenueCenterId) : ReportContent.Unknown;
                                 productDetails.Add(modifier.ItemId, details);
                             }
-                            if (flag)
+                            if (canAdd)
                             {
                                 details.TotalQuantity += 1;
                             }
