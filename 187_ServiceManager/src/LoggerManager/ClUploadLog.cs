@@ -291,18 +291,18 @@ namespace ServiceManager.LoggerManager
             {
                 string path = AESDK_CONFIG.ADSDK_DLL_PATH + @"\Log";
                 string[] files = Directory.GetFiles(path);
-                bool flag = true;
+                bool noUploadedFiles = true;
 
                 foreach (var file1 in files)
                 {
                     if (file1.Contains("UPLOADED_"))
                     {
-                        flag = false;
+                        noUploadedFiles = false;
                         break;
                     }
                 }
 
-                if (flag)
+                if (noUploadedFiles)
                 {
                     int rename_file_total = 0;
                     foreach (string file in files)
