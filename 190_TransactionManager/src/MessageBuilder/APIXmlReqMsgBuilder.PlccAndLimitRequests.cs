@@ -317,9 +317,9 @@ namespace TransactionManager.MessageBuilder
 
                 // Convert.ToInt32 throws on a non-numeric card type. The outer catch then drops
                 // the whole fragment, and only "\"," is returned.
-                bool flag = Dict.TryGetValue(Convert.ToInt32(getCardType), out getValue);
+                bool cardTypeFound = Dict.TryGetValue(Convert.ToInt32(getCardType), out getValue);
 
-                if (flag == true)
+                if (cardTypeFound == true)
                 {
                     strMessage = strMessage + "\"" + getValue + "\":\"" + getCardTypeEnable + "{RS}";
                 }
