@@ -679,15 +679,15 @@ namespace TransactionManager.MessageBuilder
 						// at index 10 of the request, so a digit found there would be taken as the
 						// status type. A request too short for either read throws, which the catch
 						// below logs, and StatusType stays empty.
-						string text = strRequest.Substring(strRequest.IndexOf("StatusType=") + 11, 1);
-						if (!string.IsNullOrEmpty(text))
+						string strStatusType = strRequest.Substring(strRequest.IndexOf("StatusType=") + 11, 1);
+						if (!string.IsNullOrEmpty(strStatusType))
 						{
-							int num;
+							int statusType;
 							// Only a single digit 0 to 9 is accepted; any other character leaves
 							// StatusType as the empty string set above.
-							if (int.TryParse(text, out num))
+							if (int.TryParse(strStatusType, out statusType))
 							{
-								getStatusResponse.StatusType = Convert.ToString(num);
+								getStatusResponse.StatusType = Convert.ToString(statusType);
 							}
 						}
 					}
