@@ -110,8 +110,7 @@ namespace TransactionManager.MessageBuilder
                                 // its XML does not deserialize as GetCardBINRequest, Deserialize
                                 // throws InvalidOperationException. Either way the outer catch
                                 // logs it and the method returns an empty string.
-                                object obj = serializer.Deserialize(new System.IO.StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
-                                objGetCardBINRequest = (GetCardBINRequest)obj;
+                                objGetCardBINRequest = (GetCardBINRequest)serializer.Deserialize(new System.IO.StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
 
                                 objGetCardBINResponse.APPID = objGetCardBINRequest.APPID;
                                 objGetCardBINResponse.POSID = objGetCardBINRequest.POSID;

@@ -706,8 +706,7 @@ namespace TransactionManager.MessageBuilder
 						GetStatusRequest getStatusRequest = new GetStatusRequest();
 						xmlSerializer = new XmlSerializer(typeof(GetStatusRequest));
 						StringReader textReader = new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest);
-						object obj = xmlSerializer.Deserialize(textReader);
-						getStatusRequest = (GetStatusRequest)obj;
+						getStatusRequest = (GetStatusRequest)xmlSerializer.Deserialize(textReader);
 						getStatusResponse.APPID = getStatusRequest.APPID;
 						getStatusResponse.POSID = getStatusRequest.POSID;
 						getStatusResponse.CCTID = getStatusRequest.CCTID;
