@@ -899,8 +899,7 @@ namespace TransactionManager.MessageBuilder
                         XmlSerializer serializer = null;
                         APIUtilityDetails.RestartBELTETRARequest lobjRestartBELTETRA = new APIUtilityDetails.RestartBELTETRARequest();
                         serializer = new XmlSerializer(typeof(APIUtilityDetails.RestartBELTETRARequest));
-                        object objResult = serializer.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
-                        lobjRestartBELTETRA = (APIUtilityDetails.RestartBELTETRARequest)objResult;
+                        lobjRestartBELTETRA = (APIUtilityDetails.RestartBELTETRARequest)serializer.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
 
                         respMessage.APPID = lobjRestartBELTETRA.APPID;
                         respMessage.POSID = lobjRestartBELTETRA.POSID;
@@ -1008,8 +1007,7 @@ namespace TransactionManager.MessageBuilder
                         XmlSerializer serializer = null;
                         APIUtilityDetails.CalibrateBELTETRARequest lobjCalibrateBELTETRARequest = new APIUtilityDetails.CalibrateBELTETRARequest();
                         serializer = new XmlSerializer(typeof(APIUtilityDetails.CalibrateBELTETRARequest));
-                        object objResult = serializer.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
-                        lobjCalibrateBELTETRARequest = (APIUtilityDetails.CalibrateBELTETRARequest)objResult;
+                        lobjCalibrateBELTETRARequest = (APIUtilityDetails.CalibrateBELTETRARequest)serializer.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
 
                         respMessage.APPID = lobjCalibrateBELTETRARequest.APPID;
                         respMessage.POSID = lobjCalibrateBELTETRARequest.POSID;

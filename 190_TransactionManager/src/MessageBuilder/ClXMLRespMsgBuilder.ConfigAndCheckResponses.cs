@@ -186,8 +186,7 @@ namespace TransactionManager.MessageBuilder
                             XmlSerializer x = null;
                             APIUtilityDetails.GetConfigParamRequest objConfigParam = new APIUtilityDetails.GetConfigParamRequest();
                             x = new XmlSerializer(typeof(APIUtilityDetails.GetConfigParamRequest));
-                            object objvnew = x.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
-                            objConfigParam = (APIUtilityDetails.GetConfigParamRequest)objvnew;
+                            objConfigParam = (APIUtilityDetails.GetConfigParamRequest)x.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
                             objGetConfigParamResponse.APPID = objConfigParam.APPID;
                             objGetConfigParamResponse.POSID = objConfigParam.POSID;
                             objGetConfigParamResponse.CCTID = objConfigParam.CCTID;
@@ -303,8 +302,7 @@ namespace TransactionManager.MessageBuilder
                             XmlSerializer x = null;
                             APIUtilityDetails.SetConfigParamRequest objConfigParam = new APIUtilityDetails.SetConfigParamRequest();
                             x = new XmlSerializer(typeof(APIUtilityDetails.SetConfigParamRequest));
-                            object objvnew = x.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
-                            objConfigParam = (APIUtilityDetails.SetConfigParamRequest)objvnew;
+                            objConfigParam = (APIUtilityDetails.SetConfigParamRequest)x.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
                             objSetConfigParamResponse.APPID = objConfigParam.APPID;
                             objSetConfigParamResponse.POSID = objConfigParam.POSID;
                             objSetConfigParamResponse.CCTID = objConfigParam.CCTID;
@@ -440,8 +438,7 @@ namespace TransactionManager.MessageBuilder
                             XmlSerializer x = null;
                             APIUtilityDetails.FileDownloaderRequest objFileDownloaderRequest = new APIUtilityDetails.FileDownloaderRequest();
                             x = new XmlSerializer(typeof(APIUtilityDetails.FileDownloaderRequest));
-                            object objvnew = x.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
-                            objFileDownloaderRequest = (APIUtilityDetails.FileDownloaderRequest)objvnew;
+                            objFileDownloaderRequest = (APIUtilityDetails.FileDownloaderRequest)x.Deserialize(new StringReader(ServiceManager.UtilityManager.GlobalVar.strBELTETRARequest));
                             objFileDownloaderResponse.APPID = objFileDownloaderRequest.APPID;
                             objFileDownloaderResponse.POSID = objFileDownloaderRequest.POSID;
                             objFileDownloaderResponse.CCTID = objFileDownloaderRequest.CCTID;

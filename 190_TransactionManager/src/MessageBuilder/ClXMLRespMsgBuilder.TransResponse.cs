@@ -956,8 +956,7 @@ namespace TransactionManager.MessageBuilder
                         XmlSerializer serializer = null;
                         APITransDetails.TransRequest objTransRequest = new APITransDetails.TransRequest();
                         serializer = new XmlSerializer(typeof(APITransDetails.TransRequest));
-                        object result = serializer.Deserialize(new StringReader(GlobalVar.strBELTETRARequest));
-                        objTransRequest = (APITransDetails.TransRequest)result;
+                        objTransRequest = (APITransDetails.TransRequest)serializer.Deserialize(new StringReader(GlobalVar.strBELTETRARequest));
                         objTransResponse.APPID = objTransRequest.APPID;
                         objTransResponse.POSID = objTransRequest.POSID;
                         objTransResponse.CCTID = objTransRequest.CCTID;
