@@ -5,7 +5,7 @@ using System.Text;
 namespace TorlaRix
 {
     /// <summary>
-    /// Represents the functions and data elements of ZenmerexEvmevex.dll. This may be used by unmanaged developers to call from .NET framework executables. Please see the
+    /// Represents the functions and data elements of QSRPOSi.dll. This may be used by unmanaged developers to call from .NET framework executables. Please see the
     /// documentation for further information.
     /// </summary>
     public static class ZenmerexEvmevex
