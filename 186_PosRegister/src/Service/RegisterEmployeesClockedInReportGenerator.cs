@@ -59,8 +59,8 @@ internal class RegisterEmployeesClockedInReportGenerator : ReportGenerator
                 {
                     if (shift.IsClockedIn && shift.CurrentBreak != null)
                     {
-                        var num = LaborCalculator.Default.CalculateTotalMinutes(shift.CurrentBreak);
-                        detail.BreakTime = new TimeSpan(0, num, 0);
+                        var breakMinutes = LaborCalculator.Default.CalculateTotalMinutes(shift.CurrentBreak);
+                        detail.BreakTime = new TimeSpan(0, breakMinutes, 0);
                     }
                 }
             }

@@ -56,9 +56,9 @@ namespace Pos.Register.Views
                 {
                     var previousPayPeriodData = clientInterface.Report(reportType, (i) =>
                     {
-                        var temp = (EmployeeTimecardCriteria)i;
-                        temp.EmployeeIds.Add(clientInterface.CurrentEmployeeId);
-                        temp.PreviousPayPeriod = true;
+                        var criteria = (EmployeeTimecardCriteria)i;
+                        criteria.EmployeeIds.Add(clientInterface.CurrentEmployeeId);
+                        criteria.PreviousPayPeriod = true;
                     });
 
                     printJobs.Add(ReportingService.GetReportPrintJob(previousPayPeriodData, reportType));
