@@ -273,7 +273,7 @@ namespace ServiceManager.UtilityManager
             {
                 try
                 {
-                    var obj = Newtonsoft.Json.Linq.JToken.Parse(inputJsonString);
+                    Newtonsoft.Json.Linq.JToken.Parse(inputJsonString);
                     return true;
                 }
                 catch (JsonReaderException jex)
