@@ -134,8 +134,7 @@ namespace Syrator.AuthorizationService.Client
             // ASCII encoding turns non-ASCII characters into '?', so such credentials are sent
             // altered. Example: "a:b" becomes "YTpi".
             var requestTokenBytes = Encoding.ASCII.GetBytes(requestToken);
-            var base64TokenValue = Convert.ToBase64String(requestTokenBytes);
-            return base64TokenValue;
+            return Convert.ToBase64String(requestTokenBytes);
         }
 
         #endregion
