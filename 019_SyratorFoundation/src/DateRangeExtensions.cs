@@ -62,8 +62,7 @@ namespace Syrator.Foundation
         public static bool Intersects(this DateRange dateRange, DateRange otherDateRange)
         {
             // Ends are inclusive: ranges that only touch at one instant still intersect.
-            bool intersects = !(dateRange.Start > otherDateRange.End) && !(otherDateRange.Start > dateRange.End);
-            return intersects;
+            return !(dateRange.Start > otherDateRange.End) && !(otherDateRange.Start > dateRange.End);
         }
 
         private static DateTime MakeUtc(DateTime dateTime)
