@@ -54,8 +54,7 @@ namespace Syrator.Hardware.External.Utilities
                     digitsOnly = "1" + digitsOnly;
 
                 // Formatted: 1-800-555-1212
-                string strPhoneNumber = digitsOnly.Substring(0, 1) + "-" + digitsOnly.Substring(1, 3) + "-" + digitsOnly.Substring(4, 3) + "-" + digitsOnly.Substring(7);
-                return strPhoneNumber;
+                return digitsOnly.Substring(0, 1) + "-" + digitsOnly.Substring(1, 3) + "-" + digitsOnly.Substring(4, 3) + "-" + digitsOnly.Substring(7);
             }
             catch (Exception ex)
             {
@@ -82,8 +81,7 @@ namespace Syrator.Hardware.External.Utilities
                     digitsOnly = "1" + digitsOnly;
 
                 // Formatted: PhoneNumberString "+18005551212"
-                string strPhoneNumber = "+" + digitsOnly;
-                return strPhoneNumber;
+                return "+" + digitsOnly;
             }
             catch (Exception ex)
             {

@@ -892,8 +892,7 @@ namespace Syrator.Hardware.Kitchen.External
         private static bool OrderItemHasNote(OrderItem preModifiedOrderItem)
         {
             // The note test only checks that a HasNote key exists. Its value is never read.
-            bool itemhasNote = (preModifiedOrderItem?.AdditionalData?.GetValue("HasNote") is not null);
-            return itemhasNote;
+            return preModifiedOrderItem?.AdditionalData?.GetValue("HasNote") is not null;
         }
 
         /// <summary>
