@@ -116,8 +116,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
                 // Serialize the requests through the device.
                 lock (_lock)
                 {
-                    var deviceResult = request();
-                    return deviceResult;
+                    return request();
                 }
             }
             catch (Exception ex) when (ex is COMException || ex is System.IO.IOException || ex is RuntimeBinderException || ex is System.Net.Sockets.SocketException || ex is TimeoutException)

@@ -123,8 +123,7 @@ namespace Syrator.Hardware.PaymentDevice.Core.Helper
             _currentPaymentDeviceListenerClient = PaymentDeviceListenerClientFactory.InitializePaymentDeviceListenerClient(PaymentDeviceListenerSettings, OrderingPrintService);
 
             // The listener binds to loopback only and is identified by the current terminal id.
-            var paymentDeviceListener = PaymentDeviceListenerFactory.CreatePaymentDeviceListener(PosWindowsClient.Instance.LoggerFactory, PaymentDeviceListenerSettings.PayAtTableType, IPAddress.Loopback, PaymentDeviceListenerSettings.PortNumber.Value, ClientInterface.CurrentTerminalId.ToString());
-            return paymentDeviceListener;
+            return PaymentDeviceListenerFactory.CreatePaymentDeviceListener(PosWindowsClient.Instance.LoggerFactory, PaymentDeviceListenerSettings.PayAtTableType, IPAddress.Loopback, PaymentDeviceListenerSettings.PortNumber.Value, ClientInterface.CurrentTerminalId.ToString());
         }
 
         /// <summary>

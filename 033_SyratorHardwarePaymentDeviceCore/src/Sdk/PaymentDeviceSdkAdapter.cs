@@ -43,14 +43,12 @@ namespace Syrator.Hardware.PaymentDevice.Core.Sdk
 
         public PaymentDeviceBaseResult TransformBeginSessionResult(PaymentDeviceBeginSessionResponseSdk sdkResult)
         {
-            PaymentDeviceBeginSessionResult result = new PaymentDeviceBeginSessionResult((PaymentDeviceResultCode)sdkResult.ResultCode, sdkResult.Message);
-            return result;
+            return new PaymentDeviceBeginSessionResult((PaymentDeviceResultCode)sdkResult.ResultCode, sdkResult.Message);
         }
 
         public PaymentDeviceBaseResult TransformEndSessionResult(PaymentDeviceEndSessionResponseSdk sdkResult)
         {
-            PaymentDeviceEndSessionResult result = new PaymentDeviceEndSessionResult((PaymentDeviceResultCode)sdkResult.ResultCode);
-            return result;
+            return new PaymentDeviceEndSessionResult((PaymentDeviceResultCode)sdkResult.ResultCode);
         }
 
         /// <summary>
@@ -70,8 +68,7 @@ namespace Syrator.Hardware.PaymentDevice.Core.Sdk
             refundData.Add(new NameValuePair("AuthorizationCode_Packed", sdkResult.AuthorizationCode));
             refundData.Add(new NameValuePair("ReferenceNumber", sdkResult.ReferenceNumber));
            
-            PaymentDeviceRefundResult result = new PaymentDeviceRefundResult((PaymentDeviceResultCode)sdkResult.ResultCode, sdkResult.ApprovedAmount, refundData, null);
-            return result;
+            return new PaymentDeviceRefundResult((PaymentDeviceResultCode)sdkResult.ResultCode, sdkResult.ApprovedAmount, refundData, null);
         }
 
         /// <summary>
