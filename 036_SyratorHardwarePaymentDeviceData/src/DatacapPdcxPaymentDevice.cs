@@ -278,8 +278,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             elements.Add(AccountNumberValue, SecureDeviceValue);
             // A null transaction type makes CreateRequest skip TranType. Batch admin requests
             // carry only a TranCode.
-            var document = CreateRequest(RequestType.Admin, null, TransactionCode.BatchClose, elements);
-            return document;
+            return CreateRequest(RequestType.Admin, null, TransactionCode.BatchClose, elements);
         }
 
         /// <summary>
@@ -291,8 +290,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             elements.Add("ComPort", _comPort.ToString());
             elements.Add("PadType", PadTypeValue);
             elements.Add(AccountNumberValue, SecureDeviceValue);
-            var document = CreateRequest(RequestType.Admin, TransactionType.Setup, TransactionCode.SecureDeviceInit, elements);
-            return document;
+            return CreateRequest(RequestType.Admin, TransactionType.Setup, TransactionCode.SecureDeviceInit, elements);
         }
 
         private XDocument CreateRefundRequest(PaymentDevicePaymentType paymentType, decimal transactionAmount)
@@ -427,8 +425,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             elements.Add("Memo", MemoValue);
             elements.Add("MerchantID", _merchantId);
             elements.Add(AccountNumberValue, SecureDeviceValue);
-            var document = CreateRequest(RequestType.Admin, null, TransactionCode.BatchSummary, elements);
-            return document;
+            return CreateRequest(RequestType.Admin, null, TransactionCode.BatchSummary, elements);
         }
 
         private XDocument CreateVoidRequest(string accountNumber, string acquirerReferenceData, string authorizationCode, string invoice, bool isRefund, PaymentDevicePaymentType paymentType, string processData, string recordNumber, string referenceNumber, decimal transactionAmount)
