@@ -85,8 +85,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
                 {
                     // Date and time are joined and parsed as MMddyyHHmmss. A missing or bad field
                     // gives DateTime.MinValue rather than an exception.
-                    var transactionDateTime = DateTime.ParseExact(TransactionDate + TransactionTime, "MMddyyHHmmss", CultureInfo.InvariantCulture);
-                    return transactionDateTime;
+                    return DateTime.ParseExact(TransactionDate + TransactionTime, "MMddyyHHmmss", CultureInfo.InvariantCulture);
                 }
                 catch
                 {
