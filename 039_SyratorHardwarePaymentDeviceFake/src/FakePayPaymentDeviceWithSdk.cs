@@ -647,8 +647,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
         {
             var jan1Stamp = new DateTime(2020, 1, 1);
             var span = DateTime.Now - jan1Stamp;
-            var uniqueReferenceCode = string.Format("{0}{1}", baseOrderId, span.Ticks);
-            return uniqueReferenceCode;
+            return string.Format("{0}{1}", baseOrderId, span.Ticks);
         }
 
         public PaymentDeviceSaleResponseSdk Sale(PaymentDeviceSaleRequestSdk request)
