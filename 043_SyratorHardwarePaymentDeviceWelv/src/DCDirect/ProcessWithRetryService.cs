@@ -241,8 +241,7 @@ namespace Syrator.Hardware.PaymentDevice.WelvaVio.DCDirect
             // A round trip through JSON turns the base response into T2 and keeps its CmdStatus
             // and TextResponse.
             var errorString = _jsonSerializer.SerializeRequest<DCDirectBaseResponse>(exceptionResponse, true);
-            var deserialized = _jsonSerializer.DeserializeResponse<T2>(errorString);
-            return deserialized;
+            return _jsonSerializer.DeserializeResponse<T2>(errorString);
         }
 
         /// <summary>
