@@ -68,8 +68,7 @@ namespace Syrator.Hardware.PaymentDevice.TenderRetail
 
                     // The reply is decoded with the same Windows-1252 encoding used for the
                     // request.
-                    var finalResult = Encoding.GetEncoding(TenderRetailConstants.EnglishWindows1252).GetString(ms.ToArray());
-                    return finalResult;
+                    return Encoding.GetEncoding(TenderRetailConstants.EnglishWindows1252).GetString(ms.ToArray());
                 }
             }
         }
