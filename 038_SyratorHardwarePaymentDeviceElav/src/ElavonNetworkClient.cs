@@ -124,10 +124,10 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             if (response == null)
                 return false;
 
-            if (ContainsAny(response.GetField(1003), new[] { "COMMUNICATIONS ERROR", "COMMUNICATIONS FAILURE", "RECEIVE TIME OUT", "TRANSMISSION ERROR", "UNEXPECTED DISCONNECT", "CONNECTION RESET BY PEER" }))
+            if (ContainsAny(response.GetField(ElavonFields.GatewayResponseCode), new[] { "COMMUNICATIONS ERROR", "COMMUNICATIONS FAILURE", "RECEIVE TIME OUT", "TRANSMISSION ERROR", "UNEXPECTED DISCONNECT", "CONNECTION RESET BY PEER" }))
                 return true;
 
-            if (ContainsAny(response.GetField(1010), new[] { "SLR COMMUNICATIONS ERROR", "SLR SWITCH TIMEOUT", "SLR TRAN NOT ALLOWED" }))
+            if (ContainsAny(response.GetField(ElavonFields.GatewayResponseMessage), new[] { "SLR COMMUNICATIONS ERROR", "SLR SWITCH TIMEOUT", "SLR TRAN NOT ALLOWED" }))
                 return true;
 
             return false;

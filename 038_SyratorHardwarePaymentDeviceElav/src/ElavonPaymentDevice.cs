@@ -52,11 +52,11 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                                                                             NameValuePairs additionalData, string printData = null)
         {
             int value;
-            if (int.TryParse(response?.GetField(1003), out value))
+            if (int.TryParse(response?.GetField(ElavonFields.GatewayResponseCode), out value))
             {
                 if (value == 60)
                 {
-                    string message = response.GetField(1010);
+                    string message = response.GetField(ElavonFields.GatewayResponseMessage);
                     if (message == "Insufficient funds")
                     {
                         if (response.AccountBalance != 0.0m)
@@ -453,7 +453,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                                            "");
 
                 string accountNumber = _client.GetServerResponse("0", request)
-                                              .FirstOrDefault(x => x != null && x.TransactionType == "01")?.GetField(3);
+                                              .FirstOrDefault(x => x != null && x.TransactionType == "01")?.GetField(ElavonFields.AccountToken);
 
                 var resultPropertyBag = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, accountNumber).PropertyBag;
 
@@ -612,11 +612,11 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                 // expiry date, reference and user data, in the order Void expects.
                 if (Void(order,
                         paymentType,
-                        inquiryResponse.GetFieldDecimal(2),
-                        inquiryResponse.GetField(3),
-                        inquiryResponse.GetField(4),
-                        inquiryResponse.GetField(7),
-                        inquiryResponse.GetField(11)).ResultCode != PaymentDeviceResultCode.Success)
+                        inquiryResponse.GetFieldDecimal(ElavonFields.TransactionAmount),
+                        inquiryResponse.GetField(ElavonFields.AccountToken),
+                        inquiryResponse.GetField(ElavonFields.ExpirationDate),
+                        inquiryResponse.GetField(ElavonFields.TransactionReferenceNumber),
+                        inquiryResponse.GetField(ElavonFields.UserData)).ResultCode != PaymentDeviceResultCode.Success)
                 {
                     _log?.LogInformation("Elavon " + GetOrderIdLogPrefix(order.Id.ToString()) + ": Void Result is NOT a success, so returning false in VoidExistingInquiryIfSuccessfulSale");
                     return false;
@@ -664,7 +664,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
         private string GetFailureMessage(BaseElavonRequestResponse response)
         {
             int value;
-            if (int.TryParse(response?.GetField(1003), out value))
+            if (int.TryParse(response?.GetField(ElavonFields.GatewayResponseCode), out value))
             {
                 if (value == -5) { return Resources.DuplicateTransaction; }
                 if (value == 47) { return Messages.IncorrectCardType; }
@@ -693,9 +693,9 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
         {
             if (response != null)
             {
-                return resultCode == PaymentDeviceResultCode.Success && response.GetField(1010) == "*SLR STAND-IN."
-                    ? response.GetFieldDecimal(2)
-                    : response.GetFieldDecimal(130);
+                return resultCode == PaymentDeviceResultCode.Success && response.GetField(ElavonFields.GatewayResponseMessage) == "*SLR STAND-IN."
+                    ? response.GetFieldDecimal(ElavonFields.TransactionAmount)
+                    : response.GetFieldDecimal(ElavonFields.AuthorizedAmount);
             }
 
             return 0.0m;
@@ -941,7 +941,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
 
         private PaymentDeviceSaleResult GetProcessedSaleResult(BaseElavonRequestResponse response, PaymentDeviceResultCode resultCode, string printData, decimal authorizedAmount)
         {
-            var tipAmount = response.GetFieldDecimal(201);
+            var tipAmount = response.GetFieldDecimal(ElavonFields.Tip1Amount);
             // The tip is taken out of the authorized amount. For example, 25.00 authorized with a
             // 5.00 tip gives a sale amount of 20.00.
             decimal saleAmount = authorizedAmount - tipAmount;

@@ -36,13 +36,13 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                 {
                     // The ?? "" guards are only defensive, because GetField returns string.Empty
                     // for a missing field.
-                    sb.AppendLine(ShowIfnonEmpty("Entry Method: ", response.GetField(1380) ?? "", ""));
-                    sb.AppendLine(ShowIfnonEmpty("Card Type   : ", response.GetField(1000) ?? "", ""));
+                    sb.AppendLine(ShowIfnonEmpty("Entry Method: ", response.GetField(ElavonFields.EntryMethod) ?? "", ""));
+                    sb.AppendLine(ShowIfnonEmpty("Card Type   : ", response.GetField(ElavonFields.CardType) ?? "", ""));
                 }
 
-                sb.AppendLine(ShowIfnonEmpty("Acct #      : ", response.GetField(1008) ?? "", ""));
-                sb.AppendLine(ShowIfnonEmpty("Auth Code   : ", response.GetField(6) ?? "", ""));
-                sb.AppendLine(ShowIfnonEmpty("Reference # : ", response.GetField(7) ?? "", ""));
+                sb.AppendLine(ShowIfnonEmpty("Acct #      : ", response.GetField(ElavonFields.MaskedAccountNumber) ?? "", ""));
+                sb.AppendLine(ShowIfnonEmpty("Auth Code   : ", response.GetField(ElavonFields.AuthCode) ?? "", ""));
+                sb.AppendLine(ShowIfnonEmpty("Reference # : ", response.GetField(ElavonFields.TransactionReferenceNumber) ?? "", ""));
                 // The printed date is the local clock at print time, not the transaction's own
                 // date.
                 sb.AppendLine(ShowIfnonEmpty("Date        : ", string.Format("{0:MMM dd yyyy}, {1:HH:mm:ss}", DateTime.Now, DateTime.Now), ""));
@@ -50,11 +50,11 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                 //EMV Data
                 if (resultCode == PaymentDeviceResultCode.Success)
                 {
-                    GetEMVPrintData(response, sb, response.GetField(1378), RECEIPT_WIDTH);
+                    GetEMVPrintData(response, sb, response.GetField(ElavonFields.EMVApprovedReceiptFieldList), RECEIPT_WIDTH);
                 }
                 else
                 {
-                    GetEMVPrintData(response, sb, response.GetField(1379), RECEIPT_WIDTH);
+                    GetEMVPrintData(response, sb, response.GetField(ElavonFields.EMVDeclinedReceiptFieldList), RECEIPT_WIDTH);
                 }
 
                 sb.AppendLine(" ");
@@ -64,9 +64,9 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
 
                 // Field 1004 takes precedence. Field 1010 is used only when 1004 is blank, after
                 // remapping.
-                var gatewayResponse = string.IsNullOrWhiteSpace(response.GetField(1004)) ?
-                    GetAdjustedGatewayResponseMessage(response.GetField(1010)) :
-                    response.GetField(1004);
+                var gatewayResponse = string.IsNullOrWhiteSpace(response.GetField(ElavonFields.HostResponseMessage)) ?
+                    GetAdjustedGatewayResponseMessage(response.GetField(ElavonFields.GatewayResponseMessage)) :
+                    response.GetField(ElavonFields.HostResponseMessage);
 
                 if (!string.IsNullOrWhiteSpace(gatewayResponse))
                 {
@@ -105,7 +105,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
 
         private bool IsCreditDraft(Syrator.Hardware.PaymentDevice.Elavon.RequestResponse.BaseElavonRequestResponse response)
         {
-            return response.GetField(115) == "010";
+            return response.GetField(ElavonFields.TransactionQualifier) == "010";
         }
 
         private string GetAdjustedGatewayResponseMessage(string gatewayResponseMessage)

@@ -28,7 +28,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
         /// </summary>
         bool DoesObjectHaveEOM(BaseElavonRequestResponse requestObj, string fullServerResponse)
         {
-            var tranCode = requestObj.GetFieldRaw(1);
+            var tranCode = requestObj.GetFieldRaw(ElavonFields.TransactionType);
             var idxTranCode = fullServerResponse.IndexOf(tranCode);
 
             var idxEot = fullServerResponse.IndexOf('\u0004', idxTranCode);

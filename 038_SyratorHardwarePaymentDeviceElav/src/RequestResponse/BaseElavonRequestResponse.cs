@@ -7,14 +7,14 @@ namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
     {
         public string TransactionType
         {
-            get => GetField(1);
-            set => SetField(1, value);
+            get => GetField(ElavonFields.TransactionType);
+            set => SetField(ElavonFields.TransactionType, value);
         }
 
         public int TransactionReferenceNumber
         {
-            get => GetFieldInt(7);
-            set => SetField(7, value);
+            get => GetFieldInt(ElavonFields.TransactionReferenceNumber);
+            set => SetField(ElavonFields.TransactionReferenceNumber, value);
         }
 
         /// <summary>
@@ -22,14 +22,14 @@ namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
         /// </summary>
         public int UniqueDeviceId
         {
-            get => GetFieldInt(60);
-            set => SetField(60, value % 100000000);
+            get => GetFieldInt(ElavonFields.UniqueDeviceId);
+            set => SetField(ElavonFields.UniqueDeviceId, value % 100000000);
         }
 
         public string CustomerTransactionReportingId
         {
-            get => GetField(7011);
-            set => SetField(7011, value);
+            get => GetField(ElavonFields.CustomerTransactionReportingId);
+            set => SetField(ElavonFields.CustomerTransactionReportingId, value);
         }
 
         private string _rawText;

@@ -7,74 +7,74 @@ namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
     {
         public decimal TransactionAmount
         {
-            get => GetFieldDecimal(2);
-            set => SetField(2, value);
+            get => GetFieldDecimal(ElavonFields.TransactionAmount);
+            set => SetField(ElavonFields.TransactionAmount, value);
         }
 
         public string UserData
         {
-            get => GetField(11);
-            set => SetField(11, value);
+            get => GetField(ElavonFields.UserData);
+            set => SetField(ElavonFields.UserData, value);
         }
 
         public string TransactionDate
         {
-            get => GetField(13);
-            protected set => SetField(13, value);
+            get => GetField(ElavonFields.TransactionDate);
+            protected set => SetField(ElavonFields.TransactionDate, value);
         }
 
         public string TransactionTime
         {
-            get => GetField(14);
-            protected set => SetField(14, value);
+            get => GetField(ElavonFields.TransactionTime);
+            protected set => SetField(ElavonFields.TransactionTime, value);
         }
 
         public int CustomerCode
         {
-            get => GetFieldInt(70);
-            protected set => SetField(70, value);
+            get => GetFieldInt(ElavonFields.CustomerCode);
+            protected set => SetField(ElavonFields.CustomerCode, value);
         }
 
         public int IsTaxIncluded
         {
-            get => GetFieldInt(71);
-            protected set => SetField(71, value);
+            get => GetFieldInt(ElavonFields.IsTaxIncluded);
+            protected set => SetField(ElavonFields.IsTaxIncluded, value);
         }
 
         public decimal TaxAmount
         {
-            get => GetFieldDecimal(72);
-            set => SetField(72, value);
+            get => GetFieldDecimal(ElavonFields.TaxAmount);
+            set => SetField(ElavonFields.TaxAmount, value);
         }
 
         public string TerminalId
         {
-            get => GetField(109);
-            set => SetField(109, value);
+            get => GetField(ElavonFields.TerminalId);
+            set => SetField(ElavonFields.TerminalId, value);
         }
 
         public string CashierId
         {
-            get => GetField(110);
-            set => SetField(110, value);
+            get => GetField(ElavonFields.CashierId);
+            set => SetField(ElavonFields.CashierId, value);
         }
 
         public string MaskedAccountNumber
         {
-            get => GetField(1008);
-            set => SetField(1008, value);
+            get => GetField(ElavonFields.MaskedAccountNumber);
+            set => SetField(ElavonFields.MaskedAccountNumber, value);
         }
 
         public string LocationName
         {
-            get => GetField(8002);
-            set => SetField(8002, value);
+            get => GetField(ElavonFields.LocationName);
+            set => SetField(ElavonFields.LocationName, value);
         }
 
         public string ChainCode
         {
-            get => GetField(8006);
-            set => SetField(8006, value);
+            get => GetField(ElavonFields.ChainCode);
+            set => SetField(ElavonFields.ChainCode, value);
         }
 
         public DateTime TransactionDateTime
@@ -101,104 +101,104 @@ namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
 
         public string TransactionQualifier
         {
-            get => GetField(115);
-            set => SetField(115, value);
+            get => GetField(ElavonFields.TransactionQualifier);
+            set => SetField(ElavonFields.TransactionQualifier, value);
         }
 
         public decimal AuthorizedAmount
         {
-            get => GetFieldDecimal(130);
-            set => SetField(130, value);
+            get => GetFieldDecimal(ElavonFields.AuthorizedAmount);
+            set => SetField(ElavonFields.AuthorizedAmount, value);
         }
 
         public string GatewayResponseCode
         {
-            get => GetField(1003);
-            set => SetField(1003, value);
+            get => GetField(ElavonFields.GatewayResponseCode);
+            set => SetField(ElavonFields.GatewayResponseCode, value);
         }
 
         public string GatewayResponseMessage
         {
-            get => GetField(1010);
-            set => SetField(1010, value);
+            get => GetField(ElavonFields.GatewayResponseMessage);
+            set => SetField(ElavonFields.GatewayResponseMessage, value);
         }
 
         public int ChargeDescription
         {
-            get => GetFieldInt(200);
-            set => SetField(200, value);
+            get => GetFieldInt(ElavonFields.ChargeDescription);
+            set => SetField(ElavonFields.ChargeDescription, value);
         }
 
         public decimal Tip1Amount
         {
-            get => GetFieldDecimal(201);
-            set => SetField(201, value);
+            get => GetFieldDecimal(ElavonFields.Tip1Amount);
+            set => SetField(ElavonFields.Tip1Amount, value);
         }
 
         public decimal Tip2Amount
         {
-            get => GetFieldDecimal(202);
-            set => SetField(202, value);
+            get => GetFieldDecimal(ElavonFields.Tip2Amount);
+            set => SetField(ElavonFields.Tip2Amount, value);
         }
 
         public int EmployeeId
         {
-            get => GetFieldInt(203);
-            set => SetField(203, value);
+            get => GetFieldInt(ElavonFields.EmployeeId);
+            set => SetField(ElavonFields.EmployeeId, value);
         }
 
         public int TicketNumber
         {
-            get => GetFieldInt(205);
-            set => SetField(205, value);
+            get => GetFieldInt(ElavonFields.TicketNumber);
+            set => SetField(ElavonFields.TicketNumber, value);
         }
 
         public decimal FoodAmount
         {
-            get => GetFieldDecimal(207);
-            set => SetField(207, value);
+            get => GetFieldDecimal(ElavonFields.FoodAmount);
+            set => SetField(ElavonFields.FoodAmount, value);
         }
 
         public decimal BeverageAmount
         {
-            get => GetFieldDecimal(208);
-            set => SetField(208, value);
+            get => GetFieldDecimal(ElavonFields.BeverageAmount);
+            set => SetField(ElavonFields.BeverageAmount, value);
         }
 
         public int TableNumber
         {
-            get => GetFieldInt(209);
-            set => SetField(209, value);
+            get => GetFieldInt(ElavonFields.TableNumber);
+            set => SetField(ElavonFields.TableNumber, value);
         }
 
         public string Tip1Description
         {
-            get => GetField(210);
-            set => SetField(210, value);
+            get => GetField(ElavonFields.Tip1Description);
+            set => SetField(ElavonFields.Tip1Description, value);
         }
 
         public string Tip2Description
         {
-            get => GetField(215);
-            set => SetField(215, value);
+            get => GetField(ElavonFields.Tip2Description);
+            set => SetField(ElavonFields.Tip2Description, value);
         }
 
         public string FoodDescription
         {
-            get => GetField(213);
-            set => SetField(213, value);
+            get => GetField(ElavonFields.FoodDescription);
+            set => SetField(ElavonFields.FoodDescription, value);
         }
 
         public string BeverageDescription
         {
-            get => GetField(214);
-            set => SetField(214, value);
+            get => GetField(ElavonFields.BeverageDescription);
+            set => SetField(ElavonFields.BeverageDescription, value);
         }
 
         public int GuestCount
         {
-            get => GetFieldInt(216);
-            set => SetField(216, value);
+            get => GetFieldInt(ElavonFields.GuestCount);
+            set => SetField(ElavonFields.GuestCount, value);
         }
 
         /// <summary>
