@@ -13,12 +13,12 @@ namespace Syrator.Hardware.PaymentDevice.FiPay.Requests
             // inside that range.
             string[] parts = FiPayDefault.EmptyMessageFormat.Split(',');
 
-            parts[0] = Command.ToString();
+            parts[FiPayFieldNumber.Command] = Command.ToString();
             parts[FiPayFieldNumber.TimeOut] = TimeOut.ToString();
             parts[FiPayFieldNumber.StoreNumber] = StoreNumber.ToString();
             parts[FiPayFieldNumber.TerminalNumber] = TerminalNumber.ToString();
             // Fills index 3, the ActionCode position, with the fixed value "4".
-            parts[3] = "4";
+            parts[FiPayFieldNumber.ActionCode] = "4";
 
             return string.Join(",", parts);
         }

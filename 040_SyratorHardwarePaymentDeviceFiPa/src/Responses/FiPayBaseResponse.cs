@@ -14,13 +14,13 @@ namespace Syrator.Hardware.PaymentDevice.FiPay.Responses
             string[] parts = msg.Split(',');
 
             // A non-numeric field leaves Command unchanged, so it stays 0 on a fresh instance.
-            if (int.TryParse(parts[0], out int command))
+            if (int.TryParse(parts[FiPayFieldNumber.Command], out int command))
             {
                 Command = command;
             }
 
             // Index 3 is FiPayFieldNumber.ActionCode. The reply must have at least 4 fields.
-            if (int.TryParse(parts[3], out int actionCode))
+            if (int.TryParse(parts[FiPayFieldNumber.ActionCode], out int actionCode))
             {
                 ActionCode = actionCode;
             }
