@@ -149,7 +149,7 @@ namespace Syrator.Hardware.PaymentDevice.FakePay
                     {
                         Decision = "F",
                         Message = Syrator.Hardware.PaymentDevice.FakePay.Properties.Resources.Timeout,
-                        ErrorCode = 3000,
+                        ErrorCode = Constants.FakePayErrorCodes.TimeoutReversal,
                         ReceiptText = "",
                         MerchantReferenceCode = ""
                     },
