@@ -149,7 +149,7 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                     {
                         Decision = "F",
                         Message = Syrator.Hardware.PaymentDevice.FreedomPay.Properties.Resources.Timeout,
-                        ErrorCode = 3000,
+                        ErrorCode = Constants.FreedomPayErrorCodes.TimeoutReversal,
                         ReceiptText = "",
                         MerchantReferenceCode = ""
                     },
