@@ -382,8 +382,8 @@ namespace Syrator.Foundation
 
 		#region Members
 
-		private static int _maximumArrayLength = 100000000;
-		private static int _maximumStringLength = 1000000;
+		private static int _maximumArrayLength = Defines.DefaultMaximumSerializedArraySize;
+		private static int _maximumStringLength = Defines.DefaultMaximumSerializedStringLength;
 
 		private byte[] _buffer;
 		private int _length;

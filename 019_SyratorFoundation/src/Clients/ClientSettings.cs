@@ -34,7 +34,7 @@ namespace Syrator.Foundation.Clients
         public PerformanceSettings Performance
         {
             // The default disk threshold is 100000000.
-            get => _performance ?? (_performance = new PerformanceSettings { DiskThreshold = 100000000 });
+            get => _performance ?? (_performance = new PerformanceSettings { DiskThreshold = Defines.DefaultDiskThreshold });
             set => _performance = value;
         }
 
