@@ -45,7 +45,7 @@ namespace Syrator.Hardware
             {
                 int result = _coinDispenser.Open(_settings.Location);
 
-                if (result != 0)
+                if (result != OposHelper.OPOS_SUCCESS)
                 {
                     var resultDescription = OposHelper.GetResultDescription(result);
                     throw new CoinDispenserException(string.Format("Error opening dispenser: {0} ({1})", resultDescription,
@@ -60,7 +60,7 @@ namespace Syrator.Hardware
                 // The claim waits up to 1000 milliseconds for exclusive access before failing.
                 int result = _coinDispenser.Claim("1000");
 
-                if (result != 0)
+                if (result != OposHelper.OPOS_SUCCESS)
                 {
                     var resultDescription = OposHelper.GetResultDescription(result);
                     throw new CoinDispenserException(string.Format("Error claiming dispenser: {0} ({1})", resultDescription,
@@ -72,7 +72,7 @@ namespace Syrator.Hardware
             {
                 _coinDispenser.DeviceEnabled = true;
                 int result = _coinDispenser.ResultCode;
-                if (result != 0)
+                if (result != OposHelper.OPOS_SUCCESS)
                 {
                     throw new CoinDispenserException(
                         string.Format(
@@ -148,7 +148,7 @@ namespace Syrator.Hardware
 
             int result = _coinDispenser.DispenseChange(amount);
 
-            if (result != 0)
+            if (result != OposHelper.OPOS_SUCCESS)
             {
                 var resultDescription = OposHelper.GetResultDescription(result);
                 throw new CoinDispenserException(string.Format("Error dispensing change: {0} ({1})", resultDescription,
