@@ -44,11 +44,11 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
 
         public override PaymentDeviceAdjustResult Adjust(PaymentDeviceAdjustRequest request)
         {
-            PaymentType? nullable = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
+            PaymentType? paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
             // Gift cards are routed to AdjustGift, which voids and re-charges. Every other type,
             // and a request with no payment type at all, goes through the device's own adjust
             // call.
-            if (nullable.HasValue && nullable.Value == PaymentType.GiftCard)
+            if (paymentType.HasValue && paymentType.Value == PaymentType.GiftCard)
             {
                 return this.AdjustGift(request);
             }
@@ -59,9 +59,9 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
         {
             // The void is sized from the AmountAuthorized already stored with the payment, not
             // from the new request amounts, so the whole earlier charge is reversed.
-            decimal value = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountAuthorized);
-            PaymentDeviceVoidRequest request2 = new PaymentDeviceVoidRequest(request.PaymentDevice, false, value, 0M, request.AdditionalData);
-            PaymentDeviceVoidResult paymentDeviceVoidResult = this.Void(request2);
+            decimal amountAuthorized = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountAuthorized);
+            PaymentDeviceVoidRequest voidRequest = new PaymentDeviceVoidRequest(request.PaymentDevice, false, amountAuthorized, 0M, request.AdditionalData);
+            PaymentDeviceVoidResult paymentDeviceVoidResult = this.Void(voidRequest);
             // If the void fails, no new sale is tried, and the void's code, message and data go
             // back as the adjust result.
             if (paymentDeviceVoidResult.ResultCode != PaymentDeviceResultCode.Success)
@@ -70,9 +70,9 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             }
             // The re-charge covers the base amount plus the new tip. For example, an Amount of
             // 20.00 and a TipAmount of 5.00 send 25.00 to Sale.
-            decimal num = request.Amount + request.TipAmount;
-            PaymentDeviceSaleRequest request2_ = new PaymentDeviceSaleRequest(request.PaymentDevice, num, request.AdditionalData);
-            PaymentDeviceSaleResult paymentDeviceSaleResult = this.Sale(request2_);
+            decimal saleAmount = request.Amount + request.TipAmount;
+            PaymentDeviceSaleRequest saleRequest = new PaymentDeviceSaleRequest(request.PaymentDevice, saleAmount, request.AdditionalData);
+            PaymentDeviceSaleResult paymentDeviceSaleResult = this.Sale(saleRequest);
             // Once the void has succeeded, a failed sale returns its own code and message. The
             // earlier charge stays voided.
             if (paymentDeviceSaleResult.ResultCode == PaymentDeviceResultCode.Success)
@@ -104,24 +104,24 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             Guard.ArgumentNotNull(request, "request");
             Guard.ArgumentNotNull(request.AdditionalData, "request.AdditionalData");
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
-            string value = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
-            string value2 = this.GetValue(request.AdditionalData, PaymentDeviceField.AcqRefData);
-            string value3 = this.GetValue(request.AdditionalData, PaymentDeviceField.AuthorizationCode);
-            string value4 = this.GetValue(request.AdditionalData, PaymentDeviceField.ExpirationDate);
-            string value5 = this.GetValue(request.AdditionalData, PaymentDeviceField.InvoiceNumber);
-            string value6 = this.GetValue(request.AdditionalData, PaymentDeviceField.PaymentType);
-            string value7 = this.GetValue(request.AdditionalData, PaymentDeviceField.CustomerReceiptText);
-            string value8 = this.GetValue(request.AdditionalData, PaymentDeviceField.DatacapRecord);
-            string value9 = this.GetValue(request.AdditionalData, PaymentDeviceField.TransactionID);
+            string accountNumber = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
+            string acquirerReferenceData = this.GetValue(request.AdditionalData, PaymentDeviceField.AcqRefData);
+            string authorizationCode = this.GetValue(request.AdditionalData, PaymentDeviceField.AuthorizationCode);
+            string expirationDate = this.GetValue(request.AdditionalData, PaymentDeviceField.ExpirationDate);
+            string invoiceNumber = this.GetValue(request.AdditionalData, PaymentDeviceField.InvoiceNumber);
+            string paymentTypeText = this.GetValue(request.AdditionalData, PaymentDeviceField.PaymentType);
+            string customerReceiptText = this.GetValue(request.AdditionalData, PaymentDeviceField.CustomerReceiptText);
+            string datacapRecord = this.GetValue(request.AdditionalData, PaymentDeviceField.DatacapRecord);
+            string transactionId = this.GetValue(request.AdditionalData, PaymentDeviceField.TransactionID);
             string processData = this.GetValue(request.AdditionalData, PaymentDeviceField.ProcessData);
-            PaymentDevicePaymentType result;
-            // If the stored PaymentType text does not parse, the result is ignored and result
+            PaymentDevicePaymentType devicePaymentType;
+            // If the stored PaymentType text does not parse, the result is ignored and devicePaymentType
             // keeps the enum's default value. That default is then sent to the device and written
             // back into the returned fields.
-            Enum.TryParse<PaymentDevicePaymentType>(value6, out result);
+            Enum.TryParse<PaymentDevicePaymentType>(paymentTypeText, out devicePaymentType);
             // AccountNumber and ExpirationDate are not sent to the device here. They are copied
             // from the request into the returned fields further down.
-            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AcquirerReferenceData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.Invoice, value5).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.RecordNumber, value8).Pack(PaymentDeviceField.ReferenceNumber, value9)
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AcquirerReferenceData, acquirerReferenceData).Pack(PaymentDeviceField.AuthorizationCode, authorizationCode).Pack(PaymentDeviceField.Invoice, invoiceNumber).Pack(PaymentDeviceField.PaymentType, devicePaymentType).Pack(PaymentDeviceField.CustomerReceiptText, customerReceiptText).Pack(PaymentDeviceField.RecordNumber, datacapRecord).Pack(PaymentDeviceField.ReferenceNumber, transactionId)
                 .Pack(PaymentDeviceField.ProcessData, processData)
                 .Pack(PaymentDeviceField.TipAmount, request.TipAmount)
                 .Pack(PaymentDeviceField.TransactionAmount, request.Amount)
@@ -133,51 +133,51 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
                 return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceAdjustResult(i, j, null), true);
             }
             PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
-            value2 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcquirerReferenceData);
-            decimal num = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
-            value3 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
-            decimal num2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
-            CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
-            value5 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
+            acquirerReferenceData = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcquirerReferenceData);
+            decimal authorizedAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
+            authorizationCode = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
+            decimal balanceAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
+            CardType cardType = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            invoiceNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
             // The PDCX reply carries no receipt text, so the one stored with the payment is kept.
-            value7 = paymentDeviceResult.ResultData.TryGetValue(PaymentDeviceField.CustomerReceiptText.ToString(), out var receiptText) ? (string)receiptText : value7;
-            value8 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.RecordNumber);
-            value9 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ReferenceNumber);
-            decimal num3 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.TipAmount);
+            customerReceiptText = paymentDeviceResult.ResultData.TryGetValue(PaymentDeviceField.CustomerReceiptText.ToString(), out var receiptText) ? (string)receiptText : customerReceiptText;
+            datacapRecord = paymentDevicePackager.Unpack<string>(PaymentDeviceField.RecordNumber);
+            transactionId = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ReferenceNumber);
+            decimal tipAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.TipAmount);
             // The device reports the total authorized including tip, so the base is recovered by
             // subtraction. For example, 30.00 authorized with a 5.00 tip gives 25.00.
-            decimal num4 = num - num3;
+            decimal baseAmount = authorizedAmount - tipAmount;
             NameValuePairs nameValuePairs = new NameValuePairs();
             // Amounts and card type are stored as text via ToString, so their format follows the
             // current culture and enum names.
-            nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), value);
-            nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), value2);
-            nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), num.ToString());
-            nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), value3);
-            nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), num2.ToString());
-            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), item.ToString());
-            nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), value4);
-            nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), value5);
-            nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), result.ToString());
-            nameValuePairs.Add(PaymentDeviceField.CustomerReceiptText.ToString(), value7);
-            nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), value8);
-            nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), value9);
-            nameValuePairs.Add(PaymentDeviceField.TipAmount.ToString(), num3.ToString());
+            nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), accountNumber);
+            nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), acquirerReferenceData);
+            nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), authorizedAmount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), authorizationCode);
+            nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), balanceAmount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), cardType.ToString());
+            nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), expirationDate);
+            nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), invoiceNumber);
+            nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), devicePaymentType.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CustomerReceiptText.ToString(), customerReceiptText);
+            nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), datacapRecord);
+            nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), transactionId);
+            nameValuePairs.Add(PaymentDeviceField.TipAmount.ToString(), tipAmount.ToString());
             nameValuePairs.Add(PaymentDeviceField.ProcessData.ToString(), paymentDevicePackager.Unpack<string>(PaymentDeviceField.ProcessData));
             // The generic payment type is derived from the parsed device payment type, not read
             // back from the device's answer.
-            PaymentType? paymentType = PaymentDeviceClient.GetPaymentType(result);
+            PaymentType? paymentType = PaymentDeviceClient.GetPaymentType(devicePaymentType);
             // The Set calls run after the plain Adds and fill the same pair set through
             // PaymentDevicePacker, which the order and receipt logic read.
-            PaymentDevicePacker.SetAccountNumber(nameValuePairs, value);
-            PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, value3);
-            PaymentDevicePacker.SetAvailableBalance(nameValuePairs, num2);
-            PaymentDevicePacker.SetCardType(nameValuePairs, item);
-            PaymentDevicePacker.SetExpirationDate(nameValuePairs, value4);
+            PaymentDevicePacker.SetAccountNumber(nameValuePairs, accountNumber);
+            PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, authorizationCode);
+            PaymentDevicePacker.SetAvailableBalance(nameValuePairs, balanceAmount);
+            PaymentDevicePacker.SetCardType(nameValuePairs, cardType);
+            PaymentDevicePacker.SetExpirationDate(nameValuePairs, expirationDate);
             PaymentDevicePacker.SetPaymentType(nameValuePairs, paymentType);
             // The result carries the base amount (authorized minus tip), the device's transaction
             // id and the tip as the device reported it.
-            return new PaymentDeviceAdjustResult(paymentDeviceResult.ResultCode, num4, value9, num3, nameValuePairs);
+            return new PaymentDeviceAdjustResult(paymentDeviceResult.ResultCode, baseAmount, transactionId, tipAmount, nameValuePairs);
         }
 
         public override PaymentDeviceBeginSessionResult BeginSession(PaymentDeviceBeginSessionRequest request)
@@ -217,19 +217,19 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
             // The batch fields are read from the request's additional data, normally the pairs
             // produced by SummarizeBatch, and are sent back to the device unchanged.
-            uint value = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.BatchNumber);
-            decimal value2 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.DebitNetBatchTotal);
-            uint value3 = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.CreditSaleCount);
-            decimal value4 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.CreditSaleAmount);
-            uint value5 = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.CreditRefundCount);
-            decimal value6 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.CreditRefundAmount);
-            uint value7 = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.DebitSaleCount);
-            decimal value8 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.DebitSaleAmount);
-            uint value9 = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.DebitRefundCount);
-            decimal value10 = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountOriginalDemanded);
-            ulong value11 = this.GetValue<ulong>(request.AdditionalData, PaymentDeviceField.NumberOfTransactionsInBatch);
-            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.BatchNumber, value).Pack(PaymentDeviceField.DebitRefundAmount, value2).Pack(PaymentDeviceField.CreditSaleCount, value3).Pack(PaymentDeviceField.CreditSaleAmount, value4).Pack(PaymentDeviceField.CreditRefundCount, value5).Pack(PaymentDeviceField.CreditRefundAmount, value6).Pack(PaymentDeviceField.DebitSaleCount, value7).Pack(PaymentDeviceField.DebitSaleAmount, value8).Pack(PaymentDeviceField.DebitRefundCount, value9).Pack(PaymentDeviceField.TransactionAmount, value10)
-                .Pack(PaymentDeviceField.TransactionCount, value11)
+            uint batchNumber = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.BatchNumber);
+            decimal debitNetBatchTotal = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.DebitNetBatchTotal);
+            uint creditSaleCount = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.CreditSaleCount);
+            decimal creditSaleAmount = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.CreditSaleAmount);
+            uint creditRefundCount = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.CreditRefundCount);
+            decimal creditRefundAmount = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.CreditRefundAmount);
+            uint debitSaleCount = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.DebitSaleCount);
+            decimal debitSaleAmount = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.DebitSaleAmount);
+            uint debitRefundCount = this.GetValue<uint>(request.AdditionalData, PaymentDeviceField.DebitRefundCount);
+            decimal amountOriginalDemanded = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountOriginalDemanded);
+            ulong transactionCount = this.GetValue<ulong>(request.AdditionalData, PaymentDeviceField.NumberOfTransactionsInBatch);
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.BatchNumber, batchNumber).Pack(PaymentDeviceField.DebitRefundAmount, debitNetBatchTotal).Pack(PaymentDeviceField.CreditSaleCount, creditSaleCount).Pack(PaymentDeviceField.CreditSaleAmount, creditSaleAmount).Pack(PaymentDeviceField.CreditRefundCount, creditRefundCount).Pack(PaymentDeviceField.CreditRefundAmount, creditRefundAmount).Pack(PaymentDeviceField.DebitSaleCount, debitSaleCount).Pack(PaymentDeviceField.DebitSaleAmount, debitSaleAmount).Pack(PaymentDeviceField.DebitRefundCount, debitRefundCount).Pack(PaymentDeviceField.TransactionAmount, amountOriginalDemanded)
+                .Pack(PaymentDeviceField.TransactionCount, transactionCount)
                 .PropertyBag;
             // There is no separate failure branch here. The device's result code is returned as
             // is, with no message.
@@ -301,7 +301,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             decimal amountAuthorized = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
             string authorizationCode = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
             decimal availableBalance = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
-            CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            CardType cardType = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
             string expirationDate = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
             string invoiceNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
             string customerReceiptText = paymentDeviceResult.ResultData.TryGetValue(PaymentDeviceField.CustomerReceiptText.ToString(), out var receiptText) ? (string)receiptText : null;
@@ -313,7 +313,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), amountAuthorized.ToString());
             nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), authorizationCode);
             nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), availableBalance.ToString());
-            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), item.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), cardType.ToString());
             nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), expirationDate);
             nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), invoiceNumber);
             nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), paymentDevicePaymentType.ToString());
@@ -327,7 +327,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             PaymentDevicePacker.SetAccountNumber(nameValuePairs, accountNumber);
             PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, authorizationCode);
             PaymentDevicePacker.SetAvailableBalance(nameValuePairs, availableBalance);
-            PaymentDevicePacker.SetCardType(nameValuePairs, item);
+            PaymentDevicePacker.SetCardType(nameValuePairs, cardType);
             PaymentDevicePacker.SetExpirationDate(nameValuePairs, expirationDate);
             PaymentDevicePacker.SetPaymentType(nameValuePairs, paymentType);
             // The refund result carries the authorized amount as reported by the device.
@@ -350,10 +350,10 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
             // AccountNumber is passed through from additional data. This matters when Sale is
             // called from AdjustGift or VoidDebit with a stored payment's data.
-            string value = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
+            string requestAccountNumber = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
             PaymentType? paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
             PaymentDevicePaymentType paymentDevicePaymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(paymentType);
-            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, value).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.TransactionAmount, request.Amount).PropertyBag;
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, requestAccountNumber).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.TransactionAmount, request.Amount).PropertyBag;
             IPaymentDevice paymentDevice = request.PaymentDevice;
             PaymentDeviceResult paymentDeviceResult = paymentDevice.Sale(inputData);
             if (paymentDeviceResult.ResultCode != PaymentDeviceResultCode.Success)
@@ -366,7 +366,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             decimal amountAuthorized = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
             string authorizationCode = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
             decimal availableBalance = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
-            CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            CardType cardType = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
             string expirationDate = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ExpirationDate);
             string invoiceNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
             string customerReceiptText = paymentDeviceResult.ResultData.TryGetValue(PaymentDeviceField.CustomerReceiptText.ToString(), out var receiptText) ? (string)receiptText : null;
@@ -378,7 +378,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), amountAuthorized.ToString());
             nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), authorizationCode);
             nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), availableBalance.ToString());
-            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), item.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), cardType.ToString());
             nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), expirationDate);
             nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), invoiceNumber);
             nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), paymentDevicePaymentType.ToString());
@@ -390,7 +390,7 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             PaymentDevicePacker.SetAccountNumber(nameValuePairs, accountNumber);
             PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, authorizationCode);
             PaymentDevicePacker.SetAvailableBalance(nameValuePairs, availableBalance);
-            PaymentDevicePacker.SetCardType(nameValuePairs, item);
+            PaymentDevicePacker.SetCardType(nameValuePairs, cardType);
             PaymentDevicePacker.SetExpirationDate(nameValuePairs, expirationDate);
             PaymentDevicePacker.SetPaymentType(nameValuePairs, paymentType);
             // The sale result always carries a tip of 0. Tips are applied later through Adjust.
@@ -411,31 +411,31 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
             // Every batch field is unpacked into the pair set so that CloseBatch can read the same
             // names back later.
-            uint value = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.BatchNumber);
-            decimal value2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.DebitRefundAmount);
-            uint value3 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.CreditSaleCount);
-            decimal value4 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.CreditSaleAmount);
-            uint value5 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.CreditRefundCount);
-            decimal value6 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.CreditRefundAmount);
-            uint value7 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.DebitSaleCount);
-            decimal value8 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.DebitSaleAmount);
-            uint value9 = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.DebitRefundCount);
-            decimal value10 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.TransactionAmount);
-            ulong value11 = paymentDevicePackager.Unpack<ulong>(PaymentDeviceField.TransactionCount);
+            uint batchNumber = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.BatchNumber);
+            decimal debitRefundAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.DebitRefundAmount);
+            uint creditSaleCount = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.CreditSaleCount);
+            decimal creditSaleAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.CreditSaleAmount);
+            uint creditRefundCount = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.CreditRefundCount);
+            decimal creditRefundAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.CreditRefundAmount);
+            uint debitSaleCount = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.DebitSaleCount);
+            decimal debitSaleAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.DebitSaleAmount);
+            uint debitRefundCount = paymentDevicePackager.Unpack<uint>(PaymentDeviceField.DebitRefundCount);
+            decimal transactionAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.TransactionAmount);
+            ulong transactionCount = paymentDevicePackager.Unpack<ulong>(PaymentDeviceField.TransactionCount);
             NameValuePairs nameValuePairs = new NameValuePairs();
-            nameValuePairs.Add(PaymentDeviceField.BatchNumber.ToString(), value.ToString());
-            nameValuePairs.Add(PaymentDeviceField.DebitNetBatchTotal.ToString(), value2.ToString());
-            nameValuePairs.Add(PaymentDeviceField.CreditSaleCount.ToString(), value3.ToString());
-            nameValuePairs.Add(PaymentDeviceField.CreditSaleAmount.ToString(), value4.ToString());
-            nameValuePairs.Add(PaymentDeviceField.CreditRefundCount.ToString(), value5.ToString());
-            nameValuePairs.Add(PaymentDeviceField.CreditRefundAmount.ToString(), value6.ToString());
-            nameValuePairs.Add(PaymentDeviceField.DebitSaleCount.ToString(), value7.ToString());
-            nameValuePairs.Add(PaymentDeviceField.DebitSaleAmount.ToString(), value8.ToString());
-            nameValuePairs.Add(PaymentDeviceField.DebitRefundCount.ToString(), value9.ToString());
-            nameValuePairs.Add(PaymentDeviceField.AmountOriginalDemanded.ToString(), value10.ToString());
-            nameValuePairs.Add(PaymentDeviceField.NumberOfTransactionsInBatch.ToString(), value11.ToString());
+            nameValuePairs.Add(PaymentDeviceField.BatchNumber.ToString(), batchNumber.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DebitNetBatchTotal.ToString(), debitRefundAmount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CreditSaleCount.ToString(), creditSaleCount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CreditSaleAmount.ToString(), creditSaleAmount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CreditRefundCount.ToString(), creditRefundCount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CreditRefundAmount.ToString(), creditRefundAmount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DebitSaleCount.ToString(), debitSaleCount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DebitSaleAmount.ToString(), debitSaleAmount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DebitRefundCount.ToString(), debitRefundCount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.AmountOriginalDemanded.ToString(), transactionAmount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.NumberOfTransactionsInBatch.ToString(), transactionCount.ToString());
             // The result carries the transaction count alongside the full field set.
-            return new PaymentDeviceSummarizeBatchResult(paymentDeviceResult.ResultCode, value11, nameValuePairs);
+            return new PaymentDeviceSummarizeBatchResult(paymentDeviceResult.ResultCode, transactionCount, nameValuePairs);
         }
 
         public override PaymentDeviceVerifyRegistrationResult VerifyRegistration(PaymentDeviceVerifyRegistrationRequest request)
@@ -462,18 +462,18 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
         {
             // The opposite transaction uses the AmountAuthorized stored with the payment, not
             // request.Amount or TipAmount.
-            decimal value = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountAuthorized);
+            decimal amountAuthorized = this.GetValue<decimal>(request.AdditionalData, PaymentDeviceField.AmountAuthorized);
             PaymentDeviceBaseResult paymentDeviceBaseResult;
             // Voiding a refund runs a new sale for the same amount. Voiding a sale runs a refund.
             if (request.IsRefund)
             {
-                PaymentDeviceSaleRequest request2 = new PaymentDeviceSaleRequest(request.PaymentDevice, value, request.AdditionalData);
-                paymentDeviceBaseResult = this.Sale(request2);
+                PaymentDeviceSaleRequest saleRequest = new PaymentDeviceSaleRequest(request.PaymentDevice, amountAuthorized, request.AdditionalData);
+                paymentDeviceBaseResult = this.Sale(saleRequest);
             }
             else
             {
-                PaymentDeviceRefundRequest request3 = new PaymentDeviceRefundRequest(request.PaymentDevice, value, request.AdditionalData);
-                paymentDeviceBaseResult = this.Refund(request3);
+                PaymentDeviceRefundRequest refundRequest = new PaymentDeviceRefundRequest(request.PaymentDevice, amountAuthorized, request.AdditionalData);
+                paymentDeviceBaseResult = this.Refund(refundRequest);
             }
             // Whichever call ran, its code, message and field set are passed through unchanged as
             // the void result.
@@ -485,27 +485,27 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
             Guard.ArgumentNotNull(request, "request");
             Guard.ArgumentNotNull(request.AdditionalData, "request.AdditionalData");
             Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
-            string value = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
-            string value2 = this.GetValue(request.AdditionalData, PaymentDeviceField.AcqRefData);
-            string value3 = this.GetValue(request.AdditionalData, PaymentDeviceField.AuthorizationCode);
-            string value4 = this.GetValue(request.AdditionalData, PaymentDeviceField.ExpirationDate);
-            string value5 = this.GetValue(request.AdditionalData, PaymentDeviceField.InvoiceNumber);
-            string value6 = this.GetValue(request.AdditionalData, PaymentDeviceField.PaymentType);
-            string value7 = this.GetValue(request.AdditionalData, PaymentDeviceField.CustomerReceiptText);
-            string value8 = this.GetValue(request.AdditionalData, PaymentDeviceField.DatacapRecord);
-            string value9 = this.GetValue(request.AdditionalData, PaymentDeviceField.TransactionID);
+            string accountNumber = this.GetValue(request.AdditionalData, PaymentDeviceField.AccountNumber);
+            string acquirerReferenceData = this.GetValue(request.AdditionalData, PaymentDeviceField.AcqRefData);
+            string authorizationCode = this.GetValue(request.AdditionalData, PaymentDeviceField.AuthorizationCode);
+            string expirationDate = this.GetValue(request.AdditionalData, PaymentDeviceField.ExpirationDate);
+            string invoiceNumber = this.GetValue(request.AdditionalData, PaymentDeviceField.InvoiceNumber);
+            string paymentTypeText = this.GetValue(request.AdditionalData, PaymentDeviceField.PaymentType);
+            string customerReceiptText = this.GetValue(request.AdditionalData, PaymentDeviceField.CustomerReceiptText);
+            string datacapRecord = this.GetValue(request.AdditionalData, PaymentDeviceField.DatacapRecord);
+            string transactionId = this.GetValue(request.AdditionalData, PaymentDeviceField.TransactionID);
             string processData = this.GetValue(request.AdditionalData, PaymentDeviceField.ProcessData);
-            PaymentDevicePaymentType result;
+            PaymentDevicePaymentType devicePaymentType;
             // An unparsable PaymentType leaves the enum's default value, as in AdjustInternal.
-            Enum.TryParse<PaymentDevicePaymentType>(value6, out result);
+            Enum.TryParse<PaymentDevicePaymentType>(paymentTypeText, out devicePaymentType);
             // The void is sized as base plus tip. For example, 25.00 plus 5.00 sends 30.00 as
             // TransactionAmount.
-            decimal num = request.Amount + request.TipAmount;
+            decimal voidAmount = request.Amount + request.TipAmount;
             // IsRefund tells the device whether the record being voided was a refund or a sale.
-            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, value).Pack(PaymentDeviceField.AcquirerReferenceData, value2).Pack(PaymentDeviceField.AuthorizationCode, value3).Pack(PaymentDeviceField.Invoice, value5).Pack(PaymentDeviceField.IsRefund, request.IsRefund).Pack(PaymentDeviceField.PaymentType, result).Pack(PaymentDeviceField.CustomerReceiptText, value7).Pack(PaymentDeviceField.RecordNumber, value8)
-                .Pack(PaymentDeviceField.ReferenceNumber, value9)
+            IDictionary<string, object> inputData = new PaymentDevicePackager().Pack(PaymentDeviceField.AccountNumber, accountNumber).Pack(PaymentDeviceField.AcquirerReferenceData, acquirerReferenceData).Pack(PaymentDeviceField.AuthorizationCode, authorizationCode).Pack(PaymentDeviceField.Invoice, invoiceNumber).Pack(PaymentDeviceField.IsRefund, request.IsRefund).Pack(PaymentDeviceField.PaymentType, devicePaymentType).Pack(PaymentDeviceField.CustomerReceiptText, customerReceiptText).Pack(PaymentDeviceField.RecordNumber, datacapRecord)
+                .Pack(PaymentDeviceField.ReferenceNumber, transactionId)
                 .Pack(PaymentDeviceField.ProcessData, processData)
-                .Pack(PaymentDeviceField.TransactionAmount, num)
+                .Pack(PaymentDeviceField.TransactionAmount, voidAmount)
                 .PropertyBag;
             IPaymentDevice paymentDevice = request.PaymentDevice;
             PaymentDeviceResult paymentDeviceResult = paymentDevice.Void(inputData);
@@ -514,35 +514,35 @@ namespace Syrator.Hardware.PaymentDevice.DatacapPdcx
                 return base.ProcessUnsuccessfulResult(paymentDevice, paymentDeviceResult, (PaymentDeviceResultCode i, string j) => new PaymentDeviceVoidResult(i, j, null, null), true);
             }
             PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
-            value2 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcquirerReferenceData);
-            decimal num2 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
-            value3 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
-            decimal num3 = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
-            CardType item = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
-            value5 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
-            value8 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.RecordNumber);
-            value9 = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ReferenceNumber);
+            acquirerReferenceData = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AcquirerReferenceData);
+            decimal authorizedAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.AuthorizationAmount);
+            authorizationCode = paymentDevicePackager.Unpack<string>(PaymentDeviceField.AuthorizationCode);
+            decimal balanceAmount = paymentDevicePackager.Unpack<decimal>(PaymentDeviceField.BalanceAmount);
+            CardType cardType = paymentDevicePackager.Unpack<CardType>(PaymentDeviceField.CardType);
+            invoiceNumber = paymentDevicePackager.Unpack<string>(PaymentDeviceField.InvoiceNumber);
+            datacapRecord = paymentDevicePackager.Unpack<string>(PaymentDeviceField.RecordNumber);
+            transactionId = paymentDevicePackager.Unpack<string>(PaymentDeviceField.ReferenceNumber);
             // CustomerReceiptText is sent to the device but is not included in the returned
             // fields.
             NameValuePairs nameValuePairs = new NameValuePairs();
-            nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), value);
-            nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), value2);
-            nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), num2.ToString());
-            nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), value3);
-            nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), num3.ToString());
-            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), item.ToString());
-            nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), value4);
-            nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), value5);
-            nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), result.ToString());
-            nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), value8);
-            nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), value9);
+            nameValuePairs.Add(PaymentDeviceField.AccountNumber.ToString(), accountNumber);
+            nameValuePairs.Add(PaymentDeviceField.AcqRefData.ToString(), acquirerReferenceData);
+            nameValuePairs.Add(PaymentDeviceField.AmountAuthorized.ToString(), authorizedAmount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.AuthorizationCode.ToString(), authorizationCode);
+            nameValuePairs.Add(PaymentDeviceField.AvailableBalance.ToString(), balanceAmount.ToString());
+            nameValuePairs.Add(PaymentDeviceField.CardType.ToString(), cardType.ToString());
+            nameValuePairs.Add(PaymentDeviceField.ExpirationDate.ToString(), expirationDate);
+            nameValuePairs.Add(PaymentDeviceField.InvoiceNumber.ToString(), invoiceNumber);
+            nameValuePairs.Add(PaymentDeviceField.PaymentType.ToString(), devicePaymentType.ToString());
+            nameValuePairs.Add(PaymentDeviceField.DatacapRecord.ToString(), datacapRecord);
+            nameValuePairs.Add(PaymentDeviceField.TransactionID.ToString(), transactionId);
             // As in the adjust path, the generic payment type comes from the parsed stored value.
-            PaymentType? paymentType = PaymentDeviceClient.GetPaymentType(result);
-            PaymentDevicePacker.SetAccountNumber(nameValuePairs, value);
-            PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, value3);
-            PaymentDevicePacker.SetAvailableBalance(nameValuePairs, num3);
-            PaymentDevicePacker.SetCardType(nameValuePairs, item);
-            PaymentDevicePacker.SetExpirationDate(nameValuePairs, value4);
+            PaymentType? paymentType = PaymentDeviceClient.GetPaymentType(devicePaymentType);
+            PaymentDevicePacker.SetAccountNumber(nameValuePairs, accountNumber);
+            PaymentDevicePacker.SetAuthorizationCode(nameValuePairs, authorizationCode);
+            PaymentDevicePacker.SetAvailableBalance(nameValuePairs, balanceAmount);
+            PaymentDevicePacker.SetCardType(nameValuePairs, cardType);
+            PaymentDevicePacker.SetExpirationDate(nameValuePairs, expirationDate);
             PaymentDevicePacker.SetPaymentType(nameValuePairs, paymentType);
             return new PaymentDeviceVoidResult(paymentDeviceResult.ResultCode, nameValuePairs, null);
         }
