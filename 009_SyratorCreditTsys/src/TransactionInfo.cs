@@ -85,8 +85,7 @@ namespace Syrator.Credit.Tsys
 			{
 				// An empty Tip element is accepted and leaves Tip null instead of failing the int
 				// cast.
-				bool flag = xelement.Value != string.Empty;
-				if (flag)
+				if (xelement.Value != string.Empty)
 				{
 					Tip = new decimal?(TsysHelper.GetAmount((int)xelement));
 				}
@@ -96,8 +95,7 @@ namespace Syrator.Credit.Tsys
 
 		private static string GetServiceCode(ServiceCode serviceCode)
 		{
-			bool flag = serviceCode != ServiceCode.Credit;
-			if (flag)
+			if (serviceCode != ServiceCode.Credit)
 			{
 				throw new NotSupportedException();
 			}
@@ -106,8 +104,7 @@ namespace Syrator.Credit.Tsys
 
 		private static ServiceCode GetServiceCode(string serviceCode)
 		{
-			bool flag = serviceCode != "CREDIT";
-			if (flag)
+			if (serviceCode != "CREDIT")
 			{
 				throw new NotSupportedException();
 			}
@@ -200,41 +197,34 @@ namespace Syrator.Credit.Tsys
 		/// </summary>
 		private void Validate()
 		{
-			bool flag = this.ServiceCode == ServiceCode.None;
-			if (flag)
+			if (this.ServiceCode == ServiceCode.None)
 			{
 				throw new ArgumentException("ServiceCode is required");
 			}
-			bool flag2 = this.SubServiceCode == SubServiceCode.None;
-			if (flag2)
+			if (this.SubServiceCode == SubServiceCode.None)
 			{
 				throw new ArgumentException("SubServiceCode is required");
 			}
-			bool flag3 = this.SubServiceCode == SubServiceCode.Cancel || (this.SubServiceCode == SubServiceCode.Reversal && this.Type == TransactionType.None);
-			if (flag3)
+			if (this.SubServiceCode == SubServiceCode.Cancel || (this.SubServiceCode == SubServiceCode.Reversal && this.Type == TransactionType.None))
 			{
 				// Only the literal "0" counts as missing here; null or empty passes this check.
-				bool flag4 = this.TransactionId == "0";
-				if (flag4)
+				if (this.TransactionId == "0")
 				{
 					throw new ArgumentException("TransactionId is required");
 				}
 			}
 			else
 			{
-				bool flag5 = this.Amount.IsNullOrZero<decimal>();
-				if (flag5)
+				if (this.Amount.IsNullOrZero<decimal>())
 				{
 					throw new ArgumentException("Amount is required");
 				}
 			}
-			bool flag6 = !string.IsNullOrEmpty(this.HostReferenceNumber);
-			if (flag6)
+			if (!string.IsNullOrEmpty(this.HostReferenceNumber))
 			{
 				// Host reference numbers longer than 50 characters are rejected before sending or
 				// after parsing.
-				bool flag7 = this.HostReferenceNumber.Length > 50;
-				if (flag7)
+				if (this.HostReferenceNumber.Length > 50)
 				{
 					throw new ArgumentException("HostReferenceNumber can't be more than 50 characters");
 				}
@@ -248,8 +238,7 @@ namespace Syrator.Credit.Tsys
 			XElement xelement = new XElement(XmlName);
 			xelement.Add(new XElement(ServiceCodeXmlName, GetServiceCode(this.ServiceCode)));
 			xelement.Add(new XElement(SubServiceCodeXmlName, GetSubServiceCode(this.SubServiceCode)));
-			bool flag = this.Type != TransactionType.None;
-			if (flag)
+			if (this.Type != TransactionType.None)
 			{
 				xelement.Add(new XElement(TypeXmlName, GetType(this.Type)));
 			}
@@ -259,13 +248,11 @@ namespace Syrator.Credit.Tsys
 				xelement.Add(new XElement(AmountXmlName, TsysHelper.GetAmount(this.Amount.Value)));
 			}
 			// TransactionId "0" is omitted; a null id is still written as an empty element.
-			bool flag2 = this.TransactionId != "0";
-			if (flag2)
+			if (this.TransactionId != "0")
 			{
 				xelement.Add(new XElement(TransactionIdXmlName, this.TransactionId));
 			}
-			bool flag3 = !string.IsNullOrEmpty(this.HostReferenceNumber);
-			if (flag3)
+			if (!string.IsNullOrEmpty(this.HostReferenceNumber))
 			{
 				xelement.Add(new XElement(HostReferenceNumberXmlName, this.HostReferenceNumber));
 			}

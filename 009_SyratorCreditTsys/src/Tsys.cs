@@ -144,8 +144,7 @@ namespace Syrator.Credit.Tsys
 			ReportDataResponse reportDataResponse = this.MakeRequest<ReportDataRequest, ReportDataResponse>(requestData, tsysConnectionProperties.Url, true);
 			// Code 5209 (no data found) means an empty batch, so an empty summary is returned
 			// instead of an exception.
-			bool flag = reportDataResponse.Status.Code == 5209;
-			if (flag)
+			if (reportDataResponse.Status.Code == 5209)
 			{
 				summary = new BatchSummary();
 				this.LogInformation(string.Format("{0} : {1}", "BatchSummary", ErrorCode.NotDataFound));
@@ -198,8 +197,7 @@ namespace Syrator.Credit.Tsys
 		/// </summary>
 		private static void CheckResponse(Status status)
 		{
-			bool flag = status.Code != 0;
-			if (flag)
+			if (status.Code != 0)
 			{
 				throw new CreditCardException(string.Format("{0} ({1})", status.Message, status.Code.ToString("0000")));
 			}
@@ -243,8 +241,7 @@ namespace Syrator.Credit.Tsys
 				TransactionKey = existingTransactionKey
 			};
 			GenerateKeyResponse generateKeyResponse = this.MakeRequest<GenerateKeyRequest, GenerateKeyResponse>(requestData, url, false);
-			bool flag = !generateKeyResponse.Succeeded;
-			if (flag)
+			if (!generateKeyResponse.Succeeded)
 			{
 				throw new CreditCardException(string.Format("{0} ({1})", generateKeyResponse.ResponseMessage, generateKeyResponse.ResponseCode));
 			}
@@ -365,8 +362,7 @@ namespace Syrator.Credit.Tsys
 		{
 			this.LogDebug("Beginning logic for HasOption" + string.Format("\nOption: {0}", option));
 			// Partial authorization is the only option reported as supported.
-			bool flag = option != CreditProcessorOptions.PartialAuthSupported;
-			if (flag)
+			if (option != CreditProcessorOptions.PartialAuthSupported)
 			{
 				return false;
 			}
@@ -516,8 +512,7 @@ namespace Syrator.Credit.Tsys
 			CardResponse cardResponse = this.MakeRequest<CardRequest, CardResponse>(requestData, tsysConnectionProperties.Url, true);
 			// Code 2 is a partial approval: the approved amount comes from the response and
 			// CheckResponse is skipped.
-			bool flag = cardResponse.Status.Code == 2;
-			if (flag)
+			if (cardResponse.Status.Code == 2)
 			{
 				approvedAmount = cardResponse.TransactionInfo.Amount.Value;
 				this.LogInformation("PreAuth Partial amount approved");
@@ -558,8 +553,7 @@ namespace Syrator.Credit.Tsys
 			CardResponse cardResponse = this.MakeRequest<CardRequest, CardResponse>(requestData, tsysConnectionProperties.Url, true);
 			// Code 7 (cannot modify) is reported as AlreadySettledException so callers can treat a
 			// repeated capture separately.
-			bool flag = cardResponse.Status.Code == 7;
-			if (flag)
+			if (cardResponse.Status.Code == 7)
 			{
 				throw new AlreadySettledException(cardResponse.Status.Message);
 			}
