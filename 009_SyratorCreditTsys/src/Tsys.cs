@@ -144,7 +144,7 @@ namespace Syrator.Credit.Tsys
 			ReportDataResponse reportDataResponse = this.MakeRequest<ReportDataRequest, ReportDataResponse>(requestData, tsysConnectionProperties.Url, true);
 			// Code 5209 (no data found) means an empty batch, so an empty summary is returned
 			// instead of an exception.
-			if (reportDataResponse.Status.Code == 5209)
+			if (reportDataResponse.Status.Code == (int)ErrorCode.NotDataFound)
 			{
 				summary = new BatchSummary();
 				this.LogInformation(string.Format("{0} : {1}", "BatchSummary", ErrorCode.NotDataFound));
@@ -197,7 +197,7 @@ namespace Syrator.Credit.Tsys
 		/// </summary>
 		private static void CheckResponse(Status status)
 		{
-			if (status.Code != 0)
+			if (status.Code != (int)ErrorCode.Success)
 			{
 				throw new CreditCardException(string.Format("{0} ({1})", status.Message, status.Code.ToString("0000")));
 			}
@@ -512,7 +512,7 @@ namespace Syrator.Credit.Tsys
 			CardResponse cardResponse = this.MakeRequest<CardRequest, CardResponse>(requestData, tsysConnectionProperties.Url, true);
 			// Code 2 is a partial approval: the approved amount comes from the response and
 			// CheckResponse is skipped.
-			if (cardResponse.Status.Code == 2)
+			if (cardResponse.Status.Code == (int)ErrorCode.PartialApproval)
 			{
 				approvedAmount = cardResponse.TransactionInfo.Amount.Value;
 				this.LogInformation("PreAuth Partial amount approved");
@@ -553,7 +553,7 @@ namespace Syrator.Credit.Tsys
 			CardResponse cardResponse = this.MakeRequest<CardRequest, CardResponse>(requestData, tsysConnectionProperties.Url, true);
 			// Code 7 (cannot modify) is reported as AlreadySettledException so callers can treat a
 			// repeated capture separately.
-			if (cardResponse.Status.Code == 7)
+			if (cardResponse.Status.Code == (int)ErrorCode.CannotModify)
 			{
 				throw new AlreadySettledException(cardResponse.Status.Message);
 			}
