@@ -371,28 +371,24 @@ namespace Syrator.Credit.Tsys
 
 		private void LogError(string message)
 		{
-			ILogger<Syrator.Credit.Tsys.Tsys> logger = this._logger;
-			logger?.LogError("TSYS CreditProcessor - " + message, Array.Empty<object>());
+			this._logger?.LogError("TSYS CreditProcessor - " + message, Array.Empty<object>());
 		}
 
 		private void LogDebug(string message)
 		{
-			ILogger<Syrator.Credit.Tsys.Tsys> logger = this._logger;
-			logger?.LogDebug("TSYS CreditProcessor - " + message, Array.Empty<object>());
+			this._logger?.LogDebug("TSYS CreditProcessor - " + message, Array.Empty<object>());
 		}
 
 		private void LogInformation(string message)
 		{
-			ILogger<Syrator.Credit.Tsys.Tsys> logger = this._logger;
-			logger?.LogInformation("TSYS CreditProcessor - " + message, Array.Empty<object>());
+			this._logger?.LogInformation("TSYS CreditProcessor - " + message, Array.Empty<object>());
 		}
 
 		public void LogInformation(string message, long? orderId)
 		{
 			string text = "TSYS Credit Processor";
 			string text2 = string.Format("{0} - {1}:\n", text, orderId) + message;
-			ILogger<Syrator.Credit.Tsys.Tsys> logger = this._logger;
-			logger?.LogInformation(text2, Array.Empty<object>());
+			this._logger?.LogInformation(text2, Array.Empty<object>());
 		}
 
 		/// <summary>
