@@ -386,9 +386,9 @@ namespace Syrator.Credit.Tsys
 
 		public void LogInformation(string message, long? orderId)
 		{
-			string text = "TSYS Credit Processor";
-			string text2 = string.Format("{0} - {1}:\n", text, orderId) + message;
-			this._logger?.LogInformation(text2, Array.Empty<object>());
+			string processorName = "TSYS Credit Processor";
+			string logMessage = string.Format("{0} - {1}:\n", processorName, orderId) + message;
+			this._logger?.LogInformation(logMessage, Array.Empty<object>());
 		}
 
 		/// <summary>
