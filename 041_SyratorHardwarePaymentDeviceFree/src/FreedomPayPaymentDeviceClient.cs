@@ -91,9 +91,9 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 			Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
 			IPaymentDevice paymentDevice = request.PaymentDevice;
 			// With no current order the device gets order id 0 rather than no id at all.
-			long valueOrDefault = GetCurrentOrder()?.Id ?? 0L;
+			long orderId = GetCurrentOrder()?.Id ?? 0L;
 			IDictionary<string, object> parameters = new PaymentDevicePackager().PropertyBag;
-			parameters.Add("OrderId", valueOrDefault);
+			parameters.Add("OrderId", orderId);
 			PaymentDeviceResult paymentDeviceResult = paymentDevice.CaptureCardData(parameters);
 			PaymentDevicePackager paymentDevicePackager = new PaymentDevicePackager(paymentDeviceResult.ResultData);
 			if (paymentDeviceResult.ResultCode == PaymentDeviceResultCode.Success)
@@ -239,8 +239,8 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 			Guard.ArgumentNotNull(request, nameof(request));
 			Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
 			var order = GetCurrentOrder();
-			long valueOrDefault = order?.Id ?? 0;
-			decimal valueOrDefault2 = order?.Tax ?? 0m;
+			long orderId = order?.Id ?? 0;
+			decimal taxAmount = order?.Tax ?? 0m;
 			// The payment type comes from the request's additional data and is mapped to the
 			// device's own payment type enum before packing.
 			PaymentDevicePaymentType paymentDevicePaymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(PaymentDevicePacker.GetPaymentType(request.AdditionalData));
@@ -248,10 +248,10 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 			// goes to the device as 12.40.
 			IDictionary<string, object> propertyBag = (new PaymentDevicePackager()).Pack(PaymentDeviceField.MerchantId, this._freedomPaySettings.MerchantId).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType)
                                                                                    .Pack(PaymentDeviceField.TerminalId, this._freedomPaySettings.TerminalId).Pack(PaymentDeviceField.AltTotalAmount, Math.Abs(request.Amount)).PropertyBag;
-			propertyBag.Add("OrderId", valueOrDefault);
+			propertyBag.Add("OrderId", orderId);
 			// Order tax is made positive as well, so a tax of -0.99 on a returned order is sent as
 			// 0.99.
-			propertyBag.Add("TaxAmount", Math.Abs(valueOrDefault2));
+			propertyBag.Add("TaxAmount", Math.Abs(taxAmount));
 			var paymentDevice = request.PaymentDevice;
 			var result = paymentDevice.Refund(propertyBag);
 			// Print data is handled before the result code is checked, so a receipt can print for
@@ -264,8 +264,8 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 			NameValuePairs additionalDataForCreditCard = this._additionalDataBuilder.GetAdditionalDataForCreditCard(result);
 			// The refund result carries the total the terminal reports back, not the amount that
 			// was asked for.
-			decimal value = base.GetValue<decimal>(additionalDataForCreditCard, PaymentDeviceField.TotalAmount);
-			return new PaymentDeviceRefundResult(result.ResultCode, value, additionalDataForCreditCard);
+			decimal totalAmount = base.GetValue<decimal>(additionalDataForCreditCard, PaymentDeviceField.TotalAmount);
+			return new PaymentDeviceRefundResult(result.ResultCode, totalAmount, additionalDataForCreditCard);
 		}
 
 		public override PaymentDeviceRegisterResult Register(PaymentDeviceRegisterRequest request)
@@ -292,8 +292,8 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 			Guard.ArgumentNotNull(request, nameof(request));
 			Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
 			var order = GetCurrentOrder();
-			long valueOrDefault = order?.Id ?? 0;
-			decimal valueOrDefault2 = order?.Tax ?? 0m;
+			long orderId = order?.Id ?? 0;
+			decimal taxAmount = order?.Tax ?? 0m;
 			// The order date uses local time as month/day/year with no zero padding, so the
 			// seventh of March comes out as 3/7 followed by the year.
 			string customFieldValue = $"{DateTime.Now.Month}/{DateTime.Now.Day}/{DateTime.Now.Year}";
@@ -314,8 +314,8 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 				.Pack(PaymentDeviceField.UseManualEntry, useManualEntry);
 			IDictionary<string, object> propertyBag = paymentPackager.PropertyBag;
 
-			propertyBag.Add("OrderId", valueOrDefault);
-			propertyBag.Add("TaxAmount", valueOrDefault2);
+			propertyBag.Add("OrderId", orderId);
+			propertyBag.Add("TaxAmount", taxAmount);
 			// Items go to the device as one XML string built from the grouped order lines.
 			propertyBag.Add("OrderItems", itemString);
 			propertyBag.Add("OrderDate", customFieldValue);
@@ -335,12 +335,12 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 				return new PaymentDeviceGiftCardResult(result.ResultCode, string.Empty, giftCardAdditionalData);
 			}
 			NameValuePairs additionalDataForCreditCard = this._additionalDataBuilder.GetAdditionalDataForCreditCard(result);
-			decimal value = base.GetValue<decimal>(additionalDataForCreditCard, PaymentDeviceField.TotalAmount);
-			decimal value2 = base.GetValue<decimal>(additionalDataForCreditCard, PaymentDeviceField.TipAmount);
+			decimal totalAmount = base.GetValue<decimal>(additionalDataForCreditCard, PaymentDeviceField.TotalAmount);
+			decimal tipAmount = base.GetValue<decimal>(additionalDataForCreditCard, PaymentDeviceField.TipAmount);
 			// The reported total includes the tip. The sale amount is the total minus the tip: a
 			// 55.00 total with a 5.00 tip returns 50.00 as the amount and 5.00 as the tip.
-			decimal amount = value - value2;
-			return new PaymentDeviceSaleResult(result.ResultCode, amount, value2, additionalDataForCreditCard);
+			decimal amount = totalAmount - tipAmount;
+			return new PaymentDeviceSaleResult(result.ResultCode, amount, tipAmount, additionalDataForCreditCard);
 		}
 
 		/// <summary>
@@ -480,19 +480,19 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 			Guard.ArgumentNotNull(request, nameof(request));
 			Guard.ArgumentNotNull(request.AdditionalData, "request.AdditionalData");
 			Guard.ArgumentNotNull(request.PaymentDevice, "request.PaymentDevice");
-			string value = base.GetValue<string>(request.AdditionalData, PaymentDeviceField.SubmissionType);
+			string submissionType = base.GetValue<string>(request.AdditionalData, PaymentDeviceField.SubmissionType);
 			// Unlike the other operations, the order id here stays null when there is no current
 			// order, rather than becoming 0.
-			long? valueOrDefault = GetCurrentOrder()?.Id;
+			long? orderId = GetCurrentOrder()?.Id;
 			PaymentType? paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
-			string value2 = base.GetValue(request.AdditionalData, PaymentDeviceField.AltToken);
+			string altToken = base.GetValue(request.AdditionalData, PaymentDeviceField.AltToken);
 			var requestId = request.AdditionalData.GetValue("RequestId");
 			PaymentDevicePaymentType paymentDevicePaymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(paymentType);
 			// The merchant goes under MerchantAccountId, as the device's void reads it (and its card type mismatch reversal packs it).
-			IDictionary<string, object> propertyBag = new PaymentDevicePackager().Pack(PaymentDeviceField.MerchantAccountId, _freedomPaySettings.MerchantId).Pack(PaymentDeviceField.SubmissionType, value)
+			IDictionary<string, object> propertyBag = new PaymentDevicePackager().Pack(PaymentDeviceField.MerchantAccountId, _freedomPaySettings.MerchantId).Pack(PaymentDeviceField.SubmissionType, submissionType)
 				.Pack(PaymentDeviceField.IsOrigPosted, request.IsRefund).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.TerminalId, _freedomPaySettings.TerminalId)
-				.Pack(PaymentDeviceField.AltToken, value2).PropertyBag;
-			propertyBag.Add("OrderId", valueOrDefault);
+				.Pack(PaymentDeviceField.AltToken, altToken).PropertyBag;
+			propertyBag.Add("OrderId", orderId);
 			propertyBag.Add("RequestId", requestId);
 			var paymentDevice = request.PaymentDevice;
 			var result = paymentDevice.Void(propertyBag);
@@ -513,13 +513,13 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 		{
 			Guard.ArgumentNotNull(request, nameof(request));
 			Guard.ArgumentNotNull(request.GiftPaymentDevice, "request.GiftPaymentDevice");
-			long valueOrDefault = GetCurrentOrder()?.Id ?? 0;
+			long orderId = GetCurrentOrder()?.Id ?? 0;
 			IDictionary<string, object> parameters = new PaymentDevicePackager()
 				.Pack(PaymentDeviceField.GiftCardNumber, request.GiftCardNumber)
 				.Pack(PaymentDeviceField.MerchantId, _freedomPaySettings.MerchantId)
 				.Pack(PaymentDeviceField.TerminalId, _freedomPaySettings.TerminalId)
 				.Pack(PaymentDeviceField.AltTotalAmount, request.Amount).PropertyBag;
-			parameters.Add("OrderId", valueOrDefault);
+			parameters.Add("OrderId", orderId);
 			IGiftCardPaymentDevice giftPaymentDevice = request.GiftPaymentDevice;
 			PaymentDeviceResult result = giftPaymentDevice.GiftCardActivate(parameters);
 
@@ -542,9 +542,9 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 		public PaymentDeviceGiftCardResult CashOut(PaymentDeviceGiftCardRequest request)
 		{
 			Guard.ArgumentNotNull(request, nameof(request));
-			long valueOrDefault = GetCurrentOrder()?.Id ?? 0;
+			long orderId = GetCurrentOrder()?.Id ?? 0;
 			IDictionary<string, object> parameters = (new PaymentDevicePackager()).Pack(PaymentDeviceField.GiftCardNumber, request.GiftCardNumber).Pack(PaymentDeviceField.MerchantId, this._freedomPaySettings.MerchantId).Pack(PaymentDeviceField.TerminalId, this._freedomPaySettings.TerminalId).PropertyBag;
-			parameters.Add("OrderId", valueOrDefault);
+			parameters.Add("OrderId", orderId);
 			PaymentDeviceResult result = request.GiftPaymentDevice.GiftCardCashOut(parameters);
 			
 			if (result.ResultCode != PaymentDeviceResultCode.Success)
@@ -562,9 +562,9 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 		public PaymentDeviceGiftCardResult CheckBalance(PaymentDeviceGiftCardRequest request)
 		{
 			Guard.ArgumentNotNull(request, nameof(request));
-			long valueOrDefault = GetCurrentOrder()?.Id ?? 0;
+			long orderId = GetCurrentOrder()?.Id ?? 0;
 			IDictionary<string, object> parameters = (new PaymentDevicePackager()).Pack(PaymentDeviceField.GiftCardNumber, request.GiftCardNumber).Pack(PaymentDeviceField.MerchantId, this._freedomPaySettings.MerchantId).Pack(PaymentDeviceField.TerminalId, this._freedomPaySettings.TerminalId).PropertyBag;
-			parameters.Add("OrderId", valueOrDefault);
+			parameters.Add("OrderId", orderId);
 			PaymentDeviceResult result = request.GiftPaymentDevice.GiftCardCheckBalance(parameters);
 			if (result.ResultCode != PaymentDeviceResultCode.Success)
 			{
@@ -583,16 +583,16 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 		{
 			Guard.ArgumentNotNull(request, nameof(request));
 			var order = GetCurrentOrder();
-			long valueOrDefault = order?.Id ?? 0;
-			decimal valueOrDefault2 = order?.Tax ?? 0m;
+			long orderId = order?.Id ?? 0;
+			decimal taxAmount = order?.Tax ?? 0m;
 			IDictionary<string, object> parameters = new PaymentDevicePackager()
 				.Pack(PaymentDeviceField.GiftCardNumber, request.GiftCardNumber)
 				.Pack(PaymentDeviceField.InvoiceNumber, request.Invoice)
 				.Pack(PaymentDeviceField.MerchantId, this._freedomPaySettings.MerchantId)
 				.Pack(PaymentDeviceField.TerminalId, this._freedomPaySettings.TerminalId)
 				.Pack(PaymentDeviceField.AltTotalAmount, Math.Abs(request.Amount)).PropertyBag;
-			parameters.Add("OrderId", valueOrDefault);
-			parameters.Add("TaxAmount", Math.Abs(valueOrDefault2));
+			parameters.Add("OrderId", orderId);
+			parameters.Add("TaxAmount", Math.Abs(taxAmount));
 			PaymentDeviceResult result = request.GiftPaymentDevice.GiftCardRefund(parameters);
 			ProcessPrintData(result);
 			// The display message is read before the result code is checked. It is only returned
@@ -610,13 +610,13 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 		public PaymentDeviceGiftCardResult Reload(PaymentDeviceGiftCardRequest request)
 		{
 			Guard.ArgumentNotNull(request, nameof(request));
-			long valueOrDefault = GetCurrentOrder()?.Id ?? 0;
+			long orderId = GetCurrentOrder()?.Id ?? 0;
 			IDictionary<string, object> parameters = new PaymentDevicePackager()
 				.Pack(PaymentDeviceField.GiftCardNumber, request.GiftCardNumber)
 				.Pack(PaymentDeviceField.MerchantId, this._freedomPaySettings.MerchantId)
 				.Pack(PaymentDeviceField.TerminalId, this._freedomPaySettings.TerminalId)
 				.Pack(PaymentDeviceField.AltTotalAmount, request.Amount).PropertyBag;
-			parameters.Add("OrderId", valueOrDefault);
+			parameters.Add("OrderId", orderId);
 			PaymentDeviceResult result = request.GiftPaymentDevice.GiftCardReload(parameters);
 			if (result.ResultCode != PaymentDeviceResultCode.Success)
 			{
@@ -630,19 +630,19 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 		public PaymentDeviceGiftCardResult Sale(PaymentDeviceGiftCardRequest request)
 		{
 			Guard.ArgumentNotNull(request, nameof(request));
-			long valueOrDefault = GetCurrentOrder()?.Id ?? 0;
+			long orderId = GetCurrentOrder()?.Id ?? 0;
 			IDictionary<string, object> parameters = new PaymentDevicePackager()
 				.Pack(PaymentDeviceField.GiftCardNumber, request.GiftCardNumber)
 				.Pack(PaymentDeviceField.MerchantId, this._freedomPaySettings.MerchantId)
 				.Pack(PaymentDeviceField.TerminalId, this._freedomPaySettings.TerminalId)
 				.Pack(PaymentDeviceField.AltTotalAmount, request.Amount).PropertyBag;
-			parameters.Add("OrderId", valueOrDefault);
+			parameters.Add("OrderId", orderId);
 			// The security code is added only when the request carries one. A missing code is left
 			// out rather than sent as null.
-			string value = request.AdditionalData.GetValue("GiftCardSecurityCode");
-			if (value != null)
+			string securityCode = request.AdditionalData.GetValue("GiftCardSecurityCode");
+			if (securityCode != null)
 			{
-				parameters.Add("GiftCardSecurityCode", value);
+				parameters.Add("GiftCardSecurityCode", securityCode);
 			}
 			PaymentDeviceResult result = request.GiftPaymentDevice.GiftCardSale(parameters);
 			ProcessPrintData(result);
@@ -659,16 +659,16 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 		{
 			Guard.ArgumentNotNull(request, nameof(request));
 			Guard.ArgumentNotNull(request.AdditionalData, "request.AdditionalData");
-			string value = base.GetValue<string>(request.AdditionalData, PaymentDeviceField.SubmissionType);
+			string submissionType = base.GetValue<string>(request.AdditionalData, PaymentDeviceField.SubmissionType);
 			// A gift card void sends order id 0 when there is no current order. The card void
 			// sends null in that case.
-			long valueOrDefault = GetCurrentOrder()?.Id ?? 0;
+			long orderId = GetCurrentOrder()?.Id ?? 0;
 			PaymentType? paymentType = PaymentDevicePacker.GetPaymentType(request.AdditionalData);
-			string value2 = base.GetValue(request.AdditionalData, PaymentDeviceField.AltToken);
+			string altToken = base.GetValue(request.AdditionalData, PaymentDeviceField.AltToken);
 			string requestId = request.AdditionalData.GetValue("RequestId");
 			PaymentDevicePaymentType paymentDevicePaymentType = PaymentDeviceHelper.GetPaymentDevicePaymentType(paymentType);
-			IDictionary<string, object> parameters = (new PaymentDevicePackager()).Pack(PaymentDeviceField.MerchantId, this._freedomPaySettings.MerchantId).Pack(PaymentDeviceField.SubmissionType, value).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.TerminalId, this._freedomPaySettings.TerminalId).Pack(PaymentDeviceField.AltToken, value2).Pack(PaymentDeviceField.IsOrigPosted, false).PropertyBag;
-			parameters.Add("OrderId", valueOrDefault);
+			IDictionary<string, object> parameters = (new PaymentDevicePackager()).Pack(PaymentDeviceField.MerchantId, this._freedomPaySettings.MerchantId).Pack(PaymentDeviceField.SubmissionType, submissionType).Pack(PaymentDeviceField.PaymentType, paymentDevicePaymentType).Pack(PaymentDeviceField.TerminalId, this._freedomPaySettings.TerminalId).Pack(PaymentDeviceField.AltToken, altToken).Pack(PaymentDeviceField.IsOrigPosted, false).PropertyBag;
+			parameters.Add("OrderId", orderId);
 			parameters.Add("RequestId", requestId);
 			PaymentDeviceResult result = request.GiftPaymentDevice.GiftCardVoid(parameters);
 			ProcessPrintData(result);
