@@ -23,8 +23,8 @@ namespace Syrator.Hardware.PaymentDevice.Core
         /// e.g: "Approved : AUTHORIZATION CODE" becomes "Approved : Authorization code".
         /// </summary>
         /// <param name="inputText">Text to be formatted/normalize.</param>
-        /// <param name="sepeartor">Delimiter used for splitting the text.</param>
-        public string NormalizeMessageTextCasing(string inputText, char sepeartor)
+        /// <param name="separator">Delimiter used for splitting the text.</param>
+        public string NormalizeMessageTextCasing(string inputText, char separator)
         {
             string result = string.Empty;
             // Null, empty or whitespace input returns an empty string rather than null.
@@ -32,15 +32,15 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
             // Only the first two parts are kept; text after a second separator is dropped, so
             // "A:B:C" becomes "A : B".
-            var text = inputText.Trim().Split(sepeartor);
-            result = text[0].Trim();
+            var parts = inputText.Trim().Split(separator);
+            result = parts[0].Trim();
 
-            if (text.Length > 1 && !string.IsNullOrWhiteSpace(text[1]))
+            if (parts.Length > 1 && !string.IsNullOrWhiteSpace(parts[1]))
             {
-                string text2 = text[1].Trim().ToLower();
+                string secondPart = parts[1].Trim().ToLower();
                 // The separator is rebuilt with one space on each side whatever spacing the input
                 // had.
-                result += string.Format(" {0} {1}", sepeartor, text2.FirstOrDefault().ToString().ToUpper() + text2.Substring(1));
+                result += string.Format(" {0} {1}", separator, secondPart.FirstOrDefault().ToString().ToUpper() + secondPart.Substring(1));
             }
 
             return result;
