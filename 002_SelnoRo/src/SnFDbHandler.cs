@@ -428,16 +428,14 @@ namespace SelnoRo
                     int intConvertedCount = 0;
                     // TryParse already leaves 0 on failure, so an empty, NULL or non-numeric
                     // column yields a limit of 0. A value outside the int range also yields 0.
-                    bool flag1 = int.TryParse(Convert.ToString(dt.Rows[0]["TransCountLimit"]), out intTransCountLimit);
-                    if (flag1) intConvertedCount = intTransCountLimit;
+                    if (int.TryParse(Convert.ToString(dt.Rows[0]["TransCountLimit"]), out intTransCountLimit)) intConvertedCount = intTransCountLimit;
                     ObjClTIDSetup.TransCountLimit = intConvertedCount;
 
                     int intTransAmountLimit = 0;
                     int intConvertedAmount = 0;
                     // Same rule as the count limit: an unparsable or out-of-range amount stored
                     // here becomes 0.
-                    bool flag2 = int.TryParse(Convert.ToString(dt.Rows[0]["TransAmountLimit"]), out intTransAmountLimit);
-                    if (flag2) intConvertedAmount = intTransAmountLimit;
+                    if (int.TryParse(Convert.ToString(dt.Rows[0]["TransAmountLimit"]), out intTransAmountLimit)) intConvertedAmount = intTransAmountLimit;
                     ObjClTIDSetup.TransAmountLimit = intConvertedAmount;
                 }
             }
