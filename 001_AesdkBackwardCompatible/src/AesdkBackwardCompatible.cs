@@ -129,10 +129,10 @@ namespace AesdkBackwardCompatible
                 thread.IsBackground = true;
                 thread.Start();
 
-                if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPIV4 || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPI || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPIV6)
+                if (AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPIV4 || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPI || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPIV6)
                 {
                     #region DIRECTAPI/DIRECTAPIV4/DIRECTAPIV6
-                    if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPI)
+                    if (AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPI)
                     {
                         // PrevAutoInstallRebootFoundOnStart and
                         // PrevCOMPortActivateRebootFoundOnStart are not reset here, unlike the
@@ -271,7 +271,7 @@ namespace AesdkBackwardCompatible
                     #endregion
 
                 }
-                else if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI_V4 || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI_V6)
+                else if (AESDK_CONFIG.POS_MODE == TelbedorPOSMode.ECI || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.ECI_V4 || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.ECI_V6)
                 {
                     #region ECI/ECI_V4/ECI_V6
 
@@ -406,8 +406,8 @@ namespace AesdkBackwardCompatible
             try
             {
                 gstrStoreID = AESDK_CONFIG.STORE_ID;
-                int hour = (int)DateTime.Now.Hour;
-                int min = (int)DateTime.Now.Minute;
+                int hour = DateTime.Now.Hour;
+                int min = DateTime.Now.Minute;
 
 
                 int chkRestartHour;
@@ -592,7 +592,7 @@ namespace AesdkBackwardCompatible
         {
             try
             {
-                if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPIV4 || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPI || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPIV6)
+                if (AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPIV4 || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPI || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPIV6)
                 {
                     try
                     {
@@ -601,7 +601,7 @@ namespace AesdkBackwardCompatible
                             objClSerialBELTETRACommunicator.StopListening();
                         }
 
-                        if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPI)
+                        if (AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPI)
                         {
                             // The status to record is chosen in priority order. Registration is
                             // written only if it completed and the config says the SDK is
@@ -631,7 +631,7 @@ namespace AesdkBackwardCompatible
                         log.Info("OnStop=>" + ex.Message);
                     }
                 }
-                else if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI_V4 || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI_V6)
+                else if (AESDK_CONFIG.POS_MODE == TelbedorPOSMode.ECI || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.ECI_V4 || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.ECI_V6)
                 {
                     // This cleanup runs for ECI, ECI_V4 and ECI_V6, matching how OnStart handles
                     // all three.
@@ -1029,7 +1029,7 @@ namespace AesdkBackwardCompatible
             {
                 // Every request in DIRECTAPIV6 mode goes to the ADSDK handler. An INITADSDKREQUEST
                 // is matched here first, so the next branch only ever rejects EXITADSDKREQUEST.
-                if (str_Request.ToUpper().Contains("</AESDKREGISTRATIONREQUEST>") || str_Request.ToUpper().Contains("</INITADSDKREQUEST>") || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPIV6)
+                if (str_Request.ToUpper().Contains("</AESDKREGISTRATIONREQUEST>") || str_Request.ToUpper().Contains("</INITADSDKREQUEST>") || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPIV6)
                 {
                     Logger.Write_Info_Log("In AesdkStd ProcessRequest RegisterAESDKRequest.", intGlobalTransactionID, log);
                     str_Response = objClADSDKHandler.ProcessADSDKRequest(str_Request, intGlobalTransactionID);
@@ -1100,7 +1100,7 @@ namespace AesdkBackwardCompatible
             {
                 string grayLogBELTETRA = string.Empty;
 
-                if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.ECI)
+                if (AESDK_CONFIG.POS_MODE == TelbedorPOSMode.ECI)
                 {
                     DbHandler dbHandler = new DbHandler();
 
@@ -1123,7 +1123,7 @@ namespace AesdkBackwardCompatible
                         grayLogBELTETRA = "11111111";
                     }
                 }
-                else if (AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPIV4 || AESDK_CONFIG.POS_MODE == (int)TelbedorPOSMode.DIRECTAPIV6)
+                else if (AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPIV4 || AESDK_CONFIG.POS_MODE == TelbedorPOSMode.DIRECTAPIV6)
                 {
                     grayLogBELTETRA = AESDK_CONFIG.TERMINAL_ID;
                 }
