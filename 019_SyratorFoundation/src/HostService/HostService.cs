@@ -67,7 +67,7 @@ namespace Syrator.Foundation.HostService
         {
             var requestData = new Messages.RequestData(clientInfo);
             // Request IDs here (0 to 5) must match the host's dispatch numbers.
-            return (BeginSessionResult)InvokeRequest<BeginSessionResult>(0, requestData, timeout);
+            return InvokeRequest<BeginSessionResult>(0, requestData, timeout);
         }
 
         public void DisconnectClient(Guid clientId, ClientDisconnectReason reason, int timeout = 60000)
