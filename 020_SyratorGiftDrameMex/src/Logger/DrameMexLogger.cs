@@ -48,7 +48,7 @@ namespace Syrator.Gift.DrameMex.Logger
             {
                 JObject requestJObject = new JObject();
 
-                requestJObject = (JObject)JObject.FromObject(requestBase);
+                requestJObject = JObject.FromObject(requestBase);
 
                 // Masking runs only when CardGroup exists and has content; otherwise the indexer
                 // would fail on a missing group.
