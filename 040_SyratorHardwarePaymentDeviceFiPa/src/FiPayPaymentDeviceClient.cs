@@ -941,8 +941,8 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
                 var creditCardSettings = this._integrationSettingsFactory.GetCreditCardOptionSettings<CreditCardOptionsSettings>(base.Settings);
 
                 var transAmountStr = response.ResultData[PaymentDeviceField.TransactionAmount.ToString()].ToString();
-                var transTime = ((IDictionary<string, object>)response.ResultData)["TransactionTime"].ToString();
-                var transDate = ((IDictionary<string, object>)response.ResultData)["TransactionDate"].ToString();
+                var transTime = response.ResultData["TransactionTime"].ToString();
+                var transDate = response.ResultData["TransactionDate"].ToString();
 
                 // Below the signature ceiling, no receipt is printed when the ceiling applies. For
                 // example, with a 25.00 ceiling, a 10.00 sale returns "" and a 30.00 sale prints.

@@ -16,8 +16,8 @@ namespace Syrator.Hardware.PaymentDevice.FiPay.Responses
 
             // Any nonzero action code counts as Failed, including an action code that was missing
             // or non-numeric and left at 0.
-            Result = (FiPayUploadOrderDetailsResult)(ActionCode == 0 ?
-                FiPayUploadOrderDetailsResult.Success : FiPayUploadOrderDetailsResult.Failed);
+            Result = ActionCode == 0 ?
+                FiPayUploadOrderDetailsResult.Success : FiPayUploadOrderDetailsResult.Failed;
 
             // Index 9 here is Prompt, the same index as TranType in payment replies.
             if (!string.IsNullOrEmpty(parts[FiPayFieldNumber.Prompt]))
