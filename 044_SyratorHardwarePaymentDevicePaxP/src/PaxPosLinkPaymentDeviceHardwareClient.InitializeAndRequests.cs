@@ -21,19 +21,19 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
             commSetting.DestPort = port.ToString();
             commSetting.TimeOut = TimeOutValue;
 
-            ((dynamic)_posLink).CommSetting = commSetting;
+            _posLink.CommSetting = commSetting;
         }
 
         public void ManageRequest(int transType)
         {
             dynamic manageRequest = Activator.CreateInstance(Type.GetTypeFromCLSID(_posLinkManageRequestClassId));
             manageRequest.TransType = transType;
-            ((dynamic)_posLink).ManageRequest = manageRequest;
+            _posLink.ManageRequest = manageRequest;
         }
 
         public void ManageResponse()
         {
-            var response = ((dynamic)_posLink).ManageResponse;
+            var response = _posLink.ManageResponse;
         }
 
         public void PaymentRequest(string amount, string invoice, bool promptForGratuity, int tenderType, int transactionType, string referenceNumber = null)
@@ -57,7 +57,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
                 paymentRequest.OrigRefNum = referenceNumber;
             }
 
-            ((dynamic)_posLink).PaymentRequest = paymentRequest;
+            _posLink.PaymentRequest = paymentRequest;
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
         {
             // Runs the pending transaction through late-bound COM, so member names resolve only at
             // run time.
-            dynamic result = ((dynamic)_posLink).ProcessTrans();
+            dynamic result = _posLink.ProcessTrans();
             return new ProcessTransactionResult((int)result.Code, (string)result.Msg);
         }
 
@@ -33,7 +33,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
                 reportRequest.SAFIndicator = ((int)indicator).ToString();
             }
 
-            ((dynamic)_posLink).ReportRequest = reportRequest;
+            _posLink.ReportRequest = reportRequest;
         }
         #endregion
     }

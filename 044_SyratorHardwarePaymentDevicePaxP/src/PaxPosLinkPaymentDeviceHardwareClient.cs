@@ -37,7 +37,7 @@ namespace Syrator.Hardware.PaymentDevice.PaxPosLink
                 }
             }
 
-            ((dynamic)_posLink).BatchRequest = batchRequest;
+            _posLink.BatchRequest = batchRequest;
         }
     }
 }
