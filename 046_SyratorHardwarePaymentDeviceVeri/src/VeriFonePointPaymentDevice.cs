@@ -294,8 +294,8 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             {
                 // Lookup errors are logged and treated as no EMV data, so receipt printing is not
                 // interrupted.
-                var name = ((PaymentDeviceField)PaymentDeviceField.EMVData).ToString();
-                string emvAIDData = emvData.GetValue(name) as string ?? "";
+                var name = PaymentDeviceField.EMVData.ToString();
+                string emvAIDData = emvData.GetValue(name) ?? "";
                 if (!emvAIDData.IsNullOrEmpty())
                 {
                     AIDData = emvAIDData;
@@ -1044,7 +1044,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                 }
 
                 // Only the first line item is written, without a MERCHANDISE wrapper.
-                var orderItem = orderDetails.LineItems[0] as IPaymentDeviceOrderItem;
+                var orderItem = orderDetails.LineItems[0];
                 writer.WriteElementString(ElementName.UnitPrice, orderItem.UnitPrice.ToString("F"));
                 writer.WriteElementString(ElementName.LineItemId, orderItem.Id.ToString());
                 writer.WriteElementString(ElementName.ExtendedPrice, orderItem.ExtendedPrice.ToString("F"));
