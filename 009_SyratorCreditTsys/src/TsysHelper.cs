@@ -23,8 +23,7 @@ namespace Syrator.Credit.Tsys
 
 		internal static string GetReportId(ReportId reportId)
 		{
-			bool flag = reportId == ReportId.BatchTotal;
-			if (flag)
+			if (reportId == ReportId.BatchTotal)
 			{
 				return "API_BATCH_TOTAL_RPT";
 			}
@@ -33,8 +32,7 @@ namespace Syrator.Credit.Tsys
 
 		internal static ReportId GetReportId(string reportId)
 		{
-			bool flag = reportId == "API_BATCH_TOTAL_RPT";
-			if (flag)
+			if (reportId == "API_BATCH_TOTAL_RPT")
 			{
 				return ReportId.BatchTotal;
 			}
