@@ -402,32 +402,32 @@ namespace Syrator.Credit.Tsys
 			HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
 			httpWebRequest.Timeout = Timeout;
 			httpWebRequest.ReadWriteTimeout = Timeout;
-			XElement xelement;
+			XElement requestXml;
 			if (useContainer)
 			{
 				TransactionContainer transactionContainer = new TransactionContainer(new MessageContainer(requestData));
-				xelement = transactionContainer.ToXml();
+				requestXml = transactionContainer.ToXml();
 			}
 			else
 			{
-				xelement = requestData.ToXml();
+				requestXml = requestData.ToXml();
 			}
-			byte[] bytes = Encoding.ASCII.GetBytes(xelement.ToString(SaveOptions.DisableFormatting));
+			byte[] bytes = Encoding.ASCII.GetBytes(requestXml.ToString(SaveOptions.DisableFormatting));
 			// ToList materialises the matches before SetValue edits the tree during iteration.
-			foreach (XElement xelement2 in xelement.Descendants("Number").Concat(xelement.Descendants("Track2")).ToList<XElement>())
+			foreach (XElement cardNumberElement in requestXml.Descendants("Number").Concat(requestXml.Descendants("Track2")).ToList<XElement>())
 			{
-				xelement2.SetValue(CardHelper.MaskNumber(xelement2.Value));
+				cardNumberElement.SetValue(CardHelper.MaskNumber(cardNumberElement.Value));
 			}
 			List<string> hiddenValues = Tsys.GetHiddenValues(requestData);
 			// Matching is by value, so any other leaf that happens to equal a hidden value is
 			// starred as well.
-			foreach (XElement xelement4 in xelement.Descendants().Where(e => !e.HasElements && hiddenValues.Contains(e.Value)).ToList<XElement>())
+			foreach (XElement hiddenElement in requestXml.Descendants().Where(e => !e.HasElements && hiddenValues.Contains(e.Value)).ToList<XElement>())
 			{
-				xelement4.SetValue(new string('*', xelement4.Value.Length));
+				hiddenElement.SetValue(new string('*', hiddenElement.Value.Length));
 			}
 			// Uncontained bodies are never logged, which keeps the key-generation credentials out
 			// of the log.
-			this.LogInformation(name + " request:" + this.NL + (useContainer ? xelement.ToString(SaveOptions.None) : string.Empty));
+			this.LogInformation(name + " request:" + this.NL + (useContainer ? requestXml.ToString(SaveOptions.None) : string.Empty));
 			Uri uri = new Uri(url);
 			httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 			httpWebRequest.ContentLength = (long)bytes.Length;
@@ -436,7 +436,7 @@ namespace Syrator.Credit.Tsys
 			httpWebRequest.Host = uri.Host;
 			httpWebRequest.ProtocolVersion = HttpVersion.Version11;
 			httpWebRequest.Method = "POST";
-			string text = string.Empty;
+			string responseText = string.Empty;
 			Stream stream = null;
 			StreamReader streamReader = null;
 			WebResponse webResponse = null;
@@ -449,7 +449,7 @@ namespace Syrator.Credit.Tsys
 				webResponse = httpWebRequest.GetResponse();
 				stream = webResponse.GetResponseStream();
 				streamReader = new StreamReader(stream);
-				text = streamReader.ReadToEnd();
+				responseText = streamReader.ReadToEnd();
 			}
 			catch (Exception arg)
 			{
@@ -472,18 +472,18 @@ namespace Syrator.Credit.Tsys
 			}
 			// Parsing happens after the streams are closed; malformed XML throws here, not as a
 			// communication error.
-			XElement xelement3 = XElement.Parse(text);
-			this.LogInformation(name + " response:" + this.NL + (useContainer ? xelement3.ToString(SaveOptions.None) : string.Empty));
+			XElement responseXml = XElement.Parse(responseText);
+			this.LogInformation(name + " response:" + this.NL + (useContainer ? responseXml.ToString(SaveOptions.None) : string.Empty));
 			if (useContainer)
 			{
-				TransactionContainer transactionContainer2 = new TransactionContainer(null);
-				transactionContainer2.FromXml(xelement3);
-				result = transactionContainer2.MessageContainer.GetResponse<TResponse>();
+				TransactionContainer responseContainer = new TransactionContainer(null);
+				responseContainer.FromXml(responseXml);
+				result = responseContainer.MessageContainer.GetResponse<TResponse>();
 			}
 			else
 			{
 				TResponse tresponse = Activator.CreateInstance<TResponse>();
-				tresponse.FromXml(xelement3);
+				tresponse.FromXml(responseXml);
 				result = tresponse;
 			}
 			return result;
