@@ -113,8 +113,7 @@ namespace Syrator.Credit.Tsys
 
 		private static string GetSubServiceCode(SubServiceCode subServiceCode)
 		{
-			SubServiceCode subServiceCode2 = subServiceCode;
-			switch (subServiceCode2)
+			switch (subServiceCode)
 			{
 				case SubServiceCode.Auth:
 					return "AUTH";
@@ -131,22 +130,21 @@ namespace Syrator.Credit.Tsys
 
 		private static SubServiceCode GetSubServiceCode(string subServiceCode)
 		{
-			string text = subServiceCode;
-			if (text != null)
+			if (subServiceCode != null)
 			{
-				if (text == "AUTH")
+				if (subServiceCode == "AUTH")
 				{
 					return SubServiceCode.Auth;
 				}
-				if (text == "REVERSAL")
+				if (subServiceCode == "REVERSAL")
 				{
 					return SubServiceCode.Reversal;
 				}
-				if (text == "MODIFY")
+				if (subServiceCode == "MODIFY")
 				{
 					return SubServiceCode.Modify;
 				}
-				if (text == "CANCEL")
+				if (subServiceCode == "CANCEL")
 				{
 					return SubServiceCode.Cancel;
 				}
@@ -156,8 +154,7 @@ namespace Syrator.Credit.Tsys
 
 		private static string GetType(TransactionType type)
 		{
-			TransactionType transactionType = type;
-			switch (transactionType)
+			switch (type)
 			{
 				case TransactionType.Forced:
 					return "FORCED";
@@ -172,18 +169,17 @@ namespace Syrator.Credit.Tsys
 
 		private static TransactionType GetType(string type)
 		{
-			string text = type;
-			if (text != null)
+			if (type != null)
 			{
-				if (text == "FORCED")
+				if (type == "FORCED")
 				{
 					return TransactionType.Forced;
 				}
-				if (text == "SETTLE")
+				if (type == "SETTLE")
 				{
 					return TransactionType.Settle;
 				}
-				if (text == "RETURN")
+				if (type == "RETURN")
 				{
 					return TransactionType.Return;
 				}
