@@ -232,10 +232,10 @@ namespace Syrator.Hardware
                 }
                 // Padding fills the gap so right ends at column 44. Example: left 10, right 8
                 // gives 26 spaces.
-                int num = this.Width - leftLength - rightLength;
-                if (num > 0)
+                int padding = this.Width - leftLength - rightLength;
+                if (padding > 0)
                 {
-                    builder.Append(' ', num);
+                    builder.Append(' ', padding);
                 }
             }
             if (rightLength > 0)
