@@ -98,17 +98,17 @@ namespace Syrator.Hardware.PaymentDevice.Core.Service
                 IPayment payment = adjustPayload.Payment;
                 // The audit records the adjusted total, not the tip alone: an amount of 20.00 with
                 // a 3.00 tip is audited as 23.00.
-                decimal amount2 = amount + tipAmount;
+                decimal totalAmount = amount + tipAmount;
                 long orderId = adjustPayload.OrderId;
                 NameValuePairs additionalData = adjustPayload.AdditionalData;
                 lock (_lockObject)
                 {
                     // Only credit card and voucher payments get a card audit; other types skip
                     // both GetAudit and FinalizeAudit.
-                    bool flag = adjustPayload.Payment.Type == PaymentType.CreditCard || adjustPayload.Payment.Type == PaymentType.Voucher;
+                    bool isCardPayment = adjustPayload.Payment.Type == PaymentType.CreditCard || adjustPayload.Payment.Type == PaymentType.Voucher;
                     CreditCardTransactionInfo info = new CreditCardTransactionInfo();
                     string message = null;
-                    CreditCardAudit creditCardAudit = flag ? this._creditCardServiceHelper?.GetAudit(CreditCardAuditEventType.Adjust, orderId, payment, amount2, out info) : null;
+                    CreditCardAudit creditCardAudit = isCardPayment ? this._creditCardServiceHelper?.GetAudit(CreditCardAuditEventType.Adjust, orderId, payment, totalAmount, out info) : null;
                     // The action runs on a worker thread, while this call blocks in the modal
                     // progress dialog. Values captured here, such as message and adjustResult, are
                     // read only after the dialog closes.
@@ -130,13 +130,13 @@ namespace Syrator.Hardware.PaymentDevice.Core.Service
                     if (!string.IsNullOrEmpty(message))
                     {
                         PosClientMessageBox.Show(message);
-                        if (flag)
+                        if (isCardPayment)
                         {
                             _creditCardServiceHelper?.FinalizeAudit(creditCardAudit, null, new Exception(message));
                         }
                         return null;
                     }
-                    if (flag)
+                    if (isCardPayment)
                     {
                         _creditCardServiceHelper?.FinalizeAudit(creditCardAudit, info);
                     }
