@@ -327,13 +327,13 @@ namespace Syrator.Hardware.PaymentDevice.DatacapCanadianEmv
             string sequenceNo = GetElementValue<string>(document, ElementName.SequenceNo);
             if (!string.IsNullOrEmpty(sequenceNo))
                 _sequenceNumber = sequenceNo;
-            string text = GetElementValue<string>(document, ElementName.ResponseText);
+            string responseText = GetElementValue<string>(document, ElementName.ResponseText);
             string result = GetElementValue<string>(document, ElementName.Result);
             // Read as an int, so the numeric return code stays available to the caller even when
             // the status string is not the expected one.
             int resultCode = GetElementValue<int>(document, ElementName.ResultCode);
             var propertyBag = new PaymentDevicePackager()
-                                    .Pack(PaymentDeviceField.DeviceResultText, text)
+                                    .Pack(PaymentDeviceField.DeviceResultText, responseText)
                                     .Pack(PaymentDeviceField.DeviceResult, result)
                                     .Pack(PaymentDeviceField.DeviceResultCode, resultCode)
                                     .PropertyBag;
