@@ -706,12 +706,12 @@ namespace Syrator.Hardware.PaymentDevice.DatacapUSEmv
 
             // The device-level payment type is mapped back to the POS payment type for the typed
             // setter.
-            var paymentType1 = GetPaymentType(paymentType);
+            var posPaymentType = GetPaymentType(paymentType);
 
             tempresultdata.SetAccountNumber(accountNumber);
             tempresultdata.SetAuthorizationCode(authorizationCode);
             tempresultdata.SetCardType(cardType);
-            tempresultdata.SetPaymentType(paymentType1);
+            tempresultdata.SetPaymentType(posPaymentType);
 
             return tempresultdata;
         }
