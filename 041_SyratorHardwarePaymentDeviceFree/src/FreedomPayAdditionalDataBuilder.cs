@@ -67,13 +67,13 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
 
             // Maps the device payment type to the type the packer expects, which is applied after
             // the pairs list is built.
-            var paymentType2 = PaymentDeviceClient.GetPaymentType(paymentType);
+            var posPaymentType = PaymentDeviceClient.GetPaymentType(paymentType);
             // The Set calls run after the list is built, so their values override or add to the
             // entries put in above.
             PaymentDevicePacker.SetAccountNumber(additionalDataKeyValuePairs, maskedAccountNumber);
             PaymentDevicePacker.SetAuthorizationCode(additionalDataKeyValuePairs, authorizationCode);
             PaymentDevicePacker.SetCardType(additionalDataKeyValuePairs, cardType);
-            PaymentDevicePacker.SetPaymentType(additionalDataKeyValuePairs, paymentType2);
+            PaymentDevicePacker.SetPaymentType(additionalDataKeyValuePairs, posPaymentType);
             PaymentDevicePacker.SetExpirationDate(additionalDataKeyValuePairs, expirationDate);
             // The cardholder is only written through the packer; it has no entry in the list
             // above.
@@ -120,13 +120,13 @@ namespace Syrator.Hardware.PaymentDevice.FreedomPay
                                                     { PaymentDeviceField.AvailableBalance.ToString(), availableBalance.ToString() },
                                                 };
 
-            var paymentType2 = PaymentDeviceClient.GetPaymentType(paymentType);
+            var posPaymentType = PaymentDeviceClient.GetPaymentType(paymentType);
             // The account number is set to the gift card number, not the masked account number
             // listed first above.
             PaymentDevicePacker.SetAccountNumber(additionalDataKeyValuePairs, giftCardNumber);
             PaymentDevicePacker.SetAuthorizationCode(additionalDataKeyValuePairs, authorizationCode);
             PaymentDevicePacker.SetAvailableBalance(additionalDataKeyValuePairs, availableBalance);
-            PaymentDevicePacker.SetPaymentType(additionalDataKeyValuePairs, paymentType2);
+            PaymentDevicePacker.SetPaymentType(additionalDataKeyValuePairs, posPaymentType);
 
             return additionalDataKeyValuePairs;
         }
