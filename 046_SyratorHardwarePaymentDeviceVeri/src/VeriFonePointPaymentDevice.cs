@@ -1321,7 +1321,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
             var expirationYear = GetElementValue<byte>(document, ElementName.ExpirationYear);
             var paymentMedia = GetElementValue<string>(document, ElementName.PaymentMedia);
             var paymentTypeText = GetElementValue<string>(document, ElementName.PaymentType);
-            var result2 = GetElementValue<string>(document, ElementName.Result);
+            var resultText = GetElementValue<string>(document, ElementName.Result);
             var safNum = GetElementValue<string>(document, ElementName.SAF_NUM);
             var signatureDataText = GetElementValue<string>(document, ElementName.SignatureData);
             var signatureMimeType = GetElementValue<string>(document, ElementName.SignatureMimeType);
@@ -1389,7 +1389,7 @@ namespace Syrator.Hardware.PaymentDevice.VeriFonePoint
                     .Pack(PaymentDeviceField.CardType, cardType)
                     .Pack(PaymentDeviceField.ExpirationDate, expirationDate)
                     .Pack(PaymentDeviceField.PaymentType, paymentType)
-                    .Pack(PaymentDeviceField.DeviceResult, result2)
+                    .Pack(PaymentDeviceField.DeviceResult, resultText)
                     .Pack(PaymentDeviceField.TipAmount, tipAmount)
                     .Pack(PaymentDeviceField.TransactionNumber, transactionId)
                     .Pack(PaymentDeviceField.SignatureData, signatureData)
