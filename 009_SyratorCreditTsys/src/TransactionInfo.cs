@@ -238,8 +238,7 @@ namespace Syrator.Credit.Tsys
 			{
 				xelement.Add(new XElement(TypeXmlName, GetType(this.Type)));
 			}
-			bool hasValue = this.Amount.HasValue;
-			if (hasValue)
+			if (this.Amount.HasValue)
 			{
 				xelement.Add(new XElement(AmountXmlName, TsysHelper.GetAmount(this.Amount.Value)));
 			}
@@ -252,8 +251,7 @@ namespace Syrator.Credit.Tsys
 			{
 				xelement.Add(new XElement(HostReferenceNumberXmlName, this.HostReferenceNumber));
 			}
-			bool hasValue2 = this.Tip.HasValue;
-			if (hasValue2)
+			if (this.Tip.HasValue)
 			{
 				xelement.Add(new XElement(TipXmlName, TsysHelper.GetAmount(this.Tip.Value)));
 			}

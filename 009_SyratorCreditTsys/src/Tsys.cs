@@ -565,8 +565,7 @@ namespace Syrator.Credit.Tsys
 			// The processor reference number becomes the record number used later by adjust,
 			// capture, cancel and reversal.
 			transactionInfo.RecordNumber = response.Status.ReferenceNumber.ToString();
-			bool hasValue = response.CardInfo.Balance.HasValue;
-			if (hasValue)
+			if (response.CardInfo.Balance.HasValue)
 			{
 				transactionInfo.Balance = response.CardInfo.Balance.Value;
 				transactionInfo.IsBalanceValid = true;
