@@ -422,8 +422,7 @@ namespace Syrator.Foundation
             }
             catch (Exception exception)
             {
-                var message2 = "Unhandled exception sending data";
-                _logger.LogError(exception, message2);
+                _logger.LogError(exception, "Unhandled exception sending data");
                 return false;
             }
         }
@@ -447,8 +446,7 @@ namespace Syrator.Foundation
             }
             catch (Exception exception)
             {
-                var message2 = "Unhandled exception sending data";
-                _logger.LogError(exception, message2);
+                _logger.LogError(exception, "Unhandled exception sending data");
                 return false;
             }
         }
