@@ -851,11 +851,11 @@ namespace Syrator.Hardware.Kitchen.External
                     if (parentItem != null)
                     {
                         var orderItem = order.Entries.Items.FirstOrDefault(i => i.Id == substituteComboComponentEvent.OrderItem.Id);
-                        var lst0 = new OrderItems
+                        var comboChildItems = new OrderItems
                         {
                             orderItem
                         };
-                        _comboKitchenHandler.ProcessOrderChildComboItems((ILocationSettings)dataSet, order, parentItem, lst0);
+                        _comboKitchenHandler.ProcessOrderChildComboItems((ILocationSettings)dataSet, order, parentItem, comboChildItems);
                     }
                 }
                 else
