@@ -723,9 +723,9 @@ namespace Syrator.Hardware.Kitchen.External
                 }
                 else if (request is RemoveModifiersEvent removeModifiersEvent)
                 {
-                    foreach (var obj in removeModifiersEvent.OrderItemModifiers)
+                    foreach (var orderItemModifier in removeModifiersEvent.OrderItemModifiers)
                     {
-                        _modifierKitchenHandler.DeleteItemModifier(dataSet, (obj as OrderEntry).OrderId, obj.Id);
+                        _modifierKitchenHandler.DeleteItemModifier(dataSet, (orderItemModifier as OrderEntry).OrderId, orderItemModifier.Id);
                     }
                 }
                 else if (request is RepeatItemsEvent repeatItemsEvent)
