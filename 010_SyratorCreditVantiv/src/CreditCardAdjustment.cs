@@ -4,6 +4,7 @@ using Syrator.Credit.Core.Attributes;
 using Syrator.Credit.Vantiv.Request.GroupData;
 using Syrator.Payment.Vantiv;
 using Syrator.Payment.Vantiv.Vantiv610.Request.GroupData;
+using static Syrator.Credit.Vantiv.Constants.RequestConstants;
 
 namespace Syrator.Credit.Vantiv
 {
@@ -116,17 +117,17 @@ namespace Syrator.Credit.Vantiv
 
             if (!string.IsNullOrEmpty(Track2Data))
             {
-                if (Track2Data.Length < 76)
+                if (Track2Data.Length < TrackDataCharacterCount)
                 {
-                    sb.Append(' ', 76 - Track2Data.Length);
+                    sb.Append(' ', TrackDataCharacterCount - Track2Data.Length);
                 }
                 sb.Append(Track2Data);
             }
             else if (!string.IsNullOrEmpty(Track1Data))
             {
-                if (Track1Data.Length < 76)
+                if (Track1Data.Length < TrackDataCharacterCount)
                 {
-                    sb.Append(' ', 76 - Track1Data.Length);
+                    sb.Append(' ', TrackDataCharacterCount - Track1Data.Length);
                 }
                 sb.Append(Track1Data);
             }
@@ -139,9 +140,9 @@ namespace Syrator.Credit.Vantiv
                     temp.Append('=');
                     temp.Append(ExpirationDate);
                 }
-                if (temp.Length < 76)
+                if (temp.Length < CardDataCharacterCount)
                 {
-                    sb.Append(' ', 76 - temp.Length);
+                    sb.Append(' ', CardDataCharacterCount - temp.Length);
                 }
                 sb.Append(temp);//Card number and expiration date
             }

@@ -4,6 +4,7 @@ using Syrator.Credit.Core.Attributes;
 using Syrator.Payment.Vantiv;
 using Syrator.Payment.Vantiv.Vantiv610.Request.GroupData;
 using Syrator.Credit.Vantiv.Request.GroupData;
+using static Syrator.Credit.Vantiv.Constants.RequestConstants;
 
 namespace Syrator.Credit.Vantiv
 {
@@ -85,17 +86,17 @@ namespace Syrator.Credit.Vantiv
             // Longer input is appended whole, which shifts every field after it.
             if (!string.IsNullOrEmpty(Track2Data))
             {
-                if (Track2Data.Length < 76)
+                if (Track2Data.Length < TrackDataCharacterCount)
                 {
-                    sb.Append(' ', 76 - Track2Data.Length);
+                    sb.Append(' ', TrackDataCharacterCount - Track2Data.Length);
                 }
                 sb.Append(Track2Data);
             }
             else if (!string.IsNullOrEmpty(Track1Data))
             {
-                if (Track1Data.Length < 76)
+                if (Track1Data.Length < TrackDataCharacterCount)
                 {
-                    sb.Append(' ', 76 - Track1Data.Length);
+                    sb.Append(' ', TrackDataCharacterCount - Track1Data.Length);
                 }
                 sb.Append(Track1Data);
             }
@@ -115,9 +116,9 @@ namespace Syrator.Credit.Vantiv
                         temp.Append(SecurityCode);
                     }
                 }
-                if (temp.Length < 76)
+                if (temp.Length < CardDataCharacterCount)
                 {
-                    sb.Append(' ', 76 - temp.Length);
+                    sb.Append(' ', CardDataCharacterCount - temp.Length);
                 }
                 sb.Append(temp); //Card number and expiration date
             }

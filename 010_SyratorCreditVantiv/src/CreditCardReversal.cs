@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using Syrator.Credit.Core.Attributes;
 using Syrator.Payment.Vantiv;
+using static Syrator.Credit.Vantiv.Constants.RequestConstants;
 
 namespace Syrator.Credit.Vantiv
 {
@@ -42,14 +43,14 @@ namespace Syrator.Credit.Vantiv
             // must be non-null and is left-aligned to 19.
             if (Token != null && Token.HasValue())
             {
-                sb.Append(' ', 19);
+                sb.Append(' ', ReversalAccountCharacterCount);
             }
             else
             {
                 sb.Append(AccountNumber);
-                if (AccountNumber.Length < 19)
+                if (AccountNumber.Length < ReversalAccountCharacterCount)
                 {
-                    sb.Append(' ', 19 - AccountNumber.Length);
+                    sb.Append(' ', ReversalAccountCharacterCount - AccountNumber.Length);
                 }
             }
             result += sb.ToString();

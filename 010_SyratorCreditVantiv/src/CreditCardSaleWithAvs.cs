@@ -1,6 +1,7 @@
 using System.Text;
 using Syrator.Credit.Vantiv.Request.GroupData;
 using Syrator.Payment.Vantiv;
+using static Syrator.Credit.Vantiv.Constants.RequestConstants;
 
 namespace Syrator.Credit.Vantiv
 {
@@ -37,15 +38,15 @@ namespace Syrator.Credit.Vantiv
         {
             if (string.IsNullOrWhiteSpace(Address?.StreetAddress))
             {
-                return new StringBuilder().Append(' ', 20).ToString();
+                return new StringBuilder().Append(' ', StreetAddressCharacterCount).ToString();
             }
 
             var sb = new StringBuilder();
             sb.Append(Address.StreetAddress);
-            if (sb.Length > 20)
-                return sb.ToString(0, 20);
-            if (sb.Length < 20)
-                return sb.Append(' ', 20 - sb.Length).ToString();
+            if (sb.Length > StreetAddressCharacterCount)
+                return sb.ToString(0, StreetAddressCharacterCount);
+            if (sb.Length < StreetAddressCharacterCount)
+                return sb.Append(' ', StreetAddressCharacterCount - sb.Length).ToString();
             return sb.ToString();
         }
 
@@ -59,9 +60,9 @@ namespace Syrator.Credit.Vantiv
             // Address and ZipCode must be non-null. The ZIP is padded to nine characters but not
             // cut, so a longer ZIP shifts the fields after it.
             sb.Append(Address.ZipCode);
-            if (Address.ZipCode.Length < 9)
+            if (Address.ZipCode.Length < ZipCodeCharacterCount)
             {
-                sb.Append(' ', 9 - Address.ZipCode.Length);
+                sb.Append(' ', ZipCodeCharacterCount - Address.ZipCode.Length);
             }
             result += sb.ToString();
 
