@@ -133,18 +133,18 @@ namespace Syrator.Credit.Vantiv
             }
             else
             {
-                var temp = new StringBuilder();
+                var cardData = new StringBuilder();
                 if (Token == null || !Token.HasValue())
                 {
-                    temp.Append(CardNumber);
-                    temp.Append('=');
-                    temp.Append(ExpirationDate);
+                    cardData.Append(CardNumber);
+                    cardData.Append('=');
+                    cardData.Append(ExpirationDate);
                 }
-                if (temp.Length < CardDataCharacterCount)
+                if (cardData.Length < CardDataCharacterCount)
                 {
-                    sb.Append(' ', CardDataCharacterCount - temp.Length);
+                    sb.Append(' ', CardDataCharacterCount - cardData.Length);
                 }
-                sb.Append(temp);//Card number and expiration date
+                sb.Append(cardData);//Card number and expiration date
             }
 
             result += sb.ToString();

@@ -102,25 +102,25 @@ namespace Syrator.Credit.Vantiv
             }
             else
             {
-                var temp = new StringBuilder();
+                var cardData = new StringBuilder();
                 // With a token the card number and expiration are left out, so the field is 76
                 // spaces and the token group is appended at the end instead.
                 if (Token == null || !Token.HasValue())
                 {
-                    temp.Append(CardNumber);
-                    temp.Append('=');
-                    temp.Append(ExpirationDate);
+                    cardData.Append(CardNumber);
+                    cardData.Append('=');
+                    cardData.Append(ExpirationDate);
                     // The security code follows the expiration directly with no separator.
                     if (!string.IsNullOrEmpty(SecurityCode))
                     {
-                        temp.Append(SecurityCode);
+                        cardData.Append(SecurityCode);
                     }
                 }
-                if (temp.Length < CardDataCharacterCount)
+                if (cardData.Length < CardDataCharacterCount)
                 {
-                    sb.Append(' ', CardDataCharacterCount - temp.Length);
+                    sb.Append(' ', CardDataCharacterCount - cardData.Length);
                 }
-                sb.Append(temp); //Card number and expiration date
+                sb.Append(cardData); //Card number and expiration date
             }
 
             result += sb.ToString();
