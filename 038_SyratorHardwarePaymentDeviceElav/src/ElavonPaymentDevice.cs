@@ -54,7 +54,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             int value;
             if (int.TryParse(response?.GetField(ElavonFields.GatewayResponseCode), out value))
             {
-                if (value == 60)
+                if (value == ElavonFieldValues.NotApprovedCode)
                 {
                     string message = response.GetField(ElavonFields.GatewayResponseMessage);
                     if (message == "Insufficient funds")
@@ -68,8 +68,8 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
                     }
                     return new PaymentDeviceGiftCardResult(PaymentDeviceResultCode.Failure, message, additionalData, printData);
                 }
-                if (value == 47) { return new PaymentDeviceGiftCardResult(resultCode, Messages.IncorrectCardType, additionalData, printData); }
-                if (value == 208) { return new PaymentDeviceGiftCardResult(resultCode, Messages.TransactionCancelled, additionalData, printData); }
+                if (value == ElavonFieldValues.SlrBadCardType) { return new PaymentDeviceGiftCardResult(resultCode, Messages.IncorrectCardType, additionalData, printData); }
+                if (value == ElavonFieldValues.SlrCancelKeyPressed) { return new PaymentDeviceGiftCardResult(resultCode, Messages.TransactionCancelled, additionalData, printData); }
             }
             return new PaymentDeviceGiftCardResult(resultCode, Messages.TransactionError, null, printData);
         }
@@ -666,10 +666,10 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
             int value;
             if (int.TryParse(response?.GetField(ElavonFields.GatewayResponseCode), out value))
             {
-                if (value == -5) { return Resources.DuplicateTransaction; }
-                if (value == 47) { return Messages.IncorrectCardType; }
-                if (value == 49 || (value >= 51 && value <= 54)) { return Messages.ElavonSAFError; }
-                if (value == 208 || value == 253 || value == 254) { return Messages.TransactionCancelled; }
+                if (value == ElavonFieldValues.Duplicate) { return Resources.DuplicateTransaction; }
+                if (value == ElavonFieldValues.SlrBadCardType) { return Messages.IncorrectCardType; }
+                if (value == ElavonFieldValues.SAF_CardExpired || (value >= ElavonFieldValues.SAF_DbFull && value <= ElavonFieldValues.SAF_InsertDBRecordError)) { return Messages.ElavonSAFError; }
+                if (value == ElavonFieldValues.SlrCancelKeyPressed || value == ElavonFieldValues.IccEmvProcessingError || value == ElavonFieldValues.IccEmvCanceledTrans) { return Messages.TransactionCancelled; }
             }
             return Messages.TransactionError;
         }
@@ -915,7 +915,7 @@ namespace Syrator.Hardware.PaymentDevice.Elavon
 
                 // A duplicate reply, code -5, keeps the stored inquiry so a later attempt can
                 // still ask about the original sale. Every other failure clears it.
-                if (saleResponse?.GatewayResponseCode != (-5).ToString())
+                if (saleResponse?.GatewayResponseCode != ElavonFieldValues.Duplicate.ToString())
                 {
                     _log?.LogInformation("Elavon " + GetOrderIdLogPrefix(order.Id.ToString()) + ": saleResponse not Duplicate in ProcessRequest");
                     ClearExistingInquiry(order);
