@@ -16,16 +16,16 @@ namespace Syrator.Foundation
         public ConnectionSettings()
         {
             // Initialize defaults
-            ConnectTimeout = 5000;
+            ConnectTimeout = Defines.DefaultConnectTimeout;
             // The intervals and timeouts are in milliseconds. A heartbeat is checked every 1000
             // and must be answered within 500.
-            HeartbeatInterval = 1000;
-            HeartbeatTimeout = 500;
+            HeartbeatInterval = Defines.DefaultHeartbeatInterval;
+            HeartbeatTimeout = Defines.DefaultHeartbeatTimeout;
             InitialConnect = true;
             // A value of 0 or less turns automatic reconnect off in Connection.Initialize.
-            ReconnectInterval = 5000;
+            ReconnectInterval = Defines.DefaultReconnectInterval;
             // Passed to the transport manager along with the endpoint list.
-            InitialPrimaryConnectionRetry = 12;
+            InitialPrimaryConnectionRetry = Defines.DefaultInitialPrimaryConnectionRetry;
         }
 
         #endregion
@@ -50,21 +50,21 @@ namespace Syrator.Foundation
         /// <summary>
         /// Gets/Sets connect timeout.
         /// </summary>
-        [DefaultValue(5000)]
+        [DefaultValue(Defines.DefaultConnectTimeout)]
         [XmlAttribute]
         public int ConnectTimeout { get; set; }
 
         /// <summary>
         /// Gets/Sets heartbeat interval.
         /// </summary>
-        [DefaultValue(1000)]
+        [DefaultValue(Defines.DefaultHeartbeatInterval)]
         [XmlAttribute]
         public int HeartbeatInterval { get; set; }
 
         /// <summary>
         /// Gets/Sets heartbeat timeout.
         /// </summary>
-        [DefaultValue(500)]
+        [DefaultValue(Defines.DefaultHeartbeatTimeout)]
         [XmlAttribute("HearbeatTimeout")]
         public int HeartbeatTimeout { get; set; }
         
@@ -77,21 +77,21 @@ namespace Syrator.Foundation
         /// <summary>
         /// Gets/Sets reconnect interval.
         /// </summary>
-        [DefaultValue(5000)]
+        [DefaultValue(Defines.DefaultReconnectInterval)]
         [XmlAttribute]
         public int ReconnectInterval { get; set; }
         
         /// <summary>
         /// Default 12, passed through to the transport manager as is.
         /// </summary>
-        [DefaultValue(12)]
+        [DefaultValue(Defines.DefaultInitialPrimaryConnectionRetry)]
         [XmlAttribute]
         public int InitialPrimaryConnectionRetry { get; set; }
         
         /// <summary>
         /// Gets/Sets request timeout.
         /// </summary>
-        [DefaultValue(60000)]
+        [DefaultValue(Defines.DefaultRequestTimeout)]
         [XmlAttribute]
         public int RequestTimeout { get; set; }
 
