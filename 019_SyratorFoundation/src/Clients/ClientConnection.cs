@@ -77,7 +77,7 @@ namespace Syrator.Foundation.Clients
             {
                 // Waits up to 60000 ms, which is 60 seconds, regardless of the configured
                 // RequestTimeout.
-                beginSessionResult = HostService.BeginSession(beginSessionClientInfo, 60000);
+                beginSessionResult = HostService.BeginSession(beginSessionClientInfo, Defines.DefaultRequestTimeout);
             }
             catch (RequestTimeoutException)
             {
@@ -505,17 +505,17 @@ namespace Syrator.Foundation.Clients
 
         public void SetSessionGroupIds(List<Guid> groupIds)
         {
-            _hostServiceProxy.SetSessionGroupIds(groupIds, 60000);
+            _hostServiceProxy.SetSessionGroupIds(groupIds, Defines.DefaultRequestTimeout);
         }
 
         void IChannel.SubscribeAllEvents(Guid serviceId, bool subscribe)
         {
-            HostService.SubscribeAllEvents(GetServiceInstanceId(serviceId), subscribe, 60000);
+            HostService.SubscribeAllEvents(GetServiceInstanceId(serviceId), subscribe, Defines.DefaultRequestTimeout);
         }
 
         void IChannel.SubscribeEvent(Guid serviceId, byte eventId, bool subscribe)
         {
-            HostService.SubscribeEvent(GetServiceInstanceId(serviceId), eventId, subscribe, 60000);
+            HostService.SubscribeEvent(GetServiceInstanceId(serviceId), eventId, subscribe, Defines.DefaultRequestTimeout);
         }
 
         public virtual void Terminate()

@@ -63,14 +63,14 @@ namespace Syrator.Foundation.HostService
         {
         }
 
-        public BeginSessionResult BeginSession(BeginSessionClientInfo clientInfo, int timeout = 60000)
+        public BeginSessionResult BeginSession(BeginSessionClientInfo clientInfo, int timeout = Defines.DefaultRequestTimeout)
         {
             var requestData = new Messages.RequestData(clientInfo);
             // Request IDs here (0 to 5) must match the host's dispatch numbers.
             return InvokeRequest<BeginSessionResult>(0, requestData, timeout);
         }
 
-        public void DisconnectClient(Guid clientId, ClientDisconnectReason reason, int timeout = 60000)
+        public void DisconnectClient(Guid clientId, ClientDisconnectReason reason, int timeout = Defines.DefaultRequestTimeout)
         {
             var requestData = new Messages.RequestData(new DisconnectClientRequest(clientId, reason));
             InvokeRequest(1, requestData, timeout);
@@ -103,19 +103,19 @@ namespace Syrator.Foundation.HostService
             }
         }
 
-        public void SetSessionGroupIds(List<Guid> groupIds, int timeout = 60000)
+        public void SetSessionGroupIds(List<Guid> groupIds, int timeout = Defines.DefaultRequestTimeout)
         {
             var requestData = new Messages.RequestData(new SetSessionGroupIdsRequest(groupIds));
             InvokeRequest(4, requestData, timeout);
         }
 
-        public void SubscribeAllEvents(byte serviceInstanceId, bool subscribe, int timeout = 60000)
+        public void SubscribeAllEvents(byte serviceInstanceId, bool subscribe, int timeout = Defines.DefaultRequestTimeout)
         {
             var requestData = new Messages.RequestData(new SubscribeAllEventsRequest(serviceInstanceId, subscribe));
             InvokeRequest(3, requestData, timeout);
         }
 
-        public void SubscribeEvent(byte serviceInstanceId, byte eventId, bool subscribe, int timeout = 60000)
+        public void SubscribeEvent(byte serviceInstanceId, byte eventId, bool subscribe, int timeout = Defines.DefaultRequestTimeout)
         {
             var requestData = new Messages.RequestData(new SubscribeEventRequest(serviceInstanceId, eventId, subscribe));
             InvokeRequest(5, requestData, timeout);
