@@ -251,7 +251,7 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
                 HeaderText = Syrator.Hardware.PaymentDevice.BraraVo.Resources.Messages.CustomerPhoneNumberHeaderText,
                 MessageLine1 = Syrator.Hardware.PaymentDevice.BraraVo.Resources.Messages.CustomerPhoneNumberMessageText,
                 MessageLine2 = "",
-                ScreenTimeOut = 240,
+                ScreenTimeOut = Constants.DefaultConstants.DefaultScreenTimeout,
                 SessionId = 1,
                 MinInputLimit = 10,
                 MaxInputLimit = 10
