@@ -237,7 +237,7 @@ namespace Syrator.Hardware.PaymentDevice.FiPay
                 PosItemsOptions = "*POSITEMS-CLEAR",
                 Prompt = "Prompt",
                 Header = string.Empty,
-                Command = 150,
+                Command = OrderDisplayCommand,
                 StoreNumber = Convert.ToInt32(storeNumber),
                 TerminalNumber = Convert.ToInt32(terminalId)
             };
