@@ -503,7 +503,7 @@ namespace Pos.Register.Reports
 
                         returnData.Surcharges += adjustedSurchargeAmount;
 
-                        //track service charges and gratutities separately per bug #99916
+                        //track service charges and gratutities separately
                         if (surc.Type == SurchargeType.Gratuity)
                         {
                             returnData.Gratuities += adjustedSurchargeAmount;

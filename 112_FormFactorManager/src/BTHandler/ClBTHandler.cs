@@ -172,7 +172,7 @@ namespace FormFactorManager.BTHandler
                 }
                 else if (input.ToUpper().Contains("GETCARDBINREQUEST"))
                 {
-                    #region DBG0222273 - CLOUD GetCardBINRequest issue
+                    #region CLOUD GetCardBINRequest
 
                     // Mode 6 sends BIN lookups through the web-service parser. Every other mode
                     // uses the standard parser.

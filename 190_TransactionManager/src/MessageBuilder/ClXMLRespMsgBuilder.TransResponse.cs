@@ -830,7 +830,7 @@ namespace TransactionManager.MessageBuilder
                                 APITransDetails.TransRequest objTransRequest = new APITransDetails.TransRequest();
                                 string strTempReq = strRequest.ToUpper();
                                 XmlSerializer serializer = null;
-                                //TranasctionManger Integration with Universal POSDriver START [PT-563] [Bug 582]-End Of Message Token for MobilepayApp sent
+                                //TranasctionManger Integration with Universal POSDriver START - End Of Message Token for MobilepayApp sent
                                 if (!strTempReq.Contains("</TRANSREQUEST>") && strTempReq.Contains("TRANSREQUEST"))
                                 {
                                     strRequest = GlobalVar.GetJsonInDeserializableFormat(strRequest, "TransRequest");
@@ -850,7 +850,7 @@ namespace TransactionManager.MessageBuilder
                             }
                             
                         }
-                        // [PT-563] [Bug 582]-Mobile TransactionType tag is override with POS tag          
+                        // Mobile TransactionType tag is override with POS tag          
                     }
                     catch
                     {
