@@ -31,7 +31,11 @@ namespace Microsoft.Owin.Hosting
             }
             listener.Start();
             Task.Run(() => Listen(listener, app));
-            return new Host(listener);
+            var host = new Host(listener);
+            // As the process ends its listener stops too: a connection left waiting in it would
+            // otherwise hold up Mono's shutdown.
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => host.Dispose();
+            return host;
         }
 
         private static async Task Listen(HttpListener listener, AppBuilder app)
