@@ -644,8 +644,23 @@ Option: {option}",
                     // with amount 20.00 and tip 3.00, Amt is 23.00; if AuthAmt is not specified,
                     // approvedAmount is 20.00.
                     approvedAmount = block1.AuthAmtSpecified ? block1.AuthAmt : amount;
-                    transactionInfo.AvsResult = AvsResult.Pass;
-                    transactionInfo.CvvResult = CvvResult.Pass;
+                    // The issuer's AVS and CVV result codes; a check that was not sent or not
+                    // made comes back without a code. Only the ZIP is sent, never a street.
+                    transactionInfo.AvsResult = block1.AVSRsltCode switch
+                    {
+                        "Y" or "X" or "D" or "M" => AvsResult.Match,
+                        "Z" or "W" or "P" => AvsResult.PostalCodeMatched,
+                        "A" => AvsResult.ZipNoMatchAddressMatch,
+                        "B" => AvsResult.AddressMatched,
+                        "N" => AvsResult.Invalid,
+                        _ => AvsResult.NotChecked,
+                    };
+                    transactionInfo.CvvResult = block1.CVVRsltCode switch
+                    {
+                        "M" => CvvResult.Match,
+                        "N" => CvvResult.NoMatch,
+                        _ => CvvResult.NotVerified,
+                    };
                 }
                 else
                 {

@@ -71,6 +71,19 @@ namespace Enterprise.Tests.Credit
         }
 
         [Fact]
+        public void A_sale_reports_the_issuers_cvv_mismatch_and_an_address_check_not_made()
+        {
+            host.Ledger.SetAvailable(VisaNumber, 30m);
+            var info = new CreditCardTransactionInfo();
+
+            LoadCredit("Heartland").Sale(MerchantAccountType.Unknown, Properties(), DateTime.Today, "1004", 10m, 0m, new Card(), "999",
+                new CardAddress(), info, out _);
+
+            Assert.Equal(CvvResult.NoMatch, info.CvvResult);
+            Assert.Equal(AvsResult.NotChecked, info.AvsResult);
+        }
+
+        [Fact]
         public void Gift_balance_and_partial_sale_through_the_factory()
         {
             host.Ledger.SetAvailable(VisaNumber, 8m);

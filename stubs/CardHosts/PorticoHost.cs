@@ -1,6 +1,7 @@
 // Stand-in for the Heartland Portico gateway (an outside server) that Syrator.Credit.Heartland and
 // Syrator.Gift.Heartland call over HTTPS (SOAP, one DoTransaction operation): credit sale (the
-// card's available amount caps it: a partial approval; an expired card is declined), credit void
+// card's available amount caps it: a partial approval; an expired card is declined; a CVV or ZIP sent
+// is checked against Cvv and Zip, giving the result codes M/N and Z/N), credit void
 // by gateway transaction id (an unknown or voided one gets gateway code 3, invalid original
 // transaction) and gift card balance and sale (in dollars, or in loyalty points from the Points
 // ledger when the sale's Currency is POINTS; a card number failing its check digit gets code 3,
@@ -30,6 +31,11 @@ namespace Stubs.CardHosts
 
         public CardLedger Points { get; } = new CardLedger();
 
+        /// <summary>The card verification value and ZIP code the issuer holds for every card.</summary>
+        public string Cvv { get; set; } = "123";
+
+        public string Zip { get; set; } = "30301";
+
         protected override string Handle(string path, string soapAction, string body, out string contentType)
         {
             contentType = "text/xml; charset=utf-8";
@@ -52,10 +58,13 @@ namespace Stubs.CardHosts
                     var manual = Child(Child(block1, "CardData"), "ManualEntry");
                     var expiry = Child(manual, "ExpYear") != null ? new System.DateTime((int)Child(manual, "ExpYear"), (int)Child(manual, "ExpMonth"), 1) : (System.DateTime?)null;
                     var authorization = Ledger.Authorize((string)Child(manual, "CardNbr"), expiry, amount, out var reason);
+                    var cvv = (string)Child(manual, "CVV2");
+                    var zip = (string)Child(Child(block1, "CardHolderData"), "CardHolderZip");
                     if (authorization == null)
                         return Reply(request, transactionId, 0, G("CreditSaleRsp", new object[] { G("RspCode", "51"), G("RspText", reason) }));
                     return Reply(request, int.Parse(authorization.Reference), 0, G("CreditSaleRsp", new object[] {
                         G("RspCode", authorization.Amount < amount ? "10" : "00"), G("RspText", "APPROVAL"), G("AuthCode", authorization.AuthCode),
+                        zip == null ? null : G("AVSRsltCode", zip == Zip ? "Z" : "N"), cvv == null ? null : G("CVVRsltCode", cvv == Cvv ? "M" : "N"),
                         G("AuthAmt", F(authorization.Amount)), G("RefNbr", "R" + authorization.Reference) }));
                 }
                 case "CreditVoid":

@@ -11,6 +11,10 @@ namespace Syrator.Payment.Heartland.HeartlandWebService
 
         public string AuthCode { get; set; }
 
+        public string AVSRsltCode { get; set; }
+
+        public string CVVRsltCode { get; set; }
+
         public decimal AuthAmt { get; set; }
 
         [System.Xml.Serialization.XmlIgnore]
