@@ -18,6 +18,9 @@ namespace Syrator.Gift.DrameMex.Requests
             IGiftCard card, string lockNumber, decimal amount, string invoiceNumber, int terminalId,
             short terminalTransactionNumber, MerchantAccountType merchantAccountType,
             DrameMexConnectionProperties connectionProperties)
+            : base(
+                TxnTypeType.Redemption, card, amount, invoiceNumber, terminalId, terminalTransactionNumber,
+                merchantAccountType, connectionProperties)
         {
             // The hold reference from BalanceLockResponse.LockNumber tells the processor which
             // hold to release.
