@@ -620,7 +620,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
 								adjustResult = _paymentDeviceHelperWrapper.CurrentPaymentDeviceClient.Adjust(
 									new PaymentDeviceAdjustRequest(_paymentDevice, amount, tipAmount, additionalData));
-								message = adjustResult.Message;
+								if (adjustResult.ResultCode != PaymentDeviceResultCode.Success)
+								{
+									message = adjustResult.Message;
+								}
 
 								break;
 						}
