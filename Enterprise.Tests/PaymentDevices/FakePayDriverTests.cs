@@ -11,6 +11,7 @@ using Syrator.Hardware.PaymentDevice.CoreSdk.Entities;
 using Syrator.Hardware.PaymentDevice.CoreSdk.Enums;
 using Syrator.Hardware.PaymentDevice.CoreSdk.Interfaces;
 using Syrator.Hardware.PaymentDevice.CoreSdk.Requests;
+using Syrator.Hardware.PaymentDevice.CoreSdk.Responses;
 using Xunit;
 
 namespace Enterprise.Tests.PaymentDevices
@@ -76,6 +77,17 @@ namespace Enterprise.Tests.PaymentDevices
                 Assert.Contains("<RequestType>Refund</RequestType>", Last(terminal));
                 Assert.Contains("<ChargeAmount>12.5</ChargeAmount>", Last(terminal));
             });
+        }
+
+        /// <summary>A driver loaded through 034's helper answers a customer prompt that succeeded with its code and what the
+        /// customer entered; a failed one with its code and the message.</summary>
+        [Fact]
+        public void ACustomerPromptAnsweredWithItsCodeAndValueCarriesTheValue()
+        {
+            var email = new PaymentDeviceGetCustomerEmailAddressResponseSdk(PaymentDeviceResultCodeSdk.Success, "guest@example.com");
+            Assert.Equal("guest@example.com", email.EmailAddress);
+            Assert.Null(email.Message);
+            Assert.Equal("Cancelled", new PaymentDeviceGetCustomerEmailAddressResponseSdk(PaymentDeviceResultCodeSdk.Error, "Cancelled").Message);
         }
 
         /// <summary>FakePay loaded by 034's helper and initialized for its loopback terminal, where a Visa card with 100 available is presented.</summary>

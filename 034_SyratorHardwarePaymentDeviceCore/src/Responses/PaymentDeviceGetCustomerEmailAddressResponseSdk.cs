@@ -5,12 +5,14 @@ namespace Syrator.Hardware.PaymentDevice.CoreSdk.Responses
   public class PaymentDeviceGetCustomerEmailAddressResponseSdk : PaymentDeviceBaseResponseSdk
   {
     /// <summary>
-    /// Stays null when the message-only constructor is used.
+    /// Stays null on a failed prompt; a success built from a code and a string alone takes the string as the e-mail address.
     /// </summary>
     public string EmailAddress { get; }
     public PaymentDeviceGetCustomerEmailAddressResponseSdk(PaymentDeviceResultCodeSdk resultCode, string message) :
-      base(resultCode, message)
-    { }
+      base(resultCode, resultCode == PaymentDeviceResultCodeSdk.Success ? null : message)
+    {
+      EmailAddress = resultCode == PaymentDeviceResultCodeSdk.Success ? message : null;
+    }
 
     /// <summary>
     /// Success form; a failed prompt uses the other overload.
