@@ -88,6 +88,7 @@ namespace Enterprise.Tests.PaymentDevices
             Assert.Equal("guest@example.com", email.EmailAddress);
             Assert.Null(email.Message);
             Assert.Equal("Cancelled", new PaymentDeviceGetCustomerEmailAddressResponseSdk(PaymentDeviceResultCodeSdk.Error, "Cancelled").Message);
+            Assert.Equal("5551234567", new PaymentDeviceGetCustomerPhoneNumberResponseSdk(PaymentDeviceResultCodeSdk.Success, "5551234567").PhoneNumber);
         }
 
         /// <summary>FakePay loaded by 034's helper and initialized for its loopback terminal, where a Visa card with 100 available is presented.</summary>

@@ -5,12 +5,14 @@ namespace Syrator.Hardware.PaymentDevice.CoreSdk.Responses
   public class PaymentDeviceGetCustomerPhoneNumberResponseSdk : PaymentDeviceBaseResponseSdk
   {
     /// <summary>
-    /// Stays null when the message-only constructor is used.
+    /// Stays null on a failed prompt; a success built from a code and a string alone takes the string as the phone number.
     /// </summary>
     public string PhoneNumber { get; }
     public PaymentDeviceGetCustomerPhoneNumberResponseSdk(PaymentDeviceResultCodeSdk resultCode, string message) :
-      base(resultCode, message)
-    { }
+      base(resultCode, resultCode == PaymentDeviceResultCodeSdk.Success ? null : message)
+    {
+      PhoneNumber = resultCode == PaymentDeviceResultCodeSdk.Success ? message : null;
+    }
 
     /// <summary>
     /// Success form; a failed prompt uses the other overload.
