@@ -181,7 +181,7 @@ $"\n Credit Transaction Info: {transactionInfo.TerminalId}"
             _vantivLogger?.LogResponse(response, stan);
 
             transactionInfo.AuthorizationCode = response.AuthorizationIdentificationResponse;
-            transactionInfo.MaskedCardNumber = card.Number;
+            transactionInfo.MaskedCardNumber = CardHelper.MaskGiftCardNumber(card.Number);
             transactionInfo.ReferenceNumber = response.RetrievalReferenceNumber;
 
             return true;
@@ -241,7 +241,7 @@ $"\n Credit Transaction Info: {transactionInfo.TerminalId}"
             transactionInfo.AuthorizationCode = response.AuthorizationIdentificationResponse;
             authorizedAmount = response.AuthorizedAmount;
             transactionInfo.Balance = response.AvailableBalance;
-            transactionInfo.MaskedCardNumber = card.Number;
+            transactionInfo.MaskedCardNumber = CardHelper.MaskGiftCardNumber(card.Number);
             transactionInfo.CvvResult = CvvResult.NotVerified;
             transactionInfo.ReferenceNumber = response.RetrievalReferenceNumber;
 
@@ -301,7 +301,7 @@ $"\n Credit Transaction Info: {transactionInfo.TerminalId}"
 
             transactionInfo.AuthorizationCode = response.AuthorizationIdentificationResponse;
             authorizedAmount = purchaseAmount;
-            transactionInfo.MaskedCardNumber = card.Number;
+            transactionInfo.MaskedCardNumber = CardHelper.MaskGiftCardNumber(card.Number);
             transactionInfo.ReferenceNumber = response.RetrievalReferenceNumber;
 
             return true;
@@ -357,7 +357,7 @@ $"\n Credit Transaction Info: {transactionInfo.TerminalId}"
             _vantivLogger?.LogResponse(response, stan);
 
             transactionInfo.AuthorizationCode = response.AuthorizationIdentificationResponse;
-            transactionInfo.MaskedCardNumber = card.Number;
+            transactionInfo.MaskedCardNumber = CardHelper.MaskGiftCardNumber(card.Number);
             transactionInfo.ReferenceNumber = response.RetrievalReferenceNumber;
 
             return true;

@@ -95,6 +95,7 @@ namespace Enterprise.Tests.Credit
                 processor.Sale(MerchantAccountType.Primary, Properties(host), DateTime.Today, "5002", 20m, new Card(), sale, out var authorized);
                 Assert.Equal(15m, authorized);
                 Assert.Equal(0m, sale.Balance);
+                Assert.Equal("************1111", sale.MaskedCardNumber);
             }
         }
     }
