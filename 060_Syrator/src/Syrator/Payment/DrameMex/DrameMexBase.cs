@@ -59,7 +59,7 @@ namespace Syrator.Payment.DrameMex
 					clientRef,
 					communicationFailureAction,
 					reversalAction,
-					true);
+					request.IsGift);
 			}
 			catch (TimeoutException ex)
 			{
