@@ -88,6 +88,12 @@ namespace Enterprise.Tests.PaymentDevices
             Assert.NotNull(listener);
             Assert.Equal(PaymentDeviceListenerResultCode.Success, PaymentDeviceListenerHelper.Initialize(new InitializationRequest(listener)).ResultCode);
 
+            // The terminal first asks for its setup: its search screen reads "Search" over "Please swipe".
+            var search = XDocument.Parse(Send(port, "<GetConfigRequest><POSID>3</POSID><APPID>1</APPID><CCTID>3</CCTID><SessionId>S0</SessionId>" +
+                "<ConfigType>1</ConfigType></GetConfigRequest>")).Root.Element("SearchOptions");
+            Assert.Equal("Search", search.Element("SearchHeaderText")?.Value);
+            Assert.Equal("Please swipe", search.Element("SearchMessageLine1")?.Value);
+
             var answer = Send(port, "<GetCheckDetailRequest><POSID>3</POSID><APPID>1</APPID><CCTID>3</CCTID><SessionId>S1</SessionId>" +
                 "<ClerkID>8</ClerkID><OptionID>3</OptionID><OptionValue>12</OptionValue></GetCheckDetailRequest>");
             var details = XDocument.Parse(answer).Root.Element("CheckDetails");

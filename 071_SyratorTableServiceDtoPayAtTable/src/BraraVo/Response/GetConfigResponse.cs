@@ -113,12 +113,10 @@ namespace Syrator.TableService.Dto.PayAtTable.BraraVo.Response
                     }
                 }
             };
-            // SearchHeaderText gets the message line text and SearchMessageLine1 gets the header
-            // text; keep this in mind before changing either resource.
             SearchOption = new SearchOptionsModel
             {
-                SearchHeaderText = Messages.SearchMessageLineOne,
-                SearchMessageLine1 = Messages.SearchHeaderText,
+                SearchHeaderText = Messages.SearchHeaderText,
+                SearchMessageLine1 = Messages.SearchMessageLineOne,
                 SearchScreenTimeOut = 140.ToString(),
                 Options = new SearchOptionsOptionsModel
                 {
