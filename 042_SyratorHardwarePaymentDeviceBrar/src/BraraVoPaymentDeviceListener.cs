@@ -198,6 +198,12 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             {
                 state.Sb.Append(Encoding.UTF8.GetString(state.Buffer, 0, bytesRead));
                 var content = state.Sb.ToString();
+                if (ParseXml(content) == null)
+                {
+                    // the request's XML is not all in yet: read the rest into the same state
+                    handler.BeginReceive(state.Buffer, 0, StateObject.BufferSize, 0, ReadCallback, state);
+                    return;
+                }
                 var response = ProcessRequest(content);
                 Send(handler, response);
             }

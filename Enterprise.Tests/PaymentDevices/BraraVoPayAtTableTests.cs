@@ -104,6 +104,11 @@ namespace Enterprise.Tests.PaymentDevices
             Assert.Equal("12", check.Element("TableNumber")?.Value);
             Assert.Equal("12.50", check.Element("CheckAmount")?.Value);
 
+            // A request that reaches the listener in two pieces is answered as a whole.
+            var split = XDocument.Parse(Send(port, "<GetCheckDetailRequest><POSID>3</POSID><APPID>1</APPID><CCTID>3</CCTID><SessionId>S1</SessionId>",
+                "<ClerkID>8</ClerkID><OptionID>3</OptionID><OptionValue>12</OptionValue></GetCheckDetailRequest>")).Root.Element("CheckDetails");
+            Assert.Equal("900", split.Element("Checks").Element("Check").Element("CheckNumber")?.Value);
+
             var otherTable = XDocument.Parse(Send(port, "<GetCheckDetailRequest><POSID>3</POSID><APPID>1</APPID><CCTID>3</CCTID><SessionId>S2</SessionId>" +
                 "<ClerkID>8</ClerkID><OptionID>3</OptionID><OptionValue>14</OptionValue></GetCheckDetailRequest>")).Root.Element("CheckDetails");
             Assert.Equal("30008", otherTable.Element("ResponseCode")?.Value);
@@ -125,7 +130,7 @@ namespace Enterprise.Tests.PaymentDevices
             Assert.Equal("900", closedOrder);
         }
 
-        private static string Send(int port, string request)
+        private static string Send(int port, string request, string rest = null)
         {
             for (var attempt = 0; ; attempt++)
             {
@@ -136,6 +141,12 @@ namespace Enterprise.Tests.PaymentDevices
                         var stream = terminal.GetStream();
                         var bytes = Encoding.UTF8.GetBytes(request);
                         stream.Write(bytes, 0, bytes.Length);
+                        if (rest != null)
+                        {
+                            System.Threading.Thread.Sleep(300);
+                            bytes = Encoding.UTF8.GetBytes(rest);
+                            stream.Write(bytes, 0, bytes.Length);
+                        }
                         var reply = new StringBuilder();
                         var buffer = new byte[4096];
                         int read;
