@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using SELVARA.Collection;
 using SELVARA.Console;
 using Xunit;
@@ -99,6 +100,22 @@ namespace Enterprise.Tests.Sdk
             {
                 try { Directory.Delete(root, true); } catch (IOException) { }
             }
+        }
+
+        [Fact]
+        public void RewardDataInAReplyIsReadIntoTheResponse()
+        {
+            var reply = (ADSResponse)new XmlSerializer(typeof(ADSResponse)).Deserialize(new StringReader(
+                "<ADSResponse><rewards><certificateCount>3</certificateCount><nextLoyaltyRewards><levelNumber>2</levelNumber></nextLoyaltyRewards>" +
+                "<currentLoyaltyRewards><levelNumber>1</levelNumber></currentLoyaltyRewards></rewards></ADSResponse>"));
+            Assert.Equal("3", reply.rewards.certificateCount);
+            Assert.Equal(1, reply.rewards.currentLoyaltyRewards.levelNumber);
+            Assert.Equal(2, reply.rewards.nextLoyaltyRewards.levelNumber);
+
+            var summary = (JADSQC.AccountSummaryType)new XmlSerializer(typeof(JADSQC.AccountSummaryType)).Deserialize(new StringReader(
+                "<AccountSummaryType><rewards><certificateCount>3</certificateCount><currentLoyaltyRewards><levelNumber>1</levelNumber></currentLoyaltyRewards></rewards></AccountSummaryType>"));
+            Assert.Equal(3, summary.rewards.certificateCount);
+            Assert.Equal(1, summary.rewards.currentLoyaltyRewards.levelNumber);
         }
     }
 }

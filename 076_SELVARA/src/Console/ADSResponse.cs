@@ -247,8 +247,7 @@ namespace SELVARA.Console
         }
 
         /// <summary>
-        /// Reward summary. Its properties have getters only, so ordinary code cannot set them;
-        /// their values stay null or 0 unless the private fields are filled by other means.
+        /// Reward summary.
         /// </summary>
         public class rewardsType
         {
@@ -260,6 +259,7 @@ namespace SELVARA.Console
             public string certificateCount
             {
                 get { return certificateCountField; }
+                set { certificateCountField = value; }
             }
 
             private nextLoyaltyRewardsType nextLoyaltyRewardsField;
@@ -267,6 +267,7 @@ namespace SELVARA.Console
             public nextLoyaltyRewardsType nextLoyaltyRewards
             {
                 get { return nextLoyaltyRewardsField; }
+                set { nextLoyaltyRewardsField = value; }
             }
 
             private CurrentLoyaltyRewardsType currentLoyaltyRewardsField;
@@ -274,12 +275,12 @@ namespace SELVARA.Console
             public CurrentLoyaltyRewardsType currentLoyaltyRewards
             {
                 get { return currentLoyaltyRewardsField; }
+                set { currentLoyaltyRewardsField = value; }
             }
         }
 
         /// <summary>
-        /// Loyalty level the account currently holds; getter-only, so values stay at their defaults
-        /// unless the fields are filled directly.
+        /// Loyalty level the account currently holds.
         /// </summary>
         public class CurrentLoyaltyRewardsType
         {
@@ -288,12 +289,14 @@ namespace SELVARA.Console
             public int levelNumber
             {
                 get { return levelNumberField; }
+                set { levelNumberField = value; }
             }
 
             private long totalPointsAvailableField;
             public long totalPointsAvailable
             {
                 get { return totalPointsAvailableField; }
+                set { totalPointsAvailableField = value; }
             }
 
             /// <summary>
@@ -304,23 +307,26 @@ namespace SELVARA.Console
             public long postDate
             {
                 get { return postDateField; }
+                set { postDateField = value; }
             }
 
             private string descriptionField;
             public string description
             {
                 get { return descriptionField; }
+                set { descriptionField = value; }
             }
 
             private long pendingRewardAmountField;
             public long pendingRewardAmount
             {
                 get { return pendingRewardAmountField; }
+                set { pendingRewardAmountField = value; }
             }
         }
 
         /// <summary>
-        /// Next loyalty level with its thresholds; getter-only like the current level type.
+        /// Next loyalty level with its thresholds.
         /// </summary>
         public class nextLoyaltyRewardsType
         {
@@ -329,30 +335,35 @@ namespace SELVARA.Console
             public int levelNumber
             {
                 get { return levelNumberField; }
+                set { levelNumberField = value; }
             }
 
             private long totalPointsAvailableField;
             public long totalPointsAvailable
             {
                 get { return totalPointsAvailableField; }
+                set { totalPointsAvailableField = value; }
             }
 
             private string descriptionField;
             public string description
             {
                 get { return descriptionField; }
+                set { descriptionField = value; }
             }
 
             private long spendRequiredNextLevelField;
             public long spendRequiredNextLevel
             {
                 get { return spendRequiredNextLevelField; }
+                set { spendRequiredNextLevelField = value; }
             }
 
             private long pointsRequiredNextRewardsField;
             public long pointsRequiredNextRewards
             {
                 get { return pointsRequiredNextRewardsField; }
+                set { pointsRequiredNextRewardsField = value; }
             }
         }
 

@@ -1915,10 +1915,6 @@ namespace SELVARA.Console
             
             private string paymentDueDateField;
             
-            /// <summary>
-            /// rewards is a RewardsType, whose properties have only getters and are never assigned,
-            /// so its contents read as 0 or null.
-            /// </summary>
             private RewardsType rewardsField;
             
             private string ssnField;
@@ -1935,10 +1931,6 @@ namespace SELVARA.Console
                 }
             }
             
-            /// <summary>
-            /// The setter replaces the whole RewardsType object, but its inner values cannot be set
-            /// from outside.
-            /// </summary>
             public RewardsType rewards
             {
                 get
@@ -4486,8 +4478,7 @@ namespace SELVARA.Console
         }
 
         /// <summary>
-        /// Every property of this type has only a getter, and none of its fields is assigned in the
-        /// class, so the numbers read 0 and description reads null.
+        /// Loyalty level the account currently holds, in RewardsType.
         /// </summary>
         public class CurrentLoyaltyRewardsType
         {
@@ -4507,6 +4498,10 @@ namespace SELVARA.Console
                 {
                     return this.levelNumberField;
                 }
+                set
+                {
+                    this.levelNumberField = value;
+                }
             }
             
             public long totalPointsAvailable
@@ -4514,6 +4509,10 @@ namespace SELVARA.Console
                 get
                 {
                     return this.totalPointsAvailableField;
+                }
+                set
+                {
+                    this.totalPointsAvailableField = value;
                 }
             }
             
@@ -4523,6 +4522,10 @@ namespace SELVARA.Console
                 {
                     return this.postDateField;
                 }
+                set
+                {
+                    this.postDateField = value;
+                }
             }
             
             public string description
@@ -4530,6 +4533,10 @@ namespace SELVARA.Console
                 get
                 {
                     return this.descriptionField;
+                }
+                set
+                {
+                    this.descriptionField = value;
                 }
             }
             
@@ -4539,12 +4546,15 @@ namespace SELVARA.Console
                 {
                     return this.pendingRewardAmountField;
                 }
+                set
+                {
+                    this.pendingRewardAmountField = value;
+                }
             }
         }
 
         /// <summary>
-        /// Every property of this type has only a getter, and none of its fields is assigned in the
-        /// class, so the numbers read 0 and description reads null.
+        /// Next loyalty level with its thresholds, in RewardsType.
         /// </summary>
         public class NextLoyaltyRewardsType
         {
@@ -4564,6 +4574,10 @@ namespace SELVARA.Console
                 {
                     return this.levelNumberField;
                 }
+                set
+                {
+                    this.levelNumberField = value;
+                }
             }
             
             public long totalPointsAvailable
@@ -4571,6 +4585,10 @@ namespace SELVARA.Console
                 get
                 {
                     return this.totalPointsAvailableField;
+                }
+                set
+                {
+                    this.totalPointsAvailableField = value;
                 }
             }
             
@@ -4580,6 +4598,10 @@ namespace SELVARA.Console
                 {
                     return this.descriptionField;
                 }
+                set
+                {
+                    this.descriptionField = value;
+                }
             }
             
             public long spendRequiredNextLevel
@@ -4588,6 +4610,10 @@ namespace SELVARA.Console
                 {
                     return this.spendRequiredNextLevelField;
                 }
+                set
+                {
+                    this.spendRequiredNextLevelField = value;
+                }
             }
             
             public long pointsRequiredNextRewards
@@ -4595,6 +4621,10 @@ namespace SELVARA.Console
                 get
                 {
                     return this.pointsRequiredNextRewardsField;
+                }
+                set
+                {
+                    this.pointsRequiredNextRewardsField = value;
                 }
             }
         }
@@ -5193,7 +5223,7 @@ namespace SELVARA.Console
 
         /// <summary>
         /// Settable loyalty rewards used by Rewards. Point totals are strings and postDate is an
-        /// int, unlike the get-only CurrentLoyaltyRewardsType.
+        /// int, unlike CurrentLoyaltyRewardsType.
         /// </summary>
         public class CurrentLoyaltyRewards
         {
@@ -5345,8 +5375,8 @@ namespace SELVARA.Console
         }
 
         /// <summary>
-        /// Settable rewards block used by AccountSummary. RewardsType has the same shape but only
-        /// getters.
+        /// Settable rewards block used by AccountSummary. RewardsType, used by AccountSummaryType,
+        /// has the same shape.
         /// </summary>
         public class Rewards
         {
@@ -5395,8 +5425,7 @@ namespace SELVARA.Console
         }
 
         /// <summary>
-        /// All properties have only getters and no field is assigned in the class, so
-        /// certificateCount reads 0 and both reward groups read null.
+        /// Rewards block of AccountSummaryType.
         /// </summary>
         public class RewardsType
         {
@@ -5413,6 +5442,10 @@ namespace SELVARA.Console
                 {
                     return this.certificateCountField;
                 }
+                set
+                {
+                    this.certificateCountField = value;
+                }
             }
             
             public NextLoyaltyRewardsType nextLoyaltyRewards
@@ -5421,6 +5454,10 @@ namespace SELVARA.Console
                 {
                     return this.nextLoyaltyRewardsField;
                 }
+                set
+                {
+                    this.nextLoyaltyRewardsField = value;
+                }
             }
             
             public CurrentLoyaltyRewardsType currentLoyaltyRewards
@@ -5428,6 +5465,10 @@ namespace SELVARA.Console
                 get
                 {
                     return this.currentLoyaltyRewardsField;
+                }
+                set
+                {
+                    this.currentLoyaltyRewardsField = value;
                 }
             }
         }
