@@ -117,5 +117,14 @@ namespace Enterprise.Tests.Sdk
             Assert.Equal(3, summary.rewards.certificateCount);
             Assert.Equal(1, summary.rewards.currentLoyaltyRewards.levelNumber);
         }
+
+        [Fact]
+        public void ThreeByteTagIsReadWholeBeforeItsLength()
+        {
+            TlvCollection tlvs = TlvCollection.ParseTLVsFromHexString("DF810401805F2A020124", 0);
+
+            Assert.Equal(new[] { "DF8104", "5F2A" }, tlvs.Select(t => t.Tag));
+            Assert.Equal("80", tlvs[0].Value);
+        }
     }
 }

@@ -200,7 +200,7 @@ namespace SELVARA.Console {
                         return null;
                     }               
                     byte next = TypeConvert.HexStringToByte(hexString, index + 2);
-                    if (next == 0xA0) {
+                    if ((next & 128) == 128) {
                         if (hexString.Length <= index + 4) {
                             parseError = "Reached end of message in mid-TLV tag.  Last byte was " + hexString.Substring(index + 2, 1);
                             return null;
