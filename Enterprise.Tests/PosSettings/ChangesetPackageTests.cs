@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ChangesetService.Contracts.ChangesetPackage;
 using Pos.Changesets.State.Validation;
 using Pos.Settings;
 using Pos.Settings.ChangesetPackages.Publish;
 using Pos.Settings.ChangesetPackages.Validation;
 using Pos.Settings.Changes;
+using Syrator.Foundation.Serialization;
 using Xunit;
 using LocationSettings = Pos.Settings.LocationSettings;
 
@@ -72,6 +74,20 @@ namespace Enterprise.Tests.PosSettings
             Assert.Null(error);
             Assert.Equal(2, changeset.Items.Count); // the package's edit and the resolution's
             Assert.Equal(new[] { 11 }, settings.Taxes[0].ModifierItems.Select(i => i.ItemId));
+        }
+
+        [Fact]
+        public void TheResponseARequestCreatesGoesOnTheWireWithTheRequestsContext()
+        {
+            var request = new LocationValidatePackageRequest { CorrelationId = "validate", ContextLocationId = Guid.NewGuid() };
+            var response = request.CreateResponse();
+            response.Status = new Dictionary<Guid, PackageStatusDetails>();
+
+            var sent = BinarySerializer.ReadObject<LocationResponseBase>(BinarySerializer.WriteObject((LocationResponseBase)response));
+
+            Assert.Equal("validate", sent.Context.CorrelationId);
+            Assert.Equal(request.ContextLocationId, sent.Context.ContextLocationId);
+            Assert.Equal(RequestTypes.Validate, sent.Context.Operation);
         }
     }
 }

@@ -49,7 +49,7 @@ namespace ChangesetService.Contracts.ChangesetPackage
 
 		void ISerialize.Read(IReader reader)
 		{
-			// Always reads the context as a CommonContext, matching the cast in Write.
+			// Always reads the context as a CommonContext, the layout Write gives it.
 			Context = reader.ReadObject<CommonContext>();
 
 			// Entry count written ahead of the pairs; it also sets the dictionary's initial
@@ -69,8 +69,20 @@ namespace ChangesetService.Contracts.ChangesetPackage
 
 		void ISerialize.Write(IWriter writer)
 		{
-			// The cast throws if Context is some other ICommonContext implementation.
-			writer.WriteObject((CommonContext)Context);
+			// Another ICommonContext (a request, when the response comes from its CreateResponse)
+			// is copied into a CommonContext, so the layout is the one Read expects.
+			writer.WriteObject(Context as CommonContext ?? new CommonContext
+			{
+				Timestamp = Context.Timestamp,
+				CorrelationId = Context.CorrelationId,
+				Operation = Context.Operation,
+				ContextGroupId = Context.ContextGroupId,
+				ContextLocationId = Context.ContextLocationId,
+				ContextIsRetry = Context.ContextIsRetry,
+				ContextQueryScope = Context.ContextQueryScope,
+				ContextPackageSearchLimitedToDate = Context.ContextPackageSearchLimitedToDate,
+				ContextPackageSearchLimitedToPackageId = Context.ContextPackageSearchLimitedToPackageId
+			});
 
 			// Status must be non-null here, because its Count is written as the entry prefix.
 			writer.WriteInt32(Status.Count);
