@@ -47,9 +47,9 @@ namespace ADSDK
                         objMainApp.ApplicationStart();
                         Log.Info($"{AesdkMethod.GetThreadID()}Started TelbedorEnterpriseSDK");
                     }
+                    isConsecutiveInitCall = true;
                 }
 
-                isConsecutiveInitCall = true;
                 CheckFolderStructreAndFiles();
 
                 Log.Info($"{AesdkMethod.GetThreadID()}End of InitADSDK, Response: {ApiHelper.PrintApiLog(sResponse)}");

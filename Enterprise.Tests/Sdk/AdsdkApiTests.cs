@@ -99,5 +99,22 @@ namespace Enterprise.Tests.Sdk
                 Assert.Equal("00000", XDocument.Parse(exit).Descendants("ResponseCode").Single().Value);
             }
         }
+
+        [Fact]
+        public void AnInitThatFindsNoConfigFileDoesNotRefuseTheNextInit()
+        {
+            File.WriteAllText(folder + "\\TelbedorEnterpriseSDK.config",
+                "<configuration><appSettings><add key=\"POSMODE\" value=\"1\"/><add key=\"CCTPORT\" value=\"" + FreePort() +
+                "\"/><add key=\"PORTNO\" value=\"" + FreePort() + "\"/><add key=\"ISJSON\" value=\"N\"/><add key=\"ISREGISTERED\" value=\"Y\"/></appSettings></configuration>");
+            var api = new ADSDKAPI();
+            const string request = "<InitAdsdkRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID><ConfigFilePath>{0}</ConfigFilePath></InitAdsdkRequest>";
+
+            string missing = api.InitADSDK(string.Format(request, folder + "-missing"));
+            string init = api.InitADSDK(string.Format(request, folder));
+            api.ExitADSDK("<ExitAdsdkRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID></ExitAdsdkRequest>");
+
+            Assert.Equal("40005", XDocument.Parse(missing).Descendants("ResponseCode").Single().Value);
+            Assert.Equal("00000", XDocument.Parse(init).Descendants("ResponseCode").Single().Value);
+        }
     }
 }
