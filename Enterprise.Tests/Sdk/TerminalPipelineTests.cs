@@ -142,6 +142,16 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void TheShippingFirstNameAndEmailReachTheTerminalUnderTheirKeys()
+        {
+            AesdkFactory.ProcessAesdkApi(Sale("01", "12.50").Replace("</TransRequest>",
+                "<ShippingAddress><ShippingFirstName>Ann</ShippingFirstName><ShippingEmailId>ann@example.com</ShippingEmailId></ShippingAddress></TransRequest>"), 104);
+
+            Assert.Equal("Ann", (string)terminal.LastRequest["301.98"]["6.17"]);
+            Assert.Equal("ann@example.com", (string)terminal.LastRequest["301.98"]["6.27"]);
+        }
+
+        [Fact]
         public void SaleOverTheTcpListenerIsAnsweredOnTheSameConnection()
         {
             string response;

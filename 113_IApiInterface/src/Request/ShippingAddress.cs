@@ -16,7 +16,7 @@ namespace IApiInterface.Request
         /// JSON matches keys by the exact string in the attribute, so this key text must stay
         /// exactly as it is written.
         /// </summary>
-        [JsonProperty("6.17 ")]
+        [JsonProperty("6.17")]
         public string ShippingFirstName { get; set; }
         [JsonProperty("6.18")]
         public string ShippingMiddleName { get; set; }
@@ -45,7 +45,7 @@ namespace IApiInterface.Request
         /// <summary>
         /// As with 6.17 above, this key is matched by its exact text.
         /// </summary>
-        [JsonProperty("6.27 ")]
+        [JsonProperty("6.27")]
         public string ShippingEmailId { get; set; }
         /// <summary>
         /// This note is named AddressNote, not ShippingAddressNote, so its XML element is also
