@@ -131,9 +131,7 @@ namespace Hardware.OrderConfirmationDisplay.Delphi
             var data = new List<byte>(maxDataSize);
 
             data.Add(STX);
-            // This uses the same command byte as DeleteModifier; the two differ only in their
-            // fields, duration first here and item code first there.
-            data.Add(0x10);
+            data.Add(0x28);
             data.AddRange(GetBytes(durationSeconds.ToString()));
             data.Add(Delimiter);
             data.AddRange(GetBytes(message));

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -125,6 +126,24 @@ namespace Enterprise.Tests.Hardware
                 {
                     device.Terminate();
                 }
+            }
+        }
+
+        [Fact]
+        public void DelphiDisplayMessageAndDeleteModifierGoOutUnderTheirOwnCommands()
+        {
+            using (var line = new SerialPair(236))
+            {
+                var plugin = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(OrderConfirmationDisplaySettings).Assembly.Location), "OrderConfirmationDisplay", "Syrator.Hardware.OrderConfirmationDisplay.Delphi.dll"));
+                var core = plugin.GetType("Hardware.OrderConfirmationDisplay.Delphi.DelphiSerialOrderConfirmationDisplay");
+                var display = (IDisposable)Activator.CreateInstance(core, NullLogger.Instance);
+                core.GetMethod("Initialize").Invoke(display, new object[] { new OrderConfirmationDisplaySettings { ComPort = 236 } });
+                core.GetMethod("DisplayMessage").Invoke(display, new object[] { "Hi", 5 });
+                core.GetMethod("DeleteModifier").Invoke(display, new object[] { 7, 2 });
+
+                Assert.Equal("\u0002\u00285:Hi\u0003\u0002\u00107:2\u0003", line.ReadUntil("7:2\u0003"));
+                core.GetMethod("Close").Invoke(display, null);
+                display.Dispose();
             }
         }
     }
