@@ -185,7 +185,7 @@ namespace Hardware.OrderConfirmationDisplay.Delphi
 		{
 			if (disposing)
 			{
-				_commands?.Dispose();
+				_commands?.CompleteAdding();
 				_commands = null;
 				_delphiOrderConfirmationDisplay?.Close();
 				_delphiOrderConfirmationDisplay = null;
@@ -476,15 +476,16 @@ namespace Hardware.OrderConfirmationDisplay.Delphi
 		{
 			// The queue exists only while this loop runs; until Task.Run reaches this line,
 			// _commands is null and every ?.TryAdd call drops its command without error.
-			using (_commands = new BlockingCollection<OrderConfirmationCommand>())
+			using (var commands = _commands = new BlockingCollection<OrderConfirmationCommand>())
 			{
-				// IsCompleted turns true only after Terminate calls CompleteAdding and the queue
-				// is drained, so commands already queued are still sent before the loop ends.
-				while (!_commands.IsCompleted)
+				// IsCompleted turns true only after Terminate or Dispose calls CompleteAdding and
+				// the queue is drained, so commands already queued are still taken before the loop
+				// ends.
+				while (!commands.IsCompleted)
 				{
 					// TryTake without a timeout returns at once, so an empty queue is polled every
 					// 250 ms instead of blocking a thread.
-					if (!_commands.TryTake(out var item))
+					if (!commands.TryTake(out var item))
 					{
 						await Task.Delay(250).ConfigureAwait(false);
 						continue;
@@ -549,6 +550,7 @@ namespace Hardware.OrderConfirmationDisplay.Delphi
 				// collection. The core is closed right away, so those remaining sends find it null
 				// and are skipped.
 				_commands?.CompleteAdding();
+				_commands = null;
 
 				if (_delphiOrderConfirmationDisplay != null)
 				{
