@@ -66,9 +66,9 @@ namespace Syrator.Hardware
         {
             try
             {
-                // Drawer state is taken from the port's RTS setting, polled every 100
-                // milliseconds.
-                var drawerStatus = _port.RtsEnable ? CashDrawerStatus.Open : CashDrawerStatus.Closed;
+                // Drawer state is taken from the CTS input line, polled every 100 milliseconds; a
+                // port not open yet reads as closed.
+                var drawerStatus = _port.IsOpen && _port.CtsHolding ? CashDrawerStatus.Open : CashDrawerStatus.Closed;
 
                 if (drawerStatus != DrawerStatus)
                 {
