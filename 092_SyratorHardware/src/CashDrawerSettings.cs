@@ -10,8 +10,8 @@ namespace Syrator.Hardware
         public int BaudRate { get; set; }
 
         /// <summary>
-        /// Reported as the drawer number in status change events by the OPOS and POS for .NET
-        /// servers.
+        /// Reported as the drawer number in status change events by the OPOS, POS for .NET and
+        /// serial servers.
         /// </summary>
         public byte Number { get; set; }
 

@@ -13,6 +13,8 @@ namespace Syrator.Hardware
 
         private SerialPort _port;
 
+        private byte _number;
+
         object _lockObject = new object();
 
         public CashDrawerStatus DrawerStatus { get; set; }
@@ -22,6 +24,7 @@ namespace Syrator.Hardware
         /// </summary>
         public override void Initialize(CashDrawerSettings settings)
         {
+            _number = settings.Number;
             // Only builds the port; Open does the connecting. Eight data bits, even parity, one
             // stop bit.
             _port = new SerialPort
@@ -72,8 +75,7 @@ namespace Syrator.Hardware
 
                 if (drawerStatus != DrawerStatus)
                 {
-                    // Always reports drawer 1, not the number from settings.
-                    StatusChanged(1, drawerStatus);
+                    StatusChanged(_number, drawerStatus);
                     DrawerStatus = drawerStatus;
                 }
             }
