@@ -47,5 +47,21 @@ namespace Enterprise.Tests.PosSettings
             var added = ((TargetItem)group.Children.Single()).Children.Cast<NewItem>();
             Assert.Equal(new[] { "14" }, added.Select(i => i.Properties.Single(p => p.Name == "Value").Value));
         }
+
+        [Fact]
+        public void AVersion19KitchenSoundKeepsItsDestinationWhenItsTriggerIsAlreadyNew()
+        {
+            var settings = new LocationSettings();
+            settings.Destinations.Add(7, new Pos.Destination { Id = 7, Name = "Grill" });
+            var sound = Edit(new Property("Id", "4"), new Property("Name", "Bell"), new Property("Trigger", "Always"), new Property("DestinationId", "7"));
+            var changeset = new Changeset(Scope.Location) { Version = 19 };
+            changeset.Items.Add(Target("Options", Target("Kitchen", Target("KitchenSounds", sound))));
+
+            ChangesetConversionManager.Convert(changeset, settings);
+
+            Assert.Equal("True", sound.Properties.Single(p => p.Name == "LimitDestinations").Value);
+            var destination = (NewItem)((TargetItem)sound.Children.Single()).Children.Single();
+            Assert.Equal("7", destination.Properties.Single(p => p.Name == "DestinationId").Value);
+        }
     }
 }

@@ -97,16 +97,15 @@ namespace Pos.Settings.Changes.Conversion.V20
                         string destName = _settings?.Destinations?.Values?.FirstOrDefault(i => i.Id == destinationId)?.Name; //Find the name of the destination.
 
                         Property nameProperty = propertiedItem.Properties?.FirstOrDefault(i => i.Name == "Name"); //Update the name of the KitchenSound to include the name of the destination to the name
-                        // Without a destination name or a renamed trigger, the new destination
-                        // item is added with no properties.
+                        insertProperty.Add(new Property("Id", destinationId.ToString()));
+                        insertProperty.Add(new Property("DestinationId", destinationId.ToString()));
+                        // Without a destination name or a renamed trigger, the name is left as it
+                        // is.
                         if (nameProperty != null && !string.IsNullOrEmpty(destName) && !string.IsNullOrEmpty(triggerNameAppend))
                         {
                             nameProperty.Value = destName + triggerNameAppend;
-                            insertProperty.Add(new Property("Id", destinationId.ToString()));
-                            insertProperty.Add(new Property("DestinationId", destinationId.ToString()));
                         }
 
-                        // Added even when the destination item is left empty.
                         propertiedItem.Properties?.Add(new Property("LimitDestinations", "True"));
 
                         (propertiedItem as ParentItem).Children.Add(destTargetItem);
