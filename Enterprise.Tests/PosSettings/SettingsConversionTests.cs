@@ -34,5 +34,21 @@ namespace Enterprise.Tests.PosSettings
             Assert.Equal(GetCustomerInformationType.CardCommonData, settings.PaymentDevices[1].GetCustomerInformationType);
             Assert.Equal("1", settings.PaymentDevices[2].TerminalId);
         }
+
+        [Fact]
+        public void AVersion29StoreWhoseXmlListsAQueueNoLongerInTheSettingsStillConverts()
+        {
+            var settings = new LocationSettings { FormatVersion = 29 };
+            settings.Options.Location.Country = "US";
+            settings.KitchenQueues.Add(5, new KitchenQueue { Id = 5, Name = "Grill" });
+            var xml = XmlSerializer.WriteObject("DataSet", (IXmlSerialize)settings, SettingsHelper.WriteOptions);
+            settings = XmlSerializer.ReadObject<LocationSettings>("DataSet", xml);
+            settings.KitchenQueues.Remove(5);
+
+            Assert.True(SettingsConversionManager.Instance.Convert(settings, xml));
+
+            Assert.Equal(LocationSettings.CurrentFormatVersion, settings.FormatVersion);
+            Assert.Empty(settings.KitchenKeyIngredientSummaries);
+        }
     }
 }

@@ -155,8 +155,9 @@ namespace Pos.Settings.Conversion.V30
 						// when no queue has this id, so queue is null in that case.
 						var queue = settings.KitchenQueues.FirstOrDefault( q => q.Key == kitchenQueueId )
 							.Value;
-						// Queues that show no key ingredient summary get no kitchen summary entry.
-						if( queue.KeyIngredientSummaryDisplayLocation
+						// Queues that show no key ingredient summary, or are no longer in the
+						// settings, get no kitchen summary entry.
+						if( queue != null && queue.KeyIngredientSummaryDisplayLocation
 							!= KeyIngredientSummaryDisplayLocation.None )
 						{
 							var kitchenKeyIngredientSummary = new KitchenKeyIngredientSummary
