@@ -63,5 +63,22 @@ namespace Enterprise.Tests.PosSettings
             var destination = (NewItem)((TargetItem)sound.Children.Single()).Children.Single();
             Assert.Equal("7", destination.Properties.Single(p => p.Name == "DestinationId").Value);
         }
+
+        [Fact]
+        public void AVersion19NewKitchenSoundGetsTheNewTriggerAndItsDestination()
+        {
+            var settings = new LocationSettings();
+            settings.Destinations.Add(7, new Pos.Destination { Id = 7, Name = "Grill" });
+            var sound = new NewItem(new Properties { new Property("Id", "4"), new Property("Trigger", "OrderSent"), new Property("DestinationId", "7") });
+            var changeset = new Changeset(Scope.Location) { Version = 19 };
+            changeset.Items.Add(Target("Options", Target("Kitchen", Target("KitchenSounds", sound))));
+
+            ChangesetConversionManager.Convert(changeset, settings);
+
+            Assert.Equal("Always", sound.Properties.Single(p => p.Name == "Trigger").Value);
+            Assert.Equal("Grill - Always", sound.Properties.Single(p => p.Name == "Name").Value);
+            var destination = (NewItem)((TargetItem)sound.Children.Single()).Children.Single();
+            Assert.Equal("7", destination.Properties.Single(p => p.Name == "DestinationId").Value);
+        }
     }
 }

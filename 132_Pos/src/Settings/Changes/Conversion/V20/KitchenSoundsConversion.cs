@@ -33,7 +33,7 @@ namespace Pos.Settings.Changes.Conversion.V20
 
         private void UpdateKitchenSounds(Item item)
         {
-            if (item.Type != ItemType.Edit && item.Type != ItemType.Edit)
+            if (item.Type != ItemType.Edit && item.Type != ItemType.New)
             {
                 return;
             }
