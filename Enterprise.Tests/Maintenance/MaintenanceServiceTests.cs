@@ -299,6 +299,25 @@ namespace Enterprise.Tests.Maintenance
             }
         }
 
+        [Fact]
+        public void QueuedNotifications_TickDrainingWhenStopped_IsNotRescheduledUntilStartedAgain()
+        {
+            var heartbeat = new CountingHeartbeat();
+            var service = new UpgradeWebServiceQueuedNotificationService(new PersistentQueueFactory(Path.Combine(folder, "queue")),
+                new JsonHttpClient(new HttpClient(), loggerFactory.CreateLogger<JsonHttpClient>(), new FixedTokenProvider()), heartbeat,
+                new LoggerWrapper<UpgradeWebServiceQueuedNotificationService>(loggerFactory), appConfig);
+            service.Start();
+            service.Stop();
+
+            service.OnTimerTick(null); // the tick that was draining the queue when Stop ran
+            Thread.Sleep(6000); // a re-armed timer ticks again after 5 s
+
+            Assert.Equal(1, heartbeat.Checks);
+            service.Start();
+            Assert.True(SpinWait.SpinUntil(() => heartbeat.Checks == 2, 10000));
+            service.Dispose();
+        }
+
         private (DownloadFileWithResumeTask task, UpgradeDetails details) DownloadTask(UpgradeServiceStandIn upgradeService, byte[] installer)
         {
             var url = upgradeService.Publish("installers/Register_2.0.0.msi", installer);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.IdentityModel.Tokens.Jwt;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -97,6 +98,17 @@ namespace Enterprise.Tests.Maintenance
         public void ClearCurrentSecurityToken() { }
         public Task<JwtSecurityToken> GetSecurityTokenAsync() => Task.FromResult<JwtSecurityToken>(null);
         public Task<string> GetSecurityTokenStringAsync() => Task.FromResult("terminal-token");
+    }
+
+    /// <summary>A heartbeat that is always offline and counts how often it is asked (once per queue drain).</summary>
+    internal sealed class CountingHeartbeat : Syrator.Maintenance.WindowsService.Services.IHeartbeatService
+    {
+        private int _checks;
+        public int Checks => _checks;
+        public bool IsOnline { get { Interlocked.Increment(ref _checks); return false; } }
+        public void Start() { }
+        public void Stop() { }
+        public void Dispose() { }
     }
 
     /// <summary>

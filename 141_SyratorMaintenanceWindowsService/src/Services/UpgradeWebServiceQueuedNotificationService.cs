@@ -26,6 +26,8 @@ namespace Syrator.Maintenance.WindowsService.Services
         private readonly TimeSpan _runOnceFlag;
         private readonly IAppConfig _appConfig;
         private Timer _timer;
+        private readonly object _timerLock = new object();
+        private bool _isRunning;
         private readonly IHeartbeatService _heartbeatService;
 
         public class UpgradeServiceMessage
@@ -419,9 +421,12 @@ namespace Syrator.Maintenance.WindowsService.Services
             finally
             {
                 // Re-arming happens even when sending threw, so a single failure never stops the
-                // timer; after Stop has run, this still re-arms the timer if a tick was already in
-                // progress.
-                Start();
+                // timer; once Stop has run, a tick that was already in progress does not re-arm it.
+                lock (_timerLock)
+                {
+                    if (_isRunning)
+                        Start();
+                }
             }
         }
 
@@ -431,12 +436,20 @@ namespace Syrator.Maintenance.WindowsService.Services
             // block, so ticks never overlap and each delay is read fresh from
             // _queueMonitorTimeSpan, either 5 seconds after success or 60 to 600 seconds after a
             // retryable failure.
-            _timer?.Change(_queueMonitorTimeSpan, _runOnceFlag);
+            lock (_timerLock)
+            {
+                _isRunning = true;
+                _timer?.Change(_queueMonitorTimeSpan, _runOnceFlag);
+            }
         }
 
         public void Stop()
         {
-            _timer?.Change(Timeout.Infinite, Timeout.Infinite);
+            lock (_timerLock)
+            {
+                _isRunning = false;
+                _timer?.Change(Timeout.Infinite, Timeout.Infinite);
+            }
         }
     }
 }
