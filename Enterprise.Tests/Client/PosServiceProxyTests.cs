@@ -76,5 +76,19 @@ namespace Enterprise.Tests.Client
             proxy.RaiseEvent((byte)Event.SkimCash, BufferManager.AcquireReader(writer.Buffer, writer.Length));
             Assert.NotNull(skim);
         }
+
+        [Fact]
+        public void EverySubscriberHearsTheConfirmationDisplayOverride()
+        {
+            var proxy = new PosServiceProxy { Channel = new RecordingChannel() };
+            int heard = 0;
+            proxy.OrderConfirmationDisplayOverriden += e => heard++;
+            proxy.OrderConfirmationDisplayOverriden += e => heard++;
+
+            var writer = BufferManager.AcquireWriter();
+            writer.WriteObject(new Pos.State.Events.OverrideOrderConfirmationDisplayEvent());
+            proxy.RaiseEvent((byte)Event.OrderConfirmationDisplayOverriden, BufferManager.AcquireReader(writer.Buffer, writer.Length));
+            Assert.Equal(2, heard);
+        }
     }
 }

@@ -801,8 +801,8 @@ namespace Pos.InStoreClientServiceProxy
                 if (_orderConfirmationDisplayOverriden == null)
                 {
                     this.SubscribeEvent(Event.OrderConfirmationDisplayOverriden, true);
-                    this._orderConfirmationDisplayOverriden += value;
                 }
+                this._orderConfirmationDisplayOverriden += value;
             }
             remove
             {
