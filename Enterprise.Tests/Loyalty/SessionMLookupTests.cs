@@ -90,5 +90,27 @@ namespace Enterprise.Tests.Loyalty
             Assert.Equal("LOCKED", _service.OfferStatus("offer-1"));
             Assert.Equal("42", _service.OfferTransaction("offer-1"));
         }
+
+        [Fact]
+        public void AnOfferWhoseLockFailsIsNotPutBackOnTheOrder()
+        {
+            var proxies = new ProxyGenerator();
+            var added = new List<string>();
+            var orderHelper = proxies.CreateInterfaceProxyWithoutTarget<IOrderHelper>(new Answer(i =>
+            {
+                if (i.Method.Name == "AddOrUpdateOfferToOrder") added.Add(((Pos.Loyalty.SessionM.Client.Discount)i.Arguments[1]).reference_id);
+                return null;
+            }));
+            var client = proxies.CreateInterfaceProxyWithoutTarget<ISessionMClient>(new Answer(i =>
+                i.Method.Name == "LockOffer" ? throw new InvalidOperationException("offer expired") : (object)null));
+            var transactions = proxies.CreateInterfaceProxyWithoutTarget<ITransactionBuilderHandler>(new Answer(i => new Pos.Loyalty.SessionM.Client.Transaction()));
+            var validate = new ValidateOfferAndProcess(NullLogger.Instance, null, null, orderHelper, transactions, null, null, new NoWaitWindow(), null, client);
+            var order = new Order { Id = 42, OwnerId = 9 };
+            order.Entries.Add(new OrderItem { Id = 1, ItemId = 9, Quantity = 1, Price = 10.50m, Description = "Burger" });
+
+            validate.ValidateOffersAndAssignToOrder(order, new[] { new Pos.Loyalty.SessionM.Client.Discount { reference_id = "offer-1", display_name = "Free coffee" } }, null);
+
+            Assert.Empty(added);
+        }
     }
 }

@@ -230,9 +230,10 @@ namespace Pos.Loyalty.SessionM.Handlers.Tasks
                     catch (Exception ex)
                     {
                         _dialogBoxHandler?.Show(offer.display_name + " " + Properties.Resources.SessionM_OfferCannotBeApplied);
-                        // On any other lock error the offer is shown as not applied but is still
-                        // put back on the order.
-                        _orderHelper?.AddOrUpdateOfferToOrder(order, offer);
+                        // On any other lock error the offer is shown as not applied; it is put
+                        // back on the order only when addOfferBackIfLockFailed asks for that.
+                        if (addOfferBackIfLockFailed)
+                            _orderHelper?.AddOrUpdateOfferToOrder(order, offer);
                         continue;                        
                     }
 
