@@ -263,6 +263,20 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
+        public void AShiftReadBackFromTheShiftHistoryKeepsItsModifiedTime()
+        {
+            var settings = Settings();
+            var yesterday = DateTime.Today.AddDays(-1);
+            var kept = ShiftOf(10, yesterday, 9, 17);
+            kept.UpdateModifiedTime(new DateTimeOffset(yesterday.AddHours(17)));
+            var (_, store) = Store(settings, kept);
+
+            var read = store.Host.GetShifts(settings.LocationId, 10, new DateRange(yesterday, DateTime.Today), true)[kept.Id];
+
+            Assert.Equal(kept.ModifiedTime, read.ModifiedTime);
+        }
+
+        [Fact]
         public void ALoginAnotherEmployeeHoldsAndAnUnknownLoadBalanceOverrideAreRefused()
         {
             var settings = Settings();

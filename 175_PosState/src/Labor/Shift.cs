@@ -223,7 +223,6 @@ namespace Pos.State.Labor
             EndTime = endTime;
             Id = id;
             JobId = jobId;
-            ModifiedTime = modifiedTime;
             Number = number;
             PayPeriodId = payPeriodId;
             PayRate = payRate;
@@ -231,6 +230,7 @@ namespace Pos.State.Labor
             StartTime = startTime;
             MinutesWorked = minutesWorked;
             MinutesWorkedByHour = minutesWorkedByHour;
+            ModifiedTime = modifiedTime;
         }
 
         #endregion
