@@ -88,6 +88,17 @@ namespace Enterprise.Tests.State
         }
 
         [Fact]
+        public void ASkimReadBackFromTheJournalKeepsItsTime()
+        {
+            var skimmed = new DateTime(2026, 12, 13, 15, 20, 30, DateTimeKind.Utc);
+            var skim = Stamp(new SkimCashEvent(9, 5, skimmed, 120m, 3), 9, skimmed.AddSeconds(1));
+
+            var replayed = (SkimCashEvent)Replay(XmlSerializer.WriteObjectTyped(EventXmlName, EventBase.XmlTypeNameMap, skim));
+
+            Assert.Equal(skimmed, replayed.EventTime);
+        }
+
+        [Fact]
         public void EventOfAnUnknownTypeIsNotRead()
         {
             var xml = XmlSerializer.WriteObjectTyped(EventXmlName, EventBase.XmlTypeNameMap, new AddOrderEvent())

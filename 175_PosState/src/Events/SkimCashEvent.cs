@@ -55,6 +55,7 @@ namespace Pos.State.Events
             this.TillNumber = reader.ReadInt32("TillNumber", -1);
             this.Amount = reader.ReadDecimal("Amount", -1);
             this.ManagerId = reader.ReadInt32("ManagerId", -1);
+            this.EventTime = reader.ReadDateTime("EventTime", this.EventTime);
         }
         protected override void Write(IXmlWriter writer)
         {
@@ -63,6 +64,7 @@ namespace Pos.State.Events
             writer.WriteInt32("TillNumber", this.TillNumber);
             writer.WriteDecimal("Amount", this.Amount);
             writer.WriteInt32("ManagerId", this.ManagerId);
+            writer.WriteDateTime("EventTime", this.EventTime);
         }
     }
 }
