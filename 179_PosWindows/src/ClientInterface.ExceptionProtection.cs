@@ -638,8 +638,8 @@ namespace Pos.Windows
             // 0 is the "none" result the caller gets when Tills is empty or no till qualifies.
             int publicTillNumber = 0;
             // Every till is visited and there is no early exit. Each qualifying public till
-            // assigns the result again, so the last one in enumeration order decides what is
-            // returned.
+            // on this terminal assigns the result again, so the last one in enumeration order
+            // decides what is returned.
             foreach (KeyValuePair<int, Till> entry in Tills)
             {
                 Till currentTill = entry.Value;
@@ -651,8 +651,11 @@ namespace Pos.Windows
                     // fetched to read its TerminalId.
                     CashDrawer drawer = CashDrawers.GetById(currentTill.CashDrawerId);
                     // The dictionary key, not a property of the till, is used as the till number.
-                    // A public till whose drawer is on another terminal sets the result back to 0.
-                    publicTillNumber = CurrentTerminal.Id == drawer.TerminalId ? entry.Key : 0;
+                    // A public till whose drawer is on another terminal leaves the result as it is.
+                    if (CurrentTerminal.Id == drawer.TerminalId)
+                    {
+                        publicTillNumber = entry.Key;
+                    }
                 }
             }
             return publicTillNumber;

@@ -2068,8 +2068,8 @@ namespace Pos.Windows.Ordering
         }
 
         /// <summary>
-        /// Returns the last public, not checked-out till in the loop, or 0 when that till's drawer
-        /// is on another terminal.
+        /// Returns the last public, not checked-out till in the loop whose drawer is on the current
+        /// terminal, or 0 when there is none.
         /// </summary>
         private static int GetPublicTillNumberIfAvailable()
         {
@@ -2080,7 +2080,10 @@ namespace Pos.Windows.Ordering
                 if (pair.Value.IsPublic && !pair.Value.CheckedOut)
                 {
                     var cashDrawer = Settings.CashDrawers.GetById(pair.Value.CashDrawerId);
-                    publicTillNumber = ClientInterface.CurrentTerminalId == cashDrawer.TerminalId ? pair.Key : 0;
+                    if (ClientInterface.CurrentTerminalId == cashDrawer.TerminalId)
+                    {
+                        publicTillNumber = pair.Key;
+                    }
                 }
             }
 
