@@ -443,12 +443,12 @@ namespace Pos.Windows.Connectivity
 								Disconnect(DisconnectReason.InvalidSession);
 								return false;
 							}
-						}
 
-						// When upgrade info is present the method returns here, so the backup
-						// endpoint is not recorded, _sessionStarted stays false, terminal status
-						// is not set and Connected is not raised for this session.
-						return base.OnConnected();
+							// Once the upgrade is requested the method returns here, so the backup
+							// endpoint is not recorded, _sessionStarted stays false, terminal status
+							// is not set and Connected is not raised for this session.
+							return base.OnConnected();
+						}
 					}
 
 					if (result.ServerType == ServerType.InStoreMasterServer && result.EnvironmentInfo.BackupEndpointDetails != null)
