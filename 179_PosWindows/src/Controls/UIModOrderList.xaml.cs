@@ -158,12 +158,12 @@ namespace Pos.Windows.Controls
             
             if(OrderListStyle == OrderListStyleType.Gradient || OrderListStyle == OrderListStyleType.GradientNoBorders)
             {
-                this.ApplyShadedStyle(borderBrushColor, backgroundBrushColor, this._header);
-                this.ApplyShadedStyle(borderBrushColor, backgroundBrushColor, this._scrollDown);
-                this.ApplyShadedStyle(borderBrushColor, backgroundBrushColor, this._scrollUp);
+                this.ApplyGradientStyle(borderBrushColor, backgroundBrushColor, this._header);
+                this.ApplyGradientStyle(borderBrushColor, backgroundBrushColor, this._scrollDown);
+                this.ApplyGradientStyle(borderBrushColor, backgroundBrushColor, this._scrollUp);
                 if (OrderListStyle == OrderListStyleType.Gradient)
                 {
-                    this.ApplyShadedStyle(borderBrushColor, backgroundBrushColor, this._listGrid);
+                    this.ApplyGradientStyle(borderBrushColor, backgroundBrushColor, this._listGrid);
                 }
                 else
                 {
@@ -172,10 +172,10 @@ namespace Pos.Windows.Controls
             }
             else if(OrderListStyle == OrderListStyleType.Shaded)
             {
-                this.ApplyGradientStyle(borderBrushColor, backgroundBrushColor, this._header);
-                this.ApplyGradientStyle(borderBrushColor, backgroundBrushColor, this._scrollDown);
-                this.ApplyGradientStyle(borderBrushColor, backgroundBrushColor, this._scrollUp);
-                this.ApplyGradientStyle(borderBrushColor, backgroundBrushColor, this._listGrid);
+                this.ApplyShadedStyle(borderBrushColor, backgroundBrushColor, this._header);
+                this.ApplyShadedStyle(borderBrushColor, backgroundBrushColor, this._scrollDown);
+                this.ApplyShadedStyle(borderBrushColor, backgroundBrushColor, this._scrollUp);
+                this.ApplyShadedStyle(borderBrushColor, backgroundBrushColor, this._listGrid);
             }
             else if(OrderListStyle == OrderListStyleType.Flat)
             {
