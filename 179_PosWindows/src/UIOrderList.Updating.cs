@@ -487,7 +487,7 @@ namespace Pos.Windows
 				}
 
 				// Find child items who are part of the promotion
-				foreach (var orderItemPromotion in parentOrderItem?.Promotions)
+				foreach (var orderItemPromotion in parentOrderItem?.Promotions ?? Enumerable.Empty<OrderItemPromotion>())
 				{
 					// Several items can share one order promotion, so each key collects every item
 					// that carries it.
