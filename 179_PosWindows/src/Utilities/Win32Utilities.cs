@@ -11,9 +11,9 @@ namespace Pos.Windows.Utilities
         /// </summary>
         internal struct SECURITY_ATT
         {
-            public bool bInheritHandle;
-            public IntPtr lpSecurityDescriptor;
             public int nLength;
+            public IntPtr lpSecurityDescriptor;
+            public bool bInheritHandle;
         }
 
         /// <summary>
