@@ -1855,6 +1855,13 @@ namespace Pos.Windows.Ordering
                     birthDate = null;
                     return true;
                 }
+                // A default-year birthday is shown as month and day only; left unchanged, it keeps
+                // its stored date rather than being parsed into the current year.
+                if (_customer?.BirthDate != null && inputDate == _customer.BirthDate.Value.ToString("MMMM dd"))
+                {
+                    birthDate = _customer.BirthDate;
+                    return true;
+                }
             }
             else
             {
