@@ -116,7 +116,7 @@ namespace Pos.Windows.Ordering
       }
 
       ////The task must report failure in this method so the eGift details page doesn't move on.
-      DeactivatePrepaidItemsTask.DeactivatePrepaidItemResult[] failedResults = task.Results.ToArray();
+      DeactivatePrepaidItemsTask.DeactivatePrepaidItemResult[] failedResults = task.Results.Where(i => !i.Success).ToArray();
       // A single failure can show the processor-specific reason. Several failures get a generic
       // plural message, because the reasons may differ.
       if (failedResults.Length == 1)
