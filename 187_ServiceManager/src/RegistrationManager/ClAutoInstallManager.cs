@@ -103,7 +103,7 @@ namespace ServiceManager.RegistrationManager
                      string strBuffer = new string(chBuffer);
                     serialPortData += strBuffer.ToString();
 
-                    if (serialPortData.Contains("") || strBuffer.ToUpper().Contains("06"))
+                    if (serialPortData.Contains("\u0006") || strBuffer.ToUpper().Contains("06"))
                     {
                         GotAck = 1;
                         LoggerManager.Logger.Write_Info_Log("Got ACK : " + serialPortData,1,log);
