@@ -244,6 +244,35 @@ namespace Enterprise.Tests.Register
         }
 
         [Fact]
+        public void TheStartsConnectionInitializationCompletesOnceWhenALaterReconnectFails()
+        {
+            var locator = Syrator.Services.ServiceProvider.Instance;
+            Syrator.Services.ServiceProvider.Instance = new Syrator.Services.ServiceProvider();
+            var host = new TcpListener(IPAddress.Loopback, 0);
+            host.Start();
+            try
+            {
+                var client = CreateInitializedClient();
+                var link = new ServiceHostLink(((IPEndPoint)host.LocalEndpoint).Port);
+                RegisterConnectionManager(client, link);
+                var initialized = 0;
+
+                // The host is up: the start connects and its connections' initialization completes.
+                RegisterStart.Connect(client, NullLoggerFactory.Instance, connections => connections.ServerConnectionInitialized += (sender, args) => initialized++);
+                Assert.Equal(1, initialized);
+
+                // Later the connection is lost and its reconnect fails: the start's initialization is not run again.
+                link.FailReconnect();
+                Assert.Equal(1, initialized);
+            }
+            finally
+            {
+                host.Stop();
+                Syrator.Services.ServiceProvider.Instance = locator;
+            }
+        }
+
+        [Fact]
         public void TheHostingRegisterAndTheKitchenConnectTheOrderIsBumpedPaidAndClosedAndTheEndOfDayMovesEveryState()
         {
             var settings = new LocationSettings { LocationId = Guid.NewGuid(), LocationSystemName = "Main", Version = 3 };
@@ -1015,6 +1044,15 @@ namespace Enterprise.Tests.Register
 
                 IsConnected = true;
                 Connected?.Invoke(this, EventArgs.Empty);
+            }
+
+            /// <summary>
+            /// As the connection's reconnect that finds the host down: it reports ReconnectFailed.
+            /// </summary>
+            public void FailReconnect()
+            {
+                IsConnected = false;
+                ReconnectFailed?.Invoke(this, EventArgs.Empty);
             }
 
             public bool ExecuteAndHandleConnectionErrors(Action requestAction)

@@ -149,23 +149,24 @@ namespace Pos.Register.Connectivity
             var invokeServerConnectionCompleted = isConnectionToServer;
             var invokeRegisterConnectionCompleted = isConnectionToPrimary;
 
-            // The handler variable is declared first, so that the lambda can refer to itself and
-            // unsubscribe.
-            EventHandler connectedHandler = null;
+            // The handler variables are declared first, so that each lambda can refer to both and
+            // unsubscribe them.
+            EventHandler connectedHandler = null, reconnectFailedHandler = null;
             connectedHandler = (sender, eventArgs) =>
             {
-                // Each handler removes only itself. After Connected, the ReconnectFailed handler
-                // stays attached, so a later failure raises the events again.
+                // Whichever handler runs first removes both, so a later Connected or
+                // ReconnectFailed of the runner does not raise the events again.
                 connection.Connected -= connectedHandler;
+                connection.ReconnectFailed -= reconnectFailedHandler;
                 InvokeConnectionStatusEvents(
                     invokeServerConnectionCompleted,
                     invokeRegisterConnectionCompleted,
                     "completed");
             };
 
-            EventHandler reconnectFailedHandler = null;
             reconnectFailedHandler = (sender, eventArgs) =>
             {
+                connection.Connected -= connectedHandler;
                 connection.ReconnectFailed -= reconnectFailedHandler;
                 InvokeConnectionStatusEvents(
                     invokeServerConnectionCompleted,
