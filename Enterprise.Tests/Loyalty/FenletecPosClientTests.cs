@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -128,6 +129,41 @@ namespace Enterprise.Tests.Loyalty
             relay.Stop();
 
             Assert.Equal(Encoding.ASCII.GetString(reply), answer);
+        }
+
+        [Fact]
+        public void ACheckQueuedWhileTheServiceIsDownPurgesTheQueuedChecksOlderThanNinetyDays()
+        {
+            var down = new TcpListener(IPAddress.Loopback, 0);
+            down.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)down.LocalEndpoint).Port;
+            down.Stop();
+            var dir = Path.Combine(Path.GetTempPath(), "fenletec-" + Guid.NewGuid().ToString("N"));
+            var client = new FenletecPosClient(new FenletecConfiguration
+            {
+                LocationKey = "L1",
+                BusinessKey = "B1",
+                Environment = FenletecEnvironment.PRODUCTION,
+                POSUrl = url,
+                ISLUrl = url,
+                ConfigPath = dir,
+                IsQueueingEnabled = true
+            });
+            var queue = "Data Source=" + Path.Combine(dir, "Data\\poslocal.db");
+            using (var db = new SQLiteConnection(queue))
+            {
+                db.Open();
+                new SQLiteCommand("INSERT INTO pending_request (transaction_no, fenletec_key, created_at) VALUES ('T1', 'K1', '2000/01/01')", db).ExecuteNonQuery();
+            }
+
+            // The service is down: the check-in goes to the queue, whose checks older than 90 days are purged first.
+            client.Checkin(new CheckinRequest { Phone = "5551234567", ReceiptAmount = 12.75 });
+
+            using (var db = new SQLiteConnection(queue))
+            {
+                db.Open();
+                Assert.Equal(0L, new SQLiteCommand("SELECT COUNT(*) FROM pending_request WHERE transaction_no = 'T1'", db).ExecuteScalar());
+            }
         }
 
         [Fact]

@@ -174,9 +174,9 @@ namespace Fenletec.PosLib.Common.AppUtility
             // the database together.
             Monitor.Enter(_lockObject);
 
-            // Purges rows older than 90 days before adding a new one; it runs outside the try,
-            // before any logging path is set.
-            FlushPendingRequest("90", logLevel: logLevel);
+            // Purges rows older than 90 days from the queue database in destFile before adding a
+            // new one; it runs outside the try, before any logging path is set.
+            FlushPendingRequest("90", logLevel: logLevel, dbPath: destFile + "\\poslocal.db");
 
             try
             {
@@ -347,12 +347,12 @@ namespace Fenletec.PosLib.Common.AppUtility
         /// <summary>
         /// Flush Checks older than number of days in request
         /// </summary>
-        public static bool FlushPendingRequest(string daysToKeepRecords, string terminalID = null, int logLevel = 0)
+        public static bool FlushPendingRequest(string daysToKeepRecords, string terminalID = null, int logLevel = 0, string dbPath = null)
         {
             bool result = false;
             try
             {
-                using (SQLiteConnection sqlConnection = new SQLiteConnection("Data Source=" + GetDbPath()))
+                using (SQLiteConnection sqlConnection = new SQLiteConnection("Data Source=" + (dbPath ?? GetDbPath())))
                 {
                     using (SQLiteCommand sqlCommand = new SQLiteCommand(sqlConnection))
                     {
