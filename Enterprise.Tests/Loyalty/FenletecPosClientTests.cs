@@ -131,15 +131,19 @@ namespace Enterprise.Tests.Loyalty
             Assert.Equal(Encoding.ASCII.GetString(reply), answer);
         }
 
-        [Fact]
-        public void ACheckQueuedWhileTheServiceIsDownPurgesTheQueuedChecksOlderThanNinetyDays()
+        /// <summary>
+        /// A client that queues its checks in its config path (the SDK path variable unset) and
+        /// whose service is down; <paramref name="queue"/> opens its queue database.
+        /// </summary>
+        private static FenletecPosClient QueueingClientWhileTheServiceIsDown(out string queue)
         {
             var down = new TcpListener(IPAddress.Loopback, 0);
             down.Start();
             var url = "http://127.0.0.1:" + ((IPEndPoint)down.LocalEndpoint).Port;
             down.Stop();
             var dir = Path.Combine(Path.GetTempPath(), "fenletec-" + Guid.NewGuid().ToString("N"));
-            var client = new FenletecPosClient(new FenletecConfiguration
+            queue = "Data Source=" + Path.Combine(dir, "Data\\poslocal.db");
+            return new FenletecPosClient(new FenletecConfiguration
             {
                 LocationKey = "L1",
                 BusinessKey = "B1",
@@ -149,7 +153,27 @@ namespace Enterprise.Tests.Loyalty
                 ConfigPath = dir,
                 IsQueueingEnabled = true
             });
-            var queue = "Data Source=" + Path.Combine(dir, "Data\\poslocal.db");
+        }
+
+        [Fact]
+        public void ACheckSentWhileTheServiceIsDownIsQueued()
+        {
+            var client = QueueingClientWhileTheServiceIsDown(out var queue);
+
+            // The service is down: the check-in is kept in the queue, to be sent again later.
+            client.Checkin(new CheckinRequest { Phone = "5551234567", ReceiptAmount = 12.75 });
+
+            using (var db = new SQLiteConnection(queue))
+            {
+                db.Open();
+                Assert.Equal(1L, new SQLiteCommand("SELECT COUNT(*) FROM pending_request WHERE api_url LIKE '%/api/pos/checkins' AND receipt_details LIKE '%5551234567%'", db).ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void ACheckQueuedWhileTheServiceIsDownPurgesTheQueuedChecksOlderThanNinetyDays()
+        {
+            var client = QueueingClientWhileTheServiceIsDown(out var queue);
             using (var db = new SQLiteConnection(queue))
             {
                 db.Open();

@@ -184,7 +184,7 @@ namespace Fenletec.PosLib.Common.AppUtility
                 string strUserHeaders = "";
                 JObject oJsonObject = new JObject();
                 oJsonObject = JObject.Parse(receiptDetails);
-                dbPath = Path.Combine(Environment.GetEnvironmentVariable("FENLETEC_SDK_PATH"), "Data\\poslocal.db");
+                dbPath = Path.Combine(Environment.GetEnvironmentVariable("FENLETEC_SDK_PATH") ?? "", "Data\\poslocal.db");
 
                 // Only the last pass counts: headers are stored with repeated keys as arrays and
                 // single values as strings.
