@@ -195,6 +195,21 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void AResolveOfAnAlertThatIsClosedLeavesItClosed()
+        {
+            AesdkMethod.UpdateDatabase(1);
+            var states = new ServiceProvider.StateManager.SmHelper();
+            states.AddErrorStatus("1001");
+            states.InitializeErrorStatus();
+            bool stored = false;
+
+            new ServiceProvider.StateManager.SmAlertRequest().CreateSMAlertRequest(new ServiceProvider.StateManager.SmRequestParameter { m18 = "07", TID = "1001" }, ref stored);
+
+            Assert.True(stored);
+            Assert.Equal("N", states.GetStatus("1001", "e07"));
+        }
+
+        [Fact]
         public void EachCardsLimitsReachTheTerminalWithoutTheCardBeforeIt()
         {
             AesdkFactory.ProcessAesdkApi("<SetLimitRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID><ADSDKSpecVer>6.8</ADSDKSpecVer>" +

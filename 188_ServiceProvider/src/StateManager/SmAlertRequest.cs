@@ -488,14 +488,14 @@ namespace ServiceProvider.StateManager
 
                 //Check if status is already in db or not
                 string strStatusResult = objSmHelper.GetStatus(objReq.TID, objReq.m19);
-                if (strStatusResult == "N")
+                if (strStatusResult == "N" && objReq.BlnAlertStatus)
                 {
                     objSmHelper.UpdateStatus(objReq.TID, objReq.m19, "Y");
                 }
                 else
                 {
-                    // When the stored status is anything other than "N", only a resolve request
-                    // changes it, setting it to "N"; a repeated alert leaves it unchanged.
+                    // Otherwise only a resolve request changes the stored status, setting it to
+                    // "N"; a repeated alert leaves it unchanged.
                     if (!objReq.BlnAlertStatus)
                     {
                         objSmHelper.UpdateStatus(objReq.TID, objReq.m19, "N");

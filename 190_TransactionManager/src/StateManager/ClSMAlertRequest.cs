@@ -507,16 +507,14 @@ namespace TransactionManager.StateManager
                 // This runs even when the insert above failed, so the status can change without a
                 // matching stored row.
                 var strStatus = objSMHelper.GetStatus(objReq.TID, objReq.M19);
-                // When the status is "N" it becomes "Y", whether this call raises or resolves. The
-                // public Resolve methods proceed only when the status is "Y", so they do not reach
-                // this branch.
-                if (strStatus == "N")
+                // A raise turns a stored "N" into "Y".
+                if (strStatus == "N" && objReq.AlertStatus)
                 {
                     objSMHelper.UpdateStatus(objReq.TID, objReq.M19, "Y");
                 }
                 else
                 {
-                    // For any status other than "N", including "Y" or a missing one, only a
+                    // Otherwise, whatever the stored status, including a missing one, only a
                     // resolve sets it to "N". A repeated raise leaves the status unchanged.
                     if (!objReq.AlertStatus)
                     {
