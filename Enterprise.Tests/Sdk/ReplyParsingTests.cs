@@ -32,6 +32,16 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void FleetPromptsOfAHostReplyAreReadUnderTheirOwnTags()
+        {
+            var reply = new ClXMLRespMsgBuilder().ParseResponse("{\"72.2\":\"00\",\"72.6\":\"APPROVED\",\"300.91.1\":{\"14.1\":\"12786\",\"14.26\":\"453323\"}}");
+
+            Assert.Equal("00000", reply.ResponseCode);
+            Assert.Equal("12786", reply.FleetPromptsData.Odometer);
+            Assert.Equal("453323", reply.FleetPromptsData.Hubometer);
+        }
+
+        [Fact]
         public void TerminalVersionReplyGivesOsAndUnitId()
         {
             var reply = new ClServiceManager().ParseXVERResponse("<STX>XVER<FS>OS=x/RFS30410/y\u001CUNITID=123-456-789/A\u001CMODEL=MX915<ETX>X");

@@ -123,7 +123,7 @@ namespace TransactionManager.MessageBuilder
 
     /// <summary>
     /// Serves both XmlSerializer and Newtonsoft.Json. The XML uses the element names, while the
-    /// JSON keys are the "14.x" strings given in JsonProperty.
+    /// JSON keys are the numbered strings given in JsonProperty: "14.x", and "18.24" for PONumber.
     /// </summary>
     [XmlRoot(ElementName = "FleetPromptsData")]
     public class FleetPromptsDataFlags
@@ -168,51 +168,51 @@ namespace TransactionManager.MessageBuilder
         [Newtonsoft.Json.JsonProperty("14.12")]
         [XmlElement(ElementName = "PurchaseRestrictionsCode")]
         public string PurchaseRestrictionsCode { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.1")]
+        [Newtonsoft.Json.JsonProperty("14.16")]
         [XmlElement(ElementName = "TrailerNumber")]
         public string TrailerNumber { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.2")]
+        [Newtonsoft.Json.JsonProperty("14.17")]
         [XmlElement(ElementName = "ReeferHours")]
         public string ReeferHours { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.3")]
+        [Newtonsoft.Json.JsonProperty("14.18")]
         [XmlElement(ElementName = "ExtendedDriverID")]
         public string ExtendedDriverID { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.4")]
+        [Newtonsoft.Json.JsonProperty("14.19")]
         [XmlElement(ElementName = "UnitNumber")]
         public string UnitNumber { get; set; }
 
-        [Newtonsoft.Json.JsonProperty("14.5")]
+        [Newtonsoft.Json.JsonProperty("14.20")]
         [XmlElement(ElementName = "FleetDriverLicenseState")]
         public string FleetDriverLicenseState { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.6")]
+        [Newtonsoft.Json.JsonProperty("14.21")]
         [XmlElement(ElementName = "VehicleLicenseState")]
         public string VehicleLicenseState { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.7")]
+        [Newtonsoft.Json.JsonProperty("14.22")]
         [XmlElement(ElementName = "TrailerLicense")]
         public string TrailerLicense { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.8")]
+        [Newtonsoft.Json.JsonProperty("14.23")]
         [XmlElement(ElementName = "TrailerLicenseState")]
         public string TrailerLicenseState { get; set; }
 
-        [Newtonsoft.Json.JsonProperty("14.9")]
+        [Newtonsoft.Json.JsonProperty("14.24")]
         [XmlElement(ElementName = "FleetID")]
         public string FleetID { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.10")]
+        [Newtonsoft.Json.JsonProperty("14.25")]
         [XmlElement(ElementName = "MaintainanceID")]
         public string MaintainanceID { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.11")]
+        [Newtonsoft.Json.JsonProperty("14.26")]
         [XmlElement(ElementName = "Hubometer")]
         public string Hubometer { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.12")]
+        [Newtonsoft.Json.JsonProperty("14.27")]
         [XmlElement(ElementName = "TripNumber")]
         public string TripNumber { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.11")]
+        [Newtonsoft.Json.JsonProperty("14.28")]
         [XmlElement(ElementName = "VoyagerData")]
         public string VoyagerData { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.12")]
+        [Newtonsoft.Json.JsonProperty("14.29")]
         [XmlElement(ElementName = "VehicleLicenseNumber")]
         public string VehicleLicenseNumber { get; set; }
-        [Newtonsoft.Json.JsonProperty("14.11")]
+        [Newtonsoft.Json.JsonProperty("18.24")]
         [XmlElement(ElementName = "PONumber")]
         public string PONumber { get; set; }
     }
