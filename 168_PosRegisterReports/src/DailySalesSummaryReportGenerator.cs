@@ -601,8 +601,8 @@ namespace Pos.Register.Reports
             foreach (var shift in shifts)
             {
                 // Shifts were loaded for the whole week; only this business day's labour is
-                // reported.
-                if (shift.BusinessDate != businessDate)
+                // reported, and deleted shifts are not.
+                if (shift.BusinessDate != businessDate || shift.Deleted)
                     continue;
 
                 var job = _reportFacade.Jobs.GetById(shift.JobId);

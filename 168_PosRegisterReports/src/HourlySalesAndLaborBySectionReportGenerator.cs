@@ -86,8 +86,8 @@ namespace Pos.Register.Reports
 				foreach (var shift in shifts.Values)
 				{
 					// The week-wide shift query also returns the other days of the week, so those
-					// shifts are skipped here.
-					if (shift.BusinessDate != _reportFacade.BusinessDate)
+					// shifts are skipped here, as are deleted shifts.
+					if (shift.BusinessDate != _reportFacade.BusinessDate || shift.Deleted)
 					{
 						continue;
 					}

@@ -127,8 +127,9 @@ namespace Pos.Register.Reports
 					{
 						Job job = _reportFacade.Jobs.GetById(shift.JobId);
 
-						// A shift whose job id isn't found is counted rather than excluded.
-						if (job != null && job.ExcludeOnSalesAndLaborReports)
+						// A shift whose job id isn't found is counted rather than excluded; a deleted
+						// shift is not counted.
+						if (shift.Deleted || job != null && job.ExcludeOnSalesAndLaborReports)
 						{
 							continue;
 						}

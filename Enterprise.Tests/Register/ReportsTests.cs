@@ -9,12 +9,13 @@ using Pos.Register.Reports;
 using Pos.Register.Service;
 using Pos.Reporting;
 using Pos.Reports;
+using Pos.State.Labor;
 using Pos.Windows;
 using Xunit;
 
 namespace Enterprise.Tests.Register
 {
-    /// <summary>The register's reports (168): the sales and product-mix reports of the day's orders, and the printed summary (186).</summary>
+    /// <summary>The register's reports (168): the sales and product-mix reports of the day's orders, the labor by section, and the printed summary (186).</summary>
     [Collection("The register's client")]
     public class ReportsTests
     {
@@ -23,6 +24,9 @@ namespace Enterprise.Tests.Register
             public HistoricalOrders Orders = new HistoricalOrders();
             public Items Items = new Items { [7] = new Item { Id = 7, Name = "Burger" } };
             public RevenueCenters RevenueCenters = new RevenueCenters { [1] = new RevenueCenter { Id = 1, Name = "Food", Active = true } };
+            public DateTime BusinessDate = new DateTime(2024, 5, 6);
+            public Jobs Jobs = new Jobs { [3] = new Job { Id = 3, SectionId = 4 } };
+            public Shifts Shifts = new Shifts();
 
             public void Intercept(IInvocation i)
             {
@@ -32,6 +36,12 @@ namespace Enterprise.Tests.Register
                     case "get_Items": i.ReturnValue = Items; break;
                     case "get_RevenueCenters": i.ReturnValue = RevenueCenters; break;
                     case "get_Options": i.ReturnValue = new Options { Location = new LocationOptions { TimeZoneId = "UTC" } }; break;
+                    // The shifts are one employee's, and the accounting week is the business date alone.
+                    case "get_BusinessDate": case "GetWeekStartDate": case "GetWeekEndDate": i.ReturnValue = BusinessDate; break;
+                    case "get_Jobs": i.ReturnValue = Jobs; break;
+                    case "GetEmployeesWithShifts": i.ReturnValue = new IdList { 9 }; break;
+                    case "GetShiftsForEmployee": i.ReturnValue = Shifts; break;
+                    case "CalculateGrossWages": i.ReturnValue = (int)i.Arguments[0] * (decimal)i.Arguments[1] / 60m * (decimal)i.Arguments[2]; break;
                     default:
                         // Every other settings collection and list is empty.
                         var type = i.Method.ReturnType;
@@ -82,6 +92,24 @@ namespace Enterprise.Tests.Register
             Assert.DoesNotContain(null, captions);
             var gross = job.Items.FindIndex(l => (l as PrintJob.LeftAndRightLine)?.Left == "Gross sales");
             Assert.IsType<PrintJob.LineFeed>(job.Items[gross - 1]);
+        }
+
+        [Fact]
+        public void ADeletedShiftAddsNoLaborToItsJobsSection()
+        {
+            var data = new Facade();
+            foreach (var deleted in new[] { false, true })
+            {
+                var shift = new Shift { Id = Guid.NewGuid(), EmployeeId = 9, JobId = 3, BusinessDate = data.BusinessDate, PayRate = 12m, Deleted = deleted };
+                shift.MinutesWorkedByHour[10] = new MinutesWorked { Total = 60, MinutesByFactor = { [1m] = 60 } };
+                data.Shifts.Add(shift.Id, shift);
+            }
+            var facade = new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IReportFacade>(data);
+
+            var report = (HourlySalesAndLaborBySectionData)new HourlySalesAndLaborBySectionReportGenerator(facade).GenerateReport(null);
+
+            var hour = report.Sections[4].Details[10];
+            Assert.Equal((60, 12m), (hour.LaborMinutes, hour.LaborDollars));
         }
 
         [Fact]
