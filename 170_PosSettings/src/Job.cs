@@ -524,6 +524,7 @@ namespace Pos.Settings
 			_noCashTransactions = reader.ReadBoolean();
 			_orderEntry = reader.ReadBoolean();
 			_orderScreenId = reader.ReadInt32Null();
+			_requireTipReporting = reader.ReadBoolean();
 			_sectionId = reader.ReadInt32Null();
 			_selfBanking = reader.ReadBoolean();
 			_selfVoid = reader.ReadBoolean();
@@ -605,6 +606,7 @@ namespace Pos.Settings
 			writer.WriteBoolean(_noCashTransactions);
 			writer.WriteBoolean(_orderEntry);
 			writer.WriteInt32Null(_orderScreenId);
+			writer.WriteBoolean(_requireTipReporting);
 			writer.WriteInt32Null(_sectionId);
 			writer.WriteBoolean(_selfBanking);
 			writer.WriteBoolean(_selfVoid);

@@ -64,6 +64,17 @@ namespace Enterprise.Tests.PosSettings
         }
 
         [Fact]
+        public void AJobRequiringTipReportingComesBackFromItsBinaryForm()
+        {
+            var job = new Pos.Settings.Job { Id = 4, Name = "Server", RequireTipReporting = true, SectionId = 2 };
+
+            var read = BinarySerializer.ReadObject<Pos.Settings.Job>(BinarySerializer.WriteObject(job));
+
+            Assert.True(read.RequireTipReporting);
+            Assert.Equal(2, read.SectionId);
+        }
+
+        [Fact]
         public void AnAlternateMenuWithALocalTimeComesBackFromItsXmlForm()
         {
             // A local time is written with its offset, "10:30:00+01:00", which is 14 characters long.
