@@ -165,8 +165,8 @@ namespace Pos.Settings.Changesets
 
             PropertiedItem propertiedItem = null;
 
-            // New wins over deleted: an object created and deleted in the same session is still
-            // emitted as a new item.
+            // A member created and deleted in the same session never gets here (see
+            // ProcessModifiedObject), so a new member is always emitted as a new item.
             if (modifiedTracker.IsNew)
             {
                 propertiedItem = CreateNewItem(setting.GetType());
@@ -345,6 +345,14 @@ namespace Pos.Settings.Changesets
         {
             // The first path entry is the root settings object, which has no item of its own.
             var entries = modifiedObject.Path.Skip(1).ToArray();
+
+            // A collection member created and deleted in the same session is unknown to the
+            // receiver, so nothing is emitted for it or for anything beneath it.
+            if (entries.Any(i => i.PropertyInfo == null && (i.PropertyValue as SettingsObject)?.SetPropertyBehavior is ModifiedTracker tracker
+                                 && tracker.IsNew && tracker.IsDeleted))
+            {
+                return;
+            }
 
             var itemContainer = _changeset.Items;
 

@@ -45,6 +45,23 @@ namespace Enterprise.Tests.PosSettings
         }
 
         [Fact]
+        public void ARecordCreatedAndDeletedInTheSameSessionIsLeftOutOfTheChangeset()
+        {
+            var settings = CreateSettings();
+            ChangesetGenerator.TrackSettings(settings);
+            var brand = new Brand { Id = 2 };
+            ChangesetGenerator.TrackSettings(brand);
+            brand.Name = "Express";
+            settings.Brands.Add(brand);
+            brand.IsDeleted = true;
+
+            var task = new GenerateChangesetTask(settings);
+            task.Execute();
+
+            Assert.Empty(task.Changeset.Items);
+        }
+
+        [Fact]
         public void ApplyingATreeCopiesEditsAndNewRecordsIntoTheTarget()
         {
             var target = CreateSettings();
