@@ -50,6 +50,27 @@ namespace Enterprise.Tests.PosSettings
         }
 
         [Fact]
+        public void ARoundUpCharityIsFaultedForItsItemsOwnDiscountOnly()
+        {
+            var settings = CreateSettings();
+            var donation = new Item { Id = 20, Name = "Donation", RevenueCenterId = 1, NonRevenueItem = true };
+            settings.Items.Add(donation);
+            settings.Discounts.Add(new Discount { Id = 20, Name = "Staff", IsActive = true });
+            settings.Discounts.Add(new Discount { Id = 30, Name = "Happy hour", IsActive = true });
+            settings.Charities.Add(new Charity { Id = 1, Name = "Round up", IsActive = true, RoundUp = true, NonRevenueItemId = 20 });
+            var validation = new ValidateNodeSettingsTask(settings, CreateFactory(settings));
+            Func<bool> discountFaulted = () => validation.ValidationMessages.OfType<SimpleValidationMessage>()
+                .Any(i => i.Source == settings.Charities[0] && i.Message == "Item should not have any discount.");
+
+            validation.Execute();
+            Assert.False(discountFaulted());
+
+            donation.DiscountId = 30;
+            validation.Execute();
+            Assert.True(discountFaulted());
+        }
+
+        [Fact]
         public void ResolvingTheErrorsRemovesTheUnknownId()
         {
             var settings = CreateSettings();

@@ -97,9 +97,8 @@ namespace Pos.Settings.Validation.Validators
                     AddSimpleValidationMessage(ValidationMessages.ItemShouldNotHaveAnyTax, ValidationMessageSeverity.Error);
                 }
 
-                // This looks up a discount by the item's ID and flags it only when it exists and
-                // is active.
-                if (ValidationContext.GetKeyedSettingsObject(i => i.Discounts, nonRevenueItem.Id)?.IsActive == true)
+                // The discount applied to the item is flagged only when it exists and is active.
+                if (nonRevenueItem.DiscountId != null && ValidationContext.GetKeyedSettingsObject(i => i.Discounts, nonRevenueItem.DiscountId.Value)?.IsActive == true)
                 {
                     AddSimpleValidationMessage(ValidationMessages.ItemShouldNotHaveAnyDiscount, ValidationMessageSeverity.Error);
                 }
