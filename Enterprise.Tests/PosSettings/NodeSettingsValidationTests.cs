@@ -71,6 +71,21 @@ namespace Enterprise.Tests.PosSettings
         }
 
         [Fact]
+        public void ADeletedModifierGroupItemIsNotValidated()
+        {
+            var settings = CreateSettings();
+            var group = new ModifierGroup { Id = 1, Name = "Sides" };
+            group.Items.Add(new ModifierGroupItem { Id = 1, ItemId = 11 });
+            group.Items.Add(new ModifierGroupItem { Id = 2, ItemId = 99, IsDeleted = true });
+            settings.ModifierGroups.Add(group);
+            var validation = new ValidateNodeSettingsTask(settings, CreateFactory(settings));
+
+            validation.Execute();
+
+            Assert.Equal(1, validation.ErrorCount);
+        }
+
+        [Fact]
         public void ResolvingTheErrorsRemovesTheUnknownId()
         {
             var settings = CreateSettings();

@@ -41,9 +41,8 @@ namespace Pos.Settings.Validation.Validators
                 AddMessage(validationMessage);
             }
 
-            // Deleted items are not filtered here, so a deleted item with a bad id is still
-            // reported.
-            foreach (var item in ModifierGroup.Items)
+            // Deleted items are skipped, as in the sort position check above.
+            foreach (var item in ModifierGroup.Items.WhereNotDeleted())
             {
                 var itemSetting = ValidationContext.GetKeyedSettingsObject<Item>(i => i.Items, item.ItemId);
                 if (itemSetting == null)
