@@ -1,9 +1,12 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using ServiceManager;
+using ServiceManager.UtilityManager;
 using TransactionManager.BinManagement;
 using TransactionManager.MessageBuilder;
+using TransactionManager.TransactionHandler;
 using Xunit;
 
 namespace Enterprise.Tests.Sdk
@@ -108,6 +111,43 @@ namespace Enterprise.Tests.Sdk
                 "<GetTokenRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID></GetTokenRequest>", string.Empty, "40001", "DECLINED");
 
             Assert.Contains("GetTokenResponse", response);
+        }
+
+        [Fact]
+        public void KeyedCardSaleOfTypeTwentyGoesToTheHostUnderTheTypeMappedForTwenty()
+        {
+            string data = AppDomain.CurrentDomain.BaseDirectory + "Data\\";
+            bool hadData = Directory.Exists(data);
+            lock (TerminalPipelineTests.Sdk)
+            {
+                int mode = AESDK_CONFIG.POS_MODE;
+                string terminalId = AESDK_CONFIG.TERMINAL_ID;
+                AESDK_CONFIG.POS_MODE = 21;
+                AESDK_CONFIG.TERMINAL_ID = "T79";
+                GlobalVar.TransactionType["VIC_2"] = "2";
+                GlobalVar.TransactionType["VIC_20"] = "7";
+                try
+                {
+                    var sale = new APITransDetails.TransRequest { POSID = "1", TransactionType = "20", EntrySource = "K", CardNumber = "4111111111111111", CardDataInfo = new CardDataInfo() };
+                    var map = typeof(ClADSDKHandler).GetMethod("MapTransRequestFromPOSToHostObject", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(APITransDetails.TransRequest), typeof(int) }, null);
+
+                    var host = (TransactionRequestToHost)map.Invoke(new ClADSDKHandler(), new object[] { sale, 1 });
+
+                    Assert.Equal("7", host.Transaction_Type);
+                }
+                finally
+                {
+                    AESDK_CONFIG.POS_MODE = mode;
+                    AESDK_CONFIG.TERMINAL_ID = terminalId;
+                    GlobalVar.TransactionType.Remove("VIC_2");
+                    GlobalVar.TransactionType.Remove("VIC_20");
+                    // The batch and sequence markers of the made-up terminal.
+                    foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "Data*T79*"))
+                        File.Delete(file);
+                    if (!hadData && Directory.Exists(data))
+                        Directory.Delete(data, true);
+                }
+            }
         }
     }
 }

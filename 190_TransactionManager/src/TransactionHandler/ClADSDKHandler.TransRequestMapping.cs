@@ -216,7 +216,7 @@ namespace TransactionManager.TransactionHandler
                         {
                             if (objTransrequestFromPOS.TransactionType.Contains("0"))
                             {
-                                strCardType = strCardType + "_" + objTransrequestFromPOS.TransactionType.Replace("0", "");
+                                strCardType = strCardType + "_" + objTransrequestFromPOS.TransactionType.TrimStart('0');
                                 strCardType = strCardType.Trim();
                             }
                             else

@@ -221,12 +221,11 @@ namespace TransactionManager.TransactionHandler
                         }
                         else
                         {
-                            // Every "0" is removed, not just leading ones. For example, "20"
-                            // becomes "2" and "10" becomes "1", and the lookup key is built from
-                            // that result.
+                            // Only leading zeros are removed, so "20" stays "20" and does not
+                            // take the key of type "2".
                             if (objTransrequestFromPOS.TransactionType.Contains("0"))
                             {
-                                strstrCardType = strstrCardType + "_" + objTransrequestFromPOS.TransactionType.Replace("0", "");
+                                strstrCardType = strstrCardType + "_" + objTransrequestFromPOS.TransactionType.TrimStart('0');
                                 strstrCardType = strstrCardType.Trim();
                             }
                             else
