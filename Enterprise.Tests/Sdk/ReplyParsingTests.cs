@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -146,6 +147,41 @@ namespace Enterprise.Tests.Sdk
                         File.Delete(file);
                     if (!hadData && Directory.Exists(data))
                         Directory.Delete(data, true);
+                }
+            }
+        }
+
+        [Fact]
+        public void ProductLinesOfAnOlderSpecRequestAreStillCheckedByTheirRules()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N"));
+            lock (TerminalPipelineTests.Sdk)
+            {
+                Directory.CreateDirectory(folder);
+                try
+                {
+                    // The engine reads "<folder>\RuleSet.ini": on this system the backslash is part of the name.
+                    File.WriteAllText(folder + "\\RuleSet.ini", "{\"TransRequest\":{\"Level3ProductsData\":{\"Level3Products\":{\"Level3Product\":[{\"L3ProductCode\":\"^[0-9]+$#M#10\",\"L3IsGiftItem\":\"^[YN]$#O#1\"}]}}}}");
+                    var engine = new ClValidationEngine();
+                    engine.LOAD_RULE_SET(folder);
+                    var sale = new APITransDetails.TransRequest
+                    {
+                        Level3ProductsData = new APITransDetails.Level3ProductsData
+                        {
+                            Level3Products = new APITransDetails.Level3Products { Level3Product = new List<APITransDetails.Level3Product> { new APITransDetails.Level3Product { L3ProductCode = "AB" } } }
+                        }
+                    };
+
+                    var rules = engine.GetObjectForSpecVersion("6.149", engine.objParentRuleSet.TransRequest);
+                    var result = engine.GET_VALIDATION_RESULT(sale, rules, true);
+
+                    Assert.False(result.IsValidRequest);
+                    Assert.Contains("L3ProductCode", result.ErrorsInRequest);
+                }
+                finally
+                {
+                    File.Delete(folder + "\\RuleSet.ini");
+                    Directory.Delete(folder, true);
                 }
             }
         }

@@ -55,8 +55,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.FraudScoreInfo = null;
                     objTransRequestRuleset.PrintOnlyMode = null;
                     objTransRequestRuleset.POSEnvironmentIndicator = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3FreightAmount = null;
                         itm.L3MonogramAmount = null;
@@ -199,8 +200,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.FraudScoreInfo = null;
                     objTransRequestRuleset.PrintOnlyMode = null;
                     objTransRequestRuleset.POSEnvironmentIndicator = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                     itm.L3FreightAmount = null;
                     itm.L3MonogramAmount = null;
@@ -336,8 +338,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.FraudScoreInfo = null;
                     objTransRequestRuleset.PrintOnlyMode = null;
                     objTransRequestRuleset.POSEnvironmentIndicator = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3FreightAmount = null;
                         itm.L3MonogramAmount = null;
@@ -464,8 +467,9 @@ namespace TransactionManager.MessageBuilder
                     // DeviceId and the FraudScoreInfo object.
                     objTransRequestRuleset.PrintOnlyMode = null;
                     objTransRequestRuleset.POSEnvironmentIndicator = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3FreightAmount = null;
                         itm.L3MonogramAmount = null;
@@ -606,8 +610,9 @@ namespace TransactionManager.MessageBuilder
                 else if ((int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion[ "6.111"].ToString())))
                 {
                     // PrintOnlyMode and POSEnvironmentIndicator are kept from this range on.
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ClassID = null;
                         itm.L3DepartmentID = null;
@@ -738,8 +743,9 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion[ "6.113"].ToString())))
                 {
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ClassID = null;
                         itm.L3DepartmentID = null;
@@ -871,8 +877,9 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion[ "6.114"].ToString())))
                 {
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ClassID = null;
                         itm.L3DepartmentID = null;
@@ -1001,8 +1008,9 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion[ "6.116"].ToString())))
                 {
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ClassID = null;
                         itm.L3DepartmentID = null;
@@ -1130,8 +1138,9 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion[ "6.117"].ToString())))
                 {
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ClassID = null;
                         itm.L3DepartmentID = null;
@@ -1257,8 +1266,9 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion[ "6.118"].ToString())))
                 {
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ClassID = null;
                         itm.L3DepartmentID = null;
@@ -1384,8 +1394,9 @@ namespace TransactionManager.MessageBuilder
                         }
                     }
 
+                    lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -1484,8 +1495,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.CardDataInfo.EncryptionFailMsg = null;
                     objTransRequestRuleset.POSAccountType = null;
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -1611,8 +1623,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.CardDataInfo.EncryptionFailMsg = null;
                     objTransRequestRuleset.POSAccountType = null;
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -1734,8 +1747,9 @@ namespace TransactionManager.MessageBuilder
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -1853,8 +1867,9 @@ namespace TransactionManager.MessageBuilder
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -1970,8 +1985,9 @@ namespace TransactionManager.MessageBuilder
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2075,8 +2091,9 @@ namespace TransactionManager.MessageBuilder
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2171,8 +2188,9 @@ namespace TransactionManager.MessageBuilder
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2267,8 +2285,9 @@ namespace TransactionManager.MessageBuilder
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2350,8 +2369,9 @@ namespace TransactionManager.MessageBuilder
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2437,8 +2457,9 @@ namespace TransactionManager.MessageBuilder
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2523,8 +2544,9 @@ namespace TransactionManager.MessageBuilder
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
                     objTransRequestRuleset.ParentInvoiceNumber = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2602,8 +2624,9 @@ namespace TransactionManager.MessageBuilder
                     {
                         objTransRequestRuleset.SettlementInfo.PromotionCodeExpiryDate = null;
                     }
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2679,8 +2702,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.CardDataInfo.EncryptionFailMsg = null;
                     objTransRequestRuleset.FleetPromptsData = null;
                     objTransRequestRuleset.ECOMMFingerPrintInfo = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2748,8 +2772,9 @@ namespace TransactionManager.MessageBuilder
                     // OTCAmount, FoodAmount, OtherAmount and the CardDataInfo encryption-failure
                     // members are kept from this range on.
                     objTransRequestRuleset.FleetPromptsData = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2821,8 +2846,9 @@ namespace TransactionManager.MessageBuilder
 
                 else if ((int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion[ "6.139"].ToString())))
                 {
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductSKU = null;
                         itm.L3ProductUPC = null;
@@ -2898,8 +2924,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.ProcessorFailoverIndicator = null;
                     objTransRequestRuleset.ThirdPartyTransactionID = null;
                     objTransRequestRuleset.ECOMMFingerPrintInfo = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3PromoCode = null;
                         itm.L3ProductTaxFlag = null;
@@ -3003,8 +3030,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.DCCForeignCurrencyCode = null;
                     objTransRequestRuleset.PinPromptIndicator = null;
                     objTransRequestRuleset.TransAmountDetails.TotalTicketTaxAmount = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ShippingComment = null;
                         itm.L3ProductCategory = null;
@@ -3075,8 +3103,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.DCCForeignCurrencyCode = null;
                     objTransRequestRuleset.PinPromptIndicator = null;
                     objTransRequestRuleset.TransAmountDetails.TotalTicketTaxAmount = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductTaxFlag = null;
                         itm.L3ProductWeightedFlag = null;
@@ -3138,8 +3167,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.DCCForeignCurrencyCode = null;
                     objTransRequestRuleset.PinPromptIndicator = null;
                     objTransRequestRuleset.TransAmountDetails.TotalTicketTaxAmount = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductTaxFlag = null;
                         itm.L3ProductWeightedFlag = null;
@@ -3186,8 +3216,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.TransAmountDetails.HealthCareAmount = null;
                     objTransRequestRuleset.TransAmountDetails.PrescriptionAmount = null;
                     objTransRequestRuleset.TransAmountDetails.VisionOpticalAmount = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductTaxFlag = null;
                         itm.L3ProductWeightedFlag = null;
@@ -3221,8 +3252,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.TransAmountDetails.HealthCareAmount = null;
                     objTransRequestRuleset.TransAmountDetails.PrescriptionAmount = null;
                     objTransRequestRuleset.TransAmountDetails.VisionOpticalAmount = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductTaxFlag = null;
                         itm.L3ProductWeightedFlag = null;
@@ -3256,8 +3288,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.TransAmountDetails.HealthCareAmount = null;
                     objTransRequestRuleset.TransAmountDetails.PrescriptionAmount = null;
                     objTransRequestRuleset.TransAmountDetails.VisionOpticalAmount = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductTaxFlag = null;
                         itm.L3ProductWeightedFlag = null;
@@ -3291,8 +3324,9 @@ namespace TransactionManager.MessageBuilder
                     objTransRequestRuleset.TransAmountDetails.HealthCareAmount = null;
                     objTransRequestRuleset.TransAmountDetails.PrescriptionAmount = null;
                     objTransRequestRuleset.TransAmountDetails.VisionOpticalAmount = null;
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductTaxFlag = null;
                         itm.L3ProductWeightedFlag = null;
@@ -3318,8 +3352,9 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion[ "6.148"].ToString())))
                 {
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3ProductDiscountFlag = null;
                         itm.L3ProductColor = null;
@@ -3341,8 +3376,9 @@ namespace TransactionManager.MessageBuilder
                 }
                 else if ((int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion[ "6.150"].ToString())))
                 {
+                    List<Level3Product> lstLevel3Product = objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product;
                     objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product = new List<Level3Product>();
-                    foreach (Level3Product itm in objTransRequestRuleset.Level3ProductsData.Level3Products.Level3Product)
+                    foreach (Level3Product itm in lstLevel3Product)
                     {
                         itm.L3IsGiftItem = null;
 
