@@ -185,5 +185,39 @@ namespace Enterprise.Tests.Sdk
                 }
             }
         }
+
+        [Fact]
+        public void TicketProductsOfAnOlderSpecDisplayRequestAreStillCheckedByTheirRules()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "rules-" + Guid.NewGuid().ToString("N"));
+            lock (TerminalPipelineTests.Sdk)
+            {
+                Directory.CreateDirectory(folder);
+                try
+                {
+                    File.WriteAllText(folder + "\\RuleSet.ini", "{\"BELTETRATicketDisplayRequest\":{\"TicketProductData\":{\"Tickets\":{\"Ticket\":{\"Products\":{\"Product\":[{\"ProductID\":\"^[0-9]+$#M#10\"}]}}}}}}");
+                    var engine = new ClValidationEngine();
+                    engine.LOAD_RULE_SET(folder);
+                    var display = new APIShowDetails.BELTETRATicketDisplayRequest
+                    {
+                        TicketProductData = new APIShowDetails.TicketProductData
+                        {
+                            Tickets = new APIShowDetails.Tickets { Ticket = new APIShowDetails.Ticket { Products = new APIShowDetails.Products { Product = new List<APIShowDetails.Product> { new APIShowDetails.Product { ProductID = "AB" } } } } }
+                        }
+                    };
+
+                    var rules = engine.GetObjectForSpecVersion("6.9", engine.objParentRuleSet.BELTETRATicketDisplayRequest);
+                    var result = engine.GET_VALIDATION_RESULT(display, rules, true);
+
+                    Assert.False(result.IsValidRequest);
+                    Assert.Contains("ProductID", result.ErrorsInRequest);
+                }
+                finally
+                {
+                    File.Delete(folder + "\\RuleSet.ini");
+                    Directory.Delete(folder, true);
+                }
+            }
+        }
     }
 }

@@ -448,8 +448,8 @@ namespace TransactionManager.MessageBuilder
             {
                 if (int.Parse(htReqSpecVersion[dblSpecVer].ToString()) < int.Parse(htReqSpecVersion["6.10"].ToString()))
                 {
-                    List<APIShowDetails.Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    List<APIShowDetails.Product> lstProduct = objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = new List<APIShowDetails.Product>();
                     foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.SubscriptionEveryPeriod = null;
@@ -490,8 +490,8 @@ namespace TransactionManager.MessageBuilder
                     objBELTETRATicketDisplayRequestRuleset.TransactionType = null;
                     objBELTETRATicketDisplayRequestRuleset.CashBackFlag = null;
                     objBELTETRATicketDisplayRequestRuleset.SessionId = null;
-                    List<APIShowDetails.Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    List<APIShowDetails.Product> lstProduct = objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = new List<APIShowDetails.Product>();
                     foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.ShippingAddressId = null;
@@ -512,8 +512,8 @@ namespace TransactionManager.MessageBuilder
                     objBELTETRATicketDisplayRequestRuleset.TransactionType = null;
                     objBELTETRATicketDisplayRequestRuleset.CashBackFlag = null;
                     objBELTETRATicketDisplayRequestRuleset.SessionId = null;
-                    List<APIShowDetails.Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    List<APIShowDetails.Product> lstProduct = objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = new List<APIShowDetails.Product>();
                     foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.ShippingAddressId = null;
@@ -533,8 +533,8 @@ namespace TransactionManager.MessageBuilder
                     objBELTETRATicketDisplayRequestRuleset.TransactionType = null;
                     objBELTETRATicketDisplayRequestRuleset.CashBackFlag = null;
                     objBELTETRATicketDisplayRequestRuleset.SessionId = null;
-                    List<APIShowDetails.Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    List<APIShowDetails.Product> lstProduct = objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = new List<APIShowDetails.Product>();
                     foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.ShippingAddressId = null;
@@ -553,8 +553,8 @@ namespace TransactionManager.MessageBuilder
                     objBELTETRATicketDisplayRequestRuleset.TransactionType = null;
                     objBELTETRATicketDisplayRequestRuleset.CashBackFlag = null;
                     objBELTETRATicketDisplayRequestRuleset.SessionId = null;
-                    List<APIShowDetails.Product> lstProduct;
-                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = lstProduct = new List<APIShowDetails.Product>();
+                    List<APIShowDetails.Product> lstProduct = objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product;
+                    objBELTETRATicketDisplayRequestRuleset.TicketProductData.Tickets.Ticket.Products.Product = new List<APIShowDetails.Product>();
                     foreach (APIShowDetails.Product tempProduct in lstProduct)
                     {
                         tempProduct.ShippingAddressId = null;
