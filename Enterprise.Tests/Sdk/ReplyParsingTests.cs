@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Xml.Serialization;
 using ServiceManager;
 using ServiceManager.UtilityManager;
 using TransactionManager.BinManagement;
@@ -218,6 +219,28 @@ namespace Enterprise.Tests.Sdk
                     Directory.Delete(folder, true);
                 }
             }
+        }
+
+        private static string CheckDetailReply(string checks) =>
+            "<GetCheckDetailResponse><ResponseCode>00000</ResponseCode><CheckDetails><CheckCount>1</CheckCount><Checks>" + checks + "</Checks></CheckDetails></GetCheckDetailResponse>";
+
+        private static string ReadAndWriteBack(string reply)
+        {
+            var serializer = new XmlSerializer(typeof(GetCheckDetailResponse));
+            var written = new StringWriter();
+            serializer.Serialize(written, serializer.Deserialize(new StringReader(reply)));
+            return written.ToString();
+        }
+
+        [Fact]
+        public void EveryProductOfACheckInACheckDetailReplyIsKept()
+        {
+            string written = ReadAndWriteBack(CheckDetailReply("<Check><CheckNumber>900</CheckNumber><ProductCount>2</ProductCount><Products>" +
+                "<Product><ProductDisplayName>Burger</ProductDisplayName><ProductPrice>12.50</ProductPrice></Product>" +
+                "<Product><ProductDisplayName>Fries</ProductDisplayName><ProductPrice>3.00</ProductPrice></Product></Products></Check>"));
+
+            Assert.Contains("Burger", written);
+            Assert.Contains("Fries", written);
         }
     }
 }

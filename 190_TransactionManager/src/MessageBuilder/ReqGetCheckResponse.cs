@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Xml.Serialization;
 
 namespace TransactionManager.MessageBuilder
@@ -18,11 +19,10 @@ namespace TransactionManager.MessageBuilder
     public class Products
     {
         /// <summary>
-        /// A single Product, not a list. If a check carries several Product elements, only one of
-        /// them can be held here.
+        /// Each entry is a repeated Product element inside Products.
         /// </summary>
         [XmlElement(ElementName = "Product")]
-        public Product Product { get; set; }
+        public List<Product> Product { get; set; }
     }
 
     [XmlRoot(ElementName = "Check")]
@@ -37,7 +37,7 @@ namespace TransactionManager.MessageBuilder
         [XmlElement(ElementName = "CheckAmount")]
         public string CheckAmount { get; set; }
         /// <summary>
-        /// Count sent as text. Nothing here relates it to the one Product object.
+        /// Count sent as text. Nothing here relates it to the length of Products.Product.
         /// </summary>
         [XmlElement(ElementName = "ProductCount")]
         public string ProductCount { get; set; }
