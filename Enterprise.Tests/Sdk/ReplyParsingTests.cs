@@ -242,5 +242,14 @@ namespace Enterprise.Tests.Sdk
             Assert.Contains("Burger", written);
             Assert.Contains("Fries", written);
         }
+
+        [Fact]
+        public void EveryCheckOfACheckDetailReplyIsKept()
+        {
+            string written = ReadAndWriteBack(CheckDetailReply("<Check><CheckNumber>900</CheckNumber></Check><Check><CheckNumber>901</CheckNumber></Check>"));
+
+            Assert.Contains("900", written);
+            Assert.Contains("901", written);
+        }
     }
 }

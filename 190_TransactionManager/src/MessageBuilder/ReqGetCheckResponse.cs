@@ -49,10 +49,11 @@ namespace TransactionManager.MessageBuilder
     public class Checks
     {
         /// <summary>
-        /// A single Check, not a list, in the same way as Products.Product.
+        /// Each entry is a repeated Check element inside Checks, in the same way as
+        /// Products.Product.
         /// </summary>
         [XmlElement(ElementName = "Check")]
-        public Check Check { get; set; }
+        public List<Check> Check { get; set; }
     }
 
     [XmlRoot(ElementName = "CheckDetails")]
