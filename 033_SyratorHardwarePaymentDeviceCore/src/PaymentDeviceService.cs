@@ -1923,6 +1923,10 @@ namespace Syrator.Hardware.PaymentDevice.Core
 					var order = new OrderSdk { Id = orderId, OrderIdForLogs = OrderIdHelper.ToString(orderId, new GroupSettings { EncodeOrderIds = true }) };
 					var paymentDeviceRefundRequestSdk = new PaymentDeviceRefundRequestSdk(order, amount, refundPaymentType);
 					refundResultSdk = _paymentDeviceSdk.Refund(paymentDeviceRefundRequestSdk);
+					if (refundResultSdk.ResultCode != PaymentDeviceResultCodeSdk.Success)
+					{
+						message = string.IsNullOrEmpty(refundResultSdk.Message) ? Messages.TransactionError : refundResultSdk.Message;
+					}
 					return;
 				}
 
@@ -2008,8 +2012,8 @@ namespace Syrator.Hardware.PaymentDevice.Core
 			}
 			else
 			{
-				// SDK results are converted only after the wait action ends. An empty message here
-				// means the SDK call returned without the error path setting one.
+				// SDK results are converted only after the wait action ends; a failed one has
+				// already returned null above with its message.
 				refundResult = _paymentDeviceSdkAdapter.TransformRefundResult(refundResultSdk);
 			}
 			return refundResult;
