@@ -2772,7 +2772,7 @@ namespace Syrator.Hardware.PaymentDevice.Core
 
 							if (voidSdkResult?.ResultCode != PaymentDeviceResultCodeSdk.Success)
 							{
-								message = voidSdkResult.Message;
+								message = string.IsNullOrEmpty(voidSdkResult.Message) ? Messages.TransactionError : voidSdkResult.Message;
 							}
 							EndSessionInternal();
 						}
