@@ -8,12 +8,11 @@ namespace Syrator.Hardware.PaymentDevice.Elavon.RequestResponse
         #region Properties
 
 		/// <summary>
-		/// Reads the account token field as an integer, while the gift card and void messages read
-		/// the same field as a string.
+		/// Reads the account token field as a string, as the gift card and void messages do.
 		/// </summary>
-		public int AccountToken
+		public string AccountToken
         {
-            get => GetFieldInt(ElavonFields.AccountToken);
+            get => GetField(ElavonFields.AccountToken);
             set => SetField(ElavonFields.AccountToken, value);
         }
 
