@@ -20,12 +20,11 @@ namespace Syrator.Hardware.DriveThruTimer.HyperActive
         {
             try
             {
+                // The logger is assigned first, so an exception thrown while creating or
+                // initializing the display is logged.
+                Logger = loggerFactory?.CreateLogger<HyperActiveDriveThruTimer>();
                 OcdDriveThruTimer = new HyperActiveOrderConfirmationDisplay();
                 OcdDriveThruTimer.Initialize(loggerFactory?.CreateLogger<HyperActiveOrderConfirmationDisplay>(), driveThruOptions, locationSettings);
-                // The logger is assigned only after the display is set up, so an exception thrown
-                // while creating or initializing the display is caught with Logger still null and
-                // nothing is logged.
-                Logger = loggerFactory?.CreateLogger<HyperActiveDriveThruTimer>();
             }
             catch (Exception e)
             {
