@@ -128,12 +128,6 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
         {
             try
             {
-                _listeningSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-
-                _logger.LogInformation($"{nameof(BraraVoPaymentDeviceListener)} is binding to socket on {IpEndpoint}");
-                _listeningSocket.Bind(IpEndpoint);
-                _listeningSocket.Listen(150);
-
                 while (true)
                 {
                     AllDone.Reset(); // set the event to nonsignaled state
@@ -258,6 +252,12 @@ namespace Syrator.Hardware.PaymentDevice.BraraVo
             {
                 return;
             }
+
+            _listeningSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+
+            _logger.LogInformation($"{nameof(BraraVoPaymentDeviceListener)} is binding to socket on {IpEndpoint}");
+            _listeningSocket.Bind(IpEndpoint);
+            _listeningSocket.Listen(150);
 
             _listenerSocketThread = new Thread(ListenerSocketThreadFunction);
             _listenerSocketThread.Start();

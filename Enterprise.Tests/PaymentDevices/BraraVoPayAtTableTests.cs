@@ -40,13 +40,29 @@ namespace Enterprise.Tests.PaymentDevices
         [Fact]
         public void TheTerminalFindsConfirmsAndClosesTheOpenCheckOfATable() => FreshDomain.Run(FindConfirmClose);
 
-        private static void FindConfirmClose()
-        {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            var port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+        [Fact]
+        public void StartingTheListenerOnAPortAlreadyInUseReportsAFailure() => FreshDomain.Run(PortInUse);
 
+        private static void PortInUse()
+        {
+            var taken = new TcpListener(IPAddress.Loopback, 0);
+            taken.Start();
+            try
+            {
+                StartRegister(((IPEndPoint)taken.LocalEndpoint).Port);
+                var listener = PaymentDeviceListenerHelper.CreatePaymentDeviceListener();
+                Assert.NotNull(listener);
+                Assert.Equal(PaymentDeviceListenerResultCode.Failed, PaymentDeviceListenerHelper.Initialize(new InitializationRequest(listener)).ResultCode);
+            }
+            finally
+            {
+                taken.Stop();
+            }
+        }
+
+        /// <summary>The register's state and services that pay at the table runs on, listening on the given port.</summary>
+        private static ClientInterface StartRegister(int port)
+        {
             var proxies = new ProxyGenerator();
             var state = new ClientInterface { CurrentTerminalId = 3, LoggerFactory = NullLoggerFactory.Instance };
             state.Options.Payment.PayAtTable.PayAtTableType = PayAtTableType.BraraVo;
@@ -66,6 +82,17 @@ namespace Enterprise.Tests.PaymentDevices
                 is Type deviceType ? deviceType.Assembly.GetType("Syrator.Hardware.PaymentDevice.BraraVo.IBraraVoExternalSDK") : null;
             typeof(Syrator.Services.ISyratorServiceProvider).GetMethod("RegisterInstance").MakeGenericMethod(sdkType).Invoke(services,
                 new[] { proxies.CreateInterfaceProxyWithoutTarget(sdkType), Syrator.Services.AlreadyRegisteredBehaviors.OverwriteIfExists });
+            return state;
+        }
+
+        private static void FindConfirmClose()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var state = StartRegister(port);
+            var services = Syrator.Services.ServiceProvider.Instance;
 
             // Server 8, clocked in and self-banking, holds till 5; table 12 is his, with one open check.
             state.Jobs.Add(1, new Job { Id = 1 });
