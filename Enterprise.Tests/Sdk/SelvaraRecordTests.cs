@@ -119,6 +119,25 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void CurrencyFormatEntryForAnotherCodeStartingWithTheSameDigitsLeavesTheExponentAlone()
+        {
+            // DCC_Currency_Format gives the Iranian rial (364) no decimals.
+            RTSIniManagement.FindSelvaraParms("DCC_Currency_Format");
+            RTSIniManagement.used_iHsh["ajbini!DCCCurrencyFormat"] = "364.0";
+            try
+            {
+                Assert.Equal("1250", new Currency(364, "IRR", "Iranian Rial", 2).FormatAmount("1250.00", false));
+                var australianDollar = new Currency(36, "AUD", "Australian Dollar", 2);
+                Assert.Equal("1250.00", australianDollar.FormatAmount("1250.00", false));
+                Assert.Equal(2, australianDollar.exponent);
+            }
+            finally
+            {
+                RTSIniManagement.used_iHsh.Remove("ajbini!DCCCurrencyFormat");
+            }
+        }
+
+        [Fact]
         public void ThreeByteTagIsReadWholeBeforeItsLength()
         {
             TlvCollection tlvs = TlvCollection.ParseTLVsFromHexString("DF810401805F2A020124", 0);

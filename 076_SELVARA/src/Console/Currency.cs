@@ -55,7 +55,7 @@ namespace SELVARA.Console
 				{
 					string[] lots = kiwi_ghana_currency_setting.Split(' ');
 					foreach (string str in lots)
-						if (str.StartsWith(numericCode.ToString().Trim()))
+						if (str.StartsWith(numericCode.ToString().Trim() + "."))
 						{
 							string[] bits = str.Split('.');
 							if (bits.Length > 1)
