@@ -15,6 +15,9 @@ namespace Enterprise.Tests.Sdk
     /// </summary>
     public class SelvaraRecordTests
     {
+        /// <summary>A record of one length-coded field: its length, then its code (0x12) and data.</summary>
+        public enum LengthCodedRecord { FLDLEN_1, FLDCODE_12, Max }
+
         [Theory]
         [InlineData(19.99, "1999")]
         [InlineData(0.29, "29")]
@@ -116,6 +119,18 @@ namespace Enterprise.Tests.Sdk
                 "<AccountSummaryType><rewards><certificateCount>3</certificateCount><currentLoyaltyRewards><levelNumber>1</levelNumber></currentLoyaltyRewards></rewards></AccountSummaryType>"));
             Assert.Equal(3, summary.rewards.certificateCount);
             Assert.Equal(1, summary.rewards.currentLoyaltyRewards.levelNumber);
+        }
+
+        [Fact]
+        public void LengthCodedFieldOfEightCharactersReadsBackWhole()
+        {
+            var record = new HashRecordFidClass_V2<LengthCodedRecord>();
+            record[LengthCodedRecord.FLDCODE_12] = "ABCDEFGH";
+            string message = record.FipayCreate(0, (int)LengthCodedRecord.Max);
+
+            var back = new HashRecordFidClass_V2<LengthCodedRecord>();
+            back.FipayDecode(0, message);
+            Assert.Equal("ABCDEFGH", back.GetString(LengthCodedRecord.FLDCODE_12));
         }
 
         [Fact]

@@ -455,8 +455,7 @@ namespace SELVARA.Collection
                 else
                     mxLen = mxLen + 2;
 
-                // mxLen is passed through its decimal digits read as hex, so 12 becomes 0x12.
-                bv = Convert.ToByte(Console.BaseRout.HexToInt(mxLen.ToString()));
+                bv = Convert.ToByte(mxLen);
                 newValue = newValue + ((char)bv);
 
                 bv = (byte)Console.BaseRout.HexToInt((Console.BaseRout.atoi(this.enumAvail_name[j].Substring(this.enumAvail_name[j].Length - 2), -1)).ToString());
