@@ -134,6 +134,28 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void CertificateReplyReadsItsLevelCountAndCertificates()
+        {
+            var reply = (ADSResponse.ADSResponseCertificate)new XmlSerializer(typeof(ADSResponse.ADSResponseCertificate)).Deserialize(new StringReader(
+                "<ADSResponseCertificate><responseCode>00</responseCode><currentLevelName>Gold</currentLevelName><currentLevelNumber>2</currentLevelNumber>" +
+                "<transactionCount>7</transactionCount><certificateBlock><ADSResponseCertificateBlock><certificateNumber>C1</certificateNumber>" +
+                "<rewardAmount>5</rewardAmount><pinCode>1234</pinCode></ADSResponseCertificateBlock></certificateBlock></ADSResponseCertificate>"));
+            Assert.Equal("Gold", reply.currentLevelName);
+            Assert.Equal("2", reply.currentLevelNumber);
+            Assert.Equal("7", reply.transactionCount);
+            Assert.Equal("C1", reply.certificateBlock.Single().certificateNumber);
+            Assert.Equal(5f, reply.certificateBlock[0].rewardAmount);
+            Assert.Equal("1234", reply.certificateBlock[0].pinCode);
+
+            var summary = (JADSQC.AccountSummaryType)new XmlSerializer(typeof(JADSQC.AccountSummaryType)).Deserialize(new StringReader(
+                "<AccountSummaryType><certificate><currentLevelName>Gold</currentLevelName><transactionCount>7</transactionCount><certificateBlock>" +
+                "<AccLookupResp_CertificateBlockType><certificateNumber>C1</certificateNumber></AccLookupResp_CertificateBlockType></certificateBlock></certificate></AccountSummaryType>"));
+            Assert.Equal("Gold", summary.certificate.currentLevelName);
+            Assert.Equal("7", summary.certificate.transactionCount);
+            Assert.Equal("C1", summary.certificate.certificateBlock.Single().certificateNumber);
+        }
+
+        [Fact]
         public void CurrencyFormatEntryForAnotherCodeStartingWithTheSameDigitsLeavesTheExponentAlone()
         {
             // DCC_Currency_Format gives the Iranian rial (364) no decimals.

@@ -368,8 +368,7 @@ namespace SELVARA.Console
         }
 
         /// <summary>
-        /// Reply to a certificate request. Only four members have properties; the level, count and
-        /// block fields have none, so property-based code can neither read nor set them.
+        /// Reply to a certificate request.
         /// </summary>
         public class ADSResponseCertificate
         {
@@ -440,11 +439,58 @@ namespace SELVARA.Console
                     this.certificateAmountField = value;
                 }
             }
+
+            public string currentLevelName
+            {
+                get
+                {
+                    return this.currentLevelNameField;
+                }
+                set
+                {
+                    this.currentLevelNameField = value;
+                }
+            }
+
+            public string currentLevelNumber
+            {
+                get
+                {
+                    return this.currentLevelNumberField;
+                }
+                set
+                {
+                    this.currentLevelNumberField = value;
+                }
+            }
+
+            public string transactionCount
+            {
+                get
+                {
+                    return this.transactionCountField;
+                }
+                set
+                {
+                    this.transactionCountField = value;
+                }
+            }
+
+            public ADSResponseCertificateBlock[] certificateBlock
+            {
+                get
+                {
+                    return this.certificateBlockField;
+                }
+                set
+                {
+                    this.certificateBlockField = value;
+                }
+            }
         }
 
         /// <summary>
-        /// One reward certificate. Only certificateNumber, expireDate and fulfilDate have
-        /// properties; the other fields are held with no way to read them through properties.
+        /// One reward certificate.
         /// </summary>
         public class ADSResponseCertificateBlock
         {
@@ -503,6 +549,78 @@ namespace SELVARA.Console
                 set
                 {
                     this.fulfilDateField = value;
+                }
+            }
+
+            public float rewardAmount
+            {
+                get
+                {
+                    return this.rewardAmountField;
+                }
+                set
+                {
+                    this.rewardAmountField = value;
+                }
+            }
+
+            public string redeemIndicator
+            {
+                get
+                {
+                    return this.redeemIndicatorField;
+                }
+                set
+                {
+                    this.redeemIndicatorField = value;
+                }
+            }
+
+            public string redeemDate
+            {
+                get
+                {
+                    return this.redeemDateField;
+                }
+                set
+                {
+                    this.redeemDateField = value;
+                }
+            }
+
+            public string barcodeIndicator
+            {
+                get
+                {
+                    return this.barcodeIndicatorField;
+                }
+                set
+                {
+                    this.barcodeIndicatorField = value;
+                }
+            }
+
+            public string pinCode
+            {
+                get
+                {
+                    return this.pinCodeField;
+                }
+                set
+                {
+                    this.pinCodeField = value;
+                }
+            }
+
+            public string startDate
+            {
+                get
+                {
+                    return this.startDateField;
+                }
+                set
+                {
+                    this.startDateField = value;
                 }
             }
         }

@@ -1371,34 +1371,33 @@ namespace SELVARA.Console
                 }
             }
             
-            /// <summary>
-            /// fulfilDate has only a getter, and nothing in this class assigns its field, so it
-            /// always reads null.
-            /// </summary>
             public string fulfilDate
             {
                 get
                 {
                     return this.fulfilDateField;
                 }
+                set
+                {
+                    this.fulfilDateField = value;
+                }
             }
             
-            /// <summary>
-            /// certificateNumber has only a getter, and nothing in this class assigns its field, so
-            /// it always reads null.
-            /// </summary>
             public string certificateNumber
             {
                 get
                 {
                     return this.certificateNumberField;
                 }
+                set
+                {
+                    this.certificateNumberField = value;
+                }
             }
         }
 
         /// <summary>
-        /// Every property of this type has only a getter, and none of its fields is assigned in the
-        /// class. As a result, certificateBlock and the three strings all read null.
+        /// Certificates and loyalty level from an account lookup.
         /// </summary>
         public class AccLookupResp_CertificateType
         {
@@ -1416,6 +1415,10 @@ namespace SELVARA.Console
                 {
                     return this.certificateBlockField;
                 }
+                set
+                {
+                    this.certificateBlockField = value;
+                }
             }
             
             public string transactionCount
@@ -1423,6 +1426,10 @@ namespace SELVARA.Console
                 get
                 {
                     return this.transactionCountField;
+                }
+                set
+                {
+                    this.transactionCountField = value;
                 }
             }
             
@@ -1432,6 +1439,10 @@ namespace SELVARA.Console
                 {
                     return this.currentLevelNumberField;
                 }
+                set
+                {
+                    this.currentLevelNumberField = value;
+                }
             }
             
             public string currentLevelName
@@ -1439,6 +1450,10 @@ namespace SELVARA.Console
                 get
                 {
                     return this.currentLevelNameField;
+                }
+                set
+                {
+                    this.currentLevelNameField = value;
                 }
             }
         }
