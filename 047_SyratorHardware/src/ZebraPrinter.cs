@@ -20,8 +20,8 @@ namespace Syrator.Hardware
             // Initialize or Open.
             DataBuffer = new MemoryStream();
 
-            // Status polling is on until UpdateStatus turns it off; while on, each status update
-            // opens the port and queries the printer.
+            // Status polling is on; while on, each status update opens the port and queries the
+            // printer.
             PerformStatusCheck = true;
 
             // Both drawers start as Unavailable so the first poll that reads a different value

@@ -247,10 +247,6 @@ namespace Syrator.Hardware
         {
             lock (LockObject)
             {
-                // Turning off PerformStatusCheck makes the following update, and all later ones,
-                // skip the query and set StatusByte to 1.
-                PerformStatusCheck = false;
-
                 UpdateStatusInternal(true);
             }
         }
