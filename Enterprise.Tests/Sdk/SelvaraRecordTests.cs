@@ -18,6 +18,9 @@ namespace Enterprise.Tests.Sdk
         /// <summary>A record of one length-coded field: its length, then its code (0x12) and data.</summary>
         public enum LengthCodedRecord { FLDLEN_1, FLDCODE_12, Max }
 
+        /// <summary>A record of one length-coded field whose code, 0x1A, has a hex letter.</summary>
+        public enum HexLetterCodedRecord { FLDLEN_1, FLDCODE_1A, Max }
+
         [Theory]
         [InlineData(19.99, "1999")]
         [InlineData(0.29, "29")]
@@ -131,6 +134,18 @@ namespace Enterprise.Tests.Sdk
             var back = new HashRecordFidClass_V2<LengthCodedRecord>();
             back.FipayDecode(0, message);
             Assert.Equal("ABCDEFGH", back.GetString(LengthCodedRecord.FLDCODE_12));
+        }
+
+        [Fact]
+        public void LengthCodedFieldWhoseCodeHasAHexLetterReadsBack()
+        {
+            var record = new HashRecordFidClass_V2<HexLetterCodedRecord>();
+            record[HexLetterCodedRecord.FLDCODE_1A] = "ABC";
+            string message = record.FipayCreate(0, (int)HexLetterCodedRecord.Max);
+
+            var back = new HashRecordFidClass_V2<HexLetterCodedRecord>();
+            back.FipayDecode(0, message);
+            Assert.Equal("ABC", back.GetString(HexLetterCodedRecord.FLDCODE_1A));
         }
 
         [Fact]

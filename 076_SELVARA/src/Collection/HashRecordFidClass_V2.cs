@@ -458,7 +458,7 @@ namespace SELVARA.Collection
                 bv = Convert.ToByte(mxLen);
                 newValue = newValue + ((char)bv);
 
-                bv = (byte)Console.BaseRout.HexToInt((Console.BaseRout.atoi(this.enumAvail_name[j].Substring(this.enumAvail_name[j].Length - 2), -1)).ToString());
+                bv = (byte)Console.BaseRout.HexToInt(this.enumAvail_name[j].Substring(this.enumAvail_name[j].Length - 2));
                 newValue = newValue + ((char)bv);
                 mxLen = mxLen - 2;
             }
