@@ -295,10 +295,16 @@ namespace Syrator.Gift.Mercury
                     authorizedAmount = decimal.Parse(xTranResponseAmountAuthorized.Value);
                     transactionInfo.Balance = decimal.Parse(xTranResponseAmountBalance.Value);
                     // CvvResult is set only when the reply carries a CVVResult node, and it is
-                    // never written when that node is absent.
+                    // never written when that node is absent. "M" is a match, "N" a mismatch, and
+                    // any other code a check that was not made.
                     if (xTranResponseCVVResult != null)
                     {
-                        transactionInfo.CvvResult = CvvResult.Match;
+                        transactionInfo.CvvResult = xTranResponseCVVResult.Value switch
+                        {
+                            "M" => CvvResult.Match,
+                            "N" => CvvResult.NoMatch,
+                            _ => CvvResult.NotVerified,
+                        };
                     }
                     break;
                 case "DECLINED":

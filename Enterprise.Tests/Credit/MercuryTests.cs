@@ -66,5 +66,16 @@ namespace Enterprise.Tests.Credit
             Assert.Equal(4m, authorized);
             Assert.Equal(6m, sale.Balance);
         }
+
+        [Fact]
+        public void Gift_sale_reports_the_hosts_cvv_mismatch()
+        {
+            host.Ledger.SetAvailable(VisaNumber, 10m);
+            var sale = new GiftCardTransactionInfo { Cvv = "999" };
+
+            LoadGift("Mercury").Sale(MerchantAccountType.Primary, Properties(), DateTime.Today, "7003", 4m, new Card(), sale, out _);
+
+            Assert.Equal(CvvResult.NoMatch, sale.CvvResult);
+        }
     }
 }

@@ -3,7 +3,8 @@
 // The TStream request is run through a CardLedger: credit Sale/PreAuth and gift NoNSFSale
 // authorize (partial approvals answer "PARTIAL AP"), credit VoidSaleByRecordNo voids the sale its
 // RecordNo names (an unknown or voided one is declined), gift Issue/Reload/Return load the card,
-// gift Balance reads it. A request whose merchant id and password don't match is declined.
+// gift Balance reads it. A request whose merchant id and password don't match is declined. A CVV
+// sent with a sale is checked against Cvv, giving the result code M or N.
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
@@ -24,6 +25,8 @@ namespace Stubs.CardHosts
         }
 
         public CardLedger Ledger { get; } = new CardLedger();
+
+        public string Cvv { get; set; } = "123";
 
         protected override string Handle(string path, string soapAction, string body, out string contentType)
         {
@@ -57,9 +60,11 @@ namespace Stubs.CardHosts
                     var amounts = new XElement("Amount", new XElement("Purchase", F(amount)), new XElement("Authorize", F(authorization.Amount)));
                     if (Ledger.GetAvailable(card) is decimal balance)
                         amounts.Add(new XElement("Balance", F(balance)));
+                    var cvv = (string)transaction.Element("CVVData");
                     return Response("Approved", authorization.Amount < amount ? "PARTIAL AP" : "AP", new XElement("TranResponse",
                         new XElement("AcctNo", "XXXX" + card.Substring(card.Length - 4)), new XElement("AuthCode", authorization.AuthCode),
-                        new XElement("RefNo", authorization.Reference), new XElement("RecordNo", authorization.Reference), amounts));
+                        new XElement("RefNo", authorization.Reference), new XElement("RecordNo", authorization.Reference), amounts,
+                        cvv == null ? null : new XElement("CVVResult", cvv == Cvv ? "M" : "N")));
                 }
                 case "VoidSaleByRecordNo":
                 {
