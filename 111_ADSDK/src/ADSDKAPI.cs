@@ -107,8 +107,6 @@ namespace ADSDK
                 var objExit = new MessageBuilder.ExitAdsdk();
                 var sResponse = string.Empty;
 
-                isConsecutiveInitCall = false;
-
                 if (objExit.ProcessRequest(exitRequest, ref sResponse))
                 {
                     if (AesdkConfig.ISOLDSTDSDK)
@@ -123,6 +121,7 @@ namespace ADSDK
                         objMainApp.ApplicationEnd();
                         Log.Info($"{AesdkMethod.GetThreadID()}Service stopped");
                     }
+                    isConsecutiveInitCall = false;
                 }
 
                 Log.Info($"{AesdkMethod.GetThreadID()}End of ExitADSDK, Response: {ApiHelper.PrintApiLog(sResponse)}");

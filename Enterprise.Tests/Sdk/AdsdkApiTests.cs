@@ -116,5 +116,24 @@ namespace Enterprise.Tests.Sdk
             Assert.Equal("40005", XDocument.Parse(missing).Descendants("ResponseCode").Single().Value);
             Assert.Equal("00000", XDocument.Parse(init).Descendants("ResponseCode").Single().Value);
         }
+
+        [Fact]
+        public void AnExitThatFailsValidationLeavesTheSdkRunningAndRefusingASecondInit()
+        {
+            File.WriteAllText(folder + "\\TelbedorEnterpriseSDK.config",
+                "<configuration><appSettings><add key=\"POSMODE\" value=\"1\"/><add key=\"CCTPORT\" value=\"" + FreePort() +
+                "\"/><add key=\"PORTNO\" value=\"" + FreePort() + "\"/><add key=\"ISJSON\" value=\"N\"/><add key=\"ISREGISTERED\" value=\"Y\"/></appSettings></configuration>");
+            var api = new ADSDKAPI();
+            string request = "<InitAdsdkRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID><ConfigFilePath>" + folder + "</ConfigFilePath></InitAdsdkRequest>";
+
+            string init = api.InitADSDK(request);
+            string badExit = api.ExitADSDK("<ExitAdsdkRequest><POSID>POS1</ExitAdsdkRequest>");
+            string again = api.InitADSDK(request);
+            api.ExitADSDK("<ExitAdsdkRequest><POSID>POS1</POSID><APPID>APP1</APPID><CCTID>1</CCTID></ExitAdsdkRequest>");
+
+            Assert.Equal("00000", XDocument.Parse(init).Descendants("ResponseCode").Single().Value);
+            Assert.Equal("40007", XDocument.Parse(badExit).Descendants("ResponseCode").Single().Value);
+            Assert.Equal("40051", XDocument.Parse(again).Descendants("ResponseCode").Single().Value);
+        }
     }
 }
