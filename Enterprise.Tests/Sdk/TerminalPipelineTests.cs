@@ -152,6 +152,15 @@ namespace Enterprise.Tests.Sdk
         }
 
         [Fact]
+        public void TheMerchantIdentifierOfATerminalsReplyIsRead()
+        {
+            var response = (TransResponse)new TransResponse().BuildResponse(new IdentityData { AdsdkSpecVersion = "6.8" }, 105, "1",
+                "{\"TransResponse\":{\"302.3\":{\"302.4\":[{\"72.2\":\"00000\",\"72.6\":\"APPROVED\",\"301.54\":{\"301.54.1\":\"M1001\",\"301.54.2\":\"T1\"}}]}}}");
+
+            Assert.Equal("M1001", response.TransDetailsData.TransDetailData.Single().ECOMMInfo.MerchantIdentifier);
+        }
+
+        [Fact]
         public void SaleOverTheTcpListenerIsAnsweredOnTheSameConnection()
         {
             string response;

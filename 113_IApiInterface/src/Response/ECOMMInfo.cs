@@ -8,11 +8,7 @@ namespace IApiInterface.Response
    [XmlRootAttribute(ElementName = "ECOMMInfo")]
     public class ECOMMInfo
     {
-        /// <summary>
-        /// This key has a trailing space, and Newtonsoft matches it literally, so the incoming JSON
-        /// has to contain that exact key including the space.
-        /// </summary>
-        [JsonProperty("301.54.1 ")]
+        [JsonProperty("301.54.1")]
         public string MerchantIdentifier { get; set; }
 
         /// <summary>
