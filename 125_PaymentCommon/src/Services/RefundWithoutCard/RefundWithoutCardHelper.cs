@@ -68,9 +68,9 @@ namespace Payment.Common.Services.RefundWithoutCard
                 if (buttonChooserDialog.Show() && buttonChooserDialog.SelectedItem != null
                     && buttonChooserDialog.SelectedItem is int)
                 {
-                    // A tag of 1 maps to Void. Any other selected tag maps to
+                    // A tag of 0 (the Void button) maps to Void. Any other selected tag maps to
                     // Refund.
-                    var refundType = ((int)buttonChooserDialog.SelectedItem == 1)
+                    var refundType = ((int)buttonChooserDialog.SelectedItem == (int)RefundVoidTransactionType.Void)
                         ? RefundVoidTransactionType.Void
                         : RefundVoidTransactionType.Refund;
 
