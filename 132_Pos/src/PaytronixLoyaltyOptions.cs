@@ -86,8 +86,8 @@ namespace Pos
             this.SearchableFields = reader.ReadObject<AccountSearchableFields>();
             this.ShowBalanceInquiryWhenAssigned = reader.ReadBoolean();
             this.ShowCheckinsQueryButton = reader.ReadBoolean();
-            // ApplyAllRewardsPerk and ApplyStoredValuePerk are not in the binary layout, only in
-            // XML. Any values they hold do not survive a binary round trip.
+            this.ApplyAllRewardsPerk = reader.ReadInt32Null();
+            this.ApplyStoredValuePerk = reader.ReadInt32Null();
             this.DefaultLoyaltyItemId = reader.ReadInt32Null();
             this.MerchantId = reader.ReadInt32();
             this.Password = reader.ReadStringNull();
@@ -106,6 +106,8 @@ namespace Pos
             writer.WriteObject(this.SearchableFields);
             writer.WriteBoolean(this.ShowBalanceInquiryWhenAssigned);
             writer.WriteBoolean(this.ShowCheckinsQueryButton);
+            writer.WriteInt32Null(this.ApplyAllRewardsPerk);
+            writer.WriteInt32Null(this.ApplyStoredValuePerk);
             writer.WriteInt32Null(this.DefaultLoyaltyItemId);
             writer.WriteInt32(this.MerchantId);
             writer.WriteStringNull(this.Password);

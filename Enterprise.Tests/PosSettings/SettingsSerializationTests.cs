@@ -75,6 +75,19 @@ namespace Enterprise.Tests.PosSettings
         }
 
         [Fact]
+        public void PaytronixOptionsWithPerksComeBackFromTheirBinaryForm()
+        {
+            var options = new PaytronixLoyaltyOptions { ApplyAllRewardsPerk = 11, ApplyStoredValuePerk = 12, DefaultLoyaltyItemId = 5, Username = "store" };
+
+            var read = BinarySerializer.ReadObject<PaytronixLoyaltyOptions>(BinarySerializer.WriteObject(options));
+
+            Assert.Equal(11, read.ApplyAllRewardsPerk);
+            Assert.Equal(12, read.ApplyStoredValuePerk);
+            Assert.Equal(5, read.DefaultLoyaltyItemId);
+            Assert.Equal("store", read.Username);
+        }
+
+        [Fact]
         public void AnAlternateMenuWithALocalTimeComesBackFromItsXmlForm()
         {
             // A local time is written with its offset, "10:30:00+01:00", which is 14 characters long.
