@@ -318,6 +318,35 @@ namespace Enterprise.Tests.Maintenance
             service.Dispose();
         }
 
+        [Fact]
+        public async Task QueuedNotifications_DownloadFinishedStatusThatFailsToPost_IsKeptInTheQueue()
+        {
+            using (var upgradeService = new UpgradeServiceStandIn())
+            {
+                var httpClient = new JsonHttpClient(new HttpClient(), loggerFactory.CreateLogger<JsonHttpClient>(), new FixedTokenProvider());
+                var options = new ImplicitValidatingConfigurationProvider<UpgradeServiceClientOptions>(new UpgradeServiceClientOptions { UpgradeServiceUrl = upgradeService.BaseUrl }, loggerFactory);
+                var heartbeat = new HeartbeatService(appConfig, new MaintenanceServiceStatusProvider(httpClient, options), loggerFactory.CreateLogger<HeartbeatService>());
+                heartbeat.OnTimerTick(null);
+                string closedUrl;
+                using (var closed = new UpgradeServiceStandIn()) closedUrl = closed.BaseUrl; // nothing listens there any more
+                var queueFolder = Path.Combine(folder, "queue");
+                var service = new UpgradeWebServiceQueuedNotificationService(new PersistentQueueFactory(queueFolder), httpClient, heartbeat,
+                    new LoggerWrapper<UpgradeWebServiceQueuedNotificationService>(loggerFactory), appConfig);
+                var command = new DownloadStatusProvider(httpClient, new ImplicitValidatingConfigurationProvider<UpgradeServiceClientOptions>(new UpgradeServiceClientOptions { UpgradeServiceUrl = closedUrl }, loggerFactory))
+                    .CreateUpsertDownloadStatusCommand(Guid.NewGuid(), appConfig.TerminalInformation.LocationGuid, 3, 1, "Download finished", "2.0.0");
+                await service.EnqueueNotificationAsync(Guid.NewGuid(), command.Url, command.Payload, null);
+
+                await service.SendAllNotificationsAsync();
+                service.Dispose();
+                heartbeat.Dispose();
+
+                using (var session = new PersistentQueueFactory(queueFolder).Create().OpenSession())
+                {
+                    Assert.Contains("Download finished", System.Text.Encoding.UTF32.GetString(session.Dequeue() ?? new byte[0]));
+                }
+            }
+        }
+
         private (DownloadFileWithResumeTask task, UpgradeDetails details) DownloadTask(UpgradeServiceStandIn upgradeService, byte[] installer)
         {
             var url = upgradeService.Publish("installers/Register_2.0.0.msi", installer);

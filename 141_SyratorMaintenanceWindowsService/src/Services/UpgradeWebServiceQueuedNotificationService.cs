@@ -377,10 +377,13 @@ namespace Syrator.Maintenance.WindowsService.Services
             try
             {
                 // Each payload shape is tried against the same JSON; any of the three checks below
-                // that dereferences a null payload throws, and the catch then returns false.
+                // that dereferences a null payload throws, and the catch then returns false. A
+                // status that is no patch status (a download status's text) leaves the patch
+                // status null.
                 var downloadStatusMessage = JsonConvert.DeserializeObject<UpgradeServiceMessageWithDownloadStatusUpdatePayload>(jsonStr);
                 var bmsStatusMessage = JsonConvert.DeserializeObject<UpgradeServiceMessageWithBmsStatus>(jsonStr);
-                var patchStatusMessage = JsonConvert.DeserializeObject<UpgradeServiceMessageWithPatchStatusUpdatePayload>(jsonStr);
+                var patchStatusMessage = JsonConvert.DeserializeObject<UpgradeServiceMessageWithPatchStatusUpdatePayload>(jsonStr,
+                    new JsonSerializerSettings { Error = (sender, args) => args.ErrorContext.Handled = true });
 
                 // Patch statuses PendingToDownload, Abort and ContinueToDownload must reach the
                 // server, so they are kept for retry.
