@@ -1,4 +1,7 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Microsoft.Extensions.Logging.Abstractions;
 using Pos.Loyalty.Core;
 using Pos.Loyalty.VELDALIX;
@@ -43,6 +46,31 @@ namespace Enterprise.Tests.Loyalty
             var error = Assert.Throws<VeldalixResponseException>(() => Client().GetBalanceInquiry(Identify("0000")));
             Assert.Equal("USER_NOT_FOUND", error.Error.Code);
             Assert.Throws<VeldalixResponseException>(() => Client().VoidTransaction("no-such"));
+        }
+
+        [Fact]
+        public void ACommitThatTimesOutIsNotSentAgain()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/";
+            probe.Stop();
+            var received = 0;
+            using (var listener = new HttpListener())
+            {
+                // The service takes the commit but answers none, so the client times out.
+                listener.Prefixes.Add(url);
+                listener.Start();
+                new Thread(() =>
+                {
+                    try { while (true) { listener.GetContext(); Interlocked.Increment(ref received); } } catch (Exception) { }
+                }) { IsBackground = true }.Start();
+                var client = new VeldalixExternalClient(new LoggerBase(NullLogger.Instance, "Veldalix"),
+                    new VeldalixSettings { EndpointUrl = url, ApiKey = "key-1", MaxRetryAttempts = 1 }, "US");
+
+                Assert.ThrowsAny<Exception>(() => client.CommitUnclaimedTransaction(new VeldalixCommitUnclaimedTransactionRequest { Status = "CLAIMED" }));
+                Assert.Equal(1, received);
+            }
         }
     }
 }

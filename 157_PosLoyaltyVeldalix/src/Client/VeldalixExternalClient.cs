@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Net;
 using System.Net.Http;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Pos.Loyalty.Core;
 using Polly;
@@ -37,10 +38,10 @@ namespace Pos.Loyalty.VELDALIX.Client
             _logger = logger;
             _regionCode = regionCode;
             _settings = veldalixSettings;
-            // When no policy is supplied, any exception is retried MaxRetryAttempts times at a
-            // fixed RetryIntervalSeconds delay, e.g. 3 attempts at 2 seconds adds up to 6 seconds
-            // of waiting on top of the failed calls.
-            _policy = policy ?? Policy.Handle<Exception>().WaitAndRetry(
+            // When no policy is supplied, any exception but a commit's timeout is retried
+            // MaxRetryAttempts times at a fixed RetryIntervalSeconds delay, e.g. 3 attempts at 2
+            // seconds adds up to 6 seconds of waiting on top of the failed calls.
+            _policy = policy ?? Policy.Handle<Exception>(e => !(e is TimeoutException)).WaitAndRetry(
                                     _settings.MaxRetryAttempts,
                                     i => TimeSpan.FromSeconds(_settings.RetryIntervalSeconds),
                                     (exception, timeSpan, retryCount, context) =>
@@ -77,13 +78,13 @@ namespace Pos.Loyalty.VELDALIX.Client
         public VeldalixTransactionResponse CommitClaimedTransaction(VeldalixCommitClaimedTransactionRequest request)
         {
             var endpoint = FormatEndpoint(_settings.EndpointUrl) + "/transaction/pos/" + request.TransactionId;
-            return SendRequestToExternal<VeldalixTransactionResponse, VeldalixCommitClaimedTransactionRequest>(endpoint, request, HttpMethod.Put);
+            return SendRequestToExternal<VeldalixTransactionResponse, VeldalixCommitClaimedTransactionRequest>(endpoint, request, HttpMethod.Put, resendOnTimeout: false);
         }
 
         public VeldalixTransactionResponse CommitUnclaimedTransaction(VeldalixCommitUnclaimedTransactionRequest request)
         {
             var endpoint = FormatEndpoint(_settings.EndpointUrl) + "/transaction/pos";
-            return SendRequestToExternal<VeldalixTransactionResponse, VeldalixCommitUnclaimedTransactionRequest>(endpoint, request, HttpMethod.Post);
+            return SendRequestToExternal<VeldalixTransactionResponse, VeldalixCommitUnclaimedTransactionRequest>(endpoint, request, HttpMethod.Post, resendOnTimeout: false);
         }
 
         public VeldalixVoidTransactionResponse VoidTransaction(string transactionId)
@@ -93,7 +94,7 @@ namespace Pos.Loyalty.VELDALIX.Client
             return SendRequestToExternal<VeldalixVoidTransactionResponse, VeldalixVoidTransactionRequest>(endpoint, null, HttpMethod.Put);
         }
 
-        private TResponse SendRequestToExternal<TResponse, TRequest>(string endPointUrl, TRequest payLoad, HttpMethod httpMethod)
+        private TResponse SendRequestToExternal<TResponse, TRequest>(string endPointUrl, TRequest payLoad, HttpMethod httpMethod, bool resendOnTimeout = true)
         {
             var jsonSerializerSettings = new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore };
             StringContent httpContent = null;
@@ -123,7 +124,7 @@ namespace Pos.Loyalty.VELDALIX.Client
                 httpClient.DefaultRequestHeaders.Add("x-api-key", _settings.ApiKey);
                 httpClient.DefaultRequestHeaders.Add("x-user-datetime", DateTime.Now.ToLongDateString());
                 // Each attempt times out after 15 seconds, and a timeout counts as a retryable
-                // exception.
+                // exception, except for a commit, which the server may already have taken.
                 httpClient.Timeout = new TimeSpan(hours: 0, minutes: 0, seconds: 15);
 
                 Func<HttpResponseMessage> addItemsToOrder = () =>
@@ -137,7 +138,15 @@ namespace Pos.Loyalty.VELDALIX.Client
                     // they get retried.
                     Dns.GetHostAddresses(uri.Host);
                     _logger.LogInformation($"{typeof(TRequest).Name} - Request Host Lookup - [{_orderId}]");
-                    return httpClient.SendAsync(request).GetAwaiter().GetResult();
+                    try
+                    {
+                        return httpClient.SendAsync(request).GetAwaiter().GetResult();
+                    }
+                    catch (TaskCanceledException e) when (!resendOnTimeout)
+                    {
+                        // The timed-out commit reaches the policy as a timeout, which it does not retry.
+                        throw new TimeoutException(e.Message, e);
+                    }
                 };
 
                 // Only exceptions trigger a retry; a non-success status code returns normally and
