@@ -586,8 +586,12 @@ namespace Pos.Windows
                         if (waitListControl != null)
                         {
                             // The wait list is shown through a ContentPresenter, so its look comes
-                            // from whatever template resolves for WaitListViewModel.
-                            var item = new System.Windows.Controls.ContentPresenter() { Content = new ViewModels.WaitListViewModel(waitListControl) };
+                            // from whatever template resolves for WaitListViewModel. It listens to
+                            // the client only while the presenter is loaded.
+                            var waitList = new ViewModels.WaitListViewModel(waitListControl);
+                            var item = new System.Windows.Controls.ContentPresenter() { Content = waitList };
+                            item.Loaded += (sender, e) => waitList.Resume();
+                            item.Unloaded += (sender, e) => waitList.Pause();
                             PanelCanvas.Children.Add(item);
                         }
 

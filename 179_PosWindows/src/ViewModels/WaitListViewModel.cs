@@ -136,8 +136,9 @@ namespace Pos.Windows.ViewModels
         }
 
         /// <summary>
-        /// Subscribes to client-wide events. The finalizer removes the handlers, but those events
-        /// keep this instance alive, so that removal only runs once they stop referencing it.
+        /// Subscribes to client-wide events. Those events keep this instance alive, so the view
+        /// removes the handlers through Pause when it unloads, and the finalizer only runs after
+        /// that.
         /// </summary>
         public WaitListViewModel(PanelControl panelControl)
         {
@@ -145,6 +146,28 @@ namespace Pos.Windows.ViewModels
             PosWindowsClient.ClientInterface.WaitList.CollectionChanged += WaitList_CollectionChanged;
             ShowOptionsCommand = new DelegateCommand(o => { ShowOptionsPanel = !ShowOptionsPanel; }, o => true);
             ShowSearchCommand = new DelegateCommand(o => { ShowSearchPanel = !ShowSearchPanel; }, o => true);
+        }
+
+        /// <summary>
+        /// Called when the view leaves the screen: stops listening to the client, so a discarded
+        /// wait list no longer refreshes and can be collected.
+        /// </summary>
+        public void Pause()
+        {
+            PosWindowsClient.Instance.EventProcessed -= Client_EventProcessed;
+            PosWindowsClient.ClientInterface.WaitList.CollectionChanged -= WaitList_CollectionChanged;
+        }
+
+        /// <summary>
+        /// Called when the view comes on screen: listens again, once, and rebuilds the list for
+        /// the wait list changes missed while paused.
+        /// </summary>
+        public void Resume()
+        {
+            Pause();
+            PosWindowsClient.Instance.EventProcessed += Client_EventProcessed;
+            PosWindowsClient.ClientInterface.WaitList.CollectionChanged += WaitList_CollectionChanged;
+            RefreshParties();
         }
 
         private void Client_EventProcessed(object sender, PosEventArgs args)
